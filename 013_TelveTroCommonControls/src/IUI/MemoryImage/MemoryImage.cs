@@ -1,0 +1,4 @@
+using Infragistics.Win;
+
+namespace TelveTro.Common.Controls.IUI.MemoryImage {
+}

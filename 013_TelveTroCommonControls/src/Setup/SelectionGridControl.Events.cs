@@ -1,0 +1,6 @@
+namespace TelveTro.Common.Controls.Setup
+{
+    public partial class SelectionGridControl
+    {
+    }
+}

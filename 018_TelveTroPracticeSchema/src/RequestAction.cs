@@ -1,0 +1,12 @@
+namespace TelveTro.PracticeSchema {
+    /// <summary>
+    /// The names cover the insert, update, delete, upsert and lookup kinds of request.
+    /// </summary>
+    internal enum RequestAction {
+        Insert,
+        Update,
+        Delete,
+        Upsert,
+        Lookup
+    }
+}

@@ -1,0 +1,5 @@
+using TelveTro.Common.Models;
+
+namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
+{
+}

@@ -1,0 +1,12 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// Activity class. The stored values start at 1.
+    /// </summary>
+    public enum ActivityClass
+    {
+        Billable = 1,
+        NonBillable = 2,
+        Administrative = 3
+    }
+}

@@ -1,0 +1,11 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// Records whether an activity is time or expense.
+    /// </summary>
+    public enum ActivityMethod
+    {
+        Time = 1,
+        Expense = 2
+    }
+}

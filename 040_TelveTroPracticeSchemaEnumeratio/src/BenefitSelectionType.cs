@@ -1,0 +1,12 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// Which benefit entries are selected.
+    /// </summary>
+    public enum BenefitSelectionType
+    {
+        BenefitYearToDate = 1,
+        CurrentBenefitYear = 2,
+        AllEntries = 3
+    }
+}

@@ -1,0 +1,12 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// The level at which billing is done.
+    /// </summary>
+    public enum BillingMethod
+    {
+        Client = 1,
+        Engagement = 2,
+        Project = 3
+    }
+}

@@ -1,0 +1,13 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// Kinds of contact. ContactTypes decides which of these portal user kinds can use.
+    /// </summary>
+    public enum ContactType
+    {
+        Client = 1,
+        Staff = 2,
+        Standalone = 3,
+        Office = 4
+    }
+}

@@ -1,0 +1,11 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// Standard or custom chart. The stored values start at 1.
+    /// </summary>
+    public enum CustomChartType
+    {
+        StandardChart = 1,
+        CustomChart = 2
+    }
+}

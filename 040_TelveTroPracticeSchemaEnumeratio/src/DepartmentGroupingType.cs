@@ -1,0 +1,12 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// Keys 998 to 1000 are fixed values kept apart from ordinary department keys.
+    /// </summary>
+    public enum DepartmentGroupingType
+    {
+        ProjectResponsiblesDepartment = 998,
+        ProjectAssignedsDepartment = 999,
+        SpecifiedDepartment = 1000
+    }
+}

@@ -1,0 +1,29 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// Kinds of event. The numbers are explicit and run from 1 to 19, so a new event type must take
+    /// the next free number.
+    /// </summary>
+    public enum EventType
+    {
+        PropertyChanged = 1,
+        DateIsNearing = 2,
+        DateHasBeenReached = 3,
+        DateExceeded = 4,
+        SendEmail = 5,
+        Ready = 6,
+        Extended = 7,
+        Refresh = 8,
+        Received = 9,
+        TimeEarned = 10,
+        TimeUsed = 11,
+        TimeLost = 12,
+        Reminder = 13,
+        Entered = 14,
+        Completed = 15,
+        ValueExceeded = 16,
+        Registered = 17,
+        Signed = 18,
+        Downloaded = 19
+    }
+}

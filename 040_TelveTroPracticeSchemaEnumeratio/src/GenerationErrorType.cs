@@ -1,0 +1,15 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// None is 0, meaning generation succeeded.
+    /// </summary>
+    public enum GenerationErrorType
+    {
+        None = 0,
+        ItemRecurrenceNotSupported = 1,
+        ItemNotRecurring = 2,
+        ItemRecurrenceExists = 3,
+        OccurrencesHaveBeenGenerated = 4,
+        Other = 5
+    }
+}

@@ -1,0 +1,15 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>
+    /// This enum has no explicit numbers, so it starts at 0 with FileSystemFile.
+    /// </summary>
+    public enum LinkType
+    {
+        FileSystemFile,
+        FileSystemFolder,
+        Uri,
+        Interaction,
+        FileCabinetDocument,
+        GoFileRoomDocument
+    }
+}

@@ -1,0 +1,175 @@
+using System;
+using System.Collections;
+using System.Globalization;
+using TelveTro.Common;
+using TelveTro.Common.Controls;
+using TelveTro.Common.Glossary;
+using Infragistics.Win;
+using Infragistics.Win.UltraWinEditors;
+using TelveTro.PracticeSchema.Enumerations;
+
+namespace TelveTro.Practice.Controls
+{
+	/// <summary>
+	/// Dropdown offering the three engagement surcharge methods; the item data value is the enum's
+	/// integer, and the selection is always one of the three because Nullable is turned off.
+	/// </summary>
+	public class EngagementSurChargeTypeDropDownControl : UltraComboEditor, IValueControl, IMultiEditControl, ITranslator
+	{
+		private string keyName = string.Empty;
+
+		public EngagementSurChargeTypeDropDownControl(string keyName)
+		{
+			this.keyName = keyName;
+		}
+
+		protected override void OnCreateControl()
+		{
+			base.OnCreateControl();
+
+			this.AutoCompleteMode = AutoCompleteMode.Append;
+			InitListItems(this.Items);
+			this.MaxDropDownItems = 3;
+			// Index 2 is the third item, Rate, so a new control starts on Rate.
+			this.SelectedIndex = 2;
+			this.Nullable = false;
+		}
+
+		public string KeyName
+		{
+			get { return keyName; }
+			set { keyName = value; }
+		}
+
+		/// <summary>
+		/// Clears before adding so a repeated call, as from PerformTranslation, rebuilds the list
+		/// in the current language instead of appending duplicates.
+		/// </summary>
+		private static void InitListItems(ValueListItemsCollection items)
+		{
+			items.Clear();
+			items.AddRange(new[]
+			               {
+			               	                       new ValueListItem((int) EngagementSurchargeMethod.Quantity, EngagementSurchargeMethod.Quantity.GetTranslatedEnumDescription()),
+			               	                       new ValueListItem((int) EngagementSurchargeMethod.Percentage, EngagementSurchargeMethod.Percentage.GetTranslatedEnumDescription()),
+			               	                       new ValueListItem((int) EngagementSurchargeMethod.Rate, EngagementSurchargeMethod.Rate.GetTranslatedEnumDescription())
+			               	       });
+		}
+
+		#region IValueControl Members
+
+		string IValueControl.Text
+		{
+			get { return this.Text; }
+			set
+			{
+				if (string.IsNullOrEmpty(value))
+				{
+					throw new ArgumentException("value is not valid.");
+				}
+
+				// Text matching none of the three descriptions falls through and selects index 0,
+				// the first item, rather than throwing.
+				int _selectedIndex = 0;
+				// Matching uses the formatter's current culture, the same culture the translated
+				// descriptions are shown in.
+				CompareInfo _comparer = Formatter.CurrentCulture.CompareInfo;
+				if (_comparer.Compare(value, EngagementSurchargeMethod.Quantity.GetTranslatedEnumDescription()) == 0)
+				{
+					_selectedIndex = (int) EngagementSurchargeMethod.Quantity;
+				}
+				else if (_comparer.Compare(value, EngagementSurchargeMethod.Percentage.GetTranslatedEnumDescription()) == 0)
+				{
+					_selectedIndex = (int) EngagementSurchargeMethod.Percentage;
+				}
+				else if (_comparer.Compare(value, EngagementSurchargeMethod.Rate.GetTranslatedEnumDescription()) == 0)
+				{
+					_selectedIndex = (int) EngagementSurchargeMethod.Rate;
+				}
+
+				this.SelectedIndex = _selectedIndex;
+			}
+		}
+
+		object IValueControl.Value
+		{
+			get { return this.SelectedItem.DataValue; }
+			set
+			{
+				if (value == null)
+				{
+					throw new ArgumentNullException("value");
+				}
+
+				// Subtracts one before the range check, so the incoming value is treated as one
+				// higher than the enum value; checked makes an int.MinValue input throw
+				// OverflowException, and a non-int value fails the cast.
+				var _selectedIndex = (EngagementSurchargeMethod) checked((int) value - 1);
+				if (!Enum.IsDefined(typeof (EngagementSurchargeMethod), _selectedIndex))
+				{
+					throw new ArgumentOutOfRangeException("value");
+				}
+				// The enum's integer is used directly as the item index.
+				this.SelectedIndex = (int) _selectedIndex;
+			}
+		}
+
+		public string TextForLabel
+		{
+			get { return Text; }
+		}
+
+		event EventHandler IValueControl.ValueChanged
+		{
+			add { ValueChanged += value; }
+			remove { ValueChanged -= value; }
+		}
+
+		event EventHandler IValueControl.Leave
+		{
+			add { Leave += value; }
+			remove { Leave -= value; }
+		}
+
+		event System.Windows.Forms.KeyEventHandler IValueControl.KeyUp
+		{
+			add { KeyUp += value; }
+			remove { KeyUp -= value; }
+		}
+
+		#endregion
+
+		#region IMultiEditControl Members
+
+		/// <summary>
+		/// Returns false instead of throwing when the table already holds this key or is null,
+		/// because Hashtable.Add rejects duplicate keys.
+		/// </summary>
+		public bool SaveValues(Hashtable ht)
+		{
+			var result = false;
+
+			try
+			{
+				ht.Add(keyName, SelectedItem.DataValue);
+				result = true;
+			}
+			catch
+			{
+			}
+
+			return result;
+		}
+
+		#endregion
+
+		#region ITranslator Members
+
+		public void PerformTranslation()
+		{
+			InitListItems(this.Items);
+		}
+
+		#endregion
+	}
+}

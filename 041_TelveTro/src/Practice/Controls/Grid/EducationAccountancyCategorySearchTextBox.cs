@@ -1,0 +1,52 @@
+using TelveTro.Common.Controls;
+using TelveTro.Common.Controls.Grid;
+using TelveTro.PracticeSchema;
+using System.Collections.Generic;
+
+namespace TelveTro.Practice.Controls.Grid {
+   public class EducationAccountancyCategorySearchTextBox : EducationAccountancyCategorySearchTextBoxBase {
+
+      #region Properties
+
+      /// <summary>
+      /// A new array is built on every read, so the labels pick up the current ControlStrings
+      /// language and callers cannot change a shared copy.
+      /// </summary>
+      public static GridColumnDescriptor[] Columns {
+         get {
+            return new GridColumnDescriptor[] {
+               new GridColumnDescriptor(EducationAccountancyCategoryEntity.EducationAccountancyCategoryKey) {IsKeyValue = true},
+               new GridColumnDescriptor(EducationAccountancyCategoryEntity.EducationAccountancyDescription) {Label = ControlStrings.EducationAccountancyCategorySearchTextBox_AccountancyColumnHeader},
+               new GridColumnDescriptor(EducationAccountancyCategoryEntity.Description) {Label = ControlStrings.EducationAccountancyCategorySearchTextBox_CreditCategoryColumnHeader},
+            };
+         }
+      }
+
+      #endregion Properties
+
+      #region Constructors ========================================================
+
+      public EducationAccountancyCategorySearchTextBox() {
+
+         // The initializer gets its own list copy, since PerformTranslation clears and refills it.
+         InitializerInformation = new DropDownSearchFilterIntializer() {
+            Entity = EducationAccountancyCategoryEntity.Instance,
+            Columns = new List<GridColumnDescriptor>(Columns)
+         };
+      }
+
+      #endregion Constructors
+
+      #region Public Methods =====================================================
+
+       public override void PerformTranslation() {
+         // The columns are rebuilt so the headers use the current language before the base class
+         // translates.
+         InitializerInformation.Columns.Clear();
+         InitializerInformation.Columns.AddRange(Columns);
+         base.PerformTranslation();
+      }
+
+      #endregion Public Methods
+   }
+}

@@ -1,0 +1,107 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using TelveTro.Common.Collections;
+using TelveTro.Common.DataAccess.Server.ExpressionPatterns;
+using TelveTro.Common.DataService;
+
+namespace TelveTro.Common.DataAccess.SqlServer
+{
+    /// <summary>
+    /// Replaces literal values in an expression tree with parameter symbols from the allocator;
+    /// Constant and Varying forms switch whether atoms inside are treated as varying.
+    /// </summary>
+    internal class LiteralParameterizer : ExpressionRewriterBase
+    {
+        private readonly Func<object, bool, Symbol> _symbolAllocator;
+        private IDictionary<object, object> _resultCache;
+        private readonly int _maxInlineInArguments;
+        private readonly DynamicallyBindable<bool> _parameterizing = new DynamicallyBindable<bool>();
+
+        public LiteralParameterizer(bool initiallyVarying, Func<object, bool, Symbol> symbolAllocator, int maxInlineInArguments)
+        {
+            this._symbolAllocator = symbolAllocator;
+            this._maxInlineInArguments = maxInlineInArguments;
+            this._parameterizing.Value = initiallyVarying;
+        }
+
+        protected override object MaybeRewriteForm(object form)
+        {
+            object obj1 = form;
+            SingleList singleList = form as SingleList;
+            if (singleList != null)
+            {
+                if (!singleList.IsEmpty())
+                {
+                    Symbol first = singleList.First as Symbol;
+                    if ((object)first == (object)Symbols.Constant)
+                    {
+                        // Inside Constant the wrapper is dropped and its content is rewritten with
+                        // the varying flag off; the binding is restored when the using block ends.
+                        using (this._parameterizing.BoundTo(false))
+                            obj1 = this.MaybeRewriteForm(singleList.Second);
+                    }
+                    else if ((object)first == (object)Symbols.Varying)
+                    {
+                        if (this._resultCache == null)
+                            this._resultCache = (IDictionary<object, object>)new Dictionary<object, object>();
+                        // Varying forms are cached by the form object, so the same form rewrites
+                        // once and shares one result.
+                        if (!this._resultCache.TryGetValue(form, out obj1))
+                        {
+                            using (this._parameterizing.BoundTo(true))
+                            {
+                                obj1 = this.MaybeRewriteForm(singleList.Second);
+                                this._resultCache.Add(form, obj1);
+                            }
+                        }
+                    }
+                    else if ((object)first == (object)Symbols.In)
+                        obj1 = this.MaybeRewriteInPredicate(singleList);
+                    else
+                        obj1 = base.MaybeRewriteForm(form);
+                }
+            }
+            else
+                obj1 = this.MaybeRewriteAtom(form);
+            return obj1;
+        }
+
+        private object MaybeRewriteInPredicate(SingleList list)
+        {
+            object obj1 = this.MaybeRewriteForm(list.Second);
+            SingleList source = list.Rest.Rest;
+            SingleList rest = source.Select<object, object>((Func<object, object>)(arg => this.MaybeRewriteForm(arg))).ToSingleList();
+            // Short IN lists stay inline, each argument rewritten on its own; a limit of 0 sends
+            // every non-empty list on to the table check.
+            if (source.Count() <= this._maxInlineInArguments)
+                return SingleList.MaybeNewListWithTail(list, (object)Symbols.In, obj1, rest);
+            CommonScalarType commonScalarType = CommonScalarType.InferTypeOfValues((IEnumerable)source);
+            // Lists of strings, or values with no common type, stay inline.
+            if (commonScalarType == null || commonScalarType.ClrType == typeof(string))
+                return SingleList.MaybeNewListWithTail(list, (object)Symbols.In, obj1, rest);
+            DataTable dataTable = InvariantCulture.NewDataTable("values");
+            dataTable.Columns.Add(commonScalarType.MakeAppropriateDataColumn("v"));
+            dataTable.BeginLoadData();
+            object[] objArray = new object[1];
+            foreach (object obj2 in source)
+            {
+                objArray[0] = obj2;
+                dataTable.LoadDataRow(objArray, true);
+            }
+            dataTable.EndLoadData();
+            // The allocator may decline the table by returning null, and the inline list is used
+            // instead.
+            Symbol valueSymbol = _symbolAllocator((object)dataTable, true);
+            return ((object)valueSymbol == null) ? SingleList.MaybeNewListWithTail(list, (object)Symbols.In, obj1, rest) : SingleList.Make((object)Symbols.In, obj1, (object)valueSymbol);
+        }
+
+        private object MaybeRewriteAtom(object atom)
+        {
+            // A null symbol from the allocator leaves the literal in place.
+            return this._symbolAllocator(atom, this._parameterizing.Value) ?? atom;
+        }
+    }
+}

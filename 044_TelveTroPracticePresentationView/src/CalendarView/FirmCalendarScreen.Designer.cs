@@ -1,0 +1,59 @@
+namespace TelveTro.Practice.Presentation.View.CalendarView
+{
+    using System.Drawing;
+    using System.Windows.Forms;
+    using TelveTro.Common;
+    using TelveTro.Common.Controls.IUI;
+    using TelveTro.Common.Settings.Field;
+    using TelveTro.Practice;
+    using TelveTro.Practice.Controls;
+    using TelveTro.Practice.Core.Utils;
+    using TelveTro.Practice.Presentation.View.CalendarControls;
+    using TelveTro.Practice.Settings;
+    using TelveTro.PracticeSchema;
+    using TelveTro.PracticeSchema.Entity;
+    using TelveTro.PracticeSchema.Enumerations;
+
+
+    partial class FirmCalendarScreen
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            // 
+            // FirmCalendarScreen
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Name = "FirmCalendarScreen";
+            this.ResumeLayout(false);
+
+        }
+
+        #endregion
+    }
+}

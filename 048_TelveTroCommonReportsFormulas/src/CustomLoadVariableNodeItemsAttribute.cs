@@ -1,0 +1,15 @@
+using System;
+
+namespace TelveTro.Common.Reports.Formulas
+{
+    /// <summary>
+    /// Marks a class that loads its own variable node items. It may appear at most once on a class.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
+    public sealed class CustomLoadVariableNodeItemsAttribute : Attribute
+    {
+        public CustomLoadVariableNodeItemsAttribute()
+        {
+        }
+    }
+}

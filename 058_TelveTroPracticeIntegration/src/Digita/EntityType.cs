@@ -1,0 +1,19 @@
+namespace TelveTro.Practice.Integration.Digita
+{
+	/// <summary>
+	/// Entity kinds with fixed numeric codes; new members need their own explicit values, not the
+	/// next number in order.
+	/// </summary>
+	public enum EntityType
+	{
+		None = 0,
+		Person = 995,
+		SoleTrade = 996,
+		Partnership = 997,
+		Company = 998,
+		Trust = 999,
+		Estate = 1000,
+        UnincorporatedCharity = 993,
+        IncorporatedCharity = 994,
+	}
+}

@@ -1,0 +1,16 @@
+using Acme.Common.Controls.SmartControls.Grid;
+
+namespace Acme.Practice.Presentation.Setup
+{
+    /// <summary>
+    /// Summary description for SmartGrid.
+    /// </summary>
+    public class SmartGrid : SmartGridBase
+    {
+		#region Construction
+        static SmartGrid()
+		{
+		}
+		#endregion
+    }
+}

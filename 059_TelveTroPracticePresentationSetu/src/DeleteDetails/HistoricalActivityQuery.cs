@@ -1,0 +1,46 @@
+using JetBrains.Annotations;
+using TelveTro.Common;
+using TelveTro.Common.DataService;
+using TelveTro.Common.Glossary;
+
+using TelveTro.PracticeSchema;
+
+
+namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
+{
+    static class HistoricalActivityQuery
+    {
+        [CanBeNull]
+        public static Expression ActivityQuery([NotNull] string entityName, int key)
+        {
+            if( entityName == ActivityEntity.EntityName )
+            {
+                return new ActivityEntity().DropAllBut(Fields.ActivityId, Fields.Description, Fields.ActivityKey)
+                        .Restrict(Fields.ActivityKey == key);
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Walks staff, benefit entry, staff benefit and accruable benefit. This lists every
+        /// benefit entry whose accruable benefit uses the activity, along with the staff ID and the
+        /// entry date.
+        /// </summary>
+        [CanBeNull]
+        public static Expression AccruableBenefitEntriesQuery([NotNull] string entityName, int key)
+        {
+            if (entityName == ActivityEntity.EntityName)
+            {
+                // The filter is on the innermost join, so only matching benefits spread outward.
+                return StaffEntity.DropAllBut(Fields.StaffKey, Fields.StaffId)
+                    .Join(StaffBenefitEntryEntity.DropAllBut(Fields.StaffBenefitKey, Fields.EntryDate)
+                    .Join(StaffBenefitEntity.DropAllBut(Fields.StaffKey, Fields.BenefitKey, Fields.StaffBenefitKey)
+                    .Join(AccruableBenefitEntity.DropAllBut(Fields.BenefitKey, Fields.ActivityKey).Restrict(Fields.ActivityKey == key), Fields.BenefitKey),
+                    Fields.StaffBenefitKey), Fields.StaffKey)
+                    .DropAllBut(Fields.StaffId, Fields.EntryDate, Fields.ActivityKey)
+                    .Extend(new FieldReference("SubGroup"), StringFormatter.Format(SetupStrings.HistoricalActivityQuery_AccruedBenefitEntriesGroupName, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Benefit).Singular));
+            }
+            return null;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+using System.ComponentModel;
+
+namespace TelveTro.Practice.Presentation.Setup {
+	partial class EducationAccountancyCategorySetupScreen {
+		private System.ComponentModel.IContainer components = null;
+	}
+}

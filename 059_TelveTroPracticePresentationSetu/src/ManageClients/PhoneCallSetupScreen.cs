@@ -1,0 +1,27 @@
+using TelveTro.PracticeSchema.Enumerations;
+
+namespace TelveTro.Practice.Presentation.Setup.ManageClients
+{
+	/// <summary>
+	/// Screen for the setup of a client <see cref="Interaction"/>s related to an inbound or outbound phone call.
+	/// </summary>
+	public class PhoneCallSetupScreen : InteractionSetupScreen
+	{
+		protected override void OnCreateControl()
+		{
+			// The base call must come first so SetupScreenControl exists before it is cast.
+			base.OnCreateControl();
+
+			// Apply the interaction type to the manage interactions view.
+			InteractionSetupView tempView = SetupScreenControl as InteractionSetupView;
+			if (tempView != null)
+			{
+				// Presets the view to phone calls, then copies its size and title so the screen
+				// matches that type.
+				tempView.InteractionType = InteractionType.Phone_Call;
+				Size = tempView.Size;
+				Text = tempView.Text;
+			}
+		}
+	}
+}

@@ -1,0 +1,85 @@
+using System.Windows.Forms;
+using TelveTro.Common.Controls.IUI;
+using TelveTro.PracticeSchema;
+
+namespace TelveTro.Practice.Presentation.Setup.ManageClients
+{
+    [Screen("Won Reason Setup Screen", typeof(SetupLinkInfo), "tbd", false, true, true)]
+    public class WonReasonSetupScreen : PracticeSetupScreen
+    {
+        private System.ComponentModel.IContainer components = null;
+        private GroupingSetupControl _groupingSetupControl;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this._groupingSetupControl = new GroupingSetupControl();
+            this.SuspendLayout();
+            // 
+            // groupingSetupControl
+            // 
+            this._groupingSetupControl.Dock = DockStyle.Fill;
+            this._groupingSetupControl.Location = new System.Drawing.Point(0, 0);
+            this._groupingSetupControl.Name = "_groupingSetupControl";
+            this._groupingSetupControl.Size = new System.Drawing.Size(768, 424);
+            this._groupingSetupControl.TabIndex = 0;
+            // 
+            // WonReasonSetupScreen
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Controls.Add(this._groupingSetupControl);
+            this.Name = "WonReasonSetupScreen";
+            this.Size = new System.Drawing.Size(786, 458);
+            this.ResumeLayout(false);
+        }
+        #endregion
+
+        public WonReasonSetupScreen()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// The same grouping control is returned here and by the property below, so both paths use
+        /// one instance.
+        /// </summary>
+        public override DoubleSetupControl ScreensDoubleSetupControl()
+        {
+            return _groupingSetupControl;
+        }
+
+        protected override ISetupScreenControl SetupScreenControl
+        {
+            get { return _groupingSetupControl; }
+        }
+
+        protected override void OnShowScreen()
+        {
+            // Only the first show assigns the entity; after that the control keeps the one it
+            // already has.
+            if (_groupingSetupControl.BusinessEntity == null)
+            {
+                _groupingSetupControl.BusinessEntity = WonReasonEntity.Instance;
+            }
+
+            // Comes after the assignment so the base show logic works with a control whose entity
+            // is already set.
+            base.OnShowScreen();
+        }
+    }
+}

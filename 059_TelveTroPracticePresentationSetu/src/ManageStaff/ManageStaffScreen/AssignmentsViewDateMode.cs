@@ -1,0 +1,12 @@
+namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
+{
+    /// <summary>
+    /// Which date, if any, limits the assignments shown.
+    /// </summary>
+    internal enum AssignmentsViewDateMode
+    {
+        All,
+        TargetDateRange,
+        ScheduledDateRange
+    }
+}

@@ -1,0 +1,58 @@
+using TelveTro.Practice.Presentation.Setup;
+
+namespace TelveTro.Practice.Presentation.Setup 
+{
+    partial class TaxAuthoritySetupScreen
+    {
+        /// <summary> 
+        /// Required designer variable.
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+
+        /// <summary> 
+        /// Clean up any resources being used.
+        /// </summary>
+        /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary> 
+        /// Required method for Designer support - do not modify 
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this._taxAuthoritySetupControl = new TaxingAuthorityControl();
+            this.SuspendLayout();
+            // 
+            // taxAuthoritySetupControl
+            // 
+            this._taxAuthoritySetupControl.Dock = System.Windows.Forms.DockStyle.Fill;
+            this._taxAuthoritySetupControl.Location = new System.Drawing.Point(0, 0);
+            this._taxAuthoritySetupControl.Name = "_taxAuthoritySetupControl";
+            this._taxAuthoritySetupControl.Size = new System.Drawing.Size(768, 424);
+            this._taxAuthoritySetupControl.TabIndex = 0;
+            // 
+            // TaxAuthoritySetupScreen
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.AutoScroll = true;
+            this.Controls.Add(this._taxAuthoritySetupControl);
+            this.Name = "TaxAuthoritySetupScreen";
+            this.Size = new System.Drawing.Size(786, 458);
+            this.ResumeLayout(false);
+        }
+        #endregion
+
+        TaxingAuthorityControl _taxAuthoritySetupControl;
+    }
+}

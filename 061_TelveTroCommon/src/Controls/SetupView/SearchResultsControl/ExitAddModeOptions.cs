@@ -1,0 +1,11 @@
+namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
+{
+    /// <summary>
+    /// Selection behaviour when undo leaves add mode.
+    /// </summary>
+    public enum ExitAddModeOptions
+    {
+        RestorePreviousSelectionOnUndo,
+        NoSelectionChangeOnUndo
+    }
+}

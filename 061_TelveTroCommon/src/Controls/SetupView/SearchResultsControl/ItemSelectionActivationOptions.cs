@@ -1,0 +1,11 @@
+namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
+{
+    /// <summary>
+    /// Whether selecting an item also publishes CAB events.
+    /// </summary>
+    public enum ItemSelectionActivationOptions
+    {
+        DoNotFireCabEvents,
+        FireCabEvents
+    }
+}

@@ -1,0 +1,32 @@
+using System.Data;
+
+using TelveTro.Common.DataService;
+using TelveTro.Common.DataAccess;
+using TelveTro.Common.DataAccess.Server;
+using TelveTro.Common;
+using JetBrains.Annotations;
+
+using TelveTro.PracticeSchema.Enumerations;
+using reportVariables = TelveTro.PracticeSchema.Reports.Variables;
+
+namespace TelveTro.PracticeSchema.Server.TableModules
+{
+	using PracticeSchema.TableModules;
+
+	/// <summary>
+	/// Server-side table module for Engagement_Type.
+	/// </summary>
+	[UsedImplicitly]
+	class EngagementTypeModule : ServerTableModuleBase
+	{
+		/// <summary>
+		/// Initializes a new instance of the <see cref="EngagementTypeModule"/> class.
+		/// </summary>
+		/// <param name="data">The data.</param>
+		/// <param name="context">The table module context to use.</param>
+		public EngagementTypeModule(DataSet data, ServerTableModuleContext context)
+			: base(new EngagementType(data, context.DataService), context)
+		{
+		}
+	}
+}

@@ -1,0 +1,200 @@
+using System;
+using System.Data;
+using TelveTro.Common;
+using TelveTro.Common.DataAccess;
+using TelveTro.Common.DataAccess.Server;
+using TelveTro.PracticeSchema.BackOffice.Enumerations;
+using TelveTro.PracticeSchema.Enumerations;
+using TelveTro.PracticeSchema.TableModules;
+
+namespace TelveTro.PracticeSchema.Server.TableModules
+{
+	internal class LedgerEntryModule : ServerTableModuleBase
+	{
+		private ReceiptEntrySecurity _receiptEntrySecurity;
+		private InvoiceSecurity _invoiceSecurity;
+
+		public LedgerEntryModule(DataSet data, ServerTableModuleContext context)
+			: base(new LedgerEntry(data, context.DataService, context.FirmSettings), context)
+		{
+		}
+
+		public ReceiptEntrySecurity ReceiptSecurity
+		{
+			get
+			{
+				if (_receiptEntrySecurity == null)
+				{
+					_receiptEntrySecurity = new ReceiptEntrySecurity(DataService, Context.FirmSettings);
+				}
+				return _receiptEntrySecurity;
+			}
+		}
+
+		public InvoiceSecurity InvoiceSecurity
+		{
+			get
+			{
+				if (_invoiceSecurity == null)
+				{
+					_invoiceSecurity = new InvoiceSecurity(DataService);
+				}
+				return _invoiceSecurity;
+			}
+		}
+
+		public override void ClarifyErrorMessages(DataRow row)
+		{
+			base.ClarifyErrorMessages(row);
+
+			if (row.RowState == DataRowState.Deleted)
+			{
+				var type = row.GetMostRecentValue<LedgerEntryType>(LedgerEntryEntity.LedgerEntryType);
+				if (type == LedgerEntryType.Charge)
+				{
+					row.RowError = ServerStrings.LedgerEntryModule_DeleteServiceChargesWithHistoricalDataError(Context.DataService.LanguageProvider.Language).Format("<ServiceCharges>");
+				}
+			}
+		}
+
+		public override bool ValidateDataRow(DataRow row)
+		{
+			// The base result is ignored here; the final answer comes from row.HasErrors.
+			base.ValidateDataRow(row);
+
+			ValidateModifiedFieldsWhenApproved(row);
+
+			//Don't need any of the below when it's a delete.
+			if (row.RowState == DataRowState.Deleted)
+			{
+				return !row.HasErrors;
+			}
+
+			var type = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryType];
+
+			// Invoices cannot be inserted through this module.
+			if (row.RowState == DataRowState.Added && type == LedgerEntryType.Invoice)
+			{
+				row.RowError = ServerStrings.LedgerEntryModule_InsertingInvoiceError(Context.DataService.LanguageProvider.Language);
+				return !row.HasErrors;
+			}
+			
+			object submittedStatusKey = row[(string) LedgerEntryEntity.SubmittalStatusKey];
+			bool approved = IntegerFieldWasSet(row, (string) LedgerEntryEntity.ApprovedByStaffKey);
+			bool posted = IntegerFieldWasSet(row, (string) LedgerEntryEntity.PostedByStaffKey);
+
+			// Approving or posting is refused unless the submittal status is Approved.
+			if (submittedStatusKey != DBNull.Value)
+			{
+				if ((int)submittedStatusKey != (int)SubmittalStatus.Approved && (posted || approved))
+				{
+					string message;
+					var postedLedgerEntryType = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryType];
+					var culture = DataService.LanguageProvider.Language;
+					if (posted)
+					{
+						message = ServerStrings.LedgerEntryModule_PostError(culture).Format(EnumerationExtensions.GetDescription(culture, postedLedgerEntryType));
+					}
+					else
+					{
+						message = ServerStrings.LedgerEntryModule_ApproveError(culture).Format(EnumerationExtensions.GetDescription(culture, postedLedgerEntryType));
+					}
+
+					row.RowError = message;
+				}
+			}
+
+			return !row.HasErrors;
+		}
+
+		public override bool SecurityValidation(DataRow row)
+		{
+			// Types not listed below pass security validation with no checks.
+			var type = (LedgerEntryType)row.GetMostRecentValue(LedgerEntryEntity.LedgerEntryType);
+
+			switch (type)
+			{
+				case LedgerEntryType.Invoice:
+				{
+					return InvoiceSecurity.ValidateSecurity(row, Context, "entry_date", "digita_tax_point_date_override");
+				}
+				case LedgerEntryType.AdvanceAllocation:
+				case LedgerEntryType.AdvanceApplication:
+				case LedgerEntryType.CreditMemo:
+				case LedgerEntryType.DebitMemo:
+				case LedgerEntryType.ExpenseReimbursement:
+				case LedgerEntryType.ServiceChargeApply:
+				case LedgerEntryType.ServiceChargeRemove:
+				case LedgerEntryType.TimeReimbursement:
+				case LedgerEntryType.WriteOff:
+				case LedgerEntryType.Payment:
+				case LedgerEntryType.Adjustment:
+				{
+					return ReceiptSecurity.ValidateSecurity(row, Context);
+				}
+			}
+
+			return true;
+		}
+
+		/// <summary>
+		/// True only when the field goes from empty or zero to a positive key, so an already
+		/// approved entry that is saved again is not treated as newly approved.
+		/// </summary>
+		private static bool IntegerFieldWasSet(DataRow row, string fieldName)
+		{
+			var originalField = 0;
+			var currentField = 0;
+			
+			if (row.HasVersion(DataRowVersion.Original))
+			{
+				var originalValue = row[fieldName, DataRowVersion.Original];
+				if (originalValue != DBNull.Value)
+				{
+					originalField = (int) originalValue;
+				}
+			}
+
+			var currentValue = row[fieldName, DataRowVersion.Current];
+			if (currentValue != DBNull.Value)
+			{
+				currentField = (int) currentValue;
+			}
+
+			return originalField == 0 && currentField > 0;
+		}
+
+		/// <summary>
+		/// With receipt approval required, an approved non-invoice entry may only change its
+		/// approval and post fields, row_version and merge-rights columns.
+		/// </summary>
+		private void ValidateModifiedFieldsWhenApproved(DataRow row)
+		{
+			if (row.RowState == DataRowState.Modified)
+			{
+				var type = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryType];
+				if (type != LedgerEntryType.Invoice && Context.FirmSettings.RequireReceiptApproval)
+				{
+					var isApproved = !row.IsNull(LedgerEntryEntity.ApprovedByStaffKey);
+					if (isApproved)
+					{
+						// we're interested in only those that have been modified, so we can still allow other modifications to happen.
+						foreach (DataColumn column in row.Table.Columns)
+						{
+							if (column.ColumnName != LedgerEntryEntity.ApprovedDate &&
+								column.ColumnName != LedgerEntryEntity.PostedDate &&
+								column.ColumnName != LedgerEntryEntity.ApprovedByStaffKey &&
+								column.ColumnName != LedgerEntryEntity.PostedByStaffKey &&
+								column.ColumnName != "row_version" &&
+								!column.HasMergeRights() &&
+								row.IsModified(column.ColumnName))
+							{
+								row.SetColumnError(column, ServerStrings.LedgerEntryModule_ModifyApprovedValueError(DataService.LanguageProvider.Language));
+							}
+						}
+					}
+				}
+			}
+		}
+	}
+}

@@ -1,0 +1,31 @@
+using TelveTro.Common.DataService;
+using TelveTro.Common.Security;
+using TelveTro.PracticeSchema.Glossary;
+
+namespace TelveTro.PracticeSchema.Server.TableModules.TablePrivileges
+{
+	public class AccruableBenefitAllowanceByMonthTablePrivileges : BasicTablePrivilegesBase
+	{		
+		#region static stuff
+		/// <summary>
+		/// A single shared instance, built eagerly. The public constructor still allows other
+		/// instances.
+		/// </summary>
+		private static readonly AccruableBenefitAllowanceByMonthTablePrivileges instance = new AccruableBenefitAllowanceByMonthTablePrivileges();
+
+		public static AccruableBenefitAllowanceByMonthTablePrivileges Instance
+		{
+			get { return instance; }
+		}
+		#endregion static stuff
+		/// <summary>
+		/// Viewing requires CSP; adding, editing and deleting all require the activity edit
+		/// privilege.
+		/// </summary>
+		public AccruableBenefitAllowanceByMonthTablePrivileges()
+			: base(AccruableBenefitAllowanceByMonthEntity.Instance, Privileges.CSP, Privileges.CSP_Data_Activity_Edit, Privileges.CSP_Data_Activity_Edit, Privileges.CSP_Data_Activity_Edit)
+		{
+			
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace TelveTro.PracticeSchema.Server
+{
+    public sealed partial class SecurityService
+    {
+    }
+}
