@@ -12,6 +12,25 @@ namespace Galsatix
     [System.Runtime.InteropServices.ComImport()]
     public class OLEClientClass : OLEClient, IOLEClient
     {
+        [System.Runtime.InteropServices.DispId(33)]
+        public virtual extern string id
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [System.Runtime.InteropServices.DispId(34)]
+        public virtual extern int isOpen
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [System.Runtime.InteropServices.DispId(35)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        [System.Runtime.CompilerServices.SpecialName()]
+        public virtual extern int get_anyClientExists(string clientID);
+
 
         /// <summary>
         /// The DispIds must match the type library. Late-bound calls resolve by these numbers, so
@@ -228,6 +247,64 @@ namespace Galsatix
     [System.Runtime.InteropServices.ComImport()]
     public class OLEItemViewerClass : OLEItemViewer, IOLEItemViewer
     {
+        [System.Runtime.InteropServices.DispId(1)]
+        public virtual extern string objectVersion
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [System.Runtime.InteropServices.DispId(5)]
+        public virtual extern string documentName
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [System.Runtime.InteropServices.DispId(6)]
+        public virtual extern int numPages
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+        }
+
+        [System.Runtime.InteropServices.DispId(8)]
+        public virtual extern int curPageNum
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        [System.Runtime.InteropServices.DispId(9)]
+        public virtual extern string curPageItem
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        [System.Runtime.InteropServices.DispId(16)]
+        public virtual extern int zoom
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            set;
+        }
+
+        [System.Runtime.InteropServices.DispId(4)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        [System.Runtime.CompilerServices.SpecialName()]
+        public virtual extern object get_uiProperty(string propertyName);
+
+        [System.Runtime.InteropServices.DispId(4)]
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+        [System.Runtime.CompilerServices.SpecialName()]
+        public virtual extern void set_uiProperty(string propertyName, object value);
+
 
         [System.Runtime.InteropServices.DispId(2)]
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
@@ -293,6 +370,15 @@ namespace Galsatix
     }
 
     /// <summary>
+    /// The folder control's events interface, as its event sinks name it; the control raises no event the program handles.
+    /// </summary>
+    [System.Runtime.InteropServices.Guid("8D0C5B6E-3E41-4C7A-9B1F-2A6F1E0D9C31")]
+    [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
+    public interface IOleFolderControlEvents
+    {
+    }
+
+    /// <summary>
     /// This empty interface is declared as IDispatch-based. It lets the class below name its event
     /// interface without declaring any event members.
     /// </summary>
@@ -312,6 +398,15 @@ namespace Galsatix
     [System.Runtime.InteropServices.ClassInterface(System.Runtime.InteropServices.ClassInterfaceType.None)]
     public class OleFolderControlClass : OleFolderControl, IOleFolderControl, IOleFolderControlEvents_Event
     {
+        [System.Runtime.InteropServices.DispId(2)]
+        public virtual extern sbyte allowSingleSelectionOnly
+        {
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            get;
+            [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.InternalCall)]
+            set;
+        }
+
 
         /// <summary>
         /// PreserveSig keeps the native return value as declared. A failing call is not turned into
@@ -358,6 +453,16 @@ namespace Galsatix
     [System.Runtime.InteropServices.Guid("AACB96DB-0B74-11D7-B82D-00065BB2E993")]
     public interface IOLEClient
     {
+        [System.Runtime.InteropServices.DispId(33)]
+        string id { get; }
+
+        [System.Runtime.InteropServices.DispId(34)]
+        int isOpen { get; }
+
+        [System.Runtime.InteropServices.DispId(35)]
+        [System.Runtime.CompilerServices.SpecialName()]
+        int get_anyClientExists(string clientID);
+
 
         [System.Runtime.InteropServices.DispId(2)]
         [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.Struct)]
@@ -519,6 +624,32 @@ namespace Galsatix
     [System.Runtime.InteropServices.Guid("43722452-0134-11D7-B82D-00065BB2E993")]
     public interface IOLEItemViewer
     {
+        [System.Runtime.InteropServices.DispId(1)]
+        string objectVersion { get; }
+
+        [System.Runtime.InteropServices.DispId(5)]
+        string documentName { get; }
+
+        [System.Runtime.InteropServices.DispId(6)]
+        int numPages { get; }
+
+        [System.Runtime.InteropServices.DispId(8)]
+        int curPageNum { get; set; }
+
+        [System.Runtime.InteropServices.DispId(9)]
+        string curPageItem { get; set; }
+
+        [System.Runtime.InteropServices.DispId(16)]
+        int zoom { get; set; }
+
+        [System.Runtime.InteropServices.DispId(4)]
+        [System.Runtime.CompilerServices.SpecialName()]
+        object get_uiProperty(string propertyName);
+
+        [System.Runtime.InteropServices.DispId(4)]
+        [System.Runtime.CompilerServices.SpecialName()]
+        void set_uiProperty(string propertyName, object value);
+
 
         [System.Runtime.InteropServices.DispId(2)]
         int canShowItem(string itemID);
@@ -578,6 +709,9 @@ namespace Galsatix
     [System.Runtime.InteropServices.TypeLibType(((short)(4160)))]
     public interface IOleFolderControl
     {
+        [System.Runtime.InteropServices.DispId(2)]
+        sbyte allowSingleSelectionOnly { get; set; }
+
 
         [System.Runtime.InteropServices.DispId(1)]
         sbyte init();
