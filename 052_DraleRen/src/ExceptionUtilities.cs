@@ -10,7 +10,7 @@ namespace DraleRen
         /// Wraps any exception with the endpoint name in its message, keeping the HTTP status code
         /// when the cause is a failed response.
         /// </summary>
-        public static MelvaBexWebException ToMelvaBexWebException(this Exception ex, string endpointName)
+        public static MelvaBexWebException ToMelvaBexWebException(this Exception ex, string exceptionLogLabel)
         {
             if (ex == null)
             {
@@ -26,7 +26,7 @@ namespace DraleRen
             }
 
             // else create a new one
-            var msg = "Error in Endpoint '" + endpointName + "': " + ex.Message;
+            var msg = "Error in Endpoint '" + exceptionLogLabel + "': " + ex.Message;
             var httpEx = ex as UsefulHttpRequestException;
             if (httpEx != null)
             {

@@ -315,7 +315,7 @@ namespace CyvaVio.MobileCs.Common
                 // onRead moves the top-level cursors to each new top row so the child readers
                 // match it.
                 _implementation = new ExtendedDataReader(baseReader, childReaders, 
-                    onRead: () =>
+                    onNewRow: () =>
                         {
                             foreach (var cursor in _cursors.Values)
                                 cursor.NextParentRow(baseReader.CurrentRow);

@@ -29,5 +29,7 @@ namespace CyvaVio.Authenticator.Desktop.Enums
         AccountVerification,
         [Description("MFA done")]
         AccountVerificationDone,
+        [Description("MFA error")]
+        MFAError,
     };
 }

@@ -22,6 +22,10 @@ public enum LaunchReason
     [Description("AlternateIdentityRequired")]
     AlternateIdentity,
     [Description("MFAPrivilegeEscalation")]
-    MFAPrivilegeEscalation
+    MFAPrivilegeEscalation,
+    [Description("Unspecified")]
+    Unspecified,
+    [Description("NonExistent")]
+    NonExistent
 };
 }

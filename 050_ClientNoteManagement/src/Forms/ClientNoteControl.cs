@@ -1677,10 +1677,10 @@ namespace ClientNoteManagement.Forms {
         // Instead of telling FileCabinetCS about our format preferences, we'll just set it ourselves the way we want.
         if ("FileCabinet CS" == AppNameManager.AppNameFromPath(appPath)) {
           CultureInfo culture = (CultureInfo)Thread.CurrentThread.CurrentCulture.Clone();
-          culture.DateTimeFormat.ShortDatePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_lanrano_short_date_pattern;
-          culture.DateTimeFormat.LongDatePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_lanrano_long_date_pattern;
-          culture.DateTimeFormat.ShortTimePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_lanrano_short_time_pattern;
-          culture.DateTimeFormat.LongTimePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_lanrano_long_time_pattern;
+          culture.DateTimeFormat.ShortDatePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_drtax_short_date_pattern;
+          culture.DateTimeFormat.LongDatePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_drtax_long_date_pattern;
+          culture.DateTimeFormat.ShortTimePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_drtax_short_time_pattern;
+          culture.DateTimeFormat.LongTimePattern = global::ClientNoteManagement.Properties.Resources.clientnotecontrol_drtax_long_time_pattern;
           culture.DateTimeFormat.DateSeparator = "/";
           Thread.CurrentThread.CurrentCulture = culture;
         }

@@ -6,7 +6,7 @@ namespace DraleRen.DTOs.DocumentsServices.Enumerations
     /// Converts between product type names and ProjectProductTypes; the two maps must list the same
     /// four pairs to stay inverse.
     /// </summary>
-    public class ProjectProductTypesUtility
+    public static class ProjectProductTypesUtility
     {
         private const string taxString = "Tax";
         private const string dmsClientFolderString = "DMSClientFolder";
@@ -41,7 +41,7 @@ namespace DraleRen.DTOs.DocumentsServices.Enumerations
             };
         }
 
-        public static ProjectProductTypes GetProjectProductType(string itemType)
+        public static ProjectProductTypes GetProjectProductType(this string itemType)
         {
             if (_typeMap == null)
             {
