@@ -1,5 +1,4 @@
 using System.Globalization;
-using TelveTro.Common.Globalization;
 using JetBrains.Annotations;
 
 namespace TelveTro.Common

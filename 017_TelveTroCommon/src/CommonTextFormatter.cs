@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using TelveTro.Common.Branding;
 using JetBrains.Annotations;
 
 namespace TelveTro.Common

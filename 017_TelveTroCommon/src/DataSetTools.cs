@@ -14,6 +14,10 @@ namespace TelveTro.Common
 {
 	public static class DataSetTools
 	{
+		// Marks (as a column or an extended property of a changed table) changes that come from an import or a merge.
+		public const string IMPORT_IN_PROGRESS = "IMPORT_IN_PROGRESS";
+		public const string MERGE_IN_PROGRESS = "MERGE_IN_PROGRESS";
+
 		/// <summary>
 		/// Forces IgnoreLargeObjectHeapTest to true for as long as any instance is alive. Nested
 		/// instances are counted, and only the outermost one saves and later restores the value it

@@ -6,6 +6,8 @@ namespace TelveTro.Common {
     /// </summary>
     /// <example><c>Equals(str, comp)</c> becomes <c>StringOrdinal.Equals(str, comp)</c></example>
     public static class StringOrdinal {
+        public const char NonBreakingSpace = '\u00A0';
+
         /// <summary>
         /// Compare two strings with ordinal comparison.
         /// </summary>

@@ -40,7 +40,7 @@ public static class ContactTypeImage {
         }, {
             ContactType.Staff, LoadImage("SetupStaff")
         }, {
-            ContactType.Location, LoadImage("SetupOffices")
+            ContactType.Office, LoadImage("SetupOffices")
         }, {
             ContactType.Standalone, LoadImage("SetupStandaloneContact")
         }

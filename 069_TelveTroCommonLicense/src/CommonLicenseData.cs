@@ -210,7 +210,7 @@ namespace TelveTro.Common.License
             }
             return (unit == (int)CommonLicenseConstants.LicenseType.Unlimited
                 ? LicenseStrings.CommonLicenseData_UnitsUnlimited(LanguageGetter())
-                : Formatter.FormatInteger(unit, formatInfo: Formatter.CurrentCulture, localize: true));
+                : Formatter.FormatInteger(unit, Formatter.CurrentCulture));
         }
 
         private string LicenseTypeString(string productCode)

@@ -384,7 +384,7 @@ namespace TelveTro.Common.PrettyPrinting
             {
                 // Trailing spaces before a generated break are trimmed only from the last
                 // non-blank piece; literal newlines keep the text exactly as written.
-                foreach (var queuedText in texts.Reverse())
+                foreach (var queuedText in Enumerable.Reverse(texts))
                 {
                     queuedText.Text = queuedText.Text.TrimEnd(' ');
                     if (queuedText.Text.Length > 0)
