@@ -62,6 +62,11 @@ namespace TelveTro.Common
             throw new InvalidOperationException("Resource Manager must be registered before this method is called.");
         }
 
+        /// <summary>The forms without a language, as older callers use them, read the current UI culture's text.</summary>
+        public static string GetString(string name) => GetString(name, Formatter.CurrentUICulture);
+
+        public static string GetProductName() => GetProductName(Formatter.CurrentUICulture);
+
         public static string GetProductName(CultureInfo language)
         {
             return GetString("Product_Name", language);

@@ -311,6 +311,21 @@ public static class Formatter
     /// Formats the value as an integer with or without numeric group separators. Negative numbers only have one
     /// way of displaying.
     /// </summary>
+    /// <summary>
+    /// The forms without a provider, as older callers use them, format for <see cref="CurrentCulture"/>.
+    /// </summary>
+    public static string FormatInteger(this int value) => FormatInteger(value, CurrentCulture);
+
+    public static string FormatInteger(this int? value) => FormatInteger(value, CurrentCulture);
+
+    public static string FormatCurrency(this decimal value) => FormatCurrency(value, CurrentCulture);
+
+    public static string FormatCurrency(this decimal? value) => FormatCurrency(value, CurrentCulture);
+
+    public static string FormatCurrencyWithoutSymbol(this decimal value) => FormatCurrencyWithoutSymbol(value, CurrentCulture);
+
+    public static string FormatCurrencyWithoutSymbol(this decimal? value) => FormatCurrencyWithoutSymbol(value, CurrentCulture);
+
     public static string FormatInteger(this int value, [NotNull] IFormatProvider provider, bool useSeparators = true)
     {
         if (provider == null) throw new NullReferenceException(nameof(provider) + " was not provided");
