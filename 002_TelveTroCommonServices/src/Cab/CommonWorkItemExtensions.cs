@@ -13,7 +13,7 @@ namespace TelveTro.Common.Services.Cab
         /// <param name="workItem">Form for which the command to execute</param>
         /// <param name="commandName">Name of command to execute</param>
         /// <returns>True for command execution, else False</returns>
-        public static bool ExecuteCommand(WorkItem workItem, string commandName)
+        public static bool ExecuteCommand(this WorkItem workItem, string commandName)
         {
             if (!string.IsNullOrEmpty(commandName) && workItem != null && workItem.Commands.Contains(commandName))
             {

@@ -22,7 +22,7 @@ namespace TelveTro.Common.Model
 		/// Utility function to easily populate the <see cref="DataEventNullableArgs{T}"/> parameter
 		/// in the same method call as in creating the <see cref="EventHandler{T}"/>
 		/// </summary>
-		public static DataEventNullableArgs<T> MakeNullableEventArgs<T>(T v) where T: class
+		public static DataEventNullableArgs<T> MakeNullableEventArgs<T>(this T v) where T: class
 		{
 			// Unlike MakeEventArgs, the result's type name allows a null payload, as
 			// ItemDetailModel uses for an empty row.

@@ -158,7 +158,7 @@ namespace TelveTro.Common.Models
 
             // Clear raises no ItemDeleted through ListChanged, so it is raised here, once per
             // non-null item, before the items are gone.
-            if (_clearOptions == ModelListClearOptions.ClearOptions.FireEvent && itemDeleted != null)
+            if (_clearOptions == ModelListClearOptions.ClearOptions.FireItemDeleted && itemDeleted != null)
             {
                 foreach (ModelType item in Items)
                 {

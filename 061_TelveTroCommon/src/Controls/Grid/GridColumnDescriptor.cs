@@ -44,7 +44,7 @@ namespace TelveTro.Common.Controls.Grid
 					-1,
 					0,
 					"",
-					DataColumnDescriptorOptions.AllowZeroLength
+					DataColumnDescriptorOptions.None
 				)
 			)
 			{
@@ -81,7 +81,7 @@ namespace TelveTro.Common.Controls.Grid
 					-1,
 					0,
 					"",
-					DataColumnDescriptorOptions.AllowZeroLength
+					DataColumnDescriptorOptions.None
 				)
 			)
 			{
@@ -115,7 +115,7 @@ namespace TelveTro.Common.Controls.Grid
 					source.Scale,
 					source.Collation,
 					source.DefaultValue,
-					source.Options | DataColumnDescriptorOptions.AllowZeroLength
+					source.Options | DataColumnDescriptorOptions.None
 				)
 			)
 			{
@@ -147,7 +147,7 @@ namespace TelveTro.Common.Controls.Grid
 					source.Scale,
 					source.Collation,
 					source.DefaultValue,
-					source.Options | DataColumnDescriptorOptions.AllowZeroLength
+					source.Options | DataColumnDescriptorOptions.None
 				)
 			)
 			{

@@ -19,7 +19,7 @@ namespace TelveTro.Common.Controls.Grid
 				-1,
 				0,
 				"",
-				DataColumnDescriptorOptions.AllowZeroLength
+				DataColumnDescriptorOptions.None
 			)
 		)
 		{

@@ -11,7 +11,7 @@ using Microsoft.Practices.CompositeUI.EventBroker;
 using TelveTro.Common.Security;
 using TelveTro.Common.SetupView;
 using JetBrains.Annotations;
-using StringFormatter = TelveTro.Common.Controls.StringFormatter;
+using StringFormatter = TelveTro.Common.StringFormatter;
 using System.ComponentModel;
 
 namespace TelveTro.Common.Model.SetupView.AddEditDeleteControl
@@ -663,7 +663,7 @@ namespace TelveTro.Common.Model.SetupView.AddEditDeleteControl
       EventHandler<EditStateChangeEventArgs> stateFire = this.CabEditStateChange;
       if (stateFire != null)
       {
-        stateFire(this, new EditStateChangeEventArgs(PerpetualEditMode, EditStateChangeOptions.UpdateDirtyFlag, handleArgs.Data));
+        stateFire(this, new EditStateChangeEventArgs(PerpetualEditMode, EditStateChangeOptions.None, handleArgs.Data));
       }
     }
 
@@ -675,7 +675,7 @@ namespace TelveTro.Common.Model.SetupView.AddEditDeleteControl
       // Unchanged rows added but not yet saved are rejected first, so they are not sent with the
       // delete. Old errors are cleared so that only errors from this save are reported.
       DalUtilityMethods.PerformDataSetAction(_dataService, _uberDataSet,
-                                             DalUtilityMethods.DataSetActions.RejectUnchangedNotYetSavedRows, false);
+                                             DalUtilityMethods.DataSetActions.CancelEdit, false);
       DataSetTools.ClearErrors(_uberDataSet);
 
       if (_uberDataSet.HasChanges())

@@ -117,7 +117,7 @@ namespace TelveTro.Common.Model.SetupView.AddEditDeleteControl
                     // NewItem from the context.
                     DefaultAofText();
                 }
-                else if (OnTheFlyContext.OnTheFlyOperation == OnTheFlyOperations.Update && e.Data.Equals(OnTheFlyContext.KeyValue))
+                else if (OnTheFlyContext.OnTheFlyOperation == OnTheFlyOperations.Edit && e.Data.Equals(OnTheFlyContext.KeyValue))
                 {
                     EditItem();
                 }
@@ -198,7 +198,7 @@ namespace TelveTro.Common.Model.SetupView.AddEditDeleteControl
                     var tempRow = _uberDataSet.Tables[record.Table.TableName].Rows[i];
                     if ((int)tempRow[primaryKey] == (int)record[primaryKey])
                     {
-                        DalUtilityMethods.PerformDataSetAction(DataService, tempRow, DalUtilityMethods.DataSetActions.Delete, false);
+                        DalUtilityMethods.PerformDataSetAction(DataService, tempRow, DalUtilityMethods.DataSetActions.DeleteAllRows, false);
                         return true;
                     }
                 }
@@ -207,7 +207,7 @@ namespace TelveTro.Common.Model.SetupView.AddEditDeleteControl
             }
 
             recordDataSet = record.Table.DataSet;
-            DalUtilityMethods.PerformDataSetAction(DataService, record, DalUtilityMethods.DataSetActions.Delete, false);
+            DalUtilityMethods.PerformDataSetAction(DataService, record, DalUtilityMethods.DataSetActions.DeleteAllRows, false);
             // Merging brings the deleted state of the row back into the uber data set. This relies
             // on the row belonging to a data set other than the uber one.
             _uberDataSet.Merge(recordDataSet);

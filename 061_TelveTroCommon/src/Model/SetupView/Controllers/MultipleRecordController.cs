@@ -13,7 +13,7 @@ namespace TelveTro.Common.Model.SetupView.Controllers
     public class MultipleRecordController : RecordController
     {
         public MultipleRecordController(RecordControllerHelper recordControllerHelper)
-            : base(EditStateChangeOptions.ManageChangesByToolbar, recordControllerHelper)
+            : base(EditStateChangeOptions.DisableFields, recordControllerHelper)
         {
         }
     }

@@ -257,7 +257,7 @@ namespace TelveTro.Common.Model.SetupView.Controllers
         public void DataHasBeenLoaded(object e)
         {
             // Any mode other than Never is evaluated; WhenThereAreNoRecords is checked inside.
-            if (AutomaticAddMode != AutomaticAddMode.Never)
+            if (AutomaticAddMode != AutomaticAddMode.Off)
             {
                 InitiateAutomaticAddMode();
             }

@@ -249,9 +249,9 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
         {
             // Only an add that is underway attaches change tracking. Any other edit state detaches
             // the tracking from the current dataset.
-            WatchForUberDataSetChanges(this, new Tuple<bool?, DataSet>(e.Option == EditStateChangeOptions.AddUnderway, null).MakeNullableEventArgs());
+            WatchForUberDataSetChanges(this, new Tuple<bool?, DataSet>(e.Option == EditStateChangeOptions.EnableFields, null).MakeNullableEventArgs());
             // During page up/down the default button is left as it is.
-            if (e.Option == EditStateChangeOptions.AddUnderway && !e.HandlingPageUpDownFeature)
+            if (e.Option == EditStateChangeOptions.EnableFields && !e.HandlingPageUpDownFeature)
             {
                 DetermineNewDefaultButton();
             }
@@ -565,7 +565,7 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
                     {
                         CancelCurrentEdit();
                     }
-                    FireEditStateChange(EditStateChangeOptions.DoneEditing);
+                    FireEditStateChange(EditStateChangeOptions.DisableFields);
                     CabEnterCancelUndo?.Invoke(this, args);
                 }
                 if (!IsAdding || !causedByCancel)
@@ -730,7 +730,7 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
             if (OnSave(savePrompt, ref errorMessage))
             {
                 IsDirty = false;
-                FireEditStateChange(EditStateChangeOptions.DoneEditing);
+                FireEditStateChange(EditStateChangeOptions.DisableFields);
                 OnSaved(causeOfSave, addingItem);
                 return SaveResults.SaveSucceeded;
             }
@@ -811,7 +811,7 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
                 // cleared and refilled from it, so values changed by the save come back. If it has
                 // errors, the copy is merged over the existing rows so their row errors become
                 // visible.
-                DalUtilityMethods.PerformDataSetAction(_dataService, _uberDataSet, DalUtilityMethods.DataSetActions.Update, false);
+                DalUtilityMethods.PerformDataSetAction(_dataService, _uberDataSet, DalUtilityMethods.DataSetActions.EndEdit, false);
                 DataSet copy = _uberDataSet.Copy();
                 DatabaseSaveAction(_dataService, copy, PrimaryEntityInstance);
                 if (!copy.HasErrors)

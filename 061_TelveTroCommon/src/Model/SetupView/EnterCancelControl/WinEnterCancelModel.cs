@@ -121,7 +121,7 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
                 // nothing to save; a declined or failed save keeps it open.
                 SaveResults rslt = Save(SavePrompt.ShowConfirmationPrompt, CauseOfSave.DoneButtonClick);
 
-                if (rslt != SaveResults.SaveSucceeded && rslt != SaveResults.NothingToSave)
+                if (rslt != SaveResults.SaveSucceeded && rslt != SaveResults.NoChangesToSave)
                 {
                     // Don't proceed to close the form
                     return;

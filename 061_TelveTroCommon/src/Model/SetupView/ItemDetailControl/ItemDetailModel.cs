@@ -1,10 +1,8 @@
 using System;
 using System.Data;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.Resources;
 using TelveTro.Common.Controls.SetupView.AddEditDeleteControl;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Messaging;
 using TelveTro.Common.Model;
 using TelveTro.Common.Model.Controls;
 using TelveTro.Common.Models;
@@ -103,7 +101,7 @@ namespace TelveTro.Common.Model.SetupView.ItemDetailControl
 						// parameter to the stored procedure
 						if (IsDetailWorkItem)
 						{
-							DalUtilityMethods.PerformDataSetAction(_dataService, _uberDataSet, DalUtilityMethods.DataSetActions.LoadForeignKeys, true);
+							DalUtilityMethods.PerformDataSetAction(_dataService, _uberDataSet, DalUtilityMethods.DataSetActions.EndEdit, true);
 							workingUberDataSet = _uberDataSet.Copy();
 						}
 						else
@@ -258,7 +256,7 @@ namespace TelveTro.Common.Model.SetupView.ItemDetailControl
 			{
 				if (UpdateViewEnabledState != null)
 				{
-					UpdateViewEnabledState(e.Option == EditStateChangeOptions.Edit, e.HandlingPageUpDownFeature);
+					UpdateViewEnabledState(e.Option == EditStateChangeOptions.EnableFields, e.HandlingPageUpDownFeature);
 				}
 			}
 		}

@@ -10,7 +10,7 @@ namespace TelveTro.Common.Model.SetupView.TriadBaseClasses
 	/// Base for setup screen models: asks the work item for the item type name and forwards user
 	/// prompts to a subscriber.
 	/// </summary>
-	public class TriadModelBase : Models.Model
+	public class TriadModelBase : global::TelveTro.Common.Models.Model
 	{
 		#region Events
 
