@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
-using TelveTro.Common.DataAccess.SqlServer.StringsResources;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Reports.Formulas;
 using TelveTro.Common.Security;
@@ -113,7 +112,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             if (this.CommonFormulaEngine.UseCoalesceDefault && this._useCoalesceDefault && (this.GotDataColumnExpression() && this.DatabaseVariableAttribute != null))
             {
                 Func<CultureInfo, string> getCoalesceDefault = this.DatabaseVariableAttribute.GetCoalesceDefault;
-                string coalesceDefaultText = getCoalesceDefault != null ? getCoalesceDefault(((FormulaItemBase)this).LanguageInfo) : (string)null;
+                string coalesceDefaultText = getCoalesceDefault != null ? getCoalesceDefault(this.LanguageInfo) : (string)null;
                 if (!string.IsNullOrEmpty(coalesceDefaultText))
                     this._dataColumnExpression = StringFormatter.Format("coalesce({0}, {1})", this._dataColumnExpression, coalesceDefaultText);
             }
@@ -170,28 +169,28 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // Throws a cast exception if the text does not parse to a row variable; the temporary
             // formula text is disposed after use.
             using (TextWithFormulas twf = new TextWithFormulas(rowVariable, (FormatBase)new GeneralFormat(), engine))
-                return ((CommonRowVariable)CommonVariable.GetSingleParsedFormula(twf, ((FormulaItemBase)engine).LanguageInfo)).BuildChildTableLink();
+                return ((CommonRowVariable)CommonVariable.GetSingleParsedFormula(twf, engine.LanguageInfo)).BuildChildTableLink();
         }
 
         public static SqlDbType? GetDataType(string variable, FormulaEngine engine)
         {
             using (TextWithFormulas twf = new TextWithFormulas(variable, (FormatBase)new GeneralFormat(), engine))
             {
-                return (CommonVariable.GetSingleParsedFormulaSafely(twf, ((FormulaItemBase)engine).LanguageInfo) as CommonVariable)?.GetDataType();
+                return (CommonVariable.GetSingleParsedFormulaSafely(twf, engine.LanguageInfo) as CommonVariable)?.GetDataType();
             }
         }
 
         public static string GetDataColumnExpression(string variable, FormulaEngine engine)
         {
             using (TextWithFormulas twf = new TextWithFormulas(variable, (FormatBase)new GeneralFormat(), engine))
-                return ((CommonVariable)CommonVariable.GetSingleParsedFormula(twf, ((FormulaItemBase)engine).LanguageInfo)).DataColumnExpression;
+                return ((CommonVariable)CommonVariable.GetSingleParsedFormula(twf, engine.LanguageInfo)).DataColumnExpression;
         }
 
         internal static void GetDataColumnExpressionAndChildTableLink(string variable, FormulaEngine engine, out string dataColumnExpression, out ChildTableLink childTableLink)
         {
             using (TextWithFormulas twf = new TextWithFormulas(variable, (FormatBase)new GeneralFormat(), engine))
             {
-                CommonVariable singleParsedFormula = (CommonVariable)CommonVariable.GetSingleParsedFormula(twf, ((FormulaItemBase)engine).LanguageInfo);
+                CommonVariable singleParsedFormula = (CommonVariable)CommonVariable.GetSingleParsedFormula(twf, engine.LanguageInfo);
                 dataColumnExpression = singleParsedFormula.DataColumnExpression;
                 // A child table link exists only when the single parameter is a row variable;
                 // otherwise the out value is null.

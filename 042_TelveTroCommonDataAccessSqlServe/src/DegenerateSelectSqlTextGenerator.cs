@@ -79,7 +79,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             SymbolColumnBinding newColumnBinding = new SymbolColumnBinding(name, definition);
             // The new column goes to the front of the list, so the most recently added column
             // comes first in the SELECT list.
-            return (ExtensibleQuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator(definition.LastCorrelationNameSuffixUsed, this._columns.Prepend<SymbolColumnBinding>(newColumnBinding), this._wherePredicate);
+            return (ExtensibleQuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator(definition.LastCorrelationNameSuffixUsed, this._columns.Prepend(newColumnBinding), this._wherePredicate);
         }
 
         public override ExtensibleQuerySqlTextGenerator Drop(IEnumerable<Symbol> columns)

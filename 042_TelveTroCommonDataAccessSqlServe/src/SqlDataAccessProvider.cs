@@ -40,7 +40,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                                         [NotNull] ISchemaMetadata baseSchema,
                                         [NotNull] IEnumerable<Assembly> constraintAssemblies,
                                         [CanBeNull] ILanguageProvider language)
-            : this(connectionString, baseSchema, constraintAssemblies.LoadConstraintTestSchedulers().ToArray(), language)
+            : this(connectionString, baseSchema, SchemaMetadataExtensions.LoadConstraintTestSchedulers(constraintAssemblies).ToArray(), language)
         {
         }
 
@@ -764,7 +764,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 }
             }
 
-            if (key == null)
+            if ((object) key == null)
             {
                 throw new InvalidOperationException(DoNotTranslate.ErrorMessage_InternalErrorFilterAssumptions);
             }
@@ -898,7 +898,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     tableEnumerator.MoveNext();
                     var qe = tq.QueryExpression;
                     // An empty query leaves its table created but with no rows.
-                    if (qe.IsEmptyQuery())
+                    if (ExpressionTools.IsEmptyQuery(qe))
                         continue;
 
                     tableEnumerator.Current.Insert(qe, tq.Order);
@@ -1106,16 +1106,16 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 }
             }
 
-            var quotedTableName = tempTableName.ToQuotedSqlIdentifier();
+            var quotedTableName = SqlCompiler.ToQuotedSqlIdentifier(tempTableName);
 
             var sbCreate = new StringBuilder();
             sbCreate.Append("CREATE TABLE dbo.");
             sbCreate.Append(quotedTableName);
             sbCreate.Append("\r\n(\r\n  ");
 
-            if (identity != null)
+            if ((object) identity != null)
             {
-                sbCreate.Append(identity.Name.ToQuotedSqlIdentifier());
+                sbCreate.Append(SqlCompiler.ToQuotedSqlIdentifier(identity.Name));
                 sbCreate.Append("  int IDENTITY,\r\n  ");
             }
 
@@ -1125,7 +1125,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // for a column the query does not produce throws a KeyNotFoundException.
             foreach (var kvp in collations)
             {
-                heading[kvp.Key] = new CommonScalarType(heading[kvp.Key], collationName: kvp.Value);
+                heading[kvp.Key] = new CommonScalarType(heading[kvp.Key], collation: kvp.Value);
             }
             if (primaryKey != null)
             {
@@ -1136,7 +1136,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     {
                         // Primary key columns are forced to be non-nullable because SQL Server
                         // rejects a primary key on nullable columns.
-                        heading[colSymbol] = new CommonScalarType(column, isNullable: false);
+                        heading[colSymbol] = new CommonScalarType(column, allowsNull: false);
                     }
                 }
             }
@@ -1174,7 +1174,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 else
                 {
                     sbCreate.Append(" CONSTRAINT ");
-                    sbCreate.Append(("DF_" + tempTableName + "__" + name.Name).ToQuotedSqlIdentifier());
+                    sbCreate.Append(SqlCompiler.ToQuotedSqlIdentifier("DF_" + tempTableName + "__" + name.Name));
                     sbCreate.Append(" DEFAULT ");
                     sbCreate.Append(subscript);
                 }
@@ -1187,9 +1187,9 @@ namespace TelveTro.Common.DataAccess.SqlServer
             if (primaryKey != null && Options.TsqlPreserveTemporaryTablePrimaryKeyOnReplace)
             {
                 sbCreate.Append(",\r\n  CONSTRAINT ");
-                sbCreate.Append(MakeIndexName("PK_", tempTableName, primaryKey.Select(k => k.Name)).ToQuotedSqlIdentifier());
+                sbCreate.Append(SqlCompiler.ToQuotedSqlIdentifier(MakeIndexName("PK_", tempTableName, primaryKey.Select(k => k.Name))));
                 sbCreate.AppendFormat(" PRIMARY KEY {0} (", primaryKeyClustering);
-                sbCreate.Append(StringTools.ToSeparatedList(primaryKey, ", ", s => s.Name.ToQuotedSqlIdentifier()));
+                sbCreate.Append(StringTools.ToSeparatedList(primaryKey, ", ", s => SqlCompiler.ToQuotedSqlIdentifier(s.Name)));
                 sbCreate.Append(")");
             }
             sbCreate.Append("\r\n);\r\n");
@@ -1207,7 +1207,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     Name = MakeIndexName(namePrefix, tempTableName, key.Columns.Select(c => c.Name)),
                     Definition = InvariantCulture.Format(" {0} ({1})",
                                                          keyDefinition,
-                                                         StringTools.ToSeparatedList(key.Columns.Select(c => c.Name), ", ", c => c.ToQuotedSqlIdentifier()))
+                                                         StringTools.ToSeparatedList(key.Columns.Select(c => c.Name), ", ", c => SqlCompiler.ToQuotedSqlIdentifier(c)))
                 };
             }).ToList();
 
@@ -1235,7 +1235,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             foreach (var grouping in indexedGroupings)
             {
                 var indexName = MakeIndexName("IX_", tempTableName, grouping.Select(field => field.Name));
-                var indexColumns = StringTools.ToSeparatedList(grouping, ", ", field => field.Name.ToQuotedSqlIdentifier());
+                var indexColumns = StringTools.ToSeparatedList(grouping, ", ", field => SqlCompiler.ToQuotedSqlIdentifier(field.Name));
 
                 sbWorkQueue.Append("CREATE NONCLUSTERED INDEX ");
                 // MakeIndexName already returns a quoted name, so it is appended here without
@@ -1265,27 +1265,27 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
             // Describe the new table in the schema metadata
             var columnDescriptors = new List<ColumnDescriptor>();
-            if (identity != null)
+            if ((object) identity != null)
             {
-                columnDescriptors.Add(new ColumnDescriptor(identity.Name, ColumnValueOnAdd.Identity, CommonScalarType.Integer, true, null, null));
+                columnDescriptors.Add(new ColumnDescriptor(identity.Name, ColumnValueOnAdd.Disallowed, CommonScalarType.Integer, true, null, null));
             }
 
             foreach (var columnName in heading.Keys)
             {
-                var valueOnAdd = ColumnValueOnAdd.Provided;
+                var valueOnAdd = ColumnValueOnAdd.Optional;
                 Expression tempDefault;
                 // A default stored in the descriptor leaves the column as Provided. Only literal
                 // defaults, which the database supplies through a constraint, are marked as
                 // Default.
                 if (!tempDefaults.TryGetValue(columnName.Name, out tempDefault) && defaults.ContainsKey(columnName))
-                    valueOnAdd = ColumnValueOnAdd.Default;
+                    valueOnAdd = ColumnValueOnAdd.Optional;
 
                 columnDescriptors.Add(new ColumnDescriptor(columnName.Name, valueOnAdd, heading[columnName], false, tempDefault, null));
             }
 
             // The descriptor must be registered before the entity is built, because
             // CreateTemporaryTableEntity reads it back through SchemaMetadata.
-            var tableDescriptor = new TableDescriptor(tempTableName, TableType.Temporary, columnDescriptors, indexes, identity == null ? null : identity.Name, null);
+            var tableDescriptor = new TableDescriptor(tempTableName, TableType.Temporary, columnDescriptors, indexes, (object) identity == null ? null : identity.Name, null);
             _metadataCache.SchemaMetadata.AddTableDescriptor(tableDescriptor);
 
             var entity = GetTemporaryTableEntity(cmd.Transaction, tempTableName);
@@ -1317,7 +1317,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             if (sb.Length > MAX_IDENTIFIER_LENGTH)
                 sb.Length = MAX_IDENTIFIER_LENGTH;
 
-            return sb.ToString().ToQuotedSqlIdentifier();
+            return SqlCompiler.ToQuotedSqlIdentifier(sb.ToString());
         }
 
         internal static IDictionary<Symbol, CommonScalarType> SchemaTableToHeading(DataTable schemaTable)
@@ -1390,7 +1390,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         /// </summary>
         internal void UnregisterTemporaryTable(SqlTemporaryTable table)
         {
-            if (table == null)
+            if ((object) table == null)
                 throw new ArgumentNullException("table");
 
             // Attempt to remove the table and its descriptor.
@@ -1792,18 +1792,19 @@ namespace TelveTro.Common.DataAccess.SqlServer
         private DataSet RunAdHocQuery(DbTransaction transaction, CommonFormulaEngine engine, FieldFormulasCollection fieldFormulas, string whereClause, DataSet dataSet, string tableName, TempTableBuildLevel buildLevel)
         {
             var trace = new TimingTrace();
-            trace.Begin("BuildAdHocQuery()");
+            trace.Begin("BuildAdHocQuery()", TimingTrace.ShowTrace);
 
             var queryText = QueryBuildingTools.BuildAdHocQuery(transaction, engine, fieldFormulas, whereClause, buildLevel);
             trace.End();
 
-            trace.Begin("RunAdHocQuery()");
+            trace.Begin("RunAdHocQuery()", TimingTrace.ShowTrace);
 
             // Create the command
             using (var cmd = CreateCommand(CommandType.Text, queryText))
             {
                 cmd.Connection = transaction.Connection;
                 cmd.Transaction = transaction;
+                QueryBuildingTools.AddQueryParameters(cmd, engine);
 
                 // Create the adapter
                 var adapter = CreateAdapter();
@@ -1811,7 +1812,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 adapter.SelectCommand = cmd;
 
                 var tablesTrace = new TimingTrace();
-                tablesTrace.Begin("configure table");
+                tablesTrace.Begin("configure table", TimingTrace.ShowTrace);
 
                 // Get and set tableName
                 DataTable stringishTable = null;
@@ -1836,7 +1837,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
                     engine.AddDataColumnsToTable(singleView);
 
-                    foreach (var formula in fieldFormulas)
+                    foreach (FieldFormula formula in fieldFormulas)
                     {
                         if (!singleView.Columns.Contains(formula.FieldName))
                         {
@@ -1853,7 +1854,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 }
                 tablesTrace.End();
 
-                tablesTrace.Begin("access database");
+                tablesTrace.Begin("access database", TimingTrace.ShowTrace);
                 try
                 {
                     var stopwatch = Stopwatch.StartNew();

@@ -32,16 +32,16 @@ namespace TelveTro.Common.DataAccess.SqlServer {
         using (var stringWriter = new StringWriter()) {
           using (PrettyTextWriter pp = PrettyPrinter.LogicalBlock(stringWriter, dispatchTable:SqlCompiler.DispatchTable) ) {
             WriteTableVariableDefinition(batchName, pp, inferredType);
-            pp.WriteNewline() ;
+            pp.WriteNewline(NewlineKind.Linear) ;
             pp.Write("INSERT INTO ") ;
             pp.Write(batchName) ;
             // Target columns are listed in sorted order, which must match the order of the select
             // produced by DropAllBut above.
-            PrettyPrinter.LinearSequence(pp, initialValueGenerator.ColumnNames.OrderBy(x => x), forceParens:true, sep:", ") ;
-            pp.WriteNewline() ;
+            PrettyPrinter.LinearSequence(pp, initialValueGenerator.ColumnNames.OrderBy(x => x), withParentheses: true, separator: ", ") ;
+            pp.WriteNewline(NewlineKind.Linear) ;
             pp.Write(sqlValues) ;
             pp.Write("; ") ;
-            pp.WriteNewline() ;
+            pp.WriteNewline(NewlineKind.Linear) ;
           }
           // A constant initializer is emitted as a per-batch temporary; any other initializer is
           // marked significant so that it is kept with the batch.
@@ -98,7 +98,7 @@ namespace TelveTro.Common.DataAccess.SqlServer {
       var orderByClause = SqlCompiler.MakeSqlOrderByClause(
        args.Select(x => SqlCompiler.CompileSortSpecificationArg(Symbols.Insert, "sortSpecification", x, orderByContext))) ;
 
-      var queryText = projectedInsertSource.DropAllBut(columnsToInsert).GetQueryText(derivingBindings: false) ;
+      var queryText = projectedInsertSource.DropAllBut(columnsToInsert).GetQueryText(false) ;
 
       var insertColumnarStatement =
         InvariantCulture.Format(
@@ -180,7 +180,7 @@ namespace TelveTro.Common.DataAccess.SqlServer {
           ) ;
         }
         resultScript = resultScript.AppendQuery(
-          InvariantCulture.Format("{0};{1}", queryGenerator.GetQueryText(derivingBindings: false), SQL_NEW_LINE),
+          InvariantCulture.Format("{0};{1}", queryGenerator.GetQueryText(false), SQL_NEW_LINE),
           queryGenerator.ReferencedBindings) ;
       }
 
@@ -255,11 +255,11 @@ namespace TelveTro.Common.DataAccess.SqlServer {
         // NoChange; columns with any other ValueOnAdd are left for the server to fill.
         if (source.ColumnNames.FirstOrDefault(x => {
           return x.Name == nameString ;
-        }) == null && column.ValueOnAdd == ColumnValueOnAdd.NoChange 
+        }) == null && column.ValueOnAdd == ColumnValueOnAdd.Required 
         ) {
           // A missing column with no default expression cannot be filled, so the insert is
           // rejected here rather than failing at run time.
-          if (column.DefaultExpression == null) {
+          if ((object) column.DefaultExpression == null) {
             throw new InvalidOperationException(InvariantCulture.Format(
               DoNotTranslate.ErrorFormat_SourceDoesNotProvideValues,
               table.TableDescriptor.Name,

@@ -97,7 +97,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 pw.Write("DECLARE ");
                 pw.Write(variableName);
                 pw.Write(" TABLE ");
-                pw.Indent(IndentationKind.Constant, 0);
+                pw.Indent(IndentationKind.Block, 0);
                 using (var ppw = pw.LogicalBlock(null, "(", null, ")"))
                 {
                     // T-SQL does not allow a table variable with no columns, so a heading-less
@@ -121,7 +121,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                                 if (p2W.CheckSequenceExhausted())
                                     break;
                                 p2W.Write(", ");
-                                p2W.WriteNewline(NewlineKind.Convenience);
+                                p2W.WriteNewline(NewlineKind.Fill);
                             }
                         if ((tableType.Keys != null) && tableType.Keys.Any())
                         {
@@ -175,7 +175,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // is unknown; symbols take the heading of their bound table type, or null when the
             // symbol is not bound to a table.
             var tableReference = atom as TableReference;
-            if (tableReference != null)
+            if ((object) tableReference != null)
             {
                 TableDescriptor tableDescriptor;
                 if (
@@ -260,8 +260,8 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 return directTable.TableDescriptor; // We can produce clean numbering, keys, foreign keys, etc.
             // Derived tables take their columns from the inferred table type, and the full column
             // list serves as their only key.
-            var columns = context.InferTableType(table).Heading.Select(pair => new ColumnDescriptor(pair.Key.Name, ColumnValueOnAdd.None, pair.Value));
-            return new TableDescriptor(sqlName, TableType.Derived, columns,
+            var columns = context.InferTableType(table).Heading.Select(pair => new ColumnDescriptor(pair.Key.Name, ColumnValueOnAdd.Optional, pair.Value));
+            return new TableDescriptor(sqlName, TableType.View, columns,
                                        new[] {table.ColumnNames.Select(x => x.Name).ToArray()},
                                        null, null);
         }

@@ -9,8 +9,6 @@ using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataAccess.Server.ExpressionPatterns;
 using TelveTro.Common.DataAccess.Server.SqlCompiler;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.Schema;
-using TelveTro.Common.DataService.Sql;
 using TelveTro.Common.Reports.Formulas;
 
 namespace TelveTro.Common.DataAccess.SqlServer
@@ -39,7 +37,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 			Expression subtrahendArg = new Expression(SqlCompiler.PopArg(Symbols.Except, "subtrahend", ref argExprs));
 			SqlCompiler.RequireEmptyArgList(Symbols.Except, argExprs);
 			
-			FieldReference[] subtrahendNames = subtrahendArg.GetQueryColumnNames(fastString).ToArray();
+			FieldReference[] subtrahendNames = ExpressionTools.GetQueryColumnNames(subtrahendArg, fastString).ToArray();
 			// Every subtrahend column must exist in the minuend, because each one is matched
 			// against the minuend column of the same name below. Extra minuend columns are allowed
 			// and take no part in the comparison.

@@ -7,7 +7,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
     /// <summary>
     /// The script compiler for the sql data access.
     /// </summary>
-    internal sealed class SqlDataAccessScriptCompiler
+    internal sealed partial class SqlDataAccessScriptCompiler
     {
         /// <summary>
         /// Shift order expressions that are not symbols into temporary fields, apply the quota operation and drop those fields again.

@@ -7,8 +7,6 @@ using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataAccess.Server.SqlCompiler;
 using TelveTro.Common.DataService;
 using JetBrains.Annotations;
-using TelveTro.Common.Logging;
-using TelveTro.Common.Text;
 
 namespace TelveTro.Common.DataAccess.SqlServer
 {

@@ -123,7 +123,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // on, per compiled script.
             Func<Symbol> generateSym = () =>
             {
-                var name = Symbol.Generate("P{0}", varyingParameterNumber);
+                var name = Symbol.CreateUninterned(InvariantCulture.Format("P{0}", varyingParameterNumber));
                 varyingParameterNumber += 1;
                 return name;
             };
@@ -132,7 +132,8 @@ namespace TelveTro.Common.DataAccess.SqlServer
             var literalParameterizer = new LiteralParameterizer(options.AutomaticallyParameterizeExpressionQueries,
                                                                 (obj, scalar) =>
                 {
-                    var sym = generateSym();
+                    var sym = AllocateSymbolForLiteral(obj, scalar, generateSym);
+                    if ((object) sym == null) return null;
                     SingleList acons = SingleList.Make(sym, obj);
                     parameterizedLiteralDefinitions = SingleList.Prepend(acons, parameterizedLiteralDefinitions);
                     return sym;
@@ -147,7 +148,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // literal parameterization runs last so that it sees the final expression shape.
             expression = expressionRewritingRules.MaybeRewriteExpressionRepeatedly(expression);
 
-            expression = new SubQueryMover(GetFreeSymbolsPreserveHintObjects).MaybeRewriteExpression(expression);
+            expression = new SubQueryMover(atom => AtomColumns(atom, _accessProvider, (SymbolValueContext) parameterContext)).MaybeRewriteExpression(expression);
 
             expression = literalParameterizer.MaybeRewriteExpression(expression);
 
@@ -227,7 +228,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
             switch (_accessProvider.Options.TsqlTableArgumentRepresentation)
             {
-                case CommonDalOptions.TsqlTableRepresentation.XmlWithXmlPrepareDoc:
+                case CommonDalOptions.TsqlTableRepresentation.XmlWithXmlPrepareDocument:
                     return new TSqlBinding.XmlTableParameterWithXmlPrepareDocBinding(name,
                                                                                      paramName,
                                                                                      tableType,
@@ -237,7 +238,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                                                                               paramName,
                                                                               tableType,
                                                                               true);
-                case CommonDalOptions.TsqlTableRepresentation.VariableLengthRecordsDynamicSql:
+                case CommonDalOptions.TsqlTableRepresentation.TableValueConstructor:
                     return new TSqlBinding.DynamicSqlParameterTableBinding(name,
                                                                            paramName,
                                                                            tableType,

@@ -12,11 +12,7 @@ using TelveTro.Common.Collections;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataAccess.Server.SqlCompiler;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Diagnostics;
-using TelveTro.Common.Linq;
 using TelveTro.Common.Reflection;
-using TelveTro.Common.Textic;
-using static TelveTro.Common.Diagnostics.Diagnostic;
 
 namespace TelveTro.Common.DataAccess.SqlServer
 {

@@ -9,7 +9,6 @@ using System.IO;
 using System.Linq;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataService;
-using TelveTro.Common.IO;
 using TelveTro.Common.Log;
 using TelveTro.Common.PrettyPrinting;
 using TelveTro.Common.Security;
@@ -657,7 +656,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 // rejected instead of relocated.
                 throw new DataServiceAdministrationException
                 {
-                  Kind = DataServiceAdministrationExceptionKind.NotSupported
+                  Kind = DataServiceAdministrationExceptionKind.UnsupportedFileTypes
                 };
             }
 
@@ -672,7 +671,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
       {
         throw new DataServiceAdministrationException
         {
-          Kind = DataServiceAdministrationExceptionKind.DatabaseBackupMissingData
+          Kind = DataServiceAdministrationExceptionKind.NoDataFile
         };
       }
 
@@ -680,7 +679,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
       {
         throw new DataServiceAdministrationException
         {
-          Kind = DataServiceAdministrationExceptionKind.DatabaseBackupMissingLog
+          Kind = DataServiceAdministrationExceptionKind.NoLogFile
         };
       }
 
@@ -689,7 +688,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         using (PrettyTextWriter sqlWriter = PrettyPrinter.LogicalBlock(builder, null, 0, null, null, ";", null, null, null, null, null, null, null, 132))
         {
           sqlWriter.Write(@"RESTORE DATABASE @catalog_name ");
-          sqlWriter.WriteNewline(NewlineKind.Unconditional);
+          sqlWriter.WriteNewline(NewlineKind.Mandatory);
           sqlWriter.Write(@"FROM DISK = @backup_file_name ");
           sqlWriter.WriteNewline(NewlineKind.Fill);
           sqlWriter.Write("WITH ");

@@ -101,7 +101,7 @@ namespace TelveTro.Common.DataAccess.SqlServer {
                 return asQuery.First is Symbol && Symbols.QueryProducingOperators.Contains((Symbol)asQuery.First);
             }
             TableReference dereference = form as TableReference;
-            if (dereference != null) { return true; }
+            if ((object) dereference != null) { return true; }
             DataTable literal = form as DataTable;
             if (literal != null) { return true; }
             Symbol asName = form as Symbol;

@@ -15,7 +15,6 @@ namespace TelveTro.Common.DataAccess.SqlServer
     using TelveTro.Common.DataAccess.Server.SqlCompiler;
     using TelveTro.Common.DataService;
     using TelveTro.Common.PrettyPrinting;
-    using TelveTro.Common.ReportWriters;
     using JetBrains.Annotations;
 
     /// <summary>
@@ -60,9 +59,9 @@ namespace TelveTro.Common.DataAccess.SqlServer
                               select col.Name
                       : Enumerable.Empty<IList<string>>();
             return new TableDescriptor(sqlName,
-                TableType.GlobalTemporary,
+                TableType.Temporary,
                 from c in tableType.Heading select new ColumnDescriptor(c.Key.Name, ColumnValueOnAdd.Required, c.Value),
-                keys);
+                keys, null, null);
         }
 
         [UsedImplicitly]
@@ -377,7 +376,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     using (var fragment = writer.LogicalBlock(null, 0, null, null, null, null, null, null, null, null, null, null, null, null, null, SqlCompiler.DispatchTable))
                     {
                         SqlDataAccessScriptCompiler.WriteTableVariableDefinition(this._tableVariableName, fragment, this._tableType);
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
                         // This step has to come first. It parses the XML parameter into a document
                         // and stores its handle in @_xml_handle, and OPENXML below reads through
                         // that handle.
@@ -386,7 +385,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                         fragment.Write(" OUTPUT, ");
                         fragment.Write(this.BatchVariableName);
                         fragment.Write("; ");
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
 
                         // Assign no default values; let NULL get automatically assigned as necessary.
                         // Doing the above requires information otherwise thrown away (it is not necessary to retain it to just pass a table!), but without specifying columns
@@ -397,7 +396,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                         fragment.Write(this._tableVariableName);
                         fragment.Write(" ");
                         fragment.LinearSequence(explicitValueColumns, true, ", ");
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
 
                         fragment.Write("SELECT ");
                         if (this._tableType.Heading.Any())
@@ -410,11 +409,11 @@ namespace TelveTro.Common.DataAccess.SqlServer
                             // row is inserted for each "DT" element.
                             fragment.Write("1 AS _IDC_");
                         }
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
 
                         WriteOpenXmlStatement(fragment, _xmlHandleBinding.BatchVariableName, this._tableType);
                         fragment.Write("; ");
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
 
                         // Removing the document after the INSERT frees the parsed document. The
                         // handle variable is then free to be reused by the next table argument in
@@ -422,14 +421,13 @@ namespace TelveTro.Common.DataAccess.SqlServer
                         fragment.Write("EXEC sp_xml_removedocument ");
                         fragment.Write(_xmlHandleBinding.BatchVariableName);
                         fragment.Write("; ");
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
                     }
 
                     sqlScript = sqlScript.DefinePerBatchTemporaryVariable(
                         this._tableVariableBinding,
                         writer.ToString(),
-                        this,
-                        _xmlHandleBinding);
+                        new ISymbolValueBinding[] { this, _xmlHandleBinding });
                 }
 
                 return sqlScript;
@@ -442,14 +440,14 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 // Flag 1 selects attribute-centric mapping, which matches the attribute-mapped
                 // columns written by DataTableToXmlString.
                 writer.Write(", '/DocumentElement/DT', 1)");
-                writer.WriteNewline();
+                writer.WriteNewline(NewlineKind.Linear);
                 using (var columns = writer.LogicalBlock(tableType.Heading.Any() ? tableType.Heading : _dummyHeading, "WITH (", null, ")"))
                 {
                     // Pop runs before the exhaustion check, so the sequence must hold at least one
                     // item. The dummy heading guarantees that.
                     for (;;)
                     {
-                        var item = columns.Pop();
+                        var item = (KeyValuePair<Symbol, CommonScalarType>) columns.Pop();
                         writer.Write(item.Key);
                         writer.Write(" ");
                         writer.Write(SqlDataAccessScriptCompiler.CommonDataTypeToSqlTypeNameString(item.Value));
@@ -478,7 +476,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             {
                 // Only a user-defined table type can back a table-valued parameter, so any other
                 // descriptor kind is rejected before anything is built.
-                if (tableTypeDescriptor.Type != TableType.UserDefinedType)
+                if (tableTypeDescriptor.Type != TableType.NamedType)
                 {
                     throw new ArgumentOutOfRangeException("tableTypeDescriptor");
                 }
@@ -498,7 +496,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 // This produces, for each match, text of the form "v.[typeColumn] AS
                 // [headingName]". The script then sees heading names, whatever the table type
                 // calls its columns.
-                string columns = string.Join(", ", columnMatches.Select(c => InvariantCulture.Format("v.{0} AS {1}", c.Value.ToQuotedSqlIdentifier(), c.Key.Name.ToQuotedSqlIdentifier())));
+                string columns = string.Join(", ", columnMatches.Select(c => InvariantCulture.Format("v.{0} AS {1}", SqlCompiler.ToQuotedSqlIdentifier(c.Value), SqlCompiler.ToQuotedSqlIdentifier(c.Key.Name))));
                 var queryGenerator = new QueryRefSqlTextGenerator(
                     0,
                     new[] { this },
@@ -616,7 +614,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     using (var fragment = writer.LogicalBlock(null, 0, null, null, null, null, null, null, null, null, null, null, null, null, null, SqlCompiler.DispatchTable))
                     {
                         SqlDataAccessScriptCompiler.WriteTableVariableDefinition(this._tableVariableName, fragment, this._tableType);
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
                         // INSERT ... EXEC needs the table variable's columns to match the column
                         // count and order of the generated query.
                         fragment.Write("INSERT INTO ");
@@ -625,14 +623,13 @@ namespace TelveTro.Common.DataAccess.SqlServer
                         fragment.Write("EXEC sp_executesql ");
                         fragment.Write(this.BatchVariableName);
                         fragment.Write("; ");
-                        fragment.WriteNewline();
+                        fragment.WriteNewline(NewlineKind.Linear);
                     }
 
                     sqlScript = sqlScript.DefinePerBatchTemporaryVariable(
                         this._tableVariableBinding,
                         writer.ToString(),
-                        this,
-                        _xmlHandleBinding);
+                        new ISymbolValueBinding[] { this, _xmlHandleBinding });
                 }
 
                 return sqlScript;

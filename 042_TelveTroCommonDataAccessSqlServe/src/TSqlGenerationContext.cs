@@ -36,12 +36,11 @@ namespace TelveTro.Common.DataAccess.SqlServer
             if((dateTimeForm = form as DateTime?) != null) {
                 var sqlText = DateTimeAsSqlServerSql(dateTimeForm.Value);
                 result = new Server.SqlCompiler.ScalarSqlTextGenerator(
-                    referenceBirthTime: 0,
-                    scalarText: sqlText,
-                    commonScalarType: new CommonScalarType(typeof(DateTime)),
-                    bindingSources: null,
-                    requiresParentheses: false,
-                    shouldDocument: true);
+                    lastCorrelationNameSuffixUsed: 0,
+                    text: sqlText,
+                    type: new CommonScalarType(typeof(DateTime)),
+                    referencedBindings: null,
+                    isConstantExpression: true);
                 return true;
             }
             if((byteArrayForm = form as byte[]) != null) { 
@@ -52,23 +51,22 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     // Invariant culture keeps the hex digits independent of the thread culture.
                     sqlLiteralString.AppendFormat(System.Globalization.CultureInfo.InvariantCulture, "{0:x2}", b);
                 }
-                result = new Server.SqlCompiler.ScalarSqlTextGenerator(0, sqlLiteralString.ToString(), new CommonScalarType(typeof(byte[])), null, requiresParentheses: false, shouldDocument: true);
+                result = new Server.SqlCompiler.ScalarSqlTextGenerator(0, sqlLiteralString.ToString(), new CommonScalarType(typeof(byte[])), null, isConstantExpression: true);
                 return true;
             }
             if ((guidForm = form as Guid?) != null) {
                 // The Guid is wrapped in single quotes so SQL Server converts the string form.
-                result = new Server.SqlCompiler.ScalarSqlTextGenerator(0, InvariantCulture.Format("'{0}'", guidForm), new CommonScalarType(typeof(Guid)), null, requiresParentheses: false, shouldDocument: true);
+                result = new Server.SqlCompiler.ScalarSqlTextGenerator(0, InvariantCulture.Format("'{0}'", guidForm), new CommonScalarType(typeof(Guid)), null, isConstantExpression: true);
                 return true;
             }
             if ((boolForm = form as bool?) != null) {
                 var value = (bool)form;
                 result = new Server.SqlCompiler.ScalarSqlTextGenerator(
-                    referenceBirthTime: 0,
-                    scalarText: value ? "CONVERT(bit, 'TRUE')" : "CONVERT(bit, 'FALSE')",
-                    commonScalarType: new CommonScalarType(typeof(bool)),
-                    bindingSources: null,
-                    requiresParentheses: false,
-                    shouldDocument: true);
+                    lastCorrelationNameSuffixUsed: 0,
+                    text: value ? "CONVERT(bit, 'TRUE')" : "CONVERT(bit, 'FALSE')",
+                    type: new CommonScalarType(typeof(bool)),
+                    referencedBindings: null,
+                    isConstantExpression: true);
                 return true;
             }
             result = null;

@@ -37,7 +37,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         {
             result = null;
             TableReference tableRef;
-            if((tableRef = form as TableReference) != null) {
+            if((object)(tableRef = form as TableReference) != null) {
                 // Table references become dbo-qualified quoted identifiers, so every table is
                 // assumed to be in the dbo schema.
                 TableDescriptor tableDesc = _accessProvider.GetTableDescriptor(tableRef);
@@ -48,7 +48,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 return true;
             }
             QueryReference queryRef;
-            if((queryRef = form as QueryReference) != null) {
+            if((object)(queryRef = form as QueryReference) != null) {
                 // Each query reference opens a connection to read its result schema during
                 // compilation.
                 var commonQueryType = DetermineQueryType(_accessProvider, queryRef.Sql);
@@ -78,15 +78,13 @@ namespace TelveTro.Common.DataAccess.SqlServer
             while(!compilerStack.IsEmpty) {
                 var queryGenerator = compilerStack.Pop();
                 var bindingTextBuilder = new StringBuilder("(");
-                bindingTextBuilder.AppendBlockWithHangingIndent(query.GetQueryText(forTableValue: true));
+                bindingTextBuilder.AppendBlockWithHangingIndent(query.GetQueryText(true));
                 bindingTextBuilder.Append(')');
                 var bindingSuffixGenerator = new ScalarSqlTextGenerator(
                     query.LastCorrelationNameSuffixUsed,
                     bindingTextBuilder.ToString(),
-                    commonScalarType: null,
-                    bindingSources: query.ReferencedBindings,
-                    requiresParentheses: false,
-                    shouldDocument: false);
+                    type: null,
+                    referencedBindings: query.ReferencedBindings);
                 query = SqlCompiler.AsExtensibleQuery(queryGenerator, this)
                     .Extend(tempColumnName, bindingSuffixGenerator)
                     .DropAllBut(new[] { tempColumnName });
@@ -96,7 +94,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // trailing OFF restores normal execution on the same connection.
             var inferenceScript = Script.GetContextScript()
                 .AppendStatements("SET FMTONLY ON;\r\n")
-                .AppendQuery(InvariantCulture.Format("{0};{1}", query.GetQueryText(forTableValue: true), SQL_NEW_LINE), query.ReferencedBindings)
+                .AppendQuery(InvariantCulture.Format("{0};{1}", query.GetQueryText(true), SQL_NEW_LINE), query.ReferencedBindings)
                 .AppendStatements("SET FMTONLY OFF;\r\n");
 
             // Parameters still need values to bind, so each gets the default instance of its CLR
@@ -145,7 +143,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             
             var inferenceScript = Script.GetContextScript()
                 .AppendStatements("SET FMTONLY ON;\r\n")
-                .AppendQuery(InvariantCulture.Format("{0};{1}", generator.GetQueryText(forTableValue: true), SQL_NEW_LINE), generator.ReferencedBindings)
+                .AppendQuery(InvariantCulture.Format("{0};{1}", generator.GetQueryText(true), SQL_NEW_LINE), generator.ReferencedBindings)
                 .AppendStatements("SET FMTONLY OFF;\r\n");
 
             var bindingValues = inferenceScript.ParameterBindings

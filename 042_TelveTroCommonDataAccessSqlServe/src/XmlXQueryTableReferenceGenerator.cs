@@ -90,7 +90,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 			{
 				SqlCompiler.WriteSqlSelectClause(textWriter, _columnBindings);
 				textWriter.Write(" ");
-				textWriter.WriteNewline();
+				textWriter.WriteNewline(NewlineKind.Linear);
 				// The alias xml(row) is what every column expression refers to as xml.row, so the
 				// two must change together. The root XQuery is quoted because it is written as a
 				// string literal.

@@ -269,7 +269,7 @@ namespace TelveTro.Common.Reports.Formulas
 				return iContainsValueRight.ContainedValue;
 			}
 			switch (o.OperatorType) {
-				case OperatorType.Math: {
+				case OperatorType.Arithmetic: {
 						if (!ConvertToDouble(left, out var leftAsNumber)) {
 							return new ValueError(FormatDisplayString(FormulaStrings.ErrorFormat_CannotEvaluateOperatorForNumber, left));
 						}
@@ -444,7 +444,7 @@ namespace TelveTro.Common.Reports.Formulas
 			if (startingContainer == null) {
 				return false;
 			}
-			ContainerReferenceCollection references = ContainerReferenceList.GetReferencesInContainer(startingContainer);
+			var references = ContainerReferenceList.GetReferencesInContainer(startingContainer);
 			foreach (ContainerReference reference in references) {
 				if (ReferenceEquals(reference.ReferencedContainer, originalStartingContainer)) {
 					return true;

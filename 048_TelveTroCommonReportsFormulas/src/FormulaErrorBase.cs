@@ -130,7 +130,7 @@ namespace TelveTro.Common.Reports.Formulas
 				string location = typeof(FormulaErrorBase).Assembly.Location;
 				// Cuts at the last backslash to get the folder; a location without one is returned
 				// unchanged.
-				int lastSeparatorIndex = StringOrdinal.LastIndexOf(location, "\\");
+				int lastSeparatorIndex = StringOrdinal.LastIndexOf(location, System.IO.Path.DirectorySeparatorChar.ToString());
 				if (lastSeparatorIndex != -1) {
 					location = location.Substring(0, lastSeparatorIndex);
 				}

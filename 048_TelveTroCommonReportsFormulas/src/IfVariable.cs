@@ -6,7 +6,6 @@ namespace TelveTro.Common.Reports.Formulas
     using System.Security.Permissions;
     using System.Text;
     using TelveTro.Common.Reports;
-    using TelveTro.Common.Reports.Definitions;
     using JetBrains.Annotations;
 
     /// <summary>

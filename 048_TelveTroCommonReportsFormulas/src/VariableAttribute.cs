@@ -124,6 +124,12 @@ namespace TelveTro.Common.Reports.Formulas
         {
         }
 
+        /// <summary>Order indexes for variables named without one are drawn from the internal counter.</summary>
+        public VariableAttribute([NotNull]string variableName)
+            : this(variableName, internalOrderIndexCounter++, string.Empty, false, false, false)
+        {
+        }
+
         private VariableAttribute([NotNull]string variableName, int orderIndex,
             [NotNull]string parentNodeName, bool isNodeOnly,
             bool validateOrderIndex, bool validateParentNodeName)

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Globalization;
-using TelveTro.Common.Reports.Formulas.FormattedTextDisplay;
 
 namespace TelveTro.Common.Reports.Formulas
 {

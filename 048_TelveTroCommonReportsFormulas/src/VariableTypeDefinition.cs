@@ -34,7 +34,13 @@ namespace TelveTro.Common.Reports.Formulas {
       VariableType = variableType;
       LastParameterCanBeMultiple = vtda.LastParameterCanBeMultiple;
       ParameterTypes = vtda.ParameterTypes;
+      Required = vtda.Required;
     }
+
+    /// <summary>
+    /// <see langword="false"/> if the parameters may be left out altogether.
+    /// </summary>
+    public bool Required { get; private set; }
 
     /// <summary>
     /// Global collection of <see cref="VariableTypeDefinition" /> created from objects in the base path.
@@ -198,6 +204,9 @@ namespace TelveTro.Common.Reports.Formulas {
     /// </summary>
     /// <param name="parameters"><see cref="ParameterItemBase" /> parameters to use.</param>
     public bool ValidateParameters(params ParameterItemBase[] parameters) {
+      if (parameters.Length == 0 && !Required) {
+        return true;
+      }
       // A signature with no parameters accepts only an empty argument list, even when it is marked
       // as repeating.
       if (parameters.Length != 0 && ParameterTypes.Length == 0) {

@@ -32,6 +32,25 @@ namespace TelveTro.Common.Reports.Formulas {
     }
 
     /// <summary>
+    /// Initializes a new instance of <see cref="VariableTypeDefinitionAttribute"/> for one group of parameter types.
+    /// </summary>
+    public VariableTypeDefinitionAttribute(params Type[] parameterTypeGroup) : this(false, parameterTypeGroup) {
+    }
+
+    /// <summary>
+    /// Initializes a new instance of <see cref="VariableTypeDefinitionAttribute"/> for one group of parameter types;
+    /// when <paramref name="required"/> is false the variable may also be used with no parameters at all.
+    /// </summary>
+    public VariableTypeDefinitionAttribute(Type[] parameterTypeGroup, bool required = true) : this(false, parameterTypeGroup) {
+      Required = required;
+    }
+
+    /// <summary>
+    /// <see langword="false"/> if the parameters may be left out altogether.
+    /// </summary>
+    public bool Required { get; private set; } = true;
+
+    /// <summary>
     /// <see langword="true"/> if the last parameter can be used multiple times.  Example would be the MIN
     /// variable that should be MIN(double, double, ... double).
     /// </summary>

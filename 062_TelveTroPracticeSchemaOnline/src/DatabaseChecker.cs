@@ -69,7 +69,7 @@ namespace TelveTro.PracticeSchema.Online
 		{
 			// The purity option is set before the skip test, because Repair and its verify pass
 			// rely on it even when the check itself is skipped.
-			var purityComment = command.GetExtendedProperty(DataPurityPropertyName);
+			var purityComment = command.GetExtendedProperty(DataPurityPropertyName, null, null, null, null, null, null);
 			if ("SKIP" == purityComment)
 			{
 				_purityOption = string.Empty;
@@ -191,7 +191,7 @@ namespace TelveTro.PracticeSchema.Online
 			command.ExecuteNonQueryWithProgressReport(OnlineStrings.DatabaseChecker_VerifyingDatabaseFileIntegrity(_languageProvider.Language), report, _updater.CancelRequested, _languageProvider, _formatProvider);
 			// The extended property is set to "YES" only after the verify pass succeeds, since a
 			// verify exception skips it.
-			command.SetExtendedProperty(DataPurityPropertyName, DataPurityEnabled);
+			command.SetExtendedProperty(DataPurityPropertyName, DataPurityEnabled, null, null, null, null, null, null);
 		}
 
 		/// <summary>

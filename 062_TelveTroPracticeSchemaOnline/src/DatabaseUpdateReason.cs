@@ -16,7 +16,8 @@ namespace TelveTro.PracticeSchema.Online
         /// A database that was simply restored to a server and will not have its history updated entirely (only from the tip backwards to the restored version
         /// and normally only if the restored version is two or more releases behind what is currently shipping for the brand).
         /// </summary>
-        NewFirm
+        NewFirm,
+        RestoreBackup
     }
 
 	/// <summary>

@@ -300,43 +300,43 @@ namespace TelveTro.PracticeSchema.Online
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3005.0.169", "3005.0.170", "3005.0.171" },
                 firstVersionOfNextBranch: "3006.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3006.0.178" },
                 firstVersionOfNextBranch: "3007.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3007.0.165", "3007.0.166", "3007.0.167" },
                 firstVersionOfNextBranch: "3008.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3008.0.117", "3008.0.118" },
                 firstVersionOfNextBranch: "3009.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3009.0.149", "3009.0.150", "3009.0.151", "3009.0.152", "3009.0.153", "3009.0.154", "3009.0.155", "3009.0.156", "3009.0.157" },
                 firstVersionOfNextBranch: "3010.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3010.0.168", "3010.0.169", "3010.0.170", "3010.0.171", "3010.0.172", "3010.0.173" },
                 firstVersionOfNextBranch: "3011.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3011.0.273", "3011.0.276", "3011.0.277", "3011.0.278", "3011.0.279",
                     "3011.0.280", "3011.0.281", "3011.0.282", "3011.0.283", "3011.0.284", "3011.0.285",
                     "3011.0.286", "3011.0.287", "3011.0.288", "3011.0.289", "3011.0.290", "3011.0.291" },
                 firstVersionOfNextBranch: "3012.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             // 3012.5 and 3012.10 are not required. They are checked only for a database that has
             // been in their first version.
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3012.0.176" },
                 firstVersionOfNextBranch: "3012.5.100",
-                required: false);
+                requiredToHaveBeenInFirstVersionOfNextBranch: false);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] { "3012.5.127" },
                 firstVersionOfNextBranch: "3012.10.100",
-                required: false);
+                requiredToHaveBeenInFirstVersionOfNextBranch: false);
             // A database can reach 3013 directly from the end of 3012.0, or from anywhere in
             // 3012.5 or 3012.10. That is why this list spans all three lines.
             yield return new BranchTransition(
@@ -355,7 +355,7 @@ namespace TelveTro.PracticeSchema.Online
                     "3012.10.120", "3012.10.121"
                 },
                 firstVersionOfNextBranch: "3013.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             // 3013.0.260 does not appear here and is likewise invalidated after the checks.
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] {
@@ -364,13 +364,13 @@ namespace TelveTro.PracticeSchema.Online
                     "3013.0.271",
                 },
                 firstVersionOfNextBranch: "3013.5.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
             yield return new BranchTransition(
                 acceptableLastVersionsOfLastBranch: new[] {
                     "3013.5.173"
                 },
                 firstVersionOfNextBranch: "3014.0.100",
-                required: true);
+                requiredToHaveBeenInFirstVersionOfNextBranch: true);
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using TelveTro.Common;
 using TelveTro.Common.Schema;
 using TelveTro.Common.SchemaUpdateTools;
-using TelveTro.PracticeSchema.Common;
 using TelveTro.PracticeSchema.Enumerations;
 using System;
 using System.Collections.Generic;
@@ -373,7 +372,7 @@ namespace TelveTro.PracticeSchema.Online
 			{
 				throw new DatabaseUpdateCanceledException
 				{
-					Kind = DatabaseUpdateCanceledExceptionKind.Canceled
+					Kind = DatabaseUpdateCanceledExceptionKind.UpdateCanceled
 				};
 			}
 		}

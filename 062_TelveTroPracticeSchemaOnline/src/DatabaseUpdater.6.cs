@@ -40,7 +40,7 @@ namespace TelveTro.PracticeSchema.Online
 			foreach (string exclusionColumnName in WhitespaceExclusions.GetExclusions())
 			{
 				// Enumeration includes both types of whitespace, LTRIM and RTRIM, which is appropriate here.
-				yield return new WhiteSpaceExclusion(exclusionColumnName, WhiteSpaceOptions.All, WhiteSpaceOptions.All);
+				yield return new WhiteSpaceExclusion(exclusionColumnName, WhiteSpaceOptions.Allow, WhiteSpaceOptions.Allow);
 			}
 
 			// Include user defined table exclusions.
@@ -83,7 +83,7 @@ order by
 			foreach (DataRow exclusion in exclusionList.Rows)
 			{
 				// Enumeration includes both types of whitespace, LTRIM and RTRIM, which is appropriate here.
-				yield return new WhiteSpaceExclusion(exclusion[0].ToString(), WhiteSpaceOptions.All, WhiteSpaceOptions.All);
+				yield return new WhiteSpaceExclusion(exclusion[0].ToString(), WhiteSpaceOptions.Allow, WhiteSpaceOptions.Allow);
 			}
 		}
 

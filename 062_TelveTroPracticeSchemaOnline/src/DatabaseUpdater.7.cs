@@ -109,13 +109,13 @@ namespace TelveTro.PracticeSchema.Online
                 // accounting-category reports use the PRCS securable key.
                 AddReportDefinition(
                     command,
-                    patientCaseTypeKey: 1,
-                    reportCategoryKey: 3,
-                    reportName: "Collection Analysis",
-                    reportType: "CollectionAnalysis",
-                    publicDataPanelName: new Guid("CE717878-243E-4A1E-90F9-1C9BF08AE067"),
-                    publicReportDataPanelName: Guid.Empty,
-                    securableResourceKey: "PRCS"); 
+                    type: 1,
+                    category: 3,
+                    description: "Collection Analysis",
+                    layoutName: "CollectionAnalysis",
+                    licenseGuid: new Guid("CE717878-243E-4A1E-90F9-1C9BF08AE067"),
+                    subreportGuid: Guid.Empty,
+                    productId: "PRCS"); 
             }
 
             /// <summary>
@@ -129,13 +129,13 @@ namespace TelveTro.PracticeSchema.Online
                 // report-data panel GUID.
                 AddReportDefinition(
                     command,
-                    patientCaseTypeKey: 1,
-                    reportCategoryKey: 13, //Scheduling & CE business
-                    reportName: "<Staff> Schedule Summary",
-                    reportType: "StaffScheduleSummary",
-                    publicDataPanelName: new Guid("B6AB0492-6996-430C-9D49-ED6751E9768F"), //GetReportFilterData
-                    publicReportDataPanelName: new Guid("E326B41E-850D-4E0C-AF67-5F69FCAF989F"), //GetReportData
-                    securableResourceKey: "PRSM");
+                    type: 1,
+                    category: 13, //Scheduling & CE business
+                    description: "<Staff> Schedule Summary",
+                    layoutName: "StaffScheduleSummary",
+                    licenseGuid: new Guid("B6AB0492-6996-430C-9D49-ED6751E9768F"), //GetReportFilterData
+                    subreportGuid: new Guid("E326B41E-850D-4E0C-AF67-5F69FCAF989F"), //GetReportData
+                    productId: "PRSM");
             }
 
             /// <summary>
@@ -147,13 +147,13 @@ namespace TelveTro.PracticeSchema.Online
 
                 AddReportDefinition(
                     command,
-                    patientCaseTypeKey: 1,
-                    reportCategoryKey: 13, //Scheduling & CE business
-                    reportName: "CPE Credit Listing",
-                    reportType: "CPECreditList",
-                    publicDataPanelName: new Guid("38778600-8BEC-4DD6-89E1-5F2DA2B669CF"), //GetReportFilterData
-                    publicReportDataPanelName: Guid.Empty, //GetReportData
-                    securableResourceKey: "PRSM");
+                    type: 1,
+                    category: 13, //Scheduling & CE business
+                    description: "CPE Credit Listing",
+                    layoutName: "CPECreditList",
+                    licenseGuid: new Guid("38778600-8BEC-4DD6-89E1-5F2DA2B669CF"), //GetReportFilterData
+                    subreportGuid: Guid.Empty, //GetReportData
+                    productId: "PRSM");
             }
         }
 
@@ -274,37 +274,37 @@ namespace TelveTro.PracticeSchema.Online
             {
                 AddReportDefinition(
                     command,
-                    patientCaseTypeKey: 1,
-                    reportCategoryKey: 3, //Accounting & Finance business
-                    reportName: "Accounts Receivable Recap",
-                    reportType: "AccountsReceivableRecap",
-                    publicDataPanelName: new Guid("DB8065B1-A562-4E7D-9B9A-2E6C4C97BB25"), //GetReportFilterData
-                    publicReportDataPanelName: Guid.Empty, //GetReportData
-                    securableResourceKey: "PRCS");
+                    type: 1,
+                    category: 3, //Accounting & Finance business
+                    description: "Accounts Receivable Recap",
+                    layoutName: "AccountsReceivableRecap",
+                    licenseGuid: new Guid("DB8065B1-A562-4E7D-9B9A-2E6C4C97BB25"), //GetReportFilterData
+                    subreportGuid: Guid.Empty, //GetReportData
+                    productId: "PRCS");
 
                 // Reuses the filter-data panel GUID from Collection Analysis at 3007.0.103, so
                 // both reports share one filter panel definition.
                 AddReportDefinition(
                     command,
-                    patientCaseTypeKey: 1,
-                    reportCategoryKey: 3, //Accounting & Finance business
-                    reportName: "Invoice Receipts Analysis",
-                    reportType: "InvoiceReceiptsAnalysis",
-                    publicDataPanelName: new Guid("CE717878-243E-4A1E-90F9-1C9BF08AE067"), //GetReportFilterData
-                    publicReportDataPanelName: Guid.Empty, //GetReportData
-                    securableResourceKey: "PRCS");
+                    type: 1,
+                    category: 3, //Accounting & Finance business
+                    description: "Invoice Receipts Analysis",
+                    layoutName: "InvoiceReceiptsAnalysis",
+                    licenseGuid: new Guid("CE717878-243E-4A1E-90F9-1C9BF08AE067"), //GetReportFilterData
+                    subreportGuid: Guid.Empty, //GetReportData
+                    productId: "PRCS");
 
                 // Follows the same filter-panel-only pattern as the CPE credit listing from
                 // 3007.0.128.
                 AddReportDefinition(
                     command,
-                    patientCaseTypeKey: 1,
-                    reportCategoryKey: 13, //Scheduling & CE business
-                    reportName: "<CPECourse> Cost Analysis",
-                    reportType: "CPECourseCostAnalysis",
-                    publicDataPanelName: new Guid("3EF617A7-2C6B-4DD9-9560-289F98870DE5"), //GetReportFilterData
-                    publicReportDataPanelName: Guid.Empty, //GetReportData
-                    securableResourceKey: "PRSM");
+                    type: 1,
+                    category: 13, //Scheduling & CE business
+                    description: "<CPECourse> Cost Analysis",
+                    layoutName: "CPECourseCostAnalysis",
+                    licenseGuid: new Guid("3EF617A7-2C6B-4DD9-9560-289F98870DE5"), //GetReportFilterData
+                    subreportGuid: Guid.Empty, //GetReportData
+                    productId: "PRSM");
             }
 
             /// <summary>

@@ -119,7 +119,7 @@ namespace TelveTro.PracticeSchema.Online
                     UpdateSchema.To("3012.0.165").ByRunning("ServicePacks.V3012_0.165.sql"),
                     UpdateSchema.To("3012.0.166"),
                     UpdateSchema.To("3012.0.167").ByRunning(
-                        (reason == DatabaseUpdateReason.Create) ? UpdateAction.Resource("ServicePacks.V3012_0.167.sql") : null
+                        (reason == DatabaseUpdateReason.NewFirm) ? UpdateAction.Resource("ServicePacks.V3012_0.167.sql") : null
                     ),
                     UpdateSchema.To("3012.0.168").ByRunning(
                         PopulateReportDefinitionUpdateList
@@ -181,12 +181,12 @@ namespace TelveTro.PracticeSchema.Online
                     UpdateSchema.To("3012.5.108"),
                     UpdateSchema.To("3012.5.109"),
                     UpdateSchema.To("3012.5.110").ByRunning("ServicePacks.V3012_5.110.sql"),
-                    UpdateSchema.To("3012.5.111").ByRunning((reason == DatabaseUpdateReason.Create) ? UpdateAction.Resource("ServicePacks.V3012_5.111.sql") : null),
+                    UpdateSchema.To("3012.5.111").ByRunning((reason == DatabaseUpdateReason.NewFirm) ? UpdateAction.Resource("ServicePacks.V3012_5.111.sql") : null),
                     UpdateSchema.To("3012.5.112").ByRunning("ServicePacks.V3012_5.112.sql"),
                     UpdateSchema.To("3012.5.113").ByRunning(new Action<SqlCommand>(UpdateTo113),UpdateAction.Resource("ServicePacks.V3012_5.113.sql")),
                     UpdateSchema.To("3012.5.114").ByRunning("ServicePacks.V3012_5.114.sql"),
                     UpdateSchema.To("3012.5.115"),
-                    UpdateSchema.To("3012.5.116").ByRunning((reason == DatabaseUpdateReason.Create) ? UpdateAction.Resource("ServicePacks.V3012_5.116.sql") : null),
+                    UpdateSchema.To("3012.5.116").ByRunning((reason == DatabaseUpdateReason.NewFirm) ? UpdateAction.Resource("ServicePacks.V3012_5.116.sql") : null),
                     UpdateSchema.To("3012.5.117").ByRunning("ServicePacks.V3012_5.117.sql"),
                     UpdateSchema.To("3012.5.118").ByRunning("ServicePacks.V3012_5.118.sql"),
                     UpdateSchema.To("3012.5.119").ByRunning(PopulateReportDefinitionUpdateList),

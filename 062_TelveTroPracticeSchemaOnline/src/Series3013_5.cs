@@ -5,7 +5,6 @@ using TelveTro.Common.SchemaUpdateTools;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Common;
 using System.Data.Common;
-using TelveTro.PracticeSchema.Enumerations.Reporting;
 
 namespace TelveTro.PracticeSchema.Online
 {

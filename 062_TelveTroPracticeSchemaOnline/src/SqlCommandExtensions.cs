@@ -202,7 +202,7 @@ EXEC sp_addextendedproperty
 				while (!result.IsCompleted && !result.AsyncWaitHandle.WaitOne(1000))
 				{
 					if (cancelRequested())
-						throw new DatabaseUpdateCanceledException { Kind = DatabaseUpdateCanceledExceptionKind.UserRequested };
+						throw new DatabaseUpdateCanceledException { Kind = DatabaseUpdateCanceledExceptionKind.UpdateCanceled };
 
 					var percent = calculatePercent(stopwatch.ElapsedMilliseconds);
 					if (percent > 0)

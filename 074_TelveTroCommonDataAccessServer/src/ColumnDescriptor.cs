@@ -53,7 +53,7 @@ namespace TelveTro.Common.DataAccess.Server
 
             // Checked before the type so a Disallowed column with a default fails on this rule
             // even when the type is also null.
-            if (valueOnAdd == ColumnValueOnAdd.Disallowed && defaultExpression != null)
+            if (valueOnAdd == ColumnValueOnAdd.Disallowed && (object) defaultExpression != null)
             {
                 throw new ArgumentException("The default expression will never be used, since the DAL is not allowed to supply a value for new rows.");
             }

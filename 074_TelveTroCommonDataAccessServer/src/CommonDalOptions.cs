@@ -42,9 +42,9 @@ namespace TelveTro.Common.DataAccess.Server
         public static string GetConstraintFilteringOptions(string constraintName)
         {
             // see if the application happens to have specified fill redirection for this particular constraint
-            return AppConfigFile.GetKeyData($"{KeyConstraintsFilteringOptions}.{constraintName}") ??
+            return AppConfigFile.GetKeyData($"{KeyConstraintsFilteringOptions}.{constraintName}", null) ??
                 // return the global option instead, which defaults to null if unspecified by the app author
-                AppConfigFile.GetKeyData(KeyConstraintsFilteringOptions);
+                AppConfigFile.GetKeyData(KeyConstraintsFilteringOptions, null);
         }
 
         // options that can be specified via app.config but can also be overridden by a parameter where technically

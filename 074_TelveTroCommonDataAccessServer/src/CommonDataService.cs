@@ -81,7 +81,7 @@ namespace TelveTro.Common.DataAccess.Server
 			if (modelDataSet == null) throw new ArgumentNullException("modelDataSet");
 			if (String.IsNullOrEmpty(topTableName)) throw new ArgumentException("topTableName was null or empty");
 			string querySourceComment = null;
-			if (Options.EnableQuerySourceComments) querySourceComment = StringFormatter.Format(Translate.DeveloperInfo("Common data adapter created by {0} at line {1} of {2}."), memberName, lineNumber.FormatInteger(), filePath);
+			if (Options.EnableQuerySourceComments) querySourceComment = StringFormatter.Format(Translate.DeveloperInfo("Common data adapter created by {0} at line {1} of {2}."), memberName, lineNumber.FormatInteger(CultureInfo.InvariantCulture), filePath);
 			return new CommonDataAdapter(this, modelDataSet, topTableName, UseSchemaInsteadOfEntities, preferSmallQueries.GetValueOrDefault(Options.CDAFillUsingSmallQueries), querySourceComment);
 		}
 		
@@ -158,7 +158,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 		public override DataSet QueryTables(IEnumerable<TableQuery> queries, [CallerLineNumber] int lineNumber = 0, [CallerMemberName] string memberName = "<unknown>", [CallerFilePath] string filePath = "<unknown>")
 		{
-			var qsc = StringFormatter.Format(Translate.DeveloperInfo("Called from member {0}, line {1} of file '{2}'."), memberName, lineNumber.FormatInteger(), filePath);
+			var qsc = StringFormatter.Format(Translate.DeveloperInfo("Called from member {0}, line {1} of file '{2}'."), memberName, lineNumber.FormatInteger(CultureInfo.InvariantCulture), filePath);
 			return QueryTables(queries, qsc);
 		}
 
@@ -197,7 +197,7 @@ namespace TelveTro.Common.DataAccess.Server
 				script.ReadQueries(oqa);
 				using (var reader = DataAccessProvider.ExecuteScriptReader(script, rc.CurrentTransaction))
 				{
-					result.Fill(table_names, reader);
+					DataSetTools.Fill(result, table_names, reader);
 
 					foreach (DataTable table in result.Tables)
 					{
@@ -258,7 +258,7 @@ namespace TelveTro.Common.DataAccess.Server
 					// The map is taken before saving, while added rows still hold their
 					// client-side keys, so errors can be matched back to the caller's rows
 					// afterwards.
-					var primaryKeyMap = refreshedDataSet.GetAddedRowPrimaryKeyMap();
+					var primaryKeyMap = DataSetTools.GetAddedRowPrimaryKeyMap(refreshedDataSet);
 					var identityTranslator = new IdentityColumnTranslator(refreshedDataSet.Tables.Cast<DataTable>().Where(t => t.HasChanges()), SchemaMetadata);
 
 					try
@@ -630,7 +630,7 @@ namespace TelveTro.Common.DataAccess.Server
 									ThrowContextError("Triggered action error handling failed to report an error.", null, new Dictionary<string, object> {
 											{ "TriggeredActionErrorProcessor", action.ProcessErrors.Method.ToString() },
 											{ "TriggeredActionTables", ToTableNames(changes.Tables) },
-											{ "TriggeredActionMessage", changes.GetFirstError() },
+											{ "TriggeredActionMessage", DataSetTools.GetFirstError(changes) },
 									});
 								}
 								// A failed triggered action stops the loop. Tests and actions
@@ -733,7 +733,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 						RefreshDataSet(useDataSet);
 
-						IDictionary<DataRow, object[]> primaryKeyMap = useDataSet.GetAddedRowPrimaryKeyMap();
+						IDictionary<DataRow, object[]> primaryKeyMap = DataSetTools.GetAddedRowPrimaryKeyMap(useDataSet);
 						var identityTranslator = new IdentityColumnTranslator(useDataSet.Tables.Cast<DataTable>().Where(x => x.HasChanges()), SchemaMetadata);
 
 						try
@@ -820,7 +820,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 		private void FinalizeErrors(DataSet localDataSet, DataSet dataSet, IDictionary<DataRow, object[]> addedRowPrimaryKeyMap, string origin)
 		{
-			localDataSet.CopyErrors(dataSet, DataSetTools.CopyRowErrors, addedRowPrimaryKeyMap, LanguageProvider.Language);
+			DataSetTools.CopyErrors(localDataSet, dataSet, DataSetTools.CopyRowErrors, addedRowPrimaryKeyMap, LanguageProvider.Language);
 			if (!dataSet.HasErrors) ThrowContextError(StringFormatter.Format("In {0}, failed to copy errors to original DataSet.", origin), null, null);
 
 			ClarifyDataSetErrorMessages(dataSet);
@@ -973,7 +973,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 		private void ClarifyDataSetErrorMessages(DataSet changes)
 		{
-			var firstError = changes.GetFirstError();
+			var firstError = DataSetTools.GetFirstError(changes);
 			if (String.IsNullOrEmpty(firstError)) ThrowContextError("ClarifyDataSetErrorMessages called with no errors.", null, new Dictionary<string, object>());
 			// Run through data rows with errors and let them clarify check constraint violations
 			foreach (DataTable dataTable in changes.Tables)
@@ -1202,7 +1202,7 @@ namespace TelveTro.Common.DataAccess.Server
 					where descriptor.Persisted
 					select dataColumn)).ToArray();
 
-			foreach (DataRow row in dataTable.AsEnumerable().Where(row => row.RowState == DataRowState.Modified && !persistedColumns.Any(col => row.IsModified(col.ColumnName))))
+			foreach (DataRow row in dataTable.AsEnumerable().Where(row => row.RowState == DataRowState.Modified && !persistedColumns.Any(col => DataSetTools.IsModified(row, col.ColumnName))))
 			{
 				row.AcceptChanges();
 			}
@@ -1239,7 +1239,7 @@ namespace TelveTro.Common.DataAccess.Server
 				// then the edits are put back. The new originals are database values, so
 				// concurrency checks use the current state.
 				var modified = dataRowToRefresh.Table.Columns.Cast<DataColumn>()
-						.Where(column => dataRowToRefresh.IsModified(column.ColumnName))
+						.Where(column => DataSetTools.IsModified(dataRowToRefresh, column.ColumnName))
 						.Select(column => new { Column = column, Value = dataRowToRefresh[column] })
 						.ToArray();
 
@@ -1366,7 +1366,7 @@ namespace TelveTro.Common.DataAccess.Server
 					// but not executed...".
 					if (_triggeredActionQueue.Count != 0)
 					{
-						messages = new[] { StringFormatter.Format("{0} triggered actions were enqueued but not executed at caller's request.", _triggeredActionQueue.Count.FormatInteger()) };
+						messages = new[] { StringFormatter.Format("{0} triggered actions were enqueued but not executed at caller's request.", _triggeredActionQueue.Count.FormatInteger(CultureInfo.InvariantCulture)) };
 					}
 				}
 
@@ -1423,7 +1423,7 @@ namespace TelveTro.Common.DataAccess.Server
 					// If one key's columns all lie in another key, one key covers the other. E.g.
 					// keys {a} and {a,b} share 1 column, which equals the size of {a}, so {a} is
 					// reported.
-					int intersectionCount = key1.Columns.SetIntersection(key2.Columns).Count();
+					int intersectionCount = SingleList.SetIntersection(key1.Columns, key2.Columns).Count();
 					if (intersectionCount == key1.Columns.Count) throw new ArgumentException(Translate.DeveloperInfo("Redundant key:" + StringTools.ToSeparatedList(key1.Columns)), "characteristics");
 					if (intersectionCount == key2.Columns.Count) throw new ArgumentException(Translate.DeveloperInfo("Redundant key:" + StringTools.ToSeparatedList(key2.Columns)), "characteristics");
 				}

@@ -152,7 +152,7 @@ namespace TelveTro.Common.DataAccess.Server {
               Locale = CultureInfo.InvariantCulture
             };
             using (var reader = scriptExecutor(command, keys.Cast<object>().ToArray())) {
-              result.Fill(reader);
+              DataSetTools.Fill(result, reader);
             }
             return result;
           }
@@ -309,7 +309,7 @@ namespace TelveTro.Common.DataAccess.Server {
         // AcceptChanges comes first so that every row is Unchanged before duplicates are removed.
         // Duplicates come from rows whose Original and Current keys are equal, or from several
         // rows that share a key.
-        table.RemoveDuplicateRows();
+        DataSetTools.RemoveDuplicateRows(table);
       }
     }
 

@@ -101,9 +101,9 @@ namespace TelveTro.Common.DataAccess.Server
                 ordering = OrderingListElement.SequenceToSingleList(order);
             // Push adds at the front, so the three pushes run in reverse to give (Insert table
             // what ordering...).
-            ordering.Push(what.Data);
-            ordering.Push(table);
-            ordering.Push(Symbols.Insert);
+            SingleList.Push(what.Data, ref ordering);
+            SingleList.Push(table, ref ordering);
+            SingleList.Push(Symbols.Insert, ref ordering);
             AppendStatement(ordering);
         }
 
@@ -135,7 +135,7 @@ namespace TelveTro.Common.DataAccess.Server
                                              table,
                                              columnDefinitions.Select(def => SingleList.Make(def.Name, def.DefiningForm))
                                                               .ToSingleList(),
-                                             (which == null) ? SingleList.EmptyList :
+                                             ((object) which == null) ? SingleList.EmptyList :
                                                                 SingleList.Make(which.Data));
             AppendStatement(form);
         }
@@ -167,16 +167,16 @@ namespace TelveTro.Common.DataAccess.Server
                 if (q.Order.Count > 0)
                 {
                     var sort = OrderingListElement.SequenceToSingleList(q.Order);
-                    sort.Push(term);
-                    sort.Push(Symbols.Sort);
+                    SingleList.Push(term, ref sort);
+                    SingleList.Push(Symbols.Sort, ref sort);
                     term = sort;
                 }
-                form.Push(term);
+                SingleList.Push(term, ref form);
             }
             // Pushing built the list backwards, so it is reversed to restore the caller's query
             // order.
             form = form.ReverseDestructively();
-            form.Push(Symbols.ReadQueries);
+            SingleList.Push(Symbols.ReadQueries, ref form);
             AppendStatement(form);
         }
 

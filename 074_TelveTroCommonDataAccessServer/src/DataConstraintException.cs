@@ -47,7 +47,7 @@ namespace TelveTro.Common.DataAccess.Server
                     {
                         pw.Write(failure.Description);
                         pw.Indent(IndentationKind.Block, 2);
-                        pw.WriteNewline(NewlineKind.Fresh);
+                        pw.WriteNewline(NewlineKind.Mandatory);
 
                         foreach (var s in failure.Sources)
                         {

@@ -35,7 +35,7 @@ namespace TelveTro.Common.DataAccess.Server
         /// to itself.
         /// </summary>
         public EntityRelationship([NotNull] FieldReference parentColumn, [NotNull] IEntity child, [NotNull] FieldReference childColumn = null)
-            : this(new[] { parentColumn }, child, childColumn != null ? new[] { childColumn } : null)
+            : this(new[] { parentColumn }, child, (object) childColumn != null ? new[] { childColumn } : null)
         {
         }
 

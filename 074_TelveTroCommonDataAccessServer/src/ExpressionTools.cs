@@ -588,7 +588,7 @@ namespace TelveTro.Common.DataAccess.Server {
 				RewriteRuleCollection<object, QueryRewriterContext, object> _scalarSubQueryRewriteRules =
 					new RewriteRuleCollection<object, QueryRewriterContext, object>() {
 						{
-							(Variable<Expression> e, Variable<Expression> q) => ExprPattern.In(e, q),
+							(Variable<Expression> e, Variable<Expression> q) => ExprPattern.In((ObjectPattern) e, (ObjectPattern) q),
 							(input, e, q, context) =>
 								ExpressionTools.IsQuery(q, context)
 								? RewriteScalar(e, context).In(context.QueryRewriter(
@@ -940,7 +940,7 @@ namespace TelveTro.Common.DataAccess.Server {
 			return
 				(topQuery, provider) =>
 				{
-					if (topQuery == null)
+					if ((object) topQuery == null)
 						throw new ArgumentNullException(nameof(topQuery));
 					if (provider == null)
 						throw new ArgumentNullException(nameof(provider));

@@ -84,7 +84,7 @@ namespace TelveTro.Common.DataAccess.Server
                             // A referencing row points to exactly one key row unless one of its
                             // foreign key columns is optional, in which case it may point to none.
                             _destinationCardinality = SourceColumnNames.Any(name => SourceTableDescriptor.Columns[name].ValueOnAdd == ColumnValueOnAdd.Optional)
-                                                             ? RelatedRowCardinality.ZeroOrOne
+                                                             ? RelatedRowCardinality.OneOrNone
                                                              : RelatedRowCardinality.One;
                             break;
                         case ForeignKeyConstraintDirection.ToReferencingTable:
@@ -92,8 +92,8 @@ namespace TelveTro.Common.DataAccess.Server
                             // foreign key columns, at most one row can refer back; otherwise any
                             // number can.
                             _destinationCardinality = DestinationTableDescriptor.Keys.Any(k => !k.Except(DestinationColumnNames).Any())
-                                                             ? RelatedRowCardinality.ZeroOrOne
-                                                             : RelatedRowCardinality.ZeroOrMore;
+                                                             ? RelatedRowCardinality.OneOrNone
+                                                             : RelatedRowCardinality.Many;
                             break;
                         default:
                             throw new InvalidOperationException("Unexpected value for Direction.");
@@ -112,12 +112,12 @@ namespace TelveTro.Common.DataAccess.Server
                     {
                         case ForeignKeyConstraintDirection.FromReferencingTable:
                             _sourceCardinality = SourceTableDescriptor.Keys.Any(k => !k.Except(SourceColumnNames).Any())
-                                                        ? RelatedRowCardinality.ZeroOrOne
-                                                        : RelatedRowCardinality.ZeroOrMore;
+                                                        ? RelatedRowCardinality.OneOrNone
+                                                        : RelatedRowCardinality.Many;
                             break;
                         case ForeignKeyConstraintDirection.ToReferencingTable:
                             _sourceCardinality = DestinationColumnNames.Any(name => DestinationTableDescriptor.Columns[name].ValueOnAdd == ColumnValueOnAdd.Optional)
-                                                        ? RelatedRowCardinality.ZeroOrOne
+                                                        ? RelatedRowCardinality.OneOrNone
                                                         : RelatedRowCardinality.One;
                             break;
                         default:

@@ -266,7 +266,7 @@ namespace TelveTro.Common.DataAccess.Server
                         if (!DataSetTools.ColumnValuesEqual(Row[col.Name, DataRowVersion.Original], val))
                             exp = new DataService.Expression(val);
                     }
-                    if (exp != null)
+                    if ((object) exp != null)
                         updateExpressions.Add(col.Name, exp);
                 }
                 return updateExpressions;

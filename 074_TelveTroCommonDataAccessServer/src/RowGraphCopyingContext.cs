@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using TelveTro.Common.DataAccess.Server.RowGraphTools;
+using static TelveTro.Common.DataAccess.Server.RowGraphTools;
 
 namespace TelveTro.Common.DataAccess.Server
 {

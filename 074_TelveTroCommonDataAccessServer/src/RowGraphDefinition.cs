@@ -214,7 +214,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 			if (badTransitions.Any())
 			{
-				throw new ArgumentOutOfRangeException("transitions", "The following foreign key transitions cannot be followed from rows of {0}:{1}".Format(InputTableName, badTransitions.Select(t => (t.Direction == ForeignKeyConstraintDirection.FromReferencingTable ? "―►" : "◄―") + t.ForeignKeyConstraintName).Aggregate("", (a, b) => a + "\n" + b)));
+				throw new ArgumentOutOfRangeException("transitions", StringFormatter.Format("The following foreign key transitions cannot be followed from rows of {0}:{1}", InputTableName, badTransitions.Select(t => (t.Direction == ForeignKeyConstraintDirection.FromReferencingTable ? "―►" : "◄―") + t.ForeignKeyConstraintName).Aggregate("", (a, b) => a + "\n" + b)));
 			}
 		}
 		#endregion constructor
@@ -303,7 +303,7 @@ namespace TelveTro.Common.DataAccess.Server
 			output.WriteLine("; Serialized RowGraphDefinition");
 			using (PrettyTextWriter writer = PrettyPrinter.LogicalBlock(output))
 			{
-				writer.WriteObject(tableNode, prettyPrint: true, suppressIndentation: true, printDispatchTable: PrintTable);
+				writer.WriteObject(tableNode, pretty: true, dispatchTable: PrintTable);
 			}
 
 			output.WriteLine();
@@ -344,7 +344,7 @@ namespace TelveTro.Common.DataAccess.Server
 				// Reading sorts each kind into its own list by kind alone, so this ordering does
 				// not change a second read.
 				IEnumerable<object> allTransitions = value.SubGraphApplications.Cast<object>().Concat(value.Transitions).Concat(value.IgnoredForeignKeyConstraints);
-				PrettyPrinter.LinearSequence(writer, allTransitions, breakOnEveryItem: false, delimiter: " ");
+				PrettyPrinter.LinearSequence(writer, allTransitions, withParentheses: false, separator: " ");
 			}
 		}
 
@@ -366,11 +366,11 @@ namespace TelveTro.Common.DataAccess.Server
 				writer.Write(' ');
 				// Indenting by offset lines up any wrapped comment and the child table node under
 				// the start of the foreign-key reference.
-				writer.Indent(IndentationKind.IndentByOffset);
+				writer.Indent(IndentationKind.Current);
 				PrintForeignKeyReference(value.ForeignKeyConstraintName, value.Direction, writer);
 				PrintOptionalComment(value.Comment, writer);
 				writer.Write(' ');
-				writer.WriteNewline();
+				writer.WriteNewline(NewlineKind.Linear);
 				PrintRowGraphDefinition(value.OutputDefinition, writer);
 			}
 		}
@@ -397,8 +397,8 @@ namespace TelveTro.Common.DataAccess.Server
 			}
 
 			writer.Write(' ');
-			writer.WriteNewline();
-			writer.WriteObject(comment, prettyPrint: true);
+			writer.WriteNewline(NewlineKind.Linear);
+			writer.WriteObject(comment, pretty: true);
 		}
 
 		private static void PrintForeignKeyReference(string constraintName, ForeignKeyConstraintDirection direction, PrettyTextWriter writer)

@@ -244,7 +244,7 @@ namespace TelveTro.Common.DataAccess.Server
 			IEntity entity = schemaProvider.GetEntity(tableDescriptor.Name);
 			// insertedIsKey: true. The map is shared through the copy context with the value
 			// mappers used by rows of other tables.
-			IDictionary<int, int?> keyMap = copyContext.GetGeneratedIdentifierMapFor(tableDescriptor, insertedIsKey: true);
+			IDictionary<int, int?> keyMap = copyContext.GetGeneratedIdentifierMapFor(tableDescriptor, createIfMissing: true);
 			string keyColumnName = tableDescriptor.UniqueIdentifierColumnName;
 			if (!columnSymbols.Contains(Symbol.Intern(keyColumnName)))
 			{
@@ -292,7 +292,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 			DataAccessScript script = schemaProvider.CreateScript();
 
-			IDictionary<int, int?> keyMap = copyContext.GetGeneratedIdentifierMapFor(tableDescriptor, insertedIsKey: true);
+			IDictionary<int, int?> keyMap = copyContext.GetGeneratedIdentifierMapFor(tableDescriptor, createIfMissing: true);
 			string keyColumnName = tableDescriptor.AutoNumColumnName;
 			if (!columnSymbols.Contains(Symbol.Intern(keyColumnName)))
 			{

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
-using TelveTro.Common.Linq;
-using TelveTro.Common.Linq.Execution;
 using JetBrains.Annotations;
 
 namespace TelveTro.Common.DataAccess.Server

@@ -59,11 +59,11 @@ namespace TelveTro.Common.SchemaUpdateTools {
         public string GetMessage([NotNull] CultureInfo language) {
             switch (Kind) {
                 case DatabaseUpdateCanceledExceptionKind.UpdateCanceled:
-                    return resx.DatabaseUpdateCanceledException_DatabaseUpdateCanceled(language).Format(Environment.NewLine);
+                    return StringFormatter.Format(resx.DatabaseUpdateCanceledException_DatabaseUpdateCanceled(language), Environment.NewLine);
                 case DatabaseUpdateCanceledExceptionKind.WhiteSpaceError:
-                    return resx.DatabaseUpdateCanceledException_ColumnsNotFound(language).Format(AdditionalErrorText);
+                    return StringFormatter.Format(resx.DatabaseUpdateCanceledException_ColumnsNotFound(language), AdditionalErrorText);
                 case DatabaseUpdateCanceledExceptionKind.PlanNotFound:
-                    return resx.DatabaseUpdateCanceledException_FailedToFindPlan(language).Format(AdditionalErrorText);
+                    return StringFormatter.Format(resx.DatabaseUpdateCanceledException_FailedToFindPlan(language), AdditionalErrorText);
                 // Custom and any unlisted kind fall back to the message passed to the constructor.
                 default: return base.Message;
             }

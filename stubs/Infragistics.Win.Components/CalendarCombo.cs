@@ -46,7 +46,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public bool DroppedDown => _dropDown != null && _dropDown.Visible;
         public bool EnterAsTab { get; set; }
         public bool AutoSelectionUpdate { get; set; }
-        public bool SpinButtonsVisible { get; set; }
         public string Format { get; set; } = "d";
         public Month FirstMonth { get; set; }
         public int NonAutoSizeHeight { get; set; }
@@ -71,7 +70,6 @@ namespace Infragistics.Win.UltraWinSchedule
                 OnValueChanged(EventArgs.Empty);
             }
         }
-        public DateTime DateValue => _value is DateTime d ? d : DateTime.MinValue;
 
         public event EventHandler ValueChanged;
         public event CancelEventHandler BeforeDropDown;

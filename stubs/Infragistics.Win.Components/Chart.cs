@@ -42,7 +42,11 @@ namespace Infragistics.UltraChart.Shared.Events
     }
 }
 
-namespace Infragistics.UltraChart.Core.Primitives { }
+namespace Infragistics.UltraChart.Core.Primitives
+{
+    /// <summary>The program imports this namespace but uses none of its types; this keeps the namespace in the assembly.</summary>
+    internal static class NamespaceMarker { }
+}
 namespace Infragistics.UltraChart.Resources
 {
     /// <summary>Renders a chart label from its context (the label hash entries name such renderers).</summary>
@@ -58,7 +62,6 @@ namespace Infragistics.UltraChart.Resources.Appearance
         public PaintElement() { }
         public PaintElement(Color fill) { Fill = fill; }
         public Color Fill { get; set; }
-        public Color FillStopColor { get; set; }
     }
 
     public class PaintElementCollection : Collection<PaintElement> { }
@@ -78,15 +81,13 @@ namespace Infragistics.UltraChart.Resources.Appearance
     }
 
     public abstract class ChartEffect { public bool Enabled { get; set; } = true; }
-    public class GradientEffect : ChartEffect { public GradientStyle Style { get; set; } public bool Coloring { get; set; } }
-    public class ShadowEffect : ChartEffect { public int Depth { get; set; } public Color Color { get; set; } public double Angle { get; set; } public int Distance { get; set; } }
+    public class GradientEffect : ChartEffect { public GradientStyle Style { get; set; } }
+    public class ShadowEffect : ChartEffect { public int Depth { get; set; } public Color Color { get; set; } public double Angle { get; set; } }
 
     public class View3DAppearance
     {
         public float XRotation { get; set; }
         public float YRotation { get; set; }
-        public float ZRotation { get; set; }
-        public float Perspective { get; set; }
         public float Scale { get; set; }
     }
 
@@ -157,7 +158,6 @@ namespace Infragistics.UltraChart.Resources.Appearance
     {
         public byte AlphaLevel { get; set; } = 255;
         public Color ColorBegin { get; set; }
-        public Color ColorEnd { get; set; }
         public Color[] CustomPalette { get; set; }
         public ColorModels ModelStyle { get; set; }
         public ColorScaling Scaling { get; set; }
@@ -194,7 +194,7 @@ namespace Infragistics.UltraChart.Resources.Appearance
         public bool UseControl { get; set; }
     }
     public class BorderAppearance { public int CornerRadius { get; set; } public Color Color { get; set; } public int Thickness { get; set; } }
-    public class BarChartAppearance { public NullHandling NullHandling { get; set; } public int BarSpacing { get; set; } }
+    public class BarChartAppearance { public NullHandling NullHandling { get; set; } }
     public class EffectsCollection : Collection<ChartEffect> { }
     public class EffectsAppearance { public EffectsCollection Effects { get; } = new EffectsCollection(); }
 }
@@ -225,8 +225,6 @@ namespace Infragistics.Win.UltraWinChart
         public LegendAppearance Legend { get; } = new LegendAppearance();
         public TitleAppearance TitleTop { get; } = new TitleAppearance();
         public TitleAppearance TitleBottom { get; } = new TitleAppearance();
-        public TitleAppearance TitleLeft { get; } = new TitleAppearance();
-        public TitleAppearance TitleRight { get; } = new TitleAppearance();
         public TooltipAppearance Tooltips { get; } = new TooltipAppearance();
         public BorderAppearance Border { get; } = new BorderAppearance();
         public BarChartAppearance BarChart { get; } = new BarChartAppearance();

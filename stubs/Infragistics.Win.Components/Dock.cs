@@ -12,7 +12,6 @@ using System.Windows.Forms;
 namespace Infragistics.Win.UltraWinDock
 {
     public enum DockedLocation { Floating, DockedLeft, DockedRight, DockedTop, DockedBottom }
-    public enum DockedState { Docked, Floating }
     public enum AnimationSpeed { StandardSpeed, StandardSpeedPlus5, FastSpeed, High }
     public enum CaptionGrabHandleStyle { Default, None, OneGrip, TwoGrip, VS2003 }
     public enum CaptionStyle { Default, Standard, OfficeXP, VisualStudio2005, Office2007 }
@@ -54,7 +53,6 @@ namespace Infragistics.Win.UltraWinDock
         public DefaultableBoolean AllowDockLeft { get; set; }
         public DefaultableBoolean AllowDockRight { get; set; }
         public DefaultableBoolean AllowDockTop { get; set; }
-        public DefaultableBoolean AllowDragging { get; set; }
         public DefaultableBoolean AllowFloating { get; set; }
         public DefaultableBoolean AllowMaximize { get; set; }
         public DefaultableBoolean AllowMinimize { get; set; }
@@ -74,7 +72,6 @@ namespace Infragistics.Win.UltraWinDock
         public Appearance CaptionAppearance { get => _caption ??= new Appearance(); set => _caption = value; }
         public Appearance ActiveCaptionAppearance { get => _activeCaption ??= new Appearance(); set => _activeCaption = value; }
         public Appearance TabAppearance { get => _tab ??= new Appearance(); set => _tab = value; }
-        public Appearance ActiveTabAppearance { get => _activeTab ??= new Appearance(); set => _activeTab = value; }
         public Appearance Appearance { get; set; } = new Appearance();
         public void Reset()
         {
@@ -113,13 +110,10 @@ namespace Infragistics.Win.UltraWinDock
         public bool Closed { get => _closed; set { if (_closed == value) return; _closed = value; ShowState(!value); NotifyPropChange(PropertyIds.Closed); } }
         public bool Pinned { get => _pinned; set { if (_pinned == value) return; _pinned = value; NotifyPropChange(PropertyIds.Pinned); } }
         public bool IsVisible => !Closed;
-        public DockedState DockedState => DockedState.Docked;
         public bool IsInView => !Closed;
         public void Close() => Closed = true;
         public void Show() => Closed = false;
         public void Activate() { Closed = false; Activated(); }
-        public void Pin() => Pinned = true;
-        public void Unpin() => Pinned = false;
         internal virtual void TextChanged() { }
         internal virtual void ShowState(bool visible) { }
         internal virtual void Activated() { }
@@ -156,7 +150,6 @@ namespace Infragistics.Win.UltraWinDock
             var area = Control?.Parent?.Parent as WindowDockingArea;
             if (Window != null) Window.Visible = visible;
             if (area != null) area.Visible = area.Controls.Cast<Control>().Any(c => c.Visible);
-            DockManager?.RaisePane(visible ? "AfterPaneDisplayed" : "AfterHideFlyout", this);
         }
         internal override void Activated() { Control?.Focus(); }
     }
@@ -253,14 +246,12 @@ namespace Infragistics.Win.UltraWinDock
         public AnimationSpeed AnimationSpeed { get; set; }
         public DragWindowStyle DragWindowStyle { get; set; }
         public WindowStyle WindowStyle { get; set; }
-        public bool UseAppStyling { get; set; }
         public DefaultableBoolean UseDefaultContextMenus { get; set; }
         public int SplitterBarWidth { get; set; }
         public Appearance SplitterBarAppearance { get; set; } = new Appearance();
         public Appearance UnpinnedTabAreaAppearance { get; set; } = new Appearance();
         public Appearance Appearance { get; set; } = new Appearance();
         public Size ImageSizeCaption { get; set; } = new Size(16, 16);
-        public Size ImageSizeTab { get; set; } = new Size(16, 16);
         public object ImageList { get; set; }
         public bool Enabled { get; set; } = true;
         public bool Visible { get; set; } = true;
@@ -282,37 +273,16 @@ namespace Infragistics.Win.UltraWinDock
 
         public event PaneEventHandler AfterDockChange;
         public event PaneEventHandler AfterToggleDockState;
-        public event PaneEventHandler AfterPaneDisplayed;
-        public event PaneEventHandler AfterHideFlyout;
-        public event PaneEventHandler BeforeDockChange;
         public event PanesEventHandler AfterSplitterDrag;
         public event PaneButtonEventHandler AfterPaneButtonClick;
-        public event PaneButtonEventHandler BeforePaneButtonClick;
-
-        internal void RaisePane(string name, DockablePaneBase pane)
-        {
-            var e = new PaneEventArgs(pane);
-            if (name == nameof(AfterPaneDisplayed)) AfterPaneDisplayed?.Invoke(this, e);
-            else if (name == nameof(AfterHideFlyout)) AfterHideFlyout?.Invoke(this, e);
-        }
-        /// <summary>Raised when a pane's close button is clicked: closes the pane.</summary>
-        internal void PaneButtonClick(DockablePaneBase pane, PaneButton button)
-        {
-            var e = new PaneButtonEventArgs(pane, button);
-            BeforePaneButtonClick?.Invoke(this, e);
-            if (button == PaneButton.Close) pane.Closed = true;
-            AfterPaneButtonClick?.Invoke(this, e);
-        }
 
         public DockableControlPane PaneFromControl(Control control) => ControlPanes[control];
         public void BeginInit() { }
         public void EndInit() { foreach (var a in DockAreas) foreach (var p in a.ControlPanes) p.Manager = this; }
-        public void ShowAll() { foreach (var p in ControlPanes) p.Closed = false; }
         public void HideAll() { foreach (var p in ControlPanes) p.Closed = true; }
         public int AutoHideDelay { get; set; }
         /// <summary>Shows the first unpinned pane; panes here stay docked, so it just shows it.</summary>
         public void FlyIn() { var p = ControlPanes.FirstOrDefault(c => !c.Pinned); if (p != null) p.Closed = false; }
-        public void ResetLayout() { }
         /// <summary>Writes each pane's id, size and closed state.</summary>
         public void SaveAsXML(System.IO.Stream stream)
         {

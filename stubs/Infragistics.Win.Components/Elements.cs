@@ -18,7 +18,6 @@ namespace Infragistics.Win.UltraWinDock
     public class PaneCaptionButtonUIElement : ButtonUIElementBase
     {
         public PaneCaptionButtonUIElement(UIElement parent) : base(parent) { }
-        public PaneButton ButtonType { get; set; }
     }
 }
 

@@ -50,8 +50,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
         public ItemAppearances AppearancesSmall { get; } = new ItemAppearances();
         public ItemAppearances AppearancesLarge { get; } = new ItemAppearances();
         public DefaultableBoolean Enabled { get; set; }
-        public DefaultableBoolean HotTracking { get; set; }
-        public DefaultableBoolean ShowToolTips { get; set; }
         public DefaultableBoolean UseMnemonics { get; set; }
         public int Height { get; set; }
         public int Indent { get; set; }
@@ -67,11 +65,8 @@ namespace Infragistics.Win.UltraWinExplorerBar
         public DefaultableBoolean AllowEdit { get; set; }
         public DefaultableBoolean AllowDrag { get; set; }
         public DefaultableBoolean AllowItemDrop { get; set; }
-        public DefaultableBoolean AllowItemUncheck { get; set; }
         public DefaultableBoolean ShowExpansionIndicator { get; set; }
-        public DefaultableBoolean ShowToolTips { get; set; }
         public int ContainerHeight { get; set; }
-        public Appearance ItemAreaAppearance { get; set; } = new Appearance();
         public Appearance HeaderAppearance { get; set; } = new Appearance();
     }
 
@@ -177,11 +172,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
         protected override void ClearItems() { base.ClearItems(); _owner.Rebuild(); }
     }
 
-    public class NavigationPaneSettings
-    {
-        public Appearance HeaderAppearance { get; set; } = new Appearance();
-    }
-
     /// <summary>The explorer bar: a panel of group headers and item links.</summary>
     public class UltraExplorerBar : Panel, ISupportInitialize
     {
@@ -202,17 +192,14 @@ namespace Infragistics.Win.UltraWinExplorerBar
         public UltraExplorerBarViewStyle ViewStyle { get; set; }
         public NavigationPaneExpansionMode NavigationPaneExpansionMode { get; set; }
         public bool NavigationAllowGroupReorder { get; set; }
-        public int NavigationMaxGroupHeaders { get; set; }
         public AnimationSpeed AnimationSpeed { get; set; }
         public bool AnimationEnabled { get; set; }
         public bool ShowDefaultContextMenu { get; set; }
-        public bool UseAppStyling { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
         public bool UseOsThemes { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public object ImageListSmall { get; set; }
         public Size ImageSizeSmall { get; set; } = new Size(16, 16);
-        public object ImageListLarge { get; set; }
 
         public UltraExplorerBarGroup ActiveGroup { get => SelectedGroup; set => SelectedGroup = value; }
         public UltraExplorerBarGroup SelectedGroup
@@ -224,7 +211,6 @@ namespace Infragistics.Win.UltraWinExplorerBar
                 _selected = value;
                 Rebuild();
                 ActiveGroupChanged?.Invoke(this, new GroupEventArgs(value));
-                SelectedGroupChanged?.Invoke(this, new GroupEventArgs(value));
             }
         }
         public NavigationPaneExpandedState NavigationPaneExpandedState
@@ -240,13 +226,11 @@ namespace Infragistics.Win.UltraWinExplorerBar
 
         public event ItemClickEventHandler ItemClick;
         public event ActiveGroupChangedEventHandler ActiveGroupChanged;
-        public event GroupEventHandler SelectedGroupChanged;
         public event EventHandler NavigationPaneExpanded;
         public event EventHandler NavigationPaneCollapsed;
 
         protected virtual void OnItemClick(ItemEventArgs e) => ItemClick?.Invoke(this, e);
         /// <summary>Raises ItemClick for the item as a user click would.</summary>
-        public void PerformItemClick(UltraExplorerBarItem item) => OnItemClick(new ItemEventArgs(item));
 
         public void BeginInit() { _initializing = true; }
         public void EndInit() { _initializing = false; Rebuild(); }

@@ -95,7 +95,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public string InvalidText { get; }
         public object NewValue { get; set; }
         public bool DisplayPromptMsg { get; set; } = true;
-        public bool RetainFocus { get; set; }
     }
 
     /// <summary>An interval of the timeline's header.</summary>
@@ -107,21 +106,18 @@ namespace Infragistics.Win.UltraWinSchedule
         public object Tag { get; set; }
         public TimelineViewInterval Clone() => (TimelineViewInterval)MemberwiseClone();
         object ICloneable.Clone() => Clone();
-        public abstract TimeSpan ApproximateLength { get; }
     }
     public class TimeInterval : TimelineViewInterval
     {
         public TimeInterval() { }
         public TimeInterval(int interval, TimeIntervalUnits units) { Interval = interval; IntervalUnits = units; }
         public TimeIntervalUnits IntervalUnits { get; set; }
-        public override TimeSpan ApproximateLength => IntervalUnits == TimeIntervalUnits.Minutes ? TimeSpan.FromMinutes(Interval) : TimeSpan.FromHours(Interval);
     }
     public class DateInterval : TimelineViewInterval
     {
         public DateInterval() { }
         public DateInterval(int interval, DateIntervalUnits units) { Interval = interval; IntervalUnits = units; }
         public DateIntervalUnits IntervalUnits { get; set; }
-        public override TimeSpan ApproximateLength => TimeSpan.FromDays(Interval * (IntervalUnits == DateIntervalUnits.Weeks ? 7 : IntervalUnits == DateIntervalUnits.Months ? 30 : IntervalUnits == DateIntervalUnits.Years ? 365 : 1));
     }
     public class TimelineViewIntervalsCollection : Collection<TimelineViewInterval> { }
 
@@ -150,11 +146,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public DateTime Date => Day.Date;
     }
     public class VisibleDaysCollection : ReadOnlyCollection<VisibleDay> { internal VisibleDaysCollection(IList<VisibleDay> days) : base(days) { } }
-    public class VisibleWeek
-    {
-        internal VisibleWeek(Week week) { Week = week; }
-        public Week Week { get; }
-    }
 
     /// <summary>A note on a day.</summary>
     public class Note
@@ -176,7 +167,6 @@ namespace Infragistics.Win.UltraWinSchedule
         internal DayLook(DateTime date) { Date = date; }
         public DateTime Date { get; }
         public Appearance Appearance { get => _appearance ??= new Appearance(); set => _appearance = value; }
-        public bool HasAppearance => _appearance != null;
         public void ResetAppearance() => _appearance = null;
     }
 
@@ -232,7 +222,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public DateTime NewDateTime { get; }
         public bool HasCopies { get; set; }
         public Cursor MoveCursor { get; set; }
-        public bool AllowCopy { get; set; }
         public bool AllowOwnerChange { get; set; } = true;
     }
     public class BeforeAppointmentToolTipDisplayedEventArgs : CancelableAppointmentEventArgs
@@ -297,7 +286,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public UltraCalendarInfo CalendarInfo { get; }
         public DateTime FirstDate { get; }
         public DateTime LastDate => FirstDate.AddDays(6);
-        public int WeekNumber => System.Globalization.CultureInfo.CurrentCulture.Calendar.GetWeekOfYear(FirstDate, System.Globalization.CalendarWeekRule.FirstDay, DayOfWeek.Sunday);
         public Day FirstDay => CalendarInfo.GetDay(FirstDate, true);
         public Day LastDay => CalendarInfo.GetDay(LastDate, true);
     }
@@ -314,7 +302,6 @@ namespace Infragistics.Win.UltraWinSchedule
         public Month Month => CalendarInfo.GetMonth(Date);
         public Week Week => CalendarInfo.GetWeek(Date);
         public DayOfWeek DayOfWeek => Date.DayOfWeek;
-        public int DayOfMonth => Date.Day;
         public bool Selected => CalendarInfo.SelectedDateRanges.Contains(Date);
         public bool SelectedInAlternateDateRanges
         {
@@ -328,7 +315,6 @@ namespace Infragistics.Win.UltraWinSchedule
         }
         public bool Activated => CalendarInfo.ActiveDay == this;
         public AppointmentsSubsetCollection Appointments => new AppointmentsSubsetCollection(CalendarInfo.Appointments.Where(a => a.StartDateTime.Date <= Date && a.EndDateTime >= Date));
-        public bool HasAppointments => Appointments.Count > 0;
         public NotesCollection Notes => new NotesCollection2(CalendarInfo.Notes.Where(n => n.Date.Date == Date));
         private sealed class NotesCollection2 : NotesCollection { public NotesCollection2(IEnumerable<Note> notes) { foreach (var n in notes) Add(n); } }
         public Holiday[] Holidays => CalendarInfo.Holidays.Where(h => h.StartDate.Date <= Date && h.EndDate.Date >= Date).ToArray();
@@ -355,7 +341,6 @@ namespace Infragistics.Win.UltraWinSchedule
     {
         private readonly List<DateRange> _list = new List<DateRange>();
         private readonly UltraCalendarInfo _owner;
-        private int _batch;
         internal SelectedDateRanges(UltraCalendarInfo owner) { _owner = owner; }
         public int Count => _list.Count;
         public DateRange this[int index] => _list[index];
@@ -390,12 +375,10 @@ namespace Infragistics.Win.UltraWinSchedule
         }
         public void Remove(DateRange range) { _list.Remove(range); Changed(); }
         public void Clear() { if (_list.Count == 0) return; _list.Clear(); Changed(); }
-        public void SuspendRangeChangeNotifications() => _batch++;
-        public void ResumeRangeChangeNotifications() { if (--_batch <= 0) { _batch = 0; Changed(); } }
         public DateTime[] AllDates => _list.SelectMany(r => r.Dates).Distinct().OrderBy(d => d).ToArray();
         public void CopyTo(DateRange[] array, int index) => _list.CopyTo(array, index);
         internal bool Alternate;
-        private void Changed() { if (_batch == 0) _owner.RaiseSelectedDateRangeChange(this); }
+        private void Changed() => _owner.RaiseSelectedDateRangeChange(this);
         public IEnumerator<DateRange> GetEnumerator() => _list.GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => _list.GetEnumerator();
     }
@@ -449,8 +432,6 @@ namespace Infragistics.Win.UltraWinSchedule
         }
         public Owner Owner { get => _owner ?? (Info != null && _ownerKey != null && Info.Owners.Exists(_ownerKey) ? Info.Owners[_ownerKey] : Info?.Owners.UnassignedOwner); set { _owner = value; _ownerKey = value?.Key; } }
         public string OwnerKey { get => _owner?.Key ?? _ownerKey; set { _ownerKey = value; _owner = null; } }
-        public bool IsRecurringAppointmentRoot => false;
-        public bool IsInProgress => DateTime.Now >= StartDateTime && DateTime.Now < EndDateTime;
     }
 
     public class AppointmentsSubsetCollection : ReadOnlyCollection<Appointment>
@@ -555,24 +536,17 @@ namespace Infragistics.Win.UltraWinSchedule
         private readonly HashSet<CalendarInfoEventIds> _disabled = new HashSet<CalendarInfoEventIds>();
         public void SetEnabled(CalendarInfoEventIds id, bool enabled) { if (enabled) _disabled.Remove(id); else _disabled.Add(id); }
         public bool IsEnabled(CalendarInfoEventIds id) => !_disabled.Contains(id);
-        public bool AllEventsEnabled { get => _disabled.Count == 0; set { if (value) _disabled.Clear(); } }
     }
 
     public class DataBindings
     {
         public object DataSource { get; set; }
         public string DataMember { get; set; }
-        public BindingContext BindingContextForDataSource { get; set; }
         public Control BindingContextControl { get; set; }
         public string EmailAddressMember { get; set; }
         public void SetDataBinding(object dataSource, string dataMember) { DataSource = dataSource; DataMember = dataMember; }
         public string KeyMember { get; set; }
         public string NameMember { get; set; }
-        public string SubjectMember { get; set; }
-        public string StartDateTimeMember { get; set; }
-        public string EndDateTimeMember { get; set; }
-        public string OwnerKeyMember { get; set; }
-        public string AllDayEventMember { get; set; }
         public string DescriptionMember { get; set; }
         public string VisibleMember { get; set; }
     }
@@ -615,12 +589,7 @@ namespace Infragistics.Win.UltraWinSchedule
         public DataBindings DataBindingsForOwners { get; } = new DataBindings();
         public DateTime MinDate { get; set; } = new DateTime(1900, 1, 1);
         public DateTime MaxDate { get; set; } = new DateTime(2100, 12, 31);
-        public int MaxSelectedDays { get; set; }
         public FirstDayOfWeek FirstDayOfWeek { get; set; } = FirstDayOfWeek.Default;
-        public bool AllowAllDayEvents { get; set; } = true;
-        public bool AllowRecurringAppointments { get; set; }
-        public bool AllowHolidays { get; set; } = true;
-        public bool SelectTypeActivity { get; set; }
         public TimeSpan LogicalDayOffset { get; set; }
         public TimeSpan LogicalDayDuration { get; set; } = TimeSpan.FromDays(1);
 
@@ -631,7 +600,6 @@ namespace Infragistics.Win.UltraWinSchedule
             {
                 if (value == _activeDay) return;
                 _activeDay = value;
-                if (EventManager.IsEnabled(CalendarInfoEventIds.AfterActiveDayChanged)) AfterActiveDayChanged?.Invoke(this, EventArgs.Empty);
             }
         }
         public Day GetDay(DateTime date, bool create)
@@ -648,15 +616,11 @@ namespace Infragistics.Win.UltraWinSchedule
             var diff = ((int)date.DayOfWeek - (int)first + 7) % 7;
             return new Week(this, date.Date.AddDays(-diff));
         }
-        public bool IsDateSelected(DateTime date) => SelectedDateRanges.Contains(date);
-        public AppointmentsSubsetCollection GetAppointmentsInRange(DateTime start, DateTime end) => Appointments.GetAppointmentsInRange(start, end);
         public void BeginInit() { }
         public void EndInit() { }
 
         public event EventHandler AfterSelectedDateRangeChange;
-        public event EventHandler AfterActiveDayChanged;
         public event EventHandler AfterSelectedAppointmentsChange;
-        public event EventHandler BeforeSelectedDateRangeChange;
 
         internal void RaiseSelectedDateRangeChange(SelectedDateRanges ranges)
         {
@@ -713,20 +677,10 @@ namespace Infragistics.Win.UltraWinSchedule
         public ViewStyle ViewStyle { get; set; }
         public Appearance AppointmentAppearance { get; set; } = new Appearance();
         public Appearance DayAppearance { get; set; } = new Appearance();
-        public Appearance TodayAppearance { get; set; } = new Appearance();
-        public Appearance SelectedDayAppearance { get; set; } = new Appearance();
-        public Appearance HolidayAppearance { get; set; } = new Appearance();
-        public Appearance ActiveDayAppearance { get; set; } = new Appearance();
         public Appearance HeaderAppearance { get; set; } = new Appearance();
-        public Appearance MonthHeaderAppearance { get; set; } = new Appearance();
-        public Appearance DayHeaderAppearance { get; set; } = new Appearance();
-        public Appearance DayOfWeekHeaderAppearance { get; set; } = new Appearance();
-        public Appearance WeekHeaderAppearance { get; set; } = new Appearance();
-        public Appearance TimeSlotAppearance { get; set; } = new Appearance();
         public Appearance WorkingHourTimeSlotAppearance { get; set; } = new Appearance();
         public Appearance NonWorkingHourTimeSlotAppearance { get; set; } = new Appearance();
         public Appearance OwnerHeaderAppearance { get; set; } = new Appearance();
-        public Appearance ScrollbarAreaAppearance { get; set; } = new Appearance();
         private readonly Dictionary<DateTime, DayLook> _dayLooks = new Dictionary<DateTime, DayLook>();
         public DayLook GetDayLook(DateTime date, bool create)
         {
@@ -1128,9 +1082,7 @@ namespace Infragistics.Win.UltraWinSchedule.CalendarCombo
         public string Key { get; set; }
         public DateButtonType Type { get; set; }
         public DateTime Date { get; set; }
-        public DateButtonAction Action { get; set; }
     }
-    public enum DateButtonAction { SelectDay, ActivateDay }
 
     public class DateButtonsCollection : Collection<DateButton>
     {

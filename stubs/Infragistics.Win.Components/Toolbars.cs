@@ -96,7 +96,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public bool Spring { get; set; }
         public int Width { get; set; }
         public int MinWidth { get; set; }
-        public string CustomizerCaption { get; set; }
     }
 
     /// <summary>Properties of one tool instance on a toolbar or menu.</summary>
@@ -153,7 +152,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public event BeforeToolDropdownEventHandler BeforeToolDropdown;
         public event ToolDropdownEventHandler AfterToolCloseup;
         public event ToolEventHandler ToolValueChanged;
-        public event ToolEventHandler AfterToolActivate;
         public event ToolEventHandler AfterToolDeactivate;
         public event BeforeToolEnterEditModeEventHandler BeforeToolEnterEditMode;
         public event BeforeToolExitEditModeEventHandler BeforeToolExitEditMode;
@@ -165,7 +163,7 @@ namespace Infragistics.Win.UltraWinToolbars
         internal void RaiseBeforeToolDropdown(BeforeToolDropdownEventArgs e) => Raise(t => t.BeforeToolDropdown?.Invoke(t, e));
         internal void RaiseAfterToolCloseup(ToolDropdownEventArgs e) => Raise(t => t.AfterToolCloseup?.Invoke(t, e));
         internal void RaiseToolValueChanged(ToolEventArgs e) => Raise(t => t.ToolValueChanged?.Invoke(t, e));
-        internal void RaiseActivate(bool active) => Raise(t => (active ? t.AfterToolActivate : t.AfterToolDeactivate)?.Invoke(t, new ToolEventArgs(this)));
+        internal void RaiseDeactivate() => Raise(t => t.AfterToolDeactivate?.Invoke(t, new ToolEventArgs(this)));
         internal bool RaiseBeforeEnterEditMode() { var e = new BeforeToolEnterEditModeEventArgs(this); Raise(t => t.BeforeToolEnterEditMode?.Invoke(t, e)); return !e.Cancel; }
         internal void RaiseExitEditMode()
         {
@@ -190,8 +188,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public SharedProps SharedPropsInternal => _sharedProps;
         public InstanceProps InstanceProps => _instanceProps ??= new InstanceProps();
         public UltraToolbarsManager ToolbarsManager => Manager;
-        public bool IsRootTool => Root == this;
-        public bool EnabledResolved => SharedProps.Enabled;
         public bool VisibleResolved => SharedProps.Visible && (_instanceProps == null || _instanceProps.Visible);
         public string CaptionResolved => _instanceProps?.Caption ?? SharedProps.Caption ?? Key;
 
@@ -331,7 +327,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public ToolsCollection ResolvedTools => Root is PopupMenuTool p ? p.Tools : Tools;
         public PopupMenuSettings Settings { get; } = new PopupMenuSettings();
         public DropDownArrowStyle DropDownArrowStyle { get; set; }
-        public bool AllowTearaway { get; set; }
         public bool IsOpen => _menu != null && _menu.Visible;
         private ContextMenuStrip _menu;
 
@@ -348,7 +343,6 @@ namespace Infragistics.Win.UltraWinToolbars
             _menu.Closed += (s, e) => m?.OnAfterToolCloseupInternal(this);
             _menu.Show(screenPoint);
         }
-        public void ClosePopup() => _menu?.Close();
 
         internal override ToolStripItem CreateItem(bool inMenu)
         {
@@ -368,9 +362,7 @@ namespace Infragistics.Win.UltraWinToolbars
     public class PopupMenuSettings
     {
         public Appearance Appearance { get; set; } = new Appearance();
-        public Appearance SideStripAppearance { get; set; } = new Appearance();
         public bool ForceSerialization { get; set; }
-        public DefaultableBoolean UseLargeImages { get; set; }
     }
 
     [Serializable]
@@ -397,7 +389,7 @@ namespace Infragistics.Win.UltraWinToolbars
             var box = new ToolStripComboBox();
             box.DropDown += (s, e) => { box.Items.Clear(); foreach (ValueListItem i in ValueList.ValueListItems) box.Items.Add(i.DisplayText); };
             box.Enter += (s, e) => { if (RaiseBeforeEnterEditMode()) IsInEditMode = true; };
-            box.Leave += (s, e) => { if (IsInEditMode) { IsInEditMode = false; RaiseExitEditMode(); } RaiseActivate(false); };
+            box.Leave += (s, e) => { if (IsInEditMode) { IsInEditMode = false; RaiseExitEditMode(); } RaiseDeactivate(); };
             box.SelectedIndexChanged += (s, e) => { if (box.SelectedIndex >= 0) SelectedIndex = box.SelectedIndex; };
             box.KeyDown += (s, e) => { if (e.KeyCode == Keys.Return) Value = box.Text; };
             return box;
@@ -505,8 +497,6 @@ namespace Infragistics.Win.UltraWinToolbars
         /// <summary>Adds a tool; on a toolbar or menu, a tool of the manager is added as a new instance of its key.</summary>
         public ToolBase Add(ToolBase tool) { Insert(_list.Count, tool); return tool; }
         public ToolBase AddTool(string key) => Add(Manager.Tools[key].CloneInstance());
-        public ToolBase InsertTool(int index, string key) { var t = Manager.Tools[key].CloneInstance(); Insert(index, t); return t; }
-        public void AddToolRange(string[] keys) { foreach (var k in keys) AddTool(k); }
         public void AddRange(ToolBase[] tools) { foreach (var t in tools) Add(t); }
         public void Insert(int index, ToolBase tool)
         {
@@ -538,7 +528,7 @@ namespace Infragistics.Win.UltraWinToolbars
         void ICollection.CopyTo(Array array, int index) => ((ICollection)_list).CopyTo(array, index);
     }
 
-    public static class ToolExtensions
+    internal static class ToolExtensions
     {
         /// <summary>A new instance of the tool's key, of the same type.</summary>
         internal static ToolBase CloneInstance(this ToolBase tool)
@@ -561,8 +551,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public DefaultableBoolean AllowHiding { get; set; }
         public DefaultableBoolean AllowCustomize { get; set; }
         public DefaultableBoolean FillEntireRow { get; set; }
-        public DefaultableBoolean ShowToolTips { get; set; }
-        public DefaultableBoolean UseLargeImages { get; set; }
         public ToolDisplayStyle ToolDisplayStyle { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public ToolAppearances AppearancesSmall { get; } = new ToolAppearances();
@@ -571,7 +559,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public int PaddingBottom { get; set; }
         public int PaddingLeft { get; set; }
         public int PaddingRight { get; set; }
-        public UIElementBorderStyle BorderStyleDocked { get; set; }
     }
 
     public abstract class ToolbarBase
@@ -595,7 +582,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public ToolbarSettings Settings { get; } = new ToolbarSettings();
         public UltraToolbarsManager ToolbarsManager => Manager;
         public bool IsMainMenuBar { get; set; }
-        public bool IsStockToolbar { get; set; }
         public bool ShowInToolbarList { get; set; } = true;
         public int DockedColumn { get; set; }
         public int DockedRow { get; set; }
@@ -677,22 +663,18 @@ namespace Infragistics.Win.UltraWinToolbars
         public ToolbarsCollection Toolbars { get; }
         public OptionSetsCollection OptionSets { get; } = new OptionSetsCollection();
         public ToolbarSettings ToolbarSettings { get; } = new ToolbarSettings();
-        public PopupMenuSettings MenuSettings { get; } = new PopupMenuSettings();
         public ToolbarStyle Style { get; set; }
         public RuntimeCustomizationOptions RuntimeCustomizationOptions { get; set; }
         public MenuAnimationStyle MenuAnimationStyle { get; set; }
         public int ShowFullMenusDelay { get; set; }
         public int DesignerFlags { get; set; }
         public bool ShowQuickCustomizeButton { get; set; }
-        public bool ShowToolTips { get; set; } = true;
         public bool ShowShortcutsInToolTips { get; set; }
         public bool AlwaysShowMenusExpanded { get; set; }
         public bool Enabled { get; set; } = true;
         public DefaultableBoolean ShowMenuShadows { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }
-        public bool UseAppStyling { get; set; }
         public object ImageListSmall { get; set; }
-        public object ImageListLarge { get; set; }
         public Type DockWithinContainerBaseType { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public AppearancesCollection Appearances { get; } = new AppearancesCollection();
@@ -728,7 +710,6 @@ namespace Infragistics.Win.UltraWinToolbars
         public event BeforeToolDropdownEventHandler BeforeToolDropdown;
         public event ToolDropdownEventHandler AfterToolCloseup;
         public event AfterToolExitEditModeEventHandler AfterToolExitEditMode;
-        public event BeforeToolbarListDropdownEventHandler BeforeToolbarListDropdown;
 
         protected virtual void OnToolClick(ToolClickEventArgs e) => ToolClick?.Invoke(this, e);
         internal void OnToolClickInternal(ToolBase tool)
@@ -781,7 +762,6 @@ namespace Infragistics.Win.UltraWinToolbars
             strip.Closed += (s, e) => { if (Tools.Exists(key)) OnAfterToolCloseupInternal(Tools[key]); };
             control.ContextMenuStrip = strip;
         }
-        public string GetContextMenuUltra(Control control) => control != null && _contextMenus.TryGetValue(control, out var k) ? k : null;
 
         /// <summary>Places each toolbar's strip in the dock area for its position, or on the container.</summary>
         internal void Layout()

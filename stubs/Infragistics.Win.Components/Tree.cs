@@ -57,19 +57,9 @@ namespace Infragistics.Win.UltraWinTree
         public SelectType SelectionType { get; set; }
         public NodeDoubleClickAction NodeDoubleClickAction { get; set; }
         public ShowExpansionIndicator ShowExpansionIndicator { get; set; }
-        public DefaultableBoolean ShowEditorButtons { get; set; }
         public DefaultableBoolean AllowDelete { get; set; }
-        public DefaultableBoolean AllowCopy { get; set; }
-        public DefaultableBoolean AllowCut { get; set; }
-        public DefaultableBoolean AllowPaste { get; set; }
-        public DefaultableBoolean HotTracking { get; set; }
-        public DefaultableBoolean LabelEdit { get; set; }
         public DefaultableBoolean Multiline { get; set; }
-        public DefaultableBoolean TipStyleNode { get; set; }
         public Appearance NodeAppearance { get; set; } = new Appearance();
-        public Appearance ActiveNodeAppearance { get; set; } = new Appearance();
-        public Appearance SelectedNodeAppearance { get; set; } = new Appearance();
-        public Appearance HotTrackingNodeAppearance { get; set; } = new Appearance();
         public Appearance ExpandedNodeAppearance { get; set; } = new Appearance();
         public int ItemHeight { get; set; }
         private SortType _sort;
@@ -109,12 +99,8 @@ namespace Infragistics.Win.UltraWinTree
         public UltraTree Control => OwnerCollection?.Tree;
         public Override Override { get; } = new Override();
         public Appearance Appearance { get; set; } = new Appearance();
-        public Appearance ExpandedAppearance { get; set; } = new Appearance();
-        public Appearance LeftImages => Appearance;
         public int Index => OwnerCollection?.IndexOf(this) ?? -1;
         public int Level => Parent == null ? 0 : Parent.Level + 1;
-        public bool IsRootLevelNode => Parent == null;
-        public TreeNodesCollection ParentNodesCollection => OwnerCollection;
         public string FullPath => Parent == null ? Text : Parent.FullPath + "\\" + Text;
         public Rectangle Bounds => View.Bounds;
         public bool IsInView => View.IsVisible;
@@ -216,7 +202,6 @@ namespace Infragistics.Win.UltraWinTree
         public int Count => _list.Count;
         public UltraTreeNode this[int index] => _list[index];
         public UltraTreeNode this[string key] => _list.FirstOrDefault(n => n.Key == key);
-        public UltraTreeNode ParentNodesCollectionOwner => ParentNode;
         public bool Exists(string key) => _list.Any(n => n.Key == key);
         public bool Contains(UltraTreeNode node) => _list.Contains(node);
         public int IndexOf(UltraTreeNode node) => _list.IndexOf(node);
@@ -332,12 +317,10 @@ namespace Infragistics.Win.UltraWinTree
         public ScrollBounds ScrollBounds { get; set; }
         public Appearance Appearance { get; set; } = new Appearance();
         public DefaultableBoolean UseFlatMode { get; set; }
-        public bool UseAppStyling { get; set; }
         public new UIElementBorderStyle BorderStyle { get; set; }
         public IUIElementDrawFilter DrawFilter { get; set; }
         public IUIElementCreationFilter CreationFilter { get; set; }
         public bool Multiline { get; set; }
-        public new UltraTreeNode TopNode { get => (base.TopNode?.Tag) as UltraTreeNode; set { if (value != null) base.TopNode = value.View; } }
 
         public UltraTreeNode ActiveNode
         {
@@ -411,9 +394,8 @@ namespace Infragistics.Win.UltraWinTree
         public UltraTreeNode GetNodeByKey(string key) => _all.FirstOrDefault(n => n.Key == key);
         public UltraTreeNode GetNodeFromPoint(Point point) => (GetNodeAt(point)?.Tag) as UltraTreeNode;
         public UltraTreeNode GetNodeFromPoint(int x, int y) => GetNodeFromPoint(new Point(x, y));
-        public void ExpandAll(ExpandAllType type = ExpandAllType.Always) { foreach (var n in Nodes) n.ExpandAll(); }
+        public void ExpandAll() { foreach (var n in Nodes) n.ExpandAll(); }
         public new void CollapseAll() { foreach (var n in Nodes) n.CollapseAll(); }
-        public void PerformAction(UltraTreeAction action) { }
         /// <summary>Writes the nodes (key, text, data key, state) so LoadFromBinary can rebuild them.</summary>
         public void SaveAsBinary(System.IO.Stream stream)
         {
@@ -501,7 +483,5 @@ namespace Infragistics.Win.UltraWinTree
         }
     }
 
-    public enum ExpandAllType { Always, OnlyNodesWithChildren }
-    public enum UltraTreeAction { None }
 
 }

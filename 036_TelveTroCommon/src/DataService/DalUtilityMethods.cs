@@ -652,7 +652,7 @@ namespace TelveTro.Common.DataService
                     // Only the columns present in the local schema are requested, so the merge
                     // brings in no columns the dataset lacks.
                     Expression expression = tableReference.DropAllBut(FieldReference.ToArray(columnNames));
-                    if (restriction != null)
+                    if ((object) restriction != null)
                     {
                         // The same restriction is applied to every table, so it must refer to
                         // fields that each table can filter on.

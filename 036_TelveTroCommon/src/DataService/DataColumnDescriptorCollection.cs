@@ -32,6 +32,8 @@ namespace TelveTro.Common.DataService
             _columnNameToDescriptor = map;
         }
 
+        public DataColumnDescriptorCollection(params DataColumnDescriptor[] list) : this((IList<DataColumnDescriptor>)list) { }
+
         /// <summary>
         /// Provides some debug information re: why we're having an out-of-sync condition between the two collections.
         /// </summary>

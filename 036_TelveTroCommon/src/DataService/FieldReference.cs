@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using TelveTro.Common.DataStruct;
 
 
 namespace TelveTro.Common.DataService{

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using TelveTro.Common.DataStruct;
 
 
 namespace TelveTro.Common.DataService {
@@ -85,7 +84,7 @@ namespace TelveTro.Common.DataService {
                 return;
             }
 
-            if (_indexTable != null) {
+            if ((object) _indexTable != null) {
                 _indexTable.Dispose();
                 // Cleared so the temporary table is not disposed twice.
                 _indexTable = null;

@@ -4,7 +4,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using JetBrains.Annotations;
-using TelveTro.Common.DataStruct;
 
 
 namespace TelveTro.Common.DataService {

@@ -51,5 +51,7 @@ namespace TelveTro.Common.DataService
         public RelatedTableEntryCollection(IList<RelatedTableEntry> list) : base(list)
         {
         }
+
+        public RelatedTableEntryCollection(params RelatedTableEntry[] list) : base(list) { }
     }
 }

@@ -1,3 +1,4 @@
+using TelveTro.Common.DataService;
 namespace TelveTro.Common.DataAccess.Server.SqlCompiler
 {
     /// <summary>

@@ -1,8 +1,5 @@
 using TelveTro.Common.Collections;
-using TelveTro.Common.DataAccess.Server.Internal;
-using TelveTro.Common.DataAccess.Server.TableModules.HelperTypes;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Tools;
 using JetBrains.Annotations;
 
 namespace TelveTro.Common.DataAccess.Server.SqlCompiler

@@ -26,7 +26,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
             SingleList groupColumns,
             SqlGenerationContextBase context)
         {
-            ExtensibleQuerySqlTextGenerator extensibleQuery = baseQuery.AsSelect(context);
+            ExtensibleQuerySqlTextGenerator extensibleQuery = SqlCompiler.AsSelect(baseQuery, context);
 
             SinglyLinkedList<Symbol> grouping;
             // With no grouping columns a constant NULL column is added and grouped on, so a GROUP
@@ -57,7 +57,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
             if( groupColumns.IsEmpty() )
                 columns = columns.Remove(x => x.Name == _dummyGroupByColumn, 1);
 
-            var newBase = extensibleQuery.AsSelect(context);
+            var newBase = SqlCompiler.AsSelect(extensibleQuery, context);
 
             return new GroupedQuerySqlTextGenerator(
                 new CommonTableType(

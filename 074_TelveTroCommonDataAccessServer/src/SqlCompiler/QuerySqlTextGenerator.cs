@@ -31,7 +31,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
             writer.Write(this.GetTablePrimaryText(correlationName));
         }
 
-        public virtual string GetQueryText(bool allowDuplicateRows)
+        public virtual string GetQueryText(bool allowDuplicateRows = false)
         {
             using( var writer = new StringWriter() )
             {

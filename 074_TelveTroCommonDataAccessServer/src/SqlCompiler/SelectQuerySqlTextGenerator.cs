@@ -237,11 +237,11 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
           // A shared column may be null on either side. COALESCE returns whichever side matched,
           // for example left null and right 5 gives 5. The result takes the left column's type.
           newColumns.Push(new SymbolColumnBinding(name, new ScalarSqlTextGenerator(
-            correlationNameSuffix: SqlCompiler.MaxCorrelationNameSuffixUsed(leftColumn, rightColumn),
+            lastCorrelationNameSuffixUsed: SqlCompiler.MaxCorrelationNameSuffixUsed(leftColumn, rightColumn),
             text: "COALESCE(" + leftColumn.GetScalarText() + ", " + rightColumn.GetScalarText() + ")",
-            dataType: leftColumn.ScalarType,
+            type: leftColumn.ScalarType,
             referencedBindings: leftColumn.ReferencedBindings.Union(rightColumn.ReferencedBindings),
-            isIndenpendentText: false,
+            isPredicateExpression: false,
             isConstantExpression: leftColumn.IsConstantExpression && rightColumn.IsConstantExpression)));
         }
         else
@@ -303,11 +303,11 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
         return oldClause;
 
       return new ScalarSqlTextGenerator(
-        correlationNameSuffix: newClause.LastCorrelationNameSuffixUsed,
+        lastCorrelationNameSuffixUsed: newClause.LastCorrelationNameSuffixUsed,
         text: StringFormatter.Format("{0} AND {1}", oldClause.GetPredicateText(), newClause.GetPredicateText()),
-        dataType: CommonScalarType.GetMutualSuperType(oldClause.ScalarType, newClause.ScalarType),
+        type: CommonScalarType.GetMutualSuperType(oldClause.ScalarType, newClause.ScalarType),
         referencedBindings: oldClause.ReferencedBindings.Union(newClause.ReferencedBindings),
-        isIndenpendentText: true,
+        isPredicateExpression: true,
         isConstantExpression: oldClause.IsConstantExpression && newClause.IsConstantExpression);
     }
 

@@ -1187,7 +1187,7 @@ public class SqlCompiler : SqlGenerationContextBase {
 				}
 				if (text.CheckSequenceExhausted()) break;
 				text.Write(", ");
-				text.WriteNewline();
+				text.WriteNewline(NewlineKind.Linear);
 			} while (true);
 		}
 	} /*WriteSqlSelectClause*/

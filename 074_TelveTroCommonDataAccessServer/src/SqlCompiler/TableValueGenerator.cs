@@ -56,7 +56,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
 															null, null, SqlCompiler.DispatchTable, null))
 			{
 				strWriter.Write("SELECT * ");
-				strWriter.WriteNewline();
+				strWriter.WriteNewline(NewlineKind.Linear);
 				strWriter.Write("FROM ");
 				// "T" is a fixed correlation name; it is only visible inside this SELECT.
 				WriteTablePrimaryText(strWriter, "T");
@@ -117,7 +117,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
 					}
 					if (strWriter2.CheckSequenceExhausted()) break;
 					strWriter2.Write(", ");
-					strWriter2.WriteNewline();
+					strWriter2.WriteNewline(NewlineKind.Linear);
 				}
 			}
 		}

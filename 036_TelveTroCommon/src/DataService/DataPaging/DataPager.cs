@@ -67,7 +67,7 @@ namespace TelveTro.Common.DataService.DataPaging
 
         public DataPager(ConstructorParameters constructorParameters)
         {
-            if (constructorParameters.DataExpression == null)
+            if ((object) constructorParameters.DataExpression == null)
             {
                 throw new ArgumentNullException("constructorParameters", "A non-null query expression is required when constructing a DataPager.");
             }
@@ -215,7 +215,7 @@ namespace TelveTro.Common.DataService.DataPaging
                 AssertInstanceInvariant();
                 // Returns null when the key spans several columns, so callers must handle
                 // composite keys separately.
-                return _tableKeyColumns.Count == 1 && _tableKeyColumns[0] != null
+                return _tableKeyColumns.Count == 1 && (object) _tableKeyColumns[0] != null
                     ? _tableKeyColumns[0].Name
                     : null;
             }
@@ -371,7 +371,7 @@ namespace TelveTro.Common.DataService.DataPaging
         public void UpdateDataExpression(Expression dataExpression)
         {
             AssertUninitializedInstanceInvariant();
-            if (dataExpression == null)
+            if ((object) dataExpression == null)
             {
                 throw new ArgumentNullException("dataExpression", "The DataExpression of a DataPager may not be null.");
             }
@@ -709,14 +709,14 @@ namespace TelveTro.Common.DataService.DataPaging
             var sessionDataService = _currentDataService.Clone();
 
             var pageTable = GetPageTable(startingRowNumber);
-            if (pageTable == null)
+            if ((object) pageTable == null)
             {
                 return;
             }
 
             // When a simplified join field is set, pages are read from the lighter expression
             // joined on that single field instead of the full key.
-            var joinOnSimplified = _simplifiedJoinField != null;
+            var joinOnSimplified = (object) _simplifiedJoinField != null;
             var queryExpression = joinOnSimplified ? _simplifiedDataExpression : _effectiveDataExpression;
             var joinFields = joinOnSimplified ?
                 new List<FieldReference> {_simplifiedJoinField} :

@@ -39,7 +39,7 @@ namespace TelveTro.Common.DataService.DataPaging
 		/// <param name="limitResultSet">The result set size at which results will be limited.</param>
 		public LimitedDataPager(ICommonDataService dataService, Expression dataExpression, ICollection<DataColumnDescriptor> tableKeyColumnDescriptors, FieldReference[] columnsToRetrieve, string[] orderBy, DataPagerHelper.ConvertColumnNameToColumnNamesDelegate converter, int limitResultSet)
 		{
-			if (dataExpression == null)
+			if ((object) dataExpression == null)
 				throw new ArgumentNullException("dataExpression", "A non-null query expression is required when constructing a data pager.");
 
 			if (tableKeyColumnDescriptors == null || tableKeyColumnDescriptors.Count == 0)
@@ -256,7 +256,7 @@ namespace TelveTro.Common.DataService.DataPaging
 		/// <param name="dataExpression">The data expression.</param>
 		public void UpdateDataExpression(Expression dataExpression)
 		{
-			if (dataExpression == null)
+			if ((object) dataExpression == null)
 				throw new ArgumentNullException("dataExpression", "The DataExpression of a data pager may not be null.");
 
 			_dataExpression = dataExpression;

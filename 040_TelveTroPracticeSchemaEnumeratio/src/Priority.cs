@@ -1,0 +1,12 @@
+namespace TelveTro.PracticeSchema.Enumerations
+{
+    /// <summary>Keys of the Priority table.</summary>
+    public enum Priority
+    {
+        UnKnown = 0,
+        Low = 1,
+        Normal = 2,
+        High = 3,
+        MostImportant = 4
+    }
+}

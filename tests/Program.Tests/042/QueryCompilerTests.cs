@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Concurrent;
+using System.Linq;
+using System.Reflection;
+using TelveTro.Common.DataAccess.Server;
+using TelveTro.Common.DataAccess.SqlServer;
+using TelveTro.Common.DataService;
+using Xunit;
+
+namespace Program.Tests.P042
+{
+    /// <summary>The SQL Server provider over a known schema; the server's version is taken as known, so no server is asked.</summary>
+    internal sealed class OfflineSqlProvider : SqlDataAccessProvider
+    {
+        private const string Server = "offline-test-server";
+
+        static OfflineSqlProvider()
+        {
+            var versions = (ConcurrentDictionary<string, string>)typeof(SqlServerAccessProvider)
+                .GetField("_versionCache", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            versions[Server] = "13.0.4001.0";
+        }
+
+        public OfflineSqlProvider(ISchemaMetadata schema, string catalog)
+            : base("Data Source=" + Server + ";Initial Catalog=" + catalog, schema, new IDataConstraintTestScheduler[0], null)
+        {
+        }
+
+        protected override CommonFormulaEngine CreateFormulaEngine(CommonFormulaEngine oldFormulaEngine) => null;
+    }
+
+    public class QueryCompilerTests
+    {
+        [Fact]
+        public void AFilteredQueryBecomesTheSelectTextSentToSqlServer()
+        {
+            var provider = new OfflineSqlProvider(Program.Tests.P074.CatalogResultSets.Load(), "Practice1");
+            var name = new FieldReference("client_name");
+            var query = new TableReference("Client").Restrict(name == "Acme" & new FieldReference("client_KEY") > 10).DropAllBut(name);
+
+            string sql = provider.ExpressionToQueryText(query);
+
+            Assert.Equal("-- Batch 1\nSET NOCOUNT ON;\nSELECT _T1.\"client_name\"\nFROM dbo.\"Client\" AS _T1\n" +
+                "WHERE ((_T1.\"client_name\" = N'Acme') AND (_T1.\"client_KEY\" > 10));", sql.Replace("\r\n", "\n").TrimEnd());
+        }
+
+        [Fact]
+        public void AScriptRunAgainstTheServerSendsItsLiteralValuesAsParameters()
+        {
+            var provider = new OfflineSqlProvider(Program.Tests.P074.CatalogResultSets.Load(), "Practice2");
+            var script = provider.CreateScript();
+            script.ReadQuery(new TableReference("Client").Restrict(new FieldReference("client_name") == "O'Neil"));
+            var command = new System.Data.SqlClient.SqlCommand();
+
+            // No connection: the command is filled in, then refused when it is about to run.
+            Assert.Throws<InvalidOperationException>(() => provider.CompileScriptReader(script)(command, new object[0]));
+
+            Assert.DoesNotContain("O'Neil", command.CommandText);
+            var parameter = Assert.Single(command.Parameters.Cast<System.Data.SqlClient.SqlParameter>(), p => "O'Neil".Equals(p.Value));
+            Assert.Contains(parameter.ParameterName, command.CommandText);
+        }
+
+        [Fact]
+        public void AQueryOnATableTheSchemaDoesNotKnowIsRefused()
+        {
+            var provider = new OfflineSqlProvider(Program.Tests.P074.CatalogResultSets.Load(), "Practice3");
+
+            Assert.ThrowsAny<Exception>(() => provider.ExpressionToQueryText(new TableReference("Nowhere")));
+        }
+    }
+}
