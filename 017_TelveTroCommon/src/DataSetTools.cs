@@ -388,7 +388,7 @@ namespace TelveTro.Common
 			}
 		}
 
-		public static void SetAndReseedAutoIncrement(DataColumn column, int seed = -1, int step = -1)
+		public static void SetAndReseedAutoIncrement(this DataColumn column, int seed = -1, int step = -1)
 		{
 			column.AutoIncrement = true;
 			column.AutoIncrementSeed = seed;
@@ -413,7 +413,7 @@ namespace TelveTro.Common
 			}
 		}
 
-		public static void ClearErrors(DataSet dataSet)
+		public static void ClearErrors(this DataSet dataSet)
 		{
 			if (dataSet == null)
 			{
@@ -514,12 +514,12 @@ namespace TelveTro.Common
 			return stringBuilder.ToString();
 		}
 
-		public static List<string> GetErrors(DataSet dataSet)
+		public static List<string> GetErrors(this DataSet dataSet)
 		{
 			return GetErrors(dataSet, null);
 		}
 
-		public static List<string> GetErrors(DataSet dataSet, CultureInfo language)
+		public static List<string> GetErrors(this DataSet dataSet, CultureInfo language)
 		{
 			List<string> list = new List<string>();
 			foreach (DataTable table in dataSet.Tables)
@@ -622,7 +622,7 @@ namespace TelveTro.Common
 			return dictionary;
 		}
 
-		public static string GetFirstRowError(DataSet dataSet)
+		public static string GetFirstRowError(this DataSet dataSet)
 		{
 			if (dataSet.HasErrors)
 			{
@@ -655,7 +655,7 @@ namespace TelveTro.Common
 			}
 		}
 
-		public static string GetFirstColumnError(DataSet dataSet)
+		public static string GetFirstColumnError(this DataSet dataSet)
 		{
 			if (dataSet.HasErrors)
 			{
@@ -687,7 +687,7 @@ namespace TelveTro.Common
 		/// Row errors take precedence; column errors are looked at only when no table has a
 		/// non-empty row error.
 		/// </summary>
-		public static string GetFirstError(DataSet dataSet)
+		public static string GetFirstError(this DataSet dataSet)
 		{
 			string text = GetFirstRowError(dataSet);
 			if (text.Length <= 0)
@@ -1098,7 +1098,7 @@ namespace TelveTro.Common
 			throw new ArgumentException("This method cannot be used on a detached row");
 		}
 
-		public static bool IsModified(DataRow row, string columnName)
+		public static bool IsModified(this DataRow row, string columnName)
 		{
 			DataColumn dataColumn = row.Table.Columns[columnName];
 			if (dataColumn == null)
@@ -1239,7 +1239,7 @@ namespace TelveTro.Common
 			return null;
 		}
 
-		public static DataRelation ReverseRelation([NotNull] DataRelation relationToReverse)
+		public static DataRelation ReverseRelation([NotNull] this DataRelation relationToReverse)
 		{
 			if (relationToReverse == null)
 			{
@@ -1276,7 +1276,7 @@ namespace TelveTro.Common
 			return FindRow(dataTable, keyColumnName, keyValue);
 		}
 
-		public static DataRow FindRow([NotNull] DataTable dataTable, [NotNull] string keyColumnName, int keyValue)
+		public static DataRow FindRow([NotNull] this DataTable dataTable, [NotNull] string keyColumnName, int keyValue)
 		{
 			if (dataTable == null)
 			{

@@ -84,7 +84,7 @@ namespace TelveTro.Common
         /// <returns><paramref name="time"/> if the kind isn't changed; otherwise
         /// a copy of <paramref name="time"/> with the kind changed.</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("ReSharper", "ConvertIfStatementToConditionalTernaryExpression")]
-        public static DateTime ChangeKind(DateTime time, DateTimeKind outputKind)
+        public static DateTime ChangeKind(this DateTime time, DateTimeKind outputKind)
         {
             if (time.Kind == outputKind)
                 return time;
@@ -100,7 +100,7 @@ namespace TelveTro.Common
         /// <returns><paramref name="time"/> if the kind isn't changed or <c>null</c>; otherwise
         /// a copy of <paramref name="time"/> with the kind changed.</returns>
         [System.Diagnostics.CodeAnalysis.SuppressMessage("ReSharper", "ConvertIfStatementToConditionalTernaryExpression")]
-        public static DateTime? ChangeKind(DateTime? time, DateTimeKind outputKind)
+        public static DateTime? ChangeKind(this DateTime? time, DateTimeKind outputKind)
         {
             if (!time.HasValue)
                 return null;
@@ -231,7 +231,7 @@ namespace TelveTro.Common
         /// If <paramref name="time"/> already represents a half hour boundary (i.e.; the minute is 0 or 30)
         /// then the next half hour boundary is exactly 30 minutes later.
         /// </remarks>
-        public static DateTime NextHalfHour(DateTime time)
+        public static DateTime NextHalfHour(this DateTime time)
         {
             var halfHourMinute = (time.Minute >= 30) ? 30 : 0;
             var halfHour = new DateTime(time.Year, time.Month, time.Day, time.Hour, halfHourMinute, 0, time.Kind);
@@ -239,7 +239,7 @@ namespace TelveTro.Common
             return nextHalfHour;
         }
 
-        public static DateTime TruncateToMinute(DateTime time)
+        public static DateTime TruncateToMinute(this DateTime time)
         {
             return new DateTime(time.Year, time.Month, time.Day, time.Hour, time.Minute, 0, time.Kind);
         }

@@ -33,7 +33,7 @@ namespace TelveTro.PracticeSchema
                     _performedSanityCheck = true;
                     if (string.Compare(
                         RelationToBenefit,
-                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitKey.Name, BenefitEntity._TableName, BenefitEntity.BenefitKey.Name),
+                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitKey.ColumnName, BenefitEntity._TableName, BenefitEntity.BenefitKey.ColumnName),
                         StringComparison.Ordinal
                     ) != 0)
                     {
@@ -52,13 +52,13 @@ namespace TelveTro.PracticeSchema
             // Benefit table must already be in ds.
             TelveTro.Common.DataSetTools.AddRelation(
                 ds,
-                BenefitEntity._TableName, BenefitEntity.BenefitKey.Name,
-                _TableName, BenefitKey.Name
+                BenefitEntity._TableName, BenefitEntity.BenefitKey.ColumnName,
+                _TableName, BenefitKey.ColumnName
             );
         }
 
         public override string TableName { get { return _TableName; } }
-        public override string PrimaryKeyName { get { return AccruableBenefitAllowanceByMonthKey.Name; } }
+        public override string PrimaryKeyName { get { return AccruableBenefitAllowanceByMonthKey.ColumnName; } }
         /// <summary>
         /// Reads go through a view, while saves go to the base table named by TableName.
         /// </summary>
@@ -70,10 +70,10 @@ namespace TelveTro.PracticeSchema
         /// The update stamp columns are marked IgnoreChanges. Edits to them do not count as row
         /// changes.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
+        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// to_month may be left as DBNull, unlike from_month, which rejects empty values.
         /// </summary>

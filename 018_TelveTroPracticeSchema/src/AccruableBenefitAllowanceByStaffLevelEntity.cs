@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema
                     _performedSanityCheck = true;
                     if (string.Compare(
                         RelationToBenefit,
-                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitKey.Name, BenefitEntity._TableName, BenefitEntity.BenefitKey.Name),
+                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitKey.ColumnName, BenefitEntity._TableName, BenefitEntity.BenefitKey.ColumnName),
                         StringComparison.Ordinal
                     ) != 0)
                     {
@@ -42,7 +42,7 @@ namespace TelveTro.PracticeSchema
                     }
                     if (string.Compare(
                         RelationToStaffLevel,
-                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, StaffLevelKey.Name, StaffLevelEntity._TableName, StaffLevelEntity.StaffLevelKey.Name),
+                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, StaffLevelKey.ColumnName, StaffLevelEntity._TableName, StaffLevelEntity.StaffLevelKey.ColumnName),
                         StringComparison.Ordinal
                     ) != 0)
                     {
@@ -61,18 +61,18 @@ namespace TelveTro.PracticeSchema
             // present in ds before this is called.
             TelveTro.Common.DataSetTools.AddRelation(
                 ds,
-                BenefitEntity._TableName, BenefitEntity.BenefitKey.Name,
-                _TableName, BenefitKey.Name
+                BenefitEntity._TableName, BenefitEntity.BenefitKey.ColumnName,
+                _TableName, BenefitKey.ColumnName
             );
             TelveTro.Common.DataSetTools.AddRelation(
                 ds,
-                StaffLevelEntity._TableName, StaffLevelEntity.StaffLevelKey.Name,
-                _TableName, StaffLevelKey.Name
+                StaffLevelEntity._TableName, StaffLevelEntity.StaffLevelKey.ColumnName,
+                _TableName, StaffLevelKey.ColumnName
             );
         }
 
         public override string TableName { get { return _TableName; } }
-        public override string PrimaryKeyName { get { return AccruableBenefitAllowanceByStaffLevelKey.Name; } }
+        public override string PrimaryKeyName { get { return AccruableBenefitAllowanceByStaffLevelKey.ColumnName; } }
         /// <summary>
         /// Reads use the base table itself, with no view.
         /// </summary>
@@ -80,8 +80,8 @@ namespace TelveTro.PracticeSchema
 
         #region column descriptors ...
         public static readonly DataColumnDescriptor AccruableBenefitAllowanceByStaffLevelKey = new DataColumnDescriptor("accruable_benefit_allowance_by_staff_level_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
         public static readonly DataColumnDescriptor StaffLevelKey = new DataColumnDescriptor("staff_level_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
         /// <summary>

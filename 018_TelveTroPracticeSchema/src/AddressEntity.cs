@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.ApplicationLayer;
 using TelveTro.Common.Log;
 
 using TelveTro.PracticeSchema.Enumerations;
@@ -27,22 +26,22 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the column "<c>address_1</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor Address1 = new DataColumnDescriptor("address_1", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 40, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor Address1 = new DataColumnDescriptor("address_1", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 40, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>address_2</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor Address2 = new DataColumnDescriptor("address_2", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 40, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor Address2 = new DataColumnDescriptor("address_2", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 40, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>address_3</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor Address3 = new DataColumnDescriptor("address_3", SqlDbType.NVarChar, 128, 0, "Latin1_General_CI_AS", String.Empty);
+		public static readonly DataColumnDescriptor Address3 = new DataColumnDescriptor("address_3", SqlDbType.NVarChar, 128, 0, "Latin1_General_CI_AS", String.Empty, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>address_checksum</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor AddressChecksum = new DataColumnDescriptor("address_checksum", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
+		public static readonly DataColumnDescriptor AddressChecksum = new DataColumnDescriptor("address_checksum", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>address_KEY</c>".
@@ -52,37 +51,37 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the column "<c>city</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor City = new DataColumnDescriptor("city", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 40, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor City = new DataColumnDescriptor("city", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 40, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>country</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor Country = new DataColumnDescriptor("country", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 25, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor Country = new DataColumnDescriptor("country", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 25, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>county</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor County = new DataColumnDescriptor("county", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 25, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor County = new DataColumnDescriptor("county", SqlDbType.NVarChar, TelveTro.Common.BrandManager.BrandId == "DPM" ? 128 : 25, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>postal_code</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor PostalCode = new DataColumnDescriptor("postal_code", SqlDbType.NVarChar, 10, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor PostalCode = new DataColumnDescriptor("postal_code", SqlDbType.NVarChar, 10, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>state_abbreviation</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor StateAbbreviation = new DataColumnDescriptor("state_abbreviation", SqlDbType.NVarChar, 2, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor StateAbbreviation = new DataColumnDescriptor("state_abbreviation", SqlDbType.NVarChar, 2, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>update__staff_KEY</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadonlyColumn);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>update_date_utc</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.ReadonlyColumn);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
 
 		#endregion
 

@@ -21,14 +21,14 @@ namespace TelveTro.PracticeSchema
 		private AdministrativeActivityTypeEntity() { }
 
         public override string TableName { get { return _TableName; } }
-        public override string PrimaryKeyName { get { return AdministrativeActivityTypeKey.Name; } }
+        public override string PrimaryKeyName { get { return AdministrativeActivityTypeKey.ColumnName; } }
         public override string ReadSource { get { return AdministrativeActivityTypeEntity._TableName; } }
 
         /// <summary>
         /// Rows are identified to users by their description.
         /// </summary>
         public override bool HasIdentifier { get { return true; } }
-        public override string IdentifierName { get { return Description.Name; } }
+        public override string IdentifierName { get { return Description.ColumnName; } }
 
         public override RelatedTableEntryCollection RelatedTables
         {
@@ -37,7 +37,7 @@ namespace TelveTro.PracticeSchema
                 // Activity rows point here through administrative_activity_type_KEY.
                 return new RelatedTableEntryCollection(new RelatedTableEntry[]
                 {
-                    new RelatedTableEntry("Activity", "administrative_activity_type_KEY", AdministrativeActivityTypeEntity._TableName, AdministrativeActivityTypeKey.Name)
+                    new RelatedTableEntry("Activity", "administrative_activity_type_KEY", AdministrativeActivityTypeEntity._TableName, AdministrativeActivityTypeKey.ColumnName)
                 });
             }
         }
@@ -47,8 +47,8 @@ namespace TelveTro.PracticeSchema
         /// Both columns are ReadOnly, and PersistChanges is false below, so this table is only read
         /// and never saved.
         /// </summary>
-        public static readonly DataColumnDescriptor AdministrativeActivityTypeKey = new DataColumnDescriptor("administrative_activity_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor AdministrativeActivityTypeKey = new DataColumnDescriptor("administrative_activity_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         public override DataColumnDescriptorCollection ColumnDescriptors
         {
             get

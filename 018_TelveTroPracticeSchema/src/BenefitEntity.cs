@@ -30,7 +30,7 @@ namespace TelveTro.PracticeSchema
                     _performedSanityCheck = true;
                     if (string.Compare(
                         RelationToBenefitType,
-                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitTypeKey.Name, BenefitTypeEntity._TableName, BenefitTypeEntity.BenefitTypeKey.Name),
+                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitTypeKey.ColumnName, BenefitTypeEntity._TableName, BenefitTypeEntity.BenefitTypeKey.ColumnName),
                         StringComparison.Ordinal
                     ) != 0)
                     {
@@ -47,20 +47,20 @@ namespace TelveTro.PracticeSchema
         {
             TelveTro.Common.DataSetTools.AddRelation(
                 ds,
-                BenefitTypeEntity._TableName, BenefitTypeEntity.BenefitTypeKey.Name,
-                _TableName, BenefitTypeKey.Name
+                BenefitTypeEntity._TableName, BenefitTypeEntity.BenefitTypeKey.ColumnName,
+                _TableName, BenefitTypeKey.ColumnName
             );
         }
 
         public override string TableName { get { return _TableName; } }
-        public override string PrimaryKeyName { get { return BenefitKey.Name; } }
+        public override string PrimaryKeyName { get { return BenefitKey.ColumnName; } }
         /// <summary>
         /// Reads go through Benefit_View, while writes go to the Benefit table.
         /// </summary>
         public override string ReadSource { get { return "Benefit_View"; } }
 
         public override bool HasIdentifier { get { return true; } }
-        public override string IdentifierName { get { return Description.Name; } }
+        public override string IdentifierName { get { return Description.ColumnName; } }
 
         public override RelatedTableEntryCollection RelatedTables
         {
@@ -70,20 +70,20 @@ namespace TelveTro.PracticeSchema
                 // well.
                 return new RelatedTableEntryCollection(new RelatedTableEntry[]
                 {
-                    new RelatedTableEntry("Accruable_Benefit", "benefit_KEY", BenefitEntity._TableName, BenefitKey.Name),
-                    new RelatedTableEntry("Accruable_Benefit_Allowance_By_Month", "benefit_KEY", BenefitEntity._TableName, BenefitKey.Name),
-                    new RelatedTableEntry("Accruable_Benefit_Allowance_By_Staff_Level", "benefit_KEY", BenefitEntity._TableName, BenefitKey.Name),
-                    new RelatedTableEntry("Benefit_Factor", "benefit_KEY", BenefitEntity._TableName, BenefitKey.Name),
-                    new RelatedTableEntry("Schedule_Item", "benefit_KEY", BenefitEntity._TableName, BenefitKey.Name),
-                    new RelatedTableEntry("Staff_Benefit", "benefit_KEY", BenefitEntity._TableName, BenefitKey.Name)
+                    new RelatedTableEntry("Accruable_Benefit", "benefit_KEY", BenefitEntity._TableName, BenefitKey.ColumnName),
+                    new RelatedTableEntry("Accruable_Benefit_Allowance_By_Month", "benefit_KEY", BenefitEntity._TableName, BenefitKey.ColumnName),
+                    new RelatedTableEntry("Accruable_Benefit_Allowance_By_Staff_Level", "benefit_KEY", BenefitEntity._TableName, BenefitKey.ColumnName),
+                    new RelatedTableEntry("Benefit_Factor", "benefit_KEY", BenefitEntity._TableName, BenefitKey.ColumnName),
+                    new RelatedTableEntry("Schedule_Item", "benefit_KEY", BenefitEntity._TableName, BenefitKey.ColumnName),
+                    new RelatedTableEntry("Staff_Benefit", "benefit_KEY", BenefitEntity._TableName, BenefitKey.ColumnName)
                 });
             }
         }
 
         #region column descriptors ...
         public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// A new benefit defaults to benefit_type_KEY 2, not DBNull.
         /// </summary>
@@ -102,7 +102,7 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The description must not be empty, because it is the row identifier.
         /// </summary>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.RejectEmptyString);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         public override DataColumnDescriptorCollection ColumnDescriptors
         {
             get

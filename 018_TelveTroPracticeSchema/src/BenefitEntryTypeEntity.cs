@@ -21,14 +21,14 @@ namespace TelveTro.PracticeSchema
 		private BenefitEntryTypeEntity() { }
 
         public override string TableName { get { return _TableName; } }
-        public override string PrimaryKeyName { get { return BenefitEntryTypeKey.Name; } }
+        public override string PrimaryKeyName { get { return BenefitEntryTypeKey.ColumnName; } }
         public override string ReadSource { get { return BenefitEntryTypeEntity._TableName; } }
 
         /// <summary>
         /// Rows are identified by description.
         /// </summary>
         public override bool HasIdentifier { get { return true; } }
-        public override string IdentifierName { get { return Description.Name; } }
+        public override string IdentifierName { get { return Description.ColumnName; } }
 
         public override RelatedTableEntryCollection RelatedTables
         {
@@ -36,8 +36,8 @@ namespace TelveTro.PracticeSchema
             {
                 return new RelatedTableEntryCollection(new RelatedTableEntry[]
                 {
-                    new RelatedTableEntry("Benefit_Factor", "benefit_entry_type_KEY", BenefitEntryTypeEntity._TableName, BenefitEntryTypeKey.Name),
-                    new RelatedTableEntry("Staff_Benefit_Entry", "benefit_entry_type_KEY", BenefitEntryTypeEntity._TableName, BenefitEntryTypeKey.Name)
+                    new RelatedTableEntry("Benefit_Factor", "benefit_entry_type_KEY", BenefitEntryTypeEntity._TableName, BenefitEntryTypeKey.ColumnName),
+                    new RelatedTableEntry("Staff_Benefit_Entry", "benefit_entry_type_KEY", BenefitEntryTypeEntity._TableName, BenefitEntryTypeKey.ColumnName)
                 });
             }
         }
@@ -47,8 +47,8 @@ namespace TelveTro.PracticeSchema
         /// Both columns are ReadOnly, and PersistChanges is false, so entry types are never written
         /// from here.
         /// </summary>
-        public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         public override DataColumnDescriptorCollection ColumnDescriptors
         {
             get

@@ -31,7 +31,7 @@ namespace TelveTro.PracticeSchema
                     _performedSanityCheck = true;
                     if (string.Compare(
                         RelationToBenefit,
-                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitKey.Name, BenefitEntity._TableName, BenefitEntity.BenefitKey.Name),
+                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitKey.ColumnName, BenefitEntity._TableName, BenefitEntity.BenefitKey.ColumnName),
                         StringComparison.Ordinal
                     ) != 0)
                     {
@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema
                     }
                     if (string.Compare(
                         RelationToBenefitEntryType,
-                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitEntryTypeKey.Name, BenefitEntryTypeEntity._TableName, BenefitEntryTypeEntity.BenefitEntryTypeKey.Name),
+                        TelveTro.Common.DataSetTools.BuildRelationName(_TableName, BenefitEntryTypeKey.ColumnName, BenefitEntryTypeEntity._TableName, BenefitEntryTypeEntity.BenefitEntryTypeKey.ColumnName),
                         StringComparison.Ordinal
                     ) != 0)
                     {
@@ -58,18 +58,18 @@ namespace TelveTro.PracticeSchema
             // already be in ds.
             TelveTro.Common.DataSetTools.AddRelation(
                 ds,
-                BenefitEntity._TableName, BenefitEntity.BenefitKey.Name,
-                _TableName, BenefitKey.Name
+                BenefitEntity._TableName, BenefitEntity.BenefitKey.ColumnName,
+                _TableName, BenefitKey.ColumnName
             );
             TelveTro.Common.DataSetTools.AddRelation(
                 ds,
-                BenefitEntryTypeEntity._TableName, BenefitEntryTypeEntity.BenefitEntryTypeKey.Name,
-                _TableName, BenefitEntryTypeKey.Name
+                BenefitEntryTypeEntity._TableName, BenefitEntryTypeEntity.BenefitEntryTypeKey.ColumnName,
+                _TableName, BenefitEntryTypeKey.ColumnName
             );
         }
 
         public override string TableName { get { return _TableName; } }
-        public override string PrimaryKeyName { get { return BenefitFactorKey.Name; } }
+        public override string PrimaryKeyName { get { return BenefitFactorKey.ColumnName; } }
         /// <summary>
         /// Reads come from Benefit_Factor_View, while saves target Benefit_Factor.
         /// </summary>
@@ -77,8 +77,8 @@ namespace TelveTro.PracticeSchema
 
         #region column descriptors ...
         public static readonly DataColumnDescriptor BenefitFactorKey = new DataColumnDescriptor("benefit_factor_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
         public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
         /// <summary>
@@ -88,8 +88,8 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The start month and start day must be supplied; they reject empty values.
         /// </summary>
-        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
-        public static readonly DataColumnDescriptor FromDay = new DataColumnDescriptor("from_day", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
+        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor FromDay = new DataColumnDescriptor("from_day", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// The end defaults to month 12, day 31. A new row left at the default end runs to the
         /// year's end, for example from 3/1 to 12/31.
@@ -100,8 +100,8 @@ namespace TelveTro.PracticeSchema
         /// The sortable date columns are smalldatetime and must not be empty. They must be filled
         /// along with the month and day fields.
         /// </summary>
-        public static readonly DataColumnDescriptor SortableFromDate = new DataColumnDescriptor("sortable_from_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
-        public static readonly DataColumnDescriptor SortableToDate = new DataColumnDescriptor("sortable_to_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
+        public static readonly DataColumnDescriptor SortableFromDate = new DataColumnDescriptor("sortable_from_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor SortableToDate = new DataColumnDescriptor("sortable_to_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public override DataColumnDescriptorCollection ColumnDescriptors
         {
             get

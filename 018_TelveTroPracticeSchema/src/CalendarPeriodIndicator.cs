@@ -21,7 +21,7 @@ namespace TelveTro.PracticeSchema
 		/// <param name="baseOffset">Offset from base "month".</param>
 		/// <param name="name">Name of the month.</param>
 		public CurrentCalendarMonthCalculator(int baseOffset, string name)
-			: base(CalendarRangeKind.Monthly, baseOffset, name, name, false)
+			: base(CalendarRangeKind.Month, baseOffset, name, name, false)
 		{
 		}
 
@@ -50,7 +50,7 @@ namespace TelveTro.PracticeSchema
 		/// <param name="baseOffset">Offset from base "week".</param>
 		/// <param name="name">Name of the week.</param>
 		public CurrentCalendarWeekCalculator(int baseOffset, string name)
-			: base(CalendarRangeKind.Weekly, baseOffset, name, name, false)
+			: base(CalendarRangeKind.Week, baseOffset, name, name, false)
 		{
 		}
 
@@ -79,7 +79,7 @@ namespace TelveTro.PracticeSchema
 		/// Creates a new instance of the RelativeWeekCalculator class.
 		/// </summary>
 		public RelativeWeekCalculator(int baseOffset, string name, string displayName)
-			: base(CalendarRangeKind.Weekly, baseOffset, name, displayName, false)
+			: base(CalendarRangeKind.Week, baseOffset, name, displayName, false)
 		{
 		}
 	}

@@ -2,7 +2,6 @@
 
 using System;
 using System.Linq;
-using TelveTro.Common.ErrorHandling;
 
 using JetBrains.Annotations;
 

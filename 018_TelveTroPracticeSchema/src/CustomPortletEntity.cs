@@ -8,7 +8,7 @@ namespace TelveTro.PracticeSchema {
     ///Represents a TelveTro.Common.DataService.EntityBaseEntity 
     /// </summary> 
     [System.CLSCompliant(false)]
-    public class CustomPortletEntity : TelveTro.Common.DataService.EntityBase {
+    public class CustomPortletEntity : TelveTro.PracticeSchema.EntityBase {
         
         /// <summary>
         /// The sanity check runs once per process, on the first read of Instance; the flag is set
@@ -172,12 +172,12 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         ///A column of type int(10).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.NotNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
         
         /// <summary>
         ///A column of type datetime(3).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateDateUtc = new TelveTro.Common.DataService.DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.NotNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateDateUtc = new TelveTro.Common.DataService.DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
         
         /// <summary>
         ///A column of type nvarchar(250).
@@ -192,6 +192,6 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         ///A column of type int(10).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PrivateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("private__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.NotNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PrivateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("private__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
     }
 }

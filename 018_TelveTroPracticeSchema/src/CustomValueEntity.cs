@@ -143,7 +143,7 @@ namespace TelveTro.PracticeSchema
                     if (val.HasValue)
                         summary = customFieldRow.Field<string>(Fields.Description.Name) + ": " + val.Value.ToString("d", context.DataService.GetFormatProvider());
                 }
-                else if (fieldType == CustomFieldType.Checkbox)
+                else if (fieldType == CustomFieldType.CheckBox)
                 {
                     // For checkbox fields the raw value must unbox to bool; the Yes or No text is
                     // localized through the data service's language info.
@@ -189,7 +189,7 @@ namespace TelveTro.PracticeSchema
             if (row.IsNull(TableInformationKey) || Equals(row[TableInformationKey], 0))
             {
                 // Standard Table
-                var customFieldRow = DataSetToolsInPractice.FindRowInDataSetOrDatabase(dataService, CustomFieldEntity.Instance, new object[] { row[CustomFieldKey] }, row.Table.DataSet, Fields.CustomFieldKey, Fields.TableInformationKey);
+                var customFieldRow = DataSetToolsInPractice.FindRowInDataSetOrDatabase(dataService, CustomFieldEntity.Instance, new object[] { row[CustomFieldKey] }, row.Table.DataSet, new[] { Fields.CustomFieldKey, Fields.TableInformationKey });
                 // The custom field is searched in the row's DataSet first and then the database;
                 // if it is not found, the key keeps its current value.
                 if (customFieldRow != null)
@@ -333,22 +333,22 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_value column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomValue = new DataColumnDescriptor("custom_value", SqlDbType.NVarChar, 4000, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Writeable);
+        public static readonly DataColumnDescriptor CustomValue = new DataColumnDescriptor("custom_value", SqlDbType.NVarChar, 4000, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_value_as_number column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomValueAsNumber = new DataColumnDescriptor("custom_value_as_number", SqlDbType.Decimal, 25, 10, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ExpressionColumn);
+        public static readonly DataColumnDescriptor CustomValueAsNumber = new DataColumnDescriptor("custom_value_as_number", SqlDbType.Decimal, 25, 10, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull | DataColumnDescriptorOptions.NotPersisted);
 
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_value_as_checkbox column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomValueAsCheckbox = new DataColumnDescriptor("custom_value_as_checkbox", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ExpressionColumn);
+        public static readonly DataColumnDescriptor CustomValueAsCheckbox = new DataColumnDescriptor("custom_value_as_checkbox", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.AllowDBNull | DataColumnDescriptorOptions.NotPersisted);
 
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_field_slot column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomFieldSlot = new DataColumnDescriptor("custom_field_slot", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ExpressionColumn);
+        public static readonly DataColumnDescriptor CustomFieldSlot = new DataColumnDescriptor("custom_field_slot", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull | DataColumnDescriptorOptions.NotPersisted);
         #endregion
     }
 }

@@ -8,7 +8,7 @@ namespace TelveTro.PracticeSchema {
     ///Represents a TelveTro.Common.DataService.EntityBaseEntity 
     /// </summary> 
     [System.CLSCompliant(false)]
-    public class DailyTimePortletDataEntity : TelveTro.Common.DataService.EntityBase {
+    public class DailyTimePortletDataEntity : TelveTro.PracticeSchema.EntityBase {
         
         private static readonly TelveTro.PracticeSchema.DailyTimePortletDataEntity instance = new TelveTro.PracticeSchema.DailyTimePortletDataEntity();
         

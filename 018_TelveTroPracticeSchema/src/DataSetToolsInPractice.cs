@@ -8,8 +8,6 @@ using System.Linq;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.ErrorHandling;
-using TelveTro.Common.IO;
 using TelveTro.Common.TypedDataSets;
 
 using JetBrains.Annotations;
@@ -74,7 +72,7 @@ namespace TelveTro.PracticeSchema
                     // A missing filter row, or a filter with no expression, gives null rather than
                     // an empty In.
                     var filterExpression = dataService.FilterToExpression(filterRow);
-                    if (filterExpression != null)
+                    if (filterExpression is not null)
                     {
                         return field.In(filterExpression);
                     }

@@ -2,7 +2,6 @@ using System;
 using System.Runtime.Serialization;
 
 using TelveTro.Common;
-using TelveTro.Common.ErrorHandling;
 
 namespace TelveTro.PracticeSchema
 {

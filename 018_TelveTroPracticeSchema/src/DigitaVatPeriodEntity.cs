@@ -4,7 +4,6 @@ using System.Diagnostics.CodeAnalysis;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.ApplicationLayer;
 using TelveTro.Common.Log;
 
 using TelveTro.PracticeSchema.Enumerations;
@@ -67,7 +66,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the column "<c>description</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "");
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Defines the column "<c>standard_vat_rate</c>".

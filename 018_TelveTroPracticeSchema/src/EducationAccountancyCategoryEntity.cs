@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.ExtensionMethods;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
  namespace TelveTro.PracticeSchema 
@@ -114,7 +113,7 @@ using TelveTro.PracticeSchema.Resources;
         /// Filled only by the view; it is skipped on create and update because the base table has
         /// no such column.
         /// </summary>
-        public static readonly DataColumnDescriptor EducationAccountancyDescription = new DataColumnDescriptor("education_accountancy__description", SqlDbType.NVarChar, 50, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.IgnoreForCreate | DataColumnDescriptorOptions.IgnoreForUpdate);
+        public static readonly DataColumnDescriptor EducationAccountancyDescription = new DataColumnDescriptor("education_accountancy__description", SqlDbType.NVarChar, 50, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 
     }
 }

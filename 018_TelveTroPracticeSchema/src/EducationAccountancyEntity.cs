@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.ExtensionMethods;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
  namespace TelveTro.PracticeSchema 

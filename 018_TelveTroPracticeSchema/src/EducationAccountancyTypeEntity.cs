@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.ExtensionMethods;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
  namespace TelveTro.PracticeSchema 
@@ -109,7 +108,7 @@ using TelveTro.PracticeSchema.Resources;
         /// View-only column, left out of inserts and updates because the base table cannot accept
         /// it.
         /// </summary>
-        public static readonly DataColumnDescriptor EducationAccountancyDescription = new DataColumnDescriptor("education_accountancy__description", SqlDbType.NVarChar, 50, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.IgnoreForCreate | DataColumnDescriptorOptions.IgnoreForUpdate);
+        public static readonly DataColumnDescriptor EducationAccountancyDescription = new DataColumnDescriptor("education_accountancy__description", SqlDbType.NVarChar, 50, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 
     }
 }

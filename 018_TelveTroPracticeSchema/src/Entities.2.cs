@@ -67,7 +67,7 @@ namespace TelveTro.PracticeSchema
             return new QueryReference(StringFormatter.Format("SELECT * FROM {0}('{1}', '{2}', '{3}', '{4}', '{5}', '{6}')", itfName, nowTimeUtc.ToString(TimeFormat), nowDate.Date.ToString(DateFormat), lowerTimeInclusiveUtc.ToString(TimeFormat), upperTimeExclusiveUtc.ToString(TimeFormat), lowerDateInclusive.Date.ToString(DateFormat), upperDateExclusive.Date.ToString(DateFormat)), ScheduleItemColumnList());
         }
 
-        public static Expression StaffTimeRecap => SheetEntry.DropAllBut(Fields.ActivityKey, Fields.Units, Fields.StaffKey, Fields.EntryDate).Join(Activity.DropAllBut(Fields.ActivityClassKey, Fields.ActivityKey, Fields.ActivityMethodKey), Fields.ActivityKey).Restrict(Fields.ActivityMethodKey == Enumerations.ActivityMethod.Service).SummarizeBy(new FieldReference[] {Fields.StaffKey, Fields.EntryDate}, Fields.BillableTotal.DefinedAs(Expression.Sum(Expression.Case(Fields.ActivityClassKey == Enumerations.ActivityClass.Billable, Fields.Units, true, 0.0))), Fields.NonbillableTotal.DefinedAs(Expression.Sum(Expression.Case(Fields.ActivityClassKey == Enumerations.ActivityClass.Nonbillable, Fields.Units, true, 0.0))), Fields.AdministrativeTotal.DefinedAs(Expression.Sum(Expression.Case(Fields.ActivityClassKey == Enumerations.ActivityClass.Administrative, Fields.Units, true, 0.0))), Fields.TotalHours.DefinedAs(Expression.Sum(Fields.Units))).DropAllBut(Fields.StaffKey, Fields.EntryDate, Fields.BillableTotal, Fields.NonbillableTotal, Fields.AdministrativeTotal, Fields.TotalHours);
+        public static Expression StaffTimeRecap => SheetEntry.DropAllBut(Fields.ActivityKey, Fields.Units, Fields.StaffKey, Fields.EntryDate).Join(Activity.DropAllBut(Fields.ActivityClassKey, Fields.ActivityKey, Fields.ActivityMethodKey), Fields.ActivityKey).Restrict(Fields.ActivityMethodKey == Enumerations.ActivityMethod.Service).SummarizeBy(new FieldReference[] {Fields.StaffKey, Fields.EntryDate}, Fields.BillableTotal.DefinedAs(Expression.Sum(Expression.Case(Fields.ActivityClassKey == Enumerations.ActivityClass.Billable, Fields.Units, true, 0.0))), Fields.NonbillableTotal.DefinedAs(Expression.Sum(Expression.Case(Fields.ActivityClassKey == Enumerations.ActivityClass.NonBillable, Fields.Units, true, 0.0))), Fields.AdministrativeTotal.DefinedAs(Expression.Sum(Expression.Case(Fields.ActivityClassKey == Enumerations.ActivityClass.Administrative, Fields.Units, true, 0.0))), Fields.TotalHours.DefinedAs(Expression.Sum(Fields.Units))).DropAllBut(Fields.StaffKey, Fields.EntryDate, Fields.BillableTotal, Fields.NonbillableTotal, Fields.AdministrativeTotal, Fields.TotalHours);
 
         public static String GetSqlFormattedDate(DateTime dateTime) => StringFormatter.Format("'{0}'", dateTime.Date.ToString(DateFormat));
 
@@ -207,7 +207,7 @@ namespace TelveTro.PracticeSchema
             {
                 throw new ArgumentNullException(nameof(dataService));
             }
-            if (expression == null)
+            if (expression is null)
             {
                 throw new ArgumentNullException(nameof(expression));
             }

@@ -124,7 +124,7 @@ namespace TelveTro.PracticeSchema
 			// twice.
 			if(descriptorOfDescription != null && descriptorOfDescription.Type == typeof(string) && descriptorOfDescription.ColumnName != identifierName)
 				{
-				identifier = identifier == null
+				identifier = identifier is null
 					? Expression.Coalesce(Fields.Description, "")
 					: identifier + " - " + Expression.Coalesce(Fields.Description, "");
 				}
@@ -198,13 +198,13 @@ namespace TelveTro.PracticeSchema
 				// The action is a flag set; Revise and Delete are stripped so that what remains
 				// can be compared to Create and described on its own.
 				HistoryActions historyAction = (HistoryActions)historyRow[PublishedFields.HistoryActionKey];
-				bool isCreate = ((historyAction & HistoryActions.Create) == HistoryActions.Create);
-				bool isRevision = ((historyAction & HistoryActions.Revise) == HistoryActions.Revise);
-				bool isDeletion = ((historyAction & HistoryActions.Delete) == HistoryActions.Delete);
+				bool isCreate = ((historyAction & HistoryActions.Created) == HistoryActions.Created);
+				bool isRevision = ((historyAction & HistoryActions.Modified) == HistoryActions.Modified);
+				bool isDeletion = ((historyAction & HistoryActions.Deleted) == HistoryActions.Deleted);
 				if(isRevision)
-					historyAction = historyAction ^ HistoryActions.Revise;
+					historyAction = historyAction ^ HistoryActions.Modified;
 				if(isDeletion)
-					historyAction = historyAction ^ HistoryActions.Delete;
+					historyAction = historyAction ^ HistoryActions.Deleted;
 
 				History history = null;
 				Changeset changeset;
@@ -216,7 +216,7 @@ namespace TelveTro.PracticeSchema
 					if(changeset != null)
 						{
 						history = new History(changeset, identity, relationEntityCaptioner, () => context.DataService.LanguageProvider.Language.GetDescription(historyAction),
-							historyAction == HistoryActions.Create ? GetCreatedFieldChanges(context.DataService, historyRow) : GetFieldChanges(context.DataService, historyRow).ToList());
+							historyAction == HistoryActions.Created ? GetCreatedFieldChanges(context.DataService, historyRow) : GetFieldChanges(context.DataService, historyRow).ToList());
 						parentlessHistory.Add(history);
 						context.HistoryCollection.Add(history);
 						}
@@ -229,7 +229,7 @@ namespace TelveTro.PracticeSchema
 					if(changeset != null)
 						{
 						history = new History(changeset, identity, relationEntityCaptioner,
-							() => context.DataService.LanguageProvider.Language.GetDescription(HistoryActions.Revise),
+							() => context.DataService.LanguageProvider.Language.GetDescription(HistoryActions.Modified),
 							GetDeletedFieldChanges(context.DataService, historyRow));
 						parentlessHistory.Add(history);
 						context.HistoryCollection.Add(history);
@@ -251,7 +251,7 @@ namespace TelveTro.PracticeSchema
 						if(changeset != null)
 							{
 							history = new History(changeset, identity, relationEntityCaptioner,
-								() => context.DataService.LanguageProvider.Language.GetDescription(HistoryActions.Create), null);
+								() => context.DataService.LanguageProvider.Language.GetDescription(HistoryActions.Created), null);
 							parentlessHistory.Add(history);
 							context.HistoryCollection.Add(history);
 							livingHistoryByIdentity[identity] = history;
@@ -430,7 +430,7 @@ namespace TelveTro.PracticeSchema
 					if(entity != this || columnName != entity.PrimaryKeyName)
 						{
 						Expression identifier = entity.GetIdentityScalarExpression(dataService);
-						if(identifier != null)
+						if(identifier is not null)
 							return new HistoryValueCalculation(() =>
 								{
 								FieldReference primaryKeyFieldReference = new FieldReference(entity.PrimaryKeyName);

@@ -159,14 +159,14 @@ namespace TelveTro.PracticeSchema
         /// Description defaults to an empty string, sort and the changeset keys to 0. Only
         /// update__staff_KEY may be null.
         /// </summary>
-        public static readonly DataColumnDescriptor LinkGroupKey = new DataColumnDescriptor(@"link_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotNull);
-        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor(@"table_information_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotNull);
-        public static readonly DataColumnDescriptor RowKey = new DataColumnDescriptor(@"row_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotNull);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(@"description", SqlDbType.NVarChar, 260, 0, @"Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.NotNull);
-        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor(@"sort", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotNull);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor(@"update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
-        public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor(@"create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotNull);
-        public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor(@"update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotNull);
+        public static readonly DataColumnDescriptor LinkGroupKey = new DataColumnDescriptor(@"link_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor(@"table_information_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor RowKey = new DataColumnDescriptor(@"row_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(@"description", SqlDbType.NVarChar, 260, 0, @"Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor(@"sort", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor(@"update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor(@"create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor(@"update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
 
 
         public const string _TableName = @"Link_Group";
@@ -276,7 +276,7 @@ namespace TelveTro.PracticeSchema
         /// The only column is both this table's primary key and the link to Staff, so each staff
         /// member appears at most once.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor(@"staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotNull);
+        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor(@"staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
 
 
         public const string _TableName = @"Restricted_Clearance_Staff";

@@ -6,7 +6,7 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema.Resources;
 using JetBrains.Annotations;
-using Math = TelveTro.Common.Math;
+using Math = TelveTro.Common.MathTools;
 
 namespace TelveTro.PracticeSchema
 {

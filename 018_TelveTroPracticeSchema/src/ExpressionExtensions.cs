@@ -40,7 +40,7 @@ namespace TelveTro.PracticeSchema
         [NotNull]
         public static FieldReference Prefix([NotNull] this FieldReference fieldReference, [NotNull] string newPrefix)
         {
-            if (fieldReference == null) throw new ArgumentNullException(nameof(fieldReference));
+            if (fieldReference is null) throw new ArgumentNullException(nameof(fieldReference));
             if (newPrefix == null) throw new ArgumentNullException(nameof(newPrefix));
 
             // An empty prefix returns the same reference instead of building a new one with an
@@ -79,7 +79,7 @@ namespace TelveTro.PracticeSchema
         public static Expression UnionIfNotNull([CanBeNull] this Expression baseExpression, [NotNull] Expression expressionToUnion)
         {
             // A null base lets a caller build a union in a loop that starts from nothing.
-            return baseExpression == null ? expressionToUnion : baseExpression.Union(expressionToUnion);
+            return baseExpression is null ? expressionToUnion : baseExpression.Union(expressionToUnion);
         }
 
         /// <summary>
@@ -88,8 +88,8 @@ namespace TelveTro.PracticeSchema
         [NotNull]
         public static Expression LeftJoinIfNotNull([NotNull] this Expression baseExpression, [CanBeNull] Expression rightHandSide, IEnumerable<FieldReference> fields)
         {
-            if (baseExpression == null) throw new ArgumentNullException(nameof(baseExpression));
-            return rightHandSide == null ? baseExpression : baseExpression.LeftJoin(rightHandSide, fields);
+            if (baseExpression is null) throw new ArgumentNullException(nameof(baseExpression));
+            return rightHandSide is null ? baseExpression : baseExpression.LeftJoin(rightHandSide, fields);
         }
 
         /// <summary>

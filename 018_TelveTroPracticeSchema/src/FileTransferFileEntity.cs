@@ -108,57 +108,57 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Maps to physical column: 'file_transfer_file_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor FileTransferFileKey = new DataColumnDescriptor("file_transfer_file_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor FileTransferFileKey = new DataColumnDescriptor("file_transfer_file_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'file_transfer_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor FileTransferKey = new DataColumnDescriptor("file_transfer_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor FileTransferKey = new DataColumnDescriptor("file_transfer_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'file_transfer_file_status_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor FileTransferFileStatusKey = new DataColumnDescriptor("file_transfer_file_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor FileTransferFileStatusKey = new DataColumnDescriptor("file_transfer_file_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'file_transfer_file_signature_status_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor FileTransferFileSignatureStatusKey = new DataColumnDescriptor("file_transfer_file_signature_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor FileTransferFileSignatureStatusKey = new DataColumnDescriptor("file_transfer_file_signature_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'file_name'
         /// </summary>
-        public static readonly DataColumnDescriptor FileName = new DataColumnDescriptor("file_name", SqlDbType.NVarChar, 260, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "");
+        public static readonly DataColumnDescriptor FileName = new DataColumnDescriptor("file_name", SqlDbType.NVarChar, 260, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'file_size'
         /// </summary>
-        public static readonly DataColumnDescriptor FileSize = new DataColumnDescriptor("file_size", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor FileSize = new DataColumnDescriptor("file_size", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'source_path'
         /// </summary>
-        public static readonly DataColumnDescriptor SourcePath = new DataColumnDescriptor("source_path", SqlDbType.NVarChar, 260, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "");
+        public static readonly DataColumnDescriptor SourcePath = new DataColumnDescriptor("source_path", SqlDbType.NVarChar, 260, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'source_machine_name'
         /// </summary>
-        public static readonly DataColumnDescriptor SourceMachineName = new DataColumnDescriptor("source_machine_name", SqlDbType.NVarChar, 50, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "");
+        public static readonly DataColumnDescriptor SourceMachineName = new DataColumnDescriptor("source_machine_name", SqlDbType.NVarChar, 50, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'signature_request_date_utc'
         /// </summary>
-        public static readonly DataColumnDescriptor SignatureRequestDateUtc = new DataColumnDescriptor("signature_request_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
+        public static readonly DataColumnDescriptor SignatureRequestDateUtc = new DataColumnDescriptor("signature_request_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
         
         /// <summary>
         /// Maps to physical column: 'signature_sign_date_utc'
         /// </summary>
-        public static readonly DataColumnDescriptor SignatureSignDateUtc = new DataColumnDescriptor("signature_sign_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
+        public static readonly DataColumnDescriptor SignatureSignDateUtc = new DataColumnDescriptor("signature_sign_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
         
         /// <summary>
         /// Maps to physical column: 'signature_reject_date_utc'
         /// </summary>
-        public static readonly DataColumnDescriptor SignatureRejectDateUtc = new DataColumnDescriptor("signature_reject_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
+        public static readonly DataColumnDescriptor SignatureRejectDateUtc = new DataColumnDescriptor("signature_reject_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
         
         #endregion Class Property Declarations
 

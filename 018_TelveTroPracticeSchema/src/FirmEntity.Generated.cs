@@ -9,7 +9,6 @@ namespace TelveTro.PracticeSchema
     using TelveTro.Common.DataService;
     using TelveTro.Common.Glossary;
 
-    using TelveTro.PracticeSchema.Tables;
 
     using TelveTro.PracticeSchema.Resources;
     using TelveTro.PracticeSchema.Enumerations;

@@ -9,7 +9,6 @@ namespace TelveTro.PracticeSchema
     using TelveTro.Common.DataService;
     using TelveTro.Common.Glossary;
 
-    using TelveTro.PracticeSchema.Tables;
 
     using TelveTro.PracticeSchema.Resources;
     using TelveTro.PracticeSchema.Enumerations;
@@ -140,7 +139,7 @@ namespace TelveTro.PracticeSchema
             SqlDbType.Int,
             10,
             0, null,
-            DBNull.Value, DataColumnDescriptorOptions.IsIdentifier);
+            DBNull.Value, DataColumnDescriptorOptions.None);
 
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(
             "description",
@@ -149,7 +148,7 @@ namespace TelveTro.PracticeSchema
             0,
             string.Intern("Latin1_General_CI_AS"),
             "",
-            DataColumnDescriptorOptions.IsIdentifier);
+            DataColumnDescriptorOptions.None);
         #endregion
 
         #region Relations

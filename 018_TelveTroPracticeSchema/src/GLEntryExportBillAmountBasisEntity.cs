@@ -183,7 +183,7 @@ namespace TelveTro.PracticeSchema
             10, 0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsReadOnly
+            DataColumnDescriptorOptions.None
         );
 
         #endregion //Property: GLEntryExportBillAmountBasisKey
@@ -200,7 +200,7 @@ namespace TelveTro.PracticeSchema
             250, 0,
             string.Intern("Latin1_General_CI_AS"),
             "",
-            DataColumnDescriptorOptions.IsReadOnly
+            DataColumnDescriptorOptions.None
         );
 
         #endregion //Property: Description

@@ -177,7 +177,7 @@ namespace TelveTro.PracticeSchema
             10, 0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsReadOnly
+            DataColumnDescriptorOptions.None
         );
 
         #endregion //Property: GLEntryExportTaxBasisKey
@@ -194,7 +194,7 @@ namespace TelveTro.PracticeSchema
             250, 0,
             string.Intern("Latin1_General_CI_AS"),
             "",
-            DataColumnDescriptorOptions.IsReadOnly
+            DataColumnDescriptorOptions.None
         );
 
         #endregion //Property: Description

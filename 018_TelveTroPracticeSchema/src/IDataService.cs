@@ -10,7 +10,7 @@ namespace TelveTro.PracticeSchema {
     /// provide for the database administration usage, which needs lots of relatively-implementation-specific statements
     /// and magic that can't be counted upon to be available on every data service.
     /// </summary>
-    public interface IDataService : IReportService {
+    public interface IDataService : ICommonDataService, IReportService {
         /// <summary>
         /// Hides the base member of the same signature so callers typed as IDataService bind to
         /// this declaration.

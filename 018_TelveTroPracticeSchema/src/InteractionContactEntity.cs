@@ -106,12 +106,12 @@ InteractionKey, ContactKey, InteractionAssociationKey};
         /// <summary>
         /// Maps to physical column: 'interaction_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor InteractionKey = new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor InteractionKey = new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'contact_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor ContactKey = new DataColumnDescriptor("contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor ContactKey = new DataColumnDescriptor("contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'interaction_association_KEY'

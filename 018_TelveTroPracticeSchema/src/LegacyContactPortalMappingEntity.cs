@@ -89,27 +89,27 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Maps to physical column: 'primary__contact_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor PrimaryContactKey = new DataColumnDescriptor("primary__contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor PrimaryContactKey = new DataColumnDescriptor("primary__contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'contact_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor ContactKey = new DataColumnDescriptor("contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor ContactKey = new DataColumnDescriptor("contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'login'
         /// </summary>
-        public static readonly DataColumnDescriptor Login = new DataColumnDescriptor("login", SqlDbType.NVarChar, 50, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "");
+        public static readonly DataColumnDescriptor Login = new DataColumnDescriptor("login", SqlDbType.NVarChar, 50, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         
         /// <summary>
         /// Maps to physical column: 'netstaff_id'
         /// </summary>
-        public static readonly DataColumnDescriptor NetstaffId = new DataColumnDescriptor("netstaff_id", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
+        public static readonly DataColumnDescriptor NetstaffId = new DataColumnDescriptor("netstaff_id", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
         
         /// <summary>
         /// Maps to physical column: 'mobilecs_enabled'
         /// </summary>
-        public static readonly DataColumnDescriptor MobilecsEnabled = new DataColumnDescriptor("mobilecs_enabled", SqlDbType.Bit, 1, 0, null, false);
+        public static readonly DataColumnDescriptor MobilecsEnabled = new DataColumnDescriptor("mobilecs_enabled", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
         
         #endregion Class Property Declarations
 

@@ -91,7 +91,7 @@ namespace TelveTro.PracticeSchema
 				// This join is merely to ensure there's only one record returned
 				.Join(Entities.Client.Restrict(Fields.ClientKey == destinationClientKey).DropAllBut(Fields.ClientStatusKey))
 				.Restrict(Fields.TrackingDescriptionKey.IsNotNull() & Fields.IsOpen &
-					(Fields.ClientStatusKey == ClientStatus.Terminated | Fields.EngagementStatusKey == EngagementStatus.Terminated))
+					(Fields.ClientStatusKey == ClientStatus.Inactive | Fields.EngagementStatusKey == EngagementStatus.Inactive))
 				.SummarizeBy(new[] { Fields.ScheduleItemTypeKey }, count.DefinedAs(Expression.Count()));
 			return dataService.QueryTable("Schedule_Item", query);
 		}
@@ -199,8 +199,8 @@ namespace TelveTro.PracticeSchema
 
 			// The destination counts as becoming inactive only when it is Terminated and the
 			// source is not. Merging two terminated clients closes nothing extra.
-			bool destinationClientBecomingInactive = sourceClientStatus != ClientStatus.Terminated &&
-				destinationClientStatus == ClientStatus.Terminated;
+			bool destinationClientBecomingInactive = sourceClientStatus != ClientStatus.Inactive &&
+				destinationClientStatus == ClientStatus.Inactive;
 
 			// The check runs before any row is changed, so an error return leaves the data
 			// untouched. With ignoreStatusErrors set, the affected items are closed instead.
@@ -367,7 +367,7 @@ namespace TelveTro.PracticeSchema
 
 			// Client rows that reference either client, or the source contact, are loaded so their
 			// principal, referral, billing and preferred keys can be repointed.
-			return dataService.QueryTables(new TableQuery("Client",
+			return dataService.QueryTables(new[] { new TableQuery("Client",
 						Entities.Client.Restrict(Fields.ClientKey.In(clientKeys) |
 						                         Fields.PrincipalClientKey.In(clientKeys) | Fields.ReferredByClientKey.In(clientKeys) |
 						                         Fields.BillingContactKey == sourceContactKey | Fields.PreferredContactKey == sourceContactKey | Fields.ReferredByContactKey == sourceContactKey)
@@ -377,7 +377,7 @@ namespace TelveTro.PracticeSchema
 						.Rename(Fields.EngagementKey, _destinationEngagementKeyField)
 						.Rename(Fields.EngagementStatusKey, _destinationEngagementStatusKeyField)
 						.Join(sourceClientEngagements.DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateKey, Fields.EngagementStatusKey), Fields.EngagementTemplateKey)
-						.Extend(_engagementBecomingInactiveField, Fields.EngagementStatusKey != EngagementStatus.Terminated & _destinationEngagementStatusKeyField == EngagementStatus.Terminated)
+						.Extend(_engagementBecomingInactiveField, Fields.EngagementStatusKey != EngagementStatus.Inactive & _destinationEngagementStatusKeyField == EngagementStatus.Inactive)
 						.DropAllBut(Fields.EngagementKey, _destinationEngagementKeyField, _engagementBecomingInactiveField, 
 							Fields.ClientKey, Fields.EngagementStatusKey, Fields.Description)),
 					new TableQuery("Engagement", nonDuplicateEngagementTemplates.DropAllBut(Fields.EngagementKey,
@@ -407,9 +407,9 @@ namespace TelveTro.PracticeSchema
 							.DropAllBut(Fields.IntegrationSheetEntryKey, Fields.ClientKey, Fields.EngagementKey,
 								Fields.ProjectKey, Fields.TaskKey, Fields.ApprovedStaffKey, Fields.AmountIsOverridden)),
 					new TableQuery(ServiceChargeLedgerEntryMappingTableName, Entities.LedgerEntry
-						.Restrict(Fields.LedgerEntryTypeKey == LedgerEntryType.IntegratedServiceFee & Fields.ClientKey == sourceClientKey)
+						.Restrict(Fields.LedgerEntryTypeKey == LedgerEntryType.ServiceCharge & Fields.ClientKey == sourceClientKey)
 						.Join(Entities.LedgerEntry
-								.Restrict(Fields.LedgerEntryTypeKey == LedgerEntryType.IntegratedServiceFee & Fields.ClientKey == destinationClientKey)
+								.Restrict(Fields.LedgerEntryTypeKey == LedgerEntryType.ServiceCharge & Fields.ClientKey == destinationClientKey)
 								.Rename(Fields.LedgerEntryKey, _serviceChargeDestinationLedgerEntryKey).Rename(Fields.Amount, _serviceChargeDestinationAmount)
 								.DropAllBut(Fields.EntryDate, _serviceChargeDestinationLedgerEntryKey, _serviceChargeDestinationAmount), Fields.EntryDate)
 							.DropAllBut(Fields.LedgerEntryKey, Fields.Amount, _serviceChargeDestinationLedgerEntryKey, _serviceChargeDestinationAmount)),
@@ -445,7 +445,7 @@ namespace TelveTro.PracticeSchema
 					new TableQuery("Contact_Address", Entities.ContactAddress.Restrict(Fields.ContactKey == sourceContactKey).DropAllBut(Fields.ContactAddressKey, Fields.ContactKey)),
 					new TableQuery("Contact_Contact_Category", Entities.ContactContactCategory.Restrict(Fields.ContactKey == sourceContactKey).DropAllBut(Fields.ContactContactCategoryKey, Fields.ContactKey)),
 					new TableQuery("Contact_Email", Entities.ContactEmail.Restrict(Fields.ContactKey == sourceContactKey).DropAllBut(Fields.ContactEmailKey, Fields.ContactKey)),
-					new TableQuery("Contact_Phone", Entities.ContactPhone.Restrict(Fields.ContactKey == sourceContactKey).DropAllBut(Fields.ContactPhoneKey, Fields.ContactKey)));
+					new TableQuery("Contact_Phone", Entities.ContactPhone.Restrict(Fields.ContactKey == sourceContactKey).DropAllBut(Fields.ContactPhoneKey, Fields.ContactKey)) });
 		}
 
 		/// <summary>
@@ -924,7 +924,7 @@ namespace TelveTro.PracticeSchema
 					// along with it.
 					if (clientBecomingInactive)
 					{
-						engagementRow.SetField(EngagementEntity.EngagementStatusKey, EngagementStatus.Terminated);
+						engagementRow.SetField(EngagementEntity.EngagementStatusKey, EngagementStatus.Inactive);
 					}
 				}
 			}

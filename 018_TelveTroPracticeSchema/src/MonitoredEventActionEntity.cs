@@ -124,7 +124,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -187,7 +187,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.Immutable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -229,7 +229,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -242,7 +242,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -255,7 +255,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 	}

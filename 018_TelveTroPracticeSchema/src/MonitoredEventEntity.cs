@@ -158,7 +158,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -188,7 +188,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -231,7 +231,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -278,7 +278,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -308,7 +308,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 
@@ -321,7 +321,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.Nullable
+			DataColumnDescriptorOptions.AllowDBNull
 		);
 		#endregion
 	}

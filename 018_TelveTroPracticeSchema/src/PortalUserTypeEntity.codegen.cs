@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.ReadOnly 
+            DataColumnDescriptorOptions.None 
         );
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( 
             "description", 
@@ -48,7 +48,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CI_AS" ),
             "",
-            DataColumnDescriptorOptions.ReadOnly 
+            DataColumnDescriptorOptions.None 
         );
         #endregion
 

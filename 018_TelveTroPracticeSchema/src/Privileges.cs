@@ -39,20 +39,20 @@ namespace TelveTro.PracticeSchema {
 		}
 		
 		private static void InitializeCommonPrivileges() {
-			CommonPrivilegeSupport.Add(CommonPrivilege.Add, CSP_Data_CustPort_Add);
-            CommonPrivilegeSupport.Add(CommonPrivilege.Edit, CSP_Data_CustPort_Edit);
-            CommonPrivilegeSupport.Add(CommonPrivilege.Delete, CSP_Data_CustPort_Delete);
-            CommonPrivilegeSupport.Add(CommonPrivilege.View, CSP_Data_CustPort_View);
-            CommonPrivilegeSupport.Add(CommonPrivilege.BulletinBoardTab, CSP_View_HomeDash_CustPort_FirmNews);
-            CommonPrivilegeSupport.Add(CommonPrivilege.RSSNewsTab, CSP_View_HomeDash_CustPort_RSSNews);
-            CommonPrivilegeSupport.Add(CommonPrivilege.WebBrowserTab, CSP_View_HomeDash_CustPort_WebPage);
-            CommonPrivilegeSupport.Add(CommonPrivilege.iBrowseTab, CSP_View_HomeDash_WebBrowser);
-            CommonPrivilegeSupport.Add(CommonPrivilege.eNewsLetterTab, CSP_View_HomeDash_Arnie2);
-            CommonPrivilegeSupport.Add(CommonPrivilege.SolutionsTab, CSP_View_HomeDash_CSHomePage);
-            CommonPrivilegeSupport.Add(CommonPrivilege.KBase, CSP_View_HomeDash_KnowBase);
-            CommonPrivilegeSupport.Add(CommonPrivilege.PPC, CSP_View_HomeDash_PPC);
-            CommonPrivilegeSupport.Add(CommonPrivilege.RIACheck, CSP_View_HomeDash_RIACheck);
-            CommonPrivilegeSupport.Add(CommonPrivilege.TTAHead, CSP_View_HomeDash_TTAHead);
+			CommonPrivilegeSupport.Add(CommonPrivilege.Setup_CustPort_Add, CSP_Data_CustPort_Add);
+            CommonPrivilegeSupport.Add(CommonPrivilege.Setup_CustPort_Edit, CSP_Data_CustPort_Edit);
+            CommonPrivilegeSupport.Add(CommonPrivilege.Setup_CustPort_Delete, CSP_Data_CustPort_Delete);
+            CommonPrivilegeSupport.Add(CommonPrivilege.Setup_CustPort_View, CSP_Data_CustPort_View);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_FirmNews, CSP_View_HomeDash_CustPort_FirmNews);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_RSSNews, CSP_View_HomeDash_CustPort_RSSNews);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_WebPage, CSP_View_HomeDash_CustPort_WebPage);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_WebBrowser, CSP_View_HomeDash_WebBrowser);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_Arne2, CSP_View_HomeDash_Arnie2);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_CSHomePage, CSP_View_HomeDash_CSHomePage);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_KnowBase, CSP_View_HomeDash_KnowBase);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_PPC, CSP_View_HomeDash_PPC);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_RIACheck, CSP_View_HomeDash_RIACheck);
+            CommonPrivilegeSupport.Add(CommonPrivilege.View_HomeDash_TTAHead, CSP_View_HomeDash_TTAHead);
 		}
 		
 		#region Static Privileges

@@ -69,7 +69,7 @@ namespace TelveTro.PracticeSchema {
       get
       {
         return new Dictionary<string, string> {
-                                                {"DPM", "TelveTro.Practice.GarrirelPMBrandStrings"},
+                                                {"DPM", "TelveTro.Practice.DigitaPMBrandStrings"},
                                                 {"DT", "TelveTro.Practice.DTPracticeBrandStrings"},
                                                 {"CS", "TelveTro.Practice.PracticeCSBrandStrings"}
                                               };

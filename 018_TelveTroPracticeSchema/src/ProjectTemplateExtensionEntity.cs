@@ -6,13 +6,7 @@ using JetBrains.Annotations;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.KeyedRecord;
-using TelveTro.Common.ExceptionService;
-using TelveTro.Common.ServiceFacadeService;
-using TelveTro.Common.Validation;
 
-using TelveTro.PracticeSchema.Security;
-using TelveTro.PracticeSchema.Validation;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -121,7 +115,8 @@ namespace TelveTro.PracticeSchema
         "project_template_extension_KEY",
         SqlDbType.Int, 10, 0,
         null,
-        DBNull.Value
+        DBNull.Value,
+        DataColumnDescriptorOptions.None
       );
 
     /// <summary>
@@ -133,7 +128,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         0,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     public static readonly DataColumnDescriptor UpdateDateUtc
@@ -142,7 +137,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     public static readonly DataColumnDescriptor ProjectTemplateKey
@@ -150,7 +145,8 @@ namespace TelveTro.PracticeSchema
         "project_template_KEY",
         SqlDbType.Int, 10, 0,
         null,
-        DBNull.Value
+        DBNull.Value,
+        DataColumnDescriptorOptions.None
       );
 
     /// <summary>
@@ -161,7 +157,8 @@ namespace TelveTro.PracticeSchema
         "extension_number",
         SqlDbType.Int, 10, 0,
         null,
-        1
+        1,
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor ExtensionMonth
@@ -189,7 +186,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Timestamp, 0, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
 

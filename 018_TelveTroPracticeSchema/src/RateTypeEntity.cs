@@ -6,13 +6,7 @@ using JetBrains.Annotations;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.KeyedRecord;
-using TelveTro.Common.ExceptionService;
-using TelveTro.Common.ServiceFacadeService;
-using TelveTro.Common.Validation;
 
-using TelveTro.PracticeSchema.Security;
-using TelveTro.PracticeSchema.Validation;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -102,7 +96,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowExternalSet
+        DataColumnDescriptorOptions.None
       );
 
     /// <summary>
@@ -114,7 +108,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.NVarChar, 250, 0,
         String.Intern("Latin1_General_CI_AS"),
         "",
-        DataColumnDescriptorOptions.AllowExternalSet
+        DataColumnDescriptorOptions.None
       );
 
 

@@ -7,13 +7,7 @@ using JetBrains.Annotations;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.KeyedRecord;
-using TelveTro.Common.ExceptionService;
-using TelveTro.Common.ServiceFacadeService;
-using TelveTro.Common.Validation;
 
-using TelveTro.PracticeSchema.Security;
-using TelveTro.PracticeSchema.Validation;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -96,8 +90,8 @@ namespace TelveTro.PracticeSchema
             EntryNumber,
             SqlDbType.Int, 10, 0,
             -1,
-            allowExternalSet: false,
-            allowNull: true
+            persisted: false,
+            allowDBNull: true
           );
         }
         return _EntryNumberColumnDescriptor;
@@ -142,8 +136,8 @@ namespace TelveTro.PracticeSchema
         LedgerEntryApplicationKey,
         SqlDbType.Int, 10, 0,
         DBNull.Value,
-        allowExternalSet: false,
-        allowNull: true
+        persisted: false,
+        allowDBNull: true
       );
 
     public static readonly DataColumnDescriptor LedgerEntryKeyColumnDescriptor
@@ -151,8 +145,8 @@ namespace TelveTro.PracticeSchema
         LedgerEntryKey,
         SqlDbType.Int, 10, 0,
         DBNull.Value,
-        allowExternalSet: false,
-        allowNull: true
+        persisted: false,
+        allowDBNull: true
       );
 
     public static readonly DataColumnDescriptor ReferenceColumnDescriptor
@@ -160,8 +154,8 @@ namespace TelveTro.PracticeSchema
         Reference,
         SqlDbType.NVarChar, 30, 0,
         "",
-        allowExternalSet: false,
-        allowNull: true
+        persisted: false,
+        allowDBNull: true
       );
 
     public static readonly DataColumnDescriptor EntryDateColumnDescriptor
@@ -169,8 +163,8 @@ namespace TelveTro.PracticeSchema
         EntryDate,
         SqlDbType.DateTime, 23, 3,
         DBNull.Value,
-        allowExternalSet: true,
-        allowNull: true
+        persisted: true,
+        allowDBNull: true
       );
 
     /// <summary>
@@ -181,8 +175,8 @@ namespace TelveTro.PracticeSchema
         Amount,
         SqlDbType.Decimal, 17, 2,
         DBNull.Value,
-        allowExternalSet: false,
-        allowNull: true
+        persisted: false,
+        allowDBNull: true
       );
 
     public static readonly DataColumnDescriptor LedgerEntryTypeKeyColumnDescriptor
@@ -190,8 +184,8 @@ namespace TelveTro.PracticeSchema
         LedgerEntryTypeKey,
         SqlDbType.Int, 10, 0,
         DBNull.Value,
-        allowExternalSet: false,
-        allowNull: true
+        persisted: false,
+        allowDBNull: true
       );
 
     public static readonly DataColumnDescriptor AppliedAmountColumnDescriptor
@@ -199,8 +193,8 @@ namespace TelveTro.PracticeSchema
         AppliedAmount,
         SqlDbType.Decimal, 17, 2,
         DBNull.Value,
-        allowExternalSet: false,
-        allowNull: true
+        persisted: false,
+        allowDBNull: true
       );
 
     #endregion

@@ -6,13 +6,7 @@ using JetBrains.Annotations;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.KeyedRecord;
-using TelveTro.Common.ExceptionService;
-using TelveTro.Common.ServiceFacadeService;
-using TelveTro.Common.Validation;
 
-using TelveTro.PracticeSchema.Security;
-using TelveTro.PracticeSchema.Validation;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -162,7 +156,8 @@ namespace TelveTro.PracticeSchema
         "recorded_event_KEY",
         SqlDbType.Int, 10, 0,
         null,
-        DBNull.Value
+        DBNull.Value,
+        DataColumnDescriptorOptions.None
       );
 
     /// <summary>
@@ -173,7 +168,8 @@ namespace TelveTro.PracticeSchema
         "computer",
         SqlDbType.NVarChar, 15, 0,
         String.Intern("Latin1_General_CS_AS"),
-        ""
+        "",
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor ClientKey
@@ -182,7 +178,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     public static readonly DataColumnDescriptor EventTypeKey
@@ -190,7 +186,8 @@ namespace TelveTro.PracticeSchema
         "event_type_KEY",
         SqlDbType.Int, 10, 0,
         null,
-        DBNull.Value
+        DBNull.Value,
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor EventClassTypeKey
@@ -198,7 +195,8 @@ namespace TelveTro.PracticeSchema
         "event_class_type_KEY",
         SqlDbType.Int, 10, 0,
         null,
-        DBNull.Value
+        DBNull.Value,
+        DataColumnDescriptorOptions.None
       );
 
     /// <summary>
@@ -210,7 +208,8 @@ namespace TelveTro.PracticeSchema
         "text",
         SqlDbType.NVarChar, 1073741823, 0,
         String.Intern("Latin1_General_CI_AS"),
-        ""
+        "",
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor Details
@@ -218,7 +217,8 @@ namespace TelveTro.PracticeSchema
         "details",
         SqlDbType.NVarChar, 1073741823, 0,
         String.Intern("Latin1_General_CS_AS"),
-        ""
+        "",
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor AlertLevelKey
@@ -227,7 +227,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     /// <summary>
@@ -238,7 +238,8 @@ namespace TelveTro.PracticeSchema
         "is_system_event",
         SqlDbType.Bit, 1, 0,
         null,
-        false
+        false,
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor UpdateStaffKey
@@ -247,7 +248,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         0,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     /// <summary>
@@ -260,7 +261,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowExternalSet
+        DataColumnDescriptorOptions.None
       );
 
     #endregion

@@ -6,13 +6,7 @@ using JetBrains.Annotations;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.KeyedRecord;
-using TelveTro.Common.ExceptionService;
-using TelveTro.Common.ServiceFacadeService;
-using TelveTro.Common.Validation;
 
-using TelveTro.PracticeSchema.Security;
-using TelveTro.PracticeSchema.Validation;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -137,7 +131,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     /// <summary>
@@ -149,7 +143,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     public static readonly DataColumnDescriptor ReadDateUtc
@@ -158,7 +152,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     /// <summary>
@@ -169,7 +163,8 @@ namespace TelveTro.PracticeSchema
         "recorded_event_KEY",
         SqlDbType.Int, 10, 0,
         null,
-        DBNull.Value
+        DBNull.Value,
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor RecordedEventNotificationKey
@@ -177,7 +172,8 @@ namespace TelveTro.PracticeSchema
         "recorded_event_notification_KEY",
         SqlDbType.Int, 10, 0,
         null,
-        DBNull.Value
+        DBNull.Value,
+        DataColumnDescriptorOptions.None
       );
 
     public static readonly DataColumnDescriptor StaffKey
@@ -186,7 +182,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
     public static readonly DataColumnDescriptor UpdateDateUtc
@@ -195,7 +191,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowNull
+        DataColumnDescriptorOptions.AllowDBNull
       );
 
 

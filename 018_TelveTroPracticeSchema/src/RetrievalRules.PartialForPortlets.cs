@@ -19,73 +19,73 @@ namespace TelveTro.PracticeSchema
         /// below.
         /// </summary>
         public static readonly DataColumnDescriptor BilledColumnDescriptor = new DataColumnDescriptor(
-                name: "billed",
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: "billed",
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ProgressBilledColumnDescriptor = new DataColumnDescriptor(
-                name: "progress_billed",
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: "progress_billed",
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor SurchargeColumnDescriptor = new DataColumnDescriptor(
-                name: "surcharge",
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: "surcharge",
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor DiscountColumnDescriptor = new DataColumnDescriptor(
-                name: "discount",
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: "discount",
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor SalesTaxColumnDescriptor = new DataColumnDescriptor(
-                name: "sales_tax",
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: "sales_tax",
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ServiceTaxColumnDescriptor = new DataColumnDescriptor(
-                name: "service_tax",
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: "service_tax",
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor TotalInvoicedColumnDescriptor = new DataColumnDescriptor(
-                name: "total_invoiced",
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: "total_invoiced",
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -309,33 +309,33 @@ namespace TelveTro.PracticeSchema
         public const string BillingDecisionKey = "billing_decision_KEY";
 
         public static readonly DataColumnDescriptor BillingWorksheetKeyColumnDescriptor = new DataColumnDescriptor(
-                name: BillingWorksheetKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: BillingWorksheetKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor SheetEntryKeyColumnDescriptor = new DataColumnDescriptor(
-                name: SheetEntryKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: SheetEntryKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ClientKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ClientKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -343,33 +343,33 @@ namespace TelveTro.PracticeSchema
         /// the default where no value is set.
         /// </summary>
         public static readonly DataColumnDescriptor ClientIdColumnDescriptor = new DataColumnDescriptor(
-                name: ClientId,
-                sqlData: SqlDbType.NVarChar,
-                size: 11,
+                columnName: ClientId,
+                dataType: SqlDbType.NVarChar,
+                precision: 11,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor GalsaVelscriptionColumnDescriptor = new DataColumnDescriptor(
-                name: GalsaVelscription,
-                sqlData: SqlDbType.NVarChar,
-                size: 30,
+                columnName: GalsaVelscription,
+                dataType: SqlDbType.NVarChar,
+                precision: 30,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientName1ColumnDescriptor = new DataColumnDescriptor(
-                name: ClientName1,
-                sqlData: SqlDbType.NVarChar,
-                size: 250,
+                columnName: ClientName1,
+                dataType: SqlDbType.NVarChar,
+                precision: 250,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -378,312 +378,312 @@ namespace TelveTro.PracticeSchema
         /// mustBePersisted/readOnly pair.
         /// </summary>
         public static readonly DataColumnDescriptor ClientBillingInstructionsColumnDescriptor = new DataColumnDescriptor(
-                name: ClientBillingInstructions,
-                sqlData: SqlDbType.NVarChar,
-                size: 1073741823,
+                columnName: ClientBillingInstructions,
+                dataType: SqlDbType.NVarChar,
+                precision: 1073741823,
                 scale: 0,
                 defaultValue: string.Empty,
                 DataColumnDescriptorOptions.None
                 );
 
         public static readonly DataColumnDescriptor ClientPrincipalClientKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ClientPrincipalClientKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ClientPrincipalClientKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientOfficeKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ClientOfficeKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ClientOfficeKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientPartnerStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ClientPartnerStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ClientPartnerStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientManagerStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ClientManagerStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ClientManagerStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientAssociateStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ClientAssociateStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ClientAssociateStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientEntityKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ClientEntityKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ClientEntityKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientIndustryCodeColumnDescriptor = new DataColumnDescriptor(
-                name: ClientIndustryCode,
-                sqlData: SqlDbType.NVarChar,
-                size: 6,
+                columnName: ClientIndustryCode,
+                dataType: SqlDbType.NVarChar,
+                precision: 6,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ClientReferredByDescriptionColumnDescriptor = new DataColumnDescriptor(
-                name: ClientReferredByDescription,
-                sqlData: SqlDbType.NVarChar,
-                size: 30,
+                columnName: ClientReferredByDescription,
+                dataType: SqlDbType.NVarChar,
+                precision: 30,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementKeyColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: EngagementKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementIdColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementId,
-                sqlData: SqlDbType.NVarChar,
-                size: 11,
+                columnName: EngagementId,
+                dataType: SqlDbType.NVarChar,
+                precision: 11,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementOfficeKeyColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementOfficeKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: EngagementOfficeKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementBillerStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementBillerStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: EngagementBillerStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementReviewerStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementReviewerStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: EngagementReviewerStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementManagerStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementManagerStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: EngagementManagerStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementEngagementTypeKeyColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementEngagementTypeKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: EngagementEngagementTypeKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor EngagementGLAccountColumnDescriptor = new DataColumnDescriptor(
-                name: EngagementGLAccount,
-                sqlData: SqlDbType.NVarChar,
-                size: 60,
+                columnName: EngagementGLAccount,
+                dataType: SqlDbType.NVarChar,
+                precision: 60,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ProjectKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ProjectKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ProjectKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ProjectIdColumnDescriptor = new DataColumnDescriptor(
-                name: ProjectId,
-                sqlData: SqlDbType.NVarChar,
-                size: 11,
+                columnName: ProjectId,
+                dataType: SqlDbType.NVarChar,
+                precision: 11,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ProjectProjectNumberColumnDescriptor = new DataColumnDescriptor(
-                name: ProjectProjectNumber,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ProjectProjectNumber,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ProjectDepartmentKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ProjectDepartmentKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ProjectDepartmentKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ProjectResponsibleStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ProjectResponsibleStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ProjectResponsibleStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ProjectAssignedStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ProjectAssignedStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ProjectAssignedStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor StaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: StaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: StaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor StaffIdColumnDescriptor = new DataColumnDescriptor(
-                name: StaffId,
-                sqlData: SqlDbType.NVarChar,
-                size: 11,
+                columnName: StaffId,
+                dataType: SqlDbType.NVarChar,
+                precision: 11,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor StaffOfficeKeyColumnDescriptor = new DataColumnDescriptor(
-                name: StaffOfficeKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: StaffOfficeKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor StaffDepartmentKeyColumnDescriptor = new DataColumnDescriptor(
-                name: StaffDepartmentKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: StaffDepartmentKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor StaffSupervisorStaffKeyColumnDescriptor = new DataColumnDescriptor(
-                name: StaffSupervisorStaffKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: StaffSupervisorStaffKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor StaffStaffLevelKeyColumnDescriptor = new DataColumnDescriptor(
-                name: StaffStaffLevelKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: StaffStaffLevelKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ActivityKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ActivityKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ActivityKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ActivityIdColumnDescriptor = new DataColumnDescriptor(
-                name: ActivityId,
-                sqlData: SqlDbType.NVarChar,
-                size: 11,
+                columnName: ActivityId,
+                dataType: SqlDbType.NVarChar,
+                precision: 11,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -691,119 +691,119 @@ namespace TelveTro.PracticeSchema
         /// the live amounts, the WIP columns and the billing decision key.
         /// </summary>
         public static readonly DataColumnDescriptor ActivityActivityMethodKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ActivityActivityMethodKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ActivityActivityMethodKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: false
+                persisted: true,
+                allowDBNull: true
                 );
 
         /// <summary>
         /// Bit flag that defaults to false, as do the other is_/has_ columns.
         /// </summary>
         public static readonly DataColumnDescriptor IsActivityTimeColumnDescriptor = new DataColumnDescriptor(
-                name: IsActivityTime,
-                sqlData: SqlDbType.Bit,
-                size: 1,
+                columnName: IsActivityTime,
+                dataType: SqlDbType.Bit,
+                precision: 1,
                 scale: 0,
                 defaultValue: false,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ActivityActivityClassKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ActivityActivityClassKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ActivityActivityClassKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: false
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor IsActivityBillableColumnDescriptor = new DataColumnDescriptor(
-                name: IsActivityBillable,
-                sqlData: SqlDbType.Bit,
-                size: 1,
+                columnName: IsActivityBillable,
+                dataType: SqlDbType.Bit,
+                precision: 1,
                 scale: 0,
                 defaultValue: false,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ActivityClassDescriptionColumnDescriptor = new DataColumnDescriptor(
-                name: ActivityClassDescription,
-                sqlData: SqlDbType.NVarChar,
-                size: 30,
+                columnName: ActivityClassDescription,
+                dataType: SqlDbType.NVarChar,
+                precision: 30,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ActivityActivityCategoryKeyColumnDescriptor = new DataColumnDescriptor(
-                name: ActivityActivityCategoryKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: ActivityActivityCategoryKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor ActivityGLAccountColumnDescriptor = new DataColumnDescriptor(
-                name: ActivityGLAccount,
-                sqlData: SqlDbType.NVarChar,
-                size: 60,
+                columnName: ActivityGLAccount,
+                dataType: SqlDbType.NVarChar,
+                precision: 60,
                 scale: 0,
                 defaultValue: string.Empty,
-                mustBePersisted: false,
-                readOnly: true
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
         /// SmallDateTime keeps whole minutes only, so any seconds on an entry date are lost.
         /// </summary>
         public static readonly DataColumnDescriptor EntryDateColumnDescriptor = new DataColumnDescriptor(
-                name: EntryDate,
-                sqlData: SqlDbType.SmallDateTime,
-                size: 16,
+                columnName: EntryDate,
+                dataType: SqlDbType.SmallDateTime,
+                precision: 16,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor LiveCalculatedRateColumnDescriptor = new DataColumnDescriptor(
-                name: LiveCalculatedRate,
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: LiveCalculatedRate,
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor LiveCalculatedCostColumnDescriptor = new DataColumnDescriptor(
-                name: LiveCalculatedCost,
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: LiveCalculatedCost,
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor LiveOpenAmountColumnDescriptor = new DataColumnDescriptor(
-                name: LiveOpenAmount,
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: LiveOpenAmount,
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -811,13 +811,13 @@ namespace TelveTro.PracticeSchema
         /// than the money columns allow.
         /// </summary>
         public static readonly DataColumnDescriptor LiveOpenUnitsColumnDescriptor = new DataColumnDescriptor(
-                name: LiveOpenUnits,
-                sqlData: SqlDbType.Decimal,
-                size: 9,
+                columnName: LiveOpenUnits,
+                dataType: SqlDbType.Decimal,
+                precision: 9,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -825,13 +825,13 @@ namespace TelveTro.PracticeSchema
         /// columns, it defaults to DBNull rather than 0.
         /// </summary>
         public static readonly DataColumnDescriptor UnitCostColumnDescriptor = new DataColumnDescriptor(
-                name: UnitCost,
-                sqlData: SqlDbType.Decimal,
-                size: 9,
+                columnName: UnitCost,
+                dataType: SqlDbType.Decimal,
+                precision: 9,
                 scale: 4,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: true
+                persisted: true,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -839,22 +839,22 @@ namespace TelveTro.PracticeSchema
         /// separate bit column that defaults to false.
         /// </summary>
         public static readonly DataColumnDescriptor CommentColumnDescriptor = new DataColumnDescriptor(
-                name: Comment,
-                sqlData: SqlDbType.NVarChar,
-                size: 1073741823,
+                columnName: Comment,
+                dataType: SqlDbType.NVarChar,
+                precision: 1073741823,
                 scale: 0,
                 defaultValue: string.Empty,
                 DataColumnDescriptorOptions.None
                 );
 
         public static readonly DataColumnDescriptor HasCommentColumnDescriptor = new DataColumnDescriptor(
-                name: HasComment,
-                sqlData: SqlDbType.Bit,
-                size: 1,
+                columnName: HasComment,
+                dataType: SqlDbType.Bit,
+                precision: 1,
                 scale: 0,
                 defaultValue: false,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -862,62 +862,62 @@ namespace TelveTro.PracticeSchema
         /// below.
         /// </summary>
         public static readonly DataColumnDescriptor BillerNoteColumnDescriptor = new DataColumnDescriptor(
-                name: BillerNote,
-                sqlData: SqlDbType.NVarChar,
-                size: 1073741823,
+                columnName: BillerNote,
+                dataType: SqlDbType.NVarChar,
+                precision: 1073741823,
                 scale: 0,
                 defaultValue: string.Empty,
                 DataColumnDescriptorOptions.None
                 );
 
         public static readonly DataColumnDescriptor HasBillerNoteColumnDescriptor = new DataColumnDescriptor(
-                name: HasBillerNote,
-                sqlData: SqlDbType.Bit,
-                size: 1,
+                columnName: HasBillerNote,
+                dataType: SqlDbType.Bit,
+                precision: 1,
                 scale: 0,
                 defaultValue: false,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor WipBalanceForwardUnitsColumnDescriptor = new DataColumnDescriptor(
-                name: WipBalanceForwardUnits,
-                sqlData: SqlDbType.Decimal,
-                size: 9,
+                columnName: WipBalanceForwardUnits,
+                dataType: SqlDbType.Decimal,
+                precision: 9,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor WipDetailLiveOpenUnitsColumnDescriptor = new DataColumnDescriptor(
-                name: WipDetailLiveOpenUnits,
-                sqlData: SqlDbType.Decimal,
-                size: 9,
+                columnName: WipDetailLiveOpenUnits,
+                dataType: SqlDbType.Decimal,
+                precision: 9,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor WipBalanceForwardCostColumnDescriptor = new DataColumnDescriptor(
-                name: WipBalanceForwardCost,
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: WipBalanceForwardCost,
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         public static readonly DataColumnDescriptor WipDetailLiveOpenCostColumnDescriptor = new DataColumnDescriptor(
-                name: WipDetailLiveOpenCost,
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: WipDetailLiveOpenCost,
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: 0,
-                mustBePersisted: false,
-                readOnly: false
+                persisted: false,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -926,13 +926,13 @@ namespace TelveTro.PracticeSchema
         /// rather than zero.
         /// </summary>
         public static readonly DataColumnDescriptor WipBalanceForwardAmountColumnDescriptor = new DataColumnDescriptor(
-                name: WipBalanceForwardAmount,
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: WipBalanceForwardAmount,
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: false
+                persisted: true,
+                allowDBNull: true
                 );
 
         /// <summary>
@@ -940,26 +940,26 @@ namespace TelveTro.PracticeSchema
         /// rows must allow for nulls.
         /// </summary>
         public static readonly DataColumnDescriptor WipDetailLiveOpenAmountColumnDescriptor = new DataColumnDescriptor(
-                name: WipDetailLiveOpenAmount,
-                sqlData: SqlDbType.Decimal,
-                size: 17,
+                columnName: WipDetailLiveOpenAmount,
+                dataType: SqlDbType.Decimal,
+                precision: 17,
                 scale: 2,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: false
+                persisted: true,
+                allowDBNull: true
                 );
 
         /// <summary>
         /// Not read-only, unlike the client, engagement, project and staff keys.
         /// </summary>
         public static readonly DataColumnDescriptor BillingDecisionKeyColumnDescriptor = new DataColumnDescriptor(
-                name: BillingDecisionKey,
-                sqlData: SqlDbType.Int,
-                size: 10,
+                columnName: BillingDecisionKey,
+                dataType: SqlDbType.Int,
+                precision: 10,
                 scale: 0,
                 defaultValue: DBNull.Value,
-                mustBePersisted: true,
-                readOnly: false
+                persisted: true,
+                allowDBNull: true
                 );
 
         /// <summary>

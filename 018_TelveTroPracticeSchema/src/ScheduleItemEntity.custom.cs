@@ -3,14 +3,16 @@ using System.Diagnostics.CodeAnalysis;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Services;
-using TelveTro.Common.Services.Security;
 using TelveTro.PracticeSchema.Enumerations;
 
 namespace TelveTro.PracticeSchema
 {
   public partial class ScheduleItemEntity
   {
+    // Column names as constants, for the field-mapping attributes of the scheduled phone call model.
+    public const string ScheduledPhoneCallStatusKeyName = "scheduled_phone_call_status_KEY";
+    public const string WithContactKeyName = "with__contact_KEY";
+    public const string OfContactKeyName = "of__contact_KEY";
 
     #region History
 

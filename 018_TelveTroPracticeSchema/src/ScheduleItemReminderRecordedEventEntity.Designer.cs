@@ -45,12 +45,12 @@ namespace TelveTro.PracticeSchema
         }
 
         public override string TableName { get { return _TableName; } }
-        public override IEnumerable<string> PrimaryKeyColumnNames { get { return new[] { ScheduleItemKey, RecordedEventKey }; } }
+        public override IEnumerable<string> PrimaryKeyColumnNames { get { return new string[] { ScheduleItemKey, RecordedEventKey }; } }
         public override string PrimaryKeyName { get { return String.Empty; } }
         public override string ReadSource { get { return _TableName; } }
 
-        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor( "schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable );
-        public static readonly DataColumnDescriptor RecordedEventKey = new DataColumnDescriptor( "recorded_event_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable );
+        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor( "schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor RecordedEventKey = new DataColumnDescriptor( "recorded_event_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

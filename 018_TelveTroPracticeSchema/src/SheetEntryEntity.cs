@@ -111,11 +111,11 @@ namespace TelveTro.PracticeSchema
             // be a sheet entry key found in sheet entry history under the caller's restriction.
             var customFieldHistoryRestriction =
                 Fields.CustomFieldKey.In(
-                    new TableReference(HistoryOfCustomFieldEntity._TableName)
+                    new TableReference("History_Of_" + CustomFieldEntity._TableName)
                         .Restrict(Fields.TableInformationKey == TableInfo.SheetEntry.TableInformationKey).DropAllBut(
                             Fields.CustomFieldKey)) &
                 Fields.RowKey.In(
-                    new TableReference(HistoryOfSheetEntryEntity._TableName).Restrict(restriction).DropAllBut(
+                    new TableReference("History_Of_" + _TableName).Restrict(restriction).DropAllBut(
                         Fields.SheetEntryKey));
             // A null parent is passed here, as it is for link groups and timers below, so these
             // histories are gathered without a parent History.
@@ -126,13 +126,13 @@ namespace TelveTro.PracticeSchema
             var linkGroupHistoryRestriction =
                 Fields.TableInformationKey == TableInfo.SheetEntry.TableInformationKey &
                 Fields.RowKey.In(
-                    new TableReference(HistoryOfSheetEntryEntity._TableName).Restrict(restriction).DropAllBut(
+                    new TableReference("History_Of_" + _TableName).Restrict(restriction).DropAllBut(
                         Fields.SheetEntryKey));
             LinkGroupEntity.Instance.GetHistory(context, linkGroupHistoryRestriction, null);
 
             // Timers reference sheet entries through sheet_entry_KEY, so their history is
             // restricted by the sheet entry keys found in sheet entry history.
-            var parentRestriction = Fields.SheetEntryKey.In(new TableReference(HistoryOfSheetEntryEntity._TableName).Restrict(restriction).DropAllBut(
+            var parentRestriction = Fields.SheetEntryKey.In(new TableReference("History_Of_" + _TableName).Restrict(restriction).DropAllBut(
                         Fields.SheetEntryKey));
 
             TimerEntity.Instance.GetHistory(context, parentRestriction, null);
@@ -183,9 +183,9 @@ namespace TelveTro.PracticeSchema
                 // A new collection is built on every read. Timer rows are linked back to sheet
                 // entries by sheet_entry_KEY on both sides.
                 return new RelatedTableEntryCollection
-                {
+                (
                     new RelatedTableEntry(TimerEntity._TableName, SheetEntryKey, _TableName, SheetEntryKey)
-                };
+                );
             }
         }
 
@@ -505,7 +505,7 @@ namespace TelveTro.PracticeSchema
 						0,
 						String.Intern(@"Latin1_General_CI_AS"),
 						"",
-						DataColumnDescriptorOptions.CalculatedField);
+						DataColumnDescriptorOptions.NotPersisted);
 
 		public static readonly DataColumnDescriptor ProjectKeyColumnDescriptor =
 				new DataColumnDescriptor(
@@ -552,7 +552,7 @@ namespace TelveTro.PracticeSchema
             10,
             0,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.NotEditable);
+            DataColumnDescriptorOptions.None);
 
 		public static readonly DataColumnDescriptor ActivityActivityClassKeyColumnDescriptor =
 				new DataColumnDescriptor(

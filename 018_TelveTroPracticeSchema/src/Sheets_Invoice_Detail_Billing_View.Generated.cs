@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.ReadOnly);
+            DataColumnDescriptorOptions.None);
 
         /// <summary>
         /// A description of the LiveOpenAmount field.
@@ -51,8 +51,7 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsNullableColumn
-            | DataColumnDescriptorOptions.ReadOnly);
+            DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the LiveOpenUnits field.
@@ -64,8 +63,7 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsNullableColumn
-            | DataColumnDescriptorOptions.ReadOnly);
+            DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the OriginatingLedgerEntryKey field.
@@ -77,8 +75,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsNullableColumn
-            | DataColumnDescriptorOptions.ReadOnly);
+            DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the ProgressOpenDiscount field.
@@ -90,8 +87,7 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsNullableColumn
-            | DataColumnDescriptorOptions.ReadOnly);
+            DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the ProgressOpenSurcharge field.
@@ -103,8 +99,7 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsNullableColumn
-            | DataColumnDescriptorOptions.ReadOnly);
+            DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the ProgressSheetEntryKey field.
@@ -116,8 +111,7 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.IsNullableColumn
-            | DataColumnDescriptorOptions.ReadOnly);
+            DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// Filled on the first read of ColumnDescriptors and reused after that.

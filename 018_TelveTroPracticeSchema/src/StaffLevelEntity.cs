@@ -15,19 +15,19 @@ namespace TelveTro.PracticeSchema
 
         public static StaffLevelEntity Instance => _instance;
 
-        public static readonly DataColumnDescriptor StaffLevelKey = new DataColumnDescriptor("staff_level_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
+        public static readonly DataColumnDescriptor StaffLevelKey = new DataColumnDescriptor("staff_level_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
         /// <summary>
         /// The id is at most 11 characters, compared without regard to case.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffLevelId = new DataColumnDescriptor("staff_level_id", SqlDbType.NVarChar, 11, 0, String.Intern("Latin1_General_CI_AS"), "");
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "");
+        public static readonly DataColumnDescriptor StaffLevelId = new DataColumnDescriptor("staff_level_id", SqlDbType.NVarChar, 11, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         /// <summary>
         /// A sortable copy of the id held as case-sensitive varchar up to 48 characters, so
         /// ordering differs from the case-insensitive id.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffLevelIdSortable = new DataColumnDescriptor("staff_level_id_sortable", SqlDbType.VarChar, 48, 0, String.Intern("Latin1_General_CS_AS"), "");
+        public static readonly DataColumnDescriptor StaffLevelIdSortable = new DataColumnDescriptor("staff_level_id_sortable", SqlDbType.VarChar, 48, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
 
         private StaffLevelEntity()
         {

@@ -43,20 +43,20 @@ namespace TelveTro.PracticeSchema
         public const string RelationToStaff = "FK_Staff_Locator__Staff";
         public const string RelationToStaffLocatorStatus = "FK_Staff_Locator__Staff_Locator_Status";
 
-        public static readonly DataColumnDescriptor StaffLocatorKey = new DataColumnDescriptor("staff_locator_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
-        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor StaffLocatorKey = new DataColumnDescriptor("staff_locator_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// Status is optional; a locator row may exist with no status.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffLocatorStatusKey = new DataColumnDescriptor("staff_locator_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
-        public static readonly DataColumnDescriptor ReturningUtc = new DataColumnDescriptor("returning_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
+        public static readonly DataColumnDescriptor StaffLocatorStatusKey = new DataColumnDescriptor("staff_locator_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ReturningUtc = new DataColumnDescriptor("returning_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
         /// <summary>
         /// Comments may be up to 1073741823 characters, the nvarchar(max) limit, and default to an
         /// empty string rather than null.
         /// </summary>
-        public static readonly DataColumnDescriptor Comments = new DataColumnDescriptor("comments", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CI_AS"), "");
+        public static readonly DataColumnDescriptor Comments = new DataColumnDescriptor("comments", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 
         private StaffLocatorEntity()
         {

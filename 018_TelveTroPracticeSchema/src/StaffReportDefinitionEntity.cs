@@ -41,19 +41,19 @@ namespace TelveTro.PracticeSchema
         public const string RelationToReportDefinition = "FK_Staff_Report_Definition__Report_Definition";
         public const string RelationToStaff = "FK_Staff_Report_Definition__Staff";
 
-        public static readonly DataColumnDescriptor StaffReportDefinitionKey = new DataColumnDescriptor("staff_report_definition_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor StaffReportDefinitionKey = new DataColumnDescriptor("staff_report_definition_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// Unlike the other staff tables, the updating staff key defaults to 0 rather than null,
         /// though null is still allowed.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, (int?) 0, DataColumnDescriptorOptions.AllowDbNull);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
-        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
-        public static readonly DataColumnDescriptor ReportDefinitionKey = new DataColumnDescriptor("report_definition_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, (int?) 0, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ReportDefinitionKey = new DataColumnDescriptor("report_definition_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// Saved options are free text up to the nvarchar(max) length, empty by default.
         /// </summary>
-        public static readonly DataColumnDescriptor DefaultOptions = new DataColumnDescriptor("default_options", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CI_AS"), "");
+        public static readonly DataColumnDescriptor DefaultOptions = new DataColumnDescriptor("default_options", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 
         private StaffReportDefinitionEntity()
         {

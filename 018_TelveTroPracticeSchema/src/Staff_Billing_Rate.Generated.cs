@@ -53,7 +53,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.IsNullableColumn);
+                    DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the UpdateDateUtc field.
@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema
                     3,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.IsNullableColumn);
+                    DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the StaffRateTableKey field.
@@ -92,8 +92,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.IsNullableColumn
-                    | DataColumnDescriptorOptions.ReadOnly);
+                    DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the StaffRateTableStaffKey field.
@@ -106,8 +105,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.IsNullableColumn
-                    | DataColumnDescriptorOptions.ReadOnly);
+                    DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the BillingRateTypeKey field.
@@ -133,8 +131,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     string.Intern("Latin1_General_CI_AS"),
                     string.Empty,
-                    DataColumnDescriptorOptions.IsNullableColumn
-                    | DataColumnDescriptorOptions.ReadOnly);
+                    DataColumnDescriptorOptions.AllowDBNull);
 
         /// <summary>
         /// A description of the BillableRate field.

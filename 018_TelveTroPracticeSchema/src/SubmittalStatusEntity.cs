@@ -160,7 +160,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.Fixed
+			/* Options             */ DataColumnDescriptorOptions.None
 			);
 
 		/// <summary>
@@ -173,7 +173,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ string.Intern(@"Latin1_General_CI_AS"),
 			/* Default value       */ @"",
-			/* Options             */ DataColumnDescriptorOptions.Fixed
+			/* Options             */ DataColumnDescriptorOptions.None
 			);
 
 		#endregion

@@ -42,11 +42,11 @@ namespace TelveTro.PracticeSchema
         static TagEntity()
         {
             _instance = new TagEntity();
-            CreateChangesetKey = new DataColumnDescriptor(name: "create__changeset_KEY", type: SqlDbType.Int, decimals: 10, fractions: 0, collation: null, defaultVal: 0, options: DataColumnDescriptorOptions.None);
-            UpdateChangesetKey = new DataColumnDescriptor(name: "update__changeset_KEY", type: SqlDbType.Int, decimals: 10, fractions: 0, collation: null, defaultVal: 0, options: DataColumnDescriptorOptions.None);
+            CreateChangesetKey = new DataColumnDescriptor(columnName: "create__changeset_KEY", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: 0, options: DataColumnDescriptorOptions.None);
+            UpdateChangesetKey = new DataColumnDescriptor(columnName: "update__changeset_KEY", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: 0, options: DataColumnDescriptorOptions.None);
             // The key has no default (DBNull) so a new row carries no key until one is assigned.
-            TagKey = new DataColumnDescriptor(name: "tag_KEY", type: SqlDbType.Int, decimals: 10, fractions: 0, collation: null, defaultVal: DBNull.Value, options: DataColumnDescriptorOptions.None);
-            Description = new DataColumnDescriptor(name: "description", type: SqlDbType.NVarChar, decimals: 250, fractions: 0, collation: "Latin1_General_CI_AS", defaultVal: "", options: DataColumnDescriptorOptions.None);
+            TagKey = new DataColumnDescriptor(columnName: "tag_KEY", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: DBNull.Value, options: DataColumnDescriptorOptions.None);
+            Description = new DataColumnDescriptor(columnName: "description", dataType: SqlDbType.NVarChar, precision: 250, scale: 0, collation: "Latin1_General_CI_AS", defaultValue: "", options: DataColumnDescriptorOptions.None);
         }
 
         private TagEntity()

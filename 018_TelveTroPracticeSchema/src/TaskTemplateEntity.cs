@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema
                                      10,
                                      0,
                                      DBNull.Value,
-                                     DataColumnDescriptorOptions.PersistValueToDB);
+                                     DataColumnDescriptorOptions.None);
 
         /// <summary>
         /// The column name is built by concatenating at compile time, so it stays a const. The
@@ -150,8 +150,7 @@ namespace TelveTro.PracticeSchema
                                      10,
                                      0,
                                      DBNull.Value,
-                                     DataColumnDescriptorOptions.PersistValueToDB |
-                                     DataColumnDescriptorOptions.PrimaryGetValueKey);
+                                     DataColumnDescriptorOptions.None);
 
         public const String StaffKey = "staff" + "_KEY";
 

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.Utilities;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -87,7 +86,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Search);
+					, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Holds up to 250 characters; the identifier column, case-insensitive, defaulting to an
@@ -101,7 +100,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.Search
+					, DataColumnDescriptorOptions.None
 					);
 
 		[NotNull]

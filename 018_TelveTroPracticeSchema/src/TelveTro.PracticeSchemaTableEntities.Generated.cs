@@ -44,7 +44,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.ReadOnly);
+                    DataColumnDescriptorOptions.None);
 
         /// <summary>
         /// A description of the Description field.
@@ -57,7 +57,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     string.Intern("Latin1_General_CI_AS"),
                     string.Empty,
-                    DataColumnDescriptorOptions.ReadOnly);
+                    DataColumnDescriptorOptions.None);
 
         /// <summary>
         /// Filled on the first read of ColumnDescriptors and reused after that.

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.Utilities;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -94,7 +93,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Identifying);
+					, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// DateTime with size 23 and precision 3, matching SQL Server datetime text such as
@@ -108,7 +107,7 @@ namespace TelveTro.PracticeSchema
 					, 3                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Identifying);
+					, DataColumnDescriptorOptions.None);
 
 		public static readonly DataColumnDescriptor Plural =
 				new DataColumnDescriptor(
@@ -142,7 +141,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.Search
+					, DataColumnDescriptorOptions.None
 					);
 
 		[NotNull]

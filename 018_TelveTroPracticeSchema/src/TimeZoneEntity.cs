@@ -38,14 +38,14 @@ namespace TelveTro.PracticeSchema
             // Must come first and must not touch the descriptors below, which are still null while
             // the instance is built.
             _instance = new TimeZoneEntity();
-            CreateChangesetKey = new DataColumnDescriptor(name: "create__changeset_KEY", type: SqlDbType.Int, decimals: 10, fractions: 0, collation: null, defaultVal: 0, options: DataColumnDescriptorOptions.None);
-            UpdateChangesetKey = new DataColumnDescriptor(name: "update__changeset_KEY", type: SqlDbType.Int, decimals: 10, fractions: 0, collation: null, defaultVal: 0, options: DataColumnDescriptorOptions.None);
+            CreateChangesetKey = new DataColumnDescriptor(columnName: "create__changeset_KEY", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: 0, options: DataColumnDescriptorOptions.None);
+            UpdateChangesetKey = new DataColumnDescriptor(columnName: "update__changeset_KEY", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: 0, options: DataColumnDescriptorOptions.None);
             // SmallInt key with precision 5; values beyond the SmallInt range cannot be stored.
-            TimeZoneKey = new DataColumnDescriptor(name: "time_zone_KEY", type: SqlDbType.SmallInt, decimals: 5, fractions: 0, collation: null, defaultVal: DBNull.Value, options: DataColumnDescriptorOptions.None);
-            TimeZoneIdentifier = new DataColumnDescriptor(name: "time_zone_identifier", type: SqlDbType.NVarChar, decimals: 200, fractions: 0, collation: "Latin1_General_CI_AS", defaultVal: "", options: DataColumnDescriptorOptions.None);
+            TimeZoneKey = new DataColumnDescriptor(columnName: "time_zone_KEY", dataType: SqlDbType.SmallInt, precision: 5, scale: 0, collation: null, defaultValue: DBNull.Value, options: DataColumnDescriptorOptions.None);
+            TimeZoneIdentifier = new DataColumnDescriptor(columnName: "time_zone_identifier", dataType: SqlDbType.NVarChar, precision: 200, scale: 0, collation: "Latin1_General_CI_AS", defaultValue: "", options: DataColumnDescriptorOptions.None);
             // The base offset has no default (DBNull), so a row left unset stores null rather than
             // 0.
-            TimeZoneBaseUtcOffset = new DataColumnDescriptor(name: "time_zone_base_utc_offset", type: SqlDbType.Int, decimals: 10, fractions: 0, collation: null, defaultVal: DBNull.Value, options: DataColumnDescriptorOptions.None);
+            TimeZoneBaseUtcOffset = new DataColumnDescriptor(columnName: "time_zone_base_utc_offset", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: DBNull.Value, options: DataColumnDescriptorOptions.None);
         }
 
         private TimeZoneEntity()

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.Utilities;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -126,7 +125,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Identifying);
+					, DataColumnDescriptorOptions.None);
 
 		public static readonly DataColumnDescriptor SheetEntryKey =
 				new DataColumnDescriptor(

@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.Utilities;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -101,7 +100,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, 0                                   // defaultValue
-					, DataColumnDescriptorOptions.Identifying);
+					, DataColumnDescriptorOptions.None);
 
 		public static readonly DataColumnDescriptor UpdateDateUtc =
 				new DataColumnDescriptor(
@@ -111,7 +110,7 @@ namespace TelveTro.PracticeSchema
 					, 3                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Identifying);
+					, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// New rows default to sort 10000.
@@ -152,7 +151,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Identifying);
+					, DataColumnDescriptorOptions.None);
 
 		[NotNull]
 		private static DataColumnDescriptorCollection _columnDescriptors;

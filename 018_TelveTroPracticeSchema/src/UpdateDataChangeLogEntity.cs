@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.Utilities;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -69,7 +68,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Search);
+					, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Both Identifying and Search; the flags combine as bits.
@@ -82,7 +81,7 @@ namespace TelveTro.PracticeSchema
 					, 3                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Identifying | DataColumnDescriptorOptions.Search);
+					, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Up to 19 characters, case-sensitive.
@@ -95,7 +94,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CS_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.Search
+					, DataColumnDescriptorOptions.None
 					);
 
 		/// <summary>
@@ -124,7 +123,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.Search
+					, DataColumnDescriptorOptions.None
 					);
 
 		[NotNull]

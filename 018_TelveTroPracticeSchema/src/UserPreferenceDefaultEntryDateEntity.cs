@@ -4,7 +4,6 @@ using System.Runtime.CompilerServices;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.Utilities;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema
@@ -82,7 +81,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.Search);
+					, DataColumnDescriptorOptions.None);
 
 		/// <summary>
 		/// Up to 250 characters, case-insensitive; the identifier column, and searchable.
@@ -95,7 +94,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.Search
+					, DataColumnDescriptorOptions.None
 					);
 
 		[NotNull]

@@ -7,6 +7,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Billable = 1,
         NonBillable = 2,
-        Administrative = 3
+        Administrative = 3,
+        Incident = 4,
+        Lob = 5,
+        Time = 6,
+        Unknown = 7,
     }
 }

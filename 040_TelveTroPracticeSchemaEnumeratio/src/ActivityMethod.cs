@@ -6,6 +6,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum ActivityMethod
     {
         Time = 1,
-        Expense = 2
+        Expense = 2,
+        Service = 3,
     }
 }

@@ -7,6 +7,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Client = 1,
         Administrative = 2,
-        Prospect = 3
+        Prospect = 3,
+        Incidents = 4,
+        Lob = 5,
     }
 }

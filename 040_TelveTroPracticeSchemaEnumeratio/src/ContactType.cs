@@ -8,6 +8,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Client = 1,
         Staff = 2,
         Standalone = 3,
-        Office = 4
+        Office = 4,
+        OrganizationMain = 5,
     }
 }

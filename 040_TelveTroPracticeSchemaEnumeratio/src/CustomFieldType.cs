@@ -10,6 +10,14 @@ namespace TelveTro.PracticeSchema.Enumerations
         Number = 3,
         CheckBox = 4,
         List = 5,
-        StaffList = 6
+        StaffList = 6,
+        Currency = 7,
+        CustomGroupingName = 8,
+        Grouping = 9,
+        GroupingReference = 10,
+        Staff = 11,
+        StaffUserId = 12,
+        TrueFalse = 13,
+        YesNo = 14,
     }
 }

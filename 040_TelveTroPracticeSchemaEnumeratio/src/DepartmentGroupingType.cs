@@ -7,6 +7,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         ProjectResponsiblesDepartment = 998,
         ProjectAssignedsDepartment = 999,
-        SpecifiedDepartment = 1000
+        SpecifiedDepartment = 1000,
+        Parent_Engagement = 1001,
+        Project_Template = 1002,
     }
 }

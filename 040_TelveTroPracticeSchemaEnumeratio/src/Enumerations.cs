@@ -490,6 +490,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         NoRate = 1,
         StaffRate = 2,
         FixedRate = 3,
+        Hourly = 4,
     }
 
     /// <summary>
@@ -513,6 +514,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         Completion = 998,
         Specified = 999,
         Manually = 1000,
+        GenerateDate = 1001,
+        GenerateJustOnce = 1002,
+        RelativeBack = 1003,
     }
 
     /// <summary>
@@ -523,6 +527,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         None = 998,
         UseSpecificRule = 999,
         UseProjectTemplate = 1000,
+        Relative = 1001,
     }
 
     public enum RecurrenceType
@@ -541,6 +546,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Periodic = 8,
         Custom = 9,
         AccruableYearly = 10,
+        SemiAnnual = 11,
     }
 
     public enum RecurringBillMethod
@@ -642,7 +648,19 @@ namespace TelveTro.PracticeSchema.Enumerations
         ScheduledBenefit = 4, 
         ScheduledPhoneCall = 5, 
         Meeting = 6, 
-        EducationCourse = 7
+        EducationCourse = 7,
+        Activity = 8,
+        Client = 9,
+        Engagement = 10,
+        Event = 11,
+        General = 12,
+        Holiday = 13,
+        Message = 14,
+        Milestone = 15,
+        RandomSequence = 16,
+        Reminder = 17,
+        SequenceHead = 18,
+        Staff = 19,
     }
 
     public enum ScheduledBenefitStatus
@@ -650,6 +668,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Requested = 1,
         Approved = 2,
         Denied = 3,
+        NoLongerOffered = 4,
     }
 
     public enum ScheduledPhoneCallStatus
@@ -689,6 +708,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         ExportedRemoteStandard = 6,
         RecoveredWIP = 7,
         BillableRecoveredWIP = 8,
+        Flat = 9,
+        IncomeOnly = 10,
     }
 
     /// <summary>
@@ -714,6 +735,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         ProjectAssignedStaff = 1,
         WorkQueue = 2,
+        AssignedToGroup = 3,
+        AssignedToIndividual = 4,
+        Manual = 5,
     }
 
     /// <summary>
@@ -770,12 +794,19 @@ namespace TelveTro.PracticeSchema.Enumerations
         /// </summary>
         BeforeDueDate = 999,
         AfterReceivedDate = 1000,
+        DueDate = 1001,
+        Fixed = 1002,
+        Repetition = 1003,
     }
 
     public enum TaxingAuthorityType
     {
         Sales = 1,
         Services = 2,
+        District = 3,
+        FederalTax = 4,
+        Fee = 5,
+        NotApplicable = 6,
     }
 
     public enum TimeStyle
@@ -793,6 +824,18 @@ namespace TelveTro.PracticeSchema.Enumerations
         Cancelled = 998,
         Completed = 999,
         NotStarted = 1000,
+        AdministrativeTime = 1001,
+        FullyClosed = 1002,
+        IncompletelyClosed = 1003,
+        MarkedAsCompleteDueToClientMerge = 1004,
+        MultiProject = 1005,
+        NoCharge = 1006,
+        NonProductiveTime = 1007,
+        None = 1008,
+        NotRequired = 1009,
+        System = 1010,
+        ToBeScheduled = 1011,
+        WrittenOff = 1012,
     }
 
     public enum UserPreferenceDefaultEntryDate

@@ -26,5 +26,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         LedgerEntry = 15,
 
         SheetEntry = 16,
+        File_Transfer = 17,
+        InteractionPhoneMessage = 18,
+        Quota_AR = 19,
+        Quota_WIP = 20,
     }
 }

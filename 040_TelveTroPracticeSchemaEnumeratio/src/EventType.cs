@@ -24,6 +24,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         ValueExceeded = 16,
         Registered = 17,
         Signed = 18,
-        Downloaded = 19
+        Downloaded = 19,
+        IncomingContact = 20,
+        ScheduleItemActivity = 21,
+        ScheduledBenefit_Scheduled = 22,
     }
 }

@@ -10,6 +10,10 @@ namespace TelveTro.PracticeSchema.Enumerations
         ItemNotRecurring = 2,
         ItemRecurrenceExists = 3,
         OccurrencesHaveBeenGenerated = 4,
-        Other = 5
+        Other = 5,
+        ClientIssue = 6,
+        GenerationComplete = 7,
+        Required = 8,
+        SeriesIssue = 9,
     }
 }

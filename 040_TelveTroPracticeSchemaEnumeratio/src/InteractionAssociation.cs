@@ -8,6 +8,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Contact = 0,
         Staff = 1,
         Originator = 2,
-        Of = 3
+        Of = 3,
+        Recipient = 4,
     }
 }

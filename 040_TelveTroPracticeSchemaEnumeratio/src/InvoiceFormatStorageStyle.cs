@@ -7,6 +7,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Unknown = 1,
         NotStored = 2,
-        CompressedDocumentData = 3
+        CompressedDocumentData = 3,
+        CompressedXml = 4,
     }
 }

@@ -26,5 +26,14 @@ namespace TelveTro.PracticeSchema.Enumerations
         CreditNoteWIPRecover = 17,
         Refund = 18,
         CreditNoteApplication = 19,
+        ActiveProforma = 20,
+        FinalProformaInvoice = 21,
+        FinalizedProforma = 22,
+        ProformaInvoice = 23,
+        Progress = 24,
+        ProgressForNonRecoveredWIP = 25,
+        RemainingWIPAdjustment = 26,
+        RetainerDisbursement = 27,
+        WIPAdjustment = 28,
     }
 }

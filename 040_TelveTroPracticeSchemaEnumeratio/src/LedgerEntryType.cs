@@ -18,6 +18,17 @@ namespace TelveTro.PracticeSchema.Enumerations
         CreditCardReturn,
         ACH,
         ProformaWriteOff,
-        CreditNoteApplication
+        CreditNoteApplication,
+        BadDebt = 14,
+        BalanceAdjustment = 15,
+        Charge = 16,
+        ChargeAdjustment = 17,
+        Credit = 18,
+        Discount = 19,
+        OpeningBalance = 20,
+        Proforma = 21,
+        Receipt = 22,
+        Receivable = 23,
+        Refund = 24,
     }
 }

@@ -25,7 +25,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         /// A null key counts as not open. Any other integer is cast without a check, so an
         /// undeclared key counts as open.
         /// </summary>
-        public static bool IsOpen(int? trackingDescriptionKey)
+        public static bool IsOpen(this int? trackingDescriptionKey)
         {
             return trackingDescriptionKey != null && !((TrackingDescription)trackingDescriptionKey).IsClosed();
         }

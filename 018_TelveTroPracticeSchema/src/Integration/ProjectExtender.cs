@@ -84,7 +84,7 @@ namespace TelveTro.PracticeSchema.Integration
                                 .Restrict(Fields.ProcessedForProjectExtension == Expression.Constant(false))
                                 .DropAllBut(Fields.ClientStatusEventKey, Fields.EventDateUtc)
                                 .Limit(100, Expression.Ascending(Fields.EventDateUtc)),
-                            Expression.Ascending(Fields.EventDateUtc)
+                            new[] { Expression.Ascending(Fields.EventDateUtc) }
                         );
 
                         // In a do-while, continue jumps to the loop condition, and with zero rows

@@ -202,7 +202,7 @@ namespace TelveTro.PracticeSchema.License
 		private static ProductInformation CreateProductInfo(string productCode)
 		{
 			var code = PracticeProductInformation.GetProductCodeWithBrand(productCode);
-			return new ProductInformation(code, BrandManager.GetString(productCode, BrandManager.GetSupportedLanguage(CultureInfo.CurrentUICulture.Name, CultureInfo.CurrentUICulture.Name)), PracticeProductInformation.GetLicenseKey(code), productCode == PracticeProductInformation.PracticeProductCodeWithoutBrand);
+			return new ProductInformation(code, BrandManager.GetString(productCode, BrandManager.GetSupportedLanguage(CultureInfo.CurrentUICulture.Name, CultureInfo.CurrentUICulture.Name)), PracticeProductInformation.GetLicenseKey(code), productCode == PracticeProductInformation.PracticeProductCodeWithoutBrand, null);
 		}
 
 		/// <summary>

@@ -79,13 +79,13 @@ namespace TelveTro.PracticeSchema.Portlets
                                             .Join(
                                                 Entities
                                                     .Benefit
-                                                    .Restrict(Fields.BenefitTypeKey == BenefitType.VacationEntitlementTime)
+                                                    .Restrict(Fields.BenefitTypeKey == BenefitType.Accruable)
                                                     .DropAllBut(Fields.BenefitKey),
                                                 Fields.BenefitKey)
                                             .Join(
                                                 Entities
                                                     .StaffBenefitEntry
-                                                    .Restrict(Fields.BenefitEntryTypeKey == BenefitEntryType.VacationEntitlementHoursGranted)
+                                                    .Restrict(Fields.BenefitEntryTypeKey == BenefitEntryType.Earned)
                                                     .Rename(Fields.EntryDate, _day)
                                                     .DropAllBut(Fields.HoursEntered, _day, Fields.StaffBenefitKey), Fields.StaffBenefitKey)
                                             .SummarizeBy(new[] { _day },

@@ -238,7 +238,7 @@ namespace TelveTro.PracticeSchema.Settings
 				DataSet firmSettings = InvariantCulture.NewDataSet();
 
 				FirmEntity.Instance.FillSchema(firmSettings, false);
-				DataTable firmDataTable = firmSettings.Tables[FirmEntity.EntityName];
+				DataTable firmDataTable = firmSettings.Tables[FirmEntity._TableName];
 
 				var firmDataRow = firmDataTable.NewRow();
 				foreach (DataColumn column in firmDataTable.Columns)
@@ -249,7 +249,7 @@ namespace TelveTro.PracticeSchema.Settings
 				firmDataTable.Rows.Add(firmDataRow);
 
 				FirmDateEntity.Instance.FillSchema(firmSettings, false);
-				firmDataTable = firmSettings.Tables[FirmDateEntity.EntityName];
+				firmDataTable = firmSettings.Tables[FirmDateEntity._TableName];
 
 				// Columns are copied by name from the cached table; each must also exist in the
 				// schema filled above.
@@ -317,19 +317,19 @@ namespace TelveTro.PracticeSchema.Settings
 			// throws.
 			IsIntegrationAllowed = FirmIntegration.IsIntegrationEnabledForCurrentFirm( dataSvc );
 
-			DataSet firmSettings = dataSvc.Get(FirmEntity.EntityName);
-			if (firmSettings.Tables.Contains(FirmEntity.EntityName))
+			DataSet firmSettings = dataSvc.Get(FirmEntity._TableName);
+			if (firmSettings.Tables.Contains(FirmEntity._TableName))
 			{
 				_invoiceReferenceNumberLayout = null;
 				// Firm dates are merged into the same DataSet so both tables are replaced
 				// together.
-				firmSettings.Merge(dataSvc.Get(FirmDateEntity.EntityName));
+				firmSettings.Merge(dataSvc.Get(FirmDateEntity._TableName));
 
-				DataTable firmSettingsTable = firmSettings.Tables[FirmEntity.EntityName];
+				DataTable firmSettingsTable = firmSettings.Tables[FirmEntity._TableName];
 				if (firmSettingsTable.Rows.Count > 0)
 				{
 					_firmDataRow = firmSettingsTable.Rows[0];
-					_firmDates = firmSettings.Tables[FirmDateEntity.EntityName];
+					_firmDates = firmSettings.Tables[FirmDateEntity._TableName];
 					_digitaVatPeriodDataService = dataSvc;
 
 					return;

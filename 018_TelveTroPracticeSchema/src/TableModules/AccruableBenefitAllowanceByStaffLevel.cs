@@ -1,8 +1,7 @@
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.Entities;
-using TelveTro.PracticeSchema.Resources.Text;
+using static TelveTro.PracticeSchema.Entities;
 
 namespace TelveTro.PracticeSchema.TableModules {
     /// <summary>

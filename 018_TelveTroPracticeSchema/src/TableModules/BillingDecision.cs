@@ -7,7 +7,7 @@ using System.Diagnostics;
 using TelveTro.Common;
 using TelveTro.PracticeSchema.Enumerations;
 using JetBrains.Annotations;
-using Math = TelveTro.Common.Math;
+using Math = TelveTro.Common.MathTools;
 
 #endregion
 
@@ -528,15 +528,15 @@ namespace TelveTro.PracticeSchema.TableModules
 				if ((decimal)billingDecisionRow[BillingDecisionEntity.BillAmount] != (decimal)0.0)
 				{
 					// Fixed Amount per unit
-					if ((ActivitySurchargeMethod)activityRow[ActivityEntity.ActivitySurchargeMethodKey] == ActivitySurchargeMethod.FixedRatePerUnit)
+					if ((ActivitySurchargeMethod)activityRow[ActivityEntity.ActivitySurchargeMethodKey] == ActivitySurchargeMethod.PerUnit)
 					{
 						// For FixedRatePerUnit the rate is multiplied by the bill amount.
 						surchargeAmount = (decimal)billingDecisionRow[BillingDecisionEntity.BillAmount]
 							* (decimal)activityRow[ActivityEntity.SurchargeRate];
 					}
 						// Rate per Unit of the Unbilled Services
-					else if ((ActivitySurchargeMethod)activityRow[ActivityEntity.ActivitySurchargeMethodKey] == ActivitySurchargeMethod.PercentageOfUnbilled
-                        && (SheetEntryType)sheetEntryRow[SheetEntryEntity.SheetEntryTypeKey] != SheetEntryType.Progress 
+					else if ((ActivitySurchargeMethod)activityRow[ActivityEntity.ActivitySurchargeMethodKey] == ActivitySurchargeMethod.Percent
+                        && (SheetEntryType)sheetEntryRow[SheetEntryEntity.SheetEntryTypeKey] != SheetEntryType.ProgressBilling 
                         && sheetEntryRow[SheetEntryEntity.Units] != DBNull.Value)
 					{
 						// The units are scaled by the billed fraction of the entry. For example,
@@ -551,7 +551,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
 				billingDecisionRow[BillingDecisionEntity.Surcharge] = Math.Round(surchargeAmount, 2);
 			}
-			else if ((EngagementSurchargeMethod)engagementRow[EngagementEntity.EngagementSurchargeMethodKey] == EngagementSurchargeMethod.FlatRatePerBill)
+			else if ((EngagementSurchargeMethod)engagementRow[EngagementEntity.EngagementSurchargeMethodKey] == EngagementSurchargeMethod.FlatAmount)
 			{
 				int count = 0;
 
@@ -600,7 +600,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			}
 			
 			// can't bill unbillable rows
-            return Activity.GetActivityClass((int)sheetEntryRow[SheetEntryEntity.ActivityKey], activityTable) == ActivityClass.Unbillable;
+            return Activity.GetActivityClass((int)sheetEntryRow[SheetEntryEntity.ActivityKey], activityTable) == ActivityClass.NonBillable;
 		}
 
 		/// <summary>
@@ -839,7 +839,7 @@ namespace TelveTro.PracticeSchema.TableModules
 						// Entries with zero open amount are skipped so the division is never by
 						// zero.
 						if ((int)engagementRow[EngagementEntity.EngagementSurchargeMethodKey] == 3
-							&& (int)sheetEntryRow[SheetEntryEntity.SheetEntryTypeKey] == (int)SheetEntryType.Progress
+							&& (int)sheetEntryRow[SheetEntryEntity.SheetEntryTypeKey] == (int)SheetEntryType.ProgressBilling
 							&& (decimal)sheetEntryRow[SheetEntryEntity.LiveOpenAmount] != 0)
 						{
 							progressSurchargeTotal

@@ -16,7 +16,7 @@ namespace TelveTro.PracticeSchema.TableModules
 		private static ColumnDescriptorCollection _columnDescriptors;
 
 		public BillingDecisionCollection(DataSet data, IDataService dataService)
-			: base(data, Entities.BillingDecisionCollection.PhysicalName, dataService)
+			: base(data, Entities.BillingDecisionCollection.Name, dataService)
 		{
 		}
 
@@ -30,7 +30,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_sheetEntryKeyColumnDescriptor == null)
 				{
-					_sheetEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.SheetEntryKey, false, false, true, Entities.SheetEntry.PhysicalName);
+					_sheetEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.SheetEntryKey, false, false, true, Entities.SheetEntry.Name);
 				}
 				return _sheetEntryKeyColumnDescriptor;
 			}
@@ -42,7 +42,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_ledgerEntryKeyColumnDescriptor == null)
 				{
-					_ledgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.LedgerEntryKey, false, false, true, Entities.BillingDecisionCollection.PhysicalName);
+					_ledgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.LedgerEntryKey, false, false, true, Entities.BillingDecisionCollection.Name);
 				}
 				return _ledgerEntryKeyColumnDescriptor;
 			}
@@ -54,7 +54,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_collectionSourceLedgerEntryKeyColumnDescriptor == null)
 				{
-					_collectionSourceLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.CollectionSourceLedgerEntryKey, false, false, true, Entities.BillingDecisionCollection.PhysicalName);
+					_collectionSourceLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.CollectionSourceLedgerEntryKey, false, false, true, Entities.BillingDecisionCollection.Name);
 				}
 				return _collectionSourceLedgerEntryKeyColumnDescriptor;
 			}
@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_fromLedgerEntryKeyColumnDescriptor == null)
 				{
-					_fromLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.FromLedgerEntryKey, false, false, true, Entities.LedgerEntry.PhysicalName);
+					_fromLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionCollectionEntity.FromLedgerEntryKey, false, false, true, Entities.LedgerEntry.Name);
 				}
 				return _fromLedgerEntryKeyColumnDescriptor;
 			}

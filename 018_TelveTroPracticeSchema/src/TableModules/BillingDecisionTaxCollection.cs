@@ -14,7 +14,7 @@ namespace TelveTro.PracticeSchema.TableModules
 		private static ColumnDescriptorCollection _columnDescriptors;
 
 		public BillingDecisionTaxCollection(DataSet data, IDataService dataService)
-			: base(data, Entities.BillingDecisionTaxCollection.PhysicalName, dataService)
+			: base(data, Entities.BillingDecisionTaxCollection.Name, dataService)
 		{
 		}
 
@@ -28,7 +28,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_sheetEntryKeyColumnDescriptor == null)
 				{
-					_sheetEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.SheetEntryKey, false, false, true, Entities.SheetEntry.PhysicalName);
+					_sheetEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.SheetEntryKey, false, false, true, Entities.SheetEntry.Name);
 				}
 				return _sheetEntryKeyColumnDescriptor;
 			}
@@ -42,7 +42,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				{
 					// The taxing authority key points at this table's own physical name, not at a
 					// separate authority table.
-					_taxingAuthorityKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.TaxingAuthorityKey, false, false, true, Entities.BillingDecisionTaxCollection.PhysicalName);
+					_taxingAuthorityKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.TaxingAuthorityKey, false, false, true, Entities.BillingDecisionTaxCollection.Name);
 				}
 				return _taxingAuthorityKeyColumnDescriptor;
 			}
@@ -54,7 +54,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_ledgerEntryKeyColumnDescriptor == null)
 				{
-					_ledgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.LedgerEntryKey, false, false, true, Entities.BillingDecisionTaxCollection.PhysicalName);
+					_ledgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.LedgerEntryKey, false, false, true, Entities.BillingDecisionTaxCollection.Name);
 				}
 				return _ledgerEntryKeyColumnDescriptor;
 			}
@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_collectionSourceLedgerEntryKeyColumnDescriptor == null)
 				{
-					_collectionSourceLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.CollectionSourceLedgerEntryKey, false, false, true, Entities.BillingDecisionTaxCollection.PhysicalName);
+					_collectionSourceLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.CollectionSourceLedgerEntryKey, false, false, true, Entities.BillingDecisionTaxCollection.Name);
 				}
 				return _collectionSourceLedgerEntryKeyColumnDescriptor;
 			}
@@ -78,7 +78,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				if (_fromLedgerEntryKeyColumnDescriptor == null)
 				{
-					_fromLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.FromLedgerEntryKey, false, false, true, Entities.LedgerEntry.PhysicalName);
+					_fromLedgerEntryKeyColumnDescriptor = new KeyColumnDescriptor(BillingDecisionTaxCollectionEntity.FromLedgerEntryKey, false, false, true, Entities.LedgerEntry.Name);
 				}
 				return _fromLedgerEntryKeyColumnDescriptor;
 			}

@@ -46,8 +46,8 @@ namespace TelveTro.PracticeSchema.TableModules
 			// Administrative and non-productive time keep whatever budget was already entered.
 			switch (model.TrackingDescriptionKey)
 			{
-				case (int)TrackingDescription.AdministrativeTime:
-				case (int)TrackingDescription.NonProductiveTime:
+				case (int)Enumerations.TrackingDescription.AdministrativeTime:
+				case (int)Enumerations.TrackingDescription.NonProductiveTime:
 					{
 						return model.BudgetedAmount;
 					}
@@ -72,7 +72,7 @@ namespace TelveTro.PracticeSchema.TableModules
 					var rateTypeKey = (RateType)engagementRow[EngagementEntity.RateTypeKey];
 					switch (rateTypeKey)
 					{
-						case RateType.AssignedRate:
+						case RateType.StaffRate:
 							{
 								calculatedBudgetedStaffRate = BudgetedAmountCalculation.GetCalculatedBudgetStaffRate(dataService, model, effectiveDate, (int)engagementRow[EngagementEntity.BillingRateTypeKey]);
 								break;
@@ -109,7 +109,7 @@ namespace TelveTro.PracticeSchema.TableModules
 						var rateTypeKey = (RateType)activityRow[ActivityEntity.RateTypeKey];
 						switch (rateTypeKey)
 						{
-							case RateType.AssignedRate:
+							case RateType.StaffRate:
 								{
 									calculatedBudgetedStaffRate = BudgetedAmountCalculation.GetCalculatedBudgetStaffRate(dataService, model, effectiveDate, (int)activityRow[ActivityEntity.BillingRateTypeKey]);
 									break;
@@ -132,7 +132,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				{
 					calculatedBudgetedStaffRate *= markupFactor;
 				}
-				return TelveTro.Common.Math.Round(calculatedBudgetedStaffRate.Value * model.BudgetedHours, roundExtension);
+				return TelveTro.Common.MathTools.Round(calculatedBudgetedStaffRate.Value * model.BudgetedHours, roundExtension);
 			}
 			return null;
 		}

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Security;
-using TelveTro.PracticeSchema.Entities;
+using static TelveTro.PracticeSchema.Entities;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.License;
 using TelveTro.PracticeSchema.Resources;
@@ -107,7 +107,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				if (_FederalTinColumnDescriptor == null)
 				{
 					_FederalTinColumnDescriptor = new FormattedTextColumnDescriptor(ClientEntity.FederalTinColumnDescriptor,
-						false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.TaxId);
+						false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.SsnOrEin);
 				}
 				return _FederalTinColumnDescriptor;
 			}
@@ -675,7 +675,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				if (_SpouseFederalTinColumnDescriptor == null)
 				{
 					_SpouseFederalTinColumnDescriptor = new FormattedTextColumnDescriptor(ClientEntity.SpouseFederalTinColumnDescriptor,
-						false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.TaxId);
+						false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.SsnOrEin);
 				}
 				return _SpouseFederalTinColumnDescriptor;
 			}

@@ -1,7 +1,6 @@
 using System.Data;
 using System.Diagnostics;
 
-using TelveTro.PracticeSchema.TableEntities;
 
 using JetBrains.Annotations;
 

@@ -8,7 +8,7 @@ namespace TelveTro.PracticeSchema.TableModules
   /// </summary>
   public class ColumnDescriptorCollection : ReadOnlyCollectionBase
   {
-    public ColumnDescriptorCollection(IColumnDescriptor[] list)
+    public ColumnDescriptorCollection(params IColumnDescriptor[] list)
     {
       InnerList.AddRange(list);
     }

@@ -592,7 +592,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				? Staff.OfficeSecurityRestriction(
 					dataService,
 					contactClientMosoPrivilege,
-					Fields.ClientOfficeKey
+					Fields.ClientOfficeKey, null
 				)
 				: (Expression)false)
 			|
@@ -608,7 +608,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				? Fields.ContactTypeKey == ContactType.Office
 				: null) |
 			(Privileges.HasRole(contactStandalonePrivilege)
-				? Fields.ContactTypeKey == ContactType.StandaloneContact
+				? Fields.ContactTypeKey == ContactType.Standalone
 				: null);
 		}
 
@@ -678,7 +678,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				case TelveTro.PracticeSchema.Enumerations.ContactType.Office:
 					return Privileges.HasRole(contactOfficePrivilege);
 
-				case TelveTro.PracticeSchema.Enumerations.ContactType.StandaloneContact:
+				case TelveTro.PracticeSchema.Enumerations.ContactType.Standalone:
 					return Privileges.HasRole(contactStandalonePrivilege);
 
 				default:
@@ -923,7 +923,7 @@ namespace TelveTro.PracticeSchema.TableModules
 					}
 					return StringFormatter.Format(Format, "<Staff>", "<Contacts>", "<Offices>");
 
-				case TelveTro.PracticeSchema.Enumerations.ContactType.StandaloneContact:
+				case TelveTro.PracticeSchema.Enumerations.ContactType.Standalone:
 					switch (rowState)
 					{
 						case DataRowState.Added:

@@ -70,7 +70,7 @@ namespace TelveTro.PracticeSchema.TableModules
 						customFieldDescription,
 						categoryDescription);
 				}
-				if (customFieldType == CustomFieldType.StaffReference ||
+				if (customFieldType == CustomFieldType.StaffList ||
 				    customFieldType == CustomFieldType.GroupingReference)
 				{
 					return null;
@@ -93,7 +93,7 @@ namespace TelveTro.PracticeSchema.TableModules
 					PracticeSchemaStrings.CustomFieldValueColumn_Description(language),
 					customFieldDescription);
 			}
-			if (customFieldType == CustomFieldType.StaffReference ||
+			if (customFieldType == CustomFieldType.StaffList ||
 			    customFieldType == CustomFieldType.GroupingReference)
 			{
 				return null;

@@ -21,7 +21,7 @@ namespace TelveTro.PracticeSchema.TableModules
       [NotNull] CustomFieldValueQueryReference queryReference,
       params FieldReference[] fields)
     {
-      if (expression == null)
+      if (expression is null)
       {
         throw new ArgumentNullException(nameof(expression));
       }

@@ -131,7 +131,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				case CustomFieldType.Number:
 					return typeof(decimal?);
 				case CustomFieldType.GroupingReference:
-				case CustomFieldType.StaffReference:
+				case CustomFieldType.StaffList:
 					return typeof(int);
 				case CustomFieldType.Text:
 					return typeof(string);
@@ -157,7 +157,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
 				throw new ArgumentNullException(nameof(tableInfo));
 			}
-			if (rowKeyField == null)
+			if (rowKeyField is null)
 			{
 				throw new ArgumentNullException(nameof(rowKeyField));
 			}
@@ -281,13 +281,13 @@ GROUP BY
 			// Reference fields yield four columns: the key, id, sortable id and description. The
 			// last three come from a left join on Staff or Custom_Grouping. The join is added only
 			// for visible fields, and the HashSet keeps a join from being added twice.
-			if (customFieldType == CustomFieldType.StaffReference ||
+			if (customFieldType == CustomFieldType.StaffList ||
 					customFieldType == CustomFieldType.GroupingReference)
 			{
 				string fkTableName;
 				string firstRowFindExpression;
 
-				if (customFieldType == CustomFieldType.StaffReference)
+				if (customFieldType == CustomFieldType.StaffList)
 				{
 					firstRowFindExpression = "custom_value__staff_KEY";
 					fkTableName = "S";
@@ -372,7 +372,7 @@ GROUP BY
 			Expression expression,
 			params FieldReference[] fields)
 		{
-			if (JoinExpression == null)
+			if (JoinExpression is null)
 			{
 				return expression;
 			}

@@ -53,14 +53,14 @@ namespace TelveTro.PracticeSchema.TableModules
                 .DropAllBut(Fields.CustomFieldKey, Fields.CustomFieldTypeKey)
                 .LeftJoin(Entities.CustomValue
                               .Restrict(Fields.RowKey == clientKey)
-                              .Rename("custom_value__staff_KEY", Fields.StaffKey, "custom_value__custom_grouping_KEY", CustomGroupingKey)
+                              .Rename(new FieldReference("custom_value__staff_KEY"), Fields.StaffKey, new FieldReference("custom_value__custom_grouping_KEY"), Fields.CustomGroupingKey)
                               .DropAllBut(Fields.CustomValueKey, 
                                           Fields.CustomFieldKey, 
                                           Fields.CustomValue, 
                                           Fields.CustomValueAsCheckbox, 
                                           Fields.CustomValueAsNumber, 
                                           Fields.TableInformationKey, 
-                                          "custom_value_as_date", Fields.StaffKey, Fields.CustomGroupingKey)
+                                          new FieldReference("custom_value_as_date"), Fields.StaffKey, Fields.CustomGroupingKey)
                               .LeftJoin(Entities.Staff.DropAllBut(Fields.StaffKey, Fields.StaffId), Fields.StaffKey)
                               .LeftJoin(Entities.CustomGrouping.DropAllBut(Fields.CustomGroupingKey, Fields.CustomGroupingId), Fields.CustomGroupingKey),
                     CustomFieldKey)
@@ -75,7 +75,7 @@ namespace TelveTro.PracticeSchema.TableModules
             var customFieldType = (CustomFieldType)(int)customFieldData.Rows[0]["custom_field_type_KEY"];
             switch (customFieldType)
             {
-                case CustomFieldType.Checkbox:
+                case CustomFieldType.CheckBox:
                     // A missing checkbox value is shown as No, the same as false.
                     if (customFieldRow.IsNull("custom_value_as_checkbox") || false.Equals(customFieldRow["custom_value_as_checkbox"]))
                         return PracticeSchemaStrings.DisplayNo(dataService.LanguageProvider.Language);
@@ -93,7 +93,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     // finds no value.
                     return customFieldRow.Field<string>("custom_grouping_id");
 
-                case CustomFieldType.Numeric:
+                case CustomFieldType.Number:
                     return customFieldRow.Field<string>("custom_value"); // the datacontext will format it
 
                 case CustomFieldType.Staff:

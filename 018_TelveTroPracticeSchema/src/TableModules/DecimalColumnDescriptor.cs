@@ -16,7 +16,7 @@ namespace TelveTro.PracticeSchema.TableModules
         private readonly decimal _maxValue;
         private readonly bool _isPercentage;
 
-        public DecimalColumnDescriptor(DataColumnDescriptor entityColumnDescriptor, bool defaultNotAllowed, bool unique, decimal minValue, decimal maxValue, bool isPercentage)
+        public DecimalColumnDescriptor(DataColumnDescriptor entityColumnDescriptor, bool defaultNotAllowed, bool unique, decimal minValue, decimal maxValue, bool isPercentage = false)
             : base(entityColumnDescriptor, defaultNotAllowed, unique)
         {
             decimal maxFieldValue = MaxFieldValue(entityColumnDescriptor);

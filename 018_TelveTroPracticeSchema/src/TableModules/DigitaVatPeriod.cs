@@ -7,7 +7,7 @@ using TelveTro.PracticeSchema.Resources;
 
 using TelveTro.Common.DataService;
 
-using TelveTro.PracticeSchema.Entities;
+using static TelveTro.PracticeSchema.Entities;
 
 #endregion
 

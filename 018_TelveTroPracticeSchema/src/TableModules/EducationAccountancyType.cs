@@ -6,7 +6,7 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Model;
 using TelveTro.Common.Settings;
-using TelveTro.PracticeSchema.Entities;
+using static TelveTro.PracticeSchema.Entities;
 using EWSoftware.PDI.Objects;
 
 #endregion

@@ -391,7 +391,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
           // Projects are closed even when the engagement already had status 2, so any of its
           // projects still open are closed as well.
-          result |= Project.CloseProjects(dataService, dataSet, anEngagement[EngagementEntity.EngagementKey], TrackingDescription.System, now);
+          result |= Project.CloseProjects(dataService, dataSet, anEngagement[EngagementEntity.EngagementKey], Enumerations.TrackingDescription.System, now);
         }
       }
 

@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_zenlelixFirmIdColumnDescriptor == null)
                 {
-                    _zenlelixFirmIdColumnDescriptor = new IntegerColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.ZenlelixFirmIdColumnDescriptor, false, true, 0, 2147483647);
+                    _zenlelixFirmIdColumnDescriptor = new IntegerColumnDescriptor(FirmEntity.ZenlelixFirmIdColumnDescriptor, false, true, 0, 2147483647);
                 }
                 return _zenlelixFirmIdColumnDescriptor;
             }
@@ -78,7 +78,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_firmAliasColumnDescriptor == null)
                 {
-                    _firmAliasColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.FirmAliasColumnDescriptor, false, true, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _firmAliasColumnDescriptor = new StringColumnDescriptor(FirmEntity.FirmAliasColumnDescriptor, false, true, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _firmAliasColumnDescriptor;
             }
@@ -90,7 +90,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_securityEnabledColumnDescriptor == null)
                 {
-                    _securityEnabledColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.SecurityEnabledColumnDescriptor, false, false);
+                    _securityEnabledColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.SecurityEnabledColumnDescriptor, false, false);
                 }
                 return _securityEnabledColumnDescriptor;
             }
@@ -102,7 +102,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_rememberLogonAllowedColumnDescriptor == null)
                 {
-                    _rememberLogonAllowedColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.RememberLogonAllowedColumnDescriptor, false, false);
+                    _rememberLogonAllowedColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.RememberLogonAllowedColumnDescriptor, false, false);
                 }
                 return _rememberLogonAllowedColumnDescriptor;
             }
@@ -114,7 +114,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_officeKeyColumnDescriptor == null)
                 {
-                    _officeKeyColumnDescriptor = new KeyColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.OfficeKeyColumnDescriptor, false, true, false, "Office");
+                    _officeKeyColumnDescriptor = new KeyColumnDescriptor(FirmEntity.OfficeKeyColumnDescriptor, false, true, false, "Office");
                 }
                 return _officeKeyColumnDescriptor;
             }
@@ -126,7 +126,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_name1ColumnDescriptor == null)
                 {
-                    _name1ColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.Name1ColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _name1ColumnDescriptor = new StringColumnDescriptor(FirmEntity.Name1ColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _name1ColumnDescriptor;
             }
@@ -138,7 +138,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_name2ColumnDescriptor == null)
                 {
-                    _name2ColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.Name2ColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _name2ColumnDescriptor = new StringColumnDescriptor(FirmEntity.Name2ColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _name2ColumnDescriptor;
             }
@@ -150,7 +150,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_federalTinColumnDescriptor == null)
                 {
-                    _federalTinColumnDescriptor = new FormattedTextColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.FederalTinColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.Tin);
+                    _federalTinColumnDescriptor = new FormattedTextColumnDescriptor(FirmEntity.FederalTinColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.Ein);
                 }
                 return _federalTinColumnDescriptor;
             }
@@ -162,7 +162,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_invoiceReportDefinitionKeyColumnDescriptor == null)
                 {
-                    _invoiceReportDefinitionKeyColumnDescriptor = new KeyColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.InvoiceReportDefinitionKeyColumnDescriptor, true, false, false, "Report_Definition");
+                    _invoiceReportDefinitionKeyColumnDescriptor = new KeyColumnDescriptor(FirmEntity.InvoiceReportDefinitionKeyColumnDescriptor, true, false, false, "Report_Definition");
                 }
                 return _invoiceReportDefinitionKeyColumnDescriptor;
             }
@@ -174,7 +174,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_statementReportDefinitionKeyColumnDescriptor == null)
                 {
-                    _statementReportDefinitionKeyColumnDescriptor = new KeyColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.StatementReportDefinitionKeyColumnDescriptor, true, false, false, "Report_Definition");
+                    _statementReportDefinitionKeyColumnDescriptor = new KeyColumnDescriptor(FirmEntity.StatementReportDefinitionKeyColumnDescriptor, true, false, false, "Report_Definition");
                 }
                 return _statementReportDefinitionKeyColumnDescriptor;
             }
@@ -186,7 +186,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_daysToDueDateColumnDescriptor == null)
                 {
-                    _daysToDueDateColumnDescriptor = new IntegerColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.DaysToDueDateColumnDescriptor, false, false, 0, 2147483647);
+                    _daysToDueDateColumnDescriptor = new IntegerColumnDescriptor(FirmEntity.DaysToDueDateColumnDescriptor, false, false, 0, 2147483647);
                 }
                 return _daysToDueDateColumnDescriptor;
             }
@@ -198,7 +198,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_assessServiceChargeColumnDescriptor == null)
                 {
-                    _assessServiceChargeColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.AssessServiceChargeColumnDescriptor, false, false);
+                    _assessServiceChargeColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.AssessServiceChargeColumnDescriptor, false, false);
                 }
                 return _assessServiceChargeColumnDescriptor;
             }
@@ -210,7 +210,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_serviceChargeKeyColumnDescriptor == null)
                 {
-                    _serviceChargeKeyColumnDescriptor = new KeyColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.ServiceChargeKeyColumnDescriptor, false, false, false, "Service_Charge");
+                    _serviceChargeKeyColumnDescriptor = new KeyColumnDescriptor(FirmEntity.ServiceChargeKeyColumnDescriptor, false, false, false, "Service_Charge");
                 }
                 return _serviceChargeKeyColumnDescriptor;
             }
@@ -222,7 +222,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_requireSheetApprovalColumnDescriptor == null)
                 {
-                    _requireSheetApprovalColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.RequireSheetApprovalColumnDescriptor, false, false);
+                    _requireSheetApprovalColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.RequireSheetApprovalColumnDescriptor, false, false);
                 }
                 return _requireSheetApprovalColumnDescriptor;
             }
@@ -234,7 +234,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_requireBillingApprovalColumnDescriptor == null)
                 {
-                    _requireBillingApprovalColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.RequireBillingApprovalColumnDescriptor, false, false);
+                    _requireBillingApprovalColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.RequireBillingApprovalColumnDescriptor, false, false);
                 }
                 return _requireBillingApprovalColumnDescriptor;
             }
@@ -246,7 +246,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_requireReceiptApprovalColumnDescriptor == null)
                 {
-                    _requireReceiptApprovalColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.RequireReceiptApprovalColumnDescriptor, false, false);
+                    _requireReceiptApprovalColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.RequireReceiptApprovalColumnDescriptor, false, false);
                 }
                 return _requireReceiptApprovalColumnDescriptor;
             }
@@ -258,7 +258,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_periodBeginDateColumnDescriptor == null)
                 {
-                    _periodBeginDateColumnDescriptor = new DateTimeColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.PeriodBeginDateColumnDescriptor, false, false);
+                    _periodBeginDateColumnDescriptor = new DateTimeColumnDescriptor(FirmEntity.PeriodBeginDateColumnDescriptor, false, false);
                 }
                 return _periodBeginDateColumnDescriptor;
             }
@@ -270,7 +270,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_periodEndDateColumnDescriptor == null)
                 {
-                    _periodEndDateColumnDescriptor = new DateTimeColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.PeriodEndDateColumnDescriptor, false, false);
+                    _periodEndDateColumnDescriptor = new DateTimeColumnDescriptor(FirmEntity.PeriodEndDateColumnDescriptor, false, false);
                 }
                 return _periodEndDateColumnDescriptor;
             }
@@ -282,7 +282,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_yearBeginDateColumnDescriptor == null)
                 {
-                    _yearBeginDateColumnDescriptor = new DateTimeColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.YearBeginDateColumnDescriptor, false, false);
+                    _yearBeginDateColumnDescriptor = new DateTimeColumnDescriptor(FirmEntity.YearBeginDateColumnDescriptor, false, false);
                 }
                 return _yearBeginDateColumnDescriptor;
             }
@@ -294,7 +294,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_yearEndDateColumnDescriptor == null)
                 {
-                    _yearEndDateColumnDescriptor = new DateTimeColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.YearEndDateColumnDescriptor, false, false);
+                    _yearEndDateColumnDescriptor = new DateTimeColumnDescriptor(FirmEntity.YearEndDateColumnDescriptor, false, false);
                 }
                 return _yearEndDateColumnDescriptor;
             }
@@ -306,7 +306,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_thisDataPathColumnDescriptor == null)
                 {
-                    _thisDataPathColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.ThisDataPathColumnDescriptor, false, true, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _thisDataPathColumnDescriptor = new StringColumnDescriptor(FirmEntity.ThisDataPathColumnDescriptor, false, true, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _thisDataPathColumnDescriptor;
             }
@@ -318,7 +318,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_invoiceEmailSubjectColumnDescriptor == null)
                 {
-                    _invoiceEmailSubjectColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.InvoiceEmailSubjectColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _invoiceEmailSubjectColumnDescriptor = new StringColumnDescriptor(FirmEntity.InvoiceEmailSubjectColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _invoiceEmailSubjectColumnDescriptor;
             }
@@ -330,7 +330,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_invoiceEmailBodyColumnDescriptor == null)
                 {
-                    _invoiceEmailBodyColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.InvoiceEmailBodyColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _invoiceEmailBodyColumnDescriptor = new StringColumnDescriptor(FirmEntity.InvoiceEmailBodyColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _invoiceEmailBodyColumnDescriptor;
             }
@@ -342,7 +342,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_statementEmailSubjectColumnDescriptor == null)
                 {
-                    _statementEmailSubjectColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.StatementEmailSubjectColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _statementEmailSubjectColumnDescriptor = new StringColumnDescriptor(FirmEntity.StatementEmailSubjectColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _statementEmailSubjectColumnDescriptor;
             }
@@ -354,7 +354,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_statementEmailBodyColumnDescriptor == null)
                 {
-                    _statementEmailBodyColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.StatementEmailBodyColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _statementEmailBodyColumnDescriptor = new StringColumnDescriptor(FirmEntity.StatementEmailBodyColumnDescriptor, true, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _statementEmailBodyColumnDescriptor;
             }
@@ -366,7 +366,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_benefitYearBeginDateColumnDescriptor == null)
                 {
-                    _benefitYearBeginDateColumnDescriptor = new DateTimeColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.BenefitYearBeginDateColumnDescriptor, false, false);
+                    _benefitYearBeginDateColumnDescriptor = new DateTimeColumnDescriptor(FirmEntity.BenefitYearBeginDateColumnDescriptor, false, false);
                 }
                 return _benefitYearBeginDateColumnDescriptor;
             }
@@ -378,7 +378,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_benefitYearEndDateColumnDescriptor == null)
                 {
-                    _benefitYearEndDateColumnDescriptor = new DateTimeColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.BenefitYearEndDateColumnDescriptor, false, false);
+                    _benefitYearEndDateColumnDescriptor = new DateTimeColumnDescriptor(FirmEntity.BenefitYearEndDateColumnDescriptor, false, false);
                 }
                 return _benefitYearEndDateColumnDescriptor;
             }
@@ -390,7 +390,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_onlineBillPayEnabledColumnDescriptor == null)
                 {
-                    _onlineBillPayEnabledColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.OnlineBillPayEnabledColumnDescriptor, false, false);
+                    _onlineBillPayEnabledColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.OnlineBillPayEnabledColumnDescriptor, false, false);
                 }
                 return _onlineBillPayEnabledColumnDescriptor;
             }
@@ -402,7 +402,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_currencySymbolColumnDescriptor == null)
                 {
-                    _currencySymbolColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.CurrencySymbolColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _currencySymbolColumnDescriptor = new StringColumnDescriptor(FirmEntity.CurrencySymbolColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _currencySymbolColumnDescriptor;
             }
@@ -414,7 +414,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_currencyDecimalDigitsColumnDescriptor == null)
                 {
-                    _currencyDecimalDigitsColumnDescriptor = new IntegerColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.CurrencyDecimalDigitsColumnDescriptor, false, false, 0, 2);
+                    _currencyDecimalDigitsColumnDescriptor = new IntegerColumnDescriptor(FirmEntity.CurrencyDecimalDigitsColumnDescriptor, false, false, 0, 2);
                 }
                 return _currencyDecimalDigitsColumnDescriptor;
             }
@@ -426,7 +426,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_digitaIntegrationConfigColumnDescriptor == null)
                 {
-                    _digitaIntegrationConfigColumnDescriptor = new StringColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.DigitaIntegrationConfigColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
+                    _digitaIntegrationConfigColumnDescriptor = new StringColumnDescriptor(FirmEntity.DigitaIntegrationConfigColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal);
                 }
                 return _digitaIntegrationConfigColumnDescriptor;
             }
@@ -438,7 +438,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_digitaUsingContinuousSupplyColumnDescriptor == null)
                 {
-                    _digitaUsingContinuousSupplyColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.DigitaUsingContinuousSupplyColumnDescriptor, false, false);
+                    _digitaUsingContinuousSupplyColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.DigitaUsingContinuousSupplyColumnDescriptor, false, false);
                 }
                 return _digitaUsingContinuousSupplyColumnDescriptor;
             }
@@ -450,7 +450,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_separateZeroInvoiceNumberingColumnDescriptor == null)
                 {
-                    _separateZeroInvoiceNumberingColumnDescriptor = new BooleanColumnDescriptor(global::TelveTro.PracticeSchema.Resources.FirmEntity.SeparateZeroInvoiceNumbering, false, false);
+                    _separateZeroInvoiceNumberingColumnDescriptor = new BooleanColumnDescriptor(FirmEntity.SeparateZeroInvoiceNumbering, false, false);
                 }
                 return _separateZeroInvoiceNumberingColumnDescriptor;
             }
@@ -733,7 +733,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
         public static InvoiceReferenceNumberType GetInvoiceReferenceNumberType(string valueKeyName)
         {
-            return string.IsNullOrEmpty(valueKeyName) ? InvoiceReferenceNumberType.Unknown : (InvoiceReferenceNumberType)Enum.Parse(typeof(InvoiceReferenceNumberType), valueKeyName);
+            return string.IsNullOrEmpty(valueKeyName) ? InvoiceReferenceNumberType.None : (InvoiceReferenceNumberType)Enum.Parse(typeof(InvoiceReferenceNumberType), valueKeyName);
         }
 
         public static InvoiceReferenceNumberLayout ParseInvoiceReferenceNumberLayout([CanBeNull] string layoutXml)
@@ -820,7 +820,7 @@ namespace TelveTro.PracticeSchema.TableModules
                             text = ((dueDate != null) ? GetFormatedDate(dueDate.GetValueOrDefault(), layoutField.Value, formatProvider) : null);
                             break;
                         }
-                    case InvoiceReferenceNumberType.FiscalYearEndDate:
+                    case InvoiceReferenceNumberType.FirmYearEndDate:
                         text = GetFormatedDate(firmSettings.YearEndDate, layoutField.Value, formatProvider);
                         break;
                     case InvoiceReferenceNumberType.InvoiceCount:
@@ -850,10 +850,10 @@ namespace TelveTro.PracticeSchema.TableModules
                     case InvoiceReferenceNumberType.PeriodEndDate:
                         text = GetFormatedDate(firmSettings.PeriodEndDate, layoutField.Value, formatProvider);
                         break;
-                    case InvoiceReferenceNumberType.StaticText:
+                    case InvoiceReferenceNumberType.Text:
                         text = layoutField.Value;
                         break;
-                    case InvoiceReferenceNumberType.TodaysDate:
+                    case InvoiceReferenceNumberType.Today:
                         text = GetFormatedDate(DateTime.Today, layoutField.Value, formatProvider);
                         break;
                     default:

@@ -1,9 +1,5 @@
 namespace TelveTro.PracticeSchema.TableModules {
 	using System.Data;
-	using DataService;
-	using FieldDescriptors;
-	using FieldDescriptors.ColumnDescriptors.Abstractions;
-	using FieldDescriptors.ColumnDescriptors.BaseColumnDescriptors;
 
 	/// <summary>
 	/// General Ledger Entry Export Option Table Module

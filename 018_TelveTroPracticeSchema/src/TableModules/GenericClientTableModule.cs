@@ -1,6 +1,5 @@
 namespace TelveTro.PracticeSchema.TableModules {
 	using System.Data;
-	using DataService;
 
 	/// <summary>
 	/// Generic Client Table Module

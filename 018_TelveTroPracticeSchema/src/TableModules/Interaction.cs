@@ -5,7 +5,6 @@ using JetBrains.Annotations;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.DataService;
 
 namespace TelveTro.PracticeSchema.TableModules
 {

@@ -169,7 +169,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // is no longer present.
             invoiceRow["invoice_format"] = string.Empty;
             invoiceRow["invoice_format_compressed"] = DBNull.Value;
-            invoiceRow["invoice_format_storage_style_KEY"] = InvoiceFormatStorageStyle.NotApplicable;
+            invoiceRow["invoice_format_storage_style_KEY"] = InvoiceFormatStorageStyle.NotStored;
         }
 
         private void Initialize(string invoiceFormat, byte[] invoiceFormatCompressedBytes)
@@ -269,7 +269,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 // same gzip column.
                 var formatStyle = IsLegacyDataSet(composedData)
                     ? InvoiceFormatStorageStyle.CompressedXml
-                    : InvoiceFormatStorageStyle.CompressedBinarySerializedDataSet;
+                    : InvoiceFormatStorageStyle.CompressedDocumentData;
 
                 invoiceRow["invoice_format_storage_style_KEY"] = formatStyle;
             }

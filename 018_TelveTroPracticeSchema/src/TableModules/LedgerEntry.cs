@@ -2,18 +2,14 @@ using System;
 using System.Data;
 using System.Globalization;
 using JetBrains.Annotations;
-using TelveTro.PracticeSchema.DataService;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
 using TelveTro.Common.Security;
-using TelveTro.PracticeSchema.EnumConversions;
-using TelveTro.PracticeSchema.ObjectModel;
 using TelveTro.PracticeSchema.Settings;
 using Microsoft.VisualBasic;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
-using TelveTro.Common.Logging;
 using TelveTro.Common.Settings;
 
 namespace TelveTro.PracticeSchema.TableModules
@@ -383,7 +379,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 {
                     case LedgerEntryType.ChargeAdjustment:
                     case LedgerEntryType.Receipt:
-                    case LedgerEntryType.UncollectibleBalance:
+                    case LedgerEntryType.WriteOff:
                     case LedgerEntryType.BadDebt:
                     case LedgerEntryType.CreditCard:
                     case LedgerEntryType.ACH:
@@ -511,7 +507,7 @@ namespace TelveTro.PracticeSchema.TableModules
         /// </summary>
         public static bool ValidateDate(PrivilegesBase privileges, FirmSettings firmSettings, DateTime? date)
         {
-            if (date.HasValue && !privileges.HasRole(PracticeSchema.Security.Privileges.CSP_Data_Receipt_EditPrior) &&
+            if (date.HasValue && !privileges.HasRole(PracticeSchema.Privileges.CSP_Data_Receipt_EditPrior) &&
                 date.Value < firmSettings.PeriodBeginDate)
                 return false;
 
@@ -580,14 +576,14 @@ namespace TelveTro.PracticeSchema.TableModules
                 case LedgerEntryType.ChargeAdjustment:
                 case LedgerEntryType.Receipt:
                 case LedgerEntryType.Refund:
-                case LedgerEntryType.UncollectibleBalance:
+                case LedgerEntryType.WriteOff:
                 case LedgerEntryType.BadDebt:
                 case LedgerEntryType.BalanceAdjustment:
-                case LedgerEntryType.NSFStopPayment:
+                case LedgerEntryType.NonSufficientFunds:
                     if (!_firmSettings.RequireReceiptApproval) blnReturnType = true;
                     break;
                 case LedgerEntryType.CreditCard:
-                case LedgerEntryType.CreditCardRefund:
+                case LedgerEntryType.CreditCardReturn:
                     // Here | combines "card processing off" with "trial license", and && with the
                     // approval setting then applies to both.
                     if (!_firmSettings.RequireReceiptApproval && (!_firmSettings.EnableCreditCardProcessing | isTrialLicense))

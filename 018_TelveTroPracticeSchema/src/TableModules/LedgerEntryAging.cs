@@ -1,5 +1,4 @@
 using System.Data;
-using TelveTro.PracticeSchema.DataService;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;

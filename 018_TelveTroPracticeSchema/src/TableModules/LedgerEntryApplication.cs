@@ -4,9 +4,7 @@ using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.PracticeSchema.DataService;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.ObjectModel;
 using TelveTro.PracticeSchema.Resources;
 
 namespace TelveTro.PracticeSchema.TableModules
@@ -170,12 +168,12 @@ namespace TelveTro.PracticeSchema.TableModules
                         case LedgerEntryType.ChargeAdjustment:
                         case LedgerEntryType.Receipt:
                         case LedgerEntryType.Refund:
-                        case LedgerEntryType.UncollectibleBalance:
+                        case LedgerEntryType.WriteOff:
                         case LedgerEntryType.BadDebt:
                         case LedgerEntryType.CreditCard:
                         case LedgerEntryType.ACH:
                         case LedgerEntryType.BalanceAdjustment:
-                        case LedgerEntryType.NSFStopPayment:
+                        case LedgerEntryType.NonSufficientFunds:
                             break;
                         default:
                             blnRowErrorFound = true;

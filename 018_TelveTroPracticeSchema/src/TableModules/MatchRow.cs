@@ -1,5 +1,4 @@
 using System.Data;
-using TelveTro.PracticeSchema.DataService;
 
 namespace TelveTro.PracticeSchema.TableModules
 {

@@ -70,7 +70,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
         private static void recordBadSchemaErrorMessage()
         {
-            Log.Logger.Error("Incomplete schema in monitoredEvent DataSet");
+            TelveTro.Common.Log.Logger.Error("Incomplete schema in monitoredEvent DataSet");
         }
 
         /// <summary>

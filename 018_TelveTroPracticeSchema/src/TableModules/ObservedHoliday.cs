@@ -1,7 +1,6 @@
 using System.Data;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.Entities;
-using TelveTro.PracticeSchema.Resources.Text;
+using static TelveTro.PracticeSchema.Entities;
 
 namespace TelveTro.PracticeSchema.TableModules {
     /// <summary>

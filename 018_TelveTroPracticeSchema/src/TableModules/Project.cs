@@ -9,15 +9,13 @@ using System.Text;
 using JetBrains.Annotations;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
+using TelveTro.Common.Schema;
 using TelveTro.Common.Models;
-using TelveTro.Common.Resources;
 using EWSoftware.PDI.Objects;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
 using TelveTro.PracticeSchema.TableModules.Models;
-using TelveTro.PracticeSchema.Validation;
-using static TelveTro.PracticeSchema.PracticeSchemaResourceAccess;
 
 namespace TelveTro.PracticeSchema.TableModules
 {
@@ -118,8 +116,8 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _engagementKeyColumnDescriptor = new
             KeyColumnDescriptor(ProjectEntity.EngagementKey,
-              parentKeyRequired: true,
-              keyRestrictionTableName: "Engagement");
+              true, false, false,
+              "Engagement");
         }
 
         return _engagementKeyColumnDescriptor;
@@ -139,7 +137,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _priorityKeyColumnDescriptor = new
             KeyColumnDescriptor(ProjectEntity.PriorityKey,
-              keyRestrictionTableName: "Priority");
+              false, false, false, "Priority");
         }
 
         return _priorityKeyColumnDescriptor;
@@ -159,7 +157,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _trackingDescriptionKeyColumnDescriptor = new
             KeyColumnDescriptor(ProjectEntity.TrackingDescriptionKey,
-              keyRestrictionTableName: "Tracking_Description");
+              false, false, false, "Tracking_Description");
         }
 
         return _trackingDescriptionKeyColumnDescriptor;
@@ -179,7 +177,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _responsibleStaffKeyColumnDescriptor = new
             KeyColumnDescriptor(ProjectEntity.ResponsibleStaffKey,
-              keyRestrictionTableName: "Staff");
+              false, false, false, "Staff");
         }
 
         return _responsibleStaffKeyColumnDescriptor;
@@ -199,7 +197,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _assignedStaffKeyColumnDescriptor = new
             KeyColumnDescriptor(ProjectEntity.AssignedStaffKey,
-              keyRestrictionTableName: "Staff");
+              false, false, false, "Staff");
         }
 
         return _assignedStaffKeyColumnDescriptor;
@@ -220,7 +218,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _departmentKeyColumnDescriptor = new
             KeyColumnDescriptor(ProjectEntity.DepartmentKey,
-              keyRestrictionTableName: "Department");
+              false, false, false, "Department");
         }
 
         return _departmentKeyColumnDescriptor;
@@ -517,9 +515,8 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _projectTemplateKeyColumnDescriptor = new
             KeyColumnDescriptor(ProjectEntity.ProjectTemplateKey,
-              parentKeyRequired:true,
-              keyRestrictionTableName:"Project_Template",
-              orphanedByDefault: false);
+              true, false, false,
+              "Project_Template");
 
         }
 
@@ -607,7 +604,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           _engagementClientKeyColumnDescriptor =
             new KeyColumnDescriptor(ProjectEntity.EngagementClientKey,
-              keyRestrictionTableName: "Client");
+              false, false, false, "Client");
 
         }
 
@@ -784,7 +781,7 @@ namespace TelveTro.PracticeSchema.TableModules
     public override bool CanDelete(int key)
     {
       // A project referenced by any time sheet entry is kept.
-      return !(this.InUse(key, "Sheet_Entry"));
+      return !(this.InUse(key, new[] { "Sheet_Entry" }));
     }
 
     /// <summary>
@@ -829,37 +826,37 @@ namespace TelveTro.PracticeSchema.TableModules
         {
           DataSet cache = new DataSet { Locale = CultureInfo.InvariantCulture };
           PopulateCacheWithClientsAndEngagements(cache, this.Table.DataSet);
-          DataTable projectTemplateTable = mergeDataSet.Tables[ProjectTemplateEntity.TableDescriptor.TableName];
-          DataTable projectScheduleItemSeriesTable = mergeDataSet.Tables[ScheduleItemSeriesEntity.TableDescriptor.TableName];
-          DataTable projectTemplateExtensionTable = mergeDataSet.Tables[ProjectTemplateExtensionEntity.TableDescriptor.TableName];
-          DataTable projectTemplateAssignmentTable = mergeDataSet.Tables[ProjectTemplateAssignmentEntity.TableDescriptor.TableName];
-          DataTable taskTemplateTable = mergeDataSet.Tables[TaskTemplateEntity.TableDescriptor.TableName];
-          DataTable taskTemplateAssignmentTable = mergeDataSet.Tables[TaskTemplateAssignmentEntity.TableDescriptor.TableName];
+          DataTable projectTemplateTable = mergeDataSet.Tables[PracticeSchema.ProjectTemplateEntity._TableName];
+          DataTable projectScheduleItemSeriesTable = mergeDataSet.Tables[ScheduleItemSeriesEntity._TableName];
+          DataTable projectTemplateExtensionTable = mergeDataSet.Tables[ProjectTemplateExtensionEntity._TableName];
+          DataTable projectTemplateAssignmentTable = mergeDataSet.Tables[ProjectTemplateAssignmentEntity._TableName];
+          DataTable taskTemplateTable = mergeDataSet.Tables[TaskTemplateEntity._TableName];
+          DataTable taskTemplateAssignmentTable = mergeDataSet.Tables[TaskTemplateAssignmentEntity._TableName];
           DataRow projectTemplateRecord = null;
           DataRow projectScheduleItemSeriesRecord2 = null;
           // Each assignment inside this condition runs only if the earlier tests passed. If any
           // template table or row is missing from mergeDataSet, every template table is reloaded
           // from the database together, so the set is never partly from the grid and partly from
           // the database.
-          if (projectTemplateTable == null || (projectTemplateRecord = projectTemplateTable.Rows.Find(projectTemplateKey)) == null || projectScheduleItemSeriesTable == null || (projectScheduleItemSeriesRecord2 = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[ProjectTemplateEntity.ScheduleItemSeriesKey])) == null || projectTemplateExtensionTable == null || projectTemplateAssignmentTable == null || taskTemplateTable == null || taskTemplateAssignmentTable == null)
+          if (projectTemplateTable == null || (projectTemplateRecord = projectTemplateTable.Rows.Find(projectTemplateKey)) == null || projectScheduleItemSeriesTable == null || (projectScheduleItemSeriesRecord2 = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[PracticeSchema.ProjectTemplateEntity.ScheduleItemSeriesKey])) == null || projectTemplateExtensionTable == null || projectTemplateAssignmentTable == null || taskTemplateTable == null || taskTemplateAssignmentTable == null)
           {
             DataSet projectTemplateDataSet = Project.GetProjectTemplateDataSet(this.DataService, projectTemplateKey);
-            projectTemplateTable = projectTemplateDataSet.Tables[ProjectTemplateEntity.TableDescriptor.TableName];
+            projectTemplateTable = projectTemplateDataSet.Tables[PracticeSchema.ProjectTemplateEntity._TableName];
             if (projectTemplateTable != null)
             {
               projectTemplateRecord = projectTemplateTable.Rows.Find(projectTemplateKey);
             }
 
-            projectScheduleItemSeriesTable = projectTemplateDataSet.Tables[ScheduleItemSeriesEntity.TableDescriptor.TableName];
-            projectTemplateExtensionTable = projectTemplateDataSet.Tables[ProjectTemplateExtensionEntity.TableDescriptor.TableName];
-            projectTemplateAssignmentTable = projectTemplateDataSet.Tables[ProjectTemplateAssignmentEntity.TableDescriptor.TableName];
-            taskTemplateTable = projectTemplateDataSet.Tables[TaskTemplateEntity.TableDescriptor.TableName];
-            taskTemplateAssignmentTable = projectTemplateDataSet.Tables[TaskTemplateAssignmentEntity.TableDescriptor.TableName];
+            projectScheduleItemSeriesTable = projectTemplateDataSet.Tables[ScheduleItemSeriesEntity._TableName];
+            projectTemplateExtensionTable = projectTemplateDataSet.Tables[ProjectTemplateExtensionEntity._TableName];
+            projectTemplateAssignmentTable = projectTemplateDataSet.Tables[ProjectTemplateAssignmentEntity._TableName];
+            taskTemplateTable = projectTemplateDataSet.Tables[TaskTemplateEntity._TableName];
+            taskTemplateAssignmentTable = projectTemplateDataSet.Tables[TaskTemplateAssignmentEntity._TableName];
             // The series row can only be looked up once the template row is known, because its key
             // comes from the template's ScheduleItemSeriesKey column.
             if (projectTemplateRecord != null)
             {
-              projectScheduleItemSeriesRecord2 = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[ProjectTemplateEntity.ScheduleItemSeriesKey]);
+              projectScheduleItemSeriesRecord2 = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[PracticeSchema.ProjectTemplateEntity.ScheduleItemSeriesKey]);
             }
           }
 
@@ -892,7 +889,7 @@ namespace TelveTro.PracticeSchema.TableModules
               }
               else
               {
-                engagementRow = this.GetEngagementRow(projectTemplateRecord[ProjectTemplateEntity.EngagementTemplateKey], clientKey, cache);
+                engagementRow = this.GetEngagementRow(projectTemplateRecord[PracticeSchema.ProjectTemplateEntity.EngagementTemplateKey], clientKey, cache);
               }
 
               // Only an active engagement can receive a new project. A missing engagement row gets
@@ -904,17 +901,17 @@ namespace TelveTro.PracticeSchema.TableModules
               else
               {
                 DataSet authDataSet = null;
-                DataTable authorizeProjectTable = mergeDataSet.Tables[ProjectEntity.TableDescriptor.TableName];
-                DataTable authorizeProjectExtensionTable = mergeDataSet.Tables[ProjectExtensionEntity.TableDescriptor.TableName];
-                DataTable taskTable = mergeDataSet.Tables[TaskEntity.TableDescriptor.TableName];
-                DataTable authorizeScheduleItemAssignmentTable = mergeDataSet.Tables[ScheduleItemAssignmentEntity.TableDescriptor.TableName];
-                DataTable authorizeCustomValueTable = mergeDataSet.Tables[CustomValueEntity.TableDescriptor.TableName];
+                DataTable authorizeProjectTable = mergeDataSet.Tables[ProjectEntity._TableName];
+                DataTable authorizeProjectExtensionTable = mergeDataSet.Tables[ProjectExtensionEntity._TableName];
+                DataTable taskTable = mergeDataSet.Tables[TaskEntity._TableName];
+                DataTable authorizeScheduleItemAssignmentTable = mergeDataSet.Tables[ScheduleItemAssignmentEntity._TableName];
+                DataTable authorizeCustomValueTable = mergeDataSet.Tables[CustomValueEntity._TableName];
                 // The task table must exist before it is cloned into the commit dataset below.
                 // Otherwise generated tasks would have nowhere to go.
                 if (taskTable == null)
                 {
                   TaskEntity.Instance.FillSchema(mergeDataSet, false);
-                  taskTable = mergeDataSet.Tables[TaskEntity.TableDescriptor.TableName];
+                  taskTable = mergeDataSet.Tables[TaskEntity._TableName];
                 }
 
                 // With commit, new rows are built in a separate dataset that has the same schemas
@@ -928,19 +925,19 @@ namespace TelveTro.PracticeSchema.TableModules
                   if (authorizeProjectTable != null)
                   {
                     authDataSet.Merge(authorizeProjectTable.Clone());
-                    authorizeProjectTable = authDataSet.Tables[ProjectEntity.TableDescriptor.TableName];
+                    authorizeProjectTable = authDataSet.Tables[ProjectEntity._TableName];
                   }
 
                   if (authorizeProjectExtensionTable != null)
                   {
                     authDataSet.Merge(authorizeProjectExtensionTable.Clone());
-                    authorizeProjectExtensionTable = authDataSet.Tables[ProjectExtensionEntity.TableDescriptor.TableName];
+                    authorizeProjectExtensionTable = authDataSet.Tables[ProjectExtensionEntity._TableName];
                   }
 
                   if (taskTable != null)
                   {
                     authDataSet.Merge(taskTable.Clone());
-                    taskTable = authDataSet.Tables[TaskEntity.TableDescriptor.TableName];
+                    taskTable = authDataSet.Tables[TaskEntity._TableName];
                   }
 
                   if (authorizeScheduleItemAssignmentTable != null)
@@ -956,7 +953,7 @@ namespace TelveTro.PracticeSchema.TableModules
                   // This is read after all the merges so it points at the table inside
                   // authDataSet. Assignments created below then land in the dataset that gets
                   // saved.
-                  authorizeScheduleItemAssignmentTable = authDataSet.Tables[ScheduleItemAssignmentEntity.TableDescriptor.TableName];
+                  authorizeScheduleItemAssignmentTable = authDataSet.Tables[ScheduleItemAssignmentEntity._TableName];
                   // Relations are added after all tables are present so child rows in the cloned
                   // tables link to their new parents.
                   EntityTools.AddRelations(DataService, authDataSet);
@@ -972,7 +969,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 // The client is checked after the engagement, so an inactive engagement is
                 // reported first. This is an early return, unlike the other errors, which fall
                 // through to the final return.
-                DataRow clientRow = Project.GetRow(cache, true, this.DataService, ClientEntity.TableDescriptor.TableName, NameValuePair.Build(ClientEntity.ClientKey, clientKey));
+                DataRow clientRow = Project.GetRow(cache, true, this.DataService, ClientEntity._TableName, NameValuePair.Build(ClientEntity.ClientKey, clientKey));
                 if (clientRow == null || clientRow.Field<ClientStatus>(ClientEntity.ClientStatusKey) != ClientStatus.Active)
                 {
                   return Tuple.Create(GenerationErrorType.Required, StringFormatter.Format(PracticeSchemaStrings.Project_Generate_ClientNotActiveError(this.DataService.LanguageProvider.Language), new[] { "<Project>", "<Client>" }));
@@ -981,7 +978,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 // The offset stays 0 unless the client has a fiscal year end month and the series
                 // bases generation on it.
                 int clientFyeOffset = 0;
-                object fiscalYearEndMonth = clientRow[ClientEntity.FiscalYearEndMonth.ColumnName];
+                object fiscalYearEndMonth = clientRow[ClientEntity.FiscalYearEndMonth];
                 // The caller's series record takes precedence. The template's series is used only
                 // for a first or one-off project.
                 if (fiscalYearEndMonth is int && (bool)(projectScheduleItemSeriesRecord ?? projectScheduleItemSeriesRecord2)[ScheduleItemSeriesEntity.GenerationDateBasedOnFiscalYearEnd])
@@ -996,11 +993,11 @@ namespace TelveTro.PracticeSchema.TableModules
                 // one.
                 if (projectScheduleItemSeriesRecord == null)
                 {
-                  DataTable projectScheduleItemSeriesTable2 = authorizeProjectTable.DataSet.Tables[ScheduleItemSeriesEntity.TableDescriptor.TableName];
+                  DataTable projectScheduleItemSeriesTable2 = authorizeProjectTable.DataSet.Tables[ScheduleItemSeriesEntity._TableName];
                   if (projectScheduleItemSeriesTable2 == null)
                   {
                     ScheduleItemSeriesEntity.Instance.FillSchema(authorizeProjectTable.DataSet, false);
-                    projectScheduleItemSeriesTable2 = authorizeProjectTable.DataSet.Tables[ScheduleItemSeriesEntity.TableDescriptor.TableName];
+                    projectScheduleItemSeriesTable2 = authorizeProjectTable.DataSet.Tables[ScheduleItemSeriesEntity._TableName];
                   }
 
                   // The key is allocated before the row is added because the key column must be
@@ -1025,7 +1022,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 DateTime? nextOriginalDueDate;
                 // A one-off project is due today. The ticks are kept and only the kind is marked
                 // UTC, so no time zone conversion takes place.
-                if (recurrence.RecurrenceType == RecurrenceType.Onetime)
+                if (recurrence.RecurrenceType == RecurrenceType.None)
                 {
                   nextDueDate = (nextOriginalDueDate = new DateTime(DateTime.Today.Ticks, DateTimeKind.Utc));
                 }
@@ -1035,7 +1032,7 @@ namespace TelveTro.PracticeSchema.TableModules
                   // dates are worked out.
                   if (projectScheduleItemSeriesRecord.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) == RecurrenceMethod.None)
                   {
-                    return Tuple.Create(GenerationErrorType.NotRecurring, StringFormatter.Format(PracticeSchemaStrings.Project_Generate_ProjectNotRecurringError(this.DataService.LanguageProvider.Language), new[] { "<Project>" }));
+                    return Tuple.Create(GenerationErrorType.ItemNotRecurring, StringFormatter.Format(PracticeSchemaStrings.Project_Generate_ProjectNotRecurringError(this.DataService.LanguageProvider.Language), new[] { "<Project>" }));
                   }
 
                   if (currentDueDate != null)
@@ -1085,7 +1082,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 // one-off or recurring.
                 if (nextDueDate == null && nextOriginalDueDate == null)
                 {
-                  result = Tuple.Create(GenerationErrorType.GenerationNotSupported, StringFormatter.Format(PracticeSchemaStrings.Project_Generate_ItemRecurrenceNotSupportedError(this.DataService.LanguageProvider.Language), new[] { "<Project>" }));
+                  result = Tuple.Create(GenerationErrorType.ItemRecurrenceNotSupported, StringFormatter.Format(PracticeSchemaStrings.Project_Generate_ItemRecurrenceNotSupportedError(this.DataService.LanguageProvider.Language), new[] { "<Project>" }));
                 }
                 else
                 {
@@ -1107,13 +1104,13 @@ namespace TelveTro.PracticeSchema.TableModules
                   // Template extensions and task templates are picked by this template key alone.
                   // The extensions are passed in ExtensionNumber order, which
                   // GenerateProjectExtensions relies on.
-                  string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ProjectTemplateEntity.ProjectTemplateKey, projectTemplateKey);
+                  string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey, projectTemplateKey);
                   Project.GenerateProjectExtensions(authorizeProjectExtensionTable, projectTemplateExtensionTable.Select(filter, ProjectTemplateExtensionEntity.ExtensionNumber), projectKey, requireBusinessDay, nextDueDate, nextOriginalDueDate);
                   // Task custom field definitions are merged here because task custom values
                   // copied below need their field rows in the same dataset.
                   if (authDataSet != null)
                   {
-                    authDataSet.Merge(this.DataService.GetByKey(CustomFieldEntity.Name, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
+                    authDataSet.Merge(this.DataService.GetByKey(CustomFieldEntity._TableName, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
                   }
 
                   // The project's target dates are read back after generation so task target dates
@@ -1155,7 +1152,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     }
                     else
                     {
-                      DataTable mergeDataSetEngagement = mergeDataSet.Tables[EngagementEntity.TableDescriptor.TableName];
+                      DataTable mergeDataSetEngagement = mergeDataSet.Tables[EngagementEntity._TableName];
                       // The engagement's dataset is merged in when the grid does not yet hold that
                       // engagement, so the new project's parent row is present.
                       if (mergeDataSetEngagement != null && mergeDataSetEngagement.Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", EngagementEntity.EngagementKey, engagementKey)).Length == 0)
@@ -1209,7 +1206,7 @@ namespace TelveTro.PracticeSchema.TableModules
       }
 
       // Paths that neither returned early nor set an error count as success with empty text.
-      return result ?? Tuple.Create(GenerationErrorType.Success, string.Empty);
+      return result ?? Tuple.Create(GenerationErrorType.None, string.Empty);
     }
 
     /// <summary>
@@ -1276,13 +1273,13 @@ namespace TelveTro.PracticeSchema.TableModules
     {
       // Clients and engagements from the working dataset are merged into the cache. Later lookups
       // then see unsaved rows before going to the database.
-      DataTable sourceClientTable = dataSet.Tables[ClientEntity.TableDescriptor.TableName];
+      DataTable sourceClientTable = dataSet.Tables[ClientEntity._TableName];
       if (sourceClientTable != null)
       {
         cacheDataSet.Merge(sourceClientTable);
       }
 
-      sourceClientTable = dataSet.Tables[EngagementEntity.TableDescriptor.TableName];
+      sourceClientTable = dataSet.Tables[EngagementEntity._TableName];
       if (sourceClientTable != null)
       {
         cacheDataSet.Merge(sourceClientTable);
@@ -1298,10 +1295,10 @@ namespace TelveTro.PracticeSchema.TableModules
     /// <param name="closeValue">The close value.</param>
     /// <param name="completeDate">The date that the projects were closed in UTC format or null if not included in the close value.</param>
     /// <returns>True if projects were changed or false if there projects did not need closing.</returns>
-    public static bool CloseProjects(ICommonDataService dataService, DataSet dataSet, object engagementKey, TrackingDescription closeValue, DateTime? completeDate) 
+    public static bool CloseProjects(ICommonDataService dataService, DataSet dataSet, object engagementKey, Enumerations.TrackingDescription closeValue, DateTime? completeDate) 
     {
       bool changed = false;
-      DataTable projectTable = dataSet.Tables[ProjectEntity.TableDescriptor.TableName];
+      DataTable projectTable = dataSet.Tables[ProjectEntity._TableName];
       if (projectTable != null)
       {
         string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ProjectEntity.EngagementKey, engagementKey);
@@ -1312,12 +1309,12 @@ namespace TelveTro.PracticeSchema.TableModules
           using (ProjectModel projectModel = new ProjectModel(dataService) { DataSourceRow = dataSourceRow })
           {
             int? trackingDescriptionKey = projectModel.TrackingDescriptionKey;
-            if (trackingDescriptionKey != null && !trackingDescriptionKey.Value.Equals((int) TrackingDescription.Complete) &&
-                !trackingDescriptionKey.Value.Equals((int) TrackingDescription.Canceled))
+            if (trackingDescriptionKey != null && !trackingDescriptionKey.Value.Equals((int) Enumerations.TrackingDescription.Completed) &&
+                !trackingDescriptionKey.Value.Equals((int) Enumerations.TrackingDescription.Cancelled))
             {
               // For a completion with a date, only the actual complete date is set here. Any other
               // close value sets the tracking status directly.
-              if (closeValue == TrackingDescription.Complete && completeDate != null)
+              if (closeValue == Enumerations.TrackingDescription.Completed && completeDate != null)
               {
                 projectModel.ActualCompleteDate = completeDate;
               }
@@ -1439,7 +1436,7 @@ namespace TelveTro.PracticeSchema.TableModules
       // A client key that is not an int becomes null.
       int? engagementClientKey = clientKeyValue as int?;
       projectModel.EngagementClientKey = engagementClientKey;
-      projectModel.ProjectTemplateKey = templateRecord[ProjectTemplateEntity.ProjectTemplateKey] as int?;
+      projectModel.ProjectTemplateKey = templateRecord[PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey] as int?;
       if (engagementRow != null)
       {
         projectModel.EngagementKey = engagementRow[EngagementEntity.EngagementKey] as int?;
@@ -1447,8 +1444,8 @@ namespace TelveTro.PracticeSchema.TableModules
       }
 
       // A template without a priority gives Normal priority.
-      projectModel.PriorityKey = templateRecord[ProjectTemplateEntity.PriorityKey] as int? ?? (int)Priority.Normal;
-      projectModel.TrackingDescriptionKey = templateRecord[ProjectTemplateEntity.TrackingDescriptionKey] as int?;
+      projectModel.PriorityKey = templateRecord[PracticeSchema.ProjectTemplateEntity.PriorityKey] as int? ?? (int)Priority.Normal;
+      projectModel.TrackingDescriptionKey = templateRecord[PracticeSchema.ProjectTemplateEntity.TrackingDescriptionKey] as int?;
       // The order matters. ProjectTemplateKey is set above because CopyProjectCustomValues throws
       // without it. CopyGroupingsFromProject sets ResponsibleStaffKey, which
       // CopyAssignedFromProject then uses to pick the department.
@@ -1500,13 +1497,13 @@ namespace TelveTro.PracticeSchema.TableModules
       // The solution type text from the template is translated for this due date and fiscal
       // offset. The event columns below depend on the translated name.
       string solutionTypeName = ExternalProcesses.TranslateFromTemplate(
-        (string)templateRecord[ProjectTemplateEntity.SolutionTypeName], nextOriginalDueDate, clientFyeOffset);
+        (string)templateRecord[PracticeSchema.ProjectTemplateEntity.SolutionTypeName], nextOriginalDueDate, clientFyeOffset);
       projectModel.SolutionTypeName = solutionTypeName;
-      projectModel.Target = (string)templateRecord[ProjectTemplateEntity.Target];
+      projectModel.Target = (string)templateRecord[PracticeSchema.ProjectTemplateEntity.Target];
       // Events are kept only when the translated solution type supports them. Otherwise they are
       // stored as empty strings, never null.
-      projectModel.CompletionEvent = ExternalProcesses.SupportsUserDefinedEvents(solutionTypeName) ? (string)templateRecord[ProjectTemplateEntity.CompletionEvent] : string.Empty;
-      projectModel.ExtensionEvent = ExternalProcesses.SupportExtendingProjects(solutionTypeName) ? (string)templateRecord[ProjectTemplateEntity.ExtensionEvent] : string.Empty;
+      projectModel.CompletionEvent = ExternalProcesses.SupportsUserDefinedEvents(solutionTypeName) ? (string)templateRecord[PracticeSchema.ProjectTemplateEntity.CompletionEvent] : string.Empty;
+      projectModel.ExtensionEvent = ExternalProcesses.SupportExtendingProjects(solutionTypeName) ? (string)templateRecord[PracticeSchema.ProjectTemplateEntity.ExtensionEvent] : string.Empty;
     }
 
     private static void CopyAssignedFromProject(ProjectModel projectModel, [NotNull] DataRow scheduleItemSeriesRecord, DataRow templateRecord, DataRow engagementRow, DataRow lastProjectRow, DataRow clientRow, DataTable projectTemplateAssignmentTable, IDataService dataService, DataSet cache)
@@ -1515,7 +1512,7 @@ namespace TelveTro.PracticeSchema.TableModules
       // that asks for it. Otherwise they come from the template.
       if (lastProjectRow != null && scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateAssignedFromProject].Equals(true))
       {
-        DataTable scheduleItemTable = lastProjectRow.Table.DataSet.Tables[ScheduleItemEntity.TableDescriptor.TableName];
+        DataTable scheduleItemTable = lastProjectRow.Table.DataSet.Tables[ScheduleItemEntity._TableName];
         if (scheduleItemTable != null)
         {
           // The previous project's schedule item rows are merged into the cache, so unsaved values
@@ -1525,19 +1522,19 @@ namespace TelveTro.PracticeSchema.TableModules
 
         NameValuePair[] keys = NameValuePair.Build(ScheduleItemAssignmentEntity.ScheduleItemKey, lastProjectRow[ProjectEntity.ScheduleItemKey]);
         object staffAssignmentMethodKey = Project.FindValue(cache, true, 
-          dataService, ScheduleItemEntity.TableDescriptor.TableName, keys, 
+          dataService, ScheduleItemEntity._TableName, keys, 
           ScheduleItemEntity.StaffAssignmentMethodKey.ColumnName);
         // The previous project's schedule item must be found. A missing row gives DBNull, and this
         // cast requires an int.
         projectModel.StaffAssignmentMethod = (StaffAssignmentMethod)(int)staffAssignmentMethodKey;
         projectModel.StaffQualificationsFilterKey = Project.FindValue(cache, true, 
-          dataService, ScheduleItemEntity.TableDescriptor.TableName, keys, 
+          dataService, ScheduleItemEntity._TableName, keys, 
           ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName) as int?;
         // Individual staff assignments are copied only for the assigned-staff method. Other
         // methods carry no assignment rows.
         if (projectModel.IsAssignedStaffMethod)
         {
-          DataTable projectScheduleItemAssignmentTable = projectModel.DataSourceRow.Table.DataSet.Tables[ScheduleItemAssignmentEntity.TableDescriptor.TableName];
+          DataTable projectScheduleItemAssignmentTable = projectModel.DataSourceRow.Table.DataSet.Tables[ScheduleItemAssignmentEntity._TableName];
           Project.CopyScheduleItemAssignments(dataService, projectScheduleItemAssignmentTable, lastProjectRow[ProjectEntity.ScheduleItemKey], projectModel.ScheduleItemKey);
         }
 
@@ -1548,27 +1545,27 @@ namespace TelveTro.PracticeSchema.TableModules
         return;
       }
 
-      projectModel.StaffAssignmentMethod = (StaffAssignmentMethod)(int)templateRecord[ProjectTemplateEntity.StaffAssignmentMethodKey];
-      projectModel.StaffQualificationsFilterKey = templateRecord[ProjectTemplateEntity.StaffQualificationsFilterKey] as int?;
+      projectModel.StaffAssignmentMethod = (StaffAssignmentMethod)(int)templateRecord[PracticeSchema.ProjectTemplateEntity.StaffAssignmentMethodKey];
+      projectModel.StaffQualificationsFilterKey = templateRecord[PracticeSchema.ProjectTemplateEntity.StaffQualificationsFilterKey] as int?;
       if (projectModel.IsAssignedStaffMethod)
       {
-        object projectTemplateKeyObject = templateRecord[ProjectTemplateEntity.ProjectTemplateKey];
-        StaffGroupingType staffGroupingType = (StaffGroupingType)(int)templateRecord[ProjectTemplateEntity.AssignedStaffGroupingTypeKey];
+        object projectTemplateKeyObject = templateRecord[PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey];
+        StaffGroupingType staffGroupingType = (StaffGroupingType)(int)templateRecord[PracticeSchema.ProjectTemplateEntity.AssignedStaffGroupingTypeKey];
         // With no assignment table supplied, an empty one is created in the cache. It is filled
         // from the database only when the grouping uses template assignments, because no other
         // grouping reads it.
         if (projectTemplateAssignmentTable == null)
         {
           ProjectTemplateAssignmentEntity.Instance.FillSchema(cache, false);
-          if (staffGroupingType == StaffGroupingType.Project_Template_Assignment)
+          if (staffGroupingType == StaffGroupingType.SpecifiedStaff)
           {
-            Project.GetRow(cache, true, dataService, ProjectTemplateAssignmentEntity.TableDescriptor.TableName, NameValuePair.Build(ProjectTemplateAssignmentEntity.ProjectTemplateKey, projectTemplateKeyObject));
+            Project.GetRow(cache, true, dataService, ProjectTemplateAssignmentEntity._TableName, NameValuePair.Build(ProjectTemplateAssignmentEntity.ProjectTemplateKey, projectTemplateKeyObject));
           }
 
-          projectTemplateAssignmentTable = cache.Tables[ProjectTemplateAssignmentEntity.TableDescriptor.TableName];
+          projectTemplateAssignmentTable = cache.Tables[ProjectTemplateAssignmentEntity._TableName];
         }
 
-        DataTable projectScheduleItemAssignmentTable2 = projectModel.DataSourceRow.Table.DataSet.Tables[ScheduleItemAssignmentEntity.TableDescriptor.TableName];
+        DataTable projectScheduleItemAssignmentTable2 = projectModel.DataSourceRow.Table.DataSet.Tables[ScheduleItemAssignmentEntity._TableName];
         string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ProjectTemplateAssignmentEntity.ProjectTemplateKey, projectTemplateKeyObject);
         // Existing assignments for the new schedule item are deleted first, so a second run does
         // not duplicate them.
@@ -1577,8 +1574,8 @@ namespace TelveTro.PracticeSchema.TableModules
 
       // The department is worked out after the responsible staff, which the Responsible_Staff
       // grouping depends on.
-      DepartmentGroupingType departmentGroupingType = (DepartmentGroupingType)(int)templateRecord[ProjectTemplateEntity.DepartmentGroupingTypeKey];
-      projectModel.DepartmentKey = Project.GetDepartmentKey(cache, dataService, departmentGroupingType, projectModel.ResponsibleStaffKey, projectModel.ProjectTemplateKey, templateRecord[ProjectTemplateEntity.DepartmentKey]) as int?;
+      DepartmentGroupingType departmentGroupingType = (DepartmentGroupingType)(int)templateRecord[PracticeSchema.ProjectTemplateEntity.DepartmentGroupingTypeKey];
+      projectModel.DepartmentKey = Project.GetDepartmentKey(cache, dataService, departmentGroupingType, projectModel.ResponsibleStaffKey, projectModel.ProjectTemplateKey, templateRecord[PracticeSchema.ProjectTemplateEntity.DepartmentKey]) as int?;
     }
 
     private static void CopyGroupingsFromProject([NotNull] DataRow scheduleItemSeriesRecord, 
@@ -1595,8 +1592,8 @@ namespace TelveTro.PracticeSchema.TableModules
         return;
       }
 
-      StaffGroupingType staffGroupingType = (StaffGroupingType)(int)templateRecord[ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey];
-      projectModel.ResponsibleStaffKey = Project.GetStaffKey(staffGroupingType, clientRow, engagementRow, templateRecord[ProjectTemplateEntity.ResponsibleStaffKey]) as int?;
+      StaffGroupingType staffGroupingType = (StaffGroupingType)(int)templateRecord[PracticeSchema.ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey];
+      projectModel.ResponsibleStaffKey = Project.GetStaffKey(staffGroupingType, clientRow, engagementRow, templateRecord[PracticeSchema.ProjectTemplateEntity.ResponsibleStaffKey]) as int?;
     }
 
     private static void CopyBudgetedValues([NotNull] DataRow scheduleItemSeriesRecord, [NotNull] DataRow templateRecord, [NotNull] ProjectModel projectModel, DataRow lastProjectRow) 
@@ -1605,18 +1602,18 @@ namespace TelveTro.PracticeSchema.TableModules
       // is.
       BudgetGeneration budgetGeneration = lastProjectRow != null
           ? (BudgetGeneration)(int) scheduleItemSeriesRecord[ScheduleItemSeriesEntity.BudgetGenerationKey]
-          : BudgetGeneration.UseTemplate;
+          : BudgetGeneration.Template;
       decimal budgetedHours;
       decimal budgetedAmount;
       bool budgetedAmountIsCalculated;
-      if (lastProjectRow != null && budgetGeneration != BudgetGeneration.UseTemplate)
+      if (lastProjectRow != null && budgetGeneration != BudgetGeneration.Template)
       {
         projectModel.BudgetedBasedOnTasks = (bool) lastProjectRow[ProjectEntity.BudgetedBasedOnTasks];
         // The factors scale the previous values. For example, 12.345 posted hours times 1.1 gives
         // 13.5795, rounded to 13.58.
         decimal generateBudgetedHoursFactor = (decimal) scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateBudgetedHoursFactor];
         decimal generateBudgetedAmountFactor = (decimal) scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateBudgetedAmountFactor];
-        if (budgetGeneration == BudgetGeneration.Posted)
+        if (budgetGeneration == BudgetGeneration.Actual)
         {
           budgetedHours = (decimal) lastProjectRow[ProjectEntity.PostedActualHours] * generateBudgetedHoursFactor;
           budgetedAmount = (decimal) lastProjectRow[ProjectEntity.PostedActualAmount] * generateBudgetedAmountFactor;
@@ -1632,15 +1629,15 @@ namespace TelveTro.PracticeSchema.TableModules
         }
 
         // Only scaled values are rounded to two places. Template values are stored as they are.
-        budgetedHours = TelveTro.Common.Math.Round(budgetedHours, 2);
-        budgetedAmount = TelveTro.Common.Math.Round(budgetedAmount, 2);
+        budgetedHours = TelveTro.Common.MathTools.Round(budgetedHours, 2);
+        budgetedAmount = TelveTro.Common.MathTools.Round(budgetedAmount, 2);
       }
       else
       {
-        projectModel.BudgetedBasedOnTasks = (bool) templateRecord[ProjectTemplateEntity.BudgetedBasedOnTasks];
-        budgetedHours = (decimal) templateRecord[ProjectTemplateEntity.BudgetedHours];
-        budgetedAmount = (decimal) templateRecord[ProjectTemplateEntity.BudgetedAmount];
-        budgetedAmountIsCalculated = (bool) templateRecord[ProjectTemplateEntity.BudgetedAmountIsCalculated];
+        projectModel.BudgetedBasedOnTasks = (bool) templateRecord[PracticeSchema.ProjectTemplateEntity.BudgetedBasedOnTasks];
+        budgetedHours = (decimal) templateRecord[PracticeSchema.ProjectTemplateEntity.BudgetedHours];
+        budgetedAmount = (decimal) templateRecord[PracticeSchema.ProjectTemplateEntity.BudgetedAmount];
+        budgetedAmountIsCalculated = (bool) templateRecord[PracticeSchema.ProjectTemplateEntity.BudgetedAmountIsCalculated];
       }
 
       projectModel.BudgetedHours = budgetedHours;
@@ -1650,15 +1647,15 @@ namespace TelveTro.PracticeSchema.TableModules
 
     private static void CopyProjectCustomValues([NotNull] IDataService dataService, [NotNull] ProjectModel projectModel, [NotNull] DataRow scheduleItemSeriesRecord, [CanBeNull] DataRow lastProjectRow) 
     {
-      DataTable targetProjectCustomValues = projectModel.DataSourceRow.Table.DataSet.Tables[CustomValueEntity.TableDescriptor.TableName];
+      DataTable targetProjectCustomValues = projectModel.DataSourceRow.Table.DataSet.Tables[CustomValueEntity._TableName];
       // Custom field definitions for projects are merged first, because CopyCustomValue looks them
       // up in the same dataset.
-      targetProjectCustomValues.DataSet.Tables[CustomFieldEntity.TableDescriptor.TableName].DataSet.Merge(dataService.GetByKey(CustomFieldEntity.Name, null, CustomFieldEntity.TableInformationKey, TableInfo.Project.TableInformationKey));
+      targetProjectCustomValues.DataSet.Tables[CustomFieldEntity._TableName].DataSet.Merge(dataService.GetByKey(CustomFieldEntity._TableName, null, CustomFieldEntity.TableInformationKey, TableInfo.Project.TableInformationKey));
       if (lastProjectRow != null && scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateCustomValuesFromProject].Equals(true))
       {
         // Custom values come from the previous project's schedule item when the series asks for
         // it. Otherwise they come from the template.
-        Project.CopyCustomValue(dataService, targetProjectCustomValues, (int)lastProjectRow[ProjectEntity.ScheduleItemKey], projectModel.ScheduleItemKey, ProjectEntity.TableDescriptor.TableName);
+        Project.CopyCustomValue(dataService, targetProjectCustomValues, (int)lastProjectRow[ProjectEntity.ScheduleItemKey], projectModel.ScheduleItemKey, ProjectEntity._TableName);
         return;
       }
 
@@ -1668,7 +1665,7 @@ namespace TelveTro.PracticeSchema.TableModules
         throw new InvalidOperationException("The project must have a project template key.");
       }
 
-      Project.CopyCustomValue(dataService, targetProjectCustomValues, projectModel.ProjectTemplateKey.Value, projectModel.ScheduleItemKey, ProjectTemplateEntity.TableDescriptor.TableName);
+      Project.CopyCustomValue(dataService, targetProjectCustomValues, projectModel.ProjectTemplateKey.Value, projectModel.ScheduleItemKey, PracticeSchema.ProjectTemplateEntity._TableName);
     }
 
     private static void CopyProjectLinks([NotNull] ICommonDataService dataService, [NotNull] DataRow scheduleItemSeriesRecord, 
@@ -1678,18 +1675,18 @@ namespace TelveTro.PracticeSchema.TableModules
       int destinationProjectKey = projectModel.ScheduleItemKey;
       if (lastProjectRow != null && scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateLinksFromProject].Equals(true))
       {
-        CopyLinks(dataService, lastProjectRow.Table.DataSet, ScheduleItemEntity.TableDescriptor.TableName,
+        CopyLinks(dataService, lastProjectRow.Table.DataSet, ScheduleItemEntity._TableName,
                   (int) lastProjectRow[ScheduleItemEntity.ScheduleItemKey], 
-                  destinationDataSet, ScheduleItemEntity.TableDescriptor.TableName, destinationProjectKey);
+                  destinationDataSet, ScheduleItemEntity._TableName, destinationProjectKey);
       }
       else
       {
         // Links already on the new item are deleted before the template links are copied. The
         // previous-project branch does not delete them first.
-        LinksControlData.DeleteLinks(dataService, destinationDataSet, ScheduleItemEntity.TableDescriptor.TableName, destinationProjectKey);
-        CopyLinks(dataService, templateRecord.Table.DataSet, ProjectTemplateEntity.TableDescriptor.TableName, 
-          (int)templateRecord[ProjectTemplateEntity.ProjectTemplateKey], destinationDataSet, 
-          ScheduleItemEntity.TableDescriptor.TableName, destinationProjectKey);
+        LinksControlData.DeleteLinks(dataService, destinationDataSet, ScheduleItemEntity._TableName, destinationProjectKey);
+        CopyLinks(dataService, templateRecord.Table.DataSet, PracticeSchema.ProjectTemplateEntity._TableName, 
+          (int)templateRecord[PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey], destinationDataSet, 
+          ScheduleItemEntity._TableName, destinationProjectKey);
       }
     }
 
@@ -1705,9 +1702,9 @@ namespace TelveTro.PracticeSchema.TableModules
         return;
       }
 
-      projectModel.Description = (string)templateRecord[ProjectTemplateEntity.Description];
-      projectModel.LongDescription = (string)templateRecord[ProjectTemplateEntity.LongDescription];
-      projectModel.ProjectTemplateProjectTemplateId = (string)templateRecord[ProjectTemplateEntity.ProjectTemplateId];
+      projectModel.Description = (string)templateRecord[PracticeSchema.ProjectTemplateEntity.Description];
+      projectModel.LongDescription = (string)templateRecord[PracticeSchema.ProjectTemplateEntity.LongDescription];
+      projectModel.ProjectTemplateProjectTemplateId = (string)templateRecord[PracticeSchema.ProjectTemplateEntity.ProjectTemplateId];
     }
 
     /// <summary>
@@ -1792,7 +1789,7 @@ namespace TelveTro.PracticeSchema.TableModules
       ScheduleItemAssignmentModel.DeleteAssignments(scheduleItemAssignmentTable, scheduleItemKey);
       // With template grouping, every template assignment is copied with its primary flag. Any
       // other grouping gives at most one primary assignment, taken from the client or engagement.
-      if (assignedStaffGroupingType == StaffGroupingType.Project_Template_Assignment)
+      if (assignedStaffGroupingType == StaffGroupingType.SpecifiedStaff)
       {
         foreach (DataRow projectTemplateAssignment in projectTemplateAssignments)
         {
@@ -1832,7 +1829,7 @@ namespace TelveTro.PracticeSchema.TableModules
     {
       // Same rules as GenerateProjectAssignments, applied to task template assignments.
       ScheduleItemAssignmentModel.DeleteAssignments(scheduleItemAssignmentTable, scheduleItemKey);
-      if (assignedStaffGroupingType == StaffGroupingType.Project_Template_Assignment)
+      if (assignedStaffGroupingType == StaffGroupingType.SpecifiedStaff)
       {
         foreach (DataRow taskTemplateAssignment in taskTemplateAssignments)
         {
@@ -1905,9 +1902,9 @@ namespace TelveTro.PracticeSchema.TableModules
       DateTime? projectTargetCompleteDate, int clientFyeOffset, DataSet cache) 
     {
       // clientRow must not be null. It is read for the client class, key and description.
-      object clientClass = clientRow[ClientEntity.ClientClassKey.ColumnName];
-      DataTable scheduleItemTable = taskTable.DataSet.Tables[ScheduleItemEntity.TableDescriptor.TableName];
-      DataTable scheduleItemAssignmentTable = taskTable.DataSet.Tables[ScheduleItemAssignmentEntity.TableDescriptor.TableName];
+      object clientClass = clientRow[ClientEntity.ClientClassKey];
+      DataTable scheduleItemTable = taskTable.DataSet.Tables[ScheduleItemEntity._TableName];
+      DataTable scheduleItemAssignmentTable = taskTable.DataSet.Tables[ScheduleItemAssignmentEntity._TableName];
       foreach (DataRow taskTemplateRow in taskTemplateRecords)
       {
         // Each task gets its own schedule item, created as an all-day task item, and the task row
@@ -1923,7 +1920,7 @@ namespace TelveTro.PracticeSchema.TableModules
         taskRow[TaskEntity.ProjectKey] = projectKey;
         taskTable.Rows.Add(taskRow);
         // The model wraps the row just added. Setting its properties writes into that row.
-        using (TaskModel taskModel = new TaskModel(dataService) { DataSourceRow = taskRow, EngagementClientKey = clientRow[ClientEntity.ClientKey.ColumnName] as int? })
+        using (TaskModel taskModel = new TaskModel(dataService) { DataSourceRow = taskRow, EngagementClientKey = clientRow[ClientEntity.ClientKey] as int? })
         {
           if (engagementRow != null)
           {
@@ -1964,13 +1961,13 @@ namespace TelveTro.PracticeSchema.TableModules
           taskModel.CurrentDueDate = nextDueDate;
           // Task custom field definitions are merged again on every pass, before each task's
           // custom values are copied.
-          projectRow.Table.DataSet.Tables[CustomFieldEntity.TableDescriptor.TableName].DataSet.Merge(dataService.GetByKey(CustomFieldEntity.Name, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
-          Project.CopyCustomValue(dataService, taskTable.DataSet.Tables[CustomValueEntity.TableDescriptor.TableName], (int) taskTemplateRow["task_template_KEY"], scheduleItemKey, TaskTemplateEntity.TableDescriptor.TableName);
-          Project.CopyLinks(dataService, taskTemplateRow.Table.DataSet, TaskTemplateEntity.TableDescriptor.TableName, 
-           (int)taskTemplateRow[TaskTemplateEntity.TaskTemplateKey.ColumnName], 
-            taskModel.DataSourceRow.Table.DataSet, ScheduleItemEntity.TableDescriptor.TableName, taskModel.ScheduleItemKey);
+          projectRow.Table.DataSet.Tables[CustomFieldEntity._TableName].DataSet.Merge(dataService.GetByKey(CustomFieldEntity._TableName, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
+          Project.CopyCustomValue(dataService, taskTable.DataSet.Tables[CustomValueEntity._TableName], (int) taskTemplateRow["task_template_KEY"], scheduleItemKey, TaskTemplateEntity._TableName);
+          Project.CopyLinks(dataService, taskTemplateRow.Table.DataSet, TaskTemplateEntity._TableName, 
+           (int)taskTemplateRow[TaskTemplateEntity.TaskTemplateKey], 
+            taskModel.DataSourceRow.Table.DataSet, ScheduleItemEntity._TableName, taskModel.ScheduleItemKey);
           taskModel.ProjectDescription = projectRow[ProjectEntity.Description] as string;
-          taskModel.GalsaVelscription = clientRow[ClientEntity.Description.ColumnName] as string;
+          taskModel.GalsaVelscription = clientRow[ClientEntity.Description] as string;
         }
       }
     }
@@ -2117,16 +2114,16 @@ namespace TelveTro.PracticeSchema.TableModules
     private static DataSet GetProjectTemplateDataSet(IDataService dataService, object projectTemplateKey) 
     {
       DataSet projectTemplateDataSet = new DataSet { Locale = CultureInfo.InvariantCulture };
-      ProjectTemplateEntity.Instance.FillSchema(projectTemplateDataSet, 
-        "Project_Template_Entity", ProjectTemplateExtensionEntity.TableDescriptor.TableName, 
-        ProjectTemplateAssignmentEntity.TableDescriptor.TableName, TaskTemplateEntity.TableDescriptor.TableName);
+      PracticeSchema.ProjectTemplateEntity.Instance.FillSchema(projectTemplateDataSet, 
+        "Project_Template_Entity", ProjectTemplateExtensionEntity._TableName, 
+        ProjectTemplateAssignmentEntity._TableName, TaskTemplateEntity._TableName);
       TaskTemplateAssignmentEntity.Instance.FillSchema(projectTemplateDataSet, false);
       ScheduleItemSeriesEntity.Instance.FillSchema(projectTemplateDataSet, false);
       EntityTools.AddRelations(dataService, projectTemplateDataSet);
       // The relation between template and series is reversed before the fill. The fill below then
       // brings the series row in with its template.
       projectTemplateDataSet.Relations["FK_Project_Template__Schedule_Item_Series"].ReverseRelation();
-      dataService.CreateDataAdapter(projectTemplateDataSet, ProjectTemplateEntity.TableDescriptor.TableName).Fill(projectTemplateDataSet, Fields.ProjectTemplateKey == (int) projectTemplateKey);
+      dataService.CreateDataAdapter(projectTemplateDataSet, PracticeSchema.ProjectTemplateEntity._TableName).Fill(projectTemplateDataSet, Fields.ProjectTemplateKey == (int) projectTemplateKey);
       return projectTemplateDataSet;
     }
 
@@ -2153,7 +2150,7 @@ namespace TelveTro.PracticeSchema.TableModules
       DataTable projectTemplateAssignmentTable, bool mustOccurOnWeekdays, DateTime? nextDueDate,
       DateTime? nextOriginalDueDate, DateTime? receivedDate, int clientFyeOffset, DataSet cache) 
     {
-      DataTable scheduleItemTable = projectTable.DataSet.Tables[ScheduleItemEntity.TableDescriptor.TableName];
+      DataTable scheduleItemTable = projectTable.DataSet.Tables[ScheduleItemEntity._TableName];
       DataRow scheduleItemRow = scheduleItemTable.NewRow();
       int scheduleItemKey = this.DataService.AllocateUniqueIdentifier(ScheduleItemEntity.Instance);
       scheduleItemRow[ScheduleItemEntity.ScheduleItemKey] = scheduleItemKey;
@@ -2162,7 +2159,7 @@ namespace TelveTro.PracticeSchema.TableModules
       scheduleItemTable.Rows.Add(scheduleItemRow);
       // A copy of the series row is added where the project table's dataset lacks it.
       // AcceptChanges marks that row unchanged so the save does not insert it a second time.
-      DataTable projectScheduleItemSeriesTable = projectTable.DataSet.Tables[ScheduleItemSeriesEntity.TableDescriptor.TableName];
+      DataTable projectScheduleItemSeriesTable = projectTable.DataSet.Tables[ScheduleItemSeriesEntity._TableName];
       if (projectScheduleItemSeriesTable != null && projectScheduleItemSeriesTable.Rows.Find(projectScheduleItemSeriesRecord[ScheduleItemSeriesEntity.ScheduleItemSeriesKey]) == null)
       {
         DataRow projectScheduleItemSeriesRow = projectScheduleItemSeriesTable.NewRow();
@@ -2179,7 +2176,7 @@ namespace TelveTro.PracticeSchema.TableModules
       // constraints. CopyProject fills in the real values.
       projectRow[ProjectEntity.BudgetedBasedOnTasks] = false;
       projectRow[ProjectEntity.CompletionEvent] = string.Empty;
-      projectRow[ProjectEntity.EngagementClientGalsaVelscription] = clientRow[ClientEntity.Description.ColumnName] as string;
+      projectRow[ProjectEntity.EngagementClientGalsaVelscription] = clientRow[ClientEntity.Description] as string;
       projectTable.Rows.Add(projectRow);
       using (ProjectModel projectModel = new ProjectModel(DataService) { DataSourceRow = projectTable.FindRow(ProjectEntity.ScheduleItemKey, scheduleItemKey) })
       {
@@ -2229,8 +2226,8 @@ namespace TelveTro.PracticeSchema.TableModules
         return;
       }
 
-      DataTable sourceScheduleEntryTable = sourceDataSet.Tables[ScheduleEntryEntity.TableDescriptor.TableName];
-      DataTable destinationScheduleEntryTable = destinationDataSet.Tables[ScheduleEntryEntity.TableDescriptor.TableName];
+      DataTable sourceScheduleEntryTable = sourceDataSet.Tables[ScheduleEntryEntity._TableName];
+      DataTable destinationScheduleEntryTable = destinationDataSet.Tables[ScheduleEntryEntity._TableName];
       // When the source dataset has no entries, they are loaded for the mapped items, shaped like
       // the destination table.
       if (sourceScheduleEntryTable == null)
@@ -2319,7 +2316,7 @@ namespace TelveTro.PracticeSchema.TableModules
       // This maps each old task's schedule item to its new one, for copying calendar entries after
       // the loop.
       Dictionary<int, int> sourceToDestinationKeys = new Dictionary<int, int>();
-      DataTable scheduleItemTable = taskTable.DataSet.Tables[ScheduleItemEntity.TableDescriptor.TableName];
+      DataTable scheduleItemTable = taskTable.DataSet.Tables[ScheduleItemEntity._TableName];
       foreach (DataRow sourceProjectTask in projectTasks)
       {
         int newScheduleItemKey = this.DataService.AllocateUniqueIdentifier(ScheduleItemEntity.Instance);
@@ -2390,7 +2387,7 @@ namespace TelveTro.PracticeSchema.TableModules
             newTaskModel.Description = (string) sourceTaskTemplate["description"];
           }
 
-          DataTable scheduleItemTable2 = lastProjectRow.Table.DataSet.Tables[ScheduleItemEntity.TableDescriptor.TableName];
+          DataTable scheduleItemTable2 = lastProjectRow.Table.DataSet.Tables[ScheduleItemEntity._TableName];
           if (scheduleItemTable2 != null)
           {
             cache.Merge(scheduleItemTable2);
@@ -2402,11 +2399,11 @@ namespace TelveTro.PracticeSchema.TableModules
           {
             NameValuePair[] keys = NameValuePair.Build(ScheduleItemAssignmentEntity.ScheduleItemKey, sourceProjectTask[TaskEntity.ScheduleItemKey]);
             object staffAssignmentMethodKey = Project.FindValue(cache, true, 
-              DataService, ScheduleItemEntity.TableDescriptor.TableName, keys, 
+              DataService, ScheduleItemEntity._TableName, keys, 
               ScheduleItemEntity.StaffAssignmentMethodKey.ColumnName);
             newTaskModel.StaffAssignmentMethod = (StaffAssignmentMethod)(int)staffAssignmentMethodKey;
             newTaskModel.StaffQualificationsFilterKey = Project.FindValue(cache, true,
-              DataService, ScheduleItemEntity.TableDescriptor.TableName, keys, 
+              DataService, ScheduleItemEntity._TableName, keys, 
               ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName) as int?;
             Project.CopyScheduleItemAssignments(DataService, scheduleItemAssignmentTable, 
               sourceProjectTask[TaskEntity.ScheduleItemKey], newScheduleItemKey);
@@ -2424,7 +2421,7 @@ namespace TelveTro.PracticeSchema.TableModules
           else
           {
             // Tasks without a template start as Planned.
-            newTaskModel.TrackingDescriptionKey = (int)TrackingDescription.Planned;
+            newTaskModel.TrackingDescriptionKey = (int)Enumerations.TrackingDescription.NotStarted;
           }
 
           BudgetGeneration budgetGeneration = (BudgetGeneration) (int) scheduleItemSeriesRecord[ScheduleItemSeriesEntity.BudgetGenerationKey];
@@ -2433,11 +2430,11 @@ namespace TelveTro.PracticeSchema.TableModules
           bool budgetedAmountIsCalculated;
           // Scaling and rounding work as in CopyBudgetedValues. Without a template and with
           // UseTemplate, the previous values are copied unscaled.
-          if (budgetGeneration != BudgetGeneration.UseTemplate)
+          if (budgetGeneration != BudgetGeneration.Template)
           {
             decimal generateBudgetedHoursFactor = (decimal) scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateBudgetedHoursFactor];
             decimal generateBudgetedAmountFactor = (decimal) scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateBudgetedAmountFactor];
-            if (budgetGeneration == BudgetGeneration.Posted)
+            if (budgetGeneration == BudgetGeneration.Actual)
             {
               budgetedHours = (decimal) sourceProjectTask[TaskEntity.PostedActualHours] *
                               generateBudgetedHoursFactor;
@@ -2454,8 +2451,8 @@ namespace TelveTro.PracticeSchema.TableModules
               budgetedAmountIsCalculated = (bool) sourceProjectTask[TaskEntity.BudgetedAmountIsCalculated];
             }
 
-            budgetedHours = TelveTro.Common.Math.Round(budgetedHours, 2);
-            budgetedAmount = TelveTro.Common.Math.Round(budgetedAmount, 2);
+            budgetedHours = TelveTro.Common.MathTools.Round(budgetedHours, 2);
+            budgetedAmount = TelveTro.Common.MathTools.Round(budgetedAmount, 2);
           }
           else if (sourceTaskTemplate != null)
           {
@@ -2549,33 +2546,33 @@ namespace TelveTro.PracticeSchema.TableModules
           newTaskModel.PriorityKey = (int) Priority.Normal;
           if (scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateCustomValuesFromTask].Equals(true))
           {
-            DataTable taskCustomValues = taskTable.DataSet.Tables[CustomValueEntity.TableDescriptor.TableName];
+            DataTable taskCustomValues = taskTable.DataSet.Tables[CustomValueEntity._TableName];
             if (taskCustomValues != null)
             {
-              taskCustomValues.DataSet.Tables[CustomFieldEntity.TableDescriptor.TableName].DataSet.Merge(DataService.GetByKey(CustomFieldEntity.Name, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
+              taskCustomValues.DataSet.Tables[CustomFieldEntity._TableName].DataSet.Merge(DataService.GetByKey(CustomFieldEntity._TableName, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
               if (sourceProjectTask[TaskEntity.ScheduleItemKey] is int)
               {
-                Project.CopyCustomValue(DataService, taskCustomValues, (int)sourceProjectTask[TaskEntity.ScheduleItemKey], newScheduleItemKey, TaskEntity.TableDescriptor.TableName);
+                Project.CopyCustomValue(DataService, taskCustomValues, (int)sourceProjectTask[TaskEntity.ScheduleItemKey], newScheduleItemKey, TaskEntity._TableName);
               }
             }
           }
           else if (sourceTaskTemplate != null)
           {
-            Project.CopyCustomValue(DataService, taskTable.DataSet.Tables[CustomValueEntity.TableDescriptor.TableName], (int) sourceTaskTemplate[TaskTemplateEntity.TaskTemplateKey], newScheduleItemKey, TaskTemplateEntity.TableDescriptor.TableName);
+            Project.CopyCustomValue(DataService, taskTable.DataSet.Tables[CustomValueEntity._TableName], (int) sourceTaskTemplate[TaskTemplateEntity.TaskTemplateKey], newScheduleItemKey, TaskTemplateEntity._TableName);
           }
 
           if (scheduleItemSeriesRecord[ScheduleItemSeriesEntity.GenerateLinksFromTask].Equals(true))
           {
-            CopyLinks(DataService, Table.DataSet, ScheduleItemEntity.TableDescriptor.TableName,
+            CopyLinks(DataService, Table.DataSet, ScheduleItemEntity._TableName,
               (int)sourceProjectTask[TaskEntity.ScheduleItemKey], 
-              newTaskModel.DataSourceRow.Table.DataSet, ScheduleItemEntity.TableDescriptor.TableName, 
+              newTaskModel.DataSourceRow.Table.DataSet, ScheduleItemEntity._TableName, 
               newTaskModel.ScheduleItemKey);
           }
           else if (sourceTaskTemplate != null)
           {
-            CopyLinks(DataService, sourceTaskTemplate.Table.DataSet, TaskTemplateEntity.TableDescriptor.TableName, 
+            CopyLinks(DataService, sourceTaskTemplate.Table.DataSet, TaskTemplateEntity._TableName, 
               (int)sourceTaskTemplate[TaskTemplateEntity.TaskTemplateKey], 
-              newTaskModel.DataSourceRow.Table.DataSet, ScheduleItemEntity.TableDescriptor.TableName, 
+              newTaskModel.DataSourceRow.Table.DataSet, ScheduleItemEntity._TableName, 
               newTaskModel.ScheduleItemKey);
           } 
           newTaskModel.ProjectDescription = newProjectRow[ProjectEntity.Description] as string;
@@ -2606,14 +2603,14 @@ namespace TelveTro.PracticeSchema.TableModules
       {
         using (TaskModel sourceTaskModel = new TaskModel(dataService) { DataSourceRow = sourceTaskRow })
         {
-          DataTable newScheduleItemTable = destinationDataSet.Tables[ScheduleItemEntity.TableDescriptor.TableName];
+          DataTable newScheduleItemTable = destinationDataSet.Tables[ScheduleItemEntity._TableName];
           DataRow newScheduleItemRow = newScheduleItemTable.NewRow();
           int newScheduleItemKey = dataService.AllocateUniqueIdentifier(ScheduleItemEntity.Instance);
           newScheduleItemRow[ScheduleItemEntity.ScheduleItemKey] = newScheduleItemKey;
           newScheduleItemRow[ScheduleItemEntity.ScheduleItemTypeKey] = (int) ScheduleItemType.Task;
           newScheduleItemRow[ScheduleItemEntity.IsAllDayEvent] = true;
           newScheduleItemTable.Rows.Add(newScheduleItemRow);
-          DataTable newTaskTable = destinationDataSet.Tables[TaskEntity.TableDescriptor.TableName];
+          DataTable newTaskTable = destinationDataSet.Tables[TaskEntity._TableName];
           DataRow newTaskRow = newTaskTable.NewRow();
           newTaskRow[TaskEntity.ScheduleItemKey] = newScheduleItemKey;
           newTaskRow[TaskEntity.ProjectKey] = destinationProjectKey;
@@ -2634,7 +2631,7 @@ namespace TelveTro.PracticeSchema.TableModules
             if (newTaskModel.IsAssignedStaffMethod)
             {
               DataTable scheduleItemAssignmentTable =
-                destinationDataSet.Tables[ScheduleItemAssignmentEntity.TableDescriptor.TableName];
+                destinationDataSet.Tables[ScheduleItemAssignmentEntity._TableName];
               foreach (var sourceAssignment in sourceTaskModel.StaffAssignments)
               {
                 ScheduleItemAssignmentModel.CreateScheduleItemRow(dataService,
@@ -2664,19 +2661,19 @@ namespace TelveTro.PracticeSchema.TableModules
               newTaskModel.ReminderDateUtc = sourceTaskModel.ReminderDateUtc;
             }
 
-            DataTable newCustomValueTable = destinationDataSet.Tables[CustomValueEntity.TableDescriptor.TableName];
+            DataTable newCustomValueTable = destinationDataSet.Tables[CustomValueEntity._TableName];
             DataTable sourceCustomValueTable = sourceTaskRow.Table.DataSet.Tables[
-              CustomValueEntity.TableDescriptor.TableName];
+              CustomValueEntity._TableName];
             if (newCustomValueTable != null && sourceCustomValueTable != null)
             {
-              DataTable customFieldTable = destinationDataSet.Tables[CustomFieldEntity.TableDescriptor.TableName];
+              DataTable customFieldTable = destinationDataSet.Tables[CustomFieldEntity._TableName];
               const string taskCustomFieldsFilter = "{0:@} = {1}";
               // Task custom field definitions are loaded only when the destination has none, so
               // they are not merged twice.
               if (customFieldTable != null && customFieldTable.Select(string.Format(new DataSetExpressionFormatter(),
                 taskCustomFieldsFilter, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey)).Length == 0)
               {
-                customFieldTable.DataSet.Merge(dataService.GetByKey(CustomFieldEntity.Name, null,
+                customFieldTable.DataSet.Merge(dataService.GetByKey(CustomFieldEntity._TableName, null,
                   CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
               }
 
@@ -2695,17 +2692,17 @@ namespace TelveTro.PracticeSchema.TableModules
                   newCustomValue[CustomValueEntity.RowKey] = newTaskModel.ScheduleItemKey;
                   // Copied values always belong to the task table, whatever table the source rows
                   // came from.
-                  newCustomValue[CustomValueEntity.TableInformationKey] = TableInfo.ForName(TaskEntity.TableDescriptor.TableName).TableInformationKey;
+                  newCustomValue[CustomValueEntity.TableInformationKey] = TableInfo.ForName(TaskEntity._TableName).TableInformationKey;
                   newCustomValueTable.Rows.Add(newCustomValue);
                 }
               }
             }
 
-            LinksControlData.GenerateLinks(dataService, sourceTaskRow.Table.DataSet, ScheduleItemEntity.TableDescriptor.TableName, 
-              sourceTaskModel.ScheduleItemKey, newTaskRow.Table.DataSet, ScheduleItemEntity.TableDescriptor.TableName,newTaskModel.ScheduleItemKey);
-            DataTable sourceBudgetRemainingEntryTable = sourceTaskRow.Table.DataSet.Tables[ScheduleItemBudgetRemainingEntryEntity.TableDescriptor.TableName];
+            LinksControlData.GenerateLinks(dataService, sourceTaskRow.Table.DataSet, ScheduleItemEntity._TableName, 
+              sourceTaskModel.ScheduleItemKey, newTaskRow.Table.DataSet, ScheduleItemEntity._TableName,newTaskModel.ScheduleItemKey);
+            DataTable sourceBudgetRemainingEntryTable = sourceTaskRow.Table.DataSet.Tables[ScheduleItemBudgetRemainingEntryEntity._TableName];
             DataTable newBudgetRemainingEntryTable =
-              destinationDataSet.Tables[ScheduleItemBudgetRemainingEntryEntity.TableDescriptor.TableName];
+              destinationDataSet.Tables[ScheduleItemBudgetRemainingEntryEntity._TableName];
             if (sourceBudgetRemainingEntryTable != null && newBudgetRemainingEntryTable != null)
             {
               foreach (DataRow sourceBudgetRemainingEntry in sourceBudgetRemainingEntryTable.AsEnumerable())
@@ -2792,7 +2789,7 @@ namespace TelveTro.PracticeSchema.TableModules
     /// <returns>Collection of <see cref="DataRow"/> elements containing the schedule item assignment information.</returns>
     private static IEnumerable<DataRow> GetScheduleItemAssignments(IDataService dataService, DataTable scheduleItemAssignmentTable, object scheduleItemKey)
     {
-      DataSet scheduleItemAssignmentDataSet = dataService.GetByKey(ScheduleItemAssignmentEntity.Name, null, ScheduleItemAssignmentEntity.ScheduleItemKey, (int)scheduleItemKey);
+      DataSet scheduleItemAssignmentDataSet = dataService.GetByKey(ScheduleItemAssignmentEntity._TableName, null, ScheduleItemAssignmentEntity.ScheduleItemKey, (int)scheduleItemKey);
       if (scheduleItemAssignmentTable != null)
       {
         string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ScheduleItemAssignmentEntity.ScheduleItemKey, scheduleItemKey);
@@ -2802,7 +2799,7 @@ namespace TelveTro.PracticeSchema.TableModules
         scheduleItemAssignmentDataSet.Merge(scheduleItemAssignmentRows);
       }
 
-      DataTable scheduleItemAssignmentDataSetTable = scheduleItemAssignmentDataSet.Tables[ScheduleItemAssignmentEntity.TableDescriptor.TableName];
+      DataTable scheduleItemAssignmentDataSetTable = scheduleItemAssignmentDataSet.Tables[ScheduleItemAssignmentEntity._TableName];
       return scheduleItemAssignmentDataSetTable == null ? new DataRow[0] : scheduleItemAssignmentDataSetTable.Select();
     }
 
@@ -2820,7 +2817,7 @@ namespace TelveTro.PracticeSchema.TableModules
         projectTaskDataSet.Merge(dataTableResult);
       }
 
-      DataTable taskTable = this.Table.DataSet.Tables[TaskEntity.TableDescriptor.TableName];
+      DataTable taskTable = this.Table.DataSet.Tables[TaskEntity._TableName];
       if (taskTable != null)
       {
         string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", TaskEntity.ProjectKey, projectKey);
@@ -2829,7 +2826,7 @@ namespace TelveTro.PracticeSchema.TableModules
         projectTaskDataSet.Merge(taskRows);
       }
 
-      DataTable projectTaskDataSetTable = projectTaskDataSet.Tables[TaskEntity.TableDescriptor.TableName];
+      DataTable projectTaskDataSetTable = projectTaskDataSet.Tables[TaskEntity._TableName];
       return projectTaskDataSetTable == null ? new DataRow[0] : projectTaskDataSetTable.Select();
     }
 
@@ -2857,37 +2854,37 @@ namespace TelveTro.PracticeSchema.TableModules
       // Each display column is filled only when it is blank, so values set earlier are kept.
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.EngagementClientClientId.ColumnName] as string))
       {
-        projectRow[ProjectEntity.EngagementClientClientId.ColumnName] = Project.GetData(cache, ClientEntity.TableDescriptor.TableName, ClientEntity.ClientKey.ColumnName, projectRow[ProjectEntity.EngagementClientKey.ColumnName], ClientEntity.ClientID.ColumnName, dataService);
+        projectRow[ProjectEntity.EngagementClientClientId] = Project.GetData(cache, ClientEntity._TableName, ClientEntity.ClientKey, projectRow[ProjectEntity.EngagementClientKey], ClientEntity.ClientId, dataService);
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.TrackingDescriptionDescription.ColumnName] as string))
       {
-        projectRow[ProjectEntity.TrackingDescriptionDescription.ColumnName] = Project.GetData(cache, TrackingDescriptionEntity.TableDescriptor.TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, projectRow[ProjectEntity.TrackingDescriptionKey.ColumnName], TrackingDescriptionEntity.Description.ColumnName, dataService);
+        projectRow[ProjectEntity.TrackingDescriptionDescription.ColumnName] = Project.GetData(cache, TrackingDescriptionEntity._TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, projectRow[ProjectEntity.TrackingDescriptionKey.ColumnName], TrackingDescriptionEntity.Description.ColumnName, dataService);
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.ResponsibleStaffStaffId.ColumnName] as string))
       {
-        projectRow[ProjectEntity.ResponsibleStaffStaffId.ColumnName] = Project.GetData(cache, StaffEntity.TableDescriptor.TableName, StaffEntity.StaffKey.ColumnName, projectRow[ProjectEntity.ResponsibleStaffKey.ColumnName], StaffEntity.StaffID.ColumnName, dataService);
+        projectRow[ProjectEntity.ResponsibleStaffStaffId] = Project.GetData(cache, StaffEntity._TableName, StaffEntity.StaffKey, projectRow[ProjectEntity.ResponsibleStaffKey], StaffEntity.StaffId, dataService);
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.ResponsibleStaffDescription.ColumnName] as string))
       {
-        projectRow[ProjectEntity.ResponsibleStaffDescription.ColumnName] = Project.GetData(cache, StaffEntity.TableDescriptor.TableName, StaffEntity.StaffKey.ColumnName, projectRow[ProjectEntity.ResponsibleStaffKey.ColumnName], StaffEntity.Description.ColumnName, dataService);
+        projectRow[ProjectEntity.ResponsibleStaffDescription] = Project.GetData(cache, StaffEntity._TableName, StaffEntity.StaffKey, projectRow[ProjectEntity.ResponsibleStaffKey], StaffEntity.Description, dataService);
       }
 
       if (string.IsNullOrEmpty(projectModel.DepartmentId))
       {
-        projectModel.DepartmentId = Project.GetData(cache, DepartmentEntity.TableDescriptor.TableName, DepartmentEntity.DepartmentKey.ColumnName, projectRow[ProjectEntity.DepartmentKey.ColumnName], DepartmentEntity.DepartmentId.ColumnName, dataService) as string;
+        projectModel.DepartmentId = Project.GetData(cache, DepartmentEntity._TableName, DepartmentEntity.DepartmentKey.ColumnName, projectRow[ProjectEntity.DepartmentKey.ColumnName], DepartmentEntity.DepartmentId.ColumnName, dataService) as string;
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.PriorityDescription.ColumnName] as string))
       {
-        projectRow[ProjectEntity.PriorityDescription.ColumnName] = Project.GetData(cache, PriorityEntity.TableDescriptor.TableName, PriorityEntity.PriorityKey.ColumnName, projectRow[ProjectEntity.PriorityKey.ColumnName], PriorityEntity.Description.ColumnName, dataService);
+        projectRow[ProjectEntity.PriorityDescription.ColumnName] = Project.GetData(cache, PriorityEntity._TableName, PriorityEntity.PriorityKey.ColumnName, projectRow[ProjectEntity.PriorityKey.ColumnName], PriorityEntity.Description.ColumnName, dataService);
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.EngagementTemplateEngagementTemplateId.ColumnName] as string))
       {
-        projectRow[ProjectEntity.EngagementTemplateEngagementTemplateId.ColumnName] = Project.GetData(cache, EngagementEntity.TableDescriptor.TableName, EngagementEntity.EngagementKey.ColumnName, projectRow[ProjectEntity.EngagementKey.ColumnName], EngagementEntity.EngagementTemplateEngagementTemplateId.ColumnName, dataService);
+        projectRow[ProjectEntity.EngagementTemplateEngagementTemplateId.ColumnName] = Project.GetData(cache, EngagementEntity._TableName, EngagementEntity.EngagementKey.ColumnName, projectRow[ProjectEntity.EngagementKey.ColumnName], EngagementEntity.EngagementTemplateEngagementTemplateId.ColumnName, dataService);
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.AssignedStaffList] as string))
@@ -2897,17 +2894,17 @@ namespace TelveTro.PracticeSchema.TableModules
 
       if (string.IsNullOrEmpty(projectModel.StaffQualificationsFilterDescription))
       {
-        projectModel.StaffQualificationsFilterDescription = Project.GetData(cache, FilterEntity.TableDescriptor.TableName, FilterEntity.FilterKey.ColumnName, projectModel.StaffQualificationsFilterKey, FilterEntity.Description.ColumnName, dataService) as string;
+        projectModel.StaffQualificationsFilterDescription = Project.GetData(cache, FilterEntity._TableName, FilterEntity.FilterKey, projectModel.StaffQualificationsFilterKey, FilterEntity.Description, dataService) as string;
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.AssignedStaffStaffId] as string))
       {
-        projectRow[ProjectEntity.AssignedStaffStaffId] = Project.GetData(cache, StaffEntity.TableDescriptor.TableName, StaffEntity.StaffKeyColumnDescriptor.ColumnName, projectModel.PrimaryStaffAssignmentKey, StaffEntity.StaffID.ColumnName, dataService) as string;
+        projectRow[ProjectEntity.AssignedStaffStaffId] = Project.GetData(cache, StaffEntity._TableName, StaffEntity.StaffKeyColumnDescriptor, projectModel.PrimaryStaffAssignmentKey, StaffEntity.StaffId, dataService) as string;
       }
 
       if (string.IsNullOrEmpty(projectRow[ProjectEntity.AssignedStaffDescription] as string))
       {
-        projectRow[ProjectEntity.AssignedStaffDescription] = Project.GetData(cache, StaffEntity.TableDescriptor.TableName, StaffEntity.StaffKeyColumnDescriptor.ColumnName, projectModel.PrimaryStaffAssignmentKey, StaffEntity.Description.ColumnName, dataService) as string;
+        projectRow[ProjectEntity.AssignedStaffDescription] = Project.GetData(cache, StaffEntity._TableName, StaffEntity.StaffKeyColumnDescriptor, projectModel.PrimaryStaffAssignmentKey, StaffEntity.Description, dataService) as string;
       }
     }
 
@@ -2923,17 +2920,17 @@ namespace TelveTro.PracticeSchema.TableModules
         object val = dataRow[TaskEntity.ActivityActivityId];
         // A blank column is treated like DBNull and looked up again.
         if (val == DBNull.Value || ((string) val).Length <= 0) {
-          dataRow[TaskEntity.ActivityActivityId] = Project.GetData(cache, ActivityEntity.TableDescriptor.TableName, ActivityEntity.ActivityKey.ColumnName, dataRow[TaskEntity.ActivityKey], ActivityEntity.ActivityId.ColumnName, dataService);
+          dataRow[TaskEntity.ActivityActivityId] = Project.GetData(cache, ActivityEntity._TableName, ActivityEntity.ActivityKey.ColumnName, dataRow[TaskEntity.ActivityKey], ActivityEntity.ActivityId.ColumnName, dataService);
         }
         
         val = dataRow[TaskEntity.ActivityDescription];
         if (val == DBNull.Value || ((string) val).Length <= 0) {
-          dataRow[TaskEntity.ActivityDescription] = Project.GetData(cache, ActivityEntity.TableDescriptor.TableName, ActivityEntity.ActivityKey.ColumnName, dataRow[TaskEntity.ActivityKey], ActivityEntity.Description.ColumnName, dataService);
+          dataRow[TaskEntity.ActivityDescription] = Project.GetData(cache, ActivityEntity._TableName, ActivityEntity.ActivityKey.ColumnName, dataRow[TaskEntity.ActivityKey], ActivityEntity.Description.ColumnName, dataService);
         }
         
         val = dataRow[TaskEntity.TrackingDescriptionDescription];
         if (val == DBNull.Value || ((string) val).Length <= 0) {
-          dataRow[TaskEntity.TrackingDescriptionDescription] = Project.GetData(cache, TrackingDescriptionEntity.TableDescriptor.TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, dataRow[TaskEntity.TrackingDescriptionKey], TrackingDescriptionEntity.Description.ColumnName, dataService);
+          dataRow[TaskEntity.TrackingDescriptionDescription] = Project.GetData(cache, TrackingDescriptionEntity._TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, dataRow[TaskEntity.TrackingDescriptionKey], TrackingDescriptionEntity.Description.ColumnName, dataService);
         }
 
         Project.FormatStaffList(model, cache, TaskEntity.AssignedStaffIdList, TaskEntity.AssignedStaffList, dataService); 
@@ -2975,7 +2972,7 @@ namespace TelveTro.PracticeSchema.TableModules
     private DataRow GetEngagementRow(object engagementKey, DataSet cache) 
     {
       return Project.GetRow(
-        cache, true, this.DataService, EngagementEntity.TableDescriptor.TableName,
+        cache, true, this.DataService, EngagementEntity._TableName,
         NameValuePair.Build(EngagementEntity.EngagementKey, engagementKey));
     }
 
@@ -2989,7 +2986,7 @@ namespace TelveTro.PracticeSchema.TableModules
     private DataRow GetEngagementRow(object engagementTemplateKey, object clientKey, DataSet cache) 
     {
       return Project.GetRow(
-        cache, true, this.DataService, EngagementEntity.TableDescriptor.TableName, 
+        cache, true, this.DataService, EngagementEntity._TableName, 
         NameValuePair.Build(EngagementEntity.EngagementTemplateKey, engagementTemplateKey,
         EngagementEntity.ClientKey, clientKey));
     }
@@ -3007,7 +3004,7 @@ namespace TelveTro.PracticeSchema.TableModules
       if (activityKey is int && clientClassKey is int) 
       {
         object activityClass = Project.FindValue(cache, true, dataService, 
-          ActivityEntity.TableDescriptor.TableName, NameValuePair.Build(ActivityEntity.ActivityKey, 
+          ActivityEntity._TableName, NameValuePair.Build(ActivityEntity.ActivityKey, 
           activityKey), ActivityEntity.ActivityClassKey.ColumnName);
         // When the activity row is missing, the DBNull value does not equal the Lob class and is
         // treated as not Lob.
@@ -3053,18 +3050,18 @@ namespace TelveTro.PracticeSchema.TableModules
             // department. Zero or several give DBNull.
             if (departmentTable.Rows.Count == 1)
             {
-              return departmentTable.Rows[0][StaffEntity.DepartmentKey.ColumnName];
+              return departmentTable.Rows[0][StaffEntity.DepartmentKey];
             }
           }
 
           return DBNull.Value;
-        case DepartmentGroupingType.Responsible_Staff: 
+        case DepartmentGroupingType.ProjectResponsiblesDepartment: 
           if (responsibleStaffKey is int) 
           {
             return Project.FindValue(cache, true, dataService, 
-              StaffEntity.TableDescriptor.TableName, 
-              NameValuePair.Build(StaffEntity.StaffKey.ColumnName, responsibleStaffKey),
-              StaffEntity.DepartmentKey.ColumnName); 
+              StaffEntity._TableName, 
+              NameValuePair.Build(StaffEntity.StaffKey, responsibleStaffKey),
+              StaffEntity.DepartmentKey); 
           }
           else
           {
@@ -3091,19 +3088,19 @@ namespace TelveTro.PracticeSchema.TableModules
     {
       switch (staffGroupingType) 
       {
-        case StaffGroupingType.Associate: 
+        case StaffGroupingType.ClientsAssociate: 
           return clientRow["associate__staff_KEY"];
-        case StaffGroupingType.Manager: 
+        case StaffGroupingType.ClientsManager: 
           return clientRow["manager__staff_KEY"];
-        case StaffGroupingType.Partner: 
+        case StaffGroupingType.ClientsPartner: 
           return clientRow["partner__staff_KEY"];
-        case StaffGroupingType.Parent_Engagement_Biller: 
+        case StaffGroupingType.EngagementsBiller: 
           return engagementRow == null ? (object)DBNull.Value : engagementRow[EngagementEntity.BillerStaffKey];
-        case StaffGroupingType.Parent_Engagement_Manager: 
+        case StaffGroupingType.EngagementsManager: 
           return engagementRow == null ? (object)DBNull.Value : engagementRow[EngagementEntity.ManagerStaffKey];
-        case StaffGroupingType.Parent_Engagement_Reviewer: 
+        case StaffGroupingType.EngagementsReviewer: 
           return engagementRow == null ? (object)DBNull.Value : engagementRow[EngagementEntity.ReviewerStaffKey];
-        case StaffGroupingType.Project_Template_Assignment:
+        case StaffGroupingType.SpecifiedStaff:
         // Template assignment and unknown types return the supplied key. The project and task
         // generators pass DBNull here.
         default:
@@ -3158,11 +3155,11 @@ namespace TelveTro.PracticeSchema.TableModules
       int tableInformationKey;
       // Template tables map to the table information of the item they produce, so copied values
       // look like project or task values.
-      if (tableName == ProjectTemplateEntity.TableDescriptor.TableName)
+      if (tableName == PracticeSchema.ProjectTemplateEntity._TableName)
       {
         tableInformationKey = TableInfo.Project.TableInformationKey;
       }
-      else if (tableName == TaskTemplateEntity.TableDescriptor.TableName)
+      else if (tableName == TaskTemplateEntity._TableName)
       {
         tableInformationKey = TableInfo.Task.TableInformationKey;
       }
@@ -3171,11 +3168,11 @@ namespace TelveTro.PracticeSchema.TableModules
         tableInformationKey = TableInfo.ForName(tableName).TableInformationKey;
       }
 
-      DataTable customField = customValues.DataSet.Tables[CustomFieldEntity.TableDescriptor.TableName];
+      DataTable customField = customValues.DataSet.Tables[CustomFieldEntity._TableName];
       // Field definitions are loaded only when the dataset has none for this table.
       if (customField.Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", CustomFieldEntity.TableInformationKey, tableInformationKey)).Length == 0)
       {
-        customField.Merge(dataService.QueryTable(CustomFieldEntity.TableDescriptor.TableName, Entities.CustomField.Restrict(
+        customField.Merge(dataService.QueryTable(CustomFieldEntity._TableName, Entities.CustomField.Restrict(
            Fields.TableInformationKey == tableInformationKey).DropAllBut(FieldReference.FromDataTable(customField))));
       }
 
@@ -3209,9 +3206,9 @@ namespace TelveTro.PracticeSchema.TableModules
     private static IEnumerable<DataRow> GetCustomFieldsValues(ICommonDataService dataService, int previousProjectKey, string tableName)
     {
       DataSet customValuesDataSet = CustomValueEntity.Instance.GetEmpty();
-      Expression expression = Entities.CustomValue.Restrict(Fields.TableInformationKey == TableInfo.ForName(tableName).TableInformationKey & Fields.RowKey == previousProjectKey).DropAllBut(FieldReference.FromDataTable(customValuesDataSet.Tables[CustomValueEntity.TableDescriptor.TableName]));
-      customValuesDataSet.Merge(dataService.QueryTable(CustomValueEntity.TableDescriptor.TableName, expression));
-      return DataSetToolsInPractice.RowsOfTable(customValuesDataSet, CustomValueEntity.TableDescriptor.TableName);
+      Expression expression = Entities.CustomValue.Restrict(Fields.TableInformationKey == TableInfo.ForName(tableName).TableInformationKey & Fields.RowKey == previousProjectKey).DropAllBut(FieldReference.FromDataTable(customValuesDataSet.Tables[CustomValueEntity._TableName]));
+      customValuesDataSet.Merge(dataService.QueryTable(CustomValueEntity._TableName, expression));
+      return DataSetToolsInPractice.RowsOfTable(customValuesDataSet, CustomValueEntity._TableName);
     }
 
     /// <summary>
@@ -3231,7 +3228,7 @@ namespace TelveTro.PracticeSchema.TableModules
     {
       int templateTableMetaKey = TableInfo.ForName(sourceTableName).TableInformationKey;
       string projectTemplateLinksFilter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1} AND {2:@} = {3}", LinkGroupEntity.TableInformationKey, templateTableMetaKey, LinkGroupEntity.RowKey, sourceKey);
-      DataTable sourceLinkGroupTable = sourceDataSet.Tables[LinkGroupEntity.TableDescriptor.TableName];
+      DataTable sourceLinkGroupTable = sourceDataSet.Tables[LinkGroupEntity._TableName];
       // The in-memory source is used only when it holds link groups for the key. Otherwise, or for
       // a list facade, links are reloaded from the database.
       if (DataSetToolsInPractice.IsListFacade(sourceDataSet) || sourceLinkGroupTable == null || sourceLinkGroupTable.Select(projectTemplateLinksFilter, string.Empty, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent).Length == 0)
@@ -3402,14 +3399,14 @@ namespace TelveTro.PracticeSchema.TableModules
       // Every table listed here must exist in dataSource. A missing one throws.
       if (!checkTaskOnly)
       {
-        tables.Add(ProjectEntity.TableDescriptor.TableName, null);
-        tables.Add(ProjectExtensionEntity.TableDescriptor.TableName, null);
+        tables.Add(ProjectEntity._TableName, null);
+        tables.Add(ProjectExtensionEntity._TableName, null);
       }
 
-      tables.Add(TaskEntity.TableDescriptor.TableName, null);
-      tables.Add(ScheduleItemEntity.TableDescriptor.TableName, scheduleItemFilter);
-      tables.Add(ScheduleItemAssignmentEntity.TableDescriptor.TableName, scheduleItemFilter);
-      tables.Add(ScheduleItemReminderRecordedEventEntity.TableDescriptor.TableName, scheduleItemFilter);
+      tables.Add(TaskEntity._TableName, null);
+      tables.Add(ScheduleItemEntity._TableName, scheduleItemFilter);
+      tables.Add(ScheduleItemAssignmentEntity._TableName, scheduleItemFilter);
+      tables.Add(ScheduleItemReminderRecordedEventEntity._TableName, scheduleItemFilter);
 
       foreach (string tableName in tables.Keys)
       {   
@@ -3430,7 +3427,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
       // A custom value counts when its custom field belongs to tasks, or to projects as well when
       // those are checked.
-      foreach (DataRow parentRow in dataSource.Tables[CustomFieldEntity.TableDescriptor.TableName].Select(customValueFilter))
+      foreach (DataRow parentRow in dataSource.Tables[CustomFieldEntity._TableName].Select(customValueFilter))
       {
         foreach (DataRow dataRow in parentRow.GetChildRows("FK_Custom_Value__Custom_Field"))
         {
@@ -3449,7 +3446,7 @@ namespace TelveTro.PracticeSchema.TableModules
          formatter, " AND {0:@} <> {1}", LinkGroupEntity.RowKey, scheduleItemKeyToFilter);
       }
 
-      foreach (DataRow parentLinkGroup in dataSource.Tables[LinkGroupEntity.TableDescriptor.TableName].Select(scheduleItemLinkGroupFilter))
+      foreach (DataRow parentLinkGroup in dataSource.Tables[LinkGroupEntity._TableName].Select(scheduleItemLinkGroupFilter))
       {
         // A link group counts as changed when it or any of its links changed.
         if (parentLinkGroup.RowState != DataRowState.Unchanged)
@@ -3484,7 +3481,7 @@ namespace TelveTro.PracticeSchema.TableModules
       string filterDescription = null;
       if (model.StaffQualificationsFilterKey != null)
       {
-        filterDescription = Project.GetData(cache, FilterEntity.TableDescriptor.TableName, FilterEntity.FilterKey.ColumnName, model.StaffQualificationsFilterKey.Value, FilterEntity.Description.ColumnName, dataService) as string;
+        filterDescription = Project.GetData(cache, FilterEntity._TableName, FilterEntity.FilterKey, model.StaffQualificationsFilterKey.Value, FilterEntity.Description, dataService) as string;
       }
 
       if (model.StaffAssignments.Count > 0)
@@ -3494,13 +3491,13 @@ namespace TelveTro.PracticeSchema.TableModules
         foreach (var assignment in model.StaffAssignments)
         {
           staffIdList.Append(delimeter);
-          staffIdList.Append(Project.GetData(cache, StaffEntity.TableDescriptor.TableName, 
-            StaffEntity.StaffKey.ColumnName, assignment.StaffKey,
-            StaffEntity.StaffID.ColumnName, dataService));
+          staffIdList.Append(Project.GetData(cache, StaffEntity._TableName, 
+            StaffEntity.StaffKey, assignment.StaffKey,
+            StaffEntity.StaffId, dataService));
           staffList.Append(delimeter);
-          staffList.Append(Project.GetData(cache, StaffEntity.TableDescriptor.TableName, 
-            StaffEntity.StaffKey.ColumnName, assignment.StaffKey,
-            StaffEntity.Description.ColumnName, dataService));
+          staffList.Append(Project.GetData(cache, StaffEntity._TableName, 
+            StaffEntity.StaffKey, assignment.StaffKey,
+            StaffEntity.Description, dataService));
           delimeter = "; ";
         } 
       } 

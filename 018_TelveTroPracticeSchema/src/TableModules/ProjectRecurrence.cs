@@ -46,7 +46,7 @@ namespace TelveTro.PracticeSchema.TableModules
         /// <summary>
         /// Starts as a custom type with no rules until Value or a setter is used.
         /// </summary>
-        private RecurrenceType _recurrenceType = RecurrenceType.CustomRecurrence;
+        private RecurrenceType _recurrenceType = RecurrenceType.Custom;
         private Recurrence[] _recurrences = new Recurrence[0];
         public Func<string> NoneFormat { get; set; }
         public Func<int, string> DailyFormat { get; set; }
@@ -83,13 +83,13 @@ namespace TelveTro.PracticeSchema.TableModules
             return ValueDescriptionEntry.BuildEntries(CharacterCasing.Normal, languageInfo, currentCulture, false,
                                 RecurrenceType.None, RecurrenceType.Daily, RecurrenceType.Weekly, 
                                 RecurrenceType.SemiMonthly, RecurrenceType.Monthly, RecurrenceType.Quarterly,
-                                RecurrenceType.Yearly, RecurrenceType.PeriodicYearly, RecurrenceType.SemiAnnual);
+                                RecurrenceType.Yearly, RecurrenceType.Periodic, RecurrenceType.SemiAnnual);
         }
 
         public static ValueDescriptionEntry[] GetAccruableRecurrenceTypeValues(CultureInfo languageInfo, CultureInfo currentCulture)
         {
             return ValueDescriptionEntry.BuildEntries(CharacterCasing.Normal, languageInfo, currentCulture, false,
-                                RecurrenceType.None, RecurrenceType.Weekly, RecurrenceType.Monthly, RecurrenceType.Anniversary);
+                                RecurrenceType.None, RecurrenceType.Weekly, RecurrenceType.Monthly, RecurrenceType.AccruableYearly);
         }
 
         public static ValueDescriptionEntry[] GetMonthlyPlaceValues(CultureInfo language, IFormatProvider formatProvider)
@@ -523,7 +523,7 @@ namespace TelveTro.PracticeSchema.TableModules
             checked
             {
                 var recurrences = new Recurrence[0];
-                var recurrenceType = RecurrenceType.CustomRecurrence;
+                var recurrenceType = RecurrenceType.Custom;
                 // Empty entries from splitting CR and LF separately are allowed; any other line
                 // without the RRULE prefix is rejected before state changes.
                 var lines = customRecurrence.Split(Environment.NewLine.ToCharArray());
@@ -570,7 +570,7 @@ namespace TelveTro.PracticeSchema.TableModules
             var dayColumn = new DataColumn("Day", typeof(int));
             table.Columns.Add(dayColumn);
 
-            if (_recurrenceType == RecurrenceType.PeriodicYearly)
+            if (_recurrenceType == RecurrenceType.Periodic)
             {
                 foreach (var recurrence in _recurrences)
                 {
@@ -669,7 +669,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // on the table for the caller.
             if (!periodicRecurrences.HasErrors)
             {
-                _recurrenceType = RecurrenceType.PeriodicYearly;
+                _recurrenceType = RecurrenceType.Periodic;
                 _recurrences = recurrences;
                 SetValue();
             }
@@ -752,7 +752,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     case RecurFrequency.Undefined:
                         // Anniversary rules have no frequency of their own, so their dates come
                         // from StaffAnniversary instead of the rule.
-                        if (_recurrenceType == RecurrenceType.Anniversary)
+                        if (_recurrenceType == RecurrenceType.AccruableYearly)
                         {
                             nextInstances = GetNextAnniversary(first, last);
                         }
@@ -799,7 +799,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             var recurrence = new Recurrence();
 
-            _recurrenceType = RecurrenceType.Anniversary;
+            _recurrenceType = RecurrenceType.AccruableYearly;
             _recurrences = new[] {recurrence};
 
             SetValue();
@@ -821,7 +821,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 {
                     case RecurrenceType.Quarterly:
                     case RecurrenceType.Yearly:
-                    case RecurrenceType.PeriodicYearly:
+                    case RecurrenceType.Periodic:
                         return true;
                 }
                 return false;
@@ -977,15 +977,15 @@ namespace TelveTro.PracticeSchema.TableModules
                         }
                         break;
                     case RecurrenceType.Yearly:
-                    case RecurrenceType.PeriodicYearly:
-                    case RecurrenceType.Anniversary:
+                    case RecurrenceType.Periodic:
+                    case RecurrenceType.AccruableYearly:
                         foreach (var recurrence in _recurrences)
                         {
                             sb.Append(GetYearlyDescription(recurrence));
                             sb.Append(crlf);
                         }
                         break;
-                    case RecurrenceType.CustomRecurrence:
+                    case RecurrenceType.Custom:
                         foreach (var recurrence in _recurrences)
                         {
                             sb.Append(recurrence.ToDescription());

@@ -6,14 +6,12 @@ namespace TelveTro.PracticeSchema.TableModules
     using System.Globalization;
     using System.Linq;
 
-    using TelveTro._Common.ADO.Abstract;
 
     using TelveTro.Common;
     using TelveTro.Common.Dates;
     using TelveTro.Common.DataService;
 
     using TelveTro.PracticeSchema.Enumerations;
-    using TelveTro.PracticeSchema.Exceptions;
     using TelveTro.PracticeSchema.Resources;
 
     using JetBrains.Annotations;
@@ -22,7 +20,7 @@ namespace TelveTro.PracticeSchema.TableModules
     {
         #region Constructor
 
-        public RecordedEvent(DataSet data, IDataService dataService) : base(data, RecordedEventEntity.EntityName, dataService)
+        public RecordedEvent(DataSet data, IDataService dataService) : base(data, RecordedEventEntity._TableName, dataService)
         {
         }
 
@@ -44,7 +42,7 @@ namespace TelveTro.PracticeSchema.TableModules
             monitoredEventRow = null;
             monitoredEventActionRows = null;
 
-            DataTable monitoredEventTable = monitoredEvents.Tables[MonitoredEventEntity.EntityName];
+            DataTable monitoredEventTable = monitoredEvents.Tables[MonitoredEventEntity._TableName];
             if (monitoredEventTable == null)
             {
                 return false;
@@ -57,7 +55,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 return false;
             }
 
-            DataTable monitoredEventActionTable = monitoredEvents.Tables[MonitoredEventActionEntity.EntityName];
+            DataTable monitoredEventActionTable = monitoredEvents.Tables[MonitoredEventActionEntity._TableName];
             if (monitoredEventActionTable == null)
             {
                 return false;
@@ -111,7 +109,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             // The action rows are filtered on the monitored event key. Only partner and manager
             // field names add columns to the query.
-            var events = monitoredEvents.Tables[MonitoredEventActionEntity.EntityName].Select(
+            var events = monitoredEvents.Tables[MonitoredEventActionEntity._TableName].Select(
                                 string.Format(new DataSetExpressionFormatter(),
                                               "{0:@} = {1}",
                                               MonitoredEventEntity.MonitoredEventKey,
@@ -398,7 +396,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // because the same event type is used (as defined in the Event_Type table).
             switch (eventTypeKey)
             {
-                case EventType.Quota:
+                case EventType.ValueExceeded:
                     if (eventClassTypeKey == EventClassType.Quota_AR)
                     {
                         result = PracticeSchemaStrings.Notification_EmailSubject_ARLimitExceeded(
@@ -412,19 +410,19 @@ namespace TelveTro.PracticeSchema.TableModules
 
                     break;
 
-                case EventType.ScheduledBenefit_Time_Lost:
+                case EventType.TimeLost:
                     result = PracticeSchemaStrings.Notification_EmailSubject_ScheduledBenefitTimeLost(
                     language).Format(productName, "<Benefit>");
 
                     break;
 
-                case EventType.ScheduledBenefit_Time_Taken:
+                case EventType.TimeUsed:
                     result = PracticeSchemaStrings.Notification_EmailSubject_ScheduledBenefitTimeUsed(
                         language).Format(productName, "<Benefit>");
 
                     break;
 
-                case EventType.ScheduledBenefit_Time_Earned_CompTime:
+                case EventType.TimeEarned:
                     result = PracticeSchemaStrings.Notification_EmailSubject_ScheduledBenefitCompTimeEarnedEntered(
                         language).Format(productName);
                     break;
@@ -448,13 +446,13 @@ namespace TelveTro.PracticeSchema.TableModules
                     language).Format(productName, "<ScheduledBenefit>");
                     break;
 
-                case EventType.ChangeProperty:
+                case EventType.PropertyChanged:
 
                     switch (eventClassTypeKey)
                     {
                         case EventClassType.ScheduledBenefit:
 
-                            if (eventClassPropertyTypeKey.HasValue && eventClassPropertyTypeKey == (int)EventClassPropertyType.ScheduledBenefit_Status)
+                            if (eventClassPropertyTypeKey.HasValue && eventClassPropertyTypeKey == (int)EventClassPropertyType.Status)
                             {
                                 result = PracticeSchemaStrings.Notification_EmailSubject_ScheduledBenefitStatusChanged(
                                 language).Format(productName, "<ScheduledBenefit>");
@@ -465,13 +463,13 @@ namespace TelveTro.PracticeSchema.TableModules
                         case EventClassType.ScheduleItem:
 
                             if (eventClassPropertyTypeKey.HasValue
-                                && eventClassPropertyTypeKey == (int)EventClassPropertyType.Planned_Start)
+                                && eventClassPropertyTypeKey == (int)EventClassPropertyType.TargetStartDate)
                             {
                                 result = PracticeSchemaStrings.Notification_EmailSubject_TargetStartChangedOnScheduleItem(
                                 language).Format(productName, "<ScheduleItem>");
                             }
                             else if (eventClassPropertyTypeKey.HasValue
-                                     && eventClassPropertyTypeKey == (int)EventClassPropertyType.Planned_Complete)
+                                     && eventClassPropertyTypeKey == (int)EventClassPropertyType.TargetCompleteDate)
                             {
                                 result = PracticeSchemaStrings.Notification_EmailSubject_TargetCompleteChangedOnScheduleItem(
                                 language).Format(productName, "<ScheduleItem>");
@@ -485,19 +483,19 @@ namespace TelveTro.PracticeSchema.TableModules
                             {
                                 switch ((EventClassPropertyType)eventClassPropertyTypeKey.Value)
                                 {
-                                    case EventClassPropertyType.Project_Assigned_Staff:
+                                    case EventClassPropertyType.AssignedStaff:
 
                                         result = PracticeSchemaStrings.Notification_EmailSubject_Project_AssignedChanged(
                                         language).Format(productName, "<ProjectAssigned>", "<Project>");
                                         break;
 
-                                    case EventClassPropertyType.Project_Currently_Due_Date:
+                                    case EventClassPropertyType.DueDate:
 
                                         result = PracticeSchemaStrings.Notification_EmailSubject_Project_DueDateChanged(
                                         language).Format(productName, "<Project>");
                                         break;
 
-                                    case EventClassPropertyType.Project_Received_Date:
+                                    case EventClassPropertyType.ReceivedDate:
 
                                         result = PracticeSchemaStrings.Notification_EmailSubject_Project_ReceivedDateChanged(
                                         language).Format(productName, "<Project>");
@@ -510,7 +508,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         case EventClassType.ProjectTask:
 
                             if ((eventClassPropertyTypeKey.HasValue) &&
-                                (eventClassPropertyTypeKey == (int)EventClassPropertyType.Project_Assigned_Staff))
+                                (eventClassPropertyTypeKey == (int)EventClassPropertyType.AssignedStaff))
                             {
                                 result = PracticeSchemaStrings.Notification_EmailSubject_TaskStaffChanged(
                                     language).Format(productName, "<Project>", "<ProjectTask>", "<Staff>");
@@ -521,7 +519,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                     break;
 
-                case EventType.ExtendedProject:
+                case EventType.Extended:
                     if (eventClassTypeKey == EventClassType.Project)
                     {
                         result = PracticeSchemaStrings.Notification_EmailSubject_ProjectExtended(
@@ -530,7 +528,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                     break;
 
-                case EventType.TaskReady:
+                case EventType.Ready:
 
                     if (eventClassTypeKey == EventClassType.File_Transfer)
                     {
@@ -553,7 +551,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                     break;
 
-                case EventType.SignedFileTransfer:
+                case EventType.Signed:
                     if (isRejectedFileTransfer)
                     {
                         result = PracticeSchemaStrings.RecordedEvent_EmailSubject_FileTransferRejected(language).Format(productName);
@@ -563,10 +561,10 @@ namespace TelveTro.PracticeSchema.TableModules
                         result = PracticeSchemaStrings.RecordedEvent_EmailSubject_FileTransferSigned(language).Format(productName);
                     }
                     break;
-                case EventType.DownloadedFileTransfer:
+                case EventType.Downloaded:
                     result = PracticeSchemaStrings.RecordedEvent_EmailSubject_FileTransferDownloaded(language).Format(productName);
                     break;
-                case EventType.PortalUserRegistration:
+                case EventType.Registered:
                     result =
                         PracticeSchemaStrings.Notification_EmailSubject_PortalUserRegistered(
                             language).Format(productName);
@@ -842,7 +840,7 @@ namespace TelveTro.PracticeSchema.TableModules
             if (hasEventActionRows)
             {
                 // Make sure the recorded event notification child table is setup.
-                var recordedEventNotificationTable = recordedEventStorage.Tables[RecordedEventNotificationEntity.EntityName];
+                var recordedEventNotificationTable = recordedEventStorage.Tables[RecordedEventNotificationEntity._TableName];
                 // When action rows exist, the notification child table must be present; otherwise
                 // the call returns null and records nothing.
                 if (recordedEventNotificationTable == null)
@@ -893,7 +891,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 var addedKeys = addedRows.AsEnumerable()
                                          .Select(r => r.Field<int>(RecordedEventEntity.RecordedEventKey));
 
-                foreach (var row in recordedEventStorage.Tables[RecordedEventNotificationEntity.EntityName]
+                foreach (var row in recordedEventStorage.Tables[RecordedEventNotificationEntity._TableName]
                                                         .AsEnumerable()
                                                         .Where(r => addedKeys.Contains(r.Field<int>(RecordedEventEntity.RecordedEventKey))))
                 {
@@ -946,7 +944,7 @@ namespace TelveTro.PracticeSchema.TableModules
                                         emailInfo.ResourceString,
                                         emailInfo.Values,
                                         emailFormatProvider,
-                                        contactCulture);
+                                        contactCulture, TimeZoneInfo.Local);
 
                                 emailBodyString = emailBodyString + Environment.NewLine + Environment.NewLine + xmlAndFormattedString.Item1;
                             }
@@ -978,14 +976,14 @@ namespace TelveTro.PracticeSchema.TableModules
 
         public static void InitializeRecordedEventDataSet(DataSet recordedEventStorage)
         {
-            if (recordedEventStorage.Tables[RecordedEventEntity.EntityName] != null)
+            if (recordedEventStorage.Tables[RecordedEventEntity._TableName] != null)
             {
                 return;
             }
 
             RecordedEventEntity
                 .Instance
-                .FillSchema(RelatedTableInfo.BuildArray(RecordedEventNotificationEntity.EntityName), recordedEventStorage);
+                .FillSchema(RelatedTableInfo.BuildArray(RecordedEventNotificationEntity._TableName), recordedEventStorage);
 
             RecordedEventNotificationEntity.Instance.AddRelations(recordedEventStorage);
         }
@@ -1010,8 +1008,8 @@ namespace TelveTro.PracticeSchema.TableModules
                    TimeZoneKey = row.Field<short>(Fields.TimeZoneKey.Name), 
                    Locale = row.Field<string>(Fields.PreferredLocale.Name)});
 
-            var recordedEventTable = recordedEventStorage.Tables[RecordedEventEntity.EntityName];
-            var recordedEventNotificationTable = recordedEventStorage.Tables[RecordedEventNotificationEntity.EntityName];
+            var recordedEventTable = recordedEventStorage.Tables[RecordedEventEntity._TableName];
+            var recordedEventNotificationTable = recordedEventStorage.Tables[RecordedEventNotificationEntity._TableName];
 
             var added = new List<DataRow>();
 

@@ -1,7 +1,6 @@
 using System.Data;
 
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.ColumnDescriptors;
 using TelveTro.PracticeSchema.Resources;
 
 namespace TelveTro.PracticeSchema.TableModules

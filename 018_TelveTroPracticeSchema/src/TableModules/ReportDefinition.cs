@@ -6,7 +6,6 @@ using System.Linq;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.ColumnDescriptors;
 using TelveTro.Common.License;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.License;
@@ -252,7 +251,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // least these fields.
             var result = new List<FieldReference> { Fields.Description, Fields.ReportTypeKey, Fields.ParentReportDefinitionKey, Fields.ReportDefinitionGuid, Fields.LicenseReportDefinitionGuid };
 
-            if( extraField != null )
+            if( extraField is not null )
             {
                 result.Add( extraField );
             }
@@ -337,10 +336,10 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             switch( reportType )
             {
-                case ReportType.Mailing:
-                    return ReportType.MailingCustom;
-                case ReportType.Report:
-                    return ReportType.ReportCustom;
+                case ReportType.StandardLabel:
+                    return ReportType.CustomLabel;
+                case ReportType.StandardReport:
+                    return ReportType.CustomReport;
                 default:
                     return reportType;
             }
@@ -354,10 +353,10 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             switch( reportType )
             {
-                case ReportType.MailingCustom:
-                    return ReportType.Mailing;
-                case ReportType.ReportCustom:
-                    return ReportType.Report;
+                case ReportType.CustomLabel:
+                    return ReportType.StandardLabel;
+                case ReportType.CustomReport:
+                    return ReportType.StandardReport;
                 default:
                     return reportType;
             }
@@ -370,12 +369,12 @@ namespace TelveTro.PracticeSchema.TableModules
 
         public static bool IsReportLayout( ReportType reportType )
         {
-            return reportType == ReportType.Report || reportType == ReportType.ReportCustom;
+            return reportType == ReportType.StandardReport || reportType == ReportType.CustomReport;
         }
 
         public static bool IsMailingLayout( ReportType reportType )
         {
-            return reportType == ReportType.Mailing || reportType == ReportType.MailingCustom;
+            return reportType == ReportType.StandardLabel || reportType == ReportType.CustomLabel;
         }
 
         /// <summary>
@@ -394,12 +393,12 @@ namespace TelveTro.PracticeSchema.TableModules
 
         public static bool IsStandardLayout( ReportType reportType )
         {
-            return reportType == ReportType.Report || reportType == ReportType.Mailing;
+            return reportType == ReportType.StandardReport || reportType == ReportType.StandardLabel;
         }
 
         public static bool IsCustomLayout( ReportType reportType )
         {
-            return reportType == ReportType.ReportCustom || reportType == ReportType.MailingCustom;
+            return reportType == ReportType.CustomReport || reportType == ReportType.CustomLabel;
         }
 
         /// <summary>

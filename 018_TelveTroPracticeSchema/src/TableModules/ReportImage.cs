@@ -35,7 +35,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         true,
                         true,
                         true,
-                        Entities.ReportImage);
+                        Entities.ReportImage.Name);
                 }
                 return _ReportImageKeyColumnDescriptor;
             }
@@ -137,8 +137,7 @@ namespace TelveTro.PracticeSchema.TableModules
                             ByteCountColumnDescriptor,
                             HashCodeColumnDescriptor,
                             FilePathColumnDescriptor
-                        },
-                        null);
+                        });
                 }
                 return _columnDescriptors;
             }
@@ -149,7 +148,7 @@ namespace TelveTro.PracticeSchema.TableModules
         #region Construction & Destruction
 
         public ReportImage(DataSet data, IDataService dataService) :
-            base(data, Entities.ReportImage, dataService)
+            base(data, Entities.ReportImage.Name, dataService)
         {
         }
 
@@ -179,7 +178,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     report_image_Key = dataService.AllocateUniqueIdentifier(
                         ReportImageEntity.Instance);
                     DataSet ds = ReportImageEntity.Instance.GetEmpty();
-                    DataTable table = ds.Tables[Entities.ReportImage];
+                    DataTable table = ds.Tables[Entities.ReportImage.Name];
                     DataRow row = table.NewRow();
                     row[ReportImageEntity.ReportImageKey] = report_image_Key;
                     row[ReportImageEntity.ReportImage] = image_byte_array;
@@ -208,8 +207,8 @@ namespace TelveTro.PracticeSchema.TableModules
             if (report_image_KEY > 0)
             {
                 DataRowCollection rows =
-                    dataService.GetByKey(Entities.ReportImage, ReportImageEntity.ReportImageKey,
-                        report_image_KEY).Tables[Entities.ReportImage].Rows;
+                    dataService.GetByKey(Entities.ReportImage.Name, ReportImageEntity.ReportImageKey,
+                        report_image_KEY).Tables[Entities.ReportImage.Name].Rows;
                 if (rows.Count > 0)
                 {
                     // The stream is not disposed here, because a GDI+ image read from a stream
@@ -272,10 +271,10 @@ namespace TelveTro.PracticeSchema.TableModules
         /// </summary>
         private static int GetMatchingReportImageKey(IDataService dataService, byte[] image_byte_array, string image_hash_code)
         {
-            DataRowCollection rows = dataService.Get(Entities.ReportImage,
-                    null,
+            DataRowCollection rows = dataService.Get(Entities.ReportImage.Name,
+                    null, NameValuePair.Build(
                     ReportImageEntity.ByteCount, image_byte_array.Length,
-                    ReportImageEntity.HashCode, image_hash_code).Tables[Entities.ReportImage].Rows;
+                    ReportImageEntity.HashCode, image_hash_code)).Tables[Entities.ReportImage.Name].Rows;
             if (rows.Count > 0)
             {
                 foreach (DataRow row in rows)

@@ -52,7 +52,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         false,
                         false,
                         false,
-                        Entities.Staff);
+                        Entities.Staff.Name);
                 }
                 return _StaffKeyColumnDescriptor;
             }
@@ -70,8 +70,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         {
                             DescriptionColumnDescriptor,
                             StaffKeyColumnDescriptor
-                        },
-                        null);
+                        });
                 }
                 return _columnDescriptors;
             }
@@ -82,7 +81,7 @@ namespace TelveTro.PracticeSchema.TableModules
         #region Construction & Destruction
 
         public ReportProfile(DataSet data, IDataService dataService) :
-            base(data, Entities.ReportProfile, dataService)
+            base(data, Entities.ReportProfile.Name, dataService)
         {
         }
 

@@ -28,7 +28,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         true,
                         false,
                         true,
-                        Entities.ReportProfile);
+                        Entities.ReportProfile.Name);
                 }
                 return _ReportProfileKeyColumnDescriptor;
             }
@@ -46,7 +46,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         false,
                         false,
                         true,
-                        Entities.ReportDefinition);
+                        Entities.ReportDefinition.Name);
                 }
                 return _ReportDefinitionKeyColumnDescriptor;
             }
@@ -108,8 +108,7 @@ namespace TelveTro.PracticeSchema.TableModules
                             ReportDefinitionKeyColumnDescriptor,
                             OrdinalPositionColumnDescriptor,
                             ReportOptionsColumnDescriptor
-                        },
-                        null);
+                        });
                 }
                 return _columnDescriptors;
             }
@@ -120,7 +119,7 @@ namespace TelveTro.PracticeSchema.TableModules
         #region Construction & Destruction
 
         public ReportProfileReportDefinition(DataSet data, IDataService dataService) :
-            base(data, Entities.ReportProfileReportDefinition, dataService)
+            base(data, Entities.ReportProfileReportDefinition.Name, dataService)
         {
         }
 

@@ -371,8 +371,8 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
                                                      string staffAssignmentMethodColumnName, CultureInfo language)
     {
         if (!dataService.License.IsStaffManagementEnabled && row.RowState != DataRowState.Deleted &&
-            (ScheduleItemAssignmentType)DataSetTools.GetMostRecentValue(row, staffAssignmentMethodColumnName) !=
-            ScheduleItemAssignmentType.Manual)
+            (StaffAssignmentMethod)DataSetTools.GetMostRecentValue(row, staffAssignmentMethodColumnName) !=
+            StaffAssignmentMethod.Manual)
         {
             // The error goes on the column rather than the row, so the binding UI can highlight
             // the offending field.
@@ -465,7 +465,7 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
     {
         switch (type)
         {
-            case ScheduleItemType.Appointment:
+            case ScheduleItemType.Meeting:
                 return false;
             case ScheduleItemType.Event:
                 return false;
@@ -588,14 +588,14 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
         // The checks run in a fixed order: client status, then engagement status, then series
         // presence, then recurrence method. The first failure wins. Both status checks default to
         // Current when nothing was looked up.
-        if (lookupData.ClientStatus != ClientStatus.Current)
+        if (lookupData.ClientStatus != ClientStatus.Active)
             return
                 Tuple.Create(GenerationErrorType.ClientIssue,
                              StringFormatter.Format(
                                                     PracticeSchemaStrings.ScheduleItem_ScheduleItemTypeActiveClientError(language),
                                                     EnumerationExtensions.GetDescription(language, sourceRow.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey)),
                                                     "<Client>"));
-        if (lookupData.EngagementStatus != EngagementStatus.Current)
+        if (lookupData.EngagementStatus != EngagementStatus.Active)
             return
                 Tuple.Create(GenerationErrorType.ClientIssue,
                              StringFormatter.Format(PracticeSchemaStrings.ScheduleItem_ClientActiveEngagementError(language),
@@ -616,7 +616,7 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
         if (scheduleItemLastInSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) ==
             RecurrenceMethod.None)
             return
-                Tuple.Create(GenerationErrorType.NotRecurring,
+                Tuple.Create(GenerationErrorType.ItemNotRecurring,
                              StringFormatter.Format(PracticeSchemaStrings.ScheduleItem_NotRecurring(language),
                                                     EnumerationExtensions.GetDescription(language, sourceRow.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey))));
         // The target date of the newest existing occurrence. It is used only by the
@@ -672,7 +672,7 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
         {
             startSearchDateUtc = maxSearchDateUtc;
             if (maxSearchDateUtc == expirationDateUtc)
-                return Tuple.Create(GenerationErrorType.AllOccurrencesGenerated,
+                return Tuple.Create(GenerationErrorType.OccurrencesHaveBeenGenerated,
                                     StringFormatter.Format(PracticeSchemaStrings.ScheduleItem_AllOccurrencesGenerated(language), EnumerationExtensions.GetDescription(language, sourceRow.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey))));
         }
 
@@ -762,7 +762,7 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
     internal static Tuple<GenerationErrorType, string> GetItemRecurrenceExistsError(CultureInfo languageInfo,
                                                                                     ScheduleItemType scheduleItemType)
     {
-        return Tuple.Create(GenerationErrorType.Exists,
+        return Tuple.Create(GenerationErrorType.ItemRecurrenceExists,
                             StringFormatter.Format(PracticeSchemaStrings.ScheduleItem_NextRecurrenceExists(languageInfo), EnumerationExtensions.GetDescription(languageInfo, scheduleItemType)));
     }
 
@@ -907,8 +907,8 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
         {
             ScheduleItemLastInSeriesRow = scheduleItemSeriesRecord,
             ClientFyeOffset = 0,
-            ClientStatus = ClientStatus.Current,
-            EngagementStatus = EngagementStatus.Current
+            ClientStatus = ClientStatus.Active,
+            EngagementStatus = EngagementStatus.Active
         };
 
         var subqueries =
@@ -1007,7 +1007,7 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
     /// </summary>
     public static void GetScheduleItems(ICommonDataService dataService, Expression restriction, DataSet dataSet)
     {
-        if (restriction == null)
+        if (restriction is null)
             return;
 
         dataService.CreateDataAdapter(dataSet, "Schedule_Item").Fill(dataSet, restriction);
@@ -1071,24 +1071,24 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
                             .DropAllBut(FieldReference
                                             .FromDataTable(
                                                            dataSet.Tables["Custom_Value"]));
-                if (customValueExpression == null)
+                if (customValueExpression is null)
                     customValueExpression = customValueRestrict;
                 else
                     customValueExpression = customValueExpression.Union(customValueRestrict);
             }
         }
 
-        if (customValueExpression != null)
+        if (customValueExpression is not null)
         {
             DataSet tempDataSet =
-                dataService.QueryTables(
+                dataService.QueryTables(new[] {
                     new TableQuery("Custom_Field",
                                    Entities.CustomField.Restrict(Fields.CustomFieldKey.In(customValueExpression.DropAllBut(
                                                                      Fields.CustomFieldKey)))
                                            .DropAllBut(FieldReference.FromDataTable(
                                                            dataSet.Tables[
                                                                "Custom_Field"]))),
-                    new TableQuery("Custom_Value", customValueExpression));
+                    new TableQuery("Custom_Value", customValueExpression) });
             dataSet.Merge(tempDataSet);
         }
     }

@@ -84,7 +84,7 @@ namespace TelveTro.PracticeSchema.TableModules {
 
                 DateTime? endDate = ToLocal(currentDueDateExclusiveUtc, isAllDayEvent);
                 if (endDate < nowLocal) {
-                    lateness |= ScheduleItemLateness.PastCurrentDueDate;
+                    lateness |= ScheduleItemLateness.PastCurrentDue;
                 }
 
                 // With no target complete, the target start stands in, then the current due date.

@@ -1159,7 +1159,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                     // Under the UseDate method, a series must carry an expiration date, or it
                     // would have no end point.
-                    if ((recurrenceExpirationMethodKey.Equals(RecurrenceExpirationMethod.UseDate)) && (expirationDate == null))
+                    if ((recurrenceExpirationMethodKey.Equals(RecurrenceExpirationMethod.EndByDate)) && (expirationDate == null))
                     {
                         row.RowError = PracticeSchemaStrings.ScheduleItemSeries_SeriesMustHaveExpirationDate(this.DataService.LanguageProvider.Language);
                         return false;
@@ -1190,7 +1190,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                     // Zero or negative occurrences are rejected here because GetExpirationDate
                     // treats 0 as never expiring.
-                    if ((recurrenceExpirationMethodKey.Equals(RecurrenceExpirationMethod.UseOccurrences)) && (expirationOccurrences <= 0))
+                    if ((recurrenceExpirationMethodKey.Equals(RecurrenceExpirationMethod.EndAfterCount)) && (expirationOccurrences <= 0))
                     {
                         row.RowError = PracticeSchemaStrings.ScheduleItemSeries_SeriesMustHaveExpirationOccurrences(this.DataService.LanguageProvider.Language);
                         return false;
@@ -1221,7 +1221,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                     // A series with no expiration that generates by date would have no end, so the
                     // combination is rejected.
-                    if ((recurrenceExpirationMethodKey.Equals(RecurrenceExpirationMethod.NoExpiration)) && (recurrenceGenerationMethodKey.Equals(RecurrenceGenerationMethod.GenerateDate)))
+                    if ((recurrenceExpirationMethodKey.Equals(RecurrenceExpirationMethod.NoEndDate)) && (recurrenceGenerationMethodKey.Equals(RecurrenceGenerationMethod.GenerateDate)))
                     {
                         row.RowError = PracticeSchemaStrings.ScheduleItemSeries_SeriesNeedsExpiration(this.DataService.LanguageProvider.Language);
                         return false;

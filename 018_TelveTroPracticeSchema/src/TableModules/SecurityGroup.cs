@@ -95,7 +95,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         {
                             DescriptionColumnDescriptor,
                             PrivilegeStringColumnDescriptor
-                        }, null);
+                        });
                 }
                 return _columnDescriptors;
             }
@@ -106,7 +106,7 @@ namespace TelveTro.PracticeSchema.TableModules
         #region Construction & Destruction
 
         public SecurityGroup(DataSet data, IDataService dataService) :
-            base(data, Entities.SecurityGroup, dataService)
+            base(data, Entities.SecurityGroup.Name, dataService)
         {
         }
 
@@ -140,14 +140,14 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_privilegeTable == null)
                 {
-                    DataSet ds = DataService.QueryTables(
-                        new TableQuery(Entities.Privilege, Entities.Privilege),
-                        new TableQuery(Entities.PrivilegeDependency, Entities.PrivilegeDependency));
-                    _privilegeTable = ds.Tables[Entities.Privilege];
+                    DataSet ds = DataService.QueryTables(new[] {
+                        new TableQuery(Entities.Privilege.Name, Entities.Privilege.Name),
+                        new TableQuery(Entities.PrivilegeDependency.Name, Entities.PrivilegeDependency.Name) });
+                    _privilegeTable = ds.Tables[Entities.Privilege.Name];
                     // A primary key is set so that CreatePath can use Rows.Find.
                     _privilegeTable.PrimaryKey = new[]
                     {_privilegeTable.Columns[PrivilegeEntity.PrivilegeKey]};
-                    _dependencyTable = ds.Tables[Entities.PrivilegeDependency];
+                    _dependencyTable = ds.Tables[Entities.PrivilegeDependency.Name];
                 }
 
                 string privilege_data = (string) data[SecurityGroupEntity.PrivilegeData];

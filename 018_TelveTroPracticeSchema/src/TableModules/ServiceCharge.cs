@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         false,
                         false,
                         false,
-                        Entities.ServiceChargeType);
+                        Entities.ServiceChargeType.Name);
                 }
                 return _ServiceChargeTypeKeyColumnDescriptor;
             }
@@ -213,8 +213,7 @@ namespace TelveTro.PracticeSchema.TableModules
                             MaximumChargeColumnDescriptor,
                             CompoundColumnDescriptor,
                             RoundColumnDescriptor
-                        },
-                        null);
+                        });
                 }
                 return _columnDescriptors;
             }
@@ -225,7 +224,7 @@ namespace TelveTro.PracticeSchema.TableModules
         #region Construction & Destruction
 
         public ServiceCharge(DataSet data, IDataService dataService) :
-            base(data, Entities.ServiceCharge, dataService)
+            base(data, Entities.ServiceCharge.Name, dataService)
         {
         }
 

@@ -452,7 +452,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 RateType engagementRateType = engagementRow.Field<RateType>(EngagementEntity.RateTypeKey);
                 // A fixed-fee engagement prices every entry at its FixedRate. No staff billing
                 // rate key is assigned in that case.
-                if (engagementRateType == RateType.FixedFee)
+                if (engagementRateType == RateType.FixedRate)
                 {
                     row["unit_price"] = engagementRow[EngagementEntity.FixedRate];
                 }
@@ -495,7 +495,7 @@ namespace TelveTro.PracticeSchema.TableModules
                                 row["unit_price"] = billingRateRow[StaffBillingRateEntity.BillableRate];
                             }
                         }
-                        else if (activityRateType == RateType.FixedFee)
+                        else if (activityRateType == RateType.FixedRate)
                         {
                             row["unit_price"] = activityRow[ActivityEntity.UnitPrice];
                         }
@@ -508,10 +508,8 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             // The table must exist both in the database and in the loaded table before
             // completeness can be judged; otherwise the call throws.
-            if ((EntityTableCompareState & (EntityTableCompareState.CompareExistsInDataBaseTable |
-                                            EntityTableCompareState.CompareExistsInTable)) !=
-                (EntityTableCompareState.CompareExistsInDataBaseTable |
-                 EntityTableCompareState.CompareExistsInTable))
+            if ((EntityTableCompareState & EntityTableCompareStates.HasRequiredColumns) !=
+                EntityTableCompareStates.HasRequiredColumns)
             {
                 throw new ArgumentException(
                     @"DataRow must be a SheetEntry row with all required fields", nameof(sheetEntryRow));
@@ -553,8 +551,8 @@ namespace TelveTro.PracticeSchema.TableModules
                         Fields.EngagementKey ==
                         sheetEntryRow.Field<int>("engagement_KEY") &
                         Fields.ScheduleItemTypeKey == ScheduleItemType.Project &
-                        Fields.TrackingDescriptionKey.NotIn(TrackingDescription.None,
-                            TrackingDescription.MultiProject)))))
+                        Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.None,
+                            Enumerations.TrackingDescription.MultiProject)))))
             {
                 return false;
             }
@@ -571,7 +569,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 DataRow engagementRow = GetEngagementRow(engagementKey.Value);
                 if ((engagementRow != null) &&
-                    engagementRow.Field<RateType>(EngagementEntity.RateTypeKey) == RateType.FixedFee)
+                    engagementRow.Field<RateType>(EngagementEntity.RateTypeKey) == RateType.FixedRate)
                 {
                     return true;
                 }
@@ -584,7 +582,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 // effect.
                 DataRow activityRow = GetRowByKey(ActivityEntity.Instance, activityKey.Value);
                 if ((activityRow != null) &&
-                    activityRow.Field<RateType>(ActivityEntity.RateTypeKey) == RateType.FixedFee)
+                    activityRow.Field<RateType>(ActivityEntity.RateTypeKey) == RateType.FixedRate)
                 {
                     return true;
                 }

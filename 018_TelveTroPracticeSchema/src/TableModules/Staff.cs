@@ -182,7 +182,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_SocialSecurityNumberColumnDescriptor == null)
                 {
-                    _SocialSecurityNumberColumnDescriptor = new FormattedTextColumnDescriptor(StaffEntity.SocialSecurityNumberColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.SocialSecurityNumber);
+                    _SocialSecurityNumberColumnDescriptor = new FormattedTextColumnDescriptor(StaffEntity.SocialSecurityNumberColumnDescriptor, false, false, 0, true, StringColumnDescriptor.Style.General, CharacterCasing.Normal, FormatType.Ssn);
                 }
 
                 return _SocialSecurityNumberColumnDescriptor;

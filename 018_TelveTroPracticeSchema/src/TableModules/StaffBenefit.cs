@@ -23,6 +23,11 @@ namespace TelveTro.PracticeSchema.TableModules
         /// </summary>
         public const string BenefitActiveColumnName = "benefit__active";
 
+        private static KeyColumnDescriptor _staffBenefitKeyColumnDescriptor, _staffKeyColumnDescriptor, _benefitKeyColumnDescriptor;
+        private static BooleanColumnDescriptor _activeColumnDescriptor;
+        private static DateTimeColumnDescriptor _effectiveDateColumnDescriptor;
+        private static ColumnDescriptorCollection _columnDescriptors;
+
 		//  ---------------------------------------------------------------------
 		/// <summary>
 		/// Gets a new instance of the KeyColumnDescriptor that describes the

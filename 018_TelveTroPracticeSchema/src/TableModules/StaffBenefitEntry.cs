@@ -344,13 +344,13 @@ namespace TelveTro.PracticeSchema.TableModules
                                                             Fields.Comments
                                                         });
 
-            DataSet dataSet = dataService.QueryTables(
+            DataSet dataSet = dataService.QueryTables(new[] {
                                                       new TableQuery("Benefit", benefitQuery),
                                                       new TableQuery("Accruable_Benefit_Allowance_By_Month", monthQuery),
                                                       new TableQuery("Accruable_Benefit_Allowance_By_Staff_Level", staffLevelQuery),
                                                       new TableQuery("Staff", staffQuery),
                                                       new TableQuery("Staff_Benefit", staffBenefitQuery),
-                                                      new TableQuery("Staff_Benefit_Entry", staffBenefitEntryQuery));
+                                                      new TableQuery("Staff_Benefit_Entry", staffBenefitEntryQuery) });
             BenefitGenerationData benefitGenerationData = new BenefitGenerationData(dataSet.Tables["Benefit"], dataSet.Tables["Accruable_Benefit_Allowance_By_Month"], dataSet.Tables["Accruable_Benefit_Allowance_By_Staff_Level"]);
 
             // All staff share this one table. Each pass selects only its own staff benefit's rows
@@ -392,9 +392,9 @@ namespace TelveTro.PracticeSchema.TableModules
             Expression monthQuery = GetAccruableBenefitAllowanceByMonthQuery(benefitQuery);
             Expression staffLevelQuery = GetAccruableBenefitAllowanceByStaffLevelQuery(benefitQuery);
 
-            DataSet dataSet = dataService.QueryTables(new TableQuery("Benefit", benefitQuery),
+            DataSet dataSet = dataService.QueryTables(new[] { new TableQuery("Benefit", benefitQuery),
                                                       new TableQuery("Accruable_Benefit_Allowance_By_Month", monthQuery),
-                                                      new TableQuery("Accruable_Benefit_Allowance_By_Staff_Level", staffLevelQuery));
+                                                      new TableQuery("Accruable_Benefit_Allowance_By_Staff_Level", staffLevelQuery) });
 
             BenefitGenerationData benefitGenerationData = new BenefitGenerationData(dataSet.Tables["Benefit"],
                                                                                           dataSet.Tables["Accruable_Benefit_Allowance_By_Month"],
@@ -436,8 +436,8 @@ namespace TelveTro.PracticeSchema.TableModules
                                                                            );
             Expression monthQuery = GetAccruableBenefitAllowanceByMonthQuery(benefitQuery);
 
-            DataSet dataSet = dataService.QueryTables(new TableQuery("Benefit", benefitQuery),
-                                                      new TableQuery("Accruable_Benefit_Allowance_By_Month", monthQuery));
+            DataSet dataSet = dataService.QueryTables(new[] { new TableQuery("Benefit", benefitQuery),
+                                                      new TableQuery("Accruable_Benefit_Allowance_By_Month", monthQuery) });
 
             // AccruableBenefitAllowanceByStaffLevel not needed when view by month
             AccruableBenefitAllowanceByStaffLevelEntity.Instance.FillSchema(dataSet, false);
@@ -480,9 +480,9 @@ namespace TelveTro.PracticeSchema.TableModules
                                                                            );
             Expression staffLevelQuery = GetAccruableBenefitAllowanceByStaffLevelQuery(benefitQuery);
 
-            DataSet dataSet = dataService.QueryTables(
+            DataSet dataSet = dataService.QueryTables(new[] {
                                                       new TableQuery("Benefit", benefitQuery),
-                                                      new TableQuery("Accruable_Benefit_Allowance_By_Staff_Level", staffLevelQuery));
+                                                      new TableQuery("Accruable_Benefit_Allowance_By_Staff_Level", staffLevelQuery) });
 
             // AccruableBenefitAllowanceByMonth not needed when view by staff level
             AccruableBenefitAllowanceByMonthEntity.Instance.FillSchema(dataSet, false);
@@ -522,7 +522,7 @@ namespace TelveTro.PracticeSchema.TableModules
                                                                                      [NotNull] DataTable staffBenefitEntryTable)
         {
             // Create the staffBenefit filter
-            StringBuilder staffBenefitFilter = new StringBuilder(StaffBenefitEntity.StaffKey.Name);
+            StringBuilder staffBenefitFilter = new StringBuilder(StaffBenefitEntity.StaffKey.ColumnName);
             staffBenefitFilter.Append(" = ");
             staffBenefitFilter.Append(DataSetExpressionFormatter.FormatItem(staffKey));
             // Iterate over each staffBenefit row that matches the staffKey.
@@ -561,12 +561,12 @@ namespace TelveTro.PracticeSchema.TableModules
             //The EntryDate is the date the benefit is effective.
             //The entry date is not allowed to be before the effective date.
 
-            DateTime? effectiveDate = staffBenefitRow[StaffBenefitEntity.EffectiveDate.Name] as DateTime?;
-            int staffBenefitKey = (int) staffBenefitRow[StaffBenefitEntity.StaffBenefitKey.Name];
-            benefitGenerationData.BenefitKey = (int) staffBenefitRow[StaffBenefitEntity.BenefitKey.Name];
+            DateTime? effectiveDate = staffBenefitRow[StaffBenefitEntity.EffectiveDate.ColumnName] as DateTime?;
+            int staffBenefitKey = (int) staffBenefitRow[StaffBenefitEntity.StaffBenefitKey.ColumnName];
+            benefitGenerationData.BenefitKey = (int) staffBenefitRow[StaffBenefitEntity.BenefitKey.ColumnName];
 
             //Filters used in deleting below.
-            StringBuilder staffBenefitEntryFilter = new StringBuilder(StaffBenefitEntryEntity.StaffBenefitKey.Name);
+            StringBuilder staffBenefitEntryFilter = new StringBuilder(StaffBenefitEntryEntity.StaffBenefitKey.ColumnName);
             staffBenefitEntryFilter.Append(" = ");
             staffBenefitEntryFilter.Append(DataSetExpressionFormatter.FormatItem(staffBenefitKey));
 
@@ -581,7 +581,7 @@ namespace TelveTro.PracticeSchema.TableModules
             else
             {
                 allBenefitEntryFieldsFilter = new StringBuilder(staffBenefitEntryFilter.ToString()).Append(" AND ")
-                                                                                                   .Append(StaffBenefitEntryEntity.EntryDate.Name)
+                                                                                                   .Append(StaffBenefitEntryEntity.EntryDate.ColumnName)
                                                                                                    .Append(" < ")
                                                                                                    .Append(DataSetExpressionFormatter.FormatItem(effectiveDate.Value))
                                                                                                    .ToString();
@@ -589,7 +589,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // Delete the entries dated before the effective date
             foreach (DataRow staffBenefitEntryRow in staffBenefitEntryTable.Select(allBenefitEntryFieldsFilter))
             {
-                int? staffBenefitEntryKey = staffBenefitEntryRow[StaffBenefitEntryEntity.StaffBenefitEntryKey.Name] as int?;
+                int? staffBenefitEntryKey = staffBenefitEntryRow[StaffBenefitEntryEntity.StaffBenefitEntryKey.ColumnName] as int?;
                 // Delete marks rows that came from the database as Deleted so their removal is
                 // persisted. Rows added in memory are detached by Delete and AcceptChanges below.
                 staffBenefitEntryRow.Delete();
@@ -604,7 +604,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
             // Only periodic benefits get generated Earned entries. Accruable ones and benefits
             // with no effective date only have the early entries removed above.
-            if (effectiveDate != null && benefitGenerationData.BenefitType == BenefitType.Periodic)
+            if (effectiveDate != null && benefitGenerationData.BenefitType == BenefitType.Accruable)
             {
                 // Calculate benefit earned for each benefit per pay period
                 // Begin date is the effective date (or today), but not before the
@@ -619,21 +619,21 @@ namespace TelveTro.PracticeSchema.TableModules
 
                 // Generate earned staffBenefit entries
                 string earnedBenefitEntryFilter = new StringBuilder(staffBenefitEntryFilter.ToString()).Append(" AND ")
-                                                                                                     .Append(StaffBenefitEntryEntity.BenefitEntryTypeKey.Name)
+                                                                                                     .Append(StaffBenefitEntryEntity.BenefitEntryTypeKey.ColumnName)
                                                                                                      .Append(" = ")
                                                                                                      .Append(DataSetExpressionFormatter.FormatItem((int) BenefitEntryType.Earned))
                                                                                                      .ToString();
 
                 //Remove 'Earned' entries on or after begin date
                 string earnedAndCarryOverBenefitEntryFilter = new StringBuilder(earnedBenefitEntryFilter).Append(" AND ")
-                                                                                                         .Append(StaffBenefitEntryEntity.EntryDate.Name)
+                                                                                                         .Append(StaffBenefitEntryEntity.EntryDate.ColumnName)
                                                                                                          .Append(" >= ")
                                                                                                          .Append(DataSetExpressionFormatter.FormatItem(entryBeginDate))
                                                                                                          .ToString();
 
                 foreach (DataRow staffBenefitEntryRow in staffBenefitEntryTable.Select(earnedAndCarryOverBenefitEntryFilter))
                 {
-                    int? staffBenefitEntryKey = staffBenefitEntryRow[StaffBenefitEntryEntity.StaffBenefitEntryKey.Name] as int?;
+                    int? staffBenefitEntryKey = staffBenefitEntryRow[StaffBenefitEntryEntity.StaffBenefitEntryKey.ColumnName] as int?;
                     staffBenefitEntryRow.Delete();
                     // Accept any new rows (ones not in the database) immediately,
                     // because there's no currently effective row in the database that
@@ -645,16 +645,16 @@ namespace TelveTro.PracticeSchema.TableModules
                 }
 
                 // Retrieve last earned entry row.
-                if (staffBenefitRow[StaffBenefitEntity.Active.Name].Equals(true))
+                if (staffBenefitRow[StaffBenefitEntity.Active.ColumnName].Equals(true))
                 {
                     // Sorted newest first, so element 0 is the latest remaining Earned entry,
                     // which is always dated before entryBeginDate after the deletion above.
                     // Generation resumes after it so an existing instance is not duplicated.
-                    DataRow[] currentEarnedBenefitRows = staffBenefitEntryTable.Select(earnedBenefitEntryFilter, StaffBenefitEntryEntity.EntryDate.Name + " DESC");
+                    DataRow[] currentEarnedBenefitRows = staffBenefitEntryTable.Select(earnedBenefitEntryFilter, StaffBenefitEntryEntity.EntryDate.ColumnName + " DESC");
 
                     DateTime? lastEntryDate = currentEarnedBenefitRows.Length == 0
                                                   ? null
-                                                  : (DateTime?) currentEarnedBenefitRows[0][StaffBenefitEntryEntity.EntryDate.Name];
+                                                  : (DateTime?) currentEarnedBenefitRows[0][StaffBenefitEntryEntity.EntryDate.ColumnName];
                     // generate the staffBenefitEntries.
                     GeneratedEarnedStaffBenefitEntriesForStaffBenefitAndBenefitYear(dataService,
                                                                                        entryBeginDate,
@@ -748,25 +748,25 @@ namespace TelveTro.PracticeSchema.TableModules
             DataRow row = staffBenefitEntryTable.NewRow();
             // A fresh identifier is allocated per row. The deletion code above treats negative
             // keys as unsaved rows.
-            row[StaffBenefitEntryEntity.StaffBenefitEntryKey.Name] = dataService.AllocateUniqueIdentifier(StaffBenefitEntryEntity.Instance);
-            row[StaffBenefitEntryEntity.StaffBenefitKey.Name] = staffBenefitKey;
-            row[StaffBenefitEntryEntity.UpdateDateUtc.Name] = DateTime.UtcNow;
-            row[StaffBenefitEntryEntity.BenefitEntryTypeKey.Name] = BenefitEntryType.Earned;
+            row[StaffBenefitEntryEntity.StaffBenefitEntryKey.ColumnName] = dataService.AllocateUniqueIdentifier(StaffBenefitEntryEntity.Instance);
+            row[StaffBenefitEntryEntity.StaffBenefitKey.ColumnName] = staffBenefitKey;
+            row[StaffBenefitEntryEntity.UpdateDateUtc.ColumnName] = DateTime.UtcNow;
+            row[StaffBenefitEntryEntity.BenefitEntryTypeKey.ColumnName] = BenefitEntryType.Earned;
 
             // The description column exists only when the caller's table was filled with the
             // joined type description. The lookup keeps plain entry tables from failing.
-            int benefitEntryTypeDescriptionColumn = staffBenefitEntryTable.Columns.IndexOf(BenefitEntryTypeEntity.Description.Name);
+            int benefitEntryTypeDescriptionColumn = staffBenefitEntryTable.Columns.IndexOf(BenefitEntryTypeEntity.Description.ColumnName);
             if (benefitEntryTypeDescriptionColumn >= 0)
             {
                 row[benefitEntryTypeDescriptionColumn] = PracticeSchemaStrings.StaffBenefitEntry_Earned(dataService.LanguageProvider.Language);
             }
 
-            row[StaffBenefitEntryEntity.SheetDate.Name] = entryDate ?? (object) DBNull.Value;
-            row[StaffBenefitEntryEntity.EntryDate.Name] = entryDate ?? (object) DBNull.Value;
-            row[StaffBenefitEntryEntity.Hours.Name] = hours;
-            row[StaffBenefitEntryEntity.HoursEntered.Name] = hours;
+            row[StaffBenefitEntryEntity.SheetDate.ColumnName] = entryDate ?? (object) DBNull.Value;
+            row[StaffBenefitEntryEntity.EntryDate.ColumnName] = entryDate ?? (object) DBNull.Value;
+            row[StaffBenefitEntryEntity.Hours.ColumnName] = hours;
+            row[StaffBenefitEntryEntity.HoursEntered.ColumnName] = hours;
             // An empty string is stored rather than DBNull for the comments of generated rows.
-            row[StaffBenefitEntryEntity.Comments.Name] = string.Empty;
+            row[StaffBenefitEntryEntity.Comments.ColumnName] = string.Empty;
             staffBenefitEntryTable.Rows.Add(row);
         }
 
@@ -1061,7 +1061,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     {
                         return BenefitType.Accruable;
                     }
-                    return (BenefitType) (int) benefitRows[0][BenefitEntity.BenefitTypeKey.Name];
+                    return (BenefitType) (int) benefitRows[0][BenefitEntity.BenefitTypeKey.ColumnName];
                 }
             }
 
@@ -1077,9 +1077,9 @@ namespace TelveTro.PracticeSchema.TableModules
                     if (benefitRows.Length != 0)
                     {
                         DataRow benefitRow = benefitRows[0];
-                        if (benefitRow[BenefitEntity.Active.Name].Equals(true))
+                        if (benefitRow[BenefitEntity.Active.ColumnName].Equals(true))
                         {
-                            return (string) benefitRow[BenefitEntity.RecurrenceRule.Name];
+                            return (string) benefitRow[BenefitEntity.RecurrenceRule.ColumnName];
                         }
                     }
                     return string.Empty;
@@ -1127,13 +1127,13 @@ namespace TelveTro.PracticeSchema.TableModules
                     // Retrieve the allowance based on staff level
                     StringBuilder filter = GetBenefitFilter();
                     filter.Append(" AND ");
-                    filter.Append(AccruableBenefitAllowanceByStaffLevelEntity.StaffLevelKey.Name);
+                    filter.Append(AccruableBenefitAllowanceByStaffLevelEntity.StaffLevelKey.ColumnName);
                     filter.Append(" = ");
                     filter.Append(DataSetExpressionFormatter.FormatItem(staffLevel.Value));
                     DataRow[] rows = _accruableBenefitAllowanceByStaffLevel.Select(filter.ToString());
                     if (rows.Length != 0)
                     {
-                        return (decimal) rows[0][AccruableBenefitAllowanceByStaffLevelEntity.Allowance.Name];
+                        return (decimal) rows[0][AccruableBenefitAllowanceByStaffLevelEntity.Allowance.ColumnName];
                     }
                 }
 
@@ -1147,7 +1147,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                 StringBuilder monthFilter = GetBenefitFilter();
                 monthFilter.Append(" AND ");
-                monthFilter.Append(AccruableBenefitAllowanceByMonthEntity.ToMonth.Name);
+                monthFilter.Append(AccruableBenefitAllowanceByMonthEntity.ToMonth.ColumnName);
 
                 // Whole calendar months from hire to entry, counted by month boundaries and not by
                 // day of month. For example, hired 31 Jan and entry 1 Feb gives 1, while hired 1
@@ -1162,11 +1162,11 @@ namespace TelveTro.PracticeSchema.TableModules
                 monthFilter.Append(" > ");
                 monthFilter.Append(DataSetExpressionFormatter.FormatItem(totalMonths));
 
-                DataRow[] accruableRows = _accruableBenefitAllowanceByMonth.Select(monthFilter.ToString(), AccruableBenefitAllowanceByMonthEntity.ToMonth.Name + " ASC");
+                DataRow[] accruableRows = _accruableBenefitAllowanceByMonth.Select(monthFilter.ToString(), AccruableBenefitAllowanceByMonthEntity.ToMonth.ColumnName + " ASC");
 
                 if (accruableRows.Length != 0)
                 {
-                    return (decimal) accruableRows[0][AccruableBenefitAllowanceByMonthEntity.Allowance.Name];
+                    return (decimal) accruableRows[0][AccruableBenefitAllowanceByMonthEntity.Allowance.ColumnName];
                 }
                 // No band covers this many months, or the benefit has no by-month rows, so nothing
                 // is earned for this instance.
@@ -1206,7 +1206,7 @@ namespace TelveTro.PracticeSchema.TableModules
             /// </summary>
             private StringBuilder GetBenefitFilter()
             {
-                StringBuilder filter = new StringBuilder(BenefitEntity.BenefitKey.Name);
+                StringBuilder filter = new StringBuilder(BenefitEntity.BenefitKey.ColumnName);
                 filter.Append(" = ");
                 filter.Append(DataSetExpressionFormatter.FormatItem(BenefitKey));
                 return filter;

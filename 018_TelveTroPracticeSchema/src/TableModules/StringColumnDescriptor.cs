@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Globalization;
 
@@ -19,7 +20,7 @@ namespace TelveTro.PracticeSchema.TableModules
     private readonly string _additionalAllowedCharacters;
     private readonly CharacterCasing _characterCasing;
 
-    public StringColumnDescriptor(DataColumnDescriptor entityColumnDescriptor, bool defaultNotAllowed, bool unique, int minLength, bool allowEmpty, Style style, CharacterCasing characterCasing)
+    public StringColumnDescriptor(DataColumnDescriptor entityColumnDescriptor, bool defaultNotAllowed, bool unique, int minLength = 0, bool allowEmpty = true, Style style = Style.General, CharacterCasing characterCasing = CharacterCasing.Normal)
       : this(entityColumnDescriptor, defaultNotAllowed, unique, minLength, allowEmpty, style, string.Empty, characterCasing)
     { }
 

@@ -71,7 +71,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 {
                     // The account may be empty. Its characters are limited to the alphanumeric
                     // style plus '.', '/' and '-'.
-                    _GLAccountColumnDescriptor = new StringColumnDescriptor(TaxingAuthorityEntity.GLAccount, false, false, 0, true, StringColumnDescriptor.Style.AlphaNumeric, "./-");
+                    _GLAccountColumnDescriptor = new StringColumnDescriptor(TaxingAuthorityEntity.GLAccount, false, false, 0, true, StringColumnDescriptor.Style.AlphaNumeric, "./-", CharacterCasing.Normal);
                 }
                 return _GLAccountColumnDescriptor;
             }

@@ -337,7 +337,7 @@ namespace TelveTro.PracticeSchema.TableModules
          * returns - true if at least one Task has been updated.
          */
 
-        public static bool CloseTasks(ICommonDataService dataService, DataSet dataSet, int projectKey, TrackingDescription closeValue, DateTime? completeDate)
+        public static bool CloseTasks(ICommonDataService dataService, DataSet dataSet, int projectKey, Enumerations.TrackingDescription closeValue, DateTime? completeDate)
         {
             // Stays false when the table is missing, when the project has no tasks, or when every
             // task is already closed.
@@ -367,10 +367,10 @@ namespace TelveTro.PracticeSchema.TableModules
                         object trackingKey = task.TrackingDescriptionKey;
 
                         // Only update both Incomplete and Scheduled tasks to support closing a project
-                        if (!trackingKey.Equals((int)TrackingDescription.Complete) && !trackingKey.Equals((int)TrackingDescription.NotRequired))
+                        if (!trackingKey.Equals((int)Enumerations.TrackingDescription.Completed) && !trackingKey.Equals((int)Enumerations.TrackingDescription.NotRequired))
                         {
                             // if closeValue is Completed and completeDate has value then ...
-                            if (closeValue == TrackingDescription.Complete && completeDate != null)
+                            if (closeValue == Enumerations.TrackingDescription.Completed && completeDate != null)
                             {
                                 // do not set the tracking key, set the completeDate
                                 task.ActualCompleteDate = completeDate;

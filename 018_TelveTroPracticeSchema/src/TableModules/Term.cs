@@ -51,7 +51,7 @@ namespace TelveTro.PracticeSchema.TableModules {
                 if (_DescriptionColumnDescriptor == null) {
                     // The description column allows links and multiple lines, with field length 0
                     // where the name columns pass 1.
-                    _DescriptionColumnDescriptor = new StringColumnDescriptor(TermEntity.Description, isKey: false, allowLinks: true, fieldLength: 0, allowMultiLine: true);
+                    _DescriptionColumnDescriptor = new StringColumnDescriptor(TermEntity.Description, false, false, 0);
                 }
 
                 return _DescriptionColumnDescriptor;

@@ -1,8 +1,6 @@
 using System.Data;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Models;
-using TelveTro.PracticeSchema.DataTables;
-using TelveTro.PracticeSchema.DataTables.Models;
 using JetBrains.Annotations;
 
 // ReSharper disable once CheckNamespace

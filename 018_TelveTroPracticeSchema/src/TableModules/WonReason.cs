@@ -1,7 +1,6 @@
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.DataTables;
 using JetBrains.Annotations;
 
 // ReSharper disable once CheckNamespace

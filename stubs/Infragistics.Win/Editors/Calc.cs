@@ -54,12 +54,39 @@ namespace Infragistics.Win.UltraWinEditors.UltraWinCalc
         }
     }
 
+    /// <summary>A calculator: keys pushed in turn build up a value.</summary>
+    public class UltraCalculator : Control
+    {
+        private string _entry = string.Empty; private decimal _acc; private string _op;
+        public decimal Value { get { decimal.TryParse(_entry.Length > 0 ? _entry : _acc.ToString(CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out var v); return v; } }
+        public void Clear() { _entry = string.Empty; _acc = 0; _op = null; }
+        /// <summary>Pushes one key: a digit, ".", "+/-", an operator (+ - * /) or "=".</summary>
+        public void PushButton(string key)
+        {
+            switch (key)
+            {
+                case "+/-": _entry = _entry.StartsWith("-") ? _entry.Substring(1) : "-" + _entry; break;
+                case "+": case "-": case "*": case "/": Apply(); _op = key; break;
+                case "=": Apply(); _op = null; _entry = _acc.ToString(CultureInfo.InvariantCulture); break;
+                default: _entry += key; break;
+            }
+        }
+        private void Apply()
+        {
+            var v = Value;
+            switch (_op) { case "+": _acc += v; break; case "-": _acc -= v; break; case "*": _acc *= v; break; case "/": _acc = v == 0 ? _acc : _acc / v; break; default: _acc = v; break; }
+            _entry = string.Empty;
+        }
+    }
+
     /// <summary>The calculator editor: a text editor whose drop-down is the calculator.</summary>
     public class CalculatorEditor : EditorWithText
     {
         public CalculatorEditor(UltraCalculatorDropDown control) { Control = control; }
         public CalculatorEditor(EmbeddableEditorOwnerBase defaultOwner, UltraCalculatorDropDown control) : base(defaultOwner) { Control = control; }
         public override bool SupportsDropDown => true;
+        /// <summary>The calculator shown in the drop-down.</summary>
+        protected UltraCalculator Calculator { get; } = new UltraCalculator();
         /// <summary>Puts the editor's value into the calculator before it drops down.</summary>
         protected virtual void InitControlToDropValue() { }
         public override EmbeddableEditorBase Clone(EmbeddableEditorOwnerBase defaultOwner) { var e = new CalculatorEditor(defaultOwner, Control as UltraCalculatorDropDown); e.InitializeFrom(this); return e; }

@@ -24,6 +24,7 @@ namespace Infragistics.Win.UltraWinEditors
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }
         public new ValueListItemsCollection Items => _valueList.ValueListItems;
         public ValueList ValueList => _valueList;
+        protected EventHandlerList EventsOptimized => Events;
         public AppearanceBase Appearance { get => _appearance ?? (_appearance = new Appearance()); set => _appearance = value as Appearance; }
         public AppearanceBase ItemAppearance { get; set; } = new Appearance();
         public new Infragistics.Win.DropDownStyle DropDownStyle
@@ -111,8 +112,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>The library's check box.</summary>
-    public class UltraCheckEditor : CheckBox, IUltraControl
+    public class UltraCheckEditor : CheckBox, IUltraControl, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private Appearance _appearance;
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }
@@ -121,6 +124,7 @@ namespace Infragistics.Win.UltraWinEditors
         public DefaultableBoolean UseOsThemes { get; set; }
         public GlyphInfoBase GlyphInfo { get; set; }
         public EmbeddableElementDisplayStyle GlyphStyle { get; set; }
+        protected EventHandlerList EventsOptimized => Events;
         public new UIElementBorderStyle BorderStyle { get; set; }
         public new UIElementButtonStyle Style { get; set; }
         public bool ReadOnly { get; set; }
@@ -136,8 +140,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>A set of radio buttons made from value-list items.</summary>
-    public class UltraOptionSet : Panel, IUltraControl
+    public class UltraOptionSet : Panel, IUltraControl, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private readonly ValueList _list = new ValueList();
         private int _checkedIndex = -1;
         private Appearance _appearance, _itemApp;
@@ -180,8 +186,10 @@ namespace Infragistics.Win.UltraWinEditors
     public enum OptionSetLayout { Vertical, Horizontal }
 
     /// <summary>Shows an image.</summary>
-    public class UltraPictureBox : PictureBox, IUltraControl
+    public class UltraPictureBox : PictureBox, IUltraControl, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private Appearance _appearance;
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }
@@ -206,8 +214,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>Date and time entry.</summary>
-    public class UltraDateTimeEditor : DateTimePicker, IUltraControl
+    public class UltraDateTimeEditor : DateTimePicker, IUltraControl, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private Appearance _appearance;
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }
@@ -225,8 +235,10 @@ namespace Infragistics.Win.UltraWinEditors
     }
 
     /// <summary>Picks a font name.</summary>
-    public class UltraFontNameEditor : ComboBox
+    public class UltraFontNameEditor : ComboBox, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         public UltraFontNameEditor() { foreach (var f in FontFamily.Families) Items.Add(f.Name); }
         public object Value { get => Text; set => Text = value?.ToString(); }
     }

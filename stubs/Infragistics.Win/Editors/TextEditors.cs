@@ -30,6 +30,7 @@ namespace Infragistics.Win.UltraWinEditors
         public ControlUIElementBase ControlUIElement => MainUIElement;
         public AppearanceBase Appearance { get => _appearance ?? (_appearance = new Appearance()); set { _appearance = value as Appearance; ApplyAppearance(); } }
         public EditorButtonsCollection ButtonsRight { get; }
+        protected EventHandlerList EventsOptimized => Events;
         public EditorButtonsCollection ButtonsLeft { get; }
         public new UIElementBorderStyle BorderStyle { get; set; }
         public bool UseAppStyling { get; set; } = true;

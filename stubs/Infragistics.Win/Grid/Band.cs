@@ -235,6 +235,7 @@ namespace Infragistics.Win.UltraWinGrid
         public void PerformAutoResize(PerformAutoSizeType type) { var g = Layout?.Grid?.View; if (g != null) Width = g.PreferredColumnWidth(this, Width); }
         public int CalculateAutoResizeWidth(PerformAutoSizeType type, bool includeHeader) { var g = Layout?.Grid?.View; return g != null ? g.PreferredColumnWidth(this, Width) : Width; }
         public void PerformAutoResize(int rowsToSize) => PerformAutoResize();
+        public void PerformAutoResize(PerformAutoSizeType type, bool includeHeader) => PerformAutoResize(type);
         public bool ShouldSerializeFormat() => Format != null;
         public void ResetCellAppearance() => _cellApp = null;
         public void ResetWidth() => _width = 100;

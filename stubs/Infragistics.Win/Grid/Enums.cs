@@ -10,7 +10,7 @@ namespace Infragistics.Win.UltraWinGrid
     public enum ScrollBounds { Default, ScrollToFill, ScrollToLastItem }
     public enum ScrollStyle { Default, Immediate }
     public enum ViewStyle { Default, MultiBand, Office2010, SingleBand }
-    public enum Nullable { Default, Automatic, Disallow, EmptyString, Equals, Nothing, Null }
+    public enum Nullable { Default, Automatic, Disallow, EmptyString, Nothing, Null }
     public enum AllowColSizing { Default, Free, None, Synchronized }
     public enum TabNavigation { Default, NextCell, NextControl, NextControlOnLastCell }
     public enum RowSizing { Default, AutoFixed, AutoFree, Fixed, Free }
@@ -59,7 +59,7 @@ namespace Infragistics.Win.UltraWinGrid
     [Flags] public enum RowPropertyCategories { None = 0, Appearance = 1, Actions = 2, All = 3 }
     [Flags] public enum SummaryDisplayAreas { None = 0, Default = 0x100, Top = 0x200, GroupByRowsFooter = 0x400, InGroupByRows = 0x800, RootRowsFootersOnly = 0x1000, Bottom = 1, BottomFixed = 2, HideDataRowFooters = 4, TopFixed = 8 }
     public enum GridEventIds { AfterCellActivate, AfterDataErrorChanged, AfterEnterEditMode, AfterExitEditMode, SelectChange }
-    public enum PropertyIds { Fixed, GroupByMode, Header, Hidden, Pinned, SelectedTool, SortedColumnsSize, ViewStyleBand, VisiblePosition, Width }
+    public enum PropertyIds { Fixed, GroupByMode, Header, Hidden, SortedColumnsSize, ViewStyleBand, VisiblePosition, Width }
 
     public enum RefreshRow { FireInitializeRow, RefireInitializeRow, RefreshDisplay, RepaintRow, ReloadData }
 }

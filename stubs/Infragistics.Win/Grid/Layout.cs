@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using Infragistics.Shared;
 
 namespace Infragistics.Win.UltraWinGrid
@@ -139,7 +140,7 @@ namespace Infragistics.Win.UltraWinGrid
         public void Scroll(RowScrollAction action) => Layout?.Grid?.View?.ScrollBy(action);
         public UltraGridRow FirstRow { get => Layout?.Grid?.View?.FirstDisplayedRow; set { if (value != null) ScrollRowIntoView(value); } }
         public int ScrollPosition { get => Layout?.Grid?.View?.FirstDisplayedScrollingRowIndex ?? 0; set { var v = Layout?.Grid?.View; if (v != null && value >= 0 && value < v.RowCount) v.FirstDisplayedScrollingRowIndex = value; } }
-        public UltraGridRow[] VisibleRows => Layout?.Grid?.View?.DisplayedRows() ?? new UltraGridRow[0];
+        public VisibleRowsCollection VisibleRows => new VisibleRowsCollection((Layout?.Grid?.View?.DisplayedRows() ?? new UltraGridRow[0]).Select(r => new VisibleRow(r)));
     }
     public class ColScrollRegion : SubObjectBase
     {
@@ -273,5 +274,19 @@ namespace Infragistics.Win.UltraWinGrid
             _layout.Bands.Add(band);
         }
         public void Clear() => _layout.Bands.Clear();
+    }
+}
+
+namespace Infragistics.Win.UltraWinGrid
+{
+    /// <summary>A row as shown in a scroll region.</summary>
+    public class VisibleRow
+    {
+        internal VisibleRow(UltraGridRow row) { Row = row; }
+        public UltraGridRow Row { get; }
+    }
+    public class VisibleRowsCollection : System.Collections.ObjectModel.ReadOnlyCollection<VisibleRow>
+    {
+        internal VisibleRowsCollection(System.Collections.Generic.IEnumerable<VisibleRow> rows) : base(System.Linq.Enumerable.ToList(rows)) { }
     }
 }

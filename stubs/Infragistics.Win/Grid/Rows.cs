@@ -80,7 +80,7 @@ namespace Infragistics.Win.UltraWinGrid
         public void CollapseAll() { Expanded = false; foreach (var rc in ChildRowCollections) rc.CollapseAll(true); }
         public bool HasChild() => HasChild(null);
         public bool HasChild(UltraGridBand band) => ChildRowCollections.Any(rc => (band == null || rc.Band == band) && rc.Count > 0);
-        public bool HasChild(bool includeHidden) => HasChild(null);
+        public bool HasChild(bool deepCheck) => HasChild(null);
         public bool HasParent() => ParentRow != null;
         public bool HasParent(UltraGridBand band) { for (var p = ParentRow; p != null; p = p.ParentRow) if (band == null || p.Band == band) return true; return false; }
         public bool HasNextSibling() => HasNextSibling(false);
@@ -300,7 +300,7 @@ namespace Infragistics.Win.UltraWinGrid
         object ICollection.SyncRoot => this;
         public void CopyTo(Array array, int index) => ((ICollection)_rows).CopyTo(array, index);
         private List<UltraGridRow> _rows = new List<UltraGridRow>();
-        private readonly Dictionary<object, UltraGridRow> _byObject = new Dictionary<object, UltraGridRow>();
+        private readonly Dictionary<object, UltraGridRow> _byObject = new Dictionary<object, UltraGridRow>(new ListObjectComparer());
         internal IList List;
         internal RowsCollection(UltraGridBand band, UltraGridRow parentRow, IList list) { Band = band; ParentRow = parentRow; List = list; Sync(); }
         public UltraGridBand Band { get; }
@@ -339,6 +339,7 @@ namespace Infragistics.Win.UltraWinGrid
         public void ExpandAll(bool recursive) { foreach (var r in _rows) { r.Expanded = true; if (recursive) foreach (var rc in r.ChildRowCollections) rc.ExpandAll(true); } }
         public void CollapseAll(bool recursive) { foreach (var r in _rows) { r.Expanded = false; if (recursive) foreach (var rc in r.ChildRowCollections) rc.CollapseAll(true); } }
         public void Refresh(RefreshRow action) => Refresh(action, false);
+        public void Refresh(RefreshRow action, bool refreshChildren, bool recursive) => Refresh(action, refreshChildren);
         public void Refresh(RefreshRow action, bool refreshChildren)
         {
             if (action == RefreshRow.ReloadData) { Band?.Layout?.Grid?.RefreshRows(true); return; }
@@ -361,7 +362,7 @@ namespace Infragistics.Win.UltraWinGrid
                 for (int i = 0; i < List.Count; i++)
                 {
                     var o = List[i];
-                    var key = o ?? (object)i;
+                    var key = o is DataRowView drv ? drv.Row : o ?? (object)i;
                     if (!_byObject.TryGetValue(key, out var r)) { r = new UltraGridRow(this, o, i); _byObject[key] = r; }
                     r.ListIndex = i; r.ListObject = o; r.ParentCollection = this;
                     newRows.Add(r);
@@ -402,6 +403,13 @@ namespace Infragistics.Win.UltraWinGrid
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+    /// <summary>Matches list objects by identity (values by equality), so equal-looking items stay separate rows.</summary>
+    internal class ListObjectComparer : IEqualityComparer<object>
+    {
+        public new bool Equals(object a, object b) => a != null && a.GetType().IsValueType ? a.Equals(b) : ReferenceEquals(a, b);
+        public int GetHashCode(object o) => o != null && o.GetType().IsValueType ? o.GetHashCode() : System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(o);
+    }
+
     [Flags] public enum GridRowType { DataRow = 1, GroupByRow = 2, All = 3 }
 
     internal static class ListBindingHelperEx
@@ -427,7 +435,14 @@ namespace Infragistics.Win.UltraWinGrid
         public int Count => List.Count;
         public UltraGridRow this[int index] => List[index];
         public void Add(UltraGridRow row) { if (!List.Contains(row)) { List.Add(row); Grid?.OnSelectionModelChanged(); } }
-        public void AddRange(UltraGridRow[] rows) { foreach (var r in rows) if (!List.Contains(r)) List.Add(r); Grid?.OnSelectionModelChanged(); }
+        public void AddRange(UltraGridRow[] rows) => AddRange(rows, false, false);
+        public void AddRange(UltraGridRow[] rows, bool ensureRowsOrdered, bool clearExistingSelection)
+        {
+            if (clearExistingSelection) List.Clear();
+            foreach (var r in rows) if (!List.Contains(r)) List.Add(r);
+            if (ensureRowsOrdered) Sort();
+            Grid?.OnSelectionModelChanged();
+        }
         public void Remove(UltraGridRow row) { if (List.Remove(row)) Grid?.OnSelectionModelChanged(); }
         public void Clear() { if (List.Count > 0) { List.Clear(); Grid?.OnSelectionModelChanged(); } }
         public bool Contains(UltraGridRow row) => List.Contains(row);

@@ -33,7 +33,8 @@ namespace Infragistics.Win.UltraWinGrid
         public Selected Selected { get; }
         public RowsCollection Rows => _rows ?? (_rows = new RowsCollection(DisplayLayout.Bands.Count > 0 ? DisplayLayout.Bands[0] : null, null, null));
         public UltraGridUIElement GridElement => _element ?? (_element = new UltraGridUIElement(this));
-        public override ControlUIElementBase MainUIElement => GridElement;
+        protected override ControlUIElementBase CreateMainUIElement() => GridElement;
+        public new UltraGridUIElement MainUIElement => GridElement;
         public bool IsInEditMode => View != null && View.IsCurrentCellInEditMode;
         public UpdateMode UpdateMode { get; set; }
         public bool ExitEditModeOnLeave { get; set; } = true;
@@ -316,6 +317,7 @@ namespace Infragistics.Win.UltraWinGrid
         internal void RefreshRows(bool reload)
         {
             if (_rows == null) return;
+            View?.CommitPendingEdit();
             if (reload) _rows.Sync(); else _rows.Sort();
             if (_activeRow != null && _activeRow.IsDeleted) { _activeRow = null; _activeCell = null; }
             Selected.Rows.List.RemoveAll(r => r.IsDeleted);
@@ -412,7 +414,7 @@ namespace Infragistics.Win.UltraWinGrid
         public void Print() { }
         public void PrintPreview() { var e = new CancelablePrintPreviewEventArgs(DisplayLayout); OnInitializePrintPreview(e); }
         public void PrintPreview(RowPropertyCategories categories) => PrintPreview();
-        public Control ControlForGridDisplay => View;
+        public UltraGridBase ControlForGridDisplay => this;
         public void PrintPreview(UltraGridLayout layout, System.Drawing.Printing.PrintDocument doc) => PrintPreview();
         public void ResetDisplayLayout() { }
         public bool IsDataRowValid => true;

@@ -28,8 +28,10 @@ namespace Infragistics.Win.Misc
     }
 
     /// <summary>The library's push button.</summary>
-    public class UltraButton : Button, IUltraControl, IUltraControlElement
+    public class UltraButton : Button, IUltraControl, IUltraControlElement, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private Appearance _appearance, _hot, _pressed;
         private ControlUIElementBase _main;
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
@@ -148,8 +150,10 @@ namespace Infragistics.Win.Misc
     }
 
     /// <summary>The library's label.</summary>
-    public class UltraLabel : Label, IUltraControl
+    public class UltraLabel : Label, IUltraControl, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private Appearance _appearance, _hot;
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }
@@ -160,9 +164,9 @@ namespace Infragistics.Win.Misc
         public DefaultableBoolean UseOsThemes { get; set; }
         public bool WrapText { get; set; } = true;
         public DefaultableBoolean UseHotTracking { get; set; }
+        protected EventHandlerList EventsOptimized => Events;
         public Size ImageSize { get; set; }
         public new bool AutoSize { get => base.AutoSize; set => base.AutoSize = value; }
-        public AutoSizeMode2 AutoSizeMode { get; set; }
         private void Apply()
         {
             if (_appearance == null) return;
@@ -173,11 +177,12 @@ namespace Infragistics.Win.Misc
         }
         protected override void OnCreateControl() { base.OnCreateControl(); Apply(); }
     }
-    public enum AutoSizeMode2 { Default, Horizontal, Vertical, VerticalAndHorizontal }
 
     /// <summary>A panel with a client area that holds the child controls.</summary>
-    public class UltraPanel : Panel
+    public class UltraPanel : Panel, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private Appearance _appearance;
         public UltraPanel() { ClientArea = this; }
         public Control ClientArea { get; }
@@ -185,8 +190,10 @@ namespace Infragistics.Win.Misc
         public new UIElementBorderStyle BorderStyle { get; set; }
         public bool UseAppStyling { get; set; } = true;
     }
-    public class UltraGroupBox : GroupBox
+    public class UltraGroupBox : GroupBox, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         private Appearance _appearance;
         public AppearanceBase Appearance { get => _appearance ?? (_appearance = new Appearance()); set { _appearance = value as Appearance; AppearanceApplier.Apply(this, _appearance); } }
         public GroupBoxViewStyle ViewStyle { get; set; }

@@ -86,8 +86,10 @@ namespace Infragistics.Win.Misc
     }
 
     /// <summary>Arranges tiles in a grid; large tiles take the position set by LargeTilePosition.</summary>
-    public class UltraTilePanel : Panel, IUltraControl
+    public class UltraTilePanel : Panel, IUltraControl, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         public UltraTilePanel() { Tiles = new TilesCollection(this); }
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }

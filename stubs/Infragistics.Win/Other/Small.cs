@@ -100,8 +100,10 @@ namespace Infragistics.Win.UltraWinStatusBar
     public delegate void PanelClickEventHandler(object sender, PanelClickEventArgs e);
     public class PanelClickEventArgs : PanelEventArgs { public PanelClickEventArgs(UltraStatusPanel panel, MouseButtons button) : base(panel) { Button = button; } public MouseButtons Button { get; } }
     /// <summary>A status bar that draws its panels left to right; spring panels share the free width.</summary>
-    public class UltraStatusBar : Control
+    public class UltraStatusBar : Control, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         public UltraStatusBar() { Panels = new StatusPanelsCollection(this); Dock = DockStyle.Bottom; Height = 23; SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint, true); }
         public StatusPanelsCollection Panels { get; }
         public Appearance Appearance { get; set; } = new Appearance();
@@ -147,8 +149,10 @@ namespace Infragistics.Win.UltraWinMaskedEdit
 {
     public enum MaskMode { Raw, IncludeLiterals, IncludePromptChars, IncludeBoth, IncludeLiteralsWithPadding }
     /// <summary>A masked text box.</summary>
-    public class UltraMaskedEdit : MaskedTextBox
+    public class UltraMaskedEdit : MaskedTextBox, ISupportInitialize
     {
+        public virtual void BeginInit() { }
+        public virtual void EndInit() { }
         public string InputMask { get => Mask; set => Mask = value; }
         public MaskMode DataMode { get; set; }
         public MaskMode DisplayMode { get; set; }

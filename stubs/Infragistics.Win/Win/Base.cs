@@ -25,7 +25,7 @@ namespace Infragistics.Win
         public UltraControlBase() { SetStyle(ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw, true); }
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }
-        public virtual ControlUIElementBase MainUIElement => _main ?? (_main = CreateMainUIElement());
+        public ControlUIElementBase MainUIElement => _main ?? (_main = CreateMainUIElement());
         protected virtual ControlUIElementBase CreateMainUIElement() => new SimpleControlUIElement(this);
         public virtual ControlUIElementBase ControlUIElement => MainUIElement;
         public bool UseAppStyling { get; set; } = true;

@@ -96,6 +96,7 @@ namespace Infragistics.Win
             if (recursive && _children != null) foreach (var c in _children) c.Offset(deltaX, deltaY, true);
         }
         public virtual bool Contains(Point point) => Rect.Contains(point);
+        public bool IsFullyVisible => Control == null || Control.ClientRectangle.Contains(Rect);
         public virtual UIElement AdjustableElementFromPoint(Point point) => null;
         public bool IsDescendantOf(UIElement ancestor) { for (var e = Parent; e != null; e = e.Parent) if (e == ancestor) return true; return false; }
 

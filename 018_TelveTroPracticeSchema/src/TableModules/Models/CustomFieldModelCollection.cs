@@ -4,8 +4,6 @@ using System.ComponentModel;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Models;
-using TelveTro.PracticeSchema.DataTables;
-using TelveTro.PracticeSchema.DataTables.Models;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema.TableModules.Models

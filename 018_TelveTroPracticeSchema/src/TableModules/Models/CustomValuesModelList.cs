@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Linq;
 using TelveTro.Common.Models;
-using TelveTro.PracticeSchema.CustomValues;
 using TelveTro.PracticeSchema.Enumerations;
 using JetBrains.Annotations;
 
@@ -95,7 +94,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                     case CustomFieldType.Currency:
                         return typeof(decimal?);
                     case CustomFieldType.YesNo:
-                    case CustomFieldType.PopUpList:
+                    case CustomFieldType.List:
                         // This reports the type as string, while GetCustomValue returns an int or
                         // DBNull for these field types.
                         return typeof(string);

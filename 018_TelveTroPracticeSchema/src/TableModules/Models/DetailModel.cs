@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.EDC;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
@@ -266,10 +265,10 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 					case SheetEntryType.BillableRecoveredWIP:
 						return PracticeSchemaStrings.DetailModel_EntryType_BillableRecoveredWIP(DataService.LanguageProvider.Language);
 
-					case SheetEntryType.Adjustment:
+					case SheetEntryType.BillingAdjustment:
 						return PracticeSchemaStrings.DetailModel_EntryType_Adjustment(DataService.LanguageProvider.Language);
 
-					case SheetEntryType.Progress:
+					case SheetEntryType.ProgressBilling:
 						// A negative bill amount on a progress entry is shown as progress relief
 						// rather than progress.
 						return this.BillAmount < 0m
@@ -300,7 +299,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		{
 			get
 			{
-				return ( this.SheetEntryType == SheetEntryType.Progress ) &&
+				return ( this.SheetEntryType == SheetEntryType.ProgressBilling ) &&
 				       ( this.BillAmount < 0.00m );
 			}
 		}

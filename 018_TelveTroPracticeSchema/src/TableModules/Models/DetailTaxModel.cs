@@ -1,11 +1,8 @@
 using System.Data;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.EDC;
 using TelveTro.Common.Glossary;
 using TelveTro.Common;
-using TelveTro.Common.EntityBehaviors;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.TypedDataSets;
 
 namespace TelveTro.PracticeSchema.TableModules.Models
 {

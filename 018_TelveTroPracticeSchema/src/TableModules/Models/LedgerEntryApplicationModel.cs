@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.EDC;
 using TelveTro.Common.Settings;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;

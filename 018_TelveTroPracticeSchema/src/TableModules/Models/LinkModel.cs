@@ -182,10 +182,10 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		}
 
 		[ CanBeNull ]
-		public string GoFileRoomDrawerId => LinkType == LinkType.GoFileRoom ? GoFileRoomTarget.Item1 : null;
+		public string GoFileRoomDrawerId => LinkType == LinkType.GoFileRoomDocument ? GoFileRoomTarget.Item1 : null;
 
 		[ CanBeNull ]
-		public string GoFileRoomDocumentId => LinkType == LinkType.GoFileRoom ? GoFileRoomTarget.Item2 : null;
+		public string GoFileRoomDocumentId => LinkType == LinkType.GoFileRoomDocument ? GoFileRoomTarget.Item2 : null;
 
 		[ NotNull ]
 		public void SetGoFileRoomTarget( [ NotNull ] string drawerId, [ NotNull ] string documentId )
@@ -252,9 +252,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				{
 					// Url targets are checked as files and Path targets as directories; every
 					// other link type counts as accessible.
-					case LinkType.Url:
+					case LinkType.Uri:
 						return File.Exists( Target );
-					case LinkType.Path:
+					case LinkType.FileSystemFolder:
 						return Directory.Exists( Target );
 					default:
 						return true;

@@ -4,12 +4,8 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using TelveTro.Common;
-using TelveTro.Common.Api;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Model.Default;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.ObjectModel;
-using TelveTro.PracticeSchema.Rules;
 using JetBrains.Annotations;
 
 #nullable disable
@@ -543,7 +539,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
       // The callback returns null to mean the link is valid and should be saved.
       return CreateLink(
         dataService,
-        LinkType.GoFileRoomLink,
+        LinkType.GoFileRoomDocument,
         InvoiceTableInformationKey,
         invoiceKey,
         (linkModel) =>
@@ -570,7 +566,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
     {
       return CreateLink(
         dataService,
-        LinkType.File,
+        LinkType.FileSystemFile,
         InvoiceTableInformationKey,
         invoiceKey,
         (linkModel) =>
@@ -601,7 +597,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
     {
       return CreateLink(
         dataService,
-        LinkType.FileCabinetLink,
+        LinkType.FileCabinetDocument,
         InvoiceTableInformationKey,
         invoiceKey,
         (linkModel) =>

@@ -1,7 +1,6 @@
 using System.Data;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Models;
-using TelveTro.PracticeSchema.CustomValues;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
 using JetBrains.Annotations;

@@ -5,7 +5,6 @@ using System.Globalization;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Models;
-using TelveTro.PracticeSchema.CustomValues;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Resources;
 using JetBrains.Annotations;
@@ -151,8 +150,8 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             {
                 // Most recent values are compared so that rows that were edited or deleted still
                 // match their current key.
-                if (((int)row.GetMostRecentValue(CustomValueEntity.CustomFieldKey) == customFieldKey) &&
-                    ((int)row.GetMostRecentValue(CustomValueEntity.RowKey) == rowKey))
+                if ((row.GetMostRecentValue<int>(CustomValueEntity.CustomFieldKey) == customFieldKey) &&
+                    (row.GetMostRecentValue<int>(CustomValueEntity.RowKey) == rowKey))
                 {
                     return row;
                 }
@@ -187,7 +186,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                     }
                     return DBNull.Value;
                 case CustomFieldType.YesNo:
-                case CustomFieldType.PopUpList:
+                case CustomFieldType.List:
                     int intValue;
                     if (!String.IsNullOrEmpty(value) && Int32.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out intValue))
                     {
@@ -225,7 +224,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                     return ((value is Boolean) && (bool)value) ? Boolean.TrueString : String.Empty;
                 case CustomFieldType.Date:
                     return (value is DateTime) ? ((DateTime) value).ToString(@"u", CultureInfo.InvariantCulture) : String.Empty;
-                case CustomFieldType.PopUpList:
+                case CustomFieldType.List:
                 case CustomFieldType.YesNo:
                     return (value is Int32) ? ((Int32) value).ToString(CultureInfo.InvariantCulture) : String.Empty;
                 case CustomFieldType.Currency:

@@ -396,7 +396,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 
 				SetValue_Decimal(ProjectEntity.PercentComplete, value, true, scale);
 
-				if (TelveTro.Common.Math.Round(value, scale) != TelveTro.Common.Math.Round(CalculatedPercentComplete, scale))
+				if (TelveTro.Common.MathTools.Round(value, scale) != TelveTro.Common.MathTools.Round(CalculatedPercentComplete, scale))
 					PercentCompleteIsOverridden = true;
 			}
 		}
@@ -881,13 +881,13 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 
 					if(value != null)
 					{
-						TrackingDescription trackingDescription = (TrackingDescription)value.Value;
+						Enumerations.TrackingDescription trackingDescription = (Enumerations.TrackingDescription)value.Value;
 						
-						if (trackingDescription == TrackingDescription.NoCharge)
+						if (trackingDescription == Enumerations.TrackingDescription.NoCharge)
 						{
 							Task.CloseTasks(base.DataService, DataSourceRow.Table.DataSet, ProjectKey, trackingDescription, null);
 						}
-						else if (trackingDescription == TrackingDescription.WrittenOff)
+						else if (trackingDescription == Enumerations.TrackingDescription.WrittenOff)
 						{
 							Task.CloseTasks(base.DataService, DataSourceRow.Table.DataSet, ProjectKey, trackingDescription, ActualCompleteDate);
 						}
@@ -1266,9 +1266,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 					using (task)
 					{
 						// The cast to an enum fails if a task row has no tracking description key.
-						TrackingDescription td = (TrackingDescription)task.TrackingDescriptionKey.Value;
+						Enumerations.TrackingDescription td = (Enumerations.TrackingDescription)task.TrackingDescriptionKey.Value;
 				
-						if(td == TrackingDescription.NoCharge || td == TrackingDescription.WrittenOff)
+						if(td == Enumerations.TrackingDescription.NoCharge || td == Enumerations.TrackingDescription.WrittenOff)
 							continue;
 
 						TargetDateMethod taskStartTargetDateMethod = (TargetDateMethod)(int)taskTemplateRow["start__target_date_method_KEY"];
@@ -1379,7 +1379,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 					}
 					else
 					{
-						projectExtensionRow[ProjectExtensionEntity.DueDate] = modelValue ?? DBNull.Value;
+						projectExtensionRow[ProjectExtensionEntity.DueDate] = (object)modelValue ?? DBNull.Value;
 						projectExtensionRow.EndEdit();
 					}
 				}
@@ -1421,8 +1421,8 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				{
 					var mustOccurOnWeekdays = scheduleItemSeriesRow[ScheduleItemSeriesEntity.GenerationDateMustOccurOnWeekdays].Equals(true);
 
-					UpdateProjectDates(TargetDateMethod.BasedOnCurrentDueDate, scheduleItemSeriesRow, overwriteExisting, mustOccurOnWeekdays);
-					UpdateTaskDates(dataService, TargetDateMethod.BasedOnCurrentDueDate, mustOccurOnWeekdays, overwriteExisting);
+					UpdateProjectDates(TargetDateMethod.BeforeDueDate, scheduleItemSeriesRow, overwriteExisting, mustOccurOnWeekdays);
+					UpdateTaskDates(dataService, TargetDateMethod.BeforeDueDate, mustOccurOnWeekdays, overwriteExisting);
 					return scheduleItemSeriesRow;
 				}
 			}
@@ -1446,8 +1446,8 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 					var recurrenceRule = new ProjectRecurrence {Value = (string) scheduleItemSeriesRow[ScheduleItemSeriesEntity.RecurrenceRule]};
 					var mustOccurOnWeekdays = recurrenceRule.ResolveMustOccurOnWeekdays((bool) scheduleItemSeriesRow[ScheduleItemSeriesEntity.GenerationDateMustOccurOnWeekdays]);
 
-					UpdateProjectDates(TargetDateMethod.BasedOnReceivedDate, scheduleItemSeriesRow, overwriteExisting, mustOccurOnWeekdays);
-					UpdateTaskDates(dataService, TargetDateMethod.BasedOnReceivedDate, mustOccurOnWeekdays, overwriteExisting);
+					UpdateProjectDates(TargetDateMethod.AfterReceivedDate, scheduleItemSeriesRow, overwriteExisting, mustOccurOnWeekdays);
+					UpdateTaskDates(dataService, TargetDateMethod.AfterReceivedDate, mustOccurOnWeekdays, overwriteExisting);
 				}
 			}
 		}

@@ -2,12 +2,9 @@ using System;
 using System.Data;
 using System.ComponentModel;
 using System.Linq;
-using TelveTro.Common.DataService.EDC;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.EDC.Metadata;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Common;
-using TelveTro.PracticeSchema.TypedDataSets;
 using DataSetExpressionFormatter=TelveTro.Common.DataSetExpressionFormatter;
 
 namespace TelveTro.PracticeSchema.TableModules.Models

@@ -29,9 +29,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         /// dereference the row with no null check.
         /// </summary>
         public void BindData(DataSet sourceDataSet, int taskTemplateKey) {
-            DataRow dataRow = DataSetTools.FindRow(sourceDataSet, "Project_Template", ProjectTemplateEntity.ProjectTemplateKey, taskTemplateKey);
+            DataRow dataRow = DataSetTools.FindRow(sourceDataSet, "Project_Template", PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey, taskTemplateKey);
             if (dataRow == null) {
-                throw new InvalidOperationException(StringFormatter.Format("This model must have one matching {0} row.", new object[] { "Project_Template" }));
+                throw new InvalidOperationException(StringFormatter.Format("This model must have one matching {0} row.", new string[] { "Project_Template" }));
             }
             this.DataSourceRow = dataRow;
         }
@@ -41,7 +41,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         /// string serves both tables, so each must name the key column the same.
         /// </summary>
         public static void MergeScheduleItems(DataSet sourceDataSet, object taskTemplateKey, DataSet destinationDataSet) {
-            string filter = new System.Text.StringBuilder(ProjectTemplateEntity.ProjectTemplateKey).Append(" = ").Append(DataSetExpressionFormatter.FormatItem(taskTemplateKey)).ToString();
+            string filter = new System.Text.StringBuilder(PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey).Append(" = ").Append(DataSetExpressionFormatter.FormatItem(taskTemplateKey)).ToString();
             DataRow[] array = sourceDataSet.Tables["Project_Template"].Select(filter);
             // When no template row matches, nothing is merged, so assignment rows are never copied
             // without their template.
@@ -55,43 +55,43 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
 
         public int ProjectTemplateKey {
             get {
-                return GetValue_Int(ProjectTemplateEntity.ProjectTemplateKey);
+                return GetValue_Int(PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey);
             }
             set {
-                SetValue_Int(ProjectTemplateEntity.ProjectTemplateKey, value);
+                SetValue_Int(PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey, value);
             }
         }
 
         public int TargetStartDay {
             get {
-                return GetValue_Int(ProjectTemplateEntity.TargetStartDay);
+                return GetValue_Int(PracticeSchema.ProjectTemplateEntity.TargetStartDay);
             }
         }
 
         public int TargetStartMonth {
             get {
-                return GetValue_Int(ProjectTemplateEntity.TargetStartMonth);
+                return GetValue_Int(PracticeSchema.ProjectTemplateEntity.TargetStartMonth);
             }
         }
 
         public int TargetCompleteDay {
             get {
-                return GetValue_Int(ProjectTemplateEntity.TargetCompleteDay);
+                return GetValue_Int(PracticeSchema.ProjectTemplateEntity.TargetCompleteDay);
             }
         }
 
         public DateTime TargetCompleteMonth {
             get {
-                return GetValue_DateTime(ProjectTemplateEntity.TargetCompleteMonth);
+                return GetValue_DateTime(PracticeSchema.ProjectTemplateEntity.TargetCompleteMonth);
             }
         }
 
         public decimal BudgetedHours {
             get {
-                return GetValue_Decimal(ProjectTemplateEntity.BudgetedHours);
+                return GetValue_Decimal(PracticeSchema.ProjectTemplateEntity.BudgetedHours);
             }
             set {
-                SetValue_Decimal(ProjectTemplateEntity.BudgetedHours, value);
+                SetValue_Decimal(PracticeSchema.ProjectTemplateEntity.BudgetedHours, value);
             }
         }
 
@@ -100,10 +100,10 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         /// </summary>
         public StaffAssignmentMethod StaffAssignmentMethod {
             get {
-                return GetValue_Enum(ProjectTemplateEntity.StaffAssignmentMethodKey, StaffAssignmentMethod.AssignedStaff);
+                return GetValue_Enum(PracticeSchema.ProjectTemplateEntity.StaffAssignmentMethodKey, StaffAssignmentMethod.ProjectAssignedStaff);
             }
             set {
-                SetValue_Enum(ProjectTemplateEntity.StaffAssignmentMethodKey, value);
+                SetValue_Enum(PracticeSchema.ProjectTemplateEntity.StaffAssignmentMethodKey, value);
             }
         }
 
@@ -113,14 +113,14 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         /// </summary>
         public bool IsAssignedStaffMethod {
             get {
-                return StaffAssignmentMethod == StaffAssignmentMethod.AssignedStaff;
+                return StaffAssignmentMethod == StaffAssignmentMethod.ProjectAssignedStaff;
             }
             set {
                 // Writes only on a real change. Setting false while the method is already some
                 // third value keeps that value, because the flag already reads false.
                 if (IsAssignedStaffMethod != value) {
                     if (value) {
-                        StaffAssignmentMethod = StaffAssignmentMethod.AssignedStaff;
+                        StaffAssignmentMethod = StaffAssignmentMethod.ProjectAssignedStaff;
                     } else {
                         StaffAssignmentMethod = StaffAssignmentMethod.WorkQueue;
                     }
@@ -141,10 +141,10 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
 
         public int? StaffQualificationsFilterKey {
             get {
-                return GetValue_NullableInt(ProjectTemplateEntity.StaffQualificationsFilterKey);
+                return GetValue_NullableInt(PracticeSchema.ProjectTemplateEntity.StaffQualificationsFilterKey);
             }
             set {
-                SetValue_NullableInt(ProjectTemplateEntity.StaffQualificationsFilterKey, value);
+                SetValue_NullableInt(PracticeSchema.ProjectTemplateEntity.StaffQualificationsFilterKey, value);
             }
         }
 
@@ -218,13 +218,13 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         private static string PropertyToColumn(string property) {
             switch (property) {
                 case BudgetedHoursPropertyName:
-                    return ProjectTemplateEntity.BudgetedHours;
+                    return PracticeSchema.ProjectTemplateEntity.BudgetedHours;
                 case IsAssignedStaffMethodPropertyName:
                 case IsWorkQueueMethodPropertyName:
                 case StaffAssignmentMethodPropertyName:
-                    return ProjectTemplateEntity.StaffAssignmentMethodKey;
+                    return PracticeSchema.ProjectTemplateEntity.StaffAssignmentMethodKey;
                 case StaffQualificationsFilterKeyPropertyName:
-                    return ProjectTemplateEntity.StaffQualificationsFilterKey;
+                    return PracticeSchema.ProjectTemplateEntity.StaffQualificationsFilterKey;
                 default:
                     return string.Empty;
             }

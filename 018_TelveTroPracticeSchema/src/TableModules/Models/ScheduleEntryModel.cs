@@ -9,7 +9,7 @@ using static System.TimeZoneInfo;
 using static System.Data.DataRowExtensions;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema.Enumerations;
-using Math = TelveTro.Common.Math;
+using Math = TelveTro.Common.MathTools;
 
 namespace TelveTro.PracticeSchema.TableModules.Models
 {

@@ -90,7 +90,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				new DataSetExpressionFormatter(), "{0:@} = {1}", ScheduleItemEntity.ScheduleItemKey, scheduleItemKey
 			);
 
-			DataRow[] scheduleItems = sourceDataSet.Tables[ScheduleItemEntity.DbObjectName].Select(filter);
+			DataRow[] scheduleItems = sourceDataSet.Tables[ScheduleItemEntity._TableName].Select(filter);
 			if (scheduleItems.Length < 1)
 			{
 				return;
@@ -98,7 +98,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 
 			int? seriesKey = scheduleItems.Single().Field<int?>(ScheduleItemEntity.ScheduleItemSeriesKey);
 
-			DataTable seriesTable = sourceDataSet.Tables[ScheduleItemSeriesEntity.DbObjectName];
+			DataTable seriesTable = sourceDataSet.Tables[ScheduleItemSeriesEntity._TableName];
 			// The series and schedule entry tables are optional in the source; the item and
 			// assignment tables are required and are dereferenced without a check.
 			if (seriesTable != null && seriesKey.HasValue)
@@ -116,12 +116,12 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				destinationDataSet.Merge(seriesRows);
 			}
 
-			DataRow[] scheduleItemAssignments = sourceDataSet.Tables[ScheduleItemAssignmentEntity.DbObjectName].Select(filter);
+			DataRow[] scheduleItemAssignments = sourceDataSet.Tables[ScheduleItemAssignmentEntity._TableName].Select(filter);
 
 			destinationDataSet.Merge(scheduleItems);
 			destinationDataSet.Merge(scheduleItemAssignments);
 
-			DataTable scheduleEntryTable = sourceDataSet.Tables[ScheduleEntryEntity.DbObjectName];
+			DataTable scheduleEntryTable = sourceDataSet.Tables[ScheduleEntryEntity._TableName];
 			if (scheduleEntryTable != null)
 			{
 				DataRow[] scheduleEntryRows = scheduleEntryTable.Select(filter);
@@ -155,15 +155,15 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		/// </summary>
 		public static void FillMissingSchema(DataSet schema)
 		{
-			if (!schema.Tables.Contains(ScheduleItemEntity.DbObjectName))
+			if (!schema.Tables.Contains(ScheduleItemEntity._TableName))
 			{
 				ScheduleItemEntity.Instance.FillSchema(schema, false);
 			}
-			if (!schema.Tables.Contains(ScheduleItemAssignmentEntity.DbObjectName))
+			if (!schema.Tables.Contains(ScheduleItemAssignmentEntity._TableName))
 			{
 				ScheduleItemAssignmentEntity.Instance.FillSchema(schema, false);
 			}
-			if (!schema.Tables.Contains(ScheduleEntryEntity.DbObjectName))
+			if (!schema.Tables.Contains(ScheduleEntryEntity._TableName))
 			{
 				ScheduleEntryEntity.Instance.FillSchema(schema, false);
 			}
@@ -574,10 +574,10 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		/// </summary>
 		void BindData(DataSet sourceDataSet, int scheduleItemKey)
 		{
-			DataRow scheduleItem = TelveTro.Common.DataSetTools.FindRow(sourceDataSet, ScheduleItemEntity.DbObjectName, ScheduleItemEntity.ScheduleItemKey, scheduleItemKey);
+			DataRow scheduleItem = TelveTro.Common.DataSetTools.FindRow(sourceDataSet, ScheduleItemEntity._TableName, ScheduleItemEntity.ScheduleItemKey, scheduleItemKey);
 			if (scheduleItem == null)
 			{
-				throw new InvalidOperationException(StringFormatter.Format("This model must have one matching {0} row.", ScheduleItemEntity.DbObjectName));
+				throw new InvalidOperationException(StringFormatter.Format("This model must have one matching {0} row.", ScheduleItemEntity._TableName));
 			}
 			_scheduleItemModel = new ScheduleItemModel(DataService)
 			{

@@ -319,12 +319,12 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				SetValue_NullableDateTime(ScheduleItemEntity.TargetCompleteDateExclusiveUtc, value);
 
 				// Make sure the inclusive value also is updated.
-				var field = ScheduleItemEntity.TargetCompleteDateUtc;
+				var @field = ScheduleItemEntity.TargetCompleteDateUtc;
 
 				// Only set if it is *not* a view value.
-				if (DataSourceRow != null && DataSourceRow.Table.Columns.Contains(field))
+				if (DataSourceRow != null && DataSourceRow.Table.Columns.Contains(@field))
 				{
-					SetValue_NullableDateTime(field,
+					SetValue_NullableDateTime(@field,
 					                          ScheduleItemDateInfo.ToInclusive(TargetCompleteDateExclusiveUtc, IsAllDayEvent));
 				}
 
@@ -376,7 +376,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 			get
 			{
 				return GetValue_Enum(ScheduleItemEntity.StaffAssignmentMethodKey,
-									 StaffAssignmentMethod.Assigned);
+									 StaffAssignmentMethod.ProjectAssignedStaff);
 			}
 			set
 			{
@@ -412,14 +412,14 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		[FieldPropertyMapping("staff_assignment_method_KEY")]
 		public bool IsAssignedStaffMethod
 		{
-			get { return StaffAssignmentMethod == StaffAssignmentMethod.Assigned; }
+			get { return StaffAssignmentMethod == StaffAssignmentMethod.ProjectAssignedStaff; }
 			set
 			{
 				if (IsAssignedStaffMethod != value)
 				{
 					if (value)
 					{
-						StaffAssignmentMethod = StaffAssignmentMethod.Assigned;
+						StaffAssignmentMethod = StaffAssignmentMethod.ProjectAssignedStaff;
 					}
 					else
 					{
@@ -468,15 +468,15 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				SetValue_DateTime(ScheduleItemEntity.CurrentDueDateExclusiveUtc, value);
 
 				// Make sure the inclusive value also is updated.
-				var field = ScheduleItemEntity.CurrentDueDateUtc;
+				var @field = ScheduleItemEntity.CurrentDueDateUtc;
 
 				// Only set if it is *not* a view value.
-				if (DataSourceRow != null && DataSourceRow.Table.Columns.Contains(field))
+				if (DataSourceRow != null && DataSourceRow.Table.Columns.Contains(@field))
 				{
 					// The result is dereferenced without a check, so this assumes ToInclusive
 					// returns a value whenever it is given a non-null date.
 					var inclusiveDate = ScheduleItemDateInfo.ToInclusive(value, IsAllDayEvent);
-					SetValue_DateTime(field, inclusiveDate.Value);
+					SetValue_DateTime(@field, inclusiveDate.Value);
 				}
 			}
 		}

@@ -1,11 +1,11 @@
 using System;
 using TelveTro.Common.DataService;
+using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Common.Glossary;
 using TelveTro.Common;
 using TelveTro.Common.Settings;
 using JetBrains.Annotations;
 using System.Data;
-using TelveTro.PracticeSchema.FieldNames;
 
 namespace TelveTro.PracticeSchema.TableModules.Models
 {
@@ -48,21 +48,21 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             // to 0.5 so that it matches this length.
             var startTime = DateTime.Now.NextHalfHour();
 
-            var scheduleItemRow = dataSet.Tables[ScheduleItemEntity.EntityName].NewRow();
+            var scheduleItemRow = dataSet.Tables[ScheduleItemEntity._TableName].NewRow();
             scheduleItemRow[ScheduleItemEntity.ScheduleItemKey] = scheduleItemKey;
-            scheduleItemRow[ScheduleItemEntity.ScheduleItemTypeKey] = (int)ScheduleItemType.ScheduledPhoneCall;
+            scheduleItemRow[ScheduleItemEntity.ScheduleItemTypeKey] = (int)Enumerations.ScheduleItemType.ScheduledPhoneCall;
             // Both rows are added to their tables before DataSourceRow is assigned. The
             // DataSourceRow setter only checks that the tables exist, but the initializer values
             // below are written into the row that was just attached.
-            dataSet.Tables[ScheduleItemEntity.EntityName].Rows.Add(scheduleItemRow);
+            dataSet.Tables[ScheduleItemEntity._TableName].Rows.Add(scheduleItemRow);
 
-            var scheduleItemAssignmentRow = dataSet.Tables[ScheduleItemAssignmentEntity.EntityName].NewRow();
+            var scheduleItemAssignmentRow = dataSet.Tables[ScheduleItemAssignmentEntity._TableName].NewRow();
             scheduleItemAssignmentRow[ScheduleItemAssignmentEntity.ScheduleItemKey] = scheduleItemKey;
             scheduleItemAssignmentRow[ScheduleItemAssignmentEntity.StaffKey] = assignedStaffKey;
             // The assignment row gets its own allocated key. It is linked to the item only through
             // ScheduleItemKey, which ties the call to the staff member.
             scheduleItemAssignmentRow[ScheduleItemAssignmentEntity.ScheduleItemAssignmentKey] = dataService.AllocateUniqueIdentifier(ScheduleItemAssignmentEntity.Instance);
-            dataSet.Tables[ScheduleItemAssignmentEntity.EntityName].Rows.Add(scheduleItemAssignmentRow);
+            dataSet.Tables[ScheduleItemAssignmentEntity._TableName].Rows.Add(scheduleItemAssignmentRow);
 
             return new ScheduledPhoneCallModel(dataService)
             {
@@ -70,7 +70,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                 TargetStartDateLocal = startTime,
                 TargetCompleteDateExclusiveLocal = startTime.AddMinutes(30),
                 BudgetedHours = 0.5m,
-                ScheduledPhoneCallStatusKey = (int)ScheduledPhoneCallStatus.NotStarted,
+                ScheduledPhoneCallStatusKey = (int)ScheduledPhoneCallStatus.Scheduled,
             };
         }
 
@@ -140,8 +140,8 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                 // access.
                 var tableNames = new[]
                 {
-                    ScheduleItemEntity.EntityName,
-                    ScheduleItemAssignmentEntity.EntityName,
+                    ScheduleItemEntity._TableName,
+                    ScheduleItemAssignmentEntity._TableName,
                 };
                 foreach (var tableName in tableNames)
                 {
@@ -214,7 +214,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                 .FillSchema(result, false);
 
             #region Schedule_Item table
-            var scheduleItemRow = result.Tables[ScheduleItemEntity.EntityName];
+            var scheduleItemRow = result.Tables[ScheduleItemEntity._TableName];
             // The StaffId and StaffDescription columns are display-only. They default to an empty
             // string so that new rows never hold DBNull in them.
             scheduleItemRow
@@ -228,7 +228,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 	        staffDescription.DefaultValue = string.Empty;
             #endregion
 
-            dataService.AddRelations(result);
+            EntityTools.AddRelations(dataService, result);
 
             return result;
         }

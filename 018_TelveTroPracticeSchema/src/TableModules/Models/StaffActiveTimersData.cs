@@ -3,8 +3,6 @@ using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Equisys;
-using TelveTro.Common.Models.DataServicesHelper;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
 using Microsoft.VisualBasic;

@@ -1,6 +1,5 @@
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.Properties;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -31,7 +31,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         public void BindData(DataSet sourceDataSet, int taskTemplateKey) {
             DataRow dataRow = DataSetTools.FindRow(sourceDataSet, "Task_Template", "task_template_KEY", taskTemplateKey);
             if (dataRow == null) {
-                throw new InvalidOperationException(StringFormatter.Format("This model must have one matching {0} row.", new object[] { "Task_Template" }));
+                throw new InvalidOperationException(StringFormatter.Format("This model must have one matching {0} row.", new string[] { "Task_Template" }));
             }
             this.DataSourceRow = dataRow;
         }
@@ -108,7 +108,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         /// </summary>
         public StaffAssignmentMethod StaffAssignmentMethod {
             get {
-                return GetValue_Enum<StaffAssignmentMethod>("staff_assignment_method_KEY", StaffAssignmentMethod.AssignedStaff);
+                return GetValue_Enum<StaffAssignmentMethod>("staff_assignment_method_KEY", StaffAssignmentMethod.ProjectAssignedStaff);
             }
             set {
                 SetValue_Enum("staff_assignment_method_KEY", value);
@@ -117,14 +117,14 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
 
         public bool IsAssignedStaffMethod {
             get {
-                return StaffAssignmentMethod == StaffAssignmentMethod.AssignedStaff;
+                return StaffAssignmentMethod == StaffAssignmentMethod.ProjectAssignedStaff;
             }
             set {
                 // Writes only on change. Setting false while a third method value is set leaves
                 // that value in place.
                 if (IsAssignedStaffMethod != value) {
                     if (value) {
-                        StaffAssignmentMethod = StaffAssignmentMethod.AssignedStaff;
+                        StaffAssignmentMethod = StaffAssignmentMethod.ProjectAssignedStaff;
                     } else {
                         StaffAssignmentMethod = StaffAssignmentMethod.WorkQueue;
                     }

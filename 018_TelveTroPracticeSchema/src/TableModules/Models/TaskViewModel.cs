@@ -2,7 +2,6 @@ using System;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.FieldNames;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema.TableModules.Models

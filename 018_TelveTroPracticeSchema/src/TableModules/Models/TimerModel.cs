@@ -88,7 +88,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		{
 			get
 			{
-				return GetValue_Decimal(TimerEntity.RoundingIncrement, 0);
+				return GetValue_Decimal(TimerEntity.RoundingIncrement, 0M);
 			}
 
 			set
@@ -124,7 +124,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 			{
 				// With no rounding method, time is never accumulated, whatever the stored flag
 				// says.
-				return RoundingMethod == RoundingMethod.None
+				return RoundingMethod == RoundingMethod.NoRounding
 					? false
 					: GetValue_Bool(TimerEntity.AccumulateTimeBeforeRounding, false);
 			}
@@ -142,7 +142,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             {
                 // A stored elapsed value of zero means the timer has not been stopped. An empty
                 // value also reads as zero here.
-                return GetValue_Decimal(TimerEntity.ElapsedSeconds, 0) == 0;
+                return GetValue_Decimal(TimerEntity.ElapsedSeconds, 0M) == 0;
             }
         }
 
@@ -184,17 +184,17 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 
 			switch (roundingMethod)
 			{
-				case RoundingMethod.Nearest:
-					result = TelveTro.Common.Math.RoundToInterval(result, roundingIncrement);
+				case RoundingMethod.StandardRounding:
+					result = TelveTro.Common.MathTools.RoundToInterval(result, roundingIncrement);
 					break;
 
 				// If rounding to the nearest interval goes below the actual hours, one increment
 				// is added first, so the result lands on the interval above rather than below.
-				case RoundingMethod.NextHighest:
+				case RoundingMethod.AlwaysRoundUp:
 					// Round up if less than the rounding increment , otherwise round nearest
-					if (TelveTro.Common.Math.RoundToInterval(result, roundingIncrement) < result)
+					if (TelveTro.Common.MathTools.RoundToInterval(result, roundingIncrement) < result)
 						result += roundingIncrement;
-					result = TelveTro.Common.Math.RoundToInterval(result, roundingIncrement);
+					result = TelveTro.Common.MathTools.RoundToInterval(result, roundingIncrement);
 					break;
 			}
 

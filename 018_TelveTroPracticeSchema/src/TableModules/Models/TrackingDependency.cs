@@ -25,7 +25,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             {
                 string description = trackingDependencyModel.TrackingDescriptionDescription;
 
-                switch ((TrackingDescription)intKey)
+                switch ((Enumerations.TrackingDescription)intKey)
                 {
                     case NotStarted:
                         // NotStarted with no actual start date gets today as its start date.
@@ -40,8 +40,8 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                         if (trackingDependencyModel.ActualStartDate != null)
                             trackingDependencyModel.ActualStartDate = null;
                         break;
-                    case Closed:
-                        description = dataService.GetGlossaryTerms().Translate(EnumerationExtensions.GetDescription(dataService.LanguageProvider.Language, Closed));
+                    case Completed:
+                        description = dataService.GetGlossaryTerms().Translate(EnumerationExtensions.GetDescription(dataService.LanguageProvider.Language, Completed));
 
                         if (trackingDependencyModel.ActualCompleteDate == null)
                             trackingDependencyModel.ActualCompleteDate = DateTime.Today;
@@ -52,16 +52,16 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                             trackingDependencyModel.ActualStartDate = trackingDependencyModel.ActualCompleteDate;
 
                         break;
-                    case InProgress:
-                        description = dataService.GetGlossaryTerms().Translate(EnumerationExtensions.GetDescription(dataService.LanguageProvider.Language, InProgress));
+                    case Started:
+                        description = dataService.GetGlossaryTerms().Translate(EnumerationExtensions.GetDescription(dataService.LanguageProvider.Language, Started));
                         break;
                 }
 
                 if (trackingDependencyModel.TrackingDescriptionDescription != description)
                     trackingDependencyModel.TrackingDescriptionDescription = description;
 
-                // Only Closed may keep a completion date. Every other status clears it.
-                if (!(((TrackingDescription)intKey).Equals(Closed)))
+                // Only Completed may keep a completion date. Every other status clears it.
+                if (!(((Enumerations.TrackingDescription)intKey).Equals(Completed)))
                 {
                     if (trackingDependencyModel.ActualCompleteDate != null)
                         trackingDependencyModel.ActualCompleteDate = null;
@@ -79,12 +79,12 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 
             if (actualCompleteDate != null)
             {
-                if (!(trackingDependencyModel.TrackingDescriptionKey.Equals((int)Closed)))
-                    trackingDependencyModel.TrackingDescriptionKey = (int)Closed;
+                if (!(trackingDependencyModel.TrackingDescriptionKey.Equals((int)Completed)))
+                    trackingDependencyModel.TrackingDescriptionKey = (int)Completed;
             }
             else
             {
-                if (trackingDependencyModel.TrackingDescriptionKey.Equals((int)Closed))
+                if (trackingDependencyModel.TrackingDescriptionKey.Equals((int)Completed))
                     trackingDependencyModel.TrackingDescriptionKey = (int)NotStarted;
             }
         }

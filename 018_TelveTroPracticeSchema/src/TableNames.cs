@@ -1,0 +1,20 @@
+namespace TelveTro.PracticeSchema
+{
+  // Table names of the schema, as the table modules pass them to their base and key descriptors.
+  public static class TableNames
+  {
+    public const string AccruableBenefitAllowanceByStaffLevel = AccruableBenefitAllowanceByStaffLevelEntity._TableName;
+    public const string Benefit = BenefitEntity._TableName;
+    public const string Client = ClientEntity._TableName;
+    public const string Interaction = InteractionEntity._TableName;
+    public const string ObservedHoliday = ObservedHolidayEntity._TableName;
+    public const string ProjectTemplate = ProjectTemplateEntity._TableName;
+    public const string ProjectTemplateAssignment = ProjectTemplateAssignmentEntity._TableName;
+    public const string ScheduleItem = ScheduleItemEntity._TableName;
+    public const string ScheduleItemAssignment = ScheduleItemAssignmentEntity._TableName;
+    public const string Staff = StaffEntity._TableName;
+    public const string StaffLevel = StaffLevelEntity._TableName;
+    public const string TaskTemplate = TaskTemplateEntity._TableName;
+    public const string TaskTemplateAssignment = TaskTemplateAssignmentEntity._TableName;
+  }
+}
