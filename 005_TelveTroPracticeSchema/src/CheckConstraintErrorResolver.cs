@@ -71,7 +71,7 @@ namespace TelveTro.PracticeSchema
 		{
 			// A trailing "_KEY" is dropped so a key column maps to the same enum as its table
 			// name.
-			if (_enumMap.Value.TryGetValue(columnName.RemoveEnd("_KEY", StringComparison.Ordinal), out Type? enumValueType))
+			if (_enumMap.Value.TryGetValue(StringTools.RemoveEnd(columnName, "_KEY", StringComparison.Ordinal), out Type? enumValueType))
 			{
 				// Enum.Parse throws on text that is neither a member name nor a number, so a
 				// malformed value raises rather than falling back.
@@ -85,6 +85,6 @@ namespace TelveTro.PracticeSchema
 		/// Built once on first use; keys are lower-cased table names, so lookups must use
 		/// lower-case column names to match.
 		/// </summary>
-		private readonly Lazy<Dictionary<string, Type>> _enumMap = new(() => EnumerationUtils.GetDatabaseEnumTypes().ToDictionary(t => InvariantCulture.ToLower(t.TableNameForEnum())));
+		private readonly Lazy<Dictionary<string, Type>> _enumMap = new(() => EnumerationUtils.GetDatabaseEnumTypes().ToDictionary(t => InvariantCulture.ToLower(EnumerationExtensions.TableNameForEnum(t))));
 	}
 }

@@ -8,5 +8,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Time = 1,
         Expense = 2,
         Service = 3,
+        Amount = 4,
     }
 }

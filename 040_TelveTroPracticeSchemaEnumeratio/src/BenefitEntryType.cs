@@ -8,6 +8,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         ManualAdjustment = 1,
         CarryoverAdjustment = 2,
         Earned = 3,
-        Used = 4
+        Used = 4,
+        Lost = 5,
     }
 }

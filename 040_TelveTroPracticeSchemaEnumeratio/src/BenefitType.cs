@@ -6,6 +6,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum BenefitType
     {
         CompTime = 1,
-        Accruable = 2
+        Accruable = 2,
+        ProgramPlan = 3,
+        Sick = 4,
     }
 }

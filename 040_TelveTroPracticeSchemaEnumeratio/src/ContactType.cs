@@ -10,5 +10,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Standalone = 3,
         Office = 4,
         OrganizationMain = 5,
+        Firm = 6,
     }
 }

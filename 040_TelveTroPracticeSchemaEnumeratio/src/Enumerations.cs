@@ -661,6 +661,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         Reminder = 17,
         SequenceHead = 18,
         Staff = 19,
+        ProgramPlanScheduleItem = 20,
+        ProgramScheduleItem = 21,
+        WorkScheduleItem = 22,
     }
 
     public enum ScheduledBenefitStatus
@@ -669,6 +672,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Approved = 2,
         Denied = 3,
         NoLongerOffered = 4,
+        Completed = 5,
     }
 
     public enum ScheduledPhoneCallStatus
@@ -710,6 +714,17 @@ namespace TelveTro.PracticeSchema.Enumerations
         BillableRecoveredWIP = 8,
         Flat = 9,
         IncomeOnly = 10,
+        Activity = 11,
+        ActivityTime = 12,
+        AdvanceBilling = 13,
+        AdvancedBilling = 14,
+        Billing = 15,
+        Credit = 16,
+        Expense = 17,
+        ReimbursableExpense = 18,
+        Tax = 19,
+        TimeEntry = 20,
+        UnitAdjustment = 21,
     }
 
     /// <summary>
@@ -836,6 +851,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         System = 1010,
         ToBeScheduled = 1011,
         WrittenOff = 1012,
+        NotApplicable = 1013,
+        ProjectAdministration = 1014,
+        TimeExpenseEntry = 1015,
     }
 
     public enum UserPreferenceDefaultEntryDate

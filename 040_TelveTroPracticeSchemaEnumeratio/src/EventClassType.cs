@@ -30,5 +30,12 @@ namespace TelveTro.PracticeSchema.Enumerations
         InteractionPhoneMessage = 18,
         Quota_AR = 19,
         Quota_WIP = 20,
+        Complete = 21,
+        ScheduleItemAssigned = 22,
+        ScheduleItemCompleted = 23,
+        ScheduleItemNotCompleted = 24,
+        ScheduleItemNotStarted = 25,
+        ScheduleItemType = 26,
+        StaffBenefit = 27,
     }
 }

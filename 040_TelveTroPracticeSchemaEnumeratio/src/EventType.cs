@@ -28,5 +28,10 @@ namespace TelveTro.PracticeSchema.Enumerations
         IncomingContact = 20,
         ScheduleItemActivity = 21,
         ScheduledBenefit_Scheduled = 22,
+        CompleteSetEventType = 23,
+        StaffBenefitAdjusted = 24,
+        StaffBenefitAdjustedInjuryOrCompTimeEarned = 25,
+        StaffBenefitAdjustedInjuryOrCompTimeUsed = 26,
+        UpdateSetEventType = 27,
     }
 }

@@ -26,6 +26,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Completed = 16,
         Expired = 17,
         Canceled = 18,
-        AllFilesPurged = 19
+        AllFilesPurged = 19,
+        NotDefined = 20,
     }
 }

@@ -9,5 +9,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         NotStored = 2,
         CompressedDocumentData = 3,
         CompressedXml = 4,
+        NvarcharMax = 5,
+        VarbinaryMax = 6,
     }
 }

@@ -35,5 +35,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         RemainingWIPAdjustment = 26,
         RetainerDisbursement = 27,
         WIPAdjustment = 28,
+        InvoiceRelief = 29,
+        StandaloneRelief = 30,
     }
 }

@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		/// </summary>
 		public override DataSet Get(DbTransaction transaction, string primaryTable, RelatedTableInfo[] relatedTables, FilterConfigurationDataSet filterCriteria, int filterId, NameValuePair[] keys)
 		{
-			if (string.IsNullOrEmpty(primaryTable) || primaryTable != BillingSummaryPortletEntity.TableName)
+			if (string.IsNullOrEmpty(primaryTable) || primaryTable != BillingSummaryPortletEntity._TableName)
 			{
 				throw new ArgumentException("Primary table must be Billing_Summary_Portlet");
 			}
@@ -131,7 +131,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			QueryReference query = new QueryReference(
 				ReplaceDatePlaceholders(_queryBase, lowerDate, upperDate).Replace(_whereClausePalceholder, " "));
 
-			return DataService.QueryTables(new[] { BillingSummaryPortletEntity.TableName }, new Expression[] { query });
+			return DataService.QueryTables(new[] { BillingSummaryPortletEntity._TableName }, new Expression[] { query });
 		}
 
 		private DataSet GetByClientKey(DateTime lowerDate, DateTime upperDate, int clientKey)
@@ -143,7 +143,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 			QueryReference query = new QueryReference(queryString);
 
-			return DataService.QueryTables(new[] { BillingSummaryPortletEntity.TableName }, new Expression[] { query });
+			return DataService.QueryTables(new[] { BillingSummaryPortletEntity._TableName }, new Expression[] { query });
 		}
 
 		private DataSet GetByClientFamily(DateTime lowerDate, DateTime upperDate, int clientKey)
@@ -154,7 +154,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 			QueryReference query = new QueryReference(where);
 
-			return DataService.QueryTables(new[] { BillingSummaryPortletEntity.TableName }, new Expression[] { query });
+			return DataService.QueryTables(new[] { BillingSummaryPortletEntity._TableName }, new Expression[] { query });
 		}
 
 		private DataSet GetByFilter(DateTime lowerDate, DateTime upperDate, FilterConfigurationDataSet filterCriteria, int filterId)
@@ -167,7 +167,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 			QueryReference query = new QueryReference(queryString);
 
-			return DataService.QueryTables(new[] { BillingSummaryPortletEntity.TableName }, new Expression[] { query });
+			return DataService.QueryTables(new[] { BillingSummaryPortletEntity._TableName }, new Expression[] { query });
 		}
 
 		/// <summary>

@@ -73,8 +73,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 				if (newClientClass != originalClientClass)
 				{
-					if (newClientClass == ClientClass.Lead
-						|| originalClientClass == ClientClass.Lead)
+					if (newClientClass == ClientClass.Prospect
+						|| originalClientClass == ClientClass.Prospect)
 					{
 						if (TableModule.InUse(clientKey, new[] { "Sheet_Entry" }))
 						{
@@ -120,7 +120,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 								ValidateReferredByColumn(row, row.Table.Columns[Fields.ReferredByContactKey.Name]);
 								break;
 							case ReferralType.ReferralSource:
-								ValidateReferredByColumn(row, row.Table.Columns[Fields.ReferredByReferralReferalSourceKey.Name]);
+								ValidateReferredByColumn(row, row.Table.Columns[Fields.ReferredByReferralSourceKey.Name]);
 								break;
 							case ReferralType.Staff:
 								ValidateReferredByColumn(row, row.Table.Columns[Fields.ReferredByStaffKey.Name]);
@@ -148,8 +148,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				if (row[Fields.InvoiceReportDefinitionKey.Name] != DBNull.Value)
 				{
 					// Get the report definition specified in the default invoice column
-					DataSet invoiceReportDataSet = DataService.Get(ReportDefinitionEntity.TableName, null, NameValuePair.Build(Fields.ReportDefinitionKey.Name, row[Fields.InvoiceReportDefinitionKey.Name]));
-					DataTable invoiceReportDefTable = invoiceReportDataSet.Tables[ReportDefinitionEntity.TableName];
+					DataSet invoiceReportDataSet = DataService.Get(ReportDefinitionEntity._TableName, null, NameValuePair.Build(Fields.ReportDefinitionKey.Name, row[Fields.InvoiceReportDefinitionKey.Name]));
+					DataTable invoiceReportDefTable = invoiceReportDataSet.Tables[ReportDefinitionEntity._TableName];
 
 					// Make sure report selected wasn't deleted in another client.  Flag an error if it doesn't exist.
 					if (invoiceReportDefTable.Rows.Count == 0)
@@ -165,8 +165,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				if (row[Fields.StatementReportDefinitionKey.Name] != DBNull.Value)
 				{
 					// Get the report definition specified in the default statement column
-					DataSet stmtReportDataSet = DataService.Get(ReportDefinitionEntity.TableName, null, NameValuePair.Build(Fields.ReportDefinitionKey.Name, row[Fields.StatementReportDefinitionKey.Name]));
-					DataTable stmtReportDefTable = stmtReportDataSet.Tables[ReportDefinitionEntity.TableName];
+					DataSet stmtReportDataSet = DataService.Get(ReportDefinitionEntity._TableName, null, NameValuePair.Build(Fields.ReportDefinitionKey.Name, row[Fields.StatementReportDefinitionKey.Name]));
+					DataTable stmtReportDefTable = stmtReportDataSet.Tables[ReportDefinitionEntity._TableName];
 
 					// Make sure report selected wasn't deleted in another client.  Flag an error if it doesn't exist.
 					if (stmtReportDefTable.Rows.Count == 0)

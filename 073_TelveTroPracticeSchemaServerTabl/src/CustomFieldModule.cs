@@ -37,7 +37,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 }
 
                 // Date fields always get length 25; every other type has its scale forced to 0.
-                if (row.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey) == CustomFieldType.DateTime)
+                if (row.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey) == CustomFieldType.Date)
                 {
                     row.SetField(CustomFieldEntity.Length, 25);
                 }

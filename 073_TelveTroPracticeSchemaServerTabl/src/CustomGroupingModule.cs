@@ -5,14 +5,10 @@ using TelveTro.Common;
 using TelveTro.Common.DataAccess;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.Security;
 using JetBrains.Annotations;
-using TelveTro.Common.Messaging;
-using TelveTro.Common.Utility;
 
 using TelveTro.PracticeSchema.Enumerations;
 using reportVariables = TelveTro.PracticeSchema.Reports.Variables;
-using Security = TelveTro.PracticeSchema.Server.Security;
 
 namespace TelveTro.PracticeSchema.Server.TableModules
 {

@@ -1,7 +1,6 @@
 using System.Data;
 
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.Security;
 using TelveTro.Common.DataAccess.Server;
 using JetBrains.Annotations;
 

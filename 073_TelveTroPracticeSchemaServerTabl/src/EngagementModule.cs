@@ -5,7 +5,6 @@ using TelveTro.Common.DataAccess;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common;
 using JetBrains.Annotations;
-using TelveTro.Common.Utility;
 
 using TelveTro.PracticeSchema.Enumerations;
 using reportVariables = TelveTro.PracticeSchema.Reports.Variables;

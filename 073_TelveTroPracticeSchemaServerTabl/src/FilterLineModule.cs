@@ -2,9 +2,10 @@ using System.Collections;
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataAccess.Server;
-using TelveTro.Common.Messaging;
 using TelveTro.PracticeSchema.Enumerations;
 using JetBrains.Annotations;
+using FilterEntity = TelveTro.Common.Schema.FilterEntity;
+using FilterLineEntity = TelveTro.Common.Schema.FilterLineEntity;
 
 namespace TelveTro.PracticeSchema.Server.TableModules
 {
@@ -46,7 +47,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 					object filterKey = row[FilterLineEntity.FilterKey];
 					if (!existingFilterKeys.ContainsKey(filterKey))
 					{
-						DataTable filter = Table.DataSet.Tables[FilterEntity.TableName];
+						DataTable filter = Table.DataSet.Tables[FilterEntity._TableName];
 						// The parent must be present in the Filter table of the same data set; a
 						// line whose filter is absent from that set is flagged even if the filter
 						// exists in the database.

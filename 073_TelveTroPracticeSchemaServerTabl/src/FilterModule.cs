@@ -3,20 +3,18 @@ using System.Data;
 using System.Globalization;
 
 using TelveTro.Common;
-using TelveTro.Common.Configuration;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataAccess;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataAccess.SqlServer;
-using TelveTro.Common.DataService.Security;
-using TelveTro.Common.Messaging;
-using TelveTro.Common.Utility;
 using JetBrains.Annotations;
 
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports.Variables;
+using FilterEntity = TelveTro.Common.Schema.FilterEntity;
+using FilterLineEntity = TelveTro.Common.Schema.FilterLineEntity;
+using FilterSelectEntity = TelveTro.Common.Schema.FilterSelectEntity;
 
-using Security = TelveTro.PracticeSchema.Server.Security;
 
 
 namespace TelveTro.PracticeSchema.Server.TableModules
@@ -64,9 +62,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			object[] keys = new object[] { FilterEntity.FilterTypeKey, row[FilterEntity.FilterTypeKey], FilterEntity.Description, row[FilterEntity.Description] };
 			// Reads from the database within the current transaction every row that has the same
 			// filter type and description as this row.
-			DataSet dset = ((SqlDataAccessProvider)Gateway).Get(Context.CurrentTransaction, FilterEntity.TableName, (RelatedTableInfo[])null, NameValuePair.Build(keys));
+			DataSet dset = ((SqlDataAccessProvider)Gateway).Get(Context.CurrentTransaction, FilterEntity._TableName, (RelatedTableInfo[])null, NameValuePair.Build(keys));
 
-			DataTable filterTable = dset.Tables[FilterEntity.TableName];
+			DataTable filterTable = dset.Tables[FilterEntity._TableName];
 
 			if (filterTable == null)
 				return true;
@@ -130,7 +128,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		private void ValidateFilterIsNotSubfilter(DataRow filterRow)
 		{
 			TableReference filterLine = new TableReference("Filter_Line");
-			FieldReference subfilterKeyField = new FieldReference(FilterLineEntity.SubfilterKey);
+			FieldReference subfilterKeyField = new FieldReference(FilterLineEntity.SubfilterFilterKey);
 			FieldReference filterKeyField = new FieldReference(FilterLineEntity.FilterKey);
 			// Read from the Original version because the current values of a deleted row cannot be
 			// read.
@@ -181,7 +179,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			if (filterRow == null) throw new ArgumentNullException(nameof(filterRow));
 
 			object filterKey = filterRow[FilterEntity.FilterKey];
-			DataTable lines = Table.DataSet.Tables[FilterLineEntity.TableName];
+			DataTable lines = Table.DataSet.Tables[FilterLineEntity._TableName];
 
 			if (lines == null
 			|| filterKey == null)
@@ -209,7 +207,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			foreach (DataRow lineRow in lineRows)
 			{
 				object rangeTypeKey = lineRow[FilterLineEntity.FilterRangeTypeKey];
-				object subfilterKey = lineRow[FilterLineEntity.SubfilterKey];
+				object subfilterKey = lineRow[FilterLineEntity.SubfilterFilterKey];
 				string fromValue = lineRow[FilterLineEntity.FromValue] as string;
 				string toValue = lineRow[FilterLineEntity.ToValue] as string;
 
@@ -226,10 +224,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 						switch (filterMethod)
 						{
-							case FilterMethod.Blank:
-							case FilterMethod.NotBlank:
-							case FilterMethod.ExpressionOnly:
-							case FilterMethod.Close:
+							case FilterMethod.IsBlank:
+							case FilterMethod.IsNotBlank:
 								// These methods take no range values, so setting the flag skips
 								// the from/to range checks below.
 								needsFromValue = true;
@@ -240,13 +236,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						// This validates that certain operators have only from and not to values.
 						switch (filterMethod)
 						{
-							case FilterMethod.LessThanOrEqualTo:
+							case FilterMethod.LessThanEquals:
 							case FilterMethod.LessThan:
-							case FilterMethod.EqualTo:
-							case FilterMethod.GreaterThanOrEqualTo:
+							case FilterMethod.Is:
+							case FilterMethod.GreaterThanEquals:
 							case FilterMethod.GreaterThan:
-							case FilterMethod.NotEqualTo:
-							case FilterMethod.Unknown:
+							case FilterMethod.IsNot:
 								// Comparison operators need a from value; when one is set, the
 								// range checks below are skipped.
 								if (!string.IsNullOrEmpty(fromValue))

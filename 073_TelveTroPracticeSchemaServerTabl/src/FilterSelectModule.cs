@@ -6,6 +6,9 @@ using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataAccess;
 using TelveTro.Common.DataAccess.Server;
+using FilterEntity = TelveTro.Common.Schema.FilterEntity;
+using FilterLineEntity = TelveTro.Common.Schema.FilterLineEntity;
+using FilterSelectEntity = TelveTro.Common.Schema.FilterSelectEntity;
 
 namespace TelveTro.PracticeSchema.Server.TableModules
 {
@@ -44,7 +47,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 					object lineKey = row[FilterSelectEntity.FilterLineKey];
 					if (!filterLineKey.ContainsKey(lineKey))
 					{
-						DataTable line = Table.DataSet.Tables[FilterLineEntity.TableName];
+						DataTable line = Table.DataSet.Tables[FilterLineEntity._TableName];
 						DataRow lineRow = line.Rows.Find(lineKey);
 						if (null == lineRow)
 						{
@@ -59,7 +62,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						object fltKey = lineRow[FilterLineEntity.FilterKey];
 						if (!filterKey.ContainsKey(fltKey))
 						{
-							DataTable filter = Table.DataSet.Tables[FilterEntity.TableName];
+							DataTable filter = Table.DataSet.Tables[FilterEntity._TableName];
 							DataRow filterRow = filter.Rows.Find(fltKey);
 							if (null == filterRow)
 							{

@@ -8,18 +8,12 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.DataAccess;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataAccess.SqlServer;
-using TelveTro.Common.DataService.Security;
-using TelveTro.Common.DataService.Security.Server;
 using TelveTro.Common.License;
-using TelveTro.Common.Messaging;
 using TelveTro.Common.Security;
-using TelveTro.Common.Security.Principals;
 using TelveTro.Common.TypedDataSets;
-using TelveTro.Common.Utility;
 
 using TelveTro.PracticeSchema.Enumerations;
 using reportVariables = TelveTro.PracticeSchema.Reports.Variables;
-using Security = TelveTro.PracticeSchema.Server.Security;
 
 namespace TelveTro.PracticeSchema.Server.TableModules
 {
@@ -159,7 +153,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		private DataSet GetAll()
 		{
 			QueryReference byFilter = new QueryReference(_queryBase.Replace(_whereClausePalceholder, " "));
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity.TableName }, new Expression[] { byFilter });
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
 			return result;
 		}
 
@@ -168,7 +162,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			// The key is formatted with the invariant culture so the SQL holds plain digits.
 			string whereAndQuery = _queryBase.Replace(_whereClausePalceholder, " where client_KEY = {0} ".Format(clientKey.ToString(CultureInfo.InvariantCulture)));
 			QueryReference byFilter = new QueryReference(whereAndQuery);
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity.TableName }, new Expression[] { byFilter });
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
 			return result;
 		}
 
@@ -176,7 +170,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		{
 			string whereAndQuery = _queryBase.Replace(_whereClausePalceholder, " where principal__client_KEY = {0} ".Format(clientKey.ToString(CultureInfo.InvariantCulture)));
 			QueryReference byFilter = new QueryReference(whereAndQuery);
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity.TableName }, new Expression[] { byFilter });
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
 			return result;
 		}
 
@@ -188,7 +182,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			string whereAndQuery = _queryBase.Replace(_whereClausePalceholder, " where client_KEY in ({0}) ".Format(adHockQuery));
 
 			QueryReference byFilter = new QueryReference(whereAndQuery);
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity.TableName }, new Expression[] { byFilter });
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
 			return result;
 		}
 	}

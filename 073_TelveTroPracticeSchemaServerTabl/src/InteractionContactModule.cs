@@ -27,7 +27,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			{
 				var dataService = Context.DataService;
 				var language = dataService.LanguageProvider.Language;
-				row.RowError = ServerStrings.InteractionContactModule_UpdateError(language).Format(dataService.GetCaption(Table.TableName));
+				row.RowError = TelveTro.Common.StringFormatter.Format(ServerStrings.InteractionContactModule_UpdateError(language), dataService.GetCaption(Table.TableName));
 				return false;
 			}
 			return isValid;

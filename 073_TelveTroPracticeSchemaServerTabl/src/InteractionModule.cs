@@ -73,15 +73,15 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 					if (_addedPhoneMessageInteractionKeys.Contains(interactionKey))
 					{
 						// Any watcher "tagged" for notification of new or modified phone messages?
-						var monitoredEvents = MonitoredEvent.GetMonitoredEventRows(Context.MonitoredEvents, EventType.Communication, EventClassType.Interaction);
+						var monitoredEvents = MonitoredEvent.GetMonitoredEventRows(Context.MonitoredEvents, EventType.IncomingContact, EventClassType.Interaction);
 						foreach (var monitoredEvent in monitoredEvents)
 						{
 							// Only report on added or taken messages.
 							switch (addedInteraction.Field<InteractionSubtype>(InteractionEntity.InteractionSubtypeKey))
 							{
-								case InteractionSubtype.Message:
-								case InteractionSubtype.PhoneMessage:
-								case InteractionSubtype.PhoneTicket:
+								case InteractionSubtype.PleaseCallBackPhoneMessage:
+								case InteractionSubtype.WillCallBackPhoneMessage:
+								case InteractionSubtype.ReturnedYourCallPhoneMessage:
 									var monitoredEventKey = (int)monitoredEvent[MonitoredEventEntity.MonitoredEventKey];
 									// The key is removed on the first matching monitored event,
 									// but the loop over monitored events goes on for this row. So
@@ -89,7 +89,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 									_addedPhoneMessageInteractionKeys.Remove(interactionKey);
 
 									var contactKeyExpr = Entities.InteractionContact
-										.Restrict(Fields.InteractionAssociationKey == InteractionAssociation.Caller & Fields.InteractionKey == interactionKey)
+										.Restrict(Fields.InteractionAssociationKey == InteractionAssociation.Originator & Fields.InteractionKey == interactionKey)
 										.Join(Entities.Client.DropAllBut(Fields.ContactKey, Fields.ClientKey), Fields.ContactKey)
 										.DropAllBut(Fields.ClientKey); // does this message have a client?
 
@@ -187,9 +187,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		{
 			switch (interactionDataRow.Field<InteractionSubtype>(InteractionEntity.InteractionSubtypeKey))
 			{
-				case InteractionSubtype.Message:
-				case InteractionSubtype.PhoneMessage:
-				case InteractionSubtype.PhoneTicket:
+				case InteractionSubtype.PleaseCallBackPhoneMessage:
+				case InteractionSubtype.WillCallBackPhoneMessage:
+				case InteractionSubtype.ReturnedYourCallPhoneMessage:
 					// Only message-like subtypes are flagged for notification, but every added row
 					// is queued.
 					_addedPhoneMessageInteractionKeys.Add((int)interactionDataRow[InteractionEntity.InteractionKey]);
@@ -221,7 +221,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		{
 			var query = Entities.InteractionContact // Look at interaction contacts
 				.Join(Entities.Contact, Fields.ContactKey) // And the associated contacts for this interaction
-				.Restrict(Fields.InteractionAssociationKey.In(InteractionAssociation.Caller, InteractionAssociation.CalledParty) & Fields.InteractionKey == interactionKey)
+				.Restrict(Fields.InteractionAssociationKey.In(InteractionAssociation.Originator, InteractionAssociation.Recipient) & Fields.InteractionKey == interactionKey)
 				.DropAllBut(Fields.InteractionAssociationKey, Fields.Description);
 
 			string callerPhoneNumber = string.Empty;
@@ -230,12 +230,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			foreach (DataRow row in result.Rows)
 			{
 				var association = row.Field<InteractionAssociation>(InteractionContactEntity.InteractionAssociationKey);
-				if (association == InteractionAssociation.Caller)
+				if (association == InteractionAssociation.Originator)
 				{
 					callerPhoneNumber = (string)row["description"];
 				}
 
-				if (association == InteractionAssociation.CalledParty)
+				if (association == InteractionAssociation.Recipient)
 				{
 					calleePhoneNumber = (string)row["description"];
 				}

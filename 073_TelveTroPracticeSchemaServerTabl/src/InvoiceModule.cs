@@ -307,7 +307,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                     totalNegative += invoicedAmount;
                 }
                 
-                if (sheetEntryType == SheetEntryType.ProgressBill)
+                if (sheetEntryType == SheetEntryType.ProgressBilling)
                 {
                     if (invoicedAmount > 0)
                     {
@@ -336,7 +336,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
                 if (activityClass.HasValue && activityClass == ActivityClass.Billable)
                 {
-                    if (sheetEntryType == SheetEntryType.ProgressBill)
+                    if (sheetEntryType == SheetEntryType.ProgressBilling)
                     {
                         totalProgressAmount += billingAmount;
                     }
@@ -410,7 +410,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
                 var billingDecisionAmount = (decimal) row[BillingDecisionTaxingAuthorityEntity.Amount];
 
-                if ((int)taxingAuthorityRow[0][TaxingAuthorityEntity.TaxingAuthorityTypeKey] == (int)TaxingAuthorityType.SalesTax)
+                if ((int)taxingAuthorityRow[0][TaxingAuthorityEntity.TaxingAuthorityTypeKey] == (int)TaxingAuthorityType.Sales)
                 {
                     salesTax += billingDecisionAmount;
                 }
@@ -601,8 +601,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 throw new ArgumentNullException("invoiceRow");
 
             EntityTableCompareStates entityTableCompare = EntityTools.EntityTableCompare(invoiceRow.Table, InvoiceEntity.Instance);
-            if (((entityTableCompare & EntityTableCompareStates.Identical)
-                 != EntityTableCompareStates.Identical) 
+            if (((entityTableCompare & EntityTableCompareStates.HasAllEntityColumns)
+                 != EntityTableCompareStates.HasAllEntityColumns) 
                  && (invoiceRow.Table.DataSet.Tables.Contains("Sheets_Invoice_Detail_Billing_View") == false))
             {
                 throw new ArgumentException("DataRow must be an Invoice Data Row.", "invoiceRow");
@@ -692,7 +692,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 {
                     var ledgerEntrySubtype = (LedgerEntrySubtype)invoiceRow["ledger_entry_subtype_KEY"];
 
-                    var billingDecisionValuesCheck = !invoiceRow.IsNull(InvoiceEntity.GarrirelProformaLedgerEntryKeyColumnDescriptor) // validate billing decisions only if proforma ledgerkey is empty
+                    var billingDecisionValuesCheck = !invoiceRow.IsNull(InvoiceEntity.DigitaProformaLedgerEntryKeyColumnDescriptor) // validate billing decisions only if proforma ledgerkey is empty
                         || ValidateBillingDecisionAmounts(billingDecisionRow, sheetEntryRow, sheetEntryDetailBillingViewRow, isImportInProgress, ledgerEntrySubtype);
 
                     if (billingDecisionValuesCheck)
@@ -769,7 +769,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             }
 
             var sheetEntryType = (SheetEntryType) (int)sheetEntryRow["sheet_entry_type_KEY"];
-            var isProgress = sheetEntryType == SheetEntryType.ProgressBill;
+            var isProgress = sheetEntryType == SheetEntryType.ProgressBilling;
 
             if (isProgress)
             {

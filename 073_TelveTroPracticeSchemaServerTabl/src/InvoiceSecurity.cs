@@ -3,8 +3,8 @@ using System.Data;
 using System.Linq;
 using TelveTro.Common;
 using TelveTro.Common.Security;
-using TelveTro.PracticeSchema.BackOffice.Enumerations;
 using TelveTro.Common.DataService;
+using TelveTro.PracticeSchema.TableModules;
 
 namespace TelveTro.PracticeSchema.Server.TableModules
 {

@@ -3,7 +3,6 @@ using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataAccess;
 using TelveTro.Common.DataAccess.Server;
-using TelveTro.PracticeSchema.BackOffice.Enumerations;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 
@@ -49,7 +48,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 			if (row.RowState == DataRowState.Deleted)
 			{
-				var type = row.GetMostRecentValue<LedgerEntryType>(LedgerEntryEntity.LedgerEntryType);
+				var type = row.GetMostRecentValue<LedgerEntryType>(LedgerEntryEntity.LedgerEntryTypeKey);
 				if (type == LedgerEntryType.Charge)
 				{
 					row.RowError = ServerStrings.LedgerEntryModule_DeleteServiceChargesWithHistoricalDataError(Context.DataService.LanguageProvider.Language).Format("<ServiceCharges>");
@@ -70,7 +69,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				return !row.HasErrors;
 			}
 
-			var type = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryType];
+			var type = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryTypeKey];
 
 			// Invoices cannot be inserted through this module.
 			if (row.RowState == DataRowState.Added && type == LedgerEntryType.Invoice)
@@ -80,16 +79,16 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			}
 			
 			object submittedStatusKey = row[(string) LedgerEntryEntity.SubmittalStatusKey];
-			bool approved = IntegerFieldWasSet(row, (string) LedgerEntryEntity.ApprovedByStaffKey);
-			bool posted = IntegerFieldWasSet(row, (string) LedgerEntryEntity.PostedByStaffKey);
+			bool approved = IntegerFieldWasSet(row, (string) LedgerEntryEntity.ApprovedStaffKey);
+			bool posted = IntegerFieldWasSet(row, (string) LedgerEntryEntity.PostedStaffKey);
 
 			// Approving or posting is refused unless the submittal status is Approved.
 			if (submittedStatusKey != DBNull.Value)
 			{
-				if ((int)submittedStatusKey != (int)SubmittalStatus.Approved && (posted || approved))
+				if ((int)submittedStatusKey != (int)SubmittalStatus.Accepted && (posted || approved))
 				{
 					string message;
-					var postedLedgerEntryType = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryType];
+					var postedLedgerEntryType = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryTypeKey];
 					var culture = DataService.LanguageProvider.Language;
 					if (posted)
 					{
@@ -110,7 +109,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		public override bool SecurityValidation(DataRow row)
 		{
 			// Types not listed below pass security validation with no checks.
-			var type = (LedgerEntryType)row.GetMostRecentValue(LedgerEntryEntity.LedgerEntryType);
+			var type = (LedgerEntryType)row.GetMostRecentValue(LedgerEntryEntity.LedgerEntryTypeKey);
 
 			switch (type)
 			{
@@ -172,10 +171,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		{
 			if (row.RowState == DataRowState.Modified)
 			{
-				var type = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryType];
+				var type = (LedgerEntryType)row[LedgerEntryEntity.LedgerEntryTypeKey];
 				if (type != LedgerEntryType.Invoice && Context.FirmSettings.RequireReceiptApproval)
 				{
-					var isApproved = !row.IsNull(LedgerEntryEntity.ApprovedByStaffKey);
+					var isApproved = !row.IsNull(LedgerEntryEntity.ApprovedStaffKey);
 					if (isApproved)
 					{
 						// we're interested in only those that have been modified, so we can still allow other modifications to happen.
@@ -183,10 +182,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						{
 							if (column.ColumnName != LedgerEntryEntity.ApprovedDate &&
 								column.ColumnName != LedgerEntryEntity.PostedDate &&
-								column.ColumnName != LedgerEntryEntity.ApprovedByStaffKey &&
-								column.ColumnName != LedgerEntryEntity.PostedByStaffKey &&
+								column.ColumnName != LedgerEntryEntity.ApprovedStaffKey &&
+								column.ColumnName != LedgerEntryEntity.PostedStaffKey &&
 								column.ColumnName != "row_version" &&
-								!column.HasMergeRights() &&
+								!MergeSecurity.HasMergeRights(column) &&
 								row.IsModified(column.ColumnName))
 							{
 								row.SetColumnError(column, ServerStrings.LedgerEntryModule_ModifyApprovedValueError(DataService.LanguageProvider.Language));

@@ -7,7 +7,6 @@ using TelveTro.Common.Dates;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using System.Linq;
-using TelveTro.PracticeSchema.Calendar;
 
 
 namespace TelveTro.PracticeSchema.Server.TableModules
@@ -85,8 +84,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			// If the event class property type isn't Target Start or Target Complete,
 			// monitoring has already been completed.
 			bool monitoringAlreadyCompleted = 
-				!monitoredProperties.ContainsKey(EventClassPropertyType.TargetStartEventClassPropertyType)
-				&& !monitoredProperties.ContainsKey(EventClassPropertyType.TargetCompleteEventClassPropertyType);
+				!monitoredProperties.ContainsKey(EventClassPropertyType.TargetStartDate)
+				&& !monitoredProperties.ContainsKey(EventClassPropertyType.TargetCompleteDate);
 
 			// Only rows in the ModifiedCurrent state are examined, so inserted and deleted
 			// schedule items never raise a date-changed event.
@@ -132,8 +131,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 						// Any property type other than Target Start falls back to the target
 						// complete date column.
-						DataColumnDescriptor columnDescriptor = eventClassPropertyTypeKey == EventClassPropertyType.TargetStartEventClassPropertyType ? ScheduleItemEntity.TargetStartDateUtc : ScheduleItemEntity.TargetCompleteDateUtc;
-						string resourceKey = eventClassPropertyTypeKey == EventClassPropertyType.TargetStartEventClassPropertyType ? "ReminderGeneratorCronTask_Schedule_Item_TargetStartColumnName" : "ReminderGeneratorCronTask_Schedule_Item_TargetCompleteColumnName";
+						DataColumnDescriptor columnDescriptor = eventClassPropertyTypeKey == EventClassPropertyType.TargetStartDate ? ScheduleItemEntity.TargetStartDateUtc : ScheduleItemEntity.TargetCompleteDateUtc;
+						string resourceKey = eventClassPropertyTypeKey == EventClassPropertyType.TargetStartDate ? "ReminderGeneratorCronTask_Schedule_Item_TargetStartColumnName" : "ReminderGeneratorCronTask_Schedule_Item_TargetCompleteColumnName";
 
 						var monitoredDataColumnNameResolver = new PracticeSchemaStringsTextResolver() { ResourceName = resourceKey };
 

@@ -71,7 +71,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
         /// </summary>
         public override bool ValidateDataRow(DataRow row)
         {
-            var eventsDefined = MonitoredEvent.GetMonitoredEventRows(Context.MonitoredEvents, EventType.ProjectExtended, EventClassType.Project);
+            var eventsDefined = MonitoredEvent.GetMonitoredEventRows(Context.MonitoredEvents, EventType.Extended, EventClassType.Project);
             if ((eventsDefined != null) && (eventsDefined.Length > 0))
             {
                 var changedProjects = (string) ProjectEntity.ProjectKey + " > 0";
@@ -127,7 +127,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
         private void HandleProjectExtensionNotification()
         {
-            var eventsDefined = MonitoredEvent.GetMonitoredEventRows(Context.MonitoredEvents, EventType.ProjectExtended, EventClassType.Project);
+            var eventsDefined = MonitoredEvent.GetMonitoredEventRows(Context.MonitoredEvents, EventType.Extended, EventClassType.Project);
 
             if ((eventsDefined == null) || (eventsDefined.Length == 0))
             {
@@ -227,7 +227,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 // Only RecordedEvent definitions for projects whose property is one of
                 // MonitoredProperties are used; others would fail the dictionary lookup below.
                 var eventsDefined = from dataRow in DataSetToolsInPractice.RowsOfTable(Context.MonitoredEvents, "Monitored_Event")
-                                    where (dataRow.Field<EventType>(MonitoredEventEntity.EventTypeKey) == EventType.RecordedEvent)
+                                    where (dataRow.Field<EventType>(MonitoredEventEntity.EventTypeKey) == EventType.PropertyChanged)
                                           && (dataRow.Field<EventClassType>(MonitoredEventEntity.EventClassTypeKey) == EventClassType.Project)
                                           && MonitoredProperties.ContainsKey(dataRow.Field<EventClassPropertyType>(MonitoredEventEntity.EventClassPropertyTypeKey))
                                     select dataRow;
@@ -259,8 +259,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             {
                 var properties = new Dictionary<EventClassPropertyType, DataColumnDescriptor>
                 {
-                    {EventClassPropertyType.ProjectCurrentDueDate, ProjectEntity.CurrentDueDate},
-                    {EventClassPropertyType.ProjectReceivedDate, ProjectEntity.ReceivedDate}
+                    {EventClassPropertyType.DueDate, ProjectEntity.CurrentDueDate},
+                    {EventClassPropertyType.ReceivedDate, ProjectEntity.ReceivedDate}
                 };
                 return properties;
             }

@@ -10,7 +10,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
         /// <summary>
         /// Server table module binding ProjectTemplateEntity; all validation comes from the base.
         /// </summary>
-        public ProjectTemplateEntityModule([NotNull] DataSet data, ServerTableModuleContext context) : base(new ProjectTemplateEntity(data, context.DataService), context)
+        public ProjectTemplateEntityModule([NotNull] DataSet data, ServerTableModuleContext context) : base(new TelveTro.PracticeSchema.TableModules.ProjectTemplateEntity(data, context.DataService), context)
         {
         }
     }

@@ -148,7 +148,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				}
 				else
 				{
-					result = Gateway.Get(Context.CurrentTransaction, ReportDefinitionEntity.TableName, null,
+					result = Gateway.Get(Context.CurrentTransaction, ReportDefinitionEntity._TableName, null,
 										 NameValuePair.Build(StaffSecurityGroupEntity.StaffKey,
 															 DataService.Authorization.StaffKey));
 					LoadSubReports(result);
@@ -191,8 +191,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			get
 			{
 				const int systemConfigurationGuid = 24;
-				var securityGroupData = DataService.Get(StaffSecurityGroupEntity.TableName, null, NameValuePair.Build(StaffSecurityGroupEntity.SecurityGroupKey, systemConfigurationGuid));
-				foreach (DataRow row in securityGroupData.Tables[StaffSecurityGroupEntity.TableName].Rows)
+				var securityGroupData = DataService.Get(StaffSecurityGroupEntity._TableName, null, NameValuePair.Build(StaffSecurityGroupEntity.SecurityGroupKey, systemConfigurationGuid));
+				foreach (DataRow row in securityGroupData.Tables[StaffSecurityGroupEntity._TableName].Rows)
 				{
 					if ((int)row[StaffSecurityGroupEntity.StaffKey] == DataService.Authorization.StaffKey)
 					{
@@ -205,7 +205,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		
 		private void LoadSubReports(DataSet reportDefinitionData)
 		{
-			var rdRows = reportDefinitionData.Tables[ReportDefinitionEntity.TableName].Rows;
+			var rdRows = reportDefinitionData.Tables[ReportDefinitionEntity._TableName].Rows;
 			for (int i = rdRows.Count - 1; i >= 0; i--)
 			{
 				reportDefinitionData.Merge(LoadSubReports(rdRows[i]));
@@ -215,9 +215,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		private DataSet LoadSubReports(DataRow parentReportDefinition)
 		{
 			var subReportDefinition =
-				Gateway.Get(Context.CurrentTransaction, ReportDefinitionEntity.TableName, null,
+				Gateway.Get(Context.CurrentTransaction, ReportDefinitionEntity._TableName, null,
 					NameValuePair.Build(ReportDefinitionEntity.ParentReportDefinitionKey, parentReportDefinition[ReportDefinitionEntity.ReportDefinitionKey]));
-			var srRows = subReportDefinition.Tables[ReportDefinitionEntity.TableName].Rows;
+			var srRows = subReportDefinition.Tables[ReportDefinitionEntity._TableName].Rows;
 			for (int i = srRows.Count - 1; i >= 0; i--)
 			{
 				subReportDefinition.Merge(LoadSubReports(srRows[i]));

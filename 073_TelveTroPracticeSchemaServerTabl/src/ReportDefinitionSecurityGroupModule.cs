@@ -27,10 +27,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 if (_securityGroupSecurity == null)
                 {
                     _securityGroupSecurity = new BasicSecurity(DataService,
-                                                               Common.Security.Privileges.CSP_Setup_Security,
-                                                               Common.Security.Privileges.CSP_Setup_Security,
-                                                               Common.Security.Privileges.CSP_Setup_Security,
-                                                               Common.Security.Privileges.CSP_Setup_Security);
+                                                               Privileges.CSP_Setup_Security,
+                                                               Privileges.CSP_Setup_Security,
+                                                               Privileges.CSP_Setup_Security,
+                                                               Privileges.CSP_Setup_Security);
                 }
 
                 return _securityGroupSecurity;
@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
         public override bool SecurityValidation(DataRow row)
         {
-			if (row.RowState == DataRowState.Added && DataService.Authorization.Privileges.HasRole(Common.Security.Privileges.CSP_Setup_CustFormat))
+			if (row.RowState == DataRowState.Added && DataService.Authorization.Privileges.HasRole(Privileges.CSP_Setup_CustFormat))
             {
                 return true;
             }

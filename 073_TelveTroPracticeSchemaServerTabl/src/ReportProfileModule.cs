@@ -27,8 +27,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             {
                 var staffKeyFilter = (row[ReportProfileEntity.StaffKey] == DBNull.Value) ? 
                     "IS NULL" : string.Format(new DataSetExpressionFormatter(), "= {0}", row[ReportProfileEntity.StaffKey]);
-                var reportProfileData = DataService.Get(ReportProfileEntity.TableName);
-                var checkView = TelveTro.Common.DataSetTools.GetDataView(reportProfileData.Tables[ReportProfileEntity.TableName], 
+                var reportProfileData = DataService.Get(ReportProfileEntity._TableName);
+                var checkView = TelveTro.Common.DataSetTools.GetDataView(reportProfileData.Tables[ReportProfileEntity._TableName], 
                     string.Format(new DataSetExpressionFormatter(), "{0:@} {1:@} AND {2:@} = {3} AND {4:@} <> {5}",
                     ReportProfileEntity.StaffKey, staffKeyFilter,
                     ReportProfileEntity.ReportTypeKey, row[ReportProfileEntity.ReportTypeKey],

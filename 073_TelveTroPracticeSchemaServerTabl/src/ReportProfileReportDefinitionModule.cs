@@ -35,9 +35,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				if (!ReportDefinition.IsMailingParent(DataService, reportProfileExpression))
 				{
 					var reportDefinitionModule = new ReportDefinitionModule(new DataSet{Locale = System.Globalization.CultureInfo.InvariantCulture}, Context);
-					var reportDefData = reportDefinitionModule.Get(transaction, ReportDefinitionEntity.TableName, null, null, 0, null);
+					var reportDefData = reportDefinitionModule.Get(transaction, ReportDefinitionEntity._TableName, null, null, 0, null);
 
-					var reportDefTable = reportDefData.Tables[ReportDefinitionEntity.TableName];
+					var reportDefTable = reportDefData.Tables[ReportDefinitionEntity._TableName];
 
 					foreach (DataRow reportProfReportDef in reportProfileReportDefTable.Rows)
 					{

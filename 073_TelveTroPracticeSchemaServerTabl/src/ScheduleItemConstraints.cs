@@ -34,8 +34,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Project or Task
 
-      [SchedulesTestOf(Entities.SheetEntry)]
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(SheetEntryEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckProjectEngagementAndSheetEntryMatch(CommonRequestContext context, DataSet changes)
       {
          var errorMessage = StringFormatter.Format(
@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          //If the changes get here with no Sheet_Entry table, we are editing the engagement of the
          //Project schedule item, so we need to have a different error message formatted.
-         var sheetEntryTable = changes == null ? null : changes.Tables[Entities.SheetEntry];
+         var sheetEntryTable = changes == null ? null : changes.Tables[Entities.SheetEntry.Name];
          // With no sheet entry table in the changes, the edit came through the schedule item, so
          // the message blames changing the engagement rather than the entry.
          if (sheetEntryTable == null)
@@ -60,10 +60,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          // the engagement of the project's schedule item.
          Expression findViolations = Entities.ScheduleItem.Physical()
                                              .DropAllBut(Fields.ScheduleItemKey, Fields.EngagementKey)
-                                             .Join(new PhysicalTableReference(Entities.Project)
+                                             .Join(new PhysicalTableReference(Entities.Project.Name)
                                                       .DropAllBut(Fields.ProjectKey, Fields.ScheduleItemKey),
                                                    Fields.ScheduleItemKey)
-                                             .Join(new PhysicalTableReference(Entities.SheetEntry)
+                                             .Join(new PhysicalTableReference(Entities.SheetEntry.Name)
                                                       .Rename(Fields.EngagementKey, engagementForSheetEntryKeyField)
                                                       .DropAllBut(Fields.SheetEntryKey,
                                                                   Fields.ProjectKey,
@@ -76,7 +76,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                       new EntityRelationship(Fields.SheetEntryKey, SheetEntryEntity.Instance));
       }
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckScheduleItemEngagementAndClientMatch(CommonRequestContext context, DataSet changes)
       {
          var errorMessage = StringFormatter.Format(
@@ -103,7 +103,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                                                   ScheduleItemEntity.Instance));
 
          var findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
-         if (findViolations == null)
+         if ((object)findViolations == null)
          {
             return;
          }
@@ -115,10 +115,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          });
       }
 
-      [SchedulesTestOf(Entities.SheetEntry)]
-      [MayScheduleChangesTo(Entities.ScheduleItem)]
-      [MayScheduleChangesTo(Entities.Project)]
-      [MayScheduleChangesTo(Entities.Task)]
+      [SchedulesTestOf(SheetEntryEntity._TableName)]
+      [MayScheduleChangesTo(ScheduleItemEntity._TableName)]
+      [MayScheduleChangesTo(ProjectEntity._TableName)]
+      [MayScheduleChangesTo(TaskEntity._TableName)]
       public static void CheckAndFixProjectsAndTasksAreStartedOnTimeEntries(CommonRequestContext context, DataSet changes)
       {
          if (changes == null)
@@ -126,7 +126,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             return;
          }
 
-         var sheetEntryTable = changes.Tables[Entities.SheetEntry];
+         var sheetEntryTable = changes.Tables[Entities.SheetEntry.Name];
          if (changes.HasErrors || sheetEntryTable == null)
          {
             return;
@@ -189,7 +189,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          // Query to get the projects and tasks that are not started but have an existing time entry.
          Expression findViolations = Entities.ScheduleItem.Physical()
-                                             .Restrict(Fields.TrackingDescriptionKey == TrackingDescription.Not_started)
+                                             .Restrict(Fields.TrackingDescriptionKey == TrackingDescription.NotStarted)
                                              .DropAllBut(Fields.ScheduleItemKey)
                                              .Join(sheetEntryKeyToDate.Union(sheetEntrySecondQuery)
                                                                       .Restrict(Fields.SheetEntryKey.In(new Expression(sheetEntryKeyTable)))
@@ -232,9 +232,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          EntityExtensions.SetCaptions(language, glossary, data, project);
          EntityExtensions.SetCaptions(language, glossary, data, task);
 
-         DataTable scheduleItemTable = data.Tables[Entities.ScheduleItem];
-         DataTable taskTable = data.Tables[Entities.Task];
-         DataTable projectTable = data.Tables[Entities.Project];
+         DataTable scheduleItemTable = data.Tables[Entities.ScheduleItem.Name];
+         DataTable taskTable = data.Tables[Entities.Task.Name];
+         DataTable projectTable = data.Tables[Entities.Project.Name];
 
          // The project key column is removed from the task schema, so the correction never writes
          // the task's project.
@@ -243,12 +243,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          DataSet updates = data.Clone();
          // These relations are added to the clone that the adapter writes through, not to the
          // DataSet that receives the fill.
-         updates.AddRelation(Entities.ScheduleItem, ScheduleItemEntity.ScheduleItemKey, Entities.Task,
+         DataSetTools.AddRelation(updates, Entities.ScheduleItem.Name, ScheduleItemEntity.ScheduleItemKey, Entities.Task.Name,
                              TaskEntity.ScheduleItemKey);
-         updates.AddRelation(Entities.ScheduleItem, ScheduleItemEntity.ScheduleItemKey, Entities.Project,
+         DataSetTools.AddRelation(updates, Entities.ScheduleItem.Name, ScheduleItemEntity.ScheduleItemKey, Entities.Project.Name,
                              ProjectEntity.ScheduleItemKey);
 
-         var adapter = dataService.CreateDataAdapter(updates, Entities.ScheduleItem);
+         var adapter = dataService.CreateDataAdapter(updates, Entities.ScheduleItem.Name);
 
          adapter.Fill(data, Fields.ScheduleItemKey.In(new Expression(violations).DropAllBut(Fields.ScheduleItemKey)));
 
@@ -256,7 +256,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          // none of them is moved backwards.
          foreach (DataRow scheduleRow in scheduleItemTable.Rows)
          {
-            scheduleRow[ScheduleItemEntity.TrackingDescriptionKey] = TrackingDescription.In_progress;
+            scheduleRow[ScheduleItemEntity.TrackingDescriptionKey] = TrackingDescription.Started;
          }
 
          foreach (DataRow row in taskTable.Rows)
@@ -290,9 +290,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             // Errored rows from all three tables are mapped back to the sheet entry that started
             // them. Distinct keeps one error per entry when the project and its schedule item row
             // both fail.
-            var erroredScheduleRows = (from row in updatedData.Tables[Entities.Project].AsEnumerable()
-                                                              .Concat(updatedData.Tables[Entities.Task].AsEnumerable())
-                                                              .Concat(updatedData.Tables[Entities.ScheduleItem].AsEnumerable())
+            var erroredScheduleRows = (from row in updatedData.Tables[Entities.Project.Name].AsEnumerable()
+                                                              .Concat(updatedData.Tables[Entities.Task.Name].AsEnumerable())
+                                                              .Concat(updatedData.Tables[Entities.ScheduleItem.Name].AsEnumerable())
                                        where row.HasErrors
                                        select row);
 
@@ -320,7 +320,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule Item / Project / Task Multiple Office Security Privileges
 
-      [MayScheduleChangesTo(Entities.ScheduleItem)]
+      [MayScheduleChangesTo(ScheduleItemEntity._TableName)]
       public static void CheckAndFixTasksPriorityMatchesProjects(CommonRequestContext context, DataSet changes)
       {
          var prefixedProjectScheduleItemKey = new FieldReference("project__" + ProjectEntity.ScheduleItemKey);
@@ -342,7 +342,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-         if (findViolations == null)
+         if ((object)findViolations == null)
          {
             return;
          }
@@ -360,7 +360,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          });
       }
 
-      [MayScheduleChangesTo(Entities.ScheduleItem)]
+      [MayScheduleChangesTo(ScheduleItemEntity._TableName)]
       public static void CheckProjectAndTaskHaveSameClientEngagement(CommonRequestContext context, DataSet changes)
       {
          var prefixedProjectScheduleItemKey = new FieldReference("project__" + ProjectEntity.ScheduleItemKey);
@@ -383,7 +383,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-         if (findViolations == null)
+         if ((object)findViolations == null)
          {
             return;
          }
@@ -406,7 +406,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       #region Schedule_Item and Engagement
 
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckScheduleItemEngagementIsNotATemplate(CommonRequestContext context, DataSet changes)
       {
          var errorMessage = StringFormatter.Format(
@@ -439,8 +439,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Schedule_Item_Pending_Reminder
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.ScheduleItemPendingReminder)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemPendingReminderEntity._TableName)]
       public static void CheckScheduleItemPendingReminderDatesMatch(CommonRequestContext context, DataSet changes)
       {
          var errorMessage = StringFormatter.Format(
@@ -469,8 +469,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       }
 
-      [SchedulesTestOf(Entities.ScheduleItemReminderRecordedEvent)]
-      [SchedulesTestOf(Entities.ScheduleItemPendingReminder)]
+      [SchedulesTestOf(ScheduleItemReminderRecordedEventEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemPendingReminderEntity._TableName)]
       public static void CheckScheduleItemPendingReminderIsNotRecorded(CommonRequestContext context, DataSet changes)
       {
          var errorMessage = StringFormatter.Format(
@@ -500,7 +500,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Task
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckTaskCurrentDueDate(CommonRequestContext context, DataSet changes)
       {
          /*
@@ -517,7 +517,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-         if (findViolations == null)
+         if ((object)findViolations == null)
          {
             return;
          }
@@ -525,7 +525,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          context.AddIntegrityConstraintTest(() =>
          {
             var violations = context.DataService.QueryTable(
-               Entities.ScheduleItem,
+               Entities.ScheduleItem.Name,
                findViolations);
 
             if (violations.Rows.Count > 0)
@@ -563,7 +563,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Schedule_Item_Assignment, Project_Template_Assignment, Task_Template_Assignment
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckScheduleItemLimits(CommonRequestContext context, DataSet changes)
       {
          // When the data service is not the full IDataService, or the licence allows zero schedule
@@ -574,7 +574,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             return;
          }
 
-         DataTable table = changes.Tables[Entities.ScheduleItem];
+         DataTable table = changes.Tables[Entities.ScheduleItem.Name];
          // An import flags the table through its ExtendedProperties. The time entry check below
          // looks for an import_in_progress column instead.
          if (table == null || table.ExtendedProperties.ContainsKey("import_in_progress"))
@@ -598,7 +598,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                                                    .Append(
                                                                                       DataSetExpressionFormatter.FormatItem(
                                                                                          (int)
-                                                                                         ScheduleItemType.ProjectTask))
+                                                                                         ScheduleItemType.Task))
                                                                                    .ToString();
          DataRow[] nonProjectTaskRows = table.Select(expression);
 
@@ -615,7 +615,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
             Expression query = ((Expression)Entities.ScheduleItem)
                                        .Restrict(
-                                          Fields.ScheduleItemTypeKey.NotIn(ScheduleItemType.Project, ScheduleItemType.ProjectTask))
+                                          Fields.ScheduleItemTypeKey.NotIn(ScheduleItemType.Project, ScheduleItemType.Task))
                                        .SummarizeBy(countField.DefinedAs(Expression.Count()));
 
             int? scheduleItemCount = (int?)dataService.QueryScalar(query);
@@ -643,14 +643,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          });
       }
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.ScheduleItemAssignment)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemAssignmentEntity._TableName)]
       public static void CheckScheduleItemNonStaffAssignmentsHaveNoAssignments(CommonRequestContext context, DataSet changes)
       {
          FieldReference assignmentCountField = new FieldReference("assignment_count");
 
          Expression findViolations = ((Expression)Entities.ScheduleItem)
-                                             .Restrict(Fields.StaffAssignmentMethodKey != StaffAssignmentMethod.Staff_list)
+                                             .Restrict(Fields.StaffAssignmentMethodKey != StaffAssignmentMethod.AssignedToIndividual)
                                              .DropAllBut(Fields.ScheduleItemKey)
                                              .LeftJoin(((Expression)Entities.ScheduleItemAssignment)
                                                                .DropAllBut(Fields.ScheduleItemKey,
@@ -676,8 +676,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             new EntityRelationship(Fields.ScheduleItemKey, ScheduleItemAssignmentEntity.Instance));
       }
 
-      [SchedulesTestOf(Entities.ProjectTemplate)]
-      [SchedulesTestOf(Entities.ProjectTemplateAssignment)]
+      [SchedulesTestOf(ProjectTemplateEntity._TableName)]
+      [SchedulesTestOf(ProjectTemplateAssignmentEntity._TableName)]
       public static void CheckProjectTemplateNonStaffAssignmentsHaveNoAssignments(CommonRequestContext context,
          DataSet changes)
       {
@@ -685,7 +685,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          Expression findViolations = ((Expression)Entities.ProjectTemplate)
                                              .Restrict(Fields.StaffAssignmentMethodKey !=
-                                                       StaffAssignmentMethod.Staff_list)
+                                                       StaffAssignmentMethod.AssignedToIndividual)
                                              .DropAllBut(Fields.ProjectTemplateKey)
                                              .LeftJoin(((Expression)Entities.ProjectTemplateAssignment)
                                                                .DropAllBut(Fields.ProjectTemplateKey,
@@ -710,8 +710,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             new EntityRelationship(Fields.ProjectTemplateKey, ProjectTemplateAssignmentEntity.Instance));
       }
 
-      [SchedulesTestOf(Entities.TaskTemplate)]
-      [SchedulesTestOf(Entities.TaskTemplateAssignment)]
+      [SchedulesTestOf(TaskTemplateEntity._TableName)]
+      [SchedulesTestOf(TaskTemplateAssignmentEntity._TableName)]
       public static void CheckTaskTemplateNonStaffAssignmentsHaveNoAssignments(CommonRequestContext context,
          DataSet changes)
       {
@@ -719,7 +719,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          Expression findViolations = ((Expression)Entities.TaskTemplate)
                                              .Restrict(Fields.StaffAssignmentMethodKey !=
-                                                       StaffAssignmentMethod.Staff_list)
+                                                       StaffAssignmentMethod.AssignedToIndividual)
                                              .DropAllBut(Fields.TaskTemplateKey)
                                              .LeftJoin(((Expression)Entities.TaskTemplateAssignment)
                                                                .DropAllBut(Fields.TaskTemplateKey,
@@ -745,8 +745,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       }
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.ScheduleItemAssignment)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemAssignmentEntity._TableName)]
       public static void CheckScheduleItemAssignmentCount(CommonRequestContext context, DataSet changes)
       {
          FieldReference assignmentCountField = new FieldReference("assignment_count");
@@ -754,7 +754,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          // Only scheduled benefit items are checked. Any item with more than one assignment is a
          // violation, and zero assignments passes this test.
          Expression findViolations = ((Expression)Entities.ScheduleItem)
-                                             .Restrict(Fields.ScheduleItemTypeKey.In(ScheduleItemType.Scheduled_benefit))
+                                             .Restrict(Fields.ScheduleItemTypeKey.In(ScheduleItemType.ScheduledBenefit))
                                              .DropAllBut(Fields.ScheduleItemKey)
                                              .LeftJoin(((Expression)Entities.ScheduleItemAssignment)
                                                                .DropAllBut(Fields.ScheduleItemKey,
@@ -778,9 +778,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             new EntityRelationship(Fields.ScheduleItemKey, ScheduleItemAssignmentEntity.Instance));
       }
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [MayScheduleChangesTo(Entities.Project)]
-      [MayScheduleChangesTo(Entities.Task)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [MayScheduleChangesTo(ProjectEntity._TableName)]
+      [MayScheduleChangesTo(TaskEntity._TableName)]
       public static void SaveBudgetAmountOnProjectTaskClose(CommonRequestContext context, DataSet changes)
       {
          if (changes == null)
@@ -789,7 +789,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          }
 
          var closedItems =
-            from m in DataSetToolsInPractice.TouchedRows(DataSetToolsInPractice.RowsOfTable(changes, Entities.ScheduleItem),
+            from m in DataSetToolsInPractice.TouchedRows(DataSetToolsInPractice.RowsOfTable(changes, Entities.ScheduleItem.Name),
                                                          DataRowState.Added | DataRowState.Modified,
                                                          ScheduleItemEntity.TrackingDescriptionKey)
                              .Select(row => new
@@ -828,8 +828,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                         .DropAllBut(Fields.TaskKey, Fields.BudgetedAmount, calculatedAmountField);
 
 
-         TableQuery projectTableQuery = new TableQuery(Entities.Project, projectQuery);
-         TableQuery taskTableQuery = new TableQuery(Entities.Task, taskQuery);
+         TableQuery projectTableQuery = new TableQuery(Entities.Project.Name, projectQuery);
+         TableQuery taskTableQuery = new TableQuery(Entities.Task.Name, taskQuery);
          var queries = new[] { projectTableQuery, taskTableQuery };
 
          context.AddIntegrityConstraintTest(() =>
@@ -873,15 +873,15 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                             });
       }
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.ScheduleItemAssignment)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemAssignmentEntity._TableName)]
       public static void CheckScheduledBenefitHasOneAssignment(CommonRequestContext context, DataSet changes)
       {
          FieldReference assignmentCountField = new FieldReference("assignment_count");
 
          Expression findViolations = ((Expression)Entities.ScheduleItem)
                                              .Restrict(Fields.ScheduleItemTypeKey ==
-                                                       ScheduleItemType.Scheduled_benefit)
+                                                       ScheduleItemType.ScheduledBenefit)
                                              .DropAllBut(Fields.ScheduleItemKey)
                                              .LeftJoin(Entities.ScheduleItemAssignment.Physical()
                                                                .DropAllBut(Fields.ScheduleItemKey)
@@ -904,9 +904,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             new EntityRelationship(Fields.ScheduleItemKey, ScheduleItemAssignmentEntity.Instance));
       }
 
-      [SchedulesTestOf(Entities.Client)]
-      [SchedulesTestOf(Entities.Activity)]
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(ClientEntity._TableName)]
+      [SchedulesTestOf(ActivityEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckAdministrativeActivityIsForAdministrativeClient(CommonRequestContext context,
          DataSet changes)
       {
@@ -945,8 +945,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Project
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.Project)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ProjectEntity._TableName)]
       public static void CheckProjectScheduleItemRequiresProject(CommonRequestContext context, DataSet changes)
       {
          Expression findViolations = FindScheduleItemWithoutTypeSpecificRecords(ScheduleItemType.Project, Entities.Project, Fields.ProjectKey);
@@ -970,11 +970,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       #region Schedule_Item and Task
 
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.Task)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(TaskEntity._TableName)]
       public static void CheckTaskScheduleItemRequiresTask(CommonRequestContext context, DataSet changes)
       {
-         Expression findViolations = FindScheduleItemWithoutTypeSpecificRecords(ScheduleItemType.ProjectTask, Entities.Task, Fields.TaskKey);
+         Expression findViolations = FindScheduleItemWithoutTypeSpecificRecords(ScheduleItemType.Task, Entities.Task, Fields.TaskKey);
 
          var errorMessage = StringFormatter.Format(
             ServerStrings.ScheduleItemConstraints_TaskScheduleItemError(context.DataService.LanguageProvider.Language),
@@ -994,7 +994,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Project/Task
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckTaskTargetDatesAreWithinProjectDateRange(CommonRequestContext context, DataSet changes)
       {
          FieldReference prefixedProjectTargetStartDateField = new FieldReference("project__" + ScheduleItemEntity.TargetStartDateUtc);
@@ -1037,8 +1037,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Project
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.Project)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ProjectEntity._TableName)]
       public static void CheckStartedProjectHasActualStartDate(CommonRequestContext context, DataSet changes)
       {
          // A started or complete project needs an actual start date, and a project that is not
@@ -1049,10 +1049,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualStartDate.IsNull() &
-                        Fields.TrackingDescriptionKey.In(TrackingDescription.In_progress,
-                                                         TrackingDescription.Complete) |
+                        Fields.TrackingDescriptionKey.In(TrackingDescription.Started,
+                                                         TrackingDescription.Completed) |
                         Fields.ActualStartDate.IsNotNull() &
-                        Fields.TrackingDescriptionKey == TrackingDescription.Not_started);
+                        Fields.TrackingDescriptionKey == TrackingDescription.NotStarted);
 
          var errorMessage = StringFormatter.Format(ServerStrings.ScheduleItemConstraints_ProjectStartDateError(context.DataService.LanguageProvider.Language), "<Project>");
 
@@ -1065,14 +1065,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Project
 
-      [SchedulesTestOf(Entities.Project)]
+      [SchedulesTestOf(ProjectEntity._TableName)]
       public static void CheckForOrphanedTaskScheduleItems(CommonRequestContext context, DataSet changes)
       {
          if (changes == null)
          {
             return;
          }
-         var projectTable = changes.Tables[Entities.Project];
+         var projectTable = changes.Tables[Entities.Project.Name];
          if (projectTable != null)
          {
             // Deleted rows have only Original values, so the keys are read from
@@ -1099,7 +1099,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                context.AddIntegrityConstraintTest(() =>
                                                      {
                                                         DataTable projectScheduleItems = context.DataService.QueryTable(
-                                                           Entities.ScheduleItem, findViolations);
+                                                           Entities.ScheduleItem.Name, findViolations);
 
                                                         // Any schedule item of those tasks that still exists
                                                         // after the save blocks the project delete.
@@ -1120,7 +1120,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          }
       }
 
-      [SchedulesTestOf(Entities.Project)]
+      [SchedulesTestOf(ProjectEntity._TableName)]
       public static void CheckForMultipleOfficesProjectsPrivileges(CommonRequestContext context, DataSet changes)
       {
          if (changes == null)
@@ -1131,7 +1131,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          // The privilege pairs are per table, so the project and task checks share the helper but
          // are governed by their own roles.
          CheckForMultipleOfficesProjectsTasksPrivileges(context,
-                                                        changes.Tables[Entities.Project],
+                                                        changes.Tables[Entities.Project.Name],
                                                         TelveTro.PracticeSchema.TableModules.ScheduleItemMultipleOfficeSecurityErrorMessageTableName.Project,
                                                         Privileges.CSP_Data_SchItem_Project_Add_MOSS,
                                                         Privileges.CSP_Data_SchItem_Project_Add_MOSO,
@@ -1139,7 +1139,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                         Privileges.CSP_Data_SchItem_Project_Delete_MOSO);
       }
 
-      [SchedulesTestOf(Entities.Task)]
+      [SchedulesTestOf(TaskEntity._TableName)]
       public static void CheckForMultipleOfficesTasksPrivileges(CommonRequestContext context, DataSet changes)
       {
          if (changes == null)
@@ -1148,7 +1148,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          }
 
          CheckForMultipleOfficesProjectsTasksPrivileges(context,
-                                                        changes.Tables[Entities.Task],
+                                                        changes.Tables[Entities.Task.Name],
                                                         TelveTro.PracticeSchema.TableModules.ScheduleItemMultipleOfficeSecurityErrorMessageTableName.Task,
                                                         Privileges.CSP_Data_SchItem_Project_Tasks_Add_MOSS,
                                                         Privileges.CSP_Data_SchItem_Project_Tasks_Add_MOSO,
@@ -1245,7 +1245,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item, CloseReason.ClosedStatus=Engagements
 
-      [MayScheduleChangesTo(Entities.ScheduleItem)]
+      [MayScheduleChangesTo(ScheduleItemEntity._TableName)]
       public static void MaintainOfClientKeyForOfContactKey(CommonRequestContext context, DataSet changes)
       {
          // Each item's contact is joined to the client that holds that contact. The item's client
@@ -1266,7 +1266,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          Expression violationQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
          //Optimized query can occur.  Not returning anything
-         if (violationQuery == null)
+         if ((object)violationQuery == null)
          {
             return;
          }
@@ -1304,9 +1304,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item, Project and/or, Task
 
-      [SchedulesTestOf(Entities.Project)]
-      [SchedulesTestOf(Entities.Task)]
-      [MayScheduleChangesTo(Entities.ScheduleItem)]
+      [SchedulesTestOf(ProjectEntity._TableName)]
+      [SchedulesTestOf(TaskEntity._TableName)]
+      [MayScheduleChangesTo(ScheduleItemEntity._TableName)]
       public static void CheckProjectBudgetedHours(CommonRequestContext context, DataSet changes)
       {
          var sumTaskBudgetedHours = new FieldReference("sum_task_budgeted_hours");
@@ -1342,7 +1342,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          Expression violationQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
          //Optimized query can occur.  Not returning anything
-         if (violationQuery == null)
+         if ((object)violationQuery == null)
          {
             return;
          }
@@ -1379,8 +1379,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Task
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.Task)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(TaskEntity._TableName)]
       public static void CheckStartedTaskHasActualStartDate(CommonRequestContext context, DataSet changes)
       {
          Expression findViolations =
@@ -1389,10 +1389,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualStartDate.IsNull() &
-                        Fields.TrackingDescriptionKey.In(TrackingDescription.In_progress,
-                                                         TrackingDescription.Complete) |
+                        Fields.TrackingDescriptionKey.In(TrackingDescription.Started,
+                                                         TrackingDescription.Completed) |
                         Fields.ActualStartDate.IsNotNull() &
-                        Fields.TrackingDescriptionKey == TrackingDescription.Not_started);
+                        Fields.TrackingDescriptionKey == TrackingDescription.NotStarted);
 
          var errorMessage = StringFormatter.Format(ServerStrings.ScheduleItemConstraints_TaskStartDateError(context.DataService.LanguageProvider.Language), "<ProjectTask>");
             ScheduleTest(context, changes, findViolations, errorMessage,
@@ -1404,8 +1404,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Project
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.Project)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ProjectEntity._TableName)]
       public static void CheckCompletedProjectHasActualCompleteDate(CommonRequestContext context, DataSet changes)
       {
          // Complete requires an actual completion date. Only Canceled or Complete may have one.
@@ -1415,9 +1415,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualCompleteDate.IsNull() &
-                        Fields.TrackingDescriptionKey == TrackingDescription.Complete |
+                        Fields.TrackingDescriptionKey == TrackingDescription.Completed |
                         Fields.ActualCompleteDate.IsNotNull() &
-                        Fields.TrackingDescriptionKey.NotIn(TrackingDescription.Canceled, TrackingDescription.Complete));
+                        Fields.TrackingDescriptionKey.NotIn(TrackingDescription.Cancelled, TrackingDescription.Completed));
 
          var errorMessage = StringFormatter.Format(ServerStrings.ScheduleItemConstraints_ProjectCompletedCompleteDateError(context.DataService.LanguageProvider.Language), "<Project>");
          ScheduleTest(context, changes, findViolations, errorMessage,
@@ -1430,8 +1430,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item and Task
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.Task)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(TaskEntity._TableName)]
       public static void CheckCompletedTaskHasActualCompleteDate(CommonRequestContext context, DataSet changes)
       {
          Expression findViolations =
@@ -1440,9 +1440,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualCompleteDate.IsNull() &
-                        Fields.TrackingDescriptionKey == TrackingDescription.Complete |
+                        Fields.TrackingDescriptionKey == TrackingDescription.Completed |
                         Fields.ActualCompleteDate.IsNotNull() &
-                        Fields.TrackingDescriptionKey.NotIn(TrackingDescription.Canceled, TrackingDescription.Complete));
+                        Fields.TrackingDescriptionKey.NotIn(TrackingDescription.Cancelled, TrackingDescription.Completed));
 
          var errorMessage = StringFormatter.Format(ServerStrings.ScheduleItemConstraints_TaskCompletedCompleteDateError(context.DataService.LanguageProvider.Language), "<ProjectTask>");
          ScheduleTest(context, changes, findViolations, errorMessage,
@@ -1455,7 +1455,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #region Schedule_Item with Task and Project
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
       public static void CheckProjectAndTaskTrackingDescriptionsMatch(CommonRequestContext context, DataSet changes)
       {
          // When the changes already have errors, the tracking correction is skipped.
@@ -1466,8 +1466,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          var closedTrackingDescriptions = new[]
                                           {
-                                             (Expression)(int)TrackingDescription.Canceled,
-                                             (Expression)(int)TrackingDescription.Complete
+                                             (Expression)(int)TrackingDescription.Cancelled,
+                                             (Expression)(int)TrackingDescription.Completed
                                           };
 
          FieldReference prefixedTaskScheduleItemKeyField = new FieldReference("task__" + ScheduleItemEntity.TrackingDescriptionKey);
@@ -1482,8 +1482,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          // The third clause flags a project that is not started while one of its tasks is open and
          // has been started.
-         Expression violationWhereClause3 = Fields.TrackingDescriptionKey == TrackingDescription.Not_started &
-                                            prefixedTaskScheduleItemKeyField != TrackingDescription.Not_started &
+         Expression violationWhereClause3 = Fields.TrackingDescriptionKey == TrackingDescription.NotStarted &
+                                            prefixedTaskScheduleItemKeyField != TrackingDescription.NotStarted &
                                             prefixedTaskScheduleItemKeyField.NotIn(closedTrackingDescriptions);
 
 
@@ -1515,7 +1515,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          findPossibleViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-         if (findPossibleViolations == null)
+         if ((object)findPossibleViolations == null)
          {
             return;
          }
@@ -1539,10 +1539,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
       #endregion
 
-      [SchedulesTestOf(Entities.Engagement)]
-      [SchedulesTestOf(Entities.Project)]
-      [SchedulesTestOf(Entities.Task)]
-      [MayScheduleChangesTo(Entities.ScheduleItem)]
+      [SchedulesTestOf(EngagementEntity._TableName)]
+      [SchedulesTestOf(ProjectEntity._TableName)]
+      [SchedulesTestOf(TaskEntity._TableName)]
+      [MayScheduleChangesTo(ScheduleItemEntity._TableName)]
       public static void ProjectsOfInactiveEngagementsMustBeClosed(CommonRequestContext context, DataSet changes)
       {
          Expression inactiveEngagements = ((Expression)Entities.Engagement).Restrict(Fields.EngagementStatusKey == EngagementStatus.Inactive)
@@ -1565,12 +1565,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          Expression query = descriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-         if (query == null)
+         if ((object)query == null)
          {
             return; // the optimization query returned nothing; no need to run the general constraint test query
          }
 
-         DataTable engagementsTable = changes == null ? null : changes.Tables[Entities.Engagement];
+         DataTable engagementsTable = changes == null ? null : changes.Tables[Entities.Engagement.Name];
          DataColumn statusColumn = engagementsTable == null ? null : engagementsTable.Columns[Fields.EngagementStatusKey.Name];
          // Only Modified rows have an Original version to read, so added engagements never count
          // as initially active. Their open projects are therefore reported as errors rather than
@@ -1654,7 +1654,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                             .Restrict(_trackingDescriptionIsOpenRestriction)
                                             .DropAllBut(Fields.ScheduleItemKey);
 
-         IEnumerable<int> taskScheduleItemKeys = context.DataService.QueryTable(Entities.ScheduleItem,
+         IEnumerable<int> taskScheduleItemKeys = context.DataService.QueryTable(Entities.ScheduleItem.Name,
                                                                                 projectSearch).AsEnumerable().Select(x => x[0]).Cast<int>();
          // The project keys come first, followed by the keys of their open tasks. A project and
          // its open tasks are therefore cancelled in the same triggered update.
@@ -1662,7 +1662,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          Expression statusSearch = ((Expression)Entities.ScheduleItem).Restrict(Fields.ScheduleItemKey.In(scheduleItemsKeys.Select(x => (Expression)x)));
 
-         var table = context.DataService.QueryTable(Entities.ScheduleItem, statusSearch);
+         var table = context.DataService.QueryTable(Entities.ScheduleItem.Name, statusSearch);
 
          DataSet ds = new DataSet {Locale = CultureInfo.InvariantCulture};
          // The queried table is attached to a new DataSet because AddTriggeredAction takes a
@@ -1675,7 +1675,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          {
             // Every loaded row is set to Canceled whatever its current status. This relies on the
             // queries above having selected only open items.
-            row.SetField(trackingDescriptionKeyColumn, TrackingDescription.Canceled);
+            row.SetField(trackingDescriptionKeyColumn, TrackingDescription.Cancelled);
          }
 
          return ds;
@@ -1711,7 +1711,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          
 
          //Optimized query can occur.  Not returning anything
-         if (findViolations == null)
+         if ((object)findViolations == null)
          {
             return;
          }
@@ -1942,7 +1942,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                               .Restrict(Fields.ProjectKey.In(projectKeysToCheck))
                                                               .DropAllBut(Fields.ScheduleItemKey);
 
-         ICommonDataAdapter adapter = dataService.CreateDataAdapter(data, Entities.ScheduleItem);
+         ICommonDataAdapter adapter = dataService.CreateDataAdapter(data, Entities.ScheduleItem.Name);
          adapter.Fill(data, Fields.ScheduleItemKey.In(objectsReferencingScheduleItems));
       }
 
@@ -1998,7 +1998,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          {
             object scheduleItemKey = row[TaskEntity.ScheduleItemKey];
 
-            var taskRow = data.Tables[Entities.ScheduleItem].Rows.Find(scheduleItemKey);
+            var taskRow = data.Tables[Entities.ScheduleItem.Name].Rows.Find(scheduleItemKey);
 
             //What row returned in the query being altered by the user...
             //Set the tasks' priority to the specified changes from the query.
@@ -2090,7 +2090,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          {
             object scheduleItemKey = row[TaskEntity.ScheduleItemKey];
 
-            var taskRow = data.Tables[Entities.ScheduleItem].Rows.Find(scheduleItemKey);
+            var taskRow = data.Tables[Entities.ScheduleItem.Name].Rows.Find(scheduleItemKey);
 
             //What row returned in the query being altered by the user...
             //Set the tasks' client and engagement to the project's values from the query.
@@ -2164,14 +2164,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          Expression scheduleKeysToCheck = new Expression(DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(
             violations.Columns[Fields.ScheduleItemKey.Name]));
 
-         data.Merge(dataService.QueryTables(new TableQuery(Entities.ScheduleItem,
+         data.Merge(dataService.QueryTables(new[] { new TableQuery(Entities.ScheduleItem.Name,
                                                           ((Expression)Entities.ScheduleItem).Restrict(
-                                                             Fields.ScheduleItemKey.In(scheduleKeysToCheck)))));
+                                                             Fields.ScheduleItemKey.In(scheduleKeysToCheck))) }));
       }
       #endregion
 
-      [SchedulesTestOf(Entities.ScheduleItem)]
-      [SchedulesTestOf(Entities.ScheduleItemAssignment)]
+      [SchedulesTestOf(ScheduleItemEntity._TableName)]
+      [SchedulesTestOf(ScheduleItemAssignmentEntity._TableName)]
       public static void GenerateScheduleItemAssignmentNotifications(CommonRequestContext context, DataSet changes)
       {
          if (changes == null)
@@ -2195,7 +2195,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          //guess what is changing.
          var assignmentRows =
             DataSetToolsInPractice.TouchedRows(
-               DataSetToolsInPractice.RowsOfTable(changes, Entities.ScheduleItemAssignment),
+               DataSetToolsInPractice.RowsOfTable(changes, Entities.ScheduleItemAssignment.Name),
                DataRowState.Added | DataRowState.Deleted |
                DataRowState.Modified,
                ScheduleItemAssignmentEntity.StaffKey);
@@ -2206,7 +2206,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          {
             var scheduleRows =
                DataSetToolsInPractice.TouchedRows(
-                  DataSetToolsInPractice.RowsOfTable(changes, Entities.ScheduleItem),
+                  DataSetToolsInPractice.RowsOfTable(changes, Entities.ScheduleItem.Name),
                   DataRowState.Modified,
                   ScheduleItemEntity.StaffAssignmentMethodKey);
             if (!scheduleRows.Any())
@@ -2215,17 +2215,17 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             }
          }
 
-         TelveTro.PracticeSchema.TableModules.MonitoredEvent.LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair(EventClassPropertyTypeEntity.EventClassPropertyTypeKey, EventClassPropertyType.Assigned_to));
+         TelveTro.PracticeSchema.TableModules.MonitoredEvent.LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair(EventClassPropertyTypeEntity.EventClassPropertyTypeKey, EventClassPropertyType.AssignedStaff));
 
          DataRow[] projectMonitoredEvent =
-            TelveTro.PracticeSchema.TableModules.MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.Change,
+            TelveTro.PracticeSchema.TableModules.MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.PropertyChanged,
                                                  EventClassType.Project,
-                                                 EventClassPropertyType.Assigned_to);
+                                                 EventClassPropertyType.AssignedStaff);
 
          DataRow[] taskMonitoredEvent =
-            TelveTro.PracticeSchema.TableModules.MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.Change,
-                                                 EventClassType.Task,
-                                                 EventClassPropertyType.Assigned_to);
+            TelveTro.PracticeSchema.TableModules.MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.PropertyChanged,
+                                                 EventClassType.ProjectTask,
+                                                 EventClassPropertyType.AssignedStaff);
 
          int? taskMonitoredEventKey = null;
          int? projectMonitoredEventKey = null;
@@ -2278,7 +2278,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
           var descriptor = new ConstraintViolationQueryDescriptor(scheduleItemQuery, new EntityRelationship(Fields.ScheduleItemKey, ScheduleItemEntity.Instance), new EntityRelationship(Fields.ScheduleItemKey, ScheduleItemAssignmentEntity.Instance));
           Expression beforeQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-          if (beforeQuery == null)
+          if ((object)beforeQuery == null)
           {
              return;
           }
@@ -2344,7 +2344,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                       // also changed.
                       if (beforeMethod != afterMethod)
                       {
-                         if (beforeMethod == StaffAssignmentMethod.Work_queue)
+                         if (beforeMethod == StaffAssignmentMethod.WorkQueue)
                          {
                             // Leaving the work queue with an empty staff list is worded as
                             // becoming unassigned.
@@ -2352,7 +2352,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                           ? "Notification_ProjectAssignedChangedFromWorkQueue"
                                           : "Notification_ProjectAssignedChangedFromWorkQueueToUnassigned";
                          }
-                         else if (afterMethod == StaffAssignmentMethod.Work_queue)
+                         else if (afterMethod == StaffAssignmentMethod.WorkQueue)
                          {
                             resource = !string.IsNullOrEmpty(originalAssignments)
                                           ? "Notification_ProjectAssignedChangedFromStaffListToWorkQueue"
@@ -2391,7 +2391,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                    }
                 }
 
-                else if (scheduleItemType == ScheduleItemType.ProjectTask)
+                else if (scheduleItemType == ScheduleItemType.Task)
                 {
                    if (taskMonitoredEventKey == null)
                    {
@@ -2421,13 +2421,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                       // the task resource strings.
                       if (beforeMethod != afterMethod)
                       {
-                         if (beforeMethod == StaffAssignmentMethod.Work_queue)
+                         if (beforeMethod == StaffAssignmentMethod.WorkQueue)
                          {
                             resource = !string.IsNullOrEmpty(newAssignments)
                                           ? "Notification_TaskAssignedChangedFromWorkQueue"
                                           : "Notification_TaskAssignedChangedFromWorkQueueToUnassigned";
                          }
-                         else if (afterMethod == StaffAssignmentMethod.Work_queue)
+                         else if (afterMethod == StaffAssignmentMethod.WorkQueue)
                          {
                             resource = !string.IsNullOrEmpty(originalAssignments)
                                           ? "Notification_TaskAssignedChangedFromStaffListToWorkQueue"
@@ -2457,7 +2457,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                          TelveTro.PracticeSchema.TableModules.RecordedEvent.CreateRecordedEventData2(stmContext.MonitoredEvents, taskMonitoredEventKey.Value,
                                                                stmContext.RecordedEvents,
                                                                clientKey ?? 0,
-                                                               (int)EventClassType.Task, null, scheduleItemKey,
+                                                               (int)EventClassType.ProjectTask, null, scheduleItemKey,
                                                                stmContext.DataService, null,
                                                                new RecordedEventDetailsInfo { ResourceString = resource, Values = parameters },
                                                                false, null);

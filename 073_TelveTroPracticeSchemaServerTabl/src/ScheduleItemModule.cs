@@ -5,9 +5,9 @@ using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Online;
-using TelveTro.PracticeSchema.TaskManagement;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
+using TrackingDescription = TelveTro.PracticeSchema.Enumerations.TrackingDescription;
 
 namespace TelveTro.PracticeSchema.Server.TableModules
 {
@@ -32,7 +32,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             // Completion events are scheduled for tracking-description changes to Completed and
             // phone-call status changes to Done, before base validation runs.
             MonitoredEventNotifier.ScheduleCompletedEvent(dataSet.Tables["Schedule_Item"], this.Context, ScheduleItemEntity.TrackingDescriptionKey, (int)TrackingDescription.Completed);
-            MonitoredEventNotifier.ScheduleCompletedEvent(dataSet.Tables["Schedule_Item"], this.Context, ScheduleItemEntity.ScheduledPhoneCallStatusKey, (int)ScheduledPhoneCallStatus.Done);
+            MonitoredEventNotifier.ScheduleCompletedEvent(dataSet.Tables["Schedule_Item"], this.Context, ScheduleItemEntity.ScheduledPhoneCallStatusKey, (int)ScheduledPhoneCallStatus.Completed);
             base.ValidateData(dataSet);
             // Date-change events are raised after base validation, watching the target start and
             // complete dates in UTC.
@@ -57,8 +57,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
         private static Dictionary<EventClassPropertyType, DataColumnDescriptor> MonitoredProperties =>
             new Dictionary<EventClassPropertyType, DataColumnDescriptor>()
             {
-                { EventClassPropertyType.StartDate, ScheduleItemEntity.TargetStartDateUtc },
-                { EventClassPropertyType.StopDate, ScheduleItemEntity.TargetCompleteDateUtc },
+                { EventClassPropertyType.ActualStartDate, ScheduleItemEntity.TargetStartDateUtc },
+                { EventClassPropertyType.ActualCompleteDate, ScheduleItemEntity.TargetCompleteDateUtc },
             };
 
         public IEnumerable<EventClassType> EventClasses => new List<EventClassType>()
@@ -157,7 +157,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                          trackingDescription == TrackingDescription.NotApplicable
                                                          || trackingDescription == TrackingDescription.Completed
                                                          || scheduleBenefitStatus == ScheduledBenefitStatus.Completed
-                                                         || scheduledPhoneCallStatus == ScheduledPhoneCallStatus.Done)
+                                                         || scheduledPhoneCallStatus == ScheduledPhoneCallStatus.Completed)
                     ? 0
                     : 1;
             }

@@ -3,8 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.Security;
 using TelveTro.PracticeSchema.Online;
-using TelveTro.PracticeSchema.Server.Misc;
-using TelveTro.Common.Service.Records;
 using TelveTro.Common;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataService;

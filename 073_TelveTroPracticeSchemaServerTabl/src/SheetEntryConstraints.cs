@@ -15,14 +15,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 	[ContainsConstraintSchedulers]
 	internal class SheetEntryConstraints
 	{
-		[SchedulesTestOf(SheetEntryEntity.EntityName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
 		public static void CheckModifyingBilledEntry(CommonRequestContext context, DataSet changes)
 		{
 			if (changes == null) return;
 
 			// First check if the single row we're updating is bound to an invoice but doesn't have a creative 
 			// time transaction (or wait, maybe there are many but one is generated from a card entry)
-			var sheetEntryRows = changes.RowsOfTable(SheetEntryEntity.EntityName);
+			var sheetEntryRows = changes.RowsOfTable(SheetEntryEntity._TableName);
 			int? singleRowCreateTimeKey = null;
 			// Only a lone changed row narrows the query to its own key; with several rows every
 			// billed entry is scanned and later filtered by the proposed changes.
@@ -39,14 +39,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			// entry may legitimately arrive already bound to billing.
 			var createTimeKeys = sheetEntryRows.Where(row => row.RowState == DataRowState.Added).Select(row => new Expression(row["sheet_entry_KEY"])).ToList();
 
-			var changedDataSetSheetEntryTable = changes.Tables[SheetEntryEntity.EntityName];
+			var changedDataSetSheetEntryTable = changes.Tables[SheetEntryEntity._TableName];
 			// During a merge, rows whose only changed columns have merge rights are exempt as
 			// well. A row that touches any column without merge rights is still checked.
 			if (changedDataSetSheetEntryTable != null &&
 				changedDataSetSheetEntryTable.ExtendedProperties.ContainsKey(DataSetTools.MERGE_IN_PROGRESS))
 			{
 				string[] mergeSecureColumnNames =
-					changedDataSetSheetEntryTable.Columns.Cast<DataColumn>().Where(dataColumn => !dataColumn.HasMergeRights())
+					changedDataSetSheetEntryTable.Columns.Cast<DataColumn>().Where(dataColumn => !MergeSecurity.HasMergeRights(dataColumn))
 						.Select(dataColumn => dataColumn.ColumnName).ToArray();
 				var changedRowsWithInsecureColumnsChanged = sheetEntryRows.TouchedRows(DataRowState.Modified);
 				var changedRowsWithSecureColumnsChanged = sheetEntryRows.TouchedRows(DataRowState.Modified, mergeSecureColumnNames);
@@ -81,7 +81,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				nameof(CheckModifyingBilledEntry));
 			// A null query means none of the proposed changes can affect this constraint, so no
 			// test is scheduled.
-			if (violationsQuery == null) return;
+			if ((object)violationsQuery == null) return;
 
 			// The query runs later, when the scheduled test executes against the pending data, not
 			// at scheduling time.
@@ -96,7 +96,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				});
 		}
 
-		[SchedulesTestOf(SheetEntryEntity.EntityName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
 		public static void CheckSheetEntryEngagementAndClientMatch(CommonRequestContext context, DataSet changes)
 		{
 			// Flags entries whose client differs from their engagement's client, or whose
@@ -113,7 +113,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 			var findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes,
 				nameof(CheckSheetEntryEngagementAndClientMatch));
-			if (findViolations == null) return;
+			if ((object)findViolations == null) return;
 
 			context.AddIntegrityConstraintTest(
 				() =>
@@ -138,13 +138,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				});
 		}
 
-		[SchedulesTestOf(SheetEntryEntity.EntityName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
 		public static void CheckCanOnlyAddEntryToActiveClientAndEngagement(CommonRequestContext context, DataSet changes)
 		{
 			// A missing change set or sheet entry table means nothing to check.
 			if (changes == null) return;
 
-			var changedSheetEntryTable = changes.Tables[SheetEntryEntity.EntityName];
+			var changedSheetEntryTable = changes.Tables[SheetEntryEntity._TableName];
 			// Imports and merges skip the active client and engagement check entirely.
 			if (changedSheetEntryTable == null || changedSheetEntryTable.Columns.Contains(DataSetTools.IMPORT_IN_PROGRESS) || changedSheetEntryTable.ExtendedProperties.ContainsKey(DataSetTools.MERGE_IN_PROGRESS))
 				return;
@@ -205,12 +205,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			});
 		}
 
-		[SchedulesTestOf(SheetEntryEntity.EntityName)]
-		[MayScheduleChangesTo(ScheduleItemAssignmentEntity.EntityName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
+		[MayScheduleChangesTo(ScheduleItemAssignmentEntity._TableName)]
 		public static void CheckEducationAssignmentsAreCorrect(CommonRequestContext context, DataSet changes)
 		{
 			//  First, figure out who we have attempted to assign to a CPE course.
-			var staffKeyScheduleItemKeyPairs = changes.RowsOfTable(SheetEntryEntity.EntityName)
+			var staffKeyScheduleItemKeyPairs = changes.RowsOfTable(SheetEntryEntity._TableName)
 				.TouchedRows(DataRowState.Added | DataRowState.Modified, SheetEntryEntity.EducationCourseScheduleItemKey,
 					"staff_KEY")
 				.Where(
@@ -244,7 +244,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			var violationQuery =
 				descriptor.GetViolationQueryFilteredByProposedChanges(changes,
 					nameof(CheckEducationAssignmentsAreCorrect));
-			if (violationQuery == null) return;
+			if ((object)violationQuery == null) return;
 
 			context.AddIntegrityConstraintTest(
 				() =>
@@ -295,7 +295,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			var solvingDataSet = new DataSet() { Locale = CultureInfo.InvariantCulture };
 			// The schema must be filled first so the table and its columns exist for NewRow.
 			ScheduleItemAssignmentEntity.Instance.FillSchema(solvingDataSet);
-			var rawTargetTable = solvingDataSet.Tables[ScheduleItemAssignmentEntity.EntityName];
+			var rawTargetTable = solvingDataSet.Tables[ScheduleItemAssignmentEntity._TableName];
 			var pairsToCreate = from DataRow sourceRow in violationTable.Rows
 								select new { ScheduleItemKey = sourceRow[ScheduleItemAssignmentEntity.ScheduleItemKey], StaffKey = sourceRow["staff_KEY"] };
 			// Distinct collapses several entries for the same staff and course into one
@@ -324,7 +324,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 					"<CPECourse>");
 
 				//  Flag the entry row with the error.
-				foreach (DataRow row in updatedData.Tables[ScheduleItemAssignmentEntity.EntityName].Rows)
+				foreach (DataRow row in updatedData.Tables[ScheduleItemAssignmentEntity._TableName].Rows)
 				{
 					// Only failed assignment rows propagate their message to the entries.
 					if (row.HasErrors)
@@ -333,7 +333,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						{
 							if (object.Equals(violationRow[ScheduleItemAssignmentEntity.ScheduleItemKey], row[ScheduleItemAssignmentEntity.ScheduleItemKey]))
 							{
-								changes.Tables[SheetEntryEntity.EntityName].Rows.Find(violationRow["sheet_entry_KEY"]).RowError = message;
+								changes.Tables[SheetEntryEntity._TableName].Rows.Find(violationRow["sheet_entry_KEY"]).RowError = message;
 							}
 						}
 					}
@@ -341,7 +341,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			}));
 		}
 
-		[SchedulesTestOf(SheetEntryEntity.EntityName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
 		public static void SheetEntryWithRequireProjectEntry(CommonRequestContext context, DataSet changes)
 		{
 			var appContext = (ServerTableModuleContext)context;
@@ -350,7 +350,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			if (changes != null && requireEntryProject)
 			{
 				// Only entries becoming approved in this request are candidates.
-				var candidateSheetEntryKeys = changes.RowsOfTable(SheetEntryEntity.EntityName)
+				var candidateSheetEntryKeys = changes.RowsOfTable(SheetEntryEntity._TableName)
 					.Where(row => TelveTro.PracticeSchema.TableModules.SheetEntry.IsRowBecomingApproved(context.DataService, appContext.FirmSettings, row))
 					.Select(row => new Expression(row["sheet_entry_KEY"]))
 					.ToArray();
@@ -375,7 +375,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 				var findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes,
 					nameof(SheetEntryWithRequireProjectEntry));
-				if (findViolations == null) return;
+				if ((object)findViolations == null) return;
 
 				context.AddIntegrityConstraintTest(
 					() =>
@@ -393,18 +393,18 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			}
 		}
 
-		[SchedulesTestOf(SheetEntryEntity.EntityName)]
-		[SchedulesTestOf(ActivityEntity.EntityName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
+		[SchedulesTestOf(ActivityEntity._TableName)]
 		public static void SheetEntryWithEducationCourseMustHaveMatchingActivity(CommonRequestContext context, DataSet changes)
 		{
 			// Schedule the test only when an entry's course or activity changes with a course set,
 			// or an activity that used to be an education course changes its type.
 			if (changes == null || (
-					changes.RowsOfTable(SheetEntryEntity.EntityName)
+					changes.RowsOfTable(SheetEntryEntity._TableName)
 					.TouchedRows(DataRowState.Added | DataRowState.Modified, "activity_KEY", SheetEntryEntity.EducationCourseScheduleItemKey)
 					.Where(r => !r.IsNull(SheetEntryEntity.EducationCourseScheduleItemKey))
 					.Any() 
-				|| changes.RowsOfTable(ActivityEntity.EntityName)
+				|| changes.RowsOfTable(ActivityEntity._TableName)
 					.TouchedRows(DataRowState.Modified, ActivityEntity.AdministrativeActivityTypeKey)
 					.Where(r => DataSetTools.GetLeastRecentValue<AdministrativeActivityType?>(r, ActivityEntity.AdministrativeActivityTypeKey) == AdministrativeActivityType.EducationCourse)
 					.Any()))
@@ -433,7 +433,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						// The delegate builds the query when the test runs; it can still yield
 						// null, meaning nothing to check.
 						var violationQuery = violationQueryDelegate();
-						if (null == violationQuery)
+						if (null == (object)violationQuery)
 							return;
 
 						var violations = context.DataService.QueryTable(violationQuery);
@@ -446,12 +446,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			}
 		}
 
-		[SchedulesTestOf(SheetEntryEntity.EntityName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
 		public static void NewStaffOnSheetEntryMustBeActive(CommonRequestContext context, DataSet changes)
 		{
 			if (changes == null) return;
 
-			var changedSheetEntryTable = changes.Tables[SheetEntryEntity.EntityName];
+			var changedSheetEntryTable = changes.Tables[SheetEntryEntity._TableName];
 			// Imports skip the active staff check; merges do not, unlike the client check.
 			if (changedSheetEntryTable == null || changedSheetEntryTable.Columns.Contains(DataSetTools.IMPORT_IN_PROGRESS))
 				return;

@@ -3,7 +3,6 @@ using System.Collections.ObjectModel;
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Repository;
 using JetBrains.Annotations;
 
 namespace TelveTro.PracticeSchema.Server.TableModules {

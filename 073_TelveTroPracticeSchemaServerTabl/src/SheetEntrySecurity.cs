@@ -406,7 +406,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 							return new ColumnRights(Privileges.CSP_Data_TEEntry_OverideRat, Privileges.CSP_Data_TEEntry_OverideRat, DataService.Authorization.Privileges);
 						}
 
-						DataSet activity = DataService.GetByKey(Entities.Activity, ActivityEntity.ActivityKey, row["activity_KEY"]);
+						DataSet activity = DataService.GetByKey(Entities.Activity.Name, ActivityEntity.ActivityKey, row["activity_KEY"]);
 						if (activity.Tables[0].Rows.Count != 1)
 						{
 							return new ColumnRights(Privileges.CSP_Data_TEEntry_OverideRat, Privileges.CSP_Data_TEEntry_OverideRat, DataService.Authorization.Privileges);

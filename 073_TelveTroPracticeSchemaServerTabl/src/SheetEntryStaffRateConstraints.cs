@@ -36,7 +36,7 @@ internal class SheetEntryStaffRateConstraints
         // A null result means none of the proposed changes can produce a violation, so no test is
         // queued.
         Expression violationsQueryChanged = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
-        if (violationsQueryChanged == null) { return; }
+        if ((object)violationsQueryChanged == null) { return; }
 
         context.AddIntegrityConstraintTest(() =>
         {
@@ -65,7 +65,7 @@ internal class SheetEntryStaffRateConstraints
         Expression violationsQuery = Entities.SheetEntry.Restrict(Fields.StaffBillingRateKey.IsNotNull()).Join(Entities.Activity.Restrict(Fields.ActivityMethodKey != ActivityMethod.Time).DropAllBut(Fields.ActivityKey), Fields.ActivityKey).DropAllBut(Fields.SheetEntryKey);
         ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(violationsQuery, new EntityRelationship(Fields.SheetEntryKey, SheetEntryEntity.Instance));
         Expression violationsQueryChanged = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
-        if (violationsQueryChanged == null) { return; }
+        if ((object)violationsQueryChanged == null) { return; }
 
         context.AddIntegrityConstraintTest(() =>
         {
@@ -101,7 +101,7 @@ internal class SheetEntryStaffRateConstraints
         ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(violationsQuery, new EntityRelationship(Fields.SheetEntryKey, SheetEntryEntity.Instance));
         Expression violationsQueryChanged = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-        if (violationsQueryChanged == null) { return; }
+        if ((object)violationsQueryChanged == null) { return; }
 
         context.AddIntegrityConstraintTest(() =>
         {

@@ -118,7 +118,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             switch (type)
             {
                 case BenefitEntryType.Earned:
-                    if (Equals(benefitType, (int)BenefitType.Comptime) && (rowAdded || isNonVacationTypeEvent))
+                    if (Equals(benefitType, (int)BenefitType.CompTime) && (rowAdded || isNonVacationTypeEvent))
                     {
                         Context.AddIntegrityConstraintTest(
                                                            () => RecordBenefitEvent(row, EventType.StaffBenefitAdjustedInjuryOrCompTimeEarned));
@@ -126,7 +126,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
                     break;
                 case BenefitEntryType.Used:
-                    if (Equals(benefitType, (int)BenefitType.Comptime) && (rowAdded || isNonVacationTypeEvent))
+                    if (Equals(benefitType, (int)BenefitType.CompTime) && (rowAdded || isNonVacationTypeEvent))
                     {
                         Context.AddIntegrityConstraintTest(
                                                            () => RecordBenefitEvent(
@@ -155,10 +155,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             switch (type)
             {
                 case BenefitEntryType.Earned:
-                    if (Equals(benefitType, (int)BenefitType.Comptime))
+                    if (Equals(benefitType, (int)BenefitType.CompTime))
                     {
                         CheckStaffBenefitEntrySecurityForPrivileges(
-                                                                    row, BenefitEntrySecurityErrorMessageEntryType.Earned,
+                                                                    row, BenefitEntrySecurityErrorMessageEntryType.EarnedCompTime,
                                                                     Privileges.CSP_Data_Staff_Benefits_CompTime_Earn_Self,
                                                                     Privileges.CSP_Data_Staff_Benefits_CompTime_Earn_Others_MOSS,
                                                                     Privileges.CSP_Data_Staff_Benefits_CompTime_Earn_Others_MOSO);
@@ -166,10 +166,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
                     break;
                 case BenefitEntryType.Used:
-                    if (Equals(benefitType, (int)BenefitType.Comptime))
+                    if (Equals(benefitType, (int)BenefitType.CompTime))
                     {
                         CheckStaffBenefitEntrySecurityForPrivileges(
-                                                                    row, BenefitEntrySecurityErrorMessageEntryType.Used,
+                                                                    row, BenefitEntrySecurityErrorMessageEntryType.UsedCompTime,
                                                                     Privileges.CSP_Data_Staff_Benefits_CompTime_Use_Self,
                                                                     Privileges.CSP_Data_Staff_Benefits_CompTime_Use_Others_MOSS,
                                                                     Privileges.CSP_Data_Staff_Benefits_CompTime_Use_Others_MOSO);
@@ -178,11 +178,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                     break;
                 case BenefitEntryType.Lost:
                     break;
-                case BenefitEntryType.Adjusted:
+                case BenefitEntryType.ManualAdjustment:
                     CheckStaffBenefitEntrySecurityForPrivileges(
-                                                                row, Equals(benefitType, (int)BenefitType.Comptime)
-                                                                         ? BenefitEntrySecurityErrorMessageEntryType.CompTimeAdjusted
-                                                                         : BenefitEntrySecurityErrorMessageEntryType.Adjusted, Privileges.CSP_Data_Staff_Benefits_Adjust_Self,
+                                                                row, Equals(benefitType, (int)BenefitType.CompTime)
+                                                                         ? BenefitEntrySecurityErrorMessageEntryType.ManualAdjustmentCompTime
+                                                                         : BenefitEntrySecurityErrorMessageEntryType.ManualAdjustmentAccruableBenefit, Privileges.CSP_Data_Staff_Benefits_Adjust_Self,
                                                                 Privileges.CSP_Data_Staff_Benefits_Adjust_Others_MOSS, Privileges.CSP_Data_Staff_Benefits_Adjust_Others_MOSO);
                     break;
             }
@@ -202,7 +202,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                                 Fields.OfficeKey);
 
             // A null restriction means nothing is excluded, so there is nothing to check.
-            if (securityRestriction != null)
+            if ((object)securityRestriction != null)
             {
                 Expression staffIsSelf = Expression.Constant(Context.DataService.Authorization.StaffKey);
                 int? officeKey = Context.DataService.Authorization.OfficeKey;
@@ -429,8 +429,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 {
                     RecordedEvent.CreateRecordedEventData2(
                                                            Context.MonitoredEvents,
-                                                           monitoredEventRow.Field<int>(MonitoredEventEntity.MonitoredEventKey), Context.RecordedEvents, (int)Status.Notification,
-                                                           (int)UserClient.PracticeManagement, null, null, Context.DataService,
+                                                           monitoredEventRow.Field<int>(MonitoredEventEntity.MonitoredEventKey), Context.RecordedEvents, 0,
+                                                           (int)EventClassType.StaffBenefit, null, null, Context.DataService,
                                                            supervisorStaffKey.HasValue ? new[] { supervisorStaffKey.Value } : null, new RecordedEventDetailsInfo
                                                            {
                                                                ResourceString = resourceString,
@@ -471,7 +471,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 BenefitType type = dr.Field<BenefitType>(BenefitTypeEntity.BenefitTypeKey);
                 // Comp time uses the language resolver for its enum name; other types use the
                 // benefit's stored description.
-                benefitDescriptionResolver = type == BenefitType.Comptime ? EnumLanguageResolver.GetInstance(type) : dr[BenefitTypeEntity.Description];
+                benefitDescriptionResolver = type == BenefitType.CompTime ? EnumLanguageResolver.GetInstance(type) : dr[BenefitTypeEntity.Description];
 
                 supervisorStaffKey = dr["supervisor__staff_KEY"] as int?;
                 staffDescription = dr[rowStaffDescription.Name].ToString();
@@ -516,7 +516,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                                                                                                               .Restrict(
                                                                                                                                                         Fields.FirmDateTypeKey ==
                                                                                                                                                         (int)FirmDateType
-                                                                                                                                                            .BenefitYearEnd)
+                                                                                                                                                            .BenefitYear)
                                                                                                                                               .DropAllBut(Fields.EndingDate)))
                         .DropAllBut(Fields.StaffBenefitEntryKey);
             DataTable table = context.DataService.QueryTable(query);

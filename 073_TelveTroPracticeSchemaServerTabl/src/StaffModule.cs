@@ -102,7 +102,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				delegate ()
 				{
 					Expression  violationQuery=getViolationQuery();
-					if (violationQuery==null) return;
+					if ((object)violationQuery == null) return;
 
 					DataTable   data=context.DataService.QueryTable(violationQuery);
 					if (data.Rows.Count==0)	return;

@@ -36,7 +36,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 		internal static int? IsListening(ServerTableModuleContext context)
 		{
-			var monitoredEvents = MonitoredEvent.GetMonitoredEventRows(context.MonitoredEvents, EventType.TaskIsReady, EventClassType.Complete);
+			var monitoredEvents = MonitoredEvent.GetMonitoredEventRows(context.MonitoredEvents, EventType.Ready, EventClassType.Complete);
 			// Zero or several matching monitored events both count as not listening.
 			if (monitoredEvents != null && monitoredEvents.Length == 1)
 				return (int)monitoredEvents[0][MonitoredEventEntity.MonitoredEventKey];

@@ -1,10 +1,8 @@
 using System.Data;
 using System.Data.Common;
 using TelveTro.Common;
-using TelveTro.Common.DataAccess.Server.Exceptions;
 using TelveTro.Common.DataService;
 using TelveTro.Common.TypedDataSets;
-using TelveTro.PracticeSchema.Glossary;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
 

@@ -77,7 +77,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		{
 			// Only the Wip_Recap table is served by this module, and it never returns related
 			// tables.
-			if (string.IsNullOrEmpty(primaryTable) || !primaryTable.Equals(WipRecapEntity.TableName))
+			if (string.IsNullOrEmpty(primaryTable) || !primaryTable.Equals(WipRecapEntity._TableName))
 			{
 				throw new ArgumentException("Primary table must be Wip_Recap");
 			}
@@ -172,7 +172,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		private DataSet GetAll(DateTime lowerDate, DateTime upperDate)
 		{
 			QueryReference queryReference = new QueryReference(ReplaceDatePlaceholders(_queryBase, lowerDate, upperDate).Replace(_whereClausePalceholder, " "));
-			DataSet results = DataService.QueryTables(new[] { WipRecapEntity.TableName }, new Expression[] { queryReference });
+			DataSet results = DataService.QueryTables(new[] { WipRecapEntity._TableName }, new Expression[] { queryReference });
 			return results;
 		}
 
@@ -185,7 +185,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				StringFormatter.Format(" and CDC.client_KEY = {0} ", clientKey.ToString(CultureInfo.InvariantCulture)));
 			QueryReference queryReference = new QueryReference(query);
 
-			DataSet results = DataService.QueryTables(new[] { WipRecapEntity.TableName }, new Expression[] { queryReference });
+			DataSet results = DataService.QueryTables(new[] { WipRecapEntity._TableName }, new Expression[] { queryReference });
 			return results;
 		}
 
@@ -196,7 +196,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				StringFormatter.Format(" and CDC.principal__client_KEY = {0} ", clientKey.ToString(CultureInfo.InvariantCulture)));
 			QueryReference queryReference = new QueryReference(query);
 
-			DataSet results = DataService.QueryTables(new[] { WipRecapEntity.TableName }, new Expression[] { queryReference });
+			DataSet results = DataService.QueryTables(new[] { WipRecapEntity._TableName }, new Expression[] { queryReference });
 			return results;
 		}
 
@@ -211,7 +211,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				StringFormatter.Format(" and CDC.client_KEY in ({0}) ", filterQuery));
 			QueryReference queryReference = new QueryReference(query);
 
-			DataSet results = DataService.QueryTables(new[] { WipRecapEntity.TableName }, new Expression[] { queryReference });
+			DataSet results = DataService.QueryTables(new[] { WipRecapEntity._TableName }, new Expression[] { queryReference });
 
 			return results;
 		}

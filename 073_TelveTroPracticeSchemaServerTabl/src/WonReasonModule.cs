@@ -1,8 +1,6 @@
 using System.Data;
 using TelveTro.Common;
-using TelveTro.Common.DataAccess.Server.Exceptions;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.Glossary;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
 

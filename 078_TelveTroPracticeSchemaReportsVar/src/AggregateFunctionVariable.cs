@@ -61,7 +61,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables {
 			// so the expression matches that line.
 			if (detailLineNumber > 0) {
 				summaryFormula = (detailLineNumber == 1) ? Utility.ReportEngine.DetailLine2Info.GetDetailLine1Formula(summaryFormula) : Utility.ReportEngine.DetailLine2Info.GetDetailLine2Formula(summaryFormula);
-				summaryFormulaParameter = TextWithFormulasUtility.GetSingleParsedFormula(summaryFormula, this.FormulaEngine);
+				summaryFormulaParameter = (ParameterItemBase)TextWithFormulasUtility.GetSingleParsedFormula(summaryFormula, this.FormulaEngine);
 			}
 			string dataColumnExpression = TWFUtility.GetDataColumnExpression(this, summaryFormulaParameter, VariableStrings.ParameterName_SummaryFormula(this.LanguageInfo));
 			if (dataColumnExpression == null) {

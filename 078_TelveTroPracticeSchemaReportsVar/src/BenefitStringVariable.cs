@@ -81,7 +81,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				if (_benefitRecurrence == null)
 				{
 					_benefitRecurrence = new BenefitRecurrence();
-					_benefitRecurrence.Initialize(FormulaEngine.DataService);
+					_benefitRecurrence.Initialize((IDataService)FormulaEngine.DataService);
 				}
 
 				return _benefitRecurrence;

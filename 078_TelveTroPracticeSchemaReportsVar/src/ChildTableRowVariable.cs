@@ -15,8 +15,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 	[CustomVariable("Phone Number")]
 
 	[VariableTypeDefinition //	Phone_Number([RowVariable])
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(RowVariable).Name})]
+		(false,
+			typeof(RowVariable))]
 	public class ChildTableRowVariable : RowVariable
 	{
 		public ChildTableRowVariable(VariableDefinition variableDefinition, ParameterItemBase[] parameters,

@@ -21,17 +21,17 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 	[CustomVariable("AR Activity Credits")]
 	[CustomVariable("AR Activity Adjustments")]
 	[VariableTypeDefinition //	AR_Recap(StringVariable, LowerDate, UpperDate)
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(StringVariable).Name, typeof(DateVariable).Name, typeof(DateVariable).Name})]
+		(false,
+			typeof(StringVariable), typeof(DateVariable), typeof(DateVariable))]
 	[VariableTypeDefinition //	AR_Recap(StringVariable, LowerDate, UpperDate, OpenDate)
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(StringVariable).Name, typeof(DateVariable).Name, typeof(DateVariable).Name, typeof(DateVariable).Name})]
+		(false,
+			typeof(StringVariable), typeof(DateVariable), typeof(DateVariable), typeof(DateVariable))]
 	[VariableTypeDefinition //	AR_Recap(StringVariable, LowerDate, UpperDate, StringParameter)
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(StringVariable).Name, typeof(DateVariable).Name, typeof(DateVariable).Name, typeof(StringParameter).Name})]
+		(false,
+			typeof(StringVariable), typeof(DateVariable), typeof(DateVariable), typeof(StringParameter))]
 	[VariableTypeDefinition //	AR_Recap(StringVariable, LowerDate, UpperDate, OpenDate, StringParameter)
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(StringVariable).Name, typeof(DateVariable).Name, typeof(DateVariable).Name, typeof(DateVariable).Name, typeof(StringParameter).Name})]
+		(false,
+			typeof(StringVariable), typeof(DateVariable), typeof(DateVariable), typeof(DateVariable), typeof(StringParameter))]
 	public class ClientARActivityVariable : DecimalVariable
 	{
 		public ClientARActivityVariable([NotNull] VariableDefinition variableDefinition,
@@ -212,7 +212,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				DetermineEntryTypeAndFilter(ref ledgerEntryTypeId, out entryTypeFilter, isDebitsVariable, isCreditsVariable, isAdjustmentsVariable);
 				
 				tableName = "LedgerEntryActivity";
-				byClientTableAlias = RowVariable.GetChildTableAlias(clientChildTableLink, "Ledger_Entry_Activity_By_Client");
+				byClientTableAlias = RowVariable.GetChildTableAlias(clientChildTableLink, "Ledger_Entry_Activity_By_Client", null);
 				// The entry type suffix keeps ranges for different types apart as distinct columns
 				// on one shared activity join.
 				dateRangeName = DecimalVariable.FormatDateRangeColumnName("Activity", lowerDateConstant, upperDateConstant, "__"+ledgerEntryTypeId);

@@ -50,7 +50,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             // The alias includes both dates, so each distinct date range gets its own joined
             // activity table.
             string collectionKeyAlias = RowVariable.GetChildTableAlias(
-                parent, "Collection_Recap", parameters._lowerDate, parameters._upperDate);
+                parent, "Collection_Recap", parameters._lowerDate, parameters._upperDate, null);
 
             // Children are keyed by the lower-cased alias; lookup and insert must use the same
             // key, or a duplicate join is added.

@@ -2,6 +2,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables {
 	using System;
 	using System.Data.SqlTypes;
 
+	using TelveTro.Common;
 	using TelveTro.Common.Reports.Formulas;
 
 	[CustomVariable("Client WIP Aging")]
@@ -47,7 +48,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables {
 			// The column name carries both range dates, so different ranges over the same open
 			// date get distinct output columns.
 			string valueColumnName = FormatDateRangeColumnName("Aging_" + columnName, rowVariableAndDateParameters._lowerDate, rowVariableAndDateParameters._upperDate);
-			AddDateRangeAndColumnExpression(multiDateRangeChildTableLink, rowVariableAndDateParameters._lowerDate, rowVariableAndDateParameters._upperDate, valueColumnName, childTableName, columnName);
+			AddDateRangeAndColumnExpression(multiDateRangeChildTableLink, rowVariableAndDateParameters._lowerDate, rowVariableAndDateParameters._upperDate, valueColumnName, childTableName, columnName, null, false);
 			// Coalesce so a client with no aging row reports zero rather than null.
 			return GetCoalesceExpression(childTableAlias, valueColumnName);
 		}

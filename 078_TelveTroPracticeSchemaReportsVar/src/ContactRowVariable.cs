@@ -89,7 +89,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 			// The alias suffix keeps a mailing join and a primary join to the same child table
 			// apart, so both can appear in one report.
 			string type = isPrimary ? "__Primary" : "__Mailing";
-			string tableAlias = GetChildTableAlias(parentTable, childTableName + type);
+			string tableAlias = RowVariable.GetChildTableAlias(parentTable, childTableName + type, null);
 			string mapKey = InvariantCulture.ToLower(tableAlias);
 
 			// Child links are cached on the parent under the lower-cased alias, so repeated use of
@@ -119,7 +119,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 			// The type name goes into the alias, so e.g. "Home" and "Work" addresses of one
 			// contact get separate joins and separate cache entries.
 			string type = "__" + typeParam;
-			string tableAlias = GetChildTableAlias(parentTable, childTableName + type);
+			string tableAlias = RowVariable.GetChildTableAlias(parentTable, childTableName + type, null);
 			string mapKey = InvariantCulture.ToLower(tableAlias);
 
 			if (parentTable.Children[mapKey] is not ChildTableLink childTable)

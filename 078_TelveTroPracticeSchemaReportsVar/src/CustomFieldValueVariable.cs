@@ -136,7 +136,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
 			if (IsDateDataType(item))
 			{
-				return CustomFormulaDataType.DateTime;
+				return CustomFormulaDataType.Date;
 			}
 
 			return null;

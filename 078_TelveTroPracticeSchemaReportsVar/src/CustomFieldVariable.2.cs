@@ -75,7 +75,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
 		public bool IsListType { get { return _customFieldType == CustomFieldType.List; } }
 
-		public bool IsRowType { get { return _customFieldType == CustomFieldType.Row; } }
+		public bool IsRowType { get { return _customFieldType == CustomFieldType.StaffList; } }
 
 		/// <summary>
 		/// Only number and date fields map to their own types; list, row, checkbox and text fields
@@ -87,10 +87,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 			{
 				switch (_customFieldType)
 				{
-					case CustomFieldType.NumberType:
+					case CustomFieldType.Number:
 						return CustomFormulaDataType.Numeric;
-					case CustomFieldType.DateType:
-						return CustomFormulaDataType.DateTime;
+					case CustomFieldType.Date:
+						return CustomFormulaDataType.Date;
 					default:
 						return CustomFormulaDataType.String;
 				}
@@ -147,13 +147,13 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 			{
 				// List and row fields both resolve to Custom Field Row.
 				case CustomFieldType.List:
-				case CustomFieldType.Row:
+				case CustomFieldType.StaffList:
 					return "Custom Field Row" + paramStr;
-				case CustomFieldType.CheckBoxDescription:
+				case CustomFieldType.CheckBox:
 					return "Custom Field CheckBox Description" + paramStr;
-				case CustomFieldType.NumberType:
+				case CustomFieldType.Number:
 					return "Custom Field Number" + paramStr;
-				case CustomFieldType.DateType:
+				case CustomFieldType.Date:
 					return "Custom Field Date" + paramStr;
 				default:
 					return "Custom Field Text" + paramStr;

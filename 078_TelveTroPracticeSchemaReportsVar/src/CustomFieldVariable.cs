@@ -67,8 +67,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             {
                 throw new InvalidOperationException( StringFormatter.Format(
                     VariableStrings.ErrorMessage_CustomFieldListTypeExpected( LanguageInfo ),
-                    CustomFieldType.SingleSelectList.GetEnumDescription( FormulaEngine ),
-                    CustomFieldType.MultiSelectList.GetTranslatedEnumDescription( FormulaEngine ) ) );
+                    CustomFieldType.List.GetEnumDescription( FormulaEngine ),
+                    CustomFieldType.StaffList.GetTranslatedEnumDescription( FormulaEngine ) ) );
             }
 
             var alias = GetChildTableAlias( this, parentTable, customFieldKey );
@@ -79,13 +79,13 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                 // Single-select values join to custom groupings; all others, including a null
                 // type, join to Staff. The three choices below must agree.
                 string customTableName = customFieldType.HasValue
-                    && customFieldType == CustomFieldType.SingleSelectList
+                    && customFieldType == CustomFieldType.List
                     ? CustomGroupingEntity.Instance.ReadSource : StaffEntity.Instance.ReadSource;
                 string browsetable = customFieldType.HasValue
-                    && customFieldType == CustomFieldType.SingleSelectList
+                    && customFieldType == CustomFieldType.List
                     ? "Custom_Grouping" : "Staff";
                 string customValueKey = customFieldType.HasValue
-                    && customFieldType == CustomFieldType.SingleSelectList
+                    && customFieldType == CustomFieldType.List
                     ? "custom_value__custom_grouping_KEY" : "custom_value__staff_KEY";
                 string customTableAlias = GetCustomTableAlias( browsetable, alias );
                 string customFieldTableAlias = GetCustomTableAlias( "Custom_Value", alias );
@@ -192,10 +192,10 @@ on
                 var culture = commonVariable.LanguageInfo;
                 throw new InvalidOperationException( StringFormatter.Format(
                     VariableStrings.ErrorMessage_CustomFieldOtherTypeExpected( culture ),
-                    EnumerationExtensions.GetDescription( culture, CustomFieldType.String ),
+                    EnumerationExtensions.GetDescription( culture, CustomFieldType.Text ),
                     EnumerationExtensions.GetDescription( culture, CustomFieldType.Date ),
-                    EnumerationExtensions.GetDescription( culture, CustomFieldType.Numeric ),
-                    EnumerationExtensions.GetDescription( culture, CustomFieldType.Boolean ) ) );
+                    EnumerationExtensions.GetDescription( culture, CustomFieldType.Number ),
+                    EnumerationExtensions.GetDescription( culture, CustomFieldType.CheckBox ) ) );
             }
 
             const string dataColumnFormat = "{0}.converted_custom_value";
@@ -208,9 +208,9 @@ on
                     "Custom_Value", alias );
                 // Chooses the typed column by field type; text and any unmatched type fall back to
                 // the raw custom_value.
-                string customValueForSqlFormat = customFieldType == CustomFieldType.Boolean
+                string customValueForSqlFormat = customFieldType == CustomFieldType.CheckBox
                         ? "{0}.custom_value_as_checkbox"
-                        : customFieldType == CustomFieldType.Numeric
+                        : customFieldType == CustomFieldType.Number
                         ? "{0}.custom_value_as_number"
                         : customFieldType == CustomFieldType.Date
                         ? "{0}.custom_value_as_date" : "{0}.custom_value";
@@ -220,7 +220,7 @@ on
                 // text.
                 if ( commonVariable.VariableName == "Custom Field CheckBox Description" )
                 {
-                    convertedCustomValue = GetYesOrNoCaseWhen( commonVariable, convertedCustomValue, false );
+                    convertedCustomValue = StringVariable.GetYesOrNoCaseWhen( commonVariable, convertedCustomValue, false );
                 }
 
                 customValueTable = new ChildTableLink
@@ -289,8 +289,8 @@ on
 
         private static bool IsListType( CustomFieldType? customFieldType )
         {
-            return customFieldType == CustomFieldType.SingleSelectList
-                || customFieldType == CustomFieldType.MultiSelectList;
+            return customFieldType == CustomFieldType.List
+                || customFieldType == CustomFieldType.StaffList;
         }
 
         private static void GetCustomFieldInformation(

@@ -5,7 +5,7 @@ using TelveTro.Common.Reports.Formulas;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 using TelveTro.PracticeSchema.Resources.Reports;
-using TelveTro.PracticeSchema.TableModules.Firm;
+using static TelveTro.PracticeSchema.TableModules.Firm;
 
 namespace TelveTro.PracticeSchema.Reports.Variables
 {

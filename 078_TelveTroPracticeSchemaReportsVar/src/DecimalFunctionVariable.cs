@@ -15,11 +15,11 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 	[CustomVariable("Truncate")]
 
 	[VariableTypeDefinition //	Abs([ParameterItemBase])
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(ParameterItemBase).Name})]
+		(false,
+			typeof(ParameterItemBase))]
 	[VariableTypeDefinition //	Abs([ParameterItemBase], [ParameterItemBase])
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(ParameterItemBase).Name, typeof(ParameterItemBase).Name})]
+		(false,
+			typeof(ParameterItemBase), typeof(ParameterItemBase))]
 	public class DecimalFunctionVariable : DecimalVariableWithTWF, IDecimalVariableBuildingDataColumnExpressionWithFormulaParameters
 	{
 		/// <summary>
@@ -147,7 +147,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 					// Places are clamped to 0 through 28, the range decimal rounding accepts; e.g.
 					// -2 becomes 0.
 					int places = System.Math.Min(System.Math.Max(InvariantCulture.ToInt32(value2.Value), 0), 28);
-					return Common.Math.Round(value.Value, places);
+					return MathTools.Round(value.Value, places);
 			}
 
 			throw new VariableNotSupportedException(this);

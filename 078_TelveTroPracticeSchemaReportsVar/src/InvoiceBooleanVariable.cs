@@ -1,6 +1,5 @@
 using TelveTro.Common;
 using TelveTro.Common.Reports.Formulas;
-using TelveTro.PracticeSchema.Utilities;
 
 namespace TelveTro.PracticeSchema.Reports.Variables
 {

@@ -15,14 +15,14 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 	[EntityTableName("Ledger_Entry")]
 
 	[VariableTypeDefinition //	Ledger_Entry_Has_Multiple_Applications(Ledger_Entry)
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(RowVariable).Name})]
+		(false,
+			typeof(RowVariable))]
 	[VariableTypeDefinition //	Ledger_Entry_Has_Multiple_Applications(Ledger_Entry, anyParameter)
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(RowVariable).Name, typeof(StringParameter).Name})]
+		(false,
+			typeof(RowVariable), typeof(StringParameter))]
 	[VariableTypeDefinition //	Ledger_Entry_Is_In_Aging_Period(Ledger_Entry, periodNumberStringParameter, optionalNamedWhenParameterHasTheText_last)
-		(UsesFormulaVariablePositioningContext = false,
-			TypeNames = new[] {typeof(RowVariable).Name, typeof(StringParameter).Name, typeof(StringParameter).Name})]
+		(false,
+			typeof(RowVariable), typeof(StringParameter), typeof(StringParameter))]
 	public class LedgerEntryBooleanVariable : BooleanVariable
 	{
 		public LedgerEntryBooleanVariable([NotNull] VariableDefinition variableDefinition,

@@ -103,7 +103,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
             // Non-numeric formulas allow only aggregates that are compatible with non-numeric
             // types.
-            return dataType == CustomFormulaDataType.Number || AggregateFunction.IsCompatibleWithNonNumericDataType(aggregateFunction);
+            return dataType == CustomFormulaDataType.Numeric || AggregateFunction.IsCompatibleWithNonNumericDataType(aggregateFunction);
         }
 
         public static bool ContainsIfVariableWithMixedDataTypes(string formulaText, PracticeFormulaEngine formulaEngine)
@@ -204,17 +204,17 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             }
             // Booleans are carried as 1/0 numbers in SQL.
             if (item is BooleanVariable || item is BooleanValue) {
-                return CustomFormulaDataType.Number;
+                return CustomFormulaDataType.Numeric;
             }
             if (item is StringVariable sv) {
                 // Key variables are treated as numeric. Non-string database columns are numeric
                 // only when bit; other types yield no data type.
                 if (sv.VariableNameIsKey) {
-                    return CustomFormulaDataType.Number;
+                    return CustomFormulaDataType.Numeric;
                 }
                 var databaseVariableAttribute = sv.DatabaseVariableAttribute;
                 if (databaseVariableAttribute != null && !SqlDataTypeTools.IsStringType(databaseVariableAttribute.DataType)) {
-                    return databaseVariableAttribute.DataType == System.Data.SqlDbType.Bit ? CustomFormulaDataType.Number : (CustomFormulaDataType?) null;
+                    return databaseVariableAttribute.DataType == System.Data.SqlDbType.Bit ? CustomFormulaDataType.Numeric : (CustomFormulaDataType?) null;
                 }
             }
             return CustomFieldValueVariable.GetItemDataType(item);
@@ -396,7 +396,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                 return;
             }
 
-            if (dataType == CustomFormulaDataType.Number) {
+            if (dataType == CustomFormulaDataType.Numeric) {
 
                 // A nested comparison used inside arithmetic or comparison is turned into 1/0 with
                 // a case/when, because a SQL predicate cannot appear as a value.
@@ -551,7 +551,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                 // rather than integer division. Literals already containing a point or an exponent
                 // are left unchanged.
                 string decimalPoint = vs.Contains(".") || vs.Contains("E-") || vs.Contains("E+") ? string.Empty : ".0";
-                return GetNewTuple(CustomFormulaDataType.Number, vs + decimalPoint);
+                return GetNewTuple(CustomFormulaDataType.Numeric, vs + decimalPoint);
             }
             if (item is BooleanValue bv) {
                 return GetNewTupleForBooleanValue(bv.StringRepresentation == "TRUE");
@@ -722,7 +722,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
         private static Tuple<CustomFormulaDataType?, string> GetNewTupleForBooleanValue(bool booleanValue)
         {
-            return GetNewTuple(CustomFormulaDataType.Number, booleanValue ? "1" : "0");
+            return GetNewTuple(CustomFormulaDataType.Numeric, booleanValue ? "1" : "0");
         }
 
         private static Tuple<CustomFormulaDataType?, string> GetNewTupleForStringValue(string stringValue)
@@ -732,14 +732,14 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
         private static bool ChangedIncompatibleDataType(CustomFormulaDataType? targetType, ref Tuple<CustomFormulaDataType?, string> dte)
         {
-            if (dte.Item1 == CustomFormulaDataType.String && (targetType == CustomFormulaDataType.Number || targetType == CustomFormulaDataType.Date)) {
+            if (dte.Item1 == CustomFormulaDataType.String && (targetType == CustomFormulaDataType.Numeric || targetType == CustomFormulaDataType.Date)) {
                 string dataColumnExpression = dte.Item2;
                 // An empty string compared with a number or a date becomes SQL null.
                 if (dataColumnExpression == "''") {
                     dte = GetNewTuple(targetType, "null");
                     return true;
                 }
-                if (targetType == CustomFormulaDataType.Number) {
+                if (targetType == CustomFormulaDataType.Numeric) {
                     // Only these literal spellings convert to Number. Any other string stays
                     // incompatible.
                     if (dataColumnExpression == "'0'" || dataColumnExpression == "'0.00'" || StringOrdinal.EqualsIgnoreCase(dataColumnExpression, "'False'")) {
@@ -757,7 +757,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
         private static bool IsNumericNotZeroLogicComparisonImplied(CustomFormulaDataType? dataType, Operator prevOperator, Operator nextOperator)
         {
-            return dataType == CustomFormulaDataType.Number && (
+            return dataType == CustomFormulaDataType.Numeric && (
                    IsLogicOperator(prevOperator) && nextOperator == null ||
                    IsLogicOperator(nextOperator) && !IsComparisonOperator(prevOperator));
         }
@@ -809,7 +809,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             // them is expected and not reported.
             return variableBase is BenefitStringVariable ||
                    StringComparer.Ordinal.Compare(variableBase.VariableName, "Client Fiscal Year End Date") == 0 ||
-                   variableBase is DataVariables.ComposeDescriptionVariable ||
+                   variableBase is ComposeDescriptionVariable ||
                    variableBase is CountVariable ||
                    StringComparer.Ordinal.Compare(variableBase.VariableName, "Date Format") == 0 ||
                    StringComparer.Ordinal.Compare(variableBase.VariableName, "Date Time Now") == 0 ||

@@ -24,7 +24,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
         public static bool ContainsText(string rawText, FormulaEngine formulaEngine)
         {
-            if (rawText.IsNullOrEmpty())
+            if (string.IsNullOrEmpty(rawText))
             {
                 return false;
             }
@@ -85,12 +85,12 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             // A referencing formula is always reported as a number, without being parsed.
             if (CustomFormula.ContainsReferencingFormula(rawText))
             {
-                return CustomFormulaDataType.Number;
+                return CustomFormulaDataType.Numeric;
             }
 
             if (!CustomFormula.ContainsConventionalFormula(rawText))
             {
-                return CustomFormulaDataType.Text;
+                return CustomFormulaDataType.String;
             }
 
             using (TextWithFormulas textAndFormulas = new TextWithFormulas(rawText, formulaEngine))
@@ -98,7 +98,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                 // More than one piece means text is mixed with formulas, so the result is text.
                 if (textAndFormulas.TextAndFormulas.Length > 1)
                 {
-                    return CustomFormulaDataType.Text;
+                    return CustomFormulaDataType.String;
                 }
 
                 Formula formula = textAndFormulas.TextAndFormulas[0] as Formula;
@@ -114,7 +114,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                     {
                         if (operatorT.OperatorType != OperatorType.Arithmetic)
                         {
-                            return CustomFormulaDataType.Text;
+                            return CustomFormulaDataType.String;
                         }
 
                         // A "+" may be concatenation as well as addition, so it does not settle
@@ -122,7 +122,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                         // result a number.
                         if (operatorT.OperatorString != "+")
                         {
-                            return CustomFormulaDataType.Number;
+                            return CustomFormulaDataType.Numeric;
                         }
                         continue;
                     }
@@ -159,16 +159,16 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
                         // Both branches must agree on a non-text type. Otherwise the whole formula
                         // is treated as text.
-                        if (dt1 != CustomFormulaDataType.Text && dt1 == dt2)
+                        if (dt1 != CustomFormulaDataType.String && dt1 == dt2)
                         {
-                            if (dt1 == CustomFormulaDataType.ColumnSelectionValueOrDate)
+                            if (dt1 == CustomFormulaDataType.Date)
                             {
-                                return CustomFormulaDataType.ColumnSelectionValueOrDate;
+                                return CustomFormulaDataType.Date;
                             }
 
                             continue;
                         }
-                        return CustomFormulaDataType.Text;
+                        return CustomFormulaDataType.String;
                     }
 
                     // A row variable on its own has no determinable data type.
@@ -180,13 +180,13 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                     CustomFormulaDataType? itemDataType = CustomFieldValueVariable.GetItemDataType(x);
                     // The first item with a non-numeric type decides the result. Items without a
                     // known type are skipped.
-                    if (itemDataType != null && itemDataType != CustomFormulaDataType.Number)
+                    if (itemDataType != null && itemDataType != CustomFormulaDataType.Numeric)
                     {
                         return GetFormulaDataType(itemDataType.Value, formula);
                     }
                 }
                 // Reached when every item is numeric, untyped, or a "+" operator.
-                return CustomFormulaDataType.Number;
+                return CustomFormulaDataType.Numeric;
             }
         }
 
@@ -194,9 +194,9 @@ namespace TelveTro.PracticeSchema.Reports.Variables
         {
             // A column-selection or date value that is combined with other items can only be shown
             // as text.
-            if (dataType == CustomFormulaDataType.ColumnSelectionValueOrDate && f.ParsedFormula.Count > 1)
+            if (dataType == CustomFormulaDataType.Date && f.ParsedFormula.Count > 1)
             {
-                return CustomFormulaDataType.Text;
+                return CustomFormulaDataType.String;
             }
             return dataType;
         }
@@ -206,7 +206,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             CommonVariable variable = GetSingleVariableFromSingleFormula(rawText, formulaEngine);
             string dataColumnExpression = variable?.DataColumnExpression;
             // A variable with no column expression yields no filter.
-            CustomFormulaDataType? dataType = dataColumnExpression.IsNullOrEmpty() ? null : CustomFieldValueVariable.GetItemDataType(variable);
+            CustomFormulaDataType? dataType = string.IsNullOrEmpty(dataColumnExpression) ? null : CustomFieldValueVariable.GetItemDataType(variable);
 
             if (dataType == null)
             {
@@ -220,7 +220,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                                                 {
                                                     FieldName = formulaString
                                                 };
-            if (dataType == CustomFormulaDataType.Text)
+            if (dataType == CustomFormulaDataType.String)
             {
                 // A column expression that already starts with a coalesce call is not wrapped a
                 // second time.
@@ -288,7 +288,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
         public static bool FormulaIsNumericDataType(string formulaText, FormulaEngine formulaEngine, bool forDiagnostics = false)
         {
             CustomFormulaDataType? dataType = GetFormulaDataType(formulaText, formulaEngine, forDiagnostics);
-            return dataType == CustomFormulaDataType.Number;
+            return dataType == CustomFormulaDataType.Numeric;
         }
 
         public static bool SingleParsedFormulaIsNumericDataType(string formulaText, FormulaEngine formulaEngine)
@@ -296,7 +296,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             using (TextWithFormulas textAndFormulas = new TextWithFormulas(formulaText, formulaEngine))
             {
                 object singleParsedFormula = CommonVariable.GetSingleParsedFormulaSafely(textAndFormulas, formulaEngine.LanguageInfo);
-                return singleParsedFormula != null && PracticeFormula.GetItemDataType(singleParsedFormula) == CustomFormulaDataType.Number;
+                return singleParsedFormula != null && PracticeFormula.GetItemDataType(singleParsedFormula) == CustomFormulaDataType.Numeric;
             }
         }
 

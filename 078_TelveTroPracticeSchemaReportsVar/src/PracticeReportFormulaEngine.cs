@@ -446,7 +446,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
         {
             // The second parameter of Aggregate Function must be a Value holding the group level;
             // the cast fails otherwise.
-            Func<ParameterItemBase, ParameterItemBase> parameterFunc = parameter => new Value(updateGroupLevel(((Value) parameter).ToInt32()));
+            Func<ParameterItemBase, ParameterItemBase> parameterFunc = parameter => new Value(updateGroupLevel(InvariantCulture.ToInt32((Value) parameter)));
             return new List<IUpdateFormula> { PracticeFormulaUtility.ReplaceParameter("Aggregate Function", 2, parameterFunc) };
         }
 

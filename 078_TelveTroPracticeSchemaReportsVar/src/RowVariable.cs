@@ -672,7 +672,7 @@ from
             return new DateTimeRange(fromTo.Item1, fromTo.Item2);
         }
 
-        private string GetChildTableAlias(ChildTableLink parentTable, string childTableName)
+        protected string GetChildTableAlias(ChildTableLink parentTable, string childTableName)
         {
             // if many variables created table aliases w/o keeping track of them, such as for every grouping variable
             // then when this method is called with the same tableName, the same span minus unique lower/upper values 

@@ -35,7 +35,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 			var currentRow = PracticeVariable.GetSingleParameterRowVariable(this);
 
 			var childJoin = currentRow.BuildChildTableLink();
-			var childAlias = RowVariable.GetChildTableAlias(childJoin, "Schedule_Item");
+			var childAlias = RowVariable.GetChildTableAlias(childJoin, "Schedule_Item", null);
 			var lowerChildAlias = InvariantCulture.ToLower(childAlias);
 			var existingAlias = childJoin.Children[lowerChildAlias] as ChildTableLink;
 

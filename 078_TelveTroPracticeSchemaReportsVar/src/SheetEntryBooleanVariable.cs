@@ -1,5 +1,4 @@
 using TelveTro.Common.Reports.Formulas;
-using TelveTro.PracticeSchema.Utilities;
 
 namespace TelveTro.PracticeSchema.Reports.Variables
 {

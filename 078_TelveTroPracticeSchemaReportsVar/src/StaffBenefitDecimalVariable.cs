@@ -29,7 +29,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
       string eligibilityChildTableAlias = RowVariable.GetChildTableAlias( childTableLink,
         "Staff_Benefit",
         parameters._lowerDate,
-        parameters._upperDate );
+        parameters._upperDate, null );
       string key = Common.InvariantCulture.ToLower(eligibilityChildTableAlias);
       Common.Reports.Formulas.ChildTableLink childTableLink2 = childTableLink.Children[ key ] as Common.Reports.Formulas.ChildTableLink;
       // The link is shared across formulas through the parent's Children, so the subquery is added

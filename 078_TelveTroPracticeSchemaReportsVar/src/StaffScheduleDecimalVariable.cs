@@ -1,8 +1,6 @@
 using TelveTro.Common;
-using TelveTro.Common.Localizing;
 using TelveTro.Common.Reports.Formulas;
 using TelveTro.PracticeSchema.TableModules;
-using TelveTro.PracticeSchema.Utilities;
 using System;
 
 namespace TelveTro.PracticeSchema.Reports.Variables

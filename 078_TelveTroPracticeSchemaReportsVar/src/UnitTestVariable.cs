@@ -59,11 +59,11 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 			switch (dataType.Value)
 			{
 				// Style 121 yields "yyyy-mm-dd hh:mi:ss", which fits exactly in 19 characters.
-				case CustomFormulaDataType.DateTime:
+				case CustomFormulaDataType.Date:
 					// Convert into an ISO 8601 datetime string.
 					practiceVariableExpression = StringFormatter.Format(@"convert(nvarchar(19), {0}, 121)", practiceVariableExpression);
 					break;
-				case CustomFormulaDataType.Decimal:
+				case CustomFormulaDataType.Numeric:
 					// Decimals are sometimes returned in scientific notation, which is not desired.
 					practiceVariableExpression = StringFormatter.Format(@"convert(nvarchar(19), {0})", practiceVariableExpression);
 					break;

@@ -8,7 +8,6 @@ using TelveTro.Common.DataAccess.SqlServer;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Reports.Formulas;
-using TelveTro.Common.Reports.Formulas.SqlRewrite;
 using VariableStrings = TelveTro.PracticeSchema.Resources.Reports.VariableStrings;
 
 namespace TelveTro.PracticeSchema.Reports.Variables
@@ -407,7 +406,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
 			RowVariable singleParameterRowVariable;
 			DateVariable dateVariable;
-			GetRowAndDateVariable(this, out singleParameterRowVariable, out dateVariable);
+			PracticeVariable.GetRowAndDateVariable(this, out singleParameterRowVariable, out dateVariable);
 
 			ChildTableLink parent = singleParameterRowVariable.BuildChildTableLink();
 			DateTime asOfDate = dateVariable.ConvertToDateTimeConstant(VariableStrings.ParameterName_EffectiveDate);
@@ -428,7 +427,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 					, TableName = "Staff_Rate_Table"
 					, TableSelect = StringFormatter.Format(
 						"dbo.itf_Staff_Rate_Table_As_Of_Date({0})"
-						, FormatSqlDate(asOfDate)
+						, PracticeVariable.FormatSqlDate(asOfDate)
 						)
 				};
 				parent.Children[key] = child;
@@ -485,10 +484,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				if (!_loadedForFormulaEngine)
 				{
 					FormulaEngine.UseTryParseInsteadOfConvert();
-					VariableListManager.DefaultListManager.ReloadForFormulaEngine(
+					VariableListManager.DefaultListManager.ReloadForFormulaEngine(new[] {
 						typeof(PracticeFormulaEngine).Assembly.Location
 						, typeof(FormulaEngine).Assembly.Location
-						);
+						});
 					_loadedForFormulaEngine = true;
 				}
 			}

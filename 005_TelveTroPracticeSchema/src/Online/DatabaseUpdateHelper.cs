@@ -11,7 +11,7 @@ namespace TelveTro.PracticeSchema.Online
 {
 	internal static class DatabaseUpdateHelper
 	{
-		public static bool Update(SqlConnectionStringBuilder builder, string userName, ILanguageProvider languageProvider, IFormatProvider formatProvider) => Update(builder, userName, DatabaseUpdateReason.None, languageProvider, formatProvider);
+		public static bool Update(SqlConnectionStringBuilder builder, string userName, ILanguageProvider languageProvider, IFormatProvider formatProvider) => Update(builder, userName, DatabaseUpdateReason.Normal, languageProvider, formatProvider);
 
 		/// <summary>
 		/// Returns true only when the updater reports it changed the database; false when no update
@@ -238,7 +238,7 @@ SET
 					command.ExecuteNonQuery();
 					// The upgrade uses its own connection to the new catalog, and its failure also
 					// lands in the cleanup below.
-					Update(new SqlConnectionStringBuilder(connection.ConnectionString) { InitialCatalog = newCatalogName }, "ADMIN", DatabaseUpdateReason.Create, languageProvider, formatProvider);
+					Update(new SqlConnectionStringBuilder(connection.ConnectionString) { InitialCatalog = newCatalogName }, "ADMIN", DatabaseUpdateReason.NewFirm, languageProvider, formatProvider);
 				}
 			}
 			catch (Exception)

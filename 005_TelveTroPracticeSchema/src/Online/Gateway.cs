@@ -18,11 +18,12 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.Security;
 using TelveTro.Common.SchemaUpdateTools;
-using TelveTro.PracticeSchema.Reports.DataSets;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 using TelveTro.PracticeSchema.Server.SqlServer;
+using SqlServerStrings = TelveTro.PracticeSchema.Server.SqlServer.SqlServerStrings;
+using Log = TelveTro.Common.Log;
 using JetBrains.Annotations;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema.TableModules;
@@ -49,7 +50,7 @@ namespace TelveTro.PracticeSchema.Online
 				// These extra relationships are not real database foreign keys. They are
 				// registered so dependency ordering treats the child tables as following Activity
 				// and Ledger_Entry_Application.
-				AddForeignKeyConstraintByTableName("Custom_Value", new[] { CustomValueEntity.RowKey }, "Activity", new[] { ActivityEntity.ActivityKey });
+				AddForeignKeyConstraintByTableName("Custom_Value", new[] { CustomValueEntity.RowKey.ColumnName }, "Activity", new[] { ActivityEntity.ActivityKey.ColumnName });
 				// By treating these as foreign key constraints, the database testing framework backup and restore process
 				// happens in a correct order.
 				AddForeignKeyConstraintByTableName("Billing_Decision_Collection", new string[] { }, "Ledger_Entry_Application", new string[] { });

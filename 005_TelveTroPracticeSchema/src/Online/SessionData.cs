@@ -174,7 +174,7 @@ namespace TelveTro.PracticeSchema.Online
 						// changed.
 						var brandId = command.ExecuteScalar() as string ?? "CS";
 						if (BrandManager.BrandId != brandId) {
-							throw new DataServiceAdministrationException {Kind = DataServiceAdministrationExceptionKind.NotLoggedInUserDatabase};
+							throw new DataServiceAdministrationException {Kind = DataServiceAdministrationExceptionKind.InvalidBrand};
 						}
 					}
 				}

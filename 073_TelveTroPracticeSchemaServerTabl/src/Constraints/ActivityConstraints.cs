@@ -21,8 +21,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// Runs when activities or accruable benefits change, because either side can break the pairing
     /// between them.
     /// </summary>
-    [SchedulesTestOf(Entities.ActivityName)]
-    [SchedulesTestOf(Entities.AccruableBenefitName)]
+    [SchedulesTestOf(ActivityEntity._TableName)]
+    [SchedulesTestOf(AccruableBenefitEntity._TableName)]
     [UsedImplicitly]
     public static void CheckAdministrativeActivityType(
       CommonRequestContext context,
@@ -41,7 +41,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckAdministrativeActivityType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
       // A null query means no proposed change touches the rule, so no test is scheduled.
-      if (violationQuery == null)
+      if ((object)violationQuery == null)
         return;
       // The query runs later as a deferred integrity test, so it sees the state after all changes
       // in the request.
@@ -50,8 +50,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         DataTable violations = context.DataService.QueryTable(violationQuery, 46, nameof (CheckAdministrativeActivityType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
         string errorMessage = StringFormatter.Format(ServerStrings.ActivityConstraints_AdminBenefitMustHaveRow(context.DataService.LanguageProvider.Language), new string[2]
         {
-          "<" + Entities.ActivityName + ">",
-          "<" + Entities.BenefitName + ">"
+          "<" + ActivityEntity._TableName + ">",
+          "<" + BenefitEntity._TableName + ">"
         });
         // When there are no violations this is expected to return without throwing.
         violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violations, errorMessage);
@@ -62,8 +62,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// Mirrors the activity check from the benefit side: every accruable benefit needs an accruable
     /// benefit row.
     /// </summary>
-    [SchedulesTestOf(Entities.AccruableBenefitName)]
-    [SchedulesTestOf(Entities.BenefitName)]
+    [SchedulesTestOf(AccruableBenefitEntity._TableName)]
+    [SchedulesTestOf(BenefitEntity._TableName)]
     [UsedImplicitly]
     public static void CheckBenefitType(
       CommonRequestContext context,
@@ -78,12 +78,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         new EntityRelationship(Fields.BenefitKey, (IEntity) BenefitEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckBenefitType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
-      if (violationQuery == null)
+      if ((object)violationQuery == null)
         return;
       context.AddIntegrityConstraintTest((Action) (() =>
       {
         DataTable violations = context.DataService.QueryTable(violationQuery, 75, nameof (CheckBenefitType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
-        string errorMessage = StringFormatter.Format(ServerStrings.ActivityConstraints_BenefitMustHaveRow(context.DataService.LanguageProvider.Language), "<" + Entities.BenefitName + ">");
+        string errorMessage = StringFormatter.Format(ServerStrings.ActivityConstraints_BenefitMustHaveRow(context.DataService.LanguageProvider.Language), "<" + BenefitEntity._TableName + ">");
         violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violations, errorMessage);
       }));
     }
@@ -92,9 +92,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// Allowance rows must match the benefit type. Accruable benefits need at least one allowance
     /// row, by month or by staff level. Usage benefits must have none in either table.
     /// </summary>
-    [SchedulesTestOf(Entities.BenefitName)]
-    [SchedulesTestOf(Entities.AccruableBenefitAllowanceByMonthName)]
-    [SchedulesTestOf(Entities.AccruableBenefitAllowanceByStaffLevelName)]
+    [SchedulesTestOf(BenefitEntity._TableName)]
+    [SchedulesTestOf(AccruableBenefitAllowanceByMonthEntity._TableName)]
+    [SchedulesTestOf(AccruableBenefitAllowanceByStaffLevelEntity._TableName)]
     [UsedImplicitly]
     public static void CheckAccruableBenefitAllowance(
       CommonRequestContext context,
@@ -112,12 +112,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitAllowanceByStaffLevelEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckAccruableBenefitAllowance), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
-      if (violationQuery == null)
+      if ((object)violationQuery == null)
         return;
       context.AddIntegrityConstraintTest((Action) (() =>
       {
         DataTable violations = context.DataService.QueryTable(violationQuery, 139, nameof (CheckAccruableBenefitAllowance), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
-        string errorMessage = StringFormatter.Format(ServerStrings.ActivityConstraints_RequiredEntriesMissing(context.DataService.LanguageProvider.Language), "<" + Entities.BenefitName + ">");
+        string errorMessage = StringFormatter.Format(ServerStrings.ActivityConstraints_RequiredEntriesMissing(context.DataService.LanguageProvider.Language), "<" + BenefitEntity._TableName + ">");
         violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violations, errorMessage);
       }));
     }
@@ -126,8 +126,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// Inactive activities may not be referenced as the recurring bill activity of an engagement.
     /// Either deactivating the activity or pointing an engagement at it triggers the check.
     /// </summary>
-    [SchedulesTestOf(Entities.ActivityName)]
-    [SchedulesTestOf(Entities.EngagementName)]
+    [SchedulesTestOf(ActivityEntity._TableName)]
+    [SchedulesTestOf(EngagementEntity._TableName)]
     [UsedImplicitly]
     public static void CheckActivityStatus(
       CommonRequestContext context,
@@ -136,24 +136,24 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       
       // The engagement's recurring bill key is renamed to the activity key so the join matches it.
       // The template and client joins only add readable ids for the message.
-      Expression queryErrorsWithoutIds = ((SelectableEntity) Entities.Activity).Physical().Restrict(
+      Expression queryErrorsWithoutIds = ((TableReference) Entities.Activity).Physical().Restrict(
         Fields.ActivityStatusKey == (Enum) ActivityStatus.Inactive)
         .DropAllBut(Fields.ActivityKey ,Fields.ActivityId)
         .Join(
-          ((SelectableEntity) Entities.Engagement).Physical().DropAllBut(
+          ((TableReference) Entities.Engagement).Physical().DropAllBut(
             Fields.RecurringBillActivityKey, Fields.EngagementKey, Fields.EngagementTemplateKey, Fields.ClientKey).Rename(Fields.RecurringBillActivityKey, Fields.ActivityKey), Fields.ActivityKey)
         .Join(
-          ((SelectableEntity) Entities.EngagementTemplate).Physical().DropAllBut(Fields.EngagementTemplateKey, Fields.EngagementTemplateId),
+          ((TableReference) Entities.EngagementTemplate).Physical().DropAllBut(Fields.EngagementTemplateKey, Fields.EngagementTemplateId),
           Fields.EngagementTemplateKey)
         .Join(
-          ((SelectableEntity) Entities.Client).Physical().DropAllBut(Fields.ClientKey, Fields.ClientId),
+          ((TableReference) Entities.Client).Physical().DropAllBut(Fields.ClientKey, Fields.ClientId),
           Fields.ClientKey);
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(queryErrorsWithoutIds, new EntityRelationship(Fields.ActivityKey, (IEntity) ActivityEntity.Instance),
         new EntityRelationship(Fields.EngagementKey, (IEntity) EngagementEntity.Instance));
       Expression violationQuery =
         violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckActivityStatus),
           "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
-      if (violationQuery == null)
+      if ((object)violationQuery == null)
         return;
 
       context.AddIntegrityConstraintTest((Action) (() =>
@@ -166,9 +166,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violations,(row => StringFormatter.Format(ServerStrings.ActivityConstraints_InactiveActivityUsedOnRecurringBilError(context.DataService.LanguageProvider.Language), row.Field<string>(Fields.ActivityId.Name),
           row.Field<string>(Fields.ClientId.Name),
           row.Field<string>(Fields.EngagementTemplateId.Name),
-          "<" + Entities.ActivityName + ">",
+          "<" + ActivityEntity._TableName + ">",
           "<Client>",
-          "<" + Entities.EngagementName + ">")));
+          "<" + EngagementEntity._TableName + ">")));
       }));
     }
   }

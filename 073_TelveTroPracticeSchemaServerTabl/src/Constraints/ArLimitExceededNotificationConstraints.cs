@@ -43,7 +43,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                 }
             );
             var violationQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes);
-            if (violationQuery == null) return;
+            if ((object)violationQuery == null) return;
             // This query runs now, before the changes are applied, so dtAfter holds each affected
             // client's balance before the request.
             var dtAfter = context.DataService.QueryTable(violationQuery);

@@ -18,16 +18,16 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// Orphaned contents are removed by a triggered delete instead of rejecting the change, so this
     /// scheduler declares that it may change attachment contents.
     /// </summary>
-    [SchedulesTestOf(Entities.AttachmentName)]
-    [MayScheduleChangesTo(Entities.AttachmentContentName)]
+    [SchedulesTestOf(AttachmentEntity._TableName)]
+    [MayScheduleChangesTo(AttachmentContentEntity._TableName)]
     public static void CheckForOrphanedAttachmentContents(
       CommonRequestContext context,
       DataSet changes)
     {
       // Contents whose key is referenced by no attachment row.
-      Expression violationErrorsWithoutIds = ((SelectableEntity) Entities.AttachmentContent).Restrict(
+      Expression violationErrorsWithoutIds = ((TableReference) Entities.AttachmentContent).Restrict(
         Fields.AttachmentContentKey.NotIn(
-          ((SelectableEntity) Entities.Attachment).DropAllBut(Fields.AttachmentContentKey))).DropAllBut(
+          ((TableReference) Entities.Attachment).DropAllBut(Fields.AttachmentContentKey))).DropAllBut(
         Fields.AttachmentContentKey);
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(violationErrorsWithoutIds, new EntityRelationship(Fields.AttachmentContentKey, (IEntity) AttachmentEntity.Instance),
         new EntityRelationship(Fields.AttachmentContentKey, (IEntity) AttachmentContentEntity.Instance));
@@ -35,7 +35,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes,
           nameof(CheckForOrphanedAttachmentContents),
           "TelveTro.PracticeSchema.Server/TableModules/Constraints/AttachmentConstraints.cs");
-      if (findViolations == null)
+      if ((object)findViolations == null)
         return;
       context.AddIntegrityConstraintTest((Action) (() =>
       {
@@ -70,8 +70,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// Attachments point at a row through a table information key and a row key. This guards those
     /// that point at integration sheet entries, keyed by row key.
     /// </summary>
-    [SchedulesTestOf(Entities.IntegrationSheetEntryName)]
-    [MayScheduleChangesTo(Entities.AttachmentName)]
+    [SchedulesTestOf(IntegrationSheetEntryEntity._TableName)]
+    [MayScheduleChangesTo(AttachmentEntity._TableName)]
     public static void CheckForOrphanedAttachments(
       CommonRequestContext context,
       DataSet changes)

@@ -22,9 +22,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// A benefit's active flag must equal whether its activity is not inactive. Direct edits of the
     /// flag are rejected, and other mismatches are corrected by a triggered update.
     /// </summary>
-    [SchedulesTestOf(Entities.AccruableBenefitName)]
-    [SchedulesTestOf(Entities.ActivityName)]
-    [MayScheduleChangesTo(Entities.BenefitName)]
+    [SchedulesTestOf(AccruableBenefitEntity._TableName)]
+    [SchedulesTestOf(ActivityEntity._TableName)]
+    [MayScheduleChangesTo(BenefitEntity._TableName)]
     public static void BenefitStatusMustMatchActivityStatus(
       CommonRequestContext context,
       DataSet changes)
@@ -32,7 +32,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // These are benefit keys whose active column the request itself modifies. The flag must not
       // be silently overwritten for these, so they throw instead.
       HashSet<int> statusChangingBenefitRowKeys = new HashSet<int>();
-      foreach (DataRow touchedRow in DataSetToolsInPractice.TouchedRows(DataSetToolsInPractice.RowsOfTable(changes, Entities.BenefitName), DataRowState.Modified, (string) BenefitEntity.Active))
+      foreach (DataRow touchedRow in DataSetToolsInPractice.TouchedRows(DataSetToolsInPractice.RowsOfTable(changes, BenefitEntity._TableName), DataRowState.Modified, (string) BenefitEntity.Active))
         statusChangingBenefitRowKeys.Add(touchedRow.Field<int>((string) BenefitEntity.BenefitKey));
       FieldReference benefitShouldBeActive = new FieldReference("benefit_should_be_active");
       // This computes the expected flag per benefit and keeps only benefits whose stored flag
@@ -55,9 +55,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         // Merging into the benefit schema gives the result typed columns, so the bool and int
         // fields can be read.
         DataSet violationsDataSet = BenefitEntity.Instance.GetEmpty();
-        violationsDataSet.Merge(context.DataService.QueryTable(Entities.BenefitName, violationQuery, null, 70, nameof (BenefitStatusMustMatchActivityStatus),
+        violationsDataSet.Merge(context.DataService.QueryTable(BenefitEntity._TableName, violationQuery, null, 70, nameof (BenefitStatusMustMatchActivityStatus),
           "TelveTro.PracticeSchema.Server/TableModules/Constraints/BenefitConstraints.cs"));
-        DataTable violations = violationsDataSet.Tables[Entities.BenefitName];
+        DataTable violations = violationsDataSet.Tables[BenefitEntity._TableName];
         if (violations.Rows.Count == 0)
           return;
         foreach (DataRow row in violations.AsEnumerable())
@@ -65,8 +65,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
           // Throws on the first mismatch whose flag the caller changed explicitly.
           if (statusChangingBenefitRowKeys.Contains(row.Field<int>((string) BenefitEntity.BenefitKey)))
             violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violations, StringFormatter.Format(ServerStrings.BenefitConstraints_StatusError(context.DataService.LanguageProvider.Language),
-              "<" + Entities.ActivityName + ">",
-              "<" + Entities.BenefitName + ">",
+              "<" + ActivityEntity._TableName + ">",
+              "<" + BenefitEntity._TableName + ">",
               "<Benefits>"));
         }
 
@@ -86,7 +86,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// There must always be exactly one usage benefit, with benefit key 1. It cannot be added,
     /// removed or retyped.
     /// </summary>
-    [MayScheduleChangesTo(Entities.BenefitName)]
+    [MayScheduleChangesTo(BenefitEntity._TableName)]
     public static void MustBeOneCompTimeBenefit(
       CommonRequestContext context,
       DataSet changes)
@@ -107,11 +107,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes,
           nameof(MustBeOneCompTimeBenefit),
           "TelveTro.PracticeSchema.Server/TableModules/Constraints/BenefitConstraints.cs");
-      if (findViolations == null)
+      if ((object)findViolations == null)
         return;
       context.AddIntegrityConstraintTest((Action) (() =>
       {
-        DataTable violations = context.DataService.QueryTable(Entities.BenefitName, findViolations, null, 135, nameof(MustBeOneCompTimeBenefit), "TelveTro.PracticeSchema.Server/TableModules/Constraints/BenefitConstraints.cs");
+        DataTable violations = context.DataService.QueryTable(BenefitEntity._TableName, findViolations, null, 135, nameof(MustBeOneCompTimeBenefit), "TelveTro.PracticeSchema.Server/TableModules/Constraints/BenefitConstraints.cs");
         violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violations,(StringFormatter.Format(ServerStrings.BenefitConstraints_CompTimeBenefitsCannotBeAddedOrRemovedError(context.DataService.GetLanguageInfo()), "<Benefits>")));
       }));
     }

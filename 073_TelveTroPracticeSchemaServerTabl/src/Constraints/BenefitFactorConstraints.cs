@@ -37,7 +37,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                     }
                     //don't worry about vacation or sick, should never be changed
                     if (row.Field<int>((string)BenefitFactorEntity.BenefitKey, rowVersion) !=
-                        (int) Benefit.CompensatoryTime)
+                        (int)BenefitType.CompTime)
                     {
                         // Any changed row, including a deleted one, for a benefit other than
                         // compensatory time rejects the whole change set.
@@ -57,7 +57,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                 //@formatter:off
                 var ex = Entities.BenefitFactor
                     .Restrict(
-                                    BenefitKey == (int)Benefit.CompensatoryTime
+                                    BenefitKey == (int)BenefitType.CompTime
                         & BenefitEntryTypeKey == BenefitEntryType.Earned
                         & ToMonth == 12 & ToDay == 31
                     )

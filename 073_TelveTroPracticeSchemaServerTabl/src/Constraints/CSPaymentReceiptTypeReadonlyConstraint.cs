@@ -13,12 +13,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
     /// </summary>
     [ContainsConstraintSchedulers]
     internal static class CSPaymentReceiptTypeReadonlyConstraint {
-        [SchedulesTestOf(LedgerEntrySubmittalEntity.OwnerName)]
+        [SchedulesTestOf(LedgerEntrySubmittalEntity._TableName)]
         public static void CannotDeleteLedgerEntrySubmittalWithoutAlsoDeletingLedgerEntry(CommonRequestContext context, DataSet changes) {
             // Keys come from the deleted submittal rows, so only ledger entries whose submittal is
             // being removed are checked.
             Expression[] deletedLedgerEntryKeys = Expression.ToArray(changes
-                .RowsOfTable(LedgerEntrySubmittalEntity.OwnerName)
+                .RowsOfTable(LedgerEntrySubmittalEntity._TableName)
                 .TouchedRows(DataRowState.Deleted)
                 .GetColumnValueSet<int>(LedgerEntrySubmittalEntity.LedgerEntryKey));
 
@@ -157,11 +157,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
         /// Uses the original status value, so a submittal that was Accepted cannot be deleted or
         /// moved to another status; rows becoming Accepted are not caught.
         /// </summary>
-        [SchedulesTestOf(LedgerEntrySubmittalEntity.OwnerName)]
+        [SchedulesTestOf(LedgerEntrySubmittalEntity._TableName)]
         [Description(
             "Ledger entry submittal records cannot be deleted or modified if Accepted.")]
         public static void CannotDeleteOrModifyAcceptedLedgerEntrySubmittal(CommonRequestContext context, DataSet changes) {
-            int[] lederEntryKeys = changes.RowsOfTable(LedgerEntrySubmittalEntity.OwnerName)
+            int[] lederEntryKeys = changes.RowsOfTable(LedgerEntrySubmittalEntity._TableName)
                 .TouchedRows(DataRowState.Deleted | DataRowState.Modified, LedgerEntrySubmittalEntity.SubmittalStatusKey)
                 .Where(row => SubmittalStatus.Accepted == row.GetLeastRecentValue<SubmittalStatus>(LedgerEntrySubmittalEntity.SubmittalStatusKey))
                 .GetColumnValueSet<int>(LedgerEntrySubmittalEntity.LedgerEntryKey);

@@ -38,8 +38,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             // A row needs a submittal record when the firm has card processing on and the entry is
             // CC or CCR, or ACH processing on and the entry is a Receipt; it must not have one
             // when the matching option is off.
-            var recordsThatShouldHaveLES = ! hasLES  & (EnableCreditCardProcessing == true  & LedgerEntryTypeKey.In(LedgerEntryType.CC, LedgerEntryType.CCR) | EnableAchProcessing == true  & LedgerEntryTypeKey == LedgerEntryType.Receipt);
-            var recordsThatShouldNotHaveLES =   hasLES & (EnableCreditCardProcessing == false & LedgerEntryTypeKey.In(LedgerEntryType.CC, LedgerEntryType.CCR) | EnableAchProcessing == false & LedgerEntryTypeKey == LedgerEntryType.Receipt);
+            var recordsThatShouldHaveLES = ! hasLES  & (EnableCreditCardProcessing == true  & LedgerEntryTypeKey.In(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn) | EnableAchProcessing == true  & LedgerEntryTypeKey == LedgerEntryType.Receipt);
+            var recordsThatShouldNotHaveLES =   hasLES & (EnableCreditCardProcessing == false & LedgerEntryTypeKey.In(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn) | EnableAchProcessing == false & LedgerEntryTypeKey == LedgerEntryType.Receipt);
             var expr = Entities.LedgerEntry
                 .DropAllBut(LedgerEntryKey, LedgerEntryTypeKey)
                 .LeftJoin(Entities.LedgerEntrySubmittal.DropAllBut(LedgerEntryKey).Extend(hasLES, true),
@@ -49,7 +49,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                 .Restrict(LedgerEntryKey.In(ledgerEntryKeys) & (recordsThatShouldHaveLES | recordsThatShouldNotHaveLES));
             //@formatter:on
 
-            var descriptor = new ConstraintViolationQueryDescriptor(mergedRelationships: new[]{
+            var descriptor = new ConstraintViolationQueryDescriptor(null, new[]{
                 new EntityRelationship(LedgerEntryKey, LedgerEntryEntity.Instance),
                 new EntityRelationship(LedgerEntryKey, LedgerEntrySubmittalEntity.Instance) });
 
@@ -81,11 +81,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             // Any ledger entry outside CC, CCR and Receipt that still has a submittal row is a
             // violation, whichever of the two tables changed.
             var violationExpression = Entities.LedgerEntry
-                .Restrict(LedgerEntryTypeKey.NotIn(LedgerEntryType.CC, LedgerEntryType.CCR, LedgerEntryType.Receipt))
+                .Restrict(LedgerEntryTypeKey.NotIn(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn, LedgerEntryType.Receipt))
                 .DropAllBut(LedgerEntryKey)
                 .Join(Entities.LedgerEntrySubmittal.DropAllBut(LedgerEntryKey), LedgerEntryKey);                                   //@formatter:on
 
-            var constraintViolationQueryDescriptor = new ConstraintViolationQueryDescriptor(violationExpression, mergedRelationships: new[]{
+            var constraintViolationQueryDescriptor = new ConstraintViolationQueryDescriptor(violationExpression, new[]{
                 new EntityRelationship(LedgerEntryKey, LedgerEntryEntity.Instance),
                 new EntityRelationship(LedgerEntryKey, LedgerEntrySubmittalEntity.Instance) });
 
@@ -101,8 +101,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             // The message is built once at scheduling time and shared by every violating row.
             string errorMessage = ServerStrings.CheckLedgerEntrySubmittalRecordExistenceConstraint_ReceiptError(language).Format(
                 EnumerationExtensions.GetDescription(language, LedgerEntryType.Receipt),
-                EnumerationExtensions.GetDescription(language, LedgerEntryType.CC),
-                EnumerationExtensions.GetDescription(language, LedgerEntryType.CCR));
+                EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCard),
+                EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCardReturn));
 
             context.AddIntegrityConstraintTest(() =>
             {

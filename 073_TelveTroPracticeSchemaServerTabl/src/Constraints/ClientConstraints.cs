@@ -3,10 +3,9 @@ using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.Data.TableModuleHelpers;
 using TelveTro.PracticeSchema.Enumerations;
 using JetBrains.Annotations;
-using ClientShareState = TelveTro.PracticeSchema.Enumerations.ClientShareState;
+using TelveTro.Common.Glossary;
 
 namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 {
@@ -17,8 +16,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     [ContainsConstraintSchedulers]
     internal class ClientConstraints
     {
-        [SchedulesTestOf(ClientEntity.EntityName)]
-        [SchedulesTestOf(AdditionalContactEntity.EntityName)]
+        [SchedulesTestOf(ClientEntity._TableName)]
+        [SchedulesTestOf(AdditionalContactEntity._TableName)]
         public static void IsValidBillingAndPreferredContact(CommonRequestContext context, DataSet changes)
         {
             // A billing contact is valid if it is the client's own contact or a child of that
@@ -61,19 +60,19 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             // A null result means the proposed changes cannot affect this constraint, so no test
             // is scheduled.
             violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof(IsValidBillingAndPreferredContact));
-            if (violationQuery == null)
+            if ((object)violationQuery == null)
                 return;
 
             // The query runs only when the test executes, not when it is scheduled.
             context.AddIntegrityConstraintTest(() =>
             {
-                var violatingInvoices = context.DataService.QueryTable(violationQuery, nameof(IsValidBillingAndPreferredContact));
-                var message = ServerStrings.ClientConstraints_BillingAndPreferredMustBePrimaryOrAdditional(context.DataService.LanguageProvider.Language).Format("<Contact>", "<Contacts>", Session.CientTitleSingle);
+                var violatingInvoices = context.DataService.QueryTable(violationQuery, memberName: nameof(IsValidBillingAndPreferredContact));
+                var message = ServerStrings.ClientConstraints_BillingAndPreferredMustBePrimaryOrAdditional(context.DataService.LanguageProvider.Language).Format("<Contact>", "<Contacts>", GlossaryTerms.Instance.Client.Singular);
                 violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violatingInvoices, message);
             });
         }
 
-        [SchedulesTestOf(ClientEntity.EntityName)]
+        [SchedulesTestOf(ClientEntity._TableName)]
         public static void LicensedClientLimitNotExceeded(CommonRequestContext context, DataSet changes)
         {
             var dataService = (IDataService) context.DataService;
@@ -92,31 +91,31 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                         count.DefinedAs(Expression.Count()))
                     .Restrict(count > Expression.Varying(licensedClients)), new[]
                 {
-                    new EntityRelationship(ClientEntity.Instance)
+                    new EntityRelationship(new FieldReference[0], ClientEntity.Instance)
                 });
 
             var violationQuery =
                 violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof(LicensedClientLimitNotExceeded));
 
-            if (violationQuery == null)
+            if ((object)violationQuery == null)
                 return;
 
             // The message is built once, outside the test, because it depends only on the licence
             // and not on the violating rows.
             var errorMsg =
                 ServerStrings.ClientConstraints_LicenseError(context.DataService.LanguageProvider.Language).Format(licensedClients.ToString(context.DataService.GetFormatProvider()),
-                    Pluralizer.PluralizeTerm(licensedClients, Session.CientTitleSingle,
-                        Session.CientTitlePlural, context.DataService.LanguageProvider.Language), Session.CientTitlePlural,
+                    Pluralizer.PluralizeTerm(licensedClients, GlossaryTerms.Instance.Client.Singular,
+                        GlossaryTerms.Instance.Client.Plural, context.DataService.LanguageProvider.Language), GlossaryTerms.Instance.Client.Plural,
                     BrandManager.GetString("SalesRepPhone", context.DataService.LanguageProvider.Language));
 
             context.AddIntegrityConstraintTest(() =>
             {               
-                violationQueryDescriptor.BuildAndThrowDataConstraintViolation(context.DataService.QueryTable(violationQuery, nameof(LicensedClientLimitNotExceeded)),
+                violationQueryDescriptor.BuildAndThrowDataConstraintViolation(context.DataService.QueryTable(violationQuery, memberName: nameof(LicensedClientLimitNotExceeded)),
                     errorMsg);
             });
         }
 
-        [SchedulesTestOf(ClientEntity.EntityName)]
+        [SchedulesTestOf(ClientEntity._TableName)]
         public static void PrincipalClientCannotBeAPrincipalClient(CommonRequestContext context, DataSet changes)
         {
             // The joined principal's columns carry a "principal__" prefix so they don't collide
@@ -140,13 +139,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                 });
 
             var violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof(PrincipalClientCannotBeAPrincipalClient));
-            if (violationQuery == null)
+            if ((object)violationQuery == null)
                 return;
 
             context.AddIntegrityConstraintTest(() =>
             {
                 var violatingInvoices = context.DataService.QueryTable(violationQuery,
-                    nameof(PrincipalClientCannotBeAPrincipalClient));
+                    memberName: nameof(PrincipalClientCannotBeAPrincipalClient));
                 violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violatingInvoices, row =>
                 {
                     // The value read here is the principal's own principal key, which is used to
@@ -156,7 +155,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                         context.DataService.QueryScalar(
                             Entities.Client.Physical()
                                 .Restrict(Fields.ClientKey == principalClientKey)
-                                .DropAllBut(Fields.ClientId), nameof(PrincipalClientCannotBeAPrincipalClient)) as
+                                .DropAllBut(Fields.ClientId), memberName: nameof(PrincipalClientCannotBeAPrincipalClient)) as
                             string;
                     // If no client id is found for that key, the message uses the "unknown" form.
                     if (principalOfPrincipalClientText == null)
@@ -164,16 +163,16 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                         return ServerStrings.ClientConstraints_PrincipalClientError_Unknown(
                             context.DataService.LanguageProvider.Language).Format(
                             row.Field<string>(Fields.ClientId.Name), row.Field<string>(principalClientId.Name),
-                            Session.CientTitleSingle);
+                            GlossaryTerms.Instance.Client.Singular);
                     }
                     return ServerStrings.ClientConstraints_PrincipalClientError(context.DataService.LanguageProvider.Language).Format(
                         row.Field<string>(Fields.ClientId.Name), row.Field<string>(principalClientId.Name),
-                        principalOfPrincipalClientText, Session.CientTitleSingle);
+                        principalOfPrincipalClientText, GlossaryTerms.Instance.Client.Singular);
                 });
             });
         }
 
-        [SchedulesTestOf(ClientEntity.EntityName)]
+        [SchedulesTestOf(ClientEntity._TableName)]
         public static void PrincipalClientWithDateLeftDisallowed(CommonRequestContext context, DataSet changes)
         {
             // The principal's DateLeft and ClientId carry the prefix so they stay separate from
@@ -195,16 +194,16 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                     new EntityRelationship(Fields.PrincipalClientKey, ClientEntity.Instance, Fields.ClientKey)
                 });
             var violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof(PrincipalClientWithDateLeftDisallowed));
-            if (violationQuery == null)
+            if ((object)violationQuery == null)
                 return;
 
             context.AddIntegrityConstraintTest(() =>
             {
                 var violatingInvoices =
-                    context.DataService.QueryTable(violationQuery, nameof(PrincipalClientWithDateLeftDisallowed));
+                    context.DataService.QueryTable(violationQuery, memberName: nameof(PrincipalClientWithDateLeftDisallowed));
                 violationQueryDescriptor.BuildAndThrowDataConstraintViolation(violatingInvoices,
                     row => ServerStrings.ClientConstraints_LeftDateError(context.DataService.LanguageProvider.Language).Format(
-                        row.Field<string>(Fields.ClientId.Name), row.Field<string>(principalClientId.Name), Session.CientTitleSingle));
+                        row.Field<string>(Fields.ClientId.Name), row.Field<string>(principalClientId.Name), GlossaryTerms.Instance.Client.Singular));
             });
         }  
     }

@@ -74,7 +74,7 @@ internal class ContactConstraints
     Expression expression = ((Expression) Entities.Contact).Restrict(((Expression) Fields.ContactTypeKey).In(((IEnumerable<ContactType>) ContactTypes.ThatSupportNetStaff).Select<ContactType, Expression>((Func<ContactType, Expression>) (type => new Expression((object) type))).ToArray<Expression>()) & ((Expression) Fields.PortalUserKey).IsNotNull()).DropAllBut(contactKey, Fields.PortalUserKey).Join(((Expression) Entities.Contact).DropAllBut(contactKey, Fields.PortalUserKey).Rename(contactKey, otherContactKey), Fields.PortalUserKey).Restrict((Expression) contactKey != (Expression) otherContactKey);
     ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(expression, new EntityRelationship(contactKey, (IEntity) ContactEntity.Instance, (FieldReference) null));
     Expression findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (PortalUserKeyMustBeUniqueForStaffContacts), "C:\\OnServerBuild\\aafm-fm-practice-cs\\TelveTro.PracticeSchema.Server\\TableModules\\Constraints\\ContactConstraints.cs");
-    if (findViolations == null)
+    if ((object)findViolations == null)
       return;
     context.AddIntegrityConstraintTest((Action) (() =>
     {
@@ -129,7 +129,7 @@ internal class ContactConstraints
     // Shared scheduler for the record-existence checks; errorMessage is formatted in advance,
     // before the test is queued.
     Expression findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (ScheduleTest), "C:\\OnServerBuild\\aafm-fm-practice-cs\\TelveTro.PracticeSchema.Server\\TableModules\\Constraints\\ContactConstraints.cs");
-    if (findViolations == null)
+    if ((object)findViolations == null)
       return;
     context.AddIntegrityConstraintTest((Action) (() =>
     {

@@ -12,7 +12,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 	[ContainsConstraintSchedulers]
 	class CustomChartConstraints
 	{
-		[SchedulesTestOf(CustomChartEntity.Name)]
+		[SchedulesTestOf(CustomChartEntity._TableName)]
 		public static void CannotModifyStandardCharts(CommonRequestContext context, DataSet changes)
 		{
 			// Added, modified and deleted rows are all rejected when they are standard charts, so
@@ -36,7 +36,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		{
 			// A row lacking the requested version, such as an added row asked for its original
 			// values, counts as not standard instead of throwing.
-			return row.HasVersion(version) && CustomChartType.Standard == row.Field<CustomChartType>((string)CustomChartEntity.CustomChartTypeKey, version);
+			return row.HasVersion(version) && CustomChartType.StandardChart == row.Field<CustomChartType>((string)CustomChartEntity.CustomChartTypeKey, version);
 		}
 	}
 }

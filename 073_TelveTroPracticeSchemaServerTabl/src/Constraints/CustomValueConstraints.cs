@@ -59,7 +59,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
       // Null means no proposed change can affect this check, so no test is queued.
       query = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges( changes );
-      if (query == null)
+      if ((object)query == null)
       {
         return;
       }

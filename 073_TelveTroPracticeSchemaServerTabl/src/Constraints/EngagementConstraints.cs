@@ -16,8 +16,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
     [ContainsConstraintSchedulers]
     [UsedImplicitly]
     internal class EngagementConstraints {
-        [SchedulesTestOf(ClientEntity.OwnerName)]
-        [MayScheduleChangesTo(EngagementEntity.OwnerName)]
+        [SchedulesTestOf(ClientEntity._TableName)]
+        [MayScheduleChangesTo(EngagementEntity._TableName)]
         public static void EngagementsOfInactiveClientsMustBeInactive(CommonRequestContext context, DataSet changes) {
             // A violation is a non-inactive engagement whose client is inactive.
             var constraint = new ConstraintViolationQueryDescriptor(
@@ -40,7 +40,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             
             // if the query expression is Null, it means that no relevant data has been changed
             // so no further work is required
-            if (query == null) return;
+            if ((object)query == null) return;
 
             DataTable clientsChanges = changes?.Tables["Client"];
             DataColumn statusColumn = clientsChanges?.Columns[Fields.ClientStatusKey.Name];
@@ -90,7 +90,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
                 var dataset = new DataSet { Locale = CultureInfo.InvariantCulture };
                 DataTable changesTable = potentialViolations.CopyToDataTable();
                 changesTable.Columns.Remove(Fields.ClientKey.Name);
-                changesTable.TableName = EngagementEntity.OwnerName;
+                changesTable.TableName = EngagementEntity._TableName;
                 dataset.Tables.Add(changesTable);
                 foreach (var row in changesTable.AsEnumerable()) {
                     row.SetField(Fields.EngagementStatusKey.Name, EngagementStatus.Inactive);
@@ -100,8 +100,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             });
         }
 
-        [SchedulesTestOf(StaffEntity.OwnerName)]
-        [SchedulesTestOf(EngagementEntity.OwnerName)]
+        [SchedulesTestOf(StaffEntity._TableName)]
+        [SchedulesTestOf(EngagementEntity._TableName)]
         [UsedImplicitly]
         public static void StaffUsedForRecurringBillingMustBeActive(CommonRequestContext context, DataSet changes) {
             // Finds engagements whose recurring billing staff is inactive; the staff key is
@@ -128,7 +128,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 
             context.AddIntegrityConstraintTest(() => {
                 Expression violationQuery = getViolationQuery();
-                if (violationQuery == null) {
+                if ((object)violationQuery == null) {
                     return;
                 }
 

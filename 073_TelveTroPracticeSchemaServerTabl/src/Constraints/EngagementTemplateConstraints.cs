@@ -2,11 +2,11 @@ using System;
 using System.Data;
 using System.Linq;
 using JetBrains.Annotations;
-using TelveTro.PracticeSchema.Data;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataService;
 using TelveTro.Common;
+using TelveTro.Common.Glossary;
 
 namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 {
@@ -20,7 +20,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         /// <summary>
         /// Constraint that enforces that there must always be at least one default engagement template
         /// </summary>
-        [SchedulesTestOf(EngagementTemplateEntity.EntityName)]
+        [SchedulesTestOf(EngagementTemplateEntity._TableName)]
         [UsedImplicitly]
         public static void MustHaveAtLeastOneDefaultEngagementTemplate(CommonRequestContext context, DataSet changes)
         {
@@ -34,18 +34,18 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             }
             else
             {
-                var engagementTemplateTable = changes.Tables[EngagementTemplateEntity.EntityName];
+                var engagementTemplateTable = changes.Tables[EngagementTemplateEntity._TableName];
                 // Only deleted rows, or rows whose IsDefault value was modified, can remove the
                 // last default template. Added rows cannot, so they are ignored here.
                 var engagementTemplateTableTouchedRows = DataSetToolsInPractice.TouchedRows(
                     engagementTemplateTable.AsEnumerable(), DataRowState.Deleted | DataRowState.Modified,
-                    new[] {EngagementTemplateEntity.IsDefault});
+                    new string[] {EngagementTemplateEntity.IsDefault});
 
                 if (!engagementTemplateTableTouchedRows.Any())
                     return;
 
                 violationQueryDescriptor = new ConstraintViolationQueryDescriptor(
-                    null, new[] {new EntityRelationship(EngagementTemplateEntity.Instance)});
+                    null, new[] {new EntityRelationship(new FieldReference[0], EngagementTemplateEntity.Instance)});
             }
 
             // TrueTable returns one row when no default template exists and none otherwise. That
@@ -57,19 +57,19 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             
             context.AddIntegrityConstraintTest(()=>
             {
-                var violatingRows = context.DataService.QueryTable(query, nameof(MustHaveAtLeastOneDefaultEngagementTemplate));
+                var violatingRows = context.DataService.QueryTable(query, memberName: nameof(MustHaveAtLeastOneDefaultEngagementTemplate));
                 var language = context.DataService.LanguageProvider.Language;
                 violationQueryDescriptor
                     .BuildAndThrowDataConstraintViolation(violatingRows,
                         ServerStrings.EngagementTemplateConstraints_MustHaveAtLeastOneDefaultEngagementTemplateError(language)
-                            .Format("<Engagement>", Session.CientTitlePlural));
+                            .Format("<Engagement>", GlossaryTerms.Instance.Client.Plural));
             });
         }
         /// <summary>
         /// Constraint that enforces that any engagement template marked as Default must also be marked as Active
         /// </summary>
-        [SchedulesTestOf(EngagementTemplateEntity.EntityName)]
-        [SchedulesTestOf(EngagementEntity.EntityName)]
+        [SchedulesTestOf(EngagementTemplateEntity._TableName)]
+        [SchedulesTestOf(EngagementEntity._TableName)]
         [UsedImplicitly]
         public static void DefaultEngagementTemplatesMustBeActive(CommonRequestContext context, DataSet changes)
         {
@@ -78,24 +78,24 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             if (changes != null)
             {
                 bool foundDefaultChange = false;
-                var engagementTemplateTable = changes.Tables[EngagementTemplateEntity.EntityName];
+                var engagementTemplateTable = changes.Tables[EngagementTemplateEntity._TableName];
                 if (engagementTemplateTable != null)
                 {
                     var engagementTemplateTableTouchedRows = DataSetToolsInPractice.TouchedRows(
                         engagementTemplateTable.AsEnumerable(), DataRowState.Added | DataRowState.Modified,
-                        new[] {EngagementTemplateEntity.IsDefault});
+                        new string[] {EngagementTemplateEntity.IsDefault});
 
                     if (engagementTemplateTableTouchedRows.Any())
                         foundDefaultChange = true;
                 }
 
                 // The local variable is reused here to hold the Engagement table.
-                engagementTemplateTable = changes.Tables[EngagementEntity.EntityName];
+                engagementTemplateTable = changes.Tables[EngagementEntity._TableName];
                 if (!foundDefaultChange && engagementTemplateTable != null)
                 {
                     var engagementTableTouchedRows = DataSetToolsInPractice.TouchedRows(
                         engagementTemplateTable.AsEnumerable(), DataRowState.Added | DataRowState.Modified,
-                        new[] {EngagementEntity.EngagementStatusKey});
+                        new string[] {EngagementEntity.EngagementStatusKey});
 
                     if (engagementTableTouchedRows.Any())
                         foundDefaultChange = true;
@@ -128,17 +128,17 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
             var violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, 
                 nameof(DefaultEngagementTemplatesMustBeActive));
-            if (violationQuery == null)
+            if ((object)violationQuery == null)
                 return;
 
             context.AddIntegrityConstraintTest(() =>
             {
-                var violatingRows = context.DataService.QueryTable(violationQuery, nameof(DefaultEngagementTemplatesMustBeActive));
+                var violatingRows = context.DataService.QueryTable(violationQuery, memberName: nameof(DefaultEngagementTemplatesMustBeActive));
                 var language = context.DataService.LanguageProvider.Language;
                 violationQueryDescriptor
                     .BuildAndThrowDataConstraintViolation(violatingRows,
                         ServerStrings.EngagementTemplateConstraints_DefaultEngagementTemplatesMustBeActiveError(language)
-                            .Format("<Engagement>", Session.CientTitlePlural));
+                            .Format("<Engagement>", GlossaryTerms.Instance.Client.Plural));
             });
         }
     }

@@ -44,7 +44,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
          // A null query means none of the proposed changes touch the related tables, so no test is
          // scheduled.
          var violationQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof(ModifyFileTransferState));
-         if (violationQuery == null) return;
+         if ((object)violationQuery == null) return;
 
          // The check is deferred as an integrity test so that it runs against the data as it
          // stands after the proposed changes.
@@ -81,13 +81,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                   switch (newState)
                   {
                      case FileTransferStatus.ReadyForDownload:
-                        var mevts = GetMonitoredEventRows(stmc.MonitoredEvents, EventType.FileReady);
+                        var mevts = GetMonitoredEventRows(stmc.MonitoredEvents, EventType.Ready);
                         // A FileReady notification is recorded only when exactly one monitored
                         // event of that type is configured. With none, or with several, nothing is
                         // recorded.
                         if (mevts.Count() == 1)
                         { 
-                           var expr = FileTransferNotificationsExpressions.FilesReadyForDownloadNotificationExpression(ftKey);
+                           var expr = FileTransferNotificationsExpressions.FilesReadyForDownloadNotificationExpression(new[] { ftKey });
                            var mevt = mevts[0];
                            var data = context.DataService.QueryTable(expr);
                            // One recorded event is created per recipient row returned by the
@@ -121,12 +121,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                               int? clientKey = row2.Field<int?>(Fields.ClientKey.Name);
                               RecordedEvent.CreateRecordedEventData2(mon, mevt.Field<int>(MonitoredEventEntity.MonitoredEventKey.ColumnName), 
                                  stmc.RecordedEvents, clientKey??0, 
-                                 1, row2, context: context.DataService, details: info, isErrorEvent: false);
+                                 1, row2, null, context.DataService, null, info);
                            }
                         }
                         break;
                      case FileTransferStatus.Complete:
-                        var mevtsc = GetMonitoredEventRows(stmc.MonitoredEvents, EventType.FTComplete);
+                        var mevtsc = GetMonitoredEventRows(stmc.MonitoredEvents, EventType.Completed);
                         // As with FileReady, a completion event is recorded only when exactly one
                         // monitored event of that type is configured.
                         if (mevtsc.Count()!=1) break;
@@ -134,7 +134,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                         // First, check to see if there is already an event created in this transaction.
                         var ft = DataSetToolsInPractice.RowsOfTable(rev, "Recorded_Event").Where(z => z.Field<int?>("FileTransferKey") == ftKey);
                         if (ft.Any()) break;
-                        var exp = FileTransferNotificationsExpressions.FileTransferCompletedNotificationExpression(ftKey);
+                        var exp = FileTransferNotificationsExpressions.FileTransferCompletedNotificationExpression(new[] { ftKey });
                         var rw = context.DataService.QueryRow(exp);
                         // No row from the completion query means no event is recorded, but the
                         // status is still corrected below.
@@ -164,7 +164,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                         var clientKey2 = rw.Field<int?>(Fields.ClientKey.Name);
                         var newEvts = RecordedEvent.CreateRecordedEventData2(stmc.MonitoredEvents, 
                            mevtc.Field<int>(MonitoredEventEntity.MonitoredEventKey.ColumnName), 
-                           stmc.RecordedEvents, clientKey2??0, 1, rw, context: context.DataService, details: ir, isErrorEvent: false);
+                           stmc.RecordedEvents, clientKey2??0, 1, rw, null, context.DataService, null, ir);
                         foreach (DataRow er in newEvts)
                         {
                            // Only the first recorded event row returned gets the transfer key,
@@ -217,7 +217,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             new EntityRelationship(Fields.FileTransferFileKey, FileTransferFileEntity.Instance)
             );
          var violationQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof(ModifyFileTransferFileStatus));
-         if (violationQuery == null) return;
+         if ((object)violationQuery == null) return;
          context.AddIntegrityConstraintTest(() =>
          {
             DataSet chg = new DataSet() { Locale = CultureInfo.InvariantCulture };
@@ -248,13 +248,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                   switch (row.Field<FileTransferFileStatus>("correct_file_transfer_file_status_KEY"))
                   {
                      case FileTransferFileStatus.Downloaded:
-                        var mevts = GetMonitoredEventRows(mon, EventType.FileDownloaded);
+                        var mevts = GetMonitoredEventRows(mon, EventType.Downloaded);
                         // Here any number of configured monitored events greater than zero is
                         // enough, and the first one is used.
                         if (mevts.Any())
                         {
                            int rwKey = row.Field<int>(FileTransferFileEntity.FileTransferFileKey);
-                           var expr = FileTransferNotificationsExpressions.FileDownloadedNotificationExpression(rwKey);
+                           var expr = FileTransferNotificationsExpressions.FileDownloadedNotificationExpression(new[] { rwKey });
                            var mevt = mevts[0];
                            var rw = context.DataService.QueryRow(expr);
                            if (rw != null)
@@ -292,8 +292,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                               var clientKey = rw.Field<int?>(Fields.ClientKey.Name);
                               RecordedEvent.CreateRecordedEventData2(
                                  mon, mevt.Field<int>(MonitoredEventEntity.MonitoredEventKey.ColumnName),
-                                 rev, clientKey??0, 1, rw, context: context.DataService, 
-                                 details: evtDetails, isErrorEvent: false);
+                                 rev, clientKey??0, 1, rw, null, context.DataService, 
+                                 null, evtDetails);
                            }
                         }
                         break;
@@ -322,7 +322,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                   if (mevts.Count()>0 && rwKey!=null)
                   {
                      var mevt = mevts[0];
-                     var expr = FileTransferNotificationsExpressions.FileSignedOrRejectedNotificationExpression(rwKey.Value);
+                     var expr = FileTransferNotificationsExpressions.FileSignedOrRejectedNotificationExpression(new[] { rwKey.Value });
                      var rw = context.DataService.QueryRow(expr);
                      if (rw != null)
                      {
@@ -352,8 +352,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                         var clientKey =rw.Field<int?>(Fields.ClientKey.Name);
                         RecordedEvent.CreateRecordedEventData2(
                            mon, mevt.Field<int>(MonitoredEventEntity.MonitoredEventKey.ColumnName),
-                           rev, clientKey??0, 1, rw, context: context.DataService,  
-                           details: evtDetails, isErrorEvent: !signed);
+                           rev, clientKey??0, 1, rw, null, context.DataService,  
+                           null, evtDetails, !signed);
                      }
                   }
                }

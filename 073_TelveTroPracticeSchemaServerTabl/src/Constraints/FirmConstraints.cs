@@ -9,6 +9,7 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
+using JetBrains.Annotations;
 
 
 namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
@@ -35,7 +36,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       /// Turning off required approval/posting - All records that are not yet approved/posted are approved and posted. If there are too many of them then the entire update is disallowed (TDTW-11837).
       /// Turning on security - If any user does not have a password then the password must be set to a random value.
       /// </remarks>
-      [SchedulesTestOf(FirmEntity.TableName)]
+      [SchedulesTestOf(FirmEntity._TableName)]
       public static void CheckFirmChanges(CommonRequestContext context, [AllowNull]DataSet changes)
       {
         if (changes == null)
@@ -43,7 +44,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
         // Assumes the changes always include the Firm table, since this test is scheduled for it;
         // a missing table would throw here.
-        DataTable firmTable = changes.Tables[FirmEntity.TableName];
+        DataTable firmTable = changes.Tables[FirmEntity._TableName];
         DataRow[] firmTableModifiedRows = firmTable.Select(string.Empty, string.Empty, DataViewRowState.ModifiedCurrent);
         if (firmTableModifiedRows.Length == 0)
           return;
@@ -66,12 +67,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
         // Only a transition from off to on triggers the reset; saving a firm row that already has
         // security enabled leaves passwords alone.
-        bool resetAllPasswords = firmRow[FirmEntity.SecurityEnabledName, DataRowVersion.Original].Equals(false)
-          && firmRow[FirmEntity.SecurityEnabledName, DataRowVersion.Current].Equals(true);
+        bool resetAllPasswords = firmRow[FirmEntity.SecurityEnabled, DataRowVersion.Original].Equals(false)
+          && firmRow[FirmEntity.SecurityEnabled, DataRowVersion.Current].Equals(true);
 
         // Setup test for require time entry approval
-        if (firmRow[FirmEntity.RequireSheetApprovalName, DataRowVersion.Original].Equals(true)
-          && firmRow[FirmEntity.RequireSheetApprovalName, DataRowVersion.Current].Equals(false))
+        if (firmRow[FirmEntity.RequireSheetApproval, DataRowVersion.Original].Equals(true)
+          && firmRow[FirmEntity.RequireSheetApproval, DataRowVersion.Current].Equals(false))
         {
           // Sheet entries whose timer shows zero elapsed seconds are left out of auto-approval, so
           // they stay unapproved after the setting is turned off.
@@ -84,12 +85,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             .Restrict(Fields.SheetEntryKey.NotIn(noApprovalRequired));
 
           // Assume project is required and compensate if project is not required
-          if (firmRow[FirmEntity.RequireEntryProjectName, DataRowVersion.Current].Equals(true))
+          if (firmRow[FirmEntity.RequireEntryProject, DataRowVersion.Current].Equals(true))
           {
             // Identify those engagements that have no project records, they are ones without projects and are exempt from the project requirement
             Expression noProjectRequired = Entities.ScheduleItem
               .Restrict(Fields.ScheduleItemTypeKey == ScheduleItemType.Project)
-              .SummarizeBy(new[] { Fields.EngagementKey }, new Expression.ColumnDefinition("projectexists".DefinedAs(true)));
+              .SummarizeBy(new[] { Fields.EngagementKey }, new FieldReference("projectexists").DefinedAs(true));
 
             // The left join yields a null "projectexists" for engagements with no project schedule
             // items, so entries without a project are still approved when their engagement has no
@@ -105,35 +106,35 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             .DropAllBut(Fields.SheetEntryKey, Fields.ApprovedStaffKey, Fields.ApprovedDate, Fields.PostedStaffKey, Fields.PostedDate)
             .Limit(MaxPostRows, Fields.SheetEntryKey);
 
-          violationTableQueries.Add(new TableQuery(SheetEntryEntity.TableName, unapproved));
+          violationTableQueries.Add(new TableQuery(SheetEntryEntity._TableName, unapproved));
         }
 
         // Setup test for require bill approval
-        if (firmRow[FirmEntity.RequireBillingApprovalName, DataRowVersion.Original].Equals(true)
-          && firmRow[FirmEntity.RequireBillingApprovalName, DataRowVersion.Current].Equals(false))
+        if (firmRow[FirmEntity.RequireBillingApproval, DataRowVersion.Original].Equals(true)
+          && firmRow[FirmEntity.RequireBillingApproval, DataRowVersion.Current].Equals(false))
         {
           Expression unapproved = Entities.Invoice
             .Restrict(Fields.PostedStaffKey.IsNull())
             .DropAllBut(Fields.InvoiceKey, Fields.ApprovedStaffKey, Fields.ApprovedDate, Fields.PostedStaffKey, Fields.PostedDate)
             .Limit(MaxPostRows, Fields.InvoiceKey);
 
-          violationTableQueries.Add(new TableQuery(InvoiceEntity.TableName, unapproved));
+          violationTableQueries.Add(new TableQuery(InvoiceEntity._TableName, unapproved));
         }
 
         // Setup test for require ledger entry approval
-        if (firmRow[FirmEntity.RequireReceiptApprovalName, DataRowVersion.Original].Equals(true)
-          && firmRow[FirmEntity.RequireReceiptApprovalName, DataRowVersion.Current].Equals(false))
+        if (firmRow[FirmEntity.RequireReceiptApproval, DataRowVersion.Original].Equals(true)
+          && firmRow[FirmEntity.RequireReceiptApproval, DataRowVersion.Current].Equals(false))
         {
           Expression unapproved = Entities.LedgerEntry
             .Restrict(Fields.PostedStaffKey.IsNull())
             .Restrict(Fields.LedgerEntryTypeKey != LedgerEntryType.Disbursement)
             .Restrict(
               Fields.SubmittalStatusKey.IsNull() |
-              Fields.SubmittalStatusKey == SubmittalStatus.Approved)
+              Fields.SubmittalStatusKey == SubmittalStatus.Accepted)
             .DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.ApprovedDate, Fields.PostedStaffKey, Fields.PostedDate)
             .Limit(MaxPostRows, Fields.LedgerEntryKey);
 
-          violationTableQueries.Add(new TableQuery(LedgerEntryEntity.TableName, unapproved));
+          violationTableQueries.Add(new TableQuery(LedgerEntryEntity._TableName, unapproved));
         }
 
         // The queries are built up front but run later inside the integrity test, so they see the
@@ -181,17 +182,17 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                       continue;
                     switch (tableWithErrors.TableName)
                     {
-                      case InvoiceEntity.TableName:
+                      case InvoiceEntity._TableName:
                         format = ServerStrings.FirmConstraints_UpdateError_Invoice(language);
-                        table = context.DataService.GetCaption(InvoiceEntity.TableName);
+                        table = context.DataService.GetCaption(InvoiceEntity._TableName);
                         break;
-                      case LedgerEntryEntity.TableName:
+                      case LedgerEntryEntity._TableName:
                         format = ServerStrings.FirmConstraints_UpdateError_LedgerEntry(language);
-                        table = context.DataService.GetCaption(LedgerEntryEntity.TableName);
+                        table = context.DataService.GetCaption(LedgerEntryEntity._TableName);
                         break;
-                      case SheetEntryEntity.TableName:
+                      case SheetEntryEntity._TableName:
                         format = ServerStrings.FirmConstraints_UpdateError_SheedEntry(language);
-                        table = context.DataService.GetCaption(SheetEntryEntity.TableName);
+                        table = context.DataService.GetCaption(SheetEntryEntity._TableName);
                         break;
                     }
                     break;
@@ -225,11 +226,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
           {
             switch (table.TableName)
             {
-              case InvoiceEntity.TableName:
+              case InvoiceEntity._TableName:
                 return ServerStrings.FirmConstraints_Post_Billing(context.DataService.LanguageProvider.Language);
-              case LedgerEntryEntity.TableName:
+              case LedgerEntryEntity._TableName:
                 return ServerStrings.FirmConstraints_Post_ReceiptEntry(context.DataService.LanguageProvider.Language);
-              case SheetEntryEntity.TableName:
+              case SheetEntryEntity._TableName:
                 return ServerStrings.FirmConstraints_Post_TimeEntry(context.DataService.LanguageProvider.Language);
               default:
                 return ServerStrings.FirmConstraints_Post_Unknown(context.DataService.LanguageProvider.Language);

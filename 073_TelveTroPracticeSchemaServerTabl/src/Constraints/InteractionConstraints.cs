@@ -33,7 +33,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			// registered.
 			var filteredQuery = describer.GetViolationQueryFilteredByProposedChanges(changes);
 
-			if (filteredQuery == null)
+			if ((object)filteredQuery == null)
 			{
 				return;
 			}
@@ -65,7 +65,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				                                       new EntityRelationship(new[] { Fields.InteractionKey, Fields.ContactKey, Fields.InteractionAssociationKey }, InteractionContactEntity.Instance));
 			var filteredQuery = describer.GetViolationQueryFilteredByProposedChanges(changes);
 
-			if (filteredQuery == null)
+			if ((object)filteredQuery == null)
 			{
 				return;
 			}
@@ -99,7 +99,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				                                       new EntityRelationship(new[] { Fields.InteractionKey, Fields.InteractionAssociationKey }, InteractionContactEntity.Instance));
 			var filteredQuery = describer.GetViolationQueryFilteredByProposedChanges(changes);
 
-			if (filteredQuery == null)
+			if ((object)filteredQuery == null)
 			{
 				return;
 			}
@@ -143,7 +143,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			var filteredQuery = describer.GetViolationQueryFilteredByProposedChanges(changes);
 
-			if (filteredQuery == null)
+			if ((object)filteredQuery == null)
 			{
 				return;
 			}

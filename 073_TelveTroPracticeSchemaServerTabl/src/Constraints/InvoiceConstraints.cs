@@ -163,7 +163,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			var findViolations = descriptor.GetViolationQueryFilteredByProposedChanges(changes, "ValidateInvoiceEntryDate");
 
-			if(findViolations == null)
+			if((object)findViolations == null)
 			{
 				return;
 			}
@@ -326,7 +326,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			//Get the invoice offices of problem invoices
 			//In DPM the invoice date is added to this query to check that the invoice date falls within the VAT period.
 			var query = BrandManager.BrandId == "DPM" ?
-					((Expression)Entities.Invoice).DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey, Fields.GarrirelTaxPointDateOverride, Fields.InvoiceDate)
+					((Expression)Entities.Invoice).DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey, Fields.DigitaTaxPointDateOverride, Fields.InvoiceDate)
 										 .LeftJoin(Entities.InvoiceOffice.Physical().DropAllBut(Fields.LedgerEntryKey, Fields.OfficeKey), Fields.LedgerEntryKey)
 					: ((Expression)Entities.Invoice).DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey)
 										 .LeftJoin(Entities.InvoiceOffice.Physical().DropAllBut(Fields.LedgerEntryKey, Fields.OfficeKey), Fields.LedgerEntryKey);
@@ -336,7 +336,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				new EntityRelationship(Fields.LedgerEntryKey, InvoiceOfficeEntity.Instance, Fields.LedgerEntryKey));
 
 			var findViolations = descriptor.GetViolationQueryFilteredByProposedChanges(changes, "InvoiceCanBeChanged");
-			if(findViolations == null)
+			if((object)findViolations == null)
 				return;
 
 			context.AddIntegrityConstraintTest(() =>
@@ -426,10 +426,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		{
 			var row = FindResultRow(resultTable, ledgerEntryKey);
 			//Apply rule only if DPM
-			if(BrandManager.BrandId == "DPM" && row != null && row.Field<object>(InvoiceEntity.GarrirelTaxPointDateOverrideColumnDescriptor) == null)
+			if(BrandManager.BrandId == "DPM" && row != null && row.Field<object>(InvoiceEntity.DigitaTaxPointDateOverrideColumnDescriptor) == null)
 			{
 				var invoiceDate = (DateTime?) row["invoice_date"];
-				if(!Invoice.ValidateInvoiceDateAgainstVatPeriod(dataService, invoiceDate))
+				if(!Invoice.ValidateInvoiceDateAgainstVatPeriod(dataService, invoiceDate, null))
 				{
 					descriptor.BuildAndThrowDataConstraintViolation(resultTable, PracticeSchemaStrings.Invoice_TaxPointError_WithinClosedVatPeriod(language));
 				}
@@ -518,7 +518,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				new EntityRelationship(Fields.LedgerEntryKey, InvoiceOfficeEntity.Instance, Fields.LedgerEntryKey));
 
 			var findViolations = descriptor.GetViolationQueryFilteredByProposedChanges(changes, "InvoiceHasReceiptsOrServiceCharges");
-			if(findViolations == null)
+			if((object)findViolations == null)
 				return;
 
 			context.AddIntegrityConstraintTest(() =>

@@ -8,7 +8,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     [ContainsConstraintSchedulers]
     internal class LedgerEntryApplicationCheckForOverApplied
     {
-        [SchedulesTestOf(LedgerEntryApplicationEntity.EntityName)]
+        [SchedulesTestOf(LedgerEntryApplicationEntity._TableName)]
         public static void RunConstraint(CommonRequestContext context, DataSet changes)
         {
             // An entry is over-applied when its open amount has crossed zero onto the opposite
@@ -51,10 +51,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             {
                 // The delegate can still return null, and in that case there is nothing to query.
                 var query = queryDelegate();
-                if (query == null)
+                if ((object)query == null)
                     return;
 
-                var violatingLedgerEntries = context.DataService.QueryTable(query, nameof(RunConstraint));
+                var violatingLedgerEntries = context.DataService.QueryTable(query, memberName: nameof(RunConstraint));
 
                 queryDescriptor.BuildAndThrowDataConstraintViolation(violatingLedgerEntries, (x) => ServerStrings.LedgerEntryApplicationCheckForOverApplied_Error(context.DataService.LanguageProvider.Language));
             });

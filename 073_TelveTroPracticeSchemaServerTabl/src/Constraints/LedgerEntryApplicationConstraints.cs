@@ -22,7 +22,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         new EntityRelationship( Fields.ToLedgerEntryKey, LedgerEntryApplicationEntity.Instance, Fields.FromLedgerEntryKey ) );
 
       var query = queryDescriptor.GetViolationQueryFilteredByProposedChanges( changes );
-      if (query == null)
+      if ((object)query == null)
       {
         return;
       }

@@ -25,7 +25,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
       // Null means the changes cannot affect this view, so nothing is queued.
       var violations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges( changes );
-      if (violations == null)
+      if ((object)violations == null)
       {
         return;
       }
@@ -98,7 +98,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
           var loader = AppliedAmountModelLoader.GetLoader( context.DataService, groupAndRows.Key, toLedgerEntryKeys );
           // Assigning each applied amount to itself is meant to make the loader re-spread it
           // across invoice detail and report the rows as changed.
-          loader.RefreshData( false );
+          loader.RefreshData( false, false );
           foreach (var ledgerEntryApplicationModel in loader.LedgerEntryApplications)
           {
             ledgerEntryApplicationModel.AppliedAmount = ledgerEntryApplicationModel.AppliedAmount;

@@ -17,9 +17,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		/// Runs when ledger entry applications change and may schedule corrections to billing
 		/// decision collection and tax collection rows.
 		/// </summary>
-		[SchedulesTestOf(LedgerEntryApplicationEntity.TableName)]
-		[MayScheduleChangesTo(BillingDecisionCollectionEntity.TableName)]
-		[MayScheduleChangesTo(BillingDecisionTaxCollectionEntity.TableName)]
+		[SchedulesTestOf(LedgerEntryApplicationEntity._TableName)]
+		[MayScheduleChangesTo(BillingDecisionCollectionEntity._TableName)]
+		[MayScheduleChangesTo(BillingDecisionTaxCollectionEntity._TableName)]
 		public static void CheckNonSufficientFundsProperlyDistributedToBillingDecisionCollection(CommonRequestContext context, [NotNull] DataSet changes)
 		{
 			ConstraintViolationQueryDescriptor queryDescriptor = BuildQueryDescriptor();
@@ -29,7 +29,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			// A null query means the proposed changes cannot violate that view, so with both null
 			// no test is queued.
-			if (violations == null && taxViolations == null)
+			if ((object)violations == null && (object)taxViolations == null)
 				return;
 
 			// The test is deferred to the integrity phase, so the views are read after the
@@ -37,8 +37,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			context.AddIntegrityConstraintTest(delegate
 				{
 					DataSet violationsDataSet = FindViolations(context, violations, taxViolations);
-					DataTable violationsTable = violationsDataSet.Tables[BillingDecisionCollectionEntity.TableName];
-					DataTable taxViolationsTable = violationsDataSet.Tables[BillingDecisionTaxCollectionEntity.TableName];
+					DataTable violationsTable = violationsDataSet.Tables[BillingDecisionCollectionEntity._TableName];
+					DataTable taxViolationsTable = violationsDataSet.Tables[BillingDecisionTaxCollectionEntity._TableName];
 
 					// A null result means no row was corrected, so nothing is queued and the test
 					// passes.
@@ -93,14 +93,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			BillingDecisionCollectionEntity bdcEntity = BillingDecisionCollectionEntity.Instance;
 			// The schema is built from the entity before the fill so the query columns map onto
 			// persisted columns only.
-			bdcEntity.FillSchema(violationsDataSet, includeHiddenColumns: false);
+			bdcEntity.FillSchema(violationsDataSet, false);
 			DataTable violationsTable = bdcEntity.RemoveNonPersistedColumns(violationsDataSet);
 			violationsTable.Columns.Add("corrective_action", typeof(string));
 
 			context.DataService.CreateDataAdapter(violationsDataSet, bdcEntity.TableName).FillFromQuery(violationsDataSet, violations);
 
 			BillingDecisionTaxCollectionEntity bdtcEntity = BillingDecisionTaxCollectionEntity.Instance;
-			bdtcEntity.FillSchema(violationsDataSet, includeHiddenColumns: false);
+			bdtcEntity.FillSchema(violationsDataSet, false);
 			DataTable violationsTable2 = bdtcEntity.RemoveNonPersistedColumns(violationsDataSet);
 			violationsTable2.Columns.Add("corrective_action", typeof(string));
 
@@ -111,7 +111,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 		private static DataSet PrepareCorrections(DataSet violationsDataSet, CommonRequestContext context)
 		{
-			MakeCorrections(violationsDataSet, context, BillingDecisionCollectionEntity.TableName,
+			MakeCorrections(violationsDataSet, context, BillingDecisionCollectionEntity._TableName,
 				new DataColumnDescriptor[]
 				{
 					BillingDecisionCollectionEntity.BillAmountCollected,
@@ -122,7 +122,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 					BillingDecisionCollectionEntity.Collected
 				});
 
-			MakeCorrections(violationsDataSet, context, BillingDecisionTaxCollectionEntity.TableName,
+			MakeCorrections(violationsDataSet, context, BillingDecisionTaxCollectionEntity._TableName,
 				new DataColumnDescriptor[] { BillingDecisionTaxCollectionEntity.AmountCollected });
 
 			// GetChanges returns null when no row changed, which the caller treats as nothing to

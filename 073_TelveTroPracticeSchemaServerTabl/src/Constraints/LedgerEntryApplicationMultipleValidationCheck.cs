@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			context.AddIntegrityConstraintTest(() =>
 			{
 				var query = queryDelegate();
-				if (query == null)
+				if ((object)query == null)
 					return;
 
 				var result = context.DataService.QueryTable(query);

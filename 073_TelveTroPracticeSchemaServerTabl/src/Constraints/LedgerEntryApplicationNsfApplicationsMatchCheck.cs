@@ -35,7 +35,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				var query = queryDelegate();
 				// The delegate can still yield no query at run time; then there is nothing to
 				// check.
-				if (query == null)
+				if ((object)query == null)
 					return;
 
 				var result = context.DataService.QueryTable(query);
@@ -43,7 +43,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 				queryDescriptor.BuildAndThrowDataConstraintViolation(
 					result,
-					x => ServerStrings.LedgerEntryApplicationNsfApplicationsMatchCheck_Error(context.DataService.LanguageProvider.Language).Format(EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCardReceipt), EnumerationExtensions.GetDescription(language, LedgerEntryType.NonSufficientFundsFee))
+					x => ServerStrings.LedgerEntryApplicationNsfApplicationsMatchCheck_Error(context.DataService.LanguageProvider.Language).Format(EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCard), EnumerationExtensions.GetDescription(language, LedgerEntryType.NonSufficientFundsFee))
 				);
 			});
 		}

@@ -30,7 +30,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			context.AddIntegrityConstraintTest(() =>
 			{
 				var query = queryDelegate();
-				if (query == null)
+				if ((object)query == null)
 					return;
 
 				var result = context.DataService.QueryTable(query);
@@ -42,7 +42,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				queryDescriptor.BuildAndThrowDataConstraintViolation(
 					result,
 					x => ServerStrings.LedgerEntryApplicationNsfAppliedToOneCheckDifferentAmountCheck_Error(language).Format(
-						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.CreditCardReceipt), 
+						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.CreditCard), 
 						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.NonSufficientFundsFee),
 						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.SignerFee))
 				);

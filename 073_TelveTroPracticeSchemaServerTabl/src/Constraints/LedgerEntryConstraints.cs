@@ -56,7 +56,7 @@ internal static class LedgerEntryConstraints
     }, (IEntity) LedgerEntryServiceChargeEntity.Instance, (IList<FieldReference>) null));
     Expression violationQuery = queryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckServiceChargeAndPastDueLedgerEntryClientMatch), "C:\\OnServerBuild\\aafm-fm-practice-cs\\TelveTro.PracticeSchema.Server\\TableModules\\Constraints\\LedgerEntryConstraints.cs");
     // A null query means no proposed change touches these relationships, so nothing is scheduled.
-    if (violationQuery == null)
+    if ((object)violationQuery == null)
       return;
     // The query runs later as an integrity test, against data that already holds the proposed
     // changes.
@@ -83,7 +83,7 @@ internal static class LedgerEntryConstraints
       Fields.LedgerEntryTypeKey
     }, (IEntity) LedgerEntryEntity.Instance, (IList<FieldReference>) null));
     Expression violationQuery = queryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckLedgerEntryOneServiceChargePerClientPerControlDate), "C:\\OnServerBuild\\aafm-fm-practice-cs\\TelveTro.PracticeSchema.Server\\TableModules\\Constraints\\LedgerEntryConstraints.cs");
-    if (violationQuery == null)
+    if ((object)violationQuery == null)
       return;
     context.AddIntegrityConstraintTest((Action) (() =>
     {

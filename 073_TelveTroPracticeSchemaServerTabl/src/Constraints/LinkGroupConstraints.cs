@@ -13,43 +13,43 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		/// Runs when any of these owning tables change, because removing an owner can leave its
 		/// link group without a row.
 		/// </summary>
-		[SchedulesTestOf(ClientEntity.TableName)]
-		[SchedulesTestOf(ScheduleItemEntity.TableName)]
-		[SchedulesTestOf(ProjectTemplateEntity.TableName)]
-		[SchedulesTestOf(TaskTemplateEntity.TableName)]
-		[SchedulesTestOf(SheetEntryEntity.TableName)]
-		[SchedulesTestOf(EngagementEntity.TableName)]
-		[SchedulesTestOf(StaffEntity.TableName)]
-		[SchedulesTestOf(OfficeEntity.TableName)]
-		[SchedulesTestOf(InvoiceEntity.TableName)]
-		[SchedulesTestOf(LedgerEntryEntity.TableName)]
-		[SchedulesTestOf(IntegrationSheetEntryEntity.TableName)]
-		[SchedulesTestOf(Data.ContactEntity.TableName)]
-		[MayScheduleChangesTo(LinkGroupEntity.TableName)]
-		[MayScheduleChangesTo(LinkEntity.TableName)]
-		[MayScheduleChangesTo(InteractionLinkEntity.TableName)]
+		[SchedulesTestOf(ClientEntity._TableName)]
+		[SchedulesTestOf(ScheduleItemEntity._TableName)]
+		[SchedulesTestOf(ProjectTemplateEntity._TableName)]
+		[SchedulesTestOf(TaskTemplateEntity._TableName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
+		[SchedulesTestOf(EngagementEntity._TableName)]
+		[SchedulesTestOf(StaffEntity._TableName)]
+		[SchedulesTestOf(OfficeEntity._TableName)]
+		[SchedulesTestOf(InvoiceEntity._TableName)]
+		[SchedulesTestOf(LedgerEntryEntity._TableName)]
+		[SchedulesTestOf(IntegrationSheetEntryEntity._TableName)]
+		[SchedulesTestOf(ContactEntity._TableName)]
+		[MayScheduleChangesTo(LinkGroupEntity._TableName)]
+		[MayScheduleChangesTo(LinkEntity._TableName)]
+		[MayScheduleChangesTo(InteractionLinkEntity._TableName)]
 		public static void CheckForOrphanedLinkGroups(CommonRequestContext context, DataSet changes)
 		{
 			// @formatter:off
 			var relationships = new[] 
 			{
 				// From link_group to corresponding object...
-				new EntityRelationship(new[] { Fields.TableInformationKey, Fields.RowKey }, Data.LinkGroupEntity.Instance),
+				new EntityRelationship(new[] { Fields.TableInformationKey, Fields.RowKey }, LinkGroupEntity.Instance),
 
 				// And from current item to missing link_group
-				new EntityRelationship(Fields.RowKey, Data.ClientEntity.Instance, Fields.ClientKey),
-				new EntityRelationship(Fields.RowKey, Data.ScheduleItemEntity.Instance, Fields.ScheduleItemKey),
-				new EntityRelationship(Fields.RowKey, Data.ProjectTemplateEntity.Instance, Fields.ProjectTemplateKey),
-				new EntityRelationship(Fields.RowKey, Data.TaskTemplateEntity.Instance, Fields.TaskTemplateKey),
-				new EntityRelationship(Fields.RowKey, Data.SheetEntryEntity.Instance, Fields.SheetEntryKey),
-				new EntityRelationship(Fields.RowKey, Data.EngagementEntity.Instance, Fields.EngagementKey),
-				new EntityRelationship(Fields.RowKey, Data.StaffEntity.Instance, Fields.StaffKey),
-				new EntityRelationship(Fields.RowKey, Data.OfficeEntity.Instance, Fields.OfficeKey),
-				new EntityRelationship(Fields.RowKey, Data.InvoiceEntity.Instance, Fields.InvoiceKey),
-				new EntityRelationship(Fields.RowKey, Data.LedgerEntryEntity.Instance, Fields.LedgerEntryKey),
-				new EntityRelationship(Fields.RowKey, Data.IntegrationSheetEntryEntity.Instance, Fields.IntegrationSheetEntryKey),
-				new EntityRelationship(Fields.RowKey, Data.InteractionEntity.Instance, Fields.InteractionKey),
-				new EntityRelationship(Fields.RowKey, Data.ContactEntity.Instance, Fields.ContactKey),
+				new EntityRelationship(Fields.RowKey, ClientEntity.Instance, Fields.ClientKey),
+				new EntityRelationship(Fields.RowKey, ScheduleItemEntity.Instance, Fields.ScheduleItemKey),
+				new EntityRelationship(Fields.RowKey, ProjectTemplateEntity.Instance, Fields.ProjectTemplateKey),
+				new EntityRelationship(Fields.RowKey, TaskTemplateEntity.Instance, Fields.TaskTemplateKey),
+				new EntityRelationship(Fields.RowKey, SheetEntryEntity.Instance, Fields.SheetEntryKey),
+				new EntityRelationship(Fields.RowKey, EngagementEntity.Instance, Fields.EngagementKey),
+				new EntityRelationship(Fields.RowKey, StaffEntity.Instance, Fields.StaffKey),
+				new EntityRelationship(Fields.RowKey, OfficeEntity.Instance, Fields.OfficeKey),
+				new EntityRelationship(Fields.RowKey, InvoiceEntity.Instance, Fields.InvoiceKey),
+				new EntityRelationship(Fields.RowKey, LedgerEntryEntity.Instance, Fields.LedgerEntryKey),
+				new EntityRelationship(Fields.RowKey, IntegrationSheetEntryEntity.Instance, Fields.IntegrationSheetEntryKey),
+				new EntityRelationship(Fields.RowKey, InteractionEntity.Instance, Fields.InteractionKey),
+				new EntityRelationship(Fields.RowKey, ContactEntity.Instance, Fields.ContactKey),
 			};
 			// @formatter:on
 			

@@ -8,7 +8,6 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 	using TelveTro.Common;
 	using TelveTro.Common.DataAccess.Server;
 	using TelveTro.Common.DataService;
-	using TelveTro.Common.DataService.Metadata.Schema;
 	using TelveTro.PracticeSchema.Reports.Variables;
 
 	/// <summary>
@@ -60,10 +59,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 			if (this._modifiedOrphanableRowsQueryDelegate != null) {
 				modifiedOrphanableRowsQuery = this._modifiedOrphanableRowsQueryDelegate.Invoke();
 			}
-			var orphanQueries = this._orphanQueryDelegates.Select(queryFunc => queryFunc.Invoke()).Where(query => query != null).ToList();
+			var orphanQueries = this._orphanQueryDelegates.Select(queryFunc => queryFunc.Invoke()).Where(query => (object)query != null).ToList();
 			// Nothing was modified and nothing was orphaned, so no adapter is created and
 			// corrections is left untouched.
-			if (modifiedOrphanableRowsQuery == null && !orphanQueries.Any()) {
+			if ((object)modifiedOrphanableRowsQuery == null && !orphanQueries.Any()) {
 				return;
 			}
 
@@ -73,7 +72,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 
 			ICommonDataAdapter adapter = context.DataService.CreateDataAdapter(corrections, this._orphanableEntity.TableName);
 
-			if (modifiedOrphanableRowsQuery != null) {
+			if ((object)modifiedOrphanableRowsQuery != null) {
 				// Reduces the modified orphanable rows to the distinct tables they point at, with
 				// each table's name for lookup and messages.
 				Expression tableInformationQuery = modifiedOrphanableRowsQuery.DropAllBut(Fields.TableInformationKey)

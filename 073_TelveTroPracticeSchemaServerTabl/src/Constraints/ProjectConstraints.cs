@@ -12,6 +12,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
+using TrackingDescription = TelveTro.PracticeSchema.Enumerations.TrackingDescription;
 
 namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 {
@@ -46,7 +47,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // A null query means the proposed changes touch none of the related rows, so no test is
       // needed.
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
-      if (violationQuery == null) return;
+      if ((object)violationQuery == null) return;
 
       context.AddIntegrityConstraintTest(() =>
       {
@@ -183,7 +184,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             // further: a later OnDateSpecified date or a later expiration. A shorter range creates
             // nothing new.
             if (originalGenerationMethod != method ||
-                method == RecurrenceGenerationMethod.OnDateSpecified && originalGenerationDate < generationDate ||
+                method == RecurrenceGenerationMethod.Specified && originalGenerationDate < generationDate ||
                 (originalExpirationDateUtc < expirationDateUtc))
             {
               return true;
@@ -195,7 +196,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
           .ToDataTable();
 
       // Nothing changed that could call for deletion or generation, so no test is scheduled.
-      if (deleteRestriction == null && scheduleItemPredecessor.Rows.Count == 0 && addedRecurringItems.Rows.Count == 0 &&
+      if ((object)deleteRestriction == null && scheduleItemPredecessor.Rows.Count == 0 && addedRecurringItems.Rows.Count == 0 &&
           generateItemSeriesPredecessor.Rows.Count == 0)
       {
         return;
@@ -346,7 +347,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
       DateTime generateUntilDate;
       DateTime? generateUntilDateUtc;
-      if (generationMethod == RecurrenceGenerationMethod.OnDateSpecified)
+      if (generationMethod == RecurrenceGenerationMethod.Specified)
       {
         generateUntilDate = today.AddMonths(itemSeriesRow.Field<int>(ScheduleItemSeriesEntity.GenerationMonth))
           .AddDays(itemSeriesRow.Field<int>(ScheduleItemSeriesEntity.GenerationDay));
@@ -470,7 +471,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
     private static void GetScheduleItemsToDelete(CommonDataService dataService, Expression deleteRestriction, DataSet dataSet)
     {
-      if (deleteRestriction != null)
+      if ((object)deleteRestriction != null)
       {
         Expression otherItemsInSeries =
           Entities.ScheduleItem.Physical()

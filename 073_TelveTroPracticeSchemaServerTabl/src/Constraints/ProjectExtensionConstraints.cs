@@ -11,7 +11,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 	[ContainsConstraintSchedulers]
 	internal class ProjectExtensionConstraints
 	{
-		[SchedulesTestOf(Entities.ProjectExtension)]
+		[SchedulesTestOf(ProjectExtensionEntity._TableName)]
 		public static void CheckProjectExtensionDatesValid(CommonRequestContext context, DataSet changes)
 		{
 			var wholeEntity = Entities.ProjectExtension.Physical();  

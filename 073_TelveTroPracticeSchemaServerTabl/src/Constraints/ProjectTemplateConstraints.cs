@@ -16,9 +16,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		/// Runs when a project template, its schedule item series or a task template changes, since
 		/// any of the three can break the date relationship.
 		/// </summary>
-		[SchedulesTestOf(Entities.ProjectTemplate)]
-		[SchedulesTestOf(Entities.ScheduleItemSeries)]
-		[SchedulesTestOf(Entities.TaskTemplate)]
+		[SchedulesTestOf(ProjectTemplateEntity._TableName)]
+		[SchedulesTestOf(ScheduleItemSeriesEntity._TableName)]
+		[SchedulesTestOf(TaskTemplateEntity._TableName)]
 		[UsedImplicitly]
 		public static void CheckTargetDatesOnTaskTemplateAreWithinProjectTemplateDates(CommonRequestContext context, DataSet changes)
 		{
@@ -87,8 +87,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				});
 		}
 
-		[SchedulesTestOf(Entities.ProjectTemplate)]
-		[SchedulesTestOf(Entities.ScheduleItemSeries)]
+		[SchedulesTestOf(ProjectTemplateEntity._TableName)]
+		[SchedulesTestOf(ScheduleItemSeriesEntity._TableName)]
 		[UsedImplicitly]
 		public static void CheckRecurrenceGenerationDateIsGreaterThanTargetStartDate(CommonRequestContext context, DataSet changes)
 		{
@@ -134,8 +134,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				});
 		}
 
-		[SchedulesTestOf(Entities.ProjectTemplateEntity)]
-		[SchedulesTestOf(Entities.ScheduleItemSeries)]
+		[SchedulesTestOf(ProjectTemplateEntityEntity._TableName)]
+		[SchedulesTestOf(ScheduleItemSeriesEntity._TableName)]
 		[UsedImplicitly]
 		public static void CheckProjectTemplateEntitiesAndRecurrence(CommonRequestContext context, DataSet changes)
 		{
@@ -170,8 +170,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				});
 		}
 
-		[SchedulesTestOf(Entities.ProjectTemplate)]
-		[SchedulesTestOf(Entities.ScheduleItemSeries)]
+		[SchedulesTestOf(ProjectTemplateEntity._TableName)]
+		[SchedulesTestOf(ScheduleItemSeriesEntity._TableName)]
 		[UsedImplicitly]
 		public static void CheckProjectGenerationOptionsValid(CommonRequestContext context, DataSet changes)
 		{

@@ -30,7 +30,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				.Select(
 					descriptor => new QueryExpressionAndDescriptor(descriptor, changes))
 				.Where(
-					pair => pair.Expression != null)
+					pair => (object)pair.Expression != null)
 				.ToArray();
 		}
 	}

@@ -22,9 +22,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// </summary>
     /// <param name="context">The context for this request.</param>
     /// <param name="changes">The proposed changes, or null query changes.</param>
-    [SchedulesTestOf(ReportDefinitionEntity.TableName)]
-    [SchedulesTestOf(ReportProfileReportDefinitionEntity.TableName)]
-    [SchedulesTestOf(ReportProfileEntity.TableName)]
+    [SchedulesTestOf(ReportDefinitionEntity._TableName)]
+    [SchedulesTestOf(ReportProfileReportDefinitionEntity._TableName)]
+    [SchedulesTestOf(ReportProfileEntity._TableName)]
     public static void DeleteEmptyReportProfiles(CommonRequestContext context, [AllowNull]DataSet changes)
     {
       // We deliberately ignore the changes. A report profile becomes empty if any of its
@@ -80,7 +80,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// </summary>
     /// <param name="context">The context for this request.</param>
     /// <param name="changes">The proposed changes, or null query changes.</param>
-    [SchedulesTestOf(ReportDefinitionEntity.TableName)]
+    [SchedulesTestOf(ReportDefinitionEntity._TableName)]
     public static void CannotModifyStandardLayouts(CommonRequestContext context, [AllowNull]DataSet changes)
     {
       // Checked against both original and current versions, so a row cannot be switched into or
@@ -99,14 +99,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         ServerStrings.ReportDefinitionConstraints_ModifyStandardLayoutDescriptionError(context.DataService.LanguageProvider.Language),
         IsStandardParent,
         DataRowState.Modified,
-        new[] { ReportDefinitionEntity.DescriptionName });
+        new[] { ReportDefinitionEntity.Description });
       CannotModifyRows(
         changes,
         ReportDefinitionEntity.Instance,
         ServerStrings.ReportDefinitionConstraints_ModifySubreportLayoutDescriptionError(context.DataService.LanguageProvider.Language),
         IsSubreportLayout,
         DataRowState.Modified,
-        new[] { ReportDefinitionEntity.DescriptionName });
+        new[] { ReportDefinitionEntity.Description });
     }
 
     /// <summary>
@@ -114,7 +114,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     /// </summary>
     /// <param name="context">The context for this request.</param>
     /// <param name="changes">The proposed changes, or null query changes.</param>
-    [SchedulesTestOf(ReportDefinitionEntity.TableName)]
+    [SchedulesTestOf(ReportDefinitionEntity._TableName)]
     public static void DescriptionsMustBeUnique(CommonRequestContext context, [AllowNull]DataSet changes)
     {
       FieldReference otherReportDefinitionKey = Fields.ReportDefinitionKey.Prefix("other__");
@@ -158,7 +158,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
           
           DataTable violationData = context.DataService.QueryTable(delegateQuery);
           descriptor.BuildAndThrowDataConstraintViolation(violationData, (row) =>
-              TableModuleData.GetColumnMustBeUniqueError(ReportDefinitionEntity.TableName, ReportDefinitionEntity.DescriptionName, context.DataService, row));
+              TableModuleData.GetColumnMustBeUniqueError(ReportDefinitionEntity._TableName, ReportDefinitionEntity.Description, context.DataService, row));
         });
     }
 
@@ -167,17 +167,17 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // HasVersion guards against Added rows, which have no Original version, and Deleted rows,
       // which have no Current version.
       return row.HasVersion(version) && global::TelveTro.PracticeSchema.TableModules.ReportDefinition.IsStandardLayout(
-        row.Field<ReportType>(ReportDefinitionEntity.ReportTypeName, version));
+        row.Field<ReportType>(ReportDefinitionEntity.ReportTypeKey, version));
     }
 
     private static bool IsStandardParent(DataRow row, DataRowVersion version)
     {
-      return IsStandardLayout(row, version) && row.Field<int?>(ReportDefinitionEntity.ParentReportDefinitionName, version) == null;
+      return IsStandardLayout(row, version) && row.Field<int?>(ReportDefinitionEntity.ParentReportDefinitionKey, version) == null;
     }
 
     private static bool IsSubreportLayout(DataRow row, DataRowVersion version)
     {
-      return row.HasVersion(version) && row.Field<int?>(ReportDefinitionEntity.ParentReportDefinitionName, version) != null;
+      return row.HasVersion(version) && row.Field<int?>(ReportDefinitionEntity.ParentReportDefinitionKey, version) != null;
     }
 
     internal static void CannotModifyRows(

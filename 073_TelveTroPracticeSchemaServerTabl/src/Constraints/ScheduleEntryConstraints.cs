@@ -8,7 +8,6 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 	using TelveTro.Common;
 	using TelveTro.Common.DataAccess.Server;
 	using TelveTro.Common.DataService;
-	using TelveTro.Common.DataService.Metadata.Schema;
 
 	[ContainsConstraintSchedulers]
 	internal class ScheduleEntryConstraints {
@@ -21,7 +20,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 				new EntityRelationship(new FieldReference[] { Fields.ScheduleItemKey, Fields.StaffKey }, ScheduleItemAssignmentEntity.Instance),
 				new EntityRelationship(new FieldReference[] { Fields.ScheduleItemKey, Fields.StaffKey }, ScheduleEntryEntity.Instance));
 			Expression violationQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes);
-			if (violationQuery == null) {
+			if ((object)violationQuery == null) {
 				return;
 			}
 			context.AddIntegrityConstraintTest(() => {

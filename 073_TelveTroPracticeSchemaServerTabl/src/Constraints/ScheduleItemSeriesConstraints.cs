@@ -44,7 +44,7 @@ internal class ScheduleItemSeriesConstraints
 			violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
 		// A null result means the proposed changes cannot affect this rule, so no test is queued.
-		if (scheduleItemSeriesViolationQuery == null)
+		if ((object)scheduleItemSeriesViolationQuery == null)
 			return;
 
 		context.AddIntegrityConstraintTest(() =>
@@ -110,7 +110,7 @@ internal class ScheduleItemSeriesConstraints
 		Expression violationQuery =
 			violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-		if (violationQuery == null)
+		if ((object)violationQuery == null)
 			return;
 
 		context.AddIntegrityConstraintTest(() =>
@@ -249,7 +249,7 @@ internal class ScheduleItemSeriesConstraints
 		Expression findViolations =
 			violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-		if (findViolations == null)
+		if ((object)findViolations == null)
 			return;
 
 		context.AddIntegrityConstraintTest(() =>
@@ -398,7 +398,7 @@ internal class ScheduleItemSeriesConstraints
 		Expression violationQuery =
 			violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
 
-		if (violationQuery == null)
+		if ((object)violationQuery == null)
 			return;
 
 		context.AddIntegrityConstraintTest(() =>

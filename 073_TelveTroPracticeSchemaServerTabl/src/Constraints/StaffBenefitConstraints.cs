@@ -13,7 +13,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
     /// </summary>
     [ContainsConstraintSchedulers]
     internal class StaffBenefitConstraints {
-        [SchedulesTestOf(EntityNames.StaffBenefitEntry)]
+        [SchedulesTestOf(StaffBenefitEntryEntity._TableName)]
         public static void CheckEntryDateNotLessThanEffectiveDate(CommonRequestContext context, [CanBeNull] DataSet changes) {
             // This matches saved benefit entries (positive key) whose entry date is before the
             // benefit's effective date, or whose benefit has no effective date. A null effective
@@ -29,7 +29,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             // A null query means the proposed changes touch nothing this rule covers, so no test
             // is scheduled.
             var findViolations = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes);
-            if (findViolations == null) {
+            if ((object)findViolations == null) {
                 return;
             }
             context.AddIntegrityConstraintTest(() => {
@@ -59,9 +59,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             });
         }
 
-        [SchedulesTestOf(EntityNames.Staff)]
-        [SchedulesTestOf(EntityNames.Benefit)]
-        [MayScheduleChangesTo(EntityNames.StaffBenefit)]
+        [SchedulesTestOf(StaffEntity._TableName)]
+        [SchedulesTestOf(BenefitEntity._TableName)]
+        [MayScheduleChangesTo(StaffBenefitEntity._TableName)]
         public static void StaffBenefitCanOnlyBeActiveWhenBothStaffAndBenefitAreActive(
             CommonRequestContext context, [CanBeNull] DataSet changes) {
             // The benefit's own Active flag is renamed so it cannot collide with the staff
@@ -100,14 +100,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             // test runs.
             context.AddIntegrityConstraintTest(() => {
                 var findViolations = getViolationsQuery();
-                if (findViolations == null) {
+                if ((object)findViolations == null) {
                     return;
                 }
                 // Merging into the entity's empty dataset gives the result the StaffBenefit table
                 // schema, so the copy below has the column layout the triggered action expects.
                 var violationDs = StaffBenefitEntity.Instance.GetEmpty();
-                violationDs.Merge(context.DataService.QueryTable(EntityNames.StaffBenefit, findViolations));
-                var violations = violationDs.Tables[EntityNames.StaffBenefit];
+                violationDs.Merge(context.DataService.QueryTable(StaffBenefitEntity._TableName, findViolations));
+                var violations = violationDs.Tables[StaffBenefitEntity._TableName];
                 if (violations.Rows.Count == 0) {
                     return;
                 }
@@ -132,9 +132,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             });
         }
 
-        [SchedulesTestOf(EntityNames.StaffBenefit)]
-        [SchedulesTestOf(EntityNames.AccruableBenefitAllowanceByStaffLevel)]
-        [SchedulesTestOf(EntityNames.Staff)]
+        [SchedulesTestOf(StaffBenefitEntity._TableName)]
+        [SchedulesTestOf(AccruableBenefitAllowanceByStaffLevelEntity._TableName)]
+        [SchedulesTestOf(StaffEntity._TableName)]
         public static void ActiveAccruableBenefitByStaffLevelRequiresDefinedStaffLevelAllowance(
             CommonRequestContext context, [CanBeNull] DataSet changes) {
             // This marker column is non-null only when an allowance row matched. Once the left
@@ -189,9 +189,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             });
         }
 
-        [SchedulesTestOf(EntityNames.StaffBenefit)]
-        [SchedulesTestOf(EntityNames.AccruableBenefitAllowanceByMonth)]
-        [SchedulesTestOf(EntityNames.Staff)]
+        [SchedulesTestOf(StaffBenefitEntity._TableName)]
+        [SchedulesTestOf(AccruableBenefitAllowanceByMonthEntity._TableName)]
+        [SchedulesTestOf(StaffEntity._TableName)]
         public static void ActiveAccruableBenefitByMonthRequiresStaffDateHired(
             CommonRequestContext context, [CanBeNull] DataSet changes) {
             // Only benefits with a month allowance bounded below Int32.MaxValue need a hire date.

@@ -69,7 +69,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			context.AddIntegrityConstraintTest ( ( ) => {
 				var violationsQuery = getViolationsQuery ( ) ;
-				if ( violationsQuery == null ) {
+				if ( (object)violationsQuery == null ) {
 					return ;
 					}
 				var violationTable = context.DataService.QueryTable ( violationsQuery ) ;

@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				}
 			context.AddIntegrityConstraintTest ( ( ) => {
 				var query2 = getViolationQuery ( ) ;
-				if ( query2 == null ) {
+				if ( (object)query2 == null ) {
 					return ;
 					}
 				var violationsTable = context.DataService.QueryTable ( query2 ) ;

@@ -30,7 +30,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 					|| changes.RowsOfTable ( "Staff" ).TouchedRows ( DataRowState.Deleted ).Any ( ) ) {
 				// See whether an administrator has been deleted, or changed to another security group, or deleted
 				var expression = TelveTro.PracticeSchema.Entities.SecurityGroup
-						.Restrict ( Fields.SecurityGroupKey == SecurityGroup.AdminUserGroup )
+						.Restrict ( Fields.SecurityGroupKey == SecurityGroup.Administrator )
 						.LeftJoin ( TelveTro.PracticeSchema.Entities.StaffSecurityGroup.DropAllBut ( Fields.SecurityGroupKey , Fields.StaffKey ) ,
 								Fields.SecurityGroupKey )
 						.Restrict ( Fields.StaffKey.IsNull ( ) ) ;

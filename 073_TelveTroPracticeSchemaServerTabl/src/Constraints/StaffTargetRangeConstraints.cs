@@ -20,7 +20,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 			// A null query means none of the proposed changes touch the tables this test covers,
 			// so no test is scheduled.
 			var violationQuery = descriptor.GetViolationQueryFilteredByProposedChanges(changes);
-			if (violationQuery == null)
+			if ((object)violationQuery == null)
 				return;
 			context.AddIntegrityConstraintTest(() => {
 				var data = context.DataService.QueryTable(violationQuery);

@@ -27,7 +27,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 				return;
 			context.AddIntegrityConstraintTest(() => {
 				var violationQuery = getViolationQuery();
-				if (violationQuery == null)
+				if ((object)violationQuery == null)
 					return;
 				var data = context.DataService.QueryTable(violationQuery);
 				descriptor.BuildAndThrowDataConstraintViolation(data, row => GetMessageOverride(context, row));

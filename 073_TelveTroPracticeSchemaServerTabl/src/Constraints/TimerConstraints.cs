@@ -21,8 +21,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		/// timers when the user has the User Preference setting
 		/// set to only allow one running timer.
 		/// </summary>
-		[SchedulesTestOf(TimerDataSchema.TableConstants.TableName)]
-		[SchedulesTestOf(UserPreferenceDataSchema.TableConstants.TableName)]
+		[SchedulesTestOf(TimerEntity._TableName)]
+		[SchedulesTestOf(UserPreferenceEntity._TableName)]
 		public static void UserPreferenceOnlyAllowsOneRunningTimer(CommonRequestContext context, DataSet changes)
 		{
 			FieldReference count_of_active = new("count_of_active");
@@ -40,7 +40,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			if (forceOldCPUExpensiveConstraint)
 			{
 				IEnumerable<DataRow> changedSheetEntryRows =
-					DataSetToolsInPractice.RowsOfTable(changes, SheetEntryDataSchema.TableConstants.TableName);
+					DataSetToolsInPractice.RowsOfTable(changes, SheetEntryEntity._TableName);
 
 				int? staffKeyToStart = null;
 				// The staff key is narrowed only when exactly one sheet entry changed. With zero
@@ -63,7 +63,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				}
 
 				IEnumerable<DataRow> changedTimerRows =
-					DataSetToolsInPractice.RowsOfTable(changes, TimerDataSchema.TableConstants.TableName);
+					DataSetToolsInPractice.RowsOfTable(changes, TimerEntity._TableName);
 
 				int? timerKeyToExclude = null;
 				if (changedTimerRows.Count() == 1) //We're interested in starts *or* stops, not both at once. Also only one row is relevant.
@@ -209,7 +209,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			// A null query means the proposed changes cannot affect this rule, so no integrity
 			// test is scheduled.
-			if (findViolations == null) { return; }
+			if ((object)findViolations == null) { return; }
 
 			context.AddIntegrityConstraintTest(() =>
 			{
@@ -223,9 +223,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		/// Progress Entry, or Expense Entry.
 		/// Also, an active Timer cannot be on an Expense Entry with a type of Time.
 		/// </summary>
-		[SchedulesTestOf(SheetEntryDataSchema.TableConstants.TableName)]
-		[SchedulesTestOf(TimerDataSchema.TableConstants.TableName)]
-		[SchedulesTestOf(ActivityDataSchema.TableConstants.TableName)]
+		[SchedulesTestOf(SheetEntryEntity._TableName)]
+		[SchedulesTestOf(TimerEntity._TableName)]
+		[SchedulesTestOf(ActivityEntity._TableName)]
 		[Description("Timers are not allowed on approved entries, progress entries or expense entries.")]
 		public static void TimerOnlyAllowedOnCertainSheetEntryRows(CommonRequestContext context, DataSet changes)
 		{
@@ -276,7 +276,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 					new EntityRelationship(Fields.ActivityKey, ActivityEntity.Instance));
 			Expression? findViolations =
 				descriptor.GetViolationQueryFilteredByProposedChanges(changes);
-			if (findViolations == null) { return; }
+			if ((object)findViolations == null) { return; }
 
 			context.AddIntegrityConstraintTest(() =>
 			{
@@ -329,7 +329,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		/// <summary>
 		/// Editing a timer whose entry is dated before the current period requires the prior-period edit privileges.
 		/// </summary>
-		[SchedulesTestOf(TimerDataSchema.TableConstants.TableName)]
+		[SchedulesTestOf(TimerEntity._TableName)]
 		public static void EditPriorPeriodTimerRequiresPrivileges(CommonRequestContext context, DataSet changes)
 		{
 			// Holding both edit-prior roles, for amount and hours, exempts the user. Holding only
@@ -365,7 +365,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			var findViolations =
 				descriptor.GetViolationQueryFilteredByProposedChanges(changes);
-			if (findViolations == null) { return; }
+			if ((object)findViolations == null) { return; }
 
 			context.AddIntegrityConstraintTest(() =>
 							{
@@ -380,9 +380,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		/// <summary>
 		/// Do not allow a timer on a non-active client or engagement.
 		/// </summary>
-		[SchedulesTestOf(TimerDataSchema.TableConstants.TableName)]
-		[SchedulesTestOf(ClientDataSchema.TableConstants.TableName)]
-		[SchedulesTestOf(EngagementDataSchema.TableConstants.TableName)]
+		[SchedulesTestOf(TimerEntity._TableName)]
+		[SchedulesTestOf(ClientEntity._TableName)]
+		[SchedulesTestOf(EngagementEntity._TableName)]
 		[Description("Active Timers are not allowed on non-active Clients or Engagements.")]
 		public static void ActiveTimerOnlyAllowedOnActiveClientAndEngagement(CommonRequestContext context, DataSet changes)
 		{
@@ -431,7 +431,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				violationQueryDescriptor
 					.GetViolationQueryFilteredByProposedChanges(changes);
 
-			if (violationsQuery == null) { return; }
+			if ((object)violationsQuery == null) { return; }
 
 			context.AddIntegrityConstraintTest(() =>
 			{

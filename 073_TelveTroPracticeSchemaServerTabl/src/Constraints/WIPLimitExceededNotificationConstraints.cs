@@ -148,8 +148,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                             clientKey,
                             monitoredEvent.Field<int>(MonitoredEventEntity.EventClassTypeKey),
                             partnerManagerSubjectRow,
-                            dataService: stmContext.DataService,
-                            details: details);
+                            null, stmContext.DataService,
+                            null, details);
                     }
                 }
             });

@@ -117,7 +117,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 								.Rename(Fields.ContactKey, Fields.OfContactKey, Fields.Description,
 						new TelveTro.Common.DataService.FieldReference("of__contact_description")), Fields.OfContactKey)
 				.Join(Entities.FileTransferEvent.Restrict(
-						Fields.FileTransferEventTypeKey == FileTransferEventType.Accepted | Fields.FileTransferEventTypeKey == FileTransferEventType.Rejected)
+						Fields.FileTransferEventTypeKey == FileTransferEventType.SignatureRequestAccepted | Fields.FileTransferEventTypeKey == FileTransferEventType.SignatureRequestRejected)
 					.DropAllBut(Fields.FileTransferFileKey, Fields.FileTransferEventTypeKey), Fields.FileTransferFileKey)
 				.DropAllBut(Fields.ClientKey, Fields.PartnerStaffKey, Fields.ManagerStaffKey, Fields.StaffKey, Fields.FileAs, Fields.FileName,
 					Fields.Description, Fields.FileTransferFileSignatureStatusKey, Fields.FileTransferEventTypeKey, Fields.Subject, Fields.ContactTypeKey,

@@ -22,7 +22,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 		/// <summary>
 		/// Records when a PortalUser is Registered by a Client.
 		/// </summary>       
-		[SchedulesTestOf(PortalUserEntity.TableName)]
+		[SchedulesTestOf(PortalUserEntity._TableName)]
 		public static void RecordPortalUserRegistered([NotNull] CommonRequestContext context, DataSet changes)
 		{
 			if (changes == null)
@@ -40,10 +40,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 			// Only rows whose registration date was touched, now holds a date and belong to
 			// client-type users count as registrations. Rows whose RegistrationDate is DBNull are
 			// skipped.
-			var portalUserKeys = changes.RowsOfTable(PortalUserEntity.TableName)
+			var portalUserKeys = changes.RowsOfTable(PortalUserEntity._TableName)
 				.TouchedRows(DataRowState.Added | DataRowState.Modified, PortalUserEntity.RegistrationDate)
 				.Where(x => x[PortalUserEntity.RegistrationDate] is DateTime &&
-					x.Field<PortalUserType>(PortalUserEntity.PortalUserTypeKey) == PortalUserType.Client)
+					x.Field<PortalUserType>(PortalUserEntity.PortalUserTypeKey) == PortalUserType.NetClient)
 				.Select(x => (int)x[PortalUserEntity.PortalUserKey])
 				.ToList();
 
@@ -59,7 +59,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 					MonitoredEvent.LoadMonitoredEvents(context.DataService, stmc.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, EventClassType.Notify));
 
 					var monitoredEventRows = MonitoredEvent.GetMonitoredEventRows(stmc.MonitoredEvents,
-						EventType.PortalUserRegistered);
+						EventType.Registered);
 
 					// When no subscriber monitors portal registrations, the detail query is
 					// skipped.

@@ -38,7 +38,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 			var scheduleItemKeys = DataSetToolsInPractice
 									.RowsOfTable(changes, "Schedule_Item")
 									.Where(row => row.RowState == DataRowState.Added
-												&& row.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey) == ScheduleItemType.Benefit
+												&& row.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey) == ScheduleItemType.ScheduledBenefit
 												&& row.Field<ScheduledBenefitStatus>(ScheduleItemEntity.ScheduledBenefitStatusKey) == ScheduledBenefitStatus.Entered)
 									.Select(row => (Expression)row.Field<int>(ScheduleItemEntity.ScheduleItemKey))
 									.ToList();
@@ -65,7 +65,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 			// if there are no monitored events scheduled for benefit notifications
 			// there is nothing to do.
 			var monitoredEventRows = MonitoredEvent.GetMonitoredEventRows(context.MonitoredEvents,
-																		EventType.ScheduledBenefitEntered,
+																		EventType.Entered,
 																		EventClassType.ScheduledBenefitStaff);
 			// With no monitored event configured for this type and class, no query is run and
 			// nothing is recorded.
@@ -175,7 +175,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 				.RowsOfTable(changes, "Schedule_Item")
 				.Where(row =>
 						row.RowState == DataRowState.Modified
-						&& row.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey) == ScheduleItemType.Benefit
+						&& row.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey) == ScheduleItemType.ScheduledBenefit
 						&& DataSetTools.IsModified(row, ScheduleItemEntity.ScheduledBenefitStatusKey)))
 			{
 				// Indexer assignment rather than Add, so a key seen twice keeps the last original

@@ -48,7 +48,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 					MonitoredEvent.LoadMonitoredEvents(context.DataService, context.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, EventClassType.BenefitTimeUsed));
 					DataRow[] monitoredEventRows =
 						MonitoredEvent.GetMonitoredEventRows(context.MonitoredEvents,
-															   EventType.AccruableBenefitTimeUsed,
+															   EventType.TimeUsed,
 															   EventClassType.BenefitTimeUsed);
 					// With nothing monitored for benefit time used, the query is skipped.
 					if (monitoredEventRows.Length == 0)

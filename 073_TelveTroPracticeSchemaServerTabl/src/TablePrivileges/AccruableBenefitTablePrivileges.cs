@@ -1,6 +1,5 @@
 using TelveTro.Common.DataService;
 using TelveTro.Common.Security;
-using TelveTro.PracticeSchema.Glossary;
 
 namespace TelveTro.PracticeSchema.Server.TableModules.TablePrivileges
 {

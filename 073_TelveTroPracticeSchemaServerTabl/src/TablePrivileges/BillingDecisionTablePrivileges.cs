@@ -1,4 +1,3 @@
-using TelveTro.PracticeSchema.Glossary;
 using System.Collections.Generic;
 
 namespace TelveTro.PracticeSchema.Server.TableModules.TablePrivileges

@@ -1,4 +1,3 @@
-using TelveTro.PracticeSchema.Glossary;
 
 namespace TelveTro.PracticeSchema.Server.TableModules.TablePrivileges
 {

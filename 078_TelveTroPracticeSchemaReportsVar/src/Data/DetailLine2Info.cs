@@ -24,7 +24,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
 		{
 			IsAllowed = isAllowed;
 			// Selected only when allowed and the user chose a detail-line date range.
-			IsSelected = isAllowed && userOptions != null && userOptions.DetailLine2.DateRange != DataEnumerations.DetailLine2DateRange.NoDetailLines;
+			IsSelected = isAllowed && userOptions != null && userOptions.DetailLine2.DateRange != DataEnumerations.DetailDateRange.None;
 		}
 
 		//-----

@@ -79,7 +79,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
             for (int i = 0; i < _sortBys.Length; i++)
             {
                 int result;
-                if (_sortBys[i].Direction == ReportSortByDirection.Ascending)
+                if (_sortBys[i].Direction == DataEnumerations.SortDirection.Ascending)
                 {
                     result = Compare(a, b, _sortBys[i].SortField);
                 }

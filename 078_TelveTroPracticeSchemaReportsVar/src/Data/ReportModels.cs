@@ -8,7 +8,6 @@ using System.Diagnostics;
 using System.Xml.Serialization;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Interfaces;
 using TelveTro.Common.Reports.Formulas;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema.Enumerations;
@@ -231,7 +230,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
         public static int GetValidColumnNumber([NotNull]string columnNumber, [NotNull]NotSupportedException exception)
         {
             int columnNumberToUse;
-            if (columnNumber.TryParseToInt32(out columnNumberToUse) && columnNumberToUse > 0)
+            if (InvariantCulture.TryParseToInt32(columnNumber, out columnNumberToUse) && columnNumberToUse > 0)
                 return columnNumberToUse;
 
             throw exception;
@@ -450,7 +449,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
             // midnight, that is the first period ending on or after that date.
             DateTime? endDate = (DateTime?)dataService.QueryScalar(Entities.FirmDate
                 .Restrict(
-                    Fields.FirmDateTypeKey == Constant(FirmDateType.PeriodEnd) &
+                    Fields.FirmDateTypeKey == Constant(FirmDateType.Period) &
                     Fields.EndingDate > date.AddDays(-1))
                 .DropAllBut(
                     Fields.EndingDate)
@@ -644,7 +643,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
             // Matching is case-insensitive. Unless noParentheses is set, only the parenthesised
             // form "(name)" is replaced, so the name occurring inside a longer token is left
             // alone.
-            return filterFormula.ReplaceIgnoreCase(openParen + OriginalFilterBaseVariable + closeParen, openParen + ActualFilterBaseVariable + closeParen);
+            return StringTools.ReplaceIgnoreCase(filterFormula, openParen + OriginalFilterBaseVariable + closeParen, openParen + ActualFilterBaseVariable + closeParen);
         }
     }
     #endregion

@@ -3,7 +3,6 @@ using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.TypedDataSets;
-using TelveTro.Common.ValueRanges;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Settings;
 using JetBrains.Annotations;
@@ -283,7 +282,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
             // above. Any report with a non-empty DetailLineBasedOn has its AccountingDate range
             // switched.
             if (_reportOptions.DetailLineBasedOn.Length > 0 &&
-                _reportOptions.DetailLine1.DateRangeBasedOn == DataEnumerations.DateRangeBasedOn.AccountingDate)
+                _reportOptions.DetailLine1.DateRangeBasedOn == DataEnumerations.DateRangeBasedOn.None)
             {
                 _reportOptions.DetailLine1.DateRangeBasedOn = DataEnumerations.DateRangeBasedOn.ProjectCurrentDueDate;
             }
@@ -780,7 +779,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
             // converted below for every report.
             if (!_licenseReportDefinitionGuid.Equals(TableModules.ReportDefinition.BillingWorksheetGuid))
             {
-                if (_reportOptions.DetailLine1.DateRange == DataEnumerations.DetailDateRange.NotApplicable ||
+                if (_reportOptions.DetailLine1.DateRange == DataEnumerations.DetailDateRange.None ||
                     _reportOptions.DetailLine1.DateRange == DataEnumerations.DetailDateRange.NoBalanceForward)
                 {
                     _reportOptions.DetailLine1.DateRange = DataEnumerations.DetailDateRange.Custom;
@@ -928,7 +927,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
         {
             if (_licenseReportDefinitionGuid.Equals(TableModules.ReportDefinition.CalendarListGuid))
             {
-                foreach (var reportGroup in _reportOptions.ReportGroups)
+                foreach (ReportGroup reportGroup in _reportOptions.ReportGroups)
                 {
                     if (StringOrdinal.StartsWith(reportGroup.GroupBy, "Week of  [Date Format(Week Begin Date("))
                     {
@@ -943,7 +942,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
 
         private void OptionsUpdate_2013_1_0_3()
         {
-            foreach (var reportGroup in _reportOptions.ReportGroups)
+            foreach (ReportGroup reportGroup in _reportOptions.ReportGroups)
             {
                 if (StringOrdinal.Contains(reportGroup.GroupBy, "Date Format("))
                 {
@@ -970,7 +969,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
 
         private void OptionsUpdate_2013_1_0_4()
         {
-            foreach (var reportGroup in _reportOptions.ReportGroups)
+            foreach (ReportGroup reportGroup in _reportOptions.ReportGroups)
             {
                 if (StringOrdinal.Contains(reportGroup.GroupBy, "Date Format("))
                 {

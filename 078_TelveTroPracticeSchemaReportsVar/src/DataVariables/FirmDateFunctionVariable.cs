@@ -82,20 +82,20 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 					return _utility.GetFirmYearDate( o, p, VariableName == "Firm Year Begin" );
 				case "Week Begin Date":
 				case "Week End Date":
-					var weekBeginCount = p.Text.ToInt32();
+					var weekBeginCount = InvariantCulture.ToInt32(p.Text);
 					// The count shifts the date by whole weeks, so 0 keeps the week of the date
 					// and -1 gives the week before it; e.g. 3 moves the date 21 days.
-					var datePlusWeekBeginCount = o.ToDateTime().AddDays( weekBeginCount * 7 );
+					var datePlusWeekBeginCount = InvariantCulture.ToDateTime(o).AddDays( weekBeginCount * 7 );
 					// Weeks here are bounded with Saturday as the day passed in, and Item1 and
 					// Item2 are the begin and end dates.
 					var weekT2 = DetailLineOption.GetThisWeek( datePlusWeekBeginCount, DayOfWeek.Saturday );
 					return ( VariableName == "Week Begin Date" ) ? weekT2.Item1 : weekT2.Item2;
 				case "Month Begin Date":
 				case "Month End Date":
-					var monthCount = p.Text.ToInt32();
+					var monthCount = InvariantCulture.ToInt32(p.Text);
 					// AddMonths clamps to the last valid day, so Jan 31 plus 1 month lands on Feb
 					// 28 or 29 and still falls in February.
-					var datePlusMonthCount = o.ToDateTime().AddMonths( monthCount );
+					var datePlusMonthCount = InvariantCulture.ToDateTime(o).AddMonths( monthCount );
 					var monthT2 = DetailLineOption.GetThisMonth( datePlusMonthCount );
 					return ( VariableName == "Month Begin Date" ) ? monthT2.Item1 : monthT2.Item2;
 				case "Period Aging Header":
@@ -107,8 +107,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 					return _utility.GetFirmPeriodDate(o, p, VariableName == "Period Begin Date");
 				case "Year Begin Date":
 				case "Year End Date":
-					var yearCount = p.Text.ToInt32();
-					var datePlusYearCount = o.ToDateTime().AddYears( yearCount );
+					var yearCount = InvariantCulture.ToInt32(p.Text);
+					var datePlusYearCount = InvariantCulture.ToDateTime(o).AddYears( yearCount );
 					var yearT2 = DetailLineOption.GetThisYear( datePlusYearCount );
 					return ( VariableName == "Year Begin Date" ) ? yearT2.Item1 : yearT2.Item2;
 				default:

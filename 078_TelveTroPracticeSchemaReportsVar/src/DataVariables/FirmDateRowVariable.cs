@@ -105,11 +105,11 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 				}
 			}
 
-			var firmDateType = isForPeriod ? ( int )FirmDateDetailsEnum.Monthly : ( int )FirmDateDetailsEnum.Annually;
+			var firmDateType = isForPeriod ? ( int )FirmDateType.Period : ( int )FirmDateType.Year;
 			
 			// The view is queried with the day before the date, so the date itself is matched as
 			// if it were one day earlier.
-			var minusOneDate = date.ToDateTime().AddDays(-1);
+			var minusOneDate = InvariantCulture.ToDateTime(date).AddDays(-1);
 
 			var firmDatesView = practiceFormulaEngine.GetFirmDatesView( firmDateType, minusOneDate, false );
 			//Create the firm date if it does not exist
@@ -150,7 +150,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 				return null;
 			}
 
-			var countOfIntervals = stringParameter.Text.ToInt32();
+			var countOfIntervals = InvariantCulture.ToInt32(stringParameter.Text);
 			// A zero count returns the starting row unchanged and is never cached.
 			if ( countOfIntervals == 0 )
 			{
@@ -184,7 +184,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 			// one per missing interval.
 			if ( Math.Abs( countOfIntervals ) > firmDatesView.Count )
 			{
-				var firmDateType = isForPeriod ? ( int )FirmDateDetailsEnum.Monthly : ( int )FirmDateDetailsEnum.Annually;
+				var firmDateType = isForPeriod ? ( int )FirmDateType.Period : ( int )FirmDateType.Year;
 				result = practiceFormulaEngine.AddFirmDatesRow( firmDateType, forAscendingOrder );
 			}
 			else

@@ -117,7 +117,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 				}
 				else
 				{
-					parameterCellValue = firmDateView[ 0 ][ FirmDateEntity.EndingDate ].ToDateTime().AddDays( 1 );
+					parameterCellValue = InvariantCulture.ToDateTime( firmDateView[ 0 ][ FirmDateEntity.EndingDate ] ).AddDays( 1 );
 					}
 			}
 			else

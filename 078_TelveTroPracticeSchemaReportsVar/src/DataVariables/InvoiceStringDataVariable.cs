@@ -15,7 +15,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
     [CustomVariable("Invoice Number Formatted")]
     [CustomVariable("Invoice Next Number")]
     [CustomVariable("Invoice Type Label")]
-    [EntityTableName(Entity.Invoice)]
+    [EntityTableName(InvoiceEntity._TableName)]
     [VariableTypeDefinition(typeof(RowVariable))]
     public class InvoiceStringDataVariable : StringVariable
     {
@@ -74,7 +74,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
                     param,
                     PracticeFormula.GetStringForSql(LedgerEntrySubtype.ProformaInvoice.GetEnumDescription(FormulaEngine)),
                     PracticeFormula.GetStringForSql(LedgerEntrySubtype.CreditNote.GetEnumDescription(FormulaEngine)),
-                    PracticeFormula.GetStringForSql(LedgerEntrySubtype.RefundInvoice.GetEnumDescription(FormulaEngine)),
+                    PracticeFormula.GetStringForSql(LedgerEntrySubtype.Refund.GetEnumDescription(FormulaEngine)),
                     PracticeFormula.GetStringForSql(LedgerEntrySubtype.Invoice.GetEnumDescription(FormulaEngine)),
                     // ReSharper disable once AssignNullToNotNullAttribute
                     GetStringForSql(VariableStrings.DataOutput_SymbolColon)

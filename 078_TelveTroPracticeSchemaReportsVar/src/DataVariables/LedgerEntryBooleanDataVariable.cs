@@ -10,7 +10,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
     [CustomVariable("Ledger Entry Debit Credit Option Is Credit Items", ShowInTree.Never)]
     [CustomVariable("Ledger Entry Debit Credit Option Is Debit Items" , ShowInTree.Never)] 
     [CustomVariable("Ledger Entry Debit Credit Option Matches Entry Type", ShowInTree.Never)]
-    [EntityTableName(Entity.LedgerEntry)]
+    [EntityTableName(LedgerEntryEntity._TableName)]
     [VariableTypeDefinition]
     [VariableTypeDefinition(typeof(RowVariable))]
     public class LedgerEntryBooleanDataVariable : BooleanVariable

@@ -29,7 +29,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 
             if (isPM || VariableName == "Staff Management Licensed")
             {
-                PracticeLicenseData license = FormulaEngine.DataService.License;
+                PracticeLicenseData license = ((IDataService)FormulaEngine.DataService).License;
                 bool isLicensedOption = isPM ? license.IsProjectManagementEnabled : license.IsStaffManagementEnabled;
                 return StringOrdinal.EqualsIgnoreCase(InvariantCulture.ToString(isLicensedOption), SingleParameterStringParameterText) ? "1" : "0";
             }

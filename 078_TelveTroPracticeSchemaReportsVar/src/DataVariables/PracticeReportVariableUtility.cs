@@ -2,7 +2,7 @@ using System;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataEnumerations;
 using TelveTro.PracticeSchema.Settings;
-using PeriodBeginDateColumnDescriptor = TelveTro.PracticeSchema.TableModules.Firm.PeriodBeginDateColumnDescriptor;
+using static TelveTro.PracticeSchema.TableModules.Firm;
 using JetBrains.Annotations;
 using TelveTro.Common.Reports.Formulas;
 using TelveTro.Common.DataAccess.SqlServer;

@@ -155,7 +155,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
                         // The first date is asked for with true and becomes the start of the
                         // range. The second becomes the end, e.g. "2024 January 1  -  2024 January
                         // 31".
-                        return FormatRange(_utility.GetFormattedDate_RegionalYearLongMonthNameDay(_utility.DetailLineDate(detailLineOption, true)), _utility.GetFormattedDate_RegionalYearLongMonthNameDay(_utility.DetailLineDate(detailLineOption)));
+                        return FormatRange(_utility.GetFormattedDate_RegionalYearLongMonthNameDay(_utility.DetailLineDate(detailLineOption, true)), _utility.GetFormattedDate_RegionalYearLongMonthNameDay(_utility.DetailLineDate(detailLineOption, false)));
                     case "Detail Line Based On Option":
                         return detailLineOption.DateRangeBasedOn.GetTranslatedEnumDescription(FormulaEngine);
                     case "Detail Line Based On Header":

@@ -17,7 +17,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints.Security {
 	[ContainsConstraintSchedulers]
 	internal class ClientSecurityConstraints {
 
-		[SchedulesTestOf(EntityNames.Client)]
+		[SchedulesTestOf(ClientEntity._TableName)]
 		public static void CheckForMultipleOfficesClientPrivileges(CommonRequestContext context, [CanBeNull] DataSet changes) {
 			// With no changeset there are no client rows to check.
 			if ( changes == null ) {
@@ -26,7 +26,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints.Security {
 		
 			// This holds every changed client row, whether added, modified or deleted, despite the
 			// name.
-			var clientAdded = changes.Tables[EntityNames.Client];
+			var clientAdded = changes.Tables[ClientEntity._TableName];
 			if ( clientAdded != null ) {
 				PrivilegesBase clientPrivileges = context.DataService.Authorization.Privileges;
 				AuthorizationToken authorizationToken = context.DataService.Authorization;

@@ -160,7 +160,7 @@ namespace TelveTro.PracticeSchema.Server
                 {
                     _gateway = new Gateway(this, _connectionManager.GetConnectionString(
                         base.Authorization.DataSourceId, Authorization.CatalogName),
-                        _connectionManager.VersionMode == VersionMode.Current);
+                        _connectionManager.VersionMode == VersionMode.OpenCurrentOrUpgradeToCurrent);
                 }
                 return _gateway;
             }
@@ -542,11 +542,11 @@ namespace TelveTro.PracticeSchema.Server
                 {
                     this.Gateway.UpdateStatistics();
                 }
-                else if(operation == ServerOperation.RebuildDateCache)
+                else if(operation == ServerOperation.RebuildClientDateCacheTable)
                 {
                     this.Gateway.ExecuteNonQueryProcedure(context.CurrentTransaction, "dbo.up_Rebuild_Client_Date_Cache");
                 }
-                else if (operation == ServerOperation.RebuildAssignmentCache)
+                else if (operation == ServerOperation.RebuildScheduleItemAssignmentListCacheTable)
                 {
                     int retcode = this.Gateway.ExecuteNonQueryProcedure(context.CurrentTransaction, "dbo.up_Rebuild_Schedule_Item_Assignment_List_Cache");
                     // A non-zero return code from the rebuild is an error. The context is
@@ -561,7 +561,7 @@ namespace TelveTro.PracticeSchema.Server
                         throw e;
                     }
                 }
-                else if(operation == ServerOperation.CheckIntegrity)
+                else if(operation == ServerOperation.CheckDatabase)
                 {
                     try
                     {
@@ -577,7 +577,7 @@ namespace TelveTro.PracticeSchema.Server
                             StringFormatter.Format(ServerStrings.DataService_ErrorWhenRunning(Services.GetInstance<ILanguageProvider>().Language), DBCCCHECKDB_COMMAND_TEXT), ex);
                     }
                 }
-                else if (operation == ServerOperation.UpdateGlossaryTerms)
+                else if (operation == ServerOperation.UpdateOptionListTableEnums)
                 {
                     var terms = this.GetGlossaryTerms();
                     terms.Refresh();
@@ -855,7 +855,7 @@ UPDATE dbo.Database_Property SET property_value = 'FALSE'
             {
                 this.GetCurrentRequestContext().EnqueuePostCommitAction(() =>
                 {
-                    this.PerformServerOperation(ServerOperation.UpdateGlossaryTerms);
+                    this.PerformServerOperation(ServerOperation.UpdateOptionListTableEnums);
                 });
             }
         }
@@ -937,7 +937,7 @@ UPDATE dbo.Database_Property SET property_value = 'FALSE'
                 firmRow.SetField("benefit_year_end_date", newYearEndDate);
 
                 var firmDateRow = firmDateTable.NewRow();
-                firmDateRow.SetField(FirmDateEntity.FirmDateTypeKey, FirmDateType.NextBenefitYear);
+                firmDateRow.SetField(FirmDateEntity.FirmDateTypeKey, FirmDateType.BenefitYear);
                 firmDateRow.SetField(FirmDateEntity.EndingDate, newYearEndDate);
 
                 firmDateTable.Rows.Add(firmDateRow);
@@ -959,7 +959,7 @@ UPDATE dbo.Database_Property SET property_value = 'FALSE'
                     staffBenefitEntryRow[StaffBenefitEntryEntity.StaffBenefitKey] = row.Field<int>(Fields.StaffBenefitKey.Name);
                     staffBenefitEntryRow[StaffBenefitEntryEntity.SheetDate] = currentYearEndDate;
                     staffBenefitEntryRow[StaffBenefitEntryEntity.EntryDate] = currentYearEndDate;
-                    staffBenefitEntryRow[StaffBenefitEntryEntity.BenefitEntryTypeKey] = BenefitEntryType.Carryover;
+                    staffBenefitEntryRow[StaffBenefitEntryEntity.BenefitEntryTypeKey] = BenefitEntryType.CarryoverAdjustment;
                     staffBenefitEntryRow[StaffBenefitEntryEntity.Comments] = String.Empty;
                     staffBenefitEntryRow[StaffBenefitEntryEntity.HoursEntered] = row.Field<decimal>(Fields.Hours.Name);
                     staffBenefitEntryRow[StaffBenefitEntryEntity.Hours] = row.Field<decimal>(Fields.Hours.Name);
@@ -1232,7 +1232,7 @@ UPDATE dbo.Database_Property SET property_value = 'FALSE'
 
         private void RequireWriteSupport()
         {
-            if(_connectionManager.VersionMode == VersionMode.Archive)
+            if(_connectionManager.VersionMode == VersionMode.HazardouslyOpenAnySchema)
             {
                 throw new NotSupportedException("Writes are disabled.");
             }
@@ -1251,7 +1251,7 @@ UPDATE dbo.Database_Property SET property_value = 'FALSE'
                     var emailService = Services.GetInstance<IEmailSendingService>();
                     // A failed send is logged and swallowed, so one bad address never undoes a
                     // save that has already been committed.
-                    emailService.SendPlaintextEmail(email, subject, GetGlossaryTerms().Translate(body, (CultureInfo)null));
+                    emailService.SendPlaintextEmail(email, subject, this.GetGlossaryTerms().Translate(body, (CultureInfo)null));
                 }
                 catch (Exception e)
                 {

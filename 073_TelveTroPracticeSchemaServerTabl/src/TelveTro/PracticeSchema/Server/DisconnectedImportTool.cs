@@ -248,7 +248,7 @@ namespace TelveTro.PracticeSchema.Server
 			{
 				while (tableInserter.MoveNext())
 				{
-					var record = tableInserter.Current;
+					var record = (XmlTableRecord)tableInserter.Current;
 					WriteRowToDisconnectedDatabase(entity, dataSet, record, importGateway, connection, dataAdapter);
 				}
 
@@ -571,7 +571,7 @@ namespace TelveTro.PracticeSchema.Server
 					while (enumerator.MoveNext())
 					{
 						// get the current record
-						var record = enumerator.Current;
+						var record = (XmlTableRecord)enumerator.Current;
 
 						// get the appropriate writer to output the row to.
 						XmlWriter writer = GetWriter(record.TableName, entities, xmlTableNameToWriterMap, dataService, tableFilenameMap, exportDestination);
@@ -659,7 +659,7 @@ namespace TelveTro.PracticeSchema.Server
 			{
 				while (tableInserter.MoveNext())
 				{
-					var record = tableInserter.Current;
+					var record = (XmlTableRecord)tableInserter.Current;
 					if (record.TableName == "ImportInfoTable")
 					{
 						importDataInfo = new ImportDataInfo

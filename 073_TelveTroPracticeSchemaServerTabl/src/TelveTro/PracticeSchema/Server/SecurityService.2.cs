@@ -197,7 +197,7 @@ namespace TelveTro.PracticeSchema.Server
             new AuthorizationHash(authToken.Timestamp).VerifyHash(authorizationString, authToken);
             var connString = _connectionManager.GetConnectionString(authToken.DataSourceId, authToken.CatalogName);
             var accessProvider = new SqlServerAccessProvider(connString);
-            return accessProvider.BackupDatabase(authToken.CatalogName, backupDescription, backupFileName, copyOnly: false);
+            return accessProvider.BackupDatabase(authToken.CatalogName, backupDescription, backupFileName);
         }
 
         public void RestoreDataService(string backupFileName, int dataSourceId, string newCatalogName)
@@ -216,14 +216,14 @@ namespace TelveTro.PracticeSchema.Server
                 throw new ApplicationException("The New name field is not completed. Please enter a value.");
             }
 
-            var connString = _connectionManager.GetConnectionString(dataSourceId);
+            var connString = _connectionManager.GetConnectionString(dataSourceId, "master");
 
             var accessProvider = new SqlServerAccessProvider(connString);
             if (accessProvider.DatabaseExists(newCatalogName))
             {
                 throw new DataServiceAdministrationException
                 {
-                    Kind = DataServiceAdministrationExceptionKind.NewNameExists,
+                    Kind = DataServiceAdministrationExceptionKind.AlreadyExists,
                     Name = newCatalogName
                 };
             }
@@ -233,7 +233,7 @@ namespace TelveTro.PracticeSchema.Server
             {
                 throw new DataServiceAdministrationException
                 {
-                    Kind = DataServiceAdministrationExceptionKind.BackupFileContainsMultipleBackups,
+                    Kind = DataServiceAdministrationExceptionKind.InvalidBackupFile,
                     Name = backupFileName
                 };
             }
@@ -243,7 +243,7 @@ namespace TelveTro.PracticeSchema.Server
 
         public bool DataServiceExists(int dataSourceId, string catalogName)
         {
-            var connString = _connectionManager.GetConnectionString(dataSourceId);
+            var connString = _connectionManager.GetConnectionString(dataSourceId, "master");
             var accessProvider = new SqlServerAccessProvider(connString);
             return accessProvider.DatabaseExists(catalogName);
         }
@@ -255,7 +255,7 @@ namespace TelveTro.PracticeSchema.Server
 
             try
             {
-                var connString = _connectionManager.GetConnectionString(authToken.DataSourceId);
+                var connString = _connectionManager.GetConnectionString(authToken.DataSourceId, "master");
                 var accessProvider = new SqlServerAccessProvider(connString);
                 accessProvider.DeleteDatabase(authToken.CatalogName);
             }
@@ -263,7 +263,7 @@ namespace TelveTro.PracticeSchema.Server
             {
                 throw new DataServiceAdministrationException(ex.Message, ex)
                 {
-                    Kind = DataServiceAdministrationExceptionKind.ExceptionDroppingDatabase,
+                    Kind = DataServiceAdministrationExceptionKind.DeleteFailed,
                     Name = authToken.CatalogName
                 };
             }

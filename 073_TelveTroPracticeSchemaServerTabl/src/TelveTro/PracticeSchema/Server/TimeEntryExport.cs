@@ -14,6 +14,7 @@ using TelveTro.Common.Security;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
+using TrackingDescription = TelveTro.PracticeSchema.Enumerations.TrackingDescription;
 
 namespace TelveTro.PracticeSchema.Server
 {
