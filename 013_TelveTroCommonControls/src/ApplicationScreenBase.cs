@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using TelveTro.Common.Controls.CommonShell;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.Controls.SpellCheck;
-using TelveTro.Common.Controls.UI;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Settings;
 using Infragistics.Win;

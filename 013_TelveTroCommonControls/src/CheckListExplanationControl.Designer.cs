@@ -1,3 +1,4 @@
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;

@@ -28,7 +28,7 @@ namespace TelveTro.Common.Controls
             }
         }
 
-        [DefaultValue(FormatType.SSN)]
+        [DefaultValue(FormatType.Ssn)]
         [Category("Format")]
         [Description("The default format of the text in this textbox when Format is SsnOrEin.")]
         public FormatType SsnOrEinDefaultFormat
@@ -36,7 +36,7 @@ namespace TelveTro.Common.Controls
             get => TextFormatter.SsnOrEinDefaultFormat;
             set
             {
-                if (value != FormatType.SSN && value != FormatType.EIN)
+                if (value != FormatType.Ssn && value != FormatType.Ein)
                     throw new InvalidEnumArgumentException("Ein and Ssn are the only valid values for this property.");
 
                 TextFormatter.SsnOrEinDefaultFormat = value;

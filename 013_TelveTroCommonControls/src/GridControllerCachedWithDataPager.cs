@@ -106,7 +106,7 @@ namespace TelveTro.Common.Controls
             get { 
                 var values = new List<string>(); 
                 foreach (var sortedColumn in SortedColumns) { 
-                    if (sortedColumn.Value.SortDirection == SortDirection.Desc) { 
+                    if (sortedColumn.Value.SortDirection == SortDirection.Descending) { 
                         values.Add(StringFormatter.Format("{0} DESC", sortedColumn.Value.ColumnName)); 
                     } else { 
                         values.Add(sortedColumn.Value.ColumnName); 
@@ -241,11 +241,11 @@ namespace TelveTro.Common.Controls
                     foreach (var columnDescriptor in ColumnDescriptors) { 
                         string key = columnDescriptor.DataColumnDescriptor.ColumnName; 
                         if (columnDescriptor.RequiredSortColumn) { 
-                            SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(key, new SortedColumnDescription(band.Columns[key], columnDescriptor.RequiredSortColumnDirection == SortIndicator.Descending ? SortDirection.Desc : SortDirection.Asc))); 
+                            SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(key, new SortedColumnDescription(band.Columns[key], columnDescriptor.RequiredSortColumnDirection == SortIndicator.Descending ? SortDirection.Descending : SortDirection.Ascending))); 
                         } 
                         else { 
                             if (columnDescriptor.IsKeyValue) { 
-                                currentSortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(key, new SortedColumnDescription(band.Columns[key], SortDirection.Asc))); 
+                                currentSortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(key, new SortedColumnDescription(band.Columns[key], SortDirection.Ascending))); 
                             } 
                         } 
                     } 
@@ -254,13 +254,13 @@ namespace TelveTro.Common.Controls
                 foreach (var column in band.SortedColumns) { 
                     if (!SortedColumns.Select(kvp => kvp.Key).Contains(column.Key)) { 
                         if (ColumnDescriptors == null || !ColumnDescriptors.Any(d => d.DataColumnDescriptor.ColumnName == column.Key && d.NeverSortColumn)) { 
-                            SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(column.Key, new SortedColumnDescription(column, column.SortIndicator == SortIndicator.Ascending ? SortDirection.Asc : SortDirection.Desc))); 
+                            SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(column.Key, new SortedColumnDescription(column, column.SortIndicator == SortIndicator.Ascending ? SortDirection.Ascending : SortDirection.Descending))); 
                         } 
                     } 
                 } 
 
                 if (SortedColumns.Count == 0 && !string.IsNullOrEmpty(_defaultColumnToSortOn) && band.Columns.Exists(_defaultColumnToSortOn)) { 
-                    SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(_defaultColumnToSortOn, new SortedColumnDescription(band.Columns[_defaultColumnToSortOn], _defaultColumnSortDescending ? SortDirection.Desc : SortDirection.Asc))); 
+                    SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(_defaultColumnToSortOn, new SortedColumnDescription(band.Columns[_defaultColumnToSortOn], _defaultColumnSortDescending ? SortDirection.Descending : SortDirection.Ascending))); 
                 } 
 
                 SortedColumns.AddRange(currentSortedColumns.Where(key => !SortedColumns.Select(kvp => kvp.Key).Contains(key.Key))); 
@@ -282,7 +282,7 @@ namespace TelveTro.Common.Controls
             int totalProportionalWidth = 0; 
             int proportionalColumns = 0; 
             foreach (var commonVirtualColumn in ColumnDescriptors) { 
-                if (commonVirtualColumn.Proportional == GridColumnWidthOption.Balanced) { 
+                if (commonVirtualColumn.Proportional == GridColumnWidthOption.Proportional) { 
                     totalProportionalWidth += commonVirtualColumn.Width; 
                     proportionalColumns++; 
                 } else { 
@@ -302,14 +302,14 @@ namespace TelveTro.Common.Controls
                     column.NullText = " "; 
                 } 
 
-                if (commonVirtualColumn.SortOption == GridColumnSortOption.NotAllowed) { 
+                if (commonVirtualColumn.SortOption == GridColumnSortOption.Nothing) { 
                     column.Header.Enabled = false; 
                 } 
                 // A width of zero hides the column and keeps it out of the column chooser.
                 if (commonVirtualColumn.Width == 0) { 
                     column.Hidden = true; 
                     column.ExcludeFromColumnChooser = ExcludeFromColumnChooser.True; 
-                } else if (commonVirtualColumn.Proportional == GridColumnWidthOption.Absolute) { 
+                } else if (commonVirtualColumn.Proportional == GridColumnWidthOption.Fixed) { 
                     column.Width = commonVirtualColumn.Width; 
                 } else if (totalProportionalWidth != 0) { 
                     // Balanced columns share the width left after absolute columns and the row

@@ -66,7 +66,7 @@ namespace TelveTro.Common.Controls
 
                     if (dataPropertyName.Length > 0)
                     {
-                        if (sortedColumnKvp.Value.SortDirection == SortDirection.Desc)
+                        if (sortedColumnKvp.Value.SortDirection == SortDirection.Descending)
                             orderByColumns.Add(StringFormatter.Format("{0} DESC", dataPropertyName));
                         else
                             orderByColumns.Add(dataPropertyName);

@@ -411,7 +411,7 @@ namespace TelveTro.Common.Controls
       /// </summary>
       private void OnSystemFilterChanged()
       {
-         if (_systemFilter == null)
+         if ((object)_systemFilter == null)
          {
             _autoCompleter.SystemFilter = null;
          }

@@ -308,13 +308,13 @@ namespace TelveTro.Common.Controls
             }
 
             string completeSearchString;
-            if (searchStringOptions == SearchStringOptions.Beginning)
+            if (searchStringOptions == SearchStringOptions.BeginsWith)
                 completeSearchString = StringFormatter.Format("{0}%", encodedSearchString.ToString());
-            else if (searchStringOptions == SearchStringOptions.Anywhere)
+            else if (searchStringOptions == SearchStringOptions.Contains)
                 completeSearchString = StringFormatter.Format("%{0}%", encodedSearchString.ToString());
-            else if (searchStringOptions == SearchStringOptions.End)
+            else if (searchStringOptions == SearchStringOptions.EndsWith)
                 completeSearchString = StringFormatter.Format("%{0}", encodedSearchString.ToString());
-            else if (searchStringOptions == SearchStringOptions.ExactBeginning)
+            else if (searchStringOptions == SearchStringOptions.Exact)
                 completeSearchString = StringFormatter.Format("{0}", encodedSearchString.ToString());
             else
                 throw new InvalidOperationException("Using an unknown search option.");

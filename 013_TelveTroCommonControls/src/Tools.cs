@@ -282,7 +282,7 @@ namespace TelveTro.Common.Controls
             var formattedCtrl = c as TelveTro.Common.Controls.FormattedTextBox;
             
             if ((formattedCtrl != null) && !string.IsNullOrEmpty(formattedCtrl.Text)
-                && (formattedCtrl.Format != TelveTro.Common.FormatType.Text) )
+                && (formattedCtrl.Format != TelveTro.Common.FormatType.None) )
             {
                 formattedCtrl.ErrorProvider.SetError(formattedCtrl,"");
             }

@@ -48,6 +48,9 @@ namespace TelveTro.Common
         /// </summary>
         CustomFieldsDescription,
         UserDefined,
+        AbbreviatedDate,
+        Date,
+        UpperCase,
     }
 
 

@@ -9,5 +9,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Expense = 2,
         Service = 3,
         Amount = 4,
+        Actual = 5,
     }
 }

@@ -9,5 +9,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Accruable = 2,
         ProgramPlan = 3,
         Sick = 4,
+        Holiday = 5,
     }
 }

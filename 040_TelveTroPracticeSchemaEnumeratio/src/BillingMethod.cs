@@ -7,6 +7,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Client = 1,
         Engagement = 2,
-        Project = 3
+        Project = 3,
+        TransactionBased = 4,
+        Workflow = 5,
     }
 }

@@ -11,6 +11,10 @@ namespace TelveTro.PracticeSchema.Enumerations
         Home = 4,
         Mobile = 5,
         Pager = 6,
-        Other = 7
+        Other = 7,
+        Cellular = 8,
+        Cellular2 = 9,
+        Residence = 10,
+        Work = 11,
     }
 }

@@ -9,6 +9,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         MasterCard = 1,
         Visa = 2,
         AmericanExpress = 3,
-        Discover = 4
+        Discover = 4,
+        Other = 5,
+        Unknown = 6,
     }
 }

@@ -601,6 +601,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         CustomReport = 4,
         StandardLabel = 5,
         CustomLabel = 7,
+        ReportDefinition = 8,
+        WebSite = 9,
     }
 
     /// <summary>
@@ -664,6 +666,11 @@ namespace TelveTro.PracticeSchema.Enumerations
         ProgramPlanScheduleItem = 20,
         ProgramScheduleItem = 21,
         WorkScheduleItem = 22,
+        Benefit = 23,
+        CPEConference = 24,
+        DependentParent = 25,
+        PhoneCall = 26,
+        ProjectTask = 27,
     }
 
     public enum ScheduledBenefitStatus
@@ -689,6 +696,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum SecurityGroup
     {
         Administrator = 24,
+        Processing = 25,
     }
 
     public enum ServiceChargeType
@@ -725,6 +733,11 @@ namespace TelveTro.PracticeSchema.Enumerations
         Tax = 19,
         TimeEntry = 20,
         UnitAdjustment = 21,
+        CustomCharge = 22,
+        CustomOptionalCharge = 23,
+        Disbursement = 24,
+        FlatFee = 25,
+        RecordedEvent = 26,
     }
 
     /// <summary>
@@ -799,6 +812,17 @@ namespace TelveTro.PracticeSchema.Enumerations
         Accepted = 3,
         Declined = 4,
         Error = 5,
+        Approved = 6,
+        ApprovedByUser = 7,
+        Completed = 8,
+        DeclinedByUser = 9,
+        Failed = 10,
+        NotAttempted = 11,
+        Processed = 12,
+        Requested = 13,
+        Started = 14,
+        Submitted = 15,
+        Success = 16,
     }
 
     public enum TargetDateMethod
@@ -854,6 +878,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         NotApplicable = 1013,
         ProjectAdministration = 1014,
         TimeExpenseEntry = 1015,
+        Invoiced = 1016,
+        TimeEntry = 1017,
     }
 
     public enum UserPreferenceDefaultEntryDate
@@ -867,12 +893,14 @@ namespace TelveTro.PracticeSchema.Enumerations
         LastDateUsed = 1,
         Today = 2,
         PeriodEndDate = 3,
+        Custom = 4,
     }
 
     public enum UserPreferenceDefaultSheetDate
     {
         MostRecent = 1,
         Today = 2,
+        LastUsed = 3,
     }
 
     public enum UserPreferenceDefaultWipDate
@@ -884,6 +912,10 @@ namespace TelveTro.PracticeSchema.Enumerations
         MonthEndDate = 5,
         PriorMonthEndDate = 6,
         CustomDate = 7,
+        CurrentMonthBegin = 8,
+        CurrentMonthEnd = 9,
+        PeriodBeginDate = 10,
+        Today = 11,
     }
 
     /// <summary>

@@ -22,6 +22,16 @@ namespace TelveTro.PracticeSchema.Enumerations
         TargetCompleteDateUtc = 13,
         Status = 14,
         AR = 15,
-        WIP = 16
+        WIP = 16,
+        Benefit_Status = 17,
+        Benefit_Type_Entered = 18,
+        Client_AR_Limit_Exceeded = 19,
+        Client_WIP_Limit_Exceeded = 20,
+        Project_Assigned_Staff_Changed = 21,
+        Project_Due_Date_Changed = 22,
+        Project_Info_Received_Changed = 23,
+        Schedule_Item_Complete_Date = 24,
+        Schedule_Item_Start_Date = 25,
+        Task_Assigned_Staff_Changed = 26,
     }
 }

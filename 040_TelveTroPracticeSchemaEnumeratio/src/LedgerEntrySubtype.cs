@@ -37,5 +37,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         WIPAdjustment = 28,
         InvoiceRelief = 29,
         StandaloneRelief = 30,
+        DigitaProformaCreditNote = 31,
+        DigitaProformaFee = 32,
+        DigitaProformaInvoice = 33,
+        Writeoff = 34,
     }
 }

@@ -30,5 +30,18 @@ namespace TelveTro.PracticeSchema.Enumerations
         Receipt = 22,
         Receivable = 23,
         Refund = 24,
+        AccountsReceivableInvoice = 25,
+        BackingOutManualReceipt = 26,
+        CashReceipt = 27,
+        CreditCardPayment = 28,
+        DebitMemoToClient = 29,
+        DigitaReceipt = 30,
+        ElectronicPayment = 31,
+        InvoiceFromClient = 32,
+        InvoicePayment = 33,
+        NSFMemoReturned = 34,
+        ProformaCreditNote = 35,
+        RejectAch = 36,
+        SubmittedElectronicPayment = 37,
     }
 }

@@ -54,9 +54,9 @@ namespace TelveTro.Common.Controls.ActionView
 				int height = 0;
 				foreach (var currentDictionaryEntry in LargestViewItemSize)
 				{
-					if (currentDictionaryEntry.Key == WorkspaceType.TopDeck ||
-						currentDictionaryEntry.Key == WorkspaceType.DetailMainDeck ||
-						currentDictionaryEntry.Key == WorkspaceType.BottomDeck)
+					if (currentDictionaryEntry.Key == WorkspaceType.Top ||
+						currentDictionaryEntry.Key == WorkspaceType.Detail ||
+						currentDictionaryEntry.Key == WorkspaceType.Bottom)
 					{
 						if (width < currentDictionaryEntry.Value.Width)
 						{
@@ -147,13 +147,13 @@ namespace TelveTro.Common.Controls.ActionView
 		{
 			// Throws NullReferenceException if the detail main deck is not a CommonDeckWorkspace.
 			// Returns null if its current part is another workspace type.
-			return ((GetWorkspace(WorkspaceType.DetailMainDeck) as CommonDeckWorkspace).CurrentSmartPart as
+			return ((GetWorkspace(WorkspaceType.Detail) as CommonDeckWorkspace).CurrentSmartPart as
 					CommonDeckWorkspace);
 		}
 
 		protected CommonTabWorkspace GetDetailTabWorkspace()
 		{
-			return ((GetWorkspace(WorkspaceType.DetailMainDeck) as CommonDeckWorkspace).CurrentSmartPart as
+			return ((GetWorkspace(WorkspaceType.Detail) as CommonDeckWorkspace).CurrentSmartPart as
 					CommonTabWorkspace);
 		}
 
@@ -169,7 +169,7 @@ namespace TelveTro.Common.Controls.ActionView
 			SetSingleFilterControl();
 			
 			var parameters = new AddToViewParms {Key = "ItemDetail"};
-			var retVal = AddToView<ActionViewItemDetailModel, ItemDetailView, ItemDetailPresenter>(WorkspaceType.ItemDetailMainDeck, parameters);
+			var retVal = AddToView<ActionViewItemDetailModel, ItemDetailView, ItemDetailPresenter>(WorkspaceType.ItemDetail, parameters);
 			_itemDetailModel = retVal.Model;
 		}
 
@@ -178,15 +178,15 @@ namespace TelveTro.Common.Controls.ActionView
 			base.OnActivated();
 			// Top and bottom views are prepared only for decks that received a view, with the
 			// largest size recorded for that deck.
-			if (LargestViewItemSize.ContainsKey(WorkspaceType.TopDeck))
+			if (LargestViewItemSize.ContainsKey(WorkspaceType.Top))
 			{
-				_actionViewControl.PrepareTopView(LargestViewItemSize[WorkspaceType.TopDeck]);
+				_actionViewControl.PrepareTopView(LargestViewItemSize[WorkspaceType.Top]);
 			}
 
 			// if there's a bottom view, prepare it
-			if (LargestViewItemSize.ContainsKey(WorkspaceType.BottomDeck))
+			if (LargestViewItemSize.ContainsKey(WorkspaceType.Bottom))
 			{
-				_actionViewControl.PrepareBottomView(LargestViewItemSize[WorkspaceType.BottomDeck]);
+				_actionViewControl.PrepareBottomView(LargestViewItemSize[WorkspaceType.Bottom]);
 			}
 
 			// Re-enables the item-detail view on every activation, before the action view is
@@ -300,15 +300,15 @@ namespace TelveTro.Common.Controls.ActionView
 		{
 			switch (workspaceType)
 			{
-				case WorkspaceType.TopDeck:
+				case WorkspaceType.Top:
 					return "_topDeckWorkspace";
-				case WorkspaceType.BottomDeck:
+				case WorkspaceType.Bottom:
 					return "_bottomDeckWorkspace";
 				// ItemDetailMainDeck and DetailMainDeck map to names that appear swapped; the
 				// mapping must stay consistent with the shell's workspace names.
-				case WorkspaceType.ItemDetailMainDeck:
+				case WorkspaceType.ItemDetail:
 					return "_detailWorkspace";
-				case WorkspaceType.DetailMainDeck:
+				case WorkspaceType.Detail:
 					return "_itemDetailMainDeck";
 				// Unlisted types give an empty name, which will not match a real workspace.
 				default:

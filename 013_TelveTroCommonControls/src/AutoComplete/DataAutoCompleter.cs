@@ -181,7 +181,7 @@ namespace TelveTro.Common.Controls.AutoComplete
 		{
 			get
 			{
-				if (BaseExpressionOverride != null)
+				if ((object)BaseExpressionOverride != null)
 					return BaseExpressionOverride;
 
 				return _baseExpression;
@@ -208,10 +208,10 @@ namespace TelveTro.Common.Controls.AutoComplete
 		{
 			var query = BaseExpression;
 			var primaryMember = new FieldReference(PrimaryKeyName);
-			if (_systemFilter != null)
+			if ((object)_systemFilter != null)
 				query = query.Restrict(((Expression)primaryMember).In(_systemFilter));
 
-			if (_requiredFilter != null)
+			if ((object)_requiredFilter != null)
 				query = query.Restrict(((Expression) primaryMember).In(_requiredFilter));
 
 			// One row is enough to know whether anything passes the system and required filters.
@@ -272,7 +272,7 @@ namespace TelveTro.Common.Controls.AutoComplete
 			// Each union branch exposes the matched column as "complete", cast to a nullable
 			// 4000-character string with a case-insensitive collation, so branches over columns of
 			// different types line up in the union.
-			query = query.Extend(new FieldReference("complete"), new FieldReference(searchColumn).Coerce(new CommonScalarType(type: typeof(string), length: 4000, allowNull: true)).Collate("Latin1_General_CI_AS"));
+			query = query.Extend(new FieldReference("complete"), new FieldReference(searchColumn).Coerce(new CommonScalarType(clrType: typeof(string), precision: 4000, allowsNull: true)).Collate("Latin1_General_CI_AS"));
 			// Sort columns are kept in the selection so the outer ordering can still refer to them
 			// after the other columns are dropped.
 			query = query.DropAllBut(_selectColumnNames.Union(new[] { PrimaryKeyName, "complete", UnionIndexColumnName }).Select(name => new FieldReference(name)));
@@ -394,7 +394,7 @@ namespace TelveTro.Common.Controls.AutoComplete
 
 					// The looser steps only run when dropping that filter changes the query;
 					// without a user filter, step three would repeat step one.
-					if (userFilterExpression != null)
+					if ((object)userFilterExpression != null)
 					{
 						// Third step, find exact matches that pass the system filters only.
 						query = BuildExactQuery(searchByText, null, _systemFilter, _requiredFilter);
@@ -411,7 +411,7 @@ namespace TelveTro.Common.Controls.AutoComplete
 					if (_worker.CancellationPending)
 						return false;
 
-					if (_systemFilter != null)
+					if ((object)_systemFilter != null)
 					{
 						// Fourth step, find exact matches without any filtering.
 						query = BuildExactQuery(searchByText, null, null, _requiredFilter);
@@ -582,13 +582,13 @@ namespace TelveTro.Common.Controls.AutoComplete
 		private Expression BuildQuery(Expression expression, Expression userFilter, Expression systemFilter, Expression requiredFilter, IEnumerable<OrderingListElement> orderBy)
 		{
 			var userFilterMember = new FieldReference(PrimaryKeyName);
-			if (userFilter != null)
+			if ((object)userFilter != null)
 				expression = expression.Restrict(((Expression)userFilterMember).In(userFilter));
 
-			if (systemFilter != null)
+			if ((object)systemFilter != null)
 				expression = expression.Restrict(((Expression)userFilterMember).In(systemFilter));
 
-			if (requiredFilter != null)
+			if ((object)requiredFilter != null)
 				expression = expression.Restrict(((Expression)userFilterMember).In(requiredFilter));
 
 			expression = expression.Quota(1, orderBy);

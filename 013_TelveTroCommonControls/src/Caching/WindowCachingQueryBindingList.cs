@@ -96,9 +96,9 @@ namespace TelveTro.Common.Controls.Caching
 
 			// The query runs on a clone of the data service, so the background load does not share
 			// the service used for schema lookups.
-			EnqueueSourceListChange(source: () => new TransformingIndexedQueryResult<DataRow, T>(
+			EnqueueSourceListChange(sourceListGenerator: () => new TransformingIndexedQueryResult<DataRow, T>(
 											new QueryAsReadOnlyListUsingIndexTable(_dataService.Clone(), query, key, orderingList), _itemTransform),
-									cont: (cancelled, oldList, newList) =>
+									postProcessing: (cancelled, oldList, newList) =>
 									      {
 										      IDisposable disposable;
 										      // On cancel the fresh list is never shown, so it is

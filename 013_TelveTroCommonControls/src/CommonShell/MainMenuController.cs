@@ -22,10 +22,8 @@ using Microsoft.Practices.CompositeUI.WinForms;
 using Microsoft.Practices.ObjectBuilder;
 
 using TelveTro.Common;
-using TelveTro.Common.Controls.ComboBoxAccess;
 using TelveTro.Common.Controls.Filters;
-using TelveTro.Common.Controls.Filters.MultipleSelectionTypes;
-using TelveTro.Common.Controls.Printer;
+using static TelveTro.Common.Controls.Filters.MultipleSelectionTypes;
 using TelveTro.Common.Controls.SetupDialog;
 using TelveTro.Common.Controls.SetupView;
 using TelveTro.Common.Controls.SetupView.AddEditDeleteControl;

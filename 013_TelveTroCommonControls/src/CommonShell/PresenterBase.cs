@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
-using TelveTro.Common.Controls.Messages;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Controls.SmartControls.UserControl;
 using Microsoft.Practices.CompositeUI;

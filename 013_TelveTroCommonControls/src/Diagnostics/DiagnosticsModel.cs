@@ -11,7 +11,7 @@ namespace TelveTro.Common.Controls.Diagnostics
     /// Keeps the whole trace as one growing text. Every change raises DiagnosticMessages so a bound
     /// text box refreshes.
     /// </summary>
-    public class DiagnosticsModel : Model, IDiagnosticsModel
+    public class DiagnosticsModel : Models.Model, IDiagnosticsModel
     {
         private StringBuilder _messages = new StringBuilder();
 

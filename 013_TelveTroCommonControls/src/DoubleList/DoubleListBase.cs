@@ -319,7 +319,7 @@ namespace TelveTro.Common.Controls.DoubleList {
 			// null. This check makes that early call do nothing.
 			if (this.LeftBox == null || this.RightBox == null) return;
 
-			if (this.buttonLocation == ButtonLocationStyle.Side)
+			if (this.buttonLocation == ButtonLocationStyle.Middle)
 			{
 				// Resize left listbox.
 				this.LeftBox.Location = new Point(0,0);

@@ -69,7 +69,7 @@ namespace TelveTro.Common.Controls.ExpressionExplorer
         private void CompileExpression_Click(object sender, EventArgs evt)
         {
             // Automatically show the SQL since it is the main point of the screen.
-            if (CompileExpression() != null) ResultsTabControl.SelectedTab = SqlTabPage;
+            if ((object)CompileExpression() != null) ResultsTabControl.SelectedTab = SqlTabPage;
         }
 
         private void ExecuteButton_Click(object sender, EventArgs evt)
@@ -78,7 +78,7 @@ namespace TelveTro.Common.Controls.ExpressionExplorer
             QueryResultGridView.DataSource = null;
 
             var expr = CompileExpression();
-            if (expr == null) return;
+            if ((object)expr == null) return;
 
             try
             {

@@ -13,7 +13,7 @@ namespace TelveTro.Common.Controls.Filters
         public CalculatorDropDownValueControl()
         {
             // Four implied decimal places.
-            ImpliedDecimal = ImpliedDecimalType.Four;
+            ImpliedDecimal = ImpliedDecimalType.ReceiptEntry;
         }
 
         public string TextForLabel

@@ -214,7 +214,7 @@ namespace TelveTro.Common.Controls.Filters {
                 if (IsCustomSelection) {
                     return _calendar.Value;
                 }
-                return DynamicValues.BuildDynamicString(Convert.ToString(_dynamicCombo.Value, Formatter.CurrentCulture));
+                return DynamicValues.BuildDynamicString(Convert.ToString(_dynamicCombo.Value, Formatter.CurrentCulture), DynamicValues.ValuePrefix);
             }
             set { SetValue(value, Formatter.CurrentCulture); }
         }
@@ -227,8 +227,8 @@ namespace TelveTro.Common.Controls.Filters {
         private void SetValue([CanBeNull] object value, [CanBeNull] System.Globalization.CultureInfo currentCulture) {
             string text = value as String;
 
-            if (text != null && DynamicValues.LooksLikeDynamicString(text)) {
-                SetDynamicComboValue(DynamicValues.ParseDynamicString(text));
+            if (text != null && DynamicValues.LooksLikeDynamicString(text, DynamicValues.ValuePrefix)) {
+                SetDynamicComboValue(DynamicValues.ParseDynamicString(text, DynamicValues.ValuePrefix));
             }
             else {
                 if (value == null || value is DateTime) {

@@ -91,6 +91,7 @@ namespace TelveTro.Common.Controls.Filters {
             Add,
             Edit,
             Delete,
+            None,
         }
     }
 }

@@ -18,7 +18,7 @@ namespace TelveTro.Common.Controls.Filters {
 
         #region Fields
 
-        private SetupView setupView;
+        private Setup.SetupView setupView;
         private readonly int _filterType;
         private readonly string _filterDescriptionOverride;
 
@@ -141,7 +141,7 @@ namespace TelveTro.Common.Controls.Filters {
         #endregion Control Methods
 
         private void InitializeComponent() {
-            this.setupView = new SetupView();
+            this.setupView = new Setup.SetupView();
             this.SuspendLayout();
             // 
             // setupView

@@ -103,7 +103,7 @@ namespace TelveTro.Common.Controls.Filters
     [CanBeNull] private Timer _delayControlValueChanged = null;
 
     [NotNull] private SmartButton _applyFilterButton;
-    private ToolTip _applyFilterToolTip;
+    private System.Windows.Forms.ToolTip _applyFilterToolTip;
     private SafeUltraTextEditor _searchTextbox;
     [CanBeNull] private IFilterSettings _filterSettings;
     private SmartButton _expansionButton;
@@ -1393,7 +1393,7 @@ namespace TelveTro.Common.Controls.Filters
             ControlValueChangedSubscribe(ToControl);
             break;
 
-          case FilterMethod.StartsWith:
+          case FilterMethod.BeginsWith:
           case FilterMethod.EndsWith:
           case FilterMethod.RelativeToDate:
           case FilterMethod.RelativeFromDate:
@@ -1413,7 +1413,7 @@ namespace TelveTro.Common.Controls.Filters
           case FilterMethod.PartialValueSupport:
           case FilterMethod.StartsWithAny:
           case FilterMethod.EndsWithAny:
-          case FilterMethod.Equal:
+          case FilterMethod.Is:
           case FilterMethod.IsAfter:
           case FilterMethod.IsBefore:
           case FilterMethod.GreaterThan:
@@ -2001,12 +2001,12 @@ namespace TelveTro.Common.Controls.Filters
               bool bTo = ValidateAndSetNewFilterLine(ToControl, "ToValue", false);
               isValid = (bFrom && bTo);
               break;
-            case FilterMethod.In:
+            case FilterMethod.Selected:
               isValid = (SelectionControl != null && SelectionControl.Items.Count > 0);
               break;
             case FilterMethod.StartsWithAny:
             case FilterMethod.EndsWithAny:
-            case FilterMethod.Equal:
+            case FilterMethod.Is:
             case FilterMethod.IsAfter:
             case FilterMethod.IsBefore:
             case FilterMethod.GreaterThan:
@@ -2021,7 +2021,7 @@ namespace TelveTro.Common.Controls.Filters
                 _newFilterLine["ToValue"] = selectedFilterMethod.MethodOperator;
               }
               break;
-            case FilterMethod.StartsWith:
+            case FilterMethod.BeginsWith:
             case FilterMethod.EndsWith:
             case FilterMethod.RelativeToDate:
             case FilterMethod.RelativeFromDate:
@@ -2157,13 +2157,13 @@ namespace TelveTro.Common.Controls.Filters
             }
             break;
 
-          case FilterMethod.StartsWith:
+          case FilterMethod.BeginsWith:
           case FilterMethod.EndsWith:
           case FilterMethod.RelativeToDate:
           case FilterMethod.RelativeFromDate:
             return true;
 
-          case FilterMethod.Equal:
+          case FilterMethod.Is:
           case FilterMethod.IsAfter:
           case FilterMethod.IsBefore:
           case FilterMethod.GreaterThan:

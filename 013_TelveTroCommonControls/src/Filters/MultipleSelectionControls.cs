@@ -6,6 +6,7 @@ using JetBrains.Annotations;
 
 namespace TelveTro.Common.Controls.Filters {
     #region MultipleSelectionTypes interface
+#if DUPLICATE_OF_FILTERINTERFACES // IMultipleSelectionControl is declared in FilterInterfaces.cs too: that copy is built.
 
     /// <summary>
     /// Duck-type interface for controls used in <see cref="MultipleItemsCriteriaControl"/>.
@@ -35,6 +36,7 @@ namespace TelveTro.Common.Controls.Filters {
         /// </summary>
         MultipleSelectionTypes.LoadData FilterMultipleSelection { get; set; }
     }
+#endif
 
     #endregion
 
@@ -43,7 +45,7 @@ namespace TelveTro.Common.Controls.Filters {
     /// <summary>
     /// Class to produce an exception if code incorrectly assumes a multiple items binding.
     /// </summary>
-    public sealed class FilterMethodInvalid : IMultipleSelectionControl {
+    public sealed class FilterMethodInvalid : IMultipleSelectionControl, IValueControl {
         #region Interface IMultipleSelectionControl
 
         private static readonly FilterMethodInvalid _instance = new FilterMethodInvalid();

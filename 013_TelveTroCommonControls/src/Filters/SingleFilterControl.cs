@@ -294,22 +294,22 @@ namespace TelveTro.Common.Controls.Filters
 						// it is the one method for select filters
 						if (_current.GetChildRows(_current.Table.ChildRelations["FilterLineFilterSelect"]).Length >= 1)
 						{
-							_filterMethodCombo.Value = FilterMethodHelper.ConvertToOperator(FilterMethod.IsInTheList);
+							_filterMethodCombo.Value = FilterMethodHelper.ConvertToOperator(FilterMethod.Selected);
 						}
 						else if (_current.IsSubfilterFilterIDNull() || !_current.IsMethodAll)
 						{
 							if (!_current.IsSubfilterFilterIDNull())
 							{
-								_filterMethodCombo.Value = FilterMethodHelper.ConvertToOperator(FilterMethod.IsInTheFilter);
+								_filterMethodCombo.Value = FilterMethodHelper.ConvertToOperator(FilterMethod.Filter);
 							}
 							else if (!_current.IsFilterRangeTypeIDNull() && !FilterMethodHelper.IsValueAnOperator(_current.ToValue))
 							{
-								_filterMethodCombo.Value = FilterMethodHelper.ConvertToOperator(FilterMethod.IsInTheRange);
+								_filterMethodCombo.Value = FilterMethodHelper.ConvertToOperator(FilterMethod.Range);
 							}
 							else if (!_current.IsFromValueNull())
 							{
 								// set the filter method combo for dynamic dates
-								FilterMethod filterMethod = FilterMethod.IsInTheRange;
+								FilterMethod filterMethod = FilterMethod.Range;
 								// An empty or operator ToValue marks a single-value or
 								// dynamic-date line; the operator itself picks the method.
 								if (string.IsNullOrEmpty(_current.ToValue) ||
@@ -371,7 +371,7 @@ namespace TelveTro.Common.Controls.Filters
 
 		/// <summary>
 		/// Gets the selection control. Used in the filters where the secondary control condition is band
-		/// upon the user makes a selection for FilterMethod.IsInTheList.
+		/// upon the user makes a selection for FilterMethod.Selected.
 		/// </summary>
 		/// <value>The selection control.</value>
 		protected IMultipleSelectionControl SelectionControl
@@ -418,12 +418,12 @@ namespace TelveTro.Common.Controls.Filters
 			_filterMethodCombo.Visible = false;
 			if (_fromControl != null)
 			{
-				_fromControl.Visible = false;
+				((Control)_fromControl).Visible = false;
 			}
 
 			if (_toControl != null)
 			{
-				_toControl.Visible = false;
+				((Control)_toControl).Visible = false;
 			}
 		}
 
@@ -754,33 +754,33 @@ namespace TelveTro.Common.Controls.Filters
 		{
 			switch (filterMethod)
 			{
-				case FilterMethod.IsMethod:
+				case FilterMethod.Is:
 					return ControlStrings.SingleFilterControl_IsMethod;
 				case FilterMethod.Single:
 					return ControlStrings.SingleFilterControl_IsMethod;
-				case FilterMethod.IsNotMethod:
+				case FilterMethod.IsNot:
 					return ControlStrings.SingleFilterControl_IsNotMethod;
-				case FilterMethod.IsGreaterThanMethod:
+				case FilterMethod.GreaterThan:
 					return ControlStrings.SingleFilterControl_IsGreaterThanMethod;
-				case FilterMethod.IsGreaterThanOrEqualToMethod:
+				case FilterMethod.GreaterThanEquals:
 					return ControlStrings.SingleFilterControl_IsGreaterThanOrEqualToMethod;
-				case FilterMethod.IsLessThanMethod:
+				case FilterMethod.LessThan:
 					return ControlStrings.SingleFilterControl_IsLessThanMethod;
-				case FilterMethod.IsLessThanOrEqualToMethod:
+				case FilterMethod.LessThanEquals:
 					return ControlStrings.SingleFilterControl_IsLessThanOrEqualToMethod;
-				case FilterMethod.IsBlankMethod:
+				case FilterMethod.IsBlank:
 					return ControlStrings.SingleFilterControl_IsBlankMethod;
-				case FilterMethod.IsNotBlankMethod:
+				case FilterMethod.IsNotBlank:
 					return ControlStrings.SingleFilterControl_IsNotBlankMethod;
-				case FilterMethod.IsSelectedMethod:
+				case FilterMethod.IsSelected:
 					return DataServiceStrings.SingleFilterControl_IsSelectedMethod(Formatter.CurrentUICulture);
-				case FilterMethod.IsNotSelectedMethod:
+				case FilterMethod.IsNotSelected:
 					return DataServiceStrings.SingleFilterControl_IsNotSelectedMethod(Formatter.CurrentUICulture);
-				case FilterMethod.IsInTheList:
+				case FilterMethod.Selected:
 					return ControlStrings.SingleFilterControl_IsInTheListMethod;
-				case FilterMethod.IsInTheRange:
+				case FilterMethod.Range:
 					return ControlStrings.SingleFilterControl_IsInTheRangeMethod;
-				case FilterMethod.IsInTheFilter:
+				case FilterMethod.Filter:
 					return ControlStrings.SingleFilterControl_IsInTheFilterMethod;
 				default:
 					throw new ArgumentOutOfRangeException("filterMethod", "Value isn't supported.");
@@ -796,10 +796,10 @@ namespace TelveTro.Common.Controls.Filters
 			// IsInTheRange and IsInTheFilter also use the From control, so it is kept for them;
 			// the To control is kept only for ranges and the selection control only for lists.
 			bool needsSingleControl = RequiresSingleControl(method) ||
-				method == FilterMethod.IsInTheRange	|| method == FilterMethod.IsInTheFilter;
+				method == FilterMethod.Range	|| method == FilterMethod.Filter;
 
-			bool needsRangeControl = method == FilterMethod.IsInTheRange;
-			bool needsSelectionControl = method == FilterMethod.IsInTheList;
+			bool needsRangeControl = method == FilterMethod.Range;
+			bool needsSelectionControl = method == FilterMethod.Selected;
 
 			if (!needsSingleControl && FromControl != null)
 			{
@@ -842,7 +842,7 @@ namespace TelveTro.Common.Controls.Filters
 			// A null or Any method means the whole saved filter chosen in the filter-by list is
 			// used.
 			if (filterMethodListItem == null ||
-				filterMethodListItem.FilterMethod == FilterMethod.Any)
+				filterMethodListItem.FilterMethod == FilterMethod.All)
 			{
 				if (_filterByCombo.SelectedRow != null)
 				{
@@ -863,33 +863,33 @@ namespace TelveTro.Common.Controls.Filters
 
 			switch (filterMethodListItem.FilterMethod)
 			{
-				case FilterMethod.IsInTheFilter:
+				case FilterMethod.Filter:
 					// For IsInTheFilter the From control holds the subfilter's ID, which must be
 					// an int.
 					_current.SubfilterFilterID = (int)FromControl.Value;
 					_current.ToValue = FilterMethodHelper.ConvertToOperator(filterMethodListItem.FilterMethod);
 					break;
-				case FilterMethod.IsInTheList:
+				case FilterMethod.Selected:
 					_current.ToValue = FilterMethodHelper.ConvertToOperator(filterMethodListItem.FilterMethod);
 					break;
-				case FilterMethod.IsMethod:
+				case FilterMethod.Is:
 				case FilterMethod.Single:
-				case FilterMethod.IsNotMethod:
-				case FilterMethod.IsGreaterThanMethod:
-				case FilterMethod.IsGreaterThanOrEqualToMethod:
-				case FilterMethod.IsLessThanMethod:
-				case FilterMethod.IsLessThanOrEqualToMethod:
+				case FilterMethod.IsNot:
+				case FilterMethod.GreaterThan:
+				case FilterMethod.GreaterThanEquals:
+				case FilterMethod.LessThan:
+				case FilterMethod.LessThanEquals:
 					_current.FromValue = SaveControlData(filterMethodListItem.FilterRangeTypeID, FromControl);
 					_current.ToValue = FilterMethodHelper.ConvertToOperator(filterMethodListItem.FilterMethod);
 					break;
-				case FilterMethod.IsBlankMethod:
-				case FilterMethod.IsNotBlankMethod:
-				case FilterMethod.IsSelectedMethod:
-				case FilterMethod.IsNotSelectedMethod:
+				case FilterMethod.IsBlank:
+				case FilterMethod.IsNotBlank:
+				case FilterMethod.IsSelected:
+				case FilterMethod.IsNotSelected:
 					_current.FromValue = string.Empty;
 					_current.ToValue = FilterMethodHelper.ConvertToOperator(filterMethodListItem.FilterMethod);
 					break;
-				case FilterMethod.IsInTheRange:
+				case FilterMethod.Range:
 					// Inject the FromControl value into the FilterLineRow.FromValue.
 					_current.FromValue = SaveControlData(filterMethodListItem.FilterRangeTypeID, FromControl);
 					_current.ToValue = SaveControlData(filterMethodListItem.FilterRangeTypeID, ToControl);
@@ -1372,11 +1372,11 @@ namespace TelveTro.Common.Controls.Filters
 					{
 						RemoveSelectControls(comboFilterMethod);
 					}
-					else if (comboFilterMethod == FilterMethod.IsInTheRange)
+					else if (comboFilterMethod == FilterMethod.Range)
 					{
 						string lastLookupDisplayMember = DetermineLookupNameForRange(filterMethodListItem);
 
-						RemoveSelectControls(FilterMethod.IsInTheRange);
+						RemoveSelectControls(FilterMethod.Range);
 						FromControl = GetRangeControl(_current.FilterBaseTypeRow, lastLookupDisplayMember, _filterMethodCombo, FromControlTabIndex, FilterControlUsage.FromRange);
 						// The To control is placed to the right of the From control, so From must
 						// be created first.
@@ -1405,9 +1405,9 @@ namespace TelveTro.Common.Controls.Filters
 							SetComboData(filterMethodListItem.FilterRangeTypeID, ToControl, _current.IsToValueNull() ? string.Empty : _current.ToValue, _current.ToValue);
 						}
 					}
-					else if (comboFilterMethod == FilterMethod.IsInTheFilter)
+					else if (comboFilterMethod == FilterMethod.Filter)
 					{
-						RemoveSelectControls(FilterMethod.IsInTheFilter);
+						RemoveSelectControls(FilterMethod.Filter);
 						bool isVisible = Visible;
 
 						// The subfilter list is built from the selected method's FilterID, which
@@ -1434,9 +1434,9 @@ namespace TelveTro.Common.Controls.Filters
 						AddControlToCollection((Control)control, _filterMethodCombo, FromControlTabIndex, isVisible);
 						FromControl = control;
 					}
-					else if (comboFilterMethod == FilterMethod.IsInTheList)
+					else if (comboFilterMethod == FilterMethod.Selected)
 					{
-						RemoveSelectControls(FilterMethod.IsInTheList);
+						RemoveSelectControls(FilterMethod.Selected);
 						bool isVisible = Visible;
 
 						IMultipleSelectionControl control = GetSelectedControl(_current);
@@ -1483,7 +1483,7 @@ namespace TelveTro.Common.Controls.Filters
 					{
 						UpdateNullableTextToControl(FromControl, ControlStrings.SingleFilterControl_SelectNullText);
 					}
-					else if (comboFilterMethod == FilterMethod.IsInTheRange)
+					else if (comboFilterMethod == FilterMethod.Range)
 					{
 						FilterDynamicDateValueFromControl fromControl = FromControl as FilterDynamicDateValueFromControl;
 						FilterDynamicDateValueToControl toControl = ToControl as FilterDynamicDateValueToControl;
@@ -1494,7 +1494,7 @@ namespace TelveTro.Common.Controls.Filters
 							UpdateNullableTextToControl(ToControl, ControlStrings.SingleFilterControl_ToNullText);
 						}
 					}
-					else if (comboFilterMethod == FilterMethod.IsInTheFilter)
+					else if (comboFilterMethod == FilterMethod.Filter)
 					{
 						UpdateNullableTextToControl(FromControl, ControlStrings.FilterSingleLine_FilterNullText);
 					}
@@ -1582,7 +1582,7 @@ namespace TelveTro.Common.Controls.Filters
 			{
 				// The "Is" display text also selects Single, because Single and IsMethod share
 				// that display string.
-				if (valueString == ConvertToDisplayString(FilterMethod.IsMethod) && filterMethodListItem2.FilterMethod == FilterMethod.Single)
+				if (valueString == ConvertToDisplayString(FilterMethod.Is) && filterMethodListItem2.FilterMethod == FilterMethod.Single)
 				{
 					return filterMethodListItem2;
 				}
@@ -1597,7 +1597,7 @@ namespace TelveTro.Common.Controls.Filters
 		}
 
 		/// <summary>
-		/// Creating graphical representation objects that represent control options (like FilterMethod.IsInTheList)
+		/// Creating graphical representation objects that represent control options (like FilterMethod.Selected)
 		/// might invalidate the currently visible controls we will need to update these controls.
 		/// </summary>
 		protected internal void RemoveControlsToForceRecreate()
@@ -1768,7 +1768,7 @@ namespace TelveTro.Common.Controls.Filters
 					{
 						_isValid = false;
 					}
-					else if (RequiresSingleControl(filterMethodListItem.FilterMethod) || (filterMethodListItem.FilterMethod == FilterMethod.IsInTheFilter))
+					else if (RequiresSingleControl(filterMethodListItem.FilterMethod) || (filterMethodListItem.FilterMethod == FilterMethod.Filter))
 					{
 						// Single-value and subfilter methods need a value in the From control; any
 						// other method is saved without one.
@@ -2090,7 +2090,7 @@ namespace TelveTro.Common.Controls.Filters
 				_current.ToValue = "";
 
 				// This only applies to not in the list of scenarios but selected is a given for now.
-				if (filterMethodListItem.FilterMethod == FilterMethod.IsInTheRange && filterMethodListItem.FilterRangeTypeID != -1)
+				if (filterMethodListItem.FilterMethod == FilterMethod.Range && filterMethodListItem.FilterRangeTypeID != -1)
 				{
 					_current.FilterRangeTypeID = filterMethodListItem.FilterRangeTypeID;
 				}
@@ -2280,21 +2280,21 @@ namespace TelveTro.Common.Controls.Filters
 		/// <returns><c>true</c> if this selected filter method can only be entered by one control.</returns>
 		private static bool RequiresSingleControl(FilterMethod method)
 		{
-			return method == FilterMethod.IsMethod ||
+			return method == FilterMethod.Is ||
 				method == FilterMethod.Single ||
-				method == FilterMethod.IsNotMethod ||
-				method == FilterMethod.IsGreaterThanMethod ||
-				method == FilterMethod.IsGreaterThanOrEqualToMethod ||
-				method == FilterMethod.IsLessThanMethod ||
-				method == FilterMethod.IsLessThanOrEqualToMethod;
+				method == FilterMethod.IsNot ||
+				method == FilterMethod.GreaterThan ||
+				method == FilterMethod.GreaterThanEquals ||
+				method == FilterMethod.LessThan ||
+				method == FilterMethod.LessThanEquals;
 		}
 
 		private static bool RequiresNoControls(FilterMethod method)
 		{
-			return method == FilterMethod.IsBlankMethod ||
-				method == FilterMethod.IsNotBlankMethod ||
-				method == FilterMethod.IsSelectedMethod ||
-				method == FilterMethod.IsNotSelectedMethod;
+			return method == FilterMethod.IsBlank ||
+				method == FilterMethod.IsNotBlank ||
+				method == FilterMethod.IsSelected ||
+				method == FilterMethod.IsNotSelected;
 		}
 
 		/// <summary>
@@ -2357,34 +2357,34 @@ namespace TelveTro.Common.Controls.Filters
 				if (!shouldBeCheckbox)
 				{
 					_filterMethodItems.Add(MakeItem(FilterMethod.Single));
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsNotMethod));
+					_filterMethodItems.Add(MakeItem(FilterMethod.IsNot));
 				}
 
 				if (!isKeyWordSearch && !shouldBeCheckbox)
 				{
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsGreaterThanMethod));
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsGreaterThanOrEqualToMethod));
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsLessThanMethod));
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsLessThanOrEqualToMethod));
+					_filterMethodItems.Add(MakeItem(FilterMethod.GreaterThan));
+					_filterMethodItems.Add(MakeItem(FilterMethod.GreaterThanEquals));
+					_filterMethodItems.Add(MakeItem(FilterMethod.LessThan));
+					_filterMethodItems.Add(MakeItem(FilterMethod.LessThanEquals));
 				}
 
 				if (!shouldBeCheckbox && SupportBlankNotBlankFiltering())
 				{
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsBlankMethod));
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsNotBlankMethod));
+					_filterMethodItems.Add(MakeItem(FilterMethod.IsBlank));
+					_filterMethodItems.Add(MakeItem(FilterMethod.IsNotBlank));
 				}
 
 				if (shouldBeCheckbox)
 				{
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsSelectedMethod));
-					_filterMethodItems.Add(MakeItem(FilterMethod.IsNotSelectedMethod));
+					_filterMethodItems.Add(MakeItem(FilterMethod.IsSelected));
+					_filterMethodItems.Add(MakeItem(FilterMethod.IsNotSelected));
 				}
 			}
 
 			// If a column needs a single or selected control it can't possibly require a mulitple selection.
 			if (NeedSingleOrSelectedControl(null, filterLineRow))
 			{
-				_filterMethodItems.Add(MakeItem(FilterMethod.IsInTheList));
+				_filterMethodItems.Add(MakeItem(FilterMethod.Selected));
 			}
 
 			if (!shouldBeCheckbox)
@@ -2407,7 +2407,7 @@ namespace TelveTro.Common.Controls.Filters
 					IValueControl control = CreateRangeControl(filterBaseTypeRow, currentDisplayMember, FilterControlUsage.FromRange);
 					if (control != null)
 					{
-						_filterMethodItems.Add(MakeItem(FilterMethod.IsInTheRange));
+						_filterMethodItems.Add(MakeItem(FilterMethod.Range));
 					}
 				}
 			}
@@ -2416,7 +2416,7 @@ namespace TelveTro.Common.Controls.Filters
 			{
 				int subfilterFilterTypeID = filterBaseTypeRow.FilterLineTypeRow.SubfilterFilterTypeID;
 
-				_filterMethodItems.Add(MakeItem(FilterMethod.IsInTheFilter, subfilterFilterTypeID));
+				_filterMethodItems.Add(MakeItem(FilterMethod.Filter, subfilterFilterTypeID));
 			}
 		}
 

@@ -170,7 +170,7 @@ namespace TelveTro.Common.Controls.Grid {
 			base.OnInitializeLayout(e);
 		}
 
-		private void CommonComboPreference_PropertyChanged(object sender, PropertyChangedEventArgs e) {
+		private void CommonComboPreference_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e) {
 			// Null property names are treated as empty so they never match.
 			if ((e.PropertyName ?? "") == "GridOverride") {
 				SyncronizeWithCommonComboPreference(true);

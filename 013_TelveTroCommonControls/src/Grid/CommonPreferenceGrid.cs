@@ -998,7 +998,7 @@ namespace TelveTro.Common.Controls.Grid
 
         #region Event Handlers
 
-        private void CommonGridPreference_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        private void CommonGridPreference_PropertyChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             if (e.PropertyName == "GridOverride")
             {
@@ -1014,12 +1014,12 @@ namespace TelveTro.Common.Controls.Grid
             }
         }
 
-        private void Column_SubObjectPropChanged(PropChangeInfo propChange)
+        private void Column_SubObjectPropChanged(Infragistics.Shared.PropChangeInfo propChange)
         {
             OnGridSettingsSaving(this, new GridSettingsSavingEventArgs((PropertyIds)propChange.PropId) { Column = propChange.Source as Column });
         }
 
-        private void DisplayLayout_SubObjectPropChanged(PropChangeInfo propChange)
+        private void DisplayLayout_SubObjectPropChanged(Infragistics.Shared.PropChangeInfo propChange)
         {
             OnGridSettingsSaving(this, new GridSettingsSavingEventArgs((PropertyIds)propChange.PropId) { Layout = propChange.Source as UltraGridLayout });
         }

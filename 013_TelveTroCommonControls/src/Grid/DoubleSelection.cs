@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using TelveTro.Common.Controls.Design;
 using TelveTro.Common.Glossary;
 using Infragistics.Shared;
 using Infragistics.Win;

@@ -1,3 +1,4 @@
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,19 +9,14 @@ using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common.Controls.Filters;
-using TelveTro.Common.Controls.Filters.FilterSingleLine;
+using static TelveTro.Common.Controls.Filters.FilterSingleLine;
 using TelveTro.Common.Controls.SetupView.SearchFilterControl;
 using TelveTro.Common.Controls.SetupView.SearchResultsControl;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataService.DataPaging;
-using TelveTro.Common.Formatting;
 using TelveTro.Common.Models;
-using TelveTro.Common.Printing;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;
-using TelveTro.Common.Tools;
-using TelveTro.Common.Tools.GridStuff;
-using TelveTro.Common.Tools.GridStuff.MonadParser;
 using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
 using DataColumnDescriptor = TelveTro.Common.DataService.DataColumnDescriptor;
@@ -380,12 +376,12 @@ namespace TelveTro.Common.Controls.Grid
 				}
 			}
 
-			if (_primaryKeyFieldReference == null)
+			if ((object)_primaryKeyFieldReference == null)
 			{
 				throw new ArgumentException("No key found.", "columnDescriptors");
 			}
 
-			if (requiredRowsPredicate != null)
+			if ((object)requiredRowsPredicate != null)
 			{
 				// Fetches only the key column of rows matching the predicate. Each key must
 				// convert to int through Field<int>.

@@ -34,7 +34,7 @@ namespace TelveTro.Common.Controls.Grid
         private readonly object _itemValue;
         private bool _isValidRow;
 
-        public ItemContextMenuPopupEventArgs(ContextMenu contextMenu, object itemValue)
+        public ItemContextMenuPopupEventArgs(ContextMenu contextMenu, object itemValue = null)
         {
             _contextMenu = contextMenu;
             _itemValue = itemValue;

@@ -358,7 +358,7 @@ namespace TelveTro.Common.Controls.Grid
 
         internal void SelectKeyInList(object key)
         {
-            _searchResultsView.SelectItem(key);
+            _searchResultsView.SelectItem(key, null, SearchResultsControl.ItemSelectionOptions.SelectByKey, SearchResultsControl.ItemSelectionActivationOptions.FireCabEvents);
         }
 
         public void UpdateControlAfterFilterSetupShown(FilterSetupForm filterSetupForm)
@@ -572,7 +572,7 @@ namespace TelveTro.Common.Controls.Grid
             OnActionOccured(Actions.FilterManagement, e.OnTheFlyHelper);
 
             // Blank this because the DropDownSearchFilter does not run this.
-            if (e.OnTheFlyHelper.ActionToTake == OnTheFlyHelper.OnTheFlyAction.None)
+            if (e.OnTheFlyHelper.ActionToTake == FilterOnTheFlyHelper.Action.None)
             {
                 e.OnTheFlyHelper.HideNotAvailablePrompt = true;
             }

@@ -78,7 +78,7 @@ namespace TelveTro.Common.Controls.Grid {
             if (columnDescriptors != null) {
                 foreach (GridColumnDescriptor columnDescriptor in columnDescriptors) {
                     if (columnDescriptor.DataColumnDescriptor.ColumnName == columnName
-                        && columnDescriptor.SortOption                   == GridColumnSortOption.NoSorting)
+                        && columnDescriptor.SortOption                   == GridColumnSortOption.Nothing)
                         return false;
                 }
             }

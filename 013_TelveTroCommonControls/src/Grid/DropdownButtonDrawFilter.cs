@@ -1,6 +1,6 @@
 using Infragistics.Win;
 using Infragistics.Win.Misc;
-using Infragistics.Win.XPThemes;
+using static Infragistics.Win.XPThemes;
 
 namespace TelveTro.Common.Controls.Grid
 {

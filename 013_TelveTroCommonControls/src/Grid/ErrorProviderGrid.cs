@@ -19,7 +19,7 @@ namespace TelveTro.Common.Controls.Grid {
 
         private CurrencyManager[] _currencyManagers;
         private readonly System.Drawing.Image _errorImage;
-        private readonly ToolTip _toolTip;
+        private readonly System.Windows.Forms.ToolTip _toolTip;
         private readonly System.ComponentModel.Container components;
 
         #endregion
@@ -42,7 +42,7 @@ namespace TelveTro.Common.Controls.Grid {
                 this.components = new System.ComponentModel.Container();
 
                 _errorImage = errorProvider.Icon.ToBitmap();
-                _toolTip = new ToolTip(this.components);
+                _toolTip = new System.Windows.Forms.ToolTip(this.components);
 
                 // Starts empty, not null, so the focus and mouse handlers can read Length before
                 // any layout is initialized.

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using TelveTro.Common.Configuration;
 
 namespace TelveTro.Common.Controls.Grid
 {

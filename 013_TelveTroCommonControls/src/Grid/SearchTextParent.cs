@@ -903,9 +903,9 @@ namespace TelveTro.Common.Controls.Grid
             // primary key, so both limits hold.
             TelveTro.Common.DataService.Expression expression = this.CustomExpression ?? (TelveTro.Common.DataService.Expression)new TableReference(this.TableName);
             var pkFilter = new FieldReference(AutoCompleter.PrimaryKeyName);
-            if (AutoCompleter.RequiredFilter != null)
+            if ((object)AutoCompleter.RequiredFilter != null)
                 expression =  expression.Restrict(pkFilter.In(AutoCompleter.RequiredFilter));
-            if (AutoCompleter.SystemFilter != null)
+            if ((object)AutoCompleter.SystemFilter != null)
                 expression =  expression.Restrict(pkFilter.In(AutoCompleter.SystemFilter));
             return expression;
         }
@@ -918,9 +918,9 @@ namespace TelveTro.Common.Controls.Grid
         private DataRow GetMatchData(TelveTro.Common.DataService.Expression restrict, bool applySystemFilter)
         {
             TelveTro.Common.DataService.Expression expression = this.CustomExpression ?? (TelveTro.Common.DataService.Expression)new TableReference(this._tableName);
-            if (applySystemFilter && this._systemFilter != null)
+            if (applySystemFilter && (object)this._systemFilter != null)
                 restrict = Expression.And(restrict, this.CreateFilterTerm(this._systemFilter));
-            if (this._requiredFilter != null)
+            if ((object)this._requiredFilter != null)
                 restrict = Expression.And(restrict, this.CreateFilterTerm(this._requiredFilter));
             // Quota(1) limits the query to one row, and DropAllBut keeps only the fields needed to
             // fill the editor.
@@ -1284,7 +1284,7 @@ namespace TelveTro.Common.Controls.Grid
 
         private void OnSystemShorcutFilterChanged()
         {
-            if (this._systemFilter == null && this._shortcutFilter == null)
+            if ((object)this._systemFilter == null && (object)this._shortcutFilter == null)
             {
                 this._autoCompleter.SystemFilter = (TelveTro.Common.DataService.Expression)null;
             }
@@ -1307,19 +1307,19 @@ namespace TelveTro.Common.Controls.Grid
         {
             if (SearchUltraTextEditor.HaveFiltersInherentlyReferenceTableName)
                 return this.SystemFilter & this._requiredFilter;
-            if (this.SystemFilter == null && this._requiredFilter == null)
+            if ((object)this.SystemFilter == null && (object)this._requiredFilter == null)
                 return (TelveTro.Common.DataService.Expression)null;
             var pk = new FieldReference(this._autoCompleter.PrimaryKeyName);
-            if (this.SystemFilter == null)
+            if ((object)this.SystemFilter == null)
                 return pk.In(this._requiredFilter);
-            if (this._requiredFilter == null)
+            if ((object)this._requiredFilter == null)
                 return pk.In(this.SystemFilter);
             return pk.In(this._requiredFilter) & pk.In(this.SystemFilter);
         }
 
         private void OnRequiredFilterChanged()
         {
-            if (this._requiredFilter == null)
+            if ((object)this._requiredFilter == null)
                 this._autoCompleter.RequiredFilter = (TelveTro.Common.DataService.Expression)null;
             else if (SearchUltraTextEditor.HaveFiltersInherentlyReferenceTableName)
                 this._autoCompleter.RequiredFilter = ((Expression)new TableReference(this._tableName)).Restrict(this._requiredFilter).DropAllBut(new FieldReference(this._childKeyMember));

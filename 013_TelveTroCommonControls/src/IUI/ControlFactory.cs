@@ -6,11 +6,8 @@ using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.OptionalPromptDialog;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Exceptions;
-using TelveTro.Common.Messages;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.Security;
-using TelveTro.Common.Utilities;
 
 namespace TelveTro.Common.Controls.IUI {
 }

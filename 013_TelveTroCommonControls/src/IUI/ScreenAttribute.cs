@@ -109,13 +109,16 @@ namespace TelveTro.Common.Controls.IUI
          return null;
       }
 
+      /// <remarks>The named flags (destroyable .. isNoNeedToActivateOthers) are accepted as the screens give them; this container reads none of them.</remarks>
       public ScreenAttribute(
          string screenTitle,
          Type linkInfoType,
-         string linkInfoDescription,
-         bool linkInfoCanBeNull,
-         bool canAddToRecentLocations,
-         bool canAddToFavorites)
+         string linkInfoDescription = "",
+         bool linkInfoCanBeNull = false,
+         bool canAddToRecentLocations = true,
+         bool canAddToFavorites = true,
+         bool destroyable = true, bool loadOnStart = false, bool forceTranslationOnEveryActivation = false,
+         bool isRadioButtonMenuScreen = false, bool isNoNeedToActivateOthers = false)
       {
          this.screenTitle = screenTitle;
          this.linkInfoType = linkInfoType;
@@ -131,8 +134,8 @@ namespace TelveTro.Common.Controls.IUI
       public ScreenAttribute(
          Type linkInfoType,
          bool linkInfoCanBeNull,
-         bool canAddToRecentLocations,
-         bool canAddToFavorites) : this(
+         bool canAddToRecentLocations = true,
+         bool canAddToFavorites = true) : this(
          string.Empty, 
          linkInfoType, 
          string.Empty, 

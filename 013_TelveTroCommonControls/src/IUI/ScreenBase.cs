@@ -114,6 +114,10 @@ namespace TelveTro.Common.Controls.IUI
             }
         }
 
+        /// <summary>The screen its container showed before this one (null for the first); set by ScreenContainerPanel.</summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public ScreenBase PreviousScreen { get; internal set; }
+
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public object LinkInfo
         {

@@ -66,7 +66,7 @@ namespace TelveTro.Common.Controls.IUI
 
 		private void InitializeComponent()
 		{
-			this.backgroundPictureBox = new TelveTro.Common.Controls.PictureBoxPlus();
+			this.backgroundPictureBox = new TelveTro.Common.Controls.IUI.PictureBoxPlus();
 			this.SuspendLayout();
 			// 
 			// backgroundPictureBox
@@ -1140,6 +1140,7 @@ namespace TelveTro.Common.Controls.IUI
 					//	Save off the current screen before doing anything else
 					HidePreviousScreen(s);
 					ScreenBase oldScreen = CurrentScreen;
+					if (oldScreen != s) s.PreviousScreen = oldScreen;
 					// currentScreen changes before DoScreenVisible and ScreenChanged so their
 					// handlers see the new screen as current.
 					currentScreen = s;

@@ -2,9 +2,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataSharing;
-using TelveTro.Common.ValueType;
 using TelveTro.Common.Log;
-using TelveTro.Common.Win32Interop;
 
 namespace TelveTro.Common.Controls.IUI
 {

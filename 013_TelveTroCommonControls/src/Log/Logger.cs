@@ -43,7 +43,7 @@ namespace TelveTro.Common.Controls.Log
         public static bool EmailLogFiles(IntPtr windowHandle, string emailName, string emailAddress, string subject, string body, CultureInfo language)
         {
             // The XML sink is preferred; the text sink is used only when no XML sink exists.
-            LogFileBase sink = TelveTro.Common.Log.Logger.XmlSink ?? TelveTro.Common.Log.Logger.TextSink;
+            LogFileBase sink = (LogFileBase)TelveTro.Common.Log.Logger.XmlSink ?? TelveTro.Common.Log.Logger.TextSink;
             if (sink == null)
             {
                 global::System.Windows.Forms.MessageBox.Show(ControlStrings.Logger_NotConfigured);
@@ -93,7 +93,7 @@ namespace TelveTro.Common.Controls.Log
                 if (!mapi.Send(subject, body, false))
                 {
                     // user cancelled, so showing nothing is correct
-                    if (mapi.ErrorCode == MapiErrorCode.UserAbort)
+                    if (mapi.ErrorCode == MapiErrorCode.MAPI_USER_ABORT)
                         return true; // return true cause no files attempted
                     // A failed send still returns true, since false is kept for configuration,
                     // logon and missing-file failures.

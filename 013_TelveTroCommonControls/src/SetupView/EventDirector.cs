@@ -299,7 +299,7 @@ namespace TelveTro.Common.Controls.SetupView
             }
             
             // Capture and Release bracket the two merges into the shared set.
-            DalUtilityMethods.PerformDataSetAction(_itemDetailModel.DataService, _uberDataSet, DalUtilityMethods.DataSetActions.Capture, false);
+            DalUtilityMethods.PerformDataSetAction(_itemDetailModel.DataService, _uberDataSet, DalUtilityMethods.DataSetActions.BeginEdit, false);
 
             // The existing uber data is merged into the freshly loaded set first, and the combined
             // result is then merged back. Both merges use preserveChanges false, so the incoming
@@ -307,7 +307,7 @@ namespace TelveTro.Common.Controls.SetupView
             ds.Merge(_uberDataSet, false, MissingSchemaAction.Add);
             _uberDataSet.Merge(ds, false, MissingSchemaAction.Add);
 
-            DalUtilityMethods.PerformDataSetAction(_itemDetailModel.DataService, _uberDataSet, DalUtilityMethods.DataSetActions.Release, false);
+            DalUtilityMethods.PerformDataSetAction(_itemDetailModel.DataService, _uberDataSet, DalUtilityMethods.DataSetActions.EndEdit, false);
             
             //Alert upstream
             CabWatchForUberDataSetChanges?.Invoke(this, Tools.MakeNullableEventArgs(new Tuple<bool?, DataSet>(null, _uberDataSet)));

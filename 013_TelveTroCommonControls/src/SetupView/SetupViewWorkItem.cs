@@ -195,7 +195,7 @@ namespace TelveTro.Common.Controls.SetupView
             SearchResultsColumns.Add(new GridColumnDescriptor(descriptor)
             {
                 IsKeyValue = true,
-                SortOption = GridColumnSortOption.Ascending,
+                SortOption = GridColumnSortOption.Normal,
                 IsJoinOnValue = isJoinOnValue
             });
         }
@@ -616,7 +616,7 @@ namespace TelveTro.Common.Controls.SetupView
             {
                 var singleRecordController =
                     new SingleRecordController(
-                        IsReadOnly ? EditStateChangeOptions.ProhibitAllChanges : EditStateChangeOptions.PromptOnAdd,
+                        IsReadOnly ? EditStateChangeOptions.DisableFields : EditStateChangeOptions.EnableFields,
                         helper);
                 Items.Add(singleRecordController, "ItemNames.SetupView.SingleRecordController");
 

@@ -17,17 +17,15 @@ using TelveTro.Common.Glossary;
 using TelveTro.Common.Model.SetupView;
 using TelveTro.Common.Model.SetupView.AddEditDeleteControl;
 using TelveTro.Common.Model.SetupView.EnterCancelControl;
-using TelveTro.Common.Model.SetupView.ExportControl;
 using TelveTro.Common.Model.SetupView.SearchResultsControl;
 using TelveTro.Common.Models;
 using TelveTro.Common.ProgressDialog;
-using TelveTro.Common.Property;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
-using TelveTro.Common.Utilities.Docking;
 using Infragistics.Win.UltraWinGrid;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Commands;
+using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using Microsoft.Practices.CompositeUI.UIElements;
 using Microsoft.Practices.CompositeUI.WinForms;
@@ -204,7 +202,7 @@ namespace TelveTro.Common.Controls.SetupView
             }
             else
             {
-                return CreateView(viewType, parms.Key.GetViewKey(), true, GetEventDirector(parms.EventDirectorKey));
+                return CreateView(viewType, ViewMethods.GetViewKey(parms.Key), true, GetEventDirector(parms.EventDirectorKey));
             }
         }
 
@@ -221,7 +219,7 @@ namespace TelveTro.Common.Controls.SetupView
             }
             else
             {
-                return CreatePresenter<TPresenter>(parms.Key.GetPresenterKey(), GetEventDirector(parms.EventDirectorKey));
+                return CreatePresenter<TPresenter>(ViewMethods.GetPresenterKey(parms.Key), GetEventDirector(parms.EventDirectorKey));
             }
         }
 
@@ -237,7 +235,7 @@ namespace TelveTro.Common.Controls.SetupView
             }
             else
             {
-                return CreateModel<TModel>(parms.Key.GetModelKey(), GetEventDirector(parms.EventDirectorKey));
+                return CreateModel<TModel>(ViewMethods.GetModelKey(parms.Key), GetEventDirector(parms.EventDirectorKey));
             }
         }
 

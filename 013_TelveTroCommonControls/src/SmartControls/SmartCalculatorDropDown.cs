@@ -91,7 +91,7 @@ namespace TelveTro.Common.Controls.SmartControls
       }
     }
 
-    protected override void OnPropertyChanged(PropertyChangedEventArgs e)
+    protected override void OnPropertyChanged(Infragistics.Win.PropertyChangedEventArgs e)
     {
       // The data filter must stay this control, because parsing, formatting and validation depend
       // on it. Another filter can be set only through DataFilterWithFormatting, which sets the
@@ -148,7 +148,7 @@ namespace TelveTro.Common.Controls.SmartControls
     /// </summary>
     [Browsable(true)]
     [Description("Determines where to look to configure our 'implied decimal' behavior.")]
-    [DefaultValue(ImpliedDecimalType.NONE)]
+    [DefaultValue(ImpliedDecimalType.None)]
     [MergableProperty(true)]
     [Category("CommonSettings")]
     public ImpliedDecimalType ImpliedDecimal
@@ -525,7 +525,7 @@ namespace TelveTro.Common.Controls.SmartControls
       {
         // A PERCENT_UNIT value holds the fraction, such as 0.05, while the owner gets whole
         // percent units: 0.05 * 100 = 5.
-        if (ImpliedDecimal == ImpliedDecimalType.PERCENT_UNIT)
+        if (ImpliedDecimal == ImpliedDecimalType.UnitPercent)
           decimalValue = decimalValue.Value * 100;
       }
       return decimalValue;
@@ -537,7 +537,7 @@ namespace TelveTro.Common.Controls.SmartControls
       {
         // This is the reverse of AdjustUnitPercentUp: an owner value of 5 becomes 0.05 for the
         // editor.
-        if (ImpliedDecimal == ImpliedDecimalType.PERCENT_UNIT)
+        if (ImpliedDecimal == ImpliedDecimalType.UnitPercent)
           decimalValue = decimalValue.Value / 100;
       }
       return decimalValue;
@@ -664,19 +664,19 @@ namespace TelveTro.Common.Controls.SmartControls
       {
         switch (impliedDecimal)
         {
-          case ImpliedDecimalType.PERCENT:
-          case ImpliedDecimalType.PERCENT_UNIT:
+          case ImpliedDecimalType.Percent:
+          case ImpliedDecimalType.UnitPercent:
             // These are the digits kept when none are set: percent types keep 4, currency and
             // basis points keep 5, and the DECIMALn types take the culture default.
             return 4;
-          case ImpliedDecimalType.CURRENCY:
-          case ImpliedDecimalType.BASIS_POINTS:
+          case ImpliedDecimalType.Default:
+          case ImpliedDecimalType.Billing:
             return 5;
-          case ImpliedDecimalType.DECIMAL2:
-          case ImpliedDecimalType.DECIMAL3:
-          case ImpliedDecimalType.DECIMAL4:
-            return Formatter.GetDefaultDecimalDigits(NumberStyle.Decimal, provider);
-          case ImpliedDecimalType.UNROUNDED:
+          case ImpliedDecimalType.Rate:
+          case ImpliedDecimalType.Hours:
+          case ImpliedDecimalType.ReceiptEntry:
+            return Formatter.GetDefaultDecimalDigits(NumberStyle.Number, provider);
+          case ImpliedDecimalType.General:
             return null;
           default:
             return DECIMALDIGITSDEFAULT;
@@ -686,7 +686,7 @@ namespace TelveTro.Common.Controls.SmartControls
       // A percent style multiplies by 100 when it shows the value, so two of the stored digits
       // become whole-number digits. For example, DecimalDigits 4 stores 0.1234 and shows 12.34%,
       // with 2 digits.
-      if (!overrideUnitPercent && impliedDecimal == ImpliedDecimalType.PERCENT_UNIT)
+      if (!overrideUnitPercent && impliedDecimal == ImpliedDecimalType.UnitPercent)
         return decimalDigits.Value - 2;
 
       return decimalDigits.Value;
@@ -708,19 +708,19 @@ namespace TelveTro.Common.Controls.SmartControls
       NumberStyle numberStyle;
       switch (impliedDecimalType)
       {
-        case ImpliedDecimalType.DECIMAL2:
-        case ImpliedDecimalType.DECIMAL3:
-        case ImpliedDecimalType.DECIMAL4:
-        case ImpliedDecimalType.BASIS_POINTS:
-          numberStyle = NumberStyle.Decimal;
-          break;
-        case ImpliedDecimalType.CURRENCY:
-          numberStyle = NumberStyle.Currency;
-          break;
-        case ImpliedDecimalType.PERCENT:
+        case ImpliedDecimalType.Rate:
+        case ImpliedDecimalType.Hours:
+        case ImpliedDecimalType.ReceiptEntry:
+        case ImpliedDecimalType.Billing:
           numberStyle = NumberStyle.Number;
           break;
-        case ImpliedDecimalType.PERCENT_UNIT:
+        case ImpliedDecimalType.Default:
+          numberStyle = NumberStyle.Currency;
+          break;
+        case ImpliedDecimalType.Percent:
+          numberStyle = NumberStyle.Number;
+          break;
+        case ImpliedDecimalType.UnitPercent:
           // When overrideUnitPercent is set, the value is read as a plain number with no percent
           // scaling.
           numberStyle = overrideUnitPercent ? NumberStyle.Number : NumberStyle.Percent;

@@ -285,16 +285,16 @@ namespace TelveTro.Common.Controls.SpellCheck
 
             // Each check editor is paired with one option; OK_Click must save the same pairs, or
             // an option shown here would not be saved.
-            LoadOption(_ignoreCapWordsUltraCheckEditor, SSCESpellCheckOptions.IGNOREUPPER);
-            LoadOption(_ignoreAllCapsUltraCheckEditor, SSCESpellCheckOptions.IGNOREALLCAP);
-            LoadOption(_ignoreNumberWordsUltraCheckEditor, SSCESpellCheckOptions.IGNORENUMBERS);
-            LoadOption(_ignoreMixedCaseUltraCheckEditor, SSCESpellCheckOptions.IGNOREMIXED);
-            LoadOption(_ignoreDomainNamesUltraCheckEditor, SSCESpellCheckOptions.IGNOREDOMAINNAMES);
-            LoadOption(_reportDoubledWordsUltraCheckEditor, SSCESpellCheckOptions.REPORTDOUBLE);
-            LoadOption(_caseSensitiveUltraCheckEditor, SSCESpellCheckOptions.CASESENSITIVE);
-            LoadOption(_phoneticSuggestionUltraCheckEditor, SSCESpellCheckOptions.PHONETICSUGGEST);
-            LoadOption(_typoSuggestionsUltraCheckEditor, SSCESpellCheckOptions.TYPOGRAPHICSUGGESTIONS);
-            LoadOption(_suggestSplitWordsUltraCheckEditor, SSCESpellCheckOptions.SPLITWORDS);
+            LoadOption(_ignoreCapWordsUltraCheckEditor, SSCESpellCheckOptions.IgnoreCappedWord);
+            LoadOption(_ignoreAllCapsUltraCheckEditor, SSCESpellCheckOptions.IgnoreAllCapsWord);
+            LoadOption(_ignoreNumberWordsUltraCheckEditor, SSCESpellCheckOptions.IgnoreMixedDigits);
+            LoadOption(_ignoreMixedCaseUltraCheckEditor, SSCESpellCheckOptions.IgnoreMixedCase);
+            LoadOption(_ignoreDomainNamesUltraCheckEditor, SSCESpellCheckOptions.IgnoreDomainName);
+            LoadOption(_reportDoubledWordsUltraCheckEditor, SSCESpellCheckOptions.ReportDoubledWord);
+            LoadOption(_caseSensitiveUltraCheckEditor, SSCESpellCheckOptions.CaseSensitive);
+            LoadOption(_phoneticSuggestionUltraCheckEditor, SSCESpellCheckOptions.SuggestPhonetic);
+            LoadOption(_typoSuggestionsUltraCheckEditor, SSCESpellCheckOptions.SuggestTypographical);
+            LoadOption(_suggestSplitWordsUltraCheckEditor, SSCESpellCheckOptions.SuggestSplitWords);
 
             // Translation runs after loading because it sets the label text that the minimum width
             // below is measured from.
@@ -357,16 +357,16 @@ namespace TelveTro.Common.Controls.SpellCheck
         /// </summary>
         private void OK_Click(object sender, EventArgs e)
         {
-            SaveOption(_ignoreCapWordsUltraCheckEditor, SSCESpellCheckOptions.IGNOREUPPER);
-            SaveOption(_ignoreAllCapsUltraCheckEditor, SSCESpellCheckOptions.IGNOREALLCAP);
-            SaveOption(_ignoreNumberWordsUltraCheckEditor, SSCESpellCheckOptions.IGNORENUMBERS);
-            SaveOption(_ignoreMixedCaseUltraCheckEditor, SSCESpellCheckOptions.IGNOREMIXED);
-            SaveOption(_ignoreDomainNamesUltraCheckEditor, SSCESpellCheckOptions.IGNOREDOMAINNAMES);
-            SaveOption(_reportDoubledWordsUltraCheckEditor, SSCESpellCheckOptions.REPORTDOUBLE);
-            SaveOption(_caseSensitiveUltraCheckEditor, SSCESpellCheckOptions.CASESENSITIVE);
-            SaveOption(_phoneticSuggestionUltraCheckEditor, SSCESpellCheckOptions.PHONETICSUGGEST);
-            SaveOption(_typoSuggestionsUltraCheckEditor, SSCESpellCheckOptions.TYPOGRAPHICSUGGESTIONS);
-            SaveOption(_suggestSplitWordsUltraCheckEditor, SSCESpellCheckOptions.SPLITWORDS);
+            SaveOption(_ignoreCapWordsUltraCheckEditor, SSCESpellCheckOptions.IgnoreCappedWord);
+            SaveOption(_ignoreAllCapsUltraCheckEditor, SSCESpellCheckOptions.IgnoreAllCapsWord);
+            SaveOption(_ignoreNumberWordsUltraCheckEditor, SSCESpellCheckOptions.IgnoreMixedDigits);
+            SaveOption(_ignoreMixedCaseUltraCheckEditor, SSCESpellCheckOptions.IgnoreMixedCase);
+            SaveOption(_ignoreDomainNamesUltraCheckEditor, SSCESpellCheckOptions.IgnoreDomainName);
+            SaveOption(_reportDoubledWordsUltraCheckEditor, SSCESpellCheckOptions.ReportDoubledWord);
+            SaveOption(_caseSensitiveUltraCheckEditor, SSCESpellCheckOptions.CaseSensitive);
+            SaveOption(_phoneticSuggestionUltraCheckEditor, SSCESpellCheckOptions.SuggestPhonetic);
+            SaveOption(_typoSuggestionsUltraCheckEditor, SSCESpellCheckOptions.SuggestTypographical);
+            SaveOption(_suggestSplitWordsUltraCheckEditor, SSCESpellCheckOptions.SuggestSplitWords);
         }
 
         private void SaveOption(UltraCheckEditor checkBox, SSCESpellCheckOptions option)

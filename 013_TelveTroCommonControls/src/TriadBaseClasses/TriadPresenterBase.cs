@@ -37,7 +37,7 @@ namespace TelveTro.Common.Controls.TriadBaseClasses
                 {
                     // Asks subscribers to save before the dialog opens. A missing or non-Boolean
                     // perpetual edit mode entry counts as false.
-                    temp(this, new EditStateChangeEventArgs((workItem.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.Save, false));
+                    temp(this, new EditStateChangeEventArgs((workItem.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.DisableFields, false));
                 }
 
                 // Ends the current edit only after the save request has gone out.
@@ -53,7 +53,7 @@ namespace TelveTro.Common.Controls.TriadBaseClasses
                 {
                     // This runs even if showing the dialog throws, so subscribers always get Edit
                     // back after the Save.
-                    temp(this, new EditStateChangeEventArgs((workItem.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.Edit, false));
+                    temp(this, new EditStateChangeEventArgs((workItem.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.EnableFields, false));
                 }
             }
         }

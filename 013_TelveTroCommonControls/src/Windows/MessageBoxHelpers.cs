@@ -62,7 +62,7 @@ namespace TelveTro.Common.Controls.Windows
                     return CommonDialogResult.No;
 
                 case DialogResult.OK:
-                    return CommonDialogResult.OK;
+                    return CommonDialogResult.Ok;
 
                 case DialogResult.Retry:
                     return CommonDialogResult.Retry;
@@ -81,10 +81,10 @@ namespace TelveTro.Common.Controls.Windows
             // button.
             switch (defaultButtonPosition)
             {
-                case CommonMessageBoxDefaultButton.Second:
+                case CommonMessageBoxDefaultButton.Button2:
                     return MessageBoxDefaultButton.Button2;
 
-                case CommonMessageBoxDefaultButton.Third:
+                case CommonMessageBoxDefaultButton.Button3:
                     return MessageBoxDefaultButton.Button3;
 
                 default:
@@ -133,7 +133,7 @@ namespace TelveTro.Common.Controls.Windows
             // Unknown values fall back to a single OK button.
             switch (buttons)
             {
-                case CommonMessageBoxButtons.OKCancel:
+                case CommonMessageBoxButtons.OkCancel:
                     return MessageBoxButtons.OKCancel;
 
                 case CommonMessageBoxButtons.YesNo:

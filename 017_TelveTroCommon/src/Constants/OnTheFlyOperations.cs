@@ -8,6 +8,7 @@ namespace TelveTro.Common.Constants
         None = 0,
         Add = 1,
         Edit = 2,
-        Delete = 3
+        Delete = 3,
+        Store = 4
     }
 }

@@ -9,6 +9,7 @@ namespace TelveTro.Common.Dates
         Week,
         Month,
         Quarter,
-        Year
+        Year,
+        BehindRangeThroughCurrent
     }
 }

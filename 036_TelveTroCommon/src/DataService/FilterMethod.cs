@@ -105,6 +105,16 @@ namespace TelveTro.Common.DataService
 		/// <summary>
 		/// Exactly [value]
 		/// </summary>
-		Exact = 19
+		Exact = 19,
+
+		None = 20,
+		Empty = 21,
+		IsAfter = 22,
+		IsBefore = 23,
+		StartsWithAny = 24,
+		EndsWithAny = 25,
+		PartialValueSupport = 26,
+		RelativeFromDate = 27,
+		RelativeToDate = 28
 	}
 }

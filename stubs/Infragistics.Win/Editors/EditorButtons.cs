@@ -45,21 +45,27 @@ namespace Infragistics.Win.UltraWinEditors
         public bool AutoFillControl { get; set; }
         public DropDownResizeHandleStyle DropDownResizeHandleStyle { get; set; }
         public DefaultableBoolean RightAlignDropDown { get; set; }
+        /// <summary>Size given to the dropped-down control; empty keeps its own size.</summary>
+        public Size PreferredDropDownSize { get; set; }
+        /// <summary>Whether the dropped-down control takes the focus.</summary>
+        public bool AutoFocus { get; set; } = true;
+        public event EventHandler AfterDropDownResize;
         public virtual void DropDown()
         {
             if (Control == null || Owner == null) return;
             if (!(Owner as IEditorButtonOwner)?.RaiseBeforeDropDown(this) ?? false) return;
+            if (!PreferredDropDownSize.IsEmpty) Control.Size = PreferredDropDownSize;
             _dropDown = new ToolStripDropDown { AutoClose = true, Padding = Padding.Empty };
+            _dropDown.SizeChanged += (s, e) => { if (_dropDown != null && _dropDown.Visible) AfterDropDownResize?.Invoke(this, EventArgs.Empty); };
             _dropDown.Items.Add(new ToolStripControlHost(Control) { AutoSize = false, Size = Control.Size, Margin = Padding.Empty, Padding = Padding.Empty });
             _dropDown.Closed += (s, e) => (Owner as IEditorButtonOwner)?.RaiseAfterCloseUp(this);
             _dropDown.Show(Owner, new Point(0, Owner.Height));
+            if (AutoFocus) Control.Focus();
             (Owner as IEditorButtonOwner)?.RaiseAfterDropDown(this);
         }
         public virtual void CloseUp() => _dropDown?.Close();
         public virtual object Clone() { var b = (DropDownEditorButton)MemberwiseClone(); b._dropDown = null; b.InitializeFrom(this); return b; }
     }
-
-    public enum DropDownResizeHandleStyle { Default, None, DiagonalResize, VerticalResize }
 
     internal interface IEditorButtonOwner
     {

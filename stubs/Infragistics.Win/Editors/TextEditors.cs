@@ -62,12 +62,13 @@ namespace Infragistics.Win.UltraWinEditors
         protected virtual void OnPropertyChanged(Infragistics.Win.PropertyChangedEventArgs e) => PropertyChanged?.Invoke(this, e);
         protected virtual void OnValueChanged(EventArgs e) => ValueChanged?.Invoke(this, e);
         protected virtual void OnEditorButtonClick(EditorButtonEventArgs e) => EditorButtonClick?.Invoke(this, e);
-        protected virtual void OnBeforeEditorButtonDropDown(BeforeEditorButtonDropDownEventArgs e) => BeforeEditorButtonDropDown?.Invoke(this, e);
-        protected virtual void OnAfterEditorButtonCloseUp(EditorButtonEventArgs e) => AfterEditorButtonCloseUp?.Invoke(this, e);
+        protected virtual void OnBeforeEditorButtonDropDown(BeforeEditorButtonDropDownEventArgs e) { BeforeEditorButtonDropDown?.Invoke(this, e); _editor?.RaiseBeforeEditorButtonDropDown(e); }
+        protected virtual void OnAfterEditorButtonCloseUp(EditorButtonEventArgs e) { AfterEditorButtonCloseUp?.Invoke(this, e); _editor?.RaiseAfterEditorButtonCloseUp(e); }
         protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); OnValueChanged(EventArgs.Empty); _editor?.RaiseValueChanged(); }
         protected override void OnEnter(EventArgs e) { var c = new CancelEventArgs(); BeforeEnterEditMode?.Invoke(this, c); base.OnEnter(e); AfterEnterEditMode?.Invoke(this, EventArgs.Empty); }
         protected override void OnLeave(EventArgs e) { BeforeExitEditMode?.Invoke(this, new CancelEventArgs()); base.OnLeave(e); AfterExitEditMode?.Invoke(this, EventArgs.Empty); }
         protected override void OnKeyDown(KeyEventArgs e) { base.OnKeyDown(e); _editor?.RaiseKeyDown(e); }
+        protected override void OnKeyUp(KeyEventArgs e) { base.OnKeyUp(e); _editor?.RaiseKeyUp(e); }
         protected override void OnPaint(PaintEventArgs e) { base.OnPaint(e); ControlUIElementBase m = _main; FilterPainter.Paint(this, ref m, DrawFilter, CreationFilter, e); _main = m; }
         public virtual void BeginInit() { }
         public virtual void EndInit() { ApplyAppearance(); }

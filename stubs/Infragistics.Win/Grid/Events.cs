@@ -214,6 +214,7 @@ namespace Infragistics.Win.UltraWinGrid
         public PosChanged PosChanged { get; }
         public ColumnHeader[] ColumnHeaders { get; }
     }
+    public class BeforeColPosChangedEventArgs : System.ComponentModel.CancelEventArgs { }
     /// <summary>Turns grid events on and off by id.</summary>
     public class GridEventManager
     {

@@ -64,8 +64,10 @@ namespace Infragistics.Win.UltraWinGrid
 
     /// <summary>A combo box whose list is a grid of the bound rows.</summary>
     [ToolboxItem(true)]
-    public class UltraCombo : UltraDropDownBase
+    public class UltraCombo : UltraDropDownBase, IProvidesEmbeddableEditor
     {
+        private EditorWithText _editor;
+        EmbeddableEditorBase IProvidesEmbeddableEditor.Editor => _editor ?? (_editor = new EditorWithText { Control = _text });
         private readonly TextBox _text = new TextBox { BorderStyle = System.Windows.Forms.BorderStyle.None };
         private readonly Button _button = new Button { Text = "▾", Dock = DockStyle.Right, Width = 18, FlatStyle = FlatStyle.Flat, TabStop = false };
         private ToolStripDropDown _popup;

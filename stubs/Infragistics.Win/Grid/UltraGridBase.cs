@@ -246,13 +246,17 @@ namespace Infragistics.Win.UltraWinGrid
             if (_bindingList != null) _bindingList.ListChanged += OnListChanged;
             _rows = new RowsCollection(DisplayLayout.Bands.Count > 0 ? DisplayLayout.Bands[0] : null, null, list);
             _initialized.Clear(); _activeRow = null; _activeCell = null; Selected.Rows.List.Clear();
-            if (DisplayLayout.Bands.Count > 0) FireInitializeLayout(new InitializeLayoutEventArgs(DisplayLayout));
+            if (DisplayLayout.Bands.Count > 0) { InInitializeLayout = true; try { FireInitializeLayout(new InitializeLayoutEventArgs(DisplayLayout)); } finally { InInitializeLayout = false; } }
             _rows.Sort();
             FireInitializeRows();
             OnDataBound();
             RefreshView();
         }
         protected virtual void OnDataBound() { }
+        /// <summary>True while the InitializeLayout event runs.</summary>
+        public bool InInitializeLayout { get; private set; }
+        /// <summary>The element itself, or its nearest ancestor, of type T; null if none.</summary>
+        public T GetElement<T>(UIElement element) where T : UIElement => element as T ?? element?.GetAncestor(typeof(T)) as T;
         internal IList ResolveList()
         {
             if (_dataSource == null) return null;

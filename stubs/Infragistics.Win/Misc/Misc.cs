@@ -138,7 +138,7 @@ namespace Infragistics.Win.Misc
         public UltraPopupControlContainer(IContainer container) { container?.Add(this); }
         public Control PopupControl { get; set; }
         public Size PreferredDropDownSize { get; set; }
-        public Infragistics.Win.UltraWinEditors.DropDownResizeHandleStyle DropDownResizeHandleStyle { get; set; }
+        public Infragistics.Win.DropDownResizeHandleStyle DropDownResizeHandleStyle { get; set; }
         public event EventHandler AfterDropDownResize;
         public event EventHandler Opening;
         public event EventHandler Opened;

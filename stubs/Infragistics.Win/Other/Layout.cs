@@ -163,7 +163,7 @@ namespace Infragistics.Win
         public string ToolTipTitle { get => _tip.ToolTipTitle; set => _tip.ToolTipTitle = value; }
         public ToolTipImage ToolTipImage { get; set; }
         public ToolTipDisplayStyle DisplayStyle { get; set; }
-        public Infragistics.Win.UltraWinToolTip.ToolTipTextStyle ToolTipTextStyle { get; set; }
+        public Infragistics.Win.ToolTipTextStyle ToolTipTextStyle { get; set; }
         public Appearance Appearance { get; } = new Appearance();
         public int AutoPopDelay { get; set; } = 5000;
         public int InitialDelay { get; set; }

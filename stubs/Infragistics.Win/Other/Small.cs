@@ -8,9 +8,14 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Shared;
 
-namespace Infragistics.Win.UltraWinToolTip
+namespace Infragistics.Win
 {
     public enum ToolTipTextStyle { Default, Raw, Formatted }
+    public enum DropDownResizeHandleStyle { Default, None, DiagonalResize, VerticalResize }
+}
+
+namespace Infragistics.Win.UltraWinToolTip
+{
     public enum TipStyleActivity { Default, Hide, Show }
     /// <summary>What a control's tooltip shows.</summary>
     public class UltraToolTipInfo

@@ -122,7 +122,14 @@ namespace Infragistics.Win
     {
         public EditorWithText() { }
         public EditorWithText(EmbeddableEditorOwnerBase defaultOwner) : base(defaultOwner) { }
-        internal TextBoxBase TextBox => Control as TextBoxBase;
+        public TextBoxBase TextBox => Control as TextBoxBase;
+        public event KeyEventHandler KeyUp;
+        public event UltraWinEditors.EditorButtonEventHandler AfterEditorButtonCloseUp;
+        public event UltraWinEditors.BeforeEditorButtonDropDownEventHandler BeforeEditorButtonDropDown;
+        protected void RaiseKeyDownEvent(KeyEventArgs e) => RaiseKeyDown(e);
+        internal void RaiseKeyUp(KeyEventArgs e) => KeyUp?.Invoke(this, e);
+        internal void RaiseAfterEditorButtonCloseUp(UltraWinEditors.EditorButtonEventArgs e) => AfterEditorButtonCloseUp?.Invoke(this, e);
+        internal void RaiseBeforeEditorButtonDropDown(UltraWinEditors.BeforeEditorButtonDropDownEventArgs e) => BeforeEditorButtonDropDown?.Invoke(this, e);
         public override bool SupportsSelectableText => true;
         protected virtual int SelectionStartInternal { get => TextBox?.SelectionStart ?? 0; set { if (TextBox != null) TextBox.SelectionStart = value; } }
         protected virtual int SelectionLengthInternal { get => TextBox?.SelectionLength ?? 0; set { if (TextBox != null) TextBox.SelectionLength = value; } }
@@ -149,5 +156,14 @@ namespace Infragistics.Win
     public class EditorWithTextUIElement : EmbeddableUIElementBase
     {
         public EditorWithTextUIElement(UIElement parent, EmbeddableEditorOwnerBase owner, EmbeddableEditorBase editor, object ownerContext) : base(parent, owner, editor, ownerContext) { }
+    }
+    /// <summary>A control whose editor supplies its editing.</summary>
+    public interface IProvidesEmbeddableEditor { EmbeddableEditorBase Editor { get; } }
+    /// <summary>A control that an editor places over its element while editing.</summary>
+    public interface IEmbeddedControl { UIElement OwningElement { get; } }
+    /// <summary>The text box an editor shows over its element while editing.</summary>
+    public class EmbeddableTextBoxWithUIPermissions : TextBox, IEmbeddedControl
+    {
+        public UIElement OwningElement { get; set; }
     }
 }

@@ -60,6 +60,12 @@ namespace Infragistics.Win
         public ArrowButtonUIElement(UIElement parent) : base(parent) { }
     }
 
+    /// <summary>The check box drawn in a check box cell or editor.</summary>
+    public class CheckIndicatorUIElement : UIElement
+    {
+        public CheckIndicatorUIElement(UIElement parent) : base(parent) { }
+    }
+
     public enum ArrowOrientation { Up, Down, Left, Right }
     public enum ArrowSize { Small, Medium, Large }
 }

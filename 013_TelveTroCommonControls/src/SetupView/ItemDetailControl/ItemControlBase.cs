@@ -10,7 +10,6 @@ using TelveTro.Common.Controls.SmartControls.Panel;
 using TelveTro.Common.Controls.SmartControls.UserControl;
 using TelveTro.Common.DataSharing;
 using TelveTro.Common.Model.Controls;
-using TelveTro.Common.Security.Privileges;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Practices.CompositeUI.EventBroker;

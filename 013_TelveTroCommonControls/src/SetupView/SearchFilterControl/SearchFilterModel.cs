@@ -16,7 +16,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchFilterControl
 {
     [SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling",
         Justification = "This class brings in lots of required infrastructure stuff for a searchfilter")]
-    public class SearchFilterModel : Model, ISearchFilterModel
+    public class SearchFilterModel : Models.Model, ISearchFilterModel
     {
         [ServiceDependency]
         public WorkItem WorkItem { get; set; }

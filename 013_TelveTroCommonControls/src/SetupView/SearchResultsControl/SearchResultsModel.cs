@@ -328,8 +328,8 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                                 IsKeyValue = true,
                                 Label = Entity.PrimaryKeyName,
                                 Width = 1,
-                                Proportional = GridColumnWidthOption.LargeOrProportional,
-                                SortOption = GridColumnSortOption.None
+                                Proportional = GridColumnWidthOption.Proportional,
+                                SortOption = GridColumnSortOption.Normal
                             }
                     };
             }
@@ -375,7 +375,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
             // Throws when a simplified expression and temp-table columns are not both present or
             // both absent. A simplified expression with no cached columns also throws, even though
             // the message only names the opposite case.
-            if ((initializeParameters.SimplifiedExpression == null) == (columnsToCacheInTempTable.Count > 0))
+            if (((object)initializeParameters.SimplifiedExpression == null) == (columnsToCacheInTempTable.Count > 0))
             {
                 throw new InvalidOperationException("Must have a simplified expression if there are temp table columns being cached.");
             }
@@ -713,7 +713,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                 DataExpression = _customExpression ?? new TableReference(Entity.TableName);
                 // The first assignment, from null, only sets the expression. Later changes
                 // repopulate and need a pager that accepts expressions, otherwise this throws.
-                if (currentCustomExpression != null)
+                if ((object)currentCustomExpression != null)
                 {
                     if (_dataPager != null && !_dataPager.SupportExpressionsForRefresh)
                     {

@@ -3,11 +3,8 @@ using Infragistics.Win.UltraWinGrid;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
-using TelveTro.Common.Controls.SetupView.SetupViewShell.Views;
-using TelveTro.Common.Controls.SetupView.SetupViewShell.ViewPresenters;
 using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.Model.SetupView.SearchResultsControl;
-using AbstractClasses;
 
 namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
 {

@@ -1,3 +1,4 @@
+using ViewStyle = Infragistics.Win.UltraWinGrid.ViewStyle;
 using System.ComponentModel;
 using System.Linq;
 using TelveTro.Common;
@@ -9,13 +10,13 @@ using TelveTro.Common.Controls.SmartControls.UserControl;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataService.DataPaging;
 using TelveTro.Common.Model.SetupView.AddEditDeleteControl;
+using TelveTro.Common.Model;
 using TelveTro.Common.Models;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Common.SetupView;
-using TelveTro.Common.UserInterface;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinEditors;
@@ -65,7 +66,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
 
         private object _keyRelatedToRowClick;
         private bool _areResultsLimited;
-        private ItemSelectionActivationOptions _itemSelectionActivationOptions = ItemSelectionActivationOptions.NotifyHandlerWhenActiveRowChanges;
+        private ItemSelectionActivationOptions _itemSelectionActivationOptions = ItemSelectionActivationOptions.FireCabEvents;
 
         private readonly DynamicallyBindable<bool> _inPagedRetrievedEvent = new DynamicallyBindable<bool>(false);
 
@@ -565,7 +566,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
             var result = DoWorkOfSelectingItem(key, index, itemSelectionOptions);
             // The activation option applies only for the length of this call; afterwards
             // active-row changes notify the handler again.
-            ItemSelectionActivationOptions = ItemSelectionActivationOptions.NotifyHandlerWhenActiveRowChanges;
+            ItemSelectionActivationOptions = ItemSelectionActivationOptions.FireCabEvents;
             return result;
         }
 
@@ -646,7 +647,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
             _lastSavedKeyValue = savedKeyValue;
             if (IncludeAddRow)
             {
-                UndoAddMode(priorSelectionAction == ExitAddModeOptions.RestorePriorSelection);
+                UndoAddMode(priorSelectionAction == ExitAddModeOptions.RestorePreviousSelectionOnUndo);
             }
         }
 
@@ -1281,9 +1282,9 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
             var keyIsEmpty = key == null || key == DBNull.Value;
 
             // have configured grid and database to match; check to be sure things are copacetic before proceeding
-            if (_grid.Rows.Count == 0 && itemSelectionOptions != ItemSelectionOptions.SelectAdd && itemSelectionOptions != ItemSelectionOptions.NoSelection)
+            if (_grid.Rows.Count == 0 && itemSelectionOptions != ItemSelectionOptions.SelectAddRow && itemSelectionOptions != ItemSelectionOptions.SelectNothing)
             {
-                if (ItemSelectionActivationOptions == ItemSelectionActivationOptions.NotifyHandlerWhenActiveRowChanges)
+                if (ItemSelectionActivationOptions == ItemSelectionActivationOptions.FireCabEvents)
                 {
                     var eventHandler = SelectionChanged;
                     if (eventHandler != null)
@@ -1317,23 +1318,23 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                 }
             }
 
-            if (itemSelectionOptions == ItemSelectionOptions.SelectFirst)
+            if (itemSelectionOptions == ItemSelectionOptions.SelectFirstItem)
             {
                 return _grid.Rows.Count > 0 && ActivateRecord(0);
             }
 
-            if (itemSelectionOptions == ItemSelectionOptions.SelectLast)
+            if (itemSelectionOptions == ItemSelectionOptions.SelectLastItem)
             {
                 return _grid.Rows.Count > 0 && ActivateRecord(GetLastRow(_grid.Rows).ListIndex);
             }
 
-            if (itemSelectionOptions == ItemSelectionOptions.SelectAdd)
+            if (itemSelectionOptions == ItemSelectionOptions.SelectAddRow)
             {
                 if (IncludeAddRow)
                 {
                     // In add mode the add row is the last row, so selecting the last row selects
                     // it, with notifications suppressed.
-                    SelectItem(null, null, ItemSelectionOptions.SelectLast, ItemSelectionActivationOptions.Suppress);
+                    SelectItem(null, null, ItemSelectionOptions.SelectLastItem, ItemSelectionActivationOptions.DoNotFireCabEvents);
                 }
                 else
                 {
@@ -1347,7 +1348,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                 return true;
             }
 
-            if (itemSelectionOptions == ItemSelectionOptions.NoSelection)
+            if (itemSelectionOptions == ItemSelectionOptions.SelectNothing)
             {
 
                 _grid.ActiveRow = null;
@@ -1442,7 +1443,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                 return;
             }
 
-            if (ItemSelectionActivationOptions == ItemSelectionActivationOptions.Suppress)
+            if (ItemSelectionActivationOptions == ItemSelectionActivationOptions.DoNotFireCabEvents)
             {
                 return;
             }
@@ -1477,7 +1478,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                 _keyRelatedToRowClick = null;
             }
 
-            if (ItemSelectionActivationOptions != ItemSelectionActivationOptions.Suppress)
+            if (ItemSelectionActivationOptions != ItemSelectionActivationOptions.DoNotFireCabEvents)
             {
                 var canEventArgs = new DataCancelEventArgs<object>(_keyRelatedToRowClick);
                 // During an index build, CanSelectionChange is not raised, so the change cannot be
@@ -1789,7 +1790,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
             }
 
             IncludeAddRow = true;
-            SelectItem(null, null, ItemSelectionOptions.SelectLast, ItemSelectionActivationOptions.Suppress);
+            SelectItem(null, null, ItemSelectionOptions.SelectLastItem, ItemSelectionActivationOptions.DoNotFireCabEvents);
         }
 
         public void UndoAddMode(bool restorePriorSelection)
@@ -1800,7 +1801,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
             // key in _keyRelatedToRowClick takes priority.
             if (restorePriorSelection && (_lastKey != null || wasIncludeAddRow) && _keyRelatedToRowClick == null)
             {
-                SelectItem(_lastKey, null, ItemSelectionOptions.SelectFirst, ItemSelectionActivationOptions.NotifyHandlerWhenActiveRowChanges);
+                SelectItem(_lastKey, null, ItemSelectionOptions.SelectFirstItem, ItemSelectionActivationOptions.FireCabEvents);
             }
         }
 
@@ -1943,7 +1944,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
         /// </summary>
         public bool ForceCodeToRunImmediately { get; set; }
 
-        public ConfigureGridRowFunc ConfigureGridRow { get; set; }
+        public GridControllerCachedWithDataPager.ConfigureGridRowFunc ConfigureGridRow { get; set; }
 
         public GridColumnDescriptor[] ColumnDescriptors { get; private set; }
 
@@ -2183,7 +2184,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                     column.NullText = new string(' ', 1);
                 }
 
-                if (columnDescriptor.SortOption == GridColumnSortOption.NoSort)
+                if (columnDescriptor.SortOption == GridColumnSortOption.Nothing)
                 {
                     column.Header.Enabled = false;
                 }
@@ -2194,7 +2195,7 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                     column.Hidden = true;
                     column.ExcludeFromColumnChooser = ExcludeFromColumnChooser.True;
                 }
-                else if (columnDescriptor.Proportional == GridColumnWidthOption.NonProportional)
+                else if (columnDescriptor.Proportional == GridColumnWidthOption.Fixed)
                 {
                     column.Width = columnDescriptor.Width;
                 }
@@ -2230,22 +2231,22 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                 if (columnDescriptor.GridColumnTextAlignment != null)
                 {
                     // ReSharper disable PossibleInvalidOperationException
-                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.TextAlignLeft)
+                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.Left)
                     {
                         column.CellAppearance.TextHAlign = HAlign.Left;
                     }
 
-                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.TextAlignRight)
+                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.Right)
                     {
                         column.CellAppearance.TextHAlign = HAlign.Right;
                     }
 
-                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.TextAlignCenter)
+                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.Center)
                     {
                         column.CellAppearance.TextHAlign = HAlign.Center;
                     }
 
-                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.TextAlignByData)
+                    if (columnDescriptor.GridColumnTextAlignment.Value == Model.Controls.GridColumnTextAlign.Default)
                     {
                         column.CellAppearance.TextHAlign = HAlign.Default;
                     }

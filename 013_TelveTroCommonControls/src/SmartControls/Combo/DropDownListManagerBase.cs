@@ -467,7 +467,7 @@ namespace TelveTro.Common.Controls.SmartControls.Combo
                     var filteredData = CommonServiceManager.ActiveFilterManager.GetFilterResultData(
                         activeFilterID, dropDownList.FilterTypeListName,
                         ACTIVE_FILTER_TYPE.ToString(),
-                        dropDownList.KeysForFilterGetRequests, true);
+                        dropDownList.KeysForFilterGetRequests as NameValuePair[], true);
 
                     //Apply this data to the band 0 custom filter.
                     if (filteredData != null)

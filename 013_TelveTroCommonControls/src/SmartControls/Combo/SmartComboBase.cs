@@ -9,7 +9,7 @@ namespace TelveTro.Common.Controls.SmartControls.Combo
     /// <summary>
     /// Smart combo base class.
     /// </summary>
-    public class SmartComboBase : Grid.CommonDropDownList, ISmartControl, IUserPrivilegeConsumer
+    public class SmartComboBase : Controls.Grid.CommonDropDownList, ISmartControl, IUserPrivilegeConsumer
     {
         /// <summary>
         /// flag for working with the editable flag
@@ -267,12 +267,12 @@ namespace TelveTro.Common.Controls.SmartControls.Combo
             var culture = Formatter.CurrentCulture;
             // The enum values are compared as integers, so any enum whose value equals
             // DefinedLists.None counts as "no list" and configuration is skipped.
-            if (Convert.ToInt32(DropDownManagerTable, culture) == Convert.ToInt32(Grid.DropDownListManagerBase.DefinedLists.None, culture))
+            if (Convert.ToInt32(DropDownManagerTable, culture) == Convert.ToInt32(DropDownListManagerBase.DefinedLists.None, culture))
             {
                 return;
             }
             // This hands this control and its table to the shared manager instance.
-            Grid.DropDownListManagerBase.Instance.ConfigureDropDownList(this, DropDownManagerTable);
+            DropDownListManagerBase.Instance.ConfigureDropDownList(this, DropDownManagerTable);
         }
 
         internal Enum DetermineDefaultDDListType()
@@ -294,16 +294,16 @@ namespace TelveTro.Common.Controls.SmartControls.Combo
         internal static Enum DetermineDefaultDDListType(string p)
         {
             var culture = Formatter.CurrentCulture;
-            foreach (var definition in Grid.DropDownListManagerBase.ListDefinitions)
+            foreach (var definition in DropDownListManagerBase.ListDefinitions)
             {
                 // Calculator and calendar lists are skipped, as are definitions with no
                 // ValueMember, so only lookup lists can be picked from the field name.
-                if (Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(Grid.DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWN, culture)
-                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(Grid.DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNDOLLAR, culture)
-                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(Grid.DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNHOURS, culture)
-                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(Grid.DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNPERCENT, culture)
-                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(Grid.DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNRATE, culture)
-                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(Grid.DropDownListManagerBase.DefinedLists.CALENDARDROPDOWN, culture)
+                if (Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWN, culture)
+                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNDOLLAR, culture)
+                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNHOURS, culture)
+                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNPERCENT, culture)
+                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNRATE, culture)
+                    && Convert.ToInt32(definition.DefinedList, culture) != Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALENDARDROPDOWN, culture)
                     && !string.IsNullOrEmpty(definition.ValueMember))
                 {
                     // This is a substring match, and the first definition in ListDefinitions order
@@ -318,7 +318,7 @@ namespace TelveTro.Common.Controls.SmartControls.Combo
 
             // When no definition matches, the result is None, and ConfigureDropDownList then does
             // nothing.
-            return Grid.DropDownListManagerBase.DefinedLists.None;
+            return DropDownListManagerBase.DefinedLists.None;
         }
         
         /// <summary>

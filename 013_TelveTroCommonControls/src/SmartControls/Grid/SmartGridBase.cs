@@ -1049,20 +1049,20 @@ namespace TelveTro.Common.Controls.SmartControls.Grid
             }
             else if (idt == Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNHOURS, culture))
             {
-                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Number4);
+                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Hours);
             }
             else if (idt == Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNPERCENT, culture))
             {
-                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Percentage);
+                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Percent);
             }
             else if (idt == Convert.ToInt32(DropDownListManagerBase.DefinedLists.CALCULATORDROPDOWNRATE, culture))
             {
-                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Number3);
+                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Rate);
             }
             else
             {
                 // Everything else is currency (2 decimals)
-                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Number2);
+                calc = CreateSmartCalculatorForGrid(gc, ImpliedDecimalType.Default);
             }
 
             if (calc != null)

@@ -520,7 +520,7 @@ namespace TelveTro.Common.Controls.SmartControls.Panel
 			if (actions == SmartControlActions.All || actions == SmartControlActions.PerformTranslation)
 			{
 				PerformTranslationOnDataField(sc.DataSource, sc.DataMember, 
-					sc.Name, nameof(SmartCombo), sc.GlossaryErrorCaption);
+					sc.Name, "SmartCombo", sc.GlossaryErrorCaption);
 			}
 			return true;
 		}

@@ -34,5 +34,11 @@ namespace TelveTro.Common {
         /// </param>
         string FormatOnKeyPress(string value, ref int selectionStart, 
                                 int selectionLength, KeyPressEventArgs e);
+
+        /// <summary>Two-digit years up to this value are read as 20xx, larger ones as 19xx.</summary>
+        int TwoDigitYearCutoff { get; set; }
+
+        /// <summary>Reads a date typed as digits with or without separators; false (and MinValue) when it is none.</summary>
+        bool SplitDate(string value, out DateTime date);
     }
 }

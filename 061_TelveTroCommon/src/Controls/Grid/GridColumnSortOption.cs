@@ -7,6 +7,8 @@ namespace TelveTro.Common.Controls.Grid
     {
         Normal, 
         NaturalOrder, 
-        Nothing
+        Nothing,
+        IgnoreNullsWithFallback,
+        SortWithDuplicated
     }
 }

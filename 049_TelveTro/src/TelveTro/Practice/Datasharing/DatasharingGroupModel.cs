@@ -10,6 +10,7 @@ using TelveTro.Common.Datasharing;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
+using DatasharingApplication = TelveTro.PracticeSchema.Enumerations.DatasharingApplication;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Datasharing
@@ -38,12 +39,12 @@ namespace TelveTro.Practice.Datasharing
 
       // The group row stays detached until Commit, so a model that is never committed leaves the
       // data set unchanged.
-      DataRow newRow = datasharingGroupDataSet.Tables[DatasharingGroupEntity.TableName].NewRow();
+      DataRow newRow = datasharingGroupDataSet.Tables[DatasharingGroupEntity._TableName].NewRow();
       newRow[DatasharingGroupEntity.DatasharingGroupKey] = dataService.AllocateUniqueIdentifier(DatasharingGroupEntity.Instance);
 
       // Passing the path table with all rows null makes Initialize create a fresh detached row for
       // every application.
-      Initialize(dataService, datasharingGroupDataSet.Tables[DatasharingPathEntity.TableName], newRow, null, null, null, null, null, null, null);
+      Initialize(dataService, datasharingGroupDataSet.Tables[DatasharingPathEntity._TableName], newRow, null, null, null, null, null, null, null);
     }
 
     /// <summary>
@@ -103,13 +104,13 @@ namespace TelveTro.Practice.Datasharing
       DataTable table = pathTable ?? (ultraTaxRow ?? accountingRow ?? accountingCsRow ?? sbprRow ?? fileCabinetRow ?? fixedAssetsRow).Table;
 
       // CreatePathRow reads GroupRow, so GroupRow must be assigned before these lines run.
-      _partnerPathRows[DatasharingApplication.UltraTax] = ultraTaxRow ?? CreatePathRow(table, DatasharingApplication.UltraTax, dataService);
-      _partnerPathRows[DatasharingApplication.Accounting] = accountingRow ?? CreatePathRow(table, DatasharingApplication.Accounting, dataService);
-			_partnerPathRows[DatasharingApplication.AccountingCs] = accountingCsRow ?? CreatePathRow(table, DatasharingApplication.AccountingCs, dataService);
+      _partnerPathRows[DatasharingApplication.UltraTaxCS] = ultraTaxRow ?? CreatePathRow(table, DatasharingApplication.UltraTaxCS, dataService);
+      _partnerPathRows[DatasharingApplication.TelveTroAccounting] = accountingRow ?? CreatePathRow(table, DatasharingApplication.TelveTroAccounting, dataService);
+			_partnerPathRows[DatasharingApplication.AccountingCS] = accountingCsRow ?? CreatePathRow(table, DatasharingApplication.AccountingCS, dataService);
       _partnerPathRows[DatasharingApplication.Sbpr] = sbprRow ?? CreatePathRow(table, DatasharingApplication.Sbpr, dataService);
-      _partnerPathRows[DatasharingApplication.FileCabinet] = fileCabinetRow ?? CreatePathRow(table, DatasharingApplication.FileCabinet, dataService);
+      _partnerPathRows[DatasharingApplication.FileCabinetCS] = fileCabinetRow ?? CreatePathRow(table, DatasharingApplication.FileCabinetCS, dataService);
       _partnerPathRows[DatasharingApplication.FixedAssets] = fixedAssetsRow ?? CreatePathRow(table, DatasharingApplication.FixedAssets, dataService);
-			_partnerPathRows[DatasharingApplication.SolbenorLink] = solbenorLinkRow ?? CreatePathRow(table, DatasharingApplication.SolbenorLink, dataService);
+			_partnerPathRows[DatasharingApplication.Solbenor] = solbenorLinkRow ?? CreatePathRow(table, DatasharingApplication.Solbenor, dataService);
     }
 
     /// <summary>
@@ -250,8 +251,8 @@ namespace TelveTro.Practice.Datasharing
     [NotNull]
     public string UltraTaxPath
     {
-      get { return GetPath(DatasharingApplication.UltraTax); }
-      set { SetPath(DatasharingApplication.UltraTax, value); }
+      get { return GetPath(DatasharingApplication.UltraTaxCS); }
+      set { SetPath(DatasharingApplication.UltraTaxCS, value); }
     }
 
     /// <summary>
@@ -261,8 +262,8 @@ namespace TelveTro.Practice.Datasharing
     [NotNull]
     public string AccountingPath
     {
-      get { return GetPath(DatasharingApplication.Accounting); }
-      set { SetPath(DatasharingApplication.Accounting, value); }
+      get { return GetPath(DatasharingApplication.TelveTroAccounting); }
+      set { SetPath(DatasharingApplication.TelveTroAccounting, value); }
     }
 
 		/// <summary>
@@ -271,8 +272,8 @@ namespace TelveTro.Practice.Datasharing
     /// <value>The Accounting CS path.</value>
     public string AcsPath
     {
-      get { return GetPath(DatasharingApplication.AccountingCs); }
-      set { SetPath(DatasharingApplication.AccountingCs, value); }
+      get { return GetPath(DatasharingApplication.AccountingCS); }
+      set { SetPath(DatasharingApplication.AccountingCS, value); }
     }
 
     /// <summary>
@@ -292,8 +293,8 @@ namespace TelveTro.Practice.Datasharing
     [NotNull]
     public string FileCabinetPath
     {
-      get { return GetPath(DatasharingApplication.FileCabinet); }
-      set { SetPath(DatasharingApplication.FileCabinet, value); }
+      get { return GetPath(DatasharingApplication.FileCabinetCS); }
+      set { SetPath(DatasharingApplication.FileCabinetCS, value); }
     }
 
 		/// <summary>
@@ -314,8 +315,8 @@ namespace TelveTro.Practice.Datasharing
     [NotNull]
     public string SolbenorPath
     {
-      get { return GetPath(DatasharingApplication.SolbenorLink); }
-      set { SetPath(DatasharingApplication.SolbenorLink, value); }
+      get { return GetPath(DatasharingApplication.Solbenor); }
+      set { SetPath(DatasharingApplication.Solbenor, value); }
     }
 
     /// <summary>
@@ -345,7 +346,7 @@ namespace TelveTro.Practice.Datasharing
 
       // With brand "CS" every application is checked; with any other brand only the File Cabinet
       // path is checked.
-      DatasharingApplication[] applicationsToValidate = BrandManager.BrandId == "CS" ? _partnerPathRows.Keys.ToArray() : new[] { DatasharingApplication.FileCabinet };
+      DatasharingApplication[] applicationsToValidate = BrandManager.BrandId == "CS" ? _partnerPathRows.Keys.ToArray() : new[] { DatasharingApplication.FileCabinetCS };
 
       foreach (DatasharingApplication application in applicationsToValidate)
       {
@@ -473,19 +474,19 @@ namespace TelveTro.Practice.Datasharing
 				// The names must match the property names exactly, because bindings ask for errors
 				// by property name.
 				if (columnName == "UltraTaxPath")
-					return GetColumnError(DatasharingApplication.UltraTax);
+					return GetColumnError(DatasharingApplication.UltraTaxCS);
         else if (columnName == "AccountingPath")
-          return GetColumnError(DatasharingApplication.Accounting);
+          return GetColumnError(DatasharingApplication.TelveTroAccounting);
         else if (columnName == "AcsPath")
-          return GetColumnError(DatasharingApplication.AccountingCs);
+          return GetColumnError(DatasharingApplication.AccountingCS);
         else if (columnName == "SbprPath")
           return GetColumnError(DatasharingApplication.Sbpr);
         else if (columnName == "FileCabinetPath")
-          return GetColumnError(DatasharingApplication.FileCabinet);
+          return GetColumnError(DatasharingApplication.FileCabinetCS);
         else if (columnName == "FixedAssetsPath")
           return GetColumnError(DatasharingApplication.FixedAssets);
         else if (columnName == "SolbenorPath")
-          return GetColumnError(DatasharingApplication.SolbenorLink);
+          return GetColumnError(DatasharingApplication.Solbenor);
 				return string.Empty;
 			}
 		}

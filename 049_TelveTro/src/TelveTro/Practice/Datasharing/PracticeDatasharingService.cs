@@ -8,6 +8,7 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Datasharing;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
+using DatasharingApplication = TelveTro.PracticeSchema.Enumerations.DatasharingApplication;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Datasharing
@@ -45,11 +46,11 @@ namespace TelveTro.Practice.Datasharing
       DatasharingPathEntity.Instance.FillSchema(datasharingPathDataSet, false);
       DatasharingGroupEntity.Instance.FillSchema(datasharingPathDataSet, false);
 
-      ICommonDataAdapter dataAdapter = dataService.CreateDataAdapter(datasharingPathDataSet, DatasharingPathEntity.TableName);
-      dataAdapter.Fill(datasharingPathDataSet);
+      ICommonDataAdapter dataAdapter = dataService.CreateDataAdapter(datasharingPathDataSet, DatasharingPathEntity._TableName);
+      dataAdapter.Fill(datasharingPathDataSet, null);
 
-      dataAdapter = dataService.CreateDataAdapter(datasharingPathDataSet, DatasharingGroupEntity.TableName);
-      dataAdapter.Fill(datasharingPathDataSet);
+      dataAdapter = dataService.CreateDataAdapter(datasharingPathDataSet, DatasharingGroupEntity._TableName);
+      dataAdapter.Fill(datasharingPathDataSet, null);
 
       return datasharingPathDataSet;
     }
@@ -59,8 +60,8 @@ namespace TelveTro.Practice.Datasharing
     {
       ValidatePathGroupDataSet(pathGroupDataSet);
 
-      DataTable pathTable = pathGroupDataSet.Tables[DatasharingPathEntity.TableName];
-      DataTable groupTable = pathGroupDataSet.Tables[DatasharingGroupEntity.TableName];
+      DataTable pathTable = pathGroupDataSet.Tables[DatasharingPathEntity._TableName];
+      DataTable groupTable = pathGroupDataSet.Tables[DatasharingGroupEntity._TableName];
       List<DatasharingGroupModel> results = new List<DatasharingGroupModel>(groupTable.Rows.Count);
       // Needs DatasharingLogicBase.Instance to be set first, or this line throws a null reference.
       string practicePath = DatasharingLogicBase.Instance.DatasharingPath;
@@ -80,19 +81,19 @@ namespace TelveTro.Practice.Datasharing
         foreach (DataRow row in rows)
         {
           // If a group has more than one row for the same application, the last one found wins.
-          if ((int) row[DatasharingPathEntity.DatasharingApplicationKey] == (int) DatasharingApplication.UltraTax)
+          if ((int) row[DatasharingPathEntity.DatasharingApplicationKey] == (int) DatasharingApplication.UltraTaxCS)
             ultraTaxRow = row;
-          else if ((int) row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.Accounting)
+          else if ((int) row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.TelveTroAccounting)
             accountingRow = row;
-          else if ((int) row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.AccountingCs)
+          else if ((int) row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.AccountingCS)
             accountingCsRow = row;
           else if ((int)row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.Sbpr)
             sbprRow = row;
-          else if ((int)row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.FileCabinet)
+          else if ((int)row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.FileCabinetCS)
             fileCabinetRow = row;
           else if ((int)row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.FixedAssets)
             fixedAssetsRow = row;
-          else if ((int)row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.SolbenorLink)
+          else if ((int)row[DatasharingPathEntity.DatasharingApplicationKey] == (int)DatasharingApplication.Solbenor)
             solbenorLinkRow = row;
         }
 
@@ -111,7 +112,7 @@ namespace TelveTro.Practice.Datasharing
         throw new ArgumentNullException("pathGroupDataSet");
       }
 
-      if (!pathGroupDataSet.Tables.Contains(DatasharingPathEntity.TableName) || !pathGroupDataSet.Tables.Contains(DatasharingGroupEntity.TableName))
+      if (!pathGroupDataSet.Tables.Contains(DatasharingPathEntity._TableName) || !pathGroupDataSet.Tables.Contains(DatasharingGroupEntity._TableName))
         throw new ArgumentException("A required table is missing.", "pathGroupDataSet");
     }
   }

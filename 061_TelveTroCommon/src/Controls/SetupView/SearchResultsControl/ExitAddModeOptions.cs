@@ -6,6 +6,8 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
     public enum ExitAddModeOptions
     {
         RestorePreviousSelectionOnUndo,
-        NoSelectionChangeOnUndo
+        NoSelectionChangeOnUndo,
+        CancelAdd,
+        CommitAdd
     }
 }

@@ -6,6 +6,10 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
     public enum ItemSelectionActivationOptions
     {
         DoNotFireCabEvents,
-        FireCabEvents
+        FireCabEvents,
+        UseDefault,
+        KeepSelected,
+        EnableActivations,
+        Active
     }
 }

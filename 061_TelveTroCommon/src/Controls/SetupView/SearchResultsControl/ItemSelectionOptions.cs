@@ -8,6 +8,17 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
         SelectNothing, 
         SelectFirstItem, 
         SelectLastItem, 
-        SelectAddRow
+        SelectAddRow,
+        PersistRowSelection,
+        UpdateOnSave,
+        AlwaysReselectLast,
+        None,
+        SelectByIndex,
+        SelectByKey,
+        SelectInitial,
+        Reset,
+        // Bit values: callers combine these two with |.
+        KeyColumnCanMatchValuesFromAddedItem = 0x100,
+        ValueColumnCanMatchValuesFromAddedItem = 0x200
     }
 }

@@ -1,0 +1,162 @@
+using System;
+using System.Data;
+using System.Drawing;
+using System.Globalization;
+using System.Threading;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
+using TelveTro.Common;
+using TelveTro.Common.Controls;
+using TelveTro.Common.Controls.DoubleList;
+using TelveTro.Common.Controls.IUI;
+using TelveTro.Common.Glossary;
+using Xunit;
+
+namespace Program.Tests.P013
+{
+    [Screen("First Test Screen", typeof(string), "text", true, true, true)]
+    public class P013FirstScreen : ScreenBase { }
+
+    [Screen("Second Test Screen", typeof(string))]
+    public class P013SecondScreen : ScreenBase { }
+
+    public class ScreenContainerPanelTests
+    {
+        [Fact]
+        public void OpensAScreenByItsTypeAndThenByAssemblyAndTypeName()
+        {
+            using (var panel = new ScreenContainerPanel())
+            {
+                panel.DoLink(typeof(P013FirstScreen), "first");
+                var first = Assert.IsType<P013FirstScreen>(panel.CurrentScreen);
+                Assert.Equal("first", first.LinkInfo);
+
+                ScreenContainerPanel.ShowScreen(first, "P013SecondScreen", typeof(P013SecondScreen).Assembly.GetName().Name, "second");
+                var second = Assert.IsType<P013SecondScreen>(panel.CurrentScreen);
+                Assert.Equal("second", second.LinkInfo);
+                Assert.Same(first, second.PreviousScreen);
+                Assert.Same(panel, ScreenContainerPanel.GetMyScreenContainer(second));
+            }
+        }
+
+        [Fact]
+        public void ShowScreenRejectsAMissingInvokerOrName()
+        {
+            Assert.Throws<ArgumentNullException>(() => ScreenContainerPanel.ShowScreen(null, "X", "Y", null));
+            using (var invoker = new Label())
+            {
+                Assert.Throws<ArgumentException>(() => ScreenContainerPanel.ShowScreen(invoker, "", "Y", null));
+                Assert.Throws<ArgumentException>(() => ScreenContainerPanel.ShowScreen(invoker, "X", null, null));
+            }
+        }
+    }
+
+    public class FilterTests
+    {
+        [Fact]
+        public void CustomConditionMatchesRowsWhoseValueIsInTheList()
+        {
+            var rows = new DataTable("Rows");
+            rows.Columns.Add("Code", typeof(string));
+            rows.Rows.Add("A"); rows.Rows.Add("B"); rows.Rows.Add(DBNull.Value);
+            var list = new DataTable("List");
+            list.Columns.Add("Value", typeof(string));
+            list.Rows.Add("B");
+            using (var grid = new UltraGrid { DataSource = rows })
+            {
+                grid.CreateControl();
+                var condition = new UserCustomFilterCondition(grid.DisplayLayout.Bands[0].Columns["Code"], list);
+                Assert.False(condition.MeetsCriteria(grid.Rows[0]));
+                Assert.True(condition.MeetsCriteria(grid.Rows[1]));
+                Assert.False(condition.MeetsCriteria(grid.Rows[2]));
+            }
+        }
+    }
+
+    public class CaptionAndToolTests
+    {
+        [Fact]
+        public void CaptionLabelShowsTheGlossaryTextAndFollowsItsChanges()
+        {
+            var terms = GlossaryTerms.Instance;
+            var loader = terms.DataLoadingDelegate;
+            try
+            {
+                terms.DataLoadingDelegate = () => null;
+                terms.Refresh();
+                using (var label = new CaptionLabel { Text = "<Client> name", AddColon = true })
+                {
+                    Assert.Equal("Client name:", label.Text);
+                    var data = new DataSet();
+                    var table = data.Tables.Add("Term");
+                    table.Columns.Add("term_KEY", typeof(int));
+                    table.Columns.Add("singular", typeof(string));
+                    table.Columns.Add("plural", typeof(string));
+                    table.Rows.Add((int)CustomTerm.Client, "Customer", "Customers");
+                    terms.DataLoadingDelegate = () => data;
+                    terms.Refresh();
+                    Assert.Equal("Customer name:", label.Text);
+                    label.AddColon = false;
+                    Assert.Equal("Customer name", label.Text);
+                }
+                using (var check = new CaptionUltraCheckEditor { Text = "Active <Clients>" })
+                    Assert.Equal("Active Customers", check.Text);
+            }
+            finally
+            {
+                terms.DataLoadingDelegate = loader;
+                terms.Refresh();
+            }
+        }
+
+        [Fact]
+        public void BoundsOffEveryScreenOrEmptyAreRejected()
+        {
+            Assert.False(MultimonitorTools.BoundsAreValid(Rectangle.Empty));
+            Assert.False(MultimonitorTools.BoundsAreValid(new Rectangle(-100000, -100000, 200, 100)));
+            Assert.True(MultimonitorTools.BoundsAreValid(new Rectangle(Screen.PrimaryScreen.WorkingArea.Location, new Size(200, 100))));
+        }
+
+        [Fact]
+        public void SplitDateReadsTwoDigitYearsByTheCutoffAndRejectsBadDates()
+        {
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                var formatter = new TextFormatter { TwoDigitYearCutoff = 60 };
+                Assert.True(formatter.SplitDate("013145", out var date));
+                Assert.Equal(new DateTime(2045, 1, 31), date);
+                Assert.True(formatter.SplitDate("1/31/75", out date));
+                Assert.Equal(new DateTime(1975, 1, 31), date);
+                Assert.False(formatter.SplitDate("02/30/2020", out date));
+                Assert.Equal(DateTime.MinValue, date);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void DoubleListButtonsMoveItemsAndMarkTheListDirty()
+        {
+            using (var leftBox = new ListBox())
+            using (var rightBox = new ListBox())
+            using (var controller = new DoubleListBoxController())
+            using (var select = new Button())
+            {
+                leftBox.Items.AddRange(new object[] { "a", "b" });
+                controller.LeftListBox = leftBox;
+                controller.RightListBox = rightBox;
+                controller.SelectAllButton = select;
+                int dirty = 0;
+                controller.DirtyChanged += (s, e) => dirty++;
+                select.PerformClick();
+                Assert.True(controller.IsDirty);
+                Assert.Equal(1, dirty);
+                Assert.Equal(2, rightBox.Items.Count);
+            }
+        }
+    }
+}
