@@ -104,7 +104,7 @@ namespace TelveTro.Common.Dashboard {
             _nameLabel.Font = new Font("Arial", 12F, FontStyle.Bold, GraphicsUnit.Point, ((byte)(0)));
             _nameLabel.Location = new Point(0, 0);
             _nameLabel.Name = "_nameLabel";
-            _nameLabel.Padding = new Size(5, 0);
+            _nameLabel.Padding = new Padding(5, 0, 5, 0);
             _nameLabel.Size = new Size(874, 26);
             _nameLabel.TabIndex = 2;
             _nameLabel.WrapText = false;

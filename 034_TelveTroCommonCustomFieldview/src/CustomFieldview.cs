@@ -12,8 +12,6 @@ namespace TelveTro.Common.CustomFieldview
 
 using TelveTro.Common;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.Edit;
-using TelveTro.Common.Grid;
 using TelveTro.Common.Model.Controls;
 
 	/// <summary>

@@ -253,7 +253,7 @@ namespace TelveTro.Common.CustomFieldview {
         case EditSequencerAction.Added:
         case EditSequencerAction.Saved:
         case EditSequencerAction.Undone:
-        case EditSequencerAction.BeginPendingEdits:
+        case EditSequencerAction.Edited:
           EditSequencer.IsDirty = false;
           break;
       }
@@ -262,12 +262,12 @@ namespace TelveTro.Common.CustomFieldview {
     private void EditSequencer_Prompt(object sender, EditSequencerPromptEventArgs e) {
       switch (e.Reason) {
         // While the text box shows an error, the prompt is marked handled.
-        case EditSequencerPromptReason.Loses:
+        case EditSequencerPromptReason.SaveConfirmation:
           if (_errorProvider.GetError(ValueTextBox).Length > 0) {
             e.Handled = true;
           }
           break;
-        case EditSequencerPromptReason.Undo:
+        case EditSequencerPromptReason.DeleteFailed:
           // A failed delete leaves its message in RowError, and that message becomes the undo
           // prompt text.
           DataRow row = CurrentDataRow;

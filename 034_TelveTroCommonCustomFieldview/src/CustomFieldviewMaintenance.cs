@@ -119,7 +119,7 @@ namespace TelveTro.Common.CustomFieldview {
 		#endregion
 
     private DataView view;
-    private SetupView _setupView;
+    private TelveTro.Common.Controls.Setup.SetupView _setupView;
 
     private void _setupView_Done(object sender, EventArgs e) {
       Close();

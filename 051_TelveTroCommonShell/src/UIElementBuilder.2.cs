@@ -3,11 +3,8 @@ using System.Collections.ObjectModel;
 using System.Windows.Forms;
 using System.Security;
 
-using TelveTro.Common.Controllers.Menu;
 using TelveTro.Common.Security;
-using TelveTro.Common.Shell.Utility;
 using TelveTro.Common.Shell.WorkItems;
-using TelveTro.Common.Shell.Services;
 using Infragistics.Practices.CompositeUI.WinForms;
 
 namespace TelveTro.Common.Shell

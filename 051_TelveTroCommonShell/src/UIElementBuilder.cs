@@ -984,7 +984,7 @@ namespace TelveTro.Common.Shell
 			{
 			    uiElementInfo.GetUIElementState = options.GetUIElementState;
 			}
-			if (options.StateWhenUnavailable != UIElementState.Undefined)
+			if (options.StateWhenUnavailable != UIElementState.NotSpecified)
 			{
 			    uiElementInfo.StateWhenUnavailable = options.StateWhenUnavailable;
 			}

@@ -285,7 +285,7 @@ namespace TelveTro.Common.Shell
             {
                 // NotSet means no value was assigned, so the builder-wide default applies until
                 // one is.
-                return _stateWhenUnavailable == UIElementState.NotSet ? UIElementBuilder.DefaultStateWhenUnavailable : _stateWhenUnavailable;
+                return _stateWhenUnavailable == UIElementState.NotSpecified ? UIElementBuilder.DefaultStateWhenUnavailable : _stateWhenUnavailable;
             }
             set
             {
@@ -455,7 +455,7 @@ namespace TelveTro.Common.Shell
 
                 // NotSet here means no authorization token is active yet; only default menus are
                 // shown before login.
-                if (uiseEA.UIElementState == UIElementState.NotSet)
+                if (uiseEA.UIElementState == UIElementState.NotSpecified)
                     uiseEA.UIElementState = DefaultMenus.Contains(CommandName) ? UIElementState.Enabled : UIElementState.NotShown;
             }
 
@@ -471,7 +471,7 @@ namespace TelveTro.Common.Shell
             {
                 // The result is cached only once a token is active, so states read before login
                 // are not kept and are recomputed after login.
-                if (CommonServiceManager.IsCurrentAuthorizationTokenActive && _privilegeUiElementState == UIElementState.NotSet)
+                if (CommonServiceManager.IsCurrentAuthorizationTokenActive && _privilegeUiElementState == UIElementState.NotSpecified)
                 {
                     // Once cached, the value is not re-evaluated if the user's privileges change
                     // while the token stays active.

@@ -10,6 +10,7 @@ namespace TelveTro.Common.Office.Outlook
 	/// Wraps a failure from an Outlook COM call and keeps the type name, message and HRESULT of the
 	/// innermost exception in the chain.
 	/// </summary>
+	[Serializable]
 	public class OutlookComWrapperException : Exception
 	{
 		#region member variables

@@ -586,7 +586,7 @@ namespace TelveTro.Common.Office.Outlook
         {
             // The XML log sink is preferred and the text sink is the fallback. With neither
             // configured there are no files to send.
-            LogFileBase sink = Logger.XmlSink ?? Logger.TextSink;
+            LogFileBase sink = (LogFileBase)Logger.XmlSink ?? Logger.TextSink;
             if (sink == null)
             {
                 MessageBox.Show(OfficeStrings.OutlookManager_LoggingNotConfiguredError);
@@ -639,7 +639,7 @@ namespace TelveTro.Common.Office.Outlook
                 {
                     // A user cancel ends the method with false and no fallback. Other errors fall
                     // back to composing the mail through the Outlook object model.
-                    if (mapi.ErrorCode != MapiErrorCode.UserAbort)
+                    if (mapi.ErrorCode != MapiErrorCode.MAPI_USER_ABORT)
                     {
                         Logger.Info(mapi.ErrorMessage(Formatter.CurrentUICulture));
                         try

@@ -302,6 +302,8 @@ namespace TelveTro.Common.Office.Outlook
 
             return UpdateTask(taskRow);
         }
+        /// <summary>The Status column of the task table, also the Outlook property that filters use.</summary>
+        public const string StatusColumn = "Status";
         /// <summary>
         /// Returns the Task Data Set Schema.
         /// </summary>

@@ -65,7 +65,7 @@ namespace TelveTro.Common.Portlets {
             get {
                 // One privilege guards all four dashboard contexts; a context missing from the
                 // table would not be covered by it.
-                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.DashboardUseOfficeApplication);
+                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_Arne2);
                 return new System.Collections.Hashtable {
 					{"Home", privilege},
 					{"Firm", privilege},

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Web;
 using TelveTro.Common.Dashboard;
-using TelveTro.Common.Dashboard.Validator;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Portlets.Configuration;
 using TelveTro.Common.Portlets.DataSource;
@@ -38,7 +37,7 @@ namespace TelveTro.Common.Portlets
 		{
 			get
 			{
-				Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.CommonViewInfoPane);
+				Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_RSSNews);
 
 				// Every dashboard screen maps to the name of the one info-pane privilege, so the
 				// feed is gated the same way wherever it is placed.

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Setup;
 using TelveTro.Common.Dashboard;
-using TelveTro.Common.Dashboard.Validator;
 using TelveTro.Common.Portlets.Configuration;
 using TelveTro.Common.Portlets.DataSource;
 using TelveTro.Common.Portlets.Models;
@@ -31,13 +30,13 @@ namespace TelveTro.Common.Portlets
 		/// Needs custom portlets enabled in the config file and the internal-feed role for the
 		/// current user.
 		/// </summary>
-		public static bool IsAvailable => !AppConfigFile.CustomPortletsDisable && CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(CommonPrivilege.CommonViewInternalFeed);
+		public static bool IsAvailable => !AppConfigFile.CustomPortletsDisable && CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(CommonPrivilege.View_HomeDash_FirmNews);
 
 	    public static Hashtable ContextPrivileges
 		{
 			get
 			{
-			    var privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.CommonViewInternalFeed);
+			    var privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_FirmNews);
 
 				// Unlike the static-page portlets, the table values here are privilege names, not
 				// Privilege objects.

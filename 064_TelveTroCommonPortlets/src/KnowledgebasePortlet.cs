@@ -56,7 +56,7 @@ namespace TelveTro.Common.Portlets {
 		/// <value>The context privileges.</value>
 		public static new Hashtable ContextPrivileges {
 			get {
-				Privilege priv = PrivilegesBase.GetPrivilege(CommonPrivilege.MoreHelp);
+				Privilege priv = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_KnowBase);
 				return
 					new Hashtable {
 						{"Home", priv}, {"Firm", priv}, {"Staff", priv}, {"Client", priv}

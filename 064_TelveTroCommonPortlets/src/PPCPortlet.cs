@@ -3,8 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.Model.Brand;
-using TelveTro.Common.Controls.Util;
 using TelveTro.Common.Controls.Web;
 using TelveTro.Common.Dashboard;
 using TelveTro.Common.Security;
@@ -51,7 +49,7 @@ namespace TelveTro.Common.Portlets
 		{
 			get
 			{
-                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.CommonViewPPC);
+                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_PPC);
 
                 // Every screen is gated by the same Privilege object.
                 return new Hashtable

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Text;
 using System.Windows.Forms;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.Model.Brand;
-using TelveTro.Common.Controls.Util;
 using TelveTro.Common.Controls.Web;
 using TelveTro.Common.Dashboard;
 using TelveTro.Common.Security;
@@ -55,7 +53,7 @@ namespace TelveTro.Common.Portlets
 		{
 			get
 			{
-                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.CommonViewCyvaVio);
+                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_TTAHead);
 
                 // Every screen is gated by the same Privilege object.
                 return new Hashtable

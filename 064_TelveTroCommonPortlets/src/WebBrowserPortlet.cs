@@ -60,7 +60,7 @@ namespace TelveTro.Common.Portlets {
 		/// <value>The context privileges.</value>
 		public static new Hashtable ContextPrivileges {
 			get {
-				Privilege priv = PrivilegesBase.GetPrivilege(CommonPrivilege.Browser);
+				Privilege priv = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_WebBrowser);
 				return
 					new Hashtable { { "Home", priv }, { "Firm", priv }, { "Staff", priv }, { "Client", priv } };
 			}
@@ -118,7 +118,7 @@ namespace TelveTro.Common.Portlets {
 			switch(webBrowserPage.Type) {
 				case WebBrowserPageType.WebPage:
 					// Check for privilege
-					if(!CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(CommonPrivilege.AddCustomPortletWebPage)) {
+					if(!CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Add)) {
 						MessageBox.Show(ParentForm, PortletStrings.NoPermissionToViewWebPageText, BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 						return;
 					}
@@ -136,7 +136,7 @@ namespace TelveTro.Common.Portlets {
 					break;
 				case WebBrowserPageType.FeedChannel:
 					// Check for privilege
-					if(!CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(CommonPrivilege.AddCustomPortletFeedWeb)) {
+					if(!CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Add)) {
 						MessageBox.Show(ParentForm, PortletStrings.NoPermissionToViewExternalFeedText, BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 						return;
 					}

@@ -63,7 +63,7 @@ namespace TelveTro.Common.Portlets {
         /// <value>The context privileges.</value>
         public static System.Collections.Hashtable ContextPrivileges {
             get {
-                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.DashboardUseWebBrowser);
+                Privilege privilege = PrivilegesBase.GetPrivilege(CommonPrivilege.View_HomeDash_WebPage);
                 return new System.Collections.Hashtable {
 					{"Home", privilege},
 					{"Firm", privilege},

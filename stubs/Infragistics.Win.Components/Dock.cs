@@ -246,7 +246,7 @@ namespace Infragistics.Win.UltraWinDock
         public AnimationSpeed AnimationSpeed { get; set; }
         public DragWindowStyle DragWindowStyle { get; set; }
         public WindowStyle WindowStyle { get; set; }
-        public DefaultableBoolean UseDefaultContextMenus { get; set; }
+        public bool UseDefaultContextMenus { get; set; } = true;
         public int SplitterBarWidth { get; set; }
         public Appearance SplitterBarAppearance { get; set; } = new Appearance();
         public Appearance UnpinnedTabAreaAppearance { get; set; } = new Appearance();

@@ -254,7 +254,7 @@ namespace Infragistics.Win.UltraWinToolbars
     public class StateButtonTool : ButtonTool
     {
         private bool _checked;
-        private readonly string _optionSetKey;
+        private string _optionSetKey;
         public StateButtonTool(string key) : base(key) { }
         public StateButtonTool(string key, string optionSetKey) : base(key) { _optionSetKey = optionSetKey; }
         protected StateButtonTool(SerializationInfo info, StreamingContext context) : base(info, context) { }
@@ -262,7 +262,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public event EventHandler CheckedChanged;
         public StateButtonMenuDisplayStyle MenuDisplayStyle { get; set; }
         public OptionSet OptionSet => string.IsNullOrEmpty(OptionSetKey) ? null : Manager?.OptionSets[OptionSetKey];
-        public string OptionSetKey => ((StateButtonTool)RootOrSelf)._optionSetKey;
+        public string OptionSetKey { get => ((StateButtonTool)RootOrSelf)._optionSetKey; set => ((StateButtonTool)RootOrSelf)._optionSetKey = value; }
         private ToolBase RootOrSelf => Root is StateButtonTool ? Root : this;
 
         /// <summary>Checked state, kept on the root tool so all instances agree; an option set unchecks the others.</summary>
@@ -670,7 +670,7 @@ namespace Infragistics.Win.UltraWinToolbars
         public int DesignerFlags { get; set; }
         public bool ShowQuickCustomizeButton { get; set; }
         public bool ShowShortcutsInToolTips { get; set; }
-        public bool AlwaysShowMenusExpanded { get; set; }
+        public DefaultableBoolean AlwaysShowMenusExpanded { get; set; }
         public bool Enabled { get; set; } = true;
         public DefaultableBoolean ShowMenuShadows { get; set; }
         public DefaultableBoolean UseFlatMode { get; set; }

@@ -118,6 +118,8 @@ namespace Microsoft.Practices.CompositeUI.Commands
                 foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
                 {
                     if (!Scanned.Add(asm) || asm.IsDynamic) continue;
+                    // Adapters can only live in this assembly or in one that references it.
+                    if (asm != typeof(CommandAdapter).Assembly && !asm.GetReferencedAssemblies().Any(r => r.Name == typeof(CommandAdapter).Assembly.GetName().Name)) continue;
                     Type[] types;
                     try { types = asm.GetTypes(); } catch (ReflectionTypeLoadException ex) { types = ex.Types.Where(t => t != null).ToArray(); } catch { continue; }
                     foreach (var t in types)

@@ -90,7 +90,11 @@ namespace TelveTro.Common.Controls.Setup {
         /// <summary>
         /// Control has loaded a record
         /// </summary>
-        Loaded
+        Loaded,
+        /// <summary>
+        /// No action
+        /// </summary>
+        None = -1,
     };
 
     /// <summary>

@@ -9,8 +9,6 @@ using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.Setup;
-using TelveTro.Common.Data;
-using TelveTro.Common.Drawing.ImageList;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Portlets.DataSource;
 using TelveTro.Common.Portlets.Models;
@@ -332,7 +330,7 @@ namespace TelveTro.Common.Portlets.Configuration
 					// new item loads that type's settings.
 					_editSequencer.PerformAdd(string.Empty);
 				}
-				else if (_initialCustomPortlet.CustomPortletType == CustomPortletType.ApplyPreference)
+				else if (_initialCustomPortlet.CustomPortletType == (int)Enumerations.CustomPortletType.ApplyPreference)
 				{
 					// Applying a preference edits the existing portlet and then starts an add
 					// inside its configuration.
@@ -454,10 +452,10 @@ namespace TelveTro.Common.Portlets.Configuration
 			}
 			else
 			{
-				_editSequencer.AllowAdd = authToken.Privileges.HasRole(CommonPrivilege.Create); 
+				_editSequencer.AllowAdd = authToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Add); 
 			}
-			_editSequencer.AllowEdit = authToken.Privileges.HasRole(CommonPrivilege.Write);
-			_editSequencer.AllowDelete = authToken.Privileges.HasRole(CommonPrivilege.Delete);
+			_editSequencer.AllowEdit = authToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Edit);
+			_editSequencer.AllowDelete = authToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Delete);
 
 			// Returning here leaves PositionDelay at 0 when no types are available.
 			if (_typeComboTable.Rows.Count == 0) {
@@ -607,7 +605,7 @@ namespace TelveTro.Common.Portlets.Configuration
 			{
 				// Invariant locale with case-insensitive comparison; this setting is what drives
 				// the primary-key rule below.
-				DataTable customPortletTable = new DataTable("CustomPortletTable") { Locale = Formatter.InvariantCulture, CaseSensitive = false };
+				DataTable customPortletTable = new DataTable("CustomPortletTable") { Locale = CultureInfo.InvariantCulture, CaseSensitive = false };
 				DataColumn descriptionColumn = customPortletTable.Columns.Add(_descriptionColumnName, typeof(string));
 				descriptionColumn.AllowDBNull = false;
 				descriptionColumn.DefaultValue = String.Empty;

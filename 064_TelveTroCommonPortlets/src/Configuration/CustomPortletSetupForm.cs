@@ -128,7 +128,7 @@ public class CustomPortletSetupForm : JalsaLiaForm
     {
         // Closing is cancelled whenever PerformSave returns false, so the user is asked about
         // unsaved changes before the window can close.
-        e.Cancel = !((EditSequencer)_setupView.EditSequencer).PerformSave(askFirst: true);
+        e.Cancel = !((EditSequencer)_setupView.EditSequencer).PerformSave(true);
 
         base.OnClosing(e);
     }

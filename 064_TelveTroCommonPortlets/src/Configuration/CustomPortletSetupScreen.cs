@@ -5,14 +5,13 @@ using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.Controls.Setup;
-using TelveTro.Common.Data;
 
 using JetBrains.Annotations;
 
 namespace TelveTro.Common.Portlets.Configuration
 {
    #region CustomPortletSetupScreen
-   [TelveTro.Common.Controls.IUI.Screen("Custom Portlet Setup Screen", true, true, true, CloseOnScreenChange = true)]
+   [TelveTro.Common.Controls.IUI.Screen("Custom Portlet Setup Screen", typeof(object), "", true, true, true, CloseOnScreenChange = true)]
    [ZenlelixHelp(@"Navigation\csh_customportletsetupform.htm")]
    public class CustomPortletSetupScreen : ApplicationScreenBase
    {

@@ -142,9 +142,9 @@ namespace TelveTro.Common.Portlets.Configuration
                    {
                        Description = description,
                        IsPublic = isPublic,
-                       CustomPortletType = (Int32)CustomPortletType.Feed,
+                       CustomPortletType = (Int32)CustomPortletType.ExternalNewsFeed,
                        FeedChannel = { Url = _addressEntryUltraComboEditor.Text },
-                       Template = DataSourceManager.Instance.CustomPortletTemplates[(Int32)CustomPortletType.Feed],
+                       Template = DataSourceManager.Instance.CustomPortletTemplates[(Int32)CustomPortletType.ExternalNewsFeed],
                    };
         }
 
@@ -468,7 +468,7 @@ namespace TelveTro.Common.Portlets.Configuration
             _tableLayoutPanel = new TableLayoutPanel();
             _addressEntryUltraComboEditor = new UltraComboEditor();
             _autodiscoveryFeedsUltraDropDownButton = new FilteredUltraDropDownButton();
-            _toolTip = new ToolTip(components);
+            _toolTip = new System.Windows.Forms.ToolTip(components);
             _informationPanel = new TableLayoutPanel();
             _informationUltraLabel = new UltraLabel();
             _setupScreenSequencer = new Controls.Setup.SetupScreenSequencer(components);
@@ -619,7 +619,7 @@ namespace TelveTro.Common.Portlets.Configuration
         private TableLayoutPanel _tableLayoutPanel;
         private Button _addressEntryButton;
         private CaptionLabel _websiteLabel;
-        private ToolTip _toolTip;
+        private System.Windows.Forms.ToolTip _toolTip;
         private UltraComboEditor _addressEntryUltraComboEditor;
         private TableLayoutPanel _informationPanel;
         private UltraLabel _informationUltraLabel;

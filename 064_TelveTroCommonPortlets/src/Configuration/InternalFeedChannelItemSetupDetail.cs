@@ -53,7 +53,7 @@ namespace TelveTro.Common.Portlets.Configuration
 
 			// Subscribe to the Initialize Layout event
 			_titlesSelectionGridControl.UltraGrid.InitializeLayout +=
-				this.List_InitializeLayout;
+				List_InitializeLayout;
 			_titlesSelectionGridControl.CurrentChanged +=
 				this._titlesSelectionGridControl_CurrentChanged;
 			_titlesSelectionGridControl.CurrentChanging +=
@@ -194,7 +194,7 @@ namespace TelveTro.Common.Portlets.Configuration
 			_enclosureTitleUltraTextEditor.Text = String.Empty;
 			_enclosureAddressUltraTextEditor.Text = String.Empty;
 			_enclosureTypeUltraDropDownButton.Text = PortletStrings.EnclosureLinkText;
-			_enclosureTypeUltraDropDownButton.Appearance.Image = Resources.FeedEnclosure16x16;
+			_enclosureTypeUltraDropDownButton.Appearance.Image = Properties.Resources.FeedEnclosure16x16;
 		}
 		#endregion
 
@@ -634,19 +634,19 @@ namespace TelveTro.Common.Portlets.Configuration
 			{
 				case FeedEnclosureType.Audio:
 					this._enclosureTypeUltraDropDownButton.Text = PortletStrings.AudioLinkText;
-					this._enclosureTypeUltraDropDownButton.Appearance.Image = Resources.FeedEnclosureAudio16x16;
+					this._enclosureTypeUltraDropDownButton.Appearance.Image = Properties.Resources.FeedEnclosureAudio16x16;
 					break;
 				case FeedEnclosureType.Video:
 					this._enclosureTypeUltraDropDownButton.Text = PortletStrings.VideoLinkText;
-					this._enclosureTypeUltraDropDownButton.Appearance.Image = Resources.FeedEnclosureVideo16x16;
+					this._enclosureTypeUltraDropDownButton.Appearance.Image = Properties.Resources.FeedEnclosureVideo16x16;
 					break;
 				case FeedEnclosureType.Image:
 					this._enclosureTypeUltraDropDownButton.Text = PortletStrings.ImageLinkText;
-					this._enclosureTypeUltraDropDownButton.Appearance.Image = Resources.FeedEnclosurePicture16x16;
+					this._enclosureTypeUltraDropDownButton.Appearance.Image = Properties.Resources.FeedEnclosurePicture16x16;
 					break;
 				case FeedEnclosureType.Enclosure:
 					this._enclosureTypeUltraDropDownButton.Text = PortletStrings.EnclosureLinkText;
-					this._enclosureTypeUltraDropDownButton.Appearance.Image = Resources.FeedEnclosure16x16;
+					this._enclosureTypeUltraDropDownButton.Appearance.Image = Properties.Resources.FeedEnclosure16x16;
 					break;
 			}
 		}

@@ -13,7 +13,6 @@ using TelveTro.Common.Portlets.DataSource;
 using TelveTro.Common.Portlets.Models;
 using TelveTro.Common.Portlets.Presentation;
 using TelveTro.Common.Portlets.Properties;
-using TelveTro.Common.Presentation;
 
 namespace TelveTro.Common.Portlets.Configuration
 {
@@ -41,7 +40,7 @@ namespace TelveTro.Common.Portlets.Configuration
         private TabPage tabPage1;
         private TableLayoutPanel _newsFeedItemsInformationPanel;
         private UltraLabel _newsFeedItemsInformationUltraLabel;
-        private SetupView _setupView;
+        private TelveTro.Common.Controls.Setup.SetupView _setupView;
         private TabPage tabPage2;
         private TableLayoutPanel _newsFeedPreviewInformationPanel;
         private UltraLabel _newsFeedPreviewInformationUltraTextEditor;
@@ -433,7 +432,7 @@ namespace TelveTro.Common.Portlets.Configuration
             this.tabPage1 = new TabPage();
             this._newsFeedItemsInformationPanel = new TableLayoutPanel();
             this._newsFeedItemsInformationUltraLabel = new UltraLabel();
-            this._setupView = new SetupView();
+            this._setupView = new TelveTro.Common.Controls.Setup.SetupView();
             this.tabPage2 = new TabPage();
             this._newsFeedPreviewInformationPanel = new TableLayoutPanel();
             this._newsFeedPreviewInformationUltraTextEditor = new UltraLabel();

@@ -76,7 +76,7 @@ namespace TelveTro.Common.Portlets.Configuration
         {
             return new WebPagePortletModel
             {
-                CustomPortletType = CustomPortletType.WebPage,
+                CustomPortletType = (int)CustomPortletType.WebPage,
                 Description = description,
                 IsPublic = isPublic,
                 Url = _addressEntryUltraTextEditor.Text,

@@ -101,7 +101,7 @@ namespace TelveTro.Common.Portlets.DataSource
                 return true;
             }
 
-            Uri uri = WebUtility.CreateAbsoluteUrlAddress(address);
+            Uri uri = Utilities.WebUtility.CreateAbsoluteUrlAddress(address);
 
             if (uri == null)
             {
@@ -119,7 +119,7 @@ namespace TelveTro.Common.Portlets.DataSource
         {
             try
             {
-                Uri uri = WebUtility.CreateAbsoluteUrlAddress(address);
+                Uri uri = Utilities.WebUtility.CreateAbsoluteUrlAddress(address);
 
                 if (uri != null)
                 {
@@ -438,7 +438,7 @@ namespace TelveTro.Common.Portlets.DataSource
             address = HttpUtility.UrlDecode(address);
             feedChannelItemEnclosure.Url = address;
 
-            feedChannelItemEnclosure.Title = WebUtility.EnclosureTitle(title, address, feedEnclosureType);
+            feedChannelItemEnclosure.Title = Utilities.WebUtility.EnclosureTitle(title, address, feedEnclosureType);
 
             feedChannelItemEnclosure.Type = feedEnclosureType;
 

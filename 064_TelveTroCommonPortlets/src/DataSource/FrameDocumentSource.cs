@@ -60,7 +60,7 @@ namespace TelveTro.Common.Portlets.DataSource {
         /// </summary>
         public void CheckAddress(string address) {
             try {
-                Uri uri = WebUtility.CreateAbsoluteUrlAddress(address);
+                Uri uri = Utilities.WebUtility.CreateAbsoluteUrlAddress(address);
 
                 if (uri != null) {
                     if (uri.IsFile) {

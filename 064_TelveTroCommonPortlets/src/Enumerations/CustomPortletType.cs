@@ -9,5 +9,7 @@ namespace TelveTro.Common.Portlets.Enumerations
         WebPage = 1,
         ExternalNewsFeed = 2,
         InternalNewsFeed = 3,
+        /// <summary>Marks a model handed to the setup screen to apply a preference to the existing portlet (no template key).</summary>
+        ApplyPreference = -1,
     }
 }

@@ -20,70 +20,70 @@ namespace TelveTro.Common.Portlets.Models
 
       public int FeedChannelItemKey
       {
-         get { return GetValue_Int("feed_channel_item_KEY", 0, FieldLocation.Payload); }
-         set { SetValue_Int("feed_channel_item_KEY", value, FieldLocation.Payload); }
+         get { return GetValue_Int("feed_channel_item_KEY", 0, FieldLocation.DataSource); }
+         set { SetValue_Int("feed_channel_item_KEY", value, FieldLocation.DataSource); }
       }
 
       public int FeedChannelKey
       {
-         get { return GetValue_Int("feed_channel_KEY", 0, FieldLocation.Payload); }
-         set { SetValue_Int("feed_channel_KEY", value, FieldLocation.Payload); }
+         get { return GetValue_Int("feed_channel_KEY", 0, FieldLocation.DataSource); }
+         set { SetValue_Int("feed_channel_KEY", value, FieldLocation.DataSource); }
       }
 
       public Guid Guid
       {
-         get { return GetValue_Guid("guid", Guid.Empty, FieldLocation.Payload); }
-         set { SetValue_Guid("guid", value, FieldLocation.Payload); }
+         get { return GetValue_Guid("guid", Guid.Empty, FieldLocation.DataSource); }
+         set { SetValue_Guid("guid", value, FieldLocation.DataSource); }
       }
 
       public string Title
       {
-         get { return GetValue_String("title", Resources.FeedChannelItemModel_FeedChannelDefaultTitle, FieldLocation.Payload); }
+         get { return GetValue_String("title", Resources.FeedChannelItemModel_FeedChannelDefaultTitle, FieldLocation.DataSource); }
          set
          {
             // A null value is ignored, so the stored title keeps its last value or falls back to
             // the resource default.
             if (value != null)
             {
-               SetValue_String("title", value, FieldLocation.Payload);
+               SetValue_String("title", value, FieldLocation.DataSource);
             }
          }
       }
 
       public string Url
       {
-         get { return GetValue_String("url", String.Empty, FieldLocation.Payload); }
+         get { return GetValue_String("url", String.Empty, FieldLocation.DataSource); }
          set
          {
             if (value != null)
             {
-               SetValue_String("url", value, FieldLocation.Payload);
+               SetValue_String("url", value, FieldLocation.DataSource);
             }
          }
       }
 
       public string Content
       {
-         get { return GetValue_String("content", String.Empty, FieldLocation.Payload); }
+         get { return GetValue_String("content", String.Empty, FieldLocation.DataSource); }
          set
          {
             if (value != null)
             {
-               SetValue_String("content", value, FieldLocation.Payload);
+               SetValue_String("content", value, FieldLocation.DataSource);
             }
          }
       }
 
       public DateTime? OriginalPublicationDate
       {
-         get { return GetValue_NullableDateTime("original_publication_date", FieldLocation.Payload); }
-         set { SetValue_NullableDateTime("original_publication_date", value, FieldLocation.Payload); }
+         get { return GetValue_NullableDateTime("original_publication_date", FieldLocation.DataSource); }
+         set { SetValue_NullableDateTime("original_publication_date", value, FieldLocation.DataSource); }
       }
 
       public FeedChannelItemDateType DateType
       {
-         get { return GetValue_Enum<FeedChannelItemDateType>("date_type", Enumerations.FeedChannelItemDateType.None, FieldLocation.Payload); }
-         set { SetValue_Enum<FeedChannelItemDateType>("date_type", value, FieldLocation.Payload); }
+         get { return GetValue_Enum<FeedChannelItemDateType>("date_type", Enumerations.FeedChannelItemDateType.None, FieldLocation.DataSource); }
+         set { SetValue_Enum<FeedChannelItemDateType>("date_type", value, FieldLocation.DataSource); }
       }
 
       /// <summary>
@@ -97,20 +97,20 @@ namespace TelveTro.Common.Portlets.Models
 
       public bool IsUpdated
       {
-         get { return GetValue_Bool("is_updated", false, FieldLocation.Payload); }
-         set { SetValue_Bool("is_updated", value, FieldLocation.Payload); }
+         get { return GetValue_Bool("is_updated", false, FieldLocation.DataSource); }
+         set { SetValue_Bool("is_updated", value, FieldLocation.DataSource); }
       }
 
       public bool IsDeleted
       {
-         get { return GetValue_Bool("is_deleted", false, FieldLocation.Payload); }
-         set { SetValue_Bool("is_deleted", value, FieldLocation.Payload); }
+         get { return GetValue_Bool("is_deleted", false, FieldLocation.DataSource); }
+         set { SetValue_Bool("is_deleted", value, FieldLocation.DataSource); }
       }
 
       public bool IsRead
       {
-         get { return GetValue_Bool("is_read", false, FieldLocation.Payload); }
-         set { SetValue_Bool("is_read", value, FieldLocation.Payload); }
+         get { return GetValue_Bool("is_read", false, FieldLocation.DataSource); }
+         set { SetValue_Bool("is_read", value, FieldLocation.DataSource); }
       }
 
       public List<FeedChannelItemEnclosureModel> Enclosures

@@ -29,42 +29,42 @@ namespace TelveTro.Common.Portlets.Models
 
       public int FeedChannelKey
       {
-         get { return GetValue_Int("feed_channel_KEY", 0, FieldLocation.Payload); }
-         set { SetValue_Int("feed_channel_KEY", value, FieldLocation.Payload); }
+         get { return GetValue_Int("feed_channel_KEY", 0, FieldLocation.DataSource); }
+         set { SetValue_Int("feed_channel_KEY", value, FieldLocation.DataSource); }
       }
 
       public string Url
       {
-         get { return GetValue_String("url", String.Empty, FieldLocation.Payload); }
+         get { return GetValue_String("url", String.Empty, FieldLocation.DataSource); }
          set
          {
             if (value != null)
             {
-               SetValue_String("url", value, FieldLocation.Payload);
+               SetValue_String("url", value, FieldLocation.DataSource);
             }
          }
       }
 
       public string Link
       {
-         get { return GetValue_String("link", String.Empty, FieldLocation.Payload); }
+         get { return GetValue_String("link", String.Empty, FieldLocation.DataSource); }
          set
          {
             if (value != null)
             {
-               SetValue_String("link", value, FieldLocation.Payload);
+               SetValue_String("link", value, FieldLocation.DataSource);
             }
          }
       }
 
       public string Title
       {
-         get { return GetValue_String("title", String.Empty, FieldLocation.Payload); }
+         get { return GetValue_String("title", String.Empty, FieldLocation.DataSource); }
          set
          {
             if (value != null)
             {
-               SetValue_String("title", value, FieldLocation.Payload);
+               SetValue_String("title", value, FieldLocation.DataSource);
             }
          }
       }
@@ -73,21 +73,21 @@ namespace TelveTro.Common.Portlets.Models
       {
          // Unlike the item date, this one is not nullable, so a missing value gives whatever the
          // base getter returns.
-         get { return GetValue_DateTime("publication_date", FieldLocation.Payload); }
-         set { SetValue_DateTime("publication_date", value, FieldLocation.Payload); }
+         get { return GetValue_DateTime("publication_date", FieldLocation.DataSource); }
+         set { SetValue_DateTime("publication_date", value, FieldLocation.DataSource); }
       }
  
 
       public int MinutesToLive
       {
-         get { return GetValue_Int("minutes_to_live", _defaultMinutesToLive, FieldLocation.Payload); }
-         set { SetValue_Int("minutes_to_live", value, FieldLocation.Payload); }
+         get { return GetValue_Int("minutes_to_live", _defaultMinutesToLive, FieldLocation.DataSource); }
+         set { SetValue_Int("minutes_to_live", value, FieldLocation.DataSource); }
       }
        
       public int ItemsToKeep
       {
-         get { return GetValue_Int("items_to_keep", _defaultItemsToKeep, FieldLocation.Payload); }
-         set { SetValue_Int("items_to_keep", value, FieldLocation.Payload); }
+         get { return GetValue_Int("items_to_keep", _defaultItemsToKeep, FieldLocation.DataSource); }
+         set { SetValue_Int("items_to_keep", value, FieldLocation.DataSource); }
       }
 
       /// <summary>

@@ -14,13 +14,13 @@ namespace TelveTro.Common.Portlets.Models
 
       public string Url
       {
-         get { return GetValue_String("url", String.Empty, FieldLocation.Payload); }
+         get { return GetValue_String("url", String.Empty, FieldLocation.DataSource); }
          set
          {
             // Setting null is ignored, so Url keeps its last value or the empty default.
             if (value != null)
             {
-               SetValue_String("url", value, FieldLocation.Payload);
+               SetValue_String("url", value, FieldLocation.DataSource);
             }
          }
       }

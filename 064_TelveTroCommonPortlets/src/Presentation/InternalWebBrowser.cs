@@ -66,7 +66,7 @@ namespace TelveTro.Common.Portlets.Presentation
         private UltraToolbarsDockArea _WebBrowserPortlet_Toolbars_Dock_Area_Top;
         private UltraToolbarsDockArea _WebBrowserPortlet_Toolbars_Dock_Area_Bottom;
         private InternalWebBrowserControl _internalWebBrowserControl;
-        private ToolTip _toolTip;
+        private System.Windows.Forms.ToolTip _toolTip;
         private ContextMenuStrip _contextMenuStrip;
         private ToolStripMenuItem _webBrowserToolBarVisibleToolStripMenuItem;
         private ToolStripMenuItem _backToolStripMenuItem;
@@ -375,8 +375,8 @@ namespace TelveTro.Common.Portlets.Presentation
                 // The button is shown only if the caller asks for it and the user has both the
                 // custom portlet privilege and the login application privilege.
                 _addCustomPortletButtonTool.SharedProps.Visible = value &&
-                    authorizationToken.Privileges.HasRole(CommonPrivilege.CustomPortlet) && 
-                    authorizationToken.Privileges.HasRole(CommonPrivilege.LoginApplication);
+                    authorizationToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_View) && 
+                    authorizationToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Add);
             }
         }
 
@@ -631,8 +631,8 @@ namespace TelveTro.Common.Portlets.Presentation
                 {
                     if (_addCustomPortletButtonTool.SharedProps.Visible)
                     {
-                        if (!authToken.Privileges.HasRole(CommonPrivilege.CustomPortlet) ||
-                            !authToken.Privileges.HasRole(CommonPrivilege.LoginApplication))
+                        if (!authToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_View) ||
+                            !authToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Add))
                         {
                             _addCustomPortletButtonTool.SharedProps.Visible = false;
                         }
@@ -676,12 +676,12 @@ namespace TelveTro.Common.Portlets.Presentation
             // the state did not change.
             if (addressBarEntryState == AddressBarEntryState.Go)
             {
-                _addressBarEntryButtonTool.SharedProps.AppearancesSmall.Appearance.Image = PortletStrings.BrowserGo16x16;
+                _addressBarEntryButtonTool.SharedProps.AppearancesSmall.Appearance.Image = Properties.Resources.BrowserGo16x16;
                 _addressBarEntryState = AddressBarEntryState.Go;
             }
             else
             {
-                _addressBarEntryButtonTool.SharedProps.AppearancesSmall.Appearance.Image = PortletStrings.BrowserRefresh16x16;
+                _addressBarEntryButtonTool.SharedProps.AppearancesSmall.Appearance.Image = Properties.Resources.BrowserRefresh16x16;
                 _addressBarEntryState = AddressBarEntryState.Refresh;
             }
 
@@ -717,12 +717,12 @@ namespace TelveTro.Common.Portlets.Presentation
             // encryption level other than Insecure shows the lock; otherwise a favicon is used.
             if (_internalWebBrowserControl.Url.IsFile)
             {
-                _addressBarEntryUltraTextEditor.Appearance.Image = PortletStrings.BrowserFolder16x16;
+                _addressBarEntryUltraTextEditor.Appearance.Image = Properties.Resources.BrowserFolder16x16;
             }
             else if (_internalWebBrowserControl.EncryptionLevel != WebBrowserEncryptionLevel.Insecure
                 && _internalWebBrowserControl.EncryptionLevel != WebBrowserEncryptionLevel.Unknown)
             {
-                _addressBarEntryUltraTextEditor.Appearance.Image = PortletStrings.BrowserEncryptionLock16x16;
+                _addressBarEntryUltraTextEditor.Appearance.Image = Properties.Resources.BrowserEncryptionLock16x16;
             }
             else
             {
@@ -1105,13 +1105,13 @@ namespace TelveTro.Common.Portlets.Presentation
                 // Deleting history applies to channels that have a URL. Adding a news item applies
                 // only to channels without a URL. Both require the Delete privilege.
                 if (!string.IsNullOrEmpty(_internalWebBrowserControl.FeedChannel.Url) && 
-                    authToken.Privileges.HasRole(CommonPrivilege.Delete))
+                    authToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Delete))
                 {
                     _deleteNewsItemHistoryToolStripMenuItem.Visible = true;
                 }
 
                 if (_addNewsItemMenuItemVisible && string.IsNullOrEmpty(_internalWebBrowserControl.FeedChannel.Url) &&
-                    authToken.Privileges.HasRole(CommonPrivilege.Delete))
+                    authToken.Privileges.HasRole(CommonPrivilege.Setup_CustPort_Delete))
                 {
                     _addNewsItemToolStripMenuItem.Visible = true;
                 }
@@ -1253,7 +1253,7 @@ namespace TelveTro.Common.Portlets.Presentation
             this._WebBrowserPortlet_Toolbars_Dock_Area_Right = new UltraToolbarsDockArea();
             this._WebBrowserPortlet_Toolbars_Dock_Area_Top = new UltraToolbarsDockArea();
             this._WebBrowserPortlet_Toolbars_Dock_Area_Bottom = new UltraToolbarsDockArea();
-            this._toolTip = new ToolTip(this.components);
+            this._toolTip = new System.Windows.Forms.ToolTip(this.components);
             ((ISupportInitialize)this._ultraToolbarsManager).BeginInit();
             this.WebBrowserPortlet_Fill_Panel.SuspendLayout();
             this._contextMenuStrip.SuspendLayout();
@@ -1304,7 +1304,7 @@ namespace TelveTro.Common.Portlets.Presentation
             appearance3.Image = resources.GetObject("appearance3.Image");
             buttonTool9.SharedProps.AppearancesSmall.Appearance = appearance3;
             buttonTool9.SharedProps.Enabled = false;
-            appearance4.Image = PortletStrings.BrowserGo16x16;
+            appearance4.Image = Properties.Resources.BrowserGo16x16;
             buttonTool10.SharedProps.AppearancesSmall.Appearance = appearance4;
             appearance5.Image = resources.GetObject("appearance5.Image");
             buttonTool11.SharedProps.AppearancesSmall.Appearance = appearance5;
@@ -1313,7 +1313,7 @@ namespace TelveTro.Common.Portlets.Presentation
             appearance7.Image = resources.GetObject("appearance7.Image");
             buttonTool13.SharedProps.AppearancesSmall.Appearance = appearance7;
             controlContainerTool2.SharedProps.Spring = true;
-            appearance8.Image = PortletStrings.BrowserAddPortlet16x16;
+            appearance8.Image = Properties.Resources.BrowserAddPortlet16x16;
             buttonTool14.SharedProps.AppearancesSmall.Appearance = appearance8;
             buttonTool14.SharedProps.Visible = false;
             this._ultraToolbarsManager.Tools.AddRange(new ToolBase[] {

@@ -104,7 +104,7 @@ namespace TelveTro.Common.Portlets.Presentation
                     return WebBrowserPageType.FeedChannel;
                 }
 
-                return WebBrowserPageType.Web;
+                return WebBrowserPageType.WebPage;
             }
         }
 

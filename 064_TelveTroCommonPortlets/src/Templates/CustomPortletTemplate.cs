@@ -103,7 +103,7 @@ namespace TelveTro.Common.Portlets.Templates
             // which the internal feed does not check.
             return (!ZenlelixEnvironment.ZenlelixVirtualOffice && 
                      Controls.CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(
-                        Security.CommonPrivilege.ExternalFeedPortlet));
+                        Security.CommonPrivilege.View_HomeDash_RSSNews));
          }
       }
       #endregion
@@ -171,7 +171,7 @@ namespace TelveTro.Common.Portlets.Templates
         // Unlike the external and web page templates, this one depends on the custom portlets
         // setting rather than the virtual office flag.
         get { return AppConfigFile.CustomPortletsDisable == false &&
-            Controls.CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(Security.CommonPrivilege.InternalFeedPortlet);
+            Controls.CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(Security.CommonPrivilege.View_HomeDash_FirmNews);
         }
       }
       #endregion
@@ -239,7 +239,7 @@ namespace TelveTro.Common.Portlets.Templates
             // office environment.
             return (!ZenlelixEnvironment.ZenlelixVirtualOffice && 
                      Controls.CommonServiceManager.CurrentDataService.Authorization.Privileges.HasRole(
-                           Security.CommonPrivilege.WebPagePortlet));
+                           Security.CommonPrivilege.View_HomeDash_WebPage));
          }
       }
       #endregion

@@ -31,6 +31,8 @@ namespace Infragistics.Win
         public virtual bool Enabled { get => Parent?.Enabled ?? Control?.Enabled ?? true; set { } }
         public virtual bool IsElementDrawn => true;
         public virtual string ToolTipText { get; set; }
+        /// <summary>Supplies this element's tooltip when set (asked by the control on hover).</summary>
+        public IToolTipItem ToolTipItem { get; set; }
         public virtual Cursor Cursor => null;
         public virtual Control Control => ControlElement?.Control;
         public virtual ControlUIElementBase ControlElement { get { var e = this; while (e != null && !(e is ControlUIElementBase)) e = e.Parent; return (ControlUIElementBase)e; } }

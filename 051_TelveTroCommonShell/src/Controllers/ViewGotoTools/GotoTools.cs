@@ -13,7 +13,6 @@ using Infragistics.Practices.CompositeUI.WinForms.UIElements;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Shell.Adapters;
 using TelveTro.Common.Shell.WorkItems;
-using TelveTro.Common.Shell.Extensions;
 using TelveTro.Common.Controls.CommonShell;
 
 namespace TelveTro.Common.Shell.Controllers.ViewGotoTools

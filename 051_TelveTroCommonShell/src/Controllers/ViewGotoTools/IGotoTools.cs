@@ -3,18 +3,9 @@ namespace TelveTro.Common.Shell.Controllers.ViewGotoTools
 	using System;
 
 
-	using TelveTro.Common.Controllers;
-	using TelveTro.Common.Controllers.Menu;
 	using TelveTro.Common.Controls.CommonShell;
-	using TelveTro.Common.Controls.ToolBars;
 	using TelveTro.Common.DataService;
-	using TelveTro.Common.Shell.Services;
-	using TelveTro.Common.Shell.Services.Contracts;
-	using TelveTro.Common.Shell.Theming;
-	using TelveTro.Common.Shell.UI;
-	using TelveTro.Common.Shell.Utility;
 	using TelveTro.Common.Shell.WorkItems;
-	using TelveTro.Common.Utility;
 	using Infragistics.Win.UltraWinToolbars;
 	using Microsoft.Practices.CompositeUI.Utility;
 	using Microsoft.Practices.CompositeUI.WinForms;

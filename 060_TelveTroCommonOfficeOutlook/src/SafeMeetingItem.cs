@@ -1,0 +1,12 @@
+namespace TelveTro.Common.Office.Outlook {
+	/// <summary>Defines wrapper properties and methods of the security-free wrapper around an Outlook MeetingItem</summary>
+	[ComProgIdAttribute("TelveTro.CsSafeMeetingItem")]
+	internal interface SafeMeetingItem : System.IDisposable {
+		/// <summary>Gets or sets the Outlook item this wrapper reads.</summary>
+		object Item { get; set; }
+		/// <summary>Gets the plain text body.</summary>
+		string Body { get; }
+		/// <summary>Gets the display name of the sender.</summary>
+		string SenderName { get; }
+	}
+}
