@@ -1,3 +1,4 @@
+namespace TelveTro.Practice.LiveUpdateSite;
 /// <remarks/>
 [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "3.0.0.0")]
 [System.ServiceModel.ServiceContractAttribute(Namespace="http://pod.webservice.example/", ConfigurationName="PodWS")]

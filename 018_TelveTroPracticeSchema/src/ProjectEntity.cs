@@ -598,6 +598,10 @@ namespace TelveTro.PracticeSchema {
         public static readonly DataColumnDescriptor PercentCompleteIsOverridden = new DataColumnDescriptor("percent_complete_is_overridden", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
 
         public static readonly DataColumnDescriptor GofileroomWorkflowKey = new DataColumnDescriptor("gofileroom_workflow_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        /// <summary>Lookup columns that setup screens add beside the stored ones (joined, not persisted).</summary>
+        public static readonly DataColumnDescriptor PrincipalClientClientKey = new DataColumnDescriptor("principal_client__client_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor PrincipalClientClientId = new DataColumnDescriptor("principal_client__client_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor DepartmentDepartmentId = new DataColumnDescriptor("department__department_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.NotPersisted);
 
     }
 }

@@ -42,6 +42,9 @@ namespace TelveTro.PracticeSchema
 		/// </summary>
 		static public readonly DataColumnDescriptor ProjectProjectNumber = new DataColumnDescriptor("project__project_number", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
 		static public readonly DataColumnDescriptor ProjectDescription = new DataColumnDescriptor("project__description", SqlDbType.NVarChar, 250, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.NotPersisted);
+		/// <summary>Lookup columns that setup screens add beside the stored ones (joined, not persisted).</summary>
+		static public readonly DataColumnDescriptor PrincipalClientClientKey = new DataColumnDescriptor("principal_client__client_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotPersisted);
+		static public readonly DataColumnDescriptor PrincipalClientClientId = new DataColumnDescriptor("principal_client__client_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.NotPersisted);
 		static public readonly DataColumnDescriptor ProjectTemplateProjectTemplateId = new DataColumnDescriptor("project_template__project_template_id", SqlDbType.NVarChar, 11, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.NotPersisted);
 		static public readonly DataColumnDescriptor ClientClientId = new DataColumnDescriptor("client__client_id", SqlDbType.NVarChar, 11, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.NotPersisted);
 		static public readonly DataColumnDescriptor GalsaVelscription = new DataColumnDescriptor("client__description", SqlDbType.NVarChar, 250, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.NotPersisted);

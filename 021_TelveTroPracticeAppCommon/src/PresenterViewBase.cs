@@ -11,9 +11,7 @@ namespace TelveTro.Practice.AppCommon
     using TelveTro.Common.Controls;
     using TelveTro.Common.Controls.CommonShell;
     using TelveTro.Common.Controls.SmartControls.UserControl;
-    using TelveTro.Common.Controls.SmartControls.UserControl.Grid;
     using TelveTro.Common.DataService;
-    using TelveTro.Common.Providers;
     using TelveTro.PracticeSchema;
     using Microsoft.Practices.CompositeUI;
     using Microsoft.Practices.CompositeUI.SmartParts;

@@ -255,6 +255,16 @@ namespace TelveTro.Practice.AppCommon.ContextView
 
         #region private methods
 
+        /// <summary>
+        /// The data row under a point of the grid (client coordinates), or null over headers,
+        /// scrollbars or empty space.
+        /// </summary>
+        private UltraGridRow DetermineGridRowClicked(System.Drawing.Point location)
+        {
+            Infragistics.Win.UIElement element = _smartGrid.DisplayLayout.UIElement == null ? null : _smartGrid.DisplayLayout.UIElement.ElementFromPoint(location);
+            return element == null ? null : element.GetContext(typeof(UltraGridRow)) as UltraGridRow;
+        }
+
         private object GetKey(UltraGridRow row)
         {
             if (row == null)

@@ -240,7 +240,7 @@ namespace TelveTro.Practice.AppCommon.ContextView
 
         protected virtual void DoActualDBDelete()
         {
-            DalUtilityMethods.PerformDataSetAction(ServiceManager.CurrentDataService, _uberDataSet, DalUtilityMethods.DataSetActions.Delete, false);
+            DalUtilityMethods.PerformDataSetAction(ServiceManager.CurrentDataService, _uberDataSet, DalUtilityMethods.DataSetActions.DeleteAllRows, false);
             DataServiceForUpdates.Update2(_uberDataSet);
         }
 
@@ -341,7 +341,7 @@ namespace TelveTro.Practice.AppCommon.ContextView
                 case PromptForSaveResult.NotNeeded:
 
                     if (_invokeBeginOrEndEdit)
-						DalUtilityMethods.PerformDataSetAction(ServiceManager.CurrentDataService, _uberDataSet, DalUtilityMethods.DataSetActions.End, _forceUnchangedRowsToBeModified);
+						DalUtilityMethods.PerformDataSetAction(ServiceManager.CurrentDataService, _uberDataSet, DalUtilityMethods.DataSetActions.EndEdit, _forceUnchangedRowsToBeModified);
 		
 					ClearDirty();
 

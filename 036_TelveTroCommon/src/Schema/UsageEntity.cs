@@ -93,7 +93,7 @@ public class UsageEntity : EntityBase
 	/// <summary>
 	/// Column descriptor for the UsageTableName column.
 	/// </summary>
-    private static readonly TelveTro.Common.DataService.DataColumnDescriptor UsageTableNameColumnDescriptor =
+    public static readonly TelveTro.Common.DataService.DataColumnDescriptor UsageTableNameColumnDescriptor =
         new TelveTro.Common.DataService.DataColumnDescriptor("usage_table_name", SqlDbType.NVarChar, -1, 0, null, "", TelveTro.Common.DataService.DataColumnDescriptorOptions.NotPersisted);
     
 	/// <summary>

@@ -78,7 +78,7 @@ namespace TelveTro.Practice.Core.Facade
         _resultsRow = null;
         // ResultsTable and the row are both cleared so that stale figures from an earlier refresh
         // are not shown.
-        Log.Logger.Warning("Expected exactly one result table from AccountsReceivableRecapPortletDataEntity.");
+        Common.Log.Logger.Warning("Expected exactly one result table from AccountsReceivableRecapPortletDataEntity.");
       }
     }
 

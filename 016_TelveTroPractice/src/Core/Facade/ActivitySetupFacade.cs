@@ -298,7 +298,7 @@ namespace TelveTro.Practice.Core.Facade
     {
       const string sheetEntry = "Sheet_Entry";
       var activity = new Activity(this, DataService);
-      return activity.InUse(primaryKey, sheetEntry);
+      return activity.InUse(primaryKey, new[] { sheetEntry });
     }
 
     private void RemoveDeletedRows(int primaryKey, DataTable originalAccruableBenefitTable)

@@ -6,7 +6,7 @@ using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Core.Facade
 {
-  public class AppLockCronTask : CronTaskChime
+  public abstract class AppLockCronTask : CronTaskChime
   {
     private readonly string ResourceNameRoot;
 

@@ -36,12 +36,12 @@ namespace TelveTro.Practice.Core.Facade
 			// This relation exists only on the model set, which is used to build the adapter; the
 			// fill goes into a relation-free clone, and the relation is added to the clone
 			// afterwards.
-			modelDataSet.AddRelation("Ledger_Entry_Service_Charge", Fields.ServiceChargeLedgerEntryKey.Name, "Ledger_Entry", Fields.LedgerEntryKey.Name, false);
+			DataSetTools.AddRelation(modelDataSet, "Ledger_Entry_Service_Charge", Fields.ServiceChargeLedgerEntryKey.Name, "Ledger_Entry", Fields.LedgerEntryKey.Name, false);
 			// ReSharper disable StringLiteralTypo
 			dataService.CreateDataAdapter(modelDataSet, "Ledger_Entry_Service_Charge")
 				.FillFromQuery(workingDataSet, Entities.LedgerEntryComputeServiceCharges(serviceChargeDateExclusive).Restrict(finalRestriction));
 			// ReSharper restore StringLiteralTypo
-			workingDataSet.AddRelation("Ledger_Entry", "ledger_entry_KEY", "Ledger_Entry_Service_Charge", (string)LedgerEntryServiceChargeEntity.ServiceChargeLedgerEntryKey, false);
+			DataSetTools.AddRelation(workingDataSet, "Ledger_Entry", "ledger_entry_KEY", "Ledger_Entry_Service_Charge", (string)LedgerEntryServiceChargeEntity.ServiceChargeLedgerEntryKey, false);
 			CreateLedgerEntryAndAdjustingRecords(serviceChargeDateExclusive, workingDataSet);
 			return workingDataSet;
 		}
@@ -82,7 +82,7 @@ namespace TelveTro.Practice.Core.Facade
 				{
 					if (isNewLedgerEntry)
 					{
-						sampleServiceCharge = postedServiceCharge.MakeRowStateAdded();
+						sampleServiceCharge = DataSetToolsInPractice.MakeRowStateAdded(postedServiceCharge);
 					}
 				}
 				var useMaximumCharge = sampleServiceCharge.Field<bool?>(Fields.UseMaximumCharge.Name);
@@ -151,7 +151,7 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			var dataSet = LedgerEntryEntity.Instance.GetEmpty();
 			LedgerEntryServiceChargeEntity.Instance.FillSchema(dataSet);
-			dataSet.AddRelation("Ledger_Entry", "ledger_entry_KEY", "Ledger_Entry_Service_Charge", (string)LedgerEntryServiceChargeEntity.ServiceChargeLedgerEntryKey);
+			DataSetTools.AddRelation(dataSet, "Ledger_Entry", "ledger_entry_KEY", "Ledger_Entry_Service_Charge", (string)LedgerEntryServiceChargeEntity.ServiceChargeLedgerEntryKey);
 			var ledgerEntryRows = new List<DataRow>();
 			var ledgerEntryServiceChargeRows = new List<DataRow>();
 			foreach (var serviceChargeModel in serviceChargeSummaryModels)

@@ -26,7 +26,7 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			DataService = ServiceManager.CurrentDataService;
 			// Relations need the data service, so they are added only once it has been assigned.
-			DataService.AddRelations(this);
+			EntityTools.AddRelations(DataService, this);
 			base.OnInitialize();
 		}
 

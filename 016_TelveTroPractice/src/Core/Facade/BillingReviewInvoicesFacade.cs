@@ -12,7 +12,6 @@ using TelveTro.Common.Settings;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Services;
 using TelveTro.PracticeSchema.Resources;
-using TelveTro.PracticeSchema.Services;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
 using DataColumn=System.Data.DataColumn;
@@ -21,11 +20,10 @@ using DataRowState=System.Data.DataRowState;
 using DataRowVersion=System.Data.DataRowVersion;
 using DataSet=System.Data.DataSet;
 using DataTable=System.Data.DataTable;
-using FieldDescriptor=TelveTro.PracticeSchema.FieldDescriptor;
 using Glossary = TelveTro.Common.Glossary.GlossaryTerms;
 using LedgerEntryType = TelveTro.PracticeSchema.Enumerations.LedgerEntryType;
 using Privileges=TelveTro.PracticeSchema.Privileges;
-using TableName = TelveTro.PracticeSchema.TableName;
+using TableName = TelveTro.PracticeSchema.TableNames;
 using LedgerEntrySubtype = TelveTro.PracticeSchema.Enumerations.LedgerEntrySubtype;
 using SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType;
 using TelveTro.PracticeSchema;
@@ -52,7 +50,7 @@ namespace TelveTro.Practice.Core.Facade {
 
       var newSet = DataService.Get(
                                    TableName.Invoice, null,
-                                   new NameValuePair(InvoiceEntity.InvoiceKeyColumnDescriptor, invoiceKey));
+                                   new[] { new NameValuePair(InvoiceEntity.InvoiceKeyColumnDescriptor, invoiceKey) });
 
       Merge(newSet);
     }
@@ -69,8 +67,8 @@ namespace TelveTro.Practice.Core.Facade {
                                                       TableName.Invoice,
                                                       RelatedTableInfo.BuildArray(TableName.SheetEntry,
                                                                                   TableName.BillingDecision),
-                                                      new NameValuePair(InvoiceEntity.InvoiceKeyColumnDescriptor,
-                                                                        invoiceKey));
+                                                      new[] { new NameValuePair(InvoiceEntity.InvoiceKeyColumnDescriptor,
+                                                                        invoiceKey) });
 
       // Explicitly load the BillingDecisionTaxingAuthority table as well.
       BillingDecisionTaxingAuthorityEntity.Instance.FillSchema(relatedInvoiceInformation);
@@ -87,7 +85,7 @@ namespace TelveTro.Practice.Core.Facade {
       // Deleting a proforma with services after the credit note was deleted could reach a "new record".
       // So just fail in debug mode if there is no row - it's currently impossible - and
       // not bother checking in release as there's nothing to get out of it.
-      DebugHelper.Assert(deleteInvoice != null, "Cannot find invoice.");
+      System.Diagnostics.Debug.Assert(deleteInvoice != null, "Cannot find invoice.");
 
       // Only proforma credit notes take part in receipt and application removal. A missing row
       // skips this block instead of throwing.
@@ -106,7 +104,7 @@ namespace TelveTro.Practice.Core.Facade {
 
           deleteRow = Tables[TableName.SheetEntry].Rows.Find(sheetEntryKey);
           if (deleteRow != null && (int)deleteRow[SheetEntryEntity.SheetEntryTypeKeyColumnDescriptor] == (int)SheetEntryType.CustomOptionalCharge) {
-            var serviceSE = DataService.Get(TableName.BillingDecision, new NameValuePair(BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"]));
+            var serviceSE = DataService.Get(TableName.BillingDecision, new[] { new NameValuePair(BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"]) });
 
             // More than one billing decision for the same sheet entry means the optional charge is
             // billed on more than one invoice.
@@ -149,7 +147,7 @@ namespace TelveTro.Practice.Core.Facade {
             deleteRow.Delete();
           }
           else if ((int)deleteRow[SheetEntryEntity.SheetEntryTypeKeyColumnDescriptor] == (int)SheetEntryType.CustomOptionalCharge) {
-            var resultSet = DataService.Get(TableName.BillingDecision, new NameValuePair(BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"]));
+            var resultSet = DataService.Get(TableName.BillingDecision, new[] { new NameValuePair(BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"]) });
             if (resultSet.Tables[TableName.BillingDecision].Select(String.Format(ExpBD, "{0:@} = {1}", BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"])).Length == 1)
               deleteRow.Delete();
           }
@@ -273,7 +271,7 @@ namespace TelveTro.Practice.Core.Facade {
           if (invoiceRow[0].Field<Object>(InvoiceEntity.DigitaTaxPointDateOverrideColumnDescriptor) == null) {
             DateTime? invoiceDate = (DateTime?)invoiceRow[0][InvoiceEntity.InvoiceDateColumnDescriptor];
                      
-            return Invoice.ValidateInvoiceDateAgainstVatPeriod(TelveTro.PracticeSchema.ServiceManager.CurrentDataService, invoiceDate);            
+            return Invoice.ValidateInvoiceDateAgainstVatPeriod(TelveTro.PracticeSchema.ServiceManager.CurrentDataService, invoiceDate, null);            
           }
         }
       }
@@ -783,9 +781,9 @@ namespace TelveTro.Practice.Core.Facade {
       foreach (DataRow billingEntry in dataSetToUse.Tables[TableName.BillingDecision].Rows) {
         var nestedTaxingAuthorities = DataService.Get(
                                                       TableName.BillingDecisionTaxingAuthority, null,
-                                                      new NameValuePair(
+                                                      new[] { new NameValuePair(
                                                         BillingDecisionTaxingAuthorityEntity.BillingDecisionKey, 
-                                                        billingEntry[BillingDecisionEntity.BillingDecisionKeyColumnDescriptor]));
+                                                        billingEntry[BillingDecisionEntity.BillingDecisionKeyColumnDescriptor]) });
 
         if (nestedTaxingAuthorities.Tables[TableName.BillingDecisionTaxingAuthority].Rows.Count > 0) {
           dataSetToUse.Merge(nestedTaxingAuthorities.Tables[TableName.BillingDecisionTaxingAuthority]);
@@ -809,7 +807,7 @@ namespace TelveTro.Practice.Core.Facade {
       foreach (DataRow row in usageTable.Rows) {
         // It appears that when ForServerUse is true on the usageTable, the usage_table_name is always the
         // same as the input table.
-        if ((row[UsageEntity.UsageTableNameColumnDescriptor]).Equals(tableName)) {
+        if ((row[Common.Schema.UsageEntity.UsageTableNameColumnDescriptor]).Equals(tableName)) {
           return true;
         }
       }

@@ -3,12 +3,6 @@
 using System.Data.SqlClient;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Practice.Core.DataSharing;
-using TelveTro.Practice.Core.Services;
-using TelveTro.Practice.DataSharing;
-using TelveTro.Practice.Schema;
-using TelveTro.Practice.Schema.Enumerations;
-using IDataService = TelveTro.Common.DataService.IDataService;
 
 #endregion
 

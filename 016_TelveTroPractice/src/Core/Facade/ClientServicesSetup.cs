@@ -150,8 +150,8 @@ namespace TelveTro.Practice.Core.Facade
 
         public void LoadList(bool preserveChanges)
         {
-            DataSet templateDataSet = DataService.Get(ProjectTemplateEntity.TableName);
-            DataTable templateTable = templateDataSet.Tables[ProjectTemplateEntity.TableName];
+            DataSet templateDataSet = DataService.Get(ProjectTemplateEntity._TableName);
+            DataTable templateTable = templateDataSet.Tables[ProjectTemplateEntity._TableName];
             // Rows missing from the fresh result are removed from the list first, since Merge only
             // adds and updates.
             RemoveDeletedRows(_projectTemplateListTable, templateTable, ProjectTemplateEntity.ProjectTemplateKey, string.Empty);
@@ -170,23 +170,23 @@ namespace TelveTro.Practice.Core.Facade
 
                 Expression templateExpression = Entities.ProjectTemplate
                     .Restrict(kf)
-                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateEntity._TableName]));
 
                 Expression templateEntityExpression = Entities.ProjectTemplateEntity
                     .Restrict(kf)
-                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateEntityEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateEntityEntity._TableName]));
 
                 Expression templateExtensionExpression = Entities.ProjectTemplateExtension
                     .Restrict(kf)
-                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateExtensionEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateExtensionEntity._TableName]));
 
                 Expression templateAssignExpression = Entities.ProjectTemplateAssignment
                     .Restrict(kf)
-                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateAssignmentEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[ProjectTemplateAssignmentEntity._TableName]));
 
                 Expression taskTemplateExpression = Entities.TaskTemplate
                     .Restrict(kf)
-                    .DropAllBut(FieldReference.FromDataTable(Tables[TaskTemplateEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[TaskTemplateEntity._TableName]));
 
                 // Task template assignments are keyed by task template, not by project template,
                 // so they are restricted through a subquery on this template's task template keys.
@@ -195,7 +195,7 @@ namespace TelveTro.Practice.Core.Facade
                         Entities.TaskTemplate
                         .Restrict(kf)
                         .DropAllBut(Fields.TaskTemplateKey)))
-                    .DropAllBut(FieldReference.FromDataTable(Tables[TaskTemplateAssignmentEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[TaskTemplateAssignmentEntity._TableName]));
 
                 // Schedule series rows are picked by the series key stored on the template row
                 // itself.
@@ -211,7 +211,7 @@ namespace TelveTro.Practice.Core.Facade
                     .Restrict(Fields.TableInformationKey.In(
                         TableInfo.Project.TableInformationKey,
                         TableInfo.Task.TableInformationKey))
-                    .DropAllBut(FieldReference.FromDataTable(Tables[CustomFieldEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[CustomFieldEntity._TableName]));
 
                 // Custom values come from two owners. Rows for this project template are matched
                 // by RowKey, and rows for its task templates by RowKey in their keys.
@@ -224,20 +224,20 @@ namespace TelveTro.Practice.Core.Facade
                                     .DropAllBut(Fields.TaskTemplateKey)
                             ))
                     )
-                    .DropAllBut(FieldReference.FromDataTable(Tables[CustomValueEntity.TableName]));
+                    .DropAllBut(FieldReference.FromDataTable(Tables[CustomValueEntity._TableName]));
 
-                DataSet templateDataSet = DataService.QueryTables(
-                    new TableQuery(ProjectTemplateEntity.TableName, templateExpression),
-                    new TableQuery(ProjectTemplateEntityEntity.TableName, templateEntityExpression),
-                    new TableQuery(ProjectTemplateExtensionEntity.TableName, templateExtensionExpression),
-                    new TableQuery(ProjectTemplateAssignmentEntity.TableName, templateAssignExpression),
-                    new TableQuery(TaskTemplateEntity.TableName, taskTemplateExpression),
-                    new TableQuery(TaskTemplateAssignmentEntity.TableName, taskTemplateAssignExpression),
-                    new TableQuery(ScheduleItemSeriesEntity.TableName, templateScheduleItemSeriesExpression),
-                    new TableQuery(CustomFieldEntity.TableName, templateCustomFieldExpression),
-                    new TableQuery(CustomValueEntity.TableName, templateCustomValueExpression));
+                DataSet templateDataSet = DataService.QueryTables(new[] {
+                    new TableQuery(ProjectTemplateEntity._TableName, templateExpression),
+                    new TableQuery(ProjectTemplateEntityEntity._TableName, templateEntityExpression),
+                    new TableQuery(ProjectTemplateExtensionEntity._TableName, templateExtensionExpression),
+                    new TableQuery(ProjectTemplateAssignmentEntity._TableName, templateAssignExpression),
+                    new TableQuery(TaskTemplateEntity._TableName, taskTemplateExpression),
+                    new TableQuery(TaskTemplateAssignmentEntity._TableName, taskTemplateAssignExpression),
+                    new TableQuery(ScheduleItemSeriesEntity._TableName, templateScheduleItemSeriesExpression),
+                    new TableQuery(CustomFieldEntity._TableName, templateCustomFieldExpression),
+                    new TableQuery(CustomValueEntity._TableName, templateCustomValueExpression) });
 
-                DataTable ptTable = templateDataSet.Tables[ProjectTemplateEntity.TableName];
+                DataTable ptTable = templateDataSet.Tables[ProjectTemplateEntity._TableName];
                 // If the key matches no template, nothing is cleared or merged and the facade
                 // keeps its current rows.
                 if (ptTable.Rows.Count > 0)
@@ -245,29 +245,29 @@ namespace TelveTro.Practice.Core.Facade
                     // This filter limits RemoveDeletedRows to child rows of this template, so rows
                     // of other loaded templates stay.
                     string fs = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ProjectTemplateEntityEntity.ProjectTemplateKey, primaryKey); ;
-                    RemoveDeletedRows(Tables[ProjectTemplateEntityEntity.TableName], templateDataSet.Tables[ProjectTemplateEntityEntity.TableName], ProjectTemplateEntityEntity.ProjectTemplateKey, fs);
-                    RemoveDeletedRows(Tables[ProjectTemplateExtensionEntity.TableName], templateDataSet.Tables[ProjectTemplateExtensionEntity.TableName], ProjectTemplateExtensionEntity.ProjectTemplateKey, fs);
-                    RemoveDeletedRows(Tables[ProjectTemplateAssignmentEntity.TableName], templateDataSet.Tables[ProjectTemplateAssignmentEntity.TableName], ProjectTemplateAssignmentEntity.ProjectTemplateKey, fs);
-                    RemoveDeletedRows(Tables["Task_Template"], templateDataSet.Tables[TaskTemplateEntity.TableName], "project_template_KEY", fs);
+                    RemoveDeletedRows(Tables[ProjectTemplateEntityEntity._TableName], templateDataSet.Tables[ProjectTemplateEntityEntity._TableName], ProjectTemplateEntityEntity.ProjectTemplateKey, fs);
+                    RemoveDeletedRows(Tables[ProjectTemplateExtensionEntity._TableName], templateDataSet.Tables[ProjectTemplateExtensionEntity._TableName], ProjectTemplateExtensionEntity.ProjectTemplateKey, fs);
+                    RemoveDeletedRows(Tables[ProjectTemplateAssignmentEntity._TableName], templateDataSet.Tables[ProjectTemplateAssignmentEntity._TableName], ProjectTemplateAssignmentEntity.ProjectTemplateKey, fs);
+                    RemoveDeletedRows(Tables["Task_Template"], templateDataSet.Tables[TaskTemplateEntity._TableName], "project_template_KEY", fs);
                     // Task template assignments are cleared outright rather than pruned, since
                     // their filter would need the task template keys.
-                    DataSetTools.Clear(Tables[TaskTemplateAssignmentEntity.TableName]);
+                    DataSetTools.Clear(Tables[TaskTemplateAssignmentEntity._TableName]);
 
                     // Merge with preserveChanges false takes database values over local ones.
                     // Columns the query returns that this schema lacks are dropped, not added.
                     Merge(templateDataSet, false, MissingSchemaAction.Ignore);
                     // Links are loaded once for the template and once per task template. The loop
                     // therefore has to run after the merge, which fills Task_Template.
-                    TelveTro.PracticeSchema.TableModules.Models.LinksControlData.Get(DataService, this, ProjectTemplateEntity.TableName, primaryKey);
+                    TelveTro.PracticeSchema.TableModules.Models.LinksControlData.Get(DataService, this, ProjectTemplateEntity._TableName, primaryKey);
                     foreach (DataRow row in Tables["Task_Template"].Rows)
                     {
-                        TelveTro.PracticeSchema.TableModules.Models.LinksControlData.Get(DataService, this, TaskTemplateEntity.TableName, (int)row["task_template_KEY"]);
+                        TelveTro.PracticeSchema.TableModules.Models.LinksControlData.Get(DataService, this, TaskTemplateEntity._TableName, (int)row["task_template_KEY"]);
                     }
                     #region Custom Values
-                    DataTable ctTable = this.Tables[CustomValueEntity.TableName];
+                    DataTable ctTable = this.Tables[CustomValueEntity._TableName];
                     if (ctTable != null)
                     {
-                        DataTable templateCtTable = templateDataSet.Tables[CustomValueEntity.TableName];
+                        DataTable templateCtTable = templateDataSet.Tables[CustomValueEntity._TableName];
                         // A null filter makes RemoveDeletedRows check every custom value row, not
                         // only those of this template.
                         RemoveDeletedRows(ctTable, templateCtTable, CustomValueEntity.CustomValueKey, null);
@@ -275,13 +275,13 @@ namespace TelveTro.Practice.Core.Facade
                     }
                     #endregion
                     #region Custom Fields
-                    DataTable cfTable = this.Tables[CustomFieldEntity.TableName];
+                    DataTable cfTable = this.Tables[CustomFieldEntity._TableName];
                     if (cfTable != null)
                     {
                         // The custom field prune is filtered on the Client table information key,
                         // while the query loads Project and Task fields.
                         string cfFilter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", CustomFieldEntity.TableInformationKey, TableInfo.Client.TableInformationKey);
-                        DataTable templateCfTable = templateDataSet.Tables[CustomFieldEntity.TableName];
+                        DataTable templateCfTable = templateDataSet.Tables[CustomFieldEntity._TableName];
                         RemoveDeletedRows(cfTable, templateCfTable, CustomFieldEntity.CustomFieldKey, cfFilter);
                         cfTable.Merge(templateCfTable);
                     }
@@ -310,7 +310,7 @@ namespace TelveTro.Practice.Core.Facade
             string rowFilter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
                                              ProjectTemplateExtensionEntity.ProjectTemplateKey, projectTemplateKey);
 
-            DataTable projectExtensionTable = Tables[ProjectTemplateExtensionEntity.TableName];
+            DataTable projectExtensionTable = Tables[ProjectTemplateExtensionEntity._TableName];
             DataRow[] projectExtensionRows = projectExtensionTable.Select(rowFilter,
                       ProjectTemplateExtensionEntity.ExtensionNumber + " DESC");
 
@@ -332,7 +332,7 @@ namespace TelveTro.Practice.Core.Facade
             string rowFilter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
                                              "project_template_KEY", projectTemplateKey);
 
-            DataTable projectexpenseTable = Tables[TaskTemplateEntity.TableName];
+            DataTable projectexpenseTable = Tables[TaskTemplateEntity._TableName];
             DataRow[] projectexpenseRows = projectexpenseTable.Select(rowFilter,
                       "completion_order DESC");
 

@@ -17,7 +17,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 
 using Settings = TelveTro.PracticeSchema.Settings;
-using TableModules = TelveTro.PracticeSchema.TableModules;
 
 namespace TelveTro.Practice.Core.Facade
 {
@@ -48,7 +47,7 @@ namespace TelveTro.Practice.Core.Facade
             ScheduleItemReminderRecordedEventEntity.Instance.FillSchema(this, false);
 
             ProjectEntity.Instance.FillSchema(this, false);
-            var projectTable = Tables[ProjectEntity.EntityName];
+            var projectTable = Tables[ProjectEntity._TableName];
 
             // These lookup columns do not come from the entity schema. Their defaults of 0 and
             // empty text keep new rows from holding DBNull before the real values are filled in.
@@ -61,7 +60,7 @@ namespace TelveTro.Practice.Core.Facade
             ScheduleItemBudgetRemainingEntryEntity.Instance.FillSchema(this, false);
 
             TaskEntity.Instance.FillSchema(this, false);
-            var taskTable = Tables[TaskEntity.EntityName];
+            var taskTable = Tables[TaskEntity._TableName];
 
             taskTable.Columns.Add(TaskEntity.PrincipalClientClientKey.ColumnName, typeof(int)).DefaultValue = 0;
             taskTable.Columns.Add(TaskEntity.PrincipalClientClientId.ColumnName).DefaultValue = string.Empty;
@@ -72,7 +71,7 @@ namespace TelveTro.Practice.Core.Facade
 
             _projectSetupRules = new TableModules.ProjectSetupRules(this);
 
-            _clientTable = Tables[ClientEntity.EntityName];
+            _clientTable = Tables[ClientEntity._TableName];
 
             // Note: These may not exist, if the user doesn't have permission to see them.
             CustomValueEntity.Instance.FillSchema(this, false);
@@ -250,18 +249,18 @@ namespace TelveTro.Practice.Core.Facade
             IsDirtySuspended = true;
 
             var inputData = DataService.GetByKey(
-                ClientEntity.EntityName,
+                ClientEntity._TableName,
                 RelatedTableInfo.BuildArray(
-                    EngagementEntity.EntityName,
-                    ClientStaffGroupingEntity.EntityName),
-                ClientEntity.ClientKey.ColumnName,
+                    EngagementEntity._TableName,
+                    ClientStaffGroupingEntity._TableName),
+                ClientEntity.ClientKey,
                 primaryKey);
 
             // Rows deleted on the server would otherwise stay in the local table, because a merge
             // only adds and updates rows.
             RemoveDeletedRows(
-                Tables[ClientStaffGroupingEntity.EntityName],
-                inputData.Tables[ClientStaffGroupingEntity.EntityName],
+                Tables[ClientStaffGroupingEntity._TableName],
+                inputData.Tables[ClientStaffGroupingEntity._TableName],
                 ClientStaffGroupingEntity.ClientStaffGroupingKey,
                 null);
 
@@ -270,7 +269,7 @@ namespace TelveTro.Practice.Core.Facade
             if (inputData.Tables["Client"].Rows.Count > 0)
             {
                 var clientRow = inputData.Tables["Client"].Rows[0];
-                LoadClientContacts(clientRow.Field<int>(ClientEntity.ContactKey.ColumnName), preserveChanges);
+                LoadClientContacts(clientRow.Field<int>(ClientEntity.ContactKey), preserveChanges);
                 _lastLoadedPrimaryKey = primaryKey;
 
                 DataSet projectData = null;
@@ -308,17 +307,17 @@ namespace TelveTro.Practice.Core.Facade
 
                     // If no schedule items were found, projectData is dropped so that empty
                     // project tables are not merged over local rows.
-                    if (projectData.Tables[ScheduleItemEntity.EntityName].Rows.Count == 0)
+                    if (projectData.Tables[ScheduleItemEntity._TableName].Rows.Count == 0)
                     {
                         projectData = null;
                     }
                 }
 
-                TableModules.Models.LinksControlData.Get(DataService, this, ClientEntity.EntityName,
+                TableModules.Models.LinksControlData.Get(DataService, this, ClientEntity._TableName,
                                                          primaryKey);
 
                 // Retrieve rows from Custom_Field for the tables loaded in ClientSetupFacade.
-                var customFieldTable = Tables[CustomFieldEntity.EntityName];
+                var customFieldTable = Tables[CustomFieldEntity._TableName];
                 if (customFieldTable != null)
                 {
                     var customFieldForClientTableCriteria = Entities.CustomField
@@ -327,10 +326,10 @@ namespace TelveTro.Practice.Core.Facade
                             TableInfo.Engagement.TableInformationKey,
                             TableInfo.Project.TableInformationKey,
                             TableInfo.Task.TableInformationKey))
-                        .DropAllBut(FieldReference.FromDataTable(Tables[CustomFieldEntity.EntityName]));
+                        .DropAllBut(FieldReference.FromDataTable(Tables[CustomFieldEntity._TableName]));
 
                     var customFieldTableForClient = DataService.QueryTable(
-                        CustomFieldEntity.EntityName,
+                        CustomFieldEntity._TableName,
                         customFieldForClientTableCriteria);
 
                     // The filter limits server-side deletion to Client-level fields, so custom
@@ -348,7 +347,7 @@ namespace TelveTro.Practice.Core.Facade
                     customFieldTable.Merge(customFieldTableForClient);
                 }
 
-                var customValueTable = Tables[CustomValueEntity.EntityName];
+                var customValueTable = Tables[CustomValueEntity._TableName];
                 if (customValueTable != null)
                 {
                     var customValueExpressions = new List<Expression>();
@@ -359,22 +358,22 @@ namespace TelveTro.Practice.Core.Facade
                     // Each key set becomes one restriction on custom values, and the restrictions
                     // are unioned into a single query below. The loop always has at least the
                     // client expression, so the criteria are never null.
-                    var engagementKeys = inputData.Tables[EngagementEntity.EntityName].Columns[EngagementEntity.EngagementKey.ColumnName]
-                        .GetColumnValueSetAsDataTable<int>();
+                    var engagementKeys = DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(inputData.Tables[EngagementEntity._TableName].Columns[EngagementEntity.EngagementKey.ColumnName]
+                        );
                     customValueExpressions.Add(
                         Fields.TableInformationKey == TableInfo.Engagement.TableInformationKey
                         & Fields.RowKey.In(new Expression(engagementKeys)));
 
                     if (projectData != null)
                     {
-                        var projectKeys = projectData.Tables[ProjectEntity.EntityName].Columns[ProjectEntity.ScheduleItemKey.ColumnName]
-                            .GetColumnValueSetAsDataTable<int>();
+                        var projectKeys = DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(projectData.Tables[ProjectEntity._TableName].Columns[ProjectEntity.ScheduleItemKey.ColumnName]
+                            );
                         customValueExpressions.Add(
                             Fields.TableInformationKey == TableInfo.Project.TableInformationKey
                             & Fields.RowKey.In(new Expression(projectKeys)));
 
-                        var taskKeys = projectData.Tables[TaskEntity.EntityName].Columns[TaskEntity.ScheduleItemKey.ColumnName]
-                            .GetColumnValueSetAsDataTable<int>();
+                        var taskKeys = DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(projectData.Tables[TaskEntity._TableName].Columns[TaskEntity.ScheduleItemKey.ColumnName]
+                            );
                         customValueExpressions.Add(
                             Fields.TableInformationKey == TableInfo.Task.TableInformationKey
                             & Fields.RowKey.In(new Expression(taskKeys)));
@@ -385,9 +384,9 @@ namespace TelveTro.Practice.Core.Facade
                     {
                         var thisCustomValueExpression = Entities.CustomValue
                             .Restrict(customValueExpression)
-                            .DropAllBut(FieldReference.FromDataTable(Tables[CustomValueEntity.EntityName]));
+                            .DropAllBut(FieldReference.FromDataTable(Tables[CustomValueEntity._TableName]));
 
-                        if (customValueTableCriteria == null)
+                        if ((object)customValueTableCriteria == null)
                         {
                             customValueTableCriteria = thisCustomValueExpression;
                         }
@@ -398,13 +397,13 @@ namespace TelveTro.Practice.Core.Facade
                     }
 
                     var customValueTableForClient = DataService.QueryTable(
-                            CustomValueEntity.EntityName,
+                            CustomValueEntity._TableName,
                             customValueTableCriteria);
 
                     // Deleted rows are purged only for the four table types queried here, so
                     // custom values belonging to any other table stay in place.
                     RemoveDeletedRows(
-                        Tables[CustomValueEntity.EntityName],
+                        Tables[CustomValueEntity._TableName],
                         customValueTableForClient,
                         CustomValueEntity.CustomValueKey,
                         string.Format(
@@ -466,33 +465,33 @@ namespace TelveTro.Practice.Core.Facade
                 .Union(childCriteria);
             var additionalContactCriteria = Entities.AdditionalContact
                 .Restrict(Fields.ChildContactKey.In(key) | Fields.ParentContactKey.In(key))
-                .DropAllBut(FieldReference.FromDataTable(Tables[AdditionalContactEntity.EntityName]));
+                .DropAllBut(FieldReference.FromDataTable(Tables[AdditionalContactEntity._TableName]));
 
             var contactCriteria = Entities.Contact
                 .Restrict(Fields.ContactKey.In(key.Union(parentCriteria).Union(siblingByParentCriteria).Union(siblingByChildCriteria)))
-                .DropAllBut(FieldReference.FromDataTable(Tables[ContactEntity.EntityName]));
+                .DropAllBut(FieldReference.FromDataTable(Tables[ContactEntity._TableName]));
             var addressKeyCriteria = Fields.ContactKey.In(key);
             var contactAddressCriteria = Entities.ContactAddress
                 .Restrict(addressKeyCriteria)
-                .DropAllBut(FieldReference.FromDataTable(Tables[ContactAddressEntity.EntityName]));
+                .DropAllBut(FieldReference.FromDataTable(Tables[ContactAddressEntity._TableName]));
             var contactCategoryCriteria = Entities.ContactContactCategory
                 .Restrict(addressKeyCriteria)
-                .DropAllBut(FieldReference.FromDataTable(Tables[ContactContactCategoryEntity.EntityName]));
+                .DropAllBut(FieldReference.FromDataTable(Tables[ContactContactCategoryEntity._TableName]));
             var contactEmailCriteria = Entities.ContactEmail
                 .Restrict(addressKeyCriteria)
-                .DropAllBut(FieldReference.FromDataTable(Tables[ContactEmailEntity.EntityName]));
+                .DropAllBut(FieldReference.FromDataTable(Tables[ContactEmailEntity._TableName]));
             var contactPhoneCriteria = Entities.ContactPhone
                 .Restrict(addressKeyCriteria)
-                .DropAllBut(FieldReference.FromDataTable(Tables[ContactPhoneEntity.EntityName]));
+                .DropAllBut(FieldReference.FromDataTable(Tables[ContactPhoneEntity._TableName]));
 
             var inputData = DataService.QueryTables(new[]
                 {
-                    new TableQuery(ContactEntity.EntityName, contactCriteria),
-                    new TableQuery(AdditionalContactEntity.EntityName, additionalContactCriteria),
-                    new TableQuery(ContactAddressEntity.EntityName, contactAddressCriteria),
-                    new TableQuery(ContactContactCategoryEntity.EntityName, contactCategoryCriteria),
-                    new TableQuery(ContactEmailEntity.EntityName, contactEmailCriteria),
-                    new TableQuery(ContactPhoneEntity.EntityName, contactPhoneCriteria),
+                    new TableQuery(ContactEntity._TableName, contactCriteria),
+                    new TableQuery(AdditionalContactEntity._TableName, additionalContactCriteria),
+                    new TableQuery(ContactAddressEntity._TableName, contactAddressCriteria),
+                    new TableQuery(ContactContactCategoryEntity._TableName, contactCategoryCriteria),
+                    new TableQuery(ContactEmailEntity._TableName, contactEmailCriteria),
+                    new TableQuery(ContactPhoneEntity._TableName, contactPhoneCriteria),
                 });
 
             // The query results may lack schema details such as primary keys. The merge and
@@ -507,7 +506,7 @@ namespace TelveTro.Practice.Core.Facade
             var childContacts = new StringBuilder(DataSetExpressionFormatter.FormatItem(primaryContactKey));
             // Deleted rows are included so that relationships cleared locally are reconciled
             // against the server rows.
-            var rows = Tables[AdditionalContactEntity.EntityName].Select(
+            var rows = Tables[AdditionalContactEntity._TableName].Select(
                 string.Empty,
                 string.Empty,
                 DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent);
@@ -519,7 +518,7 @@ namespace TelveTro.Practice.Core.Facade
                 // The row is handled when it touches the primary contact directly, or when it
                 // links to a contact that an existing row makes a child of the primary.
                 if ((childKey == primaryContactKey || parentKey == primaryContactKey) ||
-                    Tables[AdditionalContactEntity.EntityName].Rows.Cast<DataRow>().Any(parentRow =>
+                    Tables[AdditionalContactEntity._TableName].Rows.Cast<DataRow>().Any(parentRow =>
                     parentRow.RowState != DataRowState.Added &&
                     parentRow.GetMostRecentValue<int>(AdditionalContactEntity.ParentContactKey) == primaryContactKey &&
                     (parentRow.GetMostRecentValue<int>(AdditionalContactEntity.ChildContactKey) == parentKey ||
@@ -527,7 +526,7 @@ namespace TelveTro.Practice.Core.Facade
                 {
                     RemoveDeletedRow(
                         row,
-                        inputData.Tables[AdditionalContactEntity.EntityName],
+                        inputData.Tables[AdditionalContactEntity._TableName],
                         AdditionalContactEntity.AdditionalContactKey.ColumnName.ToEnumerable());
                 }
 
@@ -540,8 +539,8 @@ namespace TelveTro.Practice.Core.Facade
             }
 
             RemoveDeletedRows(
-                Tables[ContactContactCategoryEntity.EntityName],
-                inputData.Tables[ContactContactCategoryEntity.EntityName],
+                Tables[ContactContactCategoryEntity._TableName],
+                inputData.Tables[ContactContactCategoryEntity._TableName],
                 ContactContactCategoryEntity.ContactContactCategoryKey,
                 StringFormatter.Format(
                     "{0} IN ({1})",
@@ -585,33 +584,33 @@ namespace TelveTro.Practice.Core.Facade
             // Constraints are off because parent and child tables are cleared one at a time.
             EnforceConstraints = false;
 
-            Tables[ClientEntity.EntityName].Clear();
-            Tables[ClientStaffGroupingEntity.EntityName].Clear();
+            Tables[ClientEntity._TableName].Clear();
+            Tables[ClientStaffGroupingEntity._TableName].Clear();
 
-            Tables[EngagementEntity.EntityName].Clear();
+            Tables[EngagementEntity._TableName].Clear();
 
-            Tables[ScheduleItemEntity.EntityName].Clear();
-            Tables[ScheduleItemAssignmentEntity.EntityName].Clear();
-            Tables[ScheduleEntryEntity.EntityName].Clear();
-            Tables[ScheduleItemSeriesEntity.EntityName].Clear();
-            Tables[ScheduleItemReminderRecordedEventEntity.EntityName].Clear();
-            Tables[ProjectEntity.EntityName].Clear();
-            Tables[ProjectExtensionEntity.EntityName].Clear();
-            Tables[TaskEntity.EntityName].Clear();
+            Tables[ScheduleItemEntity._TableName].Clear();
+            Tables[ScheduleItemAssignmentEntity._TableName].Clear();
+            Tables[ScheduleEntryEntity._TableName].Clear();
+            Tables[ScheduleItemSeriesEntity._TableName].Clear();
+            Tables[ScheduleItemReminderRecordedEventEntity._TableName].Clear();
+            Tables[ProjectEntity._TableName].Clear();
+            Tables[ProjectExtensionEntity._TableName].Clear();
+            Tables[TaskEntity._TableName].Clear();
 
-            Tables[CustomValueEntity.EntityName].Clear();
+            Tables[CustomValueEntity._TableName].Clear();
 
             TableModules.Models.LinksControlData.ClearData(this);
 
-            Tables[ScheduleItemBudgetRemainingEntryEntity.EntityName].Clear();
+            Tables[ScheduleItemBudgetRemainingEntryEntity._TableName].Clear();
 
-            Tables[GofileroomWorkflowEntity.EntityName].Clear();
+            Tables[GofileroomWorkflowEntity._TableName].Clear();
 
             _contactSetupFacade.ClearData();
 
             // When merging data in Contact portal sometimes we don't know when a parent or child
             // was added so this table won't have any rows to delete, so we will just clear.
-            var legacyContactPortalMappingTable = Tables[LegacyContactPortalMappingEntity.EntityName];
+            var legacyContactPortalMappingTable = Tables[LegacyContactPortalMappingEntity._TableName];
             // This table exists only in some schemas, hence the null check.
             legacyContactPortalMappingTable?.Clear();
 
@@ -620,20 +619,20 @@ namespace TelveTro.Practice.Core.Facade
 
         public void ClearProjectTables()
         {
-            DataSetTools.Clear(Tables[ScheduleItemEntity.EntityName]);
-            DataSetTools.Clear(Tables[ScheduleItemAssignmentEntity.EntityName]);
-            DataSetTools.Clear(Tables[ScheduleItemSeriesEntity.EntityName]);
-            DataSetTools.Clear(Tables[ScheduleEntryEntity.EntityName]);
-            DataSetTools.Clear(Tables[ScheduleItemReminderRecordedEventEntity.EntityName]);
-            DataSetTools.Clear(Tables[ScheduleItemBudgetRemainingEntryEntity.EntityName]);
-            DataSetTools.Clear(Tables[ProjectEntity.EntityName]);
-            DataSetTools.Clear(Tables[ProjectExtensionEntity.EntityName]);
-            DataSetTools.Clear(Tables[TaskEntity.EntityName]);
-            DataSetTools.Clear(Tables[LinkEntity.EntityName]);
-            DataSetTools.Clear(Tables[LinkGroupEntity.EntityName]);
-            DataSetTools.Clear(Tables[InteractionLinkEntity.EntityName]);
-            DataSetTools.Clear(Tables[InteractionEntity.EntityName]);
-            DataSetTools.Clear(Tables[GofileroomWorkflowEntity.EntityName]);
+            DataSetTools.Clear(Tables[ScheduleItemEntity._TableName]);
+            DataSetTools.Clear(Tables[ScheduleItemAssignmentEntity._TableName]);
+            DataSetTools.Clear(Tables[ScheduleItemSeriesEntity._TableName]);
+            DataSetTools.Clear(Tables[ScheduleEntryEntity._TableName]);
+            DataSetTools.Clear(Tables[ScheduleItemReminderRecordedEventEntity._TableName]);
+            DataSetTools.Clear(Tables[ScheduleItemBudgetRemainingEntryEntity._TableName]);
+            DataSetTools.Clear(Tables[ProjectEntity._TableName]);
+            DataSetTools.Clear(Tables[ProjectExtensionEntity._TableName]);
+            DataSetTools.Clear(Tables[TaskEntity._TableName]);
+            DataSetTools.Clear(Tables[LinkEntity._TableName]);
+            DataSetTools.Clear(Tables[LinkGroupEntity._TableName]);
+            DataSetTools.Clear(Tables[InteractionLinkEntity._TableName]);
+            DataSetTools.Clear(Tables[InteractionEntity._TableName]);
+            DataSetTools.Clear(Tables[GofileroomWorkflowEntity._TableName]);
         }
         #endregion
 
@@ -652,7 +651,7 @@ namespace TelveTro.Practice.Core.Facade
             }
 
             var clientId = (string)view[0]["client_id"];
-            _contactSetupFacade.Delete((int)view[0][ClientEntity.ContactKey.ColumnName]);
+            _contactSetupFacade.Delete((int)view[0][ClientEntity.ContactKey]);
             if (view.Count > 0)
             {
                 view[0].Delete();
@@ -758,15 +757,15 @@ namespace TelveTro.Practice.Core.Facade
             // task columns is not a user edit.
             if (rowState == DataRowState.Detached)
             {
-                if ((tableName == EngagementEntity.EntityName
+                if ((tableName == EngagementEntity._TableName
                     && columnName == EngagementEntity.ClientKey.ColumnName)
-                    || (tableName == ClientEntity.EntityName
-                        && columnName == ClientEntity.DateOpened.ColumnName)
-                        || (tableName == ClientEntity.EntityName
-                            && columnName == ClientEntity.ContactKey.ColumnName)
-                        || (tableName == ProjectEntity.EntityName)
-                        || (tableName == TaskEntity.EntityName)
-                        || (tableName == ScheduleItemEntity.EntityName))
+                    || (tableName == ClientEntity._TableName
+                        && columnName == ClientEntity.DateOpened)
+                        || (tableName == ClientEntity._TableName
+                            && columnName == ClientEntity.ContactKey)
+                        || (tableName == ProjectEntity._TableName)
+                        || (tableName == TaskEntity._TableName)
+                        || (tableName == ScheduleItemEntity._TableName))
                 {
                     return;
                 }
@@ -775,7 +774,7 @@ namespace TelveTro.Practice.Core.Facade
             {
                 // Project and task rows are touched while loading. Changes to them while Unchanged
                 // are not counted.
-                if (tableName == ProjectEntity.EntityName || tableName == TaskEntity.EntityName)
+                if (tableName == ProjectEntity._TableName || tableName == TaskEntity._TableName)
                 {
                     return;
                 }
@@ -794,9 +793,9 @@ namespace TelveTro.Practice.Core.Facade
                     // it isn't possible to access related rows.
                     break;
                 default:
-                    if (columnName == ClientEntity.Description.ColumnName)
+                    if (columnName == ClientEntity.Description)
                     {
-                        var galsaVelscription = e.Row[ClientEntity.Description.ColumnName];
+                        var galsaVelscription = e.Row[ClientEntity.Description];
                         foreach (
                             var engagementRow in e.Row.GetChildRows("FK_Engagement__Client"))
                         {
@@ -827,16 +826,16 @@ namespace TelveTro.Practice.Core.Facade
 
             _contactSetupFacade.Initialize();
             // Every engagement row is merged in, not only those of one client.
-            Merge(DataService.Get(EngagementEntity.EntityName));
+            Merge(DataService.Get(EngagementEntity._TableName));
 
             #region Events
             RegisterChangedDirty(_clientTable, ColumnChangedDirty);
             RegisterChangedDirty(
-                Tables[EngagementEntity.EntityName],
+                Tables[EngagementEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
-            var projectTable = Tables[ProjectEntity.EntityName];
+            var projectTable = Tables[ProjectEntity._TableName];
             RegisterChangedDirty(
                 projectTable,
                 ColumnChangedDirty,
@@ -844,11 +843,11 @@ namespace TelveTro.Practice.Core.Facade
             projectTable.RowDeleted += ProjectTable_RowDeleted;
 
             RegisterChangedDirty(
-                Tables[ProjectExtensionEntity.EntityName],
+                Tables[ProjectExtensionEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
-            var taskTable = Tables[TaskEntity.EntityName];
+            var taskTable = Tables[TaskEntity._TableName];
             RegisterChangedDirty(
                 taskTable,
                 ColumnChangedDirty,
@@ -858,57 +857,57 @@ namespace TelveTro.Practice.Core.Facade
             taskTable.RowChanged += TaskTable_RowChanged;
 
 			RegisterChangedDirty(
-                Tables[ClientStaffGroupingEntity.EntityName],
+                Tables[ClientStaffGroupingEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[ScheduleItemEntity.EntityName],
+                Tables[ScheduleItemEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[ScheduleItemAssignmentEntity.EntityName],
+                Tables[ScheduleItemAssignmentEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[ScheduleItemSeriesEntity.EntityName],
+                Tables[ScheduleItemSeriesEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[ScheduleEntryEntity.EntityName],
+                Tables[ScheduleEntryEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[LinkEntity.EntityName],
+                Tables[LinkEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[LinkGroupEntity.EntityName],
+                Tables[LinkGroupEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[InteractionLinkEntity.EntityName],
+                Tables[InteractionLinkEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[CustomValueEntity.EntityName],
+                Tables[CustomValueEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[ScheduleItemBudgetRemainingEntryEntity.EntityName],
+                Tables[ScheduleItemBudgetRemainingEntryEntity._TableName],
                 ColumnChangedDirty,
                 RowChangedDirty);
 
             RegisterChangedDirty(
-                Tables[GofileroomWorkflowEntity.EntityName],
+                Tables[GofileroomWorkflowEntity._TableName],
                 this.ColumnChangedDirty,
                 this.RowChangedDirty);
 
@@ -955,14 +954,14 @@ namespace TelveTro.Practice.Core.Facade
             // Orphaned schedule items are purged and parent projects updated before the save, so
             // that they are written together with it.
             _projectSetupRules.UpdateParentProject(DataService);
-            TaskSetupFacade.DeleteOrphanedAddedScheduleItems(Tables[ScheduleItemEntity.EntityName]);
+            TaskSetupFacade.DeleteOrphanedAddedScheduleItems(Tables[ScheduleItemEntity._TableName]);
             TaskSetupFacade.DeleteOrphanedAddedCustomValuesAndLinks(this);
 
             // Old client ids must be captured now, because a successful save accepts changes and
             // wipes the Original values.
             var datasharingClientIds = GetDatasharingClientIds(this);
 
-            var clientTable = Tables[ClientEntity.EntityName];
+            var clientTable = Tables[ClientEntity._TableName];
             // Get information about newly added clients in client portal mode
             // so we can perform any client creation storage actions.
             var datasharingClients =
@@ -972,10 +971,10 @@ namespace TelveTro.Practice.Core.Facade
                     DataViewRowState.Added)
                     .Select(clientRow => new
                         {
-                            ClientId = clientRow.Field<string>(ClientEntity.ClientId.ColumnName),
-                            Description = clientRow.Field<string>(ClientEntity.Description.ColumnName),
-                            Tin = clientRow.Field<string>(ClientEntity.FederalTin.ColumnName),
-                            EmailAddress = GetClientPrimaryEmailAddress(clientRow.Field<int>(ClientEntity.ContactKey.ColumnName)),
+                            ClientId = clientRow.Field<string>(ClientEntity.ClientId),
+                            Description = clientRow.Field<string>(ClientEntity.Description),
+                            Tin = clientRow.Field<string>(ClientEntity.FederalTin),
+                            EmailAddress = GetClientPrimaryEmailAddress(clientRow.Field<int>(ClientEntity.ContactKey)),
                         })
                     .ToArray();
 
@@ -1002,7 +1001,7 @@ namespace TelveTro.Practice.Core.Facade
             {
                 // On failure, errors from child rows are raised onto each project row so that they
                 // show on the project.
-                foreach (DataRow projectRow in Tables[ProjectEntity.EntityName].Rows)
+                foreach (DataRow projectRow in Tables[ProjectEntity._TableName].Rows)
                 {
                     SetErrorFromChildRows(projectRow);
                 }
@@ -1014,15 +1013,15 @@ namespace TelveTro.Practice.Core.Facade
         private string GetClientPrimaryEmailAddress(int clientPrimaryContactKey)
         {
             // This throws if the client's contact row is not loaded.
-            var contactRow = Tables[ContactEntity.EntityName].Rows.Find(clientPrimaryContactKey);
+            var contactRow = Tables[ContactEntity._TableName].Rows.Find(clientPrimaryContactKey);
             var emailFilter = string.Format(
                 new DataSetExpressionFormatter(),
                 "{0:@} = {1} AND {2:@} = {3}",
-                ContactEntity.ContactKey.ColumnName,
+                ContactEntity.ContactKey,
                 contactRow[ContactEntity.ContactKey],
                 ContactEmailEntity.ContactEmailTypeKey,
                 contactRow[ContactEntity.PrimaryContactEmailTypeKey]);
-            var emailRow = Tables[ContactEmailEntity.EntityName].Select(emailFilter).FirstOrDefault();
+            var emailRow = Tables[ContactEmailEntity._TableName].Select(emailFilter).FirstOrDefault();
             if (emailRow == null)
             {
                 return null;
@@ -1088,7 +1087,7 @@ namespace TelveTro.Practice.Core.Facade
                 : DataRowVersion.Current;
             switch (parentRow.Table.TableName)
             {
-                case ProjectEntity.EntityName:
+                case ProjectEntity._TableName:
                     // The schedule item is a parent in the relation, but it is treated as a child
                     // here so that its errors surface on the project. A missing parent yields
                     // null, which GetChildRows would then be called on.
@@ -1096,22 +1095,22 @@ namespace TelveTro.Practice.Core.Facade
                            .Concat(parentRow.Table.ChildRelations.Cast<DataRelation>().SelectMany(getChildRows))
                            .Concat(TableModules.Models.LinksControlData.GetExistingLinkGroupRows(
                                parentRow.Table.DataSet,
-                               ScheduleItemEntity.EntityName,
+                               ScheduleItemEntity._TableName,
                                parentRow.GetMostRecentValue<int>(ProjectEntity.ScheduleItemKey)));
-                case TaskEntity.EntityName:
+                case TaskEntity._TableName:
                     return new[] { parentRow.GetParentRow("FK_Task__Schedule_Item", version) }
                         .Concat(parentRow.Table.ChildRelations.Cast<DataRelation>().SelectMany(getChildRows))
                         .Concat(TableModules.Models.LinksControlData.GetExistingLinkGroupRows(
                                parentRow.Table.DataSet,
-                               ScheduleItemEntity.EntityName,
+                               ScheduleItemEntity._TableName,
                                parentRow.GetMostRecentValue<int>(TaskEntity.ScheduleItemKey)));
-                case ScheduleItemEntity.EntityName:
+                case ScheduleItemEntity._TableName:
                     // We don't wan't to generate false errors from Labor/Travel/Expense schedule
                     // items that roll up into a task / project with missing required fields in
                     // those entity tables.
                     return parentRow.Table.ChildRelations.Cast<DataRelation>()
-                                    .Where(r => r.ChildTable.TableName != ProjectEntity.EntityName
-                                        && r.ChildTable.TableName != TaskEntity.EntityName)
+                                    .Where(r => r.ChildTable.TableName != ProjectEntity._TableName
+                                        && r.ChildTable.TableName != TaskEntity._TableName)
                                     .SelectMany(getChildRows);
                 default:
                     return parentRow.Table.ChildRelations.Cast<DataRelation>().SelectMany(getChildRows);
@@ -1141,10 +1140,10 @@ namespace TelveTro.Practice.Core.Facade
                 var filter = string.Format(
                     new DataSetExpressionFormatter(),
                     "{0:@} = {1}",
-                    ClientEntity.ClientId.ColumnName,
+                    ClientEntity.ClientId,
                     clientId);
 
-                var clientRows = dataSet.Tables[ClientEntity.EntityName].Select(filter);
+                var clientRows = dataSet.Tables[ClientEntity._TableName].Select(filter);
                 if (clientRows.Length == 0)
                 {
                     // We should only trigger sends if our client id changed, for now we should never get here.
@@ -1152,19 +1151,19 @@ namespace TelveTro.Practice.Core.Facade
                 }
 
                 var clientRow = clientRows[0];
-                var tin = clientRow[ClientEntity.FederalTin.ColumnName] as string;
+                var tin = clientRow[ClientEntity.FederalTin] as string;
                 // The export runs only when exactly one client row has this id and the client has
                 // a TIN.
                 if (clientRows.Length == 1
                     && !string.IsNullOrEmpty(tin)
                     && TelveTro.Common.Datasharing.DatasharingService.WriteEnabled)
                 {
-                    var clientData = CreateClientSection(dataSet, (int)clientRow[ClientEntity.ClientKey.ColumnName]);
-                    var newClientId = clientRow[ClientEntity.ClientId.ColumnName] as string;
-                    var galsaVelscription = clientRow[ClientEntity.Description.ColumnName] as string;
+                    var clientData = CreateClientSection(dataSet, (int)clientRow[ClientEntity.ClientKey]);
+                    var newClientId = clientRow[ClientEntity.ClientId] as string;
+                    var galsaVelscription = clientRow[ClientEntity.Description] as string;
                     if (clientData != null && !string.IsNullOrEmpty(newClientId) && !string.IsNullOrEmpty(galsaVelscription))
                     {
-                        var spouseData = CreateSpouseSection(dataSet, (int)clientRow[ClientEntity.ClientKey.ColumnName]);
+                        var spouseData = CreateSpouseSection(dataSet, (int)clientRow[ClientEntity.ClientKey]);
                         TelveTro.Common.Datasharing.DatasharingService.Export(
                             newClientId,
                             galsaVelscription,
@@ -1194,8 +1193,8 @@ namespace TelveTro.Practice.Core.Facade
         public static ArrayList GetDatasharingClientIds(DataSet dataSet)
         {
             var datasharingClientIds = new ArrayList();
-            if (dataSet.Tables.Contains(ContactEntity.EntityName)
-                && dataSet.Tables.Contains(ClientEntity.EntityName))
+            if (dataSet.Tables.Contains(ContactEntity._TableName)
+                && dataSet.Tables.Contains(ClientEntity._TableName))
             {
                 using (var changes = dataSet.GetChanges())
                 {
@@ -1204,15 +1203,15 @@ namespace TelveTro.Practice.Core.Facade
                         // Every changed contact is checked, and when it has a client, that
                         // client's id is recorded. This assumes each changed contact is still in
                         // the full set.
-                        var contactRows = changes.Tables[ContactEntity.EntityName].Select();
+                        var contactRows = changes.Tables[ContactEntity._TableName].Select();
                         for (var i = 0; i < contactRows.Length; i++)
                         {
-                            var contactKey = contactRows[i][ContactEntity.ContactKey.ColumnName];
-                            var contactRow = dataSet.Tables[ContactEntity.EntityName].Rows.Find(contactKey);
+                            var contactKey = contactRows[i][ContactEntity.ContactKey];
+                            var contactRow = dataSet.Tables[ContactEntity._TableName].Rows.Find(contactKey);
                             var clientRows = contactRow.GetChildRows("FK_Client__Contact");
                             if (clientRows.Length > 0)
                             {
-                                datasharingClientIds.Add(clientRows[0][ClientEntity.ClientId.ColumnName]);
+                                datasharingClientIds.Add(clientRows[0][ClientEntity.ClientId]);
                             }
                         }
                     }
@@ -1272,11 +1271,11 @@ namespace TelveTro.Practice.Core.Facade
         [CLSCompliant(false)]
         public static SectionData CreateClientSection([NotNull] DataSet dataSet, int clientKey)
         {
-            var clientRows = dataSet.Tables[ClientEntity.EntityName].Select(
+            var clientRows = dataSet.Tables[ClientEntity._TableName].Select(
                 string.Format(
                     new DataSetExpressionFormatter(),
                     "{0:@} = {1}",
-                    ClientEntity.ClientKey.ColumnName,
+                    ClientEntity.ClientKey,
                     clientKey));
             if (clientRows.Length == 0)
             {
@@ -1285,14 +1284,14 @@ namespace TelveTro.Practice.Core.Facade
             }
 
             var clientRow = clientRows[0];
-            var contactRow = dataSet.Tables[ContactEntity.EntityName].Rows.Find(clientRow["contact_KEY"]);
+            var contactRow = dataSet.Tables[ContactEntity._TableName].Rows.Find(clientRow["contact_KEY"]);
             if (contactRow == null)
             {
                 Common.Log.Logger.Warning(string.Format(
                     CultureInfo.InvariantCulture,
                     "CreateClientSection could not find {0} in {1}.",
                     clientKey,
-                    ContactEntity.EntityName));
+                    ContactEntity._TableName));
                 return null;
             }
 
@@ -1427,11 +1426,11 @@ namespace TelveTro.Practice.Core.Facade
         [CLSCompliant(false)]
         public static SectionData CreateSpouseSection([NotNull] DataSet dataSet, int clientKey)
         {
-            var clientRows = dataSet.Tables[ClientEntity.EntityName].Select(
+            var clientRows = dataSet.Tables[ClientEntity._TableName].Select(
                 string.Format(
                     new DataSetExpressionFormatter(),
                     "{0:@} = {1}", 
-                    ClientEntity.ClientKey.ColumnName, 
+                    ClientEntity.ClientKey, 
                     clientKey));
             if (clientRows.Length == 0)
             {
@@ -1500,7 +1499,7 @@ namespace TelveTro.Practice.Core.Facade
             {
                 var projectKey = e.Row.GetMostRecentValue<int>(TaskEntity.ProjectKey);
 
-                var parent = Tables[ProjectEntity.EntityName].Select(
+                var parent = Tables[ProjectEntity._TableName].Select(
                         string.Format(
                             new DataSetExpressionFormatter(),
                             "{0:@} = {1}",

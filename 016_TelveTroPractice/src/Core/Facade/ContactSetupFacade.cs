@@ -53,11 +53,11 @@ namespace TelveTro.Practice.Core.Facade
     public static void LaunchMapQuestDirections(string destinationAddress1, string destinationCity, string destinationStateAbbreviation, string destinationPostalCode)
     {
       var response = ServiceManager.CurrentDataService.Get(
-        ContactAddressEntity.TableName,
+        ContactAddressEntity._TableName,
         null,
         NameValuePair.Build("staff_office_or_main_office__staff_KEY", ServiceManager.CurrentAuthorization.StaffKey));
 
-      DataTable staffContactAddressTable = response.Tables[ContactAddressEntity.TableName];
+      DataTable staffContactAddressTable = response.Tables[ContactAddressEntity._TableName];
       DataRow dataRow = null;
 
       var startingAddress1 = string.Empty;
@@ -177,19 +177,19 @@ namespace TelveTro.Practice.Core.Facade
     {
       _loading = true;
 
-      var contactDataSet = DataService.GetByKey(ContactEntity.TableName, RelatedTableInfo.BuildArray(
-        ContactAddressEntity.TableName, 
-        ContactContactCategoryEntity.TableName, 
-        ContactEmailEntity.TableName, 
-        ContactPhoneEntity.TableName),
+      var contactDataSet = DataService.GetByKey(ContactEntity._TableName, RelatedTableInfo.BuildArray(
+        ContactAddressEntity._TableName, 
+        ContactContactCategoryEntity._TableName, 
+        ContactEmailEntity._TableName, 
+        ContactPhoneEntity._TableName),
         "contact_KEY", parentContactKey);
 
       DataSet additionalContactDataSet = null;
       if (loadAdditionalContacts)
       {
         additionalContactDataSet = DataService.Get(
-        AdditionalContactEntity.TableName, 
-        RelatedTableInfo.BuildArray(ContactEntity.TableName),
+        AdditionalContactEntity._TableName, 
+        RelatedTableInfo.BuildArray(ContactEntity._TableName),
         NameValuePair.Build((string) AdditionalContactEntity.ParentContactKey, parentContactKey));
       }
 
@@ -214,8 +214,8 @@ namespace TelveTro.Practice.Core.Facade
       {
         // Update the data set with the current links and custom values.
 
-        TableModules.Models.LinksControlData.Get(DataService, dataSet, ContactEntity.TableName, parentContactKey);
-        CustomFieldSetupFacade.PopulateCustomFieldData(DataService, dataSet, ContactEntity.TableName, string.Empty, parentContactKey, true, null);
+        TableModules.Models.LinksControlData.Get(DataService, dataSet, ContactEntity._TableName, parentContactKey);
+        CustomFieldSetupFacade.PopulateCustomFieldData(DataService, dataSet, ContactEntity._TableName, string.Empty, parentContactKey, true, null);
       }
 
       // Not reached if a load step throws, so row-changed notifications would stay suppressed.
@@ -229,18 +229,18 @@ namespace TelveTro.Practice.Core.Facade
     {
       var dataSet = DataSet;
 
-      dataSet.Tables[ContactEntity.TableName].Clear();
-      dataSet.Tables[ContactAddressEntity.TableName].Clear();
-      dataSet.Tables[ContactPhoneEntity.TableName].Clear();
-      dataSet.Tables[ContactEmailEntity.TableName].Clear();
-      dataSet.Tables[ContactContactCategoryEntity.TableName].Clear();
-      dataSet.Tables[AdditionalContactEntity.TableName].Clear();
+      dataSet.Tables[ContactEntity._TableName].Clear();
+      dataSet.Tables[ContactAddressEntity._TableName].Clear();
+      dataSet.Tables[ContactPhoneEntity._TableName].Clear();
+      dataSet.Tables[ContactEmailEntity._TableName].Clear();
+      dataSet.Tables[ContactContactCategoryEntity._TableName].Clear();
+      dataSet.Tables[AdditionalContactEntity._TableName].Clear();
     }
 
     public bool Delete(int parentContactKey)
     {
       // Only current rows are searched, so a contact already deleted is not deleted twice.
-      var dataView = new DataView(DataSet.Tables[ContactEntity.TableName], string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", "contact_KEY", parentContactKey), string.Empty, DataViewRowState.CurrentRows);
+      var dataView = new DataView(DataSet.Tables[ContactEntity._TableName], string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", "contact_KEY", parentContactKey), string.Empty, DataViewRowState.CurrentRows);
       if (dataView.Count > 0)
       {
         dataView[0].Delete();
@@ -443,7 +443,7 @@ namespace TelveTro.Practice.Core.Facade
       // so changes to the contact key of detached contact emails are ignored.
       if (e.Row.RowState == DataRowState.Detached)
       {
-        if (e.Row.Table.TableName == ContactEmailEntity.TableName && e.Column.ColumnName == (string) ContactEmailEntity.ContactKey)
+        if (e.Row.Table.TableName == ContactEmailEntity._TableName && e.Column.ColumnName == (string) ContactEmailEntity.ContactKey)
         {
           return;
         }

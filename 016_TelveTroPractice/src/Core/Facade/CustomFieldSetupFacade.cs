@@ -5,7 +5,6 @@ using System.Linq;
 using JetBrains.Annotations;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Security.DataService;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules.Models;
 using ICommonDataService = TelveTro.Common.DataService.ICommonDataService;
@@ -98,7 +97,7 @@ namespace TelveTro.Practice.Core.Facade
 		/// are to be loaded.</param>
 		/// <param name="preserveChanges">If true, preserve changes that occur in the load;
 		/// otherwise, throw an InvalidOperationException if changes need to be preserved.</param>
-		public void Load(int parentPrimaryKey, bool preserveChanges)
+		public void Load(int parentPrimaryKey, bool preserveChanges = false)
 		{
 			Load(Fields.RowKey == parentPrimaryKey, preserveChanges);
 		}
@@ -113,7 +112,7 @@ namespace TelveTro.Practice.Core.Facade
 		/// <param name="preserveChanges">If true, preserve changes that occur in the load;
 		/// otherwise, throw an InvalidOperationException if changes need to be preserved.</param>
 		/// <exception cref="T:System.ArgumentNullException">restriction</exception>
-		public void Load(Expression restriction, bool preserveChanges)
+		public void Load(Expression restriction, bool preserveChanges = false)
 		{
 			// Every row change raised during the merge below is hidden from the caller's handlers.
 			// The finally block clears the flag even when the query or merge throws.

@@ -196,7 +196,7 @@ namespace TelveTro.Practice.Core.Facade
 
 			// first create a row from that template
 			var newEngagementRow = schemaDS.Tables["Engagement"].NewRow();
-			templateRow.CopyRowValues(newEngagementRow);
+			DataSetTools.CopyRowValues(templateRow, newEngagementRow);
 			return newEngagementRow;
 		}
 

@@ -131,7 +131,7 @@ namespace TelveTro.Practice.Core.Facade
             var restriction1 = Entities.CustomField.Restrict(Fields.TableInformationKey == TableInfo.Engagement.TableInformationKey).DropAllBut(FieldReference.FromDataTable(Tables["Custom_Field"]));
            
             var restriction2 = Entities.CustomValue.Restrict(Fields.TableInformationKey == TableInfo.Engagement.TableInformationKey &
-                Fields.RowKey.In(new Expression(_engagementTable.Columns[EngagementEntity.EngagementKey].GetColumnValueSetAsDataTable<int>()))).
+                Fields.RowKey.In(new Expression(DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(_engagementTable.Columns[EngagementEntity.EngagementKey])))).
                     DropAllBut(FieldReference.FromDataTable(Tables["Custom_Value"]));
  
             Merge(DataService.QueryTables(new[] { new TableQuery("Custom_Field", restriction1), new TableQuery("Custom_Value", restriction2) }));

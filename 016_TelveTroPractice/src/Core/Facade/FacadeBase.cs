@@ -1,6 +1,5 @@
 using System.Data;
 using TelveTro.Common;
-using TelveTro.Common.Data;
 using TelveTro.Common.Settings;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Settings;

@@ -197,6 +197,18 @@ namespace TelveTro.Practice.Core.Facade {
             }
         }
         
+        public static string ElectronicPaymentService_AuthenticationFailure {
+            get {
+                return ResourceManager.GetString("ElectronicPaymentService_AuthenticationFailure", resourceCulture);
+            }
+        }
+        
+        public static string ElectronicPaymentService_CommunicationsFailure {
+            get {
+                return ResourceManager.GetString("ElectronicPaymentService_CommunicationsFailure", resourceCulture);
+            }
+        }
+        
         public static string ElectronicPaymentService_LoginFailure {
             get {
                 return ResourceManager.GetString("ElectronicPaymentService_LoginFailure", resourceCulture);

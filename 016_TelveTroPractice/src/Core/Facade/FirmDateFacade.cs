@@ -4,8 +4,8 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Data;
 using TelveTro.Common.Security;
+using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
 using Entities = TelveTro.PracticeSchema.Entities;
 

@@ -82,38 +82,38 @@ namespace TelveTro.Practice.Core.Facade
 			CustomFieldEntity.Instance.FillSchema(this, false);
 			CustomValueEntity.Instance.FillSchema(this, false);
 
-			_firmTable = Tables[FirmEntity.TableName];
+			_firmTable = Tables[FirmEntity._TableName];
 			_firmTable.ColumnChanged += ColumnChangedDirty;
 
-			DataTable firmDateTable = Tables[FirmDateEntity.TableName];
+			DataTable firmDateTable = Tables[FirmDateEntity._TableName];
 			firmDateTable.ColumnChanged += ColumnChangedDirty;
 
-			_officeTable = Tables[OfficeEntity.TableName];
+			_officeTable = Tables[OfficeEntity._TableName];
 			_officeTable.ColumnChanged += ColumnChangedDirty;
 
-			_firmDashboardLayoutTable = Tables[FirmDashboardLayoutEntity.TableName];
+			_firmDashboardLayoutTable = Tables[FirmDashboardLayoutEntity._TableName];
 			_firmDashboardLayoutTable.ColumnChanged += ColumnChangedDirty;
 
-			DataTable benefitTable = Tables[BenefitEntity.TableName];
+			DataTable benefitTable = Tables[BenefitEntity._TableName];
 			benefitTable.ColumnChanged += ColumnChangedDirty;
 
-			DataTable observedHolidayTable = Tables[ObservedHolidayEntity.TableName];
+			DataTable observedHolidayTable = Tables[ObservedHolidayEntity._TableName];
 			observedHolidayTable.ColumnChanged += ColumnChangedDirty;
 			observedHolidayTable.RowChanged += RowChangedDirty;
 			observedHolidayTable.RowDeleted += RowChangedDirty;
 
-			_termTable = Tables[TermEntity.TableName];
+			_termTable = Tables[TermEntity._TableName];
 			_termTable.ColumnChanged += ColumnChangedDirty;
 
 			_contactSetupFacade = new ContactSetupFacade(this, ColumnChangedDirty, RowChangedDirty);
 
-			DataTable benefitFactoryTable = Tables[BenefitFactorEntity.TableName];
+			DataTable benefitFactoryTable = Tables[BenefitFactorEntity._TableName];
 			benefitFactoryTable.ColumnChanged += ColumnChangedDirty;
 
 			RegisterChangedDirty(Tables["Link_Group"], ColumnChangedDirty, RowChangedDirty);
 			RegisterChangedDirty(Tables["Link"], ColumnChangedDirty, RowChangedDirty);
 			RegisterChangedDirty(Tables["Interaction_Link"], ColumnChangedDirty, RowChangedDirty);
-			RegisterChangedDirty(Tables[CustomValueEntity.TableName], ColumnChangedDirty, RowChangedDirty);
+			RegisterChangedDirty(Tables[CustomValueEntity._TableName], ColumnChangedDirty, RowChangedDirty);
 		}
 
 		#endregion Constructor
@@ -129,19 +129,19 @@ namespace TelveTro.Practice.Core.Facade
 			bool isDirty = IsDirty;
 
 			//load Firm and Office
-			DataSet dataSet = DataService.Get(FirmEntity.TableName,
-			                                  RelatedTableInfo.BuildArray(OfficeEntity.TableName));
+			DataSet dataSet = DataService.Get(FirmEntity._TableName,
+			                                  RelatedTableInfo.BuildArray(OfficeEntity._TableName));
 
 			// Assumes at least one office row comes back; an empty result throws here. A null
 			// contact key skips the contact load.
-			object contactKeyOffice = dataSet.Tables[OfficeEntity.TableName].Rows[0][OfficeEntity.ContactKey];
+			object contactKeyOffice = dataSet.Tables[OfficeEntity._TableName].Rows[0][OfficeEntity.ContactKey];
 			if (contactKeyOffice != DBNull.Value)
 				_contactSetupFacade.Load((int) contactKeyOffice, preserveChanges, true, false);
 
 			ClientSetupFacade.Merge(dataSet, this, preserveChanges);
 
 			//load Firm Dashboard Layouts
-			DataTable dataTable = DataService.Get(FirmDashboardLayoutEntity.TableName).Tables[FirmDashboardLayoutEntity.TableName];
+			DataTable dataTable = DataService.Get(FirmDashboardLayoutEntity._TableName).Tables[FirmDashboardLayoutEntity._TableName];
 
 			// Layouts are cleared before merging so rows no longer in the database do not survive
 			// alongside the fresh ones.
@@ -150,33 +150,33 @@ namespace TelveTro.Practice.Core.Facade
 
 			//load Firm Dates
 			Expression where = Entities.FirmDate.Restrict(Fields.FirmDateTypeKey == (int) FirmDateType.BenefitYear);
-			DataTable firmDatesTable = DataService.QueryTable(FirmDateEntity.TableName, where);
+			DataTable firmDatesTable = DataService.QueryTable(FirmDateEntity._TableName, where);
 
 			// Only benefit-year firm dates are queried, so local rows missing from the result are
 			// removed before the merge rather than left stale.
-			RemoveDeletedRows(Tables[FirmDateEntity.TableName], firmDatesTable, FirmDateEntity.FirmDateKey, string.Empty);
+			RemoveDeletedRows(Tables[FirmDateEntity._TableName], firmDatesTable, FirmDateEntity.FirmDateKey, string.Empty);
 			Merge(firmDatesTable);
 
 			//load Benefit
-			dataSet = DataService.GetByKey(BenefitEntity.TableName, BenefitEntity.BenefitKey, 1);
+			dataSet = DataService.GetByKey(BenefitEntity._TableName, BenefitEntity.BenefitKey, 1);
 			ClientSetupFacade.Merge(dataSet, this, preserveChanges);
 
 			//load Term
-			dataTable = DataService.Get(TermEntity.TableName).Tables[TermEntity.TableName];
+			dataTable = DataService.Get(TermEntity._TableName).Tables[TermEntity._TableName];
 			// The unused term row is dropped before merging so it never reaches the facade's term
 			// table.
 			RemoveUnusedTermRows(dataTable);
 			ClientSetupFacade.Merge(dataTable.DataSet, this, preserveChanges);
 
 			//load Benefit Entry Types
-			dataTable = DataService.Get(BenefitEntryTypeEntity.TableName).Tables[BenefitEntryTypeEntity.TableName];
+			dataTable = DataService.Get(BenefitEntryTypeEntity._TableName).Tables[BenefitEntryTypeEntity._TableName];
 			Merge(dataTable);
 
 			//load benefit factors
 			Expression join = Entities.BenefitFactor.Join(Entities.Benefit.DropAllBut(Fields.BenefitKey, Fields.BenefitTypeKey), Fields.BenefitKey);
 			Expression join1 = join.Restrict(Fields.BenefitTypeKey == (int) BenefitType.Holiday)
-								   .DropAllBut(FieldReference.FromDataTable(Tables[BenefitFactorEntity.TableName]));
-			DataTable benefitFactorDataTable = DataService.QueryTable(BenefitFactorEntity.TableName, join1);
+								   .DropAllBut(FieldReference.FromDataTable(Tables[BenefitFactorEntity._TableName]));
+			DataTable benefitFactorDataTable = DataService.QueryTable(BenefitFactorEntity._TableName, join1);
 			Merge(benefitFactorDataTable);
 
 			SetDirty(isDirty);
@@ -204,16 +204,16 @@ namespace TelveTro.Practice.Core.Facade
 			Expression expression =
 				Entities.ObservedHoliday.Restrict(where).DropAllBut(Fields.ObservedHolidayKey, Fields.Description, Fields.HolidayDate);
 
-			DataTable dataTable = DataService.QueryTable(ObservedHolidayEntity.TableName, expression);
+			DataTable dataTable = DataService.QueryTable(ObservedHolidayEntity._TableName, expression);
 
 			// The query returns only three columns, so they are merged into a schema holding just
 			// those columns before being reconciled with the full table.
 			DataSet ds = InvariantCulture.NewDataSet();
 			ObservedHolidayEntity.Instance.FillSchema(ds, ObservedHolidayEntity.ObservedHolidayKey, ObservedHolidayEntity.Description, ObservedHolidayEntity.HolidayDate);
 			ds.Merge(dataTable);
-			dataTable = ds.Tables[ObservedHolidayEntity.TableName];
+			dataTable = ds.Tables[ObservedHolidayEntity._TableName];
 
-			RemoveDeletedRows(Tables[ObservedHolidayEntity.TableName], dataTable, ObservedHolidayEntity.ObservedHolidayKey, null);
+			RemoveDeletedRows(Tables[ObservedHolidayEntity._TableName], dataTable, ObservedHolidayEntity.ObservedHolidayKey, null);
 
 			Merge(dataTable);
 
@@ -248,7 +248,7 @@ namespace TelveTro.Practice.Core.Facade
 		/// <returns></returns>
 		public bool IsFirstBenefitYear()
 		{
-			DataTable dataTable = Tables[FirmDateEntity.TableName];
+			DataTable dataTable = Tables[FirmDateEntity._TableName];
 			//We cannot rely on the component type for a certain firm date value, therefore
 			//we must rely on the number of entered benefit years.  The benefit year dates are not
 			//used to really to much, it is mostly used to determine valid dates in the calendar.. For versions pre 10.9,
@@ -269,7 +269,7 @@ namespace TelveTro.Practice.Core.Facade
 			string searchExpression = String.Format(new DataSetExpressionFormatter(), "{0:@} = {1} AND {2:@} = {3}",
 			                                        FirmDateEntity.EndingDate, oldValue.Date,
 			                                        FirmDateEntity.FirmDateTypeKey, (int) firmDateType);
-			DataRow[] dataRows = Tables[FirmDateEntity.TableName].Select(searchExpression);
+			DataRow[] dataRows = Tables[FirmDateEntity._TableName].Select(searchExpression);
 			if (dataRows.Length != 0)
 			{
 				dataRows[0][FirmDateEntity.EndingDate] = newValue;

@@ -4,7 +4,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
-using TelveTro.PracticeSchema.TableModules.StructuredTypes;
 
 namespace TelveTro.Practice.Core.Facade
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Service.Enums;
 using TelveTro.Common.Services;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;

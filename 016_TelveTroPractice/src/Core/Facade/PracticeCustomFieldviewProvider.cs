@@ -98,7 +98,7 @@ namespace TelveTro.Practice.Core.Facade
 
       IEntity customFieldviewEntity = CustomFieldviewEntity.Instance;
       var dataSet = customFieldviewEntity.GetEmpty();
-      var customFieldviewDataTable = dataSet.Tables[CustomFieldviewEntity.TableName];
+      var customFieldviewDataTable = dataSet.Tables[CustomFieldviewEntity._TableName];
       var dataRow = customFieldviewDataTable.NewRow();
 
       dataRow[(string) CustomFieldviewEntity.CustomFieldviewTypeKey] = customFieldviewTypeKey;
@@ -124,12 +124,9 @@ namespace TelveTro.Practice.Core.Facade
       CustomFieldviewEntity.Instance.FillSchema(dataSet, false);
       ServiceManager.CurrentDataService.CreateDataAdapter(
           dataSet,
-          CustomFieldviewEntity.TableName,
-          null,
-          SoarLoggingEventId.DataAccessRead,
-          "GetValueRows")
+          CustomFieldviewEntity._TableName)
         .Fill(dataSet, Fields.CustomFieldviewTypeKey.In(Entities.CustomFieldviewType.Restrict(Fields.Description == listName).DropAllBut(Fields.CustomFieldviewTypeKey)));
-      DataTable customFieldviewTable = dataSet.Tables[CustomFieldviewEntity.TableName];
+      DataTable customFieldviewTable = dataSet.Tables[CustomFieldviewEntity._TableName];
       if (customFieldviewTable != null && customFieldviewTable.Rows.Count > 0)
       {
         return customFieldviewTable.Rows;
@@ -165,13 +162,13 @@ namespace TelveTro.Practice.Core.Facade
     /// </summary>
     private static int AddList(string listName)
     {
-      var dataSet = ServiceManager.CurrentDataService.GetByKey(CustomFieldviewTypeEntity.TableName, (string) CustomFieldviewTypeEntity.Description, listName);
-      DataTable customFieldviewTypeTable = dataSet.Tables[CustomFieldviewTypeEntity.TableName];
+      var dataSet = ServiceManager.CurrentDataService.GetByKey(CustomFieldviewTypeEntity._TableName, (string) CustomFieldviewTypeEntity.Description, listName);
+      DataTable customFieldviewTypeTable = dataSet.Tables[CustomFieldviewTypeEntity._TableName];
       if (customFieldviewTypeTable == null || customFieldviewTypeTable.Rows.Count <= 0)
       {
         IEntity customFieldviewTypeEntity = CustomFieldviewTypeEntity.Instance;
         dataSet = customFieldviewTypeEntity.GetEmpty();
-        customFieldviewTypeTable = dataSet.Tables[CustomFieldviewTypeEntity.TableName];
+        customFieldviewTypeTable = dataSet.Tables[CustomFieldviewTypeEntity._TableName];
         var dataRow = customFieldviewTypeTable.NewRow();
         dataRow[(string) CustomFieldviewTypeEntity.Description] = listName;
 
@@ -185,7 +182,7 @@ namespace TelveTro.Practice.Core.Facade
         {
           // The table from the returned data set is used because it carries the key assigned on
           // save.
-          customFieldviewTypeTable = dataSet.Tables[CustomFieldviewTypeEntity.TableName];
+          customFieldviewTypeTable = dataSet.Tables[CustomFieldviewTypeEntity._TableName];
         }
       }
 

@@ -10,6 +10,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
 using JetBrains.Annotations;
+using TrackingDescription = TelveTro.PracticeSchema.Enumerations.TrackingDescription;
 using ICommonDataService = TelveTro.Common.DataService.ICommonDataService;
 
 namespace TelveTro.Practice.Core.Facade

@@ -99,7 +99,7 @@ namespace TelveTro.Practice.Core.Facade
             _reviewData.ClearErrors();
             // Pending edits from an earlier failed run are discarded, so only this action's
             // changes get saved.
-            _reviewData.Tables[LedgerEntryEntity.TableName].RejectChanges();
+            _reviewData.Tables[LedgerEntryEntity._TableName].RejectChanges();
 
             // Apply PractiCE logic to the chosen ledger entries
             var selectedRows = _reviewData.Tables[ReviewLedgerEntryTable].Select(string.Format(CultureInfo.InvariantCulture, "{0} = true", SelectedForReview));
@@ -182,11 +182,11 @@ namespace TelveTro.Practice.Core.Facade
             if (!_reviewData.HasErrors)
             {
                 var changeDataSet = new DataSet { Locale = CultureInfo.InvariantCulture };
-                changeDataSet.Tables.Add(_reviewData.Tables[LedgerEntryEntity.TableName].Clone());
+                changeDataSet.Tables.Add(_reviewData.Tables[LedgerEntryEntity._TableName].Clone());
 
                 // Exclude invoices and prepayments in case the nested update code marked them as modified
                 var restrictions = string.Format(new DataSetExpressionFormatter(), "{0:@} <> {1} AND {0:@} <> {2}", "ledger_entry_type_KEY", 1, 2);
-                var modifiedRows = _reviewData.Tables[LedgerEntryEntity.TableName].Select(restrictions, string.Empty, DataViewRowState.ModifiedCurrent);
+                var modifiedRows = _reviewData.Tables[LedgerEntryEntity._TableName].Select(restrictions, string.Empty, DataViewRowState.ModifiedCurrent);
                 var today = DateTime.Today;
                 
                 // Validate the parent-child relationships for the ledger entries with errors
@@ -196,18 +196,18 @@ namespace TelveTro.Practice.Core.Facade
                     changeDataSet.Clear();
                     LedgerEntry.TimestampApprovedDate(modifiedRow, today);
                     LedgerEntry.TimestampPostedDate(modifiedRow, today);
-                    changeDataSet.Tables[LedgerEntryEntity.TableName].ImportRow(modifiedRow);
+                    changeDataSet.Tables[LedgerEntryEntity._TableName].ImportRow(modifiedRow);
                     // The keys are collected before Update replaces changeDataSet. The query is
                     // deferred, but it captures the old table reference, so it still yields this
                     // row's key when the refresh runs.
-                    var ledgerEntryKeysToRefresh = changeDataSet.Tables[LedgerEntryEntity.TableName].Rows.Cast<DataRow>().Where(row => row.RowState == DataRowState.Modified).Select(row => new Expression((int)row["ledger_entry_KEY"]));
+                    var ledgerEntryKeysToRefresh = changeDataSet.Tables[LedgerEntryEntity._TableName].Rows.Cast<DataRow>().Where(row => row.RowState == DataRowState.Modified).Select(row => new Expression((int)row["ledger_entry_KEY"]));
                     changeDataSet = ServiceManager.CurrentDataService.Update(changeDataSet);
                     
                     if (changeDataSet.HasErrors)
                     {
                         // Copy the change errors to the ledger entry table
                         modifiedRow.RejectChanges();
-                        var errorRow = changeDataSet.Tables[LedgerEntryEntity.TableName].Rows[0];
+                        var errorRow = changeDataSet.Tables[LedgerEntryEntity._TableName].Rows[0];
                         modifiedRow.RowError = errorRow.RowError;
                         foreach (DataColumn column in errorRow.GetColumnsInError())
                         {
@@ -224,7 +224,7 @@ namespace TelveTro.Practice.Core.Facade
                     {
                         // Update the full model
                         var updatedLedgerEntryExpression = ReceiptEntryFacade.GetTopTableExpressionWithAggregates(((Expression)Fields.LedgerEntryKey).In(ledgerEntryKeysToRefresh));
-                        var ledgerEntryTable = ServiceManager.CurrentDataService.QueryTable(LedgerEntryEntity.TableName, updatedLedgerEntryExpression);
+                        var ledgerEntryTable = ServiceManager.CurrentDataService.QueryTable(LedgerEntryEntity._TableName, updatedLedgerEntryExpression);
                         // Merging the requeried row brings the aggregates and server-set values in
                         // without a full reload.
                         _reviewData.Merge(ledgerEntryTable);
@@ -261,7 +261,7 @@ namespace TelveTro.Practice.Core.Facade
             reviewTable.PrimaryKey = new[] { controlDateColumn };
 
             // Add a one-to-many relation with the ledger entry table where the control date is the key
-            _reviewData.Relations.Add(RelationFromReviewLedgerEntryToLedgerEntry, controlDateColumn, _reviewData.Tables[LedgerEntryEntity.TableName].Columns["control_date"]);
+            _reviewData.Relations.Add(RelationFromReviewLedgerEntryToLedgerEntry, controlDateColumn, _reviewData.Tables[LedgerEntryEntity._TableName].Columns["control_date"]);
 
             // Add the summary columns
             var ledgerEntryCountColumn = reviewTable.Columns.Add(LedgerEntryCount, typeof(int));

@@ -429,7 +429,7 @@ namespace TelveTro.Practice.Core.Facade
                 defaultHours = (int)dataRow[hoursProperty.Name];
                 // Target hours are turned into whole minutes using Common.Math.Round. For example,
                 // 7.75 hours becomes 465 minutes.
-                targetExpectedHoursPerDay = (int)Common.Math.Round(targetDailyHours * 60, 0);
+                targetExpectedHoursPerDay = (int)Common.MathTools.Round(targetDailyHours * 60, 0);
             }
 
             // Capacity in minutes is the staff target for the range when it is not zero, otherwise

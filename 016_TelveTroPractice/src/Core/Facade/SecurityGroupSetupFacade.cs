@@ -205,7 +205,7 @@ namespace TelveTro.Practice.Core.Facade
 						case PracticePrivilege.TimeClocks:
                         case PracticePrivilege.SpecificationsAndTemplates:
 						{
-							dr.SetField(PrivilegeEntity.Description, "--" + dr.Field<PracticePrivilege>(PrivilegeEntity.PrivilegeKey).GetTranslatedDescription(Formatter.CurrentUICulture));
+							dr.SetField(PrivilegeEntity.Description, "--" + Formatter.CurrentUICulture.GetTranslatedDescription(dr.Field<PracticePrivilege>(PrivilegeEntity.PrivilegeKey)));
 							break;
 						}
 					}
@@ -213,12 +213,12 @@ namespace TelveTro.Practice.Core.Facade
 
                 if (BrandManager.BrandId == "DPM" && privilege == PracticePrivilege.RecordsRepositoryV2)
                 {
-                    dr.SetField(PrivilegeEntity.Description, "--" + dr.Field<PracticePrivilege>(PrivilegeEntity.PrivilegeKey).GetTranslatedDescription(Formatter.CurrentUICulture));
+                    dr.SetField(PrivilegeEntity.Description, "--" + Formatter.CurrentUICulture.GetTranslatedDescription(dr.Field<PracticePrivilege>(PrivilegeEntity.PrivilegeKey)));
                 }
 
 				// Bug 10642: create a Description getter that returns a Description
 				// which has been translated into the current language.
-				dr.SetField(DescriptionGetterColumnName, (Func<string>)(() => privilege.GetTranslatedDescription(Formatter.CurrentUICulture)));
+				dr.SetField(DescriptionGetterColumnName, (Func<string>)(() => Formatter.CurrentUICulture.GetTranslatedDescription(privilege)));
 			}
 
 			Merge(DataService.Get("Report_Category"));
@@ -290,7 +290,7 @@ namespace TelveTro.Practice.Core.Facade
 						dataRow[PrivilegeEntity.SortHierarchy] = privilegeHierarchy1;
 						// The getter translates the description when it is called, so the text
 						// follows the UI language current at display time rather than at load.
-						dataRow.SetField(DescriptionGetterColumnName, (Func<string>)(() => ((ReportCategory)reportCategoryKey).GetTranslatedDescription(Formatter.CurrentUICulture)));
+						dataRow.SetField(DescriptionGetterColumnName, (Func<string>)(() => Formatter.CurrentUICulture.GetTranslatedDescription((ReportCategory)reportCategoryKey)));
 						PrivilegeTable.Rows.Add(dataRow);
 						privilegeCounter++;
 
@@ -314,7 +314,7 @@ namespace TelveTro.Practice.Core.Facade
 								descriptionGetterFunc =
 									() => DeterminePrivilegeDescription(
 										descriptionPreface,
-										glossary.Translate(reportGuid.GetReportDescription(Formatter.CurrentUICulture)));
+										glossary.Translate(Formatter.CurrentUICulture.GetReportDescription(reportGuid)));
 							}
 							else
 							{

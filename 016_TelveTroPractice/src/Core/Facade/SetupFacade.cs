@@ -298,7 +298,7 @@ namespace TelveTro.Practice.Core.Facade
         /// <param name="rowChangedHandler">
         /// An event handler for when the row changes (or null to register only the column changed handler).
         /// </param>
-        protected static void RegisterChangedDirty(DataTable dataTable, DataColumnChangeEventHandler columnChangedHandler, DataRowChangeEventHandler rowChangedHandler)
+        protected static void RegisterChangedDirty(DataTable dataTable, DataColumnChangeEventHandler columnChangedHandler, DataRowChangeEventHandler rowChangedHandler = null)
         {
             // Removing the handler before adding it keeps it from being attached twice when this
             // is called again on the same table, so each change fires it only once.
@@ -499,7 +499,7 @@ namespace TelveTro.Practice.Core.Facade
         /// <param name="newDataTable">The newly filled table with the potentially extraneous rows.</param>
         /// <param name="primaryKey">The primary key on which to match rows between the old and new tables.</param>
         /// <param name="rowFilter">A filter to refine the query when searching the original table for rows to eliminate.</param>
-        public static void RemoveDeletedRows(DataTable originalTable, DataTable newDataTable, string primaryKey, string rowFilter)
+        public static void RemoveDeletedRows(DataTable originalTable, DataTable newDataTable, string primaryKey, string rowFilter = null)
         {
             RemoveDeletedRows(originalTable, newDataTable, new[] { primaryKey }, rowFilter);
         }

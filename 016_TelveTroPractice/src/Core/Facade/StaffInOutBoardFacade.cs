@@ -174,7 +174,7 @@ namespace TelveTro.Practice.Core.Facade
 
             Expression query = Entities.Staff;
 
-            if (filter != null)
+            if ((object)filter != null)
             {
                 // The filter is narrowed to StaffKey before the join, so it only limits which
                 // staff appear and adds no columns.

@@ -9,7 +9,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
-using TelveTro.PracticeSchema.TableSetup;
 
 using JetBrains.Annotations;
 
@@ -62,12 +61,12 @@ namespace TelveTro.Practice.Core.Facade
 			EntityBase.BuildSchema(this, LinksControlData.RequiredEntities);
 			Merge(GetStaffTargetSchema());
 
-			_staffTable = Tables[StaffEntity.TABLE]!;
-			_staffRateTableTable = Tables[StaffRateTableEntity.TABLE]!;
-			_staffBillingRateTable = Tables[StaffBillingRateEntity.TABLE]!;
-			_staffAreaRatingTable = Tables[StaffAreaRatingEntity.TABLE]!;
-			_staffSecurityGroupTable = Tables[StaffSecurityGroupEntity.TABLE]!;
-			_staffTargetRangeTable = Tables[StaffTargetRangeEntity.TABLE]!;
+			_staffTable = Tables[StaffEntity._TableName]!;
+			_staffRateTableTable = Tables[StaffRateTableEntity._TableName]!;
+			_staffBillingRateTable = Tables[StaffBillingRateEntity._TableName]!;
+			_staffAreaRatingTable = Tables[StaffAreaRatingEntity._TableName]!;
+			_staffSecurityGroupTable = Tables[StaffSecurityGroupEntity._TableName]!;
+			_staffTargetRangeTable = Tables[StaffTargetRangeEntity._TableName]!;
 
 			// Skill area and skill rating may be null, so a rating row can be added before either
 			// value is chosen.
@@ -157,7 +156,7 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			// The row is looked up among current rows only, so a staff row already marked deleted
 			// gives false.
-			DataView staffView = new DataView(Tables[StaffEntity.TABLE]!, String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", StaffEntity.PrimaryKey, primaryKey), String.Empty, DataViewRowState.CurrentRows);
+			DataView staffView = new DataView(Tables[StaffEntity._TableName]!, String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", StaffEntity.StaffKey, primaryKey), String.Empty, DataViewRowState.CurrentRows);
 			if(staffView.Count == 0)
 			{
 				return false;
@@ -174,10 +173,10 @@ namespace TelveTro.Practice.Core.Facade
 			//Reset the FCS staff pointer on print options that refer to this staff
 			DataSet printOptionAdapter = InvariantCulture.NewDataSet();
 			PrintOptionEntity.Instance.FillSchema(printOptionAdapter, false);
-			DataService.CreateDataAdapter(printOptionAdapter, PrintOptionEntity.TABLE)
+			DataService.CreateDataAdapter(printOptionAdapter, PrintOptionEntity._TableName)
 				.Fill(printOptionAdapter, Fields.FcsStaffKey == primaryKey & Fields.StaffKey != primaryKey);
 
-			foreach(DataRow printOptionRow in printOptionAdapter.Tables[PrintOptionEntity.TABLE]!.Rows)
+			foreach(DataRow printOptionRow in printOptionAdapter.Tables[PrintOptionEntity._TableName]!.Rows)
 			{
 				printOptionRow[PrintOptionEntity.FcsStaffKey] = DBNull.Value;
 			}
@@ -209,7 +208,7 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			StaffBenefitEntry.GenerateBenefitEntries(
 				DataService, FirmSettings.Instance.BenefitYearBeginDate, FirmSettings.Instance.BenefitYearEndDate, useEffectiveDate,
-				dateHired, staffLevel, staffBenefitRow, Tables[StaffBenefitEntryEntity.TABLE]!);
+				dateHired, staffLevel, staffBenefitRow, Tables[StaffBenefitEntryEntity._TableName]!);
 		}
 
 		public int GetAccruableBenefitByMonthCount(int benefitKey)
@@ -233,21 +232,21 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			StaffBenefitEntry.GenerateBenefitEntriesByMonth(
 				DataService, FirmSettings.Instance.BenefitYearBeginDate, FirmSettings.Instance.BenefitYearEndDate, useEffectiveDate,
-				(int)staffRow[StaffEntity.PrimaryKey], StaffBenefitEntry.GetNullableDateTime(staffRow[StaffEntity.DateHired]),
-				Tables[StaffBenefitEntity.TABLE]!, Tables[StaffBenefitEntryEntity.TABLE]!);
+				(int)staffRow[StaffEntity.StaffKey], StaffBenefitEntry.GetNullableDateTime(staffRow[StaffEntity.DateHired]),
+				Tables[StaffBenefitEntity._TableName]!, Tables[StaffBenefitEntryEntity._TableName]!);
 		}
 
 		public void GenerateStaffBenefitEntriesByStaffLevel(DataRow staffRow, bool useEffectiveDate)
 		{
 			StaffBenefitEntry.GenerateBenefitEntriesByStaffLevel(
 				DataService, FirmSettings.Instance.BenefitYearBeginDate, FirmSettings.Instance.BenefitYearEndDate, useEffectiveDate,
-				(int)staffRow[StaffEntity.PrimaryKey], StaffBenefitEntry.GetNullableInt(staffRow[StaffEntity.StaffLevelKey]),
-				Tables[StaffBenefitEntity.TABLE]!, Tables[StaffBenefitEntryEntity.TABLE]!);
+				(int)staffRow[StaffEntity.StaffKey], StaffBenefitEntry.GetNullableInt(staffRow[StaffEntity.StaffLevelKey]),
+				Tables[StaffBenefitEntity._TableName]!, Tables[StaffBenefitEntryEntity._TableName]!);
 		}
 
 		public void MakeInactiveByStaffKey(Object staffKey)
 		{
-			DataTable? staffBenefitTable = Tables[StaffBenefitEntity.TABLE];
+			DataTable? staffBenefitTable = Tables[StaffBenefitEntity._TableName];
 			if(staffBenefitTable != null)
 			{
 				String filter = String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", StaffBenefitEntity.StaffKey, staffKey);
@@ -287,19 +286,19 @@ namespace TelveTro.Practice.Core.Facade
 
 			// If the staff row is not found, nothing is merged and the current data stays as it
 			// is.
-			if(dataSet.Tables[StaffEntity.TABLE]!.Rows.Count > 0)
+			if(dataSet.Tables[StaffEntity._TableName]!.Rows.Count > 0)
 			{
 				// Rows deleted on the server are removed locally before the merge. Billing rates
 				// are not filtered by staff, so every local billing rate row is checked.
-				RemoveDeletedRows(_staffRateTableTable, dataSet.Tables[StaffRateTableEntity.TABLE]!,
+				RemoveDeletedRows(_staffRateTableTable, dataSet.Tables[StaffRateTableEntity._TableName]!,
 				                  StaffRateTableEntity.StaffRateTableKey, String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", StaffRateTableEntity.StaffKey, primaryKey));
-				RemoveDeletedRows(_staffBillingRateTable, dataSet.Tables[StaffBillingRateEntity.TABLE]!, StaffBillingRateEntity.StaffBillingRateKey, null);
-				RemoveDeletedRows(_staffAreaRatingTable, dataSet.Tables[StaffAreaRatingEntity.TABLE]!,
+				RemoveDeletedRows(_staffBillingRateTable, dataSet.Tables[StaffBillingRateEntity._TableName]!, StaffBillingRateEntity.StaffBillingRateKey, null);
+				RemoveDeletedRows(_staffAreaRatingTable, dataSet.Tables[StaffAreaRatingEntity._TableName]!,
 						  StaffAreaRatingEntity.StaffAreaRatingKey, String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", StaffAreaRatingEntity.StaffKey, primaryKey));
-				RemoveDeletedRows(_staffSecurityGroupTable, dataSet.Tables[StaffSecurityGroupEntity.TABLE]!,
+				RemoveDeletedRows(_staffSecurityGroupTable, dataSet.Tables[StaffSecurityGroupEntity._TableName]!,
 				                  StaffSecurityGroupEntity.StaffSecurityGroupKey, String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", StaffSecurityGroupEntity.StaffKey, primaryKey));
 
-				Object contactKey = dataSet.Tables[StaffEntity.TABLE]!.Rows[0]["contact_KEY"]!;
+				Object contactKey = dataSet.Tables[StaffEntity._TableName]!.Rows[0]["contact_KEY"]!;
 				// A null contact key skips loading the contact, so staff rows with no contact
 				// still load.
 				if(contactKey != DBNull.Value)
@@ -314,7 +313,7 @@ namespace TelveTro.Practice.Core.Facade
 				// Target ranges are read through their own schema copy and then merged in, because
 				// they are not part of the related-table fetch above.
 				DataSet staffTargetSchema = GetStaffTargetSchema();
-				var da = DataService.CreateDataAdapter(staffTargetSchema, StaffTargetRangeEntity.TABLE);
+				var da = DataService.CreateDataAdapter(staffTargetSchema, StaffTargetRangeEntity._TableName);
 
 				da.Fill(staffTargetSchema, Fields.StaffKey == primaryKey);
 
@@ -356,7 +355,7 @@ namespace TelveTro.Practice.Core.Facade
 
 			// Setting the contact key on a newly added staff row is part of wiring up the new row,
 			// not a user edit, so it does not mark the facade dirty.
-			if(e.Row.RowState == DataRowState.Added && e.Row.Table.TableName == StaffEntity.TABLE && e.Column.ColumnName == StaffEntity.ContactKey.ColumnName)
+			if(e.Row.RowState == DataRowState.Added && e.Row.Table.TableName == StaffEntity._TableName && e.Column.ColumnName == StaffEntity.ContactKey)
 			{
 				return;
 			}
@@ -377,8 +376,8 @@ namespace TelveTro.Practice.Core.Facade
 			// column to its own value. This moves the parent to Modified, so the parent is
 			// included in the update. Additional contact, benefit entry and target range rows are
 			// left out of this.
-			if(e.Row.RowState == DataRowState.Deleted && !e.Row.Table.TableName.Equals(AdditionalContactEntity.TABLE, StringComparison.Ordinal) &&
-				!e.Row.Table.TableName.Equals(StaffBenefitEntryEntity.TABLE, StringComparison.Ordinal) && !e.Row.Table.TableName.Equals(StaffTargetRangeEntity.TABLE, StringComparison.Ordinal))
+			if(e.Row.RowState == DataRowState.Deleted && !e.Row.Table.TableName.Equals(AdditionalContactEntity._TableName, StringComparison.Ordinal) &&
+				!e.Row.Table.TableName.Equals(StaffBenefitEntryEntity._TableName, StringComparison.Ordinal) && !e.Row.Table.TableName.Equals(StaffTargetRangeEntity._TableName, StringComparison.Ordinal))
 			{
 				foreach(DataRelation relation in e.Row.Table.ParentRelations)
 				{
@@ -430,9 +429,9 @@ namespace TelveTro.Practice.Core.Facade
 			_staffBillingRateTable.RowChanged += RowChangedDirty;
 			_staffAreaRatingTable.RowChanged += RowChangedDirty;
 
-			RegisterChangedDirty(Tables[LinkGroupEntity.TABLE]!, ColumnChangedDirty, RowChangedDirty);
-			RegisterChangedDirty(Tables[LinkEntity.TABLE]!, ColumnChangedDirty, RowChangedDirty);
-			RegisterChangedDirty(Tables[InteractionLinkEntity.TABLE]!, ColumnChangedDirty, RowChangedDirty);
+			RegisterChangedDirty(Tables[LinkGroupEntity._TableName]!, ColumnChangedDirty, RowChangedDirty);
+			RegisterChangedDirty(Tables[LinkEntity._TableName]!, ColumnChangedDirty, RowChangedDirty);
+			RegisterChangedDirty(Tables[InteractionLinkEntity._TableName]!, ColumnChangedDirty, RowChangedDirty);
 
 
 			// This is a static event. Dispose must unsubscribe from it, or the handler keeps this

@@ -18,7 +18,7 @@ namespace TelveTro.Practice.Core.Facade
 			// The schema must be filled before the table is looked up and the dirty handler
 			// attached.
 			StandardTextEntity.Instance.FillSchema(this, false);
-			_standardTextTable = Tables[StandardTextEntity.Table];
+			_standardTextTable = Tables[StandardTextEntity._TableName];
 			_standardTextTable.ColumnChanged += ColumnChangedDirty;
 		}
 
@@ -29,7 +29,7 @@ namespace TelveTro.Practice.Core.Facade
 
 		public void Load(int primaryKey)
 		{
-			DataSet ds = DataService.GetByKey(StandardTextEntity.Table, StandardTextEntity.StandardTextKey, primaryKey);
+			DataSet ds = DataService.GetByKey(StandardTextEntity._TableName, StandardTextEntity.StandardTextKey, primaryKey);
 			Merge(ds);
 		}
 
@@ -42,7 +42,7 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			// The data service is assigned before merging because the Get call below uses it.
 			DataService = ServiceManager.CurrentDataService;
-			Merge(DataService.Get(StandardTextEntity.Table));
+			Merge(DataService.Get(StandardTextEntity._TableName));
 			base.OnInitialize();
 		}
 

@@ -150,16 +150,16 @@ namespace TelveTro.Practice.Core.Facade
 			LedgerEntrySubmittalEntity.Instance.AddRelations(ds);
 			LedgerEntrySubmittalResultEntity.Instance.AddRelations(ds);
 
-			var adapter = ServiceManager.CurrentDataService.CreateDataAdapter(ds, LedgerEntrySubmittalEntity.Table);
+			var adapter = ServiceManager.CurrentDataService.CreateDataAdapter(ds, LedgerEntrySubmittalEntity._TableName);
 			adapter.Fill(ds, new FieldReference("submittal_status_KEY") == (int)SubmittalStatus.Submitting);
 
-			DataTable submittalTable = ds.Tables[LedgerEntrySubmittalEntity.Table];
+			DataTable submittalTable = ds.Tables[LedgerEntrySubmittalEntity._TableName];
 			if (submittalTable.Rows.Count <= 0)
 			{
 				return;
 			}
 
-			DataTable submittalResultTable = ds.Tables[LedgerEntrySubmittalResultEntity.Table];
+			DataTable submittalResultTable = ds.Tables[LedgerEntrySubmittalResultEntity._TableName];
 			var appLocks = new Dictionary<int, IAppLock>();
 
 			try
@@ -358,9 +358,9 @@ namespace TelveTro.Practice.Core.Facade
 			LedgerEntrySubmittalEntity.Instance.AddRelations(ds);
 			LedgerEntrySubmittalResultEntity.Instance.AddRelations(ds);
 
-			var adapter = ServiceManager.CurrentDataService.CreateDataAdapter(ds, LedgerEntrySubmittalEntity.Table);
-			DataTable resultTable = ds.Tables[LedgerEntrySubmittalResultEntity.Table];
-			DataTable submittalTable = ds.Tables[LedgerEntrySubmittalEntity.Table];
+			var adapter = ServiceManager.CurrentDataService.CreateDataAdapter(ds, LedgerEntrySubmittalEntity._TableName);
+			DataTable resultTable = ds.Tables[LedgerEntrySubmittalResultEntity._TableName];
+			DataTable submittalTable = ds.Tables[LedgerEntrySubmittalEntity._TableName];
 			adapter.Fill(ds, Fields.LedgerEntryKey == (int)returnObject.LedgerEntryKey);
 
 			DataRow dr;

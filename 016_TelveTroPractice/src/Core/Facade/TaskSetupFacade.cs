@@ -22,19 +22,19 @@ namespace TelveTro.Practice.Core.Facade
 			ScheduleItemBudgetRemainingEntryEntity.Instance.FillSchema(this, false);
 			EntityBase.BuildSchema(this,
 			                       LinksControlData.RequiredEntities);
-			if (!Tables.Contains(ScheduleItemReminderRecordedEventEntity.EntityName))
+			if (!Tables.Contains(ScheduleItemReminderRecordedEventEntity._TableName))
 			{
 				ScheduleItemReminderRecordedEventEntity.Instance.FillSchema(this, false);
 			}
 			// Extra columns that exist only in this data set so a principal client can be shown
 			// beside each task; they default to 0 and empty rather than null.
-			Tables[TaskEntity.EntityName].Columns.Add("principal__client_KEY", typeof(int)).DefaultValue =
+			Tables[TaskEntity._TableName].Columns.Add("principal__client_KEY", typeof(int)).DefaultValue =
 					0;
-			Tables[TaskEntity.EntityName].Columns.Add("principal__client_id", typeof(string)).DefaultValue =
+			Tables[TaskEntity._TableName].Columns.Add("principal__client_id", typeof(string)).DefaultValue =
 					string.Empty;
 			// Built on this data set here, but Load replaces it with one built on the freshly
 			// queried data set when any task rows come back.
-			_customFieldSetupFacade = new CustomFieldSetupFacade(this, TaskEntity.EntityName,
+			_customFieldSetupFacade = new CustomFieldSetupFacade(this, TaskEntity._TableName,
 					ColumnChangedDirty, RowChangedDirty);
 			_projectSetupRules = new ProjectSetupRules(this);
 		}
@@ -42,19 +42,19 @@ namespace TelveTro.Practice.Core.Facade
 		protected override void OnInitialize()
 		{
 			DataService = ServiceManager.CurrentDataService;
-			DataTable task = Tables[TaskEntity.EntityName];
+			DataTable task = Tables[TaskEntity._TableName];
 			RegisterChangedDirty(task, ColumnChangedDirty, null);
 			task.RowDeleted += TaskTable_RowDeleted;
-			RegisterChangedDirty(Tables[ScheduleItemEntity.EntityName], ColumnChangedDirty, null);
-			RegisterChangedDirty(Tables[ScheduleItemAssignmentEntity.EntityName],
+			RegisterChangedDirty(Tables[ScheduleItemEntity._TableName], ColumnChangedDirty, null);
+			RegisterChangedDirty(Tables[ScheduleItemAssignmentEntity._TableName],
 			                     ColumnChangedDirty, RowChangedDirty);
-			RegisterChangedDirty(Tables[LinkEntity.EntityName],
+			RegisterChangedDirty(Tables[LinkEntity._TableName],
 			                     ColumnChangedDirty, RowChangedDirty);
-			RegisterChangedDirty(Tables[LinkGroupEntity.EntityName],
+			RegisterChangedDirty(Tables[LinkGroupEntity._TableName],
 			                     ColumnChangedDirty, RowChangedDirty);
-			RegisterChangedDirty(Tables[InteractionLinkEntity.EntityName],
+			RegisterChangedDirty(Tables[InteractionLinkEntity._TableName],
 			                     ColumnChangedDirty, RowChangedDirty);
-			RegisterChangedDirty(Tables[ScheduleItemBudgetRemainingEntryEntity.EntityName],
+			RegisterChangedDirty(Tables[ScheduleItemBudgetRemainingEntryEntity._TableName],
 			                     ColumnChangedDirty, RowChangedDirty);
 			// Relations are rebuilt from the data service, so any relation the schema fill created
 			// is dropped first to avoid duplicates.
@@ -67,7 +67,7 @@ namespace TelveTro.Practice.Core.Facade
 		public override bool Save()
 		{
 			DataSet dataSet = this;
-			DataTable scheduleItemTable = dataSet.Tables[ScheduleItemEntity.EntityName];
+			DataTable scheduleItemTable = dataSet.Tables[ScheduleItemEntity._TableName];
 			// Added rows that lost their owner are dropped before the base save, so nothing is
 			// inserted without its task or project.
 			DeleteOrphanedAddedScheduleItems(scheduleItemTable);
@@ -152,8 +152,8 @@ namespace TelveTro.Practice.Core.Facade
 
 		public static void DeleteOrphanedAddedCustomValuesAndLinks(DataSet dataSet)
 		{
-			DataTable customValueTable = dataSet.Tables[CustomValueEntity.EntityName];
-			DataTable customFieldTable = dataSet.Tables[CustomFieldEntity.EntityName];
+			DataTable customValueTable = dataSet.Tables[CustomValueEntity._TableName];
+			DataTable customFieldTable = dataSet.Tables[CustomFieldEntity._TableName];
 			foreach (DataRow row in customValueTable.Select(string.Empty,
 			                                                string.Empty, DataViewRowState.Added))
 			{
@@ -171,10 +171,10 @@ namespace TelveTro.Practice.Core.Facade
 				bool rowNotFound;
 				// Custom values for projects and tasks are keyed by schedule item, so the row is
 				// looked up there rather than in the project or task table.
-				if (tableName is ProjectEntity.EntityName or TaskEntity.EntityName)
+				if (tableName is ProjectEntity._TableName or TaskEntity._TableName)
 				{
 					rowNotFound =
-							dataSet.Tables[ScheduleItemEntity.EntityName].Rows.Find(row.Field<int>(CustomValueEntity
+							dataSet.Tables[ScheduleItemEntity._TableName].Rows.Find(row.Field<int>(CustomValueEntity
 									.RowKey)) == null;
 				}
 				else
@@ -189,7 +189,7 @@ namespace TelveTro.Practice.Core.Facade
 				}
 			}
 
-			foreach (DataRow row in dataSet.Tables[LinkGroupEntity.EntityName].Select(string.Empty, string.Empty,
+			foreach (DataRow row in dataSet.Tables[LinkGroupEntity._TableName].Select(string.Empty, string.Empty,
 			                                                                          DataViewRowState.Added))
 			{
 				int tableInformationKey = row.Field<int>(LinkGroupEntity.TableInformationKey);
@@ -250,10 +250,10 @@ namespace TelveTro.Practice.Core.Facade
 					TaskModel.RetrieveTaskDataQueries(this,
 					                                  taskRestriction));
 			DataSetTools.Clear(this);
-			if (dataSet.Tables[TaskEntity.EntityName].Rows.Count > 0)
+			if (dataSet.Tables[TaskEntity._TableName].Rows.Count > 0)
 			{
 				_customFieldSetupFacade =
-						new CustomFieldSetupFacade(dataSet, TaskEntity.EntityName,
+						new CustomFieldSetupFacade(dataSet, TaskEntity._TableName,
 						                           ColumnChangedDirty,
 						                           RowChangedDirty);
 				_customFieldSetupFacade.Initialize();
@@ -273,7 +273,7 @@ namespace TelveTro.Practice.Core.Facade
 		public static void MergeTaskItems(DataSet sourceDataSet, string filter,
 		                                  DataSet destinationDataSet)
 		{
-			DataRow[] taskRows = sourceDataSet.Tables[TaskEntity.EntityName].
+			DataRow[] taskRows = sourceDataSet.Tables[TaskEntity._TableName].
 					Select(filter);
 			foreach (DataRow taskRow in taskRows)
 			{
@@ -285,7 +285,7 @@ namespace TelveTro.Practice.Core.Facade
 				// already present in the destination.
 				destinationDataSet.Merge(new[] { taskRow });
 				destinationDataSet.Merge(
-						sourceDataSet.Tables[ScheduleItemBudgetRemainingEntryEntity.EntityName].
+						sourceDataSet.Tables[ScheduleItemBudgetRemainingEntryEntity._TableName].
 								Select(
 										string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
 										              ScheduleItemBudgetRemainingEntryEntity.ScheduleItemKey, key),
@@ -293,10 +293,10 @@ namespace TelveTro.Practice.Core.Facade
 										DataViewRowState.Unchanged | DataViewRowState.Added |
 										DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent));
 				CustomValue.MergeCustomValues(sourceDataSet, destinationDataSet,
-				                              TaskEntity.EntityName, key);
+				                              TaskEntity._TableName, key);
 				LinksControlData.MergeLinks(sourceDataSet,
 				                            destinationDataSet,
-				                            ScheduleItemEntity.EntityName,
+				                            ScheduleItemEntity._TableName,
 				                            (int) taskRow[TaskEntity.ScheduleItemKey]);
 			}
 		}
@@ -321,18 +321,18 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			// Project tables are added only on first call, since filling a schema twice would
 			// clash with the existing tables.
-			if (!Tables.Contains(ProjectEntity.EntityName))
+			if (!Tables.Contains(ProjectEntity._TableName))
 			{
 				ProjectEntity.Instance.FillSchema(this, false);
 			}
-			if (!Tables.Contains(ProjectExtensionEntity.EntityName))
+			if (!Tables.Contains(ProjectExtensionEntity._TableName))
 			{
 				ProjectExtensionEntity.Instance.FillSchema(this, false);
 			}
 			ScheduleItemGroupModel.FillMissingSchema(this);
 			Expression projectQuery = Entities.Project.Restrict(
 					Fields.ProjectKey == projectKey).
-					DropAllBut(FieldReference.FromDataTable(Tables[ProjectEntity.EntityName]));
+					DropAllBut(FieldReference.FromDataTable(Tables[ProjectEntity._TableName]));
 			Expression scheduleItemQuery =
 					Entities.ScheduleItem.Join(
 							Entities.Project.DropAllBut(Fields.ProjectKey,
@@ -340,17 +340,17 @@ namespace TelveTro.Practice.Core.Facade
 							Fields.ScheduleItemKey).Restrict(
 							Fields.ProjectKey ==
 							projectKey).DropAllBut(FieldReference.FromDataTable(
-							                       Tables[ScheduleItemEntity.EntityName]));
+							                       Tables[ScheduleItemEntity._TableName]));
 			Merge(dataService.QueryTables(
 					      new[]
 					      {
-					      		new TableQuery(ProjectEntity.EntityName,
+					      		new TableQuery(ProjectEntity._TableName,
 					      		               projectQuery),
-					      		new TableQuery(ScheduleItemEntity.EntityName,
+					      		new TableQuery(ScheduleItemEntity._TableName,
 					      		               scheduleItemQuery)
 					      }));
 			// Returns null when no project with this key exists.
-			return Tables[ProjectEntity.EntityName].Rows.Find(projectKey);
+			return Tables[ProjectEntity._TableName].Rows.Find(projectKey);
 		}
 
 		private readonly ProjectSetupRules _projectSetupRules;

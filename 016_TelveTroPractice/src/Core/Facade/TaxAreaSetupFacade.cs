@@ -17,8 +17,8 @@ namespace TelveTro.Practice.Core.Facade
             _taxAreaEntity.FillSchema(this, false);
             _taxAreaTaxingAuthorityEntity.FillSchema(this, false);
 
-            _taxAreaTable = Tables[TaxAreaEntity.EntityName];
-            _taxAreaTaxingAuthorityTable = Tables[TaxAreaTaxingAuthorityEntity.EntityName];
+            _taxAreaTable = Tables[TaxAreaEntity._TableName];
+            _taxAreaTaxingAuthorityTable = Tables[TaxAreaTaxingAuthorityEntity._TableName];
             _taxAreaTable.ColumnChanged += ColumnChangedDirty;
             _taxAreaTaxingAuthorityTable.ColumnChanged += ColumnChangedDirty;
             _taxAreaTaxingAuthorityTable.RowChanged += RowChangedDirty;
@@ -88,7 +88,7 @@ namespace TelveTro.Practice.Core.Facade
             }
             // Skip changes made to ID and key fields as new rows are added to save them from losing changes during multi-user saves.
             if (e.Row.RowState == DataRowState.Detached &&
-                e.Row.Table.TableName == TaxAreaEntity.EntityName &&
+                e.Row.Table.TableName == TaxAreaEntity._TableName &&
                 e.Column.ColumnName == TaxAreaEntity.TaxAreaKey) 
             {
                 return;

@@ -15,7 +15,7 @@ namespace TelveTro.Practice.Core.Facade
         {
             _taxingAuthorityEntity.FillSchema(this, false);
 
-            _taxingAuthorityTable = Tables[TaxingAuthorityEntity.EntityName];
+            _taxingAuthorityTable = Tables[TaxingAuthorityEntity._TableName];
             _taxingAuthorityTable.ColumnChanged += ColumnChangedDirty;
         }
         #endregion Constructor

@@ -3,7 +3,6 @@ using System.Data;
 using System.Resources;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataSetColumns;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.WebService;
 using TelveTro.PracticeSchema;
@@ -51,8 +50,8 @@ namespace TelveTro.Practice.Core.Facade
          SheetEntryEntity.Instance.FillSchema(DataSource, false);
          TimerEntity.Instance.FillSchema(DataSource, false);
 
-         _sheetEntryTable = DataSource.Tables[SheetEntryEntity.TableName];
-         _timerTable = DataSource.Tables[TimerEntity.TableName];
+         _sheetEntryTable = DataSource.Tables[SheetEntryEntity._TableName];
+         _timerTable = DataSource.Tables[TimerEntity._TableName];
 
          // Added only to the local sheet entry table, before the clone, so the clone used by the
          // adapter also carries it.
@@ -65,7 +64,7 @@ namespace TelveTro.Practice.Core.Facade
          TimerEntity.Instance.AddRelations(_dataServiceDataSet);
 
          _commonDataService = ServiceManager.CurrentDataService;
-         _commonDataAdapter = _commonDataService.CreateDataAdapter(_dataServiceDataSet, SheetEntryEntity.TableName);
+         _commonDataAdapter = _commonDataService.CreateDataAdapter(_dataServiceDataSet, SheetEntryEntity._TableName);
       }
 
       public void Refresh(bool preserveErrors = false)
@@ -131,15 +130,15 @@ namespace TelveTro.Practice.Core.Facade
          // sheet entry table has.
          var expression = Entities.SheetEntry.Restrict(
             Expression.And(Expression.IsNotNull(Fields.TimerKey), Fields.StaffKey == staffKey))
-            .DropAllBut(FieldReference.FromDataTable(DataSource.Tables[SheetEntryEntity.TableName]));
+            .DropAllBut(FieldReference.FromDataTable(DataSource.Tables[SheetEntryEntity._TableName]));
 
-         DataSource.Merge(DataService.QueryTable(SheetEntryEntity.TableName, expression));
+         DataSource.Merge(DataService.QueryTable(SheetEntryEntity._TableName, expression));
 
          // Only the first row matching the timer key is changed; with no match nothing is saved
          // and false is returned.
          string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", SheetEntryEntity.TimerKey, timerKey);
 
-         var sheetEntryTable = DataSource.Tables[SheetEntryEntity.TableName];
+         var sheetEntryTable = DataSource.Tables[SheetEntryEntity._TableName];
          DataRow[] rows = sheetEntryTable.Select(filter);
 
          if (rows.Length > 0)
@@ -199,14 +198,14 @@ namespace TelveTro.Practice.Core.Facade
       private void LoadSheetEntry(int sheetEntryKey)
       {
          var expression = Entities.SheetEntry.Restrict(Fields.SheetEntryKey == sheetEntryKey).DropAllBut(
-            FieldReference.FromDataTable(DataSource.Tables[SheetEntryEntity.TableName]));
+            FieldReference.FromDataTable(DataSource.Tables[SheetEntryEntity._TableName]));
 
-         DataSource.Merge(DataService.QueryTable(SheetEntryEntity.TableName, expression));
+         DataSource.Merge(DataService.QueryTable(SheetEntryEntity._TableName, expression));
       }
 
       public override bool Validate(DataSet dataSet)
       {
-         DataTable sheetEntryTable = dataSet.Tables[SheetEntryEntity.TableName];
+         DataTable sheetEntryTable = dataSet.Tables[SheetEntryEntity._TableName];
 
          if (sheetEntryTable != null)
          {

@@ -13,7 +13,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Settings;
 using System;
 using System.Windows.Forms;
-using TelveTro.Common.DataService.Formatting;
 
 namespace TelveTro.Practice.Core.Facade
 {

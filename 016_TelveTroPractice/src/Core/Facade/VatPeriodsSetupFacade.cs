@@ -11,7 +11,7 @@ namespace TelveTro.Practice.Core.Facade
 
     readonly DataTable _vatPeriodTable;
 
-    private readonly GarrirelVatPeriodEntity _vatPeriodEntity = GarrirelVatPeriodEntity.Instance;
+    private readonly DigitaVatPeriodEntity _vatPeriodEntity = DigitaVatPeriodEntity.Instance;
 
     /// <summary>
     /// The schema must be filled before the table lookup; column edits then mark the facade dirty.
@@ -48,7 +48,7 @@ namespace TelveTro.Practice.Core.Facade
     /// </summary>
     public override bool Validate(DataSet dataSet)
     {
-      var entity = new GarrirelVatPeriod(dataSet, DataService);
+      var entity = new DigitaVatPeriod(dataSet, DataService);
       bool result = entity.DataValidation();
       return result;
     }

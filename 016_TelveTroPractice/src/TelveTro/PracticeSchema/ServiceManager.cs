@@ -144,15 +144,15 @@ namespace TelveTro.PracticeSchema
 	    /// Gets or sets an instance of the service locator, if one was set by the current application instance.
 	    /// </summary>
 	    [CanBeNull]
-	    public static IServiceLocator GarrirelServices { get; set; }
+	    public static IServiceLocator DigitaServices { get; set; }
 
 	    /// <summary>
         /// Indicates that the service consumer is running on Garrirel.
         /// </summary>
-	    public static bool IsGarrirel
+	    public static bool IsDigita
 	    {
 	        // True only when the brand is "DPM" and a service locator has also been set.
-	        get { return BrandManager.BrandId == "DPM" && GarrirelServices != null; }
+	        get { return BrandManager.BrandId == "DPM" && DigitaServices != null; }
 	    }
 
 	    private static IDataService _exemplarDataService;

@@ -228,6 +228,14 @@ namespace TelveTro.Practice.Core.Facade.CreditCardProcessing
             }
         }
 
+        /// <summary>
+        /// The submittal status the gateway result means; each kind of label reads its own result.
+        /// </summary>
+        public virtual SubmittalStatus RetrieveStatusFromResults()
+        {
+            return SubmittalStatus.Failed;
+        }
+
         [CLSCompliant(false)]
         protected virtual transaction MakeTransactionFromPaymentInfo(PaymentInfo info)
         {

@@ -22,8 +22,8 @@ using TelveTro.Common.Controls;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Core.Facade.OnlineBillPayInvoice;
 using TelveTro.Practice.Core.Facade.PodService;
+using TelveTro.Practice.LiveUpdateSite;
 using TelveTro.PracticeSchema;
-using CyvaVio.Authenticator.Desktop.Common;
 
 namespace TelveTro.Practice.Core.Facade.OnlineBillPay
 {

@@ -2,6 +2,7 @@ using System;
 using System.ServiceModel;
 
 using TelveTro.Common;
+using TelveTro.Practice.LiveUpdateSite;
 
 namespace TelveTro.Practice.Core.Facade.PodService
 {

@@ -1,0 +1,42 @@
+using System.Data;
+using TelveTro.Practice.AppCommon;
+using Xunit;
+
+namespace Program.Tests.P021
+{
+    public class PresenterViewBaseTests
+    {
+        private static DataSet Clients()
+        {
+            var ds = new DataSet("UberDataSet");
+            var t = ds.Tables.Add("client");
+            t.Columns.Add("client_KEY", typeof(int));
+            t.Columns.Add("name");
+            t.Rows.Add(1, "Acme");
+            ds.AcceptChanges();
+            return ds;
+        }
+
+        [Fact]
+        public void AnEditedRowMakesThePresenterDirty()
+        {
+            var ds = Clients();
+            var presenter = new PresenterViewBase(null) { UberDataSet = ds, PrimaryTableName = "client", PrimaryKeyFieldName = "client_KEY" };
+            Assert.False(presenter.IsDirty);
+            ds.Tables["client"].Rows[0]["name"] = "Acme Ltd";
+            Assert.True(presenter.IsDirty);
+        }
+
+        [Fact]
+        public void ASetFlagWinsUntilReset()
+        {
+            var ds = Clients();
+            var presenter = new PresenterViewBase(null) { UberDataSet = ds };
+            ds.Tables["client"].Rows[0]["name"] = "Acme Ltd";
+            presenter.IsDirty = false;
+            Assert.False(presenter.IsDirty);
+            presenter.ResetUseUberDataSetForIsDirty();
+            Assert.True(presenter.IsDirty);
+        }
+    }
+}
