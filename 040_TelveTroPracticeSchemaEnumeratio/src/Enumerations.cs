@@ -671,6 +671,14 @@ namespace TelveTro.PracticeSchema.Enumerations
         DependentParent = 25,
         PhoneCall = 26,
         ProjectTask = 27,
+        CalendarInvite = 28,
+        ProjectToDo = 29,
+        CpeCourse = 30,
+        CPECourse = 31,
+        PracticeAppointment = 32,
+        PracticeTask = 33,
+        ScheduledCall = 34,
+        SchedulePhoneCall = 35,
     }
 
     public enum ScheduledBenefitStatus
@@ -680,6 +688,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Denied = 3,
         NoLongerOffered = 4,
         Completed = 5,
+        Cancelled = 6,
+        Canceled = 7,
     }
 
     public enum ScheduledPhoneCallStatus
@@ -766,6 +776,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         AssignedToGroup = 3,
         AssignedToIndividual = 4,
         Manual = 5,
+        SpecifiedStaff = 6,
     }
 
     /// <summary>
