@@ -282,7 +282,7 @@ namespace TelveTro.PracticeSchema.Server
                 // used.
                 throw new DataServiceAdministrationException(message ?? deleteError.Message, deleteError)
                 {
-                    Kind = DataServiceAdministrationExceptionKind.Deleting,
+                    Kind = DataServiceAdministrationExceptionKind.DeleteFailed,
                     Name = token.CatalogName
                 };
             }
