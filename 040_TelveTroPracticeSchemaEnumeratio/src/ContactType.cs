@@ -11,5 +11,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Office = 4,
         OrganizationMain = 5,
         Firm = 6,
+        Undetermined = 7,
     }
 }

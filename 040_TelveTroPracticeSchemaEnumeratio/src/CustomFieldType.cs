@@ -19,5 +19,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         StaffUserId = 12,
         TrueFalse = 13,
         YesNo = 14,
+        FinanceCode = 15,
+        MiscellaneousCode = 16,
     }
 }

@@ -7,6 +7,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         String = 1,
         Numeric = 2,
-        Date = 3
+        Date = 3,
+        Boolean = 4,
     }
 }

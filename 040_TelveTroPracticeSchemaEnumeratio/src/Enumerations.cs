@@ -588,6 +588,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         FileFolderLabels = 11,
         Letters = 12,
         StaffManagement = 13,
+        ContactLabel = 14,
+        ContactLabelCrm = 15,
+        ContactLetter = 16,
     }
 
     /// <summary>
@@ -603,6 +606,29 @@ namespace TelveTro.PracticeSchema.Enumerations
         CustomLabel = 7,
         ReportDefinition = 8,
         WebSite = 9,
+        TaxPrep = 10,
+        ActivityLibrary = 11,
+        Billing_Invoice = 12,
+        BirthdayLabels = 13,
+        ClientStatement = 14,
+        Compose = 15,
+        Custom = 16,
+        CustomMailing = 17,
+        Detail = 18,
+        FixedLayoutReport = 19,
+        GroupingLabel = 20,
+        InvoiceDetail = 21,
+        LabelsAndLetters = 22,
+        Mailing = 23,
+        Report = 24,
+        Reports = 25,
+        Standard = 26,
+        SubReport = 27,
+        Summary = 28,
+        TimeExpenseDetails = 29,
+        UnpostedInvoice = 30,
+        Unspecified = 31,
+        TimeAndExpense = 32,
     }
 
     /// <summary>
@@ -679,6 +705,13 @@ namespace TelveTro.PracticeSchema.Enumerations
         PracticeTask = 33,
         ScheduledCall = 34,
         SchedulePhoneCall = 35,
+        TaskEntry = 36,
+        RoutineTime = 37,
+        Assignment = 38,
+        LeaveRequest = 39,
+        UnplannedLeave = 40,
+        OvertimeRequest = 41,
+        OvertimeLoggedManually = 42,
     }
 
     public enum ScheduledBenefitStatus

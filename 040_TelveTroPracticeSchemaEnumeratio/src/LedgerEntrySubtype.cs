@@ -41,5 +41,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         DigitaProformaFee = 32,
         DigitaProformaInvoice = 33,
         Writeoff = 34,
+        CashTransfer = 35,
     }
 }

@@ -43,5 +43,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         ProformaCreditNote = 35,
         RejectAch = 36,
         SubmittedElectronicPayment = 37,
+        CreditCardTransactionReceipt = 38,
     }
 }

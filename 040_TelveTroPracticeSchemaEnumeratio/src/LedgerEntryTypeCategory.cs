@@ -8,6 +8,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Invoice = 1,
         ServiceCharge,
         Adjustment,
-        Receipt
+        Receipt,
+        ClientAccountsReceivableFinanceComponent = 5,
     }
 }
