@@ -10,6 +10,7 @@ using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Presentation.Setup.ManageClients;
 using TelveTro.Practice.Presentation.Setup.ScheduleItems;
 using TelveTro.Practice.Reports.Custom;
+using TextBox = DataDynamics.ActiveReports.TextBox;
 
 namespace TelveTro.Practice.Reports.DrillDown
 {
@@ -33,7 +34,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 		#region Constructor / Copy Constructor
 
 		internal DrillDownToDialog()
-			: base(DrillDownClass.ToDialog)
+			: base(DrillDownClass.DrillDownToDialog)
 		{
 			_dialogType = DialogType.None;
 		}

@@ -45,7 +45,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 
 		#region Constructors
 		internal DrillDownToInvoice()
-			: base(DrillDownClass.Invoice)
+			: base(DrillDownClass.DrillDownToInvoice)
 		{
 		}
 

@@ -40,7 +40,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 		/// The Initialize step in AddFormulas sets the formulas that every other member relies on.
 		/// </summary>
 		internal DrillDownToLedgerEntry()
-			: base(DrillDownClass.Ledger)
+			: base(DrillDownClass.DrillDownToLedgerEntry)
 		{
 		}
 

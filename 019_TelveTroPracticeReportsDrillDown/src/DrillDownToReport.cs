@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using TelveTro.Common;
+using TelveTro.Common.DataAccess.SqlServer;
 using TelveTro.Common.Reports.Formulas;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
@@ -34,7 +35,7 @@ namespace TelveTro.Practice.Reports.DrillDown
         UserReportOptions _userReportOptions;
 
         internal DrillDownToReport()
-            : base(DrillDownClass.FormulaTextBox)
+            : base(DrillDownClass.DrillDownToReport)
         {
             _filterTranslations = new FilterBasePairsCollection();
             _groupTranslations = new FilterBasePairsCollection();
@@ -115,7 +116,7 @@ namespace TelveTro.Practice.Reports.DrillDown
             }
             else if (parentReportGuidValue.Equals(ReportDefinition.StaffTargetSummaryGuid))
             {
-                InitializeForTimeExpenseListingFromStaffReport(ActivityClass.BillableUnits);
+                InitializeForTimeExpenseListingFromStaffReport(ActivityClass.Billable);
                 AddGroupTranslation("Staff Target staff(Staff Target)", "Sheet Entry staff(Sheet Entry)");
             }
             else if (parentReportGuidValue.Equals(ReportDefinition.TimesheetExceptionGuid))
@@ -133,7 +134,7 @@ namespace TelveTro.Practice.Reports.DrillDown
                 // Work in process is aged up to the To date, so the detail report starts at the
                 // minimum date instead of the From date.
                 _useMinimumDateNotFromDate = true;
-                InitializeForTimeExpenseListingFromProductionAndBillingPosted(ActivityClass.BillableUnits, textBox);
+                InitializeForTimeExpenseListingFromProductionAndBillingPosted(ActivityClass.Billable, textBox);
                 AddSourceDataFilter("Sheet Entry WIP Aging(Sheet Entry, Minimum Date, Detail Line Date To(1))", "<>", "0");
             }
             else
@@ -529,9 +530,9 @@ namespace TelveTro.Practice.Reports.DrillDown
             // no activity class is found and the filter label is empty.
             if (DetailLine2Utility.TryMultipleCallsToGotDrillDownToReportVariableMatch(textBox, utilityDL2))
             {
-                activityClass = GotDrillDownToReportVariableMatch(customReport, textBox, variableBillable, utilityDL2) ? ActivityClass.BillableUnits :
-                    GotDrillDownToReportVariableMatch(customReport, textBox, variableNonBillable, utilityDL2) ? ActivityClass.NonBillableUnits :
-                    GotDrillDownToReportVariableMatch(customReport, textBox, variableAdministrative, utilityDL2) ? ActivityClass.AdministrativeUnits : (ActivityClass?)null;
+                activityClass = GotDrillDownToReportVariableMatch(customReport, textBox, variableBillable, utilityDL2) ? ActivityClass.Billable :
+                    GotDrillDownToReportVariableMatch(customReport, textBox, variableNonBillable, utilityDL2) ? ActivityClass.NonBillable :
+                    GotDrillDownToReportVariableMatch(customReport, textBox, variableAdministrative, utilityDL2) ? ActivityClass.Administrative : (ActivityClass?)null;
             }
 
             // The filter label is the activity class description in the current UI culture.

@@ -55,7 +55,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 		#region Constructors
 
 		internal DrillDownToScreenLink()
-			: base(DrillDownClass.Screen)
+			: base(DrillDownClass.DrillDownToScreen)
 		{
 			// Stays None until AddFormulas runs one of the Initialize methods.
 			this._screenType = ScreenType.None;

@@ -7,6 +7,7 @@ using TelveTro.PracticeSchema;
 using Digita.Integration.Common.Messages;
 using Digita.Integration.Framework.Base;
 using Digita.Integration.Framework.Base.Messages;
+using TelveTro.Practice.Integration.Digita.Providers;
 using IntegrationContext = Digita.Integration.Core.Integration;
 
 namespace TelveTro.Practice.Integration.Digita

@@ -268,7 +268,7 @@ namespace TelveTro.Practice.Integration.Digita
 
 			if (contactRow == null)
 			{
-				contactRow = ContactEntity.Instance.AddDefaultContactRow(ServiceManager.CurrentDataService, dataset, ContactType.Person, null);
+				contactRow = ContactEntity.Instance.AddDefaultContactRow(ServiceManager.CurrentDataService, dataset, ContactType.Standalone, null);
 			}
 			else
 			{

@@ -11,7 +11,7 @@ namespace TelveTro.Practice.Integration.Digita
     /// <summary>
     /// Provides extensions to allow a DigitaEntityDataModel to generate a Digita exportable Model.
     /// </summary>
-    public static class DigitaEntityDataModelExtensions
+    public static partial class DigitaEntityDataModelExtensions
     {
         /// <summary>
         /// Flag to indicate whether the address is a primary address or not.
@@ -51,7 +51,7 @@ namespace TelveTro.Practice.Integration.Digita
 
             // Without a local id, a remote id and a known type, the item cannot be linked, so null
             // is returned and no metadata is written.
-            if (model.Entity.LocalId == 0 || string.IsNullOrWhiteSpace(model.Entity.Id) || model.Entity.EntityType == EntityType.Unknown)
+            if (model.Entity.LocalId == 0 || string.IsNullOrWhiteSpace(model.Entity.Id) || model.Entity.EntityType == EntityType.None)
                 return null;
 
             var domainType = model.Entity.EntityType.ToXAPLEntityType();

@@ -11,7 +11,7 @@ namespace TelveTro.Practice.Integration.Digita
     /// <summary>
     /// Manages the adding of a new client to Digita.
     /// </summary>
-    public class IntegrationCommunicationForCreate : DigitaCommunicationBase<IDigitaCommunicationForNew>, IDigitaCommunicationForNew
+    public partial class IntegrationCommunicationForCreate : DigitaCommunicationBase<IDigitaCommunicationForNew>, IDigitaCommunicationForNew
     {
     }
 }

@@ -46,12 +46,12 @@ namespace TelveTro.Practice.Integration.Digita
         {
             // Parent here is the one belonging to the instance that attached the handler, which is
             // the first one constructed.
-            Parent.EditClient();
+            ((IDigitaController)Parent).EditClient();
         }
 
         private void ReImport(object sender, ImportDataEventArgs e)
         {
-            Parent.BeginSynchronize();
+            ((IDigitaController)Parent).BeginSynchronize();
         }
 
 

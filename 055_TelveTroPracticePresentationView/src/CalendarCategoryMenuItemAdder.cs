@@ -84,7 +84,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             }
 
             const string defaultAppointmentsImage = "ActionsAddEmail";
-            var templateImage = Loader.LoadImage(defaultAppointmentsImage);
+            var templateImage = Loader.LoadImage(defaultAppointmentsImage, ResourceLoader.ImageTypes.Default);
             if (templateImage != null)
             {
                 var colorObject = ColorTranslator.FromWin32(win32ColorValue);
@@ -120,7 +120,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             // null passes.
             if (appt == null ||
                 appt.ScheduleEntryKey == null ||
-                !(appt.OwnerKey.TryParseInteger(CultureInfo.InvariantCulture, out ownerKey) && (!ownerKey.HasValue || CalendarSecurityHelper.CanEdit(ownerKey.Value))))
+                !(Formatter.TryParseInteger(appt.OwnerKey, CultureInfo.InvariantCulture, out ownerKey) && (!ownerKey.HasValue || CalendarSecurityHelper.CanEdit(ownerKey.Value))))
             {
                 return;
             }

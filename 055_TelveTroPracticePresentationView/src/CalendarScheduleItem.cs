@@ -550,7 +550,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             {
                 case ScheduleItemType.Project:
 
-		            if (descriptionFormatType == ScheduleItemDescriptionFormatType.ClientCentric)
+		            if (descriptionFormatType == ScheduleItemDescriptionFormatType.Client)
 		            {
 			            // CurrentDueDate is read as a non-nullable DateTime, so a project row
 			            // without a due date throws. It is shown in the current culture's short
@@ -576,7 +576,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 
                 case ScheduleItemType.Task:
 
-		            if (descriptionFormatType == ScheduleItemDescriptionFormatType.ClientCentric)
+		            if (descriptionFormatType == ScheduleItemDescriptionFormatType.Client)
 		            {
 			            description = StringFormatter.Format(
 				            CalendarControlsStrings.CalendarScheduleEntryDescription_TaskClientCentric,
@@ -603,7 +603,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                     {
                         description = row.Field<string>(Fields.Description.Name);
                     }
-                    else if (descriptionFormatType == ScheduleItemDescriptionFormatType.ClientCentric)
+                    else if (descriptionFormatType == ScheduleItemDescriptionFormatType.Client)
                     {
                         description = StringFormatter.Format(
                             CalendarControlsStrings.CalendarScheduleEntryDescription_ScheduleItemClientCentric,

@@ -20,6 +20,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 using JetBrains.Annotations;
 using Formatter = TelveTro.Common.Formatter;
 using DateRange = Infragistics.Win.UltraWinSchedule.DateRange;
@@ -1026,7 +1027,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                 // NOTE: this possibility is NOT supported in the UI, but is exercised by one Unit Test.
                 if (e.OrignalStaffKey != null)
                 {
-                    AddScheduleEntryAppointment(dataService, calendarInfo, e.ScheduleEntryKey, e.OrignalStaffKey.Value, scheduleItemDescriptionFormatType);
+                    AddScheduleEntryAppointment(dataService, calendarInfo, e.ScheduleEntryKey.Value, e.OrignalStaffKey.Value, scheduleItemDescriptionFormatType);
                 }
             }
         }

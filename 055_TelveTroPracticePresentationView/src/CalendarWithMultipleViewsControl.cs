@@ -11,12 +11,13 @@ using TelveTro.Common.Dates;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Office;
 using TelveTro.Common.Settings.Client;
-using TelveTro.Common.UserInterface;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
+using DateRange = Infragistics.Win.UltraWinSchedule.DateRange;
 using Infragistics.Win.UltraWinSchedule.DayView;
 using JetBrains.Annotations;
 using TelveTro.Practice.Resources;
@@ -870,7 +871,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 			// Calls made while GotoDayView is raising its event are ignored.
 			if (_ignoreToolBarClick.Value) return;
 
-			if (calendarMenuItemOption != CalendarMenuItemOption.Undefined)
+			if (calendarMenuItemOption != CalendarMenuItemOption.None)
 			{
 				Day activeDay = CalendarInfo.ActiveDay;
 

@@ -12,7 +12,6 @@ using TelveTro.Common.Dates;
 using TelveTro.Common.Log;
 using TelveTro.Common.Security;
 
-using TelveTro.Practice.Properties;
 using TelveTro.PracticeSchema.Enumerations;
 
 using Infragistics.Win;

@@ -15,6 +15,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Resources;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Presentation.View.CalendarControls

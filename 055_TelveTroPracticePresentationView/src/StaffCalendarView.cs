@@ -250,7 +250,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                     CalendarUltraMonthViewSingle.OwnerDisplayStyle = Infragistics.Win.UltraWinSchedule.OwnerDisplayStyle.Merged;
                     CalendarUltraTimelineView.OwnerGroupingStyle = Infragistics.Win.UltraWinSchedule.TimelineViewOwnerGroupingStyle.Merged;
                 }
-                else if (value == CalendarOwnerStyle.Grouped)
+                else if (value == CalendarOwnerStyle.Seperate)
                 {
                     CalendarUltraDayView.GroupingStyle = Infragistics.Win.UltraWinSchedule.DayViewGroupingStyle.OwnerWithinDate;
                     CalendarUltraWeekView.OwnerDisplayStyle = Infragistics.Win.UltraWinSchedule.OwnerDisplayStyle.Separate;

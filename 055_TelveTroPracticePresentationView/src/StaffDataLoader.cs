@@ -86,7 +86,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
         		}
         	}
 
-            DataTable staffData = _dataService.QueryTable( TableName, expression, Fields.Description );
+            DataTable staffData = _dataService.QueryTable( TableName, expression, new OrderingListElement[] { Fields.Description } );
             
             //  Create a datatable to put all the data into and load.  This is to workaround the
             //  "No Astronomy On A View!" problem.  The staff calendar is a view (station calendar view)
@@ -110,7 +110,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
         {
             Expression query = Entities.StaffTargetHours
                     .Restrict(Fields.TargetDate >= updatedStartTimeInclusiveLocal & Fields.TargetDate < updatedEndTimeExclusiveLocal)
-                    .SummarizeBy(Fields.StaffKey,
+                    .SummarizeBy(new[] { Fields.StaffKey },
                         Fields.TargetHours.DefinedAs(Expression.Sum(Fields.TargetHours)));
 
         	return query;
@@ -129,7 +129,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 					.Join( Entities.ScheduleEntryWithinRange( TrainingDateOverride.Instance.Now.ToUniversalTime(), new DateTimeRange(
 						updatedStartTimeInclusiveLocal.ToUniversalTime(), updatedEndTimeExclusiveLocal.ToUniversalTime()) ), Fields.ScheduleItemKey )
 					.DropAllBut( Fields.StaffKey, Fields.ScheduleEntryScheduledWithinRange )
-					.SummarizeBy( Fields.StaffKey,
+					.SummarizeBy( new[] { Fields.StaffKey },
 						Fields.ScheduleEntryScheduledWithinRange.DefinedAs( Expression.Sum( Fields.ScheduleEntryScheduledWithinRange ) ));
 
         	return expression;

@@ -17,11 +17,6 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Model;
 using TelveTro.Common;
 using TelveTro.Practice.Controls;
-using TelveTro.Practice.Controls.ClientAutoFill;
-using TelveTro.Practice.Controls.WorkpaperList;
-using TelveTro.Practice.Controls.WorkpaperList.TrialBalance;
-using TelveTro.Practice.Com.Com;
-using TelveTro.Practice.Com.Com.Entities;
 
 using System.Collections.Generic;
 using System.Linq;

@@ -18,7 +18,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.License;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
-using Math = TelveTro.Common.Math;
+using Math = TelveTro.Common.MathTools;
 
 namespace TelveTro.Practice.Integration
 {
@@ -872,11 +872,11 @@ namespace TelveTro.Practice.Integration
         {
             // Notes are created with a fixed value of 999 and the flag false for their last two
             // fields.
-            InteractionDataSet.InteractionRow interaction = ds.Interaction.AddInteractionRow(interactionKey, InteractionTypeEnum.Note, entryDate, subject, body, 999, integrationApplicationKey, false);
+            InteractionDataSet.InteractionRow interaction = ds.Interaction.AddInteractionRow(interactionKey, InteractionType.Note, entryDate, subject, body, 999, integrationApplicationKey, false);
             int clientContactKey = GetClientContactKey(clientKey);
             if (clientContactKey != 0)
             {
-                ds.Interaction_Contact.AddInteraction_ContactRow(interaction, clientContactKey, InteractionContactRoleEnum.ForClient);
+                ds.Interaction_Contact.AddInteraction_ContactRow(interaction, clientContactKey, InteractionAssociation.Contact);
             }
 
             // The staff member is found by staff id, then by the user's open session; a note with
@@ -893,7 +893,7 @@ namespace TelveTro.Practice.Integration
                 int staffContactKey = GetStaffContactKey(staffKey);
                 if (staffContactKey != 0)
                 {
-                    ds.Interaction_Contact.AddInteraction_ContactRow(interaction, staffContactKey, InteractionContactRoleEnum.BySrStaff);
+                    ds.Interaction_Contact.AddInteraction_ContactRow(interaction, staffContactKey, InteractionAssociation.Staff);
                 }
             }
         }
@@ -1599,7 +1599,7 @@ namespace TelveTro.Practice.Integration
                                   DataTable clients, DataTable engagements, DataTable contacts, DataTable contactAddresses, DataTable contactPhones, DataTable contactEmails)
         {
             int statusKey = 0;
-            int engStatusKey = EngagementStatusEnum.Open;
+            int engStatusKey = (int)EngagementStatus.Active;
             string status = simpleClient["Status"].ToString();
 
             if (!string.IsNullOrEmpty(status))
@@ -1607,9 +1607,9 @@ namespace TelveTro.Practice.Integration
                 statusKey = GetKeyByUniqueColumn("Client_Status", ClientStatusEntity.ClientStatusKey, ClientStatusEntity.Description, status);
                 // A client imported with the Closed status gets closed engagements; any other
                 // status, or none, gives open engagements.
-                if (statusKey == ClientStatusEnum.Closed)
+                if (statusKey == (int)ClientStatus.Inactive)
                 {
-                    engStatusKey = EngagementStatusEnum.Closed;
+                    engStatusKey = (int)EngagementStatus.Inactive;
                 }
             }
 
@@ -1682,7 +1682,7 @@ namespace TelveTro.Practice.Integration
             {
                 // The DT brand validates the TIN with the service's language settings and compares
                 // the applied-for text in that language.
-                var term = new CommonTextFormatter { Format = FormatType.Tin, LanguageProvider = new TelveTro.Common.LanguageProvider(() => _dataService.GetLanguageInfo()) };
+                var term = new CommonTextFormatter { Format = FormatType.SsnOrEin, LanguageProvider = new TelveTro.Common.LanguageProvider(() => _dataService.GetLanguageInfo()) };
                 if (term.IsValid(clientTIN, true))
                 {
                     newClient["federal_tin"] = clientTIN;
@@ -1875,7 +1875,7 @@ namespace TelveTro.Practice.Integration
         }
         private DataRow GetEngagementByTemplateKey(int engagementTemplateKey)
         {
-            var engagementResult = PracticeSchema.TableModules.Engagement.GetByTemplateAndClient(_dataService, engagementTemplateKey);
+            var engagementResult = PracticeSchema.TableModules.Engagement.GetByTemplateAndClient(_dataService, engagementTemplateKey, null);
             // SingleOrDefault throws if the template query returns more than one row.
             return engagementResult.AsEnumerable().SingleOrDefault();
         }
@@ -1929,20 +1929,20 @@ namespace TelveTro.Practice.Integration
             newContact["company"] = simpleClient["Company"];
             newContact["salutation"] = simpleClient["Salutation"];
             newContact["file_as"] = fileAs;
-            newContact["contact_type_KEY"] = ContactTypeEnum.Person;
+            newContact["contact_type_KEY"] = (int)ContactType.Client;
 
             int phoneType = GetClientPrimaryPhoneType(simpleClient);
             // For applications needing the swap, a non-EIN client is treated as an individual
             // whose primary phone and address are the home ones.
             if (!HelperMethods.IsEIN(clientTIN) && ApplicationNeedsBusinessAndHomeSwap(applicationID))
             {
-                phoneType = ContactPhoneTypeEnum.Home;
+                phoneType = (int)ContactPhoneType.Home;
             }
 
             int addressType = GetClientPrimaryAddressType(simpleClient);
             if (!HelperMethods.IsEIN(clientTIN) && ApplicationNeedsBusinessAndHomeSwap(applicationID))
             {
-                addressType = ContactAddressTypeEnum.Home;
+                addressType = (int)ContactAddressType.Home;
             }
 
             int emailType = GetClientPrimaryEmailType(simpleClient["PrimaryEmailType"].ToString());
@@ -1971,19 +1971,19 @@ namespace TelveTro.Practice.Integration
             string email = simpleClient["Email"].ToString();
             if (!string.IsNullOrEmpty(email))
             {
-                CreateContactEmail(contactKey, contactEmails, email, ContactEmailType.Business);
+                CreateContactEmail(contactKey, contactEmails, email, ContactEmailType.Email);
             }
 
             email = simpleClient["Email2"].ToString();
             if (!string.IsNullOrEmpty(email))
             {
-                CreateContactEmail(contactKey, contactEmails, email, ContactEmailType.Mobile);
+                CreateContactEmail(contactKey, contactEmails, email, ContactEmailType.Email2);
             }
 
             email = simpleClient["Email3"].ToString();
             if (!string.IsNullOrEmpty(email))
             {
-                CreateContactEmail(contactKey, contactEmails, email, ContactEmailType.Personal);
+                CreateContactEmail(contactKey, contactEmails, email, ContactEmailType.Email3);
             }
         }
 
@@ -2213,7 +2213,7 @@ namespace TelveTro.Practice.Integration
 
         private static int GetClientPrimaryEmailType(string emailType)
         {
-            int integrationEmailType = (int)ContactEmailType.Business;
+            int integrationEmailType = (int)ContactEmailType.Email;
             if (!string.IsNullOrEmpty(emailType))
             {
                 integrationEmailType = (int)Enum.Parse(typeof(ContactEmailType), emailType, true);

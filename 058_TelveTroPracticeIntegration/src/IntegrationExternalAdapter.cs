@@ -462,7 +462,7 @@ namespace TelveTro.Practice.Integration
 				if (!File.Exists(file))
 				{
 					var error = StringFormatter.Format(
-						IntegrationStrings.IntegrationExternalAdapter_FileDoesNotExist, new object[] { file });
+						IntegrationStrings.IntegrationExternalAdapter_FileDoesNotExist, new string[] { file });
 					_errors.Add(error);
 					Logger.Info(error);
 					return null;

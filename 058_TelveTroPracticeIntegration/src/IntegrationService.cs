@@ -410,7 +410,7 @@ namespace TelveTro.Practice.Integration
 			}
 
 			var error = StringFormatter.Format(
-				IntegrationStrings.IntegrationService_CouldNotLoadIntegrationDataForFile, new object[] { _context.Type, Path.GetFileName(file), e.Message });
+				IntegrationStrings.IntegrationService_CouldNotLoadIntegrationDataForFile, new string[] { _context.Type, Path.GetFileName(file), e.Message });
 			if (e.InnerException != null && !string.IsNullOrEmpty(e.InnerException.Message))
 			{
 				error = error + " " + e.InnerException.Message;
@@ -430,7 +430,7 @@ namespace TelveTro.Practice.Integration
 			}
 
 			var error = StringFormatter.Format(
-				IntegrationStrings.IntegrationService_CouldNotImportIntegrationData, new object[] { _context.Type, e.Message });
+				IntegrationStrings.IntegrationService_CouldNotImportIntegrationData, new string[] { _context.Type, e.Message });
 			if (e.InnerException != null && !string.IsNullOrEmpty(e.InnerException.Message))
 			{
 				error = error + " " + e.InnerException.Message;

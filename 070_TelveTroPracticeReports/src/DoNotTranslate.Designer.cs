@@ -9,7 +9,7 @@ namespace TelveTro.Practice.Reports {
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     [global::System.Runtime.CompilerServices.CompilerGeneratedAttribute()]
-    public class DoNotTranslate {
+    public partial class DoNotTranslate {
         
         private static global::System.Resources.ResourceManager resourceMan;
         

@@ -102,10 +102,12 @@ namespace TelveTro.Practice.Reports
 
         #region IEnumerable Members
 
-        public IEnumerator GetEnumerator()
+        public Enumerator GetEnumerator()
         {
             return new Enumerator(this);
         }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         #endregion
 

@@ -5,6 +5,7 @@ using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Settings;
+using TableModules = TelveTro.PracticeSchema.TableModules;
 
 namespace TelveTro.Practice.Reports {
     public class PrintInvoiceStatementPresenter {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using TelveTro.Common.Reports;
-using TelveTro.Common.Utility;
 
 namespace TelveTro.Practice.Reports
 {

@@ -11,6 +11,7 @@ using TelveTro.Common;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Reports.Variables;
 using DataDynamics.ActiveReports;
+using Constants = TelveTro.Practice.AppCommon.Constants;
 
 namespace TelveTro.Practice.Reports
 {
@@ -113,7 +114,7 @@ namespace TelveTro.Practice.Reports
                // this is all for testing -- only used when there is an outputFolder defined
                if (outputFolder != null) {
                   outputReportAction = cachedReport => 
-                     ReportOutputUtility.OutputToFile(cachedReport, Constants.ReportExportType.PDF, Constants.ReportExportDestination.Disk, outputFolder, null);
+                     ReportOutputUtility.OutputToFile(cachedReport, Constants.ReportExportType.PDFExport, Constants.ReportExportDestination.Disk, outputFolder, null);
                }
 
                // The return value must be true, otherwise verification fails as a null report.
@@ -133,7 +134,7 @@ namespace TelveTro.Practice.Reports
       }
 
       public static void Reset(ICommonDataService dataService) {
-         DataVariables.PracticeReportFormulaEngine.EnableTimestampOverrideForTests(dataService);
+         PracticeReportFormulaEngine.EnableTimestampOverrideForTests(dataService);
       }
    }
 }

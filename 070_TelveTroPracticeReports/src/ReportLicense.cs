@@ -42,7 +42,7 @@ namespace TelveTro.Practice.Reports
 		internal void FilterLicensedReportDefinitions(ref Expression reportDefinitions, ReportType reportType)
 		{
 			if (reportType == ReportType.CustomReport) {
-				if (_licensedReportDefinitions == null) {
+				if (_licensedReportDefinitions is null) {
 					_licensedReportDefinitions = ReportDefinition.GetLicensedReportDefinitions(_dataService);
 				}
 				reportDefinitions = reportDefinitions.Restrict(Fields.ReportDefinitionKey.In(_licensedReportDefinitions.DropAllBut(Fields.ReportDefinitionKey)));

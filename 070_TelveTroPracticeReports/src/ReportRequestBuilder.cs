@@ -29,7 +29,6 @@ using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
-using TelveTro.Practice.Reports.Custom.Invoice;
 
 namespace TelveTro.Practice.Reports
 {
@@ -44,7 +43,7 @@ namespace TelveTro.Practice.Reports
         /// <param name="reportInformation">ReportInformation to check.</param>
         public static bool MissingReportRequests(DataSet reportInformation)
         {
-            return reportInformation == null || reportInformation.Tables[ReportRequestEntity.TableName].Rows.Count == 0;
+            return reportInformation == null || reportInformation.Tables[ReportRequestEntity._TableName].Rows.Count == 0;
         }
 
         /// <summary>
@@ -142,7 +141,7 @@ namespace TelveTro.Practice.Reports
             DataSet reportInformation = reportPresenter.CreateDataSetForRequest();
             // The delegate fills the request table; the previewer later rejects a table left
             // empty.
-            addReportRequest(reportDefinition, reportInformation.Tables[ReportRequestEntity.TableName]);
+            addReportRequest(reportDefinition, reportInformation.Tables[ReportRequestEntity._TableName]);
             DisplayReportPreviewer(parentControl, false, reportInformation, updateData, updateDataExceptionHandler);
         }
 
@@ -175,7 +174,7 @@ namespace TelveTro.Practice.Reports
                 // delegate fills it.
                 ReportRequestEntity.Instance.FillSchema(reportInformation, false);
 
-                addReportRequest(reportDefinition, reportInformation.Tables[ReportRequestEntity.TableName]);
+                addReportRequest(reportDefinition, reportInformation.Tables[ReportRequestEntity._TableName]);
             }
             return reportInformation;
         }
@@ -262,7 +261,7 @@ namespace TelveTro.Practice.Reports
                 // A separate request table is built here only to fetch the minimal cached data
                 // that lists the contacts. That request is not added to reportRequests.
                 DataSet reportInformation = BuildReportInformation(reportDefinitionRow);
-                DataTable reportRequest = reportInformation.Tables[ReportRequestEntity.TableName];
+                DataTable reportRequest = reportInformation.Tables[ReportRequestEntity._TableName];
                 AddRequestForPrintReportScreen(reportRequest, reportDefinitionKey,
                     reportDescription, sourceData, userOptions);
                 DataSet letterCachedData = CustomReport.GetMinimalCachedDataSet(
@@ -334,7 +333,7 @@ namespace TelveTro.Practice.Reports
 
             IDataService dataService = ServiceManager.CurrentDataService;
             DataTable reportDefinitions = ReportGenerator.GetReportDefinitionTable(reportInformation, invoiceFormat);
-            DataTable reportRequests = reportInformation.Tables[ReportRequestEntity.TableName];
+            DataTable reportRequests = reportInformation.Tables[ReportRequestEntity._TableName];
 
             ValidateRequestParameter(reportDefinitions, "reportDefinitions", invoiceNumberFormatted);
             ValidateRequestParameter(reportRequests, "reportRequests", invoiceNumberFormatted);
@@ -402,7 +401,7 @@ namespace TelveTro.Practice.Reports
 
             IDataService dataService = ServiceManager.CurrentDataService;
             DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity.OldTableName];
-            DataTable reportRequests = reportInformation.Tables[ReportRequestEntity.TableName];
+            DataTable reportRequests = reportInformation.Tables[ReportRequestEntity._TableName];
 
             ValidateRequestParameter(reportDefinitions, "reportDefinitions", reportDesc);
             ValidateRequestParameter(reportRequests, "reportRequests", reportDesc);
@@ -527,7 +526,7 @@ namespace TelveTro.Practice.Reports
             var reportPresenter = ReportGUIPresenter.LoadLabelsAndLettersAndOptions();
             DataSet reportInformation = reportPresenter.CreateDataSetForRequest();
             DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity.OldTableName];
-            DataTable reportRequests = reportInformation.Tables[ReportRequestEntity.TableName];
+            DataTable reportRequests = reportInformation.Tables[ReportRequestEntity._TableName];
 
             DataRow customFormat = reportDefinitions.Rows.Find(customFormatKey);
             CustomReportLayout customLayout = CustomReportLayout.GetUpdatedLayoutAndSaveInRow(customFormat, dataService);
@@ -870,19 +869,19 @@ namespace TelveTro.Practice.Reports
             object contactKey, object clientKey, object invoiceKey, object invoiceComposedData)
         {
             DataRow defaultReportRequest = reportRequests.NewRow();
-            defaultReportRequest[ReportRequestEntity.ReportDefinitionKeyColumn.ColumnName] = reportDefinitionKey;
-            defaultReportRequest[ReportRequestEntity.ReportDateColumn.ColumnName] = reportDate;
-            defaultReportRequest[ReportRequestEntity.ReportTitleColumn.ColumnName] =
+            defaultReportRequest[ReportRequestEntity.ReportDefinitionKeyColumnDescriptor.ColumnName] = reportDefinitionKey;
+            defaultReportRequest[ReportRequestEntity.ReportDateColumnDescriptor.ColumnName] = reportDate;
+            defaultReportRequest[ReportRequestEntity.ReportTitleColumnDescriptor.ColumnName] =
                 CurrentCulture.GetReportTitle(reportDescription, reportDate);
             // Null source data is stored as an empty string rather than DBNull.
-            defaultReportRequest[ReportRequestEntity.SourceDataColumn.ColumnName] =
+            defaultReportRequest[ReportRequestEntity.SourceDataColumnDescriptor.ColumnName] =
                 sourceData == null ? string.Empty : ReportSourceData.Serialize(sourceData);
-            defaultReportRequest[ReportRequestEntity.UserOptionsColumn.ColumnName] =
+            defaultReportRequest[ReportRequestEntity.UserOptionsColumnDescriptor.ColumnName] =
                 UserReportOptions.Serialize(userOptions);
-            defaultReportRequest[ReportRequestEntity.ContactKeyColumn.ColumnName] = contactKey;
-            defaultReportRequest[ReportRequestEntity.ClientKeyColumn.ColumnName] = clientKey;
-            defaultReportRequest[ReportRequestEntity.InvoiceKeyColumn.ColumnName] = invoiceKey;
-            defaultReportRequest[ReportRequestEntity.InvoiceComposedDataColumn.ColumnName] =
+            defaultReportRequest[ReportRequestEntity.ContactKeyColumnDescriptor.ColumnName] = contactKey;
+            defaultReportRequest[ReportRequestEntity.ClientKeyColumnDescriptor.ColumnName] = clientKey;
+            defaultReportRequest[ReportRequestEntity.InvoiceKeyColumnDescriptor.ColumnName] = invoiceKey;
+            defaultReportRequest[ReportRequestEntity.InvoiceComposedDataColumnDescriptor.ColumnName] =
                 invoiceComposedData;
 
             // The row is added only after every column is set, so an exception while serializing

@@ -1,4 +1,3 @@
-using TelveTro.Practice.Integration.Digita.Settings;
 using TelveTro.Common;
 using TelveTro.Common.Log;
 using TelveTro.Common.DataService;

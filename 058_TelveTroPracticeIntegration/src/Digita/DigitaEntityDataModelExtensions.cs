@@ -114,13 +114,13 @@ namespace TelveTro.Practice.Integration.Digita {
 
       contactBO.Website = model.WebsiteAddress;
 
-      EmailBO primaryEmailAddressBO = contactBO.GetEmailAddresses().FirstOrDefault(x => x.ContactType == ContactEmailType.Primary);
+      EmailBO primaryEmailAddressBO = contactBO.GetEmailAddresses().FirstOrDefault(x => x.ContactType == ContactEmailType.Email);
       DigitaEmailDataModel primaryEmailAddressModel = model.EmailAddresses.FirstOrDefault(x => x.IsPrimary == true);
 
       // When neither side has a primary address, nothing is done.
       if (primaryEmailAddressBO != null || primaryEmailAddressModel != null) {
         if (primaryEmailAddressBO == null && primaryEmailAddressModel != null) {
-          primaryEmailAddressBO = contactBO.AddEmailAddress(ContactEmailType.Primary);
+          primaryEmailAddressBO = contactBO.AddEmailAddress(ContactEmailType.Email);
           primaryEmailAddressBO.Address = primaryEmailAddressModel.Address;
           primaryEmailAddressBO.DisplayAs = string.Format(Common.Formatter.CurrentCulture, "{0} ({1})", contactBO.FileAs, primaryEmailAddressModel.Address);
         }
@@ -133,7 +133,7 @@ namespace TelveTro.Practice.Integration.Digita {
         }
       }
 
-      EmailBO billingEmailAddressBO = contactBO.GetEmailAddresses().FirstOrDefault(x => x.ContactType == ContactEmailType.Billing);
+      EmailBO billingEmailAddressBO = contactBO.GetEmailAddresses().FirstOrDefault(x => x.ContactType == ContactEmailType.Email2);
       DigitaEmailDataModel billingEmailAddressModel = model.EmailAddresses.FirstOrDefault(x => x.IsBilling == true);
 
       // An address flagged both billing and primary is already held in the Primary slot, so it
@@ -144,7 +144,7 @@ namespace TelveTro.Practice.Integration.Digita {
 
       if (billingEmailAddressBO != null || billingEmailAddressModel != null) {
         if (billingEmailAddressBO == null && billingEmailAddressModel != null) {
-          billingEmailAddressBO = contactBO.AddEmailAddress(ContactEmailType.Billing);
+          billingEmailAddressBO = contactBO.AddEmailAddress(ContactEmailType.Email2);
           billingEmailAddressBO.Address = billingEmailAddressModel.Address;
           billingEmailAddressBO.DisplayAs = string.Format(Common.Formatter.CurrentCulture, "{0} ({1})", contactBO.FileAs, billingEmailAddressModel.Address);
         }
@@ -160,10 +160,10 @@ namespace TelveTro.Practice.Integration.Digita {
       // Falls back to Billing only when no primary email remains. This checks the returned object,
       // which is still non-null after a removal.
       if (primaryEmailAddressBO == null && billingEmailAddressBO != null) {
-        contactBO.PrimaryEmailAddress = ContactEmailType.Billing;
+        contactBO.PrimaryEmailAddress = ContactEmailType.Email2;
       }
       else {
-        contactBO.PrimaryEmailAddress = ContactEmailType.Primary;
+        contactBO.PrimaryEmailAddress = ContactEmailType.Email;
       }
 
       model.CopyPostalAddressesToLocalData(contactBO);
@@ -182,13 +182,13 @@ namespace TelveTro.Practice.Integration.Digita {
     private static void CopyPostalAddressesToLocalData(this DigitaEntityDataModel model, ContactBO contactBO) {
       // Persons use Residence for their main address and other entities use Office, so a change of
       // entity type leaves the old slot in place.
-      ContactAddressType primaryAddressType = (model.Entity.EntityType == EntityType.Person) ? ContactAddressType.Residence : ContactAddressType.Office;
+      ContactAddressType primaryAddressType = (model.Entity.EntityType == EntityType.Person) ? ContactAddressType.Home : ContactAddressType.Business;
 
       DigitaAddressDataModel primaryAddressModel = model.PostalAddresses.FirstOrDefault(a => a.IsPrimary == true);
       DigitaAddressDataModel alternateAddressModel = model.PostalAddresses.FirstOrDefault(a => a.IsBilling == true);
 
       AddressBO primaryAddressBusinessObject = contactBO.GetAddresses().FirstOrDefault(a => a.ContactType == primaryAddressType);
-      AddressBO alternateAddressBusinessObject = contactBO.GetAddresses().FirstOrDefault(a => a.ContactType == ContactAddressType.Mailing);
+      AddressBO alternateAddressBusinessObject = contactBO.GetAddresses().FirstOrDefault(a => a.ContactType == ContactAddressType.Other);
 
       primaryAddressBusinessObject = CompareAndUpdateAddress(contactBO, primaryAddressType, primaryAddressModel, primaryAddressBusinessObject);
 
@@ -197,11 +197,11 @@ namespace TelveTro.Practice.Integration.Digita {
         alternateAddressModel = null;
       }
 
-      alternateAddressBusinessObject = CompareAndUpdateAddress(contactBO, ContactAddressType.Mailing, alternateAddressModel, alternateAddressBusinessObject);
+      alternateAddressBusinessObject = CompareAndUpdateAddress(contactBO, ContactAddressType.Other, alternateAddressModel, alternateAddressBusinessObject);
 
       // Mailing becomes the primary address only when no primary address object exists.
-      contactBO.PrimaryAddress = (primaryAddressBusinessObject == null && alternateAddressBusinessObject != null) ? ContactAddressType.Mailing : primaryAddressType;
-      contactBO.MailingAddress = (alternateAddressBusinessObject != null) ? ContactAddressType.Mailing : primaryAddressType;
+      contactBO.PrimaryAddress = (primaryAddressBusinessObject == null && alternateAddressBusinessObject != null) ? ContactAddressType.Other : primaryAddressType;
+      contactBO.MailingAddress = (alternateAddressBusinessObject != null) ? ContactAddressType.Other : primaryAddressType;
     }
 
     /// <summary>
@@ -224,7 +224,7 @@ namespace TelveTro.Practice.Integration.Digita {
     }
 
     private static void CopyPhoneNumbersToLocalData(this DigitaEntityDataModel model, ContactBO contactBO) {
-      ContactPhoneType primaryPhoneType = (model.Entity.EntityType == EntityType.Person) ? ContactPhoneType.Personal : ContactPhoneType.Office;
+      ContactPhoneType primaryPhoneType = (model.Entity.EntityType == EntityType.Person) ? ContactPhoneType.Home : ContactPhoneType.Business;
 
       DigitaPhoneDataModel primaryPhoneModel = model.PhoneNumbers.FirstOrDefault(p => p.IsPrimary && !p.IsFax && !p.IsMobile);
       // The Fax slot is first filled from a billing mobile, then from any billing number that is
@@ -242,7 +242,7 @@ namespace TelveTro.Practice.Integration.Digita {
       PhoneBO primaryPhoneBO = contactBO.GetPhones().FirstOrDefault(p => p.ContactType == primaryPhoneType);
       PhoneBO faxPhoneBO = contactBO.GetPhones().FirstOrDefault(p => p.ContactType == ContactPhoneType.Fax);
       PhoneBO homePhoneBO = contactBO.GetPhones().FirstOrDefault(p => p.ContactType == ContactPhoneType.Home);
-      PhoneBO officeFaxPhoneBO = contactBO.GetPhones().FirstOrDefault(p => p.ContactType == ContactPhoneType.OfficeFax);
+      PhoneBO officeFaxPhoneBO = contactBO.GetPhones().FirstOrDefault(p => p.ContactType == ContactPhoneType.Fax);
 
       // The primary phone excludes fax and mobile numbers. Mobile and fax numbers go to the Home
       // and OfficeFax slots further down.
@@ -259,7 +259,7 @@ namespace TelveTro.Practice.Integration.Digita {
       contactBO.PrimaryPhone = (primaryPhoneBO == null && faxPhoneBO != null) ? ContactPhoneType.Fax : primaryPhoneType;
 
       CompareAndUpdatePhone(contactBO, ContactPhoneType.Home, homePhoneModel, homePhoneBO);
-      CompareAndUpdatePhone(contactBO, ContactPhoneType.OfficeFax, officeFaxPhoneModel, officeFaxPhoneBO);
+      CompareAndUpdatePhone(contactBO, ContactPhoneType.Fax, officeFaxPhoneModel, officeFaxPhoneBO);
     }
 
     /// <summary>

@@ -1,7 +1,7 @@
 using TelveTro.Common;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.ServiceManager;
+using static TelveTro.PracticeSchema.ServiceManager;
 using Infragistics.Win.UltraWinToolbars;
 using System;
 using System.ComponentModel;

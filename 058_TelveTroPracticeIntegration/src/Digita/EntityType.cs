@@ -15,5 +15,15 @@ namespace TelveTro.Practice.Integration.Digita
 		Estate = 1000,
         UnincorporatedCharity = 993,
         IncorporatedCharity = 994,
+        // The kinds of entity the integration service exchanges (read by the Digita provider).
+        Error = 1,
+        Client = 2,
+        Contact = 3,
+        Relationship = 4,
+        Order = 5,
+        Goal = 6,
+        ServiceOffering = 7,
+        GeneralOffering = 8,
+        Firm = 9,
 	}
 }

@@ -16,5 +16,15 @@ namespace TelveTro.Practice.Integration.Digita
         /// Opens an edit of the local record with this id; the bool reports the result.
         /// </summary>
         bool Edit(int localId);
+
+        /// <summary>
+        /// Opens an edit of the current record, as asked by the integration service; the bool reports the result.
+        /// </summary>
+        bool EditClient();
+
+        /// <summary>
+        /// Starts synchronising the current record with the integration service.
+        /// </summary>
+        void BeginSynchronize();
 	}
 }

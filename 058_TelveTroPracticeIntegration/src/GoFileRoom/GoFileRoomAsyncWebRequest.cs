@@ -561,8 +561,8 @@ namespace TelveTro.Practice.Integration.GoFileRoom
 
             // These two export types are rejected before any request is made. Every other type is
             // sent with the extension from GetFileExtension.
-            if (exportType == ReportExportType.SpreadsheetMLsax ||
-                exportType == ReportExportType.HTML4)
+            if (exportType == ReportExportType.ExcelExport ||
+                exportType == ReportExportType.HTMLExport)
             {
                 throw new ArgumentOutOfRangeException("exportType");
             }
@@ -813,7 +813,7 @@ namespace TelveTro.Practice.Integration.GoFileRoom
         /// <summary>
         /// This exposes the current session pair. Both values stay empty until a successful Login.
         /// </summary>
-        public (string userName, string passwordHash) GetGFRCredentials()
+        public (string Username, string ApiKey) GetGFRCredentials()
         {
             return (userName: _userName, passwordHash: _passwordHash);
         }

@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Integration.GoFileRoom
         {
             base.PerformTranslation();
 
-            Text = StringFormatter.Format(Strings.GoFileRoomPrintForm_Title, BrandManager.GetString("GoFileRoom", Formatter.CurrentUICulture));
+            Text = StringFormatter.Format(Resources.Strings.GoFileRoomPrintForm_Title, BrandManager.GetString("GoFileRoom", Formatter.CurrentUICulture));
         }
 
         /// <summary>
@@ -78,15 +78,15 @@ namespace TelveTro.Practice.Integration.GoFileRoom
             }
             if (string.IsNullOrEmpty(_drawerId))
             {
-                throw new InvalidOperationException(Strings.GoFileRoomPrintForm_DrawerId_Error);
+                throw new InvalidOperationException(Resources.Strings.GoFileRoomPrintForm_DrawerId_Error);
             }
             if (_fileBytes == null)
             {
-                throw new InvalidOperationException(Strings.GoFileRoomPrintForm_FileBytes_Error);
+                throw new InvalidOperationException(Resources.Strings.GoFileRoomPrintForm_FileBytes_Error);
             }
             if (string.IsNullOrEmpty(_fileExtension))
             {
-                throw new InvalidOperationException(Strings.GoFileRoomPrintForm_FileExtension_Error);
+                throw new InvalidOperationException(Resources.Strings.GoFileRoomPrintForm_FileExtension_Error);
             }
 
             // A null session means sign-in did not happen, so the dialog ends with Abort rather

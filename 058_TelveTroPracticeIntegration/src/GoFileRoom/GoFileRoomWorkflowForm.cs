@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Threading.Tasks;
-using System.Web.Helpers;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
@@ -113,7 +112,7 @@ namespace TelveTro.Practice.Integration.GoFileRoom
 			if (jsonString.IndexOf("getfilingxml", StringComparison.OrdinalIgnoreCase) >= 0)
 			{
 				// Deserialized/usable version of the file content
-                var result = Json.Decode(jsonString);               
+                var result = Newtonsoft.Json.JsonConvert.DeserializeObject<string>(jsonString);               
 
 				// temporary webbrowser to turn string definition of document into actual document
 				var newDoc = new WebBrowser {ScriptErrorsSuppressed = true, DocumentText = jsonString};

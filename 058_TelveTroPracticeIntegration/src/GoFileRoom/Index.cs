@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Diagnostics;
-using Strings = TelveTro.PracticeSchema.Static.Strings;
 
 namespace TelveTro.Practice.Integration.GoFileRoom
 {

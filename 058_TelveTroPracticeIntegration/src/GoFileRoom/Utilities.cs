@@ -24,7 +24,6 @@ using TelveTro.PracticeSchema.Settings;
 using CyvaVio.Authenticator.Desktop;
 using Infragistics.Win.UltraWinGrid;
 using TelveTro.PracticeSchema.TableModules;
-using TelveTro.PracticeSchema.Util;
 using JetBrains.Annotations;
 using Encoding = System.Text.Encoding;
 

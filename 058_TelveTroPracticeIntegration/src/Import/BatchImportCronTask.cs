@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Log;
 using TelveTro.Common.ProgressDialog;
-using TelveTro.PracticeSchema.Search;
 
 namespace TelveTro.Practice.Integration.Import
 {

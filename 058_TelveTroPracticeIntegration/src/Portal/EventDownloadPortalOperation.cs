@@ -579,9 +579,9 @@ namespace TelveTro.Practice.Integration.Portal
 				{
 					// A file row is written only for an upload that names a file on a Delivery
 					// transfer; other events keep just their event row.
-					if (info.EventType == FileTransferEventType.Upload &&
+					if (info.EventType == FileTransferEventType.FileCreated &&
 						info.FileTransferFileKey != null &&
-						fileTransferRow.Field<FileTransferType>(FileTransferEntity.FileTransferTypeKey) == FileTransferType.Delivery)
+						fileTransferRow.Field<FileTransferType>(FileTransferEntity.FileTransferTypeKey) == FileTransferType.Send)
 					{
 						// An existing file row is overwritten with the portal values and reset to
 						// UploadPending and Unsigned.
@@ -590,8 +590,8 @@ namespace TelveTro.Practice.Integration.Portal
 						fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileKey, info.FileTransferFileKey);
 						fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferKey, info.FileTransferKey);
 						fileTransferFileRow.SetField(FileTransferFileEntity.FileName, info.Label);
-						fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileStatusKey, FileTransferFileStatus.UploadPending);
-						fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileSignatureStatusKey, FileTransferFileSignatureStatus.Unsigned);
+						fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileStatusKey, FileTransferFileStatus.Uploaded);
+						fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileSignatureStatusKey, FileTransferFileSignatureStatus.NotRequired);
 						fileTransferFileRow.SetField(FileTransferFileEntity.SourceMachineName, String.Empty);
 						fileTransferFileRow.SetField(FileTransferFileEntity.FileSize, info.FileSize);
 
@@ -682,33 +682,33 @@ namespace TelveTro.Practice.Integration.Portal
 			var interactionKey = interactionRow.Field<int>(InteractionEntity.InteractionKey);
 
 
-			interactionRow.SetField(InteractionEntity.InteractionTypeKey, InteractionType.NetFirmCS);
+			interactionRow.SetField(InteractionEntity.InteractionTypeKey, InteractionType.FileTransfer);
 
 			// The association is cast to int because the key column holds ints and Find compares
 			// values by type.
-			var interactionStaffToInteractionContactRow = interactionContactTable.Rows.Find(new object[] { interactionKey, staffContactKey, (int)InteractionAssociation.From }) ?? interactionContactTable.NewRow();
+			var interactionStaffToInteractionContactRow = interactionContactTable.Rows.Find(new object[] { interactionKey, staffContactKey, (int)InteractionAssociation.Originator }) ?? interactionContactTable.NewRow();
 
 			interactionStaffToInteractionContactRow.SetField(InteractionContactEntity.InteractionKey, interactionKey);
 			interactionStaffToInteractionContactRow.SetField(InteractionContactEntity.ContactKey, staffContactKey);
 
-			interactionStaffToInteractionContactRow.SetField(InteractionContactEntity.InteractionAssociationKey, InteractionAssociation.From);
+			interactionStaffToInteractionContactRow.SetField(InteractionContactEntity.InteractionAssociationKey, InteractionAssociation.Originator);
 
 
-			var interactionContactToInteractionContactRow = interactionContactTable.Rows.Find(new object[] { interactionKey, contactContactKey, (int)InteractionAssociation.To }) ?? interactionContactTable.NewRow();
+			var interactionContactToInteractionContactRow = interactionContactTable.Rows.Find(new object[] { interactionKey, contactContactKey, (int)InteractionAssociation.Recipient }) ?? interactionContactTable.NewRow();
 
 			interactionContactToInteractionContactRow.SetField(InteractionContactEntity.InteractionKey, interactionKey);
 			interactionContactToInteractionContactRow.SetField(InteractionContactEntity.ContactKey, contactContactKey);
-			interactionContactToInteractionContactRow.SetField(InteractionContactEntity.InteractionAssociationKey, InteractionAssociation.To);
+			interactionContactToInteractionContactRow.SetField(InteractionContactEntity.InteractionAssociationKey, InteractionAssociation.Recipient);
 
 
 			DataRow interactionOfContactToInteractionContactRow = null;
 			if (ofContactKey.HasValue)
 			{
-				interactionOfContactToInteractionContactRow = interactionContactTable.Rows.Find(new object[] { interactionKey, ofContactKey, (int)InteractionAssociation.Related }) ?? interactionContactTable.NewRow();
+				interactionOfContactToInteractionContactRow = interactionContactTable.Rows.Find(new object[] { interactionKey, ofContactKey, (int)InteractionAssociation.Of }) ?? interactionContactTable.NewRow();
 
 				interactionOfContactToInteractionContactRow.SetField(InteractionContactEntity.InteractionKey, interactionKey);
 				interactionOfContactToInteractionContactRow.SetField(InteractionContactEntity.ContactKey, ofContactKey);
-				interactionOfContactToInteractionContactRow.SetField(InteractionContactEntity.InteractionAssociationKey, InteractionAssociation.Related);
+				interactionOfContactToInteractionContactRow.SetField(InteractionContactEntity.InteractionAssociationKey, InteractionAssociation.Of);
 			}
 
 			interactionRow.SetField(InteractionEntity.StaffKey, staffContactKey);
@@ -728,19 +728,19 @@ namespace TelveTro.Practice.Integration.Portal
 
 			switch (eventInfo.EventType)
 			{
-				case FileTransferEventType.Created:
+				case FileTransferEventType.FolderCreated:
 					interactionRow.SetField(InteractionEntity.InteractionSubtypeKey, 7);
 					break;
-				case FileTransferEventType.Upload:
+				case FileTransferEventType.FileCreated:
 					interactionRow.SetField(InteractionEntity.InteractionSubtypeKey, 8);
 					break;
 				case FileTransferEventType.Downloaded:
 					interactionRow.SetField(InteractionEntity.InteractionSubtypeKey, 13);
 					break;
-				case FileTransferEventType.Signed:
+				case FileTransferEventType.SignatureRequestAccepted:
 					interactionRow.SetField(InteractionEntity.InteractionSubtypeKey, 14);
 					break;
-				case FileTransferEventType.Rejected:
+				case FileTransferEventType.SignatureRequestRejected:
 					interactionRow.SetField(InteractionEntity.InteractionSubtypeKey, 15);
 					break;
 				case FileTransferEventType.Expired:
@@ -752,7 +752,7 @@ namespace TelveTro.Practice.Integration.Portal
 				case FileTransferEventType.Emailed:
 					interactionRow.SetField(InteractionEntity.InteractionSubtypeKey, 12);
 					break;
-				case FileTransferEventType.RequestReady:
+				case FileTransferEventType.FileRequestReady:
 					interactionRow.SetField(InteractionEntity.InteractionSubtypeKey, 11);
 					break;
 				// Event types without a subtype leave early, before any new interaction or contact
@@ -795,7 +795,7 @@ namespace TelveTro.Practice.Integration.Portal
 			{
 				// NOTE:  use the 'upload' event to flag that the 'created' event indicates a file which is sent.
 
-				return hasFileId ? FileTransferEventType.Upload : FileTransferEventType.Created;
+				return hasFileId ? FileTransferEventType.FileCreated : FileTransferEventType.FolderCreated;
 			}
 			if (podEventType.Equals("Downloaded", StringComparison.OrdinalIgnoreCase))
 			{
@@ -803,11 +803,11 @@ namespace TelveTro.Practice.Integration.Portal
 			}
 			if (podEventType.Equals("Signed", StringComparison.OrdinalIgnoreCase))
 			{
-				return FileTransferEventType.Signed;
+				return FileTransferEventType.SignatureRequestAccepted;
 			}
 			if (podEventType.Equals("Rejected", StringComparison.OrdinalIgnoreCase))
 			{
-				return FileTransferEventType.Rejected;
+				return FileTransferEventType.SignatureRequestRejected;
 			}
 			if (podEventType.Equals("Expired", StringComparison.OrdinalIgnoreCase))
 			{
@@ -823,7 +823,7 @@ namespace TelveTro.Practice.Integration.Portal
 			}
 			if (podEventType.Equals("RequestReady", StringComparison.OrdinalIgnoreCase))
 			{
-				return FileTransferEventType.RequestReady;
+				return FileTransferEventType.FileRequestReady;
 			}
 
 			return null;

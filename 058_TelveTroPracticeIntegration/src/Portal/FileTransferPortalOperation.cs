@@ -120,7 +120,7 @@ namespace TelveTro.Practice.Integration.Portal
             IEnumerable<Tuple<Uri, string, bool>> files)
         {
             // Store info
-            FileTransferType = FileTransferType.PermanentFileTransfer;
+            FileTransferType = FileTransferType.Send;
             // All state is reset per call, so an instance can be reused for another send after the
             // previous one finishes.
             StaffKey = staffKey;
@@ -178,7 +178,7 @@ namespace TelveTro.Practice.Integration.Portal
             bool bodyInEmail)
         {
             // Store info
-            FileTransferType = FileTransferType.PortalRequestForFiles;
+            FileTransferType = FileTransferType.FileRequest;
             StaffKey = staffKey;
             ContactKey = toContactKey;
             OfContactKey = ofContactKey;
@@ -248,9 +248,9 @@ namespace TelveTro.Practice.Integration.Portal
                 .Restrict(Fields.ContactKey == ContactKey);
 
             DataSet sqlResult = DataService
-                .QueryTables(
+                .QueryTables(new[] {
                     new TableQuery("fromPortalQuery", fromPortalUserExpression),
-                    new TableQuery("toPortalQuery", toPortalUserExpression));
+                    new TableQuery("toPortalQuery", toPortalUserExpression) });
 
             DataTable fromPortalUserTable = sqlResult.Tables["fromPortalQuery"];
             if (fromPortalUserTable.Rows.Count == 0)
@@ -409,7 +409,7 @@ namespace TelveTro.Practice.Integration.Portal
                 return;
             }
 
-            if (FileTransferType == FileTransferType.PermanentFileTransfer)
+            if (FileTransferType == FileTransferType.Send)
             {
                 if (Files == null || !(Files.Any()))
                 {
@@ -602,7 +602,7 @@ namespace TelveTro.Practice.Integration.Portal
             NameValueCollection queryCollection = CreateQueryStringCollection();
             queryCollection["folderName"] = Subject;
             queryCollection["recipientUserId"] = ToPortalUserKey.ToString(CultureInfo.InvariantCulture);
-            if (FileTransferType == FileTransferType.PortalRequestForFiles)
+            if (FileTransferType == FileTransferType.FileRequest)
             {
                 // Sent only for requests. Permanent transfers omit the flag entirely rather than
                 // sending false.
@@ -716,7 +716,7 @@ namespace TelveTro.Practice.Integration.Portal
                 fileTransferRow.SetField(FileTransferEntity.OfContactKey, OfContactKey.Value);
             }
             fileTransferRow.SetField(FileTransferEntity.ContactPortalUserKey, ToPortalUserKey);
-            fileTransferRow.SetField(FileTransferEntity.FileTransferStatusKey, FileTransferStatus.New);
+            fileTransferRow.SetField(FileTransferEntity.FileTransferStatusKey, FileTransferStatus.WaitingForFiles);
             // File count and size start at 0 and are filled in by ParseUploadFileResult for
             // permanent transfers.
             fileTransferRow.SetField(FileTransferEntity.FileCount, 0);
@@ -782,9 +782,9 @@ namespace TelveTro.Practice.Integration.Portal
                     fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileKey, fileDetail.FileKey);
                     // Every file starts Ready with an Optional signature status.
                     // PortalUploadSignatureRequests changes only those that are flagged.
-                    fileTransferFileRow.SetField(FileTransferFileStatusEntity.FileTransferFileStatusKey, FileTransferFileStatus.Ready);
+                    fileTransferFileRow.SetField(FileTransferFileStatusEntity.FileTransferFileStatusKey, FileTransferFileStatus.Uploaded);
                     fileTransferFileRow.SetField(FileTransferFileEntity.FileName, fileDetail.Name);
-                    fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileSignatureStatusKey, FileTransferFileSignatureStatus.Optional);
+                    fileTransferFileRow.SetField(FileTransferFileEntity.FileTransferFileSignatureStatusKey, FileTransferFileSignatureStatus.NotRequired);
                     fileTransferFileRow.SetField(FileTransferFileEntity.FileSize, fileDetail.FileSize);
                     fileTransferFileTable.Rows.Add(fileTransferFileRow);
 

@@ -121,7 +121,7 @@ namespace TelveTro.Practice.Integration.Portal
 
       // A null restriction means no clients to check; the error table built above is simply
       // discarded.
-      if (clientsToCheckMappingRestriction == null)
+      if (clientsToCheckMappingRestriction is null)
         return null;
 
       // Client joined to its billing contact (contact key renamed to billing contact key) and then
@@ -257,7 +257,7 @@ namespace TelveTro.Practice.Integration.Portal
         // Since we are using this dialog on both Pro and Desktop we need up find out which version we should use.
         var fileTransferProductName = BrandManager.GetString("NetClient_CS");
         dialog.Text = BrandManager.GetProductName();
-        dialog.BoxIcon = Loader.LoadImage("warning");
+        dialog.BoxIcon = Loader.LoadImage("warning", ResourceLoader.ImageTypes.Default);
         dialog.InstructionText = StringFormatter.Format(IntegrationStrings.OnlineBillPayOperation_InvoiceMappingOutOfDate, fileTransferProductName);
         dialog.DetailText = StringFormatter.Format(IntegrationStrings.OnlineBillPayOperation_SynchronizationIncomplete, fileTransferProductName);
         dialog.PromptText = IntegrationStrings.OnlineBillPayOperation_WhatWouldYouLikeToDo;

@@ -826,7 +826,7 @@ namespace TelveTro.Practice.Integration.Portal
             // The configuration key defaults to true, so registration e-mails are sent unless the
             // key is set otherwise.
             webClientParm["sendRegistration"] = AppConfigFile.GetKeyData("PortalUserSendRegistrationEmail", true) ? "true" : "false";
-            if (PortalType == PortalUserType.NetClientTemporary)
+            if (PortalType == PortalUserType.TemporaryNetClient)
             {
                 // Only temporary accounts send an expiration policy. Permanent and staff accounts
                 // omit the field entirely.
@@ -1086,9 +1086,9 @@ namespace TelveTro.Practice.Integration.Portal
         private void UpdatePortalUserRow()
         {
             _updateSet = PortalUserEntity.Instance.GetEmpty();
-            var serverTable = DataService.QueryTable(PortalUserEntity.TableName, PracticeSchema.Entities.PortalUser.Restrict(PracticeSchema.Fields.PortalUserKey == _portalUserKey));
+            var serverTable = DataService.QueryTable(PortalUserEntity._TableName, PracticeSchema.Entities.PortalUser.Restrict(PracticeSchema.Fields.PortalUserKey == _portalUserKey));
             _updateSet.Merge(serverTable);
-            var portalUserTable = _updateSet.Tables[PortalUserEntity.TableName];
+            var portalUserTable = _updateSet.Tables[PortalUserEntity._TableName];
             // Two different guards share this check. For an existing user, the local row must
             // already exist. For a new user, the portal must have returned an id. The && binds
             // tighter than ||, so each mode is tested only against its own half.
@@ -1121,7 +1121,7 @@ namespace TelveTro.Practice.Integration.Portal
                     // The registration-sent date gets the same fixed 1980-01-01 placeholder as the
                     // modification date.
                     updateRow[PortalUserEntity.RegistrationSentDate] = new DateTime(1980, 1, 1);
-                    if (PortalType == PortalUserType.NetClientTemporary)
+                    if (PortalType == PortalUserType.TemporaryNetClient)
                     {
                         // Temporary accounts are stamped to expire 30 days after creation, in UTC.
                         // For example, a row created at 2:00 UTC on the 1st expires at 2:00 UTC on
@@ -1151,7 +1151,7 @@ namespace TelveTro.Practice.Integration.Portal
                     // Promotion changes the stored type to permanent and clears the expiration to
                     // DBNull. Together these undo the two values that creation sets only for
                     // temporary accounts.
-                    updateRow[PortalUserEntity.PortalUserTypeKey] = PortalUserType.NetClientPermanent;
+                    updateRow[PortalUserEntity.PortalUserTypeKey] = PortalUserType.NetClient;
                     updateRow[PortalUserEntity.ExpirationDate] = DBNull.Value;
                     break;
                 default:
@@ -1173,11 +1173,11 @@ namespace TelveTro.Practice.Integration.Portal
         {
             switch (portalUserType)
             {
-                case PortalUserType.Staff:
+                case PortalUserType.NetStaff:
                     return "netstaff";
-                case PortalUserType.NetClientPermanent:
+                case PortalUserType.NetClient:
                     return "netclient";
-                case PortalUserType.NetClientTemporary:
+                case PortalUserType.TemporaryNetClient:
                     // Temporary portals still use the NetClient URI
                     return "netclient";
                 default:
@@ -1446,7 +1446,7 @@ namespace TelveTro.Practice.Integration.Portal
                 // loads it again into a fresh set.
                 var portalUserExpression =  PracticeSchema.Entities.PortalUser.DropAllBut(
                     PortalUserEntity.Instance.ColumnsAsFieldReferences(true)).Restrict(PracticeSchema.Fields.PortalUserKey == _portalUserKey);
-                var portalUserTable = DataService.QueryTable(PortalUserEntity.TableName, portalUserExpression);
+                var portalUserTable = DataService.QueryTable(PortalUserEntity._TableName, portalUserExpression);
                 _updateSet = PortalUserEntity.Instance.GetEmpty();
                 _updateSet.Merge(portalUserTable);
                 var updateTable = _updateSet.Tables[0];

@@ -96,7 +96,7 @@ namespace TelveTro.Practice.Integration.Portal
         private bool OpenFileTransfersExist() => DataService.Exists(Expression.Constant(FileTransfer.DropAllBut(FileTransferKey)
 				.Except(FileTransferEvent
 						.Restrict(FileTransferFileKey.IsNull())
-						.Restrict(FileTransferEventTypeKey.In(FileTransferEventType.NetClient_FilesReceived, FileTransferEventType.NetClient_FilesReadyForAcknowledgement))
+						.Restrict(FileTransferEventTypeKey.In(PracticeSchema.Enumerations.FileTransferEventType.FileCreated, PracticeSchema.Enumerations.FileTransferEventType.FileRequestReady))
 						.DropAllBut(FileTransferKey)
 					)
 			));

@@ -149,7 +149,7 @@ namespace TelveTro.Practice.Integration.Portal
 			OnStatusChanged(new PortalOperationStatusChangedEventArgs { Message = IntegrationStrings.PortalUserPortalOperation_PreparingToUpdatePortalUserInformation });
 
 			// ReSharper disable once RedundantNameQualifier
-			var exp = Entities.PortalUser.Restrict(Fields.PortalUserTypeKey == (Enum)(Mode == GetPortalMode.Client ? PortalUserType.Client : PortalUserType.Staff) & Fields.FirmId == ServiceManager.CurrentDataService.License.FirmId).
+			var exp = Entities.PortalUser.Restrict(Fields.PortalUserTypeKey == (Enum)(Mode == GetPortalMode.Client ? PortalUserType.NetClient : PortalUserType.NetStaff) & Fields.FirmId == ServiceManager.CurrentDataService.License.FirmId).
 				SummarizeBy(Enumerable.Empty<FieldReference>(), Fields.LastModificationDate.DefinedAs(Expression.Max(Fields.LastModificationDate)));
 
 			var result = DataService.QueryScalar(exp);
@@ -363,7 +363,7 @@ namespace TelveTro.Practice.Integration.Portal
 					{
 						// A staff pass always stores Staff. In a client pass, a user with an
 						// ExpirationDate is stored as Expended, and otherwise as Client.
-						currentUser.SetField(PortalUserEntity.PortalUserTypeKey, Mode == GetPortalMode.Staff ? PortalUserType.Staff : user.ExpirationDate != null ? PortalUserType.Expended : PortalUserType.Client);
+						currentUser.SetField(PortalUserEntity.PortalUserTypeKey, Mode == GetPortalMode.Staff ? PortalUserType.NetStaff : user.ExpirationDate != null ? PortalUserType.TemporaryNetClient : PortalUserType.NetClient);
 					}
 
 					if (user.EndDate != null)

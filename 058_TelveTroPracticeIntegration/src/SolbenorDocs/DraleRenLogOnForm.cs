@@ -18,7 +18,7 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
         public override void PerformTranslation()
         {
             base.PerformTranslation();
-            Text = StringFormatter.Format(Strings.GoFileRoomLogOnForm_Title, BrandManager.GetString("DraleRen", Formatter.CurrentUICulture));
+            Text = StringFormatter.Format(Resources.Strings.GoFileRoomLogOnForm_Title, BrandManager.GetString("DraleRen", Formatter.CurrentUICulture));
         }
 
         /// <summary>

@@ -257,7 +257,7 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
                     // The two nulls, 1900 and TaxOnly are fixed arguments passed to every client
                     // upload. A RestServiceException is returned as it is; any other exception is
                     // logged and wrapped.
-                    res = Processes.ClientUpload(clientName, clientId, projectName, folderName, null, null, 1900, ProjectProductTypes.TaxOnly, entityType, nationalIdentityKind, nationalIdentity, emailAddress);
+                    res = Processes.ClientUpload(clientName, clientId, projectName, folderName, null, null, 1900, ProjectProductTypes.Tax, entityType, nationalIdentityKind, nationalIdentity, emailAddress);
                 });
             }
             catch (RestServiceException ex)
@@ -283,7 +283,7 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
                 {
                     // Same upload as the overload above, without the client name, entity and
                     // identity details.
-                    res = Processes.ClientUpload(clientId, projectName, folderName, null, null, 1900, ProjectProductTypes.TaxOnly);
+                    res = Processes.ClientUpload(clientId, projectName, folderName, null, null, 1900, ProjectProductTypes.Tax);
                 });
             }
             catch (RestServiceException ex)
@@ -312,7 +312,7 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
                 {
                     // The entity type and identity kind are fixed to "INDIVIDUAL" and "US-SSN" in
                     // this path.
-                    PerformSolbenorMethod(description, delegate {res = Processes.ClientUpload(clientName, clientId, projectName, folderName, null, null, 1900, ProjectProductTypes.TaxOnly, "INDIVIDUAL", "US-SSN", null, null); });
+                    PerformSolbenorMethod(description, delegate {res = Processes.ClientUpload(clientName, clientId, projectName, folderName, null, null, 1900, ProjectProductTypes.Tax, "INDIVIDUAL", "US-SSN", null, null); });
                 }
                 catch (RestServiceException ex)
                 {

@@ -287,7 +287,7 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
 					var folders = DraleRenSession.GetFolders();
 					// Compares root types case-insensitively against the Firm value; if no folder
 					// has that root type the result is null.
-					var foundFolder = folders.FirstOrDefault(folder => InvariantCulture.ToLower(folder.RootType) == InvariantCulture.ToLower(FolderRootTypes.Firm.ToString()));
+					var foundFolder = folders.FirstOrDefault(folder => InvariantCulture.ToLower(folder.RootType) == InvariantCulture.ToLower(FolderRootTypes.FirmTaxAndAccountingLibrary.ToString()));
 					return foundFolder?.Id;
 				}
 				catch (RestServiceException rex)

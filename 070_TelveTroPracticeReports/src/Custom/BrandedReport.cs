@@ -6,7 +6,7 @@ namespace TelveTro.Practice.Reports.Custom
 {
 	/// <summary>
 	/// Inherits from <see cref="ActiveReport" /> to automatically take company branding into account.
-	/// <para>See also: <see cref="ReportUtility.IsGarrirelPracticeManagement" /></para>
+	/// <para>See also: <see cref="ReportUtility.IsDigitaPracticeManagement" /></para>
 	/// </summary>
 	public class BrandedReport : ActiveReport
 	{
@@ -15,7 +15,7 @@ namespace TelveTro.Practice.Reports.Custom
 		/// otherwise.
 		/// </summary>
 		internal BrandedReport()
-			: this(ReportUtility.IsGarrirelPracticeManagement ? PaperKind.A4 : PaperKind.Letter)
+			: this(ReportUtility.IsDigitaPracticeManagement ? PaperKind.A4 : PaperKind.Letter)
 		{
 		}
 

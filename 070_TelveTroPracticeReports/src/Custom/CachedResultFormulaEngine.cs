@@ -9,6 +9,7 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.TableModules;
+using SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType;
 
 namespace TelveTro.Practice.Reports.Custom
 {
@@ -327,7 +328,7 @@ namespace TelveTro.Practice.Reports.Custom
 						if (sourceDataFilter.FieldName == "Key(Sheet Entry Sheet Entry Type(Sheet Entry))")
 						{
 							sourceDataFilter.ComparisonOperator = "IN";
-							sourceDataFilter.FieldValue = InvariantCulture.Format("({0},{1})", (int)SheetEntryType.Time, (int)SheetEntryType.Expense);
+							sourceDataFilter.FieldValue = InvariantCulture.Format("({0},{1})", (int)SheetEntryType.TimeEntry, (int)SheetEntryType.Expense);
 							break;
 						}
 					}

@@ -1121,7 +1121,7 @@ namespace TelveTro.Practice.Reports.Custom
             int referenceIndex = StringOrdinal.IndexOf(text, "{");
             while (referenceIndex >= 0)
             {
-               CustomFormula.GetReferencedNames(text, referenceIndex, ref referenceText, ref sectionName, ref controlName);
+               CustomFormula.GetReferencedNames(text, referenceIndex, out referenceText, out sectionName, out controlName);
                Section referencedSection = Sections[sectionName];
                TextBox referencedTextBox = ReportUtility.GetTextBoxFromSection(referencedSection, controlName);
                string controlText = referencedTextBox == null ? null : referencedTextBox.Text;
@@ -1752,7 +1752,7 @@ namespace TelveTro.Practice.Reports.Custom
          string referenceText = null, sectionName = null, controlName = null;
          while (referenceIndex >= 0)
          {
-            CustomFormula.GetReferencedNames(dataText, referenceIndex, ref referenceText, ref sectionName, ref controlName);
+            CustomFormula.GetReferencedNames(dataText, referenceIndex, out referenceText, out sectionName, out controlName);
             Section referencedSection = Sections[sectionName];
             TextBox referencedTextBox = ReportUtility.GetTextBoxFromSection(referencedSection, controlName);
             if (referencedTextBox == null)
@@ -2160,8 +2160,8 @@ namespace TelveTro.Practice.Reports.Custom
          string referenceText = null, referencedSectionName = null, controlName = null;
          while (referenceIndex >= 0)
          {
-            CustomFormula.GetReferencedNames(remainingText, referenceIndex, ref referenceText, ref referencedSectionName,
-                                             ref controlName);
+            CustomFormula.GetReferencedNames(remainingText, referenceIndex, out referenceText, out referencedSectionName,
+                                             out controlName);
             // References inside the same section are left as they are. References to other
             // sections get a hidden local copy, because a section can only read its own controls.
             if (referencedSectionName != sectionName)

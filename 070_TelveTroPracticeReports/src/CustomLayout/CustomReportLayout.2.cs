@@ -13,10 +13,6 @@ namespace TelveTro.Practice.Reports.CustomLayout
         Description
     }
 
-    internal delegate void NameChangedEventHandler(object sender, NameChangedEventArgs e);
-
-    internal delegate void NameChangingEventHandler(object sender, NameChangingEventArgs e);
-
     #region ReportSectionsCollection
 
     /// <summary>
@@ -132,10 +128,12 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
         #region IEnumerable Members
 
-        public IEnumerator GetEnumerator()
+        public Enumerator GetEnumerator()
         {
             return new Enumerator(this);
         }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         #endregion
 

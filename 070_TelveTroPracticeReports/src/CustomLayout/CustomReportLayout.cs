@@ -19,8 +19,8 @@ using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.TableModules;
 using DataDynamics.ActiveReports;
-using DataDynamics.ActiveReports.Data;
 using JetBrains.Annotations;
+using DataVariables = TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 
 namespace TelveTro.Practice.Reports.CustomLayout
 {
@@ -51,7 +51,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 		#region Public Constants
 
-		public static readonly string NewInvoiceLayoutXmlFileName = ReportUtility.IsGarrirelPracticeManagement ? "Garrirel_NewInvoice.xml" : "NewInvoice.xml";
+		public static readonly string NewInvoiceLayoutXmlFileName = ReportUtility.IsDigitaPracticeManagement ? "Garrirel_NewInvoice.xml" : "NewInvoice.xml";
 		public static readonly string NewStatementLayoutXmlFileName = "NewStatement.xml";
 
 		#endregion Public Constants
@@ -727,7 +727,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 			if (customReportLayout != null)
 			{
-				if (ReportOutput.ReportGeneratorTester.ImportLibraryTest && ReportDefinition.IsStandardLayout(customReportLayout.ReportType))
+				if (ReportGeneratorTester.ImportLibraryTest && ReportDefinition.IsStandardLayout(customReportLayout.ReportType))
 					throw new InvalidOperationException("ImportLibraryTest() should not encounter any standard layouts.");
 
 				customReportLayout._customReportLayoutUpdater = new CustomReportLayoutUpdater(customReportLayout, updaterInfo);
@@ -758,7 +758,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 			get
 			{
 				string inv = NewInvoiceLayoutXmlFileName;
-				var subReports = !ReportUtility.IsGarrirelPracticeManagement ? new List<Tuple<string, string, string>>()
+				var subReports = !ReportUtility.IsDigitaPracticeManagement ? new List<Tuple<string, string, string>>()
 				{
 					Tuple.Create("InvoiceFooter", "SubReport_Recap", "C7A017E1-EDA4-412C-9441-8177ADBD92D1"), // Invoice Recap
 					Tuple.Create("ReportFooter", "SubReport_Aging", "416E16BF-EF96-44A6-A313-F74722940B74")  //-Invoice Aging
@@ -838,7 +838,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 		internal void AddTestSorts()
 		{
-			if (ReportOutput.ReportGeneratorTester.AddTestControls &&
+			if (ReportGeneratorTester.AddTestControls &&
 			    IsMainReportLayout() &&
 			    SourceData.PrimaryTable == "Production_And_Billing_Posted")
 			{
@@ -853,12 +853,12 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 		internal void AddTestControls(IDataService dataService, DataRow reportRequest, Custom.CustomReport mainReport)
 		{
-			if (ReportOutput.ReportGeneratorTester.AddTestControls)
+			if (ReportGeneratorTester.AddTestControls)
 			{
 				List<string> formulas;
 
-				if (!ReportOutput.ReportGeneratorTester.TestFormulaLists.TryGetValue("FormulaDataColumnExpressionTests", out formulas) &&
-				    !ReportOutput.ReportGeneratorTester.TestFormulaLists.TryGetValue(SourceData.PrimaryTable, out formulas) &&
+				if (!ReportGeneratorTester.TestFormulaLists.TryGetValue("FormulaDataColumnExpressionTests", out formulas) &&
+				    !ReportGeneratorTester.TestFormulaLists.TryGetValue(SourceData.PrimaryTable, out formulas) &&
 				    IsSubReport)
 				{
 					return;
@@ -869,7 +869,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 				if (reportRequest != null)
 				{
-					ReportOutput.ReportGeneratorTester.Verify(formulas.Count > 0, ReportOutput.ReportGeneratorTester.VerifyCondition.NoTestControls, reportRequest);
+					ReportGeneratorTester.Verify(formulas.Count > 0, ReportGeneratorTester.VerifyCondition.NoTestControls, reportRequest);
 
 					if (IsLabelLayout())
 						return;	// cannot have test controls for label layouts
@@ -955,7 +955,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 					// text boxes are skipped instead.
 					if (dataFilter == null)
 					{
-						if (ReportOutput.ReportGeneratorTester.AddTestControls)
+						if (ReportGeneratorTester.AddTestControls)
 							continue;
 
 						return null;

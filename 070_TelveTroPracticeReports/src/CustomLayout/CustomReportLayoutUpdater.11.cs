@@ -3,9 +3,7 @@ using System.Text;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Utilities;
 using TelveTro.Common.Reports.Formulas;
-using TelveTro.Practice.Resources.Client;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports.Variables;
@@ -681,7 +679,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 			{
 				// The old expression-style activity-class filter is renamed to its formula path,
 				// keeping its comparison. The invoice is then limited to its parent's invoice key.
-				this.RenameSourceDataFilter( customLayout.SourceData.SourceDataFilters, _PRACTICE_ACTIVITY_CLASS_EXP_FILTER, _PRACTICE_ACTIVITY_CLASS_IMP_FILTER.ToString() );
+				RenameSourceDataFilter( customLayout.SourceData.SourceDataFilters, _PRACTICE_ACTIVITY_CLASS_EXP_FILTER, _PRACTICE_ACTIVITY_CLASS_IMP_FILTER.ToString() );
 				customLayout.SourceData.AddFilterAsComparison( _INVOICE_SUB_REPORT_PARENT_REPORT_LINK, "=", "##" + _INVOICE_SUB_REPORT_PARENT_REPORT_LINK + "##" );
 			}
 			else if ( IsMainStatementLayout_OLD( customLayout ) )
@@ -701,8 +699,8 @@ namespace TelveTro.Practice.Reports.CustomLayout
 			}
 			else if ( IsInvoiceOrStatementARLedgerSubReport_OLD( customLayout ) )
 			{
-				this.RenameSourceDataFilter( customLayout.SourceData.SourceDataFilters, "entry_date", LEDGER_ENTRY_ENTRY_DATE_IMP_FILTER );
-				this.RenameSourceDataFilter( customLayout.SourceData.SourceDataFilters, "entry_date", LEDGER_ENTRY_ENTRY_DATE_IMP_FILTER );
+				RenameSourceDataFilter( customLayout.SourceData.SourceDataFilters, "entry_date", LEDGER_ENTRY_ENTRY_DATE_IMP_FILTER );
+				RenameSourceDataFilter( customLayout.SourceData.SourceDataFilters, "entry_date", LEDGER_ENTRY_ENTRY_DATE_IMP_FILTER );
 
 				// Invoice ledgers take the client from the parent invoice, and statement ledgers
 				// take it from the parent's client key.
@@ -740,7 +738,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 			}
 			else if ( IsInvoiceOrStatementARLedgerSubReport_OLD( customLayout ) )
 			{
-				this.RenameSourceDataFilter( this._customLayout.SourceData.SourceDataFilters, "Key(Client)", "Key(Ledger Entry Client(Ledger Entry))" );
+				RenameSourceDataFilter( this._customLayout.SourceData.SourceDataFilters, "Key(Client)", "Key(Ledger Entry Client(Ledger Entry))" );
 			}
 		}
 

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Reports;
 using TelveTro.PracticeSchema.Reports.Variables;
-using TelveTro.PracticeSchema.SystemModules;
 using TelveTro.PracticeSchema.TableModules;
 using DataDynamics.ActiveReports;
 using DataDynamics.ActiveReports.Document;
@@ -45,7 +44,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 				// While testing, resources are reloaded even when the culture is unchanged, so
 				// every test run exercises the translation path.
-				if( cultureNameChanged || ReportOutput.ReportGeneratorTester.IsTesting )
+				if( cultureNameChanged || ReportGeneratorTester.IsTesting )
 				{
 					// |= keeps any earlier "changed" result, so a single change from paper size,
 					// text or charts triggers the refresh.

@@ -13,6 +13,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
     using DataDynamics.ActiveReports.Chart;
     using DataDynamics.ActiveReports.Document;
     using JetBrains.Annotations;
+    using Enumerations = TelveTro.PracticeSchema.Enumerations;
 
     internal partial class CustomReportLayoutUpdater
     {

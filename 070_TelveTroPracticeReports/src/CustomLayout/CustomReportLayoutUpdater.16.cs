@@ -13,7 +13,6 @@ using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 using TelveTro.PracticeSchema.TableModules;
 using DataDynamics.ActiveReports;
 using DataDynamics.ActiveReports.Document;
-using DataDynamics.ActiveReports.ReportExplorer;
 
 namespace TelveTro.Practice.Reports.CustomLayout
 {

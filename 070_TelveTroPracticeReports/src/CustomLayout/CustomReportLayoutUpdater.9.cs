@@ -10,7 +10,6 @@ using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 using TelveTro.PracticeSchema.TableModules;
-using TelveTro.Practice.AppCommon.ControlContainers;
 using DataDynamics.ActiveReports;
 using JetBrains.Annotations;
 using Line = DataDynamics.ActiveReports.Line;

@@ -166,7 +166,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 				{
 					return;
 				}
-				if (ReportUtility.IsGarrirelPracticeManagement)
+				if (ReportUtility.IsDigitaPracticeManagement)
 				{
 					throw new InvalidOperationException("unexpected product brand");
 				}
@@ -242,7 +242,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 			{
 				var isChanged = false;
 				bool isSubReport = _customLayout.IsSubReport;
-				if (ReportUtility.IsGarrirelPracticeManagement)
+				if (ReportUtility.IsDigitaPracticeManagement)
 				{
 					if (_customLayout.IsLabelLayout())
 					{

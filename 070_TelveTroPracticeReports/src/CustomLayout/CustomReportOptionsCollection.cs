@@ -55,10 +55,12 @@ namespace TelveTro.Practice.Reports.CustomLayout
         /// The enumerator reads by index against the live list, so adding or removing items while
         /// enumerating changes what it yields. No version check is made.
         /// </summary>
-        public IEnumerator GetEnumerator()
+        public Enumerator GetEnumerator()
         {
             return new Enumerator(this);
         }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         /// <summary>
         /// Creates a CheckBox option whose default is "false", adds it to the collection, and

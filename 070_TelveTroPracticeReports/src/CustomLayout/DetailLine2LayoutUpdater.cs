@@ -480,8 +480,8 @@ namespace TelveTro.Practice.Reports.CustomLayout
 						string rawText = null;
 						string newText = null;
 						string referencedControlName = null;
-						CustomFormula.GetReferencedNames(plainText, iBrace, ref rawText, ref newText,
-							ref referencedControlName);
+						CustomFormula.GetReferencedNames(plainText, iBrace, out rawText, out newText,
+							out referencedControlName);
 						string referencedControlName2
 							= GetDetailLine2ControlName(referencedControlName,
 							controlName1ToName2);

@@ -51,10 +51,12 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
         #region IEnumerable Members
 
-        public IEnumerator GetEnumerator()
+        public Enumerator GetEnumerator()
         {
             return new Enumerator(this);
         }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         #endregion IEnumerable Members
 

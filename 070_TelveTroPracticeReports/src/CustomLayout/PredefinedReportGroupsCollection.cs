@@ -50,10 +50,12 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
         #region IEnumerable Members
 
-        public IEnumerator GetEnumerator()
+        public Enumerator GetEnumerator()
         {
             return new Enumerator(this);
         }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
 
         /// <summary>
         /// Makes a deep copy with new group objects, so changing the clone does not touch the

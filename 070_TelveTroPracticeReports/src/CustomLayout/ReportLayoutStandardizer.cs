@@ -24,7 +24,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
         {
             // Runs only on the lead developer's machine. The Label7160 layout is excluded, so its
             // measurements are never snapped.
-            if (!this._isLeadReportDeveloperDebugMachine || customLayout.LicenseReportDefinitionGuidValue.Equals(TelveTro.PracticeSchema.TableModules.ReportDefinition.Garrirel_Label7160Guid))
+            if (!this._isLeadReportDeveloperDebugMachine || customLayout.LicenseReportDefinitionGuidValue.Equals(TelveTro.PracticeSchema.TableModules.ReportDefinition.Digita_Label7160Guid))
                 return;
 
             // Print width and every section height are snapped before the controls within them.

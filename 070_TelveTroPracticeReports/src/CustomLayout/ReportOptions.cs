@@ -2,6 +2,7 @@ using System.ComponentModel;
 using System.Xml.Serialization;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
+using DataEnumerations = TelveTro.PracticeSchema.Reports.Variables.DataEnumerations;
 
 namespace TelveTro.Practice.Reports.CustomLayout
 {

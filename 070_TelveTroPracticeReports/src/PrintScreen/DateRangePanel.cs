@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.Practice.Reports.CustomLayout;
-using TelveTro.Practice.Reports.PrintScreen.QueryOptions;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataEnumerations;
@@ -262,7 +261,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
             UltraDataRowsCollection detailLineRows   = rootDataRow.GetChildRows("DetailLine");
             UltraDataRowsCollection detailBasedOnRows = rootDataRow.GetChildRows("DetailBasedOn");
 
-            bool garrirelVATReport = ReportOptionsControl.IsGarrirelVATReport(customLayout);
+            bool garrirelVATReport = ReportOptionsControl.IsDigitaVATReport(customLayout);
 
 
             reportDateRows.Clear();

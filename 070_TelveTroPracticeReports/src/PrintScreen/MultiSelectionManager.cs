@@ -9,7 +9,7 @@ using TelveTro.PracticeSchema.Settings;
 using TelveTro.Practice.Controls.Extensions;
 using JetBrains.Annotations;
 
-using ReportStrings = TelveTro.PracticeSchema.Resources.Reports.ReportStrings;
+using ReportStrings = TelveTro.Practice.Reports.ReportStrings;
 
 namespace TelveTro.Practice.Reports.PrintScreen
 {

@@ -12,7 +12,6 @@ namespace TelveTro.Practice.Reports.PrintScreen
   using TelveTro.Common.Controls;
   using TelveTro.Common.Controls.Filters;
   using TelveTro.Common.Controls.Grid;
-  using TelveTro.Common.Controls.Grid.Interfaces;
   using TelveTro.Common.DataService;
   using TelveTro.Common.Glossary;
   using TelveTro.Common.Schema;

@@ -5,14 +5,12 @@ using System.Diagnostics.CodeAnalysis;
 using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Practice.Controls.Properties;
 using TelveTro.Practice.Reports.CustomLayout;
 using TelveTro.Practice.Reports.ReportOutput;
-using TelveTro.Practice.Utilities;
 using TelveTro.PracticeSchema.Reports.Variables.DataEnumerations;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using JetBrains.Annotations;
-using ReportStrings = TelveTro.PracticeSchema.Resources.Reports.ReportStrings;
+using ReportStrings = TelveTro.Practice.Reports.ReportStrings;
 
 namespace TelveTro.Practice.Reports.PrintScreen
 {

@@ -5,7 +5,6 @@ using TelveTro.Common.Reports.Formulas;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Reports.Variables;
-using TelveTro.PracticeSchema.Reports.Variables.Criteria;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 

@@ -17,6 +17,7 @@ using TelveTro.PracticeSchema.TableModules;
 using Infragistics.Win.UltraWinDataSource;
 using JetBrains.Annotations;
 using GoFileRoomUtilities = TelveTro.Practice.Integration.GoFileRoom.Utilities;
+using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
 
 namespace TelveTro.Practice.Reports.PrintScreen
 {

@@ -183,14 +183,14 @@ namespace TelveTro.Practice.Reports.PrintScreen
                         // DetailBy
                         groupByController.Initialize(i, _optionsUltraDataSource,
                                                     DetailByDropDownList_ValueChanged,
-                                                    enablePageBreakComboBox: false);
+                                                    enablePageBreaks: false);
                     }
                     else
                     {
                         // GroupBy1-6
                         groupByController.Initialize(i, _optionsUltraDataSource,
                                                     GroupByDropDownList_ValueChanged,
-                                                    enablePageBreakComboBox: _enablePageBreaks);
+                                                    enablePageBreaks: _enablePageBreaks);
                     }
                 }
 
@@ -933,8 +933,8 @@ namespace TelveTro.Practice.Reports.PrintScreen
         private static UserReportOptions CreateUserReportOptions(CustomReportLayout customLayout, bool withPredefinedGroups)
         {
             UserReportOptions result = withPredefinedGroups
-                                           ? customLayout.BuildUserOptionsWithPredefinedGroups(includeLayoutOptions: true)
-                                           : new UserReportOptions(includeLayoutOptions: true);
+                                           ? customLayout.BuildUserOptionsWithPredefinedGroups(true)
+                                           : new UserReportOptions(true);
 
             return customLayout.Options.DefaultUserReportOptions(result);
         }
@@ -1230,7 +1230,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
                 if (predefinedReportGroup == null)
                 {
-                    groupByController.EnableGroupByDropDownList(enableAgainIfFirmDetailByBlank: true, factorInFirmDetailByMayBeBlank: false);
+                    groupByController.EnableGroupByDropDownList(true, false);
                 }
 
                 groupByController.LoadGroupByOption(reportGroup, predefinedReportGroup);

@@ -11,6 +11,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.TableModules;
 using Infragistics.Win.UltraWinTree;
+using ReportCategory = TelveTro.PracticeSchema.Enumerations.ReportCategory;
 
 namespace TelveTro.Practice.Reports.PrintScreen
 {
@@ -26,7 +27,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
         /// </summary>
         /// <param name="e">The argument set supplied when a drag/drop event occurs.</param>
         /// <returns>The underlying treeview node.</returns>
-        public static UltraTreeNode GetTreeNode(DragEventArgs e)
+        public static UltraTreeNode GetTreeNode(this DragEventArgs e)
         {
             // A null is returned when the drag data holds no UltraTreeNode.
             return (UltraTreeNode)e.Data.GetData(typeof(UltraTreeNode));
@@ -231,7 +232,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
         /// </summary>
         /// <param name="node">The node to verify.</param>
         /// <returns>True or False indicating whether the node is a profile node.</returns>
-        internal static bool IsNodeForProfile(UltraTreeNode node)
+        internal static bool IsNodeForProfile(this UltraTreeNode node)
         {
             // The tag is compared as a string; a tag of any other type throws an invalid cast
             // here.

@@ -12,7 +12,6 @@ using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Reports.CustomLayout;
 using TelveTro.Practice.Reports.ReportOutput;
-using TelveTro.Practice.Reports.ReportOutput.ReportSettings;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using Infragistics.Win;

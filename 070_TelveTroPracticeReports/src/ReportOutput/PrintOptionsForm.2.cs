@@ -3,19 +3,16 @@ using System.IO;
 using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Office.Solbenor;
 using TelveTro.Common.Office.Outlook;
-using TelveTro.Common.Security.Authorization;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.AppCommon.UI;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Core.Data;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.PracticeSchema.Enumerations;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Ookii.Dialogs.WinForms;
+using Constants = TelveTro.Practice.AppCommon.Constants;
 
 namespace TelveTro.Practice.Reports.ReportOutput
 {
@@ -40,7 +37,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
             var exportType = (Constants.ReportExportType)selectedRow.Cells["ExportType"].Value;
             // XLS output cannot be linked. Save the current link choice, then force the box
             // unchecked and disabled.
-            if (exportType == Constants.ReportExportType.XLS)
+            if (exportType == Constants.ReportExportType.ExcelExport)
             {
                 // preserve the user's previous value for the create a link choice and show it unchecked
                 _previousFileOutputCreateLinkChoice = _fileCreateLinkFileCheckEditor.Checked;

@@ -469,17 +469,17 @@ namespace TelveTro.Practice.Reports.ReportOutput
                 // This order sets the order of the export type dropdowns; HTML and TIFF are later
                 // hidden for the cloud stores.
                 var exportTypeRows = root.GetChildRows("ExportTypes");
-                AddReportExportType(exportTypeRows, ReportExportType.PDF,
+                AddReportExportType(exportTypeRows, ReportExportType.PDFExport,
                     ReportStrings.PrintOptionsForm_ExportType_PDF);
-                AddReportExportType(exportTypeRows, ReportExportType.HTML,
+                AddReportExportType(exportTypeRows, ReportExportType.HTMLExport,
                     ReportStrings.PrintOptionsForm_ExportType_HTML);
-                AddReportExportType(exportTypeRows, ReportExportType.RTF,
+                AddReportExportType(exportTypeRows, ReportExportType.RTFExport,
                     ReportStrings.PrintOptionsForm_ExportType_RTF);
-                AddReportExportType(exportTypeRows, ReportExportType.TXT,
+                AddReportExportType(exportTypeRows, ReportExportType.TextExport,
                     ReportStrings.PrintOptionsForm_ExportType_TXT);
-                AddReportExportType(exportTypeRows, ReportExportType.TIFF,
+                AddReportExportType(exportTypeRows, ReportExportType.TIFFExport,
                     ReportStrings.PrintOptionsForm_ExportType_TIFF);
-                AddReportExportType(exportTypeRows, ReportExportType.XLS,
+                AddReportExportType(exportTypeRows, ReportExportType.ExcelExport,
                     ReportStrings.PrintOptionsForm_ExportType_XLS);
             }
 

@@ -11,17 +11,12 @@ using TelveTro.Common.Log;
 using TelveTro.Common.Office.Outlook;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.Core.Facade.Generated;
 using TelveTro.Practice.Reports.CustomLayout;
-using TelveTro.Practice.Reports.ExportToFile;
-using TelveTro.Practice.Reports.ReportOutputSettings;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.DataAccess;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Resources;
-using TelveTro.PracticeSchema.Settings.Local;
 using TelveTro.PracticeSchema.TableModules;
 
 using Infragistics.Win.UltraWinEditors;
@@ -58,21 +53,21 @@ namespace TelveTro.Practice.Reports.ReportOutput
 					_form._fileCabinetOutputUltraCheckEditor.Checked = false;
 					_form._fileCabinetDropDownList.Value = GetFileCabinetLocation(null);
 					_form._fileCabinetDataRadioButtons.SelectedIndex = 0;
-					_form._fileCabinetFileByUltraOptionSet.Value = (int)FileCabinetFileBy.Date;
+					_form._fileCabinetFileByUltraOptionSet.Value = (int)ReportFileByType.ReportDate;
 
 					_form._goFileRoomOutputUltraCheckEditor.Checked = false;
-					_form._goFileRoomOutputTypeDropDown.Value = (int)ReportExportType.Pdf;
+					_form._goFileRoomOutputTypeDropDown.Value = (int)ReportExportType.PDFExport;
 
 					_form._draleRenOutputUltraCheckEditor.Checked = false;
-					_form._draleRenOutputTypeDropDown.Value = (int)ReportExportType.Pdf;
+					_form._draleRenOutputTypeDropDown.Value = (int)ReportExportType.PDFExport;
 					_form._draleRenDataRadioButtons.SelectedIndex = 0;
-					_form._draleRenFileByUltraOptionSet.Value = (int)FileCabinetFileBy.Date;
+					_form._draleRenFileByUltraOptionSet.Value = (int)ReportFileByType.ReportDate;
 
 					_form._fileOutputUltraCheckEditor.Checked = false;
-					_form._fileOutputTypeDropDownList.Value = (int)ReportExportType.Pdf;
+					_form._fileOutputTypeDropDownList.Value = (int)ReportExportType.PDFExport;
 
 					_form._emailOutputUltraCheckEditor.Checked = false;
-					_form._emailOutputTypeDropDownList.Value = (int)ReportExportType.Pdf;
+					_form._emailOutputTypeDropDownList.Value = (int)ReportExportType.PDFExport;
 
 					_form._onlineBillPayOutputUltraCheckEditor.Checked = false;
 				}
@@ -339,7 +334,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
 			/// Adds child rows only for report definitions in either category whose layout reads
 			/// from the Client table.
 			/// </summary>
-			private static void LoadClientMailingTypeData(ReportGUIPresenter reportPresenter, Infragistics.Win.UltraWinDataSource.UltraDataRow mainRow, string childBandKey, ReportCategory reportCategory1, ReportCategory reportCategory2)
+			private static void LoadClientMailingTypeData(ReportGUIPresenter reportPresenter, Infragistics.Win.UltraWinDataSource.UltraDataRow mainRow, string childBandKey, TelveTro.PracticeSchema.Enumerations.ReportCategory reportCategory1, TelveTro.PracticeSchema.Enumerations.ReportCategory reportCategory2)
 			{
 				var childRows = mainRow.GetChildRows(childBandKey);
 				var rows = reportPresenter.ReportDefinitionTable.Select(
@@ -376,7 +371,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
 				foreach (UltraGridRow rowDropDownList in outputTypeDropDown.Rows)
 				{
 					var exportType = (ReportExportType)rowDropDownList.Cells["ExportType"].Value;
-					if (exportType == ReportExportType.Html || exportType == ReportExportType.Tiff)
+					if (exportType == ReportExportType.HTMLExport || exportType == ReportExportType.TIFFExport)
 					{
 						rowDropDownList.Hidden = true;
 					}

@@ -7,7 +7,6 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Export;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Images;
 using TelveTro.Common.Office;
 using TelveTro.Common.Windows;
 using TelveTro.PracticeSchema;
@@ -17,7 +16,6 @@ using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Integration.Common;
 using TelveTro.Practice.Integration.GoFileRoom;
 using TelveTro.Practice.Integration.SolbenorDocs;
 using TelveTro.Practice.Reports.ReportViewer;
@@ -29,6 +27,7 @@ using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
 using TelveTro.Practice.Resources;
 using Ookii.Dialogs.WinForms;
+using Outlook = TelveTro.Common.Office.Outlook;
 
 namespace TelveTro.Practice.Reports.ReportOutput
 {

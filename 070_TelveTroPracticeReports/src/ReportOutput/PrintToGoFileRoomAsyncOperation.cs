@@ -15,7 +15,6 @@ using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.ProgressIndicator;
 using TelveTro.Practice.AppCommon.Constants;
 using TelveTro.Practice.Integration.GoFileRoom;
-using TelveTro.Practice.Integration.GoFileRoom.AsyncWebRequest;
 using TelveTro.Practice.Reports.Properties;
 using TelveTro.PracticeSchema;
 using JetBrains.Annotations;

@@ -12,7 +12,6 @@ using JetBrains.Annotations;
 
 using TelveTro.Common;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Database;
 using TelveTro.Common.Log;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.ProgressIndicator;
@@ -20,21 +19,14 @@ using TelveTro.Common.Security;
 using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Extensions;
-using TelveTro.Practice.Integration.ClientManagement;
-using TelveTro.Practice.Integration.Client;
-using TelveTro.Practice.Integration.Firm;
 using TelveTro.Practice.Integration.GoFileRoom;
-using TelveTro.Practice.Integration.Solbenor;
 using TelveTro.Practice.Integration.Portal;
-using TelveTro.Practice.Reports.Assemble;
-using TelveTro.Practice.Reports.Configuration;
 using TelveTro.Practice.Reports.ReportViewer;
 using DataDynamics.ActiveReports;
 using DataDynamics.ActiveReports.Document;
 using CyvaVio.Authenticator.Desktop;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Reports.Output.WKHTMLToPDF;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataEnumerations;
 using ReportExportType = TelveTro.Practice.AppCommon.Constants.ReportExportType;
@@ -574,10 +566,10 @@ namespace TelveTro.Practice.Reports.ReportOutput
          // (single-file) outputs selected gives FirstPage. A mix of both kinds gives None. The
          // generator is told how much of each report to lay out.
          GenerateType generateType = !everySelectionSelectedIsSingleFileFormat
-            ? GenerateType.EveryPage
+            ? GenerateType.GeneratePrintExcelNone
             : !everySelectionSelectedIsPaginatedFormat
-               ? GenerateType.FirstPage
-               : GenerateType.None;
+               ? GenerateType.GeneratePrintExcelOnly
+               : GenerateType.GeneratePrintExcelAlso;
 
          for (int i = 0; i < _reportRequestRows.Count && !_progressCanceled; i++)
          {
@@ -588,7 +580,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
             try
             {
                OutputReportTimings("GetCachedGeneratedReport() BEGIN");
-               const PrintingNewSeriesOptions printingNewSeriesOptions = null;
+               const MultiReportViewer printingNewSeriesOptions = null;
                CachedGeneratedReport cachedReport = ReportGenerator.GetCachedGeneratedReport(_dataServiceGenerateThread, reportRequestRow, _reportInformation, updateDataForReportRequest, printingNewSeriesOptions, generateType);
                OutputReportTimings("GetCachedGeneratedReport() END " + (cachedReport != null ? cachedReport.DocumentNameGuid : "null report"));
                if (cachedReport != null)

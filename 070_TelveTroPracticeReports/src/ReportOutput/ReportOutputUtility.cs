@@ -20,7 +20,6 @@ using TelveTro.Practice.AppCommon.Constants;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Core.Facade.OnlineBillPay;
-using TelveTro.Practice.Elements;
 using TelveTro.Practice.Integration;
 using TelveTro.Practice.Integration.GoFileRoom;
 using TelveTro.Practice.Integration.SolbenorDocs;
@@ -239,7 +238,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
                     // The flag goes into OutputToPrinter's isExcelExport parameter. It is true
                     // only when the e-mail reports that were not sent were exported as Excel, so
                     // the printer reloads the same kind of document that was exported.
-                    bool emailRecipientsNoEmailAddress = reportsNotSent == _emailReportsNotSent && _reportOutputSelections.EmailOutputType == ReportExportType.Excel;
+                    bool emailRecipientsNoEmailAddress = reportsNotSent == _emailReportsNotSent && _reportOutputSelections.EmailOutputType == ReportExportType.ExcelExport;
 
                     for (int i = 0; i < reportsNotSent.Count; ++i)
                     {
@@ -1008,7 +1007,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
                 // expected. The type test also guards a missing row.
                 if (isEnabled is bool && (bool) isEnabled)
                 {
-                    if (OutputToTemporaryFile(cachedReport, ref pdfExportFontException, ref _onlineBillPayReports, ReportExportType.PDF, ReportExportDestination.OnlineBillPay, null, null) == false)
+                    if (OutputToTemporaryFile(cachedReport, ref pdfExportFontException, ref _onlineBillPayReports, ReportExportType.PDFExport, ReportExportDestination.OnlineBillPay, null, null) == false)
                     {
                         return false;
                     }
@@ -1049,7 +1048,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
                 PrintToFileResult result = cachedReport.PrintInfo.PrintToFileResult;
                 // A report that produced several files, or an HTML page with side files, is
                 // skipped because it has no single file to link.
-                if (result == null || result.Success == false || result.ExportType == ReportExportType.Html || result.FileNames.Count != 1)
+                if (result == null || result.Success == false || result.ExportType == ReportExportType.HTMLExport || result.FileNames.Count != 1)
                 {
                     continue;
                 }
@@ -1498,7 +1497,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
             /// </summary>
             internal static void OutputToFile(CachedGeneratedReport cachedReport, ReportExportType exportType, ReportExportDestination exportDestination, string destinationFolder, Control control)
             {
-                bool isExcelExport = exportType == ReportExportType.Excel;
+                bool isExcelExport = exportType == ReportExportType.ExcelExport;
                 Document document = cachedReport.GetDocumentWithTrialWatermark(isExcelExport);
                 if (document == null)
                 {
@@ -1624,7 +1623,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
             /// </summary>
             private static List<string> ExportToFile(CachedGeneratedReport cachedReport, Document document, ReportExportType exportType, string temporaryFolder, string destinationFolder, Control control)
             {
-                bool isExcelExport = exportType == ReportExportType.Excel;
+                bool isExcelExport = exportType == ReportExportType.ExcelExport;
 
                 // Create the output file.
                 string tempPath = GetTemporaryFilePath(cachedReport, exportType, destinationFolder, temporaryFolder);
@@ -1639,7 +1638,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
                         xlsExport.MultiSheet = false;
                         xlsExport.Export(document, tempPath);
                     }
-                    else if (exportType == ReportExportType.Html)
+                    else if (exportType == ReportExportType.HTMLExport)
                     {
                         var htmlExport = new DataDynamics.ActiveReports.Export.Html.HtmlExport();
                         htmlExport.CreateFramesetPage = document.Bookmarks.Count > 0;
@@ -1656,7 +1655,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
                             fileNames.Add(sourceFileFound);
                         }
                     }
-                    else if (exportType == ReportExportType.PDF)
+                    else if (exportType == ReportExportType.PDFExport)
                     {
                         var pdfExport = new DataDynamics.ActiveReports.Export.Pdf.PdfExport();
                         pdfExport.Options.Application = ServiceManager.CurrentAuthorization.ApplicationName;
@@ -1664,17 +1663,17 @@ namespace TelveTro.Practice.Reports.ReportOutput
                         pdfExport.Options.Title = cachedReport.ReportTitle;
                         pdfExport.Export(document, tempPath);
                     }
-                    else if (exportType == ReportExportType.Rtf)
+                    else if (exportType == ReportExportType.RTFExport)
                     {
                         var rtfExport = new DataDynamics.ActiveReports.Export.Rtf.RtfExport();
                         rtfExport.Export(document, tempPath);
                     }
-                    else if (exportType == ReportExportType.Text)
+                    else if (exportType == ReportExportType.TextExport)
                     {
                         var textExport = new DataDynamics.ActiveReports.Export.Text.TextExport();
                         textExport.Export(document, tempPath);
                     }
-                    else if (exportType == ReportExportType.Tiff)
+                    else if (exportType == ReportExportType.TIFFExport)
                     {
                         var tiffExport = new DataDynamics.ActiveReports.Export.Tiff.TiffExport();
                         tiffExport.Export(document, tempPath);
@@ -1697,7 +1696,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
                 {
                     // Only a PDF export whose stack trace contains WriteDescriptor is turned into
                     // the font exception. Every other null reference is rethrown unchanged.
-                    if (exportType == ReportExportType.PDF && ReportUtility.StackTraceContains(exc, "WriteDescriptor", true))
+                    if (exportType == ReportExportType.PDFExport && ReportUtility.StackTraceContains(exc, "WriteDescriptor", true))
                     {
                         // ReSharper disable ThrowingSystemException
                         throw new PdfExportFontException(exc);
@@ -1727,7 +1726,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
 
                 // HTML files get "_." before the extension, giving "Title_.ext". The exporter may
                 // write extra files that share the base name, and these are picked up below.
-                string periodPlusExtension = exportType == ReportExportType.Html ? "_." : ".";
+                string periodPlusExtension = exportType == ReportExportType.HTMLExport ? "_." : ".";
                 StringBuilder fileName = new StringBuilder(cachedReport.ReportTitle);
                 DirectoryTools.RemoveInvalidFileNameCharacters(fileName);
                 // Path.PathSeparator is ';' on Windows. It is removed as well, on top of the

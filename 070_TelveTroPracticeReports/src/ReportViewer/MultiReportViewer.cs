@@ -10,12 +10,9 @@ using DataDynamics.ActiveReports.Viewer;
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.Common;
 using TelveTro.Practice.Reports.Custom;
 using TelveTro.Practice.Reports.ReportOutput;
 using TelveTro.Practice.Resources;
-using TelveTro.PracticeSchema.Enumerations.Sure;
-using TelveTro.PracticeSchema.Reports.Resources;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.Reports.Records;
 using JetBrains.Annotations;
@@ -477,7 +474,7 @@ namespace TelveTro.Practice.Reports.ReportViewer {
       var inProgress = currentDoc.InProgress;
       SetViewerDocument(viewerDoc, cachedReport.PaperHeight,cachedReport.TopMargin);
 
-      if (currentDoc.IsCachedDocument()) {
+      if (ReportDocumentName.IsCachedDocument(currentDoc)) {
         // The old document is disposed only after the new one is assigned, so the viewer never
         // holds a disposed document.
         currentDoc.Dispose(); // dispose after assigning Document

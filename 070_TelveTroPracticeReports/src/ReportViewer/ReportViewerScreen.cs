@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Utility.ObjectModel;
 
 namespace TelveTro.Practice.Reports.ReportViewer {
   [Screen("Report Viewer Screen", typeof(ReportViewerLinkInfo), "tbd", false, true, false)]

@@ -1,0 +1,9 @@
+namespace TelveTro.Practice.Integration.SolbenorDocs
+{
+    public enum FeedbackSeverityLevel
+    {
+        Information,
+        Warning,
+        Error,
+    }
+}
