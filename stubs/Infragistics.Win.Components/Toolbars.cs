@@ -415,7 +415,18 @@ namespace Infragistics.Win.UltraWinToolbars
         public TextBoxTool(string key) : base(key) { }
         protected TextBoxTool(SerializationInfo info, StreamingContext context) : base(info, context) { }
         public string Text { get; set; }
-        internal override ToolStripItem CreateItem(bool inMenu) => new ToolStripTextBox();
+        public event AfterToolEnterEditModeEventHandler AfterToolEnterEditMode;
+        private EditorWithText _editor;
+        /// <summary>The text editor whose text box the first shown instance of the tool hosts.</summary>
+        public EmbeddableEditorBase Editor { get { if (_editor == null) _editor = new EditorWithText { Control = new EmbeddableTextBox() }; return _editor; } }
+        internal override ToolStripItem CreateItem(bool inMenu)
+        {
+            var box = ((EditorWithText)Editor).TextBox;
+            if (box.Parent != null) return new ToolStripTextBox();
+            box.Enter += (s, e) => { if (RaiseBeforeEnterEditMode()) AfterToolEnterEditMode?.Invoke(this, new AfterToolEnterEditModeEventArgs(this)); };
+            box.Leave += (s, e) => RaiseExitEditMode();
+            return new ToolStripControlHost(box);
+        }
     }
 
     [Serializable]

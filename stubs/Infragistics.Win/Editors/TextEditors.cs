@@ -11,7 +11,7 @@ namespace Infragistics.Win.UltraWinEditors
 
     /// <summary>A text box with the editor buttons, appearance and value model of the library's text editors.</summary>
     [ToolboxItem(false)]
-    public class TextEditorControlBase : TextBox, IUltraControl, IUltraControlElement, ISupportInitialize, IEditorButtonOwner
+    public class TextEditorControlBase : EmbeddableTextBox, IUltraControl, IUltraControlElement, ISupportInitialize, IEditorButtonOwner
     {
         private Appearance _appearance;
         private EditorWithText _editor;

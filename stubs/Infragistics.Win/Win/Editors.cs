@@ -57,7 +57,7 @@ namespace Infragistics.Win
         public virtual bool SupportsSelectableText => false;
         public virtual bool CanFocus => true;
         public virtual bool Focused => IsInEditMode;
-        public Control Control { get; internal set; }
+        public Control Control { get; set; }
         public virtual object Value { get => _value; set => _value = value; }
         public virtual string CurrentEditText => Value?.ToString() ?? string.Empty;
         public virtual bool IsValid => true;
@@ -122,7 +122,7 @@ namespace Infragistics.Win
     {
         public EditorWithText() { }
         public EditorWithText(EmbeddableEditorOwnerBase defaultOwner) : base(defaultOwner) { }
-        public TextBoxBase TextBox => Control as TextBoxBase;
+        public EmbeddableTextBox TextBox => Control as EmbeddableTextBox;
         public event KeyEventHandler KeyUp;
         public event UltraWinEditors.EditorButtonEventHandler AfterEditorButtonCloseUp;
         public event UltraWinEditors.BeforeEditorButtonDropDownEventHandler BeforeEditorButtonDropDown;
@@ -161,8 +161,10 @@ namespace Infragistics.Win
     public interface IProvidesEmbeddableEditor { EmbeddableEditorBase Editor { get; } }
     /// <summary>A control that an editor places over its element while editing.</summary>
     public interface IEmbeddedControl { UIElement OwningElement { get; } }
+    /// <summary>The text box a text editor edits in.</summary>
+    public class EmbeddableTextBox : TextBox { }
     /// <summary>The text box an editor shows over its element while editing.</summary>
-    public class EmbeddableTextBoxWithUIPermissions : TextBox, IEmbeddedControl
+    public class EmbeddableTextBoxWithUIPermissions : EmbeddableTextBox, IEmbeddedControl
     {
         public UIElement OwningElement { get; set; }
     }

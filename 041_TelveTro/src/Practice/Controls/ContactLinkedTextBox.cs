@@ -114,7 +114,7 @@ namespace TelveTro.Practice.Controls
             {
                 systemFilter &= Fields.ContactStatusKey == ContactStatus.Active;
             }
-            int[] selectedValues = this.GetSelectedValues();
+            int[] selectedValues = System.Linq.Enumerable.ToArray(this.GetSelectedValues());
             // Each selected contact adds a not-equal condition. For example, three selected keys
             // add three exclusions.
             foreach (int conKey in selectedValues)

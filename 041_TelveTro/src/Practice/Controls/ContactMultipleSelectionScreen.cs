@@ -73,7 +73,7 @@ namespace TelveTro.Practice.Controls
         {
           Label = ControlStrings.ContactMultipleSelectionScreen_TypeColumnHeader,
           Width = 0,
-          Proportional = GridColumnWidthOption.FixedAsHidden
+          Proportional = GridColumnWidthOption.Fixed
         },
         new GridColumnDescriptor(ContactEntity.ContactTypeDescriptionColumnDescriptor)
         {

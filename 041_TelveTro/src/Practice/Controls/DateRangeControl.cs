@@ -48,7 +48,7 @@ namespace TelveTro.Practice.Controls
         readonly BindingList<Item> _calculators = new BindingList<Item>(new System.Collections.Generic.List<Item>(NamedDateRangeExtensions.PreferredOrder().Select(x => new Item(x, x.GetCalculator()))));
         DateTime _beginDate;
         DateTime _endDate;
-        public const NamedDateRange DefaultNamedDateRange = NamedDateRange.Today;
+        public const NamedDateRange DefaultNamedDateRange = NamedDateRange.CurrentWeek;
         NamedDateRange _namedDateRange;
         private const DateTimeKind DefaultKind = DateTimeKind.Local;
         DateTimeKind _kind = DefaultKind;
@@ -137,7 +137,7 @@ namespace TelveTro.Practice.Controls
         /// </summary>
         bool ShouldSerializeDates()
         {
-            return _namedDateRange == NamedDateRange.Specific;
+            return _namedDateRange == NamedDateRange.Custom;
         }
 
         public DateTime BeginDate
@@ -257,7 +257,7 @@ namespace TelveTro.Practice.Controls
                     // raised once afterwards.
                     using (_eventsActive.BoundTo(false))
                     {
-                        var isSpecific = namedDateRange == NamedDateRange.Specific;
+                        var isSpecific = namedDateRange == NamedDateRange.Custom;
                         var isWeekBased = namedDateRange.IsWeekBased();
 
                         _namedDateRange = namedDateRange;

@@ -212,7 +212,7 @@ namespace TelveTro.Practice.Controls
             string calculatorName = attributes["CalculatorName"].Value;
             // The calculator is looked up by the name written by SerializeToXml, so renaming a
             // calculator breaks restoring older XML.
-            NamedDateRange dateRange = calculatorName.GetNamedDateRange();
+            NamedDateRange dateRange = NamedDateRangeExtensions.GetNamedDateRange(calculatorName);
 
             // The dates are stored without the stored calculator being rerun, unlike the settings
             // restore.
@@ -361,10 +361,10 @@ namespace TelveTro.Practice.Controls
                 switch (NamedDateRange)
                 {
                         // Return the same as the long description, which includes the week end on day.
-                    case NamedDateRange.This_Week:
-                    case NamedDateRange.Last_Week:
-                    case NamedDateRange.Next_Week:
-                    case NamedDateRange.Week_To_Date:
+                    case NamedDateRange.CurrentWeek:
+                    case NamedDateRange.PreviousWeek:
+                    case NamedDateRange.NextWeek:
+                    case NamedDateRange.CurrentWeekToDate:
                         return LongDescription;
 
                     default:

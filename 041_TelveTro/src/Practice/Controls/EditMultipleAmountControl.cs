@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using Infragistics.Win;
+using Appearance = Infragistics.Win.Appearance;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinMaskedEdit;
 using Size=System.Drawing.Size;
@@ -168,7 +169,7 @@ namespace TelveTro.Practice.Controls
             this._amountControl.Appearance = _amountControl_Appearance;
             this._amountControl.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.UseCalculator;
             this._amountControl.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._amountControl.ImpliedDecimal = ImpliedDecimalType.Implied2Decimal;
+            this._amountControl.ImpliedDecimal = ImpliedDecimalType.Billing;
             this._amountControl.Location = new System.Drawing.Point(200, 0);
             this._amountControl.Name = "_amountControl";
             this._amountControl.Size = new System.Drawing.Size(173, 21);

@@ -5,6 +5,7 @@ using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema;
 using Infragistics.Win;
+using Appearance = Infragistics.Win.Appearance;
 using Size=System.Drawing.Size;
 
 namespace TelveTro.Practice.Controls
@@ -125,7 +126,7 @@ namespace TelveTro.Practice.Controls
             this._amountUltraCalculatorDropDown.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.UseCalculator;
             this._amountUltraCalculatorDropDown.Location = new System.Drawing.Point(22, 1);
             this._amountUltraCalculatorDropDown.Name = "_amountUltraCalculatorDropDown";
-            this._amountUltraCalculatorDropDown.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Implied2Decimal;
+            this._amountUltraCalculatorDropDown.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Billing;
             _amountUltraCalculatorDropDown_NullTextAppearance.FontData.ItalicAsString = "True";
             _amountUltraCalculatorDropDown_NullTextAppearance.ForeColor = System.Drawing.Color.LightGray;
             _amountUltraCalculatorDropDown_NullTextAppearance.TextHAlignAsString = "Right";

@@ -113,7 +113,7 @@ namespace TelveTro.Practice.Controls
             _remainingHoursEditor.Appearance = appearance28;
             _remainingHoursEditor.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.NumericEntryOnly;
             _remainingHoursEditor.CalculatorShowMemoryButtons = false;
-            _remainingHoursEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Left;
+            _remainingHoursEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Hours;
             this._remainingHoursEditor.Location = new System.Drawing.Point( 3, 3 );
             this._remainingHoursEditor.Name = "_remainingHoursEditor";
             this._remainingHoursEditor.Size = new System.Drawing.Size( 94, 21 );

@@ -50,9 +50,9 @@ namespace TelveTro.Practice.Controls
 			items.Clear();
 			items.AddRange(new[]
 			               {
-			               	                       new ValueListItem((int) EngagementSurchargeMethod.Quantity, EngagementSurchargeMethod.Quantity.GetTranslatedEnumDescription()),
-			               	                       new ValueListItem((int) EngagementSurchargeMethod.Percentage, EngagementSurchargeMethod.Percentage.GetTranslatedEnumDescription()),
-			               	                       new ValueListItem((int) EngagementSurchargeMethod.Rate, EngagementSurchargeMethod.Rate.GetTranslatedEnumDescription())
+			               	                       new ValueListItem((int) EngagementSurchargeMethod.NoSurcharge, EngagementSurchargeMethod.NoSurcharge.GetTranslatedEnumDescription()),
+			               	                       new ValueListItem((int) EngagementSurchargeMethod.BasedOnActivity, EngagementSurchargeMethod.BasedOnActivity.GetTranslatedEnumDescription()),
+			               	                       new ValueListItem((int) EngagementSurchargeMethod.FlatAmount, EngagementSurchargeMethod.FlatAmount.GetTranslatedEnumDescription())
 			               	       });
 		}
 
@@ -74,17 +74,17 @@ namespace TelveTro.Practice.Controls
 				// Matching uses the formatter's current culture, the same culture the translated
 				// descriptions are shown in.
 				CompareInfo _comparer = Formatter.CurrentCulture.CompareInfo;
-				if (_comparer.Compare(value, EngagementSurchargeMethod.Quantity.GetTranslatedEnumDescription()) == 0)
+				if (_comparer.Compare(value, EngagementSurchargeMethod.NoSurcharge.GetTranslatedEnumDescription()) == 0)
 				{
-					_selectedIndex = (int) EngagementSurchargeMethod.Quantity;
+					_selectedIndex = (int) EngagementSurchargeMethod.NoSurcharge;
 				}
-				else if (_comparer.Compare(value, EngagementSurchargeMethod.Percentage.GetTranslatedEnumDescription()) == 0)
+				else if (_comparer.Compare(value, EngagementSurchargeMethod.BasedOnActivity.GetTranslatedEnumDescription()) == 0)
 				{
-					_selectedIndex = (int) EngagementSurchargeMethod.Percentage;
+					_selectedIndex = (int) EngagementSurchargeMethod.BasedOnActivity;
 				}
-				else if (_comparer.Compare(value, EngagementSurchargeMethod.Rate.GetTranslatedEnumDescription()) == 0)
+				else if (_comparer.Compare(value, EngagementSurchargeMethod.FlatAmount.GetTranslatedEnumDescription()) == 0)
 				{
-					_selectedIndex = (int) EngagementSurchargeMethod.Rate;
+					_selectedIndex = (int) EngagementSurchargeMethod.FlatAmount;
 				}
 
 				this.SelectedIndex = _selectedIndex;

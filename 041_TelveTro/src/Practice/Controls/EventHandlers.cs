@@ -3,10 +3,7 @@ using TelveTro.Common;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Glossary;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.PracticeSchema.Activities;
-using TelveTro.PracticeSchema.ParsingAndCalculating;
 using TelveTro.PracticeSchema.TableModules.Models;
-using Activity = TelveTro.PracticeSchema.Activities.Activity;
 
 namespace TelveTro.Practice.Controls {
 	/// <summary>

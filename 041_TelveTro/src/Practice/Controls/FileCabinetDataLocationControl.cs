@@ -19,13 +19,8 @@ using TelveTro.Common.Model;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.EfficiencyData;
-using TelveTro.PracticeSchema.EfficiencyData.Queries;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Images;
-using TelveTro.PracticeSchema.Reports.Queries;
 using TelveTro.PracticeSchema.Reports.Variables;
-using TelveTro.PracticeSchema.Utility;
 using TelveTro.Practice.Resources;
 using TelveTro.Common.License;
 

@@ -62,7 +62,7 @@ namespace TelveTro.Practice.Controls
                 }
                 if ( _yearUltraCheckEditor.Checked )
                 {
-                    value |= InvoiceReferenceNumberCountTypes.Year;
+                    value |= InvoiceReferenceNumberCountTypes.CalendarYear;
                 }
                 return value;
             }
@@ -70,7 +70,7 @@ namespace TelveTro.Practice.Controls
             {
                 bool isFirmYear = IsSet( value, InvoiceReferenceNumberCountTypes.FirmYear );
                 bool isPeriod = IsSet( value, InvoiceReferenceNumberCountTypes.Period );
-                bool isYear = IsSet( value, InvoiceReferenceNumberCountTypes.Year );
+                bool isYear = IsSet( value, InvoiceReferenceNumberCountTypes.CalendarYear );
 
                 // Rejects any value holding two or more of firm year, period and year before any
                 // box changes, so a bad value leaves the current selection as it was.

@@ -142,7 +142,7 @@ namespace TelveTro.Practice.Controls
 			}
 			set
 			{
-                if (!textValue.ToCharArray().Any(c => c == MaskChar))
+                if (!value.ToCharArray().Any(c => c == MaskChar))
 					SavedValue = value;
 			}
 		}
@@ -216,6 +216,7 @@ namespace TelveTro.Practice.Controls
 
 		protected override void OnValidating(CancelEventArgs e)
 		{
+			string textValue = base.Text;
 			if (!textValue.ToCharArray().Any(c => c == MaskChar) && CanEdit && _savedValue != textValue)
 			{
 				Text = textValue;

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Text;
 using System.Windows.Forms;
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 
 using Infragistics.Win.UltraWinGrid;
 

@@ -65,7 +65,7 @@ namespace TelveTro.Practice.Controls
             bool isReadOnly = OverridableControl.ReadOnly;
             bool hasText = !string.IsNullOrEmpty(OverridableControl.SelectedText);
 
-            _undoMenuItem.Enabled = !isReadOnly && OverridableControl.CanUndo();
+            _undoMenuItem.Enabled = !isReadOnly && OverridableControl.CanUndo;
             _cutMenuItem.Enabled = !isReadOnly && hasText;
             _copyMenuItem.Enabled = hasText;
             _pasteMenuItem.Enabled = !isReadOnly && Clipboard.ContainsText();

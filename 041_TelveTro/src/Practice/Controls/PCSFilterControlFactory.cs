@@ -44,7 +44,7 @@ namespace TelveTro.Practice.Controls
 			else if (lookupListName == "Contact_Type")
 			{
 				// Limits the list to contact type keys up to and including Prospect.
-				string _rowFilter = string.Format(new DataSetExpressionFormatter(), "{0:@} <= {1}", ContactTypeEntity.ContactTypeKey, (int)ContactType.Prospect);
+				string _rowFilter = string.Format(new DataSetExpressionFormatter(), "{0:@} <= {1}", ContactTypeEntity.ContactTypeKey, (int)ContactType.Standalone);
 				var _lookupDropDownList = CreateTranslatedDescriptionDropDownList("Contact_Type",
 					ContactTypeEntity.ContactTypeKey, ContactTypeEntity.Description, _rowFilter);
 				return _lookupDropDownList;
@@ -89,7 +89,7 @@ namespace TelveTro.Practice.Controls
 			{
 				// Unlike the single-selection list, this offers an explicit set of four types that
 				// includes Employee and Association.
-				Expression _rowFilter = Fields.ContactTypeKey.In(ContactType.Client, ContactType.Prospect, ContactType.Employee, ContactType.Association);
+				Expression _rowFilter = Fields.ContactTypeKey.In(ContactType.Client, ContactType.Standalone, ContactType.Staff, ContactType.Office);
 				return new TranslatedDescriptionMultipleSelectionForm(ContactTypeEntity.Description, _rowFilter);
 			}
 			else if (listName == "Education_Accountancy_Category")

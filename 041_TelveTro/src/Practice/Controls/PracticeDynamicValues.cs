@@ -4,7 +4,6 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Dates;
-using TelveTro.Common.Delegates;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Model;
 using TelveTro.Common.Security;
@@ -95,7 +94,7 @@ namespace TelveTro.Practice.Controls
 					var _calendarRangeCalculator = _calendarRange as CalendarRangeCalculator;
 					// A date-only calendar range gives just a single date, so the upper bound is
 					// left null.
-					if (_calendarRangeCalculator == null || _calendarRangeCalculator.Kind != CalendarRangeKind.OnlyDate)
+					if (_calendarRangeCalculator == null || _calendarRangeCalculator.Kind != CalendarRangeKind.Day)
 					{
 						output2 = _dateRange.Value.InclusiveUpper;
 					}

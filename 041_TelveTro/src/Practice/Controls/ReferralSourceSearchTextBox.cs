@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;

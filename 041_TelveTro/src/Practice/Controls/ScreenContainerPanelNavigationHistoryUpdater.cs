@@ -180,7 +180,7 @@ namespace TelveTro.Practice.Controls
                 // click.
                 var backButtonActionKey = backButton.PopupItemKey;
                 backButton.Click += (sender, args) => PerformClick(containerPanel, backButtonActionKey, refreshedCurrentScreen);
-                backButton.Appearance.Image = Loader.LoadImage("ViewGoToBack");
+                backButton.Appearance.Image = Loader.LoadImage("ViewGoToBack", TelveTro.Common.ResourceLoader.ImageTypes.Default);
             }
 
             var forwardButton = toolBarsManager.Tools["ViewGoToForwardMainToolBar"].Control as UltraDropDownButton;
@@ -188,11 +188,11 @@ namespace TelveTro.Practice.Controls
             {
                 var forwardButtonActionKey = forwardButton.PopupItemKey;
                 forwardButton.Click += (sender, args) => PerformClick(containerPanel, forwardButtonActionKey, refreshedCurrentScreen);
-                forwardButton.Appearance.Image = Loader.LoadImage("ViewGoToForward");
+                forwardButton.Appearance.Image = Loader.LoadImage("ViewGoToForward", TelveTro.Common.ResourceLoader.ImageTypes.Default);
             }
 
             var refreshButton = toolBarsManager.Tools["ViewGoToRefresh"];
-            refreshButton.SharedProps.AppearancesSmall.Appearance.Image = Loader.LoadImage("ViewGoToRefresh");
+            refreshButton.SharedProps.AppearancesSmall.Appearance.Image = Loader.LoadImage("ViewGoToRefresh", TelveTro.Common.ResourceLoader.ImageTypes.Default);
 
             // Sets the initial enabled state; callers must call UpdateNavigationHistoryButtons
             // again whenever the history changes.

@@ -8,7 +8,7 @@ namespace TelveTro.PracticeSchema.AutoComplete
 	/// </summary>
 	public class ProjectAutoCompleter : DataAutoCompleter
 	{
-		public ProjectAutoCompleter() : base("Project_View", ProjectEntity.ProjectKey, new string[] { ProjectEntity.ProjectNumber, $"{ProjectEntity.ProjectTemplate}__{ProjectTemplateEntity.ProjectTemplateId}" , ProjectEntity.Description })
+		public ProjectAutoCompleter() : base("Project_View", ProjectEntity.ProjectKey, new string[] { ProjectEntity.ProjectNumber, $"{ProjectEntity.ProjectTemplateKey}__{ProjectTemplateEntity.ProjectTemplateId}" , ProjectEntity.Description })
 		{
 		}
 	}

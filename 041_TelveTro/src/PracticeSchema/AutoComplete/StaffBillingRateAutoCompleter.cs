@@ -7,7 +7,7 @@ namespace TelveTro.PracticeSchema.AutoComplete
 	/// </summary>
 	public class StaffBillingRateAutoCompleter : DataAutoCompleter
 	{
-		public StaffBillingRateAutoCompleter() : base("Staff_Billing_Rate", StaffBillingRateEntity.StaffBillingRateKey, new string[] { StaffBillingRateEntity.Fields.BillingRateTypeDescription.Name })
+		public StaffBillingRateAutoCompleter() : base("Staff_Billing_Rate", StaffBillingRateEntity.StaffBillingRateKey, new string[] { Fields.BillingRateTypeDescription.Name })
 		{
 		}
 	}

@@ -104,10 +104,9 @@ namespace TelveTro.Practice.Controls.Filters
     {
       switch (filterTypeID)
       {
-        case (int)TelveTro.PracticeSchema.Enumerations.FilterType.AlertFilter:
-        case (int)TelveTro.PracticeSchema.Enumerations.FilterType.BenefitFilter:
-        case (int)TelveTro.PracticeSchema.Enumerations.FilterType.ClientFilter:
-        case (int)TelveTro.PracticeSchema.Enumerations.FilterType.PersonFilter:
+        case (int)TelveTro.PracticeSchema.Enumerations.FilterType.Staff_Benefit:
+        case (int)TelveTro.PracticeSchema.Enumerations.FilterType.Client:
+        case (int)TelveTro.PracticeSchema.Enumerations.FilterType.Contact:
           return false;
       }
 
@@ -373,7 +372,7 @@ namespace TelveTro.Practice.Controls.Filters
       }
       if (Enum.IsDefined(typeof(TelveTro.PracticeSchema.Enumerations.FilterType), filterTypeID))
       {
-        return ((TelveTro.PracticeSchema.Enumerations.FilterType)filterTypeID).GetEnumDescription();
+        return EnumCache.GetEnumDescription((TelveTro.PracticeSchema.Enumerations.FilterType)filterTypeID);
       }
 
       var filterDataSet =

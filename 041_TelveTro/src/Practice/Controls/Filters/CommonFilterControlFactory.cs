@@ -113,7 +113,7 @@ namespace TelveTro.Practice.Controls.Filters
       {
         // The dynamic staff box is used only in the advanced filter when the display member is the
         // staff ID. Other staff lookups get the standard search box.
-        if (filterControlUsage == FilterControlUsage.AdvancedFilter &&
+        if (filterControlUsage == FilterControlUsage.FromSingle &&
             lookupDisplayMember == StaffEntity.StaffIdColumnDescriptor)
         {
           var textBox = new DynamicStaffSearchTextBox();

@@ -15,7 +15,6 @@ using TelveTro.Common.Security;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Controls.SelectIndustryCode;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Messages;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.TableModules;
 
@@ -64,7 +63,7 @@ namespace TelveTro.Practice.Controls.Filters
         public IValueControl GetSingleControl(string lookupListName, string lookupValueMember)
         {
             return this.GetFilterSingleSelectionControl(lookupListName, lookupValueMember, "description", // lookupDisplayMemeber
-                true, null, FilterControlUsage.None);
+                true, null, FilterControlUsage.FromSingle);
         }
 
         /// <summary>
@@ -75,7 +74,7 @@ namespace TelveTro.Practice.Controls.Filters
         public IValueControl GetSingleControl(FilterConfigurationDataSet.FilterBaseTypeRow filterBaseTypeRow)
         {
             return this.GetFilterSingleSelectionControl(filterBaseTypeRow.FilterLineTypeRow.LookupListName, filterBaseTypeRow.FilterLineTypeRow.LookupValueMember, "description", // lookupDisplayMemeber
-                true, filterBaseTypeRow, FilterControlUsage.None);
+                true, filterBaseTypeRow, FilterControlUsage.FromSingle);
         }
 
         /// <summary>
@@ -463,7 +462,7 @@ namespace TelveTro.Practice.Controls.Filters
         {
             // A FilterRange usage gets the "to" date editor. Every other usage gets the "from"
             // editor, which receives a flag telling it whether it is used for a criteria range.
-            if (filterControlUsage == FilterControlUsage.FilterRange)
+            if (filterControlUsage == FilterControlUsage.ToRange)
             {
                 return new FilterDynamicDateValueToControl
                            {
@@ -474,7 +473,7 @@ namespace TelveTro.Practice.Controls.Filters
             }
 
             FilterDynamicDateValueFromControl filterDynamicDateValueControl =
-                new FilterDynamicDateValueFromControl(filterControlUsage == FilterControlUsage.CriteriaRange)
+                new FilterDynamicDateValueFromControl(filterControlUsage == FilterControlUsage.FromRange)
                     {
                         Text = string.Empty,
                         Width = 100,
@@ -657,7 +656,7 @@ namespace TelveTro.Practice.Controls.Filters
 
             if (IsBooleanFilter(lookupListName, lookupValueMember))
             {
-                return new CheckBoxValueControl();
+                return new CheckedValueControl();
             }
 
             if (isSingleControl)
@@ -727,7 +726,7 @@ namespace TelveTro.Practice.Controls.Filters
             ddl.InitializeLayout += (sender, e) => InitializeComboLayout(lookupListName.GetIdColumnNameFromTableName(), lookupDisplayMember, e);
 
             string tableName = PracticeSchema.ListFacade.Instance.LoadList(lookupListName, true);
-            ddl.DataSource = PracticeSchema.ListFacade.Instance.Tables[tableName].GetDataView(rowFilter);
+            ddl.DataSource = DataSetTools.GetDataView(PracticeSchema.ListFacade.Instance.Tables[tableName], rowFilter);
             ddl.ValueMember = lookupValueMember;
             // An empty display member falls back to the description column.
             ddl.DisplayMember = lookupDisplayMember.Length > 0 ? lookupDisplayMember : "description";

@@ -244,7 +244,7 @@ namespace TelveTro.Practice.Controls.Filters
                     columns.Add(new GridColumnDescriptor(_sourceEntity.ColumnDescriptors[_sourceEntity.IdentifierName])
                     {
                         LabelGetter = () => DesktopEntityExtensions.GetCaption(Common.Formatter.CurrentUICulture, _sourceEntity.TableName, _sourceEntity.IdentifierName),
-                        SortOption = GridColumnSortOption.SortSelected
+                        SortOption = GridColumnSortOption.Normal
                     });
                 }
 
@@ -304,7 +304,7 @@ namespace TelveTro.Practice.Controls.Filters
 
             // With no selection expression, the fill runs without a restriction. What that returns
             // is decided by the adapter.
-            if (selectedValues != null)
+            if (!ReferenceEquals(selectedValues, null))
             {
                 selectedValues = primaryKeyFieldReference.In(selectedValues);
             }

@@ -58,7 +58,7 @@ namespace TelveTro.Practice.Controls.Grid
 			InitializerInformation = new DropDownSearchFilterIntializer
 			{
 				Entity = E.Instance,
-				Columns = new List<GridColumnDescriptor> (this.Columns)
+				Columns = new List<GridColumnDescriptor> (Columns)
 			};
 
 			SearchTextParent.AutoCompleter = new ActivityAutoCompleter ();
@@ -102,7 +102,7 @@ namespace TelveTro.Practice.Controls.Grid
 				return new GridColumnDescriptor[]
 					{
 						new GridColumnDescriptor (E.ActivityKey) { IsKeyValue = true },
-						new GridColumnDescriptor (E.ActivityId){ LabelGetter = delegate () { return DesktopEntityExtensions.GetCaption (Formatter.CurrentUICulture, "Activity", E.ActivityId); }, SortOption = GridColumnSortOption.AscendingOrder },
+						new GridColumnDescriptor (E.ActivityId){ LabelGetter = delegate () { return DesktopEntityExtensions.GetCaption (Formatter.CurrentUICulture, "Activity", E.ActivityId); }, SortOption = GridColumnSortOption.Normal },
 						new GridColumnDescriptor (E.Description) { LabelGetter = delegate () { return DesktopEntityExtensions.GetCaption (Formatter.CurrentUICulture, "Activity", E.Description); }, Width = 2 },
 					};
 			}

@@ -267,7 +267,7 @@ namespace TelveTro.Practice.Controls.Grid
 			{
 				switch (contactType.Value)
 				{
-					case ContactType.Person:
+					case ContactType.Client:
 						{
 							// For a person contact the client edit item is gated on the client
 							// view right, not an edit right.
@@ -276,14 +276,14 @@ namespace TelveTro.Practice.Controls.Grid
 						}
 
 						break;
-					case ContactType.Organization:
+					case ContactType.Office:
 						{
 							_editOfficeToolStripMenuItem.Enabled = _createOfficeScreenDelegate != null && privileges.HasRole (Privileges.CSP_Data_Office_Edit);
 							_deleteOfficeToolStripMenuItem.Enabled = _createOfficeScreenDelegate != null && privileges.HasRole (Privileges.CSP_Data_Office_Delete);
 						}
 
 						break;
-					case ContactType.InternalStaff:
+					case ContactType.Staff:
 						{
 							// Editing a staff contact needs the right to edit other staff members.
 							_editStaffToolStripMenuItem.Enabled = _createStaffScreenDelegate != null && privileges.HasRole (Privileges.CSP_Data_Staff_Edit_Others);

@@ -7,19 +7,13 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SetupView;
-using TelveTro.Common.Data;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Localization;
 using TelveTro.Common.Security;
-using TelveTro.Common.Security.Service;
-using TelveTro.Common.Service;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.Practice.Controls.Forms;
 using TelveTro.Practice.Images;
-using TelveTro.Practice.Resources.Localization;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -102,7 +96,7 @@ namespace TelveTro.Practice.Controls.Grid
                     {(int)ContactType.Client,Practice.Images.ContactTypeImage.GetContactTypeImage(ContactType.Client)},
                     {(int)ContactType.Office,Practice.Images.ContactTypeImage.GetContactTypeImage(ContactType.Office)},
                     {(int)ContactType.Staff,Practice.Images.ContactTypeImage.GetContactTypeImage(ContactType.Staff)},
-                    {(int)ContactType.Organization,Practice.Images.ContactTypeImage.GetContactTypeImage(ContactType.Organization)},
+                    {(int)ContactType.Standalone,Practice.Images.ContactTypeImage.GetContactTypeImage(ContactType.Standalone)},
                 };
 
             // TextBox
@@ -356,7 +350,7 @@ namespace TelveTro.Practice.Controls.Grid
             // listed as its parent in AdditionalContact.
             if (_filterByParentsOfKey != null)
             {
-                expression &= (Fields.ContactTypeKey != ContactType.Organization &
+                expression &= (Fields.ContactTypeKey != ContactType.Standalone &
                                Fields.ContactKey == _filterByParentsOfKey.Value) |
                                Fields.ContactKey.In(Entities.AdditionalContact.Restrict(Fields.ChildContactKey == _filterByParentsOfKey.Value).DropAllBut(Fields.ParentContactKey));
             }

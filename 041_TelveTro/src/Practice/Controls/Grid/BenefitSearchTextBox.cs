@@ -5,7 +5,7 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.DataService;
 using JetBrains.Annotations;
 using TelveTro.PracticeSchema;

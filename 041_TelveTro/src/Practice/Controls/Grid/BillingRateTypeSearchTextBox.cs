@@ -5,7 +5,6 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Data;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;

@@ -54,10 +54,7 @@ namespace TelveTro.Practice.Controls.Grid
 		/// </summary>
 		public ClientSearchTextBox()
 		{
-			InitializerInformation = new DropDownSearchFilterIntializer(
-				TelveTro.PracticeSchema.ClientEntity.Instance,
-				new List<GridColumnDescriptor>(Columns)
-				);
+			InitializerInformation = new DropDownSearchFilterIntializer { Entity = TelveTro.PracticeSchema.ClientEntity.Instance, Columns = new List<GridColumnDescriptor>(Columns) };
 
 			SearchTextParent.AutoCompleter = new ClientAutoCompleter();
 			SearchTextParent.TableName = "Client";
@@ -113,7 +110,7 @@ namespace TelveTro.Practice.Controls.Grid
 						       new GridColumnDescriptor(TelveTro.PracticeSchema.ClientEntity.ClientIdColumnDescriptor)
 							       {
 								       LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Client", "client_id"),
-								       SortOption = GridColumnSortOption.Asc
+								       SortOption = GridColumnSortOption.Normal
 							       },
 
 						       new GridColumnDescriptor(TelveTro.PracticeSchema.ClientEntity.DescriptionColumnDescriptor)

@@ -134,10 +134,10 @@ namespace TelveTro.Practice.Controls.Grid
 
 				// Both tables are required up front because RebuildSystemFilter indexes them
 				// without checking; assigning null turns the cache off instead.
-				if (!_cachedDataSet.Tables.Contains(ContactEntity.TABLE_NAME))
-					throw new InvalidOperationException(string.Format("Cached data set must contain {0} table", ContactEntity.TABLE_NAME));
-				if (!_cachedDataSet.Tables.Contains(AdditionalContactEntity.TABLE_NAME))
-					throw new InvalidOperationException(string.Format("Cached data set must contain {0} table", AdditionalContactEntity.TABLE_NAME));
+				if (!_cachedDataSet.Tables.Contains(ContactEntity._TableName))
+					throw new InvalidOperationException(string.Format("Cached data set must contain {0} table", ContactEntity._TableName));
+				if (!_cachedDataSet.Tables.Contains(AdditionalContactEntity._TableName))
+					throw new InvalidOperationException(string.Format("Cached data set must contain {0} table", AdditionalContactEntity._TableName));
 			}
 		}
 
@@ -201,7 +201,7 @@ namespace TelveTro.Practice.Controls.Grid
 					// Each custom element becomes a one-row table tagged with its own group
 					// number, so the same group can hold several rows and a group with no rows
 					// adds no section.
-					result = ExpressionExtensions.UnionIfNotNull(result, FabricateRow(order)
+					result = PracticeSchema.ExpressionExtensions.UnionIfNotNull(result, FabricateRow(order)
 						.Extend(orderField, customElement));
 				}
 			}
@@ -217,7 +217,7 @@ namespace TelveTro.Practice.Controls.Grid
 				if (CachedDataSet != null)
 				{
 					// Get DataRow for Contact
-					DataTable contactTable = CachedDataSet.Tables[ContactEntity.TABLE_NAME];
+					DataTable contactTable = CachedDataSet.Tables[ContactEntity._TableName];
 					// Rows.Find needs a primary key on the contact table; if the client is not in
 					// the cache it falls back to a database query below.
 					DataRow contactRow = contactTable.Rows.Find(_groupByContactKey.Value);
@@ -229,7 +229,7 @@ namespace TelveTro.Practice.Controls.Grid
 					// Get Additional_Contact table from data set
 					// PP-12184 removing the OrderByFilenAs field since Additional_contact is already ordered by file_as
 					DataTable additionalContactTable =
-						CachedDataSet.Tables[AdditionalContactEntity.TABLE_NAME];
+						CachedDataSet.Tables[AdditionalContactEntity._TableName];
 
 					var childContactKeys = new List<Expr>();
 					Expr notDeletedPrimaryContacts = null;
@@ -267,7 +267,7 @@ namespace TelveTro.Practice.Controls.Grid
 
 					if ((object)notDeletedPrimaryContacts != null )
 					{
-						primaryContacts = ExpressionExtensions.UnionIfNotNull(primaryContacts, notDeletedPrimaryContacts);
+						primaryContacts = PracticeSchema.ExpressionExtensions.UnionIfNotNull(primaryContacts, notDeletedPrimaryContacts);
 					}
 				}
 
@@ -296,7 +296,7 @@ namespace TelveTro.Practice.Controls.Grid
 			}
 
 			// All Contacts
-			SearchTextParent.CustomExpression = ExpressionExtensions.UnionIfNotNull(result,
+			SearchTextParent.CustomExpression = PracticeSchema.ExpressionExtensions.UnionIfNotNull(result,
 				Entities.Contact
 					.Restrict(_filterByContactViewMultipleOfficeSecurity ? TableModules.Contact.GetMultipleOfficeViewRestriction(ServiceManager.CurrentDataService) : null)
 					.Restrict(_filterByContactEditMultipleOfficeSecurity ? TableModules.Contact.GetMultipleOfficeEditRestriction(ServiceManager.CurrentDataService) : null)

@@ -53,9 +53,7 @@ namespace TelveTro.Practice.Controls.Grid
 		/// </summary>
 		public ContactSearchTextBox()
 		{
-			InitializerInformation = new DropDownSearchFilterIntializer(
-				ContactEntity.Instance,
-				new List<GridColumnDescriptor>(Columns));
+			InitializerInformation = new DropDownSearchFilterIntializer { Entity = ContactEntity.Instance, Columns = new List<GridColumnDescriptor>(Columns) };
 
 			SearchTextParent.AutoCompleter = new ContactAutoCompleter();
 			SearchTextParent.TableName = "Contact";
@@ -67,10 +65,10 @@ namespace TelveTro.Practice.Controls.Grid
 			SearchTextParent.ChildImageIndexMember = "contact_type_KEY";
 			SearchTextParent.Images = new Dictionary<int, Image>
 				{
-					{(int) ContactType.Attorney, ContactTypeImage.GetContactTypeImage(ContactType.Attorney)},
-					{(int) ContactType.Customer, ContactTypeImage.GetContactTypeImage(ContactType.Customer)},
-					{(int) ContactType.Employee, ContactTypeImage.GetContactTypeImage(ContactType.Employee)},
-					{(int) ContactType.Other, ContactTypeImage.GetContactTypeImage(ContactType.Other)}
+					{(int) ContactType.Office, ContactTypeImage.GetContactTypeImage(ContactType.Office)},
+					{(int) ContactType.Client, ContactTypeImage.GetContactTypeImage(ContactType.Client)},
+					{(int) ContactType.Staff, ContactTypeImage.GetContactTypeImage(ContactType.Staff)},
+					{(int) ContactType.Standalone, ContactTypeImage.GetContactTypeImage(ContactType.Standalone)}
 				};
 			OnTheFlyStrings = new ContactOnTheFlyStrings();
 
@@ -327,7 +325,7 @@ namespace TelveTro.Practice.Controls.Grid
 						new FieldReference("contact_KEY") == contactKey);
 				}
 
-				if (inKeyExpression != null)
+				if (!ReferenceEquals(inKeyExpression, null))
 				{
 					filter = Expression.And(filter, inKeyExpression);
 				}
@@ -337,7 +335,7 @@ namespace TelveTro.Practice.Controls.Grid
 			{
 				// The result holds the parent itself unless its type is Other, plus every child
 				// linked to it through AdditionalContact.
-				filter &= ((Fields.ContactTypeKey != ContactType.Other & Fields.ContactKey == _filterByChildrenOfKey.Value)
+				filter &= ((Fields.ContactTypeKey != ContactType.Standalone & Fields.ContactKey == _filterByChildrenOfKey.Value)
 					| Fields.ContactKey.In(Entities.AdditionalContact
 						.Restrict(Fields.ParentContactKey == _filterByChildrenOfKey.Value)
 						.DropAllBut(Fields.ChildContactKey)));

@@ -9,7 +9,7 @@ using JetBrains.Annotations;
 using TelveTro.Common;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema;
@@ -66,7 +66,7 @@ namespace TelveTro.Practice.Controls.Grid
 						new GridColumnDescriptor(CustomGroupingEntity.CustomGroupingId)
 						{
 								LabelGetter = delegate { return DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Custom_Grouping", (string)CustomGroupingEntity.CustomGroupingId); },
-								SortOption = GridColumnSortOption.Ascending
+								SortOption = GridColumnSortOption.Normal
 						},
 						new GridColumnDescriptor(CustomGroupingEntity.Description)
 						{

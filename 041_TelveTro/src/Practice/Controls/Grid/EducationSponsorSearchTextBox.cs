@@ -75,8 +75,8 @@ namespace TelveTro.Practice.Controls.Grid {
          InitializerInformation.Columns.Clear();
          InitializerInformation.Columns.AddRange(new GridColumnDescriptor[] {
             new GridColumnDescriptor(EducationSponsorEntity.EducationSponsorKey) { IsKeyValue = true },
-            new GridColumnDescriptor(EducationSponsorEntity.EducationSponsorId) {Label = ControlStrings.EducationSponsorSearchTextBox_IDColumnHeader, Width = 1, Proportional = GridColumnWidthOption.EightyPercent},
-            new GridColumnDescriptor(EducationSponsorEntity.Description) {Label = ControlStrings.EducationSponsorSearchTextBox_DescriptionColumnHeader, Width = 2, SortOption = GridColumnSortOption.OnToSortOrder},
+            new GridColumnDescriptor(EducationSponsorEntity.EducationSponsorId) {Label = ControlStrings.EducationSponsorSearchTextBox_IDColumnHeader, Width = 1, Proportional = GridColumnWidthOption.Proportional},
+            new GridColumnDescriptor(EducationSponsorEntity.Description) {Label = ControlStrings.EducationSponsorSearchTextBox_DescriptionColumnHeader, Width = 2, SortOption = GridColumnSortOption.Normal},
          });
       }
 

@@ -66,7 +66,7 @@ namespace TelveTro.Practice.Controls.Grid
                                              DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture,
                                                                                 "Engagement",
                                                                                 EngagementEntity.ClientClientId),
-                                         SortOption = GridColumnSortOption.Ascending
+                                         SortOption = GridColumnSortOption.Normal
                                      },
                                  new GridColumnDescriptor(EngagementEntity.GalsaVelscription)
                                      {
@@ -83,7 +83,7 @@ namespace TelveTro.Practice.Controls.Grid
                                              StringFormatter.Format(
                                                  ControlStrings.EngagementClientSearchTextBox_EngagementIdColumnHeader,
                                                  engagementTemplateSingular),
-                                         SortOption = GridColumnSortOption.Ascending
+                                         SortOption = GridColumnSortOption.Normal
                                      },
                                  new GridColumnDescriptor(EngagementEntity.Description)
                                      {

@@ -28,7 +28,7 @@ namespace TelveTro.Practice.Controls.Grid
             InitializerInformation.Columns.Clear();
             InitializerInformation.Columns.AddRange(new[] {
                                     new GridColumnDescriptor(EngagementEntity.EngagementKey) { IsKeyValue = true },
-                                    new GridColumnDescriptor(EngagementEntity.EngagementTemplateEngagementTemplateId) { Label = ControlStrings.EngagementSearchTextBox_IDColumnHeader, SortOption = GridColumnSortOption.Descending },
+                                    new GridColumnDescriptor(EngagementEntity.EngagementTemplateEngagementTemplateId) { Label = ControlStrings.EngagementSearchTextBox_IDColumnHeader, SortOption = GridColumnSortOption.Normal },
                                     new GridColumnDescriptor(EngagementEntity.Description) { Label = ControlStrings.EngagementSearchTextBox_DescriptionColumnHeader, Width = 2 }});
         }
 

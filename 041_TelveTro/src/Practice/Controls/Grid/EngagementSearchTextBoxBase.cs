@@ -232,7 +232,7 @@ namespace TelveTro.Practice.Controls.Grid
             // The office filter goes through the staff office security restriction rather than a
             // plain equality, and it is combined with whichever client condition applied above.
             if (_filterByOfficeKey is int)
-                requiredFilter = Expression.And(requiredFilter, TableModules.Staff.OfficeSecurityRestriction((int) _filterByOfficeKey, Fields.OfficeKey));
+                requiredFilter = Expression.And(requiredFilter, TableModules.Staff.OfficeSecurityRestriction((int) _filterByOfficeKey, Fields.OfficeKey, null));
             RequiredFilter = requiredFilter;
         }
     }

@@ -10,13 +10,13 @@ using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Images;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;
 using TelveTro.PracticeSchema.TableModules;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
+using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Controls.Grid
@@ -139,14 +139,14 @@ namespace TelveTro.Practice.Controls.Grid
         /// </summary>
         public static SummarySettings AddColumnHashHours([NotNull] UltraGridColumn column, [NotNull] DataColumnDescriptor databaseColumn, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
         {
-            return AddColumnHash(column, summarySettings, new NumberSummaryCalculator(TelveTro.Common.NumberStyle.Numeric, databaseColumn.Scale), hashKey);
+            return AddColumnHash(column, summarySettings, new NumberSummaryCalculator(TelveTro.Common.NumberStyle.Number, databaseColumn.Scale), hashKey);
         }
         /// <summary>
         /// Adds a column hash for a numeric column in a grid.
         /// </summary>
         public static SummarySettings AddColumnHashNumeric([NotNull] UltraGridColumn column, [NotNull] DataColumnDescriptor databaseColumn, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
         {
-            return AddColumnHash(column, summarySettings, new NumberSummaryCalculator(TelveTro.Common.NumberStyle.Numeric, databaseColumn.Scale), hashKey);
+            return AddColumnHash(column, summarySettings, new NumberSummaryCalculator(TelveTro.Common.NumberStyle.Number, databaseColumn.Scale), hashKey);
         }
         /// <summary>
         /// Adds a column hash for a currency column in a grid.
@@ -533,7 +533,7 @@ namespace TelveTro.Practice.Controls.Grid
             layout.Bands[0].SortedColumns.Add(groupByOrderColumn, groupByOrderSortDirectionDescending, true);
             // The editor maps the numeric section value to its display label in the group-by row
             // text.
-            layout.Bands[0].Columns[groupByOrderColumn].EditorComponent = groupByColumnTextEditor;
+            layout.Bands[0].Columns[groupByOrderColumn].EditorComponent = (System.Windows.Forms.Control)groupByColumnTextEditor;
 
             layout.Override.BorderStyleCell = UIElementBorderStyle.None;
             layout.Override.BorderStyleRow = UIElementBorderStyle.None;
@@ -936,7 +936,7 @@ namespace TelveTro.Practice.Controls.Grid
         [NotNull]
         public static SmartCalculatorDropDown SetColumnCalculatorCurrency([NotNull] UltraGridColumn gridColumn)
         {
-            return SetColumnCalculator(gridColumn, TelveTro.Common.ImpliedDecimalType.Currency);
+            return SetColumnCalculator(gridColumn, TelveTro.Common.ImpliedDecimalType.Billing);
         }
 
         /// <summary>
@@ -1363,7 +1363,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// </summary>
         private class BooleanToCheckImageDataFilter : ImageDataFilter
         {
-            private static readonly Lazy<Image> _checkImage = new Lazy<Image>(() => TelveTro.Practice.Images.Loader.LoadImage("Checked"));
+            private static readonly Lazy<Image> _checkImage = new Lazy<Image>(() => TelveTro.Practice.Images.Loader.LoadImage("Checked", TelveTro.Common.ResourceLoader.ImageTypes.Default));
 
             public BooleanToCheckImageDataFilter()
                 : base(ResolveImage)

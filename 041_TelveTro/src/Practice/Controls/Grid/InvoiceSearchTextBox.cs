@@ -31,7 +31,7 @@ namespace TelveTro.Practice.Controls.Grid
 			};
 			BuildColumnDescriptors();
 			SearchTextParent.AutoCompleter = new InvoiceAutoCompleter();
-			SearchTextParent.TableName = InvoiceEntity.TABLE_NAME;
+			SearchTextParent.TableName = InvoiceEntity._TableName;
 			SearchTextParent.ChildKeyMember = "invoice_KEY";
 			SearchTextParent.ChildDescriptionMember = "invoice_number";
 			UseDescriptionForDisplayMember = true;
@@ -51,7 +51,7 @@ namespace TelveTro.Practice.Controls.Grid
 			UltraGridBand band = e.Layout.Bands[0];
 			// Shows the open balance as currency.
 			GridEffects.SetColumnCalculator(band.Columns[InvoiceEntity.PostedOpenAmount],
-											ImpliedDecimalType.Currency,
+											ImpliedDecimalType.Billing,
 											false,
 											null,
 											null,
@@ -69,7 +69,7 @@ namespace TelveTro.Practice.Controls.Grid
 				new GridColumnDescriptor( InvoiceEntity.InvoiceNumberColumnDescriptor )
 					{ Label = ControlStrings.InvoiceSearchTextBox_InvNumberColumnHeader, Width = 40 },
 				new GridColumnDescriptor( InvoiceEntity.ClientClientIdColumnDescriptor )
-					{ Label = ControlStrings.InvoiceSearchTextBox_IDColumnHeader, SortOption = GridColumnSortOption.OnOrderBy, Width = 60 },
+					{ Label = ControlStrings.InvoiceSearchTextBox_IDColumnHeader, SortOption = GridColumnSortOption.Normal, Width = 60 },
 				new GridColumnDescriptor( InvoiceEntity.ReferenceColumnDescriptor )
 					{ Label = ControlStrings.InvoiceSearchTextBox_ReferenceColumnHeader, Width = 50 },
 				new GridColumnDescriptor( InvoiceEntity.PostedOpenAmount )

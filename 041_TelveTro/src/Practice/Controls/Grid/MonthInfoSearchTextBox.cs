@@ -49,7 +49,7 @@ namespace TelveTro.Practice.Controls.Grid {
                                                                                                                                 },
                                                                        new GridColumnDescriptor( MonthInfoEntity.MonthInfoId ) {
                                                                                                                                    Label = ControlStrings.MonthInfoSearchTextBox_NumberColumnHeader,
-                                                                                                                                   SortOption = GridColumnSortOption.Ascending
+                                                                                                                                   SortOption = GridColumnSortOption.Normal
                                                                                                                                },
                                                                        new GridColumnDescriptor( MonthInfoEntity.Description ) {
                                                                                                                                    Label = ControlStrings.MonthInfoSearchTextBox_NameColumnHeader, Width = 2

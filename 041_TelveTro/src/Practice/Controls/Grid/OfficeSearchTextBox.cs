@@ -3,7 +3,7 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Security;
 using JetBrains.Annotations;
@@ -63,7 +63,7 @@ namespace TelveTro.Practice.Controls.Grid
 				new GridColumnDescriptor(OfficeEntity.OfficeId)
 				{
 					LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Office", OfficeEntity.OfficeId),
-					SortOption = GridColumnSortOption.Sorted
+					SortOption = GridColumnSortOption.Normal
 				},
 				new GridColumnDescriptor(OfficeEntity.Description)
 				{

@@ -7,7 +7,7 @@ using Infragistics.Win.UltraWinEditors;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Common.Controls;
@@ -144,8 +144,8 @@ namespace TelveTro.Practice.Controls.Grid
 				{
 					restriction1 &= Expression.Constant(Fields.TrackingDescriptionKey.NotIn(new Expression[]
 					{
-						TrackingDescription.OpportunityClosedLost,
-						TrackingDescription.OpportunityClosed
+						TrackingDescription.IncompletelyClosed,
+						TrackingDescription.FullyClosed
 					}));
 				}
 

@@ -43,7 +43,7 @@ namespace TelveTro.Practice.Controls.Grid
         {
             // The image is held in a static field, so each new instance reloads it and replaces
             // the image for all instances.
-            _projectImage = ImageLoader.LoadImage("ActionsAddProject");
+            _projectImage = ImageLoader.LoadImage("ActionsAddProject", TelveTro.Common.ResourceLoader.ImageTypes.Default);
 
             // This editor renders the group-by separator rows. Its DataFilter is this control, so
             // Convert turns the raw group values into captions.
@@ -65,7 +65,7 @@ namespace TelveTro.Practice.Controls.Grid
                                              ShortcutFilterControlInitializer =
                                                  () => new OpenProjectsOnlyShortcutFilterControl(
                                                      "OpenProjectsOnlyShortcutFilterControl",
-                                                     () => ControlStrings.ProjectBandedSearchTextBox_OpenProjectsOnlyCheckBox.Format(GlossaryTerms.Instance.GetGlossaryTerm(ProjectSetupEntity.GlossaryKey).Plural), _infoIcon),
+                                                     () => ControlStrings.ProjectBandedSearchTextBox_OpenProjectsOnlyCheckBox.Format(GlossaryTerms.Instance.GetGlossaryTerm(C.Project).Plural), _infoIcon),
                                              MinimumSize = new Size(400, 0)
                                          };
 
@@ -97,10 +97,10 @@ namespace TelveTro.Practice.Controls.Grid
         private static void BuildColumns(List<GridColumnDescriptor> columns)
         {
             var terms = GlossaryTerms.Instance;
-            var projectTerm = terms.GetGlossaryTerm(ProjectSetupEntity.GlossaryKey).Singular;
-            var clientTerm = terms.GetGlossaryTerm(ClientEntity.GlossaryKey).Singular;
-            var staffTerm = terms.GetGlossaryTerm(StaffEntity.GlossaryKey).Singular;
-            var staffQualificationTerm = terms.GetGlossaryTerm(QualificationEntity.GlossaryKey).Singular;
+            var projectTerm = terms.GetGlossaryTerm(C.Project).Singular;
+            var clientTerm = terms.GetGlossaryTerm(C.Client).Singular;
+            var staffTerm = terms.GetGlossaryTerm(C.Staff).Singular;
+            var staffQualificationTerm = terms.GetGlossaryTerm(C.StaffQualifications).Singular;
 
             // The list is cleared before adding, because PerformTranslation calls this again to
             // relabel columns in the new UI language. Without the clear, columns would be
@@ -117,7 +117,7 @@ namespace TelveTro.Practice.Controls.Grid
                 {
                     Label = clientTerm,
                     ColumnChooserCaption = ControlStrings.ProjectBandedSearchTextBox_ClientIdColumnChooserCaption.Format(clientTerm),
-                    SortOption = GridColumnSortOption.Ascending,
+                    SortOption = GridColumnSortOption.Normal,
                     HiddenByDefault = true,
                     DefaultSearchField = false,
                 },
@@ -145,7 +145,7 @@ namespace TelveTro.Practice.Controls.Grid
                     Label = projectTerm,
                     ColumnChooserCaption = ControlStrings.ProjectBandedSearchTextBox_ProjectIdColumnChooserCaption.Format(projectTerm),
                     Width = 2,
-                    SortOption = GridColumnSortOption.Ascending,
+                    SortOption = GridColumnSortOption.Normal,
                 },
                 new GridColumnDescriptor(ProjectEntity.Description)
                 {
@@ -212,7 +212,7 @@ namespace TelveTro.Practice.Controls.Grid
                     Width = 2,
                     HiddenByDefault = true,
                 },
-                new GridColumnDescriptor(new DataColumnDescriptor(IsInWorkQueueColumnName, SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.NotNull))
+                new GridColumnDescriptor(new DataColumnDescriptor(IsInWorkQueueColumnName, SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None))
                 {
                     Label = ControlStrings.TaskSearchTextBox_InWorkQueueColumnHeader,
                     Width = 2,
@@ -309,7 +309,7 @@ namespace TelveTro.Practice.Controls.Grid
             // unrestricted.
             SearchTextParent.CustomExpression = BuildBaseExpression().Restrict(
                 _infoIcon.Visible
-                    ? Fields.StaffKey.IsNotNull() & Expression.Constant(Fields.TrackingDescriptionKey.NotIn(TrackingDescription.ProjectFinished, TrackingDescription.ProjectVoided))
+                    ? Fields.StaffKey.IsNotNull() & Expression.Constant(Fields.TrackingDescriptionKey.NotIn(TrackingDescription.FullyClosed, TrackingDescription.IncompletelyClosed))
                     : null);
         }
 
@@ -318,9 +318,9 @@ namespace TelveTro.Practice.Controls.Grid
         {
             var groupByOrder = new FieldReference(GroupByOrderColumnName);
             var terms = GlossaryTerms.Instance;
-            var projectTerm = terms.GetGlossaryTerm(ProjectSetupEntity.GlossaryKey);
-            var clientTerm = terms.GetGlossaryTerm(ClientEntity.GlossaryKey);
-            var staffTerm = terms.GetGlossaryTerm(StaffEntity.GlossaryKey);
+            var projectTerm = terms.GetGlossaryTerm(C.Project);
+            var clientTerm = terms.GetGlossaryTerm(C.Client);
+            var staffTerm = terms.GetGlossaryTerm(C.Staff);
 
             // A null StaffKey falls back to the signed-in user's staff key, so the grouping always
             // refers to some staff member.
@@ -355,7 +355,7 @@ namespace TelveTro.Practice.Controls.Grid
                 .LeftJoin(Entities.ScheduleItemAssignment.Restrict(Fields.StaffKey == staffKeyToUse).DropAllBut(Fields.ScheduleItemKey, Fields.StaffKey), Fields.ScheduleItemKey)
                 .Join(Entities.Client.DropAllBut(Fields.ClientKey, Fields.Name1).Rename(Fields.ClientKey, Fields.EngagementClientKey), Fields.EngagementClientKey)
                 .Join(Entities.ScheduleItem.Extend(new FieldReference(IsInWorkQueueColumnName), Expression.IfThenElse(
-                    Fields.StaffAssignmentMethodKey == StaffAssignmentMethod.Workflow, true, false))
+                    Fields.StaffAssignmentMethodKey == StaffAssignmentMethod.WorkQueue, true, false))
                     .DropAllBut(new FieldReference(IsInWorkQueueColumnName), Fields.StaffQualificationsFilterDescription, Fields.ScheduleItemKey), Fields.ScheduleItemKey)
                 .Extend(groupByOrder, Fields.StaffKey);
         }
@@ -402,13 +402,13 @@ namespace TelveTro.Practice.Controls.Grid
                 var terms = GlossaryTerms.Instance;
                 if (conversionArgs.Value as int? != null)
                 {
-                    return ControlStrings.ProjectBandedSearchTextBox_AssignedGroupByRowText.Format(terms.GetGlossaryTerm(ProjectSetupEntity.GlossaryKey).Plural,
-                                                                                     terms.GetGlossaryTerm(StaffEntity.GlossaryKey).Singular, GetStaffIdAndDescriptionText());
+                    return ControlStrings.ProjectBandedSearchTextBox_AssignedGroupByRowText.Format(terms.GetGlossaryTerm(C.Project).Plural,
+                                                                                     terms.GetGlossaryTerm(C.Staff).Singular, GetStaffIdAndDescriptionText());
                 }
                 else
                 {
-                    return ControlStrings.ProjectBandedSearchTextBox_NotAssignedGroupByRowText.Format(terms.GetGlossaryTerm(ProjectSetupEntity.GlossaryKey).Plural,
-                                                                                    terms.GetGlossaryTerm(StaffEntity.GlossaryKey).Singular, GetStaffIdAndDescriptionText());
+                    return ControlStrings.ProjectBandedSearchTextBox_NotAssignedGroupByRowText.Format(terms.GetGlossaryTerm(C.Project).Plural,
+                                                                                    terms.GetGlossaryTerm(C.Staff).Singular, GetStaffIdAndDescriptionText());
                 }
             }
 
@@ -419,7 +419,7 @@ namespace TelveTro.Practice.Controls.Grid
         {
             return new OpenProjectsOnlyShortcutFilterControl(
                 "OpenProjectsOnlyShortcutFilterControl",
-                () => ControlStrings.ProjectBandedSearchTextBox_OpenProjectsOnlyCheckBox.Format(GlossaryTerms.Instance.GetGlossaryTerm(ProjectSetupEntity.GlossaryKey).Plural), _infoIcon);
+                () => ControlStrings.ProjectBandedSearchTextBox_OpenProjectsOnlyCheckBox.Format(GlossaryTerms.Instance.GetGlossaryTerm(C.Project).Plural), _infoIcon);
         }
     }
 }

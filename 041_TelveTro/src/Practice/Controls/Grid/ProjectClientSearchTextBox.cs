@@ -69,7 +69,7 @@ namespace TelveTro.Practice.Controls.Grid
 							new GridColumnDescriptor(ProjectEntity.EngagementClientClientId)
 							{
 								Label = clientTerm,
-								SortOption = GridColumnSortOption.Ascending,
+								SortOption = GridColumnSortOption.Normal,
 								Width = GridColumnWidth.Double
 							},
 							new GridColumnDescriptor(ProjectEntity.EngagementClientGalsaVelscription)
@@ -86,7 +86,7 @@ namespace TelveTro.Practice.Controls.Grid
 							{
 								Label = engagementTerm,
 								Width = GridColumnWidth.Double,
-								SortOption = GridColumnSortOption.Ascending
+								SortOption = GridColumnSortOption.Normal
 							},
 							new GridColumnDescriptor(ProjectEntity.Description)
 							{

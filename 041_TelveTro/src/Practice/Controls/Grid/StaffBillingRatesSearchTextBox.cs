@@ -9,8 +9,7 @@ using JetBrains.Annotations;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
-using TelveTro.Common.Controls.Validation;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;
@@ -69,10 +68,10 @@ namespace TelveTro.Practice.Controls.Grid
 			// would be duplicated.
 			InitializerInformation.Columns.Clear();
 			InitializerInformation.Columns.AddRange
-			(
+			(new[] {
 					new GridColumnDescriptor(StaffBillingRateEntity.StaffBillingRateKey) { IsKeyValue = true },
 					GridColumnDescriptor.ForString(Fields.BillingRateTypeDescription.Name, () => ControlStrings.StaffBillingRatesSearchTextBox_RateColumnHeader)
-			);
+			});
 		}
 
 		public override void PerformTranslation()
@@ -165,7 +164,7 @@ namespace TelveTro.Practice.Controls.Grid
 			)
 					.Union(
 							Expression.Constant(Expression.TrueTable.Extend(Fields.StaffBillingRateKey, 0)
-									.Extend(Fields.BillingRateTypeDescription, new Expression(EnumCache.GetTranslatedEnumDescription(RateType.Fixed)).Collate("Latin1_General_CI_AS"))
+									.Extend(Fields.BillingRateTypeDescription, new Expression(EnumCache.GetTranslatedEnumDescription(RateType.FixedRate)).Collate("Latin1_General_CI_AS"))
 									.Extend(Fields.StaffRateTableStaffKey, DBNull.Value)
 									.Extend(Fields.StaffRateTableEffectiveDate, DBNull.Value))
 					)

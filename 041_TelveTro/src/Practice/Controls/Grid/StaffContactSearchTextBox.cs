@@ -2,7 +2,7 @@ using JetBrains.Annotations;
 using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;

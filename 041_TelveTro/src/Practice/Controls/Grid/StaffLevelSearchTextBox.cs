@@ -3,7 +3,7 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using JetBrains.Annotations;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;
@@ -66,7 +66,7 @@ namespace TelveTro.Practice.Controls.Grid
         new GridColumnDescriptor(StaffLevelEntity.StaffLevelId)
         {
           Label = ControlStrings.StaffLevelSearchTextBox_IDColumnHeader,
-          SortOption = GridColumnSortOption.Sorted
+          SortOption = GridColumnSortOption.Normal
         },
         new GridColumnDescriptor(StaffLevelEntity.Description)
         {

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema;
@@ -83,7 +83,7 @@ namespace TelveTro.Practice.Controls.Grid
                 new GridColumnDescriptor(StaffEntity.StaffIdColumnDescriptor)
                 {
                     LabelGetter = () => DesktopEntityExtensions.GetCaption(Common.Formatter.CurrentUICulture, "Staff", "staff_id"),
-                    SortOption = GridColumnSortOption.SortOptionOne,
+                    SortOption = GridColumnSortOption.Normal,
                 },
                 new GridColumnDescriptor(StaffEntity.DescriptionColumnDescriptor)
                 {
@@ -112,7 +112,7 @@ namespace TelveTro.Practice.Controls.Grid
                 dataService.Authorization,
                 Privileges.CSP_Data_Client_View_MOSS,
                 Privileges.CSP_Data_Client_View_MOSO,
-                getOfficeKey: () =>
+                officeKeyFunction: () =>
                 {
                     // itemValue is cast to int, so it must be a boxed staff key; the office is
                     // looked up only if HasOfficeRights calls this getter.
@@ -378,7 +378,7 @@ namespace TelveTro.Practice.Controls.Grid
             {
                 // The office restriction is built from the data service current at rebuild time
                 // and is not refreshed if that changes later.
-                filter &= TableModules.Staff.OfficeSecurityRestriction(ServiceManager.CurrentDataService, _filterByOtherOfficeSecurityPrivilege, Fields.OfficeKey);
+                filter &= TableModules.Staff.OfficeSecurityRestriction(ServiceManager.CurrentDataService.Authorization, _filterByOtherOfficeSecurityPrivilege, Fields.OfficeKey, null);
             }
 
             SystemFilter = filter;

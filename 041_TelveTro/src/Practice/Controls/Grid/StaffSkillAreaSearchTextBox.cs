@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.Security;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;
@@ -66,14 +66,14 @@ namespace TelveTro.Practice.Controls.Grid
 			// Cleared because PerformTranslation calls this again.
 			InitializerInformation.Columns.Clear();
 			InitializerInformation.Columns.AddRange
-			(
+			(new[] {
 					new GridColumnDescriptor(StaffSkillAreaEntity.StaffSkillAreaKey) { IsKeyValue = true },
 					new GridColumnDescriptor(StaffSkillAreaEntity.Description)
 					{
 						Label = ControlStrings.StaffSkillAreaSearchTextBox_DescriptionColumnHeader,
 						Width = GridColumnWidth.Double
 					}
-			);
+			});
 		}
 
 		public override void PerformTranslation()

@@ -5,11 +5,10 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Practice.Model;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;
 using TelveTro.Common.Model;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.DataService;
 
 namespace TelveTro.Practice.Controls.Grid
@@ -78,13 +77,13 @@ namespace TelveTro.Practice.Controls.Grid
                 { 
                     Label=ControlStrings.StandardTextSearchTextBox_IDColumnHeader,
                     Width = 1,
-                    Proportional = GridColumnWidthOption.ProportionalFixed
+                    Proportional = GridColumnWidthOption.Proportional
                 },
                 new GridColumnDescriptor(StandardTextEntity.LongDescription) 
                 { 
                     Label=ControlStrings.StandardTextSearchTextBox_DescriptionColumnHeader,
                     Width = 2,
-                    SortOption = GridColumnSortOption.SortOptionTwo
+                    SortOption = GridColumnSortOption.NaturalOrder
                 }
             });
         }

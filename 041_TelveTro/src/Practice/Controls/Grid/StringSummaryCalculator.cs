@@ -100,7 +100,7 @@ namespace TelveTro.Practice.Controls.Grid
             }
 
             //default to the decimal precision indicated in contruction
-            return Formatter.FormatNumber(_sumTotal, Formatter.CurrentCulture, decimalPlaces: _decimalDigits);
+            return Formatter.FormatNumber(_sumTotal, Formatter.CurrentCulture, decimalDigits: _decimalDigits);
         }
 
     }

@@ -9,7 +9,7 @@ using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Security;
-using TelveTro.Common.Controls.OnTheFlyStarter;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Images;
 using TelveTro.PracticeSchema;
@@ -17,7 +17,6 @@ using TelveTro.PracticeSchema.Enumerations;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
-using TelveTro.Common.Controls.Grid.ColumnChooser;
 using TelveTro.PracticeSchema.TableModules;
 
 namespace TelveTro.Practice.Controls.Grid {
@@ -54,7 +53,7 @@ namespace TelveTro.Practice.Controls.Grid {
 
             _infoIcon = new OpenProjectsOnlyShortcutFilterControl.InformationIconInfo { ToolTipTitle = ControlStrings.TaskSearchTextBox_ResultsLimitedToolTipTitle, Visible = true };
 
-            _taskImage = Practice.Images.Loader.LoadImage("ActionsAddTask");
+            _taskImage = Practice.Images.Loader.LoadImage("ActionsAddTask", TelveTro.Common.ResourceLoader.ImageTypes.Default);
             
             InitializerInformation = new DropDownSearchFilterIntializer {
                 Entity = TaskEntity.Instance,
@@ -122,7 +121,7 @@ namespace TelveTro.Practice.Controls.Grid {
             InitializerInformation.Columns.AddRange(new [] {
 				new GridColumnDescriptor(TaskEntity.TaskKey) {IsKeyValue = true},
 				new GridColumnDescriptor(TaskEntity.CompletionOrder) {Label = ControlStrings.TaskSearchTextBox_OrderColumnHeader},
-				GridColumnDescriptor.ForString("task_order_description", () => string.Empty, maxLength: 0),
+				GridColumnDescriptor.ForString("task_order_description", () => string.Empty, width: 0),
 				new GridColumnDescriptor(TaskEntity.Description) {Label = StringFormatter.Format(ControlStrings.TaskSearchTextBox_TaskDescriptionColumnHeader, taskSingular), Width = 3},
 				new GridColumnDescriptor(TaskEntity.ActivityActivityId) {Label = activitySingular, ColumnChooserCaption = StringFormatter.Format(ControlStrings.TaskSearchTextBox_ActivityColumnChooserCaption, activitySingular), Width = 2},
 				new GridColumnDescriptor(TaskEntity.ActivityDescription) {Label = StringFormatter.Format(ControlStrings.TaskSearchTextBox_ActivityDescriptionColumnHeader, activitySingular), Width = 3, HiddenByDefault = true},
@@ -139,7 +138,7 @@ namespace TelveTro.Practice.Controls.Grid {
 				new GridColumnDescriptor(TaskEntity.TargetCompleteDate) {Label = ControlStrings.TaskSearchTextBox_TargetCompleteColumnHeader, Width = 2},
 				new GridColumnDescriptor(TaskEntity.AssignedStaffList) {Label = terms.GetGlossaryTerm(CustomTerm.Plural_ActivityResponsible).Singular, Width = 2},
 				new GridColumnDescriptor(ScheduleItemEntity.StaffQualificationsFilterDescription) {Label = StringFormatter.Format(ControlStrings.TaskSearchTextBox_StaffQualificationColumnHeader, staffQualificationSingular), Width = 2, HiddenByDefault = true},
-                new GridColumnDescriptor(new DataColumnDescriptor(IsInWorkQueueColumnName, SqlDbType.Bit, descriptorOptions: DataColumnDescriptorOptions.ReadOnly)) {Label = ControlStrings.TaskSearchTextBox_InWorkQueueColumnHeader, Width = 2, HiddenByDefault = true},
+                new GridColumnDescriptor(new DataColumnDescriptor(IsInWorkQueueColumnName, SqlDbType.Bit, 1, 0, null, DataColumnDescriptorOptions.NotPersisted)) {Label = ControlStrings.TaskSearchTextBox_InWorkQueueColumnHeader, Width = 2, HiddenByDefault = true},
                 new GridColumnDescriptor(new DataColumnDescriptor(GroupByOrderColumnName, SqlDbType.Int, 1, 1, (object)string.Empty)) {Label = string.Empty, Width = 0, RequiredSortColumn = true, RequiredSortColumnDirection = SortIndicator.Descending}
             });
         }
@@ -270,7 +269,7 @@ namespace TelveTro.Practice.Controls.Grid {
             {
                 // Because filter starts as null, this makes the filter the single NotIn condition.
                 // With the option off, SystemFilter is cleared to null.
-                filter &= Fields.TrackingDescriptionKey.NotIn(TrackingDescription.ProjectDraftModified, TrackingDescription.ProjectDraftClosed);
+                filter &= Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.FullyClosed, Enumerations.TrackingDescription.IncompletelyClosed);
             }
 
             SystemFilter = filter;
@@ -311,7 +310,7 @@ namespace TelveTro.Practice.Controls.Grid {
                             .Restrict(Fields.EngagementKey == _filterByEngagementKey.Value)
                             .DropAllBut(Fields.EngagementTemplateKey)
                             .Join(//DEngagement 
-                                Entities.Engagement.Restrict(Fields.EngagementStatusKey == TelveTro.PracticeSchema.Enumerations.EngagementStatus.Draft)
+                                Entities.Engagement.Restrict(Fields.EngagementStatusKey == TelveTro.PracticeSchema.Enumerations.EngagementStatus.Inactive)
                                     .DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateKey), 
                                 Fields.EngagementTemplateKey) //Get Draft engagements for only the passed in Engagement
                             .DropAllBut(Fields.EngagementKey)
@@ -389,7 +388,7 @@ namespace TelveTro.Practice.Controls.Grid {
                         Fields.ScheduleItemKey
                     )
                     .Restrict(_infoIcon.Visible ? ((Fields.AssignedStaffKey.IsNotNull()) & Expression.Constant(//Engagements may be drafts so fix that
-                            Fields.TrackingDescriptionKey.NotIn(TrackingDescription.ProjectDraftModified, TrackingDescription.ProjectDraftClosed))) : null)
+                            Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.FullyClosed, Enumerations.TrackingDescription.IncompletelyClosed))) : null)
                     .Join(//Client
                         Entities.Client
                         .DropAllBut(Fields.ClientKey, Fields.Name1)
@@ -399,7 +398,7 @@ namespace TelveTro.Practice.Controls.Grid {
                     .Join(//ScheduleItem - need to check scheduling type for Work Queue or getting back everything
                         Entities.ScheduleItem
                         .Extend(new FieldReference(IsInWorkQueueColumnName), //Scheduling type determines if it is in the work queue folder
-                            Expression.IfThenElse(Fields.StaffAssignmentMethodKey == StaffAssignmentMethod.ScheduledActivityStaffAssignments,
+                            Expression.IfThenElse(Fields.StaffAssignmentMethodKey == StaffAssignmentMethod.WorkQueue,
                                 (Expression)true,
                                 (Expression)false)
                         )

@@ -82,7 +82,7 @@ namespace TelveTro.Practice.Controls.Grid {
             Common.DataService.Expression filter = null;
             if ( _filterOutCompleted ) {
                 filter &= Common.DataService.Expression.Constant( Fields.TrackingDescriptionKey
-                                                                  != PracticeSchema.Enumerations.TrackingDescription.TrackingComplete );
+                                                                  != PracticeSchema.Enumerations.TrackingDescription.Completed );
             }
             SystemFilter = filter;
         }
