@@ -22,7 +22,7 @@ namespace TelveTro.PracticeMobileCs.AddIn
 	/// <summary>
 	/// Interaction logic for AddInConfigurationEditorWindow.xaml
 	/// </summary>
-	[AddIn("Practice CS")]
+	[System.AddIn.AddIn("Practice CS")]
 	public partial class AddInConfigurationEditorWindow: ConfigurationWindow
 	{
 		/// <summary>
@@ -43,8 +43,9 @@ namespace TelveTro.PracticeMobileCs.AddIn
 				PracticeProductInformation.ProductInformation,
 				PracticeLicenseData.CreateCommonLicenseData,
 				PracticeLicenseData.SelectPrimaryProductCode,
-				PracticeLicenseData.RetrieveTrialLicense);
-			DataSet firmInfo = new AsyncSecurityService().GetFirmInfo("CSP", licenseService.FirmId);
+				PracticeLicenseData.RetrieveTrialLicense,
+				null);
+			DataSet firmInfo = new AsyncSecurityService().GetFirmInfo("CSP", new[] { licenseService.FirmId });
 
 			_firmListTable = firmInfo.Tables["Firm_List"];
 			_firmComboBox.ItemsSource = ((IListSource)_firmListTable).GetList();

@@ -18,6 +18,7 @@ using Expression=TelveTro.Common.DataService.Expression;
 
 namespace TelveTro.PracticeMobileCs.AddIn
 {
+	[System.AddIn.AddIn("Practice CS")]
 	public class MobileCsAddIn: DataSource
 	{
 		public override Version[] SupportedAddInVersions(string datasetConfigurationXml)
@@ -72,7 +73,7 @@ namespace TelveTro.PracticeMobileCs.AddIn
 
 		public override DataSet GetFilteredQueryOutput(string logConnectionString, string networkInstallationPath, string firmDataPath, string configuration, HierarchicalQueryDescriptor queryDescriptor, IDictionary<string, object> equalityRestrictions)
 		{
-			Log.LogLevel = Log.LogLevelEnum.Level3;
+			Log.LogLevel = Log.LogLevelEnum.Error;
 			Log.ConnectionString = logConnectionString;
 			// The connection string and configuration are shown as "(hidden)" so that credentials
 			// never reach the log.
@@ -103,7 +104,7 @@ namespace TelveTro.PracticeMobileCs.AddIn
 
 		public override DataTable GetClientAddresses(string logConnectionString, string networkInstallationPath, string firmDataPath, string configuration, DateTime dateLastChecked)
 		{
-			Log.LogLevel = Log.LogLevelEnum.Level3;
+			Log.LogLevel = Log.LogLevelEnum.Error;
 			Log.ConnectionString = logConnectionString;
 
 			Log.Debug(MethodBase.GetCurrentMethod(), StringFormatter.Format("Method Entry {0} ({1})", networkInstallationPath, firmDataPath));

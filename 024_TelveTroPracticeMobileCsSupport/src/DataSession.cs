@@ -251,7 +251,7 @@ namespace TelveTro.PracticeMobileCs.Support
                 CyvaVio.MobileCs.Common.Log.Debug(MethodInfo.GetCurrentMethod(), StringFormatter.Format("vo settings:\n{0}\n{1}\n{2}", licenseRoot, _appDataPath, _networkInstallationPath));
             }
 
-            var connectionManager = new ConnectionManager(_networkInstallationPath, _appDataPath, VersionMode.Release);
+            var connectionManager = new ConnectionManager(_networkInstallationPath, _appDataPath, VersionMode.OpenCurrentOrUpgradeToCurrent);
 
             var neutralCulture = new CultureInfo("en-US");
 
@@ -266,7 +266,7 @@ namespace TelveTro.PracticeMobileCs.Support
 
             if (firmInfo == null)
             {
-                firmInfo = securityService.GetFirmInfo(catalogPrefix, licenseService.FirmId);
+                firmInfo = securityService.GetFirmInfo(catalogPrefix, new[] { licenseService.FirmId });
             }
             else
             {

@@ -10,7 +10,7 @@ namespace TelveTro.PracticeMobileCs.Support
     {
         internal static MobileCsTableQuery KeyFirmTotals()
         {
-            FieldReference todayDate = "today";
+            FieldReference todayDate = new FieldReference("today");
 
             // Starts from a single-row table carrying today's date, then joins the firm's period
             // and year bounds, so each later entry row can be compared against them.
@@ -62,22 +62,22 @@ namespace TelveTro.PracticeMobileCs.Support
         }
 
         private static readonly FieldReference
-            _ytdProduced = "ytd_produced",
-            _ytdAdjusted = "ytd_adjusted",
-            _ytdInvoiced = "ytd_invoiced",
-            _ytdCollected = "ytd_collected";
+            _ytdProduced = new FieldReference("ytd_produced"),
+            _ytdAdjusted = new FieldReference("ytd_adjusted"),
+            _ytdInvoiced = new FieldReference("ytd_invoiced"),
+            _ytdCollected = new FieldReference("ytd_collected");
 
         private static readonly FieldReference
-            _ptdProduced = "ptd_produced",
-            _ptdAdjusted = "ptd_adjusted",
-            _ptdInvoiced = "ptd_invoiced",
-            _ptdCollected = "ptd_collected";
+            _ptdProduced = new FieldReference("ptd_produced"),
+            _ptdAdjusted = new FieldReference("ptd_adjusted"),
+            _ptdInvoiced = new FieldReference("ptd_invoiced"),
+            _ptdCollected = new FieldReference("ptd_collected");
 
         private static readonly FieldReference
-            _todayProduced = "today_produced",
-            _todayAdjusted = "today_adjusted",
-            _todayInvoiced = "today_invoiced",
-            _todayCollected = "today_collected";
+            _todayProduced = new FieldReference("today_produced"),
+            _todayAdjusted = new FieldReference("today_adjusted"),
+            _todayInvoiced = new FieldReference("today_invoiced"),
+            _todayCollected = new FieldReference("today_collected");
 
         /// <summary>
         /// Must hold one entry for every summarized field, or a missing total would be absent from

@@ -209,7 +209,7 @@ namespace TelveTro.PracticeMobileCs.Support
 
 			// Sorted by description, with client ID breaking ties between clients that share a
 			// description.
-			return new MobileCsTableQuery("ActiveClients", expression, new[] { new OrderingListElement(Expression.FromField(GalsaVelscription)), new OrderingListElement(Fields.ClientId) });
+			return new MobileCsTableQuery("ActiveClients", expression, new[] { Expression.Ascending(GalsaVelscription), Expression.Ascending(Fields.ClientId) });
 		}
 
 		/// <summary>
@@ -260,7 +260,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				.Join(ActiveClientsBase().DropAllBut(Fields.ClientKey), new[] { Fields.ClientKey });
 
 			return new MobileCsTableQuery("UnclearedInteractionsByActiveClient", expression,
-				new[] { Expression.Descending(Expression.FromField(dated)) },
+				new[] { Expression.Descending(dated) },
 				GetRemoveMessageCharsAndConvertTimeProcessor(dataService, dated.Name, datedUtc.Name));
 		}
 
@@ -313,7 +313,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				.Rename(Fields.EntryDateUtc, dated)
 				.Rename(Fields.Body, message)
 				.DropAllBut(Fields.InteractionKey, Fields.InteractionTypeKey, dated, interactionTypeName, Fields.StaffList, clientList, Fields.ContactList, priorityDescription, Fields.Subject, message, PrimaryPhone, PrimaryPhoneExtension)
-				.Extend(datedUtc, Expression.FromField(dated));  // Make a dummy to be converted to local time.
+				.Extend(datedUtc, dated);  // Make a dummy to be converted to local time.
 		}
 
 		/// <summary>
@@ -332,7 +332,7 @@ namespace TelveTro.PracticeMobileCs.Support
 
 			var expression = UnclearedInteractionsBase().DropAllBut(Fields.InteractionKey, dated, datedUtc, interactionTypeName, Fields.StaffList, clientList, Fields.ContactList, priorityDescription, Fields.Subject, message, PrimaryPhone, PrimaryPhoneExtension);
 
-			return new MobileCsTableQuery("UnclearedInteractions", expression, new[] { new OrderingListElement(Fields.InteractionKey) }, GetRemoveMessageCharsAndConvertTimeProcessor(dataService, dated.Name, datedUtc.Name));
+			return new MobileCsTableQuery("UnclearedInteractions", expression, new[] { Expression.Ascending(Fields.InteractionKey) }, GetRemoveMessageCharsAndConvertTimeProcessor(dataService, dated.Name, datedUtc.Name));
 		}
 
 		/// <summary>
@@ -409,7 +409,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				.LeftJoin(Entities.Interaction
 					.Restrict(Fields.InteractionTypeKey == InteractionType.PhoneMessage)
 					.Join(Entities.InteractionContact, new[] { Fields.InteractionKey })
-					.Restrict(Fields.InteractionAssociationKey == InteractionAssociation.ToContact)
+					.Restrict(Fields.InteractionAssociationKey == InteractionAssociation.Contact)
 					.SummarizeBy(new[] { Fields.ContactKey }, phoneMessageCount.DefinedAs(Expression.Count())), new[] { Fields.ContactKey })
 				.CoalesceField(phoneMessageCount, 0)
 				.LeftJoin(Entities.Task
@@ -440,8 +440,8 @@ namespace TelveTro.PracticeMobileCs.Support
 			return new MobileCsTableQuery("ActiveStaff", query,
 				new[]
 				{
-					new OrderingListElement(Expression.FromField(Fields.LastName)),
-					new OrderingListElement(Expression.FromField(Fields.StaffId))
+					Expression.Ascending(Fields.LastName),
+					Expression.Ascending(Fields.StaffId)
 				},
 				GetConvertColumnToLocalTimeProcessor(dataService, returnedDateLocalTime.Name, returnedDate.Name));
 		}
@@ -474,7 +474,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				.Rename(Fields.AdministrativeTotal, _administrative)
 				.DropAllBut(Fields.LastName, Fields.StaffKey, Fields.EntryDate, _billable, _nonbillable, _administrative, Fields.TotalHours);
 
-			return new MobileCsTableQuery("TimeRecapByStaff", timeRecapExpression, new[] { new OrderingListElement(Expression.FromField(Fields.EntryDate)) });
+			return new MobileCsTableQuery("TimeRecapByStaff", timeRecapExpression, new[] { Expression.Ascending(Fields.EntryDate) });
 		}
 
 		/// <summary>
@@ -494,14 +494,14 @@ namespace TelveTro.PracticeMobileCs.Support
 				.Join(Entities.InteractionContact
 					.Join(ActiveStaffBase().DropAllBut(Fields.ContactKey, Fields.LastName, Fields.StaffKey)
 					, new[] { Fields.ContactKey })
-					.Restrict(Fields.InteractionAssociationKey == InteractionAssociation.ToContact)
+					.Restrict(Fields.InteractionAssociationKey == InteractionAssociation.Contact)
 					.DropAllBut(Fields.InteractionKey, Fields.LastName, Fields.StaffKey)
 					, new[] { Fields.InteractionKey })
 				.DropAllBut(Fields.LastName, Fields.StaffKey, Fields.ContactList, dated, datedUtc, Fields.InteractionKey, Fields.Subject, message, messageType);
 
 			// Newest messages first. Only phone messages addressed to an active staff contact are
 			// included, one row per addressed staff member.
-			return new MobileCsTableQuery("PhoneMessagesByStaff", phoneMessage, new[] { Expression.Descending(Expression.FromField(dated)) }, GetRemoveMessageCharsAndConvertTimeProcessor(dataService, dated.Name, datedUtc.Name));
+			return new MobileCsTableQuery("PhoneMessagesByStaff", phoneMessage, new[] { Expression.Descending(dated) }, GetRemoveMessageCharsAndConvertTimeProcessor(dataService, dated.Name, datedUtc.Name));
 		}
 
 

@@ -1,7 +1,6 @@
 using TelveTro.Common.Dates;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
-using CyvaVio.MobileJalsaLia;
 using Enumerations = TelveTro.PracticeSchema.Enumerations;
 
 namespace TelveTro.PracticeMobileCs.Support
@@ -152,7 +151,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				.Rename (Fields.TrackingDescriptionDescription, trackingDescriptionField)
 				.Extend (taskCountField,
 					Expression.Coalesce (
-					((Entity) Entities.Task)
+					((Expression) Entities.Task)
 					.Rename (Fields.ProjectKey, subProjectKeyField) //avoid ambiguous subquery
 					.Restrict (subProjectKeyField == Fields.ProjectKey)
 					.SummarizeBy (taskCountField.DefinedAs (Expression.Count ()))
@@ -215,8 +214,8 @@ namespace TelveTro.PracticeMobileCs.Support
 		/// </summary>
 		public static Expression CurrentlyOpenProjects ()
 		{
-			return ((Entity)Entities.Project)
-				.Join (((Entity)Entities.ScheduleItem)
+			return ((Expression)Entities.Project)
+				.Join (((Expression)Entities.ScheduleItem)
 					.Rename (Fields.Description, ProjectName)
 					.DropAllBut (Fields.ScheduleItemKey, ProjectName)
 					,

@@ -3,7 +3,6 @@ using TelveTro.Common.Dates;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Development;
 using TelveTro.PracticeSchema;
-using CyvaVio.MobileJalsaLia;
 using Enumerations = TelveTro.PracticeSchema.Enumerations;
 
 namespace TelveTro.PracticeMobileCs.Support

@@ -91,7 +91,7 @@ namespace TelveTro.PracticeMobileCs.Support
             // Only open activities of the requested method are listed.
             return Entities.Activity
                 .Restrict(Fields.ActivityMethodKey == activityMethod)
-                .Restrict(Fields.ActivityStatusKey == ActivityStatus.Open)
+                .Restrict(Fields.ActivityStatusKey == ActivityStatus.Active)
                 .Restrict(activityClassExpression)
                 .DropAllBut(Fields.Description, Fields.ActivityId, Fields.ActivityKey);
         }

@@ -36,7 +36,7 @@ namespace TelveTro.PracticeMobileCs.Support
                     .DropAllBut(Fields.StaffKey, Fields.StaffId, Fields.StaffStatusKey, Fields.ContactKey), Fields.StaffKey)
                 .Join(Entities.Contact.DropAllBut(Fields.ContactKey, Fields.PortalUserKey), Fields.ContactKey)
                 .Join(Entities.PortalUser
-                    .Restrict(Fields.PortalUserTypeKey == PortalUserType.Staff &
+                    .Restrict(Fields.PortalUserTypeKey == PortalUserType.NetStaff &
                               Fields.MobilecsEnabled == true)
                     .DropAllBut(Fields.PortalUserKey, Fields.Login)
                     .Rename(Fields.Login, netstaffLogin), Fields.PortalUserKey)

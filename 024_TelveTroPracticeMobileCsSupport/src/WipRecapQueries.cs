@@ -5,7 +5,6 @@ using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using CyvaVio.MobileCs.MobileJalsaLia;
 using static TelveTro.PracticeSchema.Entities;
 using static TelveTro.PracticeSchema.Fields;
 
@@ -83,7 +82,7 @@ namespace TelveTro.PracticeMobileCs.Support
                 .LeftJoin(Entities.LedgerEntry.DropAllBut(LedgerEntryKey, EntryDate), LedgerEntryKey)
                 .Restrict(LedgerEntryKey.IsNull() | EntryDate > openDate)
                 .Drop(EntryDate)
-                .Restrict(SheetEntryActivityClassKey == ActivityClass.Produce)
+                .Restrict(SheetEntryActivityClassKey == TelveTro.PracticeSchema.Enumerations.ActivityClass.Produce)
                 .Restrict(SheetEntryEntryDate <= openDate)
                 .Rename(sheetEntryAmount, Amount)
                 .Rename(SheetEntryEntryDate, EntryDate)

@@ -12,5 +12,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Lob = 5,
         Time = 6,
         Unknown = 7,
+        Produce = 8,
     }
 }

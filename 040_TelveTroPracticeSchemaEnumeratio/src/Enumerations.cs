@@ -723,6 +723,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Completed = 5,
         Cancelled = 6,
         Canceled = 7,
+        InProgress = 8,
     }
 
     public enum ScheduledPhoneCallStatus
@@ -781,6 +782,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Disbursement = 24,
         FlatFee = 25,
         RecordedEvent = 26,
+        Manual = 27,
     }
 
     /// <summary>
@@ -924,6 +926,10 @@ namespace TelveTro.PracticeSchema.Enumerations
         TimeExpenseEntry = 1015,
         Invoiced = 1016,
         TimeEntry = 1017,
+        MustFinishByEod = 1018,
+        MeetingDoNotDisturb = 1019,
+        MiscellaneousActivitiesCode = 1020,
+        NonWorkActivityCode = 1021,
     }
 
     public enum UserPreferenceDefaultEntryDate

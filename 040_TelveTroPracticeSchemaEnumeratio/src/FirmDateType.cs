@@ -7,6 +7,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Year = 1,
         Period = 2,
-        BenefitYear = 3
+        BenefitYear = 3,
+        Distribution = 4,
     }
 }

@@ -35,7 +35,7 @@ namespace PracticeConfiguration
                     new LanguageProvider(() => language));
             RegisterSingleton<LicenseService>(services, container => new LicenseService(licensePath, "DAT",
                 License.PracticeProductInformation.ProductInformation, License.PracticeLicenseData.CreateCommonLicenseData,
-                License.PracticeLicenseData.SelectPrimaryProductCode, License.PracticeLicenseData.RetrieveTrialLicense));
+                License.PracticeLicenseData.SelectPrimaryProductCode, License.PracticeLicenseData.RetrieveTrialLicense, null));
             services.Register<IConnectionManager>(createConnectionManager);
             services.Register<ISecurityService>(container => new SecurityService(container.GetInstance<IConnectionManager>()));
             RegisterSingleton<GlossaryTerms>(services, container =>
