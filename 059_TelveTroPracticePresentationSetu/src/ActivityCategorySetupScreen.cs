@@ -7,18 +7,8 @@ using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.Office;
 using TelveTro.Practice.Datasharing;
 using TelveTro.Practice.Presentation;
-using TelveTro.Practice.Presentation.BusinessUtility;
-using TelveTro.Practice.Presentation.View.Data;
-using TelveTro.Practice.Presentation.View.WinForms;
-using TelveTro.Practice.Presentation.Options;
 
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.MetaData;
-using TelveTro.Practice.Core.Facade.Data;
-using TelveTro.PracticeSchema.DataClient.Framework;
-using TelveTro.PracticeSchema.OfflineFramework;
-using TelveTro.PracticeResources;
-using TelveTro.BusinessFacade.Framework;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

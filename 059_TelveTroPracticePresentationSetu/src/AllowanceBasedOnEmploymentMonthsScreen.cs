@@ -1,3 +1,4 @@
+using TelveTro.Common.Glossary;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -7,10 +8,8 @@ using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.Complex;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.Exceptions;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Extensions;

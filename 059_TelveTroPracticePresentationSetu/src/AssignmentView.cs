@@ -13,10 +13,8 @@ using TelveTro.Common.Model;
 using TelveTro.Common.Schema;
 using TelveTro.Common.TypedDataSets;
 using TelveTro.Practice.Controls;
-using TelveTro.Practice.Controls.Forms;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.ModelInterfaces;
 using TelveTro.PracticeSchema.TableModules.Models;
 
 #endregion

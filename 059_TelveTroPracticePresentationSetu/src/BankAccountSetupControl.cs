@@ -7,14 +7,12 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Services.UI;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
-using DataException = TelveTro.Common.DataException;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

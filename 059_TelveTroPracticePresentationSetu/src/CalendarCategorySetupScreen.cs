@@ -3,7 +3,6 @@ namespace TelveTro.Practice.Presentation.Setup
 	using System.Drawing;
 	using System.Windows.Forms;
 	using Common.Controls.IUI;
-	using Common.Controls.IUI.Framework;
 	using Common.Settings;
 	using PracticeSchema;
 

@@ -1,7 +1,6 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
 	using Common.Controls.IUI;
-	using Common.Controls.IUI.Framework;
 	using Common.Settings;
 	using PracticeSchema;
 	using System.Windows.Forms;

@@ -1,5 +1,6 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
+	using TelveTro.Common.Glossary;
 	using System.ComponentModel;
 	using System.Data;
 	using System.Windows.Forms;

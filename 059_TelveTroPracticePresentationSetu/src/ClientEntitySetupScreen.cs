@@ -4,8 +4,6 @@ namespace TelveTro.Practice.Presentation.Setup
    using System.Drawing;
    using System.Windows.Forms;
    using Common.Controls.IUI;
-	using Common.Controls.IUI.Framework;
-	using Common.PortletControls.Toolbars;
 	using Common.Settings;
 	using PracticeSchema;
 

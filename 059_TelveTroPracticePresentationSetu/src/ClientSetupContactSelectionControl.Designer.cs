@@ -20,7 +20,6 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Integration.Digita;
 using System;
-using TelveTro.Practice.Integration.Digita.Models;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Presentation.Setup

@@ -11,24 +11,16 @@ using System.Security.Principal;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.CabControl;
-using TelveTro.Common.Controls.Data;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SetupView;
 using TelveTro.Common.Controls.SetupView.SearchFilterControl;
 using TelveTro.Common.Controls.SetupView.SearchResultsControl;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Excel;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Model.Attachment;
-using TelveTro.Common.Model.Imaging;
-using TelveTro.Common.Model.Links;
-using TelveTro.Common.Model.SetupView.Configuration;
 using TelveTro.Common.Office.Outlook;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.Security;
-using TelveTro.Common.Security.Model;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;
@@ -36,26 +28,13 @@ using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Integration;
-using TelveTro.Practice.Integration.Exchange;
 using TelveTro.Practice.Integration.Digita;
-using TelveTro.Practice.Interface;
 using TelveTro.Practice.Presentation.Properties;
 using TelveTro.Practice.Presentation.View;
 using TelveTro.Practice.Presentation.View.CalendarControls;
-using TelveTro.Practice.Presentation.View.ClientNote;
-using TelveTro.Practice.Presentation.View.Engagement;
-using TelveTro.Practice.Presentation.View.Project;
-using TelveTro.Practice.Presentation.View.SignilizeEmail;
 using TelveTro.Practice.Reports.Design;
-using TelveTro.Practice.Reports.DesktopPresenter.ViewModel.Export;
-using TelveTro.Practice.SearchView.Model.ClientSearchFilter.Interface;
-using TelveTro.Practice.SearchView.Model.EngagementSearchFilter.Interface;
-using TelveTro.Practice.SearchView.Model.ProjectSearchFilter.Interface;
-using TelveTro.Practice.SearchView.Model.StaffSearchFilter.Interface;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.ResourceSearcher;
-using TelveTro.PracticeSchema.Reporting;
 using JetBrains.Annotations;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Web.WebView2.WinForms;
@@ -74,7 +53,6 @@ using System.Web;
 namespace TelveTro.Practice.Presentation.Setup {
    public partial class ClientSetupControl : DoubleSetupControlWithCachedList, ITranslator, ISetupScreenControl
    {
-      private DigitaContactSetupController DigitaController { get; set; }
 
       #region Constructors
 

@@ -16,39 +16,20 @@ using Infragistics.Win.UltraWinTabControl;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Datasharing;
-using TelveTro.Common.Datasharing.CustomFields;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataSharing;
-using TelveTro.Common.DataSharing.Portlets;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Model;
-using TelveTro.Common.Model.Entity;
-using TelveTro.Common.Model.Report;
 using TelveTro.Common.Portlets;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.Presentation.ClientSetupContactSetup;
-using TelveTro.Practice.Presentation.ContactControl;
-using TelveTro.Practice.Presentation.Dialogs;
-using TelveTro.Practice.Presentation.Grids;
-using TelveTro.Practice.Presentation.PrincipalClientLegend;
 using TelveTro.Practice.Presentation.Properties;
-using TelveTro.Practice.Presentation.Reports.SetupScreenReports;
-using TelveTro.Practice.Presentation.Reports.SetupScreenReports.BillTo;
-using TelveTro.Practice.Presentation.Reports.SetupScreenReports.Links;
-using TelveTro.Practice.Presentation.Search;
-using TelveTro.Practice.Presentation.ManageSearch;
-using TelveTro.Practice.Presentation.Security.SecurityManagement;
-using TelveTro.Practice.Presentation.Setup.ClientNotes;
 using TelveTro.Practice.Presentation.Setup.ManageProjects;
-using TelveTro.Practice.Presentation.Dialogs.BillingMemos.BillingMemos;
-using TelveTro.Practice.Presentation.Common.CustomFieldview;
 using TelveTro.Practice.Presentation.View.CalendarControls;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Entity.Instances;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Core;
@@ -60,16 +41,12 @@ using TelveTro.Practice.Resources;
 using Ookii.Dialogs.WinForms;
 using PracticeStaffPrivileges = TelveTro.PracticeSchema.Privileges;
 
-using TelveTro.Practice.AppCommon.BusinessRules;
 
-using TelveTro.Practice.Images.IconSet;
-using TelveTro.Practice.InsightsLibrary;
 
 using TelveTro.Common.Office;
 
 using System.Web;
 using System.Data.SqlClient;
-using ContactRole = TelveTro.Practice.AppCommon.BusinessRules.ContactRole;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

@@ -12,8 +12,6 @@ using TelveTro.Common.Portlets;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
-using TelveTro.Common.UI;
-using TelveTro.Common.Win32Services.Model;
 
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
@@ -22,26 +20,15 @@ using Infragistics.Win.UltraWinTabControl;
 using Infragistics.Win.UltraWinTree;
 
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.Core.Support;
-using TelveTro.Practice.Core.Services;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Core.Services.License;
 using TelveTro.Practice.Presentation;
-using TelveTro.Practice.Presentation.Settings;
-using TelveTro.Practice.Presentation.Layout;
-using TelveTro.Practice.Support;
 using TelveTro.Practice.Presentation.Setup.ManageProjects;
-using TelveTro.Practice.Settings;
 using FirmSettings = TelveTro.PracticeSchema.Settings.FirmSettings;
-using HeirarchySettingsEnum = TelveTro.PracticeSchema.Settings.HeirarchySettingsEnum;
 using ClientModule = TelveTro.PracticeSchema.TableModules.Client;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Security.Authorizations;
-using TelveTro.PracticeSchema.Services;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
-using TelveTro.Practice.Presentation.PracticePortal.Invite;
 using TelveTro.Practice.Integration.Portal;
 
 namespace TelveTro.Practice.Presentation.Setup

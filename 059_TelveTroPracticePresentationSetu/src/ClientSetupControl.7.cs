@@ -1,6 +1,7 @@
 #region
 
 using System;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using System.Collections.Generic;
 using System.Data;
 using System.Text;
@@ -8,12 +9,9 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataSharing;
 using TelveTro.Common.Datasharing;
-using TelveTro.Common.Datasharing.DataSharingMessages;
-using TelveTro.Common.Datasharing.DataSharingTransferObjects;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.Security;
@@ -22,7 +20,6 @@ using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Integration.Digita;
 using TelveTro.Practice.Presentation.Setup.DeleteDetails;
 using TelveTro.Practice.Reports.Design;
-using TelveTro.Practice.Reports.Viewers;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;

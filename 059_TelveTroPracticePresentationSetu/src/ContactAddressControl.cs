@@ -26,7 +26,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // The Garrirel edition swaps state for a third address line and rebuilds the table
             // layout. This must follow InitializeComponent, since it moves controls that the
             // designer has already placed.
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
             {
                 this.InitializeComponentsForGarrirelBranding();
             }
@@ -49,7 +49,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private void InitializeComponentsForGarrirelBranding()
         {
-            if (!ServiceManager.IsGarrirel)
+            if (!ServiceManager.IsDigita)
             {
                 return;
             }

@@ -580,7 +580,7 @@ namespace TelveTro.Practice.Presentation.Setup
 		}
 	}
 
-	[IUI.Screen("Contact On The Fly Screen", typeof (SetupLinkInfo), "tbd", false, true, true)]
+	[TelveTro.Common.Controls.IUI.Screen("Contact On The Fly Screen", typeof (SetupLinkInfo), "tbd", false, true, true)]
 	public class ContactOnTheFlyScreen : PracticeSetupScreen
 	{
 		private ContactOnTheFlyControl _contactOnTheFlyControl;

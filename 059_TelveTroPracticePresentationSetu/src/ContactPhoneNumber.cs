@@ -1,8 +1,8 @@
 using System;
+using static TelveTro.PracticeSchema.TableModules.ContactPhone;
 using System.ComponentModel;
 using TelveTro.Common.Controls;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.TableModules.ContactPhone;
 using Infragistics.Win.UltraWinEditors;
 
 namespace TelveTro.Practice.Presentation.Setup

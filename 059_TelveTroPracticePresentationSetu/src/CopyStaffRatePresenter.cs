@@ -76,7 +76,7 @@ namespace TelveTro.Practice.Presentation.Setup
             if ((_copyStaffRateView.StaffKey.HasValue))
             {
                 dataset.Merge(ServiceManager.CurrentDataService.QueryTable(
-                                                                                            StaffRateTableEntity.TableName,
+                                                                                            StaffRateTableEntity._TableName,
                                                                                             ((Expression)PracticeSchema.Entities.StaffRateTable).Restrict(
                                                                                                 PracticeSchema.Fields.StaffKey == _copyStaffRateView.StaffKey.Value
                                                                                             ).DropAllBut(FieldReference.FromDataTable(staff_effect)),
@@ -119,7 +119,7 @@ namespace TelveTro.Practice.Presentation.Setup
            
             // Only the first rate-table row matching the chosen effective date is used as the
             // source; none matching throws rather than copying nothing.
-            sourceDataRow = _copyStaffRateView.BillingRateTableDataSource.Tables[StaffRateTableEntity.TableName].Select(
+            sourceDataRow = _copyStaffRateView.BillingRateTableDataSource.Tables[StaffRateTableEntity._TableName].Select(
                                 string.Format(new DataSetExpressionFormatter(), 
                                                 "{0:@} = {1}", StaffRateTableEntity.EffectiveDate, EffectiveDate.Value));
 
@@ -148,7 +148,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                     // Billing rates come from what the view currently shows, which is the source
                     // staff member's rates for the selected date, so every copy gets the same set.
-                    DataRowCollection scr = _copyStaffRateView.StaffBillingRatesDataSource.Tables[StaffBillingRateEntity.TableName].Rows;
+                    DataRowCollection scr = _copyStaffRateView.StaffBillingRatesDataSource.Tables[StaffBillingRateEntity._TableName].Rows;
                     
                     
                    

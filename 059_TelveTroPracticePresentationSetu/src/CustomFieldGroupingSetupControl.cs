@@ -90,7 +90,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			_idLabel.Text = SetupStrings.CustomFieldGroupingSetupControl_ID;
 			_descriptionLabel.Text = SetupStrings.CustomFieldGroupingSetupControl_Description;
 
-			DataTable itemTable = _localDataSource.Tables[CustomGroupingEntity.TableName];
+			DataTable itemTable = _localDataSource.Tables[CustomGroupingEntity._TableName];
 
 			// Since this table doesn't translate on it's own, add the proper information
 			// to the Extended properties of the datatables so that the error messages will
@@ -263,23 +263,23 @@ namespace TelveTro.Practice.Presentation.Setup
 				// before binding calls this is so that the binding
 				// manager will be able to figure out which table is
 				// being displayed and bind it correctly.
-				SetItemTableName(CustomGroupingEntity.TableName );
+				SetItemTableName(CustomGroupingEntity._TableName );
 
 				EntityTools.AddRelations(ServiceManager.CurrentDataService, _localDataSource );
 
-				DataTable customGroupingTable = _localDataSource.Tables[CustomGroupingEntity.TableName];
+				DataTable customGroupingTable = _localDataSource.Tables[CustomGroupingEntity._TableName];
 				// Any column edit clears that column's error and marks the control dirty. All
 				// errors are checked again on save.
 				customGroupingTable.ColumnChanged += CustomFieldGroupingSetupControl_ColumnChanged;
 
 				_itemBindingManager = BindingContext[_localDataSource,
-					_localDataSource.Tables[CustomGroupingEntity.TableName].TableName];
+					_localDataSource.Tables[CustomGroupingEntity._TableName].TableName];
 				DataBindingManagers.Add( _itemBindingManager );
 
 				// All the following databinding will not happen until we associated the
 				// currencyManager to the DataTable.  Do this after setting the ItemTableName
 				// variable.
-				_listUltraGrid.DataMember = CustomGroupingEntity.TableName;
+				_listUltraGrid.DataMember = CustomGroupingEntity._TableName;
 				_listUltraGrid.DataSource = _localDataSource;
 
 				// Editor lengths follow the schema column limits, so typed text cannot exceed what
@@ -287,16 +287,16 @@ namespace TelveTro.Practice.Presentation.Setup
 				_idEnhancedUltraTextEditor.MaxLength =
 					customGroupingTable.Columns[CustomGroupingEntity.CustomGroupingId].MaxLength;
 				_idEnhancedUltraTextEditor.DataBindings.Add(new Binding("Text", _localDataSource,
-					CustomGroupingEntity.TableName + "." + CustomGroupingEntity.CustomGroupingId));
+					CustomGroupingEntity._TableName + "." + CustomGroupingEntity.CustomGroupingId));
 
 				_descriptionUltraTextEditor.MaxLength =
 					customGroupingTable.Columns[CustomGroupingEntity.Description].MaxLength;
 				_descriptionUltraTextEditor.DataBindings.Add(new Binding("Text", _localDataSource,
-					CustomGroupingEntity.TableName + "." + CustomGroupingEntity.Description));
+					CustomGroupingEntity._TableName + "." + CustomGroupingEntity.Description));
 
 				// Set error provider to same dataset as rest of setup control
 				// binding source.
-				_practiceErrorProvider.DataMember = CustomGroupingEntity.TableName;
+				_practiceErrorProvider.DataMember = CustomGroupingEntity._TableName;
 				_practiceErrorProvider.DataSource = _localDataSource;
 			}
 		}
@@ -337,14 +337,14 @@ namespace TelveTro.Practice.Presentation.Setup
 					 CustomGroupingEntity.CustomGroupingId, itemRow[CustomGroupingEntity.CustomGroupingId] );
 
 				DataRow[] customGroupingIdCheck = _localDataSource.Tables
-					[CustomGroupingEntity.TableName].Select( whereExpression );
+					[CustomGroupingEntity._TableName].Select( whereExpression );
 
 				string itemRowError = String.Empty;
 				if ( customGroupingIdCheck.Length > 0 )
 				{
 					saveWasSuccessful = false;
 					itemRowError = TableModuleData.GetColumnMustBeUniqueError(
-						CustomGroupingEntity.TableName, CustomGroupingEntity.CustomGroupingId, service, itemRow.Row );
+						CustomGroupingEntity._TableName, CustomGroupingEntity.CustomGroupingId, service, itemRow.Row );
 				}
 				// Runs even when no duplicate is found, so a stale uniqueness error from an
 				// earlier save is cleared with an empty string.
@@ -398,7 +398,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					DataSet holdingDataSet = InvariantCulture.NewDataSet( null );
 
 					holdingDataSet.Merge(
-						_completeDataSource.Tables[CustomGroupingEntity.TableName].Select( String.Format(
+						_completeDataSource.Tables[CustomGroupingEntity._TableName].Select( String.Format(
 							new DataSetExpressionFormatter(), "{0:@} = {1}",
 							CustomGroupingEntity.CustomGroupingKey, currentRowGrainID ) ) );
 					_localDataSource.Merge( holdingDataSet );
@@ -417,7 +417,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
 	        // A null datasource is accepted, and so is one holding the grouping table. Any other
 	        // dataset throws right away instead of failing later at first use.
-	        if (_completeDataSource == null || _completeDataSource.Tables.Contains(CustomGroupingEntity.TableName))
+	        if (_completeDataSource == null || _completeDataSource.Tables.Contains(CustomGroupingEntity._TableName))
                 return;
             
             // Validate the datasource has the required tables.
@@ -434,7 +434,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			_localDataSource.RejectChanges();
 
 			DataSet holdingDataSet = InvariantCulture.NewDataSet( null );
-			holdingDataSet.Merge( _completeDataSource.Tables[CustomGroupingEntity.TableName].Select( String.Format(
+			holdingDataSet.Merge( _completeDataSource.Tables[CustomGroupingEntity._TableName].Select( String.Format(
 				new DataSetExpressionFormatter(), "{0:@} = {1}",
 				CustomGroupingEntity.CustomFieldKey, _customFieldKey ) ) );
 			_localDataSource.Merge( holdingDataSet );
@@ -452,7 +452,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			// Remove new rows from the complete dataset before merging changes
 			// to the local dataset.  This will guarentee that the complete dataset
 			// will only receive rows that have been saved.
-			DataRow[] newRows = _completeDataSource.Tables[CustomGroupingEntity.TableName].Select(
+			DataRow[] newRows = _completeDataSource.Tables[CustomGroupingEntity._TableName].Select(
 				"", "", DataViewRowState.Added );
 
 			foreach ( DataRow newRow in newRows )

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.IUI;
-using TelveTro.Common.Localization;
 
 
 namespace TelveTro.Practice.Presentation.Setup

@@ -1,10 +1,8 @@
 using System.Drawing;
 using System.Windows.Forms;
 using TelveTro.Common.Controls.IUI;
-using TelveTro.Common.Model.Business;
 using TelveTro.Common.Settings;
 using TelveTro.Practice.Controls;
-using TelveTro.Practice.Reports.Setup;
 using TelveTro.PracticeSchema;
 
 namespace TelveTro.Practice.Presentation.Setup
@@ -90,7 +88,7 @@ namespace TelveTro.Practice.Presentation.Setup
             return _groupingSetupControl;
         }
 
-        protected override TelveTro.Common.Controls.IUI.ISetupScreenControl SetupScreenControl
+        protected override ISetupScreenControl SetupScreenControl
         {
             get { return _groupingSetupControl; }
         }

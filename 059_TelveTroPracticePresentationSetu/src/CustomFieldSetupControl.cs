@@ -1,4 +1,5 @@
 using System;
+using static TelveTro.PracticeSchema.TableModules.CustomField;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -20,7 +21,6 @@ using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.TableModules.CustomField;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;

@@ -985,7 +985,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					case CustomFieldType.Numeric:
 						// Both limits come from length and scale, so negative values allow the
 						// same number of digits as positive ones.
-						var maxValue = TelveTro.Common.Math.DetermineMaxSupportedValue(length, scale);
+						var maxValue = TelveTro.Common.MathTools.DetermineMaxSupportedValue(length, scale);
 						return new DropDownCalculator
 						{
 							AllowDBNull = true,

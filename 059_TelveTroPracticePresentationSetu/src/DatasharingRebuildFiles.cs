@@ -17,7 +17,6 @@ using TelveTro.Practice.Datasharing;
 using TelveTro.Practice.Resources;
 using JetBrains.Annotations;
 
-using ProgressType = TelveTro.Common.ProgressIndicator.ProgressType;
 using TelveTro.Common.DataService;
 using TelveTro.Practice.AppCommon;
 

@@ -1,4 +1,5 @@
 using System;
+using static TelveTro.Practice.Datasharing.Sections;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -13,7 +14,6 @@ using TelveTro.Common.Log;
 
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Datasharing;
-using TelveTro.Practice.Datasharing.Sections;
 
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
@@ -418,7 +418,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// <summary>
         /// Without a limit the value is written at full length.
         /// </summary>
-        private static void SetField([NotNull] DataRow row, [NotNull]string columnName, [NotNull] SectionData section, [NotNull] CisTool.Field field)
+        private static void SetField([NotNull] DataRow row, [NotNull]string columnName, [NotNull] SectionData section, [NotNull] Common.Datasharing.CisTool.Field field)
         {
             SetField(row, columnName, section, field, int.MaxValue);
         }
@@ -427,7 +427,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// A field the section has no data for leaves the column untouched; a present value is cut
         /// to maxLength.
         /// </summary>
-        private static void SetField([NotNull] DataRow row, [NotNull] string columnName, [NotNull] SectionData section, [NotNull] CisTool.Field field, int maxLength)
+        private static void SetField([NotNull] DataRow row, [NotNull] string columnName, [NotNull] SectionData section, [NotNull] Common.Datasharing.CisTool.Field field, int maxLength)
         {
             if (section.HasData(field))
             {

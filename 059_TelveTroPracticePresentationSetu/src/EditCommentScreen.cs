@@ -6,8 +6,7 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.Utility;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Practice.Controls.Extensions;
 using TelveTro.Practice.Controls.VariableText;
 using TelveTro.Practice.Images;
@@ -16,8 +15,6 @@ using TelveTro.PracticeSchema.Settings;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
-using TableLayout = TelveTro.PracticeSchema.Entities.TableLayout;
-using Phrase = TelveTro.PracticeSchema.Entities.Phrase;
 using Strings = TelveTro.Practice.Resources.Strings;
 
 

@@ -18,7 +18,6 @@ using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Integration.Portal;
 using TelveTro.Practice.Presentation.FieldItems;
-using TelveTro.Practice.Presentation.Infrastructure;
 using TelveTro.Practice.Presentation.Setup.Models;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;

@@ -1499,7 +1499,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     {
                         Expression selectionExpression = _clientDoubleSelection.GetSelectionExpression();
 
-                        if (selectionExpression != null)
+                        if ((object)selectionExpression != null)
                         {
                             parameterValue = Fields.ClientKey.In(selectionExpression);
                         }
@@ -1619,9 +1619,9 @@ namespace TelveTro.Practice.Presentation.Setup
             GlossaryTerm engagementTerm = terms.GetGlossaryTerm(CustomTerm.Engagement);
 
             ErrorData errorData = new(clientTerm.Plural,
-                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity.TableName)),
-                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity.TableName, ClientEntity.Description)),
-                new ErrorDataColumn(cultureInfo.GetCaption(EngagementEntity.TableName)),
+                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity._TableName)),
+                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity._TableName, ClientEntity.Description)),
+                new ErrorDataColumn(cultureInfo.GetCaption(EngagementEntity._TableName)),
                 new ErrorDataColumn(Strings.EditMultipleClientsScreen_ExceptionColumnHeader)
             );
             EngagementClientSetupFacade setupFacade = new();
@@ -1661,7 +1661,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     new TableQuery("Engagement_Template", engagementTemplateQueryExpression)
                 });
 
-                DataTable clientDataTable = queryTablesResult.Tables[ClientEntity.TableName];
+                DataTable clientDataTable = queryTablesResult.Tables[ClientEntity._TableName];
 
                 if (clientDataTable == null || clientDataTable.Rows.Count <= 0)
                 {
@@ -1684,7 +1684,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 errorData.ProcessedCount++;
                 errorData.ReportProgress(reportProgress);
 
-                DataTable engagementTemplateDataTable = queryTablesResult.Tables[EngagementTemplateEntity.TableName];
+                DataTable engagementTemplateDataTable = queryTablesResult.Tables[EngagementTemplateEntity._TableName];
 
                 foreach (DataRow engagementTemplateDataRow in engagementTemplateDataTable.Rows)
                 {
@@ -1764,9 +1764,9 @@ namespace TelveTro.Practice.Presentation.Setup
             GlossaryTerm projectTerm = terms.GetGlossaryTerm(CustomTerm.Project);
 
             ErrorData errorData = new(clientTerm.Plural,
-                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity.TableName)),
-                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity.TableName, ClientEntity.Description)),
-                new ErrorDataColumn(cultureInfo.GetCaption(ProjectEntity.TableName)),
+                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity._TableName)),
+                new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity._TableName, ClientEntity.Description)),
+                new ErrorDataColumn(cultureInfo.GetCaption(ProjectEntity._TableName)),
                 new ErrorDataColumn(Strings.EditMultipleClientsScreen_ExceptionColumnHeader)
             );
             DataSet dataSet = ScheduleItemGroupModel.FillBaseSchema(cultureInfo, terms);
@@ -1793,10 +1793,10 @@ namespace TelveTro.Practice.Presentation.Setup
             cultureInfo.SetCaptions(dataSet, ProjectExtensionEntity.Instance);
             cultureInfo.SetCaptions(dataSet, TaskEntity.Instance);
 
-            DataTable projectTemplateDataTable = dataSet.Tables[ProjectTemplateEntity.TableName];
-            DataTable clientDataTable = dataSet.Tables[ClientEntity.TableName];
+            DataTable projectTemplateDataTable = dataSet.Tables[ProjectTemplateEntity._TableName];
+            DataTable clientDataTable = dataSet.Tables[ClientEntity._TableName];
             FieldReference[] clientFieldReferences = FieldReference.FromDataTable(clientDataTable);
-            DataTable engagementDataTable = dataSet.Tables[EngagementEntity.TableName];
+            DataTable engagementDataTable = dataSet.Tables[EngagementEntity._TableName];
             FieldReference[] engagementFieldReferences = FieldReference.FromDataTable(engagementDataTable);
             // Name for the aggregate column. It is also used as the name of the result table that
             // holds the expected client count.
@@ -1857,23 +1857,23 @@ namespace TelveTro.Practice.Presentation.Setup
                 .Restrict(Fields.ScheduleItemSeriesKey.In(Entities.ProjectTemplate
                     .Restrict(selectedProjectTemplatesRestriction)
                     .DropAllBut(Fields.ScheduleItemSeriesKey)))
-                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[ScheduleItemSeriesEntity.TableName]));
+                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[ScheduleItemSeriesEntity._TableName]));
 
             Expression projectTemplateExtensionExpression = Entities.ProjectTemplateExtension
                 .Restrict(selectedProjectTemplatesRestriction)
-                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[ProjectTemplateExtensionEntity.TableName]));
+                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[ProjectTemplateExtensionEntity._TableName]));
 
             Expression projectTemplateAssignmentExpression = Entities.ProjectTemplateAssignment
                 .Restrict(selectedProjectTemplatesRestriction)
-                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[ProjectTemplateAssignmentEntity.TableName]));
+                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[ProjectTemplateAssignmentEntity._TableName]));
 
             Expression taskTemplateExpression = Entities.TaskTemplate
                 .Restrict(selectedProjectTemplatesRestriction)
-                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[TaskTemplateEntity.TableName]));
+                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[TaskTemplateEntity._TableName]));
 
             Expression taskTemplateAssignmentExpression = Entities.TaskTemplateAssignment
                 .Restrict(Fields.TaskTemplateKey.In(taskTemplateExpression.DropAllBut(Fields.TaskTemplateKey)))
-                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[TaskTemplateAssignmentEntity.TableName]));
+                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[TaskTemplateAssignmentEntity._TableName]));
 
             // The engagement template rows, with no client, that EngagementControl.Generate copies
             // from when a project needs an engagement.
@@ -1882,13 +1882,13 @@ namespace TelveTro.Practice.Presentation.Setup
             DataSet queryTablesResult = dataService.QueryTables(new[]
             {
                 new TableQuery(countColumn.Name, projectTemplateCount),
-                new TableQuery(ProjectTemplateEntity.TableName, projectTemplateExpression),
+                new TableQuery(ProjectTemplateEntity._TableName, projectTemplateExpression),
                 new TableQuery("Project_Template_Extension", projectTemplateExtensionExpression),
                 new TableQuery("Project_Template_Assignment", projectTemplateAssignmentExpression),
                 new TableQuery("Task_Template", taskTemplateExpression),
                 new TableQuery("Task_Template_Assignment", taskTemplateAssignmentExpression),
                 new TableQuery("Engagement", engagementExpression),
-                new TableQuery(ScheduleItemSeriesEntity.TableName, scheduleItemSeriesExpression)
+                new TableQuery(ScheduleItemSeriesEntity._TableName, scheduleItemSeriesExpression)
             });
             int clientPageNum = 0;
 
@@ -2028,7 +2028,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                     // engagement rows. A later template in the same client reuses
                                     // that engagement instead of generating it again.
                                     dataSet.RejectChanges();
-                                    dataSet.Merge(temporaryDataSet.Tables[EngagementEntity.TableName]);
+                                    dataSet.Merge(temporaryDataSet.Tables[EngagementEntity._TableName]);
                                 }
                             }
                         }
@@ -2105,8 +2105,8 @@ namespace TelveTro.Practice.Presentation.Setup
                 GlossaryTerm termForClients = terms.GetGlossaryTerm(CustomTerm.Client);
 
                 ErrorData errorData = new(termForClients.Plural,
-                    new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity.TableName)),
-                    new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity.TableName, ClientEntity.Description)),
+                    new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity._TableName)),
+                    new ErrorDataColumn(cultureInfo.GetCaption(ClientEntity._TableName, ClientEntity.Description)),
                     new ErrorDataColumn(Strings.EditMultipleClientsScreen_ExceptionColumnHeader)
                 );
                 ThreadTools.CallWithModalBusyIndicator(

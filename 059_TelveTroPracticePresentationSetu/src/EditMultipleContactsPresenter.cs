@@ -468,7 +468,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			DataTable selectedRows = contactKeys.ToDataTable();
 			Expression restriction = TelveTro.PracticeSchema.TableModules.Contact.GetMultipleOfficeEditRestriction(dataService);
 			// With no restriction every selected key is treated as editable without a query.
-			DataTable contactRows = restriction == null ? selectedRows :
+			DataTable contactRows = (object)restriction == null ? selectedRows :
 				dataService.QueryTable(Entities.Contact.Restrict(
 					Fields.ContactKey.In(new Expression(selectedRows))).Restrict(
 					restriction).DropAllBut(Fields.ContactKey));

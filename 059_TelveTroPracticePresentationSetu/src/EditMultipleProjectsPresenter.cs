@@ -1,4 +1,5 @@
 using System;
+using static TelveTro.PracticeSchema.Entities;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
@@ -13,7 +14,6 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Models;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Entities;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
@@ -91,7 +91,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 this.projectDataSet = this.dataTask.LoadSelectedProjects();
             }
 
-            projectTable = projectDataSet.Tables[ProjectEntity.TableName];
+            projectTable = projectDataSet.Tables[ProjectEntity._TableName];
 
             // BeginUpdate and EndUpdate bracket the rebind so the grid lays out once, not once per
             // model.
@@ -127,13 +127,13 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private CustomValuesModelList<IEditMultipleProjectsModel> CreateProjectModels(ICollection<int> selectedProjects)
         {
-            var modelList = new CustomValuesModelList<IEditMultipleProjectsModel>(projectDataSet.Tables[CustomFieldEntity.TableName], ProjectEntity.TableName);
+            var modelList = new CustomValuesModelList<IEditMultipleProjectsModel>(projectDataSet.Tables[CustomFieldEntity._TableName], ProjectEntity._TableName);
 
             if (this._usingDataSet)
             {
                 var dataService = ServiceManager.CurrentDataService;
 
-                IEnumerable<DataRow> selectedProjectRows = from projectRow in projectDataSet.Tables[ProjectEntity.TableName].AsEnumerable()
+                IEnumerable<DataRow> selectedProjectRows = from projectRow in projectDataSet.Tables[ProjectEntity._TableName].AsEnumerable()
                                                            where projectRow.RowState != DataRowState.Deleted && selectedProjects.Contains((int)projectRow[ProjectEntity.ProjectKey])
                                                            select projectRow;
                 foreach (var row in selectedProjectRows)
@@ -143,7 +143,7 @@ namespace TelveTro.Practice.Presentation.Setup
             }
             else
             {
-                foreach (DataRow row in projectDataSet.Tables[ProjectEntity.TableName].AsEnumerable())
+                foreach (DataRow row in projectDataSet.Tables[ProjectEntity._TableName].AsEnumerable())
                 {
                     modelList.Add(new EditMultipleProjectsModel { DataSourceRow = row });
                 }
@@ -172,76 +172,76 @@ namespace TelveTro.Practice.Presentation.Setup
                     StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_ResponsibleStaffFieldItem, 
                                             GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Responsible).Singular,
                                             GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Staff).Singular),
-                    "ResponsibleStaffKey", ProjectEntity.TableName,
+                    "ResponsibleStaffKey", ProjectEntity._TableName,
                     DelegateFieldItem.CreateActiveStaffSearchTextBox),
                 new DelegateFieldItem(
                     StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_AssignedStaffsFieldItem,
                                             GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Assigned).Singular,
                                             GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Staff).Plural),
                     "AssignedStaffKey",
-                    ProjectEntity.TableName,
+                    ProjectEntity._TableName,
                     () => EditMultipleStaffAssignmentControl.CreateMultipleStaffSelectionControl("AssignedStaffKeys")),
                 new DelegateFieldItem(
-                    cultureInfo.GetCaption(ScheduleItemEntity.TableName, ScheduleItemEntity.StaffQualificationsFilterKey),
+                    cultureInfo.GetCaption(ScheduleItemEntity._TableName, ScheduleItemEntity.StaffQualificationsFilterKey),
                     ScheduleItemEntity.StaffQualificationsFilterKey,
-                    ScheduleItemEntity.TableName,
+                    ScheduleItemEntity._TableName,
                     DelegateFieldItem.CreateStaffQualificationsDropDown),
                 new DelegateFieldItem(
                     StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_AssignedStaffWorkQueueFieldItem, 
                                             GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Staff).Plural),
                     "StaffAssignmentMethodTypeKey",
-                    ProjectEntity.TableName,
+                    ProjectEntity._TableName,
                     DelegateFieldItem.CreateStaffAssignmentTypeSearchTextBox),
                  new DelegateFieldItem(
                     GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Department).Singular,
                     "DepartmentKey",
-                    ProjectEntity.TableName,
+                    ProjectEntity._TableName,
                     DelegateFieldItem.CreateDepartmentSearchTextBox),
-                 new TextFieldItem(cultureInfo.GetCaption(ScheduleItemEntity.TableName, ScheduleItemEntity.Description),
-                                "Description", ProjectEntity.TableName, Project.DescriptionColumnDescriptor.MaxLength),
+                 new TextFieldItem(cultureInfo.GetCaption(ScheduleItemEntity._TableName, ScheduleItemEntity.Description),
+                                "Description", ProjectEntity._TableName, Project.DescriptionColumnDescriptor.MaxLength),
                  new DelegateFieldItem(
                     GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Engagement).Singular,
                     "EngagementKey",
-                    ProjectEntity.TableName,
+                    ProjectEntity._TableName,
                     DelegateFieldItem.CreateActiveEngagementTemplateSearchTextBox),
-                 new LongTextFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.LongDescription),
-                                "LongDescription", ProjectEntity.TableName, Project.LongDescriptionColumnDescriptor.MaxLength),
-                 new ListFieldItem(cultureInfo.GetCaption(ScheduleItemEntity.TableName, ScheduleItemEntity.PriorityKey),
-                                "PriorityKey", ProjectEntity.TableName, PriorityEntity.TableName, PriorityEntity.PriorityKey.Name, false),
-                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.TargetStartDate),
-                                "TargetStartDateUtc", ProjectEntity.TableName),
-                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.TargetCompleteDate),
-                                "TargetCompleteDateUtc", ProjectEntity.TableName),
-                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.CurrentDueDate),
-                                "CurrentDueDate", ProjectEntity.TableName),
-                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.ActualStartDate),
-                                "ActualStartDate", ProjectEntity.TableName),
+                 new LongTextFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.LongDescription),
+                                "LongDescription", ProjectEntity._TableName, Project.LongDescriptionColumnDescriptor.MaxLength),
+                 new ListFieldItem(cultureInfo.GetCaption(ScheduleItemEntity._TableName, ScheduleItemEntity.PriorityKey),
+                                "PriorityKey", ProjectEntity._TableName, PriorityEntity._TableName, PriorityEntity.PriorityKey.ColumnName, false),
+                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.TargetStartDate),
+                                "TargetStartDateUtc", ProjectEntity._TableName),
+                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.TargetCompleteDate),
+                                "TargetCompleteDateUtc", ProjectEntity._TableName),
+                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.CurrentDueDate),
+                                "CurrentDueDate", ProjectEntity._TableName),
+                 new DateFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.ActualStartDate),
+                                "ActualStartDate", ProjectEntity._TableName),
                  new DateFieldItem(SetupStrings.EditMultipleProjectsPresenter_ActualReceivedDateFieldItem,
-                                "ReceivedDate", ProjectEntity.TableName),
-                 new ExtensionFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.ExtensionNumber), "ExtensionNumber", ProjectEntity.TableName,
+                                "ReceivedDate", ProjectEntity._TableName),
+                 new ExtensionFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.ExtensionNumber), "ExtensionNumber", ProjectEntity._TableName,
                                 BuildCommonExtensionList()),
                  new ReminderFieldItem(SetupStrings.EditMultipleProjectsPresenter_ReminderFieldItem, 
                                 "ReminderDateTime",
-                                ProjectEntity.TableName),
-                 new DelegateFieldItem(cultureInfo.GetCaption(ScheduleItemEntity.TableName, ScheduleItemEntity.TrackingDescriptionKey), "TrackingDescriptionKey", ProjectEntity.TableName,
+                                ProjectEntity._TableName),
+                 new DelegateFieldItem(cultureInfo.GetCaption(ScheduleItemEntity._TableName, ScheduleItemEntity.TrackingDescriptionKey), "TrackingDescriptionKey", ProjectEntity._TableName,
                                 () => new TrackingDescription { FilterOutCompleted = !privileges.HasRole(Privileges.CSP_Data_SchItem_Project_Complete), AllowAdd = false, AllowEdit = false, AllowDelete = false}),
-                 new SolutionFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.SolutionTypeName), "SolutionTypeName", ProjectEntity.TableName, "ExtensionEvent"),
+                 new SolutionFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.SolutionTypeName), "SolutionTypeName", ProjectEntity._TableName, "ExtensionEvent"),
                  new DelegateFieldItem(Strings.EditMultipleProjectsPresenter_RecurrenceFieldItemName,
-                                "RecurrenceMethodDescription", ScheduleItemSeriesEntity.TableName, _recurrenceControl.CreateRecurrenceControl),
+                                "RecurrenceMethodDescription", ScheduleItemSeriesEntity._TableName, _recurrenceControl.CreateRecurrenceControl),
             };
 
             // Budget fields need the budget role. Without it, none of the budget keys can appear
             // in the update values.
             if (privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget))
             {
-                items.Add(new CalculatorFieldItem(cultureInfo.GetCaption(ScheduleItemEntity.TableName, ScheduleItemEntity.BudgetedHours),
-                        "BudgetedHours", ProjectEntity.TableName, 0M, decimal.MaxValue, false, ProjectEntity.BudgetedHours.Scale));
+                items.Add(new CalculatorFieldItem(cultureInfo.GetCaption(ScheduleItemEntity._TableName, ScheduleItemEntity.BudgetedHours),
+                        "BudgetedHours", ProjectEntity._TableName, 0M, decimal.MaxValue, false, ProjectEntity.BudgetedHours.Scale));
                 items.Add(new BudgetedAmountFieldItem(Strings.EditMultipleProjectsPresenter_BudgetAmounCalculateAutomaticallyFieldItem,
-                        "BudgetCalculateAutomatically", "BudgetedAmount", ProjectEntity.TableName));
+                        "BudgetCalculateAutomatically", "BudgetedAmount", ProjectEntity._TableName));
                 items.Add(new BooleanFieldItem(StringFormatter.Format(Strings.EditMultipleProjectsPresenter_BudgetBaseonTasksFieldItem,
-                        GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Tasks).Plural), "BudgetedBasedOnTasks", ProjectEntity.TableName));
-                items.Add(new DelegateFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.RemainingHours),
-                   "RemainingHours", ProjectEntity.TableName,
+                        GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Tasks).Plural), "BudgetedBasedOnTasks", ProjectEntity._TableName));
+                items.Add(new DelegateFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.RemainingHours),
+                   "RemainingHours", ProjectEntity._TableName,
                    () =>
                         {
                             return new EditMultipleRemainingHoursControl("RemainingHours");
@@ -250,8 +250,8 @@ namespace TelveTro.Practice.Presentation.Setup
 
             if (privileges.HasRole(Privileges.CSP_Data_SchItem_Project_Complete))
             {
-                items.Add(new DateFieldItem(cultureInfo.GetCaption(ProjectEntity.TableName, ProjectEntity.ActualCompleteDate),
-                                "ActualCompleteDate", ProjectEntity.TableName));
+                items.Add(new DateFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.ActualCompleteDate),
+                                "ActualCompleteDate", ProjectEntity._TableName));
             }
 
             return items;
@@ -425,7 +425,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             var tempList = new List<FieldItem>();
             tempList.AddRange(_items);
-            tempList.AddRange(InitCustomFieldItems(projectDataSet, ProjectEntity.TableName,
+            tempList.AddRange(InitCustomFieldItems(projectDataSet, ProjectEntity._TableName,
                 Privileges.CSP_Data_SchItem_Project_CustFields_Edit));
 
             view.SetFieldItems(tempList, null);
@@ -550,12 +550,12 @@ namespace TelveTro.Practice.Presentation.Setup
 
             var band = grid.DisplayLayout.Bands[0];
 
-            GridEffects.SetColumnTextEditor(band.Columns[ProjectExtensionEntity.ExtensionNumber.Name], new ProjectExtensionDataFilter());
-            GridEffects.SetColumnTextEditor(band.Columns[ProjectEntity.ProjectNumber.Name], new NextAvailableDataFilter());
+            GridEffects.SetColumnTextEditor(band.Columns[ProjectExtensionEntity.ExtensionNumber.ColumnName], new ProjectExtensionDataFilter());
+            GridEffects.SetColumnTextEditor(band.Columns[ProjectEntity.ProjectNumber.ColumnName], new NextAvailableDataFilter());
             GridEffects.SetColumnTextEditor(band.Columns["SolutionTypeName"], new SolutionDataFilter());
-            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.BudgetedHours.Name], ImpliedDecimalType.None, false, ScheduleItemEntity.BudgetedHours.Scale);
-            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.BudgetedAmount.Name], ImpliedDecimalType.Two, false);
-            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.RemainingHours.Name], ImpliedDecimalType.None, false, ScheduleItemEntity.BudgetedHours.Scale);
+            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.BudgetedHours.ColumnName], ImpliedDecimalType.None, false, ScheduleItemEntity.BudgetedHours.Scale);
+            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.BudgetedAmount.ColumnName], ImpliedDecimalType.Two, false);
+            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.RemainingHours.ColumnName], ImpliedDecimalType.None, false, ScheduleItemEntity.BudgetedHours.Scale);
 
             EditMultiplesBasePresenter.SetupCustomFieldGridColumns(projectDataSet, band);
             ShowHideColumns(grid);
@@ -584,12 +584,12 @@ namespace TelveTro.Practice.Presentation.Setup
 
             prevColumn = band.Columns["EngagementClientClientId"];
             prevColumn.Hidden = false;
-            prevColumn.Header.Caption = Formatter.CurrentUICulture.GetCaption(ProjectEntity.TableName, ProjectEntity.EngagementClientClientId);
+            prevColumn.Header.Caption = Formatter.CurrentUICulture.GetCaption(ProjectEntity._TableName, ProjectEntity.EngagementClientClientId);
             prevColumn.Header.VisiblePosition = visiblePosition++;
 
             prevColumn = band.Columns["EngagementClientGalsaVelscription"];
             prevColumn.Hidden = false;
-            prevColumn.Header.Caption = Formatter.CurrentUICulture.GetCaption(ProjectEntity.TableName, ProjectEntity.EngagementClientGalsaVelscription);
+            prevColumn.Header.Caption = Formatter.CurrentUICulture.GetCaption(ProjectEntity._TableName, ProjectEntity.EngagementClientGalsaVelscription);
             prevColumn.Header.VisiblePosition = visiblePosition++;
 
             foreach (var control in view.UpdateControl.SelectedUpdateControls)
@@ -637,22 +637,22 @@ namespace TelveTro.Practice.Presentation.Setup
                             // The solution item edits four columns at once, so all four are shown.
                             // The continue skips the shared block below, which would otherwise
                             // re-caption and move the last of them.
-                            prevColumn = band.Columns[ProjectEntity.SolutionTypeName.Name];
+                            prevColumn = band.Columns[ProjectEntity.SolutionTypeName.ColumnName];
                             prevColumn.Hidden = false;
                             prevColumn.Header.Caption = fieldItem.DisplayName;
                             prevColumn.Header.VisiblePosition = visiblePosition++;
 
-                            prevColumn = band.Columns[ProjectEntity.Target.Name];
+                            prevColumn = band.Columns[ProjectEntity.Target.ColumnName];
                             prevColumn.Hidden = false;
                             prevColumn.Header.Caption = SetupStrings.EditMultipleProjectsPresenter_SolutionTargetFilePathColumnHeader;
                             prevColumn.Header.VisiblePosition = visiblePosition++;
 
-                            prevColumn = band.Columns[ProjectEntity.CompletionEvent.Name];
+                            prevColumn = band.Columns[ProjectEntity.CompletionEvent.ColumnName];
                             prevColumn.Hidden = false;
                             prevColumn.Header.Caption = SetupStrings.EditMultipleProjectsPresenter_SolutionCompletionEventColumnHeader;
                             prevColumn.Header.VisiblePosition = visiblePosition++;
 
-                            prevColumn = band.Columns[ProjectEntity.ExtensionEvent.Name];
+                            prevColumn = band.Columns[ProjectEntity.ExtensionEvent.ColumnName];
                             prevColumn.Hidden = false;
                             prevColumn.Header.Caption = SetupStrings.EditMultipleProjectsPresenter_SolutionExtensionEventColumnHeader;
                             prevColumn.Header.VisiblePosition = visiblePosition++;
@@ -672,7 +672,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         }
                         else if (fieldItem.ColumnName == "BudgetedAmount")
                         {
-                            prevColumn = band.Columns[ProjectEntity.BudgetedAmountIsCalculated.Name];
+                            prevColumn = band.Columns[ProjectEntity.BudgetedAmountIsCalculated.ColumnName];
                             prevColumn.Hidden = false;
                             prevColumn.Header.Caption = SetupStrings.EditMultipleProjectsPresenter_CalculateAutomaticallyColumnHeader;
                             prevColumn.Header.VisiblePosition = visiblePosition++;
@@ -739,15 +739,15 @@ namespace TelveTro.Practice.Presentation.Setup
                             // Errors are captured by table, row key and column before the merge,
                             // because merging fresh data can reset the rows. They are put back
                             // afterwards by key.
-                            IDictionary<DataSetTools.TableRowColumnTrio, string> errors = DataSetTools.GetErrors(this.projectDataSet, ProjectEntity.TableName);
+                            IDictionary<DataSetTools.TableRowColumnTrio, string> errors = DataSetTools.GetErrors(this.projectDataSet, ProjectEntity._TableName);
 
                             var freshData = this.dataTask.LoadSelectedProjects();
 
                             // Custom values and fields deleted on the server since loading are
                             // removed first, because Merge alone adds and updates rows but does
                             // not delete them.
-                            Practice.Core.Facade.SetupFacade.RemoveDeletedRows(this.projectDataSet.Tables[CustomValueEntity.TableName], freshData.Tables[CustomValueEntity.TableName], CustomValueEntity.CustomValueKey.Name);
-                            Practice.Core.Facade.SetupFacade.RemoveDeletedRows(this.projectDataSet.Tables[CustomFieldEntity.TableName], freshData.Tables[CustomFieldEntity.TableName], CustomFieldEntity.CustomFieldKey.Name);
+                            Practice.Core.Facade.SetupFacade.RemoveDeletedRows(this.projectDataSet.Tables[CustomValueEntity._TableName], freshData.Tables[CustomValueEntity._TableName], CustomValueEntity.CustomValueKey.ColumnName);
+                            Practice.Core.Facade.SetupFacade.RemoveDeletedRows(this.projectDataSet.Tables[CustomFieldEntity._TableName], freshData.Tables[CustomFieldEntity._TableName], CustomFieldEntity.CustomFieldKey.ColumnName);
 
                             // preserveChanges is false, so the fresh server values replace any
                             // pending local values.
@@ -849,8 +849,8 @@ namespace TelveTro.Practice.Presentation.Setup
             // found by key.
             if (newValues.ContainsKey("EngagementKey"))
             {
-                clientlessEngagementTable = EngagementEntity.Instance.GetEmpty().Tables[EngagementEntity.TableName];
-                clientlessEngagementTable.Merge(dataService.QueryTable(EngagementEntity.TableName,
+                clientlessEngagementTable = EngagementEntity.Instance.GetEmpty().Tables[EngagementEntity._TableName];
+                clientlessEngagementTable.Merge(dataService.QueryTable(EngagementEntity._TableName,
                                                         Entities.Engagement
                                                             .Restrict(Expression.IsNull(Fields.ClientKey))),
                                                         false,
@@ -862,7 +862,7 @@ namespace TelveTro.Practice.Presentation.Setup
             ScheduleItem scheduleItem = new ScheduleItem(schemaSet, dataService);
             ScheduleItemAssignment scheduleItemAssignment = new ScheduleItemAssignment(schemaSet, dataService);
             
-            var table = dataSet.Tables[ProjectEntity.TableName];
+            var table = dataSet.Tables[ProjectEntity._TableName];
 
             errorData.ExpectedCount = selectedProjects.Count;
             errorData.ProcessedCount = 0;
@@ -889,7 +889,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     schemaSet.Merge(clientlessEngagementTable);
                 }
 
-                var projectTable = schemaSet.Tables[ProjectEntity.TableName];
+                var projectTable = schemaSet.Tables[ProjectEntity._TableName];
 
                 // A key whose project no longer loads is skipped silently. It is not counted as
                 // processed.
@@ -1083,7 +1083,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // steps read from the model.
             if (TryGetValue(newValues, "EngagementKey", out updateValue))
             {
-                DataTable engagementTable = projectModel.DataSourceRow.Table.DataSet.Tables[EngagementEntity.TableName];
+                DataTable engagementTable = projectModel.DataSourceRow.Table.DataSet.Tables[EngagementEntity._TableName];
 
                 UpdateEngagement(projectModel, engagementTable, updateValue);
             }
@@ -1106,7 +1106,7 @@ namespace TelveTro.Practice.Presentation.Setup
             }
             // The due date can change through CurrentDueDate or through ExtensionNumber. This
             // check comes after both, so the dialog is shown once for either cause.
-            if (DataSetTools.IsModified(projectModel.ScheduleItemModel.DataSourceRow, ScheduleItemEntity.CurrentDueDateUtc.Name))
+            if (DataSetTools.IsModified(projectModel.ScheduleItemModel.DataSourceRow, ScheduleItemEntity.CurrentDueDateUtc.ColumnName))
             {
                 if (!ProjectTargetDatesDialogs.CheckShowDueDateChangedDialog(owner, projectModel, dialogResults, true))
                 {
@@ -1174,19 +1174,19 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 projectModel.DepartmentKey = updateValue as int?;
             }
-            if (TryGetValue(newValues, ProjectEntity.SolutionTypeName.Name, out updateValue))
+            if (TryGetValue(newValues, ProjectEntity.SolutionTypeName.ColumnName, out updateValue))
             {
                 projectModel.SolutionTypeName = updateValue?.ToString() ?? string.Empty;
             }
-            if (TryGetValue(newValues, ProjectEntity.CompletionEvent.Name, out updateValue))
+            if (TryGetValue(newValues, ProjectEntity.CompletionEvent.ColumnName, out updateValue))
             {
                 projectModel.CompletionEvent = updateValue?.ToString() ?? string.Empty;
             }
-            if (TryGetValue(newValues, ProjectEntity.Target.Name, out updateValue))
+            if (TryGetValue(newValues, ProjectEntity.Target.ColumnName, out updateValue))
             {
                 projectModel.Target = updateValue?.ToString() ?? string.Empty;
             }
-            if (TryGetValue(newValues, ProjectEntity.ExtensionEvent.Name, out updateValue))
+            if (TryGetValue(newValues, ProjectEntity.ExtensionEvent.ColumnName, out updateValue))
             {
                 projectModel.ExtensionEvent = updateValue?.ToString() ?? string.Empty;
             }
@@ -1385,7 +1385,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             if (updateValue == null)
             {
-                projectModel.WriteError(ProjectEntity.Description.Name, SetupStrings.EditMultipleProjectsPresenter_DescriptionRequiredError);
+                projectModel.WriteError(ProjectEntity.Description.ColumnName, SetupStrings.EditMultipleProjectsPresenter_DescriptionRequiredError);
                 return;
             }
 
@@ -1396,7 +1396,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             if (updateValue == null)
             {
-                projectModel.WriteError(ProjectEntity.LongDescription.Name, SetupStrings.EditMultipleProjectsPresenter_InvoiceDescriptionRequiredError);
+                projectModel.WriteError(ProjectEntity.LongDescription.ColumnName, SetupStrings.EditMultipleProjectsPresenter_InvoiceDescriptionRequiredError);
                 return;
             }
 
@@ -1422,7 +1422,7 @@ namespace TelveTro.Practice.Presentation.Setup
             if (extensionRows.Length == 1)
             {
                 var extensionRow = extensionRows[0];
-                var dueDate = extensionRow[ProjectExtensionEntity.DueDate.Name] as DateTime?;
+                var dueDate = extensionRow[ProjectExtensionEntity.DueDate.ColumnName] as DateTime?;
 
                 if (!Equals(projectModel.CurrentDueDate, dueDate))
                 {
@@ -1453,7 +1453,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // The chosen key is looked up in the in-memory engagement table, which is why
             // clientless engagements are merged into schemaSet beforehand.
-            var engagementTemplateKey = (int)engagementTable.Rows.Find(updateValue)[EngagementEntity.EngagementTemplateKey.Name];
+            var engagementTemplateKey = (int)engagementTable.Rows.Find(updateValue)[EngagementEntity.EngagementTemplateKey.ColumnName];
 
             DataRow[] engagementRows =
                     engagementTable.Select(string.Format(new DataSetExpressionFormatter(),
@@ -1465,7 +1465,7 @@ namespace TelveTro.Practice.Presentation.Setup
             if (engagementRows.Length == 0)
             {
                 //Load the additional engagements from db for the designated client
-                engagementTable.Merge(ServiceManager.CurrentDataService.QueryTable(EngagementEntity.TableName,
+                engagementTable.Merge(ServiceManager.CurrentDataService.QueryTable(EngagementEntity._TableName,
                                     Entities.Engagement.Restrict(Fields.ClientKey == project.EngagementClientKey.Value)),
                                     false, MissingSchemaAction.Ignore);
 
@@ -1498,7 +1498,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 }
             }
 
-            project.EngagementKey = (int)engagementRows[0][EngagementEntity.EngagementKey.Name];
+            project.EngagementKey = (int)engagementRows[0][EngagementEntity.EngagementKey.ColumnName];
         }
 
         /// <summary>
@@ -1553,7 +1553,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 var result = dataService.QueryTables(new[]
                 {
-                    new TableQuery(ProjectEntity.TableName, projectExpression, Array.Empty<OrderingListElement>()),
+                    new TableQuery(ProjectEntity._TableName, projectExpression, Array.Empty<OrderingListElement>()),
                     new TableQuery("Project_Extension", extensionExpression, Array.Empty<OrderingListElement>())
                 });
 
@@ -1561,7 +1561,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // are put back onto rows.
                 ProjectEntity.Instance.FillSchema(result, ProjectEntity.ProjectKey);
                 ProjectExtensionEntity.Instance.FillSchema(result, false);
-                EditMultiplesBasePresenter.PopulateCustomFieldData(dataService, result, ProjectEntity.TableName, ProjectEntity.ScheduleItemKey.Name);
+                EditMultiplesBasePresenter.PopulateCustomFieldData(dataService, result, ProjectEntity._TableName, ProjectEntity.ScheduleItemKey.ColumnName);
 
                 return result;
             }
@@ -1599,7 +1599,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     var dataSet = ScheduleItemSeriesEntity.Instance.GetEmpty();
                     var table = dataSet.Tables[0];
-                    dataSet.Merge(_dataService.QueryTable(ScheduleItemSeriesEntity.TableName,
+                    dataSet.Merge(_dataService.QueryTable(ScheduleItemSeriesEntity._TableName,
                             Entities.ScheduleItemSeries
                             .Join(Entities.ScheduleItem.DropAllBut(Fields.ScheduleItemKey, Fields.ScheduleItemSeriesKey), Fields.ScheduleItemSeriesKey)
                             .Restrict(Fields.ScheduleItemKey == _firstProjectRow.Field<int>(ProjectEntity.ScheduleItemKey))

@@ -1,5 +1,6 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
+    using TelveTro.Common.Glossary;
     using System;
     using System.Collections;
     using System.Collections.Generic;

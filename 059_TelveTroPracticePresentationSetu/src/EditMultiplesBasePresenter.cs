@@ -32,7 +32,7 @@ namespace TelveTro.Practice.Presentation.Setup
             if (editCustomFieldsPrivilege is null || ServiceManager.CurrentAuthorization.Privileges.HasRole(editCustomFieldsPrivilege))                
             {
                 int tableKey = (int)PracticeSchema.TableInfo.ForName(tableName).TableInformationKey;
-                foreach (DataRow customFieldRow in dataSet.Tables[CustomFieldEntity.TableName].Rows)
+                foreach (DataRow customFieldRow in dataSet.Tables[CustomFieldEntity._TableName].Rows)
                 {
                     if ((int)customFieldRow[CustomFieldEntity.TableInformationKey] == tableKey)
                     {
@@ -118,14 +118,14 @@ namespace TelveTro.Practice.Presentation.Setup
             CustomFieldEntity.Instance.FillSchema(dataSet, false);
             CustomValueEntity.Instance.FillSchema(dataSet, false);
 
-            DataTable customValuePlaceholder = dataSet.Tables[CustomValueEntity.TableName];
+            DataTable customValuePlaceholder = dataSet.Tables[CustomValueEntity._TableName];
 
             List<TableQuery> queryList = new List<TableQuery>();
 
             var customFieldExpression = Entities.CustomField
                 .Restrict(Fields.TableInformationKey == TableInfo.ForName(tableName).TableInformationKey)
-                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[CustomFieldEntity.TableName]));
-            queryList.Add(new TableQuery(CustomFieldEntity.TableName, customFieldExpression, Fields.Sort));
+                .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[CustomFieldEntity._TableName]));
+            queryList.Add(new TableQuery(CustomFieldEntity._TableName, customFieldExpression, Fields.Sort));
 
             DataTable rowKeyList = DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(dataSet.Tables[tableName].Columns[keyName]);
             // Only values for rows whose key appears in the owner table's key column are fetched;
@@ -133,10 +133,10 @@ namespace TelveTro.Practice.Presentation.Setup
             var customValueExpression = Entities.CustomValue
                 .Restrict(Fields.TableInformationKey == TableInfo.ForName(tableName).TableInformationKey & Fields.RowKey.In(new Expression(rowKeyList)))
                 .DropAllBut(FieldReference.FromDataTable(customValuePlaceholder));
-            queryList.Add(new TableQuery(CustomValueEntity.TableName, customValueExpression));
+            queryList.Add(new TableQuery(CustomValueEntity._TableName, customValueExpression));
 
             var customFieldData = dataService.QueryTables(queryList);
-            var customValues = customFieldData.Tables[CustomValueEntity.TableName];
+            var customValues = customFieldData.Tables[CustomValueEntity._TableName];
 
             // The primary key on CustomValueKey is set before errors are copied, because copying
             // errors and removing deleted rows both match rows by this key.
@@ -153,10 +153,10 @@ namespace TelveTro.Practice.Presentation.Setup
             // Rows that exist locally but no longer exist on the server are removed first; the
             // merge below only adds and updates rows, so without this step deleted values and
             // fields would linger.
-            SetupFacade.RemoveDeletedRows(dataSet.Tables[CustomValueEntity.TableName], customFieldData.Tables[CustomValueEntity.TableName],
+            SetupFacade.RemoveDeletedRows(dataSet.Tables[CustomValueEntity._TableName], customFieldData.Tables[CustomValueEntity._TableName],
                 CustomValueEntity.CustomValueKey);
 
-            SetupFacade.RemoveDeletedRows(dataSet.Tables[CustomFieldEntity.TableName], customFieldData.Tables[CustomFieldEntity.TableName],
+            SetupFacade.RemoveDeletedRows(dataSet.Tables[CustomFieldEntity._TableName], customFieldData.Tables[CustomFieldEntity._TableName],
                 CustomFieldEntity.CustomFieldKey);
 
             // preserveChanges is false, so server values overwrite local ones; columns that are
@@ -187,11 +187,11 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Only the custom values for the single row given by rowKey in ownerTable are loaded,
             // and they are merged into the dataset with the local column set.
-            dataSet.Merge(dataService.QueryTable(CustomValueEntity.TableName,
+            dataSet.Merge(dataService.QueryTable(CustomValueEntity._TableName,
                 Entities.CustomValue
                     .Restrict(Fields.TableInformationKey == TableInfo.ForName(ownerTable).TableInformationKey)
                     .Restrict(Fields.RowKey == rowKey)
-                    .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[CustomValueEntity.TableName]))));
+                    .DropAllBut(FieldReference.FromDataTable(dataSet.Tables[CustomValueEntity._TableName]))));
         }
 
         protected static void SetupCustomFieldGridColumns(DataSet dataSet, UltraGridBand band)
@@ -208,7 +208,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     int customFieldKey = ParseCustomFieldKey(column.Key);
                     // Rows.Find relies on CustomFieldKey being the primary key of the custom-field
                     // table. A column whose field is not found leaves customFieldRow null.
-                    DataRow customFieldRow = dataSet.Tables[CustomFieldEntity.TableName].Rows.Find(customFieldKey);
+                    DataRow customFieldRow = dataSet.Tables[CustomFieldEntity._TableName].Rows.Find(customFieldKey);
 
                     CustomFieldType type = customFieldRow.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey);
 

@@ -9,7 +9,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinEditors;
 
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Presentation.AppCommon;
 using TelveTro.PracticeSchema;
 using TelveTro.Common;
 using TelveTro.Common.Controls;

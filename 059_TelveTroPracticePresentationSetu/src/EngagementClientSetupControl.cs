@@ -279,8 +279,8 @@ namespace TelveTro.Practice.Presentation.Setup
       GlossaryTerms glossary = GlossaryTerms.Instance;
       string mainCaptionText = StringFormatter.Format(
         SetupStrings.EngagementClientSetupControl_MainCaptionText,
-        glossary.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Singular,
-        glossary.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Plural);
+        glossary.GetGlossaryTerm(CustomTerm.Client, null, null).Singular,
+        glossary.GetGlossaryTerm(CustomTerm.Engagement, null, null).Plural);
 
       Text = mainCaptionText;
       ListDockText = mainCaptionText;
@@ -297,8 +297,8 @@ namespace TelveTro.Practice.Presentation.Setup
     {
       GlossaryTerms glossary = GlossaryTerms.Instance;
       return StringFormatter.Format(SetupStrings.EngagementClientSetupControl_ConfirmDeletePrompt,
-        glossary.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Singular,
-        glossary.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Singular);
+        glossary.GetGlossaryTerm(CustomTerm.Client, null, null).Singular,
+        glossary.GetGlossaryTerm(CustomTerm.Engagement, null, null).Singular);
     }
 
     /// <summary>
@@ -308,8 +308,8 @@ namespace TelveTro.Practice.Presentation.Setup
     {
       GlossaryTerms glossary = GlossaryTerms.Instance;
       return StringFormatter.Format(SetupStrings.EngagementClientSetupControl_DoYouWantToSaveChangesPrompt,
-        glossary.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Singular,
-        glossary.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Singular);
+        glossary.GetGlossaryTerm(CustomTerm.Client, null, null).Singular,
+        glossary.GetGlossaryTerm(CustomTerm.Engagement, null, null).Singular);
     }
 
     /// <summary>
@@ -321,8 +321,8 @@ namespace TelveTro.Practice.Presentation.Setup
       {
         MessageBox.Show(this.FindForm(), StringFormatter.Format(
           SetupStrings.EngagementClientSetupControl_InsufficientAddPrivilegesErrorPrompt,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Singular,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Singular),
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular,
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement, null, null).Singular),
           BrandManager.GetProductName(Formatter.CurrentUICulture),
           MessageBoxButtons.OK, MessageBoxIcon.Information);
         return false;
@@ -393,8 +393,8 @@ namespace TelveTro.Practice.Presentation.Setup
       {
         MessageBox.Show(this.FindForm(), StringFormatter.Format(
           SetupStrings.EngagementClientSetupControl_InsufficientEditPrivilegesErrorPrompt,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Singular,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Singular),
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular,
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement, null, null).Singular),
           BrandManager.GetProductName(Formatter.CurrentUICulture),
           MessageBoxButtons.OK, MessageBoxIcon.Information);
         return false;
@@ -413,20 +413,20 @@ namespace TelveTro.Practice.Presentation.Setup
       if (_listUltraGrid.Rows.Count <= 1)
       {
         return StringFormatter.Format(SetupStrings.EngagementClientSetupControl_MustHaveAtLeastOneEngagementPrompt,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Plural,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Singular);
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Plural,
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement, null, null).Singular);
       }
       else if (!AllowDelete)
       {
         return StringFormatter.Format(SetupStrings.EngagementClientSetupControl_InsufficientDeletePrivilegesErrorPrompt,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Singular,
-          GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Singular);
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular,
+          GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement, null, null).Singular);
       }
 
       return StringFormatter.Format(
         SetupStrings.EngagementClientSetupControl_DeleteFailurePrompt,
-        GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Client, null, null).Singular,
-        GlossaryTerms.Instance.GetGlossaryTerm(GlossaryTerms.CustomTerm_Engagement, null, null).Singular);
+        GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular,
+        GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement, null, null).Singular);
     }
 
     /// <summary>

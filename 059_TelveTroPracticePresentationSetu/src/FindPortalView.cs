@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Common.ComponentModel;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Settings;

@@ -97,7 +97,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 SetItemTableName(FirmEntity.DefaultTableName);
                 _firmSetupFacade.Initialize();
 
-                if (ServiceManager.IsGarrirel)
+                if (ServiceManager.IsDigita)
                 {
                     HideTableLayoutRow(_preferencesTableLayoutPanel, _contactSetupOptionsHeaderLabel);
                     HideTableLayoutRow(_preferencesTableLayoutPanel, _phonenumberFormatLabel);

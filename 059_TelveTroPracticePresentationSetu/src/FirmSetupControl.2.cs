@@ -33,7 +33,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             InitializeComponent();
 
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
                 InitializeComponentsForGarrirelBranding();
 
             _allowanceFactorDropDownCalculator.Value = 1.0M;
@@ -83,9 +83,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private void InitializeComponentsForGarrirelBranding()
         {
-            // The constructor only calls this when ServiceManager.IsGarrirel is set, so the check
+            // The constructor only calls this when ServiceManager.IsDigita is set, so the check
             // only matters for other callers.
-            if (!ServiceManager.IsGarrirel)
+            if (!ServiceManager.IsDigita)
                 return;
 
             _contactSetupOptionsHeaderLabel.Visible = false;

@@ -277,7 +277,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (!dataService.License.IsPracticePortal || !onlineBillPayEnabled)
                     restrictPortalOperationToBillingClients = null;
                 else
-                    restrictPortalOperationToBillingClients = ContactSetupFacade.GetClientRestrictionFromChangedContacts(_firmSetupFacade.Tables[ContactEntity.TableName]);
+                    restrictPortalOperationToBillingClients = ContactSetupFacade.GetClientRestrictionFromChangedContacts(_firmSetupFacade.Tables[ContactEntity._TableName]);
             }
 
 
@@ -317,9 +317,9 @@ namespace TelveTro.Practice.Presentation.Setup
                     this.SetDashboardLayoutErrors();
                 }
                 
-                _allowanceControl.SetMaximumCarryoverError(_firmSetupFacade.Tables[BenefitEntity.TableName]);
+                _allowanceControl.SetMaximumCarryoverError(_firmSetupFacade.Tables[BenefitEntity._TableName]);
 
-                DataTable benefitFactorTable = _firmSetupFacade.Tables[BenefitFactorEntity.TableName];
+                DataTable benefitFactorTable = _firmSetupFacade.Tables[BenefitFactorEntity._TableName];
                 if (benefitFactorTable.HasErrors)
                 {
                     // Only the first benefit factor row is checked for an error; its factor error
@@ -359,7 +359,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _firmErrorProvider.SetError(_clientDashboardLayoutSearchTextBox, string.Empty);
             RefreshDashboardLayoutSearchTextBox(_clientDashboardLayoutSearchTextBox, DashboardLayoutType.ClientDashboard);
             RefreshInvoiceReferenceNumberUltraCheckEditor();
-            _allowanceControl.SetMaximumCarryoverError(_firmSetupFacade.Tables[BenefitEntity.TableName]);
+            _allowanceControl.SetMaximumCarryoverError(_firmSetupFacade.Tables[BenefitEntity._TableName]);
 
             // SetDirty(false) comes before the flag is cleared so no late change event marks the
             // screen dirty again.
@@ -369,7 +369,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // A single benefit factor row means a fixed factor; any other count, including zero,
             // unchecks the fixed option.
-            _allowanceFactorFixedRadioButton.Checked = _firmSetupFacade.Tables[BenefitFactorEntity.TableName].Rows.Count == 1;
+            _allowanceFactorFixedRadioButton.Checked = _firmSetupFacade.Tables[BenefitFactorEntity._TableName].Rows.Count == 1;
 
             return base.OnUndo();
         }
@@ -492,13 +492,13 @@ namespace TelveTro.Practice.Presentation.Setup
             }
             else if (tabPage == _benefitsTabPage)
             {
-                return _firmSetupFacade.Tables[ObservedHolidayEntity.TableName].HasErrors ||
-                    _firmSetupFacade.Tables[BenefitFactorEntity.TableName].HasErrors ||
-                    _firmSetupFacade.Tables[BenefitEntity.TableName].HasErrors;
+                return _firmSetupFacade.Tables[ObservedHolidayEntity._TableName].HasErrors ||
+                    _firmSetupFacade.Tables[BenefitFactorEntity._TableName].HasErrors ||
+                    _firmSetupFacade.Tables[BenefitEntity._TableName].HasErrors;
             }
             else if (tabPage == _termTabPage)
             {
-                return _firmSetupFacade.Tables[TermEntity.TableName].HasErrors;
+                return _firmSetupFacade.Tables[TermEntity._TableName].HasErrors;
             }
             else if (tabPage == _eventTab)
             {
@@ -568,8 +568,8 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private static void RefreshFormatDropDown(UltraGridBase dropDownList, ReportType reportType)
         {
-            DataTable reportDefinitonDropDownListTable = ((DataSet)dropDownList.DataSource).Tables[ReportDefinitionEntity.TableName];
-            DataTable refreshedReportDefinitionTable = ServiceManager.CurrentDataService.Get(ReportDefinitionEntity.TableName, null, NameValuePair.Build("report_type_KEY", reportType)).Tables[ReportDefinitionEntity.TableName];
+            DataTable reportDefinitonDropDownListTable = ((DataSet)dropDownList.DataSource).Tables[ReportDefinitionEntity._TableName];
+            DataTable refreshedReportDefinitionTable = ServiceManager.CurrentDataService.Get(ReportDefinitionEntity._TableName, null, NameValuePair.Build("report_type_KEY", reportType)).Tables[ReportDefinitionEntity._TableName];
             if (reportDefinitonDropDownListTable != null && refreshedReportDefinitionTable != null)
             {
                 // Rows deleted on the server are removed before the merge, since a merge only adds

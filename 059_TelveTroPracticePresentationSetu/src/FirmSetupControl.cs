@@ -4,22 +4,14 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.Extensions;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.License;
 using TelveTro.Common.Model;
-using TelveTro.Common.Model.Entities;
-using TelveTro.Common.Model.Enumerations;
-using TelveTro.Common.Model.InformationObjects;
-using TelveTro.Common.Model.Queries;
-using TelveTro.Common.Model.Util;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Presentation.Reports;
-using TelveTro.Practice.Presentation.Setup.Approvals;
 using Infragistics.Win.UltraWinEditors;
 using EWSoftware.PDI;
 using TelveTro.Common.Schema;
@@ -27,8 +19,6 @@ using Ookii.Dialogs.WinForms;
 using Infragistics.Win.UltraWinDataSource;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Controls.Logos;
-using TelveTro.Common.Controls.Grid.Columns;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

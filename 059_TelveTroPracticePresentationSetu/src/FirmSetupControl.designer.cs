@@ -1,8 +1,4 @@
 using TelveTro.Common.CustomFieldview;
-using TelveTro.Practice.AppCommon.Glossary;
-using TelveTro.Practice.Controls.CustomFieldview;
-using TelveTro.Practice.Presentation.Views;
-using TelveTro.Common.Controls.SmartPhone;
 using TelveTro.Common.Controls;
 
 namespace TelveTro.Practice.Presentation.Setup

@@ -85,7 +85,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             _facade = new VatPeriodsSetupFacade
             {
-                DataSetName = "Garrirel_Vat_Periods",
+                DataSetName = "Digita_Vat_Periods",
                 Locale = CultureInfo.InvariantCulture
             };
 
@@ -117,22 +117,22 @@ namespace TelveTro.Practice.Presentation.Setup
         public override void PerformTranslation()
         {
             CultureInfo currentCulture = Formatter.CurrentUICulture;
-            string header = DesktopEntityExtensions.GetPluralCaption(currentCulture, "Garrirel_Vat_Period");
+            string header = DesktopEntityExtensions.GetPluralCaption(currentCulture, "Digita_Vat_Period");
 
             ListDockText = Text = header;
            
             _idHeaderLabel.Text = Strings.CalendarCategoryControl_Identification;
-            _dateRangeLabel.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Garrirel_Vat_Period", GarrirelVatPeriodEntity.DateRange);
+            _dateRangeLabel.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Digita_Vat_Period", DigitaVatPeriodEntity.DateRange);
 
-            _isCashBasisLabel.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Garrirel_Vat_Period", GarrirelVatPeriodEntity.IsCashBasis);
-            _isClosedCheckbox.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Garrirel_Vat_Period", GarrirelVatPeriodEntity.IsClosed);
-            _standardRateLabel.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Garrirel_Vat_Period", GarrirelVatPeriodEntity.StandardVatRate);
+            _isCashBasisLabel.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Digita_Vat_Period", DigitaVatPeriodEntity.IsCashBasis);
+            _isClosedCheckbox.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Digita_Vat_Period", DigitaVatPeriodEntity.IsClosed);
+            _standardRateLabel.Text = DesktopEntityExtensions.GetCaption(currentCulture, "Digita_Vat_Period", DigitaVatPeriodEntity.StandardVatRate);
 
             _accountingSystemCombo.DataSource = _GetSystemComboDataSource();
             _accountingSystemCombo.DataBindings.Clear();
-            _accountingSystemCombo.DataBindings.Add("SelectedValue", _facade, "Garrirel_Vat_Period." + GarrirelVatPeriodEntity.IsCashBasis.ColumnName);
+            _accountingSystemCombo.DataBindings.Add("SelectedValue", _facade, "Digita_Vat_Period." + DigitaVatPeriodEntity.IsCashBasis.ColumnName);
 
-            DesktopEntityExtensions.SetCaptions(currentCulture, _facade.VatPeriodTable, GarrirelVatPeriodEntity.Instance);
+            DesktopEntityExtensions.SetCaptions(currentCulture, _facade.VatPeriodTable, DigitaVatPeriodEntity.Instance);
 
             base.PerformTranslation();
         }
@@ -141,10 +141,10 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             if (Save(true))
             {
-                ListFacade.Instance.LoadList("Garrirel_Vat_Period", true);
+                ListFacade.Instance.LoadList("Digita_Vat_Period", true);
                 if (_itemBindingManager.Position >= 0 && _CurrentDataRowView != null)
                 {
-                    int currentGarrirelVatPeriodKey = (int)_CurrentDataRowView.Row[GarrirelVatPeriodEntity.GarrirelVatPeriodKey];
+                    int currentGarrirelVatPeriodKey = (int)_CurrentDataRowView.Row[DigitaVatPeriodEntity.DigitaVatPeriodKey];
                     _facade.Load(currentGarrirelVatPeriodKey);
                 }
             }
@@ -186,24 +186,24 @@ namespace TelveTro.Practice.Presentation.Setup
                 new PeriodBasis
                 {
                     Id = true,
-                    Text = SetupStrings.GarrirelVatPeriodsControl_Basis_Cash
+                    Text = SetupStrings.DigitaVatPeriodsControl_Basis_Cash
                 },
                 new PeriodBasis
                 {
                     Id = false,
-                    Text = SetupStrings.GarrirelVatPeriodsControl_Basis_Accrual
+                    Text = SetupStrings.DigitaVatPeriodsControl_Basis_Accrual
                 }
             };
         }
 
         private static DateTime? _GetStartDate(DataRow row)
         {
-            if (row[GarrirelVatPeriodEntity.StartDate] is DBNull)
+            if (row[DigitaVatPeriodEntity.StartDate] is DBNull)
             {
                 return null;
             }
 
-            return (DateTime?)row[GarrirelVatPeriodEntity.StartDate];
+            return (DateTime?)row[DigitaVatPeriodEntity.StartDate];
         }
 
         private static int _Compare(DateTime firstDate, DateTime secondDate)
@@ -233,7 +233,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 _shownEndDateWarning = true;
                 MessageBox.Show(
                     this,
-                    SetupStrings.GarrirelVatPeriodsControl_CanOnlyChangeEndDateForLastPeriod,
+                    SetupStrings.DigitaVatPeriodsControl_CanOnlyChangeEndDateForLastPeriod,
                     BrandManager.GetProductName(Formatter.CurrentUICulture),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
@@ -244,7 +244,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private bool _IsClosed()
         {
-            return (bool)_CurrentDataRowView[GarrirelVatPeriodEntity.IsClosed];
+            return (bool)_CurrentDataRowView[DigitaVatPeriodEntity.IsClosed];
         }
 
         /// <summary>
@@ -260,10 +260,10 @@ namespace TelveTro.Practice.Presentation.Setup
             }
 
             var latestEndPeriod = _GetPeriodWhere(_lastPeriod);
-            var currentGarrirelVatPeriodKey = _CurrentDataRowView[GarrirelVatPeriodEntity.GarrirelVatPeriodKey];
+            var currentGarrirelVatPeriodKey = _CurrentDataRowView[DigitaVatPeriodEntity.DigitaVatPeriodKey];
             // A null latest period counts as last, so a lone new row can still be edited and
             // deleted.
-            return (latestEndPeriod == null) || currentGarrirelVatPeriodKey.Equals(latestEndPeriod[GarrirelVatPeriodEntity.GarrirelVatPeriodKey]);
+            return (latestEndPeriod == null) || currentGarrirelVatPeriodKey.Equals(latestEndPeriod[DigitaVatPeriodEntity.DigitaVatPeriodKey]);
         }
 
         /// <summary>
@@ -278,8 +278,8 @@ namespace TelveTro.Practice.Presentation.Setup
             }
 
             var earliestStartPeriod = _GetPeriodWhere(_firstPeriod);
-            var currentGarrirelVatPeriodKey = _CurrentDataRowView[GarrirelVatPeriodEntity.GarrirelVatPeriodKey];
-            return (earliestStartPeriod == null) || currentGarrirelVatPeriodKey.Equals(earliestStartPeriod[GarrirelVatPeriodEntity.GarrirelVatPeriodKey]);
+            var currentGarrirelVatPeriodKey = _CurrentDataRowView[DigitaVatPeriodEntity.DigitaVatPeriodKey];
+            return (earliestStartPeriod == null) || currentGarrirelVatPeriodKey.Equals(earliestStartPeriod[DigitaVatPeriodEntity.DigitaVatPeriodKey]);
         }
 
         private DataRow _GetLatestEndPeriod()
@@ -300,7 +300,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 return null;
             }
 
-            var existingPeriods = ListFacade.Instance.Tables["Garrirel_Vat_Period"].Rows.Cast<DataRow>().Union(
+            var existingPeriods = ListFacade.Instance.Tables["Digita_Vat_Period"].Rows.Cast<DataRow>().Union(
                 new[]
                 {
                     _CurrentDataRowView.Row
@@ -333,7 +333,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             if (!_SuppressToDateChange())
             {
-                _toDateCalendarCombo.Value = _CurrentDataRowView[GarrirelVatPeriodEntity.EndDate];
+                _toDateCalendarCombo.Value = _CurrentDataRowView[DigitaVatPeriodEntity.EndDate];
             }
         }
 
@@ -348,7 +348,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 var res = MessageBox.Show(
                     this,
-                    SetupStrings.GarrirelVatPeriodsControl__ClosedPeriodsCannotBeReopened,
+                    SetupStrings.DigitaVatPeriodsControl__ClosedPeriodsCannotBeReopened,
                     BrandManager.GetProductName(Formatter.CurrentUICulture),
                     MessageBoxButtons.YesNo,
                     MessageBoxIcon.Question,
@@ -356,7 +356,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 if (res == DialogResult.No)
                 {
-                    _CurrentDataRowView[GarrirelVatPeriodEntity.IsClosed] = false;
+                    _CurrentDataRowView[DigitaVatPeriodEntity.IsClosed] = false;
                     _isClosedCheckbox.Checked = false;
                 }
             }
@@ -376,7 +376,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 MessageBox.Show(
                     this,
-                    SetupStrings.GarrirelVatPeriodsControl__ClosedPeriodsCannotBeEdited,
+                    SetupStrings.DigitaVatPeriodsControl__ClosedPeriodsCannotBeEdited,
                     BrandManager.GetProductName(Formatter.CurrentUICulture),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Asterisk);
@@ -434,17 +434,17 @@ namespace TelveTro.Practice.Presentation.Setup
 
         protected override string OnGetDeletePrompt()
         {
-            return SetupStrings.GarrirelVatPeriodsControl_DeletePrompt;
+            return SetupStrings.DigitaVatPeriodsControl_DeletePrompt;
         }
 
         protected override string OnGetDeleteFailurePrompt()
         {
-            return SetupStrings.GarrirelVatPeriodsControl_DeleteFailurePrompt;
+            return SetupStrings.DigitaVatPeriodsControl_DeleteFailurePrompt;
         }
 
         protected override string OnGetSavePrompt()
         {
-            return SetupStrings.GarrirelVatPeriodsControl_SavePrompt;
+            return SetupStrings.DigitaVatPeriodsControl_SavePrompt;
         }
 
         /// <summary>
@@ -478,41 +478,41 @@ namespace TelveTro.Practice.Presentation.Setup
             if (!DesignMode)
             {
                 _facade.Initialize();
-                ListFacade.Instance.LoadList("Garrirel_Vat_Period", true);
+                ListFacade.Instance.LoadList("Digita_Vat_Period", true);
 
                 // Preloads the first list row so the detail pane is filled before bindings attach.
                 // An empty table leaves the facade empty.
-                var firstRow = ListFacade.Instance.Tables["Garrirel_Vat_Period"];
+                var firstRow = ListFacade.Instance.Tables["Digita_Vat_Period"];
                 if (firstRow.Rows.Count > 0)
                 {
-                    _facade.Load((int)firstRow.Rows[0][GarrirelVatPeriodEntity.GarrirelVatPeriodKey]);
+                    _facade.Load((int)firstRow.Rows[0][DigitaVatPeriodEntity.DigitaVatPeriodKey]);
                 }
 
-                SetItemTableName("Garrirel_Vat_Period");
+                SetItemTableName("Digita_Vat_Period");
                 // Bindings must be created after the facade is initialized and loaded, because the
-                // binding managers resolve the "Garrirel_Vat_Period" member at this point.
-                _itemBindingManager = BindingContext[_facade, "Garrirel_Vat_Period"];
-                _listBindingManager = BindingContext[ListFacade.Instance, "Garrirel_Vat_Period"];
+                // binding managers resolve the "Digita_Vat_Period" member at this point.
+                _itemBindingManager = BindingContext[_facade, "Digita_Vat_Period"];
+                _listBindingManager = BindingContext[ListFacade.Instance, "Digita_Vat_Period"];
 
                 DataBindingManagers.Add(_itemBindingManager);
                 ListBindingManagers.Add(_listBindingManager);
 
-                _listUltraGrid.DataMember = "Garrirel_Vat_Period";
+                _listUltraGrid.DataMember = "Digita_Vat_Period";
                 _listUltraGrid.DataSource = ListFacade.Instance;
 
-                _vatPeriodsErrorProvider.DataMember = "Garrirel_Vat_Period";
+                _vatPeriodsErrorProvider.DataMember = "Digita_Vat_Period";
                 _vatPeriodsErrorProvider.DataSource = _facade;
 
-                _fromDateCalendarCombo.DataBindings.Add("Value", _facade, "Garrirel_Vat_Period." + GarrirelVatPeriodEntity.StartDate.ColumnName, true);
-                _toDateCalendarCombo.DataBindings.Add("Value", _facade, "Garrirel_Vat_Period." + GarrirelVatPeriodEntity.EndDate.ColumnName, true);
-                _standardRateEditor.DataBindings.Add("Value", _facade, "Garrirel_Vat_Period." + GarrirelVatPeriodEntity.StandardVatRate.ColumnName, true);
+                _fromDateCalendarCombo.DataBindings.Add("Value", _facade, "Digita_Vat_Period." + DigitaVatPeriodEntity.StartDate.ColumnName, true);
+                _toDateCalendarCombo.DataBindings.Add("Value", _facade, "Digita_Vat_Period." + DigitaVatPeriodEntity.EndDate.ColumnName, true);
+                _standardRateEditor.DataBindings.Add("Value", _facade, "Digita_Vat_Period." + DigitaVatPeriodEntity.StandardVatRate.ColumnName, true);
                 // PerformTranslation rebuilds this data source and binding when the language
                 // changes, since the Text captions are localized.
                 _accountingSystemCombo.DataSource = _GetSystemComboDataSource();
                 _accountingSystemCombo.ValueMember = "Id";
                 _accountingSystemCombo.DisplayMember = "Text";
-                _accountingSystemCombo.DataBindings.Add("SelectedValue", _facade, "Garrirel_Vat_Period." + GarrirelVatPeriodEntity.IsCashBasis.ColumnName);
-                _isClosedCheckbox.DataBindings.Add("Checked", _facade, "Garrirel_Vat_Period." + GarrirelVatPeriodEntity.IsClosed.ColumnName);
+                _accountingSystemCombo.DataBindings.Add("SelectedValue", _facade, "Digita_Vat_Period." + DigitaVatPeriodEntity.IsCashBasis.ColumnName);
+                _isClosedCheckbox.DataBindings.Add("Checked", _facade, "Digita_Vat_Period." + DigitaVatPeriodEntity.IsClosed.ColumnName);
             }
         }
 
@@ -552,10 +552,10 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 itemCurrentRow = _itemBindingManager.Current as DataRowView;
             }
-            DataColumnDescriptor idColumn = GarrirelVatPeriodEntity.GarrirelVatPeriodKey;
+            DataColumnDescriptor idColumn = DigitaVatPeriodEntity.DigitaVatPeriodKey;
             if (currentRow == null || itemCurrentRow == null || !currentRow[idColumn].Equals(itemCurrentRow[idColumn]))
             {
-                MessageBox.Show(FindForm(), SetupStrings.GarrirelVatPeriodsControl_PeriodNotAvailable,
+                MessageBox.Show(FindForm(), SetupStrings.DigitaVatPeriodsControl_PeriodNotAvailable,
                     BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK);
                 RefreshData();
                 return false;
@@ -573,7 +573,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 MessageBox.Show(
                     this,
-                    SetupStrings.GarrirelVatPeriodsControl_CanOnlyDeleteLastPeriod,
+                    SetupStrings.DigitaVatPeriodsControl_CanOnlyDeleteLastPeriod,
                     BrandManager.GetProductName(Formatter.CurrentUICulture),
                     MessageBoxButtons.OK,
                     MessageBoxIcon.Asterisk);
@@ -590,7 +590,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         protected override bool OnDelete()
         {
-            var currentGarrirelVatPeriodKey = (int)_CurrentDataRowView[GarrirelVatPeriodEntity.GarrirelVatPeriodKey];
+            var currentGarrirelVatPeriodKey = (int)_CurrentDataRowView[DigitaVatPeriodEntity.DigitaVatPeriodKey];
 
             UltraGridRow rowToTransferTo = null;
             if (_listUltraGrid.ActiveRow.Index >= _listUltraGrid.Rows.Count - 1)
@@ -605,24 +605,24 @@ namespace TelveTro.Practice.Presentation.Setup
                 rowToTransferTo = _listUltraGrid.Rows[_listUltraGrid.ActiveRow.Index + 1];
             }
 
-            if (_facade.Delete(GarrirelVatPeriodEntity.Instance, currentGarrirelVatPeriodKey))
+            if (_facade.Delete(DigitaVatPeriodEntity.Instance, currentGarrirelVatPeriodKey))
             {
                 if (rowToTransferTo != null)
                 {
-                    _facade.Load((int)rowToTransferTo.Cells[GarrirelVatPeriodEntity.GarrirelVatPeriodKey].Value);
+                    _facade.Load((int)rowToTransferTo.Cells[DigitaVatPeriodEntity.DigitaVatPeriodKey].Value);
                 }
 
                 // Removes the deleted key from the shared list table instead of reloading, so
                 // other list rows and the grid position survive.
-                var selectedRows = ListFacade.Instance.Tables["Garrirel_Vat_Period"].Select(
+                var selectedRows = ListFacade.Instance.Tables["Digita_Vat_Period"].Select(
                     string.Format(new DataSetExpressionFormatter(),
                                   "{0:@} = {1}",
-                                  GarrirelVatPeriodEntity.GarrirelVatPeriodKey,
+                                  DigitaVatPeriodEntity.DigitaVatPeriodKey,
                                   currentGarrirelVatPeriodKey));
 
                 foreach (var row in selectedRows)
                 {
-                    ListFacade.Instance.Tables["Garrirel_Vat_Period"].Rows.Remove(row);
+                    ListFacade.Instance.Tables["Digita_Vat_Period"].Rows.Remove(row);
                 }
 
                 if (rowToTransferTo != null)
@@ -651,24 +651,24 @@ namespace TelveTro.Practice.Presentation.Setup
 
             if (_facade.Save())
             {
-                var currentGarrirelVatPeriodKey = _CurrentDataRowView.Row[GarrirelVatPeriodEntity.GarrirelVatPeriodKey];
-                var savedRow = _facade.Tables["Garrirel_Vat_Period"].Rows.Cast<DataRow>().FirstOrDefault(r => r[GarrirelVatPeriodEntity.GarrirelVatPeriodKey].Equals(currentGarrirelVatPeriodKey));
+                var currentGarrirelVatPeriodKey = _CurrentDataRowView.Row[DigitaVatPeriodEntity.DigitaVatPeriodKey];
+                var savedRow = _facade.Tables["Digita_Vat_Period"].Rows.Cast<DataRow>().FirstOrDefault(r => r[DigitaVatPeriodEntity.DigitaVatPeriodKey].Equals(currentGarrirelVatPeriodKey));
                 // Copies the saved values into the list row. AcceptChanges then stops the list row
                 // from showing as modified. If no match exists, the whole list is reloaded
                 // instead.
                 if (savedRow != null && listCurrent != null)
                 {
-                    listCurrent[GarrirelVatPeriodEntity.GarrirelVatPeriodKey] = savedRow[GarrirelVatPeriodEntity.GarrirelVatPeriodKey];
-                    listCurrent[GarrirelVatPeriodEntity.StartDate] = savedRow[GarrirelVatPeriodEntity.StartDate];
-                    listCurrent[GarrirelVatPeriodEntity.EndDate] = savedRow[GarrirelVatPeriodEntity.EndDate];
-                    listCurrent[GarrirelVatPeriodEntity.IsCashBasis] = savedRow[GarrirelVatPeriodEntity.IsCashBasis];
-                    listCurrent[GarrirelVatPeriodEntity.IsClosed] = savedRow[GarrirelVatPeriodEntity.IsClosed];
+                    listCurrent[DigitaVatPeriodEntity.DigitaVatPeriodKey] = savedRow[DigitaVatPeriodEntity.DigitaVatPeriodKey];
+                    listCurrent[DigitaVatPeriodEntity.StartDate] = savedRow[DigitaVatPeriodEntity.StartDate];
+                    listCurrent[DigitaVatPeriodEntity.EndDate] = savedRow[DigitaVatPeriodEntity.EndDate];
+                    listCurrent[DigitaVatPeriodEntity.IsCashBasis] = savedRow[DigitaVatPeriodEntity.IsCashBasis];
+                    listCurrent[DigitaVatPeriodEntity.IsClosed] = savedRow[DigitaVatPeriodEntity.IsClosed];
                     _listBindingManager.EndCurrentEdit();
                     listCurrent.Row.AcceptChanges();
                     return true;
                 }
 
-                ListFacade.Instance.LoadList("Garrirel_Vat_Period", true);
+                ListFacade.Instance.LoadList("Digita_Vat_Period", true);
                 return true;
             }
 
@@ -682,7 +682,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         protected override bool OnAdd()
         {
-            var newPrimaryKey = ServiceManager.CurrentDataService.AllocateUniqueIdentifier(GarrirelVatPeriodEntity.Instance);
+            var newPrimaryKey = ServiceManager.CurrentDataService.AllocateUniqueIdentifier(DigitaVatPeriodEntity.Instance);
             var previousEndPeriod = _GetLatestEndPeriod();
 
             foreach (BindingManagerBase bindingManager in ListBindingManagers)
@@ -693,7 +693,7 @@ namespace TelveTro.Practice.Presentation.Setup
             foreach (BindingManagerBase bindingManager in DataBindingManagers)
             {
                 bindingManager.AddNew();
-                ((DataRowView)bindingManager.Current)[GarrirelVatPeriodEntity.GarrirelVatPeriodKey] = newPrimaryKey;
+                ((DataRowView)bindingManager.Current)[DigitaVatPeriodEntity.DigitaVatPeriodKey] = newPrimaryKey;
             }
 
             if (previousEndPeriod == null)
@@ -701,7 +701,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 return true;
             }
 
-            var previousEndPeriodDateTime = previousEndPeriod[GarrirelVatPeriodEntity.EndDate] as DateTime?;
+            var previousEndPeriodDateTime = previousEndPeriod[DigitaVatPeriodEntity.EndDate] as DateTime?;
             // An earlier period with no end date gives no start to follow from, so the add is
             // refused.
             if (!previousEndPeriodDateTime.HasValue)
@@ -709,7 +709,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 return false;
             }
 
-            _CurrentDataRowView[GarrirelVatPeriodEntity.StartDate] = previousEndPeriodDateTime.Value.AddDays(1);
+            _CurrentDataRowView[DigitaVatPeriodEntity.StartDate] = previousEndPeriodDateTime.Value.AddDays(1);
 
             var startDateTime = previousEndPeriodDateTime.Value.AddDays(1);
             _fromDateCalendarCombo.Value = startDateTime;
@@ -720,7 +720,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _toDateCalendarCombo.Value = endDateTime;
 
             // The new period inherits the cash or accrual basis of the previous one.
-            _accountingSystemCombo.SelectedValue = previousEndPeriod[GarrirelVatPeriodEntity.IsCashBasis];
+            _accountingSystemCombo.SelectedValue = previousEndPeriod[DigitaVatPeriodEntity.IsCashBasis];
             
 
             return true;
@@ -766,18 +766,18 @@ namespace TelveTro.Practice.Presentation.Setup
 
                     col.SortComparer = new DateSortComparer();
                     col.Header.VisiblePosition = 1;
-                    col.Header.Caption = SetupStrings.GarrirelVatPeriodsControl_StartDate;
+                    col.Header.Caption = SetupStrings.DigitaVatPeriodsControl_StartDate;
                 }
                 else if (col.Key == "end_date")
                 {                    
                     col.SortComparer = new DateSortComparer();
                     col.Header.VisiblePosition = 2;
-                    col.Header.Caption = SetupStrings.GarrirelVatPeriodsControl_EndDate;
+                    col.Header.Caption = SetupStrings.DigitaVatPeriodsControl_EndDate;
                 }
                 else if (col.Key == "is_closed")
                 {
                     col.Header.VisiblePosition = 3;
-                    col.Header.Caption = SetupStrings.GarrirelVatPeriodsControl_IsClosed;
+                    col.Header.Caption = SetupStrings.DigitaVatPeriodsControl_IsClosed;
                 }
                 else
                 {

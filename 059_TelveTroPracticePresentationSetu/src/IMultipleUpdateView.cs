@@ -5,7 +5,6 @@ using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Presentation;
 using TelveTro.Practice.Presentation.FieldItems;
 using Infragistics.Win.UltraWinGrid;
-using TelveTro.Practice.Presentation.Common;
 using TelveTro.Practice.Resources;
 
 namespace TelveTro.Practice.Presentation.Setup

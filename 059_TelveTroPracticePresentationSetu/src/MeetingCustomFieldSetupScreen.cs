@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.PracticeSchema;
-using Forms=TelveTro.Common.Controls.Forms;
 using IUI=TelveTro.Common.Controls.IUI;
 
 namespace TelveTro.Practice.Presentation.Setup

@@ -23,8 +23,6 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
-using TelveTro.PracticeSchema.TableModules.Services;
-using TelveTro.PracticeSchema.TableModules.Views;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;

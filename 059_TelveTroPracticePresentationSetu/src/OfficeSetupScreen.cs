@@ -18,7 +18,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// Returns null so the base class falls through to the cached-list control for list pane,
         /// docking and screen linking.
         /// </summary>
-        public override TelveTro.Common.Controls.DoubleSetupControl ScreensDoubleSetupControl()
+        public override DoubleSetupControl ScreensDoubleSetupControl()
         {
             return null;
         }
@@ -26,7 +26,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// <summary>
         /// Returns the child's SetupScreenControl
         /// </summary>
-        public override TelveTro.Common.Controls.DoubleSetupControlWithCachedList ScreensDoubleSetupControlWithCachedList()
+        public override DoubleSetupControlWithCachedList ScreensDoubleSetupControlWithCachedList()
         {
             // This control is the one that receives ControlsScreenBase and handles list pane
             // docking for this screen.

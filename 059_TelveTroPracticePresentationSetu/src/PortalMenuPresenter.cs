@@ -140,7 +140,7 @@ namespace TelveTro.Practice.Presentation.Setup
                             }
                             break;
 
-                        case PortalUserType.NetClientTemporary:
+                        case PortalUserType.TemporaryNetClient:
                             // promote to NetClient
                             menuView.PromoteToFullNetClientCSClick += menuView_PromoteToFullNetClientCSClick;
                             break;
@@ -429,7 +429,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                 return CreatePortal(owner, dataService, createPortalSource, PortalUserType.NetClient, contactCardViewModel, parsedContactName);
 
                             case "AddTemporaryNetClient":
-                                return CreatePortal(owner, dataService, createPortalSource, PortalUserType.NetClientTemporary, contactCardViewModel, parsedContactName);
+                                return CreatePortal(owner, dataService, createPortalSource, PortalUserType.TemporaryNetClient, contactCardViewModel, parsedContactName);
 
                             case "AddNetStaff":
                                 return CreatePortal(owner, dataService, createPortalSource, PortalUserType.NetStaff, contactCardViewModel, parsedContactName);

@@ -19,9 +19,9 @@ namespace TelveTro.Practice.Presentation.Setup
         /// These keys are not members of the enum, only offset casts, which lets them act as switch
         /// case labels; a plain value of 2 gives key 12.
         /// </summary>
-        public const PortalUserType ClientExpiredTypeKey = (PortalUserType)((int)PortalUserType.Client + ExpiredPortalUserTypeOffset);
-        public const PortalUserType TemporaryClientExpiredTypeKey = (PortalUserType)((int)PortalUserType.TemporaryClient + ExpiredPortalUserTypeOffset);
-        public const PortalUserType StaffExpiredTypeKey = (PortalUserType)((int)PortalUserType.Staff + ExpiredPortalUserTypeOffset);
+        public const PortalUserType ClientExpiredTypeKey = (PortalUserType)((int)PortalUserType.NetClient + ExpiredPortalUserTypeOffset);
+        public const PortalUserType TemporaryClientExpiredTypeKey = (PortalUserType)((int)PortalUserType.TemporaryNetClient + ExpiredPortalUserTypeOffset);
+        public const PortalUserType StaffExpiredTypeKey = (PortalUserType)((int)PortalUserType.NetStaff + ExpiredPortalUserTypeOffset);
 
         private readonly Image _clientPortalImage = Loader.LoadImage("NetClient_16x16");
         private readonly Image _temporaryClientPortalImage = Loader.LoadImage("NetClientTemporary_16x16");
@@ -36,11 +36,11 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             switch (portalUserType)
             {
-                case PortalUserType.Client:
+                case PortalUserType.NetClient:
                     return _clientPortalImage;
-                case PortalUserType.TemporaryClient:
+                case PortalUserType.TemporaryNetClient:
                     return _temporaryClientPortalImage;
-                case PortalUserType.Staff:
+                case PortalUserType.NetStaff:
                     return _staffPortalImage;
                 case ClientExpiredTypeKey:
                     return _clientExpiredPortalImage;
@@ -90,9 +90,9 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 return new Dictionary<int, Image>
                     {
-                        { (int)PortalUserType.Staff, GetPortalImage(PortalUserType.Staff) },
-                        { (int)PortalUserType.Client, GetPortalImage(PortalUserType.Client) },
-                        { (int)PortalUserType.TemporaryClient, GetPortalImage(PortalUserType.TemporaryClient) },
+                        { (int)PortalUserType.NetStaff, GetPortalImage(PortalUserType.NetStaff) },
+                        { (int)PortalUserType.NetClient, GetPortalImage(PortalUserType.NetClient) },
+                        { (int)PortalUserType.TemporaryNetClient, GetPortalImage(PortalUserType.TemporaryNetClient) },
                         { (int)ClientExpiredTypeKey, GetPortalImage(ClientExpiredTypeKey) },
                         { (int)TemporaryClientExpiredTypeKey, GetPortalImage(TemporaryClientExpiredTypeKey) },
                         { (int)StaffExpiredTypeKey, GetPortalImage(StaffExpiredTypeKey) }

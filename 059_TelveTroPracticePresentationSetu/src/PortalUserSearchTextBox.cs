@@ -8,7 +8,6 @@ using TelveTro.Common.Controls.AutoComplete;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SetupView;
 using TelveTro.Common.DataService;
-using TelveTro.Practice.AppCommon.Grid;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Integration.Portal;

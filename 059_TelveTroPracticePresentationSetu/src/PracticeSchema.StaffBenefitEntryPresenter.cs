@@ -398,7 +398,7 @@ namespace TelveTro.Practice.Presentation.Setup
             Undo();
         }
 
-        private static void _staffBenefitEntryForm_CancelEntryUpdate(object sender, ManageStaffScreen.ModelEventArgs e)
+        private static void _staffBenefitEntryForm_CancelEntryUpdate(object sender, ManageStaff.ManageStaffScreen.ModelEventArgs e)
         {
             // Remove new rows that were cancelled.
             if (e.IsAddNewModel == true && e.Model.DataSourceRow.RowState != DataRowState.Detached)
@@ -493,7 +493,7 @@ namespace TelveTro.Practice.Presentation.Setup
             e.Cancel = !e.Model.ValidateBenefitEntryDates(_staffBenefitEntryForm.BenefitSelectionType);
         }
 
-        void _staffBenefitEntryForm_RowUpdated(object sender, ManageStaffScreen.ModelEventArgs e)
+        void _staffBenefitEntryForm_RowUpdated(object sender, ManageStaff.ManageStaffScreen.ModelEventArgs e)
         {
             _staffBenefitEntryForm.IsDirty = true;
 

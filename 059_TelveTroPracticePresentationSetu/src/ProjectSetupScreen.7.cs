@@ -9,13 +9,10 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.DataSharing;
-using TelveTro.Common.DataSharing.Providers;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Messaging;
 using TelveTro.Common.Office;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Presentation.Controls;
 using TelveTro.Practice.Presentation.Setup.ManageProjects;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen;
 using TelveTro.Practice.Presentation.Setup.ProjectTemplateImport;
@@ -398,8 +395,8 @@ namespace TelveTro.Practice.Presentation.Setup
                 // Both values are rounded to the column's scale before comparing, so differences
                 // smaller than the stored precision do not mark the value red.
                 int scale = ProjectEntity.PercentComplete.Scale;
-                decimal calculatedPc = Common.Math.Round(_projectModel.CalculatedPercentComplete, scale);
-                if (calculatedPc != Common.Math.Round(_projectModel.PercentComplete, scale))
+                decimal calculatedPc = Common.MathTools.Round(_projectModel.CalculatedPercentComplete, scale);
+                if (calculatedPc != Common.MathTools.Round(_projectModel.PercentComplete, scale))
                 {
                     _percentCompletePercentEditor.ForeColor = Color.Red;
                     _toolTip.SetToolTip(_percentCompletePercentEditor,

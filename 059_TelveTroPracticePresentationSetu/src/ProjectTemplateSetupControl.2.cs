@@ -13,7 +13,6 @@ using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Extensions;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Presentation.Setup.Filter.BaseFilters;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using Infragistics.Win;

@@ -1,21 +1,16 @@
 using System;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Models.Extensions;
 using TelveTro.Common.Services;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.AppCommon.Privileges;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Core.Lists;
-using TelveTro.Practice.Events;
 using TelveTro.Practice.Integration;
-using TelveTro.Practice.Presentation.View.SolutionControls;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;
@@ -326,7 +321,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 _departmentTypedDropDownList.BindData(DepartmentGroupingTypeEntity.Instance, DepartmentGroupingTypeEntity.Category.Department, DepartmentEntity.Instance);
 
-                _linksControl.LinkedTableName = ProjectTemplateEntity.TableName;
+                _linksControl.LinkedTableName = ProjectTemplateEntity._TableName;
 
                 // If the list is empty, no item is loaded and the links control gets no data
                 // source.
@@ -338,16 +333,16 @@ namespace TelveTro.Practice.Presentation.Setup
                     _linksControl.SetDataSource(_projectTemplateSetupFacade, projectTemplateKey);
                 }
 
-                SetItemTableName(ProjectTemplateEntity.TableName);
+                SetItemTableName(ProjectTemplateEntity._TableName);
 
-                _projectTemplateErrorProvider.DataMember = ProjectTemplateEntity.TableName;
+                _projectTemplateErrorProvider.DataMember = ProjectTemplateEntity._TableName;
                 _projectTemplateErrorProvider.DataSource = _projectTemplateSetupFacade;
 
                 // The list binding manager works over the list table's DataSet, while the item
                 // binding manager works over the facade. These are two separate currency managers,
                 // which is why the save and validate methods compare their current rows.
-                _listBindingManager = BindingContext[_projectTemplateSetupFacade.ProjectTemplateListTable.DataSet, ProjectTemplateEntity.TableName];
-                _itemBindingManager = BindingContext[_projectTemplateSetupFacade, ProjectTemplateEntity.TableName];
+                _listBindingManager = BindingContext[_projectTemplateSetupFacade.ProjectTemplateListTable.DataSet, ProjectTemplateEntity._TableName];
+                _itemBindingManager = BindingContext[_projectTemplateSetupFacade, ProjectTemplateEntity._TableName];
                 // This handler is attached after the initial Load, so that first load does not
                 // raise it.
                 _itemBindingManager.PositionChanged += ItemBindingManager_PositionChanged;
@@ -355,19 +350,19 @@ namespace TelveTro.Practice.Presentation.Setup
                 ListBindingManagers.Add(_listBindingManager);
                 DataBindingManagers.Add(_itemBindingManager);
 
-                _listUltraGrid.DataMember = ProjectTemplateEntity.TableName;
+                _listUltraGrid.DataMember = ProjectTemplateEntity._TableName;
                 _listUltraGrid.DataSource = _projectTemplateSetupFacade.ProjectTemplateListTable.DataSet;
 
-                _idEnhancedUltraTextEditor.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.ProjectTemplateId));
-                _descriptionUltraTextEditor.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.Description));
-                _longDescriptionVariableTextEditorControl.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.LongDescription));
-                _engagementDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.EngagementTemplateKey));
-                _priorityDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.PriorityKey));
-                _trackingDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.TrackingDescriptionKey));
-                _responsibleTypedSearchTextBox.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey));
-                _responsibleTypedSearchTextBox.DataBindings.Add(EntityExtension.DropDownValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.ResponsibleStaffKey));
-                _departmentTypedDropDownList.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.DepartmentGroupingTypeKey));
-                _departmentTypedDropDownList.DataBindings.Add(EntityExtension.DropDownValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.DepartmentKey));
+                _idEnhancedUltraTextEditor.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateId));
+                _descriptionUltraTextEditor.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.Description));
+                _longDescriptionVariableTextEditorControl.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.LongDescription));
+                _engagementDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.EngagementTemplateKey));
+                _priorityDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.PriorityKey));
+                _trackingDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.TrackingDescriptionKey));
+                _responsibleTypedSearchTextBox.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey));
+                _responsibleTypedSearchTextBox.DataBindings.Add(EntityExtension.DropDownValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ResponsibleStaffKey));
+                _departmentTypedDropDownList.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.DepartmentGroupingTypeKey));
+                _departmentTypedDropDownList.DataBindings.Add(EntityExtension.DropDownValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.DepartmentKey));
 
                 _entitiesLinkedTextBox.BindData(ListFacade.Instance, "Entity");
                 _entitiesLinkedTextBox.DisplayMember = EntityEntity.Description;
@@ -375,22 +370,22 @@ namespace TelveTro.Practice.Presentation.Setup
                 _assignedStaffControl.CreateOnTheFlyScreenDelegate = delegate { return new StaffSetupScreen(); };
                 _staffAssignmentTypedLinkedMultiSelectionControl.BindingContext = BindingContext;
                 _staffAssignmentTypedLinkedMultiSelectionControl.BindData(StaffGroupingTypeEntity.Instance, StaffGroupingTypeEntity.Category.AssignedStaff, _assignedStaffControl);
-                _staffAssignmentTypedLinkedMultiSelectionControl.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.AssignedStaffGroupingTypeKey));
+                _staffAssignmentTypedLinkedMultiSelectionControl.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.AssignedStaffGroupingTypeKey));
                 _assignedStaffControl.BindingContext = BindingContext;
-                _assignedStaffControl.BindData(_projectTemplateSetupFacade, ProjectTemplateAssignmentEntity.TableName, StaffEntity.Instance, StaffEntity.StaffKeyColumnDescriptor, StaffEntity.StaffIdColumnDescriptor, StaffEntity.DescriptionColumnDescriptor, ProjectTemplateAssignmentEntity.ProjectTemplateKey, ProjectTemplateAssignmentEntity.StaffKey, new StaffAutoCompleter());
+                _assignedStaffControl.BindData(_projectTemplateSetupFacade, ProjectTemplateAssignmentEntity._TableName, StaffEntity.Instance, StaffEntity.StaffKeyColumnDescriptor, StaffEntity.StaffIdColumnDescriptor, StaffEntity.DescriptionColumnDescriptor, ProjectTemplateAssignmentEntity.ProjectTemplateKey, ProjectTemplateAssignmentEntity.StaffKey, new StaffAutoCompleter());
                 _assignmentView.BindControls(_staffAssignmentTypedLinkedMultiSelectionControl, _assignedStaffControl);
 
-                _solutionControl.DataBindings.Add(EntitySolutionTypeExtension.SolutionTypeNameColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.SolutionTypeName));
-                _solutionControl.DataBindings.Add(EntityExtension.TargetColumn, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.Target));
-                _solutionControl.DataBindings.Add(EntityExtension.CompletionEventColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.CompletionEvent));
+                _solutionControl.DataBindings.Add(EntitySolutionTypeExtension.SolutionTypeNameColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.SolutionTypeName));
+                _solutionControl.DataBindings.Add(EntityExtension.TargetColumn, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.Target));
+                _solutionControl.DataBindings.Add(EntityExtension.CompletionEventColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.CompletionEvent));
                 // This binding writes back on every property change, not on validation like the
                 // other bindings.
-                _solutionControl.DataBindings.Add(nameof(SolutionControl.ExtensionEvent), _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.ExtensionEvent), false, DataSourceUpdateMode.OnPropertyChanged);
-                _baseOnTasksUltraCheckEditor.DataBindings.Add(ControlStrings.Checked, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.BudgetedBasedOnTasks));
-                _budgetedHoursDropDownCalculator.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.BudgetedHours));
-                _budgetedAmountCurrencyEditor.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.BudgetedAmount));
+                _solutionControl.DataBindings.Add(nameof(SolutionControl.ExtensionEvent), _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ExtensionEvent), false, DataSourceUpdateMode.OnPropertyChanged);
+                _baseOnTasksUltraCheckEditor.DataBindings.Add(ControlStrings.Checked, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedBasedOnTasks));
+                _budgetedHoursDropDownCalculator.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedHours));
+                _budgetedAmountCurrencyEditor.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedAmount));
                 _budgetedAmountCurrencyEditor.CalculatorErrorProvider = _projectTemplateErrorProvider;
-                _calculateAmountUltraCheckEditor.DataBindings.Add(ControlStrings.Checked, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.BudgetedAmountIsCalculated));
+                _calculateAmountUltraCheckEditor.DataBindings.Add(ControlStrings.Checked, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedAmountIsCalculated));
 
                 // These data members follow the relations from the template table, so both grids
                 // only show rows that belong to the current template.
@@ -401,13 +396,13 @@ namespace TelveTro.Practice.Presentation.Setup
                 _taskTemplateGrid.DataSource = _projectTemplateSetupFacade;
 
                 _keyComboBox.DataSource = _projectTemplateSetupFacade;
-                _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.ProjectTemplateKey);
-                _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.ProjectTemplateKey);
+                _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey);
+                _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey);
                 // The combo's selected value is bound to the key in the list DataSet, so setting
                 // SelectedValue moves the list to that template.
-                _keyComboBox.DataBindings.Add(ControlStrings.SelectedValue, _projectTemplateSetupFacade.ProjectTemplateListTable.DataSet, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity.TableName, ProjectTemplateEntity.ProjectTemplateKey));
+                _keyComboBox.DataBindings.Add(ControlStrings.SelectedValue, _projectTemplateSetupFacade.ProjectTemplateListTable.DataSet, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey));
 
-                _customValueGrid.OwnerTableName = ProjectTemplateEntity.TableName;
+                _customValueGrid.OwnerTableName = ProjectTemplateEntity._TableName;
                 _customValueGrid.AddMenuItemText = () => StringFormatter.Format(SetupStrings.ProjectSetupScreen_AddProjectCustomFieldMenuItemText, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate).Singular);
                 _customValueGrid.EditMenuItemText = () => StringFormatter.Format(SetupStrings.ProjectSetupScreen_EditProjectCustomFieldMenuItemText, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate).Singular);
                 _customValueGrid.DeleteMenuItemText = () => StringFormatter.Format(SetupStrings.ProjectSetupScreen_DeleteProjectCustomFieldMenuItemText, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate).Singular);
@@ -437,7 +432,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // A schedule item series row is created for each new template. Its allocated key
                 // is stored in the template's ScheduleItemSeriesKey below, so both rows share the
                 // same value.
-                DataTable projectTemplateSpeculationTable = _projectTemplateSetupFacade.Tables[ScheduleItemSeriesEntity.TableName];
+                DataTable projectTemplateSpeculationTable = _projectTemplateSetupFacade.Tables[ScheduleItemSeriesEntity._TableName];
                 DataRow projectTemplateSpeculationRow = projectTemplateSpeculationTable.NewRow();
                 int scheduleItemSeriesKey = _dataService.AllocateUniqueIdentifier(ScheduleItemSeriesEntity.Instance);
                 projectTemplateSpeculationRow[ScheduleItemSeriesEntity.ScheduleItemSeriesKey] = scheduleItemSeriesKey;

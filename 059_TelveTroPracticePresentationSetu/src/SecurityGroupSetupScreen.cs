@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.PracticeSchema;
-using TelveTro.Practice.Presentation.SetupScreen;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

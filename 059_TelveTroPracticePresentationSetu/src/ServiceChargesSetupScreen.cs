@@ -82,7 +82,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// This method allows us to get a double-typed setup control to allow
         /// us more access to the underlying control
         /// </summary>
-        public override TelveTro.Common.Controls.DoubleSetupControl ScreensDoubleSetupControl()
+        public override DoubleSetupControl ScreensDoubleSetupControl()
         {
             // Returns the same pane instance as SetupScreenControl below, so both accessors always
             // refer to one control.

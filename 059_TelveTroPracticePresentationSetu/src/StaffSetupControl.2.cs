@@ -1,6 +1,7 @@
 #region Using Directives
 
 using System;
+using static TelveTro.Common.Controls.Tools;
 using System.Data;
 using System.Drawing;
 using System.Globalization;
@@ -13,35 +14,19 @@ using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SetupView.SearchFilterControl;
 using TelveTro.Common.Controls.SetupView.SearchResultsControl;
-using TelveTro.Common.Controls.SmartControls.CheckBox;
-using TelveTro.Common.Controls.SmartControls.CheckedListBox;
 using TelveTro.Common.Controls.SmartControls.Combo;
-using TelveTro.Common.Controls.SmartControls.ErrorProvider;
-using TelveTro.Common.Controls.SmartControls.MaxLengthTextBox;
-using TelveTro.Common.Controls.SmartControls.NumericEdit;
-using TelveTro.Common.Controls.SmartControls.PhoneNumberTextBox;
-using TelveTro.Common.Controls.SmartControls.TextBox;
-using TelveTro.Common.Controls.Tools;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Factories;
-using TelveTro.Common.Formatting;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Images;
-using TelveTro.Common.Logging;
 using TelveTro.Common.Model.SetupView.SearchResultsControl;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings;
-using TelveTro.Common.ViewConstraints;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Controls.Properties;
-using TelveTro.Practice.Controls.SetupView;
 using TelveTro.Practice.Core;
 using TelveTro.Practice.Core.Facade; 
 using TelveTro.Practice.Presentation.Setup.Properties;
-using ClientNote;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinButton;
 using Infragistics.Win.UltraWinDock;
@@ -54,7 +39,6 @@ using Ookii.Dialogs;
 using AppCommonStrings = TelveTro.Practice.Resources.Strings;
 using TableModules = TelveTro.PracticeSchema.TableModules;
 using UserPreferences = TelveTro.PracticeSchema.Settings.UserPreferences;
-using TelveTro.Common.Diagnostics;
 #endregion
 
 namespace TelveTro.Practice.Presentation.Setup

@@ -14,30 +14,19 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataSet;
 using TelveTro.Common.DataSharing;
 using TelveTro.Common.Glossary;
 using Glossary = TelveTro.Common.Glossary;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings.Client;
-using TelveTro.Common.Settings.Database;
-using TelveTro.Common.UserControls;
-using TelveTro.Common.Windows.Forms;
-using TelveTro.Practice.Presentation.Common;
-using TelveTro.Practice.AppCommon.Devices.Reporting;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Core;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Core.Presenters;
 using TelveTro.Practice.Datasharing;
-using TelveTro.Practice.Datasharing.Forms;
 using TelveTro.Practice.Resources;
-using TelveTro.Practice.Setup;
-using TelveTro.Practice.Setup.Presenters;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Settings;
-using TelveTro.PracticeSchema.DataEntityFacade;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

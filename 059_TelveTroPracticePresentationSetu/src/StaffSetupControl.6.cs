@@ -1,6 +1,7 @@
 #region Using
 
 using System;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -8,9 +9,7 @@ using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.GenericSearch;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.DataSharing;
 using TelveTro.Common.Glossary;
@@ -23,7 +22,6 @@ using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Datasharing;
-using TelveTro.Practice.Presentation.Reports;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules;
 using Infragistics.Win;
@@ -34,7 +32,6 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinTabControl;
 using GlossaryTerms = TelveTro.Common.Glossary.GlossaryTerms;
-using LicenseOptions = TelveTro.Practice.Core.Facade.LicenseOptions;
 using Privileges = TelveTro.PracticeSchema.Privileges;
 using ServiceManager = TelveTro.PracticeSchema.ServiceManager;
 using SetupStrings = TelveTro.Practice.Presentation.Properties.Strings;

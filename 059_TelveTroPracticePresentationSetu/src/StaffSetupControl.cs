@@ -6,18 +6,10 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.CustomFieldview;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Model.Client;
 using TelveTro.Common.Security;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Core.BusinessObjects;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.PracticeSchema;
-using TelveTro.Practice.PracticeSchema.Enumerations;
-using TelveTro.Practice.PracticeSchema.Custom;
-using TelveTro.Practice.Presentation.Constants;
-using TelveTro.Common.Controls.Grid.UltraWinGridBinder;
-using TelveTro.Common.Controls.Grid.UltraWinGridBinder.ContextMenu;
 using TelveTro.Common.Controls.SetupView.SearchFilterControl;
 
 namespace TelveTro.Practice.Presentation.Setup

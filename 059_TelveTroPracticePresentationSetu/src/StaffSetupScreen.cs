@@ -3,27 +3,19 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.Vistas;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.License;
 using TelveTro.Common.Office;
 using TelveTro.Common.Security;
 using TelveTro.Common.Model;
-using TelveTro.Common.Office.Glossary;
 using TelveTro.Practice.AppCommon;
 using TelveTro.Common.Portlets;
-using TelveTro.Practice.Datasharing.Import;
 using TelveTro.Common.ProgressDialog;
-using TelveTro.Practice.Datasharing.SetupOnTheFly;
 using TelveTro.Practice.Integration;
 using TelveTro.Practice.Datasharing;
 using TelveTro.PracticeSchema;
-using TelveTro.Practice.Presentation.Common;
-using TelveTro.Practice.Presentation.View.Services;
-using TelveTro.Practice.Presentation.Setup.SetupOnTheFly;
 using TelveTro.Practice.Presentation.Setup.DeleteDetails;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Presentation.View.Attachment;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

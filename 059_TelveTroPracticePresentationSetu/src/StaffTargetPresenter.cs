@@ -1,4 +1,6 @@
+using TelveTro.Common.Glossary;
 using System;
+using TelveTro.Common.DataService;
 using System.Data;
 
 using CSPFacade = TelveTro.Practice.Core.Facade.StaffSetupFacade;

@@ -74,8 +74,8 @@ namespace TelveTro.Practice.Presentation.Setup {
             StaffBillingRateEntity.Instance.FillSchema(staffTargetRangeData, false);
             EntityTools.AddRelations(dataService, staffTargetRangeData);
 
-            var adapter = dataService.CreateDataAdapter(schemaData, StaffTargetRangeEntity.TableName, null);
-            var staffRateTableAdapter = dataService.CreateDataAdapter(staffTargetRangeData, StaffRateTableEntity.TableName, default(bool?));
+            var adapter = dataService.CreateDataAdapter(schemaData, StaffTargetRangeEntity._TableName, null);
+            var staffRateTableAdapter = dataService.CreateDataAdapter(staffTargetRangeData, StaffRateTableEntity._TableName, default(bool?));
             // Only target ranges and rate tables for this staff member are filled, so rates of
             // other staff never enter the amount calculation.
             adapter.Fill(schemaData, Fields.StaffKey == staffKey);
@@ -98,11 +98,11 @@ namespace TelveTro.Practice.Presentation.Setup {
             DataRow[] staffTargetRangeRows;
 
             if (staffKey == null) {
-                staffTargetRangeRows = staffTargetRangeData.Tables[StaffTargetRangeEntity.TableName].Select();
+                staffTargetRangeRows = staffTargetRangeData.Tables[StaffTargetRangeEntity._TableName].Select();
             }
             else {
                 staffTargetRangeRows =
-                    staffTargetRangeData.Tables[StaffTargetRangeEntity.TableName].Select(
+                    staffTargetRangeData.Tables[StaffTargetRangeEntity._TableName].Select(
                         string.Format(
                             new DataSetExpressionFormatter(), "{0:@} = {1}",
                             StaffTargetRangeEntity.StaffKey, staffKey));
@@ -234,16 +234,16 @@ namespace TelveTro.Practice.Presentation.Setup {
                 // A row that is not in a DataSet fails here.
                 var actualSchemaData = value.Table.DataSet;
                 //ensure we have the right schema information
-                if (!actualSchemaData.Tables.Contains(StaffBillingRateEntity.TableName) ||
-                    !actualSchemaData.Tables.Contains(StaffRateTableEntity.TableName)) {
+                if (!actualSchemaData.Tables.Contains(StaffBillingRateEntity._TableName) ||
+                    !actualSchemaData.Tables.Contains(StaffRateTableEntity._TableName)) {
                     throw new InvalidOperationException(
                         "This model needs additional data table related to the data row passed into DataSourceRow");
                 }
 
                 // The tables must be picked up before base.DataSourceRow is assigned, because
                 // CalculateBillableAmount below reads them.
-                _staffBillingRateTable = actualSchemaData.Tables[StaffBillingRateEntity.TableName];
-                _staffRateTable = actualSchemaData.Tables[StaffRateTableEntity.TableName];
+                _staffBillingRateTable = actualSchemaData.Tables[StaffBillingRateEntity._TableName];
+                _staffRateTable = actualSchemaData.Tables[StaffRateTableEntity._TableName];
 
                 base.DataSourceRow = value;
 

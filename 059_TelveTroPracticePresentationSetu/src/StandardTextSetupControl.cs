@@ -1,6 +1,7 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
     using System;
+    using static TelveTro.PracticeSchema.TableModules.StandardText;
     using System.ComponentModel;
     using System.Data;
     using System.Drawing;
@@ -18,7 +19,6 @@ namespace TelveTro.Practice.Presentation.Setup
     using TelveTro.Practice.Presentation;
     using TelveTro.PracticeSchema;
     using TelveTro.PracticeSchema.Settings;
-    using TelveTro.PracticeSchema.TableModules.StandardText;
 
     using Infragistics.Win;
     using Infragistics.Win.UltraWinEditors;

@@ -1,7 +1,7 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
     using Common;
-    using Controls.IUI;
+    using Common.Controls.IUI;
 
     [Screen("Standard Text", typeof(SetupLinkInfo), "tbd", false, true, true, CloseOnScreenChange = true)]
     public partial class StandardTextSetupScreen : PracticeSetupScreen

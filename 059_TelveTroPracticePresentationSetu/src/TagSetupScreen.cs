@@ -1,6 +1,6 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
-    using Controls.IUI;
+    using Common.Controls.IUI;
     using PracticeSchema;
 
     [Screen("Tag Setup Screen", typeof(SetupLinkInfo), "tbd", false, true, true, CloseOnScreenChange = true)]

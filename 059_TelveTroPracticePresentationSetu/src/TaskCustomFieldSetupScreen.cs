@@ -2,7 +2,7 @@ namespace TelveTro.Practice.Presentation.Setup
 {
     using PracticeSchema;
 
-    [Controls.IUI.Screen(typeof(SetupLinkInfo), false, true, true)]
+    [Common.Controls.IUI.Screen(typeof(SetupLinkInfo), false, true, true)]
     public partial class TaskCustomFieldSetupScreen : PracticeSetupScreen
     {
         #region Construction

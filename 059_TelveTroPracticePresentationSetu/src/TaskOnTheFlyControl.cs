@@ -1,5 +1,6 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
+    using TelveTro.Common.Glossary;
     using System;
     using System.ComponentModel;
     using System.Data;
@@ -20,12 +21,8 @@ namespace TelveTro.Practice.Presentation.Setup
     using Reports;
     using Common.Portlets;
 
-    using TelveTro.Practice.Presentation.View.Utilities;
 
-    using Common.Desktop;
-    using Common.Sharing;
     using Core.Facade;
-    using Presentation.Desktop.Utilities;
 
     /// <summary>
     /// Hosts a single task setup screen for one project so tasks can be added, edited, deleted and

@@ -1,7 +1,7 @@
 namespace TelveTro.Practice.Presentation.Setup
 {
     using System;
-    using Controls.IUI;
+    using Common.Controls.IUI;
 
     [Screen("Task On The Fly Screen", typeof(SetupLinkInfo), "tbd", false, true, true)]
     public partial class TaskOnTheFlyScreen : PracticeSetupScreen

@@ -4,7 +4,6 @@ using System.Data;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.DataSource;
 using TelveTro.Common.DataService;
 using TelveTro.Common.DataSharing;
 using TelveTro.Common.Glossary;
@@ -257,7 +256,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     throw new ArgumentException("scheduleItemKey must be null for adds.");
                 }
 
-                if (addTaskProjectExpression == null)
+                if ((object)addTaskProjectExpression == null)
                 {
                     throw new ArgumentException("addTaskProjectExpression must be specified on add.");
                 }

@@ -1,4 +1,5 @@
 using System;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -8,7 +9,6 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
@@ -244,15 +244,15 @@ namespace TelveTro.Practice.Presentation.Setup
 
             if (taskManager.Position >= 0)
             {
-                DataTable customFieldTable = _dataSource.Tables[CustomFieldEntity.Instance.Name];
+                DataTable customFieldTable = _dataSource.Tables[CustomFieldEntity.Instance.TableName];
                 // Custom field definitions for tasks are fetched from the server only when none of
                 // them is in the data set yet.
                 if (customFieldTable != null && customFieldTable.Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey)).Length == 0)
                 {
-                    customFieldTable.DataSet.Merge(ServiceManager.CurrentDataService.GetByKey(CustomFieldEntity.Instance.Name, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
+                    customFieldTable.DataSet.Merge(ServiceManager.CurrentDataService.GetByKey(CustomFieldEntity.Instance.TableName, null, CustomFieldEntity.TableInformationKey, TableInfo.Task.TableInformationKey));
                 }
 
-                DataTable scheduleItemTable = _dataSource.Tables[ScheduleItemEntity.Instance.Name];
+                DataTable scheduleItemTable = _dataSource.Tables[ScheduleItemEntity.Instance.TableName];
                 DataRow scheduleItemRow = scheduleItemTable.NewRow();
                 // The schedule item row is created with a newly allocated key before the task row
                 // refers to it. UndoChanges deletes both rows together.
@@ -360,10 +360,10 @@ namespace TelveTro.Practice.Presentation.Setup
             UpdateTextFields();
 
             //Remove the recorded reminder events of the task's schedule item
-            if (_dataSource.Tables[ScheduleItemReminderRecordedEventEntity.Instance.Name] != null)
+            if (_dataSource.Tables[ScheduleItemReminderRecordedEventEntity.Instance.TableName] != null)
             {
                 string expression = String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ScheduleItemEntity.ScheduleItemKey, _taskModel.ScheduleItemKey);
-                DataRow[] rows = _dataSource.Tables[ScheduleItemReminderRecordedEventEntity.Instance.Name].Select(expression);
+                DataRow[] rows = _dataSource.Tables[ScheduleItemReminderRecordedEventEntity.Instance.TableName].Select(expression);
                 for (int i = 0; i < rows.Length; i++)
                 {
                     rows[i].Delete();
@@ -418,7 +418,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                     if (_addedRow != null)
                     {
-                        DataTable taskTable = _dataSource.Tables[TaskEntity.Instance.Name];
+                        DataTable taskTable = _dataSource.Tables[TaskEntity.Instance.TableName];
                         if (taskTable != null && taskTable.Rows.Count > 0)
                         {
                             // After a save of a new task, the new key is taken from the last row
@@ -550,7 +550,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 _customValueGrid.EditMenuItemText = () => StringFormatter.Format(SetupStrings.TaskSetupScreen_EditTaskCustomFieldMenuItemText, new[] { GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Task, null, null).Singular });
                 _customValueGrid.DeleteMenuItemText = () => StringFormatter.Format(SetupStrings.TaskSetupScreen_DeleteTaskCustomFieldMenuItemText, new[] { GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Task, null, null).Singular });
 
-                _customValueGrid.OwnerTableName = TaskEntity.Instance.Name;
+                _customValueGrid.OwnerTableName = TaskEntity.Instance.TableName;
                 _customValueGrid.EnableOnTheFlyEditing = true;
 
                 // Errors already on the local data (for example copied back after a failed save)
@@ -581,18 +581,18 @@ namespace TelveTro.Practice.Presentation.Setup
             Text = taskTerm;
 
             _mainTabPage.Text = Resources.Strings.TaskSetupScreen_MainTabPage;
-            _linksTabPage.Text = culture.GetPluralCaption(LinkEntity.Instance.Name);
-            _customFieldsTabPage.Text = culture.GetPluralCaption(CustomFieldEntity.Instance.Name);
+            _linksTabPage.Text = culture.GetPluralCaption(LinkEntity.Instance.TableName);
+            _customFieldsTabPage.Text = culture.GetPluralCaption(CustomFieldEntity.Instance.TableName);
             _historyTabPage.Text = SetupStrings.ClientSetupControl_History;
 
             _identificationHeaderLabel.Text = Resources.Strings.TaskSetupScreen_Identification;
-            _orderLabel.Text = culture.GetCaption(TaskEntity.Instance.Name, TaskEntity.CompletionOrder);
-            _activityLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.Name, ScheduleItemEntity.ActivityKey);
+            _orderLabel.Text = culture.GetCaption(TaskEntity.Instance.TableName, TaskEntity.CompletionOrder);
+            _activityLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.TableName, ScheduleItemEntity.ActivityKey);
 
             _taskInfoHeaderLabel.Text = StringFormatter.Format(Resources.Strings.TaskSetupScreen_TaskInfoHeader, new[] { taskTerm });
-            _clientLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.Name, ScheduleItemEntity.ClientKey);
-            _projectLabel.Text = culture.GetCaption(TaskEntity.Instance.Name, TaskEntity.ProjectKey);
-            _trackingLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.Name, ScheduleItemEntity.TrackingDescriptionKey);
+            _clientLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.TableName, ScheduleItemEntity.ClientKey);
+            _projectLabel.Text = culture.GetCaption(TaskEntity.Instance.TableName, TaskEntity.ProjectKey);
+            _trackingLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.TableName, ScheduleItemEntity.TrackingDescriptionKey);
 
             _budgetInfoHeaderLabel.Text = Resources.Strings.TaskSetupScreen_BudgetInformationHeader;
             _calculateAmountUltraCheckEditor.Text = SetupStrings.ProjectSetupScreen_CalculateAmountAutomatically;
@@ -617,8 +617,8 @@ namespace TelveTro.Practice.Presentation.Setup
             var staffSchedulePluralTerm = termCollection.GetGlossaryTerm(CustomTerm.StaffSchedule, null, null);
             _assignmentView.Text = staffSchedulePluralTerm.Plural;
             _reminderCheckBox.Text = SetupStrings.ProjectSetupScreen_Reminder;
-            _solutionHeaderLabel.Text = culture.GetCaption(TaskEntity.Instance.Name, TaskEntity.SolutionTypeName);
-            _commentHeaderLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.Name, ScheduleItemEntity.ScheduleItemNote);
+            _solutionHeaderLabel.Text = culture.GetCaption(TaskEntity.Instance.TableName, TaskEntity.SolutionTypeName);
+            _commentHeaderLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.TableName, ScheduleItemEntity.ScheduleItemNote);
 
             _editProjectButton.Text = StringFormatter.Format(Resources.Strings.TaskSetupScreen_EditProjectButton, new[] { projectTerm });
             _scheduleButton.Text = Resources.Strings.TaskSetupScreen_ScheduleButton;
@@ -626,7 +626,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _okButton.Text = Resources.Strings.OK;
             _cancelButton.Text = Resources.Strings.Cancel;
 
-            _descriptionLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.Name, ScheduleItemEntity.Description);
+            _descriptionLabel.Text = culture.GetCaption(ScheduleItemEntity.Instance.TableName, ScheduleItemEntity.Description);
 
             // The scroll size is recalculated only after the layout panel has a handle, because
             // only then does it have a real preferred size.
@@ -764,12 +764,12 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // A new task has no stored links, so it counts as loaded. For an existing task
                 // without link rows, the links are fetched the first time the links tab is opened.
-                _taskLinksLoaded = (_addedRow != null || _localDataSource.Tables[LinkGroupEntity.Instance.Name].Rows.Count > 0);
+                _taskLinksLoaded = (_addedRow != null || _localDataSource.Tables[LinkGroupEntity.Instance.TableName].Rows.Count > 0);
                 // Remaining-hours entries that came with the merge are not loaded a second time by
                 // LoadRemainingHoursEntries.
-                _loadedRemainingHoursEntries = _localDataSource.Tables[ScheduleItemBudgetRemainingEntryEntity.Instance.Name].Rows.Count > 0;
+                _loadedRemainingHoursEntries = _localDataSource.Tables[ScheduleItemBudgetRemainingEntryEntity.Instance.TableName].Rows.Count > 0;
 
-                DataTable taskTable = _localDataSource.Tables[TaskEntity.Instance.Name];
+                DataTable taskTable = _localDataSource.Tables[TaskEntity.Instance.TableName];
                 if (taskTable.Rows.Count > 0)
                 {
                     _localCurrentDataRow = taskTable.Rows[0];
@@ -781,7 +781,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                  };
                     _bindingSource.DataSource = _taskModel;
 
-                    _customValueGrid.SetDataBinding(_localDataSource, TaskEntity.Instance.Name, _taskModel.ScheduleItemKey);
+                    _customValueGrid.SetDataBinding(_localDataSource, TaskEntity.Instance.TableName, _taskModel.ScheduleItemKey);
                     _customValueGrid.RowKey = _taskModel.ScheduleItemKey;
                 }
                 else
@@ -855,7 +855,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 _actualCompleteDateDropDownCalendar.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.ActualCompleteDate), true);
 
                 _assignedStaffControl.CreateOnTheFlyScreenDelegate = a => new StaffSetupScreen();
-                _assignedStaffControl.BindData(_localDataSource, ScheduleItemAssignmentEntity.Instance.Name, StaffEntity.Instance, StaffEntity.StaffKeyColumnDescriptor, StaffEntity.StaffIdColumnDescriptor, StaffEntity.DescriptionColumnDescriptor, ScheduleItemAssignmentEntity.ScheduleItemKey, ScheduleItemAssignmentEntity.StaffKey, new StaffAutoCompleter());
+                _assignedStaffControl.BindData(_localDataSource, ScheduleItemAssignmentEntity.Instance.TableName, StaffEntity.Instance, StaffEntity.StaffKeyColumnDescriptor, StaffEntity.StaffIdColumnDescriptor, StaffEntity.DescriptionColumnDescriptor, ScheduleItemAssignmentEntity.ScheduleItemKey, ScheduleItemAssignmentEntity.StaffKey, new StaffAutoCompleter());
                 _assignedStaffControl.BindPrimaryAssignment(_taskModel, PropertyUtil.GetName((TaskModel m) => m.PrimaryStaffAssignmentKey));
                 _assignedStaffControl.AutoPopulatePrimaryKey = key =>
                 {
@@ -931,7 +931,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private void BindLinksControl()
         {
-            _linksControl.LinkedTableName = ScheduleItemEntity.Instance.Name;
+            _linksControl.LinkedTableName = ScheduleItemEntity.Instance.TableName;
             _linksControl.GetClientIdExpression = linkedRowKey => Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey == linkedRowKey).DropAllBut(Fields.ClientKey).Join(Entities.Client, Fields.ClientKey).DropAllBut(Fields.ClientId);
             _linksControl.SetDataSource(_localDataSource, _taskModel.ScheduleItemKey);
         }
@@ -946,7 +946,7 @@ namespace TelveTro.Practice.Presentation.Setup
         private int GetNextTaskCompletionOrder(object projectKey)
         {
             string filterExpression = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", TaskEntity.ProjectKey, projectKey);
-            DataTable taskTable = _dataSource.Tables[TaskEntity.Instance.Name];
+            DataTable taskTable = _dataSource.Tables[TaskEntity.Instance.TableName];
             // Sorted descending, so the first row holds the highest completion order of this
             // project.
             DataRow[] taskRows = taskTable.Select(filterExpression, TaskEntity.CompletionOrder + " DESC");
@@ -1119,7 +1119,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                     try
                     {
-                        LinksControlData.Get(_dataService, _localDataSource, ScheduleItemEntity.Instance.Name, _taskModel.ScheduleItemKey);
+                        LinksControlData.Get(_dataService, _localDataSource, ScheduleItemEntity.Instance.TableName, _taskModel.ScheduleItemKey);
                         BindLinksControl();
                         _taskLinksLoaded = true;
                     }

@@ -1,4 +1,5 @@
 using System;
+using static TelveTro.Common.Controls.OnTheFlyStarter;
 using System.ComponentModel;
 using System.Data;
 using System.Globalization;
@@ -8,7 +9,6 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.OnTheFlyStarter;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.DataService;

@@ -13,7 +13,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         [CanBeNull]
         public static Expression ActivityQuery([NotNull] string entityName, int key)
         {
-            if( entityName == ActivityEntity.EntityName )
+            if( entityName == ActivityEntity._TableName )
             {
                 return new ActivityEntity().DropAllBut(Fields.ActivityId, Fields.Description, Fields.ActivityKey)
                         .Restrict(Fields.ActivityKey == key);
@@ -29,7 +29,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         [CanBeNull]
         public static Expression AccruableBenefitEntriesQuery([NotNull] string entityName, int key)
         {
-            if (entityName == ActivityEntity.EntityName)
+            if (entityName == ActivityEntity._TableName)
             {
                 // The filter is on the innermost join, so only matching benefits spread outward.
                 return StaffEntity.DropAllBut(Fields.StaffKey, Fields.StaffId)

@@ -39,7 +39,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                         },
                     new ColumnEntry {
                             Key = Fields.Description.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(ActivityEntity.EntityName, ActivityEntity.Description)
+                            Caption = Formatter.CurrentUICulture.GetCaption(ActivityEntity._TableName, ActivityEntity.Description)
                         }
                 };
                 // "Client" holds other clients that refer to the key and "ClientPrimaryTableName"
@@ -52,13 +52,13 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                         },
                     new ColumnEntry {
                             Key = Fields.Description.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(ClientEntity.EntityName, ClientEntity.Description)
+                            Caption = Formatter.CurrentUICulture.GetCaption(ClientEntity._TableName, ClientEntity.Description)
                         }
                 };
                 case "Ledger_Entry": return new [] {
                     new ColumnEntry {
                             Key = Fields.ControlDate.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(LedgerEntryEntity.EntityName, LedgerEntryEntity.ControlDate)
+                            Caption = Formatter.CurrentUICulture.GetCaption(LedgerEntryEntity._TableName, LedgerEntryEntity.ControlDate)
                         },
                     new ColumnEntry {
                             Key = Fields.EntryDate.Name,
@@ -80,7 +80,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 case "Schedule_Item": return new [] {
                     new ColumnEntry {
                             Key = Fields.Description.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(ScheduleItemEntity.EntityName, ScheduleItemEntity.Description)
+                            Caption = Formatter.CurrentUICulture.GetCaption(ScheduleItemEntity._TableName, ScheduleItemEntity.Description)
                         },
                     new ColumnEntry {
                             Key = Fields.TargetCompleteDateUtc.Name,
@@ -92,7 +92,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 case "Interaction": return new[] {
                     new ColumnEntry {
                         Key = Fields.Subject.Name,
-                        Caption = Formatter.CurrentUICulture.GetCaption(InteractionEntity.EntityName, InteractionEntity.Subject)
+                        Caption = Formatter.CurrentUICulture.GetCaption(InteractionEntity._TableName, InteractionEntity.Subject)
                     },
                     new ColumnEntry {
                         Key = Fields.EntryDateUtc.Name,
@@ -103,7 +103,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 case "File_Transfer": return new[] {
                     new ColumnEntry {
                         Key = Fields.FileTransferKey.Name,
-                        Caption = Formatter.CurrentUICulture.GetCaption(FileTransferEntity.EntityName, FileTransferEntity.FileTransferKey)
+                        Caption = Formatter.CurrentUICulture.GetCaption(FileTransferEntity._TableName, FileTransferEntity.FileTransferKey)
                     },
                     new ColumnEntry {
                         Key = Fields.FileTransferCreateDateUtc.Name,
@@ -118,7 +118,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                         },
                     new ColumnEntry {
                             Key = Fields.Description.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(StaffEntity.EntityName, StaffEntity.Description)
+                            Caption = Formatter.CurrentUICulture.GetCaption(StaffEntity._TableName, StaffEntity.Description)
                         }
                 };
                 case "Engagement": return new [] {
@@ -132,18 +132,18 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                         },
                     new ColumnEntry {
                             Key = Fields.Description.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(EngagementEntity.EntityName, EngagementEntity.Description)
+                            Caption = Formatter.CurrentUICulture.GetCaption(EngagementEntity._TableName, EngagementEntity.Description)
                         }
                 };
 
                 case "Recurring_Bill": return new [] {
                     new ColumnEntry {
                             Key = Fields.Description.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(RecurringBillEntity.EntityName, RecurringBillEntity.Description)
+                            Caption = Formatter.CurrentUICulture.GetCaption(RecurringBillEntity._TableName, RecurringBillEntity.Description)
                         },
                     new ColumnEntry {
                             Key = Fields.RecurringBillMethodKey.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(RecurringBillMethodEntity.EntityName, RecurringBillMethodEntity.RecurringBillMethodKey)
+                            Caption = Formatter.CurrentUICulture.GetCaption(RecurringBillMethodEntity._TableName, RecurringBillMethodEntity.RecurringBillMethodKey)
                         }
                 };
                 // Only the template id is shown here, because these rows have no description
@@ -158,7 +158,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 case "Sheet_Entry": return new [] {
                     new ColumnEntry {
                             Key = Fields.SheetDate.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(SheetEntryEntity.EntityName, SheetEntryEntity.SheetDate)
+                            Caption = Formatter.CurrentUICulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.SheetDate)
                         },
                         new ColumnEntry {
                             Key = Fields.EntryDate.Name,
@@ -168,11 +168,11 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 case "Invoice": return new [] {
                     new ColumnEntry {
                             Key = Fields.InvoiceNumber.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(InvoiceEntity.EntityName, InvoiceEntity.InvoiceNumber)
+                            Caption = Formatter.CurrentUICulture.GetCaption(InvoiceEntity._TableName, InvoiceEntity.InvoiceNumber)
                         },
                         new ColumnEntry {
                             Key = Fields.InvoiceDate.Name,
-                            Caption = Formatter.CurrentUICulture.GetCaption(InvoiceEntity.EntityName, InvoiceEntity.InvoiceDate)
+                            Caption = Formatter.CurrentUICulture.GetCaption(InvoiceEntity._TableName, InvoiceEntity.InvoiceDate)
                         }
                 };
                 case "Task_Template": return new [] {
@@ -434,7 +434,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             foreach (var row in projectRows) {
                 // Only projects whose tracking description is not closed are listed.
                 if (!row.Field<TrackingDescription>(ProjectEntity.TrackingDescriptionKey).IsClosed()) {
-                    projectTable.Rows.Add(row[ProjectEntity.ProjectKey], row[ProjectEntity.ProjectNumber], row[ProjectEntity.EngagementKey], row[ProjectEntity.CurrentDueDate], Formatter.CurrentUICulture.GetPluralCaption(ProjectEntity.EntityName));
+                    projectTable.Rows.Add(row[ProjectEntity.ProjectKey], row[ProjectEntity.ProjectNumber], row[ProjectEntity.EngagementKey], row[ProjectEntity.CurrentDueDate], Formatter.CurrentUICulture.GetPluralCaption(ProjectEntity._TableName));
                 }
             }
             return result;

@@ -19,9 +19,9 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         {
             var culture = Formatter.CurrentUICulture;
             var glossaryTerms = GlossaryTerms.Instance;
-            var primaryGroup = DesktopEntityExtensions.GetCaption(culture, EngagementTemplateEntity.EntityName);
+            var primaryGroup = DesktopEntityExtensions.GetCaption(culture, EngagementTemplateEntity._TableName);
             
-            if (entityName == StaffEntity.EntityName)
+            if (entityName == StaffEntity._TableName)
             {
                 var manager = glossaryTerms.GetGlossaryTerm(CustomTerm.Manager).Singular;
                 
@@ -32,14 +32,14 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 // engagements would also appear in the results.
                 var templateStaffQuery = templateQuery
                     .Extend(Fields.StaffKey, Fields.BillerStaffKey)
-                    .Extend(new FieldReference("SubGroup"), DesktopEntityExtensions.GetCaption(culture, EngagementEntity.EntityName, (string)EngagementEntity.BillerStaffKey))
+                    .Extend(new FieldReference("SubGroup"), DesktopEntityExtensions.GetCaption(culture, EngagementEntity._TableName, (string)EngagementEntity.BillerStaffKey))
                     .Extend(new FieldReference("PrimaryGroup"), primaryGroup)
                     .Restrict(Fields.ClientKey.IsNull() & Fields.StaffKey == key);
 
                 return templateStaffQuery
                     .Union(templateQuery
                         .Extend(Fields.StaffKey, Fields.ReviewerStaffKey)
-                        .Extend(new FieldReference("SubGroup"), DesktopEntityExtensions.GetCaption(culture, EngagementEntity.EntityName, (string)EngagementEntity.ReviewerStaffKey))
+                        .Extend(new FieldReference("SubGroup"), DesktopEntityExtensions.GetCaption(culture, EngagementEntity._TableName, (string)EngagementEntity.ReviewerStaffKey))
                         .Extend(new FieldReference("PrimaryGroup"), primaryGroup)
                         .Restrict(Fields.ClientKey.IsNull() & Fields.StaffKey == key))
                     .Union(templateQuery
@@ -55,7 +55,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             }
             
             // Only the recurring bill activity column refers to an activity here.
-            if (entityName == ActivityEntity.EntityName)
+            if (entityName == ActivityEntity._TableName)
             {
                 return new EngagementEntity()
                     .DropAllBut(Fields.ClientKey, Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.RecurringBillActivityKey)

@@ -21,7 +21,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         {
             var contactGroup = StringFormatter.Format(SetupStrings.HistoricalFileTransferQuery_ToContactGroup, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Contact).Singular);
 			
-            if (entityName == ClientEntity.EntityName)
+            if (entityName == ClientEntity._TableName)
             {
                 // Each branch adds a different SubGroup caption, so the union keeps one row per
                 // role. A transfer that uses the same contact in both columns appears twice.
@@ -31,7 +31,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                         .Join(ClientEntity.Restrict(Fields.ClientKey == key).Rename(Fields.ContactKey, Fields.OfContactKey).DropAllBut(Fields.ClientKey, Fields.OfContactKey), Fields.OfContactKey));
             }
             
-            if (entityName == StaffEntity.EntityName)
+            if (entityName == StaffEntity._TableName)
             {
                 var FileTransferStaffTitle = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff_Entity).Singular;
 
@@ -51,7 +51,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         private static Expression FileTransferContactQuery(string groupCaption)
         {
             var translatedGroupCaption = GlossaryTerms.Instance.Translate(groupCaption);
-            var primaryGroup = DesktopEntityExtensions.GetPluralCaption(Formatter.CurrentUICulture, FileTransferEntity.EntityName);
+            var primaryGroup = DesktopEntityExtensions.GetPluralCaption(Formatter.CurrentUICulture, FileTransferEntity._TableName);
 
             return new FileTransferEntity()
                 .DropAllBut(Fields.FileTransferKey, Fields.FileTransferCreateDateUtc, Fields.StaffContactKey, Fields.ContactContactKey, Fields.OfContactKey)

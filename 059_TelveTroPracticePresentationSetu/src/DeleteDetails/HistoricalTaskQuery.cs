@@ -16,7 +16,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         [CanBeNull]
         public static Expression TaskQuery([NotNull] string entityName, int key)
         {
-            if (entityName == StaffEntity.EntityName)
+            if (entityName == StaffEntity._TableName)
             {
                 var staff = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular;
                 
@@ -24,7 +24,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                         .Union(GetTaskQuery(SetupStrings.HistoricalProjectQuery_ScheduledGroup).Join(ScheduleEntryEntity.DropAllBut(Fields.StaffKey, Fields.ScheduleItemKey).Restrict(Fields.StaffKey == key), Fields.ScheduleItemKey));
             }
 
-            if (entityName == ActivityEntity.EntityName)
+            if (entityName == ActivityEntity._TableName)
             {
                 // A null caption leaves out SubGroup altogether, so this query has no SubGroup
                 // column, unlike the staff branch.
@@ -38,9 +38,9 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         [CanBeNull]
         public static Expression TaskTemplateQuery([NotNull] string entityName, int key)
         {
-            var subGroup = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, TaskTemplateEntity.EntityName);
+            var subGroup = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, TaskTemplateEntity._TableName);
             
-            if (entityName == StaffEntity.EntityName)
+            if (entityName == StaffEntity._TableName)
             {
                 // The key columns are dropped after joining, so the rows show the template ID, the
                 // caption and the staff key. One row is returned per matching assignment.
@@ -52,7 +52,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                     .Restrict(Fields.StaffKey == key);
             }
             
-            if (entityName == ActivityEntity.EntityName)
+            if (entityName == ActivityEntity._TableName)
             {
                 return ProjectTemplateEntity.DropAllBut(Fields.ProjectTemplateKey, Fields.ProjectTemplateId)
                     .Extend(new FieldReference("SubGroup"), subGroup)

@@ -1,4 +1,5 @@
 using System;
+using static TelveTro.Practice.Presentation.Setup.ScheduleItems.SchedulingItemForm;
 using System.Data;
 using System.Globalization;
 using System.Windows.Forms;
@@ -11,10 +12,7 @@ using TelveTro.Common.Models;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Presentation.ActiveTimers;
-using TelveTro.Practice.Presentation.Setup.ClientNotes;
-using TelveTro.Practice.Presentation.Setup.Preferences;
 using TelveTro.Practice.Presentation.Setup.ScheduleItems;
-using TelveTro.Practice.Presentation.Setup.ScheduleItems.SchedulingItemForm;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
@@ -376,7 +374,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 
             // Custom fields are matched on both the interaction table and the category. Values are
             // further limited to this interaction's row key.
-            var tableInfoExp = Fields.TableInformationKey == TableNames.Interaction.TableInformationKey;
+            var tableInfoExp = Fields.TableInformationKey == TableInfo.Interaction.TableInformationKey;
             var categoryExp = Fields.Category == type;
 
             //Build a query to get the custom fields
@@ -745,7 +743,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
             // Query for link group for the interaction
             var linkGroupQuery = Entities.LinkGroup.DropAllBut(FieldReference.FromDataTable(interactionDataSet.Tables["Link_Group"]))
                                          .Restrict(Fields.RowKey == primaryKey)
-                                         .Restrict(Fields.TableInformationKey == TableNames.Interaction.TableInformationKey);
+                                         .Restrict(Fields.TableInformationKey == TableInfo.Interaction.TableInformationKey);
 
             // Query for links
             var linkQuery = Entities.Link.DropAllBut(FieldReference.FromDataTable(interactionDataSet.Tables["Link"]))

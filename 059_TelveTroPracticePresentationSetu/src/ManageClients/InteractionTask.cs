@@ -7,10 +7,8 @@ using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.DataService;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Integration;
-using TelveTro.Practice.Presentation.Common;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Mediators;
 using TelveTro.PracticeSchema.TableModules;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageClients

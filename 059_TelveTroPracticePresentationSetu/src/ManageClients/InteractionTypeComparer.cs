@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using TelveTro.Practice.Controls;
-using TelveTro.Practice.Presentation.Common;
 using TelveTro.PracticeSchema.Enumerations;
 using Infragistics.Win.UltraWinGrid;
 

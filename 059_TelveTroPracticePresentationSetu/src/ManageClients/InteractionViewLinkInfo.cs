@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using TelveTro.Common.Controls.Filters;
-using TelveTro.Common.Controls.Linking.UserControlLinking;
 using TelveTro.Practice.AppCommon;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageClients

@@ -30,7 +30,6 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
-using TelveTro.PracticeSchema.UserInterface;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
@@ -192,26 +191,26 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
               var activityTermSingular = TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Activity).Singular;
               var cultureInfo = Formatter.CurrentUICulture;
               _items = new List<FieldItem> {
-                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_AssignedStaffFieldItem, itemTaskItemTerm, itemStaffTerm), TaskEntity.StaffKey.Name, TaskEntity.TableSchemaName, () => EditMultipleStaffAssignmentControl.CreateMultipleStaffSelectionControl(TaskEntity.StaffKey)),
-								new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.CompletionOrder.Name), TaskEntity.CompletionOrder.Name, TaskEntity.TableSchemaName, Task.CompletionOrderColumnDescriptor.MinValue, Task.CompletionOrderColumnDescriptor.MaxValue, scale: 0),
-                new DelegateFieldItem(activityTermSingular, TaskEntity.ActivityKey.Name, TaskEntity.TableSchemaName, () => DelegateFieldItem.CreateActiveActivitySearchTextBox()),
-                new DelegateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.StaffQualificationsFilterKey.Name), ScheduleItemEntity.StaffQualificationsFilterKey.Name, ScheduleItemEntity.TableSchemaName, () => DelegateFieldItem.CreateStaffQualificationsDropDown()),
-                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_StaffAssignmentMethodFieldItem, itemStaffTerm), ScheduleItemEntity.StaffAssignmentMethodKey.Name, ScheduleItemEntity.TableSchemaName, DelegateFieldItem.CreateStaffAssignmentTypeSearchTextBox),
-                new TextFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.Description.Name), TaskEntity.Description.Name, TaskEntity.TableSchemaName, TaskEntity.Description.Precision, false),
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TargetStartDateUtc.Name), TaskEntity.TargetStartDate.Name, TaskEntity.TableSchemaName),
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TargetCompleteDateUtc.Name), TaskEntity.TargetCompleteDate.Name, TaskEntity.TableSchemaName), 
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.ActualStartDate.Name), TaskEntity.ActualStartDate.Name, TaskEntity.TableSchemaName),
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.ActualCompleteDate.Name), TaskEntity.ActualCompleteDate.Name, TaskEntity.TableSchemaName),
-                new ReminderFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.ReminderDateUtc.Name), ScheduleItemEntity.ReminderDateUtc.Name, ScheduleItemEntity.TableSchemaName),
-                new ListFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TrackingDescriptionKey.Name), TaskEntity.TrackingDescriptionKey.Name, TaskEntity.TableSchemaName, TrackingDescriptionEntity.Instance.TableName, TrackingDescriptionEntity.TrackingDescriptionKey.Name, false),
+                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_AssignedStaffFieldItem, itemTaskItemTerm, itemStaffTerm), TaskEntity.StaffKey.ColumnName, TaskEntity.TableSchemaName, () => EditMultipleStaffAssignmentControl.CreateMultipleStaffSelectionControl(TaskEntity.StaffKey)),
+								new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.CompletionOrder.ColumnName), TaskEntity.CompletionOrder.ColumnName, TaskEntity.TableSchemaName, Task.CompletionOrderColumnDescriptor.MinValue, Task.CompletionOrderColumnDescriptor.MaxValue, scale: 0),
+                new DelegateFieldItem(activityTermSingular, TaskEntity.ActivityKey.ColumnName, TaskEntity.TableSchemaName, () => DelegateFieldItem.CreateActiveActivitySearchTextBox()),
+                new DelegateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName), ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName, ScheduleItemEntity.TableSchemaName, () => DelegateFieldItem.CreateStaffQualificationsDropDown()),
+                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_StaffAssignmentMethodFieldItem, itemStaffTerm), ScheduleItemEntity.StaffAssignmentMethodKey.ColumnName, ScheduleItemEntity.TableSchemaName, DelegateFieldItem.CreateStaffAssignmentTypeSearchTextBox),
+                new TextFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.Description.ColumnName), TaskEntity.Description.ColumnName, TaskEntity.TableSchemaName, TaskEntity.Description.Precision, false),
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TargetStartDateUtc.ColumnName), TaskEntity.TargetStartDate.ColumnName, TaskEntity.TableSchemaName),
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TargetCompleteDateUtc.ColumnName), TaskEntity.TargetCompleteDate.ColumnName, TaskEntity.TableSchemaName), 
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.ActualStartDate.ColumnName), TaskEntity.ActualStartDate.ColumnName, TaskEntity.TableSchemaName),
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.ActualCompleteDate.ColumnName), TaskEntity.ActualCompleteDate.ColumnName, TaskEntity.TableSchemaName),
+                new ReminderFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.ReminderDateUtc.ColumnName), ScheduleItemEntity.ReminderDateUtc.ColumnName, ScheduleItemEntity.TableSchemaName),
+                new ListFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TrackingDescriptionKey.ColumnName), TaskEntity.TrackingDescriptionKey.ColumnName, TaskEntity.TableSchemaName, TrackingDescriptionEntity.Instance.TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, false),
                 new SolutionFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, (string)TaskEntity.SolutionTypeName.ColumnName), TaskEntity.SolutionTypeName.ColumnName, TaskEntity.TableSchemaName, null),
-                new LongTextFieldItem(SetupStrings.EditMultipleTaskPresenter_NotesFieldItem, TaskEntity.Comments.Name, TaskEntity.TableSchemaName, Task.CommentsColumnDescriptor.MaxLength),
+                new LongTextFieldItem(SetupStrings.EditMultipleTaskPresenter_NotesFieldItem, TaskEntity.Comments.ColumnName, TaskEntity.TableSchemaName, Task.CommentsColumnDescriptor.MaxLength),
               };
               // Budget fields are offered only to users who hold the project budget role.
               if (ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget)) {
-                _items.Add(new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.BudgetedHours.Name), TaskEntity.BudgetedHours.Name, TaskEntity.TableSchemaName, 0, null, scale:TaskEntity.BudgetedHours.Scale));
-                _items.Add(new BudgetedAmountFieldItem(SetupStrings.EditMultipleTaskPresenter_BudgetAmountCalculateAutomaticallyFieldItem, TaskEntity.BudgetedAmountIsCalculated.Name, TaskEntity.BudgetedAmount.Name, TaskEntity.TableSchemaName));
-                _items.Add(new DelegateFieldItem(SetupStrings.EditMultipleTaskPresenter_RemainingHoursFieldItem, TaskEntity.RemainingHours.Name, ProjectEntity.Instance.TableName, () => new EditMultipleRemainingHoursControl(TaskEntity.RemainingHours.Name)));
+                _items.Add(new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.BudgetedHours.ColumnName), TaskEntity.BudgetedHours.ColumnName, TaskEntity.TableSchemaName, 0, null, scale:TaskEntity.BudgetedHours.Scale));
+                _items.Add(new BudgetedAmountFieldItem(SetupStrings.EditMultipleTaskPresenter_BudgetAmountCalculateAutomaticallyFieldItem, TaskEntity.BudgetedAmountIsCalculated.ColumnName, TaskEntity.BudgetedAmount.ColumnName, TaskEntity.TableSchemaName));
+                _items.Add(new DelegateFieldItem(SetupStrings.EditMultipleTaskPresenter_RemainingHoursFieldItem, TaskEntity.RemainingHours.ColumnName, ProjectEntity.Instance.TableName, () => new EditMultipleRemainingHoursControl(TaskEntity.RemainingHours.ColumnName)));
               }
             }
             return _items;
@@ -313,8 +312,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
 
                     // Rows deleted on the server are removed locally first, so the merge cannot
                     // bring them back.
-                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomValueEntity.Name.SchemaName], dataSet.Tables[CustomValueEntity.Name.SchemaName], CustomValueEntity.CustomValueKey.Name);
-                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomFieldEntity.Name.SchemaName], dataSet.Tables[CustomFieldEntity.Name.SchemaName], CustomFieldEntity.CustomFieldKey.Name);
+                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomValueEntity.Name.SchemaName], dataSet.Tables[CustomValueEntity.Name.SchemaName], CustomValueEntity.CustomValueKey.ColumnName);
+                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomFieldEntity.Name.SchemaName], dataSet.Tables[CustomFieldEntity.Name.SchemaName], CustomFieldEntity.CustomFieldKey.ColumnName);
 
                     // update the original data set with the newly gotten 
                     // rows (which will not be 'dirty' - that is the 'error'
@@ -989,17 +988,17 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                     column = band.Columns["SolutionTypeName"];
                     column.Hidden = false;
                     column.Header.VisiblePosition = position++;
-                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.SolutionTypeName.Name);
+                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.SolutionTypeName.ColumnName);
 
                     column = band.Columns["CompletionEvent"];
                     column.Hidden = false;
                     column.Header.VisiblePosition = position++;
-                    column.Header.Caption =  DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.CompletionEvent.Name);
+                    column.Header.Caption =  DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.CompletionEvent.ColumnName);
 
                     column = band.Columns["Target"];
                     column.Hidden = false;
                     column.Header.VisiblePosition = position++;
-                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.Target.Name);
+                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.Target.ColumnName);
                     continue;
                   }
                   else if (fieldItem.ColumnName == TaskEntity.TargetStartDate.ColumnName) {

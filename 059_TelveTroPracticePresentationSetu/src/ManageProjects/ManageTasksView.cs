@@ -9,7 +9,6 @@ using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.InterfaceUtilities;
 using TelveTro.Common.Log;
 using TelveTro.Common.Models;
 using TelveTro.Common.Security;
@@ -31,7 +30,6 @@ using SelectType = Infragistics.Win.UltraWinGrid.SelectType;
 using GridEffects = TelveTro.Practice.Controls.Grid.GridEffects;
 using Schema = TelveTro.PracticeSchema;
 using TelveTro.Common.Controls;
-using TelveTro.PracticeSchema.DataOperations.Tasks;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 {
@@ -982,7 +980,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
         {
             using (new TemporaryWaitCursor())
             {
-                ManageStaffScreen.ScheduleItemsManageStaffOnTheFlyForm.ShowForm(
+                ManageStaff.ManageStaffScreen.ScheduleItemsManageStaffOnTheFlyForm.ShowForm(
                     FindForm(), ServiceManager.CurrentDataService,
                     RetrieveSelectedTasks().Select(model => model.ScheduleItemKey), false);
             }

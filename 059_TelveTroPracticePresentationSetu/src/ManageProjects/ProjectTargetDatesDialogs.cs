@@ -1,4 +1,5 @@
 using System;
+using static TelveTro.Practice.Resources.Strings;
 using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
@@ -10,11 +11,9 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.TableModules.Controls;
 using TelveTro.PracticeSchema.TableModules.Models;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Images;
-using TelveTro.Practice.Resources.Strings;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageProjects

@@ -1,9 +1,6 @@
 using System;
 using TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing;
 using TelveTro.Common.Office.Outlook;
-using TelveTro.Common.Office.Outlook.Attributes;
-using TelveTro.Common.Office.Outlook.Inspector;
-using TelveTro.Common.Office.Outlook.Options;
 using TelveTro.PracticeSchema;
 using TelveTro.Common.DataService;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using TelveTro.PracticeSchema.Enumerations.Common;
 using System.Collections.Generic;
 
 namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Input.Generic;
 using TelveTro.Common.Settings.Client;
 
 namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport

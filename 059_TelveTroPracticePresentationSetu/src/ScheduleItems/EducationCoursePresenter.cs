@@ -7,12 +7,10 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Common.BaseControls;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Properties;
 using TelveTro.PracticeSchema.TableModules.Models;
 
 #endregion

@@ -1,5 +1,7 @@
 using System;
 using System.ComponentModel;
+using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
+using PropertyChangedEventHandler = System.ComponentModel.PropertyChangedEventHandler;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
@@ -11,20 +13,14 @@ using TelveTro.Common.Models;
 using TelveTro.Common.Office;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;
-using TelveTro.Practice.AppCommon.Workflow.Interface.SetupScreen;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Controls.Services;
-using TelveTro.Practice.Controls.UI;
-using TelveTro.Practice.Controls.Utilities;
-using TelveTro.Practice.Core.Facade.Facade;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.AutoComplete;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules.Models;
-using ClientNote;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 

@@ -1,4 +1,3 @@
-using TelveTro.PracticeSchema.DataSets;
 using System;
 using TelveTro.PracticeSchema.TableModules.Models;
 

@@ -1,3 +1,4 @@
+using TelveTro.Common.Glossary;
 using System;
 using System.ComponentModel;
 using System.Data;
@@ -8,10 +9,8 @@ using TelveTro.Common.CustomFieldview;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Models;
 using TelveTro.Common.Portlets;
-using TelveTro.Common.Resources;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
-using TelveTro.Practice.AppCommon.Extensions;
 using TelveTro.Practice.Presentation.Setup.ManageProjects;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
@@ -66,7 +65,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
 			ScheduleItemCustomFields.LoadCustomFields(model, _dataService, ScheduleItemType.Meeting, model.ScheduleItemKey);
 
-			LinksControlData.Get(_dataService, model.DataSourceRow.Table.DataSet, ScheduleItemEntity.EntityName, model.ScheduleItemKey);
+			LinksControlData.Get(_dataService, model.DataSourceRow.Table.DataSet, ScheduleItemEntity._TableName, model.ScheduleItemKey);
 
 			_view.DataSource = model;
 
@@ -160,7 +159,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
 					var dataSet = screen.DataSource.DataSourceRow.Table.DataSet;
 
-					var dataTable = dataSet.Tables[ScheduleItemEntity.EntityName];
+					var dataTable = dataSet.Tables[ScheduleItemEntity._TableName];
 
 					// Both end-date columns share one caption, so messages name "End" whichever
 					// column is reported.
@@ -170,8 +169,8 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 					
 					// These tables are passed in straight from the data set; RegisterForChanges
 					// ignores any that are null.
-					RegisterForChanges(dataSet.Tables[CustomValueEntity.EntityName], form);
-					RegisterForChanges(dataSet.Tables[ScheduleItemSeriesEntity.EntityName], form);
+					RegisterForChanges(dataSet.Tables[CustomValueEntity._TableName], form);
+					RegisterForChanges(dataSet.Tables[ScheduleItemSeriesEntity._TableName], form);
 
 					form.CustomValueControl.AddMenuItemText = () =>
 						StringFormatter.Format(SetupStrings.MeetingPresenter_AddMeetingCustomFieldMenuItemText,
@@ -185,14 +184,14 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 						StringFormatter.Format(SetupStrings.MeetingPresenter_DeleteMeetingCustomFieldMenuItemText,
 							GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.MeetingSingular).Singular);
 
-					form.CustomValueControl.OwnerTableName = ScheduleItemEntity.EntityName;
+					form.CustomValueControl.OwnerTableName = ScheduleItemEntity._TableName;
 					form.CustomValueControl.Category = ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.Meeting);
 
 					form.CustomValueControl.SetDataBinding(dataSet,
-						ScheduleItemEntity.EntityName,
+						ScheduleItemEntity._TableName,
 						presenter._view.DataSource.ScheduleItemKey);
 
-					InitializeLinkControl(presenter, dataSet, form, ScheduleItemEntity.EntityName);
+					InitializeLinkControl(presenter, dataSet, form, ScheduleItemEntity._TableName);
 
 					// The recurrence button is only editable when the form is not read-only.
 					presenter._scheduleItemRecurrenceButtonPresenter =
@@ -267,9 +266,9 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
 			form.LinkControl.SetDataSource(dataSet, presenter._view.DataSource.ScheduleItemKey);
 
-			RegisterForChanges(dataSet.Tables[LinkGroupEntity.EntityName], form);
-			RegisterForChanges(dataSet.Tables[LinkEntity.EntityName], form);
-			RegisterForChanges(dataSet.Tables[InteractionLinkEntity.EntityName], form);
+			RegisterForChanges(dataSet.Tables[LinkGroupEntity._TableName], form);
+			RegisterForChanges(dataSet.Tables[LinkEntity._TableName], form);
+			RegisterForChanges(dataSet.Tables[InteractionLinkEntity._TableName], form);
 		}
 
 		/// <summary>
@@ -285,7 +284,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 			var now = DateTimeTools.NextHalfHour(DateTime.Now);
 			var newScheduleItemKey = _dataService.AllocateUniqueIdentifier(ScheduleItemEntity.Instance);
 
-			var scheduleItemTable = dataSet.Tables[ScheduleItemEntity.EntityName];
+			var scheduleItemTable = dataSet.Tables[ScheduleItemEntity._TableName];
 
 			var newScheduleItemRow = scheduleItemTable.NewRow();
 
@@ -299,7 +298,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
 			scheduleItemTable.Rows.Add(newScheduleItemRow);
 
-			var scheduleItemAssignmentTable = dataSet.Tables[ScheduleItemAssignmentEntity.EntityName];
+			var scheduleItemAssignmentTable = dataSet.Tables[ScheduleItemAssignmentEntity._TableName];
 
 			var newScheduleItemAssignmentRow = scheduleItemAssignmentTable.NewRow();
 
@@ -307,7 +306,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 			newScheduleItemAssignmentRow[ScheduleItemAssignmentEntity.StaffKey] = ServiceManager.CurrentAuthorization.StaffKey;
 			newScheduleItemAssignmentRow[ScheduleItemAssignmentEntity.ScheduleItemAssignmentKey] = _dataService.AllocateUniqueIdentifier(ScheduleItemAssignmentEntity.Instance);
 
-			dataSet.Tables[ScheduleItemAssignmentEntity.EntityName].Rows.Add(newScheduleItemAssignmentRow);
+			dataSet.Tables[ScheduleItemAssignmentEntity._TableName].Rows.Add(newScheduleItemAssignmentRow);
 
 			newScheduleItemAssignmentRow.EndEdit();
 

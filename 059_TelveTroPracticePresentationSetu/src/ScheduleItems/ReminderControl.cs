@@ -3,8 +3,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.CLDR;
-using TelveTro.Common.Collection;
-using TelveTro.Common.Enum;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Model;
 using Infragistics.Win.UltraWinDataSource;

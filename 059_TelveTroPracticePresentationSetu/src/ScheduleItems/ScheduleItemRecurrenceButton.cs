@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Practice.Images;
 using DefaultValueAttribute = System.ComponentModel.DefaultValueAttribute;
 using Form = System.Windows.Forms.Form;

@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
         public static void ProcessErrors(this IScheduleItemBaseView view, [NotNull] System.Data.DataSet dataToSave)
         {
             var errorText = DataSetTools.GetFirstRowError(dataToSave);
-            var sia = dataToSave.Tables[ScheduleItemAssignmentEntity.EntityName];
+            var sia = dataToSave.Tables[ScheduleItemAssignmentEntity._TableName];
             if (sia != null && sia.HasErrors)
             {
                 var errors = new StringBuilder();

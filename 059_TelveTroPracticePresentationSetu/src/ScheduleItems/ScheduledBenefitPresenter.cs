@@ -9,7 +9,6 @@ using TelveTro.Common.Glossary;
 using TelveTro.Common.Models;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Presentation.Scheduling.ScheduleItems.EditControls;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules.Models;
@@ -17,9 +16,7 @@ using System.Linq;
 using System.Windows.Forms;
 using JetBrains.Annotations;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.Presentation.Scheduling.ScheduleItems;
 using TelveTro.Practice.Presentation.Setup;
-using TelveTro.Practice.Presentation.View.Scheduling;
 using Expression = TelveTro.Common.DataService.Expression;
 using FieldReference = TelveTro.Common.DataService.FieldReference;
 

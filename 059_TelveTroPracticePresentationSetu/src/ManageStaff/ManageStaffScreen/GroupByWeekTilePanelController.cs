@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using TelveTro.Common;
 using TelveTro.Common.Dates;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Events;
 using TelveTro.Common.Services;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;

@@ -7,17 +7,18 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using Timer = System.Windows.Forms.Timer;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.KernelStackSpaceProtection;
 using TelveTro.Common.Dates;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataSetExtensions;
+using JetBrains.Annotations;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Log;
 using TelveTro.Common.Office.Outlook;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Images;
@@ -1404,7 +1405,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 }
 
                 var scheduleItemDataSet = scheduleItem.DataSourceRow.Table.DataSet;
-                var assignmentTable = scheduleItemDataSet.Tables[ScheduleItemAssignmentEntity.TableName];
+                var assignmentTable = scheduleItemDataSet.Tables[ScheduleItemAssignmentEntity._TableName];
 
                 var needsQuestion = false;
                 var originalStart = scheduleItem.TargetStartDateLocal;
@@ -1508,7 +1509,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 var scheduleItemDataSet = ScheduleItemData.ScheduleItemDataSet;
                 ScheduleItemData.CreateScheduleEntryRows(
                     DataService,
-                    scheduleItemDataSet.Tables[ScheduleEntryEntity.TableName],
+                    scheduleItemDataSet.Tables[ScheduleEntryEntity._TableName],
                     new[] { e.ScheduleItemKey },
                     e.StaffKey,
                     e.StartDateTimeInclusiveLocal,
@@ -1520,12 +1521,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 ScheduleItemEntity.Instance.FillSchema(scheduleItemDataSet, false);
                 // The item row is merged in only while its staff assignment method is Loose. For
                 // any other method the Find below returns null and the method is left untouched.
-                scheduleItemDataSet.Merge(DataService.QueryTable(ScheduleItemEntity.TableName, Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey == e.ScheduleItemKey &
+                scheduleItemDataSet.Merge(DataService.QueryTable(ScheduleItemEntity._TableName, Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey == e.ScheduleItemKey &
                                                                                                 Fields.StaffAssignmentMethodKey ==
                                                                                                 StaffAssignmentMethod.Loose)));
 
                 var scheduleItemRow =
-                    scheduleItemDataSet.Tables[ScheduleItemEntity.TableName].Rows.Find(e.ScheduleItemKey);
+                    scheduleItemDataSet.Tables[ScheduleItemEntity._TableName].Rows.Find(e.ScheduleItemKey);
                 
                 // Needed for when scheduling in more than one day.
                 if (scheduleItemRow != null)
@@ -1608,7 +1609,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 var scheduleItem = GetNonAllDayEventScheduleItemGroupModel(dataService, e.ScheduleItemKey, sType);
 
                 var scheduleItemDataSet = scheduleItem.DataSourceRow.Table.DataSet;
-                var assignmentTable = scheduleItemDataSet.Tables[ScheduleItemAssignmentEntity.TableName];
+                var assignmentTable = scheduleItemDataSet.Tables[ScheduleItemAssignmentEntity._TableName];
                 var saFormOriginalCount = assignmentTable.Rows.Count;
                 var selectedStaffCount = assignmentTable.Select(string.Format(
                     new DataSetExpressionFormatter(),
@@ -1715,7 +1716,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 // reduced below.
                 ScheduleItemData.CreateScheduleEntryRows(
                     dataService,
-                    ds.Tables[ScheduleEntryEntity.TableName],
+                    ds.Tables[ScheduleEntryEntity._TableName],
                     new[] { e.ScheduleItemKey },
                     e.StaffKey,
                     e.StartDateTimeInclusiveLocal,
@@ -1735,13 +1736,13 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 {
                     // The existing entry is imported into the same table as the new rows so that a
                     // single Update call can either shrink it or delete it.
-                    ds.Tables[ScheduleEntryEntity.TableName].ImportRow(scheduleEntry);
+                    ds.Tables[ScheduleEntryEntity._TableName].ImportRow(scheduleEntry);
 
-                    var se = ds.Tables[ScheduleEntryEntity.TableName].Rows.Find(e.ScheduleEntryKey);
+                    var se = ds.Tables[ScheduleEntryEntity._TableName].Rows.Find(e.ScheduleEntryKey);
                     // The scheduled minutes are read from the first row of the entry table, while
                     // the row that gets updated is the one found by the entry key. Changing how
                     // rows are created or imported above changes which row supplies this value.
-                    var scheduled = (int)ds.Tables[ScheduleEntryEntity.TableName].Rows[0][ScheduleEntryEntity.ScheduleEntryScheduled];
+                    var scheduled = (int)ds.Tables[ScheduleEntryEntity._TableName].Rows[0][ScheduleEntryEntity.ScheduleEntryScheduled];
 
                     // The remaining minutes are the original scheduled minutes minus the minutes
                     // just placed. For example, 480 originally scheduled with 180 moved leaves 300

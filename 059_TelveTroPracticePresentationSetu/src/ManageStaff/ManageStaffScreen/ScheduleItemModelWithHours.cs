@@ -48,11 +48,11 @@ internal class ScheduleItemModelWithHours : ScheduleItemModelWithImage
 		var unscheduledHundredths = dataRow.Field<decimal>("unscheduled_hours");
 		// The column holds minutes; dividing by 60 gives hours rounded to two places, e.g. 90
 		// minutes gives 1.50.
-		UnscheduledHours = TelveTro.Common.Math.Round(unscheduledHundredths / 60.00m, 2);
+		UnscheduledHours = TelveTro.Common.MathTools.Round(unscheduledHundredths / 60.00m, 2);
 
 		// A null scheduled-within-range value counts as zero minutes, so ScheduledHours becomes 0
 		// rather than failing.
 		var scheduledWithinRange = dataRow.Field<int?>(Fields.ScheduleEntryScheduledWithinRange.Name) ?? 0m;
-		ScheduledHours = TelveTro.Common.Math.Round(scheduledWithinRange / 60.00m, 2);
+		ScheduledHours = TelveTro.Common.MathTools.Round(scheduledWithinRange / 60.00m, 2);
 	}
 }

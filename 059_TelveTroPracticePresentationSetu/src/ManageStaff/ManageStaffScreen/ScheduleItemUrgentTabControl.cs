@@ -2,14 +2,11 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.Controls.Grid.Filters;
-using TelveTro.Common.Controls.ProgressDialog.Skippable;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Dates;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Common.Security;
-using TelveTro.Common.Services.Status;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Controls;
@@ -804,7 +801,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			}
 
 			// If we have no reasons, there is no urgent restriction, we will return null
-			if ( restriction == null ) return null;
+			if ( (object)restriction == null ) return null;
 
 			if ( staffKey.HasValue )
 				restriction &= ((Expression)Fields.ScheduleItemKey)
@@ -1123,7 +1120,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				restriction = this.GetUrgentRestriction( null, scheduleItemKey );
 			else
 				restriction = this.GetPotentialRestriction( scheduleItemKey, this._potentialFilterSingleLine.CurrentFilter );
-			if ( restriction == null )
+			if ( (object)restriction == null )
 			{
 				return;
 			}
@@ -2026,7 +2023,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				.DropAllBut( Fields.ProjectKey ) );
 			}
 
-			if ( parentTasksOrScheduleItem != null )
+			if ( (object)parentTasksOrScheduleItem != null )
 			{
 				var args = new OpenScheduleItemArgs
 				{

@@ -9,7 +9,6 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Dates;
 using TelveTro.Common.Schema;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.AnnotatedEntities;
 using TelveTro.PracticeSchema.Enumerations;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
@@ -172,7 +171,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             // With no usable filter, only staff already assigned to the selected items are
             // returned.
-            if (filterKeysCondition != null)
+            if ((object)filterKeysCondition != null)
             {
                 // Staff based on qualifications always get sorted to the top.
                 staffKeysInScheduleItems = staffKeysInScheduleItems.Union(Entities.Staff.Restrict(filterKeysCondition)

@@ -2,7 +2,6 @@ using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Model;
 using TelveTro.Common.Security;
-using TelveTro.Practice.Presentation.View.Calendar;
 using TelveTro.Practice.Presentation.View.CalendarControls;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Settings;

@@ -1,7 +1,6 @@
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Security;
-using TelveTro.Practice.Presentation.Grid;
 using TelveTro.PracticeSchema;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen

@@ -2,24 +2,15 @@ using System;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Diagnostics;
 using TelveTro.Common.Log;
 using TelveTro.Common.Office.Outlook;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
-using TelveTro.Practice.Datasharing.RESTFul;
-using TelveTro.Practice.Datasharing.RESTFul.Transforms;
-using TelveTro.Practice.Datasharing.Services;
-using TelveTro.Practice.Reports.Client;
-using TelveTro.Practice.Setup;
 using JetBrains.Annotations;
 using System.ComponentModel;
 using TelveTro.Practice.Resources;
 using System.Threading;
-using TelveTro.Common.DataSharing.RESTful;
-using TelveTro.Common.DataSharing.RESTful.Transforms;
-using TelveTro.Common.DataSharing.Services;
 
 namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 {

@@ -473,11 +473,11 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport 
     public Expression ContactFilter {
       get { return _currentFilter; }
       set {
-        if (value == null && _currentFilter == null) {
+        if (value == null && (object)_currentFilter == null) {
           return;
         }
 
-        if ((value == null && _currentFilter != null) || (value != null && _currentFilter == null) || !(value.Equals(_currentFilter))) {
+        if ((value == null && (object)_currentFilter != null) || (value != null && (object)_currentFilter == null) || !(value.Equals(_currentFilter))) {
           _currentFilter = value;
           OnContactFilterChanged();
         }

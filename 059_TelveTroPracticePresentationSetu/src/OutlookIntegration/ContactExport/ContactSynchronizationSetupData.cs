@@ -12,7 +12,6 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
     using TelveTro.Common.Schema;
     using TelveTro.Common.Services;
     using TelveTro.Common.TypedDataSets;
-    using TelveTro.Practice.Datasharing.OutlookContactSynchronization;
     using TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing;
     using TelveTro.Practice.Resources;
     using TelveTro.PracticeSchema;

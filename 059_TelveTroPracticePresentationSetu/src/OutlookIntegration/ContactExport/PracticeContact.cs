@@ -1,4 +1,9 @@
 using System;
+using static TelveTro.PracticeSchema.TableModules.Contact;
+using static TelveTro.PracticeSchema.TableModules.Client;
+using static TelveTro.PracticeSchema.TableModules.ContactAddress;
+using static TelveTro.PracticeSchema.TableModules.ContactEmail;
+using static TelveTro.PracticeSchema.TableModules.ContactPhone;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -15,11 +20,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using Exception = System.Exception;
-using TelveTro.PracticeSchema.TableModules.Contact;
-using TelveTro.PracticeSchema.TableModules.Client;
-using TelveTro.PracticeSchema.TableModules.ContactAddress;
-using TelveTro.PracticeSchema.TableModules.ContactEmail;
-using TelveTro.PracticeSchema.TableModules.ContactPhone;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
 

@@ -3,21 +3,20 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using Acme.Common;
-using Acme.Common.Controls;
-using Acme.Common.DataService;
-using Acme.Common.Log;
-using Acme.Practice.Controls;
-using Acme.Practice.Core.Facade;
-using Acme.Practice.Resources;
+using TelveTro.Common;
+using TelveTro.Common.Controls;
+using TelveTro.Common.DataService;
+using TelveTro.Common.Log;
+using TelveTro.Practice.Controls;
+using TelveTro.Practice.Core.Facade;
+using TelveTro.Practice.Resources;
 using Infragistics.Win.FormattedLinkLabel;
 using Infragistics.Win.UltraWinEditors;
-using Acme.PracticeSchema;
-using Acme.PracticeSchema.TableModules;
-using CommonStrings = Acme.Common.DataService.Strings;
-using Acme.Common.Portlets.Presentation;
+using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.TableModules;
+using TelveTro.Common.Portlets.Presentation;
 
-namespace Acme.Practice.Presentation.Setup
+namespace TelveTro.Practice.Presentation.Setup
 {
     /// <summary>
     /// Edits are made on a private copy of the firm data and copied back to the bound source only
@@ -36,12 +35,12 @@ namespace Acme.Practice.Presentation.Setup
 
         #region Sub-Controls
 
-		private Acme.Practice.Controls.PracticeErrorProvider _errorProvider;
+		private TelveTro.Practice.Controls.PracticeErrorProvider _errorProvider;
 		private System.Windows.Forms.TableLayoutPanel _tableLayoutPanelFirmEmailSetup;
 		private System.Windows.Forms.FlowLayoutPanel _flowLayoutPanelOKCancel;
 		private Infragistics.Win.UltraWinEditors.UltraTextEditor _subjectUltraTextEditor;
 		private System.Windows.Forms.Button _cancelButton;
-		private Acme.Common.Controls.CaptionLabel _subjectLabel;
+		private TelveTro.Common.Controls.CaptionLabel _subjectLabel;
 
 		private Button _okButton;
 		private EditableWebBrowser _messageEditableWebBrowser;
@@ -225,10 +224,10 @@ namespace Acme.Practice.Presentation.Setup
 			base.PerformTranslation();
 
 			// Execute the translation code.
-			_subjectLabel.Text = Acme.Practice.Resources.SetupStrings.FirmEmailSetupScreen_SubjectLabelText;
+			_subjectLabel.Text = SetupStrings.FirmEmailSetupScreen_SubjectLabelText;
 
-			_okButton.Text = Acme.Practice.Resources.Strings.OK;
-			_cancelButton.Text = Acme.Practice.Resources.Strings.Cancel;
+			_okButton.Text = TelveTro.Practice.Resources.Strings.OK;
+			_cancelButton.Text = TelveTro.Practice.Resources.Strings.Cancel;
 		}
 
         /// <summary>
@@ -341,12 +340,12 @@ namespace Acme.Practice.Presentation.Setup
 		private void InitializeComponent()
 		{
 			this._subjectUltraTextEditor = new Infragistics.Win.UltraWinEditors.UltraTextEditor();
-			this._subjectLabel = new Acme.Common.Controls.CaptionLabel();
-			this._messageEditableWebBrowser = new Acme.Common.Portlets.Presentation.EditableWebBrowser();
+			this._subjectLabel = new TelveTro.Common.Controls.CaptionLabel();
+			this._messageEditableWebBrowser = new TelveTro.Common.Portlets.Presentation.EditableWebBrowser();
 			this._cancelButton = new System.Windows.Forms.Button();
 			this._okButton = new System.Windows.Forms.Button();
 			this._tableLayoutPanelFirmEmailSetup = new System.Windows.Forms.TableLayoutPanel();
-			this._errorProvider = new Acme.Practice.Controls.PracticeErrorProvider();
+			this._errorProvider = new TelveTro.Practice.Controls.PracticeErrorProvider();
 			this._flowLayoutPanelOKCancel = new System.Windows.Forms.FlowLayoutPanel();
 			((System.ComponentModel.ISupportInitialize)(this._subjectUltraTextEditor)).BeginInit();
 			this._tableLayoutPanelFirmEmailSetup.SuspendLayout();

@@ -1,6 +1,6 @@
-using Acme.Common.Log;
+using TelveTro.Common.Log;
 
-namespace Acme.Practice.Presentation.Setup
+namespace TelveTro.Practice.Presentation.Setup
 {
 	/// <summary>
 	/// Writes the comment as an extended property and removes it right after the call, so it is

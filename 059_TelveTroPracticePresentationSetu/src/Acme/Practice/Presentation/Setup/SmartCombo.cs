@@ -1,7 +1,7 @@
 using System.ComponentModel;
-using Acme.Common.Controls.SmartControls.Combo;
+using TelveTro.Common.Controls.SmartControls.Combo;
 
-namespace Acme.Practice.Presentation.Setup
+namespace TelveTro.Practice.Presentation.Setup
 {
     /// <summary>
     /// Summary description for SmartCombo.

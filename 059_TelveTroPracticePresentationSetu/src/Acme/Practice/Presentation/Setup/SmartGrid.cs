@@ -1,6 +1,6 @@
-using Acme.Common.Controls.SmartControls.Grid;
+using TelveTro.Common.Controls.SmartControls.Grid;
 
-namespace Acme.Practice.Presentation.Setup
+namespace TelveTro.Practice.Presentation.Setup
 {
     /// <summary>
     /// Summary description for SmartGrid.

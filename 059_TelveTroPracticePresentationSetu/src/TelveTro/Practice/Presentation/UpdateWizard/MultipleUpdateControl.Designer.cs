@@ -1,4 +1,4 @@
-namespace TelveTro.Practice.Presentation.UpdateWizard
+namespace TelveTro.Practice.Presentation.Setup
 {
     partial class MultipleUpdateControl
     {

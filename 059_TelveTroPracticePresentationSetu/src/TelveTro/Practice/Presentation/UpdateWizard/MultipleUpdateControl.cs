@@ -11,7 +11,7 @@ using TelveTro.Practice.Presentation.FieldItems;
 using TelveTro.Practice.Resources;
 using JetBrains.Annotations;
 
-namespace TelveTro.Practice.Presentation.UpdateWizard
+namespace TelveTro.Practice.Presentation.Setup
 {
     public partial class MultipleUpdateControl : UserControl
     {

@@ -1,0 +1,70 @@
+// Missing project class, written from its callers (025 MainApp, 053 portlets, 044 calendar screens) and
+// from ManageStaffWorkItem, which nothing else builds: the Manage Staff screen hosts the work item's tab
+// control (assignments, schedules, schedule items, benefits, targets; each only with its view privilege).
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinTabControl;
+using TelveTro.Common.Controls;
+using TelveTro.Common.Controls.IUI;
+using TelveTro.Common.Settings.Client;
+using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.Enumerations;
+
+namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
+{
+    [Screen("Manage Staff", typeof(ManageStaffLinkInfo), "tbd", false, true, true)]
+    public class ManageStaffScreen : ApplicationScreenBase, IAddScheduleItemToolBarAction
+    {
+        private readonly UltraTabControl _tabControl = new UltraTabControl { Dock = DockStyle.Fill };
+        private ManageStaffWorkItem _workItem;
+
+        public ManageStaffScreen()
+        {
+            Name = "ManageStaffScreen";
+            Controls.Add(_tabControl);
+        }
+
+        /// <summary>Builds the tabs on first showing, then opens the tab the link asks for.</summary>
+        protected override void OnScreenVisible()
+        {
+            base.OnScreenVisible();
+            if (_workItem == null)
+            {
+                _workItem = new ManageStaffWorkItem(new CommonStringKeyValueSettings("Actions.ManageStaff"), ServiceManager.CurrentDataService) { TabControl = _tabControl };
+                _workItem.Run();
+            }
+            _workItem.LinkInfo = LinkInfo as ManageStaffLinkInfo ?? new ManageStaffLinkInfo();
+            _workItem.ShowScreen();
+            _workItem.RefreshData();
+        }
+
+        /// <summary>Saves the open tab into the link info, so going back reopens it.</summary>
+        protected override void OnScreenChanging(ScreenChangingEventArgs e)
+        {
+            if (!e.Cancel && _workItem != null && LinkInfo is ManageStaffLinkInfo linkInfo)
+            {
+                _workItem.GetLinkInfo(linkInfo);
+                _workItem.CancelBackgroundTasks();
+            }
+            base.OnScreenChanging(e);
+        }
+
+        public override void RefreshData()
+        {
+            base.RefreshData();
+            _workItem?.RefreshData();
+        }
+
+        public void ScheduleItemAdded(ScheduleItemType scheduleItemType) => _workItem?.ScheduleItemAdded(scheduleItemType);
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && _workItem != null)
+            {
+                _workItem.CancelBackgroundTasks();
+                _workItem.Dispose();
+                _workItem = null;
+            }
+            base.Dispose(disposing);
+        }
+    }
+}
