@@ -3,6 +3,9 @@ using System.Globalization;
 using Infragistics.Shared;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
+using DayView = Infragistics.Win.UltraWinSchedule.DayView;
+using MonthViewSingle = Infragistics.Win.UltraWinSchedule.MonthViewSingle;
+using TimelineView = Infragistics.Win.UltraWinSchedule.TimelineView;
 using Formatter = TelveTro.Common.Formatter;
 
 namespace TelveTro.Practice.Presentation.View.CalendarControls

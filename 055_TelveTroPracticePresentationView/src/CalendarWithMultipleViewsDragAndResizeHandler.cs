@@ -19,6 +19,9 @@ using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinSchedule.DayView;
 using Infragistics.Win.UltraWinSchedule.MonthViewSingle;
 using Infragistics.Win.UltraWinSchedule.TimelineView;
+using DayView = Infragistics.Win.UltraWinSchedule.DayView;
+using MonthViewSingle = Infragistics.Win.UltraWinSchedule.MonthViewSingle;
+using TimelineView = Infragistics.Win.UltraWinSchedule.TimelineView;
 
 namespace TelveTro.Practice.Presentation.View.CalendarControls
 {

@@ -26,6 +26,7 @@ namespace Infragistics.Win.UltraWinSchedule
     public enum TipStyleActivity { None, Hover, Always }
     public enum AppointmentResizeType { DragLowerBoundary, DragUpperBoundary }
     public enum AppointmentDragPhase { Begin, Moving, DragComplete, Cancelled }
+    public enum AppointmentResizePhase { Begin, Moving, Complete }
     public enum TimelineViewPropertyIds { ColumnWidth, PrimaryInterval, AdditionalIntervals, ActiveOwner }
     public enum TimelineViewDateNavigationButtonVisibility { None, All, Previous, Next }
     public enum ScrollEventType { Day, Week, Month }
@@ -35,7 +36,7 @@ namespace Infragistics.Win.UltraWinSchedule
     public delegate void AppointmentEnteringEditModeHandler(object sender, AppointmentEnteringEditModeEventArgs e);
     public delegate void BeforeActivitiesDeletedEventHandler(object sender, BeforeActivitiesDeletedEventArgs e);
     public delegate void BeforeAppointmentEditEventHandler(object sender, BeforeAppointmentEditEventArgs e);
-    public delegate void BeforeAppointmentEditedEventHandler(object sender, BeforeAppointmentEditEventArgs e);
+    public delegate void BeforeAppointmentEditedEventHandler(object sender, CancelableAppointmentEventArgs e);
     public delegate void BeforeAppointmentsDeletedEventHandler(object sender, BeforeAppointmentsDeletedEventArgs e);
     public delegate void BeforeDisplayDayToolTipEventHandler(object sender, DayToolTipEventArgs e);
     public delegate void BeforeDisplayMonthPopupEventHandler(object sender, BeforeDisplayMonthPopupEventArgs e);
@@ -201,7 +202,7 @@ namespace Infragistics.Win.UltraWinSchedule
         public AppointmentResizingEventArgs(Appointment appointment, AppointmentResizeType type, DateTime newDateTime) : base(appointment) { ResizeType = type; NewDateTime = newDateTime; }
         public AppointmentResizeType ResizeType { get; }
         public DateTime NewDateTime { get; }
-        public AppointmentDragPhase Phase { get; set; }
+        public AppointmentResizePhase Phase { get; set; }
     }
     public class AppointmentsDraggingEventArgs : CancelEventArgs
     {
@@ -347,6 +348,8 @@ namespace Infragistics.Win.UltraWinSchedule
         public int SelectedDaysCount => _list.Sum(r => (int)(r.EndDate - r.StartDate).TotalDays + 1);
         public bool Contains(DateTime date) => _list.Any(r => r.Contains(date));
         public DateRange Add(DateTime date) => Add(date, date);
+        /// <summary>Selects a date and the given number of days after it.</summary>
+        public DateRange Add(DateTime date, int extraDays) => Add(date, date.AddDays(extraDays));
         public DateRange Add(Day day) => Add(day.Date, day.Date);
         public DateRange Add(DateTime start, DateTime end) => Add(start, end, false);
         /// <summary>Takes the dates of a span out of the selection, splitting ranges that cover it.</summary>
@@ -423,6 +426,7 @@ namespace Infragistics.Win.UltraWinSchedule
         public object DataKey { get; set; }
         public object BindingListObject { get; set; }
         public Color BarColor { get; set; }
+        public void ResetBarColor() => BarColor = Color.Empty;
         public Appearance Appearance { get; set; } = new Appearance();
         public UltraCalendarInfo CalendarInfo => Info;
         public bool Selected
@@ -528,6 +532,8 @@ namespace Infragistics.Win.UltraWinSchedule
         internal UltraCalendarInfo Owner;
         protected override void InsertItem(int index, Holiday item) { item.Info = Owner; base.InsertItem(index, item); }
         public Holiday Add(DateTime date, string subject) { var h = new Holiday(date, subject); Add(h); return h; }
+        /// <summary>A holiday lasting the given number of days from its date.</summary>
+        public Holiday Add(DateTime date, int numberOfDays, string subject) { var h = new Holiday(date, subject) { EndDate = date.AddDays(Math.Max(numberOfDays, 1) - 1) }; Add(h); return h; }
     }
 
     /// <summary>Turns events of the calendar info on and off.</summary>

@@ -216,4 +216,22 @@ namespace Infragistics.Win.UltraWinGrid.ExcelExport
 namespace Infragistics.Win.UltraWinGrid.DisplayUserSettings { internal static class Placeholder { } }
 namespace Infragistics.Win.Misc.Command { internal static class Placeholder { } }
 namespace Infragistics.Win.UltraWinButton { internal static class Placeholder { } }
-namespace Infragistics.Shared.Serialization { internal static class Placeholder { } }
+namespace Infragistics.Shared.Serialization
+{
+    public static class Utils
+    {
+        /// <summary>The value of a serialized entry as the given type, or the fallback when it is missing or of another kind.</summary>
+        public static object DeserializeProperty(System.Runtime.Serialization.SerializationEntry entry, Type type, object defaultValue)
+        {
+            var v = entry.Value;
+            if (v == null) return defaultValue;
+            if (type.IsInstanceOfType(v)) return v;
+            try
+            {
+                if (type.IsEnum) return v is string s ? Enum.Parse(type, s) : Enum.ToObject(type, v);
+                return Convert.ChangeType(v, Nullable.GetUnderlyingType(type) ?? type, System.Globalization.CultureInfo.InvariantCulture);
+            }
+            catch (Exception ex) when (ex is InvalidCastException || ex is FormatException || ex is OverflowException || ex is ArgumentException) { return defaultValue; }
+        }
+    }
+}
