@@ -24,7 +24,7 @@ namespace TelveTro.Common {
         /// <param name="left">The first string to compare.</param>
         /// <param name="right">The second string to compare.</param>
         /// <returns>True if <c>left</c> is case-insensitively equal to <c>right</c>; otherwise, false.</returns>
-        public static bool EqualsIgnoreCase(string left, string right) {
+        public static bool EqualsIgnoreCase(this string left, string right) {
             return string.Equals(left, right, StringComparison.OrdinalIgnoreCase);
         }
 
@@ -44,7 +44,7 @@ namespace TelveTro.Common {
         /// <param name="input">The string to compare with <paramref name="compare"/></param>
         /// <param name="compare">The string to compare with the beginning of the current string.</param>
         /// <returns>True if <c>compare</c> case-insensitively matches the beginning of the <c>input</c> string; otherwise, false.</returns>
-        public static bool StartsWithIgnoreCase(string input, string compare) {
+        public static bool StartsWithIgnoreCase(this string input, string compare) {
             return input.StartsWith(compare, StringComparison.OrdinalIgnoreCase);
         }
 

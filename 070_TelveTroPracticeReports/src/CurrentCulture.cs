@@ -24,7 +24,7 @@ namespace TelveTro.Practice.Reports
             // years get the same title.
             return StringFormatter.Format("{0} - {1}"
                                          , reportDescription
-                                         , TelveTro.PracticeSchema.Reports.Variables.PracticeFormulaEngine.FormatToStringStatic(reportDate, TelveTro.PracticeSchema.Reports.Variables.DataEnumerations.OutputFormatDate.TextDateNoYear, TelveTro.Common.Formatter.CurrentCulture));
+                                         , TelveTro.PracticeSchema.Reports.Variables.PracticeFormulaEngine.FormatToStringStatic(reportDate, TelveTro.PracticeSchema.Reports.Variables.DataEnumerations.OutputFormatDate.RegionalLongMonthNameDay, TelveTro.Common.Formatter.CurrentCulture));
         }
 
         public static string FormatWithARMask(string outputFormat, object outputValue)

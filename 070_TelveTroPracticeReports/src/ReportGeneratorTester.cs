@@ -114,7 +114,7 @@ namespace TelveTro.Practice.Reports
                // this is all for testing -- only used when there is an outputFolder defined
                if (outputFolder != null) {
                   outputReportAction = cachedReport => 
-                     ReportOutputUtility.OutputToFile(cachedReport, Constants.ReportExportType.PDFExport, Constants.ReportExportDestination.Disk, outputFolder, null);
+                     ReportOutputUtility.OutputToFile(cachedReport, Constants.ReportExportType.PDFExport, Constants.ReportExportDestination.File, outputFolder, null);
                }
 
                // The return value must be true, otherwise verification fails as a null report.

@@ -158,12 +158,12 @@ namespace TelveTro.Practice.Reports
                 throw new ArgumentNullException("addReportRequest");
             }
 
-            DataSet reportInformation = ServiceManager.CurrentDataService.Get(ReportDefinitionEntity.OldTableName);
+            DataSet reportInformation = ServiceManager.CurrentDataService.Get(ReportDefinitionEntity._TableName);
             if (reportInformation != null)
             {
                 // Only the first definition that matches the guid is used; no match returns null
                 // and nothing is displayed.
-                DataRow[] reportDefinitions = reportInformation.Tables[ReportDefinitionEntity.OldTableName].Select(PracticeFormula.FormatSelectEquals(Fields.ReportDefinitionGuid.Name, reportGuid));
+                DataRow[] reportDefinitions = reportInformation.Tables[ReportDefinitionEntity._TableName].Select(PracticeFormula.FormatSelectEquals(Fields.ReportDefinitionGuid.Name, reportGuid));
                 DataRow reportDefinition = reportDefinitions.Length > 0 ? reportDefinitions[0] : null;
                 if (reportDefinition == null)
                 {
@@ -313,7 +313,7 @@ namespace TelveTro.Practice.Reports
             int clientKey = invoiceRow.Field<int>(Fields.ClientKey.Name);
             int invoiceKey = invoiceRow.Field<int>(Fields.InvoiceKey.Name);
             int invoiceNumber = invoiceRow.Field<int>(Fields.InvoiceNumber.Name);
-            int reportDefinitionKey = invoiceRow.Field<int>(Fields.ReportDefinitionKeyForInvoice.Name);
+            int reportDefinitionKey = invoiceRow.Field<int>(Fields.InvoiceReportDefinitionKey.Name);
 
             // The invoice format comes from one of three places. A custom format preview uses an
             // empty format. A row without the compressed format column loads the format by invoice
@@ -400,7 +400,7 @@ namespace TelveTro.Practice.Reports
             ValidateRequestParameter(reportInformation, "reportInformation", reportDesc);
 
             IDataService dataService = ServiceManager.CurrentDataService;
-            DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity.OldTableName];
+            DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity._TableName];
             DataTable reportRequests = reportInformation.Tables[ReportRequestEntity._TableName];
 
             ValidateRequestParameter(reportDefinitions, "reportDefinitions", reportDesc);
@@ -525,7 +525,7 @@ namespace TelveTro.Practice.Reports
             // be one of those definitions.
             var reportPresenter = ReportGUIPresenter.LoadLabelsAndLettersAndOptions();
             DataSet reportInformation = reportPresenter.CreateDataSetForRequest();
-            DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity.OldTableName];
+            DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity._TableName];
             DataTable reportRequests = reportInformation.Tables[ReportRequestEntity._TableName];
 
             DataRow customFormat = reportDefinitions.Rows.Find(customFormatKey);
@@ -701,7 +701,7 @@ namespace TelveTro.Practice.Reports
         {
             // The toDate is both the report date and the end of the first detail line.
             UserReportOptions userOptions = customLayout.BuildUserOptionsWithDefaultGroups();
-            userOptions.ReportDateOption = ReportDateOption.UserEntered;
+            userOptions.ReportDateOption = ReportDateOption.Custom;
             userOptions.ReportDate = toDate;
             var options = customLayout.Options;
             // The billing worksheet builds its own default date ranges and ignores fromDate and
@@ -743,7 +743,7 @@ namespace TelveTro.Practice.Reports
             // Invoice and statement options use the predefined groups, grouped by the layout's
             // DetailBy, with the sort cleared before any invoice-specific sort is set.
             UserReportOptions userOptions = customLayout.BuildUserOptionsWithPredefinedGroups(false);
-            userOptions.ReportDateOption = ReportDateOption.UserEntered;
+            userOptions.ReportDateOption = ReportDateOption.Custom;
             userOptions.ReportDate = reportDate;
             userOptions.DetailGroup.GroupBy = customLayout.Options.DetailBy;
             userOptions.DetailGroup.SortOn = string.Empty;
@@ -781,7 +781,7 @@ namespace TelveTro.Practice.Reports
             DataSet reportInformation = InvariantCulture.NewDataSet(null);
             ReportDefinitionEntity.Instance.FillSchema(reportInformation, false);
             ReportRequestEntity.Instance.FillSchema(reportInformation, false);
-            DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity.OldTableName];
+            DataTable reportDefinitions = reportInformation.Tables[ReportDefinitionEntity._TableName];
             reportDefinitions.ImportRow(reportDefinition);
             return reportInformation;
         }

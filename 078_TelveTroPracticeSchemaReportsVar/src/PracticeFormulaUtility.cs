@@ -450,7 +450,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             return NormalizeTextWithFormulas(rawText, formulaEngine, false, updateFormulaList);
         }
 
-        public static string NormalizeTextWithFormulas(string rawText, FormulaEngine formulaEngine, bool enforceEquivalenceTest)
+        public static string NormalizeTextWithFormulas(string rawText, FormulaEngine formulaEngine, bool enforceEquivalenceTest = false)
         {
             return NormalizeTextWithFormulas(rawText, formulaEngine, enforceEquivalenceTest, null);
         }

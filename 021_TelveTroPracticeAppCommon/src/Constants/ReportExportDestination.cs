@@ -10,7 +10,10 @@ namespace TelveTro.Practice.AppCommon.Constants
         RTFExport = 3,
         TextExport = 4,
         TIFFExport = 5,
-        ExcelExport = 6
+        ExcelExport = 6,
+        Object = 7,
+        EmailPdfPortfolio = 8,
+        EmailPdfPortfolioWithDetails = 9
     }
     public enum ReportExportDestination
     {

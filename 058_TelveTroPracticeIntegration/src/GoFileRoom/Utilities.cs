@@ -678,8 +678,9 @@ namespace TelveTro.Practice.Integration.GoFileRoom
         /// <param name="reportsMappingXml">The reports mapping XML.</param>
         /// <param name="invoicesStatementsMappingXml">The invoices statements mapping XML.</param>
         /// <param name="alwaysDisplayGfrDialogForReports">if set to <c>true</c> [always display GFR dialog for reports].</param>
-        public static void UnpackMappingXml(string xml, ref string reportsMappingXml, ref string invoicesStatementsMappingXml, ref bool alwaysDisplayGfrDialogForReports)
+        public static void UnpackMappingXml(string xml, out string reportsMappingXml, out string invoicesStatementsMappingXml, out bool alwaysDisplayGfrDialogForReports)
         {
+            reportsMappingXml = invoicesStatementsMappingXml = null; alwaysDisplayGfrDialogForReports = false;
             DataSet dataSet = new DataSet { Locale = CultureInfo.InvariantCulture };
             dataSet.ReadXml(new StringReader(xml));
             // This assumes the table exists. A missing table throws NullReferenceException on

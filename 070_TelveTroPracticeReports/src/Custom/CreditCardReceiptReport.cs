@@ -116,8 +116,8 @@ namespace TelveTro.Practice.Reports.Custom
 
             this.ReceiptTitleTextBox.Text = isReceipt ? ReportStrings.CCReceipt_CreditCardReceipt : ReportStrings.CCReceipt_CreditCardReturnReceipt;
 
-            this.SubmittalTimeTextBox.Text = CurrentCulture.ToString(creditCardReceiptDateLocal, DataEnumerations.OutputFormatDate.ShortTime);
-            this.SubmittalDateTextBox.Text = CurrentCulture.ToString(creditCardReceiptDateLocal, DataEnumerations.OutputFormatDate.DateLong);
+            this.SubmittalTimeTextBox.Text = CurrentCulture.ToString(creditCardReceiptDateLocal, DataEnumerations.OutputFormatDate.RegionalShortTime);
+            this.SubmittalDateTextBox.Text = CurrentCulture.ToString(creditCardReceiptDateLocal, DataEnumerations.OutputFormatDate.RegionalLongDate);
 
             this.ClientIdTextBox.Text = CurrentCulture.Format(ReportStrings.CCReceipt_Format_ClientID, client.Singular, creditCardReceiptRow["client__client_id"]);
             this.ClientNameTextBox.Text = CurrentCulture.Format(ReportStrings.CCReceipt_Format_ClientName, client.Singular, creditCardReceiptRow["client__description"]);

@@ -993,7 +993,7 @@ namespace TelveTro.Practice.Reports.Custom
             if (formulaText != null)
             {
                formulaText = PracticeFormulaUtility.NormalizeTextWithFormulas(formulaText, FormulaEngine,
-                                                                              isDataQuery: false);
+                                                                              enforceEquivalenceTest: false);
                found = PracticeFormulaUtility.GetSingleFormula(formulaText, FormulaEngine);
                if (found != null && found.OriginalFormulaString == summaryFormula)
                {
@@ -3175,7 +3175,7 @@ namespace TelveTro.Practice.Reports.Custom
                            DateTime groupDate;
                            if (!chartControlOptions.UseDescriptions && CurrentCulture.TryParseDateTime(groupId, out groupDate))
                            {
-                              row[groupIdDataColumn] = CurrentCulture.ToString(groupDate, OutputFormatDate.ShortDate);
+                              row[groupIdDataColumn] = CurrentCulture.ToString(groupDate, OutputFormatDate.RegionalShortDate);
                            }
                         }
                         // Rows are walked from the end, and all rows with an empty group id share
@@ -3986,7 +3986,7 @@ namespace TelveTro.Practice.Reports.Custom
             }
             CustomFormulaDataType? formulaDataType =
                PracticeFormulaUtility.GetFormulaDataType(textWithFormulas, _customReport.FormulaEngine, true);
-            if (formulaDataType == CustomFormulaDataType.DateTimeOffset)
+            if (formulaDataType == CustomFormulaDataType.Date)
             {
                if (
                   DateFunctionVariable.GetSingleDateFormatDateVariableParameters(
@@ -4142,7 +4142,7 @@ namespace TelveTro.Practice.Reports.Custom
             if (formulaDCEAborted == null)
             {
                string diagnosticsText = textWithFormulas;
-               if (diagnosticsText == ReportQueryFeedback.QueryOptimizeCancelledOrFailedDuringSetup.ToString())
+               if (diagnosticsText == ReportQueryFeedback.QueryOptimizationCancelledForDetailByFirm.ToString())
                {
                   return "PERFORMANCE: Query optimization has been cancelled for Detail by Firm." +
                          Environment.NewLine +
@@ -4150,7 +4150,7 @@ namespace TelveTro.Practice.Reports.Custom
                              ? "Make sure that the Summary Properties are correctly set for all numeric TextBox controls."
                              : "Make sure that the Summary Properties are correctly set for these numeric TextBox controls:");
                }
-               if (diagnosticsText == ReportQueryFeedback.QueryOptimizeFailed.ToString())
+               if (diagnosticsText == ReportQueryFeedback.FailedToOptimizeDetailSummaryCalculations.ToString())
                {
                   return "PERFORMANCE: Failed to optimize the Detail by Summary calculations." +
                          Environment.NewLine + (
@@ -4177,9 +4177,9 @@ namespace TelveTro.Practice.Reports.Custom
             if (formulaDCEAborted == null)
             {
                bool optimizeCancelled = textWithFormulas ==
-                                        ReportQueryFeedback.QueryOptimizeCancelledOrFailedDuringSetup.ToString();
+                                        ReportQueryFeedback.QueryOptimizationCancelledForDetailByFirm.ToString();
                bool optimizeFailed =
-                  textWithFormulas == ReportQueryFeedback.QueryOptimizeFailed.ToString();
+                  textWithFormulas == ReportQueryFeedback.FailedToOptimizeDetailSummaryCalculations.ToString();
                CustomReportLayout customLayout = _customReport._customLayout;
                ReportSection groupHeaderInner = customLayout.GetGroupHeaderInner();
                ReportSection groupFooterMatch = customLayout.GetGroupFooterMatch(groupHeaderInner);

@@ -106,7 +106,7 @@ namespace TelveTro.Practice.Reports.Custom
                 return string.Empty;
             }
 
-            if (dataType == CustomFormulaDataType.Decimal)
+            if (dataType == CustomFormulaDataType.Numeric)
             {
                 decimal decimalValue;
                 if (CurrentCulture.TryParseDecimal(textValue, out decimalValue))
@@ -114,7 +114,7 @@ namespace TelveTro.Practice.Reports.Custom
                     return CurrentCulture.FormatWithARMask(outputFormat, decimalValue);
                 }
             }
-            else if (dataType == CustomFormulaDataType.DateTime)
+            else if (dataType == CustomFormulaDataType.Date)
             {
                 DateTime dateValue;
                 if (CurrentCulture.TryParseDateTime(textValue, out dateValue))
@@ -138,16 +138,16 @@ namespace TelveTro.Practice.Reports.Custom
                 //Check if the output format matches a number pattern
                 if (OutputFormatMatchesDataType(outputFormat, 1.0m))
                 {
-                    return CustomFormulaDataType.Decimal;
+                    return CustomFormulaDataType.Numeric;
                 }
 
                 //Check if it matches a date pattern
                 if (OutputFormatMatchesDataType(outputFormat, DateTime.MinValue))
                 {
-                    return CustomFormulaDataType.DateTime;
+                    return CustomFormulaDataType.Date;
                 }
             }
-            return CustomFormulaDataType.Text;
+            return CustomFormulaDataType.String;
         }
 
         /// <summary>

@@ -721,7 +721,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
             newTextValues.Add(reportControl.Name, tagText);
             recentDateReplacedTextBox = textControl;
           }
-          else if (!tagText.ContainsConventionalFormula())
+          else if (!CustomFormula.ContainsConventionalFormula(tagText))
           {
             if (textControl.Alignment != TextAlignment.Right)
             {

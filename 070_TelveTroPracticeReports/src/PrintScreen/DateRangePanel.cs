@@ -182,7 +182,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
             _reportDateDropDownList.ActivateRow(options.ReportDateOption);
             // A stored ReportDate is restored only for PickDate; other options derive the date in
             // ReportDate_ValueChanged.
-            if (options.ReportDateOption == ReportDateOption.PickDate)
+            if (options.ReportDateOption == ReportDateOption.Custom)
             {
                 _reportDateDropDownCalendar.Value = options.ReportDate;
             }
@@ -221,7 +221,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
         //-----------------------------------------------------------------------------
         internal bool DetailLine2NotSelected
         {
-            get { return _detailLine2Controller.DateRange == DetailDateRange.NotSelected; }
+            get { return _detailLine2Controller.DateRange == DetailDateRange.None; }
         }
 
         #endregion
@@ -268,8 +268,8 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
             // Both lists end with PickDate, the only option that enables the calendar.
             ReportDateOption[] reportDateOptions = garrirelVATReport
-                ? new[] { ReportDateOption.ToDate, ReportDateOption.PreviousVATClosing, ReportDateOption.NextVATClosing, ReportDateOption.PickDate }     // Garrirel VAT is special.
-                : new[] { ReportDateOption.ToDate, ReportDateOption.LastDayOfMonth, ReportDateOption.KeyDate, ReportDateOption.PickDate };
+                ? new[] { ReportDateOption.Today, ReportDateOption.PriorVATPeriodEnd, ReportDateOption.VATPeriodEnd, ReportDateOption.Custom }     // Garrirel VAT is special.
+                : new[] { ReportDateOption.Today, ReportDateOption.LastDayOfMonth, ReportDateOption.KeyDate, ReportDateOption.Custom };
 
             // Add data source rows for each ReportDateOption specific to the report.
             CultureInfo uiCulture      = Formatter.CurrentUICulture;
@@ -287,7 +287,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
 
             // Add data source rows for each DetailDateRange specific to the report.
-            AddDetailDateRangeOption(detailLineRows, DetailDateRange.NotSelected);
+            AddDetailDateRangeOption(detailLineRows, DetailDateRange.None);
             AddDetailDateRangeOption(detailLineRows, DetailDateRange.Custom);
 
             if (DetailLineController.EnableWeekEndsOn(customLayout))
@@ -439,7 +439,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
                 // Only PickDate leaves the calendar editable; every other option overwrites it
                 // with the date derived from today and the firm settings.
-                _reportDateDropDownCalendar.Enabled = reportDateOption == ReportDateOption.PickDate;
+                _reportDateDropDownCalendar.Enabled = reportDateOption == ReportDateOption.Custom;
                 if (!_reportDateDropDownCalendar.Enabled)
                 {
                     _reportDateDropDownCalendar.Value = UserReportOptions.GetActualReportDate(

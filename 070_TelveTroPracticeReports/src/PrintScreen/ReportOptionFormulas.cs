@@ -847,9 +847,9 @@ namespace TelveTro.Practice.Reports.PrintScreen
                     string scheduleWeekOf = StringFormatter.Format("{0}  [{1}] - [{2}]", "<VariableStrings.OptionRange_WeekOf>",
                         DateVariable.GetDateFormat("Week Begin Date(Schedule Entry Start Time(Schedule Entry), 0)", OutputFormatDate.DayName),
                         DateVariable.GetDateFormat("Week End Date(Schedule Entry Start Time(Schedule Entry), 0)", OutputFormatDate.DayName));
-                    reportOptionsFormulaGenerator.AddGroupingRowForDate("Schedule_Entry", "Start_Time_Day", "Schedule Entry Start Time(Schedule Entry)", groupByPrefix: null, dateFormatFormula: DateVariable.GetDateFormat("Schedule Entry Start Time(Schedule Entry)", OutputFormatDate.FullDateUS));
+                    reportOptionsFormulaGenerator.AddGroupingRowForDate("Schedule_Entry", "Start_Time_Day", "Schedule Entry Start Time(Schedule Entry)", groupByPrefix: null, dateFormatFormula: DateVariable.GetDateFormat("Schedule Entry Start Time(Schedule Entry)", OutputFormatDate.FullShortDate));
                     reportOptionsFormulaGenerator.AddGroupingRowForDate("Schedule_Entry", "Start_Time_Week", "Week End Date(Schedule Entry Start Time(Schedule Entry), 0)", groupByPrefix: null, dateFormatFormula: scheduleWeekOf);
-                    reportOptionsFormulaGenerator.AddGroupingRowForDate("Schedule_Entry", "Start_Time_Month", "Month End Date(Schedule Entry Start Time(Schedule Entry), 0)", groupByPrefix: null, dateFormatFormula: DateVariable.GetDateFormat("Month End Date(Schedule Entry Start Time(Schedule Entry), 0)", OutputFormatDate.MonthNameAndYear));
+                    reportOptionsFormulaGenerator.AddGroupingRowForDate("Schedule_Entry", "Start_Time_Month", "Month End Date(Schedule Entry Start Time(Schedule Entry), 0)", groupByPrefix: null, dateFormatFormula: DateVariable.GetDateFormat("Month End Date(Schedule Entry Start Time(Schedule Entry), 0)", OutputFormatDate.YearLongMonthNameSpace));
                     reportOptionsFormulaGenerator.AddGroupingRowsForStaff("Schedule Entry staff(Schedule Entry)", addStaff: true);
                     reportOptionsFormulaGenerator.AddGroupingRowsForScheduleItem("Schedule Entry schedule item(Schedule Entry)");
                     break;

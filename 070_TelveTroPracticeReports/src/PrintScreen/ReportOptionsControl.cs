@@ -797,7 +797,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
                     CalculatorShowMemoryButtons = false,
                     Dock = DockStyle.Fill,
                     Enabled = false,
-                    ImpliedDecimal = ImpliedDecimalType.TwoDecimal,
+                    ImpliedDecimal = ImpliedDecimalType.Rate,
                     Margin = new Padding(0, 0, 4, 2),
                     Name = optionName,
                     Tag = checkEditor,
@@ -953,9 +953,9 @@ namespace TelveTro.Practice.Reports.PrintScreen
                 // Scheduling reports always use the firm closing date, Digita VAT reports use the
                 // last closing period, and all others keep their own setting.
                 userOptions.ReportDateOption = isScheduling
-                                                   ? ReportDateOption.DateOfFirmClosing  // Scheduling assumes this option is always chosen.
+                                                   ? ReportDateOption.PeriodEnd  // Scheduling assumes this option is always chosen.
                                                    : digitaVAT
-                                                         ? ReportDateOption.LastDayOfMostRecentClosingPeriodInReportPeriod
+                                                         ? ReportDateOption.PriorVATPeriodEnd
                                                          : userOptions.ReportDateOption;
 
                 FirmSettings firms = FirmSettings.Instance;

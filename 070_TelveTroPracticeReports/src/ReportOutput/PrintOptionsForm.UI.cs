@@ -203,7 +203,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
 
 						// Firm data needs a staff member and client data needs a client; the key
 						// must already be an int, so typed text that has not been resolved fails.
-						var employeeOrClientSearchTextBox = isFirmData ? staffSearchTextBox : clientSearchTextBox;
+						SearchUltraTextEditor employeeOrClientSearchTextBox = isFirmData ? staffSearchTextBox : clientSearchTextBox;
 
 						if (!(employeeOrClientSearchTextBox.Key is int))
 						{

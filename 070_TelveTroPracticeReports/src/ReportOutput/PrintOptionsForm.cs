@@ -28,6 +28,7 @@ using JetBrains.Annotations;
 using TelveTro.Practice.Resources;
 using Ookii.Dialogs.WinForms;
 using Outlook = TelveTro.Common.Office.Outlook;
+using Strings = TelveTro.Practice.Resources.Strings;
 
 namespace TelveTro.Practice.Reports.ReportOutput
 {
@@ -306,7 +307,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
 
             this.AdjustFixedDialogDimensionsPerDisplayDevice(_tableLayoutPanel, _buttonLayoutPanel, CenterToParent);
 
-            _emailRecipientsUltraButton.Appearance.Image = ResourceLoader.LoadImage(Images.Email_MakeRecipientChanges);
+            _emailRecipientsUltraButton.Appearance.Image = ResourceLoader.LoadImage("Email_MakeRecipientChanges");
 
             // Called last, after controls are hidden and sized.
             _printOptionsUtility.OnLoad();

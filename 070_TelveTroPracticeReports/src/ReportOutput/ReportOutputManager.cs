@@ -776,7 +776,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
       {
          if (_outputReportTimings != null)
          {
-            string outputReportTiming = InvariantCulture.Format("{0} {1} {2} {3}", CurrentCulture.ToString(DateTime.Now, OutputFormatDate.LongDateTime), Thread.CurrentThread.ManagedThreadId, string.IsNullOrEmpty(Thread.CurrentThread.Name) ? "<no name>" : Thread.CurrentThread.Name, action);
+            string outputReportTiming = InvariantCulture.Format("{0} {1} {2} {3}", CurrentCulture.ToString(DateTime.Now, OutputFormatDate.RegionalLongDateLongTime), Thread.CurrentThread.ManagedThreadId, string.IsNullOrEmpty(Thread.CurrentThread.Name) ? "<no name>" : Thread.CurrentThread.Name, action);
             _outputReportTimings.WriteLine(outputReportTiming);
 
             // The close of the progress dialog marks the end of a run, so the log is flushed and

@@ -961,7 +961,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
             var attachments = _emailReports.SelectMany(report => report.PrintInfo.GetTempFilePaths(ReportExportDestination.Email)).ToArray();
             try
             {
-                Mail.CreateNewItem(email, attachments, subject, OlBodyFormat.HTML, body, _reportOutputSelections.EmailSaveDrafts ? MailActionTypes.SaveDraft : MailActionTypes.Display);
+                Mail.CreateNewItem(email, attachments, subject, OlBodyFormat.olFormatHTML, body, _reportOutputSelections.EmailSaveDrafts ? MailActionTypes.Save : MailActionTypes.Display);
             }
             catch (OutlookComWrapperException exc)
             {

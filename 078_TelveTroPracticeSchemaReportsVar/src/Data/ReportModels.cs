@@ -723,7 +723,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
         #endregion
 
         #region IEnumerable interface
-        public IEnumerator GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public Enumerator GetEnumerator()
         {
             return new Enumerator(this);
         }

@@ -25,7 +25,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
             _sourceDataFilters.CopyTo(array, index);
         }
 
-        public IEnumerator GetEnumerator()
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+        public Enumerator GetEnumerator()
         {
             return new Enumerator(this);
         }

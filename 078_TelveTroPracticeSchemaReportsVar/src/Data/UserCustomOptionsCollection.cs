@@ -64,7 +64,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
 			_userCustomOptions.CopyTo(array, index);
 		}
 
-		public IEnumerator GetEnumerator()
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+		public Enumerator GetEnumerator()
 		{
 			return new Enumerator(this);
 		}

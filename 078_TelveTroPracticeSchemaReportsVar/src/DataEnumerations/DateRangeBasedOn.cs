@@ -25,6 +25,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataEnumerations
       ReportColumnsByDay,
       ReportColumnsByWeek,
       ReportColumnsByMonth,
-      ReportColumnsByPeriod
+      ReportColumnsByPeriod,
+      DateOfServiceLine
       }
    }

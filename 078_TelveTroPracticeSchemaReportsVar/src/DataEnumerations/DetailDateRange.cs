@@ -30,6 +30,15 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataEnumerations
       PreviousYearYearToDate,
       Custom,
       CurrentVATPeriod,
-      PreviousVATPeriod
+      PreviousVATPeriod,
+      All,
+      WeekToDate,
+      MonthToWeekEnd,
+      DebtorPeriodList,
+      RunDate,
+      RunDateAndPrevious,
+      NextSevenDays,
+      LastCalendarPeriod,
+      LastAccountingPeriod
       }
    }

@@ -35,5 +35,9 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataEnumerations
       YearShortMonthNameSpace,                  // "MMM yyyy"
       YearLongMonthNameDash,                    // "MMMM-yyyy"
       YearLongMonthNameSpace,                   // "MMMM yyyy"
+      DayName,                                  // "dddd"
+      YYYY,                                     // "yyyy"
+      DateShortNumericMonthYear,                // "MM/yy"
+      DateTime255ISO,                           // "yyyy-MM-dd HH:mm:ss", sorts as text
       }
    }

@@ -137,6 +137,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataEnumerations
                 return dateFormatParser.GetYearMonthPattern( shortestYear: false, shortMonthName: false, dash: true);
             case OutputFormatDate.YearLongMonthNameSpace:                           // "MMMM yyyy"
                 return dateFormatParser.GetYearMonthPattern( shortestYear: false, shortMonthName: false, dash: false);
+            case OutputFormatDate.DayName: return "dddd";
+            case OutputFormatDate.YYYY: return "yyyy";
+            case OutputFormatDate.DateShortNumericMonthYear: return "MM/yy";
+            case OutputFormatDate.DateTime255ISO: return "yyyy-MM-dd HH:mm:ss";
             }
 
          // Only reached for an enum value with no case above.

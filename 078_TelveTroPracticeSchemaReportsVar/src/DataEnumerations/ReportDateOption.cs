@@ -10,6 +10,9 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataEnumerations
       PriorPeriodEnd,
       Custom,
       VATPeriodEnd,
-      PriorVATPeriodEnd
+      PriorVATPeriodEnd,
+      LastDayOfMonth,
+      KeyDate,
+      BillDate
       }
    }

@@ -31,7 +31,7 @@ namespace TelveTro.Practice.Controls
         /// to add the array of check editors after construction.
         /// </summary>
         /// <param name="ultraCheckEditors">Array of UltraCheckEditors to group together.</param>
-        public CheckEditorToRadioButtonGroupMaker(UltraCheckEditor[] ultraCheckEditors = null)
+        public CheckEditorToRadioButtonGroupMaker(params UltraCheckEditor[] ultraCheckEditors)
         {
             if (ultraCheckEditors != null)
             {
