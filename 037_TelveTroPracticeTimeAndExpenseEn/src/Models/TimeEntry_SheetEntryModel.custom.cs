@@ -2670,13 +2670,13 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                             // units. For example, 448.6625 becomes 449 (or 448, depending on the
                             // rounding rule of the shared math helper).
                             row["calculated_amount"] =
-                                TelveTro.Common.Math.Round((decimal)row["calculated_amount"], 0);
+                                TelveTro.Common.MathTools.Round((decimal)row["calculated_amount"], 0);
                         }
                         else
                         {
                             // Otherwise the amount is rounded to two decimal places. For example,
                             // 448.6625 becomes 448.66.
-                            var roundedAmt = TelveTro.Common.Math.Round((decimal)row["calculated_amount"], 2);
+                            var roundedAmt = TelveTro.Common.MathTools.Round((decimal)row["calculated_amount"], 2);
                             row["calculated_amount"] = roundedAmt;
                         }
                     }

@@ -217,7 +217,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			if (disconnectedSheetEntry != null) {
 				if (CustomFieldsForm.Show(DisconnectedExportView.FindForm(),
 					disconnectedSheetEntry.DataSourceRow.Table.DataSet,
-					TableInfo.SheetEntry.TableName,
+					TableInfo.SheetEntry.Name,
 					string.Empty,
 					disconnectedSheetEntry.SheetEntryKEY,
 					!_dataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_TEEntry_CustFields_Edit), true, false)
@@ -377,7 +377,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 				}
 			}
 
-			var customValueTable = disconnectedSheetEntry.DataSourceRow.Table.DataSet.Tables[TableInfo.CustomValue.TableName];
+			var customValueTable = disconnectedSheetEntry.DataSourceRow.Table.DataSet.Tables[TableInfo.CustomValue.Name];
 			if (customValueTable != null) {
 				// Deleted rows are included so that deletions made in the grid are carried to the
 				// staging table.
@@ -486,18 +486,18 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 
 				// Rows that the fresh query no longer returns are removed before the merge,
 				// because Merge alone would leave them in the grid's DataSet.
-				SetupFacade.RemoveDeletedRows(originalEntitiesSubset.Tables[TableInfo.SheetEntry.TableName],
-					queriedEntitiesSubset.Tables[TableInfo.SheetEntry.TableName],
+				SetupFacade.RemoveDeletedRows(originalEntitiesSubset.Tables[TableInfo.SheetEntry.Name],
+					queriedEntitiesSubset.Tables[TableInfo.SheetEntry.Name],
 					@"sheet_entry_KEY",
 					string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", "sheet_entry_KEY", disconnectedSheetEntry.IntegrationSheetEntryKey));
 
-				SetupFacade.RemoveDeletedRows(originalEntitiesSubset.Tables[TableInfo.CustomValue.TableName],
-					queriedEntitiesSubset.Tables[TableInfo.CustomValue.TableName],
+				SetupFacade.RemoveDeletedRows(originalEntitiesSubset.Tables[TableInfo.CustomValue.Name],
+					queriedEntitiesSubset.Tables[TableInfo.CustomValue.Name],
 					CustomValueEntity.CustomValueKey,
 					string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", CustomValueEntity.RowKey, disconnectedSheetEntry.IntegrationSheetEntryKey));
 
-				SetupFacade.RemoveDeletedRows(originalEntitiesSubset.Tables[TableInfo.Attachment.TableName],
-					queriedEntitiesSubset.Tables[TableInfo.Attachment.TableName],
+				SetupFacade.RemoveDeletedRows(originalEntitiesSubset.Tables[TableInfo.Attachment.Name],
+					queriedEntitiesSubset.Tables[TableInfo.Attachment.Name],
 					new[] { AttachmentEntity.TableInformationKey, AttachmentEntity.RowKey, AttachmentEntity.AttachmentContentKey },
 					string.Format(new DataSetExpressionFormatter(), "{0:@} = {1} AND {2:@} = {3}",
 					AttachmentEntity.TableInformationKey, TableInfo.IntegrationSheetEntry.TableInformationKey, AttachmentEntity.RowKey, disconnectedSheetEntry.IntegrationSheetEntryKey)
@@ -645,8 +645,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			CustomValueEntity.Instance.FillSchema(sourceEntitySubset, false);
 			EntityBase.BuildSchema(sourceEntitySubset, LinksControlData.RequiredEntities);
 
-			var originalSheetEntries = sourceEntitySubset.Tables[TableInfo.SheetEntry.TableName];
-			var originalCustomValues = sourceEntitySubset.Tables[TableInfo.CustomValue.TableName];
+			var originalSheetEntries = sourceEntitySubset.Tables[TableInfo.SheetEntry.Name];
+			var originalCustomValues = sourceEntitySubset.Tables[TableInfo.CustomValue.Name];
 
 			//Filter to selected entries
 			var selectedSheetEntries = _dataSource.Where(dese => dese.Selected);
@@ -678,10 +678,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 				// the current entry and its links.
 				originalSheetEntries.Clear();
 				originalCustomValues.Clear();
-				sourceEntitySubset.Tables[TableInfo.Interaction.TableName].Clear();
-				sourceEntitySubset.Tables[TableInfo.InteractionLink.TableName].Clear();
-				sourceEntitySubset.Tables[TableInfo.Link.TableName].Clear();
-				sourceEntitySubset.Tables[TableInfo.LinkGroup.TableName].Clear();
+				sourceEntitySubset.Tables[TableInfo.Interaction.Name].Clear();
+				sourceEntitySubset.Tables[TableInfo.InteractionLink.Name].Clear();
+				sourceEntitySubset.Tables[TableInfo.Link.Name].Clear();
+				sourceEntitySubset.Tables[TableInfo.LinkGroup.Name].Clear();
 
 				var disconSheetEntry = disconnectedSheetEntry.DataSourceRow;
 				var sheetEntry = new TimeEntry_SheetEntryModel(disconSheetEntry, dataService);
@@ -741,14 +741,14 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 					disconSheetEntry.SetAdded();
 
 					// Carry over any links and attachments from the integration table into the sheet_entry table.
-					LinksControlData.Get(dataService, sourceEntitySubset, TableInfo.IntegrationSheetEntry.TableName, disconnectedSheetEntry.IntegrationSheetEntryKey);
+					LinksControlData.Get(dataService, sourceEntitySubset, TableInfo.IntegrationSheetEntry.Name, disconnectedSheetEntry.IntegrationSheetEntryKey);
 					LinksControlData.GenerateLinks(
 						dataService,
 						sourceEntitySubset,
-						TableInfo.IntegrationSheetEntry.TableName,
+						TableInfo.IntegrationSheetEntry.Name,
 						originalIntegratedSheetEntryKey,
 						sourceEntitySubset,
-						TableInfo.SheetEntry.TableName,
+						TableInfo.SheetEntry.Name,
 						newKeyValue);
 
 					//Save the data subset
@@ -1473,8 +1473,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			AttachmentEntity.Instance.FillSchema(remoteSourceEntitySubset, shouldCreatePrimaryKey: false);
 
 			//Task description and Attachment Action are pseudo columns introduced for the client
-			remoteSourceEntitySubset.Tables[TableInfo.Attachment.TableName].Columns.Add(@"attachment_action", typeof(int));
-            remoteSourceEntitySubset.Tables[TableInfo.IntegrationSheetEntry.TableName].Columns.Add(@"task__task_order_description", typeof(string));
+			remoteSourceEntitySubset.Tables[TableInfo.Attachment.Name].Columns.Add(@"attachment_action", typeof(int));
+            remoteSourceEntitySubset.Tables[TableInfo.IntegrationSheetEntry.Name].Columns.Add(@"task__task_order_description", typeof(string));
 
 			// Get a remote DataService interface
 			var remoteDataService = ServiceManager.CurrentDataService;
@@ -1485,13 +1485,13 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			CustomValueEntity.Instance.FillSchema(sourceEntitySubset, shouldCreatePrimaryKey: false);
 			CustomFieldEntity.Instance.FillSchema(sourceEntitySubset, shouldCreatePrimaryKey: false);
 			AttachmentEntity.Instance.FillSchema(sourceEntitySubset, shouldCreatePrimaryKey: false);
-            var originalSheetEntries = sourceEntitySubset.Tables[TableInfo.SheetEntry.TableName];
-            var originalCustomValues = sourceEntitySubset.Tables[TableInfo.CustomValue.TableName];
-			var originalCustomFields = sourceEntitySubset.Tables[TableInfo.CustomField.TableName];
+            var originalSheetEntries = sourceEntitySubset.Tables[TableInfo.SheetEntry.Name];
+            var originalCustomValues = sourceEntitySubset.Tables[TableInfo.CustomValue.Name];
+			var originalCustomFields = sourceEntitySubset.Tables[TableInfo.CustomField.Name];
 
 			//Download all sheet entry custom fields from server
             var allSheetEntryCustomFields = remoteDataService.QueryTable(
-				TableInfo.CustomField.TableName,
+				TableInfo.CustomField.Name,
 				Entities.CustomField.Restrict(Fields.TableInformationKey == TableInfo.SheetEntry.TableInformationKey)
 					.DropAllBut(FieldReference.FromDataTable(originalCustomFields)));
 
@@ -1532,7 +1532,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 					Entities.Task.Rename(new FieldReference("task_order_description"), Fields.TaskTaskOrderDescription)
                         .DropAllBut(Fields.TaskTaskOrderDescription, Fields.TaskKey),
                     new[] { Fields.TaskKey })
-                .DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[TableInfo.IntegrationSheetEntry.TableName]))
+                .DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[TableInfo.IntegrationSheetEntry.Name]))
                 .LeftJoinCustomFieldValues(
                     _disconnectedImportView.CustomFieldValueQueryReference,
 					new FieldReference[] { Fields.IntegrationSheetEntryKey });
@@ -1540,7 +1540,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			//Query Custom Values Related To The SheetEntryDataQuery
 			var customValueDataQuery = Entities.IntegrationCustomValue
 				.Restrict(Fields.RowKey.In(integrationSheetEntryDataQuery.DropAllBut(Fields.IntegrationSheetEntryKey)))
-				.DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[TableInfo.IntegrationCustomValue.TableName]));
+				.DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[TableInfo.IntegrationCustomValue.Name]));
 
             var attachmentDataQuery = Entities.Attachment
                 .Restrict(Fields.TableInformationKey == TableInfo.IntegrationSheetEntry.TableInformationKey)
@@ -1573,22 +1573,22 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
                         true, DisconnectedExportSheetEntry.AttachmentAction.None
                     )
                 )
-                .DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[TableInfo.Attachment.TableName]));
+                .DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[TableInfo.Attachment.Name]));
 
 			//Get datatables from query and merge them into one Entity Subset
 			remoteSourceEntitySubset.Merge(remoteDataService.QueryTables(
 				new[]
 					{
-                        new TableQuery(TableInfo.IntegrationSheetEntry.TableName, integrationSheetEntryDataQuery),
-                        new TableQuery(TableInfo.IntegrationCustomValue.TableName, customValueDataQuery),
-                        new TableQuery(TableInfo.Attachment.TableName, attachmentDataQuery)
+                        new TableQuery(TableInfo.IntegrationSheetEntry.Name, integrationSheetEntryDataQuery),
+                        new TableQuery(TableInfo.IntegrationCustomValue.Name, customValueDataQuery),
+                        new TableQuery(TableInfo.Attachment.Name, attachmentDataQuery)
 					}));
 
 		    sourceEntitySubset.Merge(allSheetEntryCustomFields);
 
-            var originalSubsetSheetEntryTable = remoteSourceEntitySubset.Tables[TableInfo.IntegrationSheetEntry.TableName];
-            var originalSubsetCustomValueTable = remoteSourceEntitySubset.Tables[TableInfo.IntegrationCustomValue.TableName];
-            var originalSubsetAttachmentTable = remoteSourceEntitySubset.Tables[TableInfo.Attachment.TableName];
+            var originalSubsetSheetEntryTable = remoteSourceEntitySubset.Tables[TableInfo.IntegrationSheetEntry.Name];
+            var originalSubsetCustomValueTable = remoteSourceEntitySubset.Tables[TableInfo.IntegrationCustomValue.Name];
+            var originalSubsetAttachmentTable = remoteSourceEntitySubset.Tables[TableInfo.Attachment.Name];
 
             sourceEntitySubset.EnforceConstraints = false;
 
@@ -1778,21 +1778,21 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
                                 // element also falls into the final else and sets currentColumn to
                                 // its own name. No column has that name, and the first child
                                 // element replaces it.
-                                if(reader.Name == TableInfo.SheetEntry.TableName) {
-                                    currentTable = TableInfo.IntegrationSheetEntry.TableName;
+                                if(reader.Name == TableInfo.SheetEntry.Name) {
+                                    currentTable = TableInfo.IntegrationSheetEntry.Name;
                                     newRow = importDataSet.Tables["Integration_Sheet_Entry"].NewRow();
                                 }
 
-                                if(reader.Name == TableInfo.IntegrationCustomValue.TableName) {
-                                    currentTable = TableInfo.IntegrationCustomValue.TableName;
+                                if(reader.Name == TableInfo.IntegrationCustomValue.Name) {
+                                    currentTable = TableInfo.IntegrationCustomValue.Name;
                                     newRow = importDataSet.Tables["Integration_Custom_Value"].NewRow();
                                 }
-                                else if(reader.Name == TableInfo.AttachmentContent.TableName) {
-                                    currentTable = TableInfo.AttachmentContent.TableName;
+                                else if(reader.Name == TableInfo.AttachmentContent.Name) {
+                                    currentTable = TableInfo.AttachmentContent.Name;
                                     newRow = importDataSet.Tables["Attachment_Content"].NewRow();
                                 }
-                                else if(reader.Name == TableInfo.Attachment.TableName) {
-                                    currentTable = TableInfo.Attachment.TableName;
+                                else if(reader.Name == TableInfo.Attachment.Name) {
+                                    currentTable = TableInfo.Attachment.Name;
                                     newRow = importDataSet.Tables["Attachment"].NewRow();
                                 }
                                 else if(reader.Name != "row_version") {
@@ -1875,7 +1875,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
                                     //minor mistakes.
                                     else {
                                         //We have to move the remote keys into the local datastore.
-                                        if(currentTable == TableInfo.IntegrationSheetEntry.TableName && currentColumn == @"sheet_entry_KEY") {
+                                        if(currentTable == TableInfo.IntegrationSheetEntry.Name && currentColumn == @"sheet_entry_KEY") {
                                             // The file names the key "sheet_entry_KEY", but the
                                             // staging table keeps it in its integration key
                                             // column, so the value is moved there.
@@ -1884,7 +1884,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
                                         //Since the database will shortly generate the data as a integration_sheet_entry data we need to
                                         //update the table info key, which shortly will correspond to a table_info_key for integration_sheet_entry.
                                         //Otherwise the link / attachments will remain orphaned and reference a sheet_entry that will never exist.
-                                        else if(currentTable == TableInfo.Attachment.TableName && currentColumn == @"table_information") {
+                                        else if(currentTable == TableInfo.Attachment.Name && currentColumn == @"table_information") {
                                             //Need to convert the value to a table_information_KEY
                                             newRow[AttachmentEntity.TableInformationKey] = (object)LinksControlData.TryGetTableInformationKey(reader.Value) ?? DBNull.Value;
                                         }
@@ -1896,7 +1896,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
                                 // The closing sheet_entry tag matches here even though
                                 // currentTable holds the integration table's name. Any other
                                 // closing tag only resets the current column.
-                                if(reader.Name == currentTable || reader.Name == TableInfo.SheetEntry.TableName) {
+                                if(reader.Name == currentTable || reader.Name == TableInfo.SheetEntry.Name) {
                                     if(newRow != null) {
                                         importDataSet.Tables[currentTable].Rows.Add(newRow);
                                     }

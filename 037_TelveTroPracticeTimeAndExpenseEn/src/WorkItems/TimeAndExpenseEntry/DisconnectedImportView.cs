@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.Grid;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Security;
@@ -58,6 +58,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         private TaskSearchTextBox _taskList;
         private ActivitySearchTextBox _activityList;
         private StaffBillingRatesSearchTextBox staffBillingRatesList = new StaffBillingRatesSearchTextBox();
+        public CustomFieldValueQueryReference CustomFieldValueQueryReference { get; set; }
         private DropDownCalculator unitPriceCalculator = new DropDownCalculator();
         private DropDownCalculator _amountCalculator;
         private DropDownCalculator _unitCalculator;

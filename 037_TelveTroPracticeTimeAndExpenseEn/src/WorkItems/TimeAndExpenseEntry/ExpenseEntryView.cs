@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using TelveTro.Common.Controls;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
-using TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry;
 using TelveTro.PracticeSchema.Enumerations;
 using Microsoft.Practices.ObjectBuilder;
 using TelveTro.Common.Services;
@@ -29,9 +28,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.IContainer components;
+		private TimeExpenseStandardInfoPanel _infoPanel;
 		private System.Windows.Forms.BindingSource bindingSource;
 		private System.Windows.Forms.Panel panel1;
-		private TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry.ExpenseEntryGrid expenseEntryGrid;
+		private TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntryGrid expenseEntryGrid;
 		private System.Windows.Forms.Panel tabPanel;
         private TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.TimeEntrySplitContainer _splitContainer;
 
@@ -59,10 +59,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             Infragistics.Win.Appearance appearance19 = new Infragistics.Win.Appearance();
             this.bindingSource = new System.Windows.Forms.BindingSource(this.components);
             this.panel1 = new System.Windows.Forms.Panel();
-            this.expenseEntryGrid = new TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry.ExpenseEntryGrid();
+            this.expenseEntryGrid = new TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntryGrid();
             this.tabPanel = new System.Windows.Forms.Panel();
-            this._bottomInfoTabs = new TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry.TimeAndExpenseBottomInfoTabs();
-            this._infoPanel = new TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry.ExpenseEntryInfoPanel();
+            this._bottomInfoTabs = new TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.TimeAndExpenseBottomInfoTabs();
+            this._infoPanel = new TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.TimeExpenseStandardInfoPanel();
             this._splitContainer = new TimeEntrySplitContainer();
             this.smartPanelControl.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.bindingSource)).BeginInit();
@@ -386,7 +386,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             base.UpdateProjectsVisible(value);
             if (value)
             {
-                ((TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry.ExpenseEntryInfoPanel)this._infoPanel).ShowProjectsBox();
+                ((TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.TimeExpenseStandardInfoPanel)this._infoPanel).ShowProjectsBox();
             }
         }
 
@@ -408,8 +408,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         {
             UltraGridRow row = e.Row;
             ((ExpenseEntryPresenter)this.Presenter).SetDefaultValues((System.Data.DataRowView)row.ListObject);
-            ((TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry.ExpenseEntryGrid)this.SheetEntryGrid).ResetEngagementList(row);
-            ((TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntry.ExpenseEntryGrid)this.SheetEntryGrid).ResetProjectList(row);
+            ((TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntryGrid)this.SheetEntryGrid).ResetEngagementList(row);
+            ((TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.ExpenseEntryGrid)this.SheetEntryGrid).ResetProjectList(row);
 
             ((ExpenseEntryPresenter)this.Presenter).InitializeActiveDataRow((System.Data.DataRowView)row.ListObject);
         }

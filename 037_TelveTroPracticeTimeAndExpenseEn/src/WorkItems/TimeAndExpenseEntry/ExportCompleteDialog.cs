@@ -5,8 +5,6 @@ using TelveTro.Common.Models;
 using TelveTro.Common.Security;
 using TelveTro.Practice.Core.Facade;
 
-using ClientActivityHeader = TelveTro.Practice.TimeAndExpenseEntry.Models.ClientActivityHeader;
-using TelveTro.Common.Utilities.GridViewUtilities;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;

@@ -2,7 +2,6 @@ using System.Windows.Forms;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Models;
 using TelveTro.Common.Settings;
-using TelveTro.Common.Utilities;
 using TelveTro.PracticeSchema;
 using TelveTro.Practice.Core.Facade;
 using Infragistics.Win.UltraWinGrid;

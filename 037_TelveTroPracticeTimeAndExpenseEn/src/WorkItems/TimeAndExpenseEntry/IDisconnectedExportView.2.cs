@@ -8,7 +8,6 @@ using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
-using TelveTro.Common.Utilities;
 using JetBrains.Annotations;
 using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Presentation.Setup;

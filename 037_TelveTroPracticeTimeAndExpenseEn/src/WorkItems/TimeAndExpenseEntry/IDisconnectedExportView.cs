@@ -9,7 +9,6 @@ using TelveTro.Common.Models;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
-using TelveTro.Common.Utilities;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using JetBrains.Annotations;
 using Infragistics.Win;
@@ -22,7 +21,6 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Common.WebService;
-using ActivityGrid = TelveTro.Practice.TimeAndExpenseEntry.Models.ActivityGrid;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {

@@ -19,7 +19,6 @@ using TelveTro.Common.Services;
 using TelveTro.Common.Settings;
 using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
-using TelveTro.Practice.TimeAndExpenseEntry.EventHandlers;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;

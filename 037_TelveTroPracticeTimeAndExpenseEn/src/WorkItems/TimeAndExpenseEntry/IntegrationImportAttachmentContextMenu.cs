@@ -12,7 +12,7 @@ using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Integration.GoFileRoom;
 using TelveTro.Practice.Reports.ReportOutput;
-using TelveTro.Practice.Reports.ReportOutput.FileCabinetIntegration;
+using static TelveTro.Practice.Reports.ReportOutput.FileCabinetIntegration;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema.TableModules.Models;
 using Infragistics.Win.UltraWinGrid;

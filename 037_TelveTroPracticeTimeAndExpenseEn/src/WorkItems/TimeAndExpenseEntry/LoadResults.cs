@@ -1,5 +1,4 @@
 using System.Data;
-using TelveTro.Practice.TimeAndExpenseEntry.WorkItems.Common;
 using TelveTro.PracticeSchema.TableModules;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry

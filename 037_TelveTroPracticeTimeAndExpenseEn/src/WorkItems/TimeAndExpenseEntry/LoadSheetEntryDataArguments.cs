@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Data;
 using TelveTro.Common.DataService;
-using TelveTro.Practice.TimeAndExpenseEntry.WorkItems.Common;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;

@@ -20,7 +20,6 @@ using TelveTro.Practice.Resources;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.PmIntegration;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules.Models;
 using DataSetToolsInPractice=TelveTro.PracticeSchema.DataSetToolsInPractice;
@@ -105,7 +104,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					// Units get a fixed caption and calculator; a null name skips the field item
 					// lookup.
 					case SheetEntryEntity.UnitsTableName: columnName = null;
-						column.Header.Caption = Formatter.CurrentUICulture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.UnitsColumnName);
+						column.Header.Caption = Formatter.CurrentUICulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.UnitsColumnName);
 						GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Units, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
 						break;
 					case "UnitPrice": columnName = SheetEntryEntity.UnitPriceTableColumn;
@@ -165,7 +164,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			var currentCulture = Formatter.CurrentUICulture;
 			if (canEditStaffs)
 			{
-				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular, SheetEntryEntity.StaffKeyTableColumn, SheetEntryEntity.TableName, () =>
+				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular, SheetEntryEntity.StaffKeyTableColumn, SheetEntryEntity._TableName, () =>
 				{
 					var searchTextBox = (StaffSearchTextBox)DelegateFieldItem.CreateActiveStaffSearchTextBox();
 					// Users without rights to enter their own time cannot pick themselves as the
@@ -176,49 +175,49 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					return searchTextBox;
 				}));
 			}
-			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.SheetDateColumnName), SheetEntryEntity.SheetDateTableColumn,
-				SheetEntryEntity.TableName));
-			var fiClient = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular, SheetEntryEntity.ClientKeyTableColumn, SheetEntryEntity.TableName,
+			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.SheetDateColumnName), SheetEntryEntity.SheetDateTableColumn,
+				SheetEntryEntity._TableName));
+			var fiClient = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular, SheetEntryEntity.ClientKeyTableColumn, SheetEntryEntity._TableName,
 				DelegateFieldItem.CreateActiveClientSearchTextBox);
 			var fiEngagement = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular, SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn,
-				SheetEntryEntity.TableName, DelegateFieldItem.CreateActiveEngagementTemplateSearchTextBox);
+				SheetEntryEntity._TableName, DelegateFieldItem.CreateActiveEngagementTemplateSearchTextBox);
 			items.Add(fiClient);
 			items.Add(fiEngagement);
 			if (ServiceManager.CurrentDataService.License.IsProjectManagementEnabled)
 			{
-				var fiProject = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular, SheetEntryEntity.ProjectKeyTableColumn, SheetEntryEntity.TableName,
+				var fiProject = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular, SheetEntryEntity.ProjectKeyTableColumn, SheetEntryEntity._TableName,
 					DelegateFieldItem.CreateProjectSearchTextBox) { ParentFieldItems = new[] { fiClient, fiEngagement } };
 				items.Add(fiProject);
-				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.TaskOrder).Singular, SheetEntryEntity.TaskKeyTableColumn, SheetEntryEntity.TableName,
+				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.TaskOrder).Singular, SheetEntryEntity.TaskKeyTableColumn, SheetEntryEntity._TableName,
 					DelegateFieldItem.CreateTaskSearchTextBox) { ParentFieldItems = new[] { fiClient, fiEngagement, fiProject } });
 			}
-			items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Activity).Singular, SheetEntryEntity.ActivityKeyTableColumn, SheetEntryEntity.TableName,
+			items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Activity).Singular, SheetEntryEntity.ActivityKeyTableColumn, SheetEntryEntity._TableName,
 				DelegateFieldItem.CreateActiveActivitySearchTextBox));
-			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.EntryDateColumnName), SheetEntryEntity.EntryDateTableColumn,
-				SheetEntryEntity.TableName));
+			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.EntryDateColumnName), SheetEntryEntity.EntryDateTableColumn,
+				SheetEntryEntity._TableName));
 			var maxSupportedValue = SheetEntryEntity.UnitsColumnDescriptor.DetermineMaxSupportedValue();
 			// Hours and units share the units column limits, mirrored to allow negative values.
-			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_HoursFieldItemText, nameof(TimeEntry_SheetEntryModel.Hours), SheetEntryEntity.TableName, -maxSupportedValue, maxSupportedValue, false, SheetEntryEntity.UnitsColumnDescriptor.Scale));
-			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_UnitsFieldItemText, SheetEntryEntity.UnitsTableName, SheetEntryEntity.TableName, -maxSupportedValue, maxSupportedValue, false, SheetEntryEntity.UnitsColumnDescriptor.Scale));
+			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_HoursFieldItemText, nameof(TimeEntry_SheetEntryModel.Hours), SheetEntryEntity._TableName, -maxSupportedValue, maxSupportedValue, false, SheetEntryEntity.UnitsColumnDescriptor.Scale));
+			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_UnitsFieldItemText, SheetEntryEntity.UnitsTableName, SheetEntryEntity._TableName, -maxSupportedValue, maxSupportedValue, false, SheetEntryEntity.UnitsColumnDescriptor.Scale));
 			if (currentAuthorizationToken.Privileges.HasRole(Privileges.CSP_Data_TEEntry_OverideRat))
 			{
 				items.Add(new ListFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_RateFieldItemText,
-					SheetEntryEntity.StaffBillingRateKeyTableColumn, SheetEntryEntity.TableName, BillingRateTypeEntity.TableName, (string)BillingRateTypeEntity.BillingRateTypeKey, false));
+					SheetEntryEntity.StaffBillingRateKeyTableColumn, SheetEntryEntity._TableName, BillingRateTypeEntity._TableName, (string)BillingRateTypeEntity.BillingRateTypeKey, false));
 			}
 			maxSupportedValue = SheetEntryEntity.UnitPriceColumnDescriptor.DetermineMaxSupportedValue();
 			// Unit price cannot be negative.
-			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.ExpenseEntryGrid_UnitPriceColumnHeader, SheetEntryEntity.UnitPriceTableColumn, SheetEntryEntity.TableName, 0m, maxSupportedValue,
+			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.ExpenseEntryGrid_UnitPriceColumnHeader, SheetEntryEntity.UnitPriceTableColumn, SheetEntryEntity._TableName, 0m, maxSupportedValue,
 				false, SheetEntryEntity.UnitPriceColumnDescriptor.Scale));
 			if (currentAuthorizationToken.Privileges.HasRole(Privileges.CSP_Data_TEEntry_WIPAmount_Edit))
 			{
-				_amountFieldItem = new AmountFieldItem(Formatter.CurrentUICulture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.AmountColumnName), AmountColumnName, AmountIsOverriddenColumnName,
-					SheetEntryEntity.TableName);
+				_amountFieldItem = new AmountFieldItem(Formatter.CurrentUICulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.AmountColumnName), AmountColumnName, AmountIsOverriddenColumnName,
+					SheetEntryEntity._TableName);
 				items.Add(_amountFieldItem);
 			}
-			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.CommentColumnName), SheetEntryEntity.CommentTableColumn,
-				SheetEntryEntity.TableName, 1000));
-			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.BillerNoteColumnName), SheetEntryEntity.BillerNoteTableColumn,
-				SheetEntryEntity.TableName, 1000));
+			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.CommentColumnName), SheetEntryEntity.CommentTableColumn,
+				SheetEntryEntity._TableName, 1000));
+			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.BillerNoteColumnName), SheetEntryEntity.BillerNoteTableColumn,
+				SheetEntryEntity._TableName, 1000));
 
 			//save field items and rebuild them for view
 			_items = items.ToArray();
@@ -266,9 +265,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			}
 
 			//bind TimeEntry_SheetEntryModel objects to datagrid
-			_datasource = new CustomValuesModelList<TimeEntry_SheetEntryModel>(_sheetEntryDataSet.Tables[CustomFieldEntity.CustomFieldTableName], SheetEntryEntity.TableName);
+			_datasource = new CustomValuesModelList<TimeEntry_SheetEntryModel>(_sheetEntryDataSet.Tables[CustomFieldEntity.CustomFieldTableName], SheetEntryEntity._TableName);
 
-			foreach (DataRow row in _sheetEntryDataSet.Tables[SheetEntryEntity.TableName].Rows)
+			foreach (DataRow row in _sheetEntryDataSet.Tables[SheetEntryEntity._TableName].Rows)
 				_datasource.Add(new TimeEntry_SheetEntryModel(row, dataService));
 			OnDataSourceChanged();
 
@@ -290,9 +289,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			var query = Entities.SheetEntry
 				.Restrict(Fields.SheetEntryKey.In(DataSetToolsInPractice.ToDataTable(selectedSheetEntries)))
 				.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.Time, SheetEntryType.Expense))
-				.DropAllBut(ds.Tables[SheetEntryEntity.TableName]).Limit(downloadLimit, Fields.SheetEntryKey);
-			ds.Merge(dataService.QueryTable(SheetEntryEntity.TableName, query));
-			PopulateCustomFieldData(dataService, ds, SheetEntryEntity.TableName, "sheet_entry_KEY");
+				.DropAllBut(ds.Tables[SheetEntryEntity._TableName]).Limit(downloadLimit, Fields.SheetEntryKey);
+			ds.Merge(dataService.QueryTable(SheetEntryEntity._TableName, query));
+			PopulateCustomFieldData(dataService, ds, SheetEntryEntity._TableName, "sheet_entry_KEY");
 
 			return ds;
 		}
@@ -418,7 +417,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					if (clientKey != null)
 						lostProjectReferenceMayOccurExpression |= Fields.ClientKey != clientKey.Value;
 				}
-				if (lostProjectReferenceMayOccurExpression != null)
+				if ((object)lostProjectReferenceMayOccurExpression != null)
 				{
 					//Check to see if any of the sheet entries have a project key.
 					Expression query = Entities.SheetEntry
@@ -444,18 +443,18 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			var glossaryTerms = GlossaryTerms.Instance;
 			var errorData = new ErrorData(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_ErrorDialogTerm, new[] {
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Staff).Singular),
-				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.SheetDateColumnName)),
+				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.SheetDateColumnName)),
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Client).Singular),
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Engagement).Singular),
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Activity).Singular),
-				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity.TableName, SheetEntryEntity.EntryDateColumnName)),
+				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.EntryDateColumnName)),
 				new ErrorDataColumn(Practice.Resources.Strings.EditMultipleClientsScreen_ExceptionColumnHeader)
 			});
 			var dataService = ServiceManager.CurrentDataService;
 			var ds = TimeEntry_SheetEntryModel.GenerateSheetEntryDatasource();
 			CustomFieldEntity.Instance.FillSchema(ds, false);
 			CustomValueEntity.Instance.FillSchema(ds);
-			var dt = ds.Tables[SheetEntryEntity.TableName];
+			var dt = ds.Tables[SheetEntryEntity._TableName];
 			if (editType == EditType.WipTransfer)
 			{
 				// Marks the table so the save treats these rows as changes to already posted time.
@@ -476,7 +475,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 						.Restrict(Fields.SheetEntryKey.In(dataTable))
 						.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.Time, SheetEntryType.Expense))
 						.DropAllBut(dt);
-					ds.Merge(dataService.QueryTable(SheetEntryEntity.TableName, query));
+					ds.Merge(dataService.QueryTable(SheetEntryEntity._TableName, query));
 					ds.Merge(gridDataSet.Tables[CustomFieldEntity.CustomFieldTableName]);
 					// Cancel is checked only after a batch has been fetched, so the first fetched
 					// row has something to name in the error report; an empty batch never records
@@ -548,7 +547,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			CustomFieldEntity.Instance.FillSchema(ds, false);
 			CustomValueEntity.Instance.FillSchema(ds);
 
-			foreach (DataRow row in DataSetToolsInPractice.RowsOfTable(dataSet, SheetEntryEntity.TableName))
+			foreach (DataRow row in DataSetToolsInPractice.RowsOfTable(dataSet, SheetEntryEntity._TableName))
 			{
 				if (cancelRequested.WaitOne(0, false))
 				{
@@ -573,7 +572,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					ds = dataService.Update(ds);
 
 					//report any errors found with the DataSet
-					if (ds.HasErrors) ReportError(ds.Tables[SheetEntryEntity.TableName].Rows[0], errorData, gridDataSet, DataSetTools.GetFirstError(ds));
+					if (ds.HasErrors) ReportError(ds.Tables[SheetEntryEntity._TableName].Rows[0], errorData, gridDataSet, DataSetTools.GetFirstError(ds));
 
 					//reset values to prepare for next row
 					ds.Clear();
@@ -612,7 +611,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				entryDate.HasValue ? entryDate.Value.ToString("d", Formatter.CurrentCulture) : string.Empty, GlossaryTerms.Instance.Translate(processError));
 
 			//mark sheetEntry as InError in gridDataSet
-			var gridSheetEntryRow = gridDataSet.Tables[SheetEntryEntity.TableName].Rows.Find(sheetEntryRow.Field<int>("sheet_entry_KEY"));
+			var gridSheetEntryRow = gridDataSet.Tables[SheetEntryEntity._TableName].Rows.Find(sheetEntryRow.Field<int>("sheet_entry_KEY"));
 			if (gridSheetEntryRow != null)
 				gridSheetEntryRow.RowError = TimeAndExpenseEntryStrings.MultipleUpdatePresenter_EntryCouldNotBeUpdatedError;
 		}
@@ -774,7 +773,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					if (!haveGotCustomValues)
 					{
 						haveGotCustomValues = true;
-						GetCustomValues(dataService, sheetEntryRow.Table.DataSet, SheetEntryEntity.TableName, sheetEntry.SheetEntryKEY);
+						GetCustomValues(dataService, sheetEntryRow.Table.DataSet, SheetEntryEntity._TableName, sheetEntry.SheetEntryKEY);
 					}
 					UpdateCustomValues(dataService, (string)field, sheetEntry, fieldUpdateValues[field]);
 				}
@@ -824,7 +823,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			_fullFieldItemList.AddRange(_items);
 			if (_sheetEntryDataSet != null)
 			{
-				_fullFieldItemList.AddRange(InitCustomFieldItems(_sheetEntryDataSet, SheetEntryEntity.TableName, Privileges.CSP_Data_TEEntry_CustFields_Edit));
+				_fullFieldItemList.AddRange(InitCustomFieldItems(_sheetEntryDataSet, SheetEntryEntity._TableName, Privileges.CSP_Data_TEEntry_CustFields_Edit));
 
 				var dataService = ServiceManager.CurrentDataService;
 				// Users who may not edit prior-period amounts lose the amount field when any

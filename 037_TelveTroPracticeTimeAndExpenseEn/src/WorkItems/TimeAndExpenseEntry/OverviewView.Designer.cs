@@ -3,6 +3,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
     partial class OverviewView
     {
         private System.ComponentModel.IContainer components;
+        private TimeExpenseStandardInfoPanel _infoPanel;
 
         protected override void Dispose(bool disposing)
         {

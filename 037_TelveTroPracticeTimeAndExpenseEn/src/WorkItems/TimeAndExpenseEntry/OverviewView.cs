@@ -3,15 +3,12 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using TelveTro.Common.Controls;
-using TelveTro.Common.Controls.Dialog;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Filters;
-using TelveTro.Practice.WorkItems.Slideshow;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Messages.Bound.View.TimeEntry;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
 

@@ -14,11 +14,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Core.Facade;
-using Activity = TelveTro.Practice.TimeAndExpenseEntry.Models.Activity;
-using Client = TelveTro.Practice.TimeAndExpenseEntry.Models.Client;
-using Engagement = TelveTro.Practice.TimeAndExpenseEntry.Models.Engagement;
-using Project = TelveTro.Practice.TimeAndExpenseEntry.Models.Project;
-using StaffAccess = TelveTro.Practice.TimeAndExpenseEntry.Models.StaffAccess;
 using Timer = System.Windows.Forms.Timer;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry

@@ -2,14 +2,12 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Models;
-using TelveTro.Common.Utilities;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Core.Facade;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using TelveTro.Common.DataService.MessageDigest;
 using TelveTro.Practice.AppCommon;
 using TelveTro.PracticeSchema.TableModules;
 

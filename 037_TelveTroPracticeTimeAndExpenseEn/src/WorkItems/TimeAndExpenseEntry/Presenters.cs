@@ -1,6 +1,5 @@
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Models;
-using TelveTro.Practice.TimeAndExpenseEntry.EventHandlers;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules.Models;
@@ -10,7 +9,6 @@ using JetBrains.Annotations;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Controls;
-using ActivityGrid = TelveTro.Practice.TimeAndExpenseEntry.Models.ActivityGrid;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {

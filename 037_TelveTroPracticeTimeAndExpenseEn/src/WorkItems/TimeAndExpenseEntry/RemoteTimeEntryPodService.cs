@@ -4,6 +4,7 @@ using System.ServiceModel;
 using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using System.Xml;
+using TelveTro.Practice.LiveUpdateSite;
 using TelveTro.Common;
 using TelveTro.Common.Log;
 using TelveTro.PracticeSchema;

@@ -285,7 +285,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                     Privileges.CSP_Data_Staff_Benefits_View_Others_MOSO, Fields.OfficeKey);
                 // A null restriction means the user has no office limit, so the existence check is
                 // skipped.
-                if (multiOfficeRestriction != null
+                if ((object)multiOfficeRestriction != null
                     && !dataService.Exists(Entities.Staff.Restrict((Fields.StaffKey == e.Model.StaffKey.Value) & multiOfficeRestriction)))
                 {
                     MessageBox.Show(_reviewView.FindForm(), StringFormatter.Format(TimeAndExpenseEntryStrings.ReviewPresenter_InsufficientMultiOfficePrivilegesForCompTime,

@@ -22,7 +22,6 @@ using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.EntityModels.BillingRates;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
@@ -45,6 +44,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         public event EventHandler<ModelEventArgs<TimeEntry_SheetEntrySummaryModel>> RowExpanding;
 
         private bool _initialDataLoaded;
+        private TimeAndExpenseBottomInfoTabs _bottomInfoTabs;
+        private TimeExpenseStandardInfoPanel _infoPanel;
 
         private readonly ContextMenu contextMenu;
         private readonly MenuItem approvedSelectedToolStripMenuItem;

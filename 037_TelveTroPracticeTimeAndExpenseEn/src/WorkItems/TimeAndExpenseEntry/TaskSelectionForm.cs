@@ -8,6 +8,7 @@ using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
+using TelveTro.Common.Controls.Grid;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.SmartControls.Combo;
@@ -32,6 +33,7 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using Infragistics.Win.UltraWinSchedule.CalendarCombo;
+using ViewStyle = Infragistics.Win.UltraWinGrid.ViewStyle;
 
 #endregion
 

@@ -7,7 +7,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Common.BackgroundTaskQueue;
+using static TelveTro.Common.BackgroundTaskQueue;
 using TelveTro.Common.Controls.CommonShell;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.SpellCheck;
@@ -15,7 +15,7 @@ using TelveTro.Common.Controls.VistaStyleTaskDialog;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Log;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Common.Security;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Extensions;
@@ -703,7 +703,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 singleConstriction = Expression.And(singleConstriction, new FieldReference("billed") == 0);
             }
 
-            if (singleFilterExpression != null)
+            if ((object)singleFilterExpression != null)
             {
                 singleConstriction = Expression.And(singleConstriction, singleFilterExpression);
             }
@@ -1836,7 +1836,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 Fields.ClientStatusKey == (int)ClientStatusType.Active);
 
                 DataRow query = ServiceManager.CurrentDataService.QueryRow(Entities.Client.Restrict(filter).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description));
-                if (query != null)
+                if ((object)query != null)
                 {
                     sheetEntryRow["client_KEY"] = query["client_KEY"];
                     sheetEntryRow["client__client_id"] = query["client_id"];

@@ -1606,6 +1606,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             _bottomInfoTabs.UpdateCustomFieldsTab(fullBindingRefresh);
         }
 
+        protected TimeAndExpenseBottomInfoTabs _bottomInfoTabs;
         protected TimeAndExpenseBottomInfoTabs BottomInfoTabs
         {
             get { return _bottomInfoTabs; }

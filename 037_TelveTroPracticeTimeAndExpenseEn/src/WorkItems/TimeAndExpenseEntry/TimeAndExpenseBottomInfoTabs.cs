@@ -478,7 +478,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					// A null restriction means the user may see history for any staff. Otherwise
 					// history is loaded only if this entry passes the office and self security
 					// check. If not, the grid gets an empty context.
-					if ( restrict == null || historyContext.DataService.Exists( Entities.SheetEntry.Restrict( Fields.SheetEntryKey == SheetEntryKey.Value & restrict ) ) )
+					if ( (object)restrict == null || historyContext.DataService.Exists( Entities.SheetEntry.Restrict( Fields.SheetEntryKey == SheetEntryKey.Value & restrict ) ) )
 					{
 						SheetEntryEntity.Instance.GetHistory( historyContext, Fields.SheetEntryKey == SheetEntryKey.Value, null );
 					}

@@ -3,10 +3,8 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Common.ComponentModel;
 using TelveTro.Common.Controls.CommonShell;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Extensions;
 using TelveTro.Common.Security;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Reports;
@@ -534,7 +532,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				PrivilegesBase currentUserPriv = dataService.Authorization.Privileges;
 
 				// Establish the core query expression, we will check access under the restrictions...
-				Expression rowMustExist = Entities.Staff.Restrict(Fields.StaffKey == staffKey & Fields.StaffStatusKey == StaffStatus.ACTIVE);
+				Expression rowMustExist = Entities.Staff.Restrict(Fields.StaffKey == staffKey & Fields.StaffStatusKey == StaffStatus.Active);
 
 				// Gain access depending on who it is for!
 				if (staffKey == dataService.Authorization.StaffKey)
@@ -549,7 +547,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				{
 					Expression officeSecurityRestriction = Tables.Staff.OfficeSecurityRestriction(dataService, Privileges.CSP_Data_TEEntry_View_ForOthers_MOSO, Fields.OfficeKey, null);
 
-					if (officeSecurityRestriction != null)
+					if ((object)officeSecurityRestriction != null)
 					{
 						rowMustExist = rowMustExist.Restrict(officeSecurityRestriction);
 					}

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
-using TelveTro.Practice.Controls.Validation;
 using TelveTro.Practice.Integration;
 using TelveTro.Practice.Presentation;
 using Infragistics.Win.UltraWinGrid;
@@ -17,7 +16,6 @@ using TelveTro.Common.Glossary;
 using TelveTro.Common.Controls.SmartControls.UserControl;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules;
-using TelveTro.PracticeSchema.StandardQueries;
 using TelveTro.Common.Security;
 using System.Reflection;
 

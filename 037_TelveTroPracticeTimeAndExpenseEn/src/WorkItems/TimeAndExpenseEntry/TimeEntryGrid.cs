@@ -1,5 +1,4 @@
 using TelveTro.Common;
-using TelveTro.Practice.AppCommon.Controls.Grid;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;

@@ -11,7 +11,6 @@ using TelveTro.PracticeSchema.TableModules.Models;
 using TelveTro.PracticeSchema;
 using TelveTro.Practice.Presentation;
 using TelveTro.Practice.Presentation.ActiveTimers;
-using TelveTro.Practice.Presentation.Setup.ManageSessions;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.Common.Log;
@@ -19,7 +18,6 @@ using System.Globalization;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Controls;
 using TelveTro.Common.Glossary;
-using TelveTro.Practice.Integration.Utilities;
 
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry

@@ -1,6 +1,5 @@
 using TelveTro.Common.Controls.KernelStackSpaceProtection;
 using TelveTro.Common.Settings.Client;
-using TelveTro.PracticeSchema.ClientSetting;
 using System.Linq;
 using System.Windows.Forms;
 

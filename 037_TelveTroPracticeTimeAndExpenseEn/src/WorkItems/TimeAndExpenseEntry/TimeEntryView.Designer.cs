@@ -1,11 +1,10 @@
-using TelveTro.Practice.Presentation.WorkItem.TimeAndExpenseEntry;
-using TelveTro.Practice.Presentation.WorkItem.TimeAndExpenseEntry.BottomInfoTab;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
     partial class TimeEntryView
     {
         private System.ComponentModel.IContainer components;
+        private TimeEntryInfoPanel _infoPanel;
         private System.Windows.Forms.BindingSource bindingSource;
         private System.Windows.Forms.Panel gridPanel;
         private TimeEntryGrid timeEntryGrid;

@@ -5,26 +5,19 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.ProgressDialog;
-using TelveTro.Practice.Presentation.WorkItem.TimeAndExpenseEntry;
-using TelveTro.Practice.Presentation.WorkItem.TimeAndExpenseEntry.BottomInfoTab;
 using JetBrains.Annotations;
 using Microsoft.Practices.CompositeUI.SmartParts;
 using TelveTro.Practice.Presentation;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.Presentation.WorkItems.Facts;
 
 using TelveTro.Practice.Presentation.ActiveTimers;
 using Infragistics.Win.UltraWinGrid;
-using TelveTro.Practice.Presentation.Setup.Security;
 using TelveTro.Common.Glossary;
-using TelveTro.Practice.Presentation.Setup.ChangeEngagement;
-using TelveTro.Practice.Presentation.Setup.ChangeProject;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
-using TelveTro.PracticeSchema.SchemaClasses;
-using TelveTro.PracticeSchema.Settings.UserPreferences;
+using static TelveTro.PracticeSchema.Settings.UserPreferences;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {

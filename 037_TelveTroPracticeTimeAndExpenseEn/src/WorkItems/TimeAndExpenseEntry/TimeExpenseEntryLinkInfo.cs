@@ -10,8 +10,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Windows.Forms;
-using TelveTro.Common.Extensions;
-using TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.Screens;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {

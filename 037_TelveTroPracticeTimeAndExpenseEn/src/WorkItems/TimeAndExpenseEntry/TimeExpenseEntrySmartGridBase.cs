@@ -821,7 +821,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					dropDown.DecimalDigits = scale;
 					// Numeric custom fields are bounded symmetrically, from -max to +max. The max
 					// is derived from the field's length and scale.
-					var value = TelveTro.Common.Math.DetermineMaxSupportedValue(len, scale);
+					var value = TelveTro.Common.MathTools.DetermineMaxSupportedValue(len, scale);
 					column.MaxValue = value;
 					column.MinValue = -value;
 					break;
@@ -864,7 +864,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					column.NullText = " ";
 					break;
 				}
-				case CustomFieldType.Checkbox: {
+				case CustomFieldType.CheckBox: {
 					column.Reset();
 					column.Style = ColumnStyle.CheckBox;
 					// Null checkbox values are turned to zero by the data filter.

@@ -1,16 +1,12 @@
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.DataScope;
-using TelveTro.Common.DataService.SqlService;
 using TelveTro.Common.Models;
-using TelveTro.Common.Utilities;
 using TelveTro.Practice.TimeAndExpenseEntry.Models;
 using TelveTro.PracticeSchema;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Resources;
 using Infragistics.Win;
-using TelveTro.Common.DataService.MessageDigest;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;

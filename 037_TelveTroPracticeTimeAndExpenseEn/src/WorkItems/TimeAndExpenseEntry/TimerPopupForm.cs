@@ -7,7 +7,7 @@ using TelveTro.Practice.Core.Facade;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Images;

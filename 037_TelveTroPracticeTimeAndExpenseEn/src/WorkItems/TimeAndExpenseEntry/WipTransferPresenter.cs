@@ -76,7 +76,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 // When the selection reaches the result limit, the grid may hold only part of the
                 // matches. The last full key query is then used, so every matching entry is
                 // updated, not just the loaded ones.
-                if (_lastSheetEntryKeyQuery != null && _wipTransferView.SelectedRowCount >= FirmSettings.Instance.ResultLimit)
+                if ((object)_lastSheetEntryKeyQuery != null && _wipTransferView.SelectedRowCount >= FirmSettings.Instance.ResultLimit)
                 {
                     result = MultipleUpdatePresenter.ProcessUpdates(_wipTransferView.FindForm(),
                                                                       inputs,
