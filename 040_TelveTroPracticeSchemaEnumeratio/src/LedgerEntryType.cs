@@ -44,5 +44,16 @@ namespace TelveTro.PracticeSchema.Enumerations
         RejectAch = 36,
         SubmittedElectronicPayment = 37,
         CreditCardTransactionReceipt = 38,
+        SalesPaid = 39,
+        PayrollExpense = 40,
+        CompanyCheckRegister = 41,
+        PersonalCheckRegister = 42,
+        MasterCardCheckRegister = 43,
+        Deposit = 44,
+        CreditCardTransaction = 45,
+        SalesBill = 46,
+        SalesCredit = 47,
+        PayrollAccrual = 48,
+        Compensation = 49,
     }
 }

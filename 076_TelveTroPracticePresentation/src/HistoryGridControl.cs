@@ -206,7 +206,7 @@ namespace TelveTro.Practice.Presentation
 
         private void printGridToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            _grid.PrintPreviewSafely();
+            _grid.PrintPreviewSafely(RowPropertyCategories.All);
         }
 
         private void expandAllToolStripMenuItem_Click(object sender, EventArgs e)

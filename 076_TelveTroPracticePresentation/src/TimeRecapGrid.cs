@@ -34,9 +34,9 @@ namespace TelveTro.Practice.Presentation
 		public TimeRecapGrid()
 		{
 			InitializeComponent();
-			_grid.ApplyStandardEffect();
-			_grid.ApplyReadOnlyEffect();
-			_grid.ApplySingleRowSelectEffect();
+			GridEffects.ApplyStandardEffect(_grid);
+			GridEffects.ApplyReadOnlyEffect(_grid);
+			GridEffects.ApplySingleRowSelectEffect(_grid);
 		}
 
 		#region Public Properties

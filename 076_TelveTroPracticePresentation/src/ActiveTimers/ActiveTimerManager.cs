@@ -53,12 +53,12 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 						var staffKey = dataService.Authorization.StaffKey;
 						// Only sheet entries with open timers for the signed-in staff member are
 						// loaded, with the related timer rows included.
-						var timerData = dataService.Get(SheetEntryEntity.ObjectName
-							, RelatedTableInfo.BuildArray(TimerEntity.ObjectName)
+						var timerData = dataService.Get(SheetEntryEntity._TableName
+							, RelatedTableInfo.BuildArray(TimerEntity._TableName)
 							, NameValuePair.Build("open_timers", 1
 							, SheetEntryEntity.StaffKey, staffKey));
 
-						foreach (DataRow sheetRow in timerData.Tables[SheetEntryEntity.ObjectName].Rows)
+						foreach (DataRow sheetRow in timerData.Tables[SheetEntryEntity._TableName].Rows)
 						{
 							// There may be a timer that's been stopped, so we don't want to add that result.
 							if (!sheetRow.IsNull(SheetEntryEntity.TimerKey))
@@ -66,7 +66,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 								// Find depends on the timer table having a primary key from the
 								// related-table fill. A missing timer row would throw on the next
 								// line.
-								DataRow timerRow = timerData.Tables[TimerEntity.ObjectName].Rows.Find(sheetRow[SheetEntryEntity.TimerKey]);
+								DataRow timerRow = timerData.Tables[TimerEntity._TableName].Rows.Find(sheetRow[SheetEntryEntity.TimerKey]);
 								var newTimer = new ActiveTimerClass(timerRow.IsNull(TimerEntity.UserName) ? string.Empty : (string)timerRow[TimerEntity.UserName]);
 								newTimer.TimerKey = (int)sheetRow[SheetEntryEntity.TimerKey];
 								newTimer.SheetEntryKey = (int)sheetRow[SheetEntryEntity.SheetEntryKey];
@@ -198,23 +198,23 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 		{
 			IDataService dataService = ServiceManager.CurrentDataService;
 
-			DataSet dataSet = dataService.GetByKey(TimerEntity.ObjectName, TimerEntity.TimerKey, timerKey);
+			DataSet dataSet = dataService.GetByKey(TimerEntity._TableName, TimerEntity.TimerKey, timerKey);
 
-			DataTable timerTable = dataSet.Tables[TimerEntity.ObjectName];
+			DataTable timerTable = dataSet.Tables[TimerEntity._TableName];
 			DataRow timerRow = timerTable.Rows.Find(timerKey);
 
 			/* We get the timer to find the associated sheet entry. */
 			if (timerRow != null)
 			{
 				var sheetEntryKey = (int)timerRow[TimerEntity.SheetEntryKey];
-				dataSet.Merge(dataService.GetByKey(SheetEntryEntity.ObjectName, SheetEntryEntity.SheetEntryKey, (int)timerRow[TimerEntity.SheetEntryKey]));
-				DataTable sheetEntryTable = dataSet.Tables[SheetEntryEntity.ObjectName];
+				dataSet.Merge(dataService.GetByKey(SheetEntryEntity._TableName, SheetEntryEntity.SheetEntryKey, (int)timerRow[TimerEntity.SheetEntryKey]));
+				DataTable sheetEntryTable = dataSet.Tables[SheetEntryEntity._TableName];
 
 				DataRow sheetEntryRow = sheetEntryTable.Rows.Find(sheetEntryKey);
 
 				if (sheetEntryRow != null)
 				{
-					if (sheetEntryRow[SheetEntryEntity.TypeKey].Equals((int)SheetEntryType.Timer))
+					if (sheetEntryRow[SheetEntryEntity.SheetEntryTypeKey].Equals((int)SheetEntryType.TimerEntry))
 					{
 						sheetEntryRow.Delete();
 						dataSet = dataService.Update(dataSet);
@@ -431,9 +431,9 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			/* Get the sheet entry row, and sheet data, and fill it from the database. */
 			SheetEntryEntity.Instance.FillSchema(timerData, false);
 
-			ICommonDataAdapter dataAdapter = dataService.CreateDataAdapter(timerData, SheetEntryEntity.ObjectName);
+			ICommonDataAdapter dataAdapter = dataService.CreateDataAdapter(timerData, SheetEntryEntity._TableName);
 			dataAdapter.Fill(timerData, Fields.SheetEntryKey == sheetEntryKey);
-			DataRow sheetEntryRow = timerData.Tables[SheetEntryEntity.ObjectName].Rows.Find(sheetEntryKey);
+			DataRow sheetEntryRow = timerData.Tables[SheetEntryEntity._TableName].Rows.Find(sheetEntryKey);
 			return sheetEntryRow;
 		}
 
@@ -450,9 +450,9 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			/* Get the timer row, and timer data, and fill it from the database. */
 			TimerEntity.Instance.FillSchema(timerData, false);
 
-			ICommonDataAdapter dataAdapter = dataService.CreateDataAdapter(timerData, TimerEntity.ObjectName);
+			ICommonDataAdapter dataAdapter = dataService.CreateDataAdapter(timerData, TimerEntity._TableName);
 			dataAdapter.Fill(timerData, Fields.TimerKey == timerKey);
-			DataRow timerRow = timerData.Tables[TimerEntity.ObjectName].Rows.Find(timerKey);
+			DataRow timerRow = timerData.Tables[TimerEntity._TableName].Rows.Find(timerKey);
 			return timerRow;
 		}
 
@@ -466,9 +466,9 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 				{
 					switch (UserPreferences.Instance.EntrySheetDate)
 					{
-						case UserPreferenceDefaultSheetDate.PreviousUsedDate:
-							DataSet dataSet = ServiceManager.CurrentDataService.GetByKey(SheetEntryEntity.ObjectName, SheetEntryEntity.StaffKey, ServiceManager.CurrentAuthorization.StaffKey);
-							var dataView = new DataView(dataSet.Tables[SheetEntryEntity.ObjectName]);
+						case UserPreferenceDefaultSheetDate.LastUsed:
+							DataSet dataSet = ServiceManager.CurrentDataService.GetByKey(SheetEntryEntity._TableName, SheetEntryEntity.StaffKey, ServiceManager.CurrentAuthorization.StaffKey);
+							var dataView = new DataView(dataSet.Tables[SheetEntryEntity._TableName]);
 							if (dataView.Count > 0)
 							{
 								dataView.Sort = StringFormatter.Format("{0} DESC", SheetEntryEntity.SheetDate);
@@ -492,7 +492,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 
 			// A row from another table is accepted only when it carries every project column used
 			// below. Otherwise an ArgumentException is thrown before any process is created.
-			if (projectRow.Table.TableName != ProjectEntity.ObjectName)
+			if (projectRow.Table.TableName != ProjectEntity._TableName)
 			{
 				/* The projectRow has to be a derivative from the project table. */
 				if (!projectRow.Table.Columns.Contains(ProjectEntity.Target)
@@ -500,7 +500,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 					|| !projectRow.Table.Columns.Contains(ProjectEntity.EngagementClientKey)
 					|| !projectRow.Table.Columns.Contains(ProjectEntity.EngagementKey))
 				{
-					throw new ArgumentException(StringFormatter.Format("The projectRow does not have all of the necessary data from the {0} table.", ProjectEntity.ObjectName), "projectRow");
+					throw new ArgumentException(StringFormatter.Format("The projectRow does not have all of the necessary data from the {0} table.", ProjectEntity._TableName), "projectRow");
 				}
 			}
 
@@ -555,16 +555,16 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			IExternalProcess process = null;
 
 			/* The taskRow has to be a row from the task table. */
-			if (taskRow.Table.TableName != TaskEntity.ObjectName)
+			if (taskRow.Table.TableName != TaskEntity._TableName)
 			{
-				throw new ArgumentException(StringFormatter.Format("The taskRow must be a row from the {0} table.", TaskEntity.ObjectName), "taskRow");
+				throw new ArgumentException(StringFormatter.Format("The taskRow must be a row from the {0} table.", TaskEntity._TableName), "taskRow");
 			}
 
-			DataTable projectTable = taskRow.Table.DataSet.Tables[ProjectEntity.ObjectName];
+			DataTable projectTable = taskRow.Table.DataSet.Tables[ProjectEntity._TableName];
 			if (projectTable == null)
 			{
 				/* Go get the project data and the tasks. */
-				projectTable = ServiceManager.CurrentDataService.GetByKey(ProjectEntity.ObjectName, ProjectEntity.ProjectKey, (int)taskRow[TaskEntity.ProjectKey]).Tables[ProjectEntity.ObjectName];
+				projectTable = ServiceManager.CurrentDataService.GetByKey(ProjectEntity._TableName, ProjectEntity.ProjectKey, (int)taskRow[TaskEntity.ProjectKey]).Tables[ProjectEntity._TableName];
 			}
 
 			// ReSharper disable once PossibleNullReferenceException
@@ -775,15 +775,15 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			{
 				// A new entry gets its key allocated on the client right away, so the timer row
 				// can reference it before anything is saved.
-				sheetEntryKey = AddNewSheetEntry(dataService, timerData.Tables[SheetEntryEntity.ObjectName]);
+				sheetEntryKey = AddNewSheetEntry(dataService, timerData.Tables[SheetEntryEntity._TableName]);
 			}
 			else
 			{
-				timerData.Merge(dataService.GetByKey(SheetEntryEntity.ObjectName, SheetEntryEntity.SheetEntryKey, sheetEntryKey));
+				timerData.Merge(dataService.GetByKey(SheetEntryEntity._TableName, SheetEntryEntity.SheetEntryKey, sheetEntryKey));
 			}
 
-			AddNewTimerEntry(timerData.Tables[TimerEntity.ObjectName], sheetEntryKey, integrationApplicationName);
-			DataRow sheetEntryRow = timerData.Tables[SheetEntryEntity.ObjectName].Rows.Find(sheetEntryKey);
+			AddNewTimerEntry(timerData.Tables[TimerEntity._TableName], sheetEntryKey, integrationApplicationName);
+			DataRow sheetEntryRow = timerData.Tables[SheetEntryEntity._TableName].Rows.Find(sheetEntryKey);
 			if (sheetEntryRow == null)
 			{
 				Logger.Warning(new Exception(StringFormatter.Format("The specified {0} could not be found. ({0} = {1})", SheetEntryEntity.SheetEntryKey, sheetEntryKey.ToString(CultureInfo.InvariantCulture))));
@@ -828,7 +828,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			{
 				if (TimerActionFailed != null)
 				{
-					DataTable timerEntries = returnTimerData.Tables[SheetEntryEntity.ObjectName];
+					DataTable timerEntries = returnTimerData.Tables[SheetEntryEntity._TableName];
 					DataRow[] sheetErrors = timerEntries.GetErrors();
 
 					if (sheetErrors.Length == 0)
@@ -836,7 +836,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 						/*
 						 * If no errors have been set on the table, look for timer errors.
 						 * */
-						sheetErrors = returnTimerData.Tables[TimerEntity.ObjectName].GetErrors();
+						sheetErrors = returnTimerData.Tables[TimerEntity._TableName].GetErrors();
 					}
 
 					if (sheetErrors.Length != 0)
@@ -851,7 +851,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 						}
 						// The raw error text, before translation, is the key used to look up the
 						// extended error details.
-						var args = new ActiveTimerFailedEventArgs(GlossaryTerms.Instance.Translate(error)) { InitialSender = sender, ExtendedRowError = returnTimerData.Tables[SheetEntryEntity.ObjectName].GetExtendedRowErrors()[error] };
+						var args = new ActiveTimerFailedEventArgs(GlossaryTerms.Instance.Translate(error)) { InitialSender = sender, ExtendedRowError = returnTimerData.Tables[SheetEntryEntity._TableName].GetExtendedRowErrors()[error] };
 
 						TimerActionFailed(this, args);
 					}
@@ -863,12 +863,12 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			string userName = string.Empty;
 			// Row 0 is read on the assumption that the returned dataset holds only this start's
 			// timer and sheet entry rows.
-			if (!(returnTimerData.Tables[TimerEntity.ObjectName].Rows[0].IsNull(TimerEntity.UserName)))
+			if (!(returnTimerData.Tables[TimerEntity._TableName].Rows[0].IsNull(TimerEntity.UserName)))
 			{
-				userName = (string)(returnTimerData.Tables[TimerEntity.ObjectName].Rows[0][TimerEntity.UserName]);
+				userName = (string)(returnTimerData.Tables[TimerEntity._TableName].Rows[0][TimerEntity.UserName]);
 			}
-			var outTimerKey = (int)(returnTimerData.Tables[TimerEntity.ObjectName].Rows[0][TimerEntity.TimerKey]);
-			sheetEntryKey = (int)(returnTimerData.Tables[SheetEntryEntity.ObjectName].Rows[0]["sheet_entry_KEY"]);
+			var outTimerKey = (int)(returnTimerData.Tables[TimerEntity._TableName].Rows[0][TimerEntity.TimerKey]);
+			sheetEntryKey = (int)(returnTimerData.Tables[SheetEntryEntity._TableName].Rows[0]["sheet_entry_KEY"]);
 
 			lock (CurrentActiveTimers)
 			{
@@ -957,7 +957,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 						// "No" has the initial focus and is disabled when "don't show again" is
 						// ticked, so a remembered choice can only ever be "yes".
 						dialog.TaskButtons = new[] { new VistaStyleTaskDialog.TaskButton("yes") { Text = PresentationStrings.ActiveTimerManager_ToggleSimultaneousRunningTimersDialog_YesButtonText }, new VistaStyleTaskDialog.TaskButton("no") { Text = PresentationStrings.ActiveTimerManager_ToggleSimultaneousRunningTimersDialog_NoButtonText, InitialFocus = true, DisableWhenDontShowAgainChecked = true } };
-						dialog.CommonButtons = VistaStyleTaskDialog.CommonButton.None;
+						dialog.CommonButtons = 0;
 						dialog.DontShowAgainVisible = true;
 					}, false);
 
@@ -998,7 +998,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 		public void RefreshData()
 		{
 			int staffKey = ServiceManager.CurrentAuthorization.StaffKey;
-			DataSet dataSet = ServiceManager.CurrentDataService.Get(SheetEntryEntity.ObjectName, RelatedTableInfo.BuildArray(TimerEntity.ObjectName), NameValuePair.Build("open_timers", 1, "staff_KEY", staffKey));
+			DataSet dataSet = ServiceManager.CurrentDataService.Get(SheetEntryEntity._TableName, RelatedTableInfo.BuildArray(TimerEntity._TableName), NameValuePair.Build("open_timers", 1, "staff_KEY", staffKey));
 
 			// This removes local timers whose rows are still open on the server. Those are then
 			// re-added below, with start and stop events raised for each.
@@ -1009,7 +1009,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 				foreach (DictionaryEntry dictionaryEntry in keysToRemove)
 				{
 					var activeTimer = (ActiveTimerClass)dictionaryEntry.Value;
-					DataRow timerRow = dataSet.Tables[TimerEntity.ObjectName].Rows.Find(activeTimer.TimerKey);
+					DataRow timerRow = dataSet.Tables[TimerEntity._TableName].Rows.Find(activeTimer.TimerKey);
 					if (timerRow != null)
 					{
 						RemoveTimer(activeTimer.TimerKey, true, this);
@@ -1017,7 +1017,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 				}
 			}
 
-			foreach (DataRow sheetRow in dataSet.Tables[SheetEntryEntity.ObjectName].Rows)
+			foreach (DataRow sheetRow in dataSet.Tables[SheetEntryEntity._TableName].Rows)
 			{
 				if (!sheetRow.IsNull("timer_KEY"))
 				{
@@ -1067,10 +1067,10 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			DataRow sheetEntryRow = sheetEntryTable.NewRow();
 			sheetEntryRow[SheetEntryEntity.SheetEntryKey] = dataService.AllocateUniqueIdentifier(SheetEntryEntity.Instance);
 			sheetEntryRow[SheetEntryEntity.StaffKey] = ServiceManager.CurrentAuthorization.StaffKey;
-			sheetEntryRow[SheetEntryEntity.TypeKey] = (int)SheetEntryType.Timer;
+			sheetEntryRow[SheetEntryEntity.SheetEntryTypeKey] = (int)SheetEntryType.TimerEntry;
 			sheetEntryRow[SheetEntryEntity.EntryDate] = sheetDate;
 
-			if (UserPreferences.Instance.EntrySheetDate == UserPreferenceDefaultSheetDate.PreviousUsedDate)
+			if (UserPreferences.Instance.EntrySheetDate == UserPreferenceDefaultSheetDate.LastUsed)
 			{
 				// With PreviousUsedDate, the staff member's latest sheet date is used. When they
 				// have none, it falls back to today.
@@ -1137,13 +1137,13 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			// Accumulated rounding only applies when the user preference is on and a rounding
 			// method is set; otherwise this stop's seconds are rounded on their own and added to
 			// the existing units.
-			if (UserPreferences.Instance.EntryAccumulateTimeBeforeRounding && UserPreferences.Instance.TimerRounding != RoundingMethod.None)
+			if (UserPreferences.Instance.EntryAccumulateTimeBeforeRounding && UserPreferences.Instance.TimerRounding != RoundingMethod.NoRounding)
 			{
 				var sheetEntryKey = (int)sheetEntryRow[SheetEntryEntity.SheetEntryKey];
 				timers = timerRow.Table.Clone();
 				// The query results are merged into a clone of the timer table, so the rows share
 				// its schema and sit in start order for TimerModel.GetTimerUnits.
-				timers.Merge(dataService.QueryTable(TimerEntity.ObjectName, Entities.Timer.Restrict(Fields.SheetEntryKey == sheetEntryKey), new[] { Expression.Ascending(Fields.TimerStartUtc) }), true);
+				timers.Merge(dataService.QueryTable(TimerEntity._TableName, Entities.Timer.Restrict(Fields.SheetEntryKey == sheetEntryKey), new[] { Expression.Ascending(Fields.TimerStartUtc) }), true);
 				var timerModels = new ModelList<TimerModel>();
 				foreach (DataRow currentTimerRow in timers.Rows)
 				{
@@ -1193,7 +1193,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 
 			// Only entries that are no longer of the Timer type are approved and posted
 			// automatically, and only when the firm does not require approval.
-			if ((SheetEntryType)sheetEntryRow[SheetEntryEntity.TypeKey] != SheetEntryType.Timer)
+			if ((SheetEntryType)sheetEntryRow[SheetEntryEntity.SheetEntryTypeKey] != SheetEntryType.TimerEntry)
 			{
 				if (!FirmSettings.Instance.RequireSheetApproval)
 				{

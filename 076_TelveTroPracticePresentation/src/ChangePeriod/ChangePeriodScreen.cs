@@ -216,7 +216,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
          new DataSetExpressionFormatter(),
          "{0:@} = {1}",
          FirmDateEntity.FirmDateTypeKey,
-         (int)Enumerations.FirmDateType.PayPeriodEndDate);
+         (int)Enumerations.FirmDateType.Period);
         string sortExpression = FirmDateEntity.EndingDate + " DESC";
         DataView view = new DataView(_facade.FirmDateTable, filterExpression, sortExpression, DataViewRowState.Unchanged | DataViewRowState.ModifiedCurrent);
         // The newest-first sort puts the oldest period last. It is filtered out because it has no
@@ -415,25 +415,25 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
           || control.Equals(_editCurrentPeriodEndsDropDownCalendar))
         {
           if (!SetFirmError(control, FirmEntity.PeriodEndDateColumnDescriptor, value))
-            SetFirmDateError(control, Enumerations.FirmDateType.PayPeriodEndDate, value);
+            SetFirmDateError(control, Enumerations.FirmDateType.Period, value);
         }
         else if (control.Equals(_newYearEndsDropDownCalendar)
           || control.Equals(_editCurrentYearEndsDropDownCalendar))
         {
           if (!SetFirmError(control, FirmEntity.YearEndDateColumnDescriptor, value))
-            SetFirmDateError(control, Enumerations.FirmDateType.YearEndDate, value);
+            SetFirmDateError(control, Enumerations.FirmDateType.Year, value);
         }
         else if (control.Equals(_editCurrentPeriodBeginsDropDownCalendar))
         {
           // A begin date is stored as the end of the period before it. The matching FirmDate row
           // is therefore the one ending one day earlier.
           if (!SetFirmError(control, FirmEntity.PeriodBeginDateColumnDescriptor, value))
-            SetFirmDateError(control, Enumerations.FirmDateType.PayPeriodEndDate, value.AddDays(-1));
+            SetFirmDateError(control, Enumerations.FirmDateType.Period, value.AddDays(-1));
         }
         else if (control.Equals(_editCurrentYearBeginsDropDownCalendar))
         {
           if (!SetFirmError(control, FirmEntity.YearBeginDateColumnDescriptor, value))
-            SetFirmDateError(control, Enumerations.FirmDateType.YearEndDate, value.AddDays(-1));
+            SetFirmDateError(control, Enumerations.FirmDateType.Year, value.AddDays(-1));
         }
       }
       else
@@ -454,7 +454,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
       new DataSetExpressionFormatter(),
       "{0:@} = {1}",
       FirmDateEntity.FirmDateTypeKey,
-      (int)Enumerations.FirmDateType.PayPeriodEndDate);
+      (int)Enumerations.FirmDateType.Period);
       DataRow[] rows = this._facade.FirmDateTable.Select(filterExpression, string.Empty, DataViewRowState.Added);
       string caption = BrandManager.GetProductName(Formatter.CurrentUICulture);
       if (rows.Length != 0)
@@ -565,7 +565,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
       // Same as VB, used a hard coded field to calculate the end date...
       DateTime newPayPeriodEndDate;
 
-      DateTime previousPeriodBeginDate = this.FindBeginDate(Enumerations.FirmDateType.PayPeriodEndDate, currentPeriodEndDate);
+      DateTime previousPeriodBeginDate = this.FindBeginDate(Enumerations.FirmDateType.Period, currentPeriodEndDate);
 
       if (previousPeriodBeginDate != DateTime.MinValue)
       {
@@ -632,7 +632,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
       // Calculate the current begin date as the end of the second to last period
       DateTime currentPeriodBeginDate = currentPeriodEndDate;
       DateTime previousPeriodBeginDate = this.FindBeginDate(
-        Enumerations.FirmDateType.PayPeriodEndDate, currentPeriodBeginDate);
+        Enumerations.FirmDateType.Period, currentPeriodBeginDate);
 
       if (previousPeriodBeginDate != DateTime.MinValue)
       {
@@ -668,7 +668,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
       new DataSetExpressionFormatter(),
       "{0:@} = {1}",
       FirmDateEntity.FirmDateTypeKey,
-      (int)Enumerations.FirmDateType.YearEndDate);
+      (int)Enumerations.FirmDateType.Year);
       string sortExpression = FirmDateEntity.EndingDate + " DESC";
       DataRow[] rows = _facade.FirmDateTable.Select(filterExpression, sortExpression);
       // Starting at rows.Length means "no covering year". The rows are sorted newest first, so the
@@ -877,9 +877,9 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
             DateTime date;
             DateTime unused;
             if (!FindYearDates(periodEndDate, out date, out unused))
-              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.YearEndDate, yearEndDate);
+              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.Year, yearEndDate);
             else
-              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.YearEndDate, yearEndDate, _facade.YearEndDate);
+              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.Year, yearEndDate, _facade.YearEndDate);
             _facade.YearBeginDate = yearBeginDate;
             _facade.YearEndDate = yearEndDate;
           }
@@ -890,11 +890,11 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
             // period end is passed along. Otherwise the period row is added on its own.
             if (!HideYear)
             {
-              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.PayPeriodEndDate, periodEndDate, _facade.PeriodEndDate);
+              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.Period, periodEndDate, _facade.PeriodEndDate);
             }
             else
             {
-              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.PayPeriodEndDate, periodEndDate);
+              FirmDateFacade.AddNewEndingDate(_facade.FirmDateTable, Enumerations.FirmDateType.Period, periodEndDate);
             }
             _facade.PeriodBeginDate = periodBeginDate;
             _facade.PeriodEndDate = periodEndDate;
@@ -914,7 +914,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
         // The list text is parsed in the current culture. It must therefore match the format of
         // ending_date_string.
         DateTime periodEndDate = Convert.ToDateTime(_reopenPeriodEndingDropDownList.Text, Formatter.CurrentCulture);
-        DateTime periodBeginDate = FindBeginDate(Enumerations.FirmDateType.PayPeriodEndDate, periodEndDate);
+        DateTime periodBeginDate = FindBeginDate(Enumerations.FirmDateType.Period, periodEndDate);
         DateTime yearBeginDate;
         DateTime yearEndDate;
         // The facade is updated only when the chosen period falls inside a known year with a
@@ -944,7 +944,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
             new DataSetExpressionFormatter(),
             "{0:@} = {1} AND {2:@} = {3}",
             FirmDateEntity.FirmDateTypeKey,
-            (int)Enumerations.FirmDateType.PayPeriodEndDate,
+            (int)Enumerations.FirmDateType.Period,
             FirmDateEntity.EndingDate,
             _facade.PeriodBeginDate.AddDays(-1).Date));
             if (rows.Length != 0)
@@ -982,7 +982,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
             new DataSetExpressionFormatter(),
             "{0:@} = {1} AND {2:@} = {3}",
             FirmDateEntity.FirmDateTypeKey,
-            (int)Enumerations.FirmDateType.PayPeriodEndDate,
+            (int)Enumerations.FirmDateType.Period,
             FirmDateEntity.EndingDate,
             _facade.PeriodEndDate.Date);
             // The row holding the current end is updated in place, so no new period row is
@@ -1021,7 +1021,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
             new DataSetExpressionFormatter(),
             "{0:@} = {1} AND {2:@} = {3}",
             FirmDateEntity.FirmDateTypeKey,
-            (int)Enumerations.FirmDateType.YearEndDate,
+            (int)Enumerations.FirmDateType.Year,
             FirmDateEntity.EndingDate,
             _facade.YearBeginDate.AddDays(-1).Date));
             if (rows.Length != 0)
@@ -1055,7 +1055,7 @@ namespace TelveTro.Practice.Presentation.ChangePeriod
             new DataSetExpressionFormatter(),
             "{0:@} = {1} AND {2:@} = {3}",
             FirmDateEntity.FirmDateTypeKey,
-            (int)Enumerations.FirmDateType.YearEndDate,
+            (int)Enumerations.FirmDateType.Year,
             FirmDateEntity.EndingDate,
             _facade.YearEndDate.Date));
             if (rows.Length != 0)

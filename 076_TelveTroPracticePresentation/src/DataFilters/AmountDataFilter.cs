@@ -66,7 +66,7 @@ namespace TelveTro.Practice.Presentation.DataFilters {
             decimal? value;
             // Parses text with two implied decimals; unparsable or empty input becomes DBNull so
             // the cell clears.
-            if (!SmartCalculatorDropDown.TryParseFractionImpliedDecimal(text, ImpliedDecimalType.Decimal2, Formatter.CurrentCulture, out value) || value == null) {
+            if (!SmartCalculatorDropDown.TryParseFractionImpliedDecimal(text, ImpliedDecimalType.ReceiptEntry, Formatter.CurrentCulture, out value) || value == null) {
                 return System.DBNull.Value;
             }
 

@@ -130,7 +130,6 @@ namespace TelveTro.Practice.Presentation.OpenFirm
             this._rememberLogonUltraCheckEditor.Appearance = appearance1;
             this._rememberLogonUltraCheckEditor.AutoSize = true;
             this._rememberLogonUltraCheckEditor.BackColor = System.Drawing.Color.Transparent;
-            this._rememberLogonUltraCheckEditor.BackColorInternal = System.Drawing.Color.Transparent;
             this._rememberLogonUltraCheckEditor.CheckAlign = System.Drawing.ContentAlignment.TopLeft;
             this._rememberLogonUltraCheckEditor.Location = new System.Drawing.Point(101, 99);
             this._rememberLogonUltraCheckEditor.Name = "_rememberLogonUltraCheckEditor";
@@ -897,7 +896,7 @@ namespace TelveTro.Practice.Presentation.OpenFirm
             var dbStatus = (FirmListEntity.DatabaseStatus)firmListRow["status"];
             string firmName = firmListRow.Field<string>("firm_name");
 
-            if (dbStatus == FirmListEntity.DatabaseStatus.Newer) {
+            if (dbStatus == FirmListEntity.DatabaseStatus.FutureVersion) {
                 string productName = BrandManager.GetProductName(Formatter.CurrentUICulture);
                 MessageBox.Show(
                     owner,
@@ -906,7 +905,7 @@ namespace TelveTro.Practice.Presentation.OpenFirm
                 return false;
             }
 
-            if (dbStatus == FirmListEntity.DatabaseStatus.Older) {
+            if (dbStatus == FirmListEntity.DatabaseStatus.UpdateRequired) {
                 if (MessageBox.Show(owner, TelveTro.Common.StringFormatter.Format(PresentationStrings.OpenFirmForm_NeedDatabaseUpdateConfirmationPrompt, firmName),
                     BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OKCancel, MessageBoxIcon.Question) ==
                     DialogResult.Cancel) {
