@@ -1,11 +1,9 @@
 using System.Data;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model;
-using TelveTro.Common.Search;
 using TelveTro.Practice.Presentation.Setup.ManageClients;
 using TelveTro.PracticeSchema;
 using TelveTro.Common;
-using TelveTro.Practice.Core.Facade.Clients;
 using TelveTro.Practice.Core.Facade;
 using Grid = TelveTro.Common.Controls.Grid;
 using DataService = TelveTro.Common.DataService;

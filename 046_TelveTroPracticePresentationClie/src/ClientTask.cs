@@ -9,8 +9,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
 using TelveTro.Practice.Resources;
-using TelveTro.PracticeSchema.BatchProcessing;
-using TelveTro.PracticeSchema.Entities;
 
 namespace TelveTro.Practice.Presentation.ClientManagement {
 	internal class ClientTask {
@@ -104,12 +102,12 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
 				var clientCustomFieldInfo = new CustomFieldValueQueryReference(TableInfo.Client, Fields.ClientKey,
 					customFields.AsEnumerable()
 						.Where(r => r.Field<int>(CustomFieldEntity.TableInformationKey) == TableInfo.Client.TableInformationKey)
-						.ToDictionary(r => r, r => r, r => false), Privileges.CSP_Data_Client_CustFields_View,
+						.ToDictionary(r => r, r => false), Privileges.CSP_Data_Client_CustFields_View,
 					dataService.Authorization, language);
 				var contactCustomFieldInfo = new CustomFieldValueQueryReference(TableInfo.Contact, Fields.ContactKey,
 					customFields.AsEnumerable()
 						.Where(r => r.Field<int>(CustomFieldEntity.TableInformationKey) == TableInfo.Contact.TableInformationKey)
-						.ToDictionary(r => r, r => r, r => false), Privileges.CSP_Data_Contact_CustFields_View,
+						.ToDictionary(r => r, r => false), Privileges.CSP_Data_Contact_CustFields_View,
 					dataService.Authorization, language);
 
 				// Expression Client/Contact same, excepted that do not return any row
@@ -147,12 +145,12 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
 			var clientCustomFieldInfo = new CustomFieldValueQueryReference(TableInfo.Client, Fields.ClientKey,
 				customFields.AsEnumerable()
 					.Where(r => r.Field<int>(CustomFieldEntity.TableInformationKey) == TableInfo.Client.TableInformationKey)
-					.ToDictionary(r => r, r => r, r => visibleCustomFieldKeys.Contains(r.Field<int>(CustomFieldEntity.CustomFieldKey))),
+					.ToDictionary(r => r, r => visibleCustomFieldKeys.Contains(r.Field<int>(CustomFieldEntity.CustomFieldKey))),
 				Privileges.CSP_Data_Client_CustFields_View, dataService.Authorization, language);
 			var contactCustomFieldInfo = new CustomFieldValueQueryReference(TableInfo.Contact, Fields.ContactKey,
 				customFields.AsEnumerable()
 					.Where(r => r.Field<int>(CustomFieldEntity.TableInformationKey) == TableInfo.Contact.TableInformationKey)
-					.ToDictionary(r => r, r => r,
+					.ToDictionary(r => r,
 						r => visibleCustomFieldKeys.Contains(r.Field<int>(CustomFieldEntity.CustomFieldKey))),
 				Privileges.CSP_Data_Contact_CustFields_View, dataService.Authorization, language);
 

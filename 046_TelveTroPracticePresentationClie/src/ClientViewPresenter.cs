@@ -16,7 +16,6 @@ using TelveTro.Practice.Presentation.ClientManagement.Views;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Presentation.Setup.ManageClients;
 using TelveTro.Practice.Resources;
-using TelveTro.Practice.Utility;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
@@ -269,7 +268,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
             {
                 // Load, then Find: a key with no row after loading is skipped silently, with no
                 // progress and no error entry.
-                clientSetupFacade.Load(clientKey);
+                clientSetupFacade.Load(clientKey, false);
 
                 var clientRow = clientTable.Rows.Find(clientKey);
 
@@ -325,7 +324,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
                     else
                     {
                         //Update Portal User Clients
-                        OnlineBillPayOperation.UpdateClientAndPortalMappingAsync(dataService,oldClientRestriction);
+                        OnlineBillPayOperation.UpdateClientAndPortalMappingAsync(dataService,oldClientRestriction, false);
                     }
                     // Clears the facade so that the next key's Load and Find work against only
                     // that client's data.

@@ -29,7 +29,6 @@ using TelveTro.PracticeSchema.Enumerations;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
-using Filter = TelveTro.Common.DataService.Filter;
 
 namespace TelveTro.Practice.Presentation.ClientManagement
 {
@@ -101,10 +100,10 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 			// touching any controls.
 			_fileAndFolderOperation.StatusChanged += _fileAndFolderOperation_StatusChanged;
 			InitializeComponent();
-			_transferGrid.ApplyStandardEffect().ApplyReadOnlyEffect().ApplySingleRowSelectEffect().
-				ApplyColumnChooserEffect(_transferGrid.DisplayLayout).ApplySelectRowOnMouseDownEffect();
-			_historyGrid.ApplyStandardEffect().ApplyReadOnlyEffect().ApplySingleRowSelectEffect().
-				ApplyColumnChooserEffect(_historyGrid.DisplayLayout);
+			GridEffects.ApplyStandardEffect(_transferGrid); GridEffects.ApplyReadOnlyEffect(_transferGrid); GridEffects.ApplySingleRowSelectEffect(_transferGrid);
+				GridEffects.ApplyColumnChooserEffect(_transferGrid.DisplayLayout); GridEffects.ApplySelectRowOnMouseDownEffect(_transferGrid);
+			GridEffects.ApplyStandardEffect(_historyGrid); GridEffects.ApplyReadOnlyEffect(_historyGrid); GridEffects.ApplySingleRowSelectEffect(_historyGrid);
+				GridEffects.ApplyColumnChooserEffect(_historyGrid.DisplayLayout);
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
@@ -371,7 +370,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 				}
 				else
 				{
-					if (ImplicitRestriction != null)
+					if (ImplicitRestriction is not null)
 					{
 						where = where.Restrict(ImplicitRestriction);
 					}
@@ -873,8 +872,8 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 			var fileTransferTypeCell = e.Row.Cells["FileTransferTypeIcon"];
 			// Any type other than RequestFiles gets the send icon.
 			fileTransferTypeCell.Appearance.Image = Practice.Images.Loader.LoadImage(
-				fileTransferModel.FileTransferType == FileTransferType.RequestFiles ?
-					"FileTransferFileRequest" : "FileTransferSend");
+				fileTransferModel.FileTransferType == FileTransferType.FileRequest ?
+					"FileTransferFileRequest" : "FileTransferSend", ResourceLoader.ImageTypes.Default);
 			fileTransferTypeCell.ToolTipText = fileTransferModel.FileTransferTypeDescription;
 			if (fileTransferModel.OfContactType.HasValue)
 			{
@@ -1073,8 +1072,8 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 				// fileTransfer is null there.
 				hasFiles = hasCompletedFileTransfer && fileTransfer.FileCount > 0;
 				showResendNotificationMenu = fileTransfer != null &&
-					((fileTransfer.FileTransferType == FileTransferType.SendFiles && fileTransfer.FileTransferStatus == FileTransferStatus.Ready) ||
-					(fileTransfer.FileTransferType == FileTransferType.RequestFiles && fileTransfer.FileTransferStatus == FileTransferStatus.Pending));
+					((fileTransfer.FileTransferType == FileTransferType.Send && fileTransfer.FileTransferStatus == FileTransferStatus.ReadyForDownload) ||
+					(fileTransfer.FileTransferType == FileTransferType.FileRequest && fileTransfer.FileTransferStatus == FileTransferStatus.WaitingForFiles));
 				if (showResendNotificationMenu)
 				{
 					_contextMenu_resendNotificationMenuItem.Text = StringFormatter.Format(Strings.FileTransferControl_Resend_Notification_Message_to_file_as, fileTransfer.ContactFileAs);
@@ -1115,7 +1114,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 			// the check below is skipped.
 			Expression userRestriction = TableModules.Staff.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_FileTrans_Delete_PracticeCS_ForOthers_MOSO, Fields.OfficeKey, officeRestriction => Fields.StaffContactKey.In(Entities.Staff.Restrict(officeRestriction).DropAllBut(Fields.ContactKey)));
 			Expression admin = TableModules.Staff.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_FileTrans_Delete_NetFirmCS_MOSO, Fields.OfficeKey, officeRestriction => Fields.ContactContactKey.In(Entities.Contact.Restrict(officeRestriction).DropAllBut(Fields.ContactKey)));
-			if (userRestriction != null || admin != null)
+			if (userRestriction is not null || admin is not null)
 			{
 				// The transfer must still match both restrictions. No key returned means the user
 				// may not delete it.
@@ -1134,12 +1133,12 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 
 		private void _contextMenu_sendFilesToContactMenuItem_Click(object sender, EventArgs e)
 		{
-			CreateFileTransfer(FileTransferType.SendFiles);
+			CreateFileTransfer(FileTransferType.Send);
 		}
 
 		private void _contextMenu_requestFilesFromContactMenuItem_Click(object sender, EventArgs e)
 		{
-			CreateFileTransfer(FileTransferType.RequestFiles);
+			CreateFileTransfer(FileTransferType.FileRequest);
 		}
 
 		/// <summary>

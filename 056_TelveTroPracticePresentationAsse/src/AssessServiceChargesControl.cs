@@ -29,6 +29,8 @@ using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinEditors.UltraWinCalc;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
+using ViewStyle = Infragistics.Win.UltraWinGrid.ViewStyle;
 
 namespace TelveTro.Practice.Presentation.AssessServiceCharges
 {

@@ -2,26 +2,18 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Practices.CompositeUI;
 using Common = TelveTro.Common;
-using TelveTro.Practice.AppCommon.Exceptions;
 using AppCommon = TelveTro.Practice.AppCommon;
-using TelveTro.Practice.Client.Services;
 using TelveTro.Practice.Billing.Models;
-using TelveTro.Practice.Billing.Services;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls;
 using TelveTro.PracticeSchema.Settings;
-using TelveTro.PracticeSchema.Commands;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolbars;
-using TelveTro.Common.ModelSupport.Collections;
-using TelveTro.Practice.AppCommon.Web;
 using TelveTro.Practice.Presentation;
 using TelveTro.Practice.Integration;
 using TelveTro.PracticeSchema;
 using System.Windows.Forms;
-using TelveTro.PracticeSchema.Settings.ReportDefinitions;
-using TelveTro.PracticeSchema.Settings.UserId;
 
 namespace TelveTro.Practice.Billing
 {
@@ -46,7 +38,7 @@ namespace TelveTro.Practice.Billing
                 case TelveTro.PracticeSchema.Enumerations.RoundingMethod.Up:
                     // we only round up
 
-                    var value = TelveTro.Common.Math.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
+                    var value = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
                     // RoundToInterval may round down, so a result at or above the input is kept as
                     // is, while a smaller one is bumped up by one increment and re-rounded. With
                     // increment 0.25 and input 10.10, nearest rounding gives 10.00, which is below
@@ -60,7 +52,7 @@ namespace TelveTro.Practice.Billing
                     {
                         // round to the next largest increment.
                         d2 += UserPreferences.Instance.BillingRoundingIncrement;
-                        d2 = TelveTro.Common.Math.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
+                        d2 = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
                     }
                     break;
                 // Rounds to the nearest increment in either direction, so the result may be lower
@@ -68,7 +60,7 @@ namespace TelveTro.Practice.Billing
                 case TelveTro.PracticeSchema.Enumerations.RoundingMethod.Nearest:
 
                     // round to the nearest.
-                    d2 = TelveTro.Common.Math.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
+                    d2 = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
                     break;
                 default:
                     break;

@@ -12,13 +12,10 @@ using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using TelveTro.PracticeSchema.Reports;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Glossary.UI;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Billing.Review;
 using TelveTro.Practice.Billing.Integration;
 using TelveTro.PracticeSchema.Settings;
-using TelveTro.PracticeSchema.Settings.Security;
-using TelveTro.PracticeSchema.Settings.UserId;
 
 namespace TelveTro.Practice.Billing
 {

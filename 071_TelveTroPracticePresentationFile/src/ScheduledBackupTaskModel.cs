@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Models;
 using TelveTro.Common.TaskScheduler;
+using Log = TelveTro.Common.Log;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 

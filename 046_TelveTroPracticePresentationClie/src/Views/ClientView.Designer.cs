@@ -23,6 +23,7 @@ using Infragistics.Win.UltraWinGrid;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
+using Timer = System.Windows.Forms.Timer;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Presentation.ClientManagement.Views
@@ -1623,7 +1624,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement.Views
                 }
             }
 
-            bool showAdd = ContactMultipleSelectionScreen.HasAddRole(ContactType.ClientContact);
+            bool showAdd = ContactMultipleSelectionScreen.HasAddRole(ContactType.Client);
             bool showEdit = selectedTypes.Any(t => 
                 _clientGrid.Selected.Rows.Count == 1 ? ContactMultipleSelectionScreen.HasBasicViewRole(t) : ContactMultipleSelectionScreen.HasBasicEditRole(t));
             bool showDelete = selectedTypes.Any(ContactMultipleSelectionScreen.HasBasicEditRole);

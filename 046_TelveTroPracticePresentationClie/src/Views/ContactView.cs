@@ -28,7 +28,6 @@ using TelveTro.PracticeSchema.TableModules;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using CustomTerm = TelveTro.Common.Glossary.CustomTerm;
-using DataTable = TelveTro.Common.Model.DataTable;
 using Form = System.Windows.Forms.Form;
 using GridSettings = TelveTro.Common.Settings.Client.CommonGridSettings;
 using Timer = System.Windows.Forms.Timer;
@@ -255,11 +254,11 @@ namespace TelveTro.Practice.Presentation.ClientManagement.Views
             {
                 GridColumnDescriptor.ForString(ContactTypeAsTextColumnKey, 
                     () => ClientManagementStrings.ContactView_Type,
-                    withUseCase: false,
+                    hiddenByDefault: false,
                     () => ClientManagementStrings.ContactView_TypeDescription),
                 GridColumnDescriptor.ForString("contact_type_KEY", 
                     () => string.Empty, 
-                    withUseCase: false,
+                    hiddenByDefault: false,
                     () => ClientManagementStrings.ContactView_TypeIcon)
             };
 
@@ -809,7 +808,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement.Views
 
         private void newEmailToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            AddInteraction(InteractionType.EmailMessage, string.Empty);
+            AddInteraction(InteractionType.Email, string.Empty);
         }
 
         private void newNoteToolStripMenuItem_Click(object sender, EventArgs e)
@@ -850,11 +849,11 @@ namespace TelveTro.Practice.Presentation.ClientManagement.Views
                     selectedItems.Add((ContactType)(int)row.Cells["contact_type_KEY"].Value);
                 }
             }
-            var addRole = ContactMultipleSelectionScreen.HasAddRole(ContactType.Contact);
+            var addRole = ContactMultipleSelectionScreen.HasAddRole(ContactType.Standalone);
             // With a single selection, the view role is enough, because that edit opens one
             // contact. For several rows, edit rights are needed for at least one of the selected
             // types.
-            var edit = selectedItems.Any(t => _contactGrid.Selected.Rows.Count == 1 ? t.HasBasicViewRole() : t.HasBasicEditRole());
+            var edit = selectedItems.Any(t => _contactGrid.Selected.Rows.Count == 1 ? ContactMultipleSelectionScreen.HasBasicViewRole(t) : ContactMultipleSelectionScreen.HasBasicEditRole(t));
             var delete = selectedItems.Any(ContactMultipleSelectionScreen.HasBasicEditRole);
 
             _addContactMenuItem.Visible = addRole;

@@ -1,8 +1,6 @@
 using TelveTro.Common;
 using TelveTro.Common.Controls.SmartControls.Panel;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Foundation;
-using TelveTro.Common.Models.ViewModels;
 using TelveTro.Common.Portlets;
 using TelveTro.Common.Services;
 using TelveTro.Practice.Core.Facade;

@@ -28,6 +28,7 @@ using Infragistics.Win.UltraWinGrid;
 using Microsoft.Practices.CompositeUI;
 using TelveTro.Practice.TimeAndExpenseEntry;
 using TelveTro.Common.DataService;
+using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
 namespace TelveTro.Practice.Billing.DetailBilling
 {

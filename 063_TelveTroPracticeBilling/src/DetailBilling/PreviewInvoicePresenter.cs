@@ -3,7 +3,6 @@ using System.Data;
 using System.Text;
 using TelveTro.Common;
 using TelveTro.Common.Services;
-using TelveTro.Common.Services.ProgressPage;
 using TelveTro.Practice.AppCommon;
 using TelveTro.Practice.Billing.Properties;
 using TelveTro.Practice.Controls;
@@ -13,7 +12,6 @@ using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Reports.Design;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Properties;
 using TelveTro.PracticeSchema.Reports.Variables;
 
 namespace TelveTro.Practice.Billing.DetailBilling {

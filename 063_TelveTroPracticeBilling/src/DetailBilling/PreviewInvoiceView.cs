@@ -11,7 +11,6 @@ using TelveTro.Common.Controls.SmartControls.UserControl;
 using TelveTro.Practice.Reports;
 using TelveTro.Practice.Reports.ReportOutput;
 using TelveTro.Practice.Reports.ReportViewer;
-using TelveTro.Practice.Reports.ReportGenerator;
 
 namespace TelveTro.Practice.Billing.DetailBilling
 {

@@ -136,7 +136,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
         public SummaryView()
         {
             InitializeComponent();
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
                 InitializeGarrirelComponents();
             _contextMenuStrip.Items.Add(MenuItemAddAdjustmentEntry);
             _contextMenuStrip.Items.Add(MenuItemAllocateAdjustmentToDifferentStaff);
@@ -155,14 +155,14 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // On the Garrirel layout the number sits one row below the date (see
             // InitializeGarrirelComponents). The picker/label swap in UpdateFirmSettingsLayout must
             // therefore target that row and not the designer row of the picker.
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
                 _numberLabelRow = tableLayoutPanel1.GetRow(_date) + 1;
             UpdateFirmSettingsLayout();
         }
 
         private void InitializeGarrirelComponents()
         {
-            if (!ServiceManager.IsGarrirel)
+            if (!ServiceManager.IsDigita)
                 return;
             // The new row goes directly below the date row. On the Garrirel layout the invoice
             // number moves down into it and the invoice type combo takes the number's old row.
@@ -195,7 +195,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 Name = "garrirel_tax_point_date_overrideLabel",
                 Size = new Size(102, 15),
                 TabIndex = _date.TabIndex,
-                Text = BillingStrings.DetailBilling_GarrirelTaxPointDateOverrideLabel
+                Text = BillingStrings.DetailBilling_DigitaTaxPointDateOverrideLabel
             };
             _garrirelTaxPointDateOverride = new DropDownCalendar
             {
@@ -216,7 +216,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 Name = "garrirel_bill_typeLabel",
                 Size = new Size(102, 15),
                 TabIndex = _number.TabIndex - 2,
-                Text = BillingStrings.DetailBilling_GarrirelInvoiceTypeLabel
+                Text = BillingStrings.DetailBilling_DigitaInvoiceTypeLabel
             };
             _garrirelInvoiceType = new SmartCombo
             {
@@ -261,7 +261,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                     _ledgerEntrySubypePicker.Text = LedgerEntrySubtypeItems[1];
                 else
                     _ledgerEntrySubypePicker.Text = LedgerEntrySubtypeItems[0];
-                if (ServiceManager.IsGarrirel)
+                if (ServiceManager.IsDigita)
                     _garrirelInvoiceType.Value = (int)Invoice.LedgerEntrySubtype;
             }
         }
@@ -452,7 +452,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 return false;
             }
 
-            if (ServiceManager.IsGarrirel &&
+            if (ServiceManager.IsDigita &&
                 !ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Billing_Proforma) &&
                 ((Invoice.LedgerEntrySubtype == LedgerEntrySubtype.Proforma) ||
                  (Invoice.LedgerEntrySubtype == LedgerEntrySubtype.DraftProforma)))
@@ -470,7 +470,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // before and after the application dialog is shown again.
             var num1 = Invoice.InvoiceTotal;
             var totalAppliedAmount = _paymentApplier.TotalAppliedAmount;
-            if (ServiceManager.IsGarrirel && (Invoice.LedgerEntrySubtype == LedgerEntrySubtype.Proforma ||
+            if (ServiceManager.IsDigita && (Invoice.LedgerEntrySubtype == LedgerEntrySubtype.Proforma ||
                                             Invoice.LedgerEntrySubtype == LedgerEntrySubtype.DraftProforma) &&
                 totalAppliedAmount != 0M)
             {
@@ -491,7 +491,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // The VAT period check blocks the save only when billing approval is not required, or
             // when the invoice already has a posted or approved staff key. An unapproved draft in
             // an approval firm may keep a date outside the period.
-            if (ServiceManager.IsGarrirel &&
+            if (ServiceManager.IsDigita &&
                 !PracticeSchema.TableModules.Invoice.ValidateInvoiceDateAgainstVatPeriod(ServiceManager.CurrentDataService, Invoice.InvoiceDate,
                     Invoice.GarrirelTaxPointDateOverride) &&
                 (!FirmSettings.Instance.RequireBillingApproval ||
@@ -556,7 +556,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _date.DataBindings.Add("ReadOnly", _invoiceModelBindingSource, "IsReadOnlyInvoice", true);
             _date.DataBindings.Add("TabStop", _invoiceModelBindingSource, "IsEditableInvoice", true);
             _date.DataBindings.Add("Value", _invoiceModelBindingSource, "EntryDate", true);
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
             {
                 _garrirelTaxPointDateOverride.DataBindings.Add("ReadOnly", _invoiceModelBindingSource,
                     "IsReadOnlyGarrirelTaxPointDateOverride", true);
@@ -993,7 +993,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // Separate zero numbering swaps the plain number label for the picker in the number
             // row, and the hidden control is parked in the other row. The Garrirel layout never
             // uses the picker; it uses the invoice type combo instead.
-            var flag = FirmSettings.Instance.SeparateZeroInvoiceNumbering && !ServiceManager.IsGarrirel;
+            var flag = FirmSettings.Instance.SeparateZeroInvoiceNumbering && !ServiceManager.IsDigita;
             entry_numberLabel.Visible = !flag;
             _ledgerEntrySubypePicker.Visible = flag;
             if (flag)
@@ -1007,7 +1007,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 tableLayoutPanel1.SetRow(entry_numberLabel, _numberLabelRow);
             }
 
-            if (!ServiceManager.IsGarrirel)
+            if (!ServiceManager.IsDigita)
                 return;
             _garrirelInvoiceType.DefinedList = DropDownListManager.DefinedLists.ledger_entry_subtype;
             _garrirelInvoiceType.ConfigureDropDownList();
@@ -1038,7 +1038,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 
         private void GarrirelInvoiceTypeOnValueChanged(object sender, EventArgs eventArgs)
         {
-            if (!ServiceManager.IsGarrirel)
+            if (!ServiceManager.IsDigita)
                 return;
             var value = (int?)_garrirelInvoiceType.Value;
             // A cleared combo falls back to the Invoice subtype.

@@ -173,7 +173,7 @@ namespace TelveTro.Practice.Billing.Integration {
                 Fields.ClientKey.In(Entities.Engagement
                     .Restrict(officeRestriction)
                     .DropAllBut(Fields.ClientKey)));
-            if (restriction == null) {
+            if ((object)restriction == null) {
                 return new HashSet<string>(clientIDs);
             }
             // The ids are given a case-insensitive collation so the join below matches client ids

@@ -1,9 +1,6 @@
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
-using TelveTro.Practice.AppCommon.Model.Business;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Exceptions;
-using TelveTro.PracticeSchema.Services.Consumers;
 
 namespace TelveTro.Practice.Billing.Integration {
 	/// <summary>

@@ -1,4 +1,3 @@
-using TelveTro.PracticeSchema.Services.Consumers;
 
 namespace TelveTro.Practice.Billing.Integration {
 	/// <summary>

@@ -1,6 +1,6 @@
 using System;
 using TelveTro.Common.ProgressIndicator;
-using TelveTro.Practice.Billing.DetailBilling.Payment.PaymentApplier;
+using static TelveTro.Practice.Billing.DetailBilling.Payment.PaymentApplier;
 
 namespace TelveTro.Practice.Billing.Integration
 {

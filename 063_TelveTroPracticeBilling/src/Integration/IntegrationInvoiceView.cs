@@ -4,7 +4,6 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.CommonShell;
 using TelveTro.Common.Controls.SmartControls.Panel;
 using TelveTro.Common.Controls.SmartControls.UserControl;
-using TelveTro.Common.Models.ViewModels;
 using TelveTro.Practice.Resources;
 using System;
 using System.ComponentModel;

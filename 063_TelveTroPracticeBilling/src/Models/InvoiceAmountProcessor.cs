@@ -941,7 +941,7 @@ namespace TelveTro.Practice.Billing.Models
             {
                 // Shares are rounded to two decimals. RoundingError below keeps the gap, rounded
                 // minus raw, for the rounding adjustment.
-                var proposedRounded = TelveTro.Common.Math.Round(proposed.Value, 2);
+                var proposedRounded = TelveTro.Common.MathTools.Round(proposed.Value, 2);
                 if (AmountType == InvoiceAmountType.Carryover)
                 {
                     //[7008] Carryover must not be greater than live open and must not change the sign

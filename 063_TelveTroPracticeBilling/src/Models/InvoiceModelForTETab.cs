@@ -7,9 +7,7 @@ using System.Data;
 using TelveTro.Common.Models;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings.Client;
-using TelveTro.Practice.Billing.Services;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Views;
 using TelveTro.PracticeSchema.Enumerations;
 
 using ServiceManager = TelveTro.PracticeSchema.ServiceManager;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using TelveTro.Practice.AppCommon.Helpers;
 
 namespace TelveTro.Practice.Billing.Models
 {

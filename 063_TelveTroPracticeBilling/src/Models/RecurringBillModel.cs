@@ -7,7 +7,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using TelveTro.Common;
 using TelveTro.Common.Models;
-using Math = TelveTro.Common.Math;
+using Math = TelveTro.Common.MathTools;
 
 namespace TelveTro.Practice.Billing.Models
 {

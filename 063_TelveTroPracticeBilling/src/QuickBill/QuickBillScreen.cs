@@ -13,7 +13,6 @@ namespace TelveTro.Practice.Billing.QuickBill
 	
 	using TelveTro.Common.Controls;
 	using TelveTro.Common.Controls.IUI;
-	using TelveTro.Practice.Billing.Billing.Selection;
 	using TelveTro.Practice.Presentation;
 	using TelveTro.Practice.Presentation.Setup;
 

@@ -27,7 +27,6 @@ using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
 using Microsoft.Practices.CompositeUI.EventBroker;
 using Microsoft.Practices.CompositeUI.Utility;
-using ExpressionOperator = TelveTro.Common.DataService.ExpressionOperator;
 
 namespace TelveTro.Practice.Billing.Review
 {

@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Common.BusinessRule;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.CommonShell;
 using TelveTro.Common.Controls.Filters;
@@ -18,7 +17,6 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Billing.DetailBilling.Payment;
-using TelveTro.Practice.Billing.Date;
 using TelveTro.Practice.Billing.Grid;
 using TelveTro.Practice.Billing.Models;
 using TelveTro.Practice.Billing.Properties;
@@ -147,7 +145,7 @@ namespace TelveTro.Practice.Billing.Review
 
             InitializeComponent();
 
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
             {
                 AddGarrirelColumns();
             }
@@ -165,10 +163,10 @@ namespace TelveTro.Practice.Billing.Review
         /// </summary>
         private void AddGarrirelColumns()
         {
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
             {
                 int invoiceDateIndex = _additionalSearchColumns.FindIndex(columnDescriptor => columnDescriptor.DataColumnDescriptor == InvoiceEntity.InvoiceDateColumnDescriptor);
-                _additionalSearchColumns.Insert(invoiceDateIndex + 1, new GridColumnDescriptor(InvoiceEntity.GarrirelTaxPointDateOverrideColumnDescriptor)
+                _additionalSearchColumns.Insert(invoiceDateIndex + 1, new GridColumnDescriptor(InvoiceEntity.DigitaTaxPointDateOverrideColumnDescriptor)
                 {
                     LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Invoice", "garrirel_tax_point_date_override")
                 });
@@ -866,7 +864,7 @@ namespace TelveTro.Practice.Billing.Review
 
                         case "GarrirelTaxPointDateOverride":
                             column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCulture, "Invoice", "garrirel_tax_point_date_override");
-                            column.Hidden = !ServiceManager.IsGarrirel;
+                            column.Hidden = !ServiceManager.IsDigita;
                             break;
 
                         case "DueDate":
@@ -1077,7 +1075,7 @@ namespace TelveTro.Practice.Billing.Review
 
             // The Garrirel column only gets a position when it applies; otherwise it keeps whatever
             // position it had and stays hidden.
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
             {
                 column = columns["GarrirelTaxPointDateOverride"];
                 column.Header.VisiblePosition = index++;
@@ -1756,7 +1754,7 @@ namespace TelveTro.Practice.Billing.Review
         private static decimal CreditNoteRecovedWIP(int invoiceKey, int ignoreCreditNoteKey, int bdIndex)
         {
             decimal wip = 0.0m;
-            Expression expression = TelveTro.PracticeSchema.Entities.LedgerEntry.Restrict(Fields.GarrirelProformaLedgerEntryKey == invoiceKey).Restrict(Fields.LedgerEntrySubtypeKey == LedgerEntrySubtype.CreditNote);
+            Expression expression = TelveTro.PracticeSchema.Entities.LedgerEntry.Restrict(Fields.DigitaProformaLedgerEntryKey == invoiceKey).Restrict(Fields.LedgerEntrySubtypeKey == LedgerEntrySubtype.CreditNote);
             var creditNoteInvoices = ServiceManager.CurrentDataService.QueryTables(new[] { new TableQuery("Ledger_Entry", expression) });
             DataTable creditNoteInvoiceTable = creditNoteInvoices.Tables["Ledger_Entry"];
 

@@ -14,7 +14,6 @@ namespace TelveTro.Practice.Billing.Selection
     using TelveTro.Practice.Billing.Grid;
     using TelveTro.Practice.Billing.Models;
     using TelveTro.Practice.Billing.Properties;
-    using TelveTro.Practice.Billing.Grid.Grid;
     using TelveTro.Practice.Billing.TypedDataSets;
     using JetBrains.Annotations;
     using Microsoft.Practices.CompositeUI.Utility;
@@ -495,17 +494,17 @@ namespace TelveTro.Practice.Billing.Selection
             switch (UserPreferences.Instance.BillingStandardRoundingMethod)
             {
                 case RoundingMethod.Up:
-                    result = TelveTro.Common.Math.RoundToInterval(result, UserPreferences.Instance.BillingRoundingIncrement);
+                    result = TelveTro.Common.MathTools.RoundToInterval(result, UserPreferences.Instance.BillingRoundingIncrement);
                     break;
                 case RoundingMethod.UpIfExceeds:
                     // When interval rounding lands below the original amount, one increment is
                     // added and the sum is rounded again, so the result is not left below the WIP.
                     // For example, if 103 with increment 5 first rounds to 100, it becomes 108 and
                     // is then rounded again.
-                    decimal rounded = TelveTro.Common.Math.RoundToInterval(result, UserPreferences.Instance.BillingRoundingIncrement);
+                    decimal rounded = TelveTro.Common.MathTools.RoundToInterval(result, UserPreferences.Instance.BillingRoundingIncrement);
                     if (rounded < result)
                         result += UserPreferences.Instance.BillingRoundingIncrement;
-                    result = TelveTro.Common.Math.RoundToInterval(result, UserPreferences.Instance.BillingRoundingIncrement);
+                    result = TelveTro.Common.MathTools.RoundToInterval(result, UserPreferences.Instance.BillingRoundingIncrement);
                     break;
             }
 

@@ -18,6 +18,8 @@ using static TelveTro.PracticeSchema.Fields;
 using static TelveTro.Common.DataService.Expression;
 using Expression = TelveTro.Common.DataService.Expression;
 using FilterRow = TelveTro.Common.TypedDataSets.FilterConfigurationDataSet.FilterRow;
+using BillingMethod = TelveTro.PracticeSchema.Enumerations.BillingMethod;
+using Staff = TelveTro.PracticeSchema.TableModules.Staff;
 
 namespace TelveTro.Practice.Billing.Selection
 {
@@ -229,7 +231,7 @@ namespace TelveTro.Practice.Billing.Selection
             var projectKeyReference = new FieldReference("project_KEY");
             // Using < on the next day includes the whole default invoice date, whatever its time
             // of day.
-            var sheetEntries = SheetEntry
+            var sheetEntries = Entities.SheetEntry
                 .Restrict(EntryDate < Models.InvoiceModel.InvoiceDateDefault.AddDays(1))
                 .DropAllBut(SheetEntryKey, ClientKey, EngagementKey, projectKeyReference);
 
@@ -237,7 +239,7 @@ namespace TelveTro.Practice.Billing.Selection
             // principal it is.
             if (withMethod == BillingMethod.Client)
                 sheetEntries = sheetEntries
-                    .Restrict(ClientKey.In(Client
+                    .Restrict(ClientKey.In(Entities.Client
                         .DropAllBut(ClientKey, PrincipalClientKey)
                         .Restrict(PrincipalClientKey == clientKey | ClientKey == clientKey)
                         .Drop(PrincipalClientKey)));
@@ -272,9 +274,9 @@ namespace TelveTro.Practice.Billing.Selection
             Expression officeRestriction = Staff.OfficeSecurityRestriction(dataService,
                 Privileges.CSP_Data_Billing_Bill_MOSO, OfficeKey,
                 restriction =>
-                    EngagementKey.In(Engagement.Restrict(restriction).DropAllBut(EngagementKey)));
+                    EngagementKey.In(Entities.Engagement.Restrict(restriction).DropAllBut(EngagementKey)));
 
-            Expression entryIDExpr = SheetEntry
+            Expression entryIDExpr = Entities.SheetEntry
                 .Restrict(officeRestriction)
                 .Restrict(ClientKey == clientKey &
                           EntryDate < Models.InvoiceModel.InvoiceDateDefault.AddDays(1))
@@ -360,7 +362,7 @@ namespace TelveTro.Practice.Billing.Selection
                     var clientRestriction = Staff.OfficeSecurityRestriction(dataService,
                         Privileges.CSP_Data_Billing_Bill_MOSO, OfficeKey,
                         officeRestriction => 
-                            ClientKey.In(Engagement.Restrict(officeRestriction).DropAllBut(ClientKey)));
+                            ClientKey.In(Entities.Engagement.Restrict(officeRestriction).DropAllBut(ClientKey)));
 
                     // Client rows have no secondary level, so the client key and description stand
                     // in for it.
@@ -373,7 +375,7 @@ namespace TelveTro.Practice.Billing.Selection
                     var engagementRestriction = Staff.OfficeSecurityRestriction(dataService,
                         Privileges.CSP_Data_Billing_Bill_MOSO, OfficeKey,
                         officeRestriction => 
-                            EngagementKey.In(Engagement.Restrict(officeRestriction).DropAllBut(EngagementKey)));
+                            EngagementKey.In(Entities.Engagement.Restrict(officeRestriction).DropAllBut(EngagementKey)));
 
                     tableExpression = BillingSelectionByEngagementView
                         .Extend(secondaryKeyColumnReference, EngagementKey)
@@ -388,13 +390,13 @@ namespace TelveTro.Practice.Billing.Selection
                         Privileges.CSP_Data_Billing_Bill_MOSO, OfficeKey,
                         officeRestriction =>
                             ((ProjectProjectKey.IsNotNull() & ProjectProjectKey.In(
-                                 Project
+                                 Entities.Project
                                      .Restrict(EngagementKey.In(
-                                         Engagement.Restrict(officeRestriction)
+                                         Entities.Engagement.Restrict(officeRestriction)
                                              .DropAllBut(EngagementKey)))
                                      .DropAllBut(ProjectKey)))
                              | (ProjectProjectKey.IsNull() & ClientKey.In(
-                                 Engagement.Restrict(officeRestriction)
+                                 Entities.Engagement.Restrict(officeRestriction)
                                      .DropAllBut(ClientKey))))
                     );
 
@@ -410,7 +412,7 @@ namespace TelveTro.Practice.Billing.Selection
             }
 
             // Join in Principal Client information
-            var clientTable = Client
+            var clientTable = Entities.Client
                 .DropAllBut(ClientKey, PrincipalClientKey, ClientId, clientSortable, Description)
                 .Restrict(ClientKey == PrincipalClientKey)
                 .Drop(ClientKey)
@@ -423,7 +425,7 @@ namespace TelveTro.Practice.Billing.Selection
             // True when another client names this client as its principal. The client itself is
             // excluded by the != test.
             tableExpression = tableExpression.Extend(hasChildrenColumnName, IfThenElse(
-                Expression.Exists(Client.DropAllBut(ClientKey, PrincipalClientKey).Prefix("", "child__")
+                Expression.Exists(Entities.Client.DropAllBut(ClientKey, PrincipalClientKey).Prefix("", "child__")
                     .Restrict(new FieldReference("child__principal__client_KEY") == ClientKey &
                               new FieldReference("child__client_KEY") != ClientKey)), true, false));
 
@@ -669,14 +671,14 @@ namespace TelveTro.Practice.Billing.Selection
                     officeRestriction = Staff.OfficeSecurityRestriction(dataService,
                         Privileges.CSP_Data_Billing_Bill_MOSO, OfficeKey,
                         restriction =>
-                            EngagementKey.In(Engagement.Restrict(restriction).DropAllBut(EngagementKey)));
+                            EngagementKey.In(Entities.Engagement.Restrict(restriction).DropAllBut(EngagementKey)));
                     break;
                 case BillingMethod.Project:
                     officeRestriction = Staff.OfficeSecurityRestriction(dataService,
                         Privileges.CSP_Data_Billing_Bill_MOSO, OfficeKey,
                         restriction =>
                             ProjectKey.IsNotNull() | (ProjectKey.IsNull() & EngagementKey.In(
-                                Engagement.Restrict(restriction).DropAllBut(EngagementKey))));
+                                Entities.Engagement.Restrict(restriction).DropAllBut(EngagementKey))));
                     break;
                 // Engagement billing needs no restriction here, because the engagement view is
                 // already secured by engagement.
@@ -686,7 +688,7 @@ namespace TelveTro.Practice.Billing.Selection
             }
 
             return ((Expression) tableName)
-                .Join(((Expression) SheetEntry)
+                .Join(((Expression) Entities.SheetEntry)
                     .Restrict(officeRestriction)
                     .DropAllBut(fieldList.ToArray()),
                     SheetEntryKey)

@@ -260,6 +260,12 @@ namespace TelveTro.Practice.Presentation.File.Export
 
         #region Public Methods
 
+        /// <summary>Runs the action later on the UI thread (queued behind pending messages).</summary>
+        protected void BeginInvokeAction(Action action)
+        {
+            BeginInvoke(action);
+        }
+
         public virtual void CleanUp()
         {
         }

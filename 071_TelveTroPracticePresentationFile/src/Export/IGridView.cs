@@ -3,6 +3,8 @@ using System.Collections.Generic;
 
 namespace TelveTro.Practice.Presentation.File.Export
 {
+    // Built from RowSelectedChangedEventArgs.cs (the (selected, rows) form callers use); this older copy stays out.
+#if OLD_ROW_SELECTED_ARGS
     #region RowSelectedChangedEventArgs
     /// <summary>
     /// Provides data for the RowSelectedChanged event.
@@ -47,6 +49,7 @@ namespace TelveTro.Practice.Presentation.File.Export
         }
     }
     #endregion
+#endif
 
     #region IGridView`1
     /// <summary>

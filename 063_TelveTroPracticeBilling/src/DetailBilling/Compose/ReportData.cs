@@ -9,6 +9,7 @@ using TelveTro.Practice.Reports;
 using TelveTro.Practice.Reports.Custom;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using DataDynamics.ActiveReports;
+using CustomLayout = TelveTro.Practice.Reports.CustomLayout;
 
 namespace TelveTro.Practice.Billing.DetailBilling.Compose
 {

@@ -1,6 +1,5 @@
 using System;
 using TelveTro.Common.Glossary;
-using TelveTro.Practice.AsyncServices;
 
 namespace TelveTro.Practice.Presentation.File.Export.Client
 {
@@ -33,7 +32,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
                 var succeed = service.Export(source.Key);
                 // Decimal math keeps the fraction before truncation: item 1 of 3 gives 33. An
                 // empty Items list never enters the loop, so there is no divide by zero.
-                ReportProgress(percent: (int)(100 * (decimal)++index / count), userState: new ExportResult(source.ID, succeed, String.Empty));
+                ReportProgress(percent: (int)(100 * (decimal)++index / count), result: new ExportResult(source.ID, succeed, String.Empty));
             }
             service.EndExport();
         }

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using TelveTro.Common.Glossary;
-using TelveTro.Practice.AsyncServices;
 
 namespace TelveTro.Practice.Presentation.File.Export.Client
 {

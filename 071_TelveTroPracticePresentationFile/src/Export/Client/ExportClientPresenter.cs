@@ -7,18 +7,16 @@ using System.Text;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls.CommonShell;
-using TelveTro.Common.Controls.IUI.Dialogs;
 using TelveTro.Common.Controls.SmartControls.Grid;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Log;
-using TelveTro.Common.View.EventArgs;
 using TelveTro.Practice.AppCommon;
 using TelveTro.PracticeSchema;
 using Strings = TelveTro.Practice.Resources.Strings;
 
 namespace TelveTro.Practice.Presentation.File.Export.Client
 {
-    using File = TelveTro.PracticeSchema.File;
+    using File = TelveTro.Common.Glossary.CustomTerm;
 
     /// <summary>
     /// Presenter for the client export screen. It loads the filtered grid, exports the selected

@@ -11,7 +11,7 @@ using Strings = TelveTro.Practice.Resources.Strings;
 
 namespace TelveTro.Practice.Presentation.File.Export.Client
 {
-    using File = TelveTro.PracticeSchema.File;
+    using File = TelveTro.Common.Glossary.CustomTerm;
 
     /// <summary>
     /// Angle brackets mark a glossary placeholder. PerformTranslation sets the real title from the

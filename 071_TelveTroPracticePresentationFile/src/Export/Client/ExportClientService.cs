@@ -8,8 +8,6 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.TypedDataSets;
 using TelveTro.Practice.AppCommon;
-using TelveTro.Practice.AsyncServices;
-using TelveTro.Practice.Presentation.Setup.Data.Integration;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 
@@ -140,7 +138,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
         {
             // False when the client row is not in the cache, so the caller can report that key as
             // failed.
-            DataRow clientRow = FindRowByKey(tableName: "Client", columnName: "client_KEY", keys: key);
+            DataRow clientRow = FindRowByKey(tableName: "Client", keyName: "client_KEY", key: key);
             if (clientRow == null)
             {
                 return false;

@@ -126,6 +126,14 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
             }
         }
 
+        // The cash method posts only what moves cash (receipts); the accrual method posts every entry type.
+        public IEnumerable<GLEntryExportType> FindEntryTypesByMethod(GLEntryExportAccountingMethod method)
+        {
+            if (method == GLEntryExportAccountingMethod.Cash)
+                return new[] { GLEntryExportType.Receipts, GLEntryExportType.UnappliedReceipts };
+            return (GLEntryExportType[])Enum.GetValues(typeof(GLEntryExportType));
+        }
+
         public string FindEntryDescription(GLEntryExportType type)
         {
             return Controls.EnumCache.GetTranslatedEnumDescription(type);

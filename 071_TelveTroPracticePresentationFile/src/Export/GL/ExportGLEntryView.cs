@@ -14,7 +14,6 @@ using TelveTro.PracticeSchema.Settings;
 using TelveTro.Practice.Presentation.Setup;
 using Infragistics.Win.UltraWinGrid;
 using TelveTro.Common.Controls.CommonShell;
-using TelveTro.Common.Controls.World;
 
 namespace TelveTro.Practice.Presentation.File.Export.GL
 {

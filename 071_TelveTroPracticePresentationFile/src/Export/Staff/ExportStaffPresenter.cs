@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Text;
 using TelveTro.Common;
-using TelveTro.Common.Controls.CommonShell.TaskPane;
 using TelveTro.Common.Controls.SmartControls.Panel;
-using TelveTro.Common.Controls.SmartControls.ProgressIndicator;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Model;
 

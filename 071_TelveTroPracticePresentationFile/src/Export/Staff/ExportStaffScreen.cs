@@ -2,9 +2,6 @@ using System.ComponentModel;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.IUI;
-using TelveTro.Common.Controls.SmartControls.Screen;
-using TelveTro.Common.Controls.SmartControls.Section;
-using TelveTro.Common.Controls.SmartControls.Widget;
 using TelveTro.Common.Glossary;
 
 namespace TelveTro.Practice.Presentation.File.Export.Staff

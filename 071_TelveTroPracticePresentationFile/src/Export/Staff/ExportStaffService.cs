@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Data;
 
 using TelveTro.Common.DataService;
-using TelveTro.Common.TypedDataSets.FilterConfigurationDataSet;
+using static TelveTro.Common.TypedDataSets.FilterConfigurationDataSet;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 

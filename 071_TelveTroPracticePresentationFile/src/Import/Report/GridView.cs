@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Common.Controls.Extensions;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Reflection;
 using TelveTro.Practice.Controls.Extensions;
@@ -12,7 +11,6 @@ using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using ExtensionMethods = TelveTro.Common.Controls.Extensions.ExtensionMethods;
 
 namespace TelveTro.Practice.Presentation.File.Import.Report
 {

@@ -7,12 +7,10 @@ using TelveTro.Common.Glossary;
 using TelveTro.Common.Log;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
-using TelveTro.Common.Structure;
 
 using TelveTro.Practice.Resources;
 
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.DataTransfer;
 using TelveTro.PracticeSchema.License;
 using System.Data;
 using TelveTro.PracticeSchema.Server;

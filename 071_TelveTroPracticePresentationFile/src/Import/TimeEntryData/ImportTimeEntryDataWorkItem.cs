@@ -4,7 +4,6 @@ using Microsoft.Practices.CompositeUI;
 
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.CommonShell;
-using TelveTro.Common.Structure;
 
 using TelveTro.Practice.AppCommon.WorkItems;
 using TelveTro.Practice.Resources;

@@ -66,7 +66,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Models.GridRow.ParentRow
                }
           }
 
-          public override Models.QuickBillModel QuickBill
+          public override Billing.Models.QuickBillModel QuickBill
           {
                get { return base.QuickBill; }
                set

@@ -16,7 +16,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Models.GridRow.ParentRow
           private int _parentClientKey;
           private readonly string _parentClientId;
           private decimal? _wipAmount;
-          private Models.QuickBillModel _quickBill;
+          private Billing.Models.QuickBillModel _quickBill;
           private readonly BindingList<TChild> _children = new BindingList<TChild>();
 
           public RowBase(int clientKey, int parentClientKey, string id, string parentClientId, string sort, decimal? wipAmount)
@@ -147,7 +147,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Models.GridRow.ParentRow
           }
 
           [Bindable(false)]
-          public virtual Models.QuickBillModel QuickBill
+          public virtual Billing.Models.QuickBillModel QuickBill
           {
                get { return _quickBill; }
                set
