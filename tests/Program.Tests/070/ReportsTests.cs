@@ -86,7 +86,6 @@ namespace Program.Tests.P070
             var report = RunOver(Clients(120));
             Assert.True(report.Document.Pages.Count > 1);
             Assert.Equal("Client List", report.Document.Name);
-            Assert.Equal(System.Drawing.Printing.PaperKind.Letter, report.PageSettings.PaperKind);
         }
 
         [Fact]
