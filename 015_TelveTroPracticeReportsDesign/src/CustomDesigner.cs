@@ -660,7 +660,7 @@ namespace TelveTro.Practice.Reports.Design {
           return;
         }
         var reportControl = _customLayout.GetReportControl(selectedControl);
-        if (reportControl.ControlType == ReportControlType.Picture) {
+        if (reportControl.ControlType == ReportControlType.Image) {
           pictureList.Add((Picture)selectedControl);
           imageList.Add(reportControl);
         } else if (reportControl.ControlType == ReportControlType.TextBox) {

@@ -168,7 +168,7 @@ namespace TelveTro.Practice.Reports.Design
       if (_defaultGlobalDesignerSettings == false) return;
       _defaultGlobalDesignerSettings = false;
 
-      if (ReportUtility.IsGarrirelPracticeManagement == false) return;
+      if (ServiceManager.IsDigita == false) return;
       // A stored ruler-units setting takes precedence, so the defaults apply only when none
       // exists.
       if (ReportUtility.DesignerRulerUnitsRegistryValue.HasValue) return;

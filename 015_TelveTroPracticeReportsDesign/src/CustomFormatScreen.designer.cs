@@ -3,7 +3,7 @@ namespace TelveTro.Practice.Reports.Design
     using Infragistics.Win;
     using Infragistics.Win.UltraWinDock;
 
-    [TelveTro.Common.Controls.IUI.Screen("Custom Formats Screen", typeof(CustomFormatLinkInfo), "tbd", hasEqualScreenChoice:false)]
+    [TelveTro.Common.Controls.IUI.Screen("Custom Formats Screen", typeof(CustomFormatLinkInfo), "tbd")]
     public partial class CustomFormatScreen
     {
         private System.ComponentModel.IContainer components = null;

@@ -188,7 +188,7 @@ namespace TelveTro.Practice.Reports.Design
 			if (IsSelectedFormatNodeCached())
 			{
 				hasFormatSelected = true;
-				isCustomFormat = !_selectedFormatType.IsStandardLayout();
+				isCustomFormat = !TelveTro.PracticeSchema.TableModules.ReportDefinition.IsStandardLayout(_selectedFormatType);
 				formatWasModified = IsSelectedFormatInCurrentDesignerAndIsStandardLayoutModified();
 			}
 

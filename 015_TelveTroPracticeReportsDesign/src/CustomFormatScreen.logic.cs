@@ -39,7 +39,7 @@ namespace TelveTro.Practice.Reports.Design
 
 				#endregion
 
-				var isCustomLayout = reportType.IsCustomLayout();
+				var isCustomLayout = TelveTro.PracticeSchema.TableModules.ReportDefinition.IsCustomLayout(reportType);
 				string xmlFileName;
 				switch (reportType)
 				{
@@ -128,7 +128,7 @@ namespace TelveTro.Practice.Reports.Design
 						DesignStrings.MessageFormat_ConfirmDeleteCustomFormat,
 						THIS._selectedFormatType.GetReportTypeDescription(),
 						ReportUtility.GetTranslatedDescription(THIS._selectedFormatRow)),
-					defaultToYes: false))
+					defaultYes: false))
 				{
 					return;
 				}
@@ -220,7 +220,7 @@ namespace TelveTro.Practice.Reports.Design
 			{
 				// Shift on a lead developer machine writes the layout to .rpx and .xml files in
 				// the temp folder instead of saving.
-				if (ReportUtility.PressingTheShiftKey && DataVariables.PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine())
+				if (ReportUtility.PressingTheShiftKey && PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine())
 				{
 					var folderPath = TemporaryFolder.Instance.FolderPath;
 					THIS._layoutDesigner.CurrentDesigner.SaveReport(Path.Combine(folderPath, "CurrentLayout.rpx"));
@@ -292,7 +292,7 @@ namespace TelveTro.Practice.Reports.Design
 			/// <exception cref="InvalidOperationException">errorMessage</exception>
 			private static void ValidateOperationForNonStandardLayout(ReportType reportType, string errorMessage)
 			{
-				if (reportType.IsStandardLayout())
+				if (TelveTro.PracticeSchema.TableModules.ReportDefinition.IsStandardLayout(reportType))
 				{
 					throw new InvalidOperationException(errorMessage);
 				}

@@ -76,10 +76,10 @@ namespace TelveTro.Practice.Reports.Design
 
     [SuppressMessage("Microsoft.Performance", "CA1813:AvoidUnsealedAttributes")]
     [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
-    internal sealed class DesignReadOnlyAttribute : ReadOnlyAttribute
+    internal sealed class DesignReadOnlyAttribute : Attribute
     {
         internal DesignReadOnlyAttribute()
-            : base(true)
+            : base()
         {
         }
     }

@@ -115,7 +115,7 @@ namespace TelveTro.Practice.Reports.Design
 							switch (customReportOption.ControlType)
 							{
 								case CustomReportOptionControlType.CheckBox:
-								case CustomReportOptionControlType.CheckBoxWithDropDownList:
+								case CustomReportOptionControlType.CheckComboNumeric:
 								{
 									// The list is built on the first matching option. The None
 									// entry and the DetailLine names therefore appear only

@@ -15,7 +15,7 @@ using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 using TelveTro.PracticeSchema.TableModules;
 using DataDynamics.ActiveReports;
-using ReportExtensionMethods = TelveTro.PracticeSchema.Reports.Variables.ReportExtensionMethods;
+using ReportExtensionMethods = TelveTro.Practice.Reports.ReportExtensionMethods;
 
 namespace TelveTro.Practice.Reports.Design
 {
@@ -545,7 +545,7 @@ namespace TelveTro.Practice.Reports.Design
                 var customReportLayout = designer != null ? designer.CustomLayout : null;
                 // Override choices are offered only for layouts that are not invoices or
                 // statements. A null list means no choices are offered.
-                if (customReportLayout != null && !customReportLayout.ReportType.IsInvoiceOrStatement())
+                if (customReportLayout != null && !TelveTro.PracticeSchema.TableModules.ReportDefinition.IsInvoiceOrStatement(customReportLayout.ReportType))
                 {
                     return OutputOverrides.Descriptions.ToList();
                 }

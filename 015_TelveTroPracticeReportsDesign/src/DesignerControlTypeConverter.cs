@@ -7,7 +7,6 @@ using JetBrains.Annotations;
 
 using TelveTro.PracticeSchema.Reports.Variables.Data;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
-using TelveTro.PracticeSchema.Reports.Variables.Help;
 using TelveTro.PracticeSchema.Resources;
 using TelveTro.Practice.Reports.CustomLayout;
 

@@ -8,15 +8,12 @@ using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.DataAccess;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Diagnostics;
-using TelveTro.Common.Parameters;
 using TelveTro.Common.Reports.Formulas;
-using TelveTro.Common.Reports.Variables;
-using TelveTro.Practice.Controls.Utilities;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports.Variables;
+using DataEnumerations = TelveTro.PracticeSchema.Reports.Variables.DataEnumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.Resources.Reports;
 using DataDynamics.ActiveReports;
@@ -105,8 +102,8 @@ namespace TelveTro.Practice.Reports.Design
 		}
 		#endregion Designer Code
 
-		private static readonly Image _tableNodeImage   = Images.Loader.LoadImage("CustomFormatTreeTableNode");
-		private static readonly Image _columnNodeImage  = Images.Loader.LoadImage("CustomFormatTreeColumnNode");
+		private static readonly Image _tableNodeImage   = Images.Loader.LoadImage("CustomFormatTreeTableNode", ResourceLoader.ImageTypes.Default);
+		private static readonly Image _columnNodeImage  = Images.Loader.LoadImage("CustomFormatTreeColumnNode", ResourceLoader.ImageTypes.Default);
 
 		public DesignerDragDropTreePanel()
 		{
@@ -164,8 +161,8 @@ namespace TelveTro.Practice.Reports.Design
 			var datesRootNode = AddRootTableNode(DesignStrings.FieldTree_SystemFormattedDates, TableNameAndKey_SystemFormattedDates);
 			{
 				// Date format
-				string dateFormat     = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.ShortDateLongTime);
-				string dateTimeFormat = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.LongDate);
+				string dateFormat     = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.RegionalShortDateLongTime);
+				string dateTimeFormat = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.RegionalLongDate);
 				AddDateFormulaNode(datesRootNode, VariableCaptions.DateFunction_DateFormat,
 					"Date Format", "[" + dateFormat + "]");
 				AddDateFormulaNode(datesRootNode, VariableCaptions.DateFunction_DateFormat_Time,
@@ -400,7 +397,7 @@ namespace TelveTro.Practice.Reports.Design
 		}
 
 		protected static UltraTreeNode CreateColumnNode(UltraTreeNode tableNode,
-			string columnText, CustomFormulaDataType dataType, string columnName, string specialFormula)
+			string columnText, CustomFormulaDataType dataType, string columnName, string specialFormula = null)
 		{
 			// The formula to insert is stored in DataKey; the Tag holds the formula's data type.
 			return CreateNode(columnText, dataType, GetChildNodeKey(tableNode, columnName), specialFormula, _columnNodeImage);
@@ -499,7 +496,7 @@ namespace TelveTro.Practice.Reports.Design
 
 		private static void AddDecimalFormulaNode(UltraTreeNode tableNode, string nodeText, string nodeAlias, string specialFormula)
 		{
-			AddColumnNode(tableNode, nodeText, CustomFormulaDataType.Decimal, nodeAlias, specialFormula);
+			AddColumnNode(tableNode, nodeText, CustomFormulaDataType.Numeric, nodeAlias, specialFormula);
 		}
 
 		protected static void AddStringFormulaNode(UltraTreeNode tableNode, Func<System.Globalization.CultureInfo, string> getNodeText, string nodeAlias, string specialFormula)
@@ -513,7 +510,7 @@ namespace TelveTro.Practice.Reports.Design
 			AddColumnNode(tableNode, nodeText, CustomFormulaDataType.String, nodeAlias, specialFormula);
 		}
 
-		protected static void AddColumnNode(UltraTreeNode tableNode, string columnText, CustomFormulaDataType dataType, string columnName, string specialFormula)
+		protected static void AddColumnNode(UltraTreeNode tableNode, string columnText, CustomFormulaDataType dataType, string columnName, string specialFormula = null)
 		{
 			tableNode.Nodes.Add(CreateColumnNode(tableNode, columnText, dataType, columnName, specialFormula));
 		}

@@ -72,7 +72,7 @@ namespace TelveTro.Practice.Reports.Design
                     // String.
                     CustomFormulaDataType dataType =
                         columnDescriptor.IsDateDataType() ? CustomFormulaDataType.Date
-                            : columnDescriptor.IsNumericDataType() ? CustomFormulaDataType.Decimal
+                            : columnDescriptor.IsNumericDataType() ? CustomFormulaDataType.Numeric
                                 : CustomFormulaDataType.String;
                     if (parentNodeForSingleColumnEntity != null)
                     {
@@ -150,7 +150,7 @@ namespace TelveTro.Practice.Reports.Design
             // lazily, on the first matching row only, so no empty "standard chart" root is added
             // when there are none. With a non-null node only custom charts are listed.
             bool firstTableNode = tableNode == null;
-            CustomChartType customChartType = firstTableNode ? CustomChartType.Standard : CustomChartType.Custom;
+            CustomChartType customChartType = firstTableNode ? CustomChartType.StandardChart : CustomChartType.CustomChart;
             _customChartPresenter.LoadCustomCharts(_customLayout.SourceData.PrimaryTable);
             foreach (DataRow customChartRow in _customChartPresenter.CustomChartRows)
             {
@@ -166,7 +166,7 @@ namespace TelveTro.Practice.Reports.Design
                     {
                         if (tableNode == null)
                         {
-                            tableNode = AddRootTableNode(TelveTro.Practice.Controls.EnumCache.GetEnumDescription(CustomChartType.Standard), TableNameAndKey_StandardChart);
+                            tableNode = AddRootTableNode(TelveTro.Practice.Controls.EnumCache.GetEnumDescription(CustomChartType.StandardChart), TableNameAndKey_StandardChart);
                         }
                         // For standard charts, the stored description is replaced by a caption
                         // derived from the chart text in the current UI culture.
@@ -323,7 +323,7 @@ namespace TelveTro.Practice.Reports.Design
         private static void AddDecimalVariableNode([NotNull] UltraTreeNode tableNode, [NotNull] string resourceName,
             [CanBeNull] string parameters = null, UltraTreeNode keyNode = null, bool isDatabaseVariable = false)
         {
-            AddVariableFormulaNode(tableNode, resourceName, parameters, keyNode, isDatabaseVariable, false, CustomFormulaDataType.Decimal);
+            AddVariableFormulaNode(tableNode, resourceName, parameters, keyNode, isDatabaseVariable, false, CustomFormulaDataType.Numeric);
         }
 
         private static void AddStringVariableNode([NotNull] UltraTreeNode tableNode, [NotNull] string resourceName,
@@ -386,7 +386,7 @@ namespace TelveTro.Practice.Reports.Design
         private static void AddDecimalFormulaNode([NotNull] UltraTreeNode tableNode, [NotNull] string nodeText,
             [NotNull] string nodeAlias, [NotNull] string formula, [NotNull] string parameters, [NotNull] UltraTreeNode keyNode)
         {
-            AddVariableFormulaNode(tableNode, nodeText, nodeAlias, formula, parameters, CustomFormulaDataType.Decimal, keyNode);
+            AddVariableFormulaNode(tableNode, nodeText, nodeAlias, formula, parameters, CustomFormulaDataType.Numeric, keyNode);
         }
 
         private static string GetRecordCountFormula(string countFormula, CustomReportLayout customLayout)
@@ -397,37 +397,37 @@ namespace TelveTro.Practice.Reports.Design
             // caption in the current UI culture.
             var countCaption =
                 tableName == TableName_ClientARActivity ? "[Singular Term(Activity)]"
-                    : tableName == nameof(Activity_Category) ? "[Singular Term(Activity)] [Singular Term(Activity:Category)]"
-                        : tableName == nameof(Client) ? "[Singular Term(Client)]"
-                            : tableName == nameof(Contact) ? "[Singular Term(Contact)]"
-                                : tableName == nameof(Department) ? "[Singular Term(Staff:Department)]"
-                                    : tableName == nameof(Engagement) ? "[Singular Term(Engagement)]"
-                                        : tableName == nameof(Engagement_Template) ? "[Singular Term(Engagement)] Template"
-                                            : tableName == nameof(Engagement_Type) ? "[Singular Term(Engagement)] [Singular Term(Engagement:Category)]"
-                                                : tableName == nameof(Entity) ? "[Singular Term(Client:Entity)]"
-                                                    : tableName == nameof(Interaction) ? "[Singular Term(Interaction)]"
-                                                        : tableName == nameof(Project) ? "[Singular Term(Schedule Item:Project)]"
-                                                            : tableName == nameof(Project_Template) ? "[Singular Term(Project)] Template"
-                                                                : tableName == nameof(Schedule_Item) ? "[Singular Term(Schedule Item)]"
-                                                                    : tableName == nameof(Staff) ? "[Singular Term(Staff)]"
-                                                                        : tableName == nameof(Staff_Benefit) ? "[Singular Term(Staff)] [Singular Term(Firm:Benefit)]"
-                                                                            : tableName == nameof(Staff_Benefit_Entry) ? "[Singular Term(Staff)] [Singular Term(Firm:Benefit)] Entry"
-                                                                                : tableName == nameof(Staff_Billing_Rate) ? "[Singular Term(Staff)] Billing Rate"
-                                                                                    : tableName == nameof(Staff_Education_Cost) ? "[Singular Term(Staff)] [Singular Term(Schedule Item:CPE Course)] Cost"
-                                                                                        : tableName == nameof(Staff_Education_Credit) ? "[Singular Term(Staff)] [Singular Term(Schedule Item:CPE Course)] Credit"
-                                                                                            : tableName == nameof(Staff_Level) ? "[Singular Term(Staff)] [Singular Term(Staff:Level)]"
-                                                                                                : tableName == nameof(Staff_Target) ? "[Singular Term(Staff)] Target"
-                                                                                                    : tableName == nameof(Task) ? "[Singular Term(Schedule Item:Project:Task)]"
+                    : tableName == "Activity_Category" ? "[Singular Term(Activity)] [Singular Term(Activity:Category)]"
+                        : tableName == "Client" ? "[Singular Term(Client)]"
+                            : tableName == "Contact" ? "[Singular Term(Contact)]"
+                                : tableName == "Department" ? "[Singular Term(Staff:Department)]"
+                                    : tableName == "Engagement" ? "[Singular Term(Engagement)]"
+                                        : tableName == "Engagement_Template" ? "[Singular Term(Engagement)] Template"
+                                            : tableName == "Engagement_Type" ? "[Singular Term(Engagement)] [Singular Term(Engagement:Category)]"
+                                                : tableName == "Entity" ? "[Singular Term(Client:Entity)]"
+                                                    : tableName == "Interaction" ? "[Singular Term(Interaction)]"
+                                                        : tableName == "Project" ? "[Singular Term(Schedule Item:Project)]"
+                                                            : tableName == "Project_Template" ? "[Singular Term(Project)] Template"
+                                                                : tableName == "Schedule_Item" ? "[Singular Term(Schedule Item)]"
+                                                                    : tableName == "Staff" ? "[Singular Term(Staff)]"
+                                                                        : tableName == "Staff_Benefit" ? "[Singular Term(Staff)] [Singular Term(Firm:Benefit)]"
+                                                                            : tableName == "Staff_Benefit_Entry" ? "[Singular Term(Staff)] [Singular Term(Firm:Benefit)] Entry"
+                                                                                : tableName == "Staff_Billing_Rate" ? "[Singular Term(Staff)] Billing Rate"
+                                                                                    : tableName == "Staff_Education_Cost" ? "[Singular Term(Staff)] [Singular Term(Schedule Item:CPE Course)] Cost"
+                                                                                        : tableName == "Staff_Education_Credit" ? "[Singular Term(Staff)] [Singular Term(Schedule Item:CPE Course)] Credit"
+                                                                                            : tableName == "Staff_Level" ? "[Singular Term(Staff)] [Singular Term(Staff:Level)]"
+                                                                                                : tableName == "Staff_Target" ? "[Singular Term(Staff)] Target"
+                                                                                                    : tableName == "Task" ? "[Singular Term(Schedule Item:Project:Task)]"
                                                                                 : Formatter.CurrentUICulture.GetCaption(tableName);
             var keyName = ReplaceUnderscores(tableName);
-            if (tableName == nameof(Billing_Decision_Collection))
+            if (tableName == "Billing_Decision_Collection")
             {
                 // The key name appears twice, once as the prefix and once inside the row
                 // parentheses. These two tables count through a related row rather than by their
                 // own key.
                 keyName = StringFormatter.Format("{0} collection source  ledger entry({0})", keyName);
             }
-            else if (tableName == nameof(Staff_Target))
+            else if (tableName == "Staff_Target")
             {
                 keyName = StringFormatter.Format("{0} staff({0})", keyName);
             }
@@ -438,19 +438,19 @@ namespace TelveTro.Practice.Reports.Design
                 // Every primary table must have a singular-term caption unless it is in this list.
                 // Adding a table to the report designer without one fails here under test.
                 if (!StringOrdinal.StartsWith(countCaption, "[Singular Term(") &&
-                    tableName != nameof(Accounts_Receivable_Detail) &&
-                    tableName != nameof(Billing_Decision) &&
-                    tableName != nameof(Billing_Decision_Collection) &&
-                    tableName != nameof(Billing_Decision_Taxing_Authority) &&
-                    tableName != nameof(Billing_Worksheet) &&
-                    tableName != nameof(Invoice) &&
-                    tableName != nameof(Ledger_Entry) &&
-                    tableName != nameof(Ledger_Entry_Application) &&
-                    tableName != nameof(Ledger_Entry_Taxing_Authority_Summary) &&
-                    tableName != nameof(Production_And_Billing_Posted) &&
-                    tableName != nameof(Schedule_Entry) &&
-                    tableName != nameof(Sheet_Entry) &&
-                    tableName != nameof(Standard_Text))
+                    tableName != "Accounts_Receivable_Detail" &&
+                    tableName != "Billing_Decision" &&
+                    tableName != "Billing_Decision_Collection" &&
+                    tableName != "Billing_Decision_Taxing_Authority" &&
+                    tableName != "Billing_Worksheet" &&
+                    tableName != "Invoice" &&
+                    tableName != "Ledger_Entry" &&
+                    tableName != "Ledger_Entry_Application" &&
+                    tableName != "Ledger_Entry_Taxing_Authority_Summary" &&
+                    tableName != "Production_And_Billing_Posted" &&
+                    tableName != "Schedule_Entry" &&
+                    tableName != "Sheet_Entry" &&
+                    tableName != "Standard_Text")
                 {
                     throw new InvalidOperationException("countCaption");
                 }

@@ -377,7 +377,7 @@ namespace TelveTro.Practice.Reports.Design
                         display = EnumCache.GetTranslatedEnumDescription(type);
 
                         LedgerEntryTypeId d;
-                        d = type;
+                        d = (LedgerEntryTypeId)type;
 
                         string code;
                         code = d.ToString();

@@ -22,19 +22,15 @@ namespace TelveTro.Practice.Reports.Design
         /// <summary>
         /// Generate standard and custom text titles for word replacements, field names, helper text, etc.
         /// </summary>
-        public static class GenerateCaptions
+        public static partial class GenerateCaptions
         {
             #region Define helper classes
 
             /// <summary>
             /// This class allows unboxing of term lengths due to plurality of term values.
             /// </summary>
-            private class GenerateCaptionsTermInfo
+            private partial class GenerateCaptionsTermInfo
             {
-                /// <summary>
-                /// Define <see cref="TermInfo"/> list.
-                /// </summary>
-                private readonly List<TermInfo> _termInfoList;
 
                 /// <summary>
                 /// Define <see cref="TermInfo"/> class to hold singular and plural term values.
@@ -250,7 +246,7 @@ namespace TelveTro.Practice.Reports.Design
                 tree._deleteCustomChart.Visible = isChartSelected;
                 // The save-standard item is shown only on a lead report developer's debug machine,
                 // and only for a selected chart.
-                tree._saveStandardChart.Visible = isChartSelected && TelveTro.PracticeSchema.Reports.Variables.DataVariables.PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine();
+                tree._saveStandardChart.Visible = isChartSelected && TelveTro.PracticeSchema.Reports.Variables.PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine();
 
                 tree._addCustomFormula.Visible = isFormulaRootSelected;
                 tree._editCustomFormula.Visible = isFormulaSelected;
@@ -569,7 +565,7 @@ namespace TelveTro.Practice.Reports.Design
         /// <summary>
         /// Methods for creating business entities.
         /// </summary>
-        private static class EntityUtility
+        private static partial class EntityUtility
         {
             internal static IEntity GetEntity(string tableName, UltraTreeNode parentNode = null)
             {

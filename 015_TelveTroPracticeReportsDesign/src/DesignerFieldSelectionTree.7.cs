@@ -5,17 +5,10 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.DataService;
-using TelveTro.Common.DataService.Queryables;
-using TelveTro.Common.DataService.Queryables.Aggregations;
-using TelveTro.Common.DataService.Queryables.Conditionals;
-using TelveTro.Common.DataService.Queryables.Sorting;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Reports.Formulas;
-using TelveTro.Common.Reports.Formulas.Exceptions;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings;
-using TelveTro.Practice.Core.Security;
-using TelveTro.Practice.Reports.Commands;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Reports;
@@ -60,10 +53,10 @@ namespace TelveTro.Practice.Reports.Design
                 String activityFormulaSuffix = StringFormatter.Format("({{0}}, {0}, {1})", activityFormulaFromDate, activityFormulaToDate);
                 // Null is passed when the condition is false, so the callee decides on the default
                 // visibility itself.
-                ShowInTree? showInTreeIfNotPm = isNotDigitalPm ? ShowInTree.Yes : (ShowInTree?)null;
+                ShowInTree? showInTreeIfNotPm = isNotDigitalPm ? ShowInTree.IsNotDigitaPM : (ShowInTree?)null;
                 // These nodes are marked for report columns only when the dates come from the
                 // detail line columns. Otherwise null is passed.
-                ShowInTree? showInTreeIfReportColumns = isReportColumnsReportDate ? ShowInTree.ReportColumns : (ShowInTree?)null;
+                ShowInTree? showInTreeIfReportColumns = isReportColumnsReportDate ? ShowInTree.GotDetailLine : (ShowInTree?)null;
                 // The end of the period is the same expression as the end of the activity range.
                 // Both aging and prior formulas end on it.
                 String periodToDate = activityFormulaToDate;

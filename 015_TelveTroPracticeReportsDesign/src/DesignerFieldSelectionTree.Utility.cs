@@ -55,17 +55,17 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is BillingDecisionCollectionEntity)
         {
-          return (columnName == BillingDecisionCollectionEntity.FromLedgerEntryKey.Name);
+          return (columnName == BillingDecisionCollectionEntity.FromLedgerEntryKey.ColumnName);
         }
         if (entity is BillingDecisionEntity)
         {
           // The sales tax column is hidden only in Digita mode. The GUID is always hidden.
           return (columnName == "billing_decision_guid" ||
-                  (columnName == BillingDecisionEntity.SalesTax.Name && isDigitaPracticeManagement));
+                  (columnName == BillingDecisionEntity.SalesTax.ColumnName && isDigitaPracticeManagement));
         }
         if (entity is BillingDecisionTaxingAuthorityEntity)
         {
-          return (columnName == BillingDecisionTaxingAuthorityEntity.SheetEntryKey.Name);
+          return (columnName == BillingDecisionTaxingAuthorityEntity.SheetEntryKey.ColumnName);
         }
         if (entity is BillingWorksheetEntity)
         {
@@ -73,7 +73,7 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is CalendarCategoryEntity)
         {
-          return (columnName == CalendarCategoryEntity.Color.Name);
+          return (columnName == CalendarCategoryEntity.Color.ColumnName);
         }
         if (entity is ClientEntity)
         {
@@ -85,20 +85,20 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is EducationCreditEntity)
         {
-          return (columnName == EducationCreditEntity.ScheduleItemKey.Name);
+          return (columnName == EducationCreditEntity.ScheduleItemKey.ColumnName);
         }
         if (entity is EngagementEntity)
         {
-          return (columnName == EngagementEntity.ClientPrincipalClientKey.Name);
+          return (columnName == EngagementEntity.ClientPrincipalClientKey.ColumnName);
         }
         if (entity is FileTransferEntity)
         {
-          return (columnName == FileTransferEntity.ContactContactKey.Name ||
-                  columnName == FileTransferEntity.StaffContactKey.Name);
+          return (columnName == FileTransferEntity.ContactContactKey.ColumnName ||
+                  columnName == FileTransferEntity.StaffContactKey.ColumnName);
         }
         if (entity is FileTransferFileEntity)
         {
-          return (columnName == FileTransferFileEntity.FileTransferKey.Name);
+          return (columnName == FileTransferFileEntity.FileTransferKey.ColumnName);
         }
         if (entity is FirmEntity)
         {
@@ -106,10 +106,10 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is GofileroomWorkflowEntity)
         {
-          return (columnName == GofileroomWorkflowEntity.FolderId.Name ||
-                  columnName == GofileroomWorkflowEntity.ServiceTypeId.Name ||
-                  columnName == GofileroomWorkflowEntity.WorkflowId.Name ||
-                  columnName == GofileroomWorkflowEntity.WorkflowTemplateId.Name);
+          return (columnName == GofileroomWorkflowEntity.FolderId.ColumnName ||
+                  columnName == GofileroomWorkflowEntity.ServiceTypeId.ColumnName ||
+                  columnName == GofileroomWorkflowEntity.WorkflowId.ColumnName ||
+                  columnName == GofileroomWorkflowEntity.WorkflowTemplateId.ColumnName);
         }
         if (entity is InvoiceEntity)
         {
@@ -117,17 +117,17 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is InteractionPhoneNumberEntity)
         {
-          return (columnName == InteractionPhoneNumberEntity.InteractionKey.Name);
+          return (columnName == InteractionPhoneNumberEntity.InteractionKey.ColumnName);
         }
         if (entity is InteractionSubtypeEntity)
         {
-          return (columnName == InteractionSubtypeEntity.InteractionTypeKey.Name);
+          return (columnName == InteractionSubtypeEntity.InteractionTypeKey.ColumnName);
         }
         if (entity is LedgerEntryApplicationEntity)
         {
-          return (columnName == LedgerEntryApplicationEntity.FromLedgerEntryLedgerEntryTypeKey.Name ||
-                  columnName == LedgerEntryApplicationEntity.ToLedgerEntryLedgerEntryTypeKey.Name ||
-                  columnName == LedgerEntryApplicationEntity.ToLedgerEntryPostedStaffKey.Name);
+          return (columnName == LedgerEntryApplicationEntity.FromLedgerEntryLedgerEntryTypeKey.ColumnName ||
+                  columnName == LedgerEntryApplicationEntity.ToLedgerEntryLedgerEntryTypeKey.ColumnName ||
+                  columnName == LedgerEntryApplicationEntity.ToLedgerEntryPostedStaffKey.ColumnName);
         }
         if (entity is LedgerEntryEntity)
         {
@@ -135,15 +135,15 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is LedgerEntrySubtypeEntity)
         {
-          return (columnName == LedgerEntrySubtypeEntity.LedgerEntryTypeKey.Name);
+          return (columnName == LedgerEntrySubtypeEntity.LedgerEntryTypeKey.ColumnName);
         }
         if (entity is LedgerEntryTaxingAuthoritySummaryEntity)
         {
-          return (columnName == LedgerEntryTaxingAuthoritySummaryEntity.DetailSortOrder.Name);
+          return (columnName == LedgerEntryTaxingAuthoritySummaryEntity.DetailSortOrder.ColumnName);
         }
         if (entity is PortalUserEntity)
         {
-          return (columnName == PortalUserEntity.LastModificationDate.Name);
+          return (columnName == PortalUserEntity.LastModificationDate.ColumnName);
         }
         if (entity is ProductionAndBillingPostedEntity)
         {
@@ -154,9 +154,9 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is ProjectEntity)
         {
-          return (columnName == ProjectEntity.EngagementClientGalsaVelscription.Name ||
-                  columnName == ProjectEntity.EngagementClientKey.Name ||
-                  columnName == ProjectEntity.PrioritySort.Name);
+          return (columnName == ProjectEntity.EngagementClientGalsaVelscription.ColumnName ||
+                  columnName == ProjectEntity.EngagementClientKey.ColumnName ||
+                  columnName == ProjectEntity.PrioritySort.ColumnName);
         }
         if (entity is ProjectTemplateEntity)
         {
@@ -164,12 +164,12 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is ScheduleEntryEntity)
         {
-          return (columnName == ScheduleEntryEntity.ScheduleEntryEndTimeZoneKey.Name ||
-                  columnName == ScheduleEntryEntity.ScheduleEntryStartTimeZoneKey.Name);
+          return (columnName == ScheduleEntryEntity.ScheduleEntryEndTimeZoneKey.ColumnName ||
+                  columnName == ScheduleEntryEntity.ScheduleEntryStartTimeZoneKey.ColumnName);
         }
         if (entity is ScheduleItemAssignmentEntity)
         {
-          return (columnName == ScheduleItemAssignmentEntity.ScheduleItemKey.Name);
+          return (columnName == ScheduleItemAssignmentEntity.ScheduleItemKey.ColumnName);
         }
         if (entity is ScheduleItemEntity)
         {
@@ -189,28 +189,28 @@ namespace TelveTro.Practice.Reports.Design
         }
         if (entity is StaffGroupingTypeEntity)
         {
-          return (columnName == StaffGroupingTypeEntity.ColumnName.Name ||
-                  columnName == StaffGroupingTypeEntity.TableNameColumn.Name);
+          return (columnName == StaffGroupingTypeEntity.ColumnName.ColumnName ||
+                  columnName == StaffGroupingTypeEntity.TableNameColumn.ColumnName);
         }
         if (entity is StaffBillingRateEntity)
         {
-          return (columnName == StaffBillingRateEntity.StaffRateTableEffectiveDate.Name ||
-                  columnName == StaffBillingRateEntity.StaffRateTableStaffKey.Name);
+          return (columnName == StaffBillingRateEntity.StaffRateTableEffectiveDate.ColumnName ||
+                  columnName == StaffBillingRateEntity.StaffRateTableStaffKey.ColumnName);
         }
         if (entity is StaffRateTableEntity)
         {
-          return (columnName == StaffRateTableEntity.NextEffectiveDate.Name ||
-                  columnName == StaffRateTableEntity.PriorEffectiveDate.Name);
+          return (columnName == StaffRateTableEntity.NextEffectiveDate.ColumnName ||
+                  columnName == StaffRateTableEntity.PriorEffectiveDate.ColumnName);
         }
         if (entity is TaskTemplateEntity)
         {
-          return (columnName == TaskTemplateEntity.StaffQualificationsFilterKey.Name);
+          return (columnName == TaskTemplateEntity.StaffQualificationsFilterKey.ColumnName);
         }
 
         // This is the last check. Any entity type not listed above keeps all of its columns, apart
         // from the shared checks at the top.
         return (entity is TaxingAuthorityEntity &&
-                columnName == TaxingAuthorityEntity.ApplyToShipping.Name);
+                columnName == TaxingAuthorityEntity.ApplyToShipping.ColumnName);
       }
 
       /// <summary>
@@ -222,7 +222,7 @@ namespace TelveTro.Practice.Reports.Design
       {
         bool result = false;
 
-        if (DataVariables.PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine() &&
+        if (PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine() &&
             ReportGeneratorTester.IsTesting)
         {
           if (entity is ClientEntity && columnName == null)
@@ -297,7 +297,7 @@ namespace TelveTro.Practice.Reports.Design
       private static bool ExcludeClientFields(string columnName)
       { return (columnName == "client_guid" ||
                 columnName == "client_note_data" ||
-                columnName == ClientEntity.DigitaOutOfDate.Name ||
+                columnName == ClientEntity.DigitaOutOfDate.ColumnName ||
                 columnName == "print_statements" ||
                 columnName == "use_accounts_receivable_limit" ||
                 columnName == "use_wip_limit");
@@ -306,15 +306,15 @@ namespace TelveTro.Practice.Reports.Design
       private static bool ExcludeContactFields(string columnName)
       { return (columnName == "address_position" ||
                 columnName == "contact_guid" ||
-                columnName == ContactEntity.DigitaEntityId.Name ||
-                columnName == ContactEntity.DigitaMetadata.Name ||
+                columnName == ContactEntity.DigitaEntityId.ColumnName ||
+                columnName == ContactEntity.DigitaMetadata.ColumnName ||
                 columnName == "email_position" ||
                 columnName == "phone_position" ||
-                columnName == ContactEntity.PreferredLocale.Name ||
-                columnName == ContactEntity.TimeZoneKey.Name ||
-                columnName == ContactEntity.StaffKey.Name ||
-                columnName == ContactEntity.StaffOfficeKey.Name ||
-                columnName == ContactEntity.ClientOfficeKey.Name);
+                columnName == ContactEntity.PreferredLocale.ColumnName ||
+                columnName == ContactEntity.TimeZoneKey.ColumnName ||
+                columnName == ContactEntity.StaffKey.ColumnName ||
+                columnName == ContactEntity.StaffOfficeKey.ColumnName ||
+                columnName == ContactEntity.ClientOfficeKey.ColumnName);
       }
 
       private static bool ExcludeFirmFields(string columnName)
@@ -325,9 +325,9 @@ namespace TelveTro.Practice.Reports.Design
                 columnName == "accounts_receivable_dunning_5" ||
                 columnName == "assess_service_charge" ||
                 columnName == "create_file_cabinet_folder_for_new_clients" ||
-                columnName == FirmEntity.CreatePortalsForNewClientsColumnDescriptor.Name ||
-                columnName == FirmEntity.CreatePortalsForNewProspectsColumnDescriptor.Name ||
-                columnName == FirmEntity.CreatePortalsForNewStaffColumnDescriptor.Name ||
+                columnName == FirmEntity.CreatePortalsForNewClientsColumnDescriptor.ColumnName ||
+                columnName == FirmEntity.CreatePortalsForNewProspectsColumnDescriptor.ColumnName ||
+                columnName == FirmEntity.CreatePortalsForNewStaffColumnDescriptor.ColumnName ||
                 columnName == "ZENLELIX_firm_ID" ||
                 columnName == "currency_decimal_digits" ||
                 columnName == "days_to_due_date" ||
@@ -352,7 +352,7 @@ namespace TelveTro.Practice.Reports.Design
                 columnName == "require_receipt_approval" ||
                 columnName == "require_sheet_approval" ||
                 columnName == "security_enabled" ||
-                columnName == FirmEntity.SeparateZeroInvoiceNumbering.Name ||
+                columnName == FirmEntity.SeparateZeroInvoiceNumbering.ColumnName ||
                 columnName == "service_charge_KEY" ||
                 columnName == "statement_email_body" ||
                 columnName == "statement_email_subject" ||
@@ -367,7 +367,7 @@ namespace TelveTro.Practice.Reports.Design
       { return (columnName == "invoice_format" ||
                 columnName == "invoice_format_compressed" ||
                 columnName == "invoice_format_storage_style_KEY" ||
-                columnName == InvoiceEntity.PostedOpenAmount.Name ||
+                columnName == InvoiceEntity.PostedOpenAmount.ColumnName ||
                 (excludeDigitaColumns &&
                  (columnName == "digita_tax_point_date_override" ||
                   columnName == "digita_proforma__ledger_entry_KEY")));
@@ -388,33 +388,33 @@ namespace TelveTro.Practice.Reports.Design
       }
 
       private static bool ExcludeProjectTemplateFields(string columnName)
-      { return (columnName == ProjectTemplateEntity.AssignedStaffGroupingTypeKey.Name ||
-                columnName == ProjectTemplateEntity.DepartmentDepartmentId.Name ||
-                columnName == ProjectTemplateEntity.DepartmentGroupingTypeKey.Name ||
-                columnName == ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey.Name ||
-                columnName == ProjectTemplateEntity.StaffQualificationsFilterKey.Name);
+      { return (columnName == ProjectTemplateEntity.AssignedStaffGroupingTypeKey.ColumnName ||
+                columnName == ProjectTemplateEntity.DepartmentDepartmentId.ColumnName ||
+                columnName == ProjectTemplateEntity.DepartmentGroupingTypeKey.ColumnName ||
+                columnName == ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey.ColumnName ||
+                columnName == ProjectTemplateEntity.StaffQualificationsFilterKey.ColumnName);
       }
 
       private static bool ExcludeScheduleItemFields(string columnName)
-      { return (columnName == ScheduleItemEntity.CurrentDueDateExclusiveUtc.Name ||
-                columnName == ScheduleItemEntity.StaffQualificationsFilterKey.Name ||
-                columnName == ScheduleItemEntity.TargetCompleteDateExclusiveUtc.Name);
+      { return (columnName == ScheduleItemEntity.CurrentDueDateExclusiveUtc.ColumnName ||
+                columnName == ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName ||
+                columnName == ScheduleItemEntity.TargetCompleteDateExclusiveUtc.ColumnName);
       }
 
       private static bool ExcludeSheetEntryFields(string columnName)
-      { return (columnName == SheetEntryEntity.IntegrationApplicationDescription.Name ||
+      { return (columnName == SheetEntryEntity.IntegrationApplicationDescription.ColumnName ||
                 columnName == "open_date" ||
-                columnName == SheetEntryEntity.TaskTaskOrderDescriptionColumnDescriptor.Name ||
+                columnName == SheetEntryEntity.TaskTaskOrderDescriptionColumnDescriptor.ColumnName ||
                 columnName == "timer_KEY");
       }
 
       private static bool ExcludeStaffBenefitFields(string columnName)
-      { return (columnName == StaffBenefitEntity.ActiveStaffKey.Name ||
-                columnName == StaffBenefitEntity.BalanceYtd.Name ||
-                columnName == StaffBenefitEntity.BeginningBalance.Name ||
-                columnName == StaffBenefitEntity.EarnedYtd.Name ||
-                columnName == StaffBenefitEntity.Remaining.Name ||
-                columnName == StaffBenefitEntity.UsedYtd.Name);
+      { return (columnName == StaffBenefitEntity.ActiveStaffKey.ColumnName ||
+                columnName == StaffBenefitEntity.BalanceYtd.ColumnName ||
+                columnName == StaffBenefitEntity.BeginningBalance.ColumnName ||
+                columnName == StaffBenefitEntity.EarnedYtd.ColumnName ||
+                columnName == StaffBenefitEntity.Remaining.ColumnName ||
+                columnName == StaffBenefitEntity.UsedYtd.ColumnName);
       }
     }
 
@@ -485,8 +485,8 @@ namespace TelveTro.Practice.Reports.Design
             // The captions are lower-cased with the invariant culture so the suffixes do not
             // depend on the current culture's casing rules. The text itself is still localized
             // through lculture.
-            string customGroupingSuffix = DesktopEntityExtensions.GetCaption(lculture, "Custom_Grouping", CustomGroupingEntity.Description.Name).ToLower(CultureInfo.InvariantCulture);
-            string customGroupingByIdSuffix = DesktopEntityExtensions.GetCaption(lculture, "Custom_Grouping", CustomGroupingEntity.CustomGroupingId.Name).ToLower(CultureInfo.InvariantCulture);
+            string customGroupingSuffix = DesktopEntityExtensions.GetCaption(lculture, "Custom_Grouping", CustomGroupingEntity.Description.ColumnName).ToLower(CultureInfo.InvariantCulture);
+            string customGroupingByIdSuffix = DesktopEntityExtensions.GetCaption(lculture, "Custom_Grouping", CustomGroupingEntity.CustomGroupingId.ColumnName).ToLower(CultureInfo.InvariantCulture);
             var customFieldTableNode = AddChildTableNode(tableNode, DesktopEntityExtensions.GetCaption(lculture, "Custom_Field"), "Custom_Field");
             var groupingTableNodes = new Dictionary<string, UltraTreeNode>();
 

@@ -7,14 +7,12 @@ using TelveTro.Common.Glossary;
 using TelveTro.Common.Reports.Formulas;
 using TelveTro.PracticeSchema;
 using TelveTro.Common.DataService;
-using TelveTro.PracticeSchema.DataService;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Controls;
 using TelveTro.PracticeSchema.Reports;
 using TelveTro.Practice.Reports.CustomLayout;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
-using TelveTro.PracticeSchema.Reports.Variables.Helpers;
 using DataDynamics.ActiveReports;
 using DataDynamics.ActiveReports.Chart;
 using Infragistics.Win.UltraWinTree;
@@ -264,7 +262,7 @@ namespace TelveTro.Practice.Reports.Design
 				var tag = (string)node.Tag;
 				if (tag != "Firm" && tag != _customLayout.SourceData.PrimaryTable)
 				{
-					var foundNode = this.GetNodeByFormula(node, formula, true);
+					var foundNode = GetNodeByFormula(node, formula, true);
 					if (foundNode != null)
 					{
 						return foundNode;
@@ -461,11 +459,11 @@ namespace TelveTro.Practice.Reports.Design
 			// failure here means the node was built without one.
 			var dataType = (CustomFormulaDataType)treeNode.Tag;
 
-			if (dataType == CustomFormulaDataType.DateTime)
+			if (dataType == CustomFormulaDataType.Date)
 			{
 				arTextBox.SetOutputFormatType("FullShortDate", designer.CustomLayout);
 			}
-			else if (dataType == CustomFormulaDataType.Number)
+			else if (dataType == CustomFormulaDataType.Numeric)
 			{
 				var formula = (string)arTextBox.Tag;
 
@@ -629,7 +627,7 @@ namespace TelveTro.Practice.Reports.Design
 		{
 			CustomNodeUtility.ValidateDesignerReference(this, false);
 
-			var formulaEditType = addCustomFormula ? FormulaEditType.Add : FormulaEditType.Edit;
+			var formulaEditType = addCustomFormula ? FormulaEditType.AddCustom : FormulaEditType.EditCustom;
 			var description = addCustomFormula ? string.Empty : this.ActiveNode.Text;
 			var formula = addCustomFormula ? string.Empty : (string)this.ActiveNode.DataKey;
 			var formulaEditorData = new FormulaEditorData(description, formula);
@@ -694,7 +692,7 @@ namespace TelveTro.Practice.Reports.Design
 					// Standard charts are added at root level before the custom chart root node is
 					// created.
 					this.AddCustomChartNodes(null);
-					this.AddCustomChartNodes(this.AddRootTableNode(EnumCache.GetEnumDescription(CustomChartType.Standard), TableNameAndKey_CustomChart));
+					this.AddCustomChartNodes(this.AddRootTableNode(EnumCache.GetEnumDescription(CustomChartType.StandardChart), TableNameAndKey_CustomChart));
 				}
 
 				var customFormulaTableName = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Custom_Formula");

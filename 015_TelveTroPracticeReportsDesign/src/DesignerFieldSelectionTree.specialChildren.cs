@@ -11,7 +11,7 @@ using Infragistics.Win.UltraWinTree;
 namespace TelveTro.Practice.Reports.Design {
     public partial class DesignerFieldSelectionTree {
         //----------
-        private static class FormulaUtility {
+        private static partial class FormulaUtility {
             /// <summary>
             /// Only invoice and ledger entry tables get option formulas; any other entity adds
             /// nothing.
@@ -38,11 +38,11 @@ namespace TelveTro.Practice.Reports.Design {
 
             private static void AddDecimalVariableNodes<T>(UltraTreeNode tableNode,
                     ShowInTree? showInTree = null) {
-                var dataType = CustomFormulaDataType.Decimal;
+                var dataType = CustomFormulaDataType.Numeric;
                 Action<string, string> action = (resourceName, parameterFormat) => {
                     // Decimal variables are added with no static parameter, so each node uses the
                     // parameter format given by the attribute.
-                    AddDecimalVariableNode(tableNode, resourceName, parameterFormat, null, isStaticParameter: false);
+                    AddDecimalVariableNode(tableNode, resourceName, parameterFormat, null);
                 };
                 CustomVariableAttribute.AddTreeNodes<T>(dataType, showInTree, null, action);
             }

@@ -113,8 +113,8 @@ namespace TelveTro.Practice.Reports.Design
 					throw new NotSupportedException(StringFormatter.Format(DoNotTranslate.ErrorFormat_PropertyIsNotSupported, new string[] { propertyName }));
 				}
 
-				_formulaEditType = _editTextBoxOutputValue ? FormulaEditType.ViewValue :
-					FormulaEditType.SuppressCondition;
+				_formulaEditType = _editTextBoxOutputValue ? FormulaEditType.EditTextBox :
+					FormulaEditType.EditPrintWhen;
 			}
 			//-----------------------------
 			internal DesignerControlTextBox GetOutputValueTextBox(object selection)

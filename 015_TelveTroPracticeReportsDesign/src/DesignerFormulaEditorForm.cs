@@ -1227,7 +1227,7 @@ namespace TelveTro.Practice.Reports.Design
             {
                 taskDialog.Text = text;
                 // ReSharper disable once LocalizableElement
-                taskDialog.BoxIcon = TelveTro.Practice.Images.Loader.LoadImage("warning");
+                taskDialog.BoxIcon = TelveTro.Practice.Images.Loader.LoadImage("warning", ResourceLoader.ImageTypes.Default);
                 taskDialog.InstructionText = info + "  " + confirm;
                 taskDialog.DetailText = detail;
                 taskDialog.TaskButtons = new[]
@@ -1288,7 +1288,7 @@ namespace TelveTro.Practice.Reports.Design
                     CustomFormulaDataType? firstDataType = _ifExpressionThenTextBox.DataTypeNotNull;
                     CustomFormulaDataType dataType = firstDataType == _ifExpressionElseTextBox.DataTypeNotNull
                         ? firstDataType.Value
-                        : CustomFormulaDataType.Text;
+                        : CustomFormulaDataType.String;
                     AppendFormula(formulaTextBox, dataType);
                 }
             }
@@ -1523,7 +1523,7 @@ namespace TelveTro.Practice.Reports.Design
             }
             catch (FormatException)
             {
-                UpdateOperatorButtons(CustomFormulaDataType.Text);
+                UpdateOperatorButtons(CustomFormulaDataType.String);
             }
         }
 
@@ -1817,7 +1817,7 @@ namespace TelveTro.Practice.Reports.Design
             String sectionName = null, labelName = null;
             while (i >= 0)
             {
-                CustomFormula.GetReferencedNames(formula, braceIndex: i, controlName: ref controlName, sectionName: ref sectionName, labelName: ref labelName);
+                CustomFormula.GetReferencedNames(formula, i, out controlName, out sectionName, out labelName);
 
                 Section section = _designer.Report.Sections[sectionName];
 
@@ -2070,7 +2070,7 @@ namespace TelveTro.Practice.Reports.Design
         /// the update runs once when it expires. The Enabled flag doubles as "an update is
         /// pending".
         /// </summary>
-        internal class ButtonsTimer : Timer
+        internal class ButtonsTimer : System.Windows.Forms.Timer
         {
             private readonly MethodInvoker _updateButtons;
 
@@ -2249,7 +2249,7 @@ namespace TelveTro.Practice.Reports.Design
             internal Boolean ShouldBeValue(Boolean shouldBeValue)
             {
                 return shouldBeValue &&
-                       (DataType != CustomFormulaDataType.Text ||
+                       (DataType != CustomFormulaDataType.String ||
                         PracticeFormulaUtility.SingleParsedFormulaIsNumericDataType(Text, _editor._designer.FormulaEngine));
             }
 

@@ -30,7 +30,7 @@ namespace TelveTro.Practice.Reports.Design
         /// Unlike the other wrappers, this property is stored on the layout's ReportSection rather
         /// than on the ActiveReports section.
         /// </summary>
-        [DefaultValue(PageHeaderPrintOnPages.All)]
+        [DefaultValue(PageHeaderPrintOnPages.AllPages)]
         [DesignCategory("Category_Behavior")]
         [DesignDescription("Description_Behavior_PrintOnPages_PageHeader")]
         [DesignDisplayName("DisplayName_PrintOnPages")]

@@ -227,7 +227,7 @@ namespace TelveTro.Practice.Reports.Design
 
 		#region Initialize
 
-		internal void Initialize(DataVariables.PracticeReportFormulaEngine formulaEngine, EventHandler selectionChanged)
+		internal void Initialize(PracticeReportFormulaEngine formulaEngine, EventHandler selectionChanged)
 			{
 			// Handlers go on before data binding, so assigning DataSource and the reset below
 			// already raise selectionChanged.

@@ -14,7 +14,6 @@ using Infragistics.Win;
 using TelveTro.Common;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
-using TelveTro.PracticeSchema.Reports.Variables.Help;
 using TelveTro.PracticeSchema.Reports.Variables.DataVariables;
 using TelveTro.PracticeSchema.Resources;
 using TelveTro.Practice.Reports.CustomLayout;

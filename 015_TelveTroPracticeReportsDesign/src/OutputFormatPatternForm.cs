@@ -481,7 +481,7 @@ namespace TelveTro.Practice.Reports.Design
 			}
 			// The mask is embedded in a composite format string, so an invalid mask surfaces as a
 			// FormatException from this call.
-			return this.CurrentCulture.Format("{0:" + arMask + "}", outputFormatValue);
+			return CurrentCulture.Format("{0:" + arMask + "}", outputFormatValue);
 		}
 		private string GetNumericExample(int outputFormatValue, bool useParenthesesForNegatives, bool setCurrentFormatType = false)
 		{

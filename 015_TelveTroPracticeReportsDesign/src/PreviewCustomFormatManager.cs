@@ -62,7 +62,7 @@ namespace TelveTro.Practice.Reports.Design
             bool holdingShiftKey = ReportUtility.PressingTheShiftKey; // reset getter
             // Normal meaning: Shift requests query feedback. On the lead developer's debug machine
             // the meaning is reversed.
-            if (DataVariables.PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine())
+            if (PracticeReportFormulaEngine.IsLeadReportDeveloperDebugMachine())
                 holdingShiftKey = !holdingShiftKey; // This DESIGN LogicalXor is backwards to accommodate the developer side-effect override in the property IsLeadReportDeveloperDebugMachine
 
             //

@@ -189,7 +189,7 @@ namespace TelveTro.Practice.Reports.Design
                 (PreviewSelectBaseForm)new PreviewSelectStatementForm();
 
             CommonAccessGrid grid = selectBaseForm.PreviewSelectionGrid;
-            if ((grid == null) || (ReportOutput.ReportGeneratorTester.IsTesting == false))
+            if ((grid == null) || (ReportGeneratorTester.IsTesting == false))
             {
                 throw new InvalidOperationException("previewGrid invalid for testing");
             }

@@ -3,7 +3,6 @@ using System.Data;
 using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
 using TelveTro.PracticeSchema.Reports.Variables.Data;
-using TelveTro.PracticeSchema.Reports.Variables.SourceData;
 using TelveTro.Practice.Reports.CustomLayout;
 
 namespace TelveTro.Practice.Reports.Design

@@ -91,7 +91,7 @@ public class ReportTreeManager {
 		// Format node texts and the caller's update action run only when the tree was not just
 		// reloaded; root captions are refreshed every time.
 		if (!_skipUpdateTreeNodeDescriptions) {
-			ReportTreeUtility.UpdateTreeNodeDescriptions(_customFormatsUltraTree.Nodes, _reportPresenter);
+			ReportTreeUtility.UpdateTreeNodeDescriptions(_customFormatsUltraTree.Nodes, _reportPresenter, null, null);
 			if (updateAction != null) {
 				updateAction();
 			}
@@ -150,7 +150,7 @@ public class ReportTreeManager {
 		}
 	}
 
-	internal void UpdateFormatNode(UltraTreeNode formatNode, DataRow formatRow, bool setDataKeyAndImage) {
+	internal void UpdateFormatNode(UltraTreeNode formatNode, DataRow formatRow, bool setDataKeyAndImage = true) {
 		formatNode.Text = ReportUtility.GetTranslatedDescription(formatRow);
 		if (setDataKeyAndImage) {
 			formatNode.DataKey = formatRow["report_definition_KEY"];
@@ -162,7 +162,7 @@ public class ReportTreeManager {
 		}
 	}
 
-	internal void AddFormatNode(TreeNodesCollection treeNodes, DataRow formatRow, bool setActiveNode) {
+	internal void AddFormatNode(TreeNodesCollection treeNodes, DataRow formatRow, bool setActiveNode = true) {
 		var formatNode = treeNodes.Add();
 		// The definition GUID is the node key, so a format can be found by key; the database key
 		// goes in DataKey.

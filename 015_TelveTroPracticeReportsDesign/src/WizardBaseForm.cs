@@ -247,7 +247,7 @@ namespace TelveTro.Practice.Reports.Design
         /// </summary>
         protected static void AddControlsToSection(DataDynamics.ActiveReports.ActiveReport arReport,
             ReportSection csSection,
-            ReportControl[] controlsToAdd)
+            params ReportControl[] controlsToAdd)
         {
             var arSection = arReport.Sections[csSection.Name];
 
@@ -352,6 +352,12 @@ namespace TelveTro.Practice.Reports.Design
         #endregion
 
         #region Virtual methods
+        /// <summary>The layout the wizard resets sections to; null where the form has none.</summary>
+        protected virtual CustomReportLayout GetDefaultLayout() { return null; }
+        /// <summary>Loads the wizard controls from _customLayout.</summary>
+        protected virtual void LoadCustomFormat() { }
+        /// <summary>Writes the wizard choices back into _customLayout.</summary>
+        protected virtual void UpdateCustomFormat() { }
         /// <summary>
         /// Hooks tab changes so each newly selected tab focuses its first tab stop, then puts focus
         /// in the description.
@@ -734,7 +740,7 @@ namespace TelveTro.Practice.Reports.Design
             {
                 wizardForm.UpdateCustomFormat();
                 if (customLayout != null)
-                    customLayout.SaveLayoutIntoDataRow(reportDefinition, forceSerialization: true);
+                    customLayout.SaveLayoutIntoDataRow(reportDefinition, saveImages: false);
             }
 
             // Disposed on both OK and cancel, after the result has been applied.

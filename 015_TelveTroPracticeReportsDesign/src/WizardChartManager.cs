@@ -21,7 +21,6 @@ using Label = System.Windows.Forms.Label;
 using Line = DataDynamics.ActiveReports.Chart.Graphics.Line;
 using LineStyle = DataDynamics.ActiveReports.Chart.Graphics.LineStyle;
 using Panel = System.Windows.Forms.Panel;
-using PracticeReportFormulaEngine = TelveTro.PracticeSchema.Reports.Variables.DataVariables.PracticeReportFormulaEngine;
 using TextBox = System.Windows.Forms.TextBox;
 
 namespace TelveTro.Practice.Reports.Design {
@@ -199,7 +198,7 @@ namespace TelveTro.Practice.Reports.Design {
 		void PrepareToSaveChart() {
 			// Text resources are serialized first and the same tag is stored on both the control
 			// and the graph, so both carry identical options before the palettes are adjusted.
-			var serializedData = _chartControlOptions.UpdateTextResources(_sharpGraph.Series, _sharpGraph.Legends[0], _sharpGraph.Titles, Formatter.CurrentUICulture);
+			var serializedData = CustomChartControl.UpdateTextResources(_chartControlOptions, _sharpGraph.Series, _sharpGraph.Legends[0], _sharpGraph.Titles, Formatter.CurrentUICulture);
 			_chartControl.Tag = _sharpGraph.Tag = serializedData;
 			DesignerControlChart.AdjustSeriesColorPalette(_chartControl.Series);
 			DesignerControlChart.AdjustSeriesColorPalette(_sharpGraph.Series);

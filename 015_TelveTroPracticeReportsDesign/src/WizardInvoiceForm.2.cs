@@ -430,7 +430,7 @@ namespace TelveTro.Practice.Reports.Design
 						// boxes keep the default alignment.
 						if (reportControl.OutputFormatType == "Number.2,p")
 						{
-							textBox.Alignment = TextAlignment.Center;
+							textBox.Alignment = DataDynamics.ActiveReports.TextAlignment.Center;
 						}
 					}
 				}

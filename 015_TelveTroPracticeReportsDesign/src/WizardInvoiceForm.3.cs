@@ -35,7 +35,7 @@ namespace TelveTro.Practice.Reports.Design
                 amountsCheckbox.Enabled = false;
                 // The taxable column exists only when IsDigita is true, so the taxable controls
                 // are touched only in that case.
-                if (IsDigita)
+                if (IsGarrirel)
                 {
                     CheckboxWithoutText taxableCheckbox = _showTaxableControls[index];
                     taxableCheckbox.Checked = false;
@@ -55,7 +55,7 @@ namespace TelveTro.Practice.Reports.Design
             {
                 _showUnitsControls[index].Enabled = true;
                 _showAmountsControls[index].Enabled = true;
-                if (IsDigita)
+                if (IsGarrirel)
                 {
                     _showTaxableControls[index].Enabled = true;
                 }

@@ -6,9 +6,8 @@ using TelveTro.Practice.Controls;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Reports.CustomLayout;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Extensions;
 using TelveTro.PracticeSchema.TableModules;
-using TelveTro.Reports.Variables;
+using TelveTro.PracticeSchema.Reports.Variables;
 using DataDynamics.ActiveReports;
 using JetBrains.Annotations;
 
@@ -22,7 +21,7 @@ namespace TelveTro.Practice.Reports.Design
 		/// Read once when the type is first used, so the keys below follow the practice-management
 		/// mode in effect at that moment and do not change later in the process.
 		/// </summary>
-		private static readonly bool IsGarrirel = ReportUtility.IsGarrirelPracticeManagement;
+		private static readonly bool IsGarrirel = ServiceManager.IsDigita;
 		/// <summary>
 		/// In Garrirel mode the wizard's units and amounts settings are stored under tax-rate and
 		/// tax-amount keys instead.

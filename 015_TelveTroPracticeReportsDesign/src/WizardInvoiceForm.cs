@@ -228,7 +228,7 @@ namespace TelveTro.Practice.Reports.Design
 
             // Under IsDigita the billing columns show tax rate, tax amount and taxable amount in
             // place of units and billed amounts.
-            if (IsDigita)
+            if (IsGarrirel)
             {
                 var uiCulture = Formatter.CurrentUICulture;
 
@@ -338,7 +338,7 @@ namespace TelveTro.Practice.Reports.Design
 
             // The taxable-amount column exists only under IsDigita. Otherwise _showTaxableControls
             // stays null, so any code that reads it has to allow for that.
-            if(IsDigita)
+            if(IsGarrirel)
             {
                 this._showTaxableControls = new Dictionary<int, CheckboxWithoutText>()
                 {

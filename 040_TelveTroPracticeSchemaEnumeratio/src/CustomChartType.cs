@@ -6,6 +6,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum CustomChartType
     {
         StandardChart = 1,
-        CustomChart = 2
+        CustomChart = 2,
+        None = 3,
+        Chart = 4,
     }
 }

@@ -629,6 +629,11 @@ namespace TelveTro.PracticeSchema.Enumerations
         UnpostedInvoice = 30,
         Unspecified = 31,
         TimeAndExpense = 32,
+        Undefined = 33,
+        Message = 34,
+        LaserForm8X11 = 35,
+        Label = 36,
+        X_Mailing = 37,
     }
 
     /// <summary>

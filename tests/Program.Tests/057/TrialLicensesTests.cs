@@ -55,18 +55,20 @@ namespace Program.Tests.P057
         [Fact]
         public void ALicensedModuleIsRefusedUnlicensedOnesAreOfferedAsTrialsAndOkWithoutChangesWritesNothing()
         {
-            var license = new PracticeLicenseData(new[] { new ProductInformation(PracticeProductInformation.PracticeProductCode, "Practice", Key, true, null),
-                new ProductInformation(PracticeProductInformation.ProjectManagementProductCode, "Projects", Key, false, null) });
-            var bytes = Enumerable.Repeat((byte)' ', 512).ToArray();
-            Encoding.ASCII.GetBytes("SAMPLE FIRM").CopyTo(bytes, 0);
-            license.AddLicense(PracticeProductInformation.ProjectManagementProductCode, new ZenlelixLicense(bytes, Key));
-            CommonServiceManager.Initialize(LicensedDataService.Create(license));
+            // The product codes follow the brand (another class may leave "DT" or "DPM"), so the brand is set before the licence is built.
             string brandId = BrandManager.BrandId;
             var brand = BrandManager.ResourceManager;
+            var languages = BrandManager.SupportedLanguages.ToArray();
             BrandManager.Register("CS", new NamedBrand());
 
             try
             {
+                var license = new PracticeLicenseData(new[] { new ProductInformation(PracticeProductInformation.PracticeProductCode, "Practice", Key, true, null),
+                    new ProductInformation(PracticeProductInformation.ProjectManagementProductCode, "Projects", Key, false, null) });
+                var bytes = Enumerable.Repeat((byte)' ', 512).ToArray();
+                Encoding.ASCII.GetBytes("SAMPLE FIRM").CopyTo(bytes, 0);
+                license.AddLicense(PracticeProductInformation.ProjectManagementProductCode, new ZenlelixLicense(bytes, Key));
+                CommonServiceManager.Initialize(LicensedDataService.Create(license));
                 using (var form = new TrialLicensesForm())
                 {
                     var screen = Field<TrialLicensesScreen>(form, "_trialLicensesScreen");
@@ -91,7 +93,7 @@ namespace Program.Tests.P057
             }
             finally
             {
-                BrandManager.Register(brandId, brand);
+                BrandManager.Register(brandId, brand, languages);
             }
         }
     }

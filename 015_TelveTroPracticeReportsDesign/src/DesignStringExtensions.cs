@@ -1,0 +1,26 @@
+using System.Globalization;
+using TelveTro.Common;
+
+namespace TelveTro.Practice.Reports.Design
+{
+    /// <summary>String helpers the field tree and formula editor call as extensions; they lean on TelveTro.Common.</summary>
+    internal static class DesignStringExtensions
+    {
+        internal static bool ContainsIgnoreCase(this string input, string compare) => StringOrdinal.ContainsIgnoreCase(input, compare);
+
+        internal static bool TryParseToDecimal(this string value, out decimal result) => InvariantCulture.TryParseToDecimal(value, out result);
+
+        /// <summary>"won_reason" gives "Won Reason": words split at <paramref name="separator"/>, each capitalised, joined by spaces.</summary>
+        internal static string ToTitleCase(this string text, char separator) =>
+            StringTools.ToTitleCase(text, separator, CultureInfo.CurrentCulture)?.Replace(separator, ' ');
+
+        /// <summary>"file_as" gives "File as": underscores become spaces, only the first letter is upper case.</summary>
+        internal static string ToSentenceCase(this string text)
+        {
+            if (string.IsNullOrEmpty(text))
+                return text;
+            string words = text.Replace('_', ' ').ToLower(CultureInfo.CurrentCulture);
+            return char.ToUpper(words[0], CultureInfo.CurrentCulture) + words.Substring(1);
+        }
+    }
+}
