@@ -3,13 +3,9 @@ using TelveTro.Common;
 
 namespace TelveTro.Practice.Reports.Design
 {
-    /// <summary>String helpers the field tree and formula editor call as extensions; they lean on TelveTro.Common.</summary>
+    /// <summary>Text helpers the field tree calls as extensions (the plain ones are TelveTro.Common's).</summary>
     internal static class DesignStringExtensions
     {
-        internal static bool ContainsIgnoreCase(this string input, string compare) => StringOrdinal.ContainsIgnoreCase(input, compare);
-
-        internal static bool TryParseToDecimal(this string value, out decimal result) => InvariantCulture.TryParseToDecimal(value, out result);
-
         /// <summary>"won_reason" gives "Won Reason": words split at <paramref name="separator"/>, each capitalised, joined by spaces.</summary>
         internal static string ToTitleCase(this string text, char separator) =>
             StringTools.ToTitleCase(text, separator, CultureInfo.CurrentCulture)?.Replace(separator, ' ');

@@ -200,7 +200,7 @@ namespace TelveTro.Common {
         /// <param name="value">The string to convert.</param>
         /// <param name="result">Receives the result if the parse succeeded.</param>
         /// <returns>True if the conversion succeeded; otherwise false.</returns>
-        public static bool TryParseToDecimal(string value, out decimal result) {
+        public static bool TryParseToDecimal(this string value, out decimal result) {
             return decimal.TryParse(value, NumberStyles.Number, CultureInfo.InvariantCulture, out result);
         }
 

@@ -84,7 +84,7 @@ namespace TelveTro.Common {
         /// <param name="input">The string to compare with <paramref name="compare"/></param>
         /// <param name="compare">The string to compare to the contents of <paramref name="input"/>.</param>
         /// <returns>True if <paramref name="compare"/> occurs within <paramref name="input"/> case insensitively; otherwise, False.</returns>
-        public static bool ContainsIgnoreCase(string input, string compare) {
+        public static bool ContainsIgnoreCase(this string input, string compare) {
             return IndexOfIgnoreCase(input, compare) != -1;
         }
 
