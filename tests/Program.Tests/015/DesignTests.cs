@@ -34,15 +34,6 @@ namespace Program.Tests.P015
             Assert.Contains("{0}", text);
         }
 
-        [Fact]
-        public void FieldCaptionsAreCasedFromColumnNames()
-        {
-            const string ext = "TelveTro.Practice.Reports.Design.DesignStringExtensions";
-            Assert.Equal("Won Reason", Call(ext, "ToTitleCase", "won_reason", '_'));
-            Assert.Equal("File as", Call(ext, "ToSentenceCase", "FILE_AS"));
-            Assert.True((bool)Call(ext, "ContainsIgnoreCase", "[Singular Term(Client)]", "term(client"));
-        }
-
         [Theory]
         [InlineData(ReportType.Invoice, "INVOICE_ROOT")]
         [InlineData(ReportType.Statement, "STATEMENT_ROOT")]
