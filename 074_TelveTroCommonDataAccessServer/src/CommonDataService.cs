@@ -81,7 +81,7 @@ namespace TelveTro.Common.DataAccess.Server
 			if (modelDataSet == null) throw new ArgumentNullException("modelDataSet");
 			if (String.IsNullOrEmpty(topTableName)) throw new ArgumentException("topTableName was null or empty");
 			string querySourceComment = null;
-			if (Options.EnableQuerySourceComments) querySourceComment = StringFormatter.Format(Translate.DeveloperInfo("Common data adapter created by {0} at line {1} of {2}."), memberName, lineNumber.FormatInteger(CultureInfo.InvariantCulture), filePath);
+			if (Options.EnableQuerySourceComments) querySourceComment = StringFormatter.Format(Translate.DeveloperInfo("Common data adapter created by {0} at line {1} of {2}."), memberName, lineNumber.FormatInteger(), filePath);
 			return new CommonDataAdapter(this, modelDataSet, topTableName, UseSchemaInsteadOfEntities, preferSmallQueries.GetValueOrDefault(Options.CDAFillUsingSmallQueries), querySourceComment);
 		}
 		
@@ -158,7 +158,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 		public override DataSet QueryTables(IEnumerable<TableQuery> queries, [CallerLineNumber] int lineNumber = 0, [CallerMemberName] string memberName = "<unknown>", [CallerFilePath] string filePath = "<unknown>")
 		{
-			var qsc = StringFormatter.Format(Translate.DeveloperInfo("Called from member {0}, line {1} of file '{2}'."), memberName, lineNumber.FormatInteger(CultureInfo.InvariantCulture), filePath);
+			var qsc = StringFormatter.Format(Translate.DeveloperInfo("Called from member {0}, line {1} of file '{2}'."), memberName, lineNumber.FormatInteger(), filePath);
 			return QueryTables(queries, qsc);
 		}
 
@@ -630,7 +630,7 @@ namespace TelveTro.Common.DataAccess.Server
 									ThrowContextError("Triggered action error handling failed to report an error.", null, new Dictionary<string, object> {
 											{ "TriggeredActionErrorProcessor", action.ProcessErrors.Method.ToString() },
 											{ "TriggeredActionTables", ToTableNames(changes.Tables) },
-											{ "TriggeredActionMessage", DataSetTools.GetFirstError(changes) },
+											{ "TriggeredActionMessage", changes.GetFirstError() },
 									});
 								}
 								// A failed triggered action stops the loop. Tests and actions
@@ -973,7 +973,7 @@ namespace TelveTro.Common.DataAccess.Server
 
 		private void ClarifyDataSetErrorMessages(DataSet changes)
 		{
-			var firstError = DataSetTools.GetFirstError(changes);
+			var firstError = changes.GetFirstError();
 			if (String.IsNullOrEmpty(firstError)) ThrowContextError("ClarifyDataSetErrorMessages called with no errors.", null, new Dictionary<string, object>());
 			// Run through data rows with errors and let them clarify check constraint violations
 			foreach (DataTable dataTable in changes.Tables)
@@ -1202,7 +1202,7 @@ namespace TelveTro.Common.DataAccess.Server
 					where descriptor.Persisted
 					select dataColumn)).ToArray();
 
-			foreach (DataRow row in dataTable.AsEnumerable().Where(row => row.RowState == DataRowState.Modified && !persistedColumns.Any(col => DataSetTools.IsModified(row, col.ColumnName))))
+			foreach (DataRow row in dataTable.AsEnumerable().Where(row => row.RowState == DataRowState.Modified && !persistedColumns.Any(col => row.IsModified(col.ColumnName))))
 			{
 				row.AcceptChanges();
 			}
@@ -1239,7 +1239,7 @@ namespace TelveTro.Common.DataAccess.Server
 				// then the edits are put back. The new originals are database values, so
 				// concurrency checks use the current state.
 				var modified = dataRowToRefresh.Table.Columns.Cast<DataColumn>()
-						.Where(column => DataSetTools.IsModified(dataRowToRefresh, column.ColumnName))
+						.Where(column => dataRowToRefresh.IsModified(column.ColumnName))
 						.Select(column => new { Column = column, Value = dataRowToRefresh[column] })
 						.ToArray();
 
@@ -1366,7 +1366,7 @@ namespace TelveTro.Common.DataAccess.Server
 					// but not executed...".
 					if (_triggeredActionQueue.Count != 0)
 					{
-						messages = new[] { StringFormatter.Format("{0} triggered actions were enqueued but not executed at caller's request.", _triggeredActionQueue.Count.FormatInteger(CultureInfo.InvariantCulture)) };
+						messages = new[] { StringFormatter.Format("{0} triggered actions were enqueued but not executed at caller's request.", _triggeredActionQueue.Count.FormatInteger()) };
 					}
 				}
 

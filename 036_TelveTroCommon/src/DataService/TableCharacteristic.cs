@@ -53,7 +53,7 @@ namespace TelveTro.Common.DataService
             }
             if (!(repeated.IsEmpty()))
             {
-                throw new ArgumentException("These columns appeared more than once in the column list: " + StringTools.ToSeparatedList(repeated, ", "), "columns");
+                throw new ArgumentException("These columns appeared more than once in the column list: " + repeated.ToSeparatedList(", "), "columns");
             }
             return list;
         }

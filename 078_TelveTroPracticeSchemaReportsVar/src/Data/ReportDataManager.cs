@@ -85,14 +85,14 @@ public class ReportDataManager
 		// An empty actual base whose original matches the whole bracketed formula means the filter
 		// has no counterpart. The empty result makes callers drop it.
 		if( filterBasePair.ActualFilterBaseVariable.Length == 0
-		 && StringOrdinal.EqualsIgnoreCase(filterBasePair.OriginalFilterBaseVariable, filterFormulaWithBrackets)
+		 && filterBasePair.OriginalFilterBaseVariable.EqualsIgnoreCase (filterFormulaWithBrackets)
 		  ) return string.Empty;
 		
 		// For these formula families, the base variable can appear inside a longer name, so the
 		// translation matches substrings rather than whole names.
 		bool matchSubstrings = StringOrdinal.StartsWith (filterFormula, "[KEY(Custom Field Row(")
 		                    || StringOrdinal.StartsWith (filterFormula, "[Custom Field ")
-		                    || StringOrdinal.ContainsIgnoreCase(filterBasePair.OriginalFilterBaseVariable, "industry code")
+		                    || filterBasePair.OriginalFilterBaseVariable.ContainsIgnoreCase("industry code")
 		                    || filterBasePair.OriginalFilterBaseVariable.Contains           ("Production And Billing Posted")
 		                     ;
 		
