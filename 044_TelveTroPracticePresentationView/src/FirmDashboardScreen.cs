@@ -8,7 +8,7 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.Dashboard;
-using TelveTro.Common.DataSetTools;
+using static TelveTro.Common.DataSetTools;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;

@@ -28,9 +28,8 @@ using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen;
 using TelveTro.Practice.Presentation.Setup.ScheduleItems;
-using TelveTro.Practice.Presentation.Setup.ScheduleItems.SchedulingItemForm;
+using static TelveTro.Practice.Presentation.Setup.ScheduleItems.SchedulingItemForm;
 using TelveTro.Practice.Presentation.View.CalendarControls;
-using TelveTro.Practice.Presentation.View.Properties;
 
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
@@ -41,7 +40,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 {
 	/// <summary>Represents calendar with multiple views control view.</summary>
 	[NoZenlelixHelp ("Misc")]
-	public class CalendarBaseScreen : ApplicationScreenBase, ManageStaffScreen.IAddScheduleItemToolBarAction, IAddOnTheFlyData
+	public class CalendarBaseScreen : ApplicationScreenBase, IAddScheduleItemToolBarAction, IAddOnTheFlyData
 	{ 
 		private readonly bool _hasFirmSetUpRolePrivileges;
 
@@ -323,7 +322,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 			base.RefreshData();
 
 			var holidaysTable = ServiceManager.CurrentDataService.QueryTable(
-				Entities.ObservedHoliday, Logger.Location);
+				Entities.ObservedHoliday);
 
 			CalendarBaseView.ClearAndAddHolidays(holidaysTable);
 
@@ -606,7 +605,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 
 				//import the time entry values -- we need the ScheduleEntryScheduled value and 
 				//Because the ScheduleEntryScheduled time is now split up between two dataSets, we need to subtract them to make them match
-				var scheduleEntryRow = dataService.QueryRow(Entities.ScheduleEntry.Restrict(Fields.ScheduleEntryKey == e.ScheduleEntryKey), Logger.Location);
+				var scheduleEntryRow = dataService.QueryRow(Entities.ScheduleEntry.Restrict(Fields.ScheduleEntryKey == e.ScheduleEntryKey));
 				if (scheduleEntryRow != null)
 				{
 					dataSet.Tables["Schedule_Entry"].ImportRow(scheduleEntryRow);

@@ -11,12 +11,10 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Glossary.Events;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.DataServices;
 using Infragistics.Win;
 
 #endregion

@@ -5,14 +5,10 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
     using System.Windows.Forms;
     using TelveTro.Common;
     using TelveTro.Common.Controls.IUI;
-    using TelveTro.Common.Settings.Field;
     using TelveTro.Practice;
     using TelveTro.Practice.Controls;
-    using TelveTro.Practice.Core.Utils;
     using TelveTro.Practice.Presentation.View.CalendarControls;
-    using TelveTro.Practice.Settings;
     using TelveTro.PracticeSchema;
-    using TelveTro.PracticeSchema.Entity;
     using TelveTro.PracticeSchema.Enumerations;
 
 

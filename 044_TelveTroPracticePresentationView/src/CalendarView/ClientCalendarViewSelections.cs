@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Entity;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Presentation.View.CalendarControls;

@@ -8,18 +8,10 @@ using TelveTro.Common;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Practice.Core;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.Entity;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Presentation.Setup;
-using TelveTro.Common.Controls.Grid.Templates;
 using TelveTro.Practice.Presentation.View.CalendarControls;
-using TelveTro.Common.IUI;
-using TelveTro.Practice.Base;
-using TelveTro.Practice.Facade;
 using TelveTro.Common.Glossary;
-using TelveTro.Common.Glossary.Events;
-using TelveTro.PracticeSchema.Specs;
-using TelveTro.Practice.Controls.StatusTags;
 
 #endregion
 
