@@ -18,7 +18,6 @@ using TelveTro.Practice.Controls;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Infolets;
 using TelveTro.Practice.Integration.Portal;
-using TelveTro.Practice.Main;
 using TelveTro.Practice.Presentation.AssessServiceCharges;
 using TelveTro.Practice.Presentation.ClientManagement;
 using TelveTro.Practice.Presentation.File;

@@ -21,7 +21,6 @@ using TelveTro.Practice.Integration;
 using TelveTro.Practice.Integration.Portal;
 using TelveTro.Practice.Presentation.ReceiptEntry;
 using TelveTro.Practice.Presentation.Setup.ManageClients;
-using TelveTro.Practice.Presentation.Main.ScreenContainer;
 using TelveTro.Practice.Presentation.Main.ToolActions;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;

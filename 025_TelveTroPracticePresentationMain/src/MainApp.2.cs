@@ -19,57 +19,31 @@ using TelveTro.Common.Shell;
 
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Filters;
-using TelveTro.Practice.Controls.Toolbars;
-using TelveTro.Practice.Common;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Practice.Presentation;
 using TelveTro.Practice.Presentation.Help;
-using TelveTro.Practice.Presentation.Tabs;
-using TelveTro.Practice.Presentation.File.NewMatter;
-using TelveTro.Practice.Presentation.Setup.Integration;
 using TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing;
 using TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport;
-using TelveTro.Practice.Presentation.Setup.FirmProfile;
-using TelveTro.Practice.Presentation.Setup.EditStaff;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen;
-using TelveTro.Practice.Presentation.Setup.ReportDesign.FMF;
-using TelveTro.Practice.Presentation.KnowledgeBase;
 
 using TelveTro.Practice.Reports;
 using TelveTro.Practice.Reports.Design;
-using TelveTro.Practice.Reports.Design.ReportScreen;
-using TelveTro.Practice.Reports.Design.ReportLayoutSubScreen;
-using TelveTro.Practice.Reports.Design.ReportFormattingSubScreen;
 using TelveTro.Practice.TimeAndExpenseEntry;
-using TelveTro.Practice.Reports.Design.ToolboxSubScreen;
 using TelveTro.Practice.Reports.DrillDown;
-using TelveTro.Practice.Reports.Security;
 using TelveTro.Practice.Reports.CustomLayout;
-using TelveTro.Practice.Reports.Design.FileCabinetNewForm;
-using TelveTro.Practice.Integration.BrowserPlugin;
 using TelveTro.Practice.Reports.PrintScreen;
 using TelveTro.Practice.Reports.ReportViewer;
 using TelveTro.Practice.Reports.ReportOutput;
-using TelveTro.Practice.Reports.ReportOutput.BatchReportOutput;
-using TelveTro.Practice.Presentation.Collect;
-using TelveTro.Practice.Presentation.Setup.SourcesManagement;
 
-using C1.Win.C1FlexGrid;
 
 using StringOrdinal = TelveTro.Common.StringOrdinal;
 using MessageBoxDialogResult = TelveTro.Common.Windows.MessageBoxDialogResult;
 using Task = System.Threading.Tasks.Task;
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
-using TelveTro.Practice.Security;
-using TelveTro.Practice.Integration.TR;
 using TelveTro.Common.Windows.CopyData;
-using TelveTro.Practice.Transitions;
 using TelveTro.Common.Services;
-using TelveTro.Practice.Notification;
-using TelveTro.Practice.Transitions.Helpers.Bat;
-using TelveTro.Practice.Reports.SearchEngine;
 
 namespace TelveTro.Practice.Presentation.Main
 {

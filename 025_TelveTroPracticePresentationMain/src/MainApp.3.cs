@@ -11,7 +11,6 @@ using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.Dashboard;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Portlets.DataSource;
-using TelveTro.Common.Report;
 using TelveTro.Common.Settings;
 using TelveTro.Common.Schema;
 using TelveTro.Common.Services;

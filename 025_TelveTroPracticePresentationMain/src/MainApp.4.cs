@@ -18,35 +18,26 @@ using TelveTro.Common.Security;
 using TelveTro.Common.Services;
 using TelveTro.Common.CSConnectMui;
 using TelveTro.Common.Settings;
-using TelveTro.Common.Utilities;
 
 using TelveTro.Practice.Controls;
-using TelveTro.Practice.Controls.Security;
 using TelveTro.Practice.Presentation.ChangePeriod;
 using TelveTro.Practice;
 using TelveTro.Practice.Presentation;
 using TelveTro.Practice.Presentation.File;
 using TelveTro.Practice.Presentation.Help;
-using TelveTro.Practice.Presentation.Main.UserInterfaceLibrary;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Presentation.Setup.ManageClients;
-using TelveTro.Practice.Presentation.Setup.ManageContacts;
-using TelveTro.Practice.Presentation.Setup.ManageEngagements;
 using TelveTro.Practice.Presentation.Setup.ManageProjects;
 using TelveTro.Practice.Presentation.Setup.ManageStaff;
 using TelveTro.Practice.Presentation.Setup.OutlookIntegration;
 using TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport;
 using TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing;
 using TelveTro.Practice.Presentation.Setup.ScheduleItems;
-using TelveTro.Practice.Presentation.Setup.Sync;
-using TelveTro.Practice.Services;
 using TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.License;
-using TelveTro.PracticeSchema.Logging;
 using TelveTro.PracticeSchema.Settings;
-using TelveTro.Practice.ActiveData;
 
 using Infragistics.Win;
 using Infragistics.Win.UltraWinToolbars;
@@ -55,9 +46,6 @@ using Microsoft.Win32;
 
 using CyvaVio.Authenticator.Desktop;
 
-using TelveTro.Practice.Presentation.Hcm.Import;
-using TelveTro.Practice.Datasharing.Bulk;
-using TelveTro.Practice.CommonExceptionCatching;
 
 #endregion
 

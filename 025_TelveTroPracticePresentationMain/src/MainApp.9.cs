@@ -8,7 +8,6 @@ using TelveTro.Common.Settings;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Common.Shell;
-using TelveTro.Practice.AsyncServices;
 using TelveTro.Practice.Billing;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Extensions;

@@ -16,7 +16,6 @@ using TelveTro.Common.Log;
 using TelveTro.Common.Settings;
 using TelveTro.Practice.Billing.DetailBilling;
 using TelveTro.Practice.Controls;
-using TelveTro.Practice.Controls.Export;
 using TelveTro.Practice.Controls.Extensions;
 using TelveTro.Practice.Controls.Filters;
 using TelveTro.Practice.Controls.Grid;

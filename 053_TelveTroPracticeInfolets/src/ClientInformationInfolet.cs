@@ -14,7 +14,6 @@ using TelveTro.Common.Log;
 using TelveTro.Common.Office.Outlook;
 using TelveTro.Common.Settings;
 using TelveTro.Practice.Controls;
-using TelveTro.Practice.Controls.Commands;
 using TelveTro.Practice.Controls.Extensions;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Core.Facade;

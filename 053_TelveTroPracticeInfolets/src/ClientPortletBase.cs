@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using TelveTro.Common.Dashboard;
-using TelveTro.Common.Grid;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Presentation.View;
 using JetBrains.Annotations;

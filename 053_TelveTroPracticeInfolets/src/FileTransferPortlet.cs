@@ -5,7 +5,6 @@ using System.Diagnostics.CodeAnalysis;
 using System.Windows.Forms;
 using TelveTro.Common.Controls.IUI;
 using TelveTro.Common.Dashboard;
-using TelveTro.Common.Grid;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Presentation.ClientManagement;
 using TelveTro.Practice.Presentation.Setup;

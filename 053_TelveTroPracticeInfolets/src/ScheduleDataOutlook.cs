@@ -2,15 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using TelveTro.Common;
-using TelveTro.Common.Data;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Dates;
 using TelveTro.Common.Log;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.CalendarEditor;
 using JetBrains.Annotations;
 using TelveTro.Practice.Presentation.View.CalendarView;
-using TelveTro.PracticeSchema.Setup;
 
 namespace TelveTro.Practice.Infolets
 {

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Globalization;
 using TelveTro.Common;
-using TelveTro.Common.Diagnostics;
 using TelveTro.Common.Log;
 using TelveTro.Common.Office.Outlook;
 using TelveTro.PracticeSchema;

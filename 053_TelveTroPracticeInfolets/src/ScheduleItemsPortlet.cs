@@ -25,7 +25,7 @@ using TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen;
 using TelveTro.Practice.Presentation.Setup.ScheduleItems;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Fields;
+using static TelveTro.PracticeSchema.Fields;
 using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
 using Infragistics.Win;

@@ -23,10 +23,8 @@ using System.Collections;
 using TelveTro.Common.Controls.Filters;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
-using TelveTro.Practice.Controls.Filters.StaffControlFilters;
 using TelveTro.Practice.Infolets;
 using TelveTro.Common.Settings;
-using TelveTro.Common.Utilities;
 
 namespace TelveTro.Practice.Infolets
 {

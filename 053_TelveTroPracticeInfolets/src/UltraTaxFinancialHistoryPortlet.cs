@@ -12,7 +12,6 @@ using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Filters;
 using TelveTro.Common.Dashboard;
 using TelveTro.Common.DataService;
-using TelveTro.FM.Presentation.View;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using Infragistics.UltraChart.Resources;

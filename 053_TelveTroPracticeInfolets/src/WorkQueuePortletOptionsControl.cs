@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Xml.Linq;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Glossary;
-using TelveTro.PracticeSchema.Common;
 using Infragistics.Win.UltraWinGrid;
 using StringFormatter = TelveTro.Common.StringFormatter;
 

@@ -6,8 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using TelveTro.Common;
-using TelveTro.Common.ClassExtenders;
-using TelveTro.Common.Log.ClassExtenders;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.Settings;
 using TelveTro.Common.DataService;
@@ -16,7 +14,6 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.Common.Log;
 using System.Globalization;
 using System.Xml.Serialization;
-using TelveTro.Common.DataService.ClassExtenders;
 
 namespace TelveTro.Practice.Presentation.Main.Import
 {

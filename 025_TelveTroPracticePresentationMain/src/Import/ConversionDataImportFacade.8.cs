@@ -10,21 +10,15 @@ using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Excel;
 using TelveTro.Common.Log;
 using TelveTro.Common.Office;
 using TelveTro.Common.ProgressDialog;
 using TelveTro.Common.ProgressIndicator;
 using TelveTro.Common.Security;
 using TelveTro.Common.Services;
-using TelveTro.Common.XmlDataFile;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Filters;
-using TelveTro.PracticeSchema.Staff;
 using TelveTro.PracticeSchema.TableModules.Models;
-using TelveTro.PracticeSchema.Validation;
-using TelveTro.PracticeSchema.Validation.Managers;
 
 namespace TelveTro.Practice.Presentation.Main.Import
 {

@@ -1,5 +1,4 @@
 using System.Data;
-using TelveTro.Practice.Presentation.Main.Data;
 
 namespace TelveTro.Practice.Presentation.Main.Import {
     public static class GlobalSchema {

@@ -14,7 +14,6 @@ using TelveTro.Common.Office;
 using TelveTro.PracticeSchema;
 using TelveTro.Practice.Controls.Extensions;
 using TelveTro.Practice.Datasharing;
-using TelveTro.Practice.Integration.Garrirel;
 using TelveTro.Practice.Presentation.View;
 
 // ReSharper disable once CheckNamespace

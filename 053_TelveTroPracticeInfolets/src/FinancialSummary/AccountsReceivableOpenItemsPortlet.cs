@@ -11,9 +11,7 @@ using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Log;
-using TelveTro.Common.Messages;
 using TelveTro.Common.Security;
-using TelveTro.Common.Utility;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Core.Facade;
@@ -22,13 +20,11 @@ using TelveTro.Practice.Presentation.View;
 using TelveTro.Practice.Reports.DrillDown;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.DS;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
-using Resources;
 
 namespace TelveTro.Practice.Infolets.FinancialSummary
 {

@@ -13,8 +13,6 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
     using TelveTro.Common.Log;
     using TelveTro.Common.Security;
     using TelveTro.Common.Settings;
-    using TelveTro.Common.UI;
-    using TelveTro.Common.UI.Controls;
     using TelveTro.Practice.Presentation.View;
     using TelveTro.Practice.Reports;
     using TelveTro.Practice.Resources;

@@ -1,4 +1,3 @@
-using TelveTro.Practice.Infolets.Dashboard;
 
 namespace TelveTro.Practice.Infolets.FinancialSummary
 {

@@ -20,7 +20,6 @@ using TelveTro.Practice.Billing.Models;
 using TelveTro.Practice.Billing.Review;
 using TelveTro.Practice.Controls.Extensions;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Infolets.Dashboard;
 using TelveTro.Practice.Presentation.ClientManagement;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Reports;

@@ -18,7 +18,7 @@ using TelveTro.Common.Settings;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Integration.GoFileRoom;
-using TelveTro.Practice.Integration.GoFileRoom.AsyncWebRequest;
+using static TelveTro.Practice.Integration.GoFileRoom.AsyncWebRequest;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Common.Controls.Grid;
 using Infragistics.Win.UltraWinGrid;

@@ -7,7 +7,7 @@ using TelveTro.Common.Glossary;
 using TelveTro.Common.Portlets;
 using TelveTro.Common.Portlets.Configuration;
 using TelveTro.Common.Portlets.Models;
-using TelveTro.Common.ResourceLoader;
+using static TelveTro.Common.ResourceLoader;
 using TelveTro.Practice.Reports;
 using TelveTro.Practice.Reports.PrintScreen;
 using TelveTro.Practice.Resources;

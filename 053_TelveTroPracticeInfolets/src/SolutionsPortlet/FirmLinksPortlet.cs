@@ -1,7 +1,7 @@
 using System.Collections;
 using System.ComponentModel;
 using TelveTro.Common.Dashboard;
-using TelveTro.Practice.Resources.Strings;
+using static TelveTro.Practice.Resources.Strings;
 using TelveTro.PracticeSchema;
 
 namespace TelveTro.Practice.Infolets.SolutionsPortlet

@@ -15,7 +15,6 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Reports;
-using TelveTro.Practice.Reports.Configuration;
 using TelveTro.Practice.Resources;
 using Infragistics.UltraChart.Shared.Events;
 using Infragistics.Win.UltraWinChart;

@@ -18,7 +18,6 @@ using TelveTro.Common.Settings.Client;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Portlets;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Controls.IUI;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry;
 using TelveTro.Practice.Resources;

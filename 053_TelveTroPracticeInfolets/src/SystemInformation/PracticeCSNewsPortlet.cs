@@ -6,7 +6,6 @@ using TelveTro.Common.Controls.Web;
 using TelveTro.Common.Dashboard;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Portlets.Enumerations;
-using TelveTro.Common.Portlets.Interfaces;
 using TelveTro.PracticeSchema;
 using StringFormatter = TelveTro.Common.StringFormatter;
 

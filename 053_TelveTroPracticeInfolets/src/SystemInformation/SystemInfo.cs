@@ -21,7 +21,6 @@ using Drawing = System.Drawing;
 using Printing = System.Drawing.Printing;
 using Forms = System.Windows.Forms;
 using Microsoft.Win32;
-using Microsoft.VisualBasic.Devices;
 using JetBrains.Annotations;
 using ComputerInfo = Microsoft.VisualBasic.Devices.ComputerInfo;
 
