@@ -39,6 +39,8 @@ using TelveTro.Practice.Billing.Models;
 using TelveTro.Practice.Billing.TypedDataSets;
 
 namespace TelveTro.Practice.Presentation.ReceiptEntry {
+  using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
+
   public class AppliedAmountsForm : JalsaLiaForm {
     private bool _userCanceled;
     private readonly AppliedAmountViewModel _viewModel;
@@ -291,17 +293,17 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
               column.Width = 66;
               break;
             case "OriginalAmount":
-              GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money, false);
+              GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing, false);
               column.CellAppearance.TextHAlign = HAlign.Right;
               column.Width = 90;
               break;
             case "Balance":
-              GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money, false);
+              GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing, false);
               column.CellAppearance.TextHAlign = HAlign.Right;
               break;
             case "AppliedAmount":
               column.CellActivation = Activation.AllowEdit;
-              var smartDropDown = GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money, false);
+              var smartDropDown = GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing, false);
               smartDropDown.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.StateButton;
               smartDropDown.CalculatorShowMemoryButtons = false;
               column.EditorComponent = smartDropDown;
@@ -974,15 +976,15 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
 
     private static string GarrirelGetBillingDecisionSheetEntryTypeDescription(BillingDecisionModel bdm, ICommonDataService dataService) {
       switch (bdm.SheetEntryType) {
-        case SheetEntryType.UnitEntry:
+        case SheetEntryType.Standard:
           return PracticeSchemaStrings.DetailModel_EntryType_Standard(dataService.LanguageProvider.Language);
-        case SheetEntryType.RecoveredWipEntry:
+        case SheetEntryType.RecoveredWIP:
           return PracticeSchemaStrings.DetailModel_EntryType_RecoveredWIP(dataService.LanguageProvider.Language);
-        case SheetEntryType.BillableRecoveredWipEntry:
+        case SheetEntryType.BillableRecoveredWIP:
           return PracticeSchemaStrings.DetailModel_EntryType_BillableRecoveredWIP(dataService.LanguageProvider.Language);
-        case SheetEntryType.AdjustmentEntry:
+        case SheetEntryType.BillingAdjustment:
           return PracticeSchemaStrings.DetailModel_EntryType_Adjustment(dataService.LanguageProvider.Language);
-        case SheetEntryType.ProgressEntry:
+        case SheetEntryType.ProgressBilling:
           return PracticeSchemaStrings.DetailModel_EntryType_Progress(dataService.LanguageProvider.Language);
       }
 
@@ -1078,7 +1080,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
           adjustmentEntry.ProjectKEY = bdm.SheetEntry.ProjectKEY;
           adjustmentEntry.ActivityKEY = bdm.SheetEntry.ActivityKEY;
           adjustmentEntry.StaffKEY = bdm.SheetEntry.StaffKEY;
-          adjustmentEntry.SheetEntryType = SheetEntryType.AdjustmentEntry;
+          adjustmentEntry.SheetEntryType = SheetEntryType.BillingAdjustment;
           adjustmentEntry.AmountIsOverridden = false;
           adjustmentEntry.BillerNote = string.Empty;
           adjustmentEntry.Comment = string.Empty;
@@ -1750,7 +1752,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
       // 
       _appliedAmountSmartCalculatorDropDown.Anchor = System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
       _appliedAmountSmartCalculatorDropDown.DataBindings.Add(new System.Windows.Forms.Binding("Text", applyReceiptDistributionScreenViewModelBindingSource, "AppliedAmount", false, System.Windows.Forms.DataSourceUpdateMode.OnValidation, null));
-      _appliedAmountSmartCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.Money;
+      _appliedAmountSmartCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.Billing;
       _appliedAmountSmartCalculatorDropDown.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
       _appliedAmountSmartCalculatorDropDown.Location = new System.Drawing.Point(471, 60);
       _appliedAmountSmartCalculatorDropDown.Margin = new System.Windows.Forms.Padding(3, 3, 1, 3);
@@ -1765,7 +1767,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
       // 
       _amountSmartCalculatorDropDown.Anchor = System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
       _amountSmartCalculatorDropDown.DataBindings.Add(new System.Windows.Forms.Binding("Text", applyReceiptDistributionScreenViewModelBindingSource, "Amount", false, System.Windows.Forms.DataSourceUpdateMode.OnValidation, null));
-      _amountSmartCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.Money;
+      _amountSmartCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.Billing;
       _amountSmartCalculatorDropDown.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
       _amountSmartCalculatorDropDown.Location = new System.Drawing.Point(471, 32);
       _amountSmartCalculatorDropDown.Margin = new System.Windows.Forms.Padding(3, 3, 1, 3);

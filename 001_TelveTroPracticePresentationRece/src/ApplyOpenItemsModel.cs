@@ -148,7 +148,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                 clientsWithLivingEntriesRestriction = allEntries.Restrict(Expression.And(liveOpenAmountField < 0, creditRestriction))
                 .DropAllBut(clientKeyField);
             }
-            Expression officeRestriction = Staff.OfficeSecurityRestriction(ServiceManager.CurrentDataService, Privileges.CSP_Data_Receipt_Enter_MOSO, Fields.OfficeKey);
+            Expression officeRestriction = Staff.OfficeSecurityRestriction(ServiceManager.CurrentAuthorization, Privileges.CSP_Data_Receipt_Enter_MOSO, Fields.OfficeKey, null);
             // A client with credits but no qualifying debit, or the reverse, is excluded, since
             // there would be nothing to apply.
             clientsWithOpenEntriesExpression = new TableReference("Client").DropAllBut(clientKeyField, Fields.OfficeKey)

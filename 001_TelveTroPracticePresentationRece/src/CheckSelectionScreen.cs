@@ -518,7 +518,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                         break;
 
                     case "amount":
-                        var ared = GridEffects.SetColumnCalculator(column);
+                        var ared = GridEffects.SetColumnCalculator(column, ImpliedDecimalType.ReceiptEntry);
                         ared.DataFilterWithFormatting = new AppliedAmountDataFilter();
 
                         column.CellActivation = Activation.ActivateOnly;
@@ -800,7 +800,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             // 
             this._amountSmartCalculatorDropDown.Dock = System.Windows.Forms.DockStyle.Fill;
             this._amountSmartCalculatorDropDown.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
-            this._amountSmartCalculatorDropDown.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Never;
+            this._amountSmartCalculatorDropDown.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             this._amountSmartCalculatorDropDown.Location = new System.Drawing.Point(426, 31);
             this._amountSmartCalculatorDropDown.Margin = new System.Windows.Forms.Padding(3, 3, 0, 3);
             this._amountSmartCalculatorDropDown.MinimumSize = new System.Drawing.Size(100, 21);

@@ -73,7 +73,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             _balanceSmartCalculatorDropDown.Dock = DockStyle.Fill;
             _balanceSmartCalculatorDropDown.DropDownButtonDisplayStyle = ButtonDisplayStyle.Always;
             _balanceSmartCalculatorDropDown.Enabled = false;
-            _balanceSmartCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.Currency;
+            _balanceSmartCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.Billing;
             _balanceSmartCalculatorDropDown.Location = new Point(382, 31);
             _balanceSmartCalculatorDropDown.Name = "_balanceSmartCalculatorDropDown";
             _balanceSmartCalculatorDropDown.Size = new Size(246, 21);

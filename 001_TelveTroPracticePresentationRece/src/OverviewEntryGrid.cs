@@ -21,6 +21,8 @@ using TelveTro.Common.Settings.Client;
 
 namespace TelveTro.Practice.Presentation.ReceiptEntry
 {
+	using LedgerEntryTable = TelveTro.PracticeSchema.LedgerEntryEntity;
+
 	public partial class OverviewEntryGrid : ReceiptAdjustmentEntryGridBase
 	{
 		#region Variables And Properties
@@ -77,7 +79,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 		{
 			switch (UserPreferences.Instance.ReceiptEntryUserPreferenceDefaultSheetDate)
 			{
-				case UserPreferenceDefaultSheetDate.LastSheetDate:
+				case UserPreferenceDefaultSheetDate.MostRecent:
 					if (this.DataFacade != null && this.DataFacade.LedgerEntryTable != null)
 					{
 						// find last sheet date for user
@@ -123,7 +125,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             {
                 switch (column.Key)
                 {
-                    case LedgerEntryTable.ControlDateColumnDescriptor.ColumnName:
+                    case LedgerEntryTable.ControlDate:
                         DateTimeColumnDescriptor cd = (DateTimeColumnDescriptor)this.DataFacade.LedgerEntry.ColumnDescriptors[LedgerEntryTable.ControlDateColumnDescriptor.ColumnName];
                         (column.EditorComponent as DropDownCalendar).AllowNull = LedgerEntryEntity.ControlDateColumnDescriptor.AllowDBNull;
                         column.TabStop = !UserPreferences.Instance.ReceiptEntrySheetDateSkip;
@@ -134,19 +136,19 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 
 					// These columns keep their group-by setting; only columns reaching the default
 					// case have grouping turned off.
-					case LedgerEntryTable.LedgerEntryTypeKeyColumnDescriptor.ColumnName:
+					case LedgerEntryTable.LedgerEntryTypeKey:
 						break;
 
-					case LedgerEntryTable.BankAccountKeyColumnDescriptor.ColumnName:
+					case LedgerEntryTable.BankAccountKey:
 						break;
 
-					case LedgerEntryTable.EntryDateColumnDescriptor.ColumnName:
+					case LedgerEntryTable.EntryDate:
 						break;
 
-					case LedgerEntryTable.ClientClientIdColumnDescriptor.ColumnName:
+					case LedgerEntryTable.ClientClientId:
 						break;
 
-					case LedgerEntryTable.ReferenceColumnDescriptor.ColumnName:
+					case LedgerEntryTable.Reference:
 						break;
 					
 					default:
@@ -158,18 +160,18 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 
             // Positions run 0 to 14 with no gaps; inserting a column means shifting every later
             // position.
-            band.Columns[InvoiceSearchColumnName].Header.VisiblePosition = 0;
+            band.Columns[GridUtilities.InvoiceSearchColumnName].Header.VisiblePosition = 0;
             band.Columns[LedgerEntryTable.ControlDateColumnDescriptor.ColumnName].Header.VisiblePosition = 1;
 			band.Columns[LedgerEntryTable.BankAccountKeyColumnDescriptor.ColumnName].Header.VisiblePosition = 2;
-			band.Columns[LedgerEntryTable.BankAccountDescriptionColumnName].Header.VisiblePosition = 3;
+			band.Columns[LedgerEntryTable.BankAccountDescription].Header.VisiblePosition = 3;
             band.Columns[LedgerEntryTable.EntryDateColumnDescriptor.ColumnName].Header.VisiblePosition = 4;
 			band.Columns[LedgerEntryTable.ClientClientIdColumnDescriptor.ColumnName].Header.VisiblePosition = 5;			
-			band.Columns[LedgerEntryTable.GalsaVelscriptionColumnName].Header.VisiblePosition = 6;
+			band.Columns[LedgerEntryTable.GalsaVelscription].Header.VisiblePosition = 6;
 			band.Columns[LedgerEntryTable.LedgerEntryTypeKeyColumnDescriptor.ColumnName].Header.VisiblePosition = 7;
-			band.Columns[LedgerEntryTable.LedgerEntryTypeDescriptionColumnName].Header.VisiblePosition = 8;
+			band.Columns[LedgerEntryTable.LedgerEntryTypeDescription].Header.VisiblePosition = 8;
 			band.Columns[LedgerEntryTable.ReferenceColumnDescriptor.ColumnName].Header.VisiblePosition = 9;
 			band.Columns[LedgerEntryTable.AmountColumnDescriptor.ColumnName].Header.VisiblePosition = 10;
-			band.Columns[AdjustmentsAppliedCheckBoxColumnName].Header.VisiblePosition = 11;
+			band.Columns[GridUtilities.AppliedButtonColumnName].Header.VisiblePosition = 11;
 
             band.Columns[LedgerEntryTable.LiveClosedAmountColumnDescriptor.ColumnName].Header.VisiblePosition = 12;
             band.Columns[LedgerEntryTable.CommentsColumnDescriptor.ColumnName].Header.VisiblePosition = 13;
@@ -185,7 +187,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             this.GridSettings = new CommonGridSettings("ReceiptAdjustmentOverviewGrid");
 
             // Set default sort
-            UltraGridColumn sortColumn = band.Columns[AdjustmentsAppliedCheckBoxColumnName];
+            UltraGridColumn sortColumn = band.Columns[GridUtilities.AppliedButtonColumnName];
             // Setting the indicator adds this column to the sorted columns; it is removed again
             // below once the editor controls have been adjusted, so the descending default is not
             // kept as an active sort.
@@ -197,8 +199,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             {
                 AdjustEditorControls(band);
 
-                if (band.SortedColumns.Exists(AdjustmentsAppliedCheckBoxColumnName))
-                    band.SortedColumns.Remove(AdjustmentsAppliedCheckBoxColumnName);
+                if (band.SortedColumns.Exists(GridUtilities.AppliedButtonColumnName))
+                    band.SortedColumns.Remove(GridUtilities.AppliedButtonColumnName);
             }
         }
         
@@ -247,7 +249,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                 string key = e.Cell.Column.Key;
                 switch (key)
                 {
-					case LedgerEntryTable.LedgerEntryTypeKeyColumnDescriptor.ColumnName:
+					case LedgerEntryTable.LedgerEntryTypeKey:
 						UpdateBankAccount(e);
 						break;
 					default:

@@ -26,6 +26,9 @@ using Infragistics.Win.UltraWinSchedule;
 
 namespace TelveTro.Practice.Presentation.ReceiptEntry
 {
+    using Day = Infragistics.Win.UltraWinSchedule.Day;
+    using Nullable = System.Nullable;
+
     public class ReceiptAdjustmentEntryControl : UserControl, ITranslator, IUserPreferencesHandler
     {
         private DateTime _controlDate;
@@ -183,7 +186,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             // clean up the submittal requests that are no longer used
             SubmittalManager.CleanupOrphanedSubmittalRequests();
 
-            _printJournalButton.Initialize(TableModules.ReportDefinition.ReceiptAdjustmentJournalGuid);
+            _printJournalButton.Initialize(PracticeSchema.TableModules.ReportDefinition.ReceiptAdjustmentJournalGuid);
 
             _receiptReceiptEntryFacade.Initialize();
             _adjustmentReceiptEntryFacade.Initialize();
@@ -276,17 +279,17 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                 // is also narrowed by office security for the receipt-entry privilege, so users
                 // only see days for clients in their permitted offices.
                 Expression dateRestriction = Entities.LedgerEntry.Restrict((Fields.ControlDate.Between(firstDate, lastDate)) & Fields.LedgerEntryTypeKey.In(
-                    new Expression(Enumerations.LedgerEntryType.Adjustment),
-                    new Expression(Enumerations.LedgerEntryType.CreditAdjustment),
-                    new Expression(Enumerations.LedgerEntryType.CreditAdjustmentBwp),
-                    new Expression(Enumerations.LedgerEntryType.RefundAdjustment),
-                    new Expression(Enumerations.LedgerEntryType.RefundAdjustmentBwp),
-                    new Expression(Enumerations.LedgerEntryType.WriteOffAdjustment),
-                    new Expression(Enumerations.LedgerEntryType.AdvanceAdjustment),
-                    new Expression(Enumerations.LedgerEntryType.ClientDrawRegularAdjustment),
-                    new Expression(Enumerations.LedgerEntryType.ClientDrawSpecialAdjustment),
-                    new Expression(Enumerations.LedgerEntryType.ClientDrawApAdjustment),
-                    new Expression(Enumerations.LedgerEntryType.FirmDrawRegularAdjustment))
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.Adjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.CreditAdjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.CreditAdjustmentBwp),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.RefundAdjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.RefundAdjustmentBwp),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.WriteOffAdjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.AdvanceAdjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.ClientDrawRegularAdjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.ClientDrawSpecialAdjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.ClientDrawApAdjustment),
+                    new Expression(PracticeSchema.Enumerations.LedgerEntryType.FirmDrawRegularAdjustment))
                     & Staff.OfficeSecurityRestriction(ServiceManager.CurrentAuthorization, Privileges.CSP_Data_Receipt_Enter_MOSO, Fields.OfficeKey,
                         officeRestriction => Fields.ClientKey.In(Entities.Client.Restrict(officeRestriction).DropAllBut(Fields.ClientKey))));
 
@@ -509,7 +512,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                 {
                     ConfigurablePromptDialog.ShowOptionalPrompt(
                         ReceiptEntryStrings.ReceiptEntryScreen_CalendarDropDown_DateAfterCurrentPeriodPrompt, "T&EE After Current Period",
-                        BrandManager.GetProductName(Formatter.CurrentUICulture));
+                        BrandManager.GetProductName(Formatter.CurrentUICulture), ConfigurablePromptDialogButtons.OK, false);
                 }
             }
 
@@ -570,7 +573,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             // Printing needs a control date, because the report is filtered by it.
             if (_controlDateDropDownCalendar.Value as DateTime? != null)
             {
-               ReportRequestBuilder.DisplayReportPreviewerForScreen(this, TableModules.ReportDefinition.ReceiptAdjustmentJournalGuid,
+               ReportRequestBuilder.DisplayReportPreviewerForScreen(this, PracticeSchema.TableModules.ReportDefinition.ReceiptAdjustmentJournalGuid,
                                                                     _printJournalButton.PrintJournalManager.SelectedReportKey, AddReportRequest);
             }
         }

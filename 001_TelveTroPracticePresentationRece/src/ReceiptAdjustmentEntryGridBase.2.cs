@@ -26,6 +26,9 @@ using Infragistics.Win.UltraWinGrid;
 
 namespace TelveTro.Practice.Presentation.ReceiptEntry
 {
+	using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+	using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
+
 	public partial class ReceiptAdjustmentEntryGridBase : CommonAccessGrid, ITranslator
 	{
 		/// <summary>
@@ -460,7 +463,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						column.SortComparer = new NaturalOrderGridComparer();
 						break;
 					case "amount":
-						var amountCalc = column.SetColumnCalculator();
+						var amountCalc = column.SetColumnCalculator(ImpliedDecimalType.ReceiptEntry);
 						amountCalc.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.General;
 						amountCalc.CalculatorShowMemoryButtons = false;
 						amountCalc.ShouldToggleSign = AmountDataFilter.ShouldToggleSign("ledger_entry_type_KEY");
@@ -468,7 +471,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						column.CellAppearance.TextHAlign = HAlign.Right;
 						break;
 					case "live_closed_amount":
-						column.SetColumnCalculator();
+						column.SetColumnCalculator(ImpliedDecimalType.ReceiptEntry);
 						column.CellAppearance.TextHAlign = HAlign.Right;
 						column.CellActivation = Activation.NoEdit;
 						break;
@@ -548,14 +551,14 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			var amountColumn = applicationBandColumns["amount"];
 			amountColumn.Hidden = false;
 			amountColumn.Header.VisiblePosition = 3;
-			var amountColumnCalculator = amountColumn.SetColumnCalculator();
+			var amountColumnCalculator = amountColumn.SetColumnCalculator(ImpliedDecimalType.ReceiptEntry);
 			amountColumnCalculator.DataFilterWithFormatting = new AppliedAmountDataFilter();
 			amountColumn.CellAppearance.TextHAlign = HAlign.Right;
 
 			var appliedAmountColumn = applicationBandColumns[LedgerEntryApplicationEntity.AppliedAmount];
 			appliedAmountColumn.Hidden = false;
 			appliedAmountColumn.Header.VisiblePosition = 5;
-			var appliedAmountColumnCalculator = appliedAmountColumn.SetColumnCalculator();
+			var appliedAmountColumnCalculator = appliedAmountColumn.SetColumnCalculator(ImpliedDecimalType.ReceiptEntry);
 			appliedAmountColumnCalculator.DataFilterWithFormatting = new AppliedAmountDataFilter();
 			appliedAmountColumn.CellAppearance.TextHAlign = HAlign.Right;
 

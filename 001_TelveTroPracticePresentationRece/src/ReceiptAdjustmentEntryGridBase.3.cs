@@ -321,7 +321,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					icsDetailExists = true;
 					row.Description = ReceiptEntryStrings.ReceiptGrid_RowDescription_CSPaymentDeclined;
 				}
-				else if (submittalStatus == SubmittalStatus.Authorizing)
+				else if (submittalStatus == SubmittalStatus.Submitting)
 				{
 					row.RowSelectorAppearance.Image = Loader.LoadImage("CreditCardWaiting");
 					icsDetailExists = true;

@@ -21,6 +21,8 @@ using TelveTro.PracticeSchema.Settings;
 
 namespace TelveTro.Practice.Presentation.ReceiptEntry
 {
+	using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+
 	/// <summary>
 	/// Base class for <see cref="ReceiptAdjustmentEntryGrid"/> and <see cref="PaymentAdjustmentEntryGrid"/>
 	/// </summary>
@@ -306,7 +308,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					{
 						// Only the DPM brand checks the date against closed VAT periods, and only
 						// when the general date check found no error.
-						if (!PracticeSchema.TableModules.Invoice.ValidateInvoiceDateAgainstVatPeriod(ServiceManager.CurrentDataService, (DateTime?)e.Cell.Value))
+						if (!PracticeSchema.TableModules.Invoice.ValidateInvoiceDateAgainstVatPeriod(ServiceManager.CurrentDataService, (DateTime?)e.Cell.Value, null))
 						{
 							DateTime setDate = DateTime.Today;
 							// Answering Yes overrides the tax point date with today; any other
@@ -334,7 +336,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 
 					// The check is skipped while exit-edit or data-error events are running, so it
 					// is not repeated inside those events.
-					if (!Equals(e.Cell.Value, System.DBNull.Value) && !this.IsEventInProgress(GridEventIds.AfterExitEditMode) && !this.IsEventInProgress(GridEventIds.AfterDataErrorChanged) && ledgerTypeKey != null && dataRowView != null)
+					if (!Equals(e.Cell.Value, System.DBNull.Value) && !this.EventManager.InProgress(GridEventIds.AfterExitEditMode) && !this.EventManager.InProgress(GridEventIds.AfterDataErrorChanged) && ledgerTypeKey != null && dataRowView != null)
 					{
 						try
 						{

@@ -12,26 +12,18 @@ using TelveTro.Common;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.DataService;
-using TelveTro.Common.Globalization;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Log;
 using TelveTro.Common.Security;
 using TelveTro.Practice.Core.Facade;
-using TelveTro.Practice.Core.Facade.Annotation;
 using TelveTro.Practice.Core.Facade.CreditCardProcessing;
 using TelveTro.Practice.Core.Facade.ReceiptDistribution;
 using TelveTro.Practice.Presentation.Setup;
-using TelveTro.Practice.Reports.Model;
 using TelveTro.PracticeSchema;
-using TelveTro.PracticeSchema.ClientPortal;
 using TelveTro.PracticeSchema.Enumerations;
-using TelveTro.PracticeSchema.Globalization;
-using TelveTro.PracticeSchema.Reports.Parameters;
 using TelveTro.PracticeSchema.Reports.Variables;
 using TelveTro.PracticeSchema.Settings;
-using TelveTro.PracticeSchema.Settings.ExceptionHandling;
 using TelveTro.PracticeSchema.TableModules;
-using TelveTro.PracticeSchema.TableModules.Controls;
 using TelveTro.PracticeSchema.TableModules.Models;
 using Label = TelveTro.Practice.Core.Facade.CreditCardProcessing.Label;
 
@@ -123,7 +115,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                 case "control_date":
                     switch (UserPreferences.Instance.ReceiptEntryUserPreferenceDefaultSheetDate)
                     {
-                        case UserPreferenceDefaultSheetDate.StayWithLast:
+                        case UserPreferenceDefaultSheetDate.LastUsed:
                             value = _controlDate;
                             break;
                         case UserPreferenceDefaultSheetDate.Today:
@@ -139,7 +131,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                     value = DBNull.Value;
                     switch (UserPreferences.Instance.ReceiptEntryUserPreferenceDefaultEntryDate)
                     {
-                        case UserPreferenceDefaultEntryDate.StayWithLast:
+                        case UserPreferenceDefaultEntryDate.SheetDate:
                             // With StayWithLast and no stored control date yet, the entry date
                             // follows this row's control date.
                             if (_controlDate == DateTime.MinValue)
@@ -655,7 +647,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                     UpdateSubmittalStatusIndicator(rowKey,
                                                    status is int
                                                        ? (SubmittalStatus) (int) status
-                                                       : SubmittalStatus.NoSubmittalNeeded);
+                                                       : SubmittalStatus.NotAttempted);
                     return;
                 }
             }

@@ -585,7 +585,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             {
                 sanitized.Add(StringFormatter.Format(ReceiptEntryStrings.ReceiptGrid_ViewResultsForm_SwipedTransactionText, BrandManager.GetString("CS_Payment", Formatter.CurrentUICulture)));
 
-                if (status == SubmittalStatus.FailedToReceiptTransactionResults || status == SubmittalStatus.Denied)
+                if (status == SubmittalStatus.Failed || status == SubmittalStatus.Declined)
                 {
                     sanitized.Add(ReceiptEntryStrings.ReceiptGrid_ViewResultsForm_InstructionsText);
                 }

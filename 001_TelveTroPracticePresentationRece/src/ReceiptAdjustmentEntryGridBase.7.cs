@@ -94,9 +94,9 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                         var ledger_entry_key = (int)on_Grid_row["ledger_entry_KEY"];
 
                         this._contextMenu.MenuItems.Add(nextMenuRow++, this._separateSubmittalOptionsMenuItem);
-                        if (status == SubmittalStatus.CommunicationFailure ||
-                            status == SubmittalStatus.Denied ||
-                            status == SubmittalStatus.Retrying)
+                        if (status == SubmittalStatus.Error ||
+                            status == SubmittalStatus.Declined ||
+                            status == SubmittalStatus.Pending)
                         {
                             if (on_Grid_row != null)
                             {
@@ -109,8 +109,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                                 }
 
                                 // Check to see if we should display the Resolve Communication Error menu option.
-                                swiped = ((entryType == LedgerEntryType.AchPayment || entryType == LedgerEntryType.CreditCardPayment || entryType == LedgerEntryType.CreditCardRefund) && status == SubmittalStatus.CommunicationFailure)
-                                         || (status == SubmittalStatus.Retrying && result);
+                                swiped = ((entryType == LedgerEntryType.AchPayment || entryType == LedgerEntryType.CreditCardPayment || entryType == LedgerEntryType.CreditCardRefund) && status == SubmittalStatus.Error)
+                                         || (status == SubmittalStatus.Pending && result);
                                 // Resolve is hidden while a submittal for this entry is still
                                 // running, so it cannot race the active attempt.
                                 if (swiped && !SubmittalManager.Instance.Submitting(ledger_entry_key))
@@ -375,6 +375,6 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             this.ResumeLayout(false);
         }
 
-        private delegate void RunCsPaymentSubmittalDelegate(DataRow row, CreditCardProcessing.Label label);
+        private delegate void RunCsPaymentSubmittalDelegate(DataRow row, Core.Facade.CreditCardProcessing.Label label);
     }
 }

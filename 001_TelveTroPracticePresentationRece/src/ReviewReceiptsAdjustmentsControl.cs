@@ -31,6 +31,10 @@ using LedgerEntryType = TelveTro.PracticeSchema.Enumerations.LedgerEntryType;
 
 namespace TelveTro.Practice.Presentation.ReceiptEntry
 {
+	using ViewStyle = Infragistics.Win.UltraWinGrid.ViewStyle;
+	using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+	using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
+
 	public partial class ReviewReceiptsAdjustmentsControl : UserControl, ITranslator
 	{
 		#region Constructor
@@ -130,7 +134,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 
 			// Read the user's sort on both bands before the data source is cleared; clearing it
 			// would discard the sorted columns that are passed to the facade below.
-			var userOrder = userOrderUltraGridBand.SortedColumns.GetSortElements();
+			var userOrder = userOrderUltraGridBand.SortedColumns.GetSortElements(null, null);
 			// Some grid column keys do not match the column names the facade sorts on, so they are
 			// mapped. For example, a sort on "amount" becomes "<amount name>_times_normal_sign".
 			// Any other key passes through unchanged.
@@ -147,7 +151,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					default:
 						return x;
 				}
-			}, pkColumns: new[] { "ledger_entry_KEY" });
+			}, null, new[] { "ledger_entry_KEY" });
 
 			// The flag stays set while the data source is dropped and rebound, so
 			// ReviewGrid_GridSettingsSaving cancels any settings save caused by the grid briefly
@@ -262,22 +266,22 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 
 		private void Approve_Click(object sender, EventArgs e)
 		{
-			SaveChanges(ReviewLedgerEntryAction.Approve);
+			SaveChanges(ReviewLedgerEntryAction.ApproveLedgerEntries);
 		}
 
 		private void Post_Click(object sender, EventArgs e)
 		{
-			SaveChanges(ReviewLedgerEntryAction.Post);
+			SaveChanges(ReviewLedgerEntryAction.PostLedgerEntries);
 		}
 
 		private void Unapprove_Click(object sender, EventArgs e)
 		{
-			SaveChanges(ReviewLedgerEntryAction.Unapprove);
+			SaveChanges(ReviewLedgerEntryAction.UnapproveLedgerEntries);
 		}
 
 		private void Unpost_Click(object sender, EventArgs e)
 		{
-			SaveChanges(ReviewLedgerEntryAction.Unpost);
+			SaveChanges(ReviewLedgerEntryAction.UnpostLedgerEntries);
 		}
 
 		private void SelectAll_Click(object sender, EventArgs e)
@@ -418,12 +422,12 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						bandColumn.CellAppearance.TextHAlign = HAlign.Right;
 						break;
 					case "debit_amount_by_control_date":
-						GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Money);
+						GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Billing);
 						bandColumn.CellActivation = Activation.NoEdit;
 						bandColumn.CellAppearance.TextHAlign = HAlign.Right;
 						break;
 					case "credit_amount_by_control_date":
-						GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Money);
+						GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Billing);
 						bandColumn.CellActivation = Activation.NoEdit;
 						bandColumn.CellAppearance.TextHAlign = HAlign.Right;
 						break;
@@ -477,7 +481,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						bandColumn.Hidden = UserPreferences.Instance.ReceiptEntryTypeDescriptionHide;
 						break;
 					case "amount":
-						SmartCalculatorDropDown calculator = GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Money);
+						SmartCalculatorDropDown calculator = GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Billing);
 						calculator.DataFilterWithFormatting = new AppliedAmountDataFilter();
 						bandColumn.CellAppearance.TextHAlign = HAlign.Right;
 						// Zero and negative amounts fail this minimum. The sign comes from the
@@ -496,7 +500,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						bandColumn.CellActivation = Activation.NoEdit;
 						break;
 					case "live_closed_amount":
-						GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Money);
+						GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Billing);
 						bandColumn.CellActivation = Activation.NoEdit;
 						bandColumn.CellAppearance.TextHAlign = HAlign.Right;
 						bandColumn.Header.Caption = ReceiptEntryStrings.ReceiptEntryGrid_AppliedColumnText;
@@ -548,7 +552,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			{
 				if (bandColumn.Key == LedgerEntryApplicationEntity.AppliedAmount)
 				{
-					GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Money);
+					GridEffects.SetColumnCalculator(bandColumn, ImpliedDecimalType.Billing);
 					bandColumn.CellAppearance.TextHAlign = HAlign.Right;
 					bandColumn.Header.Caption = ReceiptEntryStrings.ReceiptEntryGrid_AppliedColumnText;
 					bandColumn.Header.VisiblePosition = 10;
@@ -594,7 +598,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			column.Header.VisiblePosition = ledgerEntryApplicationBand.Columns[LedgerEntryApplicationEntity.AppliedAmount].Header.VisiblePosition;
 
 			column = ledgerEntryApplicationBand.Columns.Add("amount");
-			GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money);
+			GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing);
 			column.CellActivation = Activation.NoEdit;
 			column.DataType = typeof(decimal);
 			column.CellAppearance.TextHAlign = HAlign.Right;

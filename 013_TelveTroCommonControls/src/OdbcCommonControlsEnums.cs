@@ -41,7 +41,31 @@ namespace TelveTro.Common.Controls {
         /// The button is visible, but the display style is of neither an ActionButton (more/edit operation)
         /// nor a FilterButton (filter operation).
         /// </summary>
-        ButtonOnly
+        ButtonOnly,
+        /// <summary>
+        /// Draws the text as a button with its text centred; clicking it opens the menu.
+        /// </summary>
+        ActionCenter,
+        /// <summary>
+        /// Draws the text as a bold label; clicking it opens the menu.
+        /// </summary>
+        Bold,
+        /// <summary>
+        /// Draws the text as a plain descriptive label; clicking it opens the menu.
+        /// </summary>
+        Description,
+        /// <summary>
+        /// Shows only the drop button.
+        /// </summary>
+        DropDown,
+        /// <summary>
+        /// Draws the text as a link; clicking it opens the menu.
+        /// </summary>
+        Link,
+        /// <summary>
+        /// Clicking the text steps to the next item; the drop button opens the menu.
+        /// </summary>
+        Spinner
     }
     #endregion
 

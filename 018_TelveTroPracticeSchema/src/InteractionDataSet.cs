@@ -6,7 +6,7 @@ using TelveTro.PracticeSchema.Enumerations;
 namespace TelveTro.PracticeSchema
 {
     /// <summary>
-    /// Typed DataSet of the Interaction, Interaction_Contact and Integration_Application tables (its .xsd is
+    /// Typed DataSet of the Interaction, Interaction_Contact, Integration_Application and Interaction_Phone_Number tables (its .xsd is
     /// not in the tree): the columns and rows that the callers use, typed as the database columns are
     /// (see <see cref="InteractionEntity"/>, <see cref="InteractionContactEntity"/>), so that query results merge in.
     /// </summary>
@@ -20,6 +20,7 @@ namespace TelveTro.PracticeSchema
             Tables.Add(new InteractionDataTable());
             Tables.Add(new Interaction_ContactDataTable());
             Tables.Add(new Integration_ApplicationDataTable());
+            Tables.Add(new Interaction_Phone_NumberDataTable());
             Relations.Add(InteractionContactEntity.RelationToInteraction, Interaction.interaction_KEYColumn, Interaction_Contact.interaction_KEYColumn, false);
         }
 
@@ -28,6 +29,8 @@ namespace TelveTro.PracticeSchema
         public Interaction_ContactDataTable Interaction_Contact => (Interaction_ContactDataTable)Tables["Interaction_Contact"];
 
         public Integration_ApplicationDataTable Integration_Application => (Integration_ApplicationDataTable)Tables["Integration_Application"];
+
+        public Interaction_Phone_NumberDataTable Interaction_Phone_Number => (Interaction_Phone_NumberDataTable)Tables["Interaction_Phone_Number"];
 
         public class InteractionDataTable : DataTable
         {
@@ -144,6 +147,27 @@ namespace TelveTro.PracticeSchema
             public DataColumn descriptionColumn { get; }
 
             protected override DataTable CreateInstance() => new Integration_ApplicationDataTable();
+        }
+
+        public class Interaction_Phone_NumberDataTable : DataTable
+        {
+            public Interaction_Phone_NumberDataTable() : base("Interaction_Phone_Number")
+            {
+                interaction_KEYColumn = Columns.Add("interaction_KEY", typeof(int));
+                contact_phone_type_KEYColumn = Columns.Add("contact_phone_type_KEY", typeof(int));
+                phone_numberColumn = Columns.Add("phone_number", typeof(string));
+                extensionColumn = Columns.Add("extension", typeof(string));
+                phone_numberColumn.DefaultValue = string.Empty;
+                extensionColumn.DefaultValue = string.Empty;
+                PrimaryKey = new[] { interaction_KEYColumn };
+            }
+
+            public DataColumn interaction_KEYColumn { get; }
+            public DataColumn contact_phone_type_KEYColumn { get; }
+            public DataColumn phone_numberColumn { get; }
+            public DataColumn extensionColumn { get; }
+
+            protected override DataTable CreateInstance() => new Interaction_Phone_NumberDataTable();
         }
     }
 }

@@ -33,6 +33,9 @@ public static class Loader {
     public static void PrepareCommonToLoadPracticeImages() => ResourceLoader.LoadImageEvent += ResourceLoader_LoadImageEvent;
 
     [CanBeNull]
+    public static Image LoadImage([CanBeNull] string imageName) => LoadImage(imageName, ResourceLoader.ImageTypes.Default);
+
+    [CanBeNull]
     public static Image LoadImage([CanBeNull] string imageName, ResourceLoader.ImageTypes type) => LoadImage(imageName, type, false);
 
     [CanBeNull]

@@ -346,9 +346,9 @@ namespace TelveTro.Practice.Presentation.Main
 				// "could not be found" error.
 				var portalUserExpression =
 					Entities.PortalUser.Restrict(
-						((Fields.PortalUserTypeKey == PortalUserType.Client
+						((Fields.PortalUserTypeKey == PortalUserType.NetClient
 							& Fields.PortalUserKey.In(legacyContactPortalMapping.DropAllBut(Fields.NetstaffId)))
-							| (Fields.PortalUserTypeKey == PortalUserType.Staff
+							| (Fields.PortalUserTypeKey == PortalUserType.NetStaff
 							& Fields.Login.In(legacyContactPortalMapping.DropAllBut(Fields.Login))))
 						& Fields.EndDate.IsNull())
 						.DropAllBut(FieldReference.FromDataTable(portalUsersTable));
@@ -457,7 +457,7 @@ namespace TelveTro.Practice.Presentation.Main
 						// For a Billing Contact the error row is shown against the client (primary
 						// contact) instead, with the contact's description appended, since that is
 						// the record the user edits.
-						if (netStaffIdWasNull && contactRow.Field<ContactType>("contact_type_KEY") == ContactType.PrimaryContact)
+						if (netStaffIdWasNull && contactRow.Field<ContactType>("contact_type_KEY") == ContactType.Client)
 						{
 							error = StringFormatter.Format("{0} (Billing {1} '{2}')", error, glossaryTerms.GetGlossaryTerm(CustomTerm.Client, null).Singular, contactRow.Field<string>("description"));
 							contactRow = legacyDataRow.GetParentRow("FK_Legacy_Contact_Portal_Mapping__Contact__primary__contact_KEY");

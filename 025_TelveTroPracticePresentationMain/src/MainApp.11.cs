@@ -52,9 +52,6 @@ namespace TelveTro.Practice.Presentation.Main
 			}
 		}
 
-		private Thread _sharedEmailIndexerThread;
-		private SharedEmailIndexer _sharedEmailIndexer;
-
 		private void StartIndexingSharedEmail()
 		{
 			try

@@ -241,9 +241,9 @@ namespace TelveTro.Practice.Presentation.Main
 			{
 				switch (impliedDecimalType)
 				{
-					case ImpliedDecimalType.ActivitySetup:
+					case ImpliedDecimalType.Billing:
 						return UserPreferences.Instance.BillingImpliedDecimal;
-					case ImpliedDecimalType.EngagementStaffSetup:
+					case ImpliedDecimalType.ReceiptEntry:
 						return UserPreferences.Instance.ReceiptEntryImpliedDecimal;
 					default:
 						return true;

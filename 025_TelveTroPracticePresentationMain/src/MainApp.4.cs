@@ -693,7 +693,7 @@ namespace TelveTro.Practice.Presentation.Main
 						// while the operation runs.
 						ThreadTools.CallWithModalBusyIndicator(delegate()
 						{
-							ServiceManager.CurrentDataService.PerformServerOperation(ServerOperation.RecalculateDashboardAmounts);
+							ServiceManager.CurrentDataService.PerformServerOperation(ServerOperation.RebuildClientDateCacheTable);
 						});
 						MessageBox.Show(this, MainStrings.MainApp_ToolsRecalculateDashboardAmountsComplete, BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}

@@ -239,7 +239,7 @@ namespace TelveTro.Practice.Presentation.Main
             PracticeApplicationInformation.IsTrial, PracticeApplicationInformation.CurrentPaidVersion, true, language);
       }
 
-      [SuppressMessage("Microsoft.Usage", "CA2202", Inherited = true, Justification = "AsyncCallService.Dispose doesn't throw any exceptions if we Dispose twice.")]
+      [SuppressMessage("Microsoft.Usage", "CA2202", Justification = "AsyncCallService.Dispose doesn't throw any exceptions if we Dispose twice.")]
       private void LaunchOpenFirm()
       {
          // Save the name and store the service as a temporary value just in case they don't disconnect the firm.

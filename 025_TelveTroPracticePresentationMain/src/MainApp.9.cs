@@ -89,13 +89,13 @@ namespace TelveTro.Practice.Presentation.Main
       groupFirms.Items["Setup"].Text = MainStrings.MainApp_NavigationBarSetupItem;
       groupFirms.Items["SetupFirm"].Text = gtFirm.Singular;
       groupFirms.Items["SetupOffices"].Text = gtOffice.Plural;
-      groupFirms.Items["SetupOfficeCustomFields"].Text = CustomFieldSetupControl.GetTitle("Office");
+      groupFirms.Items["SetupOfficeCustomFields"].Text = CustomFieldSetupControl.GetTitle("Office", null);
       groupFirms.Items["SetupGroupingsStaffDepartments"].Text = glossary.GetGlossaryTerm(CustomTerm.Department).Plural;
       groupFirms.Items["SetupBankAccounts"].Text = glossary.GetGlossaryTerm(CustomTerm.BankAccount).Plural;
       groupFirms.Items["SetupSecurityGroups"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Security_Group");
       groupFirms.Items["SetupActivities"].Text = gtActivity.Plural;
       groupFirms.Items["SetupGroupingsActivitiesCategories"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Activity_Category");
-      groupFirms.Items["SetupActivityCustomFields"].Text = CustomFieldSetupControl.GetTitle("Activity");
+      groupFirms.Items["SetupActivityCustomFields"].Text = CustomFieldSetupControl.GetTitle("Activity", null);
       groupFirms.Items["SetupGroupingsContactsCategories"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Contact_Category");
       groupFirms.Items["SetupStandardText"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Standard_Text");
       groupFirms.Items["SetupCustomFormats"].Text = DesignStrings.CustomFormatScreen_CustomFormats;
@@ -105,13 +105,13 @@ namespace TelveTro.Practice.Presentation.Main
       groupFirms.Items["SetupPhoneCallCustomFields"].Text = CustomFieldSetupControl.GetTitle("Interaction", "<" + CustomTerm.PhoneCall + ">");
       groupFirms.Items["SetupPhoneMessageCustomFields"].Text = CustomFieldSetupControl.GetTitle("Interaction", "<" + CustomTerm.PhoneMessage + ">");
       // Scheduled Items
-      groupFirms.Items["SetupScheduledPhoneCallCustomFields"].Text = CustomFieldSetupControl.GetTitle("Schedule_Item", ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.ScheduledCallback));
+      groupFirms.Items["SetupScheduledPhoneCallCustomFields"].Text = CustomFieldSetupControl.GetTitle("Schedule_Item", ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.ScheduledPhoneCall));
       groupFirms.Items["SetupScheduleBenefitCustomFields"].Text = CustomFieldSetupControl.GetTitle("Schedule_Item", ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.Benefit));
       groupFirms.Items["SetupMeetingCustomFields"].Text = CustomFieldSetupControl.GetTitle("Schedule_Item", ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.Meeting));
       groupFirms.Items["SetupToDoCustomFields"].Text = CustomFieldSetupControl.GetTitle("Schedule_Item", ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.ToDo));
-      groupFirms.Items["SetupEducationCourseCustomFields"].Text = CustomFieldSetupControl.GetTitle("Schedule_Item", ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.Education));
+      groupFirms.Items["SetupEducationCourseCustomFields"].Text = CustomFieldSetupControl.GetTitle("Schedule_Item", ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.EducationCourse));
       // contact
-      groupFirms.Items["SetupContactCustomFields"].Text = CustomFieldSetupControl.GetTitle("Contact");
+      groupFirms.Items["SetupContactCustomFields"].Text = CustomFieldSetupControl.GetTitle("Contact", null);
       groupFirms.Items["SetupGroupingsCalendarCategories"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Calendar_Category");
       #endregion
 
@@ -131,8 +131,8 @@ namespace TelveTro.Practice.Presentation.Main
       groupStaff.Items["ViewOutlookTasks"].Text = MainStrings.MainApp_NavigationBarOutlookTaskItem;
       groupStaff.Items["Setup"].Text = MainStrings.MainApp_NavigationBarSetupItem;
       groupStaff.Items["SetupStaff"].Text = gtStaff.Singular;
-      groupStaff.Items["SetupStaffCustomFields"].Text = CustomFieldSetupControl.GetTitle("Staff");
-      groupStaff.Items["SetupTimeExpenseCustomFields"].Text = CustomFieldSetupControl.GetTitle("Sheet_Entry");
+      groupStaff.Items["SetupStaffCustomFields"].Text = CustomFieldSetupControl.GetTitle("Staff", null);
+      groupStaff.Items["SetupTimeExpenseCustomFields"].Text = CustomFieldSetupControl.GetTitle("Sheet_Entry", null);
       groupStaff.Items["SetupGroupingsStaffLevels"].Text = gtSkillLevel.Plural;
       groupStaff.Items["SetupGroupingsStaffSkillAreas"].Text = MainStrings.MainApp_NavigationBarSetupStaffSkillAreasItem;
       groupStaff.Items["SetupGroupingsStaffSkillRatings"].Text = MainStrings.MainApp_NavigationBarSetupStaffSkillRatingsItem;
@@ -155,20 +155,20 @@ namespace TelveTro.Practice.Presentation.Main
       groupClients.Items["ActionsManageClients"].Text = StringFormatter.Format(ClientManagementStrings.ClientManagementScreen_ManageClientScreenTitle, gtClient.Plural);
       groupClients.Items["Setup"].Text = MainStrings.MainApp_NavigationBarSetupItem;
       groupClients.Items["SetupClients"].Text = gtClient.Plural;
-      groupClients.Items["SetupClientCustomFields"].Text = CustomFieldSetupControl.GetTitle("Client");
+      groupClients.Items["SetupClientCustomFields"].Text = CustomFieldSetupControl.GetTitle("Client", null);
       groupClients.Items["SetupGroupingsClientsEntities"].Text = glossary.GetGlossaryTerm(CustomTerm.EntityType).Plural;
       groupClients.Items["SetupGroupingsEngagementsCategories"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Engagement_Type");
       groupClients.Items["SetupTemplatesEngagements"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Engagement_Template");
-      groupClients.Items["SetupEngagementCustomFields"].Text = CustomFieldSetupControl.GetTitle("Engagement");
+      groupClients.Items["SetupEngagementCustomFields"].Text = CustomFieldSetupControl.GetTitle("Engagement", null);
       groupClients.Items["SetupTemplatesProjects"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Project_Template");
-      groupClients.Items["SetupProjectCustomFields"].Text = CustomFieldSetupControl.GetTitle("Project");
-      groupClients.Items["SetupTaskCustomFields"].Text = CustomFieldSetupControl.GetTitle("Task");
+      groupClients.Items["SetupProjectCustomFields"].Text = CustomFieldSetupControl.GetTitle("Project", null);
+      groupClients.Items["SetupTaskCustomFields"].Text = CustomFieldSetupControl.GetTitle("Task", null);
       groupClients.Items["SetupTrackingDescriptions"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Tracking_Description");
       groupClients.Items["SetupTaxesTaxAuthorities"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Taxing_Authority");
       groupClients.Items["SetupTaxesTaxAreas"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Tax_Area");
       groupClients.Items["SetupServiceCharges"].Text = gtServiceCharge.Plural;
-      groupClients.Items["SetupInvoiceCustomFields"].Text = CustomFieldSetupControl.GetTitle("Invoice");
-      groupClients.Items["SetupReceiptAdjustmentCustomFields"].Text = CustomFieldSetupControl.GetTitle("Ledger_Entry");
+      groupClients.Items["SetupInvoiceCustomFields"].Text = CustomFieldSetupControl.GetTitle("Invoice", null);
+      groupClients.Items["SetupReceiptAdjustmentCustomFields"].Text = CustomFieldSetupControl.GetTitle("Ledger_Entry", null);
       groupClients.Items["SetupRecurringBillDescriptions"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Recurring_Bill");
       groupClients.Items["SetupClientRetentionReferralSources"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Referral_Source");
       groupClients.Items["SetupClientRetentionWonReasons"].Text = DesktopEntityExtensions.GetPluralCaption(culture, "Won_Reason");

@@ -192,7 +192,7 @@ namespace TelveTro.Practice.Presentation.Main
 
         public static bool GoFileRoom([CanBeNull] PrivilegesBase privileges, PracticeLicenseData license)
         {
-            return Utilities.DisplayMenuItems;
+            return Integration.GoFileRoom.Utilities.DisplayMenuItems;
         }
 
         /// <summary>

@@ -13,5 +13,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Time = 6,
         Unknown = 7,
         Produce = 8,
+        ActivityClass2 = 9,
+        Engagement = 10,
+        TimeAndExpense = 11,
     }
 }

@@ -10,5 +10,11 @@ namespace TelveTro.PracticeSchema.Enumerations
         Service = 3,
         Amount = 4,
         Actual = 5,
+        ActivityDriven = 6,
+        AdministrativeActivity = 7,
+        BillingRate = 8,
+        ExpenseUnitPlus = 9,
+        NotSet = 10,
+        TimeMultiplier = 11,
     }
 }

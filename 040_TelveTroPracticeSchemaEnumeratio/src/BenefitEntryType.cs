@@ -10,5 +10,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Earned = 3,
         Used = 4,
         Lost = 5,
+        Hour = 6,
+        Disbursal = 7,
+        EarnedAnnualBalance = 8,
     }
 }

@@ -10,5 +10,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Project = 3,
         TransactionBased = 4,
         Workflow = 5,
+        Services = 6,
+        NoInvoicing = 7,
+        Time = 8,
     }
 }

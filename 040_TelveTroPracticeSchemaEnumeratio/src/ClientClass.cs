@@ -10,5 +10,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Prospect = 3,
         Incidents = 4,
         Lob = 5,
+        New = 6,
     }
 }

@@ -9,6 +9,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Preferred = 2,
         Billing = 3,
         Additional = 4,
-        Associations = 5
+        Associations = 5,
+        Self = 6,
     }
 }

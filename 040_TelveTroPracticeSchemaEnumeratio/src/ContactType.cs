@@ -12,5 +12,13 @@ namespace TelveTro.PracticeSchema.Enumerations
         OrganizationMain = 5,
         Firm = 6,
         Undetermined = 7,
+        NetStaff = 8,
+        Vendor = 9,
+        Person = 10,
+        Referral = 11,
+        Company = 12,
+        Organization = 13,
+        Relationship = 14,
+        RolodexContact = 15,
     }
 }

@@ -21,5 +21,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         YesNo = 14,
         FinanceCode = 15,
         MiscellaneousCode = 16,
+        RemotePickList = 17,
     }
 }

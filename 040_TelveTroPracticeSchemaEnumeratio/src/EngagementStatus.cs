@@ -6,6 +6,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum EngagementStatus
     {
         Active = 1,
-        Inactive = 2
+        Inactive = 2,
+        Indeterminate = 3,
     }
 }

@@ -491,6 +491,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         StaffRate = 2,
         FixedRate = 3,
         Hourly = 4,
+        Planned = 5,
     }
 
     /// <summary>
@@ -517,6 +518,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         GenerateDate = 1001,
         GenerateJustOnce = 1002,
         RelativeBack = 1003,
+        None = 1004,
     }
 
     /// <summary>
@@ -528,6 +530,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         UseSpecificRule = 999,
         UseProjectTemplate = 1000,
         Relative = 1001,
+        BuilderPlus = 1002,
+        CountWithPattern = 1003,
     }
 
     public enum RecurrenceType
@@ -547,6 +551,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Custom = 9,
         AccruableYearly = 10,
         SemiAnnual = 11,
+        Recurring = 12,
+        Manual = 13,
     }
 
     public enum RecurringBillMethod
@@ -557,6 +563,24 @@ namespace TelveTro.PracticeSchema.Enumerations
         FixedTimePlusExpensesAtStandard = 4,
         FixedExpensesPlusTimeAtStandard = 5,
         Adjustment = 6,
+        OffBilling = 7,
+        AlwaysHoldBilling = 8,
+        ActivityBasedUnits = 9,
+        SpecifiedStaffUnits = 10,
+        StaffUnits = 11,
+        AvgBilledAmt = 12,
+        ExpenseThenTime = 13,
+        FixedAmount = 14,
+        FixedFee = 15,
+        FlatFee = 16,
+        Hourly = 17,
+        Maintain = 18,
+        MinimumGuaranteeFee = 19,
+        NULL = 20,
+        NonStandard = 21,
+        None = 22,
+        TimeEntry = 23,
+        TimeThenExpense = 24,
     }
     
     /// <summary>
@@ -569,6 +593,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Contact = 997,
         ReferralSource = 999,
         Staff = 1000,
+        Unspecified = 1001,
     }
 
     /// <summary>
@@ -634,6 +659,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         LaserForm8X11 = 35,
         Label = 36,
         X_Mailing = 37,
+        Categories = 38,
+        PreInvoice = 39,
     }
 
     /// <summary>
@@ -645,6 +672,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         NoRounding = 1,
         StandardRounding = 2,
         AlwaysRoundUp = 3,
+        UpIfExceeds = 4,
     }
 
     /// <summary>
@@ -717,6 +745,22 @@ namespace TelveTro.PracticeSchema.Enumerations
         UnplannedLeave = 40,
         OvertimeRequest = 41,
         OvertimeLoggedManually = 42,
+        ScheduleAdjustment = 43,
+        InformalScheduleAdjustment = 44,
+        BudgetedLoadedCost = 45,
+        EngagementTemplate = 46,
+        Visit = 47,
+        Conference = 48,
+        Appointment = 49,
+        TrackingTimer = 50,
+        WorkingPeriod = 51,
+        Vacation = 52,
+        UnscheduledActivity = 53,
+        ProjectTaskActivity = 54,
+        CapitalProject = 55,
+        Compliance = 56,
+        RequiredServices = 57,
+        TaskList = 58,
     }
 
     public enum ScheduledBenefitStatus
@@ -736,6 +780,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Scheduled = 1,
         Attempted = 2,
         Completed = 3,
+        Cancelled = 4,
     }
 
     /// <summary>
@@ -788,6 +833,18 @@ namespace TelveTro.PracticeSchema.Enumerations
         FlatFee = 25,
         RecordedEvent = 26,
         Manual = 27,
+        BillingWriteOff = 28,
+        AutomaticTransaction = 29,
+        UnbilledTransfer = 30,
+        AdjustmentNonBillingEntry = 31,
+        BillsByExternalSystemEntry = 32,
+        Detail = 33,
+        Invoice = 34,
+        MarkUpBase = 35,
+        PaidTimeAssistantEntry = 36,
+        SheetEntryAdjustment = 37,
+        TimeAndExpenses = 38,
+        UnpaidTimeEntry = 39,
     }
 
     /// <summary>
@@ -817,6 +874,13 @@ namespace TelveTro.PracticeSchema.Enumerations
         AssignedToIndividual = 4,
         Manual = 5,
         SpecifiedStaff = 6,
+        Loose = 7,
+        Strict = 8,
+        Automatic = 9,
+        Unassigned = 10,
+        Undesignated = 11,
+        AssignAllStaff = 12,
+        BySkillset = 13,
     }
 
     /// <summary>
@@ -851,6 +915,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Active = 1,
         Inactive = 2,
+        Webstaff = 3,
     }
 
     /// <summary>
@@ -897,6 +962,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         FederalTax = 4,
         Fee = 5,
         NotApplicable = 6,
+        State = 7,
+        County = 8,
     }
 
     public enum TimeStyle
@@ -935,12 +1002,17 @@ namespace TelveTro.PracticeSchema.Enumerations
         MeetingDoNotDisturb = 1019,
         MiscellaneousActivitiesCode = 1020,
         NonWorkActivityCode = 1021,
+        SalesForce = 1022,
+        ServiceMaster = 1023,
+        QualifierTaskPlaceholder = 1024,
+        DeliverableTaskPlaceholder = 1025,
     }
 
     public enum UserPreferenceDefaultEntryDate
     {
         SheetDate = 1,
         Today = 2,
+        Ledger_Entry_Date = 3,
     }
 
     public enum UserPreferenceDefaultInvoiceDate
@@ -971,6 +1043,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         CurrentMonthEnd = 9,
         PeriodBeginDate = 10,
         Today = 11,
+        Yesterday = 12,
     }
 
     /// <summary>

@@ -8,6 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Uploaded = 0,
         Downloaded,
         Expired,
-        Canceled
+        Canceled,
+        Error = 4,
+        PendingUploading = 5
     }
 }

@@ -9,6 +9,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         ReadyForDownload,
         Complete,
         Expired,
-        Canceled
+        Canceled,
+        Deleted = 5
     }
 }

@@ -10,5 +10,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Originator = 2,
         Of = 3,
         Recipient = 4,
+        Client = 5,
+        SenderRecipient = 6,
+        None = 7,
     }
 }

@@ -42,5 +42,17 @@ namespace TelveTro.PracticeSchema.Enumerations
         DigitaProformaInvoice = 33,
         Writeoff = 34,
         CashTransfer = 35,
+        EXT = 36,
+        PaymentRequest = 37,
+        PrepaidWithOrder = 38,
+        ProFormaRelated = 39,
+        ContinuousSupply = 40,
+        CreditNoteReceipt = 41,
+        DraftProforma = 42,
+        None = 43,
+        Normal = 44,
+        Payment = 45,
+        ProgressRelief = 46,
+        StatementOfAccount = 47,
     }
 }

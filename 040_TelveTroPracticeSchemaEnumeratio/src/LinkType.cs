@@ -10,6 +10,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Uri,
         Interaction,
         FileCabinetDocument,
-        GoFileRoomDocument
+        GoFileRoomDocument,
+        StagedAttachment = 0,
+        GoFileFolderAttachment = 1,
     }
 }

@@ -7,6 +7,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         NetStaff = 1,
         NetClient = 2,
-        TemporaryNetClient = 3
+        TemporaryNetClient = 3,
+        MobileCS = 4,
+        NetClientCSPortal = 5,
+        NetProspect = 6,
     }
 }

@@ -82,7 +82,7 @@ namespace TelveTro.Practice.Presentation.View {
 		}
 
 		protected override DashboardLayoutType DashboardLayoutType {
-			get { return DashboardLayoutType.ClientDashboard; }
+			get { return DashboardLayoutType.Client; }
 		}
 
 		protected override string LogCategory {

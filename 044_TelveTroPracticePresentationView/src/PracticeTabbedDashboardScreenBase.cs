@@ -644,6 +644,25 @@ namespace TelveTro.Practice.Presentation.View
                 dashboard.LoadLayout(dataService, (int)dashboardLayoutKey);
         }
 
+        /// <summary>
+        /// Replaces the tabs and portlets of this dashboard with the saved layout of the given key.
+        /// A missing layout or one that cannot be read leaves the dashboard as it is.
+        /// </summary>
+        internal void LoadLayout(TelveTro.Common.DataService.ICommonDataService dataService, int dashboardLayoutKey)
+        {
+            var layoutXml = dataService.QueryScalar(Entities.DashboardLayout.Restrict(Fields.DashboardLayoutKey == dashboardLayoutKey).DropAllBut(Fields.Layout)) as string;
+            if (string.IsNullOrEmpty(layoutXml))
+                return;
+
+            var layoutSettings = CreateLayoutDataSet(layoutXml);
+            if (layoutSettings == null)
+                return;
+
+            RemovePortlets();
+            Deserialize(layoutSettings);
+            RefreshData();
+        }
+
         #region ***** PRIVATE METHODS *****
 
         private static DialogResult DisplaySaveCurrentLayoutPrompt()
@@ -656,14 +675,13 @@ namespace TelveTro.Practice.Presentation.View
                 false);
             switch (result)
             {
-                case ConfigurablePromptDialogResult.DialogIoFailure:
                 case ConfigurablePromptDialogResult.Yes:
                 // Any result other than an explicit No or a cancel counts as Yes, including a
                 // dialog I/O failure. This means the user is prompted to save rather than losing
                 // the current layout silently.
                 default:
                     return DialogResult.Yes;
-                case ConfigurablePromptDialogResult.DialogCanceledCancelMode:
+                case ConfigurablePromptDialogResult.NoUserAction:
                 case ConfigurablePromptDialogResult.No:
                     return DialogResult.No;
             }

@@ -18,7 +18,7 @@ using TelveTro.Practice.Presentation.Setup.ManageClients;
 using TelveTro.PracticeSchema;
 using System.Windows.Forms;
 using TelveTro.PracticeSchema.Enumerations;
-using StringRes = TelveTro.Practice.Resources.PortletStrings;
+using StringRes = TelveTro.Practice.Infolets.PortletStrings;
 
 namespace TelveTro.Practice.Infolets
 {

@@ -113,7 +113,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 
         public CommonStringKeyValueSettings Settings { get; set; }
 
-        /// <summary>The calendar settings of the current user for this view, created on first use.</summary>
+        /// <summary>The calendar settings of the current user for this view, created on first use unless the hosting screen sets them.</summary>
         public CalendarSettings CalendarSettings
         {
             get
@@ -131,6 +131,8 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                 }
                 return _calendarSettings;
             }
+            // The screen that hosts the view hands it the settings it keeps for itself.
+            set { _calendarSettings = value; }
         }
 
         public ScheduleItemDescriptionFormatType ScheduleItemDescriptionFormatType => multipleViewsControl.ScheduleItemDescriptionFormatType;

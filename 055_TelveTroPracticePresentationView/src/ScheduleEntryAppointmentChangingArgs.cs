@@ -21,6 +21,6 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
         public int? OriginalScheduleEntryScheduled { get; set; }
         public DateTimeRange DateTimeRange { get; set; }
         public bool IsLooselyScheduled { get; set; }
-        public decimal BudgetedHours { get; set; }
+        public decimal? BudgetedHours { get; set; }
     }
 }

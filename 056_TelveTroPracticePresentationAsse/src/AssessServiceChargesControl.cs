@@ -1036,7 +1036,7 @@ namespace TelveTro.Practice.Presentation.AssessServiceCharges
                     // Decimal columns get a calculator with two implied decimals.
                     if (column.DataType == typeof(decimal))
                     {
-                        column.SetColumnCalculator(ImpliedDecimalType.TwoImpliedDecimal); 
+                        column.SetColumnCalculator(ImpliedDecimalType.Rate); 
                     }
 
                     switch (column.Key)
@@ -1049,7 +1049,7 @@ namespace TelveTro.Practice.Presentation.AssessServiceCharges
                         // without a case below becomes non-editable.
                         case "Amount":
                             {
-                                ((UltraCalculatorDropDown)column.SetColumnCalculator(ImpliedDecimalType.TwoImpliedDecimal))
+                                ((UltraCalculatorDropDown)column.SetColumnCalculator(ImpliedDecimalType.Rate))
                                     .CalculatorDropDownStyle = CalculatorDropDownStyle.AllowAll;
                                 break;
                             }

@@ -237,9 +237,9 @@ namespace TelveTro.Practice.Presentation.Setup
             // The three check editors are grouped so that they act as radio buttons, with only one
             // checked at a time.
             _checkEditorToRadioButtonGroupMakerAllowanceInformation = new CheckEditorToRadioButtonGroupMaker();
-            _checkEditorToRadioButtonGroupMakerAllowanceInformation.AddRange(_fixedHoursRadioButton,
+            _checkEditorToRadioButtonGroupMakerAllowanceInformation.AddRange(new[] { _fixedHoursRadioButton,
                     _emplomentBasedRadioButton,
-                    _statusLevelRadioButton);
+                    _statusLevelRadioButton });
 
             _allowanceFixedHoursDropDownCalculator.DecimalDigits =
                 AccruableBenefitAllowanceByMonthEntity.Allowance.Scale;
@@ -264,7 +264,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     case RecurrenceType.Daily: return Strings.AccruableBenefitsSetupScreen_DailyRecurrence_FixedButtonText;
                     case RecurrenceType.Weekly: return Strings.AccruableBenefitsSetupScreen_WeeklyRecurrence_FixedButtonText;
                     case RecurrenceType.Monthly: return Strings.AccruableBenefitsSetupScreen_MonthlyRecurrence_FixedButtonText;
-                    case RecurrenceType.Annual: return Strings.AccruableBenefitsSetupScreen_AnnualRecurrence_FixedButtonText;
+                    case RecurrenceType.Yearly: return Strings.AccruableBenefitsSetupScreen_AnnualRecurrence_FixedButtonText;
                     // Recurrence types not listed fall back to the generic fixed-hours caption.
                     default: return SetupStrings.AccruableBenefitsSetupScreen_FixedHoursRadioButtonText;
                 }

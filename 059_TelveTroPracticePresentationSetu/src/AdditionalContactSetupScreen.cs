@@ -141,7 +141,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 			_dataService = ServiceManager.CurrentDataService;
 			// The parent cannot link to itself, and inactive contacts are not offered.
-			Expression where = Fields.ContactKey != (int)_parentContactKey & Fields.ContactStatusKey != ContactStatusKeyValues.Inactive;
+			Expression where = Fields.ContactKey != (int)_parentContactKey & Fields.ContactStatusKey != Enumerations.ContactStatus.Inactive;
 
 			DataRow parentContactRow = dataSource.Tables["Contact"].Rows.Find(parentContactKey);
 			// A parent missing from the local table skips the office restriction.
@@ -318,7 +318,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			contextMenu.KeyMember = "contact_KEY";
 			contextMenu.OnTheFlyStrings = new ContactOnTheFlyStrings();
 			// Delete follows the add right, while edit needs the separate contact data privilege.
-			contextMenu.AllowAdd = HasBasicEditRole();
+			contextMenu.AllowAdd = HasBasicEditRole(ContactType.Standalone);
 			contextMenu.AllowEdit = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Contact);
 			contextMenu.AllowDelete = contextMenu.AllowAdd;
 			return contextMenu;

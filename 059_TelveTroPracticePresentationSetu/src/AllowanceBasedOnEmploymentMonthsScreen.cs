@@ -89,7 +89,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 switch (RecurrenceType)
                 {
-                    case RecurrenceType.NoRecurrence:
+                    case RecurrenceType.None:
                         return Resources.Strings.AllowanceBasedOnEmploymentMonthsScreen_NoRecurrence_LabelText;
                     case RecurrenceType.Daily:
                         return Resources.Strings.AllowanceBasedOnEmploymentMonthsScreen_Daily_LabelText;
@@ -97,7 +97,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         return Resources.Strings.AllowanceBasedOnEmploymentMonthsScreen_Weekly_LabelText;
                     case RecurrenceType.Monthly:
                         return Resources.Strings.AllowanceBasedOnEmploymentMonthsScreen_Monthly_LabelText;
-                    case RecurrenceType.Annual:
+                    case RecurrenceType.AccruableYearly:
                         return Resources.Strings.AllowanceBasedOnEmploymentMonthsScreen_Annual_LabelText;
                     default:
                         // Recurrence types without their own label text fall back to the enum
@@ -349,7 +349,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     col.Header.VisiblePosition = 2;
                     col.TabStop = true;
-                    GridEffects.SetColumnCalculator(col, ImpliedDecimalType.Normal, false, AccruableBenefitAllowanceByMonthEntity.Allowance.Scale, null, AllowanceMaxValue);
+                    GridEffects.SetColumnCalculator(col, ImpliedDecimalType.None, false, AccruableBenefitAllowanceByMonthEntity.Allowance.Scale, null, AllowanceMaxValue);
                     _colAllowance = _allowanceUltraGrid.Rows.Band.Columns[AccruableBenefitAllowanceByMonthEntity.Allowance].Index;
                 }
                 else

@@ -20,6 +20,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using Infragistics.Win.UltraWinDataSource;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Presentation.Setup
@@ -102,7 +103,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			{
 				switch (RecurrenceType)
 				{
-					case RecurrenceType.OneTime:
+					case RecurrenceType.None:
 						return Strings.AllowanceBasedOnStaffLevelScreen_NoRecurrence_LabelText;
 					case RecurrenceType.Daily:
 						return Strings.AllowanceBasedOnStaffLevelScreen_Daily_LabelText;
@@ -110,7 +111,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         return Strings.AllowanceBasedOnStaffLevelScreen_Weekly_LabelText;
 					case RecurrenceType.Monthly:
 						return Strings.AllowanceBasedOnStaffLevelScreen_Monthly_LabelText;
-					case RecurrenceType.Annual:
+					case RecurrenceType.AccruableYearly:
 						return Strings.AllowanceBasedOnStaffLevelScreen_Annual_LabelText;
 					default:
 						// A recurrence type with no label of its own falls back to its enum

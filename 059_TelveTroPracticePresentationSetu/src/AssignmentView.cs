@@ -274,11 +274,11 @@ namespace TelveTro.Practice.Presentation.Setup
                 _qualificationsLabel.Text = staffTerm.Plural;
 
             _staffRadioButton.Text = staffTerm.Plural;
-            _workQueueRadioButton.Text = EnumCache.GetTranslatedEnumDescription(StaffAssignmentMethod.System);
+            _workQueueRadioButton.Text = EnumCache.GetTranslatedEnumDescription(StaffAssignmentMethod.WorkQueue);
 
             // The staff control may not be bound yet, in which case its caption is skipped.
             if (_assignedStaffControl != null)
-                _assignedStaffControl.Text = EnumCache.GetTranslatedEnumDescription(StaffAssignmentMethod.Assigned);
+                _assignedStaffControl.Text = EnumCache.GetTranslatedEnumDescription(StaffAssignmentMethod.SpecifiedStaff);
         }
 
         #endregion

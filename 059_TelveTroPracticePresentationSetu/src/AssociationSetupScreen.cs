@@ -216,9 +216,9 @@ namespace TelveTro.Practice.Presentation.Setup
             var fieldDescriptors = new GridColumnDescriptor[]
             {
                 new GridColumnDescriptor(ContactEntity.ContactKeyColumnDescriptor) {IsKeyValue = true},
-                new GridColumnDescriptor(ContactEntity.ContactTypeKeyColumnDescriptor) {LabelGetter = () => SetupStrings.AssociationSetupScreen_Type, Width = 0, Proportional = GridColumnWidthOption.SpecifiedProportion},
+                new GridColumnDescriptor(ContactEntity.ContactTypeKeyColumnDescriptor) {LabelGetter = () => SetupStrings.AssociationSetupScreen_Type, Width = 0, Proportional = GridColumnWidthOption.Proportional},
                 new GridColumnDescriptor(ContactEntity.ContactTypeDescriptionColumnDescriptor) {LabelGetter = () => SetupStrings.AssociationSetupScreen_ContactType},
-                new GridColumnDescriptor(ContactEntity.ContactIdColumnDescriptor) {LabelGetter = () => SetupStrings.AssociationSetupScreen_ID, SortOption = GridColumnSortOption.SortAscending},
+                new GridColumnDescriptor(ContactEntity.ContactIdColumnDescriptor) {LabelGetter = () => SetupStrings.AssociationSetupScreen_ID, SortOption = GridColumnSortOption.Normal},
                 new GridColumnDescriptor(ContactEntity.DescriptionColumnDescriptor) {LabelGetter = () => SetupStrings.AssociationSetupScreen_Description, Width = 2},
             };
 

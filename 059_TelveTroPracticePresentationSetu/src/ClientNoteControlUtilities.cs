@@ -127,12 +127,13 @@ namespace TelveTro.Practice.Presentation.Setup {
             if (!String.IsNullOrEmpty(clientId) && !String.IsNullOrEmpty(clientName)) {
                 // This replaces any path groups already set on the shared Datasharing application
                 // with this single one before the handle is created.
-                DatasharingApplication.Instance.PathGroups = new List<IPathGroup> { effectivePathGroup };
+                TelveTro.Common.Datasharing.DatasharingApplication.Instance.PathGroups = new List<IPathGroup> { effectivePathGroup };
                 datasharingHandle =
                     DatasharingService.CreateHandleForClientNoteControl(
                         effectivePathGroup,
                         clientId,
-                        clientName);
+                        clientName,
+                        null);
 
                 // Only the COM object inside a WCisClient is handed to the control; any other
                 // handle type becomes null and datasharing is turned off.

@@ -578,7 +578,7 @@ namespace TelveTro.Practice.Presentation.Setup
             if (_previousDropDownButtonKey != selectedContactKey ||
                 button.LastAction == DropDownSearchFilter.Actions.None ||
                 button.LastAction == DropDownSearchFilter.Actions.Enter ||
-                button.LastAction == DropDownSearchFilter.Actions.Clear)
+                button.LastAction == DropDownSearchFilter.Actions.Delete)
             {
                 var cardView = (ReferenceEquals(button, _preferredContactButton)) ? (ContactCardView)_preferredContactCardView : (ContactCardView)_billingContactCardView;
                 _currentView.ChangeSelection(cardView, false);
@@ -881,7 +881,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 .Concat(row.GetChildRows("FK_Contact_Contact_Category__Contact", version))
                 .Concat(row.GetChildRows("FK_Additional_Contact__Contact__parent__contact_KEY", version))
                 .Concat(row.GetChildRows("FK_Additional_Contact__Contact__child__contact_KEY", version))
-                .Concat(allLinkGroupRows.SelectMany(r => r.GetAllChildRows(version)))
+                .Concat(allLinkGroupRows.SelectMany(r => DataSetToolsInPractice.GetAllChildRows(r, version)))
                 .Concat(allLinkGroupRows)
                 .Concat(allCustomRows)
                 .Concat(new[] { row });
@@ -1102,7 +1102,7 @@ namespace TelveTro.Practice.Presentation.Setup
             var contactRow = ContactEntity.Instance.AddDefaultContactRow(
                             (ICommonDataService)ServiceManager.CurrentDataService,
                             _clientSetupFacade,
-                            ContactType.Other);
+                            ContactType.Standalone, null);
             contactRow["file_as"] = string.Empty;
             int contactKey = contactRow.Field<int>("contact_KEY");
 
@@ -1248,7 +1248,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _removeContactToolStripMenuItem.Visible = hasEditRights;
             _removeToolStripSeparator.Visible = hasEditRights && hasRole;
             _addContactToolStripMenuItem.Visible = hasRole;
-            _deleteContactToolStripMenuItem.Visible = sourceIsCardView && contactIsNotPrimary && cv.Model.ContactType == ContactType.Other && hasRole;
+            _deleteContactToolStripMenuItem.Visible = sourceIsCardView && contactIsNotPrimary && cv.Model.ContactType == ContactType.Standalone && hasRole;
             if (!sourceIsCardView && !hasRole)
             {
                 e.Cancel = true;

@@ -82,7 +82,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 				      {
 					      new GridColumnDescriptor(ClientEntity.ClientIdColumnDescriptor) {
 						      LabelGetter = () => Formatter.CurrentUICulture.GetCaption("Client", "client_id"),
-						      SortOption = GridColumnSortOption.DescendingFirstColumn
+						      SortOption = GridColumnSortOption.Normal
 					      },
 					      new GridColumnDescriptor(ClientEntity.DescriptionColumnDescriptor) {
 						      LabelGetter = () => Formatter.CurrentUICulture.GetCaption("Client", "description"),
@@ -91,7 +91,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 				      }
 	      };
          _searchFilterPresenter = new SearchFilterPresenter(_searchFilterView, searchFilterModel);
-         _searchResultsModel = new SearchResultsModel();
+         _searchResultsModel = new SearchResultsModel(false);
 	      // Search results are set up only when a data service exists; without one the results
 	      // model is left uninitialised.
 	      if (!ServiceManager.IsCurrentDataServiceNull()) {
@@ -107,7 +107,7 @@ namespace TelveTro.Practice.Presentation.Setup {
                   new GridColumnDescriptor(ClientEntity.ClientIdColumnDescriptor) {
                      LabelGetter = () => Formatter.CurrentUICulture.GetCaption("Client", "client_id"),
                      Width = 2,
-                     SortOption = GridColumnSortOption.DescendingFirstColumn
+                     SortOption = GridColumnSortOption.Normal
                   },
                   new GridColumnDescriptor(ClientEntity.DescriptionColumnDescriptor) {
                         LabelGetter = () => Formatter.CurrentUICulture.GetCaption("Client", "description"),
@@ -202,7 +202,7 @@ namespace TelveTro.Practice.Presentation.Setup {
          var digitaColumn = gridBand.Columns[ClientEntity.DigitaOutOfDate];
          if(digitaColumn != null) {
             digitaColumn.CellAppearance.ImageHAlign = HAlign.Center;
-            digitaColumn.Style = ColumnStyle.Image;
+            digitaColumn.Style = Infragistics.Win.UltraWinGrid.ColumnStyle.Image;
 
             // Out-of-date clients show the integration's image in the hidden-by-default column;
             // every other value, including null, shows no image.
@@ -232,8 +232,8 @@ namespace TelveTro.Practice.Presentation.Setup {
             if (_openProjectOnlyCheckBox.Checked) {
                // Two Equals conditions on one column act as alternatives, so rows with either
                // tracking description remain, which are the open projects.
-               trackingDescriptionColumn.FilterConditions.Add(FilterComparisionOperator.Equals, TrackingDescription.TaskPhaseProject);
-               trackingDescriptionColumn.FilterConditions.Add(FilterComparisionOperator.Equals, TrackingDescription.TaskPhase);
+               trackingDescriptionColumn.FilterConditions.Add(FilterComparisionOperator.Equals, TrackingDescription.NotStarted);
+               trackingDescriptionColumn.FilterConditions.Add(FilterComparisionOperator.Equals, TrackingDescription.Started);
             }
             else {
                trackingDescriptionColumn.FilterConditions.Clear();
@@ -257,7 +257,7 @@ namespace TelveTro.Practice.Presentation.Setup {
          try {
             // The text in the field is passed in so the address book starts with the current
             // recipients, and the result is written back afterwards.
-            Mail.PromptAddressBook(1, ref recipient, ref messageSubject, ref messageBody, shouldDisplayNewMessage: false, canReturnInternetLink: true);
+            Mail.PromptAddressBook(1, ref recipient, ref messageSubject, ref messageBody, false, true);
          }
          catch (OutlookComWrapperException oe) {
             // If the user cancels the address book, no error is shown; other Outlook errors are

@@ -265,7 +265,7 @@ namespace TelveTro.Practice.Presentation.Setup {
       }
 
       //Refresh needed data to ensure complete
-      ListFacade.Instance.LoadList( "Project_Template", force: true );
+      ListFacade.Instance.LoadList( "Project_Template", true );
 
       var dropDownManager = DropDownListManagerBase.Instance;
       dropDownManager.RefreshData( "Service_Charge" );
@@ -277,7 +277,7 @@ namespace TelveTro.Practice.Presentation.Setup {
         // The current item's key is read before reloading, so the same client is reselected. The
         // dirty flag is passed through so pending edits are kept.
         int keyOfRefresh = currentClientDataRowView.Row.Field<int>( "client_KEY" );
-        RefreshItemData( keyOfRefresh, isDirty: IsDirty );
+        RefreshItemData( keyOfRefresh, IsDirty );
         _clientSetupContactSetupControl.RefreshData();
         _customValueGrid.RefreshData();
         _projectGrid.RefreshMenu();

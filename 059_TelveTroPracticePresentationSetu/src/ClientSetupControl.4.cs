@@ -318,10 +318,10 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // For these entity types Name 2 is also owned by Digita.
             var entityType = (Integration.Digita.EntityType)CurrentClientDataRowView["entity_KEY"];
-            if (entityType == Practice.Integration.Digita.EntityType.CorporationOrEstate
+            if (entityType == Practice.Integration.Digita.EntityType.Company
                 || entityType == Practice.Integration.Digita.EntityType.Partnership
-                || entityType == Practice.Integration.Digita.EntityType.ScheduleC
-                || entityType == Practice.Integration.Digita.EntityType.CorpSEstatePS)
+                || entityType == Practice.Integration.Digita.EntityType.SoleTrade
+                || entityType == Practice.Integration.Digita.EntityType.Estate)
             {
                 _name2UltraTextEditor.ReadOnly = true;
             }

@@ -69,7 +69,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // facade is reloaded and those changes are gone.
                     restrictionExpression = ContactSetupFacade.GetClientUpdateRestrictionFromClient(currentClient.Row) |
                         ContactSetupFacade.GetClientMappingRestrictionFromClient(currentClient.Row) |
-                        ContactSetupFacade.GetClientRestrictionFromChangedContacts(_clientSetupFacade.Tables[ContactEntity.Tablename]);
+                        ContactSetupFacade.GetClientRestrictionFromChangedContacts(_clientSetupFacade.Tables[ContactEntity._TableName]);
                 }
 
                 if (_clientSetupFacade.Save())
@@ -79,9 +79,9 @@ namespace TelveTro.Practice.Presentation.Setup
                     // Portal mapping is only updated after a successful save, and gets a null
                     // restriction when the firm is not on the practice portal or online bill pay
                     // is off.
-                    OnlineBillPayOperation.UpdateClientAndPortalMappingAsync(dataService, restrictionExpression);
+                    OnlineBillPayOperation.UpdateClientAndPortalMappingAsync(dataService, restrictionExpression, false);
 
-                    int currentClientId = (int)currentClient[ClientEntity.Clientkey];
+                    int currentClientId = (int)currentClient[ClientEntity.ClientKey];
 
                     _searchResultsModel.CurrentSelectionKey = currentClientId;
 
@@ -89,7 +89,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // that the data dictionary being used is the same one for both the data and view specific information.
                     RemoveRegenerationSchema();
 
-                    _clientSetupFacade.Load(currentClientId, includeAllEngagements: false);
+                    _clientSetupFacade.Load(currentClientId, false);
                     // Load resets facade state, so dirty tracking is suspended again until the
                     // view has been repositioned and rebound; it is lifted only after the project
                     // generation error check.
@@ -155,10 +155,10 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 if (currentClient != null)
                 {
-                    int currentClientId = (int)currentClient[ClientEntity.Clientkey];
+                    int currentClientId = (int)currentClient[ClientEntity.ClientKey];
                     // Reloads the client from the store so rows removed or added by the undone
                     // edits are rebuilt, not just reverted in memory.
-                    _clientSetupFacade.Load(currentClientId, includeAllEngagements: false);
+                    _clientSetupFacade.Load(currentClientId, false);
                 }
 
                 // do not reload the view specific information until the current data row/view has been changed. This helps to ensure
@@ -205,7 +205,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 return true;
             }
 
-            int clientKey = (int)currentClient[ClientEntity.Clientkey];
+            int clientKey = (int)currentClient[ClientEntity.ClientKey];
             // The next row must be found while the deleted client is still in the list; after
             // Delete its position is lost.
             UltraGridRow nextRow = DetermineNextRowAfterDelete(clientKey);
@@ -217,13 +217,13 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 // Built before Delete because the contact and mapping rows it reads are removed by
                 // a successful delete.
-                restrictionExpression = ContactSetupFacade.GetClientRestrictionFromContact(_clientSetupFacade.Tables[ContactEntity.Tablename], currentClient.Row.Field<int>(ContactEntity.Contactkey))|
+                restrictionExpression = ContactSetupFacade.GetClientRestrictionFromContact(_clientSetupFacade.Tables[ContactEntity._TableName], currentClient.Row.Field<int>(ContactEntity.ContactKey))|
                     ContactSetupFacade.GetClientMappingRestrictionFromClient(currentClient.Row);
             }
 
             if (_clientSetupFacade.Delete(clientKey, null))
             {
-                OnlineBillPayOperation.UpdateClientAndPortalMappingAsync(dataService, restrictionExpression);
+                OnlineBillPayOperation.UpdateClientAndPortalMappingAsync(dataService, restrictionExpression, false);
 
                 object currentClientKey = null;
 
@@ -231,7 +231,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // set to null and nothing is loaded.
                 if (nextRow != null)
                 {
-                    currentClientKey = nextRow.Cells[ClientEntity.Clientkey].Value;
+                    currentClientKey = nextRow.Cells[ClientEntity.ClientKey].Value;
                     _clientSetupFacade.Load((int)currentClientKey, false);
                 }
 
@@ -241,7 +241,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // Passes a null key when no client remains current, so the links control is
                 // cleared rather than bound to the deleted client.
-                _linksControl.SetDataSource(_clientSetupFacade, CurrentClientDataRowView == null ? new int?() : CurrentClientDataRowView.Row.Field<int?>(ClientEntity.Clientkey));
+                _linksControl.SetDataSource(_clientSetupFacade, CurrentClientDataRowView == null ? new int?() : CurrentClientDataRowView.Row.Field<int?>(ClientEntity.ClientKey));
 
                 return true;
             }
@@ -306,9 +306,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 //   - checking in above foreach TabPages will not catch this b/c Rows are not placed in the
                 //     Row's Collection until saved
                 //   - this code makes the rows placed in the Row's Collection
-                if (_clientSetupFacade.Tables[ClientStaffGroupingEntity.Tablename].HasErrors)
+                if (_clientSetupFacade.Tables[ClientStaffGroupingEntity._TableName].HasErrors)
                 {
-                    foreach (DataRow row in _clientSetupFacade.Tables[ClientStaffGroupingEntity.Tablename].Rows)
+                    foreach (DataRow row in _clientSetupFacade.Tables[ClientStaffGroupingEntity._TableName].Rows)
                     {
                         if (row.HasErrors)
                         {

@@ -69,25 +69,25 @@ namespace TelveTro.Practice.Presentation.Setup
                     EditMultipleClientsScreen.HasRole() && !_doneButton.Visible;
 
                 DropDownListManagerBase.Instance.Configure(_classDropDownList,
-                    TelveTro.PracticeSchema.Entities.Client_Class,
+                    TelveTro.PracticeSchema.Entities.ClientClass.Name,
                     true);
 
                 DropDownListManagerBase.Instance.Configure(_statusDropDownList,
-                    TelveTro.PracticeSchema.Entities.Client_Status,
+                    TelveTro.PracticeSchema.Entities.ClientStatus.Name,
                     true);
 
                 _associateSearchTextBox.UseDescriptionForDisplayMember = true;
                 _officeSearchTextBox.UseDescriptionForDisplayMember = true;
 
                 DropDownListManagerBase.Instance.Configure(_entityDropDownList,
-                    TelveTro.PracticeSchema.Entities.Entity,
+                    TelveTro.PracticeSchema.Entities.Entity.Name,
                     true);
 
                 _partnerSearchTextBox.UseDescriptionForDisplayMember = true;
                 _managerSearchTextBox.UseDescriptionForDisplayMember = true;
 
                 DropDownListManagerBase.Instance.Configure(_referralTypeDropDownList,
-                    TelveTro.PracticeSchema.Entities.Referral_Type,
+                    TelveTro.PracticeSchema.Entities.ReferralType.Name,
                     true);
 
                 _referredByClientSearchTextBox.UseDescriptionForDisplayMember = true;
@@ -98,25 +98,25 @@ namespace TelveTro.Practice.Presentation.Setup
                 _referredByContactSearchTextBox.UseDescriptionForDisplayMember = false;
 
                 DropDownListManagerBase.Instance.Configure(_referredByReferralSourceDropDownList,
-                    TelveTro.PracticeSchema.Entities.Referral_Source,
+                    TelveTro.PracticeSchema.Entities.ReferralSource.Name,
                     true);
 
                 _referredByStaffSearchTextBox.UseDescriptionForDisplayMember = true;
 
                 DropDownListManagerBase.Instance.Configure(_wonReasonDropDownList,
-                    TelveTro.PracticeSchema.Entities.Won_Reason,
+                    TelveTro.PracticeSchema.Entities.WonReason.Name,
                     true);
 
                 DropDownListManagerBase.Instance.Configure(_lostReasonDropDownList,
-                    TelveTro.PracticeSchema.Entities.Lost_Reason,
+                    TelveTro.PracticeSchema.Entities.LostReason.Name,
                     true);
 
                 DropDownListManagerBase.Instance.Configure(_lostToDropDownList,
-                    TelveTro.PracticeSchema.Entities.Lost_To,
+                    TelveTro.PracticeSchema.Entities.LostTo.Name,
                     true);
 
                 DropDownListManagerBase.Instance.Configure(_serviceChargeDropDownList,
-                    TelveTro.PracticeSchema.Entities.Service_Charge,
+                    TelveTro.PracticeSchema.Entities.ServiceCharge.Name,
                     true);
 
                 _principalClientSearchTextBox.UseDescriptionForDisplayMember = true;
@@ -136,15 +136,15 @@ namespace TelveTro.Practice.Presentation.Setup
                 _invoiceFormatDropDownList.DisplayMember = ReportDefinitionEntity.Description;
                 _invoiceFormatDropDownList.MaxLength = ReportDefinitionEntity.DescriptionColumnDescriptor.Precision;
                 _invoiceFormatDropDownList.RequireValidEntry = true;
-                _invoiceFormatDropDownList.ValueMember = ReportDefinitionEntity.KeyColumnDescriptor.ColumnName;
-                 _invoiceFormatDropDownList.DataMember = TelveTro.PracticeSchema.Entities.Report_Definition;
+                _invoiceFormatDropDownList.ValueMember = ReportDefinitionEntity.ReportDefinitionKeyColumnDescriptor.ColumnName;
+                 _invoiceFormatDropDownList.DataMember = TelveTro.PracticeSchema.Entities.ReportDefinition.Name;
                 // Only invoice report definitions are loaded here; statement definitions are
                 // loaded separately below. That keeps each dropdown limited to formats of its own
                 // type, and RequireValidEntry rejects anything outside that list.
                 _invoiceFormatDropDownList.DataSource = ServiceManager.CurrentDataService.Get(
-                    TelveTro.PracticeSchema.Entities.Report_Definition,
+                    TelveTro.PracticeSchema.Entities.ReportDefinition.Name,
                     null,
-                    NameValuePair.Build(TelveTro.PracticeSchema.Fields.ReportTypeKey, ReportType.Invoice));
+                    NameValuePair.Build(TelveTro.PracticeSchema.Fields.ReportTypeKey, Enumerations.ReportType.Invoice));
 
                 _statementFormatDropDownList.DropDownStyle = UltraComboStyle.DropDownList;
                 _statementFormatDropDownList.AllowAdd = false;
@@ -153,18 +153,18 @@ namespace TelveTro.Practice.Presentation.Setup
                 _statementFormatDropDownList.DisplayMember = ReportDefinitionEntity.Description;
                 _statementFormatDropDownList.MaxLength = ReportDefinitionEntity.DescriptionColumnDescriptor.Precision;
                 _statementFormatDropDownList.RequireValidEntry = true;
-                _statementFormatDropDownList.ValueMember = ReportDefinitionEntity.KeyColumnDescriptor.ColumnName;
-                _statementFormatDropDownList.DataMember = TelveTro.PracticeSchema.Entities.Report_Definition;
+                _statementFormatDropDownList.ValueMember = ReportDefinitionEntity.ReportDefinitionKeyColumnDescriptor.ColumnName;
+                _statementFormatDropDownList.DataMember = TelveTro.PracticeSchema.Entities.ReportDefinition.Name;
                 _statementFormatDropDownList.DataSource = ServiceManager.CurrentDataService.Get(
-                    TelveTro.PracticeSchema.Entities.Report_Definition,
+                    TelveTro.PracticeSchema.Entities.ReportDefinition.Name,
                     null,
-                    NameValuePair.Build(TelveTro.PracticeSchema.Fields.ReportTypeKey, ReportType.Statement));
+                    NameValuePair.Build(TelveTro.PracticeSchema.Fields.ReportTypeKey, Enumerations.ReportType.Statement));
                 
                 _principalClientSearchTextBox.AllowAdd = false;
                 _principalClientSearchTextBox.AllowEdit = false;
                 _principalClientSearchTextBox.AllowDelete = false;
 
-                SetItemTableName(TelveTro.PracticeSchema.Entities.Client);
+                SetItemTableName(TelveTro.PracticeSchema.Entities.Client.Name);
 
                 // Both binding managers are taken before any field bindings are added. This way
                 // the base class tracks list and detail positions from the first load, and
@@ -174,7 +174,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     _searchResultsView.UltraGrid.DataMember];
 
                 _clientBindingManager = BindingContext[
-                    _clientSetupFacade, TelveTro.PracticeSchema.Entities.Client];
+                    _clientSetupFacade, TelveTro.PracticeSchema.Entities.Client.Name];
 
                 // Moving to another client re-runs ClientPositionChanged through this handler. The
                 // direct call further down covers the first record, which is loaded before any
@@ -205,13 +205,13 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 if (firstRow != null)
                 {
-                    currentClientKey = (int?) firstRow.Cells[ClientEntity.KeyColumnDescriptor.ColumnName].Value;
+                    currentClientKey = (int?) firstRow.Cells[ClientEntity.ClientKeyColumnDescriptor.ColumnName].Value;
                 }
 
                 // The principal-client filter must be set before the item is loaded, so the
                 // dropdown's list matches the client being shown.
                 SetPrincipalClientDropDownFilter(currentClientKey);
-                LoadNullableItem(TelveTro.PracticeSchema.Fields.ClientKey, currentClientKey);
+                LoadNullableItem(TelveTro.PracticeSchema.Fields.ClientKey.Name, currentClientKey);
 
                 // Link rows carry only a client key, so this expression reduces a linked key to
                 // its client ID column for display.
@@ -219,185 +219,185 @@ namespace TelveTro.Practice.Presentation.Setup
                                                                           Fields.ClientKey == linkedRowKey).
                                                                       DropAllBut(Fields.ClientId);
 
-                _linksControl.LinkedTableName = TelveTro.PracticeSchema.Entities.Client;
+                _linksControl.LinkedTableName = TelveTro.PracticeSchema.Entities.Client.Name;
                 // Links are bound to the same key chosen from the first grid row, which may be
                 // null when the grid is empty.
                 _linksControl.SetDataSource(_clientSetupFacade, currentClientKey);
                 _idEnhancedUltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.ClientIdColumnDescriptor.ColumnName));
 
                 _sortUltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.DescriptionColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.Description));
 
                 _name1UltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.Name1ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.Name1));
 
                 _name2UltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.Name2ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.Name2));
 
                 // The tax ID controls bind to SavedValue rather than Text, so the masked display
                 // shown to users without the view role is never what gets written back.
                 _einSsnFormattedTextBox.DataBindings.Add("SavedValue", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.FederalTinColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.FederalTin));
 
                 _individualFirstUltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.IndividualFirstNameColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.IndividualFirstName));
 
                 _individualLastUltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.IndividualLastNameColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.IndividualLastName));
 
                 _individualDateOfBirthCalendar.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.IndividualDateOfBirthColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.IndividualDateOfBirth));
 
                 _spouseFirstUltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.SpouseFirstNameColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.SpouseFirstName));
 
                 _spouseLastUltraTextEditor.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.SpouseLastNameColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.SpouseLastName));
 
                 _spouseDateOfBirthCalendar.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.SpouseDateOfBirthColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.SpouseDateOfBirth));
 
                 _spouseSsnFormattedTextBox.DataBindings.Add("SavedValue", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.SpouseFederalTinColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.SpouseFederalTin));
 
                 _classDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.ClientClassKeyColumnDescriptor.ColumnName));
 
                 _statusDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.ClientStatusKeyColumnDescriptor.ColumnName));
 
                 _startDropDownCalendar.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.DateOpenedColumnDescriptor.ColumnName));
 
                 _leftDropDownCalendar.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         TelveTro.PracticeSchema.ClientEntity.DateLeftColumnDescriptor.ColumnName));
 
                 _fyeUltraComboEditor.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.FiscalYearEndMonthColumnDescriptor.ColumnName));
 
                 _arLimitDropDownCalculator.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         TelveTro.PracticeSchema.ClientEntity.AccountsReceivableLimitColumnDescriptor.ColumnName));
 
                 _wipLimitDropDownCalculator.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.WipLimitColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.WipLimit));
 
                 _officeSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.OfficeKeyColumnDescriptor.ColumnName));
 
                 _entityDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.EntityKeyColumnDescriptor.ColumnName));
 
                 _industryCodeEntry.DataBindings.Add("IndustryCode", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.IndustryCodeColumnDescriptor.ColumnName));
 
                 _partnerSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.Partner_KeyColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.PartnerStaffKeyColumnDescriptor.ColumnName));
 
                 _managerSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.Manager_KeyColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.ManagerStaffKeyColumnDescriptor.ColumnName));
 
                 _associateSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.Associate_KeyColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.AssociateStaffKeyColumnDescriptor.ColumnName));
 
                 _referralTypeDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.ReferralTypeColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.ReferralTypeKeyColumnDescriptor.ColumnName));
 
                 _referredByClientSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.ReferredBy_ClientKeyColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.ReferredByClientKeyColumnDescriptor.ColumnName));
 
                 _referredByContactSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.ReferredBy_ContactKeyColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.ReferredByContactKeyColumnDescriptor.ColumnName));
 
                 _referredByReferralSourceDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.ReferredBy_ReferralSourceColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.ReferredByReferralSourceKeyColumnDescriptor.ColumnName));
 
                 _referredByStaffSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.ReferredBy_StaffKeyColumnDescriptor.ColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.ReferredByStaffKeyColumnDescriptor.ColumnName));
 
                 _wonDateDropDownCalendar.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.WonDateColumnDescriptor.ColumnName));
 
                 _wonReasonDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.WonReasonKeyColumnDescriptor.ColumnName));
 
                 _lostReasonDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.LostReasonKeyColumnDescriptor.ColumnName));
 
                 _lostToDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.LostToKeyColumnDescriptor.ColumnName));
 
                 _principalClientSearchTextBox.DataBindings.Add("Key", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.PrincipalClientKeyColumnDescriptor.ColumnName));
 
                 // The panel, the dropdown and the unbound panel all bind to the principal client
@@ -405,63 +405,63 @@ namespace TelveTro.Practice.Presentation.Setup
                 // the shared facade row.
                 _panelPrincipalClient.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.PrincipalClientKeyColumnDescriptor.ColumnName));
 
                 _principalClientUnboundPanel.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.PrincipalClientKeyColumnDescriptor.ColumnName));
 
                 _invoiceFormatDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.InvoiceReportDefinitionKeyColumnDescriptor.ColumnName));
 
                 _invoiceFormatPanel.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.InvoiceReportDefinitionKeyColumnDescriptor.ColumnName));
 
                 _statementFormatDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.StatementReportDefinitionKeyColumnDescriptor.ColumnName));
 
                 _statementFormatPanel.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.StatementReportDefinitionKeyColumnDescriptor.ColumnName));
 
                 _daysUntilInvoiceDueUltraCalculatorDropDown.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.DaysToDueDateColumnDescriptor.ColumnName));
 
                 _daysUntilInvoiceDuePanel.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.DaysToDueDateColumnDescriptor.ColumnName));
 
                 _assessServiceChargeUltraCheckEditor.DataBindings.Add("Checked", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}", 
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.AssessServiceChargeColumnName));
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.AssessServiceCharge));
 
                 _serviceChargeDropDownList.DataBindings.Add("Value", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.ServiceChargeKeyColumnDescriptor.ColumnName));
 
                 _serviceChargePanel.DataBindings.Add("Text", _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.ServiceChargeKeyColumnDescriptor.ColumnName));
 
                 _billingInstructionsUltraTextEditor.DataBindings.Add("Text",
                     _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.BillingInstructionsColumnDescriptor.ColumnName));
 
                 // OnPropertyChanged pushes every keystroke into the data source. The panel bound
@@ -472,8 +472,8 @@ namespace TelveTro.Practice.Presentation.Setup
                     _clientSetupFacade,
                     StringFormatter.Format(
                         "{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.BillingEmailRecipientsColumnName),
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.BillingEmailRecipients),
                     false,
                     DataSourceUpdateMode.OnPropertyChanged);
 
@@ -482,15 +482,15 @@ namespace TelveTro.Practice.Presentation.Setup
                     _clientSetupFacade,
                     StringFormatter.Format(
                         "{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
-                        ClientEntity.BillingEmailRecipientsColumnName),
+                        TelveTro.PracticeSchema.Entities.Client.Name,
+                        ClientEntity.BillingEmailRecipients),
                     false,
                     DataSourceUpdateMode.OnPropertyChanged);
 
                 _memoUltraTextEditor.DataBindings.Add("Text",
                     _clientSetupFacade,
                     StringFormatter.Format("{0}.{1}",
-                        TelveTro.PracticeSchema.Entities.Client,
+                        TelveTro.PracticeSchema.Entities.Client.Name,
                         ClientEntity.CommentsColumnDescriptor.ColumnName));
 
 
@@ -559,7 +559,7 @@ namespace TelveTro.Practice.Presentation.Setup
             var dataService = ServiceManager.CurrentDataService;
 
             var ds = dataService.QueryTables(new TableQuery(
-                TelveTro.PracticeSchema.Entities.Client,
+                TelveTro.PracticeSchema.Entities.Client.Name,
                 Entities.Client
                     .Restrict(Fields.ContactKey == contactKey).DropAllBut(
                         Fields.ContactKey,
@@ -567,7 +567,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         Fields.DigitaOutOfDate
                     )));
 
-            var tbl = ds.Tables[TelveTro.PracticeSchema.Entities.Client];
+            var tbl = ds.Tables[TelveTro.PracticeSchema.Entities.Client.Name];
 
             // Only a contact key that matches exactly one client is flagged. With no match, or
             // with several clients sharing the contact, nothing is written and the grid is left
@@ -581,7 +581,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // throw, so the caller is not told about it.
                 var returnedDs = dataService.Update(ds);
 
-                var rowKey = tbl.Rows[0][ClientEntity.KeyColumnDescriptor.ColumnName];
+                var rowKey = tbl.Rows[0][ClientEntity.ClientKeyColumnDescriptor.ColumnName];
 
                 if (returnedDs.HasErrors)
                 {
@@ -596,7 +596,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // keys are unique in the search results.
                     foreach (var row in _searchResultsView.UltraGrid.Rows)
                     {
-                        if (row.Cells[ClientEntity.KeyColumnDescriptor.ColumnName].Value.Equals(rowKey))
+                        if (row.Cells[ClientEntity.ClientKeyColumnDescriptor.ColumnName].Value.Equals(rowKey))
                         {
                             row.Cells[ClientEntity.DigitaOutOfDate.ColumnName].Value = true;
                             break;
@@ -625,9 +625,9 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private void RemoveRegenerationSchema()
         {
-            var seriesTable = _clientSetupFacade.Tables[TelveTro.PracticeSchema.Entities.Schedule_Item_Series];
+            var seriesTable = _clientSetupFacade.Tables[TelveTro.PracticeSchema.Entities.ScheduleItemSeries.Name];
 
-            if (seriesTable.ContainsRegenerationColumns())
+            if (ScheduleItemSeries.ContainsRegenerationColumns(seriesTable))
             {
                 foreach (DataColumn regenerateDataColumn in ScheduleItemSeries.RegenerateDataColumns)
                 {
@@ -676,7 +676,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // field, and newItem must not be null because its Length is read.
             if (newItem.Length > 0)
             {
-                if (newItem.Length > _clientSetupFacade.Tables[TelveTro.PracticeSchema.Entities.Client].Columns["client_id"].MaxLength)
+                if (newItem.Length > _clientSetupFacade.Tables[TelveTro.PracticeSchema.Entities.Client.Name].Columns["client_id"].MaxLength)
                 {
                     // The sort editor has its own, separate limit, so the text is trimmed again
                     // rather than relying on the client_id length.
@@ -721,7 +721,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             if (currentRow != null)
             {
-                object currentClientKey = currentRow[TelveTro.PracticeSchema.Fields.ClientKey];
+                object currentClientKey = currentRow[TelveTro.PracticeSchema.Fields.ClientKey.Name];
 
                 // The flag lets the check editor's change handler tell this programmatic change
                 // apart from a user click. The finally block clears it even if setting the filter
@@ -732,7 +732,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     // The box is checked whenever the principal client key differs from the
                     // client's own key, and that includes a principal key that is empty.
-                    _billToPrincipalUltraCheckEditor.Checked = !Equals(currentClientKey, currentRow[TelveTro.PracticeSchema.Fields.PrincipalClientKey]);
+                    _billToPrincipalUltraCheckEditor.Checked = !Equals(currentClientKey, currentRow[TelveTro.PracticeSchema.Fields.PrincipalClientKey.Name]);
                     SetPrincipalClientDropDownFilter((int?) currentClientKey);
                 }
                 finally

@@ -28,6 +28,7 @@ using EWSoftware.PDI.Objects;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinSchedule;
 using JetBrains.Annotations;
+using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
 
 #endregion
 
@@ -364,7 +365,7 @@ namespace TelveTro.Practice.Presentation.Setup
                             if (scheduleRow.Field<int>(ScheduleItemEntity.ScheduleItemKey) != scheduleItemKey &&
                                 scheduleRow.Field<DateTime>(ScheduleItemEntity.CurrentDueDateExclusiveUtc) > dueDate)
                             {
-                                scheduleRow.RemoveRow();
+                                DataSetToolsInPractice.RemoveRow(scheduleRow);
                             }
                         }
                     }
@@ -445,10 +446,10 @@ namespace TelveTro.Practice.Presentation.Setup
                                                           null,
                                                           false,
                                                           (DataSet)_clientSetupFacade, true);
-                            // Results typed Ignore are dropped even when they carry a message; the
+                            // Results typed None are dropped even when they carry a message; the
                             // others are collected and shown together after every selected
                             // template has been tried.
-                            if (!string.IsNullOrEmpty(result.Item2) && result.Item1 != GenerationErrorType.Ignore)
+                            if (!string.IsNullOrEmpty(result.Item2) && result.Item1 != GenerationErrorType.None)
                             {
                                 errorsEncountered.Add(
                                     SetupStrings.ClientSetupControl_IndividualProjectError.Format(

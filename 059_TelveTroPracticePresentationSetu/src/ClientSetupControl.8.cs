@@ -26,6 +26,7 @@ using TelveTro.PracticeSchema.TableModules;
 using ClientNoteManagement.Forms;
 using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
+using DatasharingApplication = TelveTro.Common.Datasharing.DatasharingApplication;
 
 #endregion
 
@@ -348,7 +349,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // Cut to the column precision so the contact row does not get a value longer than the
             // column allows.
             row["file_as"] =
-              _sortUltraTextEditor.Text.Truncate(ContactEntity.FileAsColumnDescriptor.Precision);
+              StringTools.Truncate(_sortUltraTextEditor.Text, ContactEntity.FileAsColumnDescriptor.Precision);
           }
         }
       }
@@ -628,7 +629,7 @@ namespace TelveTro.Practice.Presentation.Setup
       if (_referredByClientSearchTextBox.Visible)
       {
         _refferedByPanel.DataBindings.Add("Text", _clientSetupFacade,
-          StringFormatter.Format("{0}.{1}", TableNames.Client, Self.FK_referred_by__client__SourceColumnDescriptor.Name));
+          StringFormatter.Format("{0}.{1}", TableNames.Client, ClientEntity.ReferredByClientKey));
       }
 
       _referredByContactSearchTextBox.Visible = referralType == ReferralType.Contact;
@@ -637,7 +638,7 @@ namespace TelveTro.Practice.Presentation.Setup
       if (_referredByContactSearchTextBox.Visible)
       {
         _refferedByPanel.DataBindings.Add("Text", _clientSetupFacade,
-          StringFormatter.Format("{0}.{1}", TableNames.Client, Self.FK_referred_by__contact_SourceColumnDescriptor.Name));
+          StringFormatter.Format("{0}.{1}", TableNames.Client, ClientEntity.ReferredByContactKey));
       }
 
       _referredByReferralSourceDropDownList.Visible = referralType == ReferralType.ReferralSource;
@@ -646,7 +647,7 @@ namespace TelveTro.Practice.Presentation.Setup
       if (_referredByReferralSourceDropDownList.Visible)
       {
         _refferedByPanel.DataBindings.Add("Text", _clientSetupFacade,
-          StringFormatter.Format("{0}.{1}", TableNames.Client, Self.FK_Client_Referral_Source__Client_SourceColumnDescriptor.Name));
+          StringFormatter.Format("{0}.{1}", TableNames.Client, ClientEntity.ReferredByReferralSourceKey));
       }
 
       _referredByStaffSearchTextBox.Visible = referralType == ReferralType.Staff;
@@ -655,7 +656,7 @@ namespace TelveTro.Practice.Presentation.Setup
       if (_referredByStaffSearchTextBox.Visible)
       {
         _refferedByPanel.DataBindings.Add("Text", _clientSetupFacade,
-          StringFormatter.Format("{0}.{1}", TableNames.Client, Self.FK_referred_by__staff_SourceColumnDescriptor.Name));
+          StringFormatter.Format("{0}.{1}", TableNames.Client, ClientEntity.ReferredByStaffKey));
       }
     }
 
@@ -670,7 +671,7 @@ namespace TelveTro.Practice.Presentation.Setup
     protected override bool OnBeforeDelete()
     {
       IWin32Window parentForm = FindForm();
-      if (!(parentForm ?? this).CheckIfItemHasHistoricalData(
+      if (!HistoricalDataExtension.CheckIfItemHasHistoricalData(parentForm ?? this, 
         "Client", 
         _clientBindingManager,
         "client_KEY",

@@ -202,7 +202,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // Engagement, Schedule_Item and Project are excluded here because CopyEngagements
                 // copies them itself with remapped keys.
-                DataSet facade = ServiceManager.CurrentDataService.CopyRow(row.Row, true, true, true, new[] { "Engagement", "Schedule_Item", "Project" });
+                DataSet facade = ExtensionMethods.CopyRow(ServiceManager.CurrentDataService, row.Row, true, true, true, new[] { "Engagement", "Schedule_Item", "Project" });
 
 				DataRow newClientRow = facade.Tables["Client"].Rows[0];
 				int newClientKey = (int)newClientRow["client_KEY"];
@@ -371,26 +371,26 @@ namespace TelveTro.Practice.Presentation.Setup
 
                         if (sender == _copyLinksMenuItem)
                         {
-                            ServiceManager.CurrentDataService.CopyLinks(clientToCopy.Table.DataSet, clientSetupFacadeCopySource, "Client", currentKey, selectedKey);
+                            ExtensionMethods.CopyLinks(ServiceManager.CurrentDataService, clientToCopy.Table.DataSet, clientSetupFacadeCopySource, "Client", currentKey, selectedKey);
                             changedTabPage = _linksTabPage;
                         }
 
                         if (sender == _copyCustomFieldMenuItem)
                         {
-                            ServiceManager.CurrentDataService.CopySourceCustomValues(clientToCopy.Table.DataSet, clientSetupFacadeCopySource, "Client", currentKey, selectedKey);
+                            ExtensionMethods.CopySourceCustomValues(ServiceManager.CurrentDataService, clientToCopy.Table.DataSet, clientSetupFacadeCopySource, "Client", currentKey, selectedKey);
                             changedTabPage = _customFieldsTabPage;
                         }
 
 						if (sender == _copyMainMenuItem)
 						{
 							// The client id is excluded so the target keeps its own id.
-							ServiceManager.CurrentDataService.CopyFields(_mainTabPage, clientToCopy, clientSetupFacadeCopySource.Tables["Client"].Rows[0], new[] { "client_id", "ClientId" });
+							ExtensionMethods.CopyFields(ServiceManager.CurrentDataService, _mainTabPage, clientToCopy, clientSetupFacadeCopySource.Tables["Client"].Rows[0], new[] { "client_id", "ClientId" });
 							changedTabPage = _mainTabPage;
 						}
 
                         if (sender == _copyBillingARMenuItem)
 						{ 
-							ServiceManager.CurrentDataService.CopyFields(_billingTabPage, clientToCopy, clientSetupFacadeCopySource.Tables["Client"].Rows[0], new[] { string.Empty });
+							ExtensionMethods.CopyFields(ServiceManager.CurrentDataService, _billingTabPage, clientToCopy, clientSetupFacadeCopySource.Tables["Client"].Rows[0], new[] { string.Empty });
                             DataRow setupClientRow = clientSetupFacadeCopySource.Tables["Client"].Rows.Find(selectedKey);
 
                             // When the source bills to itself, the target is made to bill to
@@ -462,7 +462,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				return;
 			}
 
-			Dictionary<string, Dictionary<int, int>> dictionary = ServiceManager.CurrentDataService.DeleteExistingAndCopyFromSource(
+			Dictionary<string, Dictionary<int, int>> dictionary = ExtensionMethods.DeleteExistingAndCopyFromSource(ServiceManager.CurrentDataService, 
 				"Engagement",
 				row,
 				"client_KEY",
@@ -486,8 +486,8 @@ namespace TelveTro.Practice.Presentation.Setup
 					int destinationEngagementKey = (int)dataRow[(string)EngagementEntity.EngagementKey];
 					int engagementKey = clientDictionary[destinationEngagementKey];
 					IDataService dataService = ServiceManager.CurrentDataService;
-					dataService.CopyLinks(row.Table.DataSet, facade, "Engagement", destinationEngagementKey, engagementKey);
-					dataService.CopySourceCustomValues(row.Table.DataSet, facade, "Engagement", destinationEngagementKey, engagementKey);
+					ExtensionMethods.CopyLinks(dataService, row.Table.DataSet, facade, "Engagement", destinationEngagementKey, engagementKey);
+					ExtensionMethods.CopySourceCustomValues(dataService, row.Table.DataSet, facade, "Engagement", destinationEngagementKey, engagementKey);
 				}
 			}
 		}

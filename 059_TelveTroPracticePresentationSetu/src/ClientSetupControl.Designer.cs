@@ -879,7 +879,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._einSsnFormattedTextBox.MinimumSize = new System.Drawing.Size(30, 0);
             this._einSsnFormattedTextBox.Name = "_einSsnFormattedTextBox";
             this._einSsnFormattedTextBox.Size = new System.Drawing.Size(105, 21);
-            this._einSsnFormattedTextBox.SsnOrEinDefaultFormat = TelveTro.Common.FormatType.SSN;
+            this._einSsnFormattedTextBox.SsnOrEinDefaultFormat = TelveTro.Common.FormatType.Ssn;
             this._einSsnFormattedTextBox.TabIndex = 4;
             this._einSsnFormattedTextBox.Validated += new System.EventHandler(this._einSsnFormattedTextBox_Validated);
             // 
@@ -1164,7 +1164,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._spouseSsnFormattedTextBox.MinimumSize = new System.Drawing.Size(30, 0);
             this._spouseSsnFormattedTextBox.Name = "_spouseSsnFormattedTextBox";
             this._spouseSsnFormattedTextBox.Size = new System.Drawing.Size(105, 21);
-            this._spouseSsnFormattedTextBox.SsnOrEinDefaultFormat = TelveTro.Common.FormatType.SSN;
+            this._spouseSsnFormattedTextBox.SsnOrEinDefaultFormat = TelveTro.Common.FormatType.Ssn;
             this._spouseSsnFormattedTextBox.TabIndex = 23;
             this._spouseSsnFormattedTextBox.Validated += new System.EventHandler(this._einSsnFormattedTextBox_Validated);
             // 

@@ -806,14 +806,12 @@ namespace TelveTro.Practice.Presentation.Setup {
 		/// <summary>
 		/// Contains the details of settings.
 		/// </summary>
-		private readonly CommonStringKeyValueSettings _settings =
-			new CommonStringKeyValueSettings(SettingsClientex.Instance.GetSettingsProxy().GetClientSpecificSettings());
+		private readonly CommonStringKeyValueSettings _settings;
 
 		/// <summary>
 		/// Contains the details of project settings.
 		/// </summary>
-		private readonly CommonStringKeyValueSettings _projectSettings = new CommonStringKeyValueSettings(
-			SettingsClientex.Instance.GetSettingsProxy().GetClientSpecificSettings(PaidTimeOffConstants.ProjectGroupName));
+		private readonly CommonStringKeyValueSettings _projectSettings;
 		/// <summary>
 		/// Contains the details of client note control.
 		/// </summary>

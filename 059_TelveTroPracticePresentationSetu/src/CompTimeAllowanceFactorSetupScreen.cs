@@ -23,6 +23,7 @@ namespace TelveTro.Practice.Presentation.Setup
 	using Infragistics.Win;
 	using Infragistics.Win.UltraWinEditors;
 	using Infragistics.Win.UltraWinGrid;
+	using ColumnStyle = System.Windows.Forms.ColumnStyle;
 
 	#region DataSource
 #pragma warning disable BMA0001
@@ -486,7 +487,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				retVal = DataSetTools.GetFirstColumnError(_dataSource);
 				if (retVal.Length <= 0)
 				{
-					retVal = ControlStrings.SetupView_UnableToSavePrompt;
+					retVal = Common.Controls.ControlStrings.SetupView_UnableToSavePrompt;
 				}
 			}
 			return retVal;
@@ -657,7 +658,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			if (_dayComboBox == null)
 			{
 				_dayComboBox = new UltraComboEditor();
-				_dayComboBox.AddValueListItems(ValueListItemName.Day);
+				_dayComboBox.AddValueListItems(ValueListItemName.Days);
 				_dayComboBox.LimitToList = true;
 				_dayComboBox.Visible = false;
 				_dayComboBox.TabStop = false;
@@ -700,14 +701,14 @@ namespace TelveTro.Practice.Presentation.Setup
 					column.MinValue = 1;
 					column.MaxValue = 12;
 					UltraComboEditor toMonthEditor = new UltraComboEditor();
-					toMonthEditor.AddValueListItems(ValueListItemName.Month);
+					toMonthEditor.AddValueListItems(ValueListItemName.MonthsAsNames);
 					toMonthEditor.LimitToList = true;
 					column.EditorComponent = toMonthEditor;
 				}
 				else if (column.Key == BenefitFactorEntity.Factor)
 				{
 					column.Header.Caption = SetupStrings.CompTimeAllowanceFactorSetupScreen_AllowanceFactorColumnHeader;
-					column.SetColumnCalculator(ImpliedDecimalType.Decimal0, false, BenefitFactorEntity.Factor.Scale,
+					GridEffects.SetColumnCalculator(column, ImpliedDecimalType.None, false, BenefitFactorEntity.Factor.Scale,
 						BenefitFactor.FactorColumnDescriptor.MinValue, BenefitFactorEntity.Factor.DetermineMaxSupportedValue());
 					column.TabStop = true;
 				}

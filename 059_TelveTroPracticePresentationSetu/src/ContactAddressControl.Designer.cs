@@ -124,7 +124,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._countyCustomFieldview.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this._countyCustomFieldview.ListDisplayName = "";
             this._countyCustomFieldview.ListName = "County";
-            this._countyCustomFieldview.ListType = TelveTro.Common.CustomFieldviewListType.Local;
+            this._countyCustomFieldview.ListType = TelveTro.Common.CustomFieldviewListType.County;
             this._countyCustomFieldview.Location = new System.Drawing.Point( 3, 78 );
             this._countyCustomFieldview.Margin = new System.Windows.Forms.Padding( 3, 3, 3, 0 );
             this._countyCustomFieldview.MaxLength = 0;
@@ -146,7 +146,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._tableLayoutPanel1.SetColumnSpan( this._countryCustomFieldview, 3 );
             this._countryCustomFieldview.ListDisplayName = "";
             this._countryCustomFieldview.ListName = "Country";
-            this._countryCustomFieldview.ListType = TelveTro.Common.CustomFieldviewListType.TableDropDown;
+            this._countryCustomFieldview.ListType = TelveTro.Common.CustomFieldviewListType.Country;
             this._countryCustomFieldview.Location = new System.Drawing.Point( 205, 78 );
             this._countryCustomFieldview.Margin = new System.Windows.Forms.Padding( 3, 3, 3, 0 );
             this._countryCustomFieldview.MaxLength = 0;
@@ -219,7 +219,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._zipCustomFieldview.AutoSizeMode = System.Windows.Forms.AutoSizeMode.GrowAndShrink;
             this._zipCustomFieldview.ListDisplayName = "";
             this._zipCustomFieldview.ListName = "ZipCode";
-            this._zipCustomFieldview.ListType = TelveTro.Common.CustomFieldviewListType.Local;
+            this._zipCustomFieldview.ListType = TelveTro.Common.CustomFieldviewListType.ZipCode;
             this._zipCustomFieldview.Location = new System.Drawing.Point( 296, 53 );
             this._zipCustomFieldview.Margin = new System.Windows.Forms.Padding( 3, 3, 3, 0 );
             this._zipCustomFieldview.MaxLength = 0;

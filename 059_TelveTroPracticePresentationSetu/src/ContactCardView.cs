@@ -127,7 +127,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // e-mail and address type, measured in bold with ": " appended. Values therefore
                 // line up the same on every card, whichever types a contact actually has.
                 var maxLabelWidth = LeftMargin
-                                    + Enumerable.Union(
+                                    + (
                                                     Enumerable.Union(
                                                         Enumerable.Union(currentCulture.GetAllDescriptions(typeof (ContactPhoneType)),
                                                                          currentCulture.GetAllDescriptions(typeof (ContactEmailType))),
@@ -317,7 +317,7 @@ namespace TelveTro.Practice.Presentation.Setup
             if (_selected)
             {
                 var outlookNavPaneSelectedGroupHeaderGradientDark = Infragistics.Win.Office2007ColorTable.Colors.OutlookNavPaneSelectedGroupHeaderGradientDark;
-                var hslBackgroundColor = new HSLColor(outlookNavPaneSelectedGroupHeaderGradientDark);
+                var hslBackgroundColor = new TelveTro.Practice.Controls.HSLColor(outlookNavPaneSelectedGroupHeaderGradientDark);
                 // The selected background is the selected-header colour with its luminosity
                 // shifted by 0.75, and the border uses the unshifted colour.
                 hslBackgroundColor = hslBackgroundColor.TranslateLuminosity(0.75M);

@@ -28,7 +28,7 @@ namespace TelveTro.Practice.Presentation.Setup
         private readonly DataRow[] _emailRows = new DataRow[MaxEmails];
         private readonly DataRow[] _addressRows = new DataRow[MaxAddresses];
         private bool _forceFileAsCard;
-        private ContactCardType _contactCardType = ContactCardType.Hover;
+        private ContactCardType _contactCardType = ContactCardType.NameCard;
 
         /// <summary>
         /// Child rows are gathered only here and in InitializeChildRows. Call that again after the
@@ -203,7 +203,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // While ForceFileAsCard is set, the stored mode is kept but hidden. Clearing the flag
             // brings it back.
-            get => ForceFileAsCard ? ContactCardType.File :  _contactCardType;
+            get => ForceFileAsCard ? ContactCardType.FileAsCard :  _contactCardType;
             set
             {
                 if (_contactCardType != value)
@@ -243,23 +243,23 @@ namespace TelveTro.Practice.Presentation.Setup
                 EnumCache.GetEnumDescription(dataRow.Field<ContactAddressType>(ContactAddressEntity.ContactAddressTypeKey));
         }
         /// <summary>
-        /// Primary entries are bold only in Primary mode. Summary shows the same entries without
+        /// Primary entries are bold only in BusinessCard mode. PrimaryCard shows the same entries without
         /// bold.
         /// </summary>
-        private bool DetermineBold(bool isPrimary) => isPrimary && ContactCardType == ContactCardType.Primary;
+        private bool DetermineBold(bool isPrimary) => isPrimary && ContactCardType == ContactCardType.BusinessCard;
 
         /// <summary>
-        /// Summary shows only primary entries that have a value, and Primary shows every entry with
-        /// a value. Every other mode, including File and Hover, hides all phone, e-mail and address
+        /// PrimaryCard shows only primary entries that have a value, and BusinessCard shows every entry with
+        /// a value. Every other mode, including FileAsCard and NameCard, hides all phone, e-mail and address
         /// lines.
         /// </summary>
         private bool DetermineVisible(bool hasValue, bool isPrimary)
         {
             switch (ContactCardType)
             {
-                case ContactCardType.Summary:
+                case ContactCardType.PrimaryCard:
                     return hasValue && isPrimary;
-                case ContactCardType.Primary:
+                case ContactCardType.BusinessCard:
                     return hasValue;
                 default:
                     return false;
@@ -454,13 +454,13 @@ namespace TelveTro.Practice.Presentation.Setup
         /// below.
         /// </summary>
         [UsedImplicitly]
-        public bool Name2Visible => ContactCardType != ContactCardType.File && string.IsNullOrEmpty(Name2) == false;
+        public bool Name2Visible => ContactCardType != ContactCardType.FileAsCard && string.IsNullOrEmpty(Name2) == false;
 
         [UsedImplicitly]
-        public bool Name4Visible => ContactCardType != ContactCardType.File && string.IsNullOrEmpty(Name4) == false;
+        public bool Name4Visible => ContactCardType != ContactCardType.FileAsCard && string.IsNullOrEmpty(Name4) == false;
 
         [UsedImplicitly]
-        public bool Name3Visible => ContactCardType != ContactCardType.File && string.IsNullOrEmpty(Name3) == false;
+        public bool Name3Visible => ContactCardType != ContactCardType.FileAsCard && string.IsNullOrEmpty(Name3) == false;
 
         [UsedImplicitly]
         public bool Phone1Visible => DetermineVisible(string.IsNullOrEmpty(Phone1) == false, IsPhonePrimary(_phoneRows[0]));

@@ -171,7 +171,7 @@ namespace TelveTro.Practice.Presentation.Setup
         public ContactEmailControl()
         {
             InitializeComponent();
-            _emailUltraButton.Appearance.Image = Images.Loader.LoadImage("ViewOutlookMail");
+            _emailUltraButton.Appearance.Image = Images.Loader.LoadImage("ViewOutlookMail", ResourceLoader.ImageTypes.Default);
 
             _emailUltraTextEditor.MaxLength = ContactEmail.EmailColumnDescriptor.MaxLength;
         }
@@ -643,7 +643,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 try
                 {
-                    Mail.CreateNewItem(item, new string[] { }, string.Empty, string.Empty, TelveTro.Common.Office.Outlook.MailActionTypes.OpenMessageInNewWindow);
+                    Mail.CreateNewItem(item, new string[] { }, string.Empty, string.Empty, TelveTro.Common.Office.Outlook.MailActionTypes.Display);
                 }
                 catch (OutlookComWrapperException ex)
                 {

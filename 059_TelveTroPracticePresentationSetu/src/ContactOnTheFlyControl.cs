@@ -96,7 +96,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			_facade.IsDirtySuspended = true;
 			try
 			{
-				var contactKey = _contactSetupControl.AddNewContact(ContactType.Individual, _fileAs);
+				var contactKey = _contactSetupControl.AddNewContact(ContactType.Standalone, _fileAs);
 				ContactKey = contactKey;
 			}
 			finally
@@ -208,7 +208,7 @@ namespace TelveTro.Practice.Presentation.Setup
 		{
 			// The child control may veto the save; only after it agrees is the facade saved, and
 			// on failure its errors are pushed back into the bound fields.
-			if (!_contactSetupControl.OnSaving())
+			if (!_contactSetupControl.OnSaving(null))
 				return false;
 
 			var success = _facade.Save();

@@ -169,11 +169,11 @@ namespace TelveTro.Practice.Presentation.Setup
                 var dataTable = _dataService.Clone()
                                             .QueryTable(PracticeSchema.Entities.Contact.Restrict(PracticeSchema.Fields.ContactKey.In(additionalContactKeys))
                                                                               .DropAllBut(PracticeSchema.Fields.ContactKey, PracticeSchema.Fields.ContactTypeKey, PracticeSchema.Fields.Description)
-                                                                              .Extend(relationship, PracticeSchema.Enumerations.ContactRelationship.Child)
+                                                                              .Extend(relationship, PracticeSchema.Enumerations.ContactRelationship.Additional)
                                                                               .Union(
                                                                                   PracticeSchema.Entities.Contact.Restrict(PracticeSchema.Fields.ContactKey.In(associationKeys))
                                                                                                .DropAllBut(PracticeSchema.Fields.ContactKey, PracticeSchema.Fields.ContactTypeKey, PracticeSchema.Fields.Description)
-                                                                                               .Extend(relationship, PracticeSchema.Enumerations.ContactRelationship.Association)));
+                                                                                               .Extend(relationship, PracticeSchema.Enumerations.ContactRelationship.Associations)));
 
                 foreach (DataRow row in dataTable.Rows)
                 {

@@ -80,7 +80,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			// set in PerformTranslation still names it.
 			col.Header.Caption = string.Empty;
 			col.Header.VisiblePosition = ++count;
-			col.SortComparer = new SmartCombo.ContactTypeComparer("ContactType");
+			col.SortComparer = new TelveTro.Practice.Controls.SmartControls.SmartCombo.ContactTypeComparer("ContactType");
 			col.LockedWidth = true;
 			col.Width = 20;
 

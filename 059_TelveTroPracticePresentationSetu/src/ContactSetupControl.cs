@@ -175,9 +175,9 @@ namespace TelveTro.Practice.Presentation.Setup
 			this._associationsHeaderLabel = new TelveTro.Common.Controls.HeaderLabel();
 			this._associationsUltraLabel = new TelveTro.Common.Controls.CaptionLabel();
 			this._linksTabPage = new System.Windows.Forms.TabPage();
-			this._linksControl = new TelveTro.Practice.Presentation.LinksControl();
+			this._linksControl = new LinksControl();
 			this._customFieldsTabPage = new System.Windows.Forms.TabPage();
-			this._customValuesGrid = new TelveTro.Practice.Presentation.CustomValueGrid();
+			this._customValuesGrid = new CustomValueGrid();
 			this._contactErrorProvider = new TelveTro.Practice.Controls.PracticeErrorProvider();
 			this._tabControlContainerPanel = new System.Windows.Forms.Panel();
 			((System.ComponentModel.ISupportInitialize)(this._salutationUltraTextEditor)).BeginInit();
@@ -887,10 +887,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			_languageDataTable.Columns.Add(_languageTableDisplayColumnName, typeof(string));
 			// These descriptions are lambdas, so each call to AddOrRefreshLanguages reads the
 			// strings for the current UI culture.
-			_languageToDescriptionMap.Add("en-US", () => { return ControlStrings.ContactSetupControl_PerformTranslation_English; });
-			_languageToDescriptionMap.Add("en-GB", () => { return ControlStrings.ContactSetupControl_PerformTranslation_EnglishUnitedKingdom; });
-			_languageToDescriptionMap.Add("fr-CA", () => { return ControlStrings.ContactSetupControl_PerformTranslation_French; });
-			_languageToDescriptionMap.Add("he-IL", () => { return ControlStrings.ContactSetupControl_PerformTranslation_TestLanguage; });
+			_languageToDescriptionMap.Add("en-US", () => { return TelveTro.Practice.Controls.ControlStrings.ContactSetupControl_PerformTranslation_English; });
+			_languageToDescriptionMap.Add("en-GB", () => { return TelveTro.Practice.Controls.ControlStrings.ContactSetupControl_PerformTranslation_EnglishUnitedKingdom; });
+			_languageToDescriptionMap.Add("fr-CA", () => { return TelveTro.Practice.Controls.ControlStrings.ContactSetupControl_PerformTranslation_French; });
+			_languageToDescriptionMap.Add("he-IL", () => { return TelveTro.Practice.Controls.ControlStrings.ContactSetupControl_PerformTranslation_TestLanguage; });
 			AddOrRefreshLanguages();
 			_addressPicker.Items = AddressPickerItems;
 			_emailPicker.Items = EmailPickerItems;
@@ -1009,7 +1009,7 @@ namespace TelveTro.Practice.Presentation.Setup
 						// The source contact is loaded into an empty clone that shares the schema,
 						// so loading it cannot disturb rows already bound to this screen.
 						var clonedDataSet = Datasource.Clone();
-						var newFacade = new ContactSetupFacade(clonedDataSet);
+						var newFacade = new ContactSetupFacade(clonedDataSet, null, null);
 						newFacade.Initialize();
 						newFacade.Load(copyDataForm.SelectedKey.Value, false, hasNoChildJobContactsOnDestinationContact, true);
 						// Row-level constraints are turned off only while the copied contacts are
@@ -1774,7 +1774,7 @@ namespace TelveTro.Practice.Presentation.Setup
 							new Common.Controls.VistaStyleTaskDialog.VistaStyleTaskDialog.TaskButton("reassign") {Text = StringFormatter.Format(SetupStrings.ContactSetupControl_AssignedToMultipleStaff_Reassign, contactTypeDescription)}, 
 							new Common.Controls.VistaStyleTaskDialog.VistaStyleTaskDialog.TaskButton("remove") {Text = StringFormatter.Format(SetupStrings.ContactSetupControl_AssignedToMultipleStaff_Remove, contactTypeDescription)}
 						};
-						dialog.CommonButtons = Common.Controls.VistaStyleTaskDialog.VistaStyleTaskDialog.CommonButton.CANCEL;
+						dialog.CommonButtons = Common.Controls.VistaStyleTaskDialog.VistaStyleTaskDialog.CommonButton.Cancel;
 						dialog.ShowDialog(parentForm);
 
 						if (dialog.TaskButtonResultKey == "reassign")
@@ -2194,7 +2194,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					Text = StringFormatter.Format(ignoreKey, clientSingular, contactSingular, staffSingular)
 				});
 				dialog.TaskButtons = menuItems.ToArray();
-				dialog.CommonButtons = Common.Controls.VistaStyleTaskDialog.VistaStyleTaskDialog.CommonButton.CANCEL;
+				dialog.CommonButtons = Common.Controls.VistaStyleTaskDialog.VistaStyleTaskDialog.CommonButton.Cancel;
 				dialog.ShowDialog(parentForm);
 
 				// Cancel, closing the dialog, or having no task button chosen all map to "Cancel".
@@ -2600,9 +2600,9 @@ namespace TelveTro.Practice.Presentation.Setup
 			var contactRows = contactTable.Rows;
 			// Only keys missing from the Contact table are fetched. The columns are limited to
 			// those the local table already has, so the merge lines up.
-			var keysTable = contactKeys
+			var keysTable = DataSetToolsInPractice.ToDataTable(contactKeys
 				.Where(key => !contactRows.Contains(key))
-				.ToDataTable();
+				);
 
 			if (keysTable.Rows.Count > 0)
 			{

@@ -52,10 +52,10 @@ namespace TelveTro.Practice.Presentation.Setup
             // earlier billing rates.
             if (StaffKey.HasValue && effect.HasValue)
             {
-                billingSetDS.Merge(ServiceManager.CurrentDataService.QueryTable(PracticeSchema.Entities.StaffBillingRate,
+                billingSetDS.Merge(ServiceManager.CurrentDataService.QueryTable(PracticeSchema.Entities.StaffBillingRate.Restrict(
                                                                             PracticeSchema.Fields.StaffRateTableStaffKey == StaffKey.Value &
                                                                             PracticeSchema.Fields.StaffRateTableEffectiveDate == effect.Value
-                                                                            ));
+                                                                            )));
             }
 
             _copyStaffRateView.StaffBillingRatesDataSource = billingSetDS;

@@ -57,7 +57,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 StaffRateTableEntity.Instance.FillSchema(copyFromData, false);
                 StaffBillingRateEntity.Instance.FillSchema(copyFromData, false);
 
-                _dataService.AddRelations(copyFromData);
+                EntityTools.AddRelations(_dataService, copyFromData);
 
                 ICommonDataAdapter da2 = _dataService.CreateDataAdapter(fromData, "Staff_Target_Range");
                 ICommonDataAdapter da3 = _dataService.CreateDataAdapter(copyFromData, "Staff_Rate_Table");
@@ -100,7 +100,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             DataSet staffForTargets = new DataSet() { Locale=CultureInfo.InvariantCulture };
             StaffTargetRangeEntity.Instance.FillSchema(staffForTargets, false);
-            dataService.AddRelations(staffForTargets);
+            EntityTools.AddRelations(dataService, staffForTargets);
 
             foreach (StaffTargetRangeModel staffTarget in sourceTargets)
             {

@@ -1221,10 +1221,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			// scale and list are all hidden.
 			if ((_typeDropDownList.Value != null) && _typeDropDownList.Value != DBNull.Value)
 			{
-				CustomFieldDataType cfDataType = (CustomFieldDataType)_typeDropDownList.Value;
-				usingScale = cfDataType == CustomFieldDataType.Numeric;
-				usingLength = cfDataType == CustomFieldDataType.Text;
-				usingList = cfDataType == CustomFieldDataType.List;
+				Enumerations.CustomFieldType cfDataType = (Enumerations.CustomFieldType)_typeDropDownList.Value;
+				usingScale = cfDataType == Enumerations.CustomFieldType.Number;
+				usingLength = cfDataType == Enumerations.CustomFieldType.Text;
+				usingList = cfDataType == Enumerations.CustomFieldType.List;
 			}
 
 			// The sort row's height is used as the standard height to restore rows that were

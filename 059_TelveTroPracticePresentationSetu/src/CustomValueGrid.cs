@@ -187,10 +187,10 @@ namespace TelveTro.Practice.Presentation.Setup
 					// Rows removed on the server are dropped before merging, because Merge only
 					// adds and updates rows and would leave deleted values in place.
 					SetupFacade.RemoveDeletedRows(
-						table: dataSource.Tables[ "Custom_Value" ],
-						refreshedData: refreshedData,
-						customValueKey: CustomValueEntity.CustomValueKey,
-						uniqueRowExpression: string.Format(
+						dataSource.Tables[ "Custom_Value" ],
+						refreshedData,
+						CustomValueEntity.CustomValueKey,
+						string.Format(
 							new DataSetExpressionFormatter(),
 							"{0:@}={1} AND {2:@}={3}",
 							Fields.RowKey.Name, RowKey, Fields.TableInformationKey.Name, tableKey )
@@ -204,10 +204,10 @@ namespace TelveTro.Practice.Presentation.Setup
 					var refreshedData = GetOwnerTableCustomFields( service );
 
 					SetupFacade.RemoveDeletedRows(
-						table: dataSource.Tables[ "Custom_Field" ],
-						refreshedData: refreshedData,
-						customValueKey: CustomFieldEntity.CustomFieldKey,
-						uniqueRowExpression:
+						dataSource.Tables[ "Custom_Field" ],
+						refreshedData,
+						CustomFieldEntity.CustomFieldKey,
+						rowFilter:
 							string.Format(
 								new DataSetExpressionFormatter(), "{0:@} = {1} AND {2:@} = {3}",
 								Fields.TableInformationKey.Name,
@@ -583,7 +583,7 @@ namespace TelveTro.Practice.Presentation.Setup
 								line.Editor.Validating += Editor_Validating;
 								line.Editor.Validated += Editor_Validated;
 
-								if ( AutoSpellCheck && line.CustomFieldType == CustomFieldType.MultilineString )
+								if ( AutoSpellCheck && line.CustomFieldType == CustomFieldType.Text )
 								{
 									var editor = line.Editor as TextEditorControlBase;
 									if ( editor != null )
@@ -822,16 +822,16 @@ namespace TelveTro.Practice.Presentation.Setup
 
 				// A check box shows its description as its own text, and the Description setter
 				// hides the separate label for this type.
-				if ( CustomFieldType == CustomFieldType.Boolean )
+				if ( CustomFieldType == CustomFieldType.CheckBox )
 				{
 					Editor.Text = Description;
 					_editorGbc.Fill = FillType.Horizontal;
 				}
-				else if ( CustomFieldType == CustomFieldType.DateTime )
+				else if ( CustomFieldType == CustomFieldType.Date )
 				{
 					// do nothing
 				}
-				else if ( CustomFieldType == CustomFieldType.MultilineString )
+				else if ( CustomFieldType == CustomFieldType.Text )
 				{
 					_editorGbc.Fill = FillType.Horizontal;
 				}
@@ -891,7 +891,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					_description = value;
 					Label.Text = value;
 
-					Label.Visible = CustomFieldType != CustomFieldType.Boolean;
+					Label.Visible = CustomFieldType != CustomFieldType.CheckBox;
 				}
 			} // public string Description property
 
@@ -976,13 +976,13 @@ namespace TelveTro.Practice.Presentation.Setup
 			{
 				switch ( CustomFieldType )
 				{
-					case CustomFieldType.DateTime:
+					case CustomFieldType.Date:
 						DropDownCalendar calendar = new DropDownCalendar();
 						calendar.BeginInit();
 						calendar.EndInit();
 
 						return calendar;
-					case CustomFieldType.Numeric:
+					case CustomFieldType.Number:
 						// Both limits come from length and scale, so negative values allow the
 						// same number of digits as positive ones.
 						var maxValue = TelveTro.Common.MathTools.DetermineMaxSupportedValue(length, scale);
@@ -994,11 +994,11 @@ namespace TelveTro.Practice.Presentation.Setup
 							MinValue = -maxValue,
 						};
 
-					case CustomFieldType.Boolean:
+					case CustomFieldType.CheckBox:
 						UltraCheckEditor checkBox = new UltraCheckEditor();
 
 						return checkBox;
-					case CustomFieldType.GroupedList:
+					case CustomFieldType.List:
 						string tableName = TableInfo.ForKey( (int)CustomFieldRowView.Row[ CustomFieldEntity.TableInformationKey ] ).Name;
 						string groupingTable = "Custom_Grouping." + tableName;
 
@@ -1331,9 +1331,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
 			IOnTheFlyControl onTheFlySetupControl = setupControl;
 			var dockstyle = DockStyle.Left;
-			if ( IUI.MainForm.CurrentMainForm != null )
+			if ( TelveTro.Common.Controls.IUI.MainForm.CurrentMainForm != null )
 			{
-				dockstyle = IUI.MainForm.CurrentMainForm.CurrentListPaneDockStyle();
+				dockstyle = TelveTro.Common.Controls.IUI.MainForm.CurrentMainForm.CurrentListPaneDockStyle();
 			}
 			onTheFlySetupControl.DockListPaneAtNewPosition(dockstyle, true);
 			onTheFlySetupControl.DoneButtonVisible = true;
@@ -1458,8 +1458,8 @@ namespace TelveTro.Practice.Presentation.Setup
 					{
 						// The most recent values are read so that errors on deleted rows still
 						// match this owner table and record key.
-						var tableKey = GetMostRecentValue<int>( customValueRow, CustomValueEntity.TableInformationKey );
-						var rowKey = GetMostRecentValue<int>( customValueRow, CustomValueEntity.RowKey );
+						var tableKey = DataSetTools.GetMostRecentValue<int>( customValueRow, CustomValueEntity.TableInformationKey );
+						var rowKey = DataSetTools.GetMostRecentValue<int>( customValueRow, CustomValueEntity.RowKey );
 
 						// Only errors for the record currently shown count; errors on other
 						// records in the same table are ignored.

@@ -104,7 +104,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			{
 				// Exceptions the handler accepts become Failed; any others propagate to the
 				// caller.
-				if( exception.HandleException() )
+				if( Utilities.HandleException(exception) )
 				{
 					_result = RebuilderResult.Failed;
 				}
@@ -151,7 +151,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			}
 			catch( Exception exception )
 			{
-				if( exception.HandleException() )
+				if( Utilities.HandleException(exception) )
 				{
 					_result = RebuilderResult.Failed;
 				}

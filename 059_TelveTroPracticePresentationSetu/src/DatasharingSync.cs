@@ -530,7 +530,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     default(string)));
             mappings.Add(
                 Tuple.Create(
-                    ContactPhoneType.CarPhone, 
+                    ContactPhoneType.Car, 
                     clientSection.HasData(PracticeClient.TelephoneCar) ? clientSection[PracticeClient.TelephoneCar] : string.Empty, 
                     default(string)));
 
@@ -541,7 +541,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 mappings.Add(
                     Tuple.Create(
-                        ContactPhoneType.Office, 
+                        ContactPhoneType.Business, 
                         clientSection.HasData(PracticeClient.TelephoneDaytime) ? clientSection[PracticeClient.TelephoneDaytime] : string.Empty,
                         clientSection.HasData(PracticeClient.ExtensionDaytime) ? clientSection[PracticeClient.ExtensionDaytime] : string.Empty));
                 mappings.Add(
@@ -558,7 +558,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         clientSection.HasData(PracticeClient.TelephoneHome) ? clientSection[PracticeClient.TelephoneHome] : string.Empty, default(string)));
                 mappings.Add(
                     Tuple.Create(
-                        ContactPhoneType.Office,
+                        ContactPhoneType.Business,
                         clientSection.HasData(PracticeClient.TelephoneNumber) ? clientSection[PracticeClient.TelephoneNumber] : string.Empty,
                         clientSection.HasData(PracticeClient.Extension) ? clientSection[PracticeClient.Extension] : string.Empty));
             }

@@ -11,6 +11,7 @@ namespace TelveTro.Practice.Presentation.Setup
     using TelveTro.Common.Glossary;
     using TelveTro.Practice.Controls;
     using TelveTro.Practice.Presentation.FieldItems;
+    using FieldItem = TelveTro.Practice.Presentation.FieldItems.FieldItem;
     using TelveTro.Practice.Resources;
     using TelveTro.PracticeSchema;
     using JetBrains.Annotations;

@@ -66,18 +66,18 @@ namespace TelveTro.Practice.Presentation.Setup
                              {
                                  new FieldItem(GetDescription(InvoiceReferenceNumberType.AssociateId), InvoiceReferenceNumberType.AssociateId.ToString(), nameof(InvoiceReferenceNumberType)),
                                  new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.InvoiceDate), InvoiceReferenceNumberType.InvoiceDate.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl),
-                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.InvoiceDueDate), InvoiceReferenceNumberType.InvoiceDueDate.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl),
-                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.NumberOfInvoices), InvoiceReferenceNumberType.NumberOfInvoices.ToString(), nameof(InvoiceReferenceNumberType), CreateInvoiceCountControl),
-                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.BillingEndDate), InvoiceReferenceNumberType.BillingEndDate.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl),
-                                 new FieldItem(GetDescription(InvoiceReferenceNumberType.Reference), InvoiceReferenceNumberType.Reference.ToString(), nameof(InvoiceReferenceNumberType)),
+                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.DueDate), InvoiceReferenceNumberType.DueDate.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl),
+                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.InvoiceCount), InvoiceReferenceNumberType.InvoiceCount.ToString(), nameof(InvoiceReferenceNumberType), CreateInvoiceCountControl),
+                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.PeriodEndDate), InvoiceReferenceNumberType.PeriodEndDate.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl),
+                                 new FieldItem(GetDescription(InvoiceReferenceNumberType.InvoiceNumber), InvoiceReferenceNumberType.InvoiceNumber.ToString(), nameof(InvoiceReferenceNumberType)),
                                  new FieldItem(GetDescription(InvoiceReferenceNumberType.OfficeId), InvoiceReferenceNumberType.OfficeId.ToString(), nameof(InvoiceReferenceNumberType)),
                                  new FieldItem(GetDescription(InvoiceReferenceNumberType.PartnerId), InvoiceReferenceNumberType.PartnerId.ToString(), nameof(InvoiceReferenceNumberType)),
-                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.Radom4Digit), InvoiceReferenceNumberType.Radom4Digit.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl),
+                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.Today), InvoiceReferenceNumberType.Today.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl),
                                  new TextFieldItem(GetDescription(InvoiceReferenceNumberType.Text), InvoiceReferenceNumberType.Text.ToString(), nameof(InvoiceReferenceNumberType), LedgerEntryEntity.ReferenceColumnDescriptor.Precision, false)
                                  {
                                      AlwaysAvailable = true
                                  },
-                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.InvoiceFolder), InvoiceReferenceNumberType.InvoiceFolder.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl)
+                                 new DelegateFieldItem(GetDescription(InvoiceReferenceNumberType.FirmYearEndDate), InvoiceReferenceNumberType.FirmYearEndDate.ToString(), nameof(InvoiceReferenceNumberType), CreateDateFormatControl)
                              };
             }
 
@@ -142,7 +142,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     layout.LayoutFields = new[]
                                               {
-                                                  new KeyValuePair<InvoiceReferenceNumberType, string>(InvoiceReferenceNumberType.Reference, null),
+                                                  new KeyValuePair<InvoiceReferenceNumberType, string>(InvoiceReferenceNumberType.InvoiceNumber, null),
                                               };
                 }
 
@@ -246,10 +246,10 @@ namespace TelveTro.Practice.Presentation.Setup
             switch (layoutField.Key)
             {
                 case InvoiceReferenceNumberType.InvoiceDate:
-                case InvoiceReferenceNumberType.InvoiceDueDate:
-                case InvoiceReferenceNumberType.BillingEndDate:
-                case InvoiceReferenceNumberType.InvoiceFolder:
-                case InvoiceReferenceNumberType.Radom4Digit:
+                case InvoiceReferenceNumberType.DueDate:
+                case InvoiceReferenceNumberType.PeriodEndDate:
+                case InvoiceReferenceNumberType.FirmYearEndDate:
+                case InvoiceReferenceNumberType.Today:
                     var dateFormatControl = editControl as CommonPreferenceCombo;
                     if (dateFormatControl != null)
                     {
@@ -259,7 +259,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     }
 
                     break;
-                case InvoiceReferenceNumberType.NumberOfInvoices:
+                case InvoiceReferenceNumberType.InvoiceCount:
                     var invoiceReferenceCountTypeControl = editControl as InvoiceReferenceNumberCountTypeControl;
                     if (invoiceReferenceCountTypeControl != null)
                     {
@@ -292,17 +292,17 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             switch (type)
             {
-                case InvoiceReferenceNumberType.NumberOfInvoices:
+                case InvoiceReferenceNumberType.InvoiceCount:
                     var invoiceReferenceCountTypeControl = editControl as InvoiceReferenceNumberCountTypeControl;
                     // An unset count type is written as the enum's default converted to int, which
                     // is 0, so it is indistinguishable from a stored 0.
                     return invoiceReferenceCountTypeControl != null ? ((int)invoiceReferenceCountTypeControl.InvoiceReferenceNumberCountType.GetValueOrDefault()).ToString(CultureInfo.InvariantCulture) : 0.ToString(CultureInfo.InvariantCulture);
 
                 case InvoiceReferenceNumberType.InvoiceDate:
-                case InvoiceReferenceNumberType.InvoiceDueDate:
-                case InvoiceReferenceNumberType.BillingEndDate:
-                case InvoiceReferenceNumberType.InvoiceFolder:
-                case InvoiceReferenceNumberType.Radom4Digit:
+                case InvoiceReferenceNumberType.DueDate:
+                case InvoiceReferenceNumberType.PeriodEndDate:
+                case InvoiceReferenceNumberType.FirmYearEndDate:
+                case InvoiceReferenceNumberType.Today:
 
                     return GetDateFormat(editControl);
 

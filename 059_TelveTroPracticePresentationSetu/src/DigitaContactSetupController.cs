@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 .WithLocalData(CurrentDataRow)
                 .WhenStarted(message =>
                 {
-                    UpdateStatus(DigitaEntityStatus.NotLinked, message);
+                    UpdateStatus(DigitaEntityStatus.EntityNotLinked, message);
                     ActiveCommunication = message;
                 })
                 .WhenEnded(message =>
@@ -173,7 +173,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 return;
             // Records that are not linked, or whose entity type cannot be determined, are never
             // synchronised.
-            if (CurrentEntity == DigitaEntity.Empty || CurrentEntity.EntityType == EntityType.Unknown)
+            if (CurrentEntity == DigitaEntity.Empty || CurrentEntity.EntityType == EntityType.None)
                 return;
 
             if (IsClient)
@@ -183,7 +183,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // no exchange is started.
                 if (!ServiceManager.CurrentAuthorization.Privileges.HasAllRoles(new Privilege[] { Privileges.CSP_Data_Client_Edit, Privileges.CSP_Data_Client_Main_Edit, Privileges.CSP_Data_Client_Contact, Privileges.CSP_Data_Contact_Client_Edit }))
                 {
-                    UpdateStatus(DigitaEntityStatus.ReadOnly);
+                    UpdateStatus(DigitaEntityStatus.SynchronizationDisabled);
                     return;
                 }
 
@@ -195,13 +195,13 @@ namespace TelveTro.Practice.Presentation.Setup
                    !Staff.HasOfficeRights(ServiceManager.CurrentAuthorization, Privileges.CSP_Data_Contact_Client_Edit_MOSS,
                     Privileges.CSP_Data_Contact_Client_Edit_MOSO, () => officeKey))
                 {
-                    UpdateStatus(DigitaEntityStatus.ReadOnly);
+                    UpdateStatus(DigitaEntityStatus.SynchronizationDisabled);
                     return;
                 }
             }
             else if (!Contact.HasOfficeEditRights(ServiceManager.CurrentDataService, GetLocalData()))
             {
-                UpdateStatus(DigitaEntityStatus.ReadOnly);
+                UpdateStatus(DigitaEntityStatus.SynchronizationDisabled);
                 return;
             }
 
@@ -220,7 +220,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 .WithLocalData(CurrentDataRow)
                 .WhenStarted(message =>
                 {
-                    UpdateStatus(DigitaEntityStatus.ImportingContacts, message);
+                    UpdateStatus(DigitaEntityStatus.EntityUpdating, message);
                     ActiveCommunication = message;
                 })
                 .WhenEnded(message =>
@@ -262,13 +262,13 @@ namespace TelveTro.Practice.Presentation.Setup
                             {
                                 // If the changes are not to be applied, the record is shown as
                                 // read-only rather than linked.
-                                UpdateStatus(DigitaEntityStatus.ReadOnly, message);
+                                UpdateStatus(DigitaEntityStatus.SynchronizationDisabled, message);
                             }
                         });
                     }
                     else
                     {
-                        UpdateStatus(DigitaEntityStatus.Linked, message);
+                        UpdateStatus(DigitaEntityStatus.EntityUpdated, message);
                     }
                 })
                 .WhenEntityIsOutOfDate(entity =>
@@ -283,12 +283,12 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private void _PromptToUnlinkEntity(IDigitaCommunicationForSynchronize message)
         {
-            UpdateStatus(DigitaEntityStatus.Unknown, message);
+            UpdateStatus(DigitaEntityStatus.EntityDeleted, message);
         }
 
         private void _PromptToUpdateData(IDigitaCommunicationForSynchronize message)
         {
-            UpdateStatus(DigitaEntityStatus.OutOfDate, message);
+            UpdateStatus(DigitaEntityStatus.UpdateAvailable, message);
             message.OnEntityOutOfDate(message.Entity);
             // The click action is stored, not run. Only the last one stored is kept, so a later
             // prompt replaces an earlier one. It runs on the next panel click.
@@ -301,13 +301,13 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (ActiveCommunication != message && ActiveCommunication != null) return;
                 if (!message.PromptToApplyChanges()) return;
                 ApplyChanges(message);
-                UpdateStatus(DigitaEntityStatus.Linked, message);
+                UpdateStatus(DigitaEntityStatus.EntityUpdated, message);
             });
         }
 
         protected virtual void ApplyChanges(IDigitaCommunication communication)
         {
-            UpdateStatus(DigitaEntityStatus.ImportingData, communication);
+            UpdateStatus(DigitaEntityStatus.EntityUpdating, communication);
             if (IsClient)
             {
                 // New contacts must exist before the loop below, which finds each contact row by
@@ -345,7 +345,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     item.DigitaOutOfDate = false;
             }
             ViewImportExceptions(communication);
-            UpdateStatus(DigitaEntityStatus.DataImported, communication);
+            UpdateStatus(DigitaEntityStatus.EntityLastUpdated, communication);
         }
 
         private static void ViewImportExceptions(IDigitaCommunication communication)
@@ -355,7 +355,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         protected void Unlink(IDigitaCommunication communication)
         {
-            UpdateStatus(DigitaEntityStatus.ImportingData, communication);
+            UpdateStatus(DigitaEntityStatus.EntityUpdating, communication);
             // These business objects are not disposed here, unlike in ApplyChanges.
             if (IsClient) RemoveIntegratedEntityId(new ClientBO(CurrentDataRow));
             else RemoveIntegratedEntityId(new ContactBO(CurrentDataRow));
@@ -363,7 +363,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // is then set again below with the message text.
             Entity = DigitaEntity.Empty;
             if (OnDataModified != null) OnDataModified();
-            UpdateStatus(DigitaEntityStatus.NotLinked, communication);
+            UpdateStatus(DigitaEntityStatus.EntityNotLinked, communication);
         }
 
         protected virtual void ApplyChangesToContact(DigitaEntityDataModel entityData, ContactBO contactBO)
@@ -476,10 +476,10 @@ namespace TelveTro.Practice.Presentation.Setup
                     NotifyPropertyChanged("Entity");
                     if (value == DigitaEntity.Empty || !value.IsIntegrated)
                     {
-                        UpdateStatus(DigitaEntityStatus.NotLinked);
+                        UpdateStatus(DigitaEntityStatus.EntityNotLinked);
                         return;
                     }
-                    UpdateStatus(DigitaEntityStatus.Linked);
+                    UpdateStatus(DigitaEntityStatus.EntityUpdated);
                 }
             }
         }
@@ -536,7 +536,7 @@ namespace TelveTro.Practice.Presentation.Setup
             View.Click += ViewOnClick;
         }
 
-        private DigitaEntityStatus _Status = DigitaEntityStatus.Disabled;
+        private DigitaEntityStatus _Status = DigitaEntityStatus.IntegrationDisabled;
         private DigitaEntity _Entity;
         private ClientContacts _ClientContacts;
         private string _StatusText;

@@ -61,7 +61,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 				},
 				new GridColumnDescriptor(_sourceIdColumnDescriptor) {
 					LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, sourceEntity.TableName, sourceIdColumnDescriptor.ColumnName),
-					SortOption = GridColumnSortOption.LoadOnDemandSort
+					SortOption = GridColumnSortOption.Normal
 				},
 				new GridColumnDescriptor(_sourceDescriptionColumnDescriptor) {
 					LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, sourceEntity.TableName, sourceDescriptionColumnDescriptor.ColumnName),

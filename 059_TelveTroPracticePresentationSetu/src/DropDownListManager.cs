@@ -808,7 +808,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // The project template list hides rows whose tracking description key is 998 or
                 // 999. Each condition is tagged so other code can find it again.
-                UltraGridColumnFilter userStatFC = e.Layout.Bands[0].ColumnFilters[ProjectTemplateEntity.TrackingDescriptionKey] ;
+                ColumnFilter userStatFC = e.Layout.Bands[0].ColumnFilters[ProjectTemplateEntity.TrackingDescriptionKey] ;
                 FilterCondition  fc1 = userStatFC.FilterConditions.Add(FilterComparisionOperator.NotEquals, 998);
                 fc1.Tag = TRACKING_NOT_CANCELLED;
 

@@ -330,10 +330,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			                            		invoiceDefFieldItem,
 			                            		statementDefFieldItem,
 			                            		new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(uiCulture, "Client", "days_to_due_date"),
-			                            			"days_to_due_date", "Client", 0, maxMoneyValue, false, 0, ImpliedDecimalType.Integer),
+			                            			"days_to_due_date", "Client", 0, maxMoneyValue, false, 0, ImpliedDecimalType.None),
 			                            		new CheckedListFieldItem(DesktopEntityExtensions.GetCaption(uiCulture, "Client", "assess_service_charge"),
 			                            			"assess_service_charge", "Client", "Service_Charge", 
-			                            			ServiceChargeEntity.ServiceChargeKey, ClientEntity.AssessServiceChargeColumnDescriptor.AllowDBNull),
+			                            			ServiceChargeEntity.ServiceChargeKey, ClientEntity.AssessServiceChargeColumnDescriptor.AllowDBNull, false, null),
 			                            		new LongTextFieldItem(DesktopEntityExtensions.GetCaption(uiCulture, "Client", "billing_instructions"),
 			                            			"billing_instructions", "Client", PracticeSchema.TableModules.Client.BillingInstructionsColumnDescriptor.MaxLength,
 			                            			ClientEntity.BillingInstructionsColumnDescriptor.AllowDBNull),
@@ -394,10 +394,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			// offers "primary" and "preferred". Each list leaves out its own field.
 			tb.AddCustomElement(PrimaryContactKeyPlaceHolder,
 				StringFormatter.Format(SetupStrings.EditMultipleClientsPresenter_PrimaryContact_Band, primaryContact),
-				ContactType.Individual, 1);
+				ContactType.Standalone, 1);
 			tb.AddCustomElement(BillingContactKeyPlaceHolder,
 				StringFormatter.Format(SetupStrings.EditMultipleClientsPresenter_BillingContact_Band, primaryContact),
-				ContactType.Individual, 1);
+				ContactType.Standalone, 1);
 			return tb;
 		}
 
@@ -407,10 +407,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			ContactGroupedSearchTextBox tb = new ContactGroupedSearchTextBox();
 			tb.AddCustomElement(PrimaryContactKeyPlaceHolder,
 				StringFormatter.Format(SetupStrings.EditMultipleClientsPresenter_PrimaryContact_Band, primaryContact),
-				ContactType.Individual, 1);
+				ContactType.Standalone, 1);
 			tb.AddCustomElement(PreferredContactKeyPlaceHolder,
 				StringFormatter.Format(SetupStrings.EditMultipleClientsPresenter_PreferredContact_Band, primaryContact),
-				ContactType.Individual, 1);
+				ContactType.Standalone, 1);
 			return tb;
 		}
 
@@ -550,7 +550,7 @@ namespace TelveTro.Practice.Presentation.Setup
 						.Rename(Fields.ClientKey, Fields.PrincipalClientKey)
 						.Rename(Fields.ClientId, new FieldReference("principal__client_id")),
 					Fields.PrincipalClientKey)
-				.Restrict(Fields.ClientKey.In(new Expression(Enumerable.Take(selectedClients, FirmSettings.Instance.ResultLimit).ToDataTable())))
+				.Restrict(Fields.ClientKey.In(new Expression(DataSetToolsInPractice.ToDataTable(Enumerable.Take(selectedClients, FirmSettings.Instance.ResultLimit)))))
 				.DropAllBut(FieldReference.FromDataTable(clientTable));
 
 			IDataService pcDataService = ServiceManager.CurrentDataService;
@@ -727,9 +727,9 @@ namespace TelveTro.Practice.Presentation.Setup
 			gridColumn = band.Columns["LostReasonKey"];
 			gridColumn.EditorComponent = lostReasonEditor;
 
-			GridEffects.SetColumnCalculator(band.Columns["WipLimit"], ImpliedDecimalType.TwoPlace, false, null, null, null);
-			GridEffects.SetColumnCalculator(band.Columns["AccountsReceivableLimit"], ImpliedDecimalType.TwoPlace, false, null, null, null);
-			GridEffects.SetColumnCalculator(band.Columns["DaysToDueDate"], ImpliedDecimalType.Integer, false, 0, null, null);
+			GridEffects.SetColumnCalculator(band.Columns["WipLimit"], ImpliedDecimalType.Rate, false, null, null, null);
+			GridEffects.SetColumnCalculator(band.Columns["AccountsReceivableLimit"], ImpliedDecimalType.Rate, false, null, null, null);
+			GridEffects.SetColumnCalculator(band.Columns["DaysToDueDate"], ImpliedDecimalType.None, false, 0, null, null);
 
 			SetupCustomFieldGridColumns(_clientDataSet, band);
 		}
@@ -813,13 +813,13 @@ namespace TelveTro.Practice.Presentation.Setup
 							clientRow[key] = value;
 						}
 					}
-					// Setting a leave date also sets the status to X, unless the same update
-					// changes the status itself or the row is already X. This check comes after
+					// Setting a leave date also sets the status to Inactive, unless the same update
+					// changes the status itself or the row is already Inactive. This check comes after
 					// all fields are applied so that an explicit status choice wins.
 					if (DataSetTools.IsModified(clientRow, "date_left") && !clientRow["date_left"].Equals(DBNull.Value) &&
-						!DataSetTools.IsModified(clientRow, "client_status_KEY") && (int) clientRow["client_status_KEY"] != (int)ClientStatus.X)
+						!DataSetTools.IsModified(clientRow, "client_status_KEY") && (int) clientRow["client_status_KEY"] != (int)ClientStatus.Inactive)
 					{
-						clientRow["client_status_KEY"] = (int)ClientStatus.X;						
+						clientRow["client_status_KEY"] = (int)ClientStatus.Inactive;						
 					}
 				}
 			}
@@ -1105,7 +1105,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					chunkQueries.Add(new TableQuery("Engagement",
 						Entities.Engagement
 							.Join(Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientStatusKey), Fields.ClientKey)
-							.Restrict(Fields.ClientStatusKey != ClientStatus.A & Fields.EngagementStatusKey != EngagementStatus.Active 
+							.Restrict(Fields.ClientStatusKey != ClientStatus.Active & Fields.EngagementStatusKey != EngagementStatus.Active 
 								& Fields.ClientKey == clientKey)
 							.DropAllBut(Fields.EngagementKey,
 								Fields.EngagementStatusKey)));
@@ -1224,14 +1224,14 @@ namespace TelveTro.Practice.Presentation.Setup
 			bool activateEngagements = false;
 			// The cast assumes the status value is a boxed int. The check for inactive engagements
 			// is run only when clients are being set to Active.
-			if (newValues.ContainsKey("client_status_KEY") && (int)newValues["client_status_KEY"] == (int)ClientStatus.A)
+			if (newValues.ContainsKey("client_status_KEY") && (int)newValues["client_status_KEY"] == (int)ClientStatus.Active)
 			{
 				Expression inactiveEngagementExpr =
 					Entities.Engagement
 						.Join(Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientStatusKey), Fields.ClientKey)
-						.Restrict(Fields.ClientStatusKey != ClientStatus.A
+						.Restrict(Fields.ClientStatusKey != ClientStatus.Active
 						          & Fields.EngagementStatusKey != EngagementStatus.Active
-						          & Fields.ClientKey.In(new Expression(selectedClients.ToDataTable())))
+						          & Fields.ClientKey.In(new Expression(DataSetToolsInPractice.ToDataTable(selectedClients))))
 						.DropAllBut(Fields.ClientKey);
 
 				if (currentDataService.Exists(inactiveEngagementExpr))
@@ -1347,7 +1347,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				// The relationship column name comes from the referral type's table, for example a
 				// "Client" table gives "referred_by__client_KEY", which matches a key that
 				// SimpleValidate checks.
-				_referralTypeControl.InitializeList2(StringFormatter.Format("referred_by__{0}_KEY", Formatter.ToLower(refEntity.TableName)),
+				_referralTypeControl.InitializeList2(StringFormatter.Format("referred_by__{0}_KEY", InvariantCulture.ToLower(refEntity.TableName)),
 					refEntity.TableName);
 			}
 		}

@@ -25,6 +25,8 @@ using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
 using JetBrains.Annotations;
 using OrderingListElement = TelveTro.Common.DataService.OrderingListElement;
+using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
+using TrackingDescription = TelveTro.PracticeSchema.Enumerations.TrackingDescription;
 
 namespace TelveTro.Practice.Presentation.Setup
 {
@@ -791,7 +793,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         },
                         new GridColumnDescriptor(ClientEntity.ClientIdColumnDescriptor) {
                             Label = culture.GetCaption("Client", ClientEntity.ClientId),
-                            SortOption = GridColumnSortOption.Ascending
+                            SortOption = GridColumnSortOption.Normal
                         },
                         new GridColumnDescriptor(ClientEntity.DescriptionColumnDescriptor) {
                             Label = culture.GetCaption("Client", ClientEntity.Description),
@@ -845,7 +847,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         },
                         new GridColumnDescriptor(EngagementEntity.EngagementTemplateEngagementTemplateId) {
                             Label = culture.GetCaption("Engagement_Template", EngagementTemplateEntity.EngagementTemplateId),
-                            SortOption = GridColumnSortOption.Ascending
+                            SortOption = GridColumnSortOption.Normal
                         },
                         new GridColumnDescriptor(EngagementEntity.Description) {
                             Label = culture.GetCaption("Engagement_Template", EngagementTemplateEntity.Description),
@@ -885,7 +887,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         },
                         new GridColumnDescriptor(ProjectTemplateEntity.ProjectTemplateId) {
                             Label = culture.GetCaption("Project_Template", ProjectTemplateEntity.ProjectTemplateId),
-                            SortOption = GridColumnSortOption.Ascending
+                            SortOption = GridColumnSortOption.Normal
                         },
                         new GridColumnDescriptor(ProjectTemplateEntity.Description) {
                             Label = culture.GetCaption("Project_Template", ProjectTemplateEntity.Description),
@@ -1506,7 +1508,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     }
                     else
                     {
-                        parameterValue = Fields.ClientKey.In(new Expression(ClientKeys.ToDataTable()));
+                        parameterValue = Fields.ClientKey.In(new Expression(DataSetToolsInPractice.ToDataTable(ClientKeys)));
                     }
 
                     _editMultipleClientEngagementsControl1.SystemFilter = parameterValue;
@@ -1643,7 +1645,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     .Restrict(Fields.ClientKey == clientKey)
                     .DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description);
 
-                Expression keyExpression = new Expression(engagementTemplateKeys.ToDataTable());
+                Expression keyExpression = new Expression(DataSetToolsInPractice.ToDataTable(engagementTemplateKeys));
 
                 // Asks only for templates this client does not already have, so running the action
                 // twice does not duplicate engagements.
@@ -2231,7 +2233,7 @@ namespace TelveTro.Practice.Presentation.Setup
             GlossaryTerm termForEngagement = terms.GetGlossaryTerm(CustomTerm.Engagement);
             GlossaryTerm termForSchedule = terms.GetGlossaryTerm(CustomTerm.Schedule);
             dialog.Text = BrandManager.GetProductName(Formatter.CurrentUICulture);
-            dialog.BoxIcon = Images.Loader.LoadImage("warning");
+            dialog.BoxIcon = Images.Loader.LoadImage("warning", ResourceLoader.ImageTypes.Default);
             dialog.InstructionText = terms.Translate(StringFormatter.Format(Strings.EditMultipleClientsScreen_CheckForScheduleItemsClosingMessageInstruction,
                 termForClient.Singular,
                 termForEngagement.Plural,

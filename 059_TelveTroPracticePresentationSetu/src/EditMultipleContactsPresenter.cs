@@ -44,27 +44,27 @@ namespace TelveTro.Practice.Presentation.Setup
 					"Website", TableInfo.Contact.Name, ContactEntity.UrlColumnDescriptor.Precision, false),
 				new DelegateFieldItem(SetupStrings.EditMultipleContactsPresenter_PrimaryAddressFieldItem,
 					"PrimaryAddressType", TableInfo.Contact.Name,
-					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.Contact_Address_Type.Name, (int) TableType.Contact); }
+					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.ContactAddressType.Name, (int) Enumerations.ContactAddressType.Business); }
 					),
 				new DelegateFieldItem(SetupStrings.EditMultipleContactsPresenter_MailingAddressFieldItem,
 					"MailingAddressType", TableInfo.Contact.Name,
-					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.Contact_Address_Type.Name, (int) TableType.Contact); }
+					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.ContactAddressType.Name, (int) Enumerations.ContactAddressType.Business); }
 				),
 				new DelegateFieldItem(SetupStrings.EditMultipleContactsPresenter_PrimaryEmailAddressFieldItem,
 					"PrimaryEmailType", TableInfo.Contact.Name,
-					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.Contact_Email_Type.Name, (int) TableType.Contact); }
+					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.ContactEmailType.Name, (int) Enumerations.ContactEmailType.Email); }
 				),
 				new DelegateFieldItem(SetupStrings.EditMultipleContactsPresenter_PrimaryPhoneNumberFieldItem,
 					"PrimaryPhoneType", TableInfo.Contact.Name,
-					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.Contact_Phone_Type.Name, (int) TableType.Contact); }
+					() => { return DelegateFieldItem.CreateContactAddressEmailPhoneTypeDropDown(TableInfo.ContactPhoneType.Name, (int) Enumerations.ContactPhoneType.Business); }
 				)
 			};
 			
 			// The typed phone, address and email items come after the fixed items, so they follow
 			// them in the field list.
-			_fieldItems.AddRange(GetPhoneFieldItems(TableInfo.Contact_Phone_Type.Name, (int)TableType.Contact));
-			_fieldItems.AddRange(GetAddressFieldItems(TableInfo.Contact_Address_Type.Name, (int)TableType.Contact));
-			_fieldItems.AddRange(GetEmailFieldItems(TableInfo.Contact_Email_Type.Name, (int)TableType.Contact));
+			_fieldItems.AddRange(GetPhoneFieldItems(TableInfo.ContactPhoneType.Name, (int)Enumerations.ContactPhoneType.Business));
+			_fieldItems.AddRange(GetAddressFieldItems(TableInfo.ContactAddressType.Name, (int)Enumerations.ContactAddressType.Business));
+			_fieldItems.AddRange(GetEmailFieldItems(TableInfo.ContactEmailType.Name, (int)Enumerations.ContactEmailType.Email));
 
 			_contactTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client);
 		}
@@ -193,6 +193,53 @@ namespace TelveTro.Practice.Presentation.Setup
 
 		#region Methods
 		/// <summary>
+		/// Items for a phone number and its extension. Their column names hold {0} for the phone
+		/// type chosen in the edit control, so each type maps to its own ContactModel property.
+		/// </summary>
+		private IEnumerable<FieldItem> GetPhoneFieldItems(string entityTableName, int defaultValue)
+		{
+			CultureInfo uiCulture = TelveTro.Common.Formatter.CurrentUICulture;
+			yield return new ContactFieldItem(DesktopEntityExtensions.GetCaption(uiCulture, TableInfo.ContactPhone.Name, "phone"),
+				"Phone{0}", TableInfo.Contact.Name, ContactPhoneEntity.Phone.Precision, entityTableName, defaultValue, UpdateGridColumnVisibility);
+			yield return new ContactFieldItem(SetupStrings.EditMultipleContactsPresenter_PhoneExtensionFieldItem,
+				"Phone{0}Extension", TableInfo.Contact.Name, ContactPhoneEntity.Extension.Precision, entityTableName, defaultValue, UpdateGridColumnVisibility);
+		}
+
+		/// <summary>
+		/// Items for each part of an address of the type chosen in the edit control.
+		/// </summary>
+		private IEnumerable<FieldItem> GetAddressFieldItems(string entityTableName, int defaultValue)
+		{
+			CultureInfo uiCulture = TelveTro.Common.Formatter.CurrentUICulture;
+			var parts = new[]
+			{
+				Tuple.Create("Line1", ContactAddressEntity.Address1),
+				Tuple.Create("Line2", ContactAddressEntity.Address2),
+				Tuple.Create("City", ContactAddressEntity.City),
+				Tuple.Create("State", ContactAddressEntity.StateAbbreviation),
+				Tuple.Create("Zip", ContactAddressEntity.PostalCode),
+				Tuple.Create("County", ContactAddressEntity.County),
+				Tuple.Create("Country", ContactAddressEntity.Country)
+			};
+			foreach (var part in parts)
+			{
+				yield return new ContactFieldItem(DesktopEntityExtensions.GetCaption(uiCulture, TableInfo.ContactAddress.Name, part.Item2.ColumnName),
+					"Address{0}" + part.Item1, TableInfo.Contact.Name, part.Item2.Precision, entityTableName, defaultValue, UpdateGridColumnVisibility);
+			}
+		}
+
+		/// <summary>
+		/// Items for an e-mail address and its display name.
+		/// </summary>
+		private IEnumerable<FieldItem> GetEmailFieldItems(string entityTableName, int defaultValue)
+		{
+			yield return new ContactFieldItem(SetupStrings.EditMultipleContactsPresenter_EmailAddressFieldItem,
+				"Email{0}", TableInfo.Contact.Name, ContactEmailEntity.Email.Precision, entityTableName, defaultValue, UpdateGridColumnVisibility);
+			yield return new ContactFieldItem(SetupStrings.EditMultipleContactsPresenter_EmailDisplayAsFieldItem,
+				"Email{0}DisplayAs", TableInfo.Contact.Name, ContactEmailEntity.DisplayAs.Precision, entityTableName, defaultValue, UpdateGridColumnVisibility);
+		}
+
+		/// <summary>
 		/// Processes the updates.
 		/// </summary>
 		public void ProcessUpdates()
@@ -226,7 +273,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					if (!contactUpdated)
 					{
 						//Load the data and merge it with dataset row data to maintain edited data in the dataset that wasn't saved.
-						IDictionary<DataSetTools.TableRowColumnTrio, string> errors = _dataSet.GetErrors("Contact", false);
+						IDictionary<DataSetTools.TableRowColumnTrio, string> errors = DataSetTools.GetErrors(_dataSet, "Contact", false);
 
 						LoadGridData(ServiceManager.CurrentDataService);
 
@@ -309,10 +356,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			CustomValueEntity.Instance.FillSchema(contactDataSet, false);
 
 			// load all custom fields
-			DataTable customFieldTable = dataService.QueryTable(TableInfo.Custom_Field.Name,
+			DataTable customFieldTable = dataService.QueryTable(TableInfo.CustomField.Name,
 				Entities.CustomField.Restrict(
 					Fields.TableInformationKey == TableInfo.Contact.TableInformationKey).DropAllBut(
-						FieldReference.FromDataTable(contactDataSet.Tables[TableInfo.Custom_Field.Name])));
+						FieldReference.FromDataTable(contactDataSet.Tables[TableInfo.CustomField.Name])));
 
 			errorData.ExpectedCount = contactKeys.Count();
 			errorData.ProcessedCount = 0;
@@ -420,10 +467,10 @@ namespace TelveTro.Practice.Presentation.Setup
 						// load all custom fields
 						isCustomFieldLoaded = true;
 						DataSet dataSet = contactModel.DataSourceRow.Table.DataSet;
-						dataSet.Merge(dataService.QueryTable(TableInfo.Custom_Value.Name,
+						dataSet.Merge(dataService.QueryTable(TableInfo.CustomValue.Name,
 							Entities.CustomValue.Restrict(Fields.RowKey == contactModel.ContactKey
 							& Fields.TableInformationKey == TableInfo.Contact.TableInformationKey).DropAllBut(
-								FieldReference.FromDataTable(dataSet.Tables[TableInfo.Custom_Value.Name]))));
+								FieldReference.FromDataTable(dataSet.Tables[TableInfo.CustomValue.Name]))));
 					}
 					UpdateCustomValues(dataService, columnName, contactModel, newValue);
 				}
@@ -465,7 +512,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 		public bool LoadGridData(IWin32Window owner, IDataService dataService, IEnumerable<int> contactKeys)
 		{
-			DataTable selectedRows = contactKeys.ToDataTable();
+			DataTable selectedRows = DataSetToolsInPractice.ToDataTable(contactKeys);
 			Expression restriction = TelveTro.PracticeSchema.TableModules.Contact.GetMultipleOfficeEditRestriction(dataService);
 			// With no restriction every selected key is treated as editable without a query.
 			DataTable contactRows = (object)restriction == null ? selectedRows :
@@ -550,7 +597,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			EditMultiplesBasePresenter.PopulateCustomFieldData(dataService, _dataSet, TableInfo.Contact.Name,
 				"contact_KEY");
 
-			CustomValuesModelList<ContactModel> carrierModels = new CustomValuesModelList<ContactModel>(_dataSet.Tables[TableInfo.Custom_Field.Name],
+			CustomValuesModelList<ContactModel> carrierModels = new CustomValuesModelList<ContactModel>(_dataSet.Tables[TableInfo.CustomField.Name],
 				TableInfo.Contact.Name);
 			foreach (DataRow row in _dataSet.Tables[TableInfo.Contact.Name].Rows)
 			{
@@ -566,18 +613,18 @@ namespace TelveTro.Practice.Presentation.Setup
 					TableInfo.Contact.Name]));
 			Expression addressQuery = Entities.ContactAddress.Restrict(contactRestriction)
 				.DropAllBut(FieldReference.FromDataTable(dataSet.Tables[
-					TableInfo.Contact_Address.Name]));
+					TableInfo.ContactAddress.Name]));
 			Expression emailQuery = Entities.ContactEmail.Restrict(contactRestriction)
 				.DropAllBut(FieldReference.FromDataTable(dataSet.Tables[
-					TableInfo.Contact_Email.Name]));
+					TableInfo.ContactEmail.Name]));
 			Expression phoneQuery = Entities.ContactPhone.Restrict(contactRestriction)
 				.DropAllBut(FieldReference.FromDataTable(dataSet.Tables[
-					TableInfo.Contact_Phone.Name]));
+					TableInfo.ContactPhone.Name]));
 			dataSet.Merge(dataService.QueryTables(
 				new TableQuery(TableInfo.Contact.Name, primaryQuery),
-				new TableQuery(TableInfo.Contact_Address.Name, addressQuery),
-				new TableQuery(TableInfo.Contact_Email.Name, emailQuery),
-				new TableQuery(TableInfo.Contact_Phone.Name, phoneQuery)));
+				new TableQuery(TableInfo.ContactAddress.Name, addressQuery),
+				new TableQuery(TableInfo.ContactEmail.Name, emailQuery),
+				new TableQuery(TableInfo.ContactPhone.Name, phoneQuery)));
 		}
 
 		public void InitializeFieldItems()

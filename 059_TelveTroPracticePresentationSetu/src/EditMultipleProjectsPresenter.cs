@@ -1,5 +1,4 @@
 using System;
-using static TelveTro.PracticeSchema.Entities;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
@@ -101,7 +100,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             var rightLabelText = StringFormatter.Format(Strings.EditMultipleProjectsPresenter_RightLabelText,
                     Formatter.FormatInteger(selectedProjects.Count),
-                    GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects).Plural);
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Plural);
 
             view.RightLabelText = rightLabelText;
 
@@ -111,7 +110,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 view.SetResultLimitWarningText(StringFormatter.Format(Strings.EditMultipleProjectsPresenter_ResultLimitWarningText,
                     Formatter.FormatInteger(FirmSettings.Instance.ResultLimit),
-                    GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects).Plural),
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Plural),
                     rightLabelText);
             }
 
@@ -170,14 +169,14 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 new DelegateFieldItem(
                     StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_ResponsibleStaffFieldItem, 
-                                            GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Responsible).Singular,
-                                            GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Staff).Singular),
+                                            GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectResponsible).Singular,
+                                            GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular),
                     "ResponsibleStaffKey", ProjectEntity._TableName,
                     DelegateFieldItem.CreateActiveStaffSearchTextBox),
                 new DelegateFieldItem(
                     StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_AssignedStaffsFieldItem,
-                                            GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Assigned).Singular,
-                                            GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Staff).Plural),
+                                            GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Assigned).Singular,
+                                            GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Plural),
                     "AssignedStaffKey",
                     ProjectEntity._TableName,
                     () => EditMultipleStaffAssignmentControl.CreateMultipleStaffSelectionControl("AssignedStaffKeys")),
@@ -188,19 +187,19 @@ namespace TelveTro.Practice.Presentation.Setup
                     DelegateFieldItem.CreateStaffQualificationsDropDown),
                 new DelegateFieldItem(
                     StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_AssignedStaffWorkQueueFieldItem, 
-                                            GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Staff).Plural),
+                                            GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Plural),
                     "StaffAssignmentMethodTypeKey",
                     ProjectEntity._TableName,
                     DelegateFieldItem.CreateStaffAssignmentTypeSearchTextBox),
                  new DelegateFieldItem(
-                    GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Department).Singular,
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Department).Singular,
                     "DepartmentKey",
                     ProjectEntity._TableName,
                     DelegateFieldItem.CreateDepartmentSearchTextBox),
                  new TextFieldItem(cultureInfo.GetCaption(ScheduleItemEntity._TableName, ScheduleItemEntity.Description),
                                 "Description", ProjectEntity._TableName, Project.DescriptionColumnDescriptor.MaxLength),
                  new DelegateFieldItem(
-                    GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Engagement).Singular,
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular,
                     "EngagementKey",
                     ProjectEntity._TableName,
                     DelegateFieldItem.CreateActiveEngagementTemplateSearchTextBox),
@@ -239,7 +238,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 items.Add(new BudgetedAmountFieldItem(Strings.EditMultipleProjectsPresenter_BudgetAmounCalculateAutomaticallyFieldItem,
                         "BudgetCalculateAutomatically", "BudgetedAmount", ProjectEntity._TableName));
                 items.Add(new BooleanFieldItem(StringFormatter.Format(Strings.EditMultipleProjectsPresenter_BudgetBaseonTasksFieldItem,
-                        GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Tasks).Plural), "BudgetedBasedOnTasks", ProjectEntity._TableName));
+                        GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTask).Plural), "BudgetedBasedOnTasks", ProjectEntity._TableName));
                 items.Add(new DelegateFieldItem(cultureInfo.GetCaption(ProjectEntity._TableName, ProjectEntity.RemainingHours),
                    "RemainingHours", ProjectEntity._TableName,
                    () =>
@@ -437,8 +436,8 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         public static void CompleteProjects(Form parentForm, ICollection<ProjectViewModel> selectedProjects, int trackingDescriptionKey = TrackingDescriptionTypes.COMPLETED)
         {
-            var projectTerm = GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects);
-            var officeTerm = GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Office);
+            var projectTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project);
+            var officeTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Office);
 
             selectedProjects = ManageProjectPresenter.CheckEditDeleteMultipleOfficeSecurity(parentForm,
                 ServiceManager.CurrentDataService,
@@ -468,8 +467,8 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         public static void ReceiveProjects(Form parentForm, ICollection<ProjectViewModel> selectedProjects)
         {
-            var projectTerm = GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects);
-            var officeTerm = GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Office);
+            var projectTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project);
+            var officeTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Office);
 
             selectedProjects = ManageProjectPresenter.CheckEditDeleteMultipleOfficeSecurity(parentForm,
                 ServiceManager.CurrentDataService,
@@ -510,9 +509,9 @@ namespace TelveTro.Practice.Presentation.Setup
                         view.UpdateControl.ControlRemoved += UpdateControl_Changed;
                         view.UpdateControl.UpdateControlSelectionChanged += UpdateControl_Changed;
 
-                        view.Caption = StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_Title, GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects).Plural);
+                        view.Caption = StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_Title, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Plural);
                         view.GridLabelText = StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_SelectedProjectsGridLabelText,
-                    GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects).Plural);
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Plural);
                     }
                 }
             }
@@ -554,7 +553,7 @@ namespace TelveTro.Practice.Presentation.Setup
             GridEffects.SetColumnTextEditor(band.Columns[ProjectEntity.ProjectNumber.ColumnName], new NextAvailableDataFilter());
             GridEffects.SetColumnTextEditor(band.Columns["SolutionTypeName"], new SolutionDataFilter());
             GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.BudgetedHours.ColumnName], ImpliedDecimalType.None, false, ScheduleItemEntity.BudgetedHours.Scale);
-            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.BudgetedAmount.ColumnName], ImpliedDecimalType.Two, false);
+            GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.BudgetedAmount.ColumnName], ImpliedDecimalType.Default, false);
             GridEffects.SetColumnCalculator(band.Columns[ProjectEntity.RemainingHours.ColumnName], ImpliedDecimalType.None, false, ScheduleItemEntity.BudgetedHours.Scale);
 
             EditMultiplesBasePresenter.SetupCustomFieldGridColumns(projectDataSet, band);
@@ -592,7 +591,7 @@ namespace TelveTro.Practice.Presentation.Setup
             prevColumn.Header.Caption = Formatter.CurrentUICulture.GetCaption(ProjectEntity._TableName, ProjectEntity.EngagementClientGalsaVelscription);
             prevColumn.Header.VisiblePosition = visiblePosition++;
 
-            foreach (var control in view.UpdateControl.SelectedUpdateControls)
+            foreach (MultipleUpdateFieldControl control in view.UpdateControl.SelectedUpdateControls)
             {
                 if (control.EditControl != null)
                 {
@@ -712,7 +711,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 return;
             }
 
-            var projectName = GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects).Plural;
+            var projectName = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Plural;
 
             if (this.view.DisplayUpdateConfirmation(StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_ConfirmPrompt, projectName)) == DialogResult.Yes)
             {
@@ -739,7 +738,7 @@ namespace TelveTro.Practice.Presentation.Setup
                             // Errors are captured by table, row key and column before the merge,
                             // because merging fresh data can reset the rows. They are put back
                             // afterwards by key.
-                            IDictionary<DataSetTools.TableRowColumnTrio, string> errors = DataSetTools.GetErrors(this.projectDataSet, ProjectEntity._TableName);
+                            IDictionary<DataSetTools.TableRowColumnTrio, string> errors = DataSetTools.GetErrors(this.projectDataSet, ProjectEntity._TableName, false);
 
                             var freshData = this.dataTask.LoadSelectedProjects();
 
@@ -819,11 +818,11 @@ namespace TelveTro.Practice.Presentation.Setup
             var culture = Formatter.CurrentUICulture;
 
             var terms = GlossaryTerms.Instance;
-            var projectTerm = terms.GetGlossaryTerm(SetupGlossaryTerms.Projects);
+            var projectTerm = terms.GetGlossaryTerm(CustomTerm.Project);
             var errorData = new ErrorData(projectTerm.Plural,
                 new ErrorDataColumn(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_ProjectNumberErrorColumnHeader, projectTerm.Singular)),
-                new ErrorDataColumn(terms.GetGlossaryTerm(CommonGlossaryTerms.Client).Singular),
-                new ErrorDataColumn(terms.GetGlossaryTerm(CommonGlossaryTerms.Engagement).Singular),
+                new ErrorDataColumn(terms.GetGlossaryTerm(CustomTerm.Client).Singular),
+                new ErrorDataColumn(terms.GetGlossaryTerm(CustomTerm.Engagement).Singular),
                 new ErrorDataColumn(StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_ProjectTemplateIDErrorColumn, projectTerm.Singular)),
                 new ErrorDataColumn(SetupStrings.EditMultipleTaskPresenter_ExceptionErrorColumnHeader));
 
@@ -1127,7 +1126,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 int? staffAssignmentValue = updateValue as int?;
                 if (!staffAssignmentValue.HasValue)
                 {
-                    projectModel.WriteError(String.Empty, StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_InvalidStaffAssignmentMethod, GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Staff).Singular));
+                    projectModel.WriteError(String.Empty, StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_InvalidStaffAssignmentMethod, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular));
                 }
                 else
                 {
@@ -1267,7 +1266,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // For a count-with-pattern method, the source row is reset using this
                     // project's earliest due date and fiscal year end, so the pattern fits each
                     // project rather than only the first.
-                    if ((int)newValueRecurrenceKey == RecurrenceMethodIds.CountWithPattern)
+                    if ((int)newValueRecurrenceKey == (int)RecurrenceMethod.CountWithPattern)
                     {
                         DateTime? minDueDate;
                         DateTime? maxDueDate;
@@ -1446,8 +1445,8 @@ namespace TelveTro.Practice.Presentation.Setup
             if (updateValue == null || updateValue == DBNull.Value)
             {
                 project.WriteError(String.Empty, StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_MustSelectValidEngagementError, 
-                    GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Engagement).Singular,
-                    GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects).Singular));
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular,
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular));
                 return;
             }
 
@@ -1491,8 +1490,8 @@ namespace TelveTro.Practice.Presentation.Setup
                     if (engagementRows.Length == 0)
                     {
                         project.WriteError(String.Empty, StringFormatter.Format(SetupStrings.EditMultipleProjectsPresenter_InvalidEngagementError,
-                            GlossaryTerms.Instance.GetGlossaryTerm(CommonGlossaryTerms.Engagement).Singular,
-                            GlossaryTerms.Instance.GetGlossaryTerm(SetupGlossaryTerms.Projects).Singular));
+                            GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular,
+                            GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular));
                         return;
                     }
                 }
@@ -1656,7 +1655,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (_recurrenceButton != null)
                 {
                     _recurrenceButton.Recurring = _scheduleItemSeriesRow != null
-                        && _scheduleItemSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) != RecurrenceMethod.NoRecurrence
+                        && _scheduleItemSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) != RecurrenceMethod.None
                         && !string.IsNullOrEmpty(_scheduleItemSeriesRow.Field<string>(ScheduleItemSeriesEntity.RecurrenceRule));
                 }
             }

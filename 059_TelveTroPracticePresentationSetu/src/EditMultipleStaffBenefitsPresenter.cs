@@ -438,7 +438,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         ultraGridColumn.Header.Caption = SetupStrings.EditMultipleStaffBenefitsPresenter_BalanceColumnHeader;
                         // Balances are shown with the same scale as entry hours, so they line up
                         // with the adjustment values.
-                        GridEffects.SetColumnCalculator(ultraGridColumn, ImpliedDecimalType.FromFloat, false, StaffBenefitEntryEntity.Hours.Scale);
+                        GridEffects.SetColumnCalculator(ultraGridColumn, ImpliedDecimalType.Hours, false, StaffBenefitEntryEntity.Hours.Scale);
                         break;
                     case "EffectiveDate":
                         ultraGridColumn.Header.Caption = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Staff_Benefit", (string)StaffBenefitEntity.EffectiveDate);
@@ -516,7 +516,7 @@ namespace TelveTro.Practice.Presentation.Setup
             var fieldItems = new List<FieldItem>
             {
                 new BooleanFieldItem(DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Staff_Benefit", (string)StaffBenefitEntity.Active), (string)StaffBenefitEntity.Active, "Staff_Benefit"),
-                new CalculatorFieldItem(SetupStrings.EditMultipleStaffBenefitsPresenter_ManualAdjustmentFieldItem, "Hours", "Staff_Benefit_Entry", 0m, StaffBenefitEntryEntity.Hours.DetermineMaxSupportedValue(), false, StaffBenefitEntryEntity.Hours.Scale, ImpliedDecimalType.FromFloat),
+                new CalculatorFieldItem(SetupStrings.EditMultipleStaffBenefitsPresenter_ManualAdjustmentFieldItem, "Hours", "Staff_Benefit_Entry", 0m, StaffBenefitEntryEntity.Hours.DetermineMaxSupportedValue(), false, StaffBenefitEntryEntity.Hours.Scale, ImpliedDecimalType.Hours),
                 new DateFieldItem(DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Staff_Benefit", (string)StaffBenefitEntity.EffectiveDate), (string)StaffBenefitEntity.EffectiveDate, "Staff_Benefit")
             };
            _view.SetFieldItems(fieldItems, null);

@@ -95,14 +95,14 @@ namespace TelveTro.Practice.Presentation.Setup
                     "Staff",
                     Expression.IsNull(Fields.DateLeft)
                     & TableModules.Staff.OfficeSecurityRestriction(authorization,
-                        Privileges.PELNODEX_Data_Staff_Edit_Others_MOSO,
+                        Privileges.CSP_Data_Staff_Edit_Others_MOSO,
                         Fields.OfficeKey,
                         selfRestriction =>
                         {
                             if (privileges.HasRole(
-                                    Privileges.PELNODEX_Data_Staff_Edit_Self)
+                                    Privileges.CSP_Data_Staff_Edit_Self)
                                 && !privileges.HasRole(
-                                    Privileges.PELNODEX_Data_Staff_Edit_Others))
+                                    Privileges.CSP_Data_Staff_Edit_Others))
                             {
                                 selfRestriction = Fields.StaffKey == authorization.StaffKey;
                             }
@@ -115,7 +115,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				        {
 				            new GridColumnDescriptor(StaffEntity.StaffKeyColumnDescriptor) { IsKeyValue =true},
                             new GridColumnDescriptor(StaffEntity.StaffIdColumnDescriptor)
-                                {LabelGetter= ()=>DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Staff", "staff_id"), SortOption = GridColumnSortOption.Ascending},
+                                {LabelGetter= ()=>DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Staff", "staff_id"), SortOption = GridColumnSortOption.Normal},
                             new GridColumnDescriptor(StaffEntity.DescriptionColumnDescriptor) {LabelGetter=()=>DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Staff", "description"), Width= 2},
 				        },
                     "EditMultipleStaffScreen.StaffDoubleSelectionPaged.Left",
@@ -151,7 +151,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     "EditMultipleStaffScreen.BenefitDoubleSelectionPaged.Left",
                     "EditMultipleStaffScreen.BenefitDoubleSelectionPaged.Right",
                     Entities.Benefit.Redefine(Fields.Description, Expression.Constant(
-                        Expression.IfThenElse(Fields.BenefitTypeKey == (Enum)BenefitType.Computed, Strings.EditMultipleStaffScreen_CompTime, Fields.Description))));
+                        Expression.IfThenElse(Fields.BenefitTypeKey == (Enum)BenefitType.CompTime, Strings.EditMultipleStaffScreen_CompTime, Fields.Description))));
 			}
 		}
 

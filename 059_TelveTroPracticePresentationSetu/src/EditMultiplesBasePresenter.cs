@@ -47,7 +47,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         CustomFieldType customFieldType = (CustomFieldType)customFieldRow[CustomFieldEntity.CustomFieldTypeKey];
                         switch (customFieldType)
                         {
-                            case CustomFieldType.Boolean:
+                            case CustomFieldType.CheckBox:
                                 fieldItem = new BooleanFieldItem(fieldText, itemKey, tableName);
                                 break;
                             case CustomFieldType.Date:
@@ -57,12 +57,12 @@ namespace TelveTro.Practice.Presentation.Setup
                                 fieldItem = new CustomFieldListFieldItem(fieldText, itemKey, tableName, (int)customFieldRow[CustomFieldEntity.CustomFieldKey]);
                                 break;
                             case CustomFieldType.Currency:
-                                fieldItem = new CalculatorFieldItem(fieldText, itemKey, tableName,decimalPlaces: customFieldRow.Field<int>(CustomFieldEntity.Scale));
+                                fieldItem = new CalculatorFieldItem(fieldText, itemKey, tableName,decimalDigits: customFieldRow.Field<int>(CustomFieldEntity.Scale));
                                 break;
                             case CustomFieldType.StaffList:
                                 fieldItem = new DelegateFieldItem(fieldText, itemKey, tableName, DelegateFieldItem.CreateActiveStaffSearchTextBox);
                                 break;
-                            case CustomFieldType.Alphabetic:
+                            case CustomFieldType.Text:
                                 int length = (int)customFieldRow[CustomFieldEntity.Length];
                                 // Lengths up to 1000 get a single-line text input, and anything
                                 // longer gets a long-text input. For example, 1000 gives a
@@ -224,7 +224,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                     if (type == CustomFieldType.Currency)
                     {
-                        GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Disable, allowNegative: false, decimalPlaces: customFieldRow.Field<int>(CustomFieldEntity.Scale));
+                        GridEffects.SetColumnCalculator(column, ImpliedDecimalType.None, decimalDigits: customFieldRow.Field<int>(CustomFieldEntity.Scale), minValue: 0);
                     }
                 }
             }

@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using System.Data;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 using Infragistics.Win.UltraWinEditors;
 
 using TelveTro.Practice.Core.Facade;
@@ -39,7 +40,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 Locale = CultureInfo.InvariantCulture 
             };
 
-            _errorProvider.DataMember = Education_AccountancyTable.TableName;
+            _errorProvider.DataMember = EducationAccountancyEntity._TableName;
             _errorProvider.DataSource = _facade;
 
 			_descriptionUltraTextEditor.MaxLength = EducationAccountancyEntity.Description.Precision;
@@ -60,7 +61,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			if (Save(true))
 			{
                 // Re-load the data in case it is dirty.
-                ListFacade.Instance.LoadList(Education_AccountancyTable.TableName, true);
+                ListFacade.Instance.LoadList(EducationAccountancyEntity._TableName, true);
 
                 if (_bindingManager.Position >= 0)
                 {
@@ -123,12 +124,12 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             var culture = Formatter.CurrentUICulture;
 
-            var pluralCaption = culture.GetPluralCaption(Education_AccountancyTable.TableName);
+            var pluralCaption = culture.GetPluralCaption(EducationAccountancyEntity._TableName);
             this.Text = pluralCaption;
             this.ListDockText = pluralCaption;
 
             _identificationHeaderLabel.Text = Resources.Strings.CustomFieldSetupControl_Identification;
-            _descriptionLabel.Text = culture.GetCaption(Education_AccountancyTable.TableName, EducationAccountancyEntity.Description);
+            _descriptionLabel.Text = culture.GetCaption(EducationAccountancyEntity._TableName, EducationAccountancyEntity.Description);
             _categoryLabel.Text = SetupStrings.EducationAccountancySetupControl_CategoriesLabel;
             _typeLabel.Text = SetupStrings.EducationAccountancySetupControl_TypesLabel;
 
@@ -290,13 +291,13 @@ namespace TelveTro.Practice.Presentation.Setup
 		private void BindControls()
 		{
             // Load first row of the list
-            DataRow row = ListFacade.Instance.Tables[Education_AccountancyTable.TableName].Rows.Cast<DataRow>().FirstOrDefault();
+            DataRow row = ListFacade.Instance.Tables[EducationAccountancyEntity._TableName].Rows.Cast<DataRow>().FirstOrDefault();
             if (row != null)
             {
                 _facade.Load((int)row[EducationAccountancyEntity.EducationAccountancyKey]);
             }
 
-			const string tableName = Education_AccountancyTable.TableName;
+			const string tableName = EducationAccountancyEntity._TableName;
 
             // Both managers come from this control's BindingContext, which the base class tracks
             // through the two collections below.
@@ -360,7 +361,7 @@ namespace TelveTro.Practice.Presentation.Setup
 		{
             // The first non-empty row error on the main table is used; otherwise the generic
             // prompt is returned.
-            DataTable table = _facade.Tables[Education_AccountancyTable.TableName];
+            DataTable table = _facade.Tables[EducationAccountancyEntity._TableName];
             if (table.HasErrors)
             {
                 foreach (DataRow row in table.GetErrors())
@@ -403,11 +404,11 @@ namespace TelveTro.Practice.Presentation.Setup
                 }
 
                 // very odd, but for some reason the list does not update properly if we dont remove the row
-                DataRow[] rows = ListFacade.Instance.Tables[Education_AccountancyTable.TableName].Select(String.Format(new DataSetExpressionFormatter(),
+                DataRow[] rows = ListFacade.Instance.Tables[EducationAccountancyEntity._TableName].Select(String.Format(new DataSetExpressionFormatter(),
                                                             "{0:@} = {1}", EducationAccountancyEntity.EducationAccountancyKey, primaryKey));
                 foreach (DataRow row in rows)
                 {
-                    ListFacade.Instance.Tables[Education_AccountancyTable.TableName].Rows.Remove(row);
+                    ListFacade.Instance.Tables[EducationAccountancyEntity._TableName].Rows.Remove(row);
                 }
                 if (newActiveRow != null)
                 {
@@ -426,7 +427,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // Runs whether or not the delete succeeded, so the grid and the category and type text
             // always match the stored data.
-            ListFacade.Instance.LoadList(Education_AccountancyTable.TableName, true);
+            ListFacade.Instance.LoadList(EducationAccountancyEntity._TableName, true);
             RefreshListValues();
 			
 			return result;
@@ -461,10 +462,10 @@ namespace TelveTro.Practice.Presentation.Setup
 
 			if (!this.DesignMode)
 			{
-                this.SetItemTableName(Education_AccountancyTable.TableName);
+                this.SetItemTableName(EducationAccountancyEntity._TableName);
 
                 // Load Category and Type lists
-                ListFacade.Instance.LoadList(Education_AccountancyTable.TableName, true);
+                ListFacade.Instance.LoadList(EducationAccountancyEntity._TableName, true);
 
                 // Initialize facade with new table
                 _facade.Initialize();
@@ -499,7 +500,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 var listKeyObject = listView[EducationAccountancyEntity.EducationAccountancyKey];
 
                 //Update values in the Grid
-                foreach (DataRow dr in _facade.Tables[Education_AccountancyTable.TableName].Rows)
+                foreach (DataRow dr in _facade.Tables[EducationAccountancyEntity._TableName].Rows)
                 {
                     if (dr[EducationAccountancyEntity.EducationAccountancyKey].Equals(listKeyObject))
                     {
@@ -509,7 +510,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     }
                 }
 				
-                ListFacade.Instance.LoadList(Education_AccountancyTable.TableName, true);
+                ListFacade.Instance.LoadList(EducationAccountancyEntity._TableName, true);
 				// After the reload, a grid row left behind by an add that was never stored reads
 				// as Detached; it is removed without a prompt, and only when both managers have a
 				// current item.
@@ -549,7 +550,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				view = _bindingManager.Current as DataRowView; 
 			}
 
-            const string key = EducationAccountancyEntity.EducationAccountancyKey; 
+            string key = EducationAccountancyEntity.EducationAccountancyKey; 
 
 			// A missing current row on either side, or differing keys, means the list and the
 			// detail have fallen out of step; the user is told and the data is reloaded.

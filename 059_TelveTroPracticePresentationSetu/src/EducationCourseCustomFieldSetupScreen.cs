@@ -33,7 +33,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private void InitializeComponent()
         {
-            this._setupControl = new TelveTro.Common.Controls.CustomFieldSetupControl();
+            this._setupControl = new TelveTro.Practice.Presentation.Setup.CustomFieldSetupControl();
             this.SuspendLayout();
             // 
             // _setupControl

@@ -34,7 +34,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private void InitializeComponent()
         {
-            this._groupingSetupControl = new TelveTro.Practice.Presentation.GroupingSetupControl();
+            this._groupingSetupControl = new TelveTro.Practice.Presentation.Setup.GroupingSetupControl();
             this.SuspendLayout();
             // 
             // _groupingSetupControl

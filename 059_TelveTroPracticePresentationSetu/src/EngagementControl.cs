@@ -468,7 +468,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                 | AnchorStyles.Left)));
             this._markUpDownCalculatorDropDown.CalculatorDropDownStyle =
                 Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
-            this._markUpDownCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.UsePrecision;
+            this._markUpDownCalculatorDropDown.ImpliedDecimal = ImpliedDecimalType.Default;
             this._markUpDownCalculatorDropDown.Location = new Point(194, 87);
             this._markUpDownCalculatorDropDown.Name = "_markUpDownCalculatorDropDown";
             this._markUpDownCalculatorDropDown.Size = new Size(100, 21);
@@ -483,7 +483,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._fixedRateAmountCurrencyEditor.Appearance = fixedRateAmountCurrencyEditor_Appearance;
             this._fixedRateAmountCurrencyEditor.CalculatorDropDownStyle =
                 Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
-            this._fixedRateAmountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.UsePrecision;
+            this._fixedRateAmountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.Default;
             this._fixedRateAmountCurrencyEditor.Location = new Point(194, 59);
             this._fixedRateAmountCurrencyEditor.Name = "_fixedRateAmountCurrencyEditor";
             this._fixedRateAmountCurrencyEditor.Size = new Size(200, 21);
@@ -552,7 +552,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._amountCurrencyEditor.CalculatorDropDownStyle =
                 Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             this._amountCurrencyEditor.Dock = DockStyle.Fill;
-            this._amountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.UsePrecision;
+            this._amountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.Default;
             this._amountCurrencyEditor.Location = new Point(372, 31);
             this._amountCurrencyEditor.Name = "_amountCurrencyEditor";
             this._amountCurrencyEditor.Size = new Size(89, 21);
@@ -1184,7 +1184,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._surchargeAmountCurrencyEditor.Appearance = surchargeAmountCurrencyEditor_Appearance;
             this._surchargeAmountCurrencyEditor.CalculatorDropDownStyle =
                 Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
-            this._surchargeAmountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.UsePrecision;
+            this._surchargeAmountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.Default;
             this._surchargeAmountCurrencyEditor.Location = new Point(182, 59);
             this._surchargeAmountCurrencyEditor.Name = "_surchargeAmountCurrencyEditor";
             this._surchargeAmountCurrencyEditor.Size = new Size(200, 21);
@@ -1526,9 +1526,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 _managerLabel.Text = PracticeSchema.DesktopEntityExtensions.GetCaption(currentCulture, "Engagement", (string)PracticeSchema.EngagementEntity.ManagerStaffKey);
 
                 _ratesTabPage.Text = PracticeResources.Strings.EngagementSetup_RatesTab;
-                _noEngagementRateRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.RateType.Unspecified);
-                _staffRateRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.RateType.StaffSchedule);
-                _fixedRateRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.RateType.Fixed);
+                _noEngagementRateRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.RateType.NoRate);
+                _staffRateRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.RateType.StaffRate);
+                _fixedRateRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.RateType.FixedRate);
                 _markupDownLabel.Text = PracticeSchema.DesktopEntityExtensions.GetCaption(currentCulture, "Engagement", (string)PracticeSchema.EngagementEntity.MarkupFactor);
 
                 _recurringBillsTabPage.Text = PracticeResources.Strings.EngagementSetup_RecurringBillsTab;
@@ -1540,9 +1540,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 _recurringBillActivityLabel.Text = glossaryTerms.GetGlossaryTerm(CustomTerm.ActivityTerm).Singular;
 
                 _surchargesTabPage.Text = PracticeResources.Strings.EngagementSetup_SurchargesTab;
-                _noSurchargeRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.EngagementSurchargeMethod.None);
-                _basedOnActivityRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.EngagementSurchargeMethod.ActivityBasedTimeExpenseAdjustment);
-                _surchargeAmountRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.EngagementSurchargeMethod.RecurringBillBasedTimeExpenseAdjustment);
+                _noSurchargeRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.EngagementSurchargeMethod.NoSurcharge);
+                _basedOnActivityRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.EngagementSurchargeMethod.BasedOnActivity);
+                _surchargeAmountRadioButton.Text = EnumCache.GetTranslatedEnumDescription(PracticeSchema.Enumerations.EngagementSurchargeMethod.FlatAmount);
 
                 _linksTabPage.Text = PracticeSchema.DesktopEntityExtensions.GetPluralCaption(currentCulture, "Link");
                 _customFieldsTabPage.Text = PracticeSchema.DesktopEntityExtensions.GetPluralCaption(currentCulture, "Custom_Field");
@@ -2051,11 +2051,11 @@ namespace TelveTro.Practice.Presentation.Setup
             if(ControlsZenlelixEnvironment.IsAnyParentInDesignMode(this) == false)
             {
                 var privileges = PracticeSchema.ServiceManager.CurrentAuthorization.Privileges;
-                if(!privileges.HasRole(PracticeSchema.Privileges.PELNODEX_Data_Client_Engagement_Links))
+                if(!privileges.HasRole(PracticeSchema.Privileges.CSP_Data_Client_Engagement_Links))
                 {
                     _engagementTabControl.TabPages.Remove(_linksTabPage);
                 }
-                if(!privileges.HasRole(PracticeSchema.Privileges.PELNODEX_Data_Client_Engagement_CustFields))
+                if(!privileges.HasRole(PracticeSchema.Privileges.CSP_Data_Client_Engagement_CustFields))
                 {
                     _engagementTabControl.TabPages.Remove(_customFieldsTabPage);
                 }
@@ -2201,8 +2201,8 @@ namespace TelveTro.Practice.Presentation.Setup
             // Reload the linked values and custom values.
             var privileges = PracticeSchema.ServiceManager.CurrentAuthorization.Privileges;
 
-            _customValueGrid.ReadOnly = _readOnly || !privileges.HasRole(PracticeSchema.Privileges.PELNODEX_Data_Client_Engagement_CustFields_Edit);
-            _linksControl.ReadOnly = _readOnly || !privileges.HasRole(PracticeSchema.Privileges.PELNODEX_Data_Client_Engagement_Links_Edit);
+            _customValueGrid.ReadOnly = _readOnly || !privileges.HasRole(PracticeSchema.Privileges.CSP_Data_Client_Engagement_CustFields_Edit);
+            _linksControl.ReadOnly = _readOnly || !privileges.HasRole(PracticeSchema.Privileges.CSP_Data_Client_Engagement_Links_Edit);
            }
 
         private void OnBindingChanged()
@@ -2542,15 +2542,15 @@ namespace TelveTro.Practice.Presentation.Setup
 
             switch (type)
             {
-                case PracticeSchema.Enumerations.RateType.Unspecified:
+                case PracticeSchema.Enumerations.RateType.NoRate:
                     _noEngagementRateRadioButton.Checked = true;
                     break;
 
-                case PracticeSchema.Enumerations.RateType.StaffSchedule:
+                case PracticeSchema.Enumerations.RateType.StaffRate:
                     _staffRateRadioButton.Checked = true;
                     break;
 
-                case PracticeSchema.Enumerations.RateType.Fixed:
+                case PracticeSchema.Enumerations.RateType.FixedRate:
                     _fixedRateRadioButton.Checked = true;
                     break;
             }
@@ -2588,15 +2588,15 @@ namespace TelveTro.Practice.Presentation.Setup
 
             switch (method)
             {
-                case PracticeSchema.Enumerations.EngagementSurchargeMethod.None:
+                case PracticeSchema.Enumerations.EngagementSurchargeMethod.NoSurcharge:
                     _noSurchargeRadioButton.Checked = true;
                     break;
 
-                case PracticeSchema.Enumerations.EngagementSurchargeMethod.ActivityBasedTimeExpenseAdjustment:
+                case PracticeSchema.Enumerations.EngagementSurchargeMethod.BasedOnActivity:
                     _basedOnActivityRadioButton.Checked = true;
                     break;
 
-                case PracticeSchema.Enumerations.EngagementSurchargeMethod.RecurringBillBasedTimeExpenseAdjustment:
+                case PracticeSchema.Enumerations.EngagementSurchargeMethod.FlatAmount:
                     _surchargeAmountRadioButton.Checked = true;
                     break;
             }
@@ -2753,7 +2753,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                                      (string)
                                                      PracticeSchema.EngagementTemplateEntity.
                                                          OfficeGroupingTypeKey];
-                        if (officeGroupingType == PracticeSchema.Enumerations.OfficeGroupingType.Client)
+                        if (officeGroupingType == PracticeSchema.Enumerations.OfficeGroupingType.ClientsOffice)
                         {
                             engagementRow[(string) PracticeSchema.EngagementEntity.OfficeKey] = clientRow["office_KEY"];
                         }
@@ -2809,7 +2809,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // changed client column is not the one this type reads from.
             switch (staffGroupingType)
             {
-                case PracticeSchema.Enumerations.StaffGroupingType.ClientAssociate:
+                case PracticeSchema.Enumerations.StaffGroupingType.ClientsAssociate:
                     if (string.IsNullOrEmpty(clientColumn) || clientColumn == "associate__staff_KEY")
                     {
                         staffKey = clientRow["associate__staff_KEY"];
@@ -2817,7 +2817,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     }
                     break;
 
-                case PracticeSchema.Enumerations.StaffGroupingType.ClientManager:
+                case PracticeSchema.Enumerations.StaffGroupingType.ClientsManager:
                     if (string.IsNullOrEmpty(clientColumn) || clientColumn == "manager__staff_KEY")
                     {
                         staffKey = clientRow["manager__staff_KEY"];
@@ -2825,7 +2825,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     }
                     break;
 
-                case PracticeSchema.Enumerations.StaffGroupingType.ClientPartner:
+                case PracticeSchema.Enumerations.StaffGroupingType.ClientsPartner:
                     if (string.IsNullOrEmpty(clientColumn) || clientColumn == "partner__staff_KEY")
                     {
                         staffKey = clientRow["partner__staff_KEY"];
@@ -2851,17 +2851,17 @@ namespace TelveTro.Practice.Presentation.Setup
             if(_noEngagementRateRadioButton.Checked)
             {
                 CurrentEngagementDataRowView[(string)PracticeSchema.EngagementEntity.RateTypeKey] =
-                    PracticeSchema.Enumerations.RateType.Unspecified;
+                    PracticeSchema.Enumerations.RateType.NoRate;
             }
             else if(_staffRateRadioButton.Checked)
             {
                 CurrentEngagementDataRowView[(string)PracticeSchema.EngagementEntity.RateTypeKey] =
-                    PracticeSchema.Enumerations.RateType.StaffSchedule;
+                    PracticeSchema.Enumerations.RateType.StaffRate;
             }
             else if(_fixedRateRadioButton.Checked)
             {
                 CurrentEngagementDataRowView[(string)PracticeSchema.EngagementEntity.RateTypeKey] =
-                    PracticeSchema.Enumerations.RateType.Fixed;
+                    PracticeSchema.Enumerations.RateType.FixedRate;
             }
             // These flags depend only on the buttons, not on ReadOnly, because the buttons are
             // disabled while read-only and cannot raise this handler.
@@ -2876,17 +2876,17 @@ namespace TelveTro.Practice.Presentation.Setup
             if (_noSurchargeRadioButton.Checked)
             {
                 CurrentEngagementDataRowView[(string)PracticeSchema.EngagementEntity.EngagementSurchargeMethodKey] =
-                    PracticeSchema.Enumerations.EngagementSurchargeMethod.None;
+                    PracticeSchema.Enumerations.EngagementSurchargeMethod.NoSurcharge;
             }
             else if (_basedOnActivityRadioButton.Checked)
             {
                 CurrentEngagementDataRowView[(string)PracticeSchema.EngagementEntity.EngagementSurchargeMethodKey] =
-                    PracticeSchema.Enumerations.EngagementSurchargeMethod.ActivityBasedTimeExpenseAdjustment;
+                    PracticeSchema.Enumerations.EngagementSurchargeMethod.BasedOnActivity;
             }
             else if (_surchargeAmountRadioButton.Checked)
             {
                 CurrentEngagementDataRowView[(string)PracticeSchema.EngagementEntity.EngagementSurchargeMethodKey] =
-                    PracticeSchema.Enumerations.EngagementSurchargeMethod.RecurringBillBasedTimeExpenseAdjustment;
+                    PracticeSchema.Enumerations.EngagementSurchargeMethod.FlatAmount;
             }
             _surchargeAmountCurrencyEditor.ReadOnly = !_surchargeAmountRadioButton.Checked;
             _surchargeAmountCurrencyEditor.TabStop = _surchargeAmountRadioButton.Checked;
@@ -3040,7 +3040,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         PracticeSchema.TableModules.Project.CloseProjects(ServiceManager.CurrentDataService,
                             _dataSource,
                             engagementKey,
-                            PracticeSchema.Enumerations.TrackingDescription.Undefined,
+                            PracticeSchema.Enumerations.TrackingDescription.None,
                             DateTime.Today);
                     }
                     else

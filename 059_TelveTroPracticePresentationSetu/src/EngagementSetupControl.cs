@@ -442,7 +442,7 @@ namespace TelveTro.Practice.Presentation.Setup
 							// If there are pending project or task edits, the change is refused
 							// and validation is cancelled, which keeps focus on the office
 							// control. The engagement is not locked in this case.
-							if (Project.CheckForProjectTaskChanges(_dataSource))
+							if (Project.CheckForProjectTaskChanges(_dataSource, null, false))
 							{
 								MessageBox.Show(FindForm(), string.Format(Formatter.CurrentCulture, SetupStrings.EngagementSetupControl_CannotChangeOfficeBecauseOfProjectPrivilegesError, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Plural, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Task).Plural, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Office).Singular), dataService.Authorization.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 								e.Cancel = true;

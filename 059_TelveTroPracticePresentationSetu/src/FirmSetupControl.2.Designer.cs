@@ -46,7 +46,7 @@ namespace TelveTro.Practice.Presentation.Setup
         public override void SetLinkInfo(SetupLinkInfo setupLinkInfo)
         {
             base.SetLinkInfo(setupLinkInfo);
-            ActivateRow(setupLinkInfo, _termAccessGrid);
+            DoubleSetupControl.ActivateRow(setupLinkInfo, _termAccessGrid);
             BeginInvoke(new ActivateTabDelegate(ActivateTab), (FirmSetupControlTab)setupLinkInfo.TabSelectedIndex);
         }
 
@@ -94,7 +94,7 @@ namespace TelveTro.Practice.Presentation.Setup
             UpdateTabs();
             if (!DesignMode)
             {
-                SetItemTableName(FirmEntity.DefaultTableName);
+                SetItemTableName(FirmEntity._TableName);
                 _firmSetupFacade.Initialize();
 
                 if (ServiceManager.IsDigita)
@@ -106,17 +106,17 @@ namespace TelveTro.Practice.Presentation.Setup
                 _phonenumberFormatDropDownList.DropDownStyle = UltraComboStyle.DropDownList;
                 _phonenumberFormatDropDownList.AllowPopupMenu = false;
                 _phonenumberFormatDropDownList.DataSource = _phonenumberFormatList;
-                _phonenumberFormatDropDownList.DisplayMember = DropDownItem.KeyMemberName;
-                _phonenumberFormatDropDownList.ValueMember = DropDownItem.ValueMemberName;
+                _phonenumberFormatDropDownList.DisplayMember = "Key";
+                _phonenumberFormatDropDownList.ValueMember = "Value";
                 _phonenumberFormatDropDownList.DataBindings.Add("Value", _firmSetupFacade,
-                    StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-                    FirmEntity.PhonenumberFormatColumnName));
+                    StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+                    FirmEntity.PhoneNumberFormat));
 
                 PrivilegesBase privileges = ServiceManager.CurrentAuthorization.Privileges;
                 bool isPortal = ServiceManager.CurrentDataService.License.IsPracticePortal;
                 bool isFileCabinetEnabled = FileCabinet.ReadAccessAvailable;
 
-                if (BrandManager.BrandId == DPM.BrandId)
+                if (BrandManager.BrandId == "DPM")
                 {
                     _onlineBillPayEnabledUltraCheckEditor.Visible = false;
                 }
@@ -137,7 +137,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 bool projectManagementIsEnabled = ServiceManager.CurrentDataService.License.IsProjectManagementEnabled;
 
-                if (BrandManager.BrandId == DT.BrandId || BrandManager.BrandId == DPM.BrandId)
+                if (BrandManager.BrandId == "DT" || BrandManager.BrandId == "DPM")
                 {
                     _achUltraCheckEditor.Visible = false;
                     _creditCardUltraCheckEditor.Visible = false;
@@ -145,7 +145,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     _securePayRequiredLinkLabel.Visible = false;
                 }
 
-                if (BrandManager.BrandId == DPM.BrandId)
+                if (BrandManager.BrandId == "DPM")
                 {
                     _integrationAllowedUltraCheckEditor.Visible = false;
                     _integrationOptionsHeaderLabel.Visible = false;
@@ -161,9 +161,9 @@ namespace TelveTro.Practice.Presentation.Setup
                         HideTableLayoutRow(_topPreferenceTableLayoutPanel, _requireProjectEntryHeaderLabel);
                     }
 
-                    _garrirelUsingContinuousSupplyUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-                                    StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-                                    FirmEntity.GarrirelUsingContinuousSupplyColumnName));
+                    _digitaUsingContinuousSupplyUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
+                                    StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+                                    FirmEntity.DigitaUsingContinuousSupply));
                 }
 
                 //Let's check to see if PM is enabled 
@@ -201,9 +201,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 _fedTaxIdFormattedTextBox.ApplyMask = !privileges.HasRole(Privileges.CSP_Data_Firm_EIN_View);
                
-                _firmBindingManager = (CurrencyManager) BindingContext[_firmSetupFacade, FirmEntity.DefaultTableName];
+                _firmBindingManager = (CurrencyManager) BindingContext[_firmSetupFacade, FirmEntity._TableName];
                 _officeBindingManager = BindingContext[_firmSetupFacade, "Office.FK_Firm__Office"];
-                _benefitBindingManager = BindingContext[_firmSetupFacade, BenefitEntity.DefaultTableName];
+                _benefitBindingManager = BindingContext[_firmSetupFacade, BenefitEntity._TableName];
                 _firmBindingManager.CurrentChanged += _firmBindingManager_CurrentChanged;
                 _firmBindingManager.ItemChanged += _firmBindingManager_ItemChanged;
                 // Load the Firm info
@@ -213,34 +213,34 @@ namespace TelveTro.Practice.Presentation.Setup
                 DataBindingManagers.Add(_benefitBindingManager);
 
                 // Special logic to turn off Term tab for Garrirel
-                if (BrandManager.BrandId == DT.BrandId)
+                if (BrandManager.BrandId == "DT")
                     _firmTabControl.TabPages.Remove(_termTabPage);
                 else
                 {
-                    _termBindingManager = BindingContext[_firmSetupFacade, TermEntity.DefaultTableName];
+                    _termBindingManager = BindingContext[_firmSetupFacade, TermEntity._TableName];
                     DataBindingManagers.Add(_termBindingManager);
                 }
 
                     #region Data Bindings
                     _name1UltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.Name1ColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.Name1));
 
 				_name2UltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.Name2ColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.Name2));
 
 				_fedTaxIdFormattedTextBox.DataBindings.Add("SavedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.FederalTinColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.FederalTin));
 
 				_currencySymbolUltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.CurrencySymbolColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.CurrencySymbol));
 
 				_currencyDecimlDigitsUltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.CurrencyDecimalDigitsColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.CurrencyDecimalDigits));
 
 				bool inDebugMode = ProgramInitializationHelpers.InDebugMode();
 				_currencyDecimalDigitsCaptionLabel.Visible = inDebugMode;
@@ -252,54 +252,54 @@ namespace TelveTro.Practice.Presentation.Setup
 				PositionContactData();
 
 				_requiredSheetApprovalExpenseUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.RequireSheetApprovalColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.RequireSheetApproval));
 
 				_requiredBillingApprovalUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.RequireBillingApprovalColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.RequireBillingApproval));
 
 				_requiredReceiptApprovalUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.RequireReceiptApprovalColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.RequireReceiptApproval));
 
 				_enableSecurityUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.SecurityEnabledColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.SecurityEnabled));
 
 				_rememberLogonAllowedUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.RememberLogonAllowedColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.RememberLogonAllowed));
 
 				_requireProjectEntryUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.RequireEntryProjectColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.RequireEntryProject));
 
 				if (isPortal)
 				{
 					_createPortalForNewClientUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-						StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-							FirmEntity.CreatePortalsForNewClientsColumnName));
+						StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+							FirmEntity.CreatePortalsForNewClients));
 
 					_createPortalForNewProspectUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-						StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-							FirmEntity.CreatePortalsForNewProspectsColumnName));
+						StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+							FirmEntity.CreatePortalsForNewProspects));
 
 					_createPortalForNewStaffUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-						StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-							FirmEntity.CreatePortalsForNewStaffColumnName));
+						StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+							FirmEntity.CreatePortalsForNewStaff));
 				}
 
 				if (isFileCabinetEnabled)
 				{
 					_createFileCabinetUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-						StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-							FirmEntity.CreateFileCabinetFolderForNewClientsColumnName));
+						StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+							FirmEntity.CreateFileCabinetFolderForNewClients));
 
 					// Databind using the enum setter ie SelectedDataLocationSerializableValue
 					_fileCabinetDataLocationBinding = new Binding("SelectedDataLocationSerializableValue", _firmSetupFacade,
-						StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-							FirmEntity.FileCabinetDataLocationForNewClientsColumnName));
+						StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+							FirmEntity.FileCabinetDataLocationForNewClients));
 
 					_fileCabinetDrawerControl.DataBindings.Add(_fileCabinetDataLocationBinding);
 
@@ -311,35 +311,35 @@ namespace TelveTro.Practice.Presentation.Setup
 				_invoiceFormatDropDownList.AllowAdd = false;
 				_invoiceFormatDropDownList.AllowPopupMenu = false;
 				_invoiceFormatDropDownList.AllowShrinkingList = false;
-				_invoiceFormatDropDownList.DisplayMember = ReportDefinitionEntity.DescriptionColumnName;
+				_invoiceFormatDropDownList.DisplayMember = ReportDefinitionEntity.Description;
 				_invoiceFormatDropDownList.MaxLength = ReportDefinitionEntity.DescriptionColumnDescriptor.Precision;
 				_invoiceFormatDropDownList.RequireValidEntry = true;
-				_invoiceFormatDropDownList.ValueMember = ReportDefinitionEntity.KeyColumnName;
+				_invoiceFormatDropDownList.ValueMember = ReportDefinitionEntity.ReportDefinitionKey;
 
-				_invoiceFormatDropDownList.DataMember = ReportDefinitionEntity.ItemTableName;
+				_invoiceFormatDropDownList.DataMember = ReportDefinitionEntity._TableName;
 				_invoiceFormatDropDownList.DataSource = ServiceManager.CurrentDataService.Get(
-					ReportDefinitionEntity.ItemTableName,
+					ReportDefinitionEntity._TableName,
 					null,
-					NameValuePair.Build(ReportDefinitionEntity.ReportTypeKeyColumnName, ReportType.Invoice));
+					NameValuePair.Build(ReportDefinitionEntity.ReportTypeKey, ReportType.Invoice));
 
 
 				_statementFormatDropDownList.DropDownStyle = UltraComboStyle.DropDownList;
 				_statementFormatDropDownList.AllowAdd = false;
 				_statementFormatDropDownList.AllowPopupMenu = false;
 				_statementFormatDropDownList.AllowShrinkingList = false;
-				_statementFormatDropDownList.DisplayMember = ReportDefinitionEntity.DescriptionColumnName;
+				_statementFormatDropDownList.DisplayMember = ReportDefinitionEntity.Description;
 				_statementFormatDropDownList.MaxLength = ReportDefinitionEntity.DescriptionColumnDescriptor.Precision;
 				_statementFormatDropDownList.RequireValidEntry = true;
-				_statementFormatDropDownList.ValueMember = ReportDefinitionEntity.KeyColumnName;
+				_statementFormatDropDownList.ValueMember = ReportDefinitionEntity.ReportDefinitionKey;
 
-				_statementFormatDropDownList.DataMember = ReportDefinitionEntity.ItemTableName;
+				_statementFormatDropDownList.DataMember = ReportDefinitionEntity._TableName;
 				_statementFormatDropDownList.DataSource = ServiceManager.CurrentDataService.Get(
-					ReportDefinitionEntity.ItemTableName,
+					ReportDefinitionEntity._TableName,
 					null,
-					NameValuePair.Build(ReportDefinitionEntity.ReportTypeKeyColumnName, ReportType.Statement));
+					NameValuePair.Build(ReportDefinitionEntity.ReportTypeKey, ReportType.Statement));
 
 				DropDownListManagerBase.Instance.Configure(_serviceChargeDropDownList,
-					ServiceChargeEntity.DefaultTableName, true);
+					ServiceChargeEntity._TableName, true);
 
 				_homeDashboardLayoutSearchTextBox.FilterDashboardLayoutTypeKey = (int)DashboardLayoutType.Home;
 				RefreshDashboardLayoutSearchTextBox(_homeDashboardLayoutSearchTextBox, DashboardLayoutType.Home);
@@ -356,71 +356,71 @@ namespace TelveTro.Practice.Presentation.Setup
 				RefreshInvoiceReferenceNumberUltraCheckEditor();
 
 				_separateZeroNumberUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
 						FirmEntity.SeparateZeroInvoiceNumbering));
 
 				_relieveNonBillableWipUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.RelieveNonbillableWip));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.RelieveNonBillableWip));
 
 				_achUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
 						FirmEntity.EnableAchProcessing));
 
 				_creditCardUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
 						FirmEntity.EnableCreditCardProcessing));
 
 				_invoiceFormatDropDownList.DataBindings.Add("Value", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-					FirmEntity.InvoiceReportDefinitionKeyColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+					FirmEntity.InvoiceReportDefinitionKey));
 
 				_statementFormatDropDownList.DataBindings.Add("Value", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-					FirmEntity.StatementReportDefinitionKeyColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+					FirmEntity.StatementReportDefinitionKey));
 
 				_daysUntilInvoiceDueUltraCalculatorDropDown.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
 						"days_to_due_date"));
 
 				if (isPortal)
 				{
 					_onlineBillPayEnabledUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-						StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-							FirmEntity.OnlineBillPayEnabledColumnName));
+						StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+							FirmEntity.OnlineBillPayEnabled));
 				}
 
 				_assessServiceChargeUltraCheckEditor.DataBindings.Add("CheckedValue", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-					FirmEntity.AssessServiceChargeColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+					FirmEntity.AssessServiceCharge));
 
 				_serviceChargeDropDownList.DataBindings.Add("Value", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.ServiceChargeKeyColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.ServiceChargeKey));
 
 				_dunningMessage1UltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.AccountsReceivableDunning1ColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.AccountsReceivableDunning1));
 
 				_dunningMessage2UltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.AccountsReceivableDunning2ColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.AccountsReceivableDunning2));
 
 				_dunningMessage3UltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.AccountsReceivableDunning3ColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.AccountsReceivableDunning3));
 
 				_dunningMessage4UltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.AccountsReceivableDunning4ColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.AccountsReceivableDunning4));
 
 				_dunningMessage5UltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-						FirmEntity.AccountsReceivableDunning5ColumnName));
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+						FirmEntity.AccountsReceivableDunning5));
 
                 _arTermsUltraTextEditor.DataBindings.Add("Text", _firmSetupFacade,
-                    StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
-                        FirmEntity.AccountsReceivableTermsColumnName));
+                    StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
+                        FirmEntity.AccountsReceivableTerms));
 
                 var preferences = UserPreferences.Instance;
 
@@ -433,11 +433,11 @@ namespace TelveTro.Practice.Presentation.Setup
             
 
                 _benefitYearBeginDropDownCalendar.DataBindings.Add("Value", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
 						FirmEntity.BenefitYearBeginDate));
 
 				_benefitYearEndDropDownCalendar.DataBindings.Add("Value", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", FirmEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", FirmEntity._TableName,
 						FirmEntity.BenefitYearEndDate));
 
 				_benefitYearBeginDropDownCalendar.Value = CurrentFirmDataRow.Row["benefit_year_begin_date"];
@@ -445,12 +445,12 @@ namespace TelveTro.Practice.Presentation.Setup
 
 
 				LoadObservedHolidays();
-				_holidaysGrid.SetDataBinding(_firmSetupFacade, ObservedHolidayEntity.DefaultTableName);
+				_holidaysGrid.SetDataBinding(_firmSetupFacade, ObservedHolidayEntity._TableName);
 
 				string select = string.Format(new DataSetExpressionFormatter(), "{0:@} >= {1}",
 					ObservedHolidayEntity.HolidayDate, DateTime.Today);
 
-				DataRow[] rows = _firmSetupFacade.Tables[ObservedHolidayEntity.DefaultTableName].Select(select,
+				DataRow[] rows = _firmSetupFacade.Tables[ObservedHolidayEntity._TableName].Select(select,
 					ObservedHolidayEntity.HolidayDate, DataViewRowState.CurrentRows);
 
 				if (rows.Length > 0)
@@ -471,15 +471,15 @@ namespace TelveTro.Practice.Presentation.Setup
 
 				#region Comp Time Bindings
 				_compTimeActiveCheckEditor.DataBindings.Add("Checked", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", BenefitEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", BenefitEntity._TableName,
 						BenefitEntity.Active));
 
 				_allowanceControl.DataBindings.Add("UseMaximumCarryover", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", BenefitEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", BenefitEntity._TableName,
 						BenefitEntity.UseMaximumCarryover));
 
 				_allowanceControl.DataBindings.Add("MaximumCarryover", _firmSetupFacade,
-					StringFormatter.Format("{0}.{1}", BenefitEntity.DefaultTableName,
+					StringFormatter.Format("{0}.{1}", BenefitEntity._TableName,
 						BenefitEntity.MaximumCarryover));
 				#endregion
 				#endregion

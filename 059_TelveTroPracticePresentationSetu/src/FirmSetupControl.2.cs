@@ -93,7 +93,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _phonenumberFormatDropDownList.Visible = false;
             // The continuous-supply option is shown only to users holding the
             // CSP_Data_Billing_Proforma billing role.
-            _garrirelUsingContinuousSupplyUltraCheckEditor.Visible =
+            _digitaUsingContinuousSupplyUltraCheckEditor.Visible =
                 ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Billing_Proforma);
         }
 

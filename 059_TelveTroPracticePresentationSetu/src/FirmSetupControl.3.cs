@@ -241,7 +241,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // The size calculated above is applied as the tab page's scroll minimum. SetAutoScroll
             // is used instead of each panel's own preferred size because the page holds two
             // stacked layouts.
-            _preferencesTabPage.SetAutoScroll(calculatedSize);
+            Tools.SetAutoScroll(_preferencesTabPage, calculatedSize);
 
             var panels = new[] { _benefitYearPanel, _benefitHolidaysPanel, _benefitCompTimePanel };
             // The minimum scroll height is the sum of the three stacked benefit panels' preferred
@@ -262,9 +262,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // Billing/AR and main tab panels each scroll to their own preferred size, which is
             // only read after their labels hold translated text.
-            _billingAndARTableLayoutPanel.SetAutoScroll(_billingAndARTableLayoutPanel.PreferredSize);
+            Tools.SetAutoScroll(_billingAndARTableLayoutPanel, _billingAndARTableLayoutPanel.PreferredSize);
 
-            _mainTabTableLayoutPanel.SetAutoScroll(_mainTabTableLayoutPanel.PreferredSize);
+            Tools.SetAutoScroll(_mainTabTableLayoutPanel, _mainTabTableLayoutPanel.PreferredSize);
 
             base.PerformTranslation();
         }

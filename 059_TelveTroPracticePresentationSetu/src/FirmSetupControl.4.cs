@@ -181,7 +181,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 // The contact control validates first; if it refuses, the save is cancelled before
                 // the security prompt can show.
-                if (!_contactSetupControl.OnSaving())
+                if (!_contactSetupControl.OnSaving(null))
                 {
                     e.Cancel = true;
                     return;
@@ -296,10 +296,10 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 _monitoredEventSetupControl.RefreshData();
                 _contactSetupControl.RefreshData();
-                RefreshDashboardLayoutSearchTextBox(_homeDashboardLayoutSearchTextBox, DashboardLayoutType.HomeDashboard);
-                RefreshDashboardLayoutSearchTextBox(_firmDashboardLayoutSearchTextBox, DashboardLayoutType.FirmDashboard);
-                RefreshDashboardLayoutSearchTextBox(_staffDashboardLayoutSearchTextBox, DashboardLayoutType.StaffDashboard);
-                RefreshDashboardLayoutSearchTextBox(_clientDashboardLayoutSearchTextBox, DashboardLayoutType.ClientDashboard);
+                RefreshDashboardLayoutSearchTextBox(_homeDashboardLayoutSearchTextBox, DashboardLayoutType.Home);
+                RefreshDashboardLayoutSearchTextBox(_firmDashboardLayoutSearchTextBox, DashboardLayoutType.Firm);
+                RefreshDashboardLayoutSearchTextBox(_staffDashboardLayoutSearchTextBox, DashboardLayoutType.Staff);
+                RefreshDashboardLayoutSearchTextBox(_clientDashboardLayoutSearchTextBox, DashboardLayoutType.Client);
                 RefreshInvoiceReferenceNumberUltraCheckEditor();
                 RefreshCompTimeAllowanceControls();
 
@@ -351,13 +351,13 @@ namespace TelveTro.Practice.Presentation.Setup
             // Each dashboard box's error is cleared before its key is reloaded, since undo
             // discards the rows that carried the errors.
             _firmErrorProvider.SetError(_homeDashboardLayoutSearchTextBox, string.Empty);
-            RefreshDashboardLayoutSearchTextBox(_homeDashboardLayoutSearchTextBox, DashboardLayoutType.HomeDashboard);
+            RefreshDashboardLayoutSearchTextBox(_homeDashboardLayoutSearchTextBox, DashboardLayoutType.Home);
             _firmErrorProvider.SetError(_firmDashboardLayoutSearchTextBox, string.Empty);
-            RefreshDashboardLayoutSearchTextBox(_firmDashboardLayoutSearchTextBox, DashboardLayoutType.FirmDashboard);
+            RefreshDashboardLayoutSearchTextBox(_firmDashboardLayoutSearchTextBox, DashboardLayoutType.Firm);
             _firmErrorProvider.SetError(_staffDashboardLayoutSearchTextBox, string.Empty);
-            RefreshDashboardLayoutSearchTextBox(_staffDashboardLayoutSearchTextBox, DashboardLayoutType.StaffDashboard);
+            RefreshDashboardLayoutSearchTextBox(_staffDashboardLayoutSearchTextBox, DashboardLayoutType.Staff);
             _firmErrorProvider.SetError(_clientDashboardLayoutSearchTextBox, string.Empty);
-            RefreshDashboardLayoutSearchTextBox(_clientDashboardLayoutSearchTextBox, DashboardLayoutType.ClientDashboard);
+            RefreshDashboardLayoutSearchTextBox(_clientDashboardLayoutSearchTextBox, DashboardLayoutType.Client);
             RefreshInvoiceReferenceNumberUltraCheckEditor();
             _allowanceControl.SetMaximumCarryoverError(_firmSetupFacade.Tables[BenefitEntity._TableName]);
 
@@ -455,19 +455,19 @@ namespace TelveTro.Practice.Presentation.Setup
                 SearchUltraTextEditor searchUltraTextEditor = null;
                 switch ((DashboardLayoutType)dashboardLayoutRow[FirmDashboardLayoutEntity.DashboardLayoutTypeKey])
                 {
-                    case DashboardLayoutType.HomeDashboard:
+                    case DashboardLayoutType.Home:
                         searchUltraTextEditor = _homeDashboardLayoutSearchTextBox;
                         break;
 
-                    case DashboardLayoutType.FirmDashboard:
+                    case DashboardLayoutType.Firm:
                         searchUltraTextEditor = _firmDashboardLayoutSearchTextBox;
                         break;
 
-                    case DashboardLayoutType.StaffDashboard:
+                    case DashboardLayoutType.Staff:
                         searchUltraTextEditor = _staffDashboardLayoutSearchTextBox;
                         break;
 
-                    case DashboardLayoutType.ClientDashboard:
+                    case DashboardLayoutType.Client:
                         searchUltraTextEditor = _clientDashboardLayoutSearchTextBox;
                         break;
                 }
@@ -642,7 +642,7 @@ namespace TelveTro.Practice.Presentation.Setup
             }
             else
             {
-                _firmSetupFacade.LoadObservedHolidays();
+                _firmSetupFacade.LoadObservedHolidays(null, null);
             }
         }
         private void ActivateTab(FirmSetupControlTab tabSelectedIndex)

@@ -386,8 +386,8 @@ namespace TelveTro.Practice.Presentation.Setup
 					if (TelveTro.Common.BrandManager.BrandId == "DPM")
 					{
 						// garrirelPML only control
-						this._garrirelUsingContinuousSupplyUltraCheckEditor.CheckedChanged -= Control_ValueChanged;
-						this._garrirelUsingContinuousSupplyUltraCheckEditor.CheckedChanged += Control_ValueChanged;
+						this._digitaUsingContinuousSupplyUltraCheckEditor.CheckedChanged -= Control_ValueChanged;
+						this._digitaUsingContinuousSupplyUltraCheckEditor.CheckedChanged += Control_ValueChanged;
 					}
 
 					this._relieveNonBillableWipUltraCheckEditor.CheckedChanged -= Control_ValueChanged;

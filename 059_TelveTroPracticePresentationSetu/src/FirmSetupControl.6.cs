@@ -109,7 +109,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// <param name="e">Event data.</param>
         private void _userPreferencesUltraButton_Click(object sender, EventArgs e)
         {
-            UserPreferencesSetupForm.ShowUserPreferencesDialog(this.FindForm());
+            UserPreferencesSetupForm.ShowUserPreferencesDialog(this.FindForm(), null, false, null);
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             _firmErrorProvider.SetError(_homeDashboardLayoutSearchTextBox, string.Empty);
 
-            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.HomeDashboard, _homeDashboardLayoutSearchTextBox.Key);
+            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.Home, _homeDashboardLayoutSearchTextBox.Key);
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             _firmErrorProvider.SetError(_firmDashboardLayoutSearchTextBox, string.Empty);
 
-            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.FirmDashboard, _firmDashboardLayoutSearchTextBox.Key);
+            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.Firm, _firmDashboardLayoutSearchTextBox.Key);
         }
 
         /// <summary>
@@ -148,7 +148,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             _firmErrorProvider.SetError(_staffDashboardLayoutSearchTextBox, string.Empty);
 
-            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.StaffDashboard, _staffDashboardLayoutSearchTextBox.Key);
+            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.Staff, _staffDashboardLayoutSearchTextBox.Key);
         }
 
         /// <summary>
@@ -161,7 +161,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             _firmErrorProvider.SetError(_clientDashboardLayoutSearchTextBox, string.Empty);
 
-            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.ClientDashboard, _clientDashboardLayoutSearchTextBox.Key);
+            _firmSetupFacade.SetDashboardLayoutKey(DashboardLayoutType.Client, _clientDashboardLayoutSearchTextBox.Key);
         }
 
         private void _invoiceEmailUltraButton_Click(object sender, EventArgs e)
@@ -431,7 +431,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 }
                 else
                 {
-                    _firmSetupFacade.SetFirmDateValue(FirmDateType.BenefitYearEndDate, currentYearEndDate, updatedYearEndDate);
+                    _firmSetupFacade.SetFirmDateValue(FirmDateType.BenefitYear, currentYearEndDate, updatedYearEndDate);
 
                     //If this is the first benefit year, then the begindate always sticks 1 year back, and 1 day forward
                     if (_firmSetupFacade.IsFirstBenefitYear())
@@ -449,7 +449,7 @@ namespace TelveTro.Practice.Presentation.Setup
                             // This writes through the BenefitYearEndDate slot, passing the day
                             // before the stored begin date as the old value and the day before the
                             // new begin date as the new value.
-                            _firmSetupFacade.SetFirmDateValue(FirmDateType.BenefitYearEndDate, currentBeginDate, oneYearFromYearEnd.AddDays(-1));
+                            _firmSetupFacade.SetFirmDateValue(FirmDateType.BenefitYear, currentBeginDate, oneYearFromYearEnd.AddDays(-1));
                             // The begin calendar shows the begin date itself, one day later than
                             // the value passed to the facade above.
                             this._benefitYearBeginDropDownCalendar.Value = oneYearFromYearEnd;

@@ -713,7 +713,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._fedTaxIdFormattedTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)((((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom) 
             | System.Windows.Forms.AnchorStyles.Left) 
             | System.Windows.Forms.AnchorStyles.Right)));
-            this._fedTaxIdFormattedTextBox.Format = TelveTro.Common.FormatType.SSN;
+            this._fedTaxIdFormattedTextBox.Format = TelveTro.Common.FormatType.Ssn;
             this._fedTaxIdFormattedTextBox.Location = new System.Drawing.Point(203, 121);
             this._fedTaxIdFormattedTextBox.Name = "_fedTaxIdFormattedTextBox";
             this._fedTaxIdFormattedTextBox.Size = new System.Drawing.Size(147, 21);

@@ -275,7 +275,7 @@ namespace TelveTro.Practice.Presentation.Setup
             appearance3.TextHAlignAsString = "Right";
             _standardRateEditor.Appearance = appearance3;
             ((Infragistics.Win.UltraWinEditors.UltraWinCalc.UltraCalculatorDropDown)(_standardRateEditor)).CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.ContextSpecificDecimal;
-            _standardRateEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Two;
+            _standardRateEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Rate;
             _standardRateEditor.Location = new System.Drawing.Point(419, 291);
             _standardRateEditor.Name = "_standardRateEditor";
             _standardRateEditor.Size = new System.Drawing.Size(60, 21);

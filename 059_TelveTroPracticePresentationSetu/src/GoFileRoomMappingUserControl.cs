@@ -647,7 +647,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 						if (customFieldType is int)
 						{
-							return ((int) customFieldType) == (int) CustomFieldTypeValue.DateTime;
+							return ((int) customFieldType) == (int) CustomFieldType.Date;
                         }
 					}
 				}

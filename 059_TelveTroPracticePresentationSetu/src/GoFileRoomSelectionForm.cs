@@ -16,6 +16,7 @@ using Infragistics.Win.UltraWinGrid;
 using JetBrains.Annotations;
 using TelveTro.PracticeSchema;
 using GoFileRoomStrings = TelveTro.Practice.Integration.GoFileRoom.Strings;
+using Strings = TelveTro.Practice.Resources.Strings;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

@@ -12,6 +12,7 @@ using TelveTro.Common.DataService;
 using TelveTro.Practice.Integration.GoFileRoom;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
+using Strings = TelveTro.Practice.Resources.Strings;
 
 namespace TelveTro.Practice.Presentation.Setup
 {

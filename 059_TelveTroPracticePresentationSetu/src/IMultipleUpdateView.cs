@@ -51,5 +51,12 @@ namespace TelveTro.Practice.Presentation.Setup
         /// Resets the view's initialized state so that the form can be reused.
         /// </summary>
         void ResetInitialization();      
+
+        /// <summary>
+        /// Shows a message box owned by the view and returns the user's answer.
+        /// </summary>
+        System.Windows.Forms.DialogResult PromptMessage(string text);
+        System.Windows.Forms.DialogResult PromptMessage(string text, string caption, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon);
+        System.Windows.Forms.DialogResult PromptMessage(string text, string caption, System.Windows.Forms.MessageBoxButtons buttons, System.Windows.Forms.MessageBoxIcon icon, System.Windows.Forms.MessageBoxDefaultButton defaultButton);
     }
 }

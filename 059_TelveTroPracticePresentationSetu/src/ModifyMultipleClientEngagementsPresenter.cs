@@ -130,11 +130,11 @@ namespace TelveTro.Practice.Presentation.Setup
 						break;
 					case "RecurringBillAmount":
 						ugc.Header.Caption = ci.GetCaption("Engagement", EngagementEntity.RecurringBillAmount);
-						GridEffects.SetColumnCalculator(ugc, ImpliedDecimalType.Currency);
+						GridEffects.SetColumnCalculator(ugc, ImpliedDecimalType.Default);
 						break;
 					case "SurchargeAmount":
 						ugc.Header.Caption = ci.GetCaption("Engagement", EngagementEntity.SurchargeAmount);
-						GridEffects.SetColumnCalculator(ugc, ImpliedDecimalType.Currency);
+						GridEffects.SetColumnCalculator(ugc, ImpliedDecimalType.Default);
 						break;
 					case "SurchargeType":
 						ugc.Header.Caption = ci.GetCaption("Engagement", EngagementEntity.EngagementSurchargeMethodKey);
@@ -146,7 +146,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 					case "FixedRate":
 						ugc.Header.Caption = ci.GetCaption("Engagement", EngagementEntity.FixedRate);
-						GridEffects.SetColumnCalculator(ugc, ImpliedDecimalType.Currency);
+						GridEffects.SetColumnCalculator(ugc, ImpliedDecimalType.Default);
 						break;
 					default:
 						// First throws if no field item has this column name. This relies on
@@ -245,7 +245,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					EngagementEntity.EngagementStatusKey,
 					"Engagement",
 					"Engagement_Status",
-					EngagementStatusEntity.EngagementStatusKey
+					EngagementStatusEntity.EngagementStatusKey, false
 				)
 			);
 
@@ -283,7 +283,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					EngagementEntity.EngagementTypeKey,
 					"Engagement",
 					"Engagement_Type",
-					EngagementTypeEntity.EngagementTypeKey
+					EngagementTypeEntity.EngagementTypeKey, false
 				)
 			);
 
@@ -320,7 +320,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					EngagementEntity.RateTypeKey,
 					"Engagement",
 					"Rate_Type",
-					RateTypeEntity.RateTypeKey
+					RateTypeEntity.RateTypeKey, false
 				)
 			);
 			_fieldItems.Add(
@@ -329,7 +329,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					EngagementEntity.BillingRateTypeKey,
 					"Engagement",
 					"Billing_Rate_Type",
-					BillingRateTypeEntity.BillingRateTypeKey
+					BillingRateTypeEntity.BillingRateTypeKey, false
 				)
 			);
 
@@ -342,7 +342,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					null,
 					false,
 					null,
-					ImpliedDecimalType.Currency
+					ImpliedDecimalType.Default
 				)
 			);
 			_fieldItems.Add(
@@ -373,7 +373,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					EngagementEntity.RecurringBillMethodKey,
 					"Engagement",
 					"Recurring_Bill_Method",
-					RecurringBillMethodEntity.RecurringBillMethodKey
+					RecurringBillMethodEntity.RecurringBillMethodKey, true
 				)
 			);
 
@@ -404,7 +404,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					null,
 					false,
 					null,
-					ImpliedDecimalType.Currency
+					ImpliedDecimalType.Default
 				)
 			);
 
@@ -417,7 +417,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					null,
 					false,
 					null,
-					ImpliedDecimalType.Currency
+					ImpliedDecimalType.Default
 				)
 			);
 			_fieldItems.Add(
@@ -495,7 +495,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			// returned to the client
 			Expression engagementsQuery = Entities.Engagement
 				.Restrict(
-					Fields.EngagementKey.In(new Expression(selectedEngagements.Take(FirmSettings.Instance.ResultLimit).ToDataTable())))
+					Fields.EngagementKey.In(new Expression(DataSetToolsInPractice.ToDataTable(selectedEngagements.Take(FirmSettings.Instance.ResultLimit)))))
 				.DropAllBut(FieldReference.FromDataTable(engagementDataSet.Tables["Engagement"]));
 
 			engagementDataSet.Merge(

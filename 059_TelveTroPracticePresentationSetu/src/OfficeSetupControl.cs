@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                    new GridColumnDescriptor(OfficeEntity.OfficeId)
                                      {
                                        LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Office", OfficeEntity.OfficeId),
-                                       SortOption = GridColumnSortOption.Ascending
+                                       SortOption = GridColumnSortOption.Normal
                                      },
                                    new GridColumnDescriptor(OfficeEntity.Description)
                                      {
@@ -72,12 +72,12 @@ namespace TelveTro.Practice.Presentation.Setup
       {
         TelveTro.Common.Security.PrivilegesBase privileges = ServiceManager.CurrentDataService.Authorization.Privileges;
         TelveTro.Common.DataService.Expression customExpression = null;
-        if (!privileges.HasRole(TelveTro.PracticeSchema.Privileges.PELNODEX_Data_Office_View))
+        if (!privileges.HasRole(TelveTro.PracticeSchema.Privileges.CSP_Data_Office_View))
         {
           customExpression = ((TelveTro.Common.DataService.Expression)TelveTro.PracticeSchema.Entities.Office).Restrict(false);
         }
 
-        _searchResultsModel.Initialize(new SearchResultsModel.InitializeParameters { DataService = ServiceManager.CurrentDataService, Entity = OfficeEntity.Instance, CustomExpression = customExpression, ColumnDescriptors = new[] { new GridColumnDescriptor(OfficeEntity.OfficeKey) { IsKeyValue = true }, new GridColumnDescriptor(OfficeEntity.ContactKey) { Label = string.Empty, Width = 0 }, new GridColumnDescriptor(OfficeEntity.OfficeId) { LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Office", OfficeEntity.OfficeId), SortOption = GridColumnSortOption.Ascending }, new GridColumnDescriptor(OfficeEntity.Description) { LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Office", OfficeEntity.Description), Width = 2 } }});
+        _searchResultsModel.Initialize(new SearchResultsModel.InitializeParameters { DataService = ServiceManager.CurrentDataService, Entity = OfficeEntity.Instance, CustomExpression = customExpression, ColumnDescriptors = new[] { new GridColumnDescriptor(OfficeEntity.OfficeKey) { IsKeyValue = true }, new GridColumnDescriptor(OfficeEntity.ContactKey) { Label = string.Empty, Width = 0 }, new GridColumnDescriptor(OfficeEntity.OfficeId) { LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Office", OfficeEntity.OfficeId), SortOption = GridColumnSortOption.Normal }, new GridColumnDescriptor(OfficeEntity.Description) { LabelGetter = () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Office", OfficeEntity.Description), Width = 2 } }});
         var searchResultsPresenter = new SearchResultsPresenter(_searchResultsView, _searchResultsModel);
       }
 
@@ -332,7 +332,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
       IDataService dataService = ServiceManager.CurrentDataService;
       TelveTro.Common.Security.PrivilegesBase privileges = dataService.Authorization.Privileges;
-      _contactSetupControl.Enabled = privileges.HasRole(AppPrivileges.PELNODEX_Data_Contact_Office_Edit) && enabled;
+      _contactSetupControl.Enabled = privileges.HasRole(AppPrivileges.CSP_Data_Contact_Office_Edit) && enabled;
 
       // Set the focus to the main tab first whenever edit mode starts, since the user
       // may have left the cursor on another tab before starting the edit operation
@@ -415,10 +415,10 @@ namespace TelveTro.Practice.Presentation.Setup
       {
         // PELNODEX Security: set readonly and enabled based on ability to modify this screen
         TelveTro.Common.Security.PrivilegesBase privileges = ServiceManager.CurrentAuthorization.Privileges;
-        AllowAdd = privileges.HasRole(AppPrivileges.PELNODEX_Data_Office_Add);
-        AllowEdit = privileges.HasRole(AppPrivileges.PELNODEX_Data_Office_Edit);
-        AllowDelete = privileges.HasRole(AppPrivileges.PELNODEX_Data_Office_Delete);
-        if (!privileges.HasRole(AppPrivileges.PELNODEX_Data_Office_Contact))
+        AllowAdd = privileges.HasRole(AppPrivileges.CSP_Data_Office_Add);
+        AllowEdit = privileges.HasRole(AppPrivileges.CSP_Data_Office_Edit);
+        AllowDelete = privileges.HasRole(AppPrivileges.CSP_Data_Office_Delete);
+        if (!privileges.HasRole(AppPrivileges.CSP_Data_Office_Contact))
         {
           _detailTabControl.TabPages.Remove(_contactInfoTabPage);
         }
@@ -447,7 +447,7 @@ namespace TelveTro.Practice.Presentation.Setup
         DataBindingManagers.Add(_officeBindingManager);
         ListBindingManagers.Add(_officeListBindingManager);
 
-        if (privileges.HasRole(AppPrivileges.PELNODEX_Data_Office_View))
+        if (privileges.HasRole(AppPrivileges.CSP_Data_Office_View))
         {
           _facade.LoadFirm(0, false);
         }
@@ -746,12 +746,12 @@ namespace TelveTro.Practice.Presentation.Setup
             {
               // The description is copied into the contact name and file-as only while the user
               // has not edited those fields, so typed values are never overwritten.
-              row["name"] = _descriptionUltraTextEditor.Text.Truncate(ContactEntity.NameColumnDescriptor.Precision);
+              row["name"] = StringTools.Truncate(_descriptionUltraTextEditor.Text, ContactEntity.NameColumnDescriptor.Precision);
             }
             
             if (!_contactSetupControl.UserChangedFileAs)
             {
-              row["file_as"] = _descriptionUltraTextEditor.Text.Truncate(ContactEntity.FileAsColumnDescriptor.Precision);
+              row["file_as"] = StringTools.Truncate(_descriptionUltraTextEditor.Text, ContactEntity.FileAsColumnDescriptor.Precision);
             }
           }
 

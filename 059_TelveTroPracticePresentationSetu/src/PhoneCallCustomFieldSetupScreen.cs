@@ -39,7 +39,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Category and owner table must be set before base.OnShowScreen, which refreshes data
             // and applies the link info.
-            _setupControl.Category = Localizer.InteractionPhoneCall;
+            _setupControl.Category = "<InteractionPhoneCall>";
             _setupControl.OwnerTableInfo = TableInfo.Interaction;
             base.OnShowScreen();
         }

@@ -43,7 +43,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Both values must be set before base.OnShowScreen runs, because the base refreshes
             // the control and passes it the selection.
-            _setupControl.Category = Localizer.InteractionPhoneMessage;
+            _setupControl.Category = "<InteractionPhoneMessage>";
             _setupControl.OwnerTableInfo = TableInfo.Interaction;
             base.OnShowScreen();
         }

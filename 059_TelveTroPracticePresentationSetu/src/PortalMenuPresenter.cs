@@ -364,25 +364,25 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     taskButtons.Add(new VistaStyleTaskDialog.TaskButton("UseExact")
                     {
-                        Image = Loader.LoadImage("Check"),
+                        Image = ResourceLoader.LoadImage("Check"),
                         Text = SetupStrings.PortalMenuPresenter_PromptForCreate_UserPerfectMatchButtonText
                     });
                 }
                 taskButtons.Add(new VistaStyleTaskDialog.TaskButton("Search")
                 {
-                    Image = Loader.LoadImage("Search"),
+                    Image = ResourceLoader.LoadImage("Search"),
                     Text = SetupStrings.PortalMenuPresenter_PromptForCreate_SearchButtonText
                 });
                 if (ContactTypes.SupportsNetClient(contactType))
                 {
                     taskButtons.Add(new VistaStyleTaskDialog.TaskButton("AddNetClient")
                     {
-                        Image = Loader.LoadImage("NetClient"),
+                        Image = ResourceLoader.LoadImage("NetClient"),
                         Text = StringFormatter.Format(SetupStrings.PortalMenuPresenter_PromptForCreate_AddNetClientButtonText, BrandManager.GetString("NetClient_CS", Formatter.CurrentUICulture))
                     });
                     taskButtons.Add(new VistaStyleTaskDialog.TaskButton("AddTemporaryNetClient")
                     {
-                        Image = Loader.LoadImage("NetClientTemporary"),
+                        Image = ResourceLoader.LoadImage("NetClientTemporary"),
                         Text = StringFormatter.Format(SetupStrings.PortalMenuPresenter_PromptForCreate_AddTempNetClientButtonText, BrandManager.GetString("NetClient_CS", Formatter.CurrentUICulture))
                     });
                 }
@@ -390,7 +390,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 { 
                     taskButtons.Add(new VistaStyleTaskDialog.TaskButton("AddNetStaff")
                     {
-                        Image = Loader.LoadImage("NetStaff"),
+                        Image = ResourceLoader.LoadImage("NetStaff"),
                         Text = StringFormatter.Format(SetupStrings.PortalMenuPresenter_PromptForCreate_AddNetStaffButtonText, BrandManager.GetString("NetStaff_CS", Formatter.CurrentUICulture))
                     });
                 }
@@ -402,7 +402,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     string contactTypeDescription = EnumCache.GetTranslatedEnumDescription(contactType);
                     taskButtons.Add(new VistaStyleTaskDialog.TaskButton("Save")
                     {
-                        Image = Loader.LoadImage("FileSave"),
+                        Image = ResourceLoader.LoadImage("FileSave"),
                         Text = glossarayTerms.Translate(StringFormatter.Format(SetupStrings.PortalMenuPresenter_PortalErrorPrompt_AutoSaveSaveButtonText, contactTypeDescription, glossarayTerms.GetGlossaryTerm(CustomTerm.NetClient).Singular))
                     });
                 }
@@ -836,12 +836,12 @@ namespace TelveTro.Practice.Presentation.Setup
                     {
                         taskButtons.Add(new VistaStyleTaskDialog.TaskButton("Edit")
                         {
-                            Image = Loader.LoadImage("Contact"),
+                            Image = ResourceLoader.LoadImage("Contact"),
                             Text = StringFormatter.Format(SetupStrings.PortalMenuPresenter_PortalErrorPrompt_EditButtonText, glossarayTerms.GetGlossaryTerm(CustomTerm.NetClient).Singular)
                         });
                         taskButtons.Add(new VistaStyleTaskDialog.TaskButton("Stop")
                         {
-                            Image = Loader.LoadImage("TimerStop"),
+                            Image = ResourceLoader.LoadImage("TimerStop"),
                             Text = StringFormatter.Format(SetupStrings.PortalMenuPresenter_PortalErrorPrompt_StopButtonText, glossarayTerms.GetGlossaryTerm(CustomTerm.NetClient).Singular),
                             InitialFocus = true
                         });
@@ -850,13 +850,13 @@ namespace TelveTro.Practice.Presentation.Setup
                     {
                         taskButtons.Add(new VistaStyleTaskDialog.TaskButton("Stop")
                         {
-                            Image = Loader.LoadImage("TimerStop"),
+                            Image = ResourceLoader.LoadImage("TimerStop"),
                             Text = SetupStrings.PortalMenuPresenter_PortalErrorPrompt_AutoSaveStopButtonText,
                             InitialFocus = true
                         });
                         taskButtons.Add(new VistaStyleTaskDialog.TaskButton("Save")
                         {
-                            Image = Loader.LoadImage("FileSave"),
+                            Image = ResourceLoader.LoadImage("FileSave"),
                             Text = StringFormatter.Format(SetupStrings.PortalMenuPresenter_PortalErrorPrompt_AutoSaveSaveButtonText, contactTypeDescription, glossarayTerms.GetGlossaryTerm(CustomTerm.NetClient).Singular)
                         });
                     }

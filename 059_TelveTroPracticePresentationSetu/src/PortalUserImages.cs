@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Drawing;
+using TelveTro.Common;
 
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Images;
@@ -23,11 +24,11 @@ namespace TelveTro.Practice.Presentation.Setup
         public const PortalUserType TemporaryClientExpiredTypeKey = (PortalUserType)((int)PortalUserType.TemporaryNetClient + ExpiredPortalUserTypeOffset);
         public const PortalUserType StaffExpiredTypeKey = (PortalUserType)((int)PortalUserType.NetStaff + ExpiredPortalUserTypeOffset);
 
-        private readonly Image _clientPortalImage = Loader.LoadImage("NetClient_16x16");
-        private readonly Image _temporaryClientPortalImage = Loader.LoadImage("NetClientTemporary_16x16");
-        private readonly Image _staffPortalImage = Loader.LoadImage("NetStaff_16x16");
-        private readonly Image _clientExpiredPortalImage = Loader.LoadImage("NetClient_Expired_16x16");
-        private readonly Image _staffExpiredPortalImage = Loader.LoadImage("NetStaff_Expired_16x16");
+        private readonly Image _clientPortalImage = ResourceLoader.LoadImage("NetClient_16x16");
+        private readonly Image _temporaryClientPortalImage = ResourceLoader.LoadImage("NetClientTemporary_16x16");
+        private readonly Image _staffPortalImage = ResourceLoader.LoadImage("NetStaff_16x16");
+        private readonly Image _clientExpiredPortalImage = ResourceLoader.LoadImage("NetClient_Expired_16x16");
+        private readonly Image _staffExpiredPortalImage = ResourceLoader.LoadImage("NetStaff_Expired_16x16");
 
         /// <summary>
         /// Returns null for any kind not listed, so callers must handle a missing image.

@@ -180,7 +180,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     .Concat(new Expression[] { true, Fields.PortalUserTypeKey })
                     .ToArray());
 
-            Expression portalHistoryQuery = Expression.Entity(Entities.PortalUser)
+            Expression portalHistoryQuery = Entities.PortalUser
                 .DropAllBut(PortalUserEntity.Instance.ColumnsAsFieldReferences(true))
                 .Redefine(Fields.Login,
                     Expression.IfThenElse(Fields.RegistrationDate.IsNull() & Fields.RegistrationSentDate.IsNotNull(),

@@ -107,7 +107,7 @@ namespace TelveTro.Practice.Presentation.Setup
             InitializerInformation.Columns.AddRange(new[]
             {
                 new GridColumnDescriptor(PortalUserEntity.PortalUserKey) {IsKeyValue = true},
-                new GridColumnDescriptor(new DataColumnDescriptor("PortalUserTypeWithExpired", SqlDbType.Int, 10, 0, null, DBNull.Value))
+                new GridColumnDescriptor(new DataColumnDescriptor("PortalUserTypeWithExpired", SqlDbType.Int, 10, 0, DBNull.Value))
                 {
                     Label = string.Empty,
                     Width = 1

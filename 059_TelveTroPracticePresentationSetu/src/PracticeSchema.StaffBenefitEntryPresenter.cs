@@ -50,7 +50,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 benefitEntryData = GetOnTheFlyData(dataService, staffKey);
 
-                var staffBenefitTable = benefitEntryData.Tables[StaffBenefitEntity.Instance.Table];
+                var staffBenefitTable = benefitEntryData.Tables[StaffBenefitEntity.Instance.TableName];
                 // A staff member with no comp time benefit row gets no dialog at all, and nothing
                 // is loaded or saved.
                 if (staffBenefitTable.Rows.Count == 0)
@@ -97,7 +97,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                                 // Setting Cancel makes Save copy these errors on to
                                                 // the local copy, show the message and keep the
                                                 // dialog open.
-                                                returnData.CopyErrors(benefitEntryData);
+                                                DataSetTools.CopyErrors(returnData, benefitEntryData);
                                                 e.Cancel = true;
                                             }
                                         }
@@ -123,8 +123,8 @@ namespace TelveTro.Practice.Presentation.Setup
             
             sourceData.Merge(dataService.QueryTables(new[]
                                                      {
-                                                         new TableQuery(StaffBenefitEntity.Instance.Table, benefitExpression),
-                                                         new TableQuery(StaffBenefitEntryEntity.Instance.Table, entryExpression)
+                                                         new TableQuery(StaffBenefitEntity.Instance.TableName, benefitExpression),
+                                                         new TableQuery(StaffBenefitEntryEntity.Instance.TableName, entryExpression)
                                                      }));
             return sourceData;
         }
@@ -222,14 +222,14 @@ namespace TelveTro.Practice.Presentation.Setup
 
             ModelList<StaffBenefitEntryModel> modelList;
 
-            if (_staffBenefitEntryForm.BenefitSelectionType == BenefitSelectionType.Fiscal)
+            if (_staffBenefitEntryForm.BenefitSelectionType == BenefitSelectionType.BenefitYearToDate)
             {
                 beginningBalance = BeginningBalance;
                 // Fiscal covers the benefit year begin date up to today. Annual covers the whole
                 // benefit year, so entries dated later in the year appear only in Annual.
                 filterString += " AND " + GetEntryDateRangeFilter(FirmSettings.Instance.BenefitYearBeginDate, now);
             }
-            else if (_staffBenefitEntryForm.BenefitSelectionType == BenefitSelectionType.Annual)
+            else if (_staffBenefitEntryForm.BenefitSelectionType == BenefitSelectionType.CurrentBenefitYear)
             {
                 beginningBalance = BeginningBalance;
                 var settings = FirmSettings.Instance;
@@ -246,7 +246,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // Historical mode shows every entry for the benefit with no date filter. It starts
                 // from a zero beginning balance and omits totals, while Fiscal and Annual start
                 // from BeginningBalance.
-                bool includeTotals = _staffBenefitEntryForm.BenefitSelectionType != BenefitSelectionType.Historical;
+                bool includeTotals = _staffBenefitEntryForm.BenefitSelectionType != BenefitSelectionType.AllEntries;
 
                 modelList = StaffBenefitEntryModel.CreateStaffBenefitEntryModels(_localCopy, filterString, _dataService, beginningBalance, includeTotals);
 
@@ -256,13 +256,13 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (modelList.Count == 0)
                 {
                     var newModel = new StaffBenefitEntryModel();
-                    DataRow newRow = _localCopy.Tables[StaffBenefitEntryEntity.Instance.Table].NewRow();
+                    DataRow newRow = _localCopy.Tables[StaffBenefitEntryEntity.Instance.TableName].NewRow();
                     newModel.DataSourceRow = newRow;
                     newModel.DataService = _dataService;
                     // Each new entry reserves its key from the data service at creation, even if
                     // the row is later cancelled.
                     newModel.StaffBenefitEntryKey = _dataService.AllocateUniqueIdentifier(StaffBenefitEntryEntity.Instance);
-                    newModel.BenefitEntryTypeKey = (int)BenefitEntryType.Manual;
+                    newModel.BenefitEntryTypeKey = (int)BenefitEntryType.ManualAdjustment;
                     newModel.StaffBenefitKey = StaffBenefitKey;
                     newModel.SheetDate = now;
                     newModel.EntryDate = newModel.SheetDate;
@@ -316,12 +316,12 @@ namespace TelveTro.Practice.Presentation.Setup
 
                         if (_localCopy.HasChanges())
                         {
-                            var tableName = StaffBenefitEntryEntity.Instance.Table;
+                            var tableName = StaffBenefitEntryEntity.Instance.TableName;
                             // Rows deleted in the local copy are removed from the original before
                             // the merge below. A merge alone carries added and modified rows only,
                             // so without this step deleted entries would survive in the original
                             // and never reach the update.
-                            ProjectSetupScreen.RemoveDeletedRows(_originalCopy.Tables[tableName], _localCopy.Tables[tableName], StaffBenefitEntryEntity.StaffBenefitEntryKey);
+                            ProjectSetupScreen.RemoveDeletedRows(_originalCopy.Tables[tableName], _localCopy.Tables[tableName], StaffBenefitEntryEntity.StaffBenefitEntryKey, null);
 
                             var addedModifiedRows = DataSetToolsInPractice.RowsOfTable(_localCopy, tableName).Where(row => row.RowState == DataRowState.Added || row.RowState == DataRowState.Modified).ToArray();
 
@@ -344,7 +344,7 @@ namespace TelveTro.Practice.Presentation.Setup
                             if (eventArgs.Cancel)
                             {
                                 // Copy the errors back to local copy
-                                _originalCopy.CopyErrors(_localCopy);
+                                DataSetTools.CopyErrors(_originalCopy, _localCopy);
                                 MessageBox.Show(_staffBenefitEntryForm, SetupStrings.StaffBenefitEntryPresenter_InvalidRecordsErrorPrompt, BrandManager.GetProductName(Formatter.CurrentUICulture));
                                 _staffBenefitEntryForm.RefreshGrid();
                                 return false;
@@ -373,11 +373,11 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             DateTime dateToday = DateTime.Today;
             var newModel = e.NewObject as StaffBenefitEntryModel ?? new StaffBenefitEntryModel();
-            DataRow newRow = _localCopy.Tables[StaffBenefitEntryEntity.Instance.Table].NewRow();
+            DataRow newRow = _localCopy.Tables[StaffBenefitEntryEntity.Instance.TableName].NewRow();
             newModel.DataSourceRow = newRow;
             newModel.DataService = _dataService;
             newModel.StaffBenefitEntryKey = _dataService.AllocateUniqueIdentifier(StaffBenefitEntryEntity.Instance);
-            newModel.BenefitEntryTypeKey = (int)BenefitEntryType.Manual;
+            newModel.BenefitEntryTypeKey = (int)BenefitEntryType.ManualAdjustment;
             newModel.StaffBenefitKey = StaffBenefitKey;
             // The sheet date falls back to today when the dialog was opened without one, while the
             // entry date is always today.
@@ -456,15 +456,15 @@ namespace TelveTro.Practice.Presentation.Setup
                         {
                             // For accruable benefits, manual entries are treated differently from
                             // all other entry types.
-                            isValidRecord = model.BenefitEntryType != BenefitEntryType.Manual;
+                            isValidRecord = model.BenefitEntryType != BenefitEntryType.ManualAdjustment;
                         }
                         else
                         {
                             // For comp time, disbursal, manual and accrual annual balance entries
                             // are treated differently from the remaining types.
                             isValidRecord = model.BenefitEntryType != BenefitEntryType.Disbursal &&
-                                            model.BenefitEntryType != BenefitEntryType.Manual &&
-                                            model.BenefitEntryType != BenefitEntryType.AccrualAnnualBalance;
+                                            model.BenefitEntryType != BenefitEntryType.ManualAdjustment &&
+                                            model.BenefitEntryType != BenefitEntryType.EarnedAnnualBalance;
                         }
                     }
                 }
@@ -505,7 +505,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             if (updatedModel.DataSourceRow != null && updatedModel.DataSourceRow.RowState == DataRowState.Detached)
             {
-                _localCopy.Tables[StaffBenefitEntryEntity.Instance.Table].Rows.Add(updatedModel.DataSourceRow);
+                _localCopy.Tables[StaffBenefitEntryEntity.Instance.TableName].Rows.Add(updatedModel.DataSourceRow);
                 updatedModel.DataSourceRow.EndEdit();
             }
         }
@@ -533,7 +533,7 @@ namespace TelveTro.Practice.Presentation.Setup
             if (IsAccruableBenefit)
             {
                 // Accruable benefits limit the grid's entry type filter to manual entries.
-                _staffBenefitEntryForm.BenefitEntryTypeFilter = BenefitEntryType.Manual;
+                _staffBenefitEntryForm.BenefitEntryTypeFilter = BenefitEntryType.ManualAdjustment;
                 _staffBenefitEntryForm.DialogText = SetupStrings.StaffBenefitEntryPresenter_AccruableBenefitInstructionText;
             }
             else
@@ -562,7 +562,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // The static check compares the entry against the staff benefit table in the local
                 // copy. The instance check that follows applies the rules of the current selection
                 // type.
-                StaffBenefitEntryModel.ValidateBenefitEntryDates(model, _localCopy.Tables[StaffBenefitEntity.Instance.Table]);
+                StaffBenefitEntryModel.ValidateBenefitEntryDates(model, _localCopy.Tables[StaffBenefitEntity.Instance.TableName]);
                 model.ValidateBenefitEntryDates(_staffBenefitEntryForm.BenefitSelectionType);
                 if (!String.IsNullOrEmpty(model.Error))
                 {

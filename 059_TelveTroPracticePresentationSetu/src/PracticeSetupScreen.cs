@@ -65,7 +65,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Starts change tracking on the current control; it is called at the start of each
             // show.
-            MonitorForChanges(SetupScreenControl);
+            MonitorForChanges((Control)SetupScreenControl);
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace TelveTro.Practice.Presentation.Setup
         protected void OnSetupScreenControlChanging(EventArgs e)
         {
             // Stops change tracking before leaving; it is called only after a save succeeded.
-            StopMonitoringForChanges(SetupScreenControl);
+            StopMonitoringForChanges((Control)SetupScreenControl);
         }
 
 

@@ -584,7 +584,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
 				errorText = DataSetTools.GetFirstColumnError( _localDataSource );
 				if ( errorText.Length <= 0 ) {
-					errorText = ControlStrings.SetupView_UnableToSavePrompt;
+					errorText = TelveTro.Common.Controls.ControlStrings.SetupView_UnableToSavePrompt;
 				}
 			}
 			return errorText;

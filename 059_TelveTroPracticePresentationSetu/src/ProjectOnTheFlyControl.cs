@@ -240,7 +240,7 @@ namespace TelveTro.Practice.Presentation.Setup
       Expression query = ((Expression)Entities.ScheduleItemLastInSeries)
                                                      .LeftJoin(((Expression)Entities.Project).DropAllBut(Fields.ScheduleItemKey, Fields.ProjectKey), Fields.ScheduleItemKey)
                                                      .Restrict(restriction)
-                                                     .Restrict((Expression)Fields.RecurrenceGenerationMethodKey == (Enum)RecurrenceGenerationMethod.Generated)
+                                                     .Restrict((Expression)Fields.RecurrenceGenerationMethodKey == (Enum)RecurrenceGenerationMethod.GenerateAll)
                                                      .Restrict(Expression.Exists(((Expression)Entities.ScheduleItem)
                                                                                          .Rename(Fields.ScheduleItemKey, subScheduleItemKeyFieldReference)
                                                                                          .Rename(Fields.ScheduleItemSeriesKey, subScheduleItemSeriesKeyFieldReference)
@@ -277,7 +277,7 @@ namespace TelveTro.Practice.Presentation.Setup
           DataRow foundSeriesRow = scheduleItemSeriesTable.Rows.Find(scheduleItemSeriesKey);
           // Only series that still recur and are generated are considered. Manual series and
           // series that already stop recurring are left alone.
-          if (foundSeriesRow != null && (RecurrenceMethod)foundSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) != RecurrenceMethod.NoRecurrence && (RecurrenceGenerationMethod)foundSeriesRow.Field<RecurrenceGenerationMethod>(ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.Generated)
+          if (foundSeriesRow != null && (RecurrenceMethod)foundSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) != RecurrenceMethod.None && (RecurrenceGenerationMethod)foundSeriesRow.Field<RecurrenceGenerationMethod>(ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.GenerateAll)
           {
             // Rows already marked Deleted are skipped because reading a field from them would
             // throw. The current item is skipped so that it is not compared with itself.
@@ -389,7 +389,7 @@ namespace TelveTro.Practice.Presentation.Setup
         // The first row is kept so the data set can be reached after the loop. An empty sequence
         // leaves it null and nothing is saved.
         anyDataRow = anyDataRow ?? seriesRow;
-        seriesRow.SetField(ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.NoRecurrence);
+        seriesRow.SetField(ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.None);
         // EndEdit commits any pending edit on the row so that HasChanges below sees the new
         // recurrence value.
         seriesRow.EndEdit();
@@ -449,7 +449,7 @@ namespace TelveTro.Practice.Presentation.Setup
       if (_facade.ProjectTable.Rows.Count > 0)
       {
         _facade.LoadTasksForProject(primaryKey);
-        _facade.LoadExtensionsForProjects(primaryKey);
+        _facade.LoadExtensionsForProjects(new[] { primaryKey });
         _projectSetupScreen.ProjectKey = primaryKey;
       }
 

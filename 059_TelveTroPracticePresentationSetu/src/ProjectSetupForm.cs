@@ -163,7 +163,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			base.PerformTranslation();
 
 			// see Glossary Terms in Custom section
-			this.Text = TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(TelveTro.PracticeSchema.CustomGlossaryTerm.Project).Singular;
+			this.Text = TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(TelveTro.Common.Glossary.CustomTerm.Project).Singular;
 		}
 
 		/// <summary>
@@ -207,7 +207,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					// extensions are loaded only when the row carries a project key.
 					projectSetupFacade.LoadProjects(
 					  TelveTro.PracticeSchema.Fields.ScheduleItemKey == scheduleItemKey.Value,
-					  holdChangesInDataSet: false);
+					  useTemporaryTable: false);
 
 					if (projectTable.Rows.Count > 0)
 					{
@@ -242,7 +242,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			{
 				var message = TelveTro.Common.StringFormatter.Format(
 				  SetupStrings.ProjectSetupForm_InvalidSecurityErrorMessage,
-				  new string[] { TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(TelveTro.PracticeSchema.CustomGlossaryTerm.Project).Singular });
+				  new string[] { TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(TelveTro.Common.Glossary.CustomTerm.Project).Singular });
 
 				MessageBox.Show(
 					owner,
@@ -413,7 +413,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				if (this.IsDirty)
 				{
 					// see Glossary Terms in Custom section
-					string glossaryTerm = TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(TelveTro.PracticeSchema.CustomGlossaryTerm.Project).Singular;
+					string glossaryTerm = TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(TelveTro.Common.Glossary.CustomTerm.Project).Singular;
 
 					DialogResult messageBoxResult = MessageBox.Show(
 					  this,
@@ -584,7 +584,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 			// Get around using Timer or Application.DoEvents()
 			this.Activated -= form_ActivatedForDelete;
-			string message = TelveTro.Common.StringFormatter.Format(SetupStrings.ProjectSetupForm_ConfirmDeletePrompt, new string[] { glossaryTerms.GetGlossaryTerm(TelveTro.PracticeSchema.CustomGlossaryTerm.Project).Singular });
+			string message = TelveTro.Common.StringFormatter.Format(SetupStrings.ProjectSetupForm_ConfirmDeletePrompt, new string[] { glossaryTerms.GetGlossaryTerm(TelveTro.Common.Glossary.CustomTerm.Project).Singular });
 			DialogResult messageBoxResult = MessageBox.Show(this, message,
 				TelveTro.Common.BrandManager.GetProductName(TelveTro.Common.Formatter.CurrentUICulture), MessageBoxButtons.YesNo);
 

@@ -69,7 +69,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (projectFound)
                 {
                     // Copy rows from the input data source of the current view.
-                    MergeProjectData(_dataService, new[] { _projectKey }, _dataSource, _localDataSource);
+                    MergeProjectData(_dataService, new[] { (int)_projectKey }, _dataSource, _localDataSource);
 
                     // Backup the initial working row for Cancel processing
                     _localCurrentDataRow = _localDataSource.Tables["Project"].Rows[0];
@@ -95,7 +95,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // Transfer any errors that might be present (i.e. from edit rows being deleted)
                     DataSetTools.CopyErrors(_dataSource, _localDataSource);
 
-                    _projectModel = new ProjectModel(_dataService) {RegisterForFieldChanges = true, MapFromAttributes = true, DataSourceRow = DataSetTools.FindRow(_localDataSource, "Project", ProjectEntity.ProjectKey, _projectKey)};
+                    _projectModel = new ProjectModel(_dataService) {RegisterForFieldChanges = true, MapFromAttributes = true, DataSourceRow = DataSetTools.FindRow(_localDataSource, "Project", ProjectEntity.ProjectKey, (int)_projectKey)};
 
                     _bindingSource.DataSource = _projectModel;
 

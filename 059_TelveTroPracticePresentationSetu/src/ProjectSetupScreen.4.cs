@@ -23,6 +23,7 @@ using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
+using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
 using TelveTro.PracticeSchema.TableModules.Models;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinEditors;
@@ -293,31 +294,31 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             switch (staffGroupingType)
             {
-                case StaffGroupingType.BillingStaff:
+                case StaffGroupingType.ClientsAssociate:
                     return Project.FindValue(cache, addMissingRowsToCache, ServiceManager.CurrentDataService, "Client",
                         NameValuePair.Build("client_KEY", clientKey),
                         "associate__staff_KEY");
-                case StaffGroupingType.ManagingStaff:
+                case StaffGroupingType.ClientsManager:
                     return Project.FindValue(cache, addMissingRowsToCache, ServiceManager.CurrentDataService, "Client",
                         NameValuePair.Build("client_KEY", clientKey),
                         "manager__staff_KEY");
-                case StaffGroupingType.SuperiorStaff:
+                case StaffGroupingType.ClientsPartner:
                     return Project.FindValue(cache, addMissingRowsToCache, ServiceManager.CurrentDataService, "Client",
                         NameValuePair.Build("client_KEY", clientKey),
                         "partner__staff_KEY");
-                case StaffGroupingType.EngagementBiller:
+                case StaffGroupingType.EngagementsBiller:
                     return engagementKey is int
                                ? Project.FindValue(cache, addMissingRowsToCache, ServiceManager.CurrentDataService, "Engagement",
                                                    NameValuePair.Build(EngagementEntity.EngagementKey, engagementKey),
                                                    EngagementEntity.BillerStaffKey)
                                : DBNull.Value;
-                case StaffGroupingType.EngagementPrincipal:
+                case StaffGroupingType.EngagementsManager:
                     return engagementKey is int
                                ? Project.FindValue(cache, addMissingRowsToCache, ServiceManager.CurrentDataService, "Engagement",
                                                    NameValuePair.Build(EngagementEntity.EngagementKey, engagementKey),
                                                    EngagementEntity.ManagerStaffKey)
                                : DBNull.Value;
-                case StaffGroupingType.EngagementReviewer:
+                case StaffGroupingType.EngagementsReviewer:
                     return engagementKey is int
                                ? Project.FindValue(cache, addMissingRowsToCache,ServiceManager.CurrentDataService, "Engagement",
                                                    NameValuePair.Build(EngagementEntity.EngagementKey, engagementKey),

@@ -33,7 +33,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using JetBrains.Annotations;
 using Timer = System.Windows.Forms.Timer;
-using TableModules = TelveTro.PracticeSchema.TableModules;
 using Microsoft.Web.WebView2.WinForms;
 using TelveTro.Practice.Reports.Design;
 
@@ -311,8 +310,8 @@ namespace TelveTro.Practice.Presentation.Setup
             _longDescriptionVariableTextEditorControl.ReadOnly = isReadOnly;
             // An engagement fixed on this screen (_engagementKey set) can never be changed,
             // whatever the rights.
-            _engagementDropDownList.ReadOnly = isReadOnly || _engagementKey.HasValue;
-            _engagementSearchTextBox.ReadOnly = isReadOnly || _engagementKey.HasValue;
+            _engagementDropDownList.ReadOnly = isReadOnly || _engagementKey is int;
+            _engagementSearchTextBox.ReadOnly = isReadOnly || _engagementKey is int;
             _priorityDropDownList.ReadOnly = isReadOnly;
             _trackingDropDownList.ReadOnly = isReadOnly;
             bool accurateBudgetPrivilege = privileges.
@@ -397,7 +396,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         Fields.TaskTemplateKey.In(Entities.TaskTemplate.Restrict(
                         templateKeyIs).DropAllBut(Fields.TaskTemplateKey))).
                         DropAllBut(FieldReference.FromDataTable((
-                        (TaskTemplateAssignmentEntityBase)TaskTemplateAssignmentEntity.Instance).
+                        (EntityBase)TaskTemplateAssignmentEntity.Instance).
                         GetEmpty().Tables[0]));
                 // Task templates and their assignments are loaded in one query so they both come
                 // from the same template.

@@ -19,6 +19,7 @@ using TelveTro.Practice.Controls;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
+using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
 using TelveTro.PracticeSchema.TableModules.Models;
 using Infragistics.Win.UltraWinGrid;
 using Entities = TelveTro.PracticeSchema.Entities;
@@ -49,7 +50,7 @@ namespace TelveTro.Practice.Presentation.Setup
 		/// </summary>
 		private static void MergeScheduleItemSeriesItems(DataSet sourceDataSource, object scheduleItemKey, DataSet destinationDataSource)
 		{
-			var scheduleItemTable = sourceDataSource.Tables[ScheduleItemEntity.PhysicalName];
+			var scheduleItemTable = sourceDataSource.Tables[ScheduleItemEntity._TableName];
 			if (scheduleItemTable == null) return;
 			var scheduleItemRow = scheduleItemTable.Rows.Find(scheduleItemKey);
 			if (scheduleItemRow == null) return;
@@ -149,7 +150,7 @@ namespace TelveTro.Practice.Presentation.Setup
 					var format = "{0:@} = {1}";
 					var expression = String.Format(formatProvider, format, ProjectTemplateEntity.ProjectTemplateKey, value);
 
-					var projectTemplateTable = ListFacade.Instance.Tables[ProjectTemplateEntity.PhysicalName];
+					var projectTemplateTable = ListFacade.Instance.Tables[ProjectTemplateEntity._TableName];
 					if (projectTemplateTable != null)
 					{
 						var rows = projectTemplateTable.Select(expression);
@@ -160,7 +161,7 @@ namespace TelveTro.Practice.Presentation.Setup
 							// When the working set has no client table, a fresh invariant-culture
 							// DataSet is used, and the staff search cache is cleared because
 							// lookups run against that different set.
-							var dataSource = _dataSource.Tables.Contains(ClientEntity.PhysicalName)
+							var dataSource = _dataSource.Tables.Contains(ClientEntity._TableName)
 								? _dataSource
 								: new DataSet { Locale = CultureInfo.InvariantCulture };
 							var clearStaffSearchCache = !ReferenceEquals(dataSource, _dataSource);
@@ -190,7 +191,7 @@ namespace TelveTro.Practice.Presentation.Setup
 								if (assignments.Count != 1
 									|| assignments[0].StaffKey != newStaffKey)
 								{
-									var scheduleItemAssignmentTable = _localDataSource.Tables[ScheduleItemAssignmentEntity.PhysicalName];
+									var scheduleItemAssignmentTable = _localDataSource.Tables[ScheduleItemAssignmentEntity._TableName];
 									ScheduleItemAssignmentModel.DeleteAssignments(scheduleItemAssignmentTable, _projectModel.ScheduleItemKey);
 									if (newStaffKey != null)
 									{
@@ -415,7 +416,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				_localDataSource.IsDirtySuspended = true;
 				try
 				{
-					LinksControlData.Get(_dataService, _localDataSource, ScheduleItemEntity.PhysicalName, _projectModel.ScheduleItemKey);
+					LinksControlData.Get(_dataService, _localDataSource, ScheduleItemEntity._TableName, _projectModel.ScheduleItemKey);
 					BindLinksControl();
 					_projectLinksLoaded = true;
 				}
@@ -438,7 +439,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 		private void BindLinksControl()
 		{
-			_linksControl.LinkedTableName = ScheduleItemEntity.PhysicalName;
+			_linksControl.LinkedTableName = ScheduleItemEntity._TableName;
 			_linksControl.GetClientIdExpression = linkedItemKey =>
 				Entities.ScheduleItem
 					.Restrict(Field.ScheduleItemKey == linkedItemKey)
@@ -627,11 +628,11 @@ namespace TelveTro.Practice.Presentation.Setup
 				// Choosing "Not started" from another status checks that no tasks have started;
 				// the open-task check below runs only if that passes and the status moves from not
 				// open to open.
-				if ((Int32)ProjectSetupStatusListItem.NotStarted == trackingKey)
+				if ((Int32)Enumerations.TrackingDescription.NotStarted == trackingKey)
 				{
 					// Prompt if selected "Not started" status.
 					//
-					if ((Int32)ProjectSetupStatusListItem.NotStarted != _originalTrackingDescription)
+					if ((Int32)Enumerations.TrackingDescription.NotStarted != _originalTrackingDescription)
 					{
 						supportedStatus = ValidateHasNoStartedTasks(FindForm(), _projectModel);
 					}

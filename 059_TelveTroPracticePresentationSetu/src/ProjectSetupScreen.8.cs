@@ -27,7 +27,7 @@ namespace TelveTro.Practice.Presentation.Setup {
       var enforceConstraints = _localDataSource.EnforceConstraints;
       _localDataSource.EnforceConstraints = false;
 
-      var session = Utilities.CreateAuthenticatedSession(FindForm());
+      var session = Utilities.CreateAuthenticatedSession(FindForm(), null, null);
       if (session == null) {
         _localDataSource.EnforceConstraints = enforceConstraints;
         return;

@@ -30,7 +30,7 @@ namespace TelveTro.Practice.Presentation.Setup
 {
 	public partial class ProjectSetupScreen : ApplicationScreenBase
 	{
-		private readonly Image _remainingButtonImage = Images.Loader.LoadImage("CustomFormatStandardModified");
+		private readonly Image _remainingButtonImage = Images.Loader.LoadImage("CustomFormatStandardModified", ResourceLoader.ImageTypes.Default);
 
 		public ProjectSetupScreen()
 		{

@@ -89,7 +89,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         // Task templates are excluded from the row copy and copied separately
                         // below, so that their links and custom values can be moved to the new
                         // task keys.
-                        DataSet facade = ServiceManager.CurrentDataService.CopyRow(row.Row, false, true, true, new string[] { "Task_Template" });
+                        DataSet facade = ExtensionMethods.CopyRow(ServiceManager.CurrentDataService, row.Row, false, true, true, new string[] { "Task_Template" });
 
                         var source = row.Row;
                         var projectTemplate = facade.Tables["Project_Template"].Rows[0];
@@ -179,7 +179,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // Existing task templates under the destination are removed and the source's tasks are
             // copied in. The result maps each old task key to its new key per table, and it is
             // used below to re-key links and custom values.
-            var taskTemplateOldAndNewKeys = service.DeleteExistingAndCopyFromSource("Task_Template", row, ProjectTemplateEntity.ProjectTemplateKey, currentKey.Value, facade, destinationKey, null);
+            var taskTemplateOldAndNewKeys = ExtensionMethods.DeleteExistingAndCopyFromSource(service, "Task_Template", row, ProjectTemplateEntity.ProjectTemplateKey, currentKey.Value, facade, destinationKey, null);
 
             IEnumerable<DataRow> taskTemplateRows = row.Table.DataSet.Tables["Task_Template"].Rows.Cast<DataRow>().Where(r => currentKey.Value.Equals(r["project_template_KEY"]));
             // This index is read before the null check below, so a null result would fail here
@@ -195,8 +195,8 @@ namespace TelveTro.Practice.Presentation.Setup
                     // Each source task must appear in the lookup, or the indexer throws.
                     var newTaskTemplateKey = taskTemplateLookup[oldTaskTemplateKey];
 
-                    service.CopyLinks(row.Table.DataSet, facade, "Task_Template", oldTaskTemplateKey, newTaskTemplateKey);
-                    service.CopySourceCustomValues(row.Table.DataSet, facade, "Task", oldTaskTemplateKey, newTaskTemplateKey);
+                    ExtensionMethods.CopyLinks(service, row.Table.DataSet, facade, "Task_Template", oldTaskTemplateKey, newTaskTemplateKey);
+                    ExtensionMethods.CopySourceCustomValues(service, row.Table.DataSet, facade, "Task", oldTaskTemplateKey, newTaskTemplateKey);
                 }
             }
         }
@@ -280,7 +280,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                         if (copyValueMenuItem == _copyLinks)
                         {
-                            ServiceManager.CurrentDataService.CopyLinks(row.Table.DataSet, copyFacade, "Project_Template", currentKey, destinationKey);
+                            ExtensionMethods.CopyLinks(ServiceManager.CurrentDataService, row.Table.DataSet, copyFacade, "Project_Template", currentKey, destinationKey);
 
                             page = _linksTabPage;
                         }
@@ -294,7 +294,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                         if (copyValueMenuItem == _copyCustomValues)
                         {
-                            ServiceManager.CurrentDataService.CopySourceCustomValues(row.Table.DataSet, copyFacade, "Project", currentKey, destinationKey);
+                            ExtensionMethods.CopySourceCustomValues(ServiceManager.CurrentDataService, row.Table.DataSet, copyFacade, "Project", currentKey, destinationKey);
 
                             page = _customFieldsTabPage;
 						}
@@ -304,7 +304,7 @@ namespace TelveTro.Practice.Presentation.Setup
                             var service = ServiceManager.CurrentDataService;
 
                             // Copy field data
-                            service.CopyFields(_mainTabPage, row, copyFacade.Tables["Project_Template"].Rows[0], new string[] { ProjectTemplateEntity.ProjectTemplateId, "ClientId" });
+                            ExtensionMethods.CopyFields(service, _mainTabPage, row, copyFacade.Tables["Project_Template"].Rows[0], new string[] { ProjectTemplateEntity.ProjectTemplateId, "ClientId" });
 
                             // Turn off constraints
                             copyFacade.EnforceConstraints = false;
@@ -327,7 +327,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                             // The main page fields are copied a second time with no ID exclusion,
                             // after the assignment and entity rows have been replaced.
-                            service.CopyFields(_mainTabPage, row, copyFacade.Tables["Project_Template"].Rows[0], new string[] { String.Empty });
+                            ExtensionMethods.CopyFields(service, _mainTabPage, row, copyFacade.Tables["Project_Template"].Rows[0], new string[] { String.Empty });
 
                             // Copy ScheduleItemSeries fields
                             var destinationProjectTemplateRow = copyFacade.Tables["Project_Template"].Rows.Find(destinationKey);

@@ -174,7 +174,7 @@ namespace TelveTro.Practice.Presentation.Setup {
       // assignment view side by side.
       var minimumPanelSize = new System.Drawing.Size(tableWidth + _assignmentView.PreferredSize.Width, _tableLayoutPanel.PreferredSize.Height);
 
-      _mainTabPage.SetAutoScroll(minimumPanelSize);
+      TelveTro.Common.Controls.Tools.SetAutoScroll(_mainTabPage, minimumPanelSize);
       // The bottom panel's minimum width leaves room for the import link only while the link is
       // visible, plus the button panel.
       _detailBottomPanel.MinimumSize = new System.Drawing.Size

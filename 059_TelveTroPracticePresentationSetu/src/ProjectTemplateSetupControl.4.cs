@@ -317,9 +317,9 @@ namespace TelveTro.Practice.Presentation.Setup
                         FilterActiveOnly = true,
                         UseDescriptionForDisplayMember = true
                     };
-                _responsibleTypedSearchTextBox.BindData(StaffGroupingTypeEntity.Instance, StaffGroupingTypeEntity.Category.ResponsibleStaff, staffSearchTextBox);
+                _responsibleTypedSearchTextBox.BindData(StaffGroupingTypeEntity.Instance, (int)Enumerations.StaffGroupingType.SpecifiedStaff, staffSearchTextBox);
 
-                _departmentTypedDropDownList.BindData(DepartmentGroupingTypeEntity.Instance, DepartmentGroupingTypeEntity.Category.Department, DepartmentEntity.Instance);
+                _departmentTypedDropDownList.BindData(DepartmentGroupingTypeEntity.Instance, (int)Enumerations.DepartmentGroupingType.SpecifiedDepartment, DepartmentEntity.Instance);
 
                 _linksControl.LinkedTableName = ProjectTemplateEntity._TableName;
 
@@ -353,39 +353,39 @@ namespace TelveTro.Practice.Presentation.Setup
                 _listUltraGrid.DataMember = ProjectTemplateEntity._TableName;
                 _listUltraGrid.DataSource = _projectTemplateSetupFacade.ProjectTemplateListTable.DataSet;
 
-                _idEnhancedUltraTextEditor.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateId));
-                _descriptionUltraTextEditor.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.Description));
-                _longDescriptionVariableTextEditorControl.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.LongDescription));
-                _engagementDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.EngagementTemplateKey));
-                _priorityDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.PriorityKey));
-                _trackingDropDownList.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.TrackingDescriptionKey));
-                _responsibleTypedSearchTextBox.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey));
-                _responsibleTypedSearchTextBox.DataBindings.Add(EntityExtension.DropDownValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ResponsibleStaffKey));
-                _departmentTypedDropDownList.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.DepartmentGroupingTypeKey));
-                _departmentTypedDropDownList.DataBindings.Add(EntityExtension.DropDownValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.DepartmentKey));
+                _idEnhancedUltraTextEditor.DataBindings.Add("Text", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateId));
+                _descriptionUltraTextEditor.DataBindings.Add("Text", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.Description));
+                _longDescriptionVariableTextEditorControl.DataBindings.Add("Text", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.LongDescription));
+                _engagementDropDownList.DataBindings.Add("Value", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.EngagementTemplateKey));
+                _priorityDropDownList.DataBindings.Add("Value", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.PriorityKey));
+                _trackingDropDownList.DataBindings.Add("Value", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.TrackingDescriptionKey));
+                _responsibleTypedSearchTextBox.DataBindings.Add("TypeValue", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ResponsibleStaffGroupingTypeKey));
+                _responsibleTypedSearchTextBox.DataBindings.Add("DropDownValue", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ResponsibleStaffKey));
+                _departmentTypedDropDownList.DataBindings.Add("TypeValue", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.DepartmentGroupingTypeKey));
+                _departmentTypedDropDownList.DataBindings.Add("DropDownValue", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.DepartmentKey));
 
                 _entitiesLinkedTextBox.BindData(ListFacade.Instance, "Entity");
                 _entitiesLinkedTextBox.DisplayMember = EntityEntity.Description;
                 _entitiesLinkedTextBox.ValueMember = EntityEntity.EntityKey;
                 _assignedStaffControl.CreateOnTheFlyScreenDelegate = delegate { return new StaffSetupScreen(); };
                 _staffAssignmentTypedLinkedMultiSelectionControl.BindingContext = BindingContext;
-                _staffAssignmentTypedLinkedMultiSelectionControl.BindData(StaffGroupingTypeEntity.Instance, StaffGroupingTypeEntity.Category.AssignedStaff, _assignedStaffControl);
-                _staffAssignmentTypedLinkedMultiSelectionControl.DataBindings.Add(EntityExtension.TypeValueColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.AssignedStaffGroupingTypeKey));
+                _staffAssignmentTypedLinkedMultiSelectionControl.BindData(StaffGroupingTypeEntity.Instance, (int)Enumerations.StaffGroupingType.SpecifiedStaff, _assignedStaffControl);
+                _staffAssignmentTypedLinkedMultiSelectionControl.DataBindings.Add("TypeValue", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.AssignedStaffGroupingTypeKey));
                 _assignedStaffControl.BindingContext = BindingContext;
                 _assignedStaffControl.BindData(_projectTemplateSetupFacade, ProjectTemplateAssignmentEntity._TableName, StaffEntity.Instance, StaffEntity.StaffKeyColumnDescriptor, StaffEntity.StaffIdColumnDescriptor, StaffEntity.DescriptionColumnDescriptor, ProjectTemplateAssignmentEntity.ProjectTemplateKey, ProjectTemplateAssignmentEntity.StaffKey, new StaffAutoCompleter());
                 _assignmentView.BindControls(_staffAssignmentTypedLinkedMultiSelectionControl, _assignedStaffControl);
 
-                _solutionControl.DataBindings.Add(EntitySolutionTypeExtension.SolutionTypeNameColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.SolutionTypeName));
-                _solutionControl.DataBindings.Add(EntityExtension.TargetColumn, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.Target));
-                _solutionControl.DataBindings.Add(EntityExtension.CompletionEventColumnName, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.CompletionEvent));
+                _solutionControl.DataBindings.Add("SolutionTypeName", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.SolutionTypeName));
+                _solutionControl.DataBindings.Add("Target", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.Target));
+                _solutionControl.DataBindings.Add("CompletionEvent", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.CompletionEvent));
                 // This binding writes back on every property change, not on validation like the
                 // other bindings.
                 _solutionControl.DataBindings.Add(nameof(SolutionControl.ExtensionEvent), _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ExtensionEvent), false, DataSourceUpdateMode.OnPropertyChanged);
-                _baseOnTasksUltraCheckEditor.DataBindings.Add(ControlStrings.Checked, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedBasedOnTasks));
-                _budgetedHoursDropDownCalculator.DataBindings.Add(ControlStrings.Text, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedHours));
-                _budgetedAmountCurrencyEditor.DataBindings.Add(ControlStrings.Value, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedAmount));
+                _baseOnTasksUltraCheckEditor.DataBindings.Add("Checked", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedBasedOnTasks));
+                _budgetedHoursDropDownCalculator.DataBindings.Add("Text", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedHours));
+                _budgetedAmountCurrencyEditor.DataBindings.Add("Value", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedAmount));
                 _budgetedAmountCurrencyEditor.CalculatorErrorProvider = _projectTemplateErrorProvider;
-                _calculateAmountUltraCheckEditor.DataBindings.Add(ControlStrings.Checked, _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedAmountIsCalculated));
+                _calculateAmountUltraCheckEditor.DataBindings.Add("Checked", _projectTemplateSetupFacade, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.BudgetedAmountIsCalculated));
 
                 // These data members follow the relations from the template table, so both grids
                 // only show rows that belong to the current template.
@@ -400,14 +400,14 @@ namespace TelveTro.Practice.Presentation.Setup
                 _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey);
                 // The combo's selected value is bound to the key in the list DataSet, so setting
                 // SelectedValue moves the list to that template.
-                _keyComboBox.DataBindings.Add(ControlStrings.SelectedValue, _projectTemplateSetupFacade.ProjectTemplateListTable.DataSet, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey));
+                _keyComboBox.DataBindings.Add("SelectedValue", _projectTemplateSetupFacade.ProjectTemplateListTable.DataSet, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey));
 
                 _customValueGrid.OwnerTableName = ProjectTemplateEntity._TableName;
                 _customValueGrid.AddMenuItemText = () => StringFormatter.Format(SetupStrings.ProjectSetupScreen_AddProjectCustomFieldMenuItemText, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate).Singular);
                 _customValueGrid.EditMenuItemText = () => StringFormatter.Format(SetupStrings.ProjectSetupScreen_EditProjectCustomFieldMenuItemText, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate).Singular);
                 _customValueGrid.DeleteMenuItemText = () => StringFormatter.Format(SetupStrings.ProjectSetupScreen_DeleteProjectCustomFieldMenuItemText, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate).Singular);
                 _customValueGrid.EnableOnTheFlyEditing = true;
-                _customValueGrid.SetDataBinding(_projectTemplateSetupFacade, ValueEntity.CustomFieldTableName);
+                _customValueGrid.SetDataBinding(_projectTemplateSetupFacade, CustomFieldEntity._TableName);
 
                 _projectTemplateTabControl.SelectedIndex = 0;
 

@@ -30,6 +30,7 @@ namespace TelveTro.Practice.Presentation.Setup
     using ProjectTemplateImport;
 
     using Setup.ScheduleItems;
+    using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
 
     #endregion
 
@@ -195,7 +196,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (CheckForBEProjectTemplateEntityErrors(projectTemplateKey))
                 {
                     GlossaryTerms glossary = GlossaryTerms.Instance;
-                    _projectTemplateErrorProvider.SetError(_entitiesLinkedTextBox, StringFormatter.Format(Resources.Strings.ProjectTemplateSetupControl_ErrorInEntities, glossary.GetGlossaryTerm(CustomTerm.Engagement).Singular, glossary.GetGlossaryTerm(CustomTerm.Client).Plural));
+                    _projectTemplateErrorProvider.SetError(_entitiesLinkedTextBox, StringFormatter.Format(Practice.Resources.Strings.ProjectTemplateSetupControl_ErrorInEntities, glossary.GetGlossaryTerm(CustomTerm.Engagement).Singular, glossary.GetGlossaryTerm(CustomTerm.Client).Plural));
                 }
                 else
                 {
@@ -326,7 +327,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // without them.
                 if (seriesRow == null)
                 {
-                    throw new InvalidOperationException(StringFormatter.Format(Resources.Strings.ProjectTemplateSetupControl_AProjectTemplateMustHaveScheduleItemSeriesError, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Task).Singular));
+                    throw new InvalidOperationException(StringFormatter.Format(Practice.Resources.Strings.ProjectTemplateSetupControl_AProjectTemplateMustHaveScheduleItemSeriesError, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Task).Singular));
                 }
 
                 object targetStartMonth = seriesRow[ScheduleItemSeriesEntity.TargetStartMonth];
@@ -502,7 +503,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             if (string.IsNullOrEmpty(rule))
             {
-                rule = Resources.Strings.ProjectTemplateSetupControl_RecurrenceTypeNone;
+                rule = Practice.Resources.Strings.ProjectTemplateSetupControl_RecurrenceTypeNone;
                 recurrenceType = RecurrenceType.None;
             }
 
@@ -561,7 +562,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     CreateEntityContextMenuStrip(),
                     _editButton.Enabled)
                 {
-                    Text = StringFormatter.Format(Resources.Strings.ProjectTemplateSetupControl_AssociatedEntitiesLabel, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Plural)
+                    Text = StringFormatter.Format(Practice.Resources.Strings.ProjectTemplateSetupControl_AssociatedEntitiesLabel, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Plural)
                 };
                 
                 doubleSelectionSetupForm.ShowDialog(this);
@@ -641,9 +642,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (column.Key == ProjectTemplateExtensionEntity.ExtensionNumber)
                 {
                     column.Header.VisiblePosition = 0;
-                    column.Header.Caption = Resources.Strings.ProjectTemplateSetupControl_ExtensionGrid_ExtensionNumberColumnHeader;
+                    column.Header.Caption = Practice.Resources.Strings.ProjectTemplateSetupControl_ExtensionGrid_ExtensionNumberColumnHeader;
                     column.SortIndicator = SortIndicator.Ascending;
-                    column.SetColumnCalculator(ImpliedDecimalType.None, false, 0, ProjectTemplateExtension.ExtensionNumberColumnDescriptor.MinValue, ProjectTemplateExtension.ExtensionNumberColumnDescriptor.MaxValue);
+                    GridEffects.SetColumnCalculator(column, ImpliedDecimalType.None, false, 0, ProjectTemplateExtension.ExtensionNumberColumnDescriptor.MinValue, ProjectTemplateExtension.ExtensionNumberColumnDescriptor.MaxValue);
                     column.Width = 140;
                 }
                 else
@@ -651,8 +652,8 @@ namespace TelveTro.Practice.Presentation.Setup
                     if (column.Key == ProjectTemplateExtensionEntity.ExtensionMonth)
                     {
                         column.Header.VisiblePosition = 1;
-                        column.Header.Caption = Resources.Strings.ProjectTemplateSetupControl_ExtensionGrid_MonthsColumnHeader;
-                        column.SetColumnCalculator(ImpliedDecimalType.None, false, 0, ProjectTemplateExtension.ExtensionMonthColumnDescriptor.MinValue, ProjectTemplateExtension.ExtensionMonthColumnDescriptor.MaxValue);
+                        column.Header.Caption = Practice.Resources.Strings.ProjectTemplateSetupControl_ExtensionGrid_MonthsColumnHeader;
+                        GridEffects.SetColumnCalculator(column, ImpliedDecimalType.None, false, 0, ProjectTemplateExtension.ExtensionMonthColumnDescriptor.MinValue, ProjectTemplateExtension.ExtensionMonthColumnDescriptor.MaxValue);
                         column.Width = 140;
                     }
                     else
@@ -660,8 +661,8 @@ namespace TelveTro.Practice.Presentation.Setup
                         if (column.Key == ProjectTemplateExtensionEntity.ExtensionDay)
                         {
                             column.Header.VisiblePosition = 2;
-                            column.Header.Caption = Resources.Strings.ProjectTemplateSetupControl_ExtensionGrid_DaysColumnHeader;
-                            column.SetColumnCalculator(ImpliedDecimalType.None, false, 0, ProjectTemplateExtension.ExtensionDayColumnDescriptor.MinValue, ProjectTemplateExtension.ExtensionDayColumnDescriptor.MaxValue);
+                            column.Header.Caption = Practice.Resources.Strings.ProjectTemplateSetupControl_ExtensionGrid_DaysColumnHeader;
+                            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.None, false, 0, ProjectTemplateExtension.ExtensionDayColumnDescriptor.MinValue, ProjectTemplateExtension.ExtensionDayColumnDescriptor.MaxValue);
                             column.Width = 140;
                         }
                         else

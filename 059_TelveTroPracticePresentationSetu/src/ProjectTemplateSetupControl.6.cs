@@ -20,6 +20,7 @@ using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules;
+using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
 using TelveTro.Practice.Presentation;
 using TelveTro.Practice.Presentation.Setup.ManageProjects;
 using TelveTro.Practice.Presentation.Setup.ProjectTemplateImport;

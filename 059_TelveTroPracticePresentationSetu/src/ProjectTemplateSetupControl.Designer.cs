@@ -78,10 +78,10 @@ namespace TelveTro.Practice.Presentation.Setup
             this._editTaskButton = new System.Windows.Forms.Button();
             this._deleteTaskButton = new System.Windows.Forms.Button();
             this._linksTabPage = new System.Windows.Forms.TabPage();
-            this._linksControl = new TelveTro.Practice.Presentation.LinksControl();
+            this._linksControl = new TelveTro.Practice.Presentation.Setup.LinksControl();
             this._customFieldsTabPage = new System.Windows.Forms.TabPage();
-            this._customValueGrid = new TelveTro.Practice.Presentation.CustomValueGrid();
-            this._assignedStaffControl = new TelveTro.Practice.Presentation.LinkedMultiSelectionControl();
+            this._customValueGrid = new TelveTro.Practice.Presentation.Setup.CustomValueGrid();
+            this._assignedStaffControl = new TelveTro.Practice.Presentation.Setup.LinkedMultiSelectionControl();
             this._staffAssignmentTypedLinkedMultiSelectionControl = new TelveTro.Practice.Presentation.TypedLinkedMultiSelectionControl();
             this._warningProvider = new TelveTro.Practice.Controls.WarningProvider();
             this._keyComboBox = new System.Windows.Forms.ComboBox();
@@ -217,7 +217,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._budgetedAmountCurrencyEditor.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.Drop;
             this._budgetedAmountCurrencyEditor.ContextMenu = this._budgetedAmountContextMenu;
             this._budgetedAmountCurrencyEditor.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._budgetedAmountCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.TwoDecimals;
+            this._budgetedAmountCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Default;
             this._budgetedAmountCurrencyEditor.Location = new System.Drawing.Point(137, 399);
             this._budgetedAmountCurrencyEditor.Name = "_budgetedAmountCurrencyEditor";
             this._budgetedAmountCurrencyEditor.Size = new System.Drawing.Size(272, 21);
@@ -423,7 +423,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._budgetedAmountUnboundCurrencyEditor.Appearance = appearance4;
             this._budgetedAmountUnboundCurrencyEditor.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.Drop;
             this._budgetedAmountUnboundCurrencyEditor.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._budgetedAmountUnboundCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.TwoDecimals;
+            this._budgetedAmountUnboundCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Default;
             this._budgetedAmountUnboundCurrencyEditor.Location = new System.Drawing.Point(415, 399);
             this._budgetedAmountUnboundCurrencyEditor.Name = "_budgetedAmountUnboundCurrencyEditor";
             this._budgetedAmountUnboundCurrencyEditor.ReadOnly = true;

@@ -47,10 +47,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			InitializeComponent();
 
 			// Wire together our check editors
-			_annuallyCheckEditorToRadioButtonGroup.AddRange(_annuallyDueTheRadioButton, _annuallyDueMonthRadioButton);
-			_monthlyCheckEditorToRadioButtonGroup.AddRange(_monthlyDueDayRadioButton, _monthDueTheRadioButton);
-			_semiMonthlyCheckEditorToRadioButtonGroup.AddRange(_15thLastRadioButton, _1st15thRadioButton);
-			_quarterlyCheckEditorToRadioButtonGroup.AddRange(_quarterlyDueTheRadioButton, _quarterlyDueDayRadioButton);
+			_annuallyCheckEditorToRadioButtonGroup.AddRange(new[] {_annuallyDueTheRadioButton, _annuallyDueMonthRadioButton});
+			_monthlyCheckEditorToRadioButtonGroup.AddRange(new[] {_monthlyDueDayRadioButton, _monthDueTheRadioButton});
+			_semiMonthlyCheckEditorToRadioButtonGroup.AddRange(new[] {_15thLastRadioButton, _1st15thRadioButton});
+			_quarterlyCheckEditorToRadioButtonGroup.AddRange(new[] {_quarterlyDueTheRadioButton, _quarterlyDueDayRadioButton});
 
 			// The default pattern is loaded before the ValueChanged handler is attached, so
 			// building the control raises no change.
@@ -395,9 +395,9 @@ namespace TelveTro.Practice.Presentation.Setup
 				_annuallyMonthDropDownList2.Value = 12;
 				_annuallyPlaceDropDownList.Value = MonthlyPlace.Last;
 				_monthlyPlaceDropDownList.Value = MonthlyPlace.Last;
-				_quarterlyPlaceDropDownList1.Value = QuarterlyPlace.Beginning;
+				_quarterlyPlaceDropDownList1.Value = QuarterlyPlace.First;
 				_quarterlyPlaceDropDownList2.Value = MonthlyPlace.Last;
-				_quarterlyPlaceDropDownList3.Value = QuarterlyPlace.Beginning;
+				_quarterlyPlaceDropDownList3.Value = QuarterlyPlace.First;
 
 				_annuallyTypeDropDownList.Value = DaysOfWeek.Weekdays;
 				_monthlyTypeDropDownList.Value = DaysOfWeek.Weekdays;

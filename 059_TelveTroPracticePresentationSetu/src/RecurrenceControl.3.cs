@@ -72,7 +72,7 @@ namespace TelveTro.Practice.Presentation.Setup {
                 _recursDropDownList.ValueMember = "Value";
                 // The value is set before ValueChanged is hooked, so the initial Annually
                 // selection does not trigger RecursDropDownList_ValueChanged.
-                _recursDropDownList.Value = RecurrenceType.Annually;
+                _recursDropDownList.Value = RecurrenceType.Yearly;
                 _recursDropDownList.ValueChanged += RecursDropDownList_ValueChanged;
 
                 _annuallyMonthDropDownList1.InitializeLayout += CommonDropDownList_InitializeLayout;
@@ -93,21 +93,21 @@ namespace TelveTro.Practice.Presentation.Setup {
                 _annuallyPlaceDropDownList.DataSource = _monthlyPlaceDataSource;
                 _annuallyPlaceDropDownList.DisplayMember = "Description";
                 _annuallyPlaceDropDownList.ValueMember = "Value";
-                _annuallyPlaceDropDownList.Value = MonthlyPlace.Unknown;
+                _annuallyPlaceDropDownList.Value = default(MonthlyPlace);
                 _annuallyPlaceDropDownList.ValueChanged += RecurrenceControl_Changed;
 
                 _monthlyPlaceDropDownList.InitializeLayout += CommonDropDownList_InitializeLayout;
                 _monthlyPlaceDropDownList.DataSource = _monthlyPlaceDataSource;
                 _monthlyPlaceDropDownList.DisplayMember = "Description";
                 _monthlyPlaceDropDownList.ValueMember = "Value";
-                _monthlyPlaceDropDownList.Value = MonthlyPlace.Unknown;
+                _monthlyPlaceDropDownList.Value = default(MonthlyPlace);
                 _monthlyPlaceDropDownList.ValueChanged += RecurrenceControl_Changed;
 
                 _quarterlyPlaceDropDownList1.InitializeLayout += CommonDropDownList_InitializeLayout;
                 _quarterlyPlaceDropDownList1.DataSource = _quarterlyPlaceDataSource;
                 _quarterlyPlaceDropDownList1.DisplayMember = "Description";
                 _quarterlyPlaceDropDownList1.ValueMember = "Value";
-                _quarterlyPlaceDropDownList1.Value = QuarterlyPlace.Unknown;
+                _quarterlyPlaceDropDownList1.Value = default(QuarterlyPlace);
                 _quarterlyPlaceDropDownList1.ValueChanged += RecurrenceControl_Changed;
 
                 _quarterlyPlaceDropDownList2.InitializeLayout += CommonDropDownList_InitializeLayout;
@@ -116,14 +116,14 @@ namespace TelveTro.Practice.Presentation.Setup {
                 _quarterlyPlaceDropDownList2.DataSource = _monthlyPlaceDataSource;
                 _quarterlyPlaceDropDownList2.DisplayMember = "Description";
                 _quarterlyPlaceDropDownList2.ValueMember = "Value";
-                _quarterlyPlaceDropDownList2.Value = MonthlyPlace.Unknown;
+                _quarterlyPlaceDropDownList2.Value = default(MonthlyPlace);
                 _quarterlyPlaceDropDownList2.ValueChanged += RecurrenceControl_Changed;
 
                 _quarterlyPlaceDropDownList3.InitializeLayout += CommonDropDownList_InitializeLayout;
                 _quarterlyPlaceDropDownList3.DataSource = _quarterlyPlaceDataSource;
                 _quarterlyPlaceDropDownList3.DisplayMember = "Description";
                 _quarterlyPlaceDropDownList3.ValueMember = "Value";
-                _quarterlyPlaceDropDownList3.Value = QuarterlyPlace.Unknown;
+                _quarterlyPlaceDropDownList3.Value = default(QuarterlyPlace);
                 _quarterlyPlaceDropDownList3.ValueChanged += RecurrenceControl_Changed;
 
                 _annuallyTypeDropDownList.InitializeLayout += CommonDropDownList_InitializeLayout;
@@ -190,7 +190,7 @@ namespace TelveTro.Practice.Presentation.Setup {
                     return _monthlyPanel;
                 case RecurrenceType.Quarterly:
                     return _quarterlyPanel;
-                case RecurrenceType.Annually:
+                case RecurrenceType.Yearly:
                     return _annuallyPanel;
                 case RecurrenceType.Periodic:
                     return _periodicPanel;

@@ -44,7 +44,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			// due-date check boxes below is refreshed on every call either way.
 			if (!_valueChanging)
 			{
-				RecurrenceType recurrenceType = RecurrenceType.Once;
+				RecurrenceType recurrenceType = RecurrenceType.None;
 
 				if (_recursDropDownList.Value is RecurrenceType)
 				{
@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				ChangePanel(recurrenceType);
 				switch (recurrenceType)
 				{
-					case RecurrenceType.Once:
+					case RecurrenceType.None:
 						_projectRecurrence.ClearRecurrence();
 						break;
 					case RecurrenceType.Daily:
@@ -98,7 +98,7 @@ namespace TelveTro.Practice.Presentation.Setup
 						}
 						_projectRecurrence.SetWeeklyRecurrence(weeklyInterval, daysOfWeek);
 						break;
-					case RecurrenceType.Semimonthly:
+					case RecurrenceType.SemiMonthly:
 						if (_1st15thRadioButton.Checked)
 						{
 							_projectRecurrence.SetSemiMonthlyRecurrence(new[] { 1, 15 });
@@ -182,7 +182,7 @@ namespace TelveTro.Practice.Presentation.Setup
 							}
 						}
 						break;
-					case RecurrenceType.Annually:
+					case RecurrenceType.Yearly:
 						if (_annuallyDueTheRadioButton.Checked)
 						{
 							bool error;
@@ -273,7 +273,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				{
 					switch (_projectRecurrence.RecurrenceType)
 					{
-						case RecurrenceType.Once:
+						case RecurrenceType.None:
 							doUpdateDescription = true;
 							break;
 						case RecurrenceType.Periodic:
@@ -290,7 +290,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 					switch (_projectRecurrence.RecurrenceType)
 					{
-						case RecurrenceType.Once:
+						case RecurrenceType.None:
 							doUpdateDescription = true;
 							break;
 						case RecurrenceType.Daily:
@@ -310,7 +310,7 @@ namespace TelveTro.Practice.Presentation.Setup
 							_saturdayUltraCheckEditor.Checked = ((int)daysOfWeek & (int)DaysOfWeek.Saturday) != 0;
 							doUpdateDescription = true;
 							break;
-						case RecurrenceType.Semimonthly:
+						case RecurrenceType.SemiMonthly:
 							if (recurrence.ByMonthDay.Count == 2)
 							{
 								int day1 = recurrence.ByMonthDay[0];
@@ -413,7 +413,7 @@ namespace TelveTro.Practice.Presentation.Setup
 								}
 							}
 							break;
-						case RecurrenceType.Annually:
+						case RecurrenceType.Yearly:
 							_errorProvider.SetError(_annuallyMonthDropDownList1, string.Empty);
 							_errorProvider.SetError(_annuallyPlaceDropDownList, string.Empty);
 							_errorProvider.SetError(_annuallyTypeDropDownList, string.Empty);

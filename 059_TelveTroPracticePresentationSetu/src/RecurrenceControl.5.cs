@@ -326,7 +326,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     case "Day":
                         column.CellAppearance.TextHAlign = HAlign.Right;
                         SmartCalculatorDropDown calc = GridEffects.SetColumnCalculator(column, 
-                            ImpliedDecimalType.Zero, false, 0, min, max);
+                            ImpliedDecimalType.None, false, 0, min, max);
                         calc.AllowDBNull = true;
                         break;
                 }

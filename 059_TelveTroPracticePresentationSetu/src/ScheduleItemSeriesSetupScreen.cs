@@ -147,21 +147,21 @@ namespace TelveTro.Practice.Presentation.Setup
             // Each maker groups its check editors so that only one option can be chosen per
             // section. The three groups are kept separate so recurrence, expiration and generation
             // each hold their own choice.
-            _recurrenceCheckEditorToRadioButtonGroup.AddRange(
+            _recurrenceCheckEditorToRadioButtonGroup.AddRange(new[] {
                 _noRecurrenceRadioButton,
                 _useSpecifiedRuleRadioButton,
-                _useProjectTemplateRadioButton);
+                _useProjectTemplateRadioButton});
 
-            _expirationCheckEditorToRadioButtonGroup.AddRange(
+            _expirationCheckEditorToRadioButtonGroup.AddRange(new[] {
                 _noEndDateExpirationRadioButton,
                 _endAfterCountExpirationRadioButton,
-                _endByDateExpirationRadioButton);
+                _endByDateExpirationRadioButton});
 
-            _generationCheckEditorToRadioButtonGroup.AddRange(
+            _generationCheckEditorToRadioButtonGroup.AddRange(new[] {
                 _specifiedGenerationRadioButton,
                 _completionGenerateRadioButton,
                 _manualGenerationRadioButton,
-                _generateAllRadioButton);
+                _generateAllRadioButton});
         }
 
         #endregion
@@ -363,10 +363,10 @@ namespace TelveTro.Practice.Presentation.Setup
         public void PerformTranslation()
         {
             var glossaryTerms = GlossaryTerms.Instance;
-            var projectTerm = glossaryTerms.GetGlossaryTerm(CustomTerms.ProjectRead).Singular;
-            var scheduleItemTerm = glossaryTerms.GetGlossaryTerm(CustomTerms.ScheduleItemRead).Singular;
-            var taskTerm = glossaryTerms.GetGlossaryTerm(CustomTerms.TaskRead).Singular;
-            var engagementTerm = glossaryTerms.GetGlossaryTerm(CustomTerms.EngagementRead).Singular;
+            var projectTerm = glossaryTerms.GetGlossaryTerm(CustomTerm.Project).Singular;
+            var scheduleItemTerm = glossaryTerms.GetGlossaryTerm(CustomTerm.ScheduleItem).Singular;
+            var taskTerm = glossaryTerms.GetGlossaryTerm(CustomTerm.Task).Singular;
+            var engagementTerm = glossaryTerms.GetGlossaryTerm(CustomTerm.Engagement).Singular;
 
             _recurrenceHeaderLabel.Text = SetupStrings.ScheduleItemSeriesSetupScreen_RecurrenceHeaderLabel;
             _noRecurrenceRadioButton.Text = SetupStrings.ScheduleItemSeriesSetupScreen_RecurrenceNoneRadioButton;
@@ -406,7 +406,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _generateDescriptionsFromProjectUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateDescriptionsCheckBox;
             _generateEngagementFromProjectUltraCheckEditor.Text = engagementTerm;
             _generateGroupingsFromProjectUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateGroupingSelectionsCheckBox;
-            _generateAssignedFromProjectUltraCheckEditor.Text = StringFormatter.Format(SetupStrings.ScheduleItemSeriesSetupScreen_GenerationAssignedSelectionsCheckBox, glossaryTerms.GetGlossaryTerm(CustomTerms.UserDefined1).Singular);
+            _generateAssignedFromProjectUltraCheckEditor.Text = StringFormatter.Format(SetupStrings.ScheduleItemSeriesSetupScreen_GenerationAssignedSelectionsCheckBox, glossaryTerms.GetGlossaryTerm(CustomTerm.Assigned).Singular);
             _generateCalendarEntriesFromProjectUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateCalendarEntriesCheckBox;
             _generateNotesFromProjectUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateNotesCheckBox;
             _generateLinksFromProjectUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateLinksCheckBox;
@@ -420,7 +420,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _taskGenerationOptionsHeaderLabel.Text = StringFormatter.Format(SetupStrings.ScheduleItemSeriesSetupScreen_TaskGenerationOptionsHeaderLabel, taskTerm);
             _generateFromTaskLabel.Text = StringFormatter.Format(SetupStrings.ScheduleItemSeriesSetupScreen_GenerateUsingTheCurrentTasksLabel, taskTerm);
             _generateDescriptionsFromTasksUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateDescriptionsCheckBox;
-            _generateAssingedFromTaskUltraCheckEditor.Text = StringFormatter.Format(SetupStrings.ScheduleItemSeriesSetupScreen_GenerationAssignedSelectionsCheckBox, glossaryTerms.GetGlossaryTerm(CustomTerms.UserDefined1).Singular);
+            _generateAssingedFromTaskUltraCheckEditor.Text = StringFormatter.Format(SetupStrings.ScheduleItemSeriesSetupScreen_GenerationAssignedSelectionsCheckBox, glossaryTerms.GetGlossaryTerm(CustomTerm.Assigned).Singular);
             _generateCalendarEntriesFromTaskUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateCalendarEntriesCheckBox;
             _generateNotesFromTaskUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateNotesCheckBox;
             _generateLinksFromTaskUltraCheckEditor.Text = SetupStrings.ScheduleItemSeriesSetupScreen_GenerateLinksCheckBox;

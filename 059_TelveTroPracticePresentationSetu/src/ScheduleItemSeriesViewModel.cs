@@ -50,8 +50,8 @@ namespace TelveTro.Practice.Presentation.Setup
             _readOnly = readOnly;
             // Both dates are truncated to midnight, keeping their DateTimeKind. A null start date
             // stays null.
-            _seriesStartDate = seriesStartDate?.TruncateToDate(seriesStartDate.Value.Kind);
-            _seriesEndDate = seriesEndDate.TruncateToDate(seriesEndDate.Kind);
+            _seriesStartDate = DateTimeTools.TruncateToDate(seriesStartDate, seriesStartDate?.Kind ?? default(DateTimeKind));
+            _seriesEndDate = DateTimeTools.TruncateToDate(seriesEndDate, seriesEndDate.Kind);
             _clientFyeOffset = clientFyeOffset;
             _scheduleItemSeriesRow = scheduleItemSeriesRow;
             _getProjectTemplateSeriesRow = getProjectTemplateSeriesRow;
@@ -145,15 +145,15 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // The three method booleans act as a radio group on one key. Setting one to false does
             // nothing; only setting true writes the key.
-            get => GetValue<RecurrenceMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey) == RecurrenceMethod.NoRecurrence;
-            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.NoRecurrence); }
+            get => GetValue<RecurrenceMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey) == RecurrenceMethod.None;
+            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.None); }
         }
 
         [UsedImplicitly]
         public bool RecurrenceMethodIsUseSpecificRule
         {
-            get => GetValue<RecurrenceMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey) == RecurrenceMethod.SpecifyRecurrenceRuleForSeriesItems;
-            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.SpecifyRecurrenceRuleForSeriesItems); }
+            get => GetValue<RecurrenceMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey) == RecurrenceMethod.UseSpecificRule;
+            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.UseSpecificRule); }
         }
 
         [UsedImplicitly]
@@ -161,11 +161,11 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Selecting this option overwrites the row's other settings with the template's
             // values.
-            get => GetValue<RecurrenceMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey) == RecurrenceMethod.UseProjectTemplateRecurrenceSchedule;
+            get => GetValue<RecurrenceMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey) == RecurrenceMethod.UseProjectTemplate;
             set
             {
                 if (!value) return;
-                SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.UseProjectTemplateRecurrenceSchedule);
+                SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.UseProjectTemplate);
 
                 // Without a template provider, only the method key changes and the other settings
                 // keep their current values.
@@ -478,15 +478,15 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Generation booleans work as a radio group on RecurrenceGenerationMethodKey; false is
             // ignored.
-            get => GetValue<RecurrenceGenerationMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.UponScheduleItemCompletion;
-            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey, RecurrenceGenerationMethod.UponScheduleItemCompletion); }
+            get => GetValue<RecurrenceGenerationMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.Completion;
+            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey, RecurrenceGenerationMethod.Completion); }
         }
 
         [UsedImplicitly]
         public bool RecurrenceGenerationMethodIsSpecified
         {
-            get => GetValue<RecurrenceGenerationMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.SpecifiedMonthDay;
-            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey, RecurrenceGenerationMethod.SpecifiedMonthDay); }
+            get => GetValue<RecurrenceGenerationMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.Specified;
+            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey, RecurrenceGenerationMethod.Specified); }
         }
 
         [UsedImplicitly]
@@ -499,8 +499,8 @@ namespace TelveTro.Practice.Presentation.Setup
         [UsedImplicitly]
         public bool RecurrenceGenerationMethodIsGenerateAll
         {
-            get => GetValue<RecurrenceGenerationMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.GenerateAllSeriesScheduleItems;
-            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey, RecurrenceGenerationMethod.GenerateAllSeriesScheduleItems); }
+            get => GetValue<RecurrenceGenerationMethod>(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.GenerateAll;
+            set { if (value) SetValue(_scheduleItemSeriesRow, ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey, RecurrenceGenerationMethod.GenerateAll); }
         }
 
         [UsedImplicitly]

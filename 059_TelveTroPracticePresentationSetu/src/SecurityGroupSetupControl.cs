@@ -21,6 +21,7 @@ namespace TelveTro.Practice.Presentation.Setup
     using Infragistics.Win.UltraWinTree;
     using TelveTro.Practice.Controls;
     using TelveTro.Common.Controls;
+    using ControlStrings = TelveTro.Common.Controls.ControlStrings;
 
     /// <summary>
     /// Represents a SecurityGroupSetupControl
@@ -672,65 +673,65 @@ namespace TelveTro.Practice.Presentation.Setup
                                                  new
                                                      {
                                                          ApplyToReports = true,
-                                                         NonReportPrivilegeKeys = new[]{Privileges.PELNODEX_Actions_TEEntry_EnterTE.Position}, //for non-report dependcies that don't have negative PrivilegeDependencyKey's)
+                                                         NonReportPrivilegeKeys = new[]{Privileges.CSP_Actions_TEEntry_EnterTE.Position}, //for non-report dependcies that don't have negative PrivilegeDependencyKey's)
                                                          AdditionalDependency = new AdditionalDependency()
                                                                                     {
-                                                                                        PrimaryDependentKey = Privileges.PELNODEX_Data_TEEntry_EnterTE.Position.ToString(System.Globalization.CultureInfo.InvariantCulture), //this is the new dependent
-                                                                                        UncheckedDependentKeys = new string[]{Privileges.PELNODEX_Data_TEEntry_EnterTE.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)}, //if any of these keys are unchecked then all of the DependentKeys will be checked
-                                                                                        DependentKeys = new string[]{Privileges.PELNODEX_Data_TEEntry_EnterTE.Position.ToString(System.Globalization.CultureInfo.InvariantCulture), //these keys will be checked if any of the AdditionalDependency.UncheckedDependentKeys are unchecked
-                                                                                                                        Privileges.PELNODEX_Data_TEEntry_OverideRat.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_TEEntry_EditPrior.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_TEEntry_WIPAmount_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_TEEntry_NegWIP.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_TEEntry_Links_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_TEEntry_CustFields_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_TEEntry_History.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)
+                                                                                        PrimaryDependentKey = Privileges.CSP_Data_TEEntry_EnterTE.Position.ToString(System.Globalization.CultureInfo.InvariantCulture), //this is the new dependent
+                                                                                        UncheckedDependentKeys = new string[]{Privileges.CSP_Data_TEEntry_EnterTE.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)}, //if any of these keys are unchecked then all of the DependentKeys will be checked
+                                                                                        DependentKeys = new string[]{Privileges.CSP_Data_TEEntry_EnterTE.Position.ToString(System.Globalization.CultureInfo.InvariantCulture), //these keys will be checked if any of the AdditionalDependency.UncheckedDependentKeys are unchecked
+                                                                                                                        Privileges.CSP_Data_TEEntry_OverideRat.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_TEEntry_EditPrior.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_TEEntry_WIPAmount_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_TEEntry_NegWIP.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_TEEntry_Links_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_TEEntry_CustFields_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_TEEntry_History.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)
                                                                                                                     }
                                                                                     }
                                                      },
                                                  new
                                                      {
                                                          ApplyToReports = true,
-                                                         NonReportPrivilegeKeys = new[]{Privileges.PELNODEX_Actions_Billing_Bill.Position},
+                                                         NonReportPrivilegeKeys = new[]{Privileges.CSP_Actions_Billing_Bill.Position},
                                                          AdditionalDependency = new AdditionalDependency()
                                                                                     {
-                                                                                        PrimaryDependentKey = Privileges.PELNODEX_Data_Billing_Bill.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                        UncheckedDependentKeys = new string[]{Privileges.PELNODEX_Data_Billing_Bill.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)},
-                                                                                        DependentKeys = new string[]{Privileges.PELNODEX_Data_Billing_Bill.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_Billing_Invoice.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_Billing_EditPrior.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_Billing_NegInvoice.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_Billing_Links_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                        Privileges.PELNODEX_Data_Billing_CustFields_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)
+                                                                                        PrimaryDependentKey = Privileges.CSP_Data_Billing_Bill.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                        UncheckedDependentKeys = new string[]{Privileges.CSP_Data_Billing_Bill.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)},
+                                                                                        DependentKeys = new string[]{Privileges.CSP_Data_Billing_Bill.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_Billing_Invoice.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_Billing_EditPrior.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_Billing_NegInvoice.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_Billing_Links_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                        Privileges.CSP_Data_Billing_CustFields_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)
                                                                                                                     }
                                                                                     }
                                                      },
                                                  new
                                                      {
                                                          ApplyToReports = false,
-                                                         NonReportPrivilegeKeys = new[]{Privileges.PELNODEX_Actions_Billing_Review.Position},
+                                                         NonReportPrivilegeKeys = new[]{Privileges.CSP_Actions_Billing_Review.Position},
                                                          AdditionalDependency = new AdditionalDependency()
                                                                                    {
-                                                                                       PrimaryDependentKey = Privileges.PELNODEX_Data_Billing_View.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                       UncheckedDependentKeys = new string[]{Privileges.PELNODEX_Data_Billing_ApprovPost.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                      Privileges.PELNODEX_Data_Billing_Print.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)},
-                                                                                       DependentKeys = new string[]{Privileges.PELNODEX_Data_Billing_View.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                      Privileges.PELNODEX_Data_Billing_ApprovPost.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                      Privileges.PELNODEX_Data_Billing_Print.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)}
+                                                                                       PrimaryDependentKey = Privileges.CSP_Data_Billing_View.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                       UncheckedDependentKeys = new string[]{Privileges.CSP_Data_Billing_ApprovPost.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                      Privileges.CSP_Data_Billing_Print.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)},
+                                                                                       DependentKeys = new string[]{Privileges.CSP_Data_Billing_View.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                      Privileges.CSP_Data_Billing_ApprovPost.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                      Privileges.CSP_Data_Billing_Print.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)}
                                                                                    }
                                                      },
                                                  new
                                                      {
                                                          ApplyToReports = true,
-                                                         NonReportPrivilegeKeys = new[]{Privileges.PELNODEX_Actions_Receipts_Entry.Position},
+                                                         NonReportPrivilegeKeys = new[]{Privileges.CSP_Actions_Receipts_Entry.Position},
                                                          AdditionalDependency = new AdditionalDependency()
                                                                                    {
-                                                                                       PrimaryDependentKey = Privileges.PELNODEX_Data_Receipt_Enter.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                       UncheckedDependentKeys = new string[]{Privileges.PELNODEX_Data_Receipt_Enter.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)},
-                                                                                       DependentKeys = new string[]{Privileges.PELNODEX_Data_Receipt_Enter.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                      Privileges.PELNODEX_Data_Receipt_EditPrior.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                      Privileges.PELNODEX_Data_Receipt_Links_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
-                                                                                                                      Privileges.PELNODEX_Data_Receipt_CustFields_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)}
+                                                                                       PrimaryDependentKey = Privileges.CSP_Data_Receipt_Enter.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                       UncheckedDependentKeys = new string[]{Privileges.CSP_Data_Receipt_Enter.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)},
+                                                                                       DependentKeys = new string[]{Privileges.CSP_Data_Receipt_Enter.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                      Privileges.CSP_Data_Receipt_EditPrior.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                      Privileges.CSP_Data_Receipt_Links_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture),
+                                                                                                                      Privileges.CSP_Data_Receipt_CustFields_Edit.Position.ToString(System.Globalization.CultureInfo.InvariantCulture)}
                                                                                    }
                                                      }
                                              };

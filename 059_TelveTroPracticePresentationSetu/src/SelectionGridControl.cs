@@ -636,7 +636,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 		private void _listUltraGrid_InitializeLayout(object sender, InitializeLayoutEventArgs e)
 		{
-			ListGridManager.Instance.Configure(this._listUltraGrid, this._listUltraGrid.DataMember, ActiveFilterType.DefaultOn);
+			ListGridManager.Instance.Configure(this._listUltraGrid, this._listUltraGrid.DataMember, ActiveFilterType.ListGrid);
 			this.TranslateGridColumnCaptions();
 		}
 

@@ -151,7 +151,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private static void InitializeButtonColumn([NotNull] UltraGridColumn column, [NotNull] string imageName)
         {
-            column.ButtonDisplayStyle = ButtonDisplayStyle.Always;
+            column.ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle.Always;
             column.Style = ColumnStyle.Button;
             column.MinWidth = 20;
             column.MaxWidth = 20;

@@ -48,7 +48,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         #region protected void AddPropertyColumnMapping(Expression<Func<object>> propertyExpression, DataRow dataRow, string columnName, bool mapError)
 
-        protected void AddPropertyColumnMapping(Expression<Func<object>> propertyExpression, DataRow dataRow, string columnName, bool mapError)
+        protected void AddPropertyColumnMapping(Expression<Func<object>> propertyExpression, DataRow dataRow, string columnName, bool mapError = true)
         {
             AddPropertyColumnMapping(GetPropertyName(propertyExpression), dataRow, columnName, mapError);
         }

@@ -24,6 +24,7 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
+using ControlStrings = TelveTro.Common.Controls.ControlStrings;
 using TelveTro.Practice.Core;
 using TelveTro.Practice.Core.Facade; 
 using TelveTro.Practice.Presentation.Setup.Properties;
@@ -37,7 +38,6 @@ using Infragistics.Win.UltraWinToolbars;
 using Infragistics.Win.UltraWinTree;
 using Ookii.Dialogs;
 using AppCommonStrings = TelveTro.Practice.Resources.Strings;
-using TableModules = TelveTro.PracticeSchema.TableModules;
 using UserPreferences = TelveTro.PracticeSchema.Settings.UserPreferences;
 #endregion
 
@@ -82,7 +82,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 },
                 new GridColumnDescriptor(StaffEntity.StaffIdColumnDescriptor)
                 {
-                    SortOption = GridColumnSortOption.Default,
+                    SortOption = GridColumnSortOption.Normal,
                     LabelGetter = () => DesktopEntityExtensions.GetCaption(Common.Formatter.CurrentUICulture, "Staff", "staff_id")
                 },
                 new GridColumnDescriptor(StaffEntity.DescriptionColumnDescriptor)
@@ -91,12 +91,12 @@ namespace TelveTro.Practice.Presentation.Setup
                     LabelGetter = () => DesktopEntityExtensions.GetCaption(Common.Formatter.CurrentUICulture, "Staff", "description")
                 }
             };
-            var searchFilterModel = new SearchFilterModel("Staff")
+            var searchFilterModel = new SearchFilterModel("Staff", null, false, string.Empty)
             {
                 SearchFields = searchFieldRestrictions
             };
             _searchFilterPresenter = new SearchFilterPresenter(_searchFilterView, searchFilterModel);
-            _searchResultsModel = new SearchResultsModel();
+            _searchResultsModel = new SearchResultsModel(false);
             // The search results model is initialized only when a data service is present.
             // Otherwise it stays uninitialized, yet it is still subscribed to filter changes
             // below.
@@ -159,16 +159,16 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // Initialize custom field grid
             _customValueGrid.AddMenuItemText = () => StringFormatter.Format(SetupStrings.StaffSetupControl_AddStaffCustomFieldMenuItemText,
-                    GlossaryTerms.Instance.GetGlossaryTerm(TermNames.Employee).Singular);
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Employee).Singular);
             _customValueGrid.EditMenuItemText = () => StringFormatter.Format(SetupStrings.StaffSetupControl_EditStaffCustomFieldMenuItemText,
-                    GlossaryTerms.Instance.GetGlossaryTerm(TermNames.Employee).Singular);
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Employee).Singular);
             _customValueGrid.DeleteMenuItemText = () => StringFormatter.Format(SetupStrings.StaffSetupControl_DeleteStaffCustomFieldMenuItemText,
-                    GlossaryTerms.Instance.GetGlossaryTerm(TermNames.Employee).Singular);
+                    GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Employee).Singular);
             _customValueGrid.OwnerTableName = "Staff";
             _customValueGrid.EnableOnTheFlyEditing = true;
 
             // save the default image for use later
-            _personalImagePictureBox.Image = Images.Loader.LoadImage("InsertPicture", ImageTypes.Icon);
+            _personalImagePictureBox.Image = Images.Loader.LoadImage("InsertPicture", ResourceLoader.ImageTypes.Icon);
             _defaultPersonalImage = _personalImagePictureBox.Image;
 
 
@@ -231,8 +231,8 @@ namespace TelveTro.Practice.Presentation.Setup
             CultureInfo uiCulture = Common.Formatter.CurrentUICulture;
 
             GlossaryTerms glossaryTerms = GlossaryTerms.Instance;
-            String singularTerm = glossaryTerms.GetGlossaryTerm(TermNames.Employee).Singular;
-            String pluralTerm = glossaryTerms.GetGlossaryTerm(TermNames.Employee).Plural;
+            String singularTerm = glossaryTerms.GetGlossaryTerm(CustomTerm.Employee).Singular;
+            String pluralTerm = glossaryTerms.GetGlossaryTerm(CustomTerm.Employee).Plural;
             Text = pluralTerm;
             ListDockText = pluralTerm;
             _viewDockTextLabel.Text = singularTerm;

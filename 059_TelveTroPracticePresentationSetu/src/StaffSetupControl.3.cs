@@ -379,7 +379,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 }
             }
 
-            CurrentStaffDataRowView["contact_KEY"] = _contactSetupControl.AddNewContact(ContactType.Staff);
+            CurrentStaffDataRowView["contact_KEY"] = _contactSetupControl.AddNewContact(ContactType.Staff, null);
 
             PositionRelatedData();
             LoadStaffSecurityGroups();
@@ -420,7 +420,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 if (!e.Cancel)
                 {
-                    e.Cancel = !_contactSetupControl.OnSaving();
+                    e.Cancel = !_contactSetupControl.OnSaving(null);
                 }
             }
         }

@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                                 // The rate calculator uses two implied decimals, a
                                                 // minimum of 0, and a maximum taken from the
                                                 // entity's supported range for BillableRate.
-                                                GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Decimal2, false, null, 0m, StaffBillingRateEntity.BillableRate.DetermineMaxSupportedValue());
+                                                GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing, false, null, 0m, StaffBillingRateEntity.BillableRate.DetermineMaxSupportedValue());
                                             })
                 };
             }
@@ -206,11 +206,11 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 _contactSetupControl.Datasource = _staffSetupFacade;
 
-                _customValueGrid.SetDataBinding(_staffSetupFacade, CustomFieldEntity.TypeName);
+                _customValueGrid.SetDataBinding(_staffSetupFacade, CustomFieldEntity._TableName);
 
                 //Security Group
                 _memberOfCheckedListGrid.SetColumnKeys(SecurityGroupEntity.Description, SecurityGroupEntity.SecurityGroupKey);
-                _memberOfCheckedListGrid.DataMember = SecurityGroupEntity.TypeName;
+                _memberOfCheckedListGrid.DataMember = SecurityGroupEntity._TableName;
                 _memberOfCheckedListGrid.DataSource = _securityGroupSetupFacade;
 
                 //load selected Item
@@ -234,9 +234,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 _staffSecurityErrorProvider.DataSource = _staffSetupFacade;
 
                 //the status combo
-                DropDownListManagerBase.Instance.Configure(_statusDropDownList, StaffStatusEntity.TypeName, true);
-                DropDownListManagerBase.Instance.Configure(_departmentDropDownList, DepartmentEntity.TypeName, true);
-                DropDownListManagerBase.Instance.Configure(_typeDropDownList, StaffLevelEntity.TypeName, true);
+                DropDownListManagerBase.Instance.Configure(_statusDropDownList, StaffStatusEntity._TableName, true);
+                DropDownListManagerBase.Instance.Configure(_departmentDropDownList, DepartmentEntity._TableName, true);
+                DropDownListManagerBase.Instance.Configure(_typeDropDownList, StaffLevelEntity._TableName, true);
                 _officeSearchTextBox.UseDescriptionForDisplayMember = true;
                 _supervisorSearchTextBox.FilterActiveOnly = true;
                 _supervisorSearchTextBox.UseDescriptionForDisplayMember = true;
@@ -246,7 +246,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // DataViewSettings can return null for a table name, so the sort is applied only
                 // when a setting exists.
-                DataViewSetting dataViewSetting = _staffSetupFacade.DefaultViewManager.DataViewSettings[StaffRateTableEntity.TypeName];
+                DataViewSetting dataViewSetting = _staffSetupFacade.DefaultViewManager.DataViewSettings[StaffRateTableEntity._TableName];
                 if (dataViewSetting != null)
                 {
                     // Rate tables are sorted newest effective date first. The rate handling
@@ -255,13 +255,13 @@ namespace TelveTro.Practice.Presentation.Setup
                 }
 
                 //Billing rate access grid
-                DropDownListManagerBase.Instance.Configure(_billingRateTypeDropDownList, BillingRateTypeEntity.TypeName, true);
+                DropDownListManagerBase.Instance.Configure(_billingRateTypeDropDownList, BillingRateTypeEntity._TableName, true);
                 _billingRatesAccessGrid.Controls.Add(_billingRateTypeDropDownList);
                 _billingRatesAccessGrid.DataMember = StringFormatter.Format(StaffModelInfoFieldnames.GrandChildRelationFormatter, StaffModelInfoFieldnames.TableName, "FK_Staff_Rate_Table__Staff", "FK_Staff_Billing_Rate__Staff_Rate_Table");
                 _billingRatesAccessGrid.DataSource = _staffSetupFacade;
 
                 //benefits grid
-                _benefitsGrid.DataMember = StaffBenefitEntity.TypeName;
+                _benefitsGrid.DataMember = StaffBenefitEntity._TableName;
                 _benefitsGrid.DataSource = _staffSetupFacade;
 
                 //Staff area ratings grid
@@ -277,7 +277,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 //databind textboxes.
                 if (privileges.HasRole(Privileges.CSP_Data_Staff_Main_View))
                 {
-                    _idEnhancedUltraTextEditor.DataBindings.Add("Text", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.ID));
+                    _idEnhancedUltraTextEditor.DataBindings.Add("Text", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.StaffId));
                     _sortUltraTextEditor.DataBindings.Add("Text", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.Description));
                 }
 
@@ -290,7 +290,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 _statusDropDownList.DataBindings.Add("Value", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.StaffStatusKey));
                 _officeSearchTextBox.DataBindings.Add("Key", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.OfficeKey));
                 _departmentDropDownList.DataBindings.Add("Value", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.DepartmentKey));
-                _supervisorSearchTextBox.DataBindings.Add("Key", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.SupervisorKey));
+                _supervisorSearchTextBox.DataBindings.Add("Key", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.SupervisorStaffKey));
                 _typeDropDownList.DataBindings.Add("Value", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.StaffLevelKey));
                 _educationMetDropDownCalendar.DataBindings.Add("Value", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.DateEducationMet));
                 _experienceMetDropDownCalendar.DataBindings.Add("Value", _staffSetupFacade, StringFormatter.Format(StaffModelInfoFieldnames.FieldnameFormatter, StaffModelInfoFieldnames.TableName, StaffEntity.DateExperienceMet));
@@ -332,7 +332,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // MaxLength. For example, with an ID limit of 10 and a sort limit of 50, a
                 // 60-character entry keeps its first 50 characters in the sort field and leaves
                 // the ID empty.
-                if (newItem.Length <= _staffSetupFacade.Tables[StaffModelInfoFieldnames.TableName].Columns[StaffEntity.ID].MaxLength)
+                if (newItem.Length <= _staffSetupFacade.Tables[StaffModelInfoFieldnames.TableName].Columns[StaffEntity.StaffId].MaxLength)
                 {
                     _idEnhancedUltraTextEditor.Text = newItem;
                 }

@@ -120,13 +120,13 @@ namespace TelveTro.Practice.Presentation.Setup
 			if (inEditMode && _leftDropDownCalendar.Value is DateTime)
 			{
 				DataRowView rowView = (DataRowView)_staffBindingManager.Current;
-				rowView["staff_status_KEY"] = StaffStatusEnum.NotEmployed;
+				rowView["staff_status_KEY"] = StaffStatus.Inactive;
 
 				// This will set the combo to Not Employed status.
 				// Setting the grid to readonly globally will inherit properly but 
 				// set the combo readonly instead, as is required 
 				// to keep it at not employed.
-				_statusDropDownList.Value = StaffStatusEnum.NotEmployed;
+				_statusDropDownList.Value = StaffStatus.Inactive;
 
 				RemoveAllStaffSecurityGroups();
 				ShowPrivileges();

@@ -34,7 +34,7 @@ using Infragistics.Win.UltraWinTabControl;
 using GlossaryTerms = TelveTro.Common.Glossary.GlossaryTerms;
 using Privileges = TelveTro.PracticeSchema.Privileges;
 using ServiceManager = TelveTro.PracticeSchema.ServiceManager;
-using SetupStrings = TelveTro.Practice.Presentation.Properties.Strings;
+using SetupStrings = TelveTro.Practice.Presentation.Setup.SetupStrings;
 
 #endregion
 
@@ -171,7 +171,7 @@ namespace TelveTro.Practice.Presentation.Setup
 		{
 			if (_rateListUltraGrid.ActiveRow != null)
 			{
-				((GridItemBase) _rateListUltraGrid.ActiveRow).Selected = true;
+				((UltraGridRow) _rateListUltraGrid.ActiveRow).Selected = true;
 			}
 		}
 
@@ -627,7 +627,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				return;
 			}
 
-			UserPreferencesSetupForm.ShowUserPreferencesDialog(this, staffDataRowView["staff_KEY"]);
+			UserPreferencesSetupForm.ShowUserPreferencesDialog(this, staffDataRowView["staff_KEY"], false, null);
 		}
 
 		#endregion Staff Licensing

@@ -62,7 +62,7 @@ namespace TelveTro.Practice.Presentation.Setup
         object key = CurrentStaffDataRowView["staff_KEY"];
         // The null check on the facade means that without one, inactivation is accepted with no
         // prompt and no benefit update.
-        if (_statusDropDownList.Value.Equals((int)StaffStatusType.Inactive) &&
+        if (_statusDropDownList.Value.Equals((int)StaffStatus.Inactive) &&
              _staffSetupFacade != null &&
              StaffBenefit.HasActiveByStaffKey(_staffSetupFacade, key))
         {
@@ -156,7 +156,7 @@ namespace TelveTro.Practice.Presentation.Setup
     {
       // The helper returns true when deletion may go ahead, which is the opposite of what its name
       // suggests.
-      bool doesNotHaveHistoricalData = this.CheckIfItemHasHistoricalData(
+      bool doesNotHaveHistoricalData = DeleteDetails.HistoricalDataExtension.CheckIfItemHasHistoricalData(this,
         "Staff",
         _staffBindingManager,
         "staff_KEY",

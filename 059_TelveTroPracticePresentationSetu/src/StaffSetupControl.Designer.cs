@@ -25,7 +25,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._staffTabControl = new System.Windows.Forms.TabControl();
             this._mainTabPage = new System.Windows.Forms.TabPage();
             _tableLayoutPanelMainTab = new TableLayoutPanel();
-            _personalImagePictureBox = new TelveTro.Practice.Controls.ImageBox();
+            _personalImagePictureBox = new TelveTro.Common.Controls.ImageBox();
             this._cpaInfoHeaderLabel = new TelveTro.Common.Controls.CaptionHeaderLabel();
             this._idEnhancedUltraTextEditor = new Practice.Controls.EnhancedUltraTextEditor();
             this._identificationHeaderLabel = new TelveTro.Common.Controls.CaptionHeaderLabel();
@@ -71,7 +71,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _userPreferenceLabel = new TelveTro.Common.Controls.CaptionLabel();
             this._userPreferencesUltraButton = new Infragistics.Win.Misc.UltraButton();
             this._contactInfoTabPage = new System.Windows.Forms.TabPage();
-            this._contactSetupControl = new Practice.Presentation.ContactSetupControl();
+            this._contactSetupControl = new Practice.Presentation.Setup.ContactSetupControl();
             this._benefitsTabPage = new System.Windows.Forms.TabPage();
             this._benefitsGrid = new TelveTro.Common.Controls.Grid.CommonAccessGrid();
             this._skillsTabPage = new System.Windows.Forms.TabPage();
@@ -113,7 +113,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _resetPasswordButton = new Button();
             _memberOfLabel = new TelveTro.Common.Controls.CaptionLabel();
             this._customFieldsTabPage = new System.Windows.Forms.TabPage();
-            this._customValueGrid = new Practice.Common.CustomField.CustomValueGrid();
+            this._customValueGrid = new Practice.Presentation.Setup.CustomValueGrid();
             this._memoTabPage = new System.Windows.Forms.TabPage();
             this._memoUltraTextEditor = new Infragistics.Win.UltraWinEditors.UltraTextEditor();
             this._staffErrorProvider = new Controls.PracticeErrorProvider();
@@ -1124,7 +1124,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._costRateCurrencyEditor.Appearance = appearance6;
             this._costRateCurrencyEditor.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.Standard;
             this._costRateCurrencyEditor.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._costRateCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.TwoDigit;
+            this._costRateCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.Billing;
             this._costRateCurrencyEditor.Location = new System.Drawing.Point(120, 67);
             this._costRateCurrencyEditor.Name = "_costRateCurrencyEditor";
             this._costRateCurrencyEditor.Size = new System.Drawing.Size(120, 21);

@@ -28,7 +28,7 @@ namespace TelveTro.Practice.Presentation.Setup
         //See TRAC 67429 for info on this hack.
         private readonly Image _defaultPersonalImage = TelveTro.Common.Win32.ResourceHelper.LoadBitmapFromFileAsImage(
             TelveTro.Common.Win32.ResourceUtility.GetModuleNameFromAssemblyChecked(
-            typeof(TelveTro.Practice.Images.ImageWrapper).Assembly), "$154");
+            typeof(TelveTro.Practice.Images.Loader).Assembly), "$154");
 
 		#region Private fields
 

@@ -347,7 +347,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
         public decimal SundayTargetHours {
             get =>
-                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursSunday, 0);
+                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursSunday, 0m);
             set {
                 SetValue_Decimal(StaffTargetRangeEntity.TargetHoursSunday, value);
                 // The value is stored before SetWeekDayValue runs, so the recalculation reads the
@@ -358,7 +358,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
         public decimal MondayTargetHours {
             get =>
-                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursMonday, 0);
+                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursMonday, 0m);
             set {
                 SetValue_Decimal(StaffTargetRangeEntity.TargetHoursMonday, value);
                 SetWeekDayValue("MondayTargetHours", value);
@@ -367,7 +367,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
         public decimal TuesdayTargetHours {
             get =>
-                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursTuesday, 0);
+                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursTuesday, 0m);
             set {
                 SetValue_Decimal(StaffTargetRangeEntity.TargetHoursTuesday, value);
                 SetWeekDayValue("TuesdayTargetHours", value);
@@ -376,7 +376,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
         public decimal WednesdayTargetHours {
             get =>
-                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursWednesday, 0);
+                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursWednesday, 0m);
             set {
                 SetValue_Decimal(StaffTargetRangeEntity.TargetHoursWednesday, value);
                 SetWeekDayValue("WednesdayTargetHours", value);
@@ -385,7 +385,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
         public decimal ThursdayTargetHours {
             get =>
-                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursThursday, 0);
+                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursThursday, 0m);
             set {
                 SetValue_Decimal(StaffTargetRangeEntity.TargetHoursThursday, value);
                 SetWeekDayValue("ThursdayTargetHours", value);
@@ -394,7 +394,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
         public decimal FridayTargetHours {
             get =>
-                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursFriday, 0);
+                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursFriday, 0m);
             set {
                 SetValue_Decimal(StaffTargetRangeEntity.TargetHoursFriday, value);
                 SetWeekDayValue("FridayTargetHours", value);
@@ -403,7 +403,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 
         public decimal SaturdayTargetHours {
             get =>
-                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursSaturday, 0);
+                GetValue_Decimal(StaffTargetRangeEntity.TargetHoursSaturday, 0m);
             set {
                 SetValue_Decimal(StaffTargetRangeEntity.TargetHoursSaturday, value);
                 SetWeekDayValue("SaturdayTargetHours", value);
@@ -420,7 +420,7 @@ namespace TelveTro.Practice.Presentation.Setup {
         /// </summary>
         public decimal? BillablePercent {
             get =>
-                GetValue_NullableDecimal(StaffTargetRangeEntity.BillablePercent, 0) * 100;
+                GetValue_NullableDecimal(StaffTargetRangeEntity.BillablePercent, (decimal?)0) * 100;
             set {
                 if (value != null) {
                     SetValue_NullableDecimal(StaffTargetRangeEntity.BillablePercent, value / 100);
@@ -477,7 +477,7 @@ namespace TelveTro.Practice.Presentation.Setup {
         /// </summary>
         public decimal BillableAmount {
             get => DataSourceRow[StaffTargetRangeEntity.BillableAmountIsOverridden].Equals(true)
-                ? GetValue_Decimal(StaffTargetRangeEntity.BillableAmount, 0)
+                ? GetValue_Decimal(StaffTargetRangeEntity.BillableAmount, 0m)
                 : _billableAmount ?? 0;
             set {
                 if (!Validate()) {

@@ -299,50 +299,50 @@ namespace TelveTro.Practice.Presentation.Setup {
 
                 // Amount and percent columns get no min or max. Only the weekday hour columns are
                 // range checked.
-                GridEffects.SetColumnCalculator(band.Columns["BillableAmount"], ImpliedDecimalType.Money, readOnly: false);
-                GridEffects.SetColumnCalculator(band.Columns["BillableHours"], ImpliedDecimalType.Hours, readOnly:  false,
-                    displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursSunday.Scale);
-                GridEffects.SetColumnCalculator(band.Columns["WeeklyWorkHours"], ImpliedDecimalType.Hours, readOnly: false, 
-                    displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursSunday.Scale);
+                GridEffects.SetColumnCalculator(band.Columns["BillableAmount"], ImpliedDecimalType.Billing, useSymbols: false);
+                GridEffects.SetColumnCalculator(band.Columns["BillableHours"], ImpliedDecimalType.Hours, useSymbols: false,
+                    decimalDigits: StaffTargetRangeEntity.TargetHoursSunday.Scale);
+                GridEffects.SetColumnCalculator(band.Columns["WeeklyWorkHours"], ImpliedDecimalType.Hours, useSymbols: false, 
+                    decimalDigits: StaffTargetRangeEntity.TargetHoursSunday.Scale);
 
                 SmartCalculatorDropDown ed = GridEffects.SetColumnCalculator(band.Columns["SundayTargetHours"],
-                    ImpliedDecimalType.Hours, readOnly: false, displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursSunday.Scale,
-                    minimum: TargetHoursSundayColumnDescriptor.MinValue, maximum: TargetHoursSundayColumnDescriptor.MaxValue);
+                    ImpliedDecimalType.Hours, useSymbols: false, decimalDigits: StaffTargetRangeEntity.TargetHoursSunday.Scale,
+                    minValue: TargetHoursSundayColumnDescriptor.MinValue, maxValue: TargetHoursSundayColumnDescriptor.MaxValue);
                 // Each weekday editor shows its calculator button at all times, not only while the
                 // cell is being edited.
                 ed.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
 
                 ed = GridEffects.SetColumnCalculator(band.Columns["MondayTargetHours"],
-                    ImpliedDecimalType.Hours, readOnly: false, displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursMonday.Scale,
-                    minimum: TargetHoursMondayColumnDescriptor.MinValue, maximum: TargetHoursMondayColumnDescriptor.MaxValue);
+                    ImpliedDecimalType.Hours, useSymbols: false, decimalDigits: StaffTargetRangeEntity.TargetHoursMonday.Scale,
+                    minValue: TargetHoursMondayColumnDescriptor.MinValue, maxValue: TargetHoursMondayColumnDescriptor.MaxValue);
                 ed.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
 
                 ed = GridEffects.SetColumnCalculator(band.Columns["TuesdayTargetHours"],
-                    ImpliedDecimalType.Hours, readOnly: false, displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursTuesday.Scale,
-                    minimum: TargetHoursTuesdayColumnDescriptor.MinValue, maximum: TargetHoursTuesdayColumnDescriptor.MaxValue);
+                    ImpliedDecimalType.Hours, useSymbols: false, decimalDigits: StaffTargetRangeEntity.TargetHoursTuesday.Scale,
+                    minValue: TargetHoursTuesdayColumnDescriptor.MinValue, maxValue: TargetHoursTuesdayColumnDescriptor.MaxValue);
                 ed.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
 
                 ed = GridEffects.SetColumnCalculator(band.Columns["WednesdayTargetHours"],
-                    ImpliedDecimalType.Hours, readOnly: false, displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursWednesday.Scale,
-                    minimum: TargetHoursWednesdayColumnDescriptor.MinValue, maximum: TargetHoursWednesdayColumnDescriptor.MaxValue);
+                    ImpliedDecimalType.Hours, useSymbols: false, decimalDigits: StaffTargetRangeEntity.TargetHoursWednesday.Scale,
+                    minValue: TargetHoursWednesdayColumnDescriptor.MinValue, maxValue: TargetHoursWednesdayColumnDescriptor.MaxValue);
                 ed.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
 
                 ed = GridEffects.SetColumnCalculator(band.Columns["ThursdayTargetHours"],
-                    ImpliedDecimalType.Hours, readOnly: false, displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursThursday.Scale,
-                    minimum: TargetHoursThursdayColumnDescriptor.MinValue, maximum: TargetHoursThursdayColumnDescriptor.MaxValue);
+                    ImpliedDecimalType.Hours, useSymbols: false, decimalDigits: StaffTargetRangeEntity.TargetHoursThursday.Scale,
+                    minValue: TargetHoursThursdayColumnDescriptor.MinValue, maxValue: TargetHoursThursdayColumnDescriptor.MaxValue);
                 ed.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
 
                 ed = GridEffects.SetColumnCalculator(band.Columns["FridayTargetHours"],
-                    ImpliedDecimalType.Hours, readOnly: false, displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursFriday.Scale,
-                    minimum: TargetHoursFridayColumnDescriptor.MinValue, maximum: TargetHoursFridayColumnDescriptor.MaxValue);
+                    ImpliedDecimalType.Hours, useSymbols: false, decimalDigits: StaffTargetRangeEntity.TargetHoursFriday.Scale,
+                    minValue: TargetHoursFridayColumnDescriptor.MinValue, maxValue: TargetHoursFridayColumnDescriptor.MaxValue);
                 ed.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
 
                 ed = GridEffects.SetColumnCalculator(band.Columns["SaturdayTargetHours"],
-                    ImpliedDecimalType.Hours, readOnly: false, displayDecimalPlaces: StaffTargetRangeEntity.TargetHoursSaturday.Scale,
-                    minimum: TargetHoursSaturdayColumnDescriptor.MinValue, maximum: TargetHoursSaturdayColumnDescriptor.MaxValue);
+                    ImpliedDecimalType.Hours, useSymbols: false, decimalDigits: StaffTargetRangeEntity.TargetHoursSaturday.Scale,
+                    minValue: TargetHoursSaturdayColumnDescriptor.MinValue, maxValue: TargetHoursSaturdayColumnDescriptor.MaxValue);
                 ed.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
 
-                GridEffects.SetColumnCalculator(band.Columns["BillablePercent"], ImpliedDecimalType.Percent, readOnly: false);
+                GridEffects.SetColumnCalculator(band.Columns["BillablePercent"], ImpliedDecimalType.Percent, useSymbols: false);
 
                 // The reset column exists only so the reset menu can write to the model through
                 // the grid. It is never shown.

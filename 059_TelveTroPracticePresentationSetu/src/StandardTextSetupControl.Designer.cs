@@ -13,6 +13,7 @@ namespace TelveTro.Practice.Presentation.Setup
     using Infragistics.Win.Misc;
     using Infragistics.Win.UltraWinEditors;
     using Infragistics.Win.UltraWinGrid;
+    using ColumnStyle = System.Windows.Forms.ColumnStyle;
 
     public partial class StandardTextSetupControl
     {

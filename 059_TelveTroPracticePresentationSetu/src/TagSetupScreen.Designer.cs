@@ -30,7 +30,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private void InitializeComponent()
         {
-            this._groupingSetupControl = new TagSetupControl();
+            this._groupingSetupControl = new GroupingSetupControl();
             this.SuspendLayout();
             // 
             // groupingSetupControl

@@ -283,7 +283,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Assumes the facade holds exactly one project loaded by AddItem or LoadItem; with no
             // rows, Rows[0] throws.
-            ProjectTable firstProjectTable = _facade.ProjectTable;
+            DataTable firstProjectTable = _facade.ProjectTable;
 
             using (ProjectModel project = new ProjectModel(PracticeSchema.ServiceManager.CurrentDataService))
             {

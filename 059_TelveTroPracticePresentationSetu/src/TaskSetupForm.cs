@@ -180,7 +180,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         public override void PerformTranslation()
         {
-            this.Text = GlossaryTerms.Instance.GetGlossaryTerm(Project.TaskTerm).Singular;
+            this.Text = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTask).Singular;
             base.PerformTranslation();
         }
 
@@ -277,7 +277,7 @@ namespace TelveTro.Practice.Presentation.Setup
             else
             {
                 // Show prompt for limited security
-                string prompt = StringFormatter.Format(SetupStrings.TaskSetupForm_InsufficientSecurityToAccessTaskPrompt, GlossaryTerms.Instance.GetGlossaryTerm(Project.TaskTerm).Singular);
+                string prompt = StringFormatter.Format(SetupStrings.TaskSetupForm_InsufficientSecurityToAccessTaskPrompt, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTask).Singular);
                 MessageBox.Show(owner, prompt, BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return null;
             }
@@ -303,7 +303,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (this.IsDirty)
                 {
                     // default prompt is "Save changes?"
-                    string prompt = StringFormatter.Format(SetupStrings.TaskSetupForm_DoYouWantToSaveChangesPrompt, GlossaryTerms.Instance.GetGlossaryTerm(Project.TaskTerm).Singular);
+                    string prompt = StringFormatter.Format(SetupStrings.TaskSetupForm_DoYouWantToSaveChangesPrompt, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTask).Singular);
                     System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(this, prompt, BrandManager.GetProductName(Formatter.CurrentUICulture), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question);
                     switch (result)
                     {
@@ -631,7 +631,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // Remove Handler
             this.Activated -= form_ActivatedForDelete;
 
-            string prompt = StringFormatter.Format(SetupStrings.TaskSetupForm_DeleteConfirmationPrompt, terms.GetGlossaryTerm(Project.TaskTerm).Singular);
+            string prompt = StringFormatter.Format(SetupStrings.TaskSetupForm_DeleteConfirmationPrompt, terms.GetGlossaryTerm(CustomTerm.ProjectTask).Singular);
             DialogResult confirmResult = MessageBox.Show(this, prompt, BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.YesNo);
             if (confirmResult == DialogResult.Yes)
             {

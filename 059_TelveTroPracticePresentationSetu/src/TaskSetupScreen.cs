@@ -12,6 +12,7 @@ using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
+using TelveTro.Common.Reflection;
 using TelveTro.Common.Security;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.Grid;
@@ -43,7 +44,7 @@ namespace TelveTro.Practice.Presentation.Setup
         private decimal? _previousBudgetedAmount;
         private bool _nullBudgetedAmount;
         private object _previousBudgetedHours;
-        private readonly Image _remainingButtonImage = Images.Loader.LoadImage("CustomFormatStandardModified");
+        private readonly Image _remainingButtonImage = Images.Loader.LoadImage("CustomFormatStandardModified", ResourceLoader.ImageTypes.Default);
 
         private IContainer components;
 
@@ -389,7 +390,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 // The user may decline removing schedule entries for assignments that were
                 // dropped, and that stops the save.
-                if (!ScheduleItemUtilities.CheckRemoveScheduleEntryOnAssignmentRemoval(this, _taskModel.ScheduleItemModel))
+                if (!ScheduleItemUtilities.CheckRemoveScheduleEntryOnAssignmentRemoval(this, _taskModel.ScheduleItemModel, null))
                 {
                     return false;
                 }
@@ -806,32 +807,32 @@ namespace TelveTro.Practice.Presentation.Setup
                 this._trackingDropDownList.UseDescriptionForDisplayMember = true;
                 this._trackingDropDownList.DescriptionMember = "TrackingDescriptionDescription";
 
-                _descriptionTextBox.DataBindings.Add("Text", _taskModel, PropertyUtil.GetName((TaskModel m) => m.Description));
+                _descriptionTextBox.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.Description));
 
-                _orderUltraTextEditor.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.CompletionOrder));
+                _orderUltraTextEditor.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.CompletionOrder));
 
-                _activitySearchTextBox.DataBindings.Add("Key", _taskModel, PropertyUtil.GetName((TaskModel m) => m.ActivityKey), true);
+                _activitySearchTextBox.DataBindings.Add("Key", _taskModel, MemberName.Of((TaskModel m) => m.ActivityKey), true);
 
-                _trackingDropDownList.DataBindings.Add("Key", _taskModel, PropertyUtil.GetName((TaskModel m) => m.TrackingDescriptionKey), true);
-                _trackingDropDownList.DataBindings.Add("Text", _taskModel, PropertyUtil.GetName((TaskModel m) => m.TrackingDescriptionDescription), true);
+                _trackingDropDownList.DataBindings.Add("Key", _taskModel, MemberName.Of((TaskModel m) => m.TrackingDescriptionKey), true);
+                _trackingDropDownList.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.TrackingDescriptionDescription), true);
 
                 // Budget fields are bound only for users with the budget role. Without it they
                 // stay unbound and disabled, and _remainingHoursBinding stays null.
                 if (ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget))
                 {
-                    _budgetedHoursDropDownCalculator.DataBindings.Add("Text", _taskModel, PropertyUtil.GetName((TaskModel m) => m.BudgetedHours));
+                    _budgetedHoursDropDownCalculator.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.BudgetedHours));
 
-                    _budgetedAmountCurrencyEditor.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.BudgetedAmount));
+                    _budgetedAmountCurrencyEditor.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.BudgetedAmount));
                     _budgetedAmountCurrencyEditor.CalculatorErrorProvider = _errorProvider;
 
-                    _actualHoursDropDownCalculator.DataBindings.Add("Text", _taskModel, PropertyUtil.GetName((TaskModel m) => m.PostedActualHours));
+                    _actualHoursDropDownCalculator.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.PostedActualHours));
 
-                    _actualAmountCurrencyEditor.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.PostedActualAmount));
+                    _actualAmountCurrencyEditor.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.PostedActualAmount));
                     _actualAmountCurrencyEditor.CalculatorErrorProvider = _errorProvider;
 
-                    _calculateAmountUltraCheckEditor.DataBindings.Add("Checked", _taskModel, PropertyUtil.GetName((TaskModel m) => m.BudgetedAmountIsCalculated));
+                    _calculateAmountUltraCheckEditor.DataBindings.Add("Checked", _taskModel, MemberName.Of((TaskModel m) => m.BudgetedAmountIsCalculated));
 
-                    _remainingHoursBinding = _remainingHoursCalculatorDropDown.DataBindings.Add("Text", _bindingSource, PropertyUtil.GetName((ProjectTaskModel m) => m.RemainingHours));
+                    _remainingHoursBinding = _remainingHoursCalculatorDropDown.DataBindings.Add("Text", _bindingSource, MemberName.Of((ProjectTaskModel m) => m.RemainingHours));
                 }
                 else
                 {
@@ -848,15 +849,15 @@ namespace TelveTro.Practice.Presentation.Setup
                     _remainingHoursButton.TabStop = false;
                 }
 
-                _targetStartDateDropDownCalendar.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.TargetStartDateUtc), true);
-                _targetCompleteDateDropDownCalendar.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.TargetCompleteDateUtc), true);
+                _targetStartDateDropDownCalendar.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.TargetStartDateUtc), true);
+                _targetCompleteDateDropDownCalendar.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.TargetCompleteDateUtc), true);
 
-                _actualStartDateDropDownCalendar.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.ActualStartDate), true);
-                _actualCompleteDateDropDownCalendar.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.ActualCompleteDate), true);
+                _actualStartDateDropDownCalendar.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.ActualStartDate), true);
+                _actualCompleteDateDropDownCalendar.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.ActualCompleteDate), true);
 
                 _assignedStaffControl.CreateOnTheFlyScreenDelegate = a => new StaffSetupScreen();
                 _assignedStaffControl.BindData(_localDataSource, ScheduleItemAssignmentEntity.Instance.TableName, StaffEntity.Instance, StaffEntity.StaffKeyColumnDescriptor, StaffEntity.StaffIdColumnDescriptor, StaffEntity.DescriptionColumnDescriptor, ScheduleItemAssignmentEntity.ScheduleItemKey, ScheduleItemAssignmentEntity.StaffKey, new StaffAutoCompleter());
-                _assignedStaffControl.BindPrimaryAssignment(_taskModel, PropertyUtil.GetName((TaskModel m) => m.PrimaryStaffAssignmentKey));
+                _assignedStaffControl.BindPrimaryAssignment(_taskModel, MemberName.Of((TaskModel m) => m.PrimaryStaffAssignmentKey));
                 _assignedStaffControl.AutoPopulatePrimaryKey = key =>
                 {
                     // Only the first staff member added becomes primary; an existing primary
@@ -869,17 +870,17 @@ namespace TelveTro.Practice.Presentation.Setup
                 _assignedStaffControl.ParentPrimaryKey = _taskModel.ScheduleItemKey;
                 _assignmentView.BindData(_taskModel, _assignedStaffControl);
 
-                _solutionControl.DataBindings.Add(PropertyUtil.GetName((TaskModel m) => m.SolutionTypeName), _taskModel, PropertyUtil.GetName((TaskModel m) => m.SolutionTypeName));
-                _solutionControl.DataBindings.Add(PropertyUtil.GetName((TaskModel m) => m.Target), _taskModel, PropertyUtil.GetName((TaskModel m) => m.Target));
-                _solutionControl.DataBindings.Add(PropertyUtil.GetName((TaskModel m) => m.CompletionEvent), _taskModel, PropertyUtil.GetName((TaskModel m) => m.CompletionEvent));
+                _solutionControl.DataBindings.Add(MemberName.Of((TaskModel m) => m.SolutionTypeName), _taskModel, MemberName.Of((TaskModel m) => m.SolutionTypeName));
+                _solutionControl.DataBindings.Add(MemberName.Of((TaskModel m) => m.Target), _taskModel, MemberName.Of((TaskModel m) => m.Target));
+                _solutionControl.DataBindings.Add(MemberName.Of((TaskModel m) => m.CompletionEvent), _taskModel, MemberName.Of((TaskModel m) => m.CompletionEvent));
 
-                _commentUltraTextEditor.DataBindings.Add("Text", _taskModel, PropertyUtil.GetName((TaskModel m) => m.ScheduleItemNote));
+                _commentUltraTextEditor.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.ScheduleItemNote));
 
-                _reminderCheckBox.DataBindings.Add("CheckedValue", _taskModel, PropertyUtil.GetName((TaskModel m) => m.Reminder), true, DataSourceUpdateMode.OnPropertyChanged);
-                _reminderDateTimeControl.DataBindings.Add("Value", _taskModel, PropertyUtil.GetName((TaskModel m) => m.ReminderDateLocal), true, DataSourceUpdateMode.OnPropertyChanged);
+                _reminderCheckBox.DataBindings.Add("CheckedValue", _taskModel, MemberName.Of((TaskModel m) => m.Reminder), true, DataSourceUpdateMode.OnPropertyChanged);
+                _reminderDateTimeControl.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.ReminderDateLocal), true, DataSourceUpdateMode.OnPropertyChanged);
 
-                _projectTextBox.DataBindings.Add("Text", _taskModel, PropertyUtil.GetName((TaskModel m) => m.ProjectDescription));
-                _clientTextbox.DataBindings.Add("Text", _taskModel, PropertyUtil.GetName((TaskModel m) => m.GalsaVelscription)); 
+                _projectTextBox.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.ProjectDescription));
+                _clientTextbox.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.GalsaVelscription)); 
                 
                 _historyGridControl.ScreenSettingsKey = "TaskSetupForm";
 
@@ -1001,7 +1002,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         protected virtual string OnGetSaveFailurePrompt()
         {
-            return GetErrorPrompt(ControlStrings.SetupView_UnableToSavePrompt);
+            return GetErrorPrompt(TelveTro.Common.Controls.ControlStrings.SetupView_UnableToSavePrompt);
         }
 
         private string GetErrorPrompt([NotNull] string defaultPrompt)
@@ -1134,7 +1135,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (_taskTabControl.SelectedTab.Equals(_historyTabPage) && _historyGridControl.HistoryContext == null)
                 {
                     var historyContext = new HistoryContext(_dataService);
-                    TaskEntity.Instance.GetHistory(historyContext, Fields.TaskKey == _taskModel.TaskKey);
+                    TaskEntity.Instance.GetHistory(historyContext, Fields.TaskKey == _taskModel.TaskKey, null);
                     _historyGridControl.HistoryContext = historyContext;
                 }
             }
@@ -1588,7 +1589,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._tableLayoutPanel.SetColumnSpan(this._budgetedAmountCurrencyEditor, 2);
             this._budgetedAmountCurrencyEditor.ContextMenu = this._budgetedAmountContextMenu;
             this._budgetedAmountCurrencyEditor.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._budgetedAmountCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Currency;
+            this._budgetedAmountCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Default;
             this._budgetedAmountCurrencyEditor.Location = new System.Drawing.Point(201, 288);
             this._budgetedAmountCurrencyEditor.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
             this._budgetedAmountCurrencyEditor.Name = "_budgetedAmountCurrencyEditor";
@@ -2088,7 +2089,7 @@ namespace TelveTro.Practice.Presentation.Setup
             this._actualAmountCurrencyEditor.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDownList;
             this._actualAmountCurrencyEditor.Dock = System.Windows.Forms.DockStyle.Fill;
             this._actualAmountCurrencyEditor.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.Always;
-            this._actualAmountCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Currency;
+            this._actualAmountCurrencyEditor.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Default;
             this._actualAmountCurrencyEditor.Location = new System.Drawing.Point(201, 314);
             this._actualAmountCurrencyEditor.Margin = new System.Windows.Forms.Padding(3, 2, 0, 2);
             this._actualAmountCurrencyEditor.Name = "_actualAmountCurrencyEditor";

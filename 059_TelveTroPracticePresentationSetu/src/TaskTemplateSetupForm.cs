@@ -122,7 +122,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 if (this.IsDirty)
                 {
-                    string prompt = StringFormatter.Format(SetupStrings.TaskTemplateSetupForm_DoYouWishToSaveChangesPrompt, GlossaryTerms.Instance.GetGlossaryTerm(Project.TaskTerm).Singular);
+                    string prompt = StringFormatter.Format(SetupStrings.TaskTemplateSetupForm_DoYouWishToSaveChangesPrompt, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTask).Singular);
                     System.Windows.Forms.DialogResult result = System.Windows.Forms.MessageBox.Show(this, prompt, BrandManager.GetProductName(Formatter.CurrentUICulture), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Question);
                     switch (result)
                     {
@@ -189,7 +189,7 @@ namespace TelveTro.Practice.Presentation.Setup
             base.PerformTranslation();
             // The title is set after the base translation so the formatted task term is not
             // replaced by it.
-            this.Text = StringFormatter.Format(SetupStrings.TaskTemplateSetupForm_FormTitleText, GlossaryTerms.Instance.GetGlossaryTerm(Project.TaskTerm).Singular);
+            this.Text = StringFormatter.Format(SetupStrings.TaskTemplateSetupForm_FormTitleText, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTask).Singular);
         }
     }
 }

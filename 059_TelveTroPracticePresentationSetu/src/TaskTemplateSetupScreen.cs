@@ -251,7 +251,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			this._budgetedAmountCurrencyEditor.Appearance = appearance1;
 			this._budgetedAmountCurrencyEditor.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
 			this._budgetedAmountCurrencyEditor.ContextMenu = this._budgetedAmountContextMenu;
-			this._budgetedAmountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.Never;
+			this._budgetedAmountCurrencyEditor.ImpliedDecimal = ImpliedDecimalType.Default;
 			this._budgetedAmountCurrencyEditor.Location = new System.Drawing.Point(137, 332);
 			this._budgetedAmountCurrencyEditor.MinimumSize = new System.Drawing.Size(90, 0);
 			this._budgetedAmountCurrencyEditor.Name = "_budgetedAmountCurrencyEditor";
@@ -1475,7 +1475,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				answer = DataSetTools.GetFirstColumnError(_localDataSource);
 				if (answer.Length <= 0)
 				{
-					answer = ControlStrings.SetupView_UnableToSavePrompt;
+					answer = TelveTro.Common.Controls.ControlStrings.SetupView_UnableToSavePrompt;
 				}
 			}
 

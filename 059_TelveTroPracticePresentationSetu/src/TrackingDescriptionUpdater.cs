@@ -77,7 +77,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // returned table is what clicks are matched against later.
             var cachedTrackingDescriptionTable = dataService.QueryTable("Tracking_Description",
             Entities.TrackingDescription
-                    .Restrict(completeVisible ? (Expression)true : Fields.TrackingDescriptionKey != Expression.Constant(TrackingDescription.Complete))
+                    .Restrict(completeVisible ? (Expression)true : Fields.TrackingDescriptionKey != Expression.Constant(TrackingDescription.Completed))
                     .DropAllBut(Fields.Description, Fields.TrackingDescriptionKey, Fields.Sort), sorts);
             
             // populate the edittrackingdescription menu item with list of values to move task/project to
@@ -108,7 +108,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 }
                 // Only the Complete entry can be disabled, and only when completeMenuItemEnabled
                 // is false.
-                yield return new MenuItem(row.Field<string>(TrackingDescriptionEntity.Description), trackingDescriptionClicked) {Enabled = !((row.Field<int>(TrackingDescriptionEntity.TrackingDescriptionKey) == (int)TrackingDescription.Complete) && !completeMenuItemEnabled) };
+                yield return new MenuItem(row.Field<string>(TrackingDescriptionEntity.Description), trackingDescriptionClicked) {Enabled = !((row.Field<int>(TrackingDescriptionEntity.TrackingDescriptionKey) == (int)TrackingDescription.Completed) && !completeMenuItemEnabled) };
             }
         }
 
@@ -186,7 +186,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             if (projectKey.HasValue)
             {
-                UpdateTrackingDescription(_searchUltraTextEditor.FindForm(), projectKey.Value, (int)TrackingDescription.Complete);
+                UpdateTrackingDescription(_searchUltraTextEditor.FindForm(), projectKey.Value, (int)TrackingDescription.Completed);
                 if (_searchUltraTextEditor.DroppedDownSearchEditorWithText != null)
                 {
                     _searchUltraTextEditor.DroppedDownSearchEditorWithText.RefreshData();

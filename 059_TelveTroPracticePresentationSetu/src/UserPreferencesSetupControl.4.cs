@@ -98,13 +98,13 @@ namespace TelveTro.Practice.Presentation.Setup
       // whatever state they already had.
       switch ((RoundingMethod) userPreferences[UserPreferenceEntity.BillingStandardRoundingMethodKey])
       {
-        case RoundingMethod.None:
+        case RoundingMethod.NoRounding:
           _billingNoRoundingRadioButton.Checked = true;
           break;
-        case RoundingMethod.Standard:
+        case RoundingMethod.StandardRounding:
           _billingStandardRoundingRadioButton.Checked = true;
           break;
-        case RoundingMethod.Up:
+        case RoundingMethod.AlwaysRoundUp:
           _billingRoundUpRadioButton.Checked = true;
           break;
       }
@@ -140,7 +140,7 @@ namespace TelveTro.Practice.Presentation.Setup
       else
       {
         // A missing invoice date key defaults to Period End Date.
-        this._billingDefaultInvoiceDateDropDownList.Value = (int)InvoiceDate.PeriodEndDate;
+        this._billingDefaultInvoiceDateDropDownList.Value = (int)UserPreferenceDefaultInvoiceDate.PeriodEndDate;
       }
 
       UserPreferenceDefaultWipDate defaultWipDate = GetDefaultWipDate(userPreferences[UserPreferenceEntity.BillingUserPreferenceDefaultWipDateKey]);

@@ -249,7 +249,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // Only pick list and remote pick list fields have a description to hide; for
                     // other types the hide description cell stays null, which leaves that cell
                     // empty for the row.
-                    if (customFieldType == CustomFieldType.PickList || customFieldType == CustomFieldType.RemotePickList)
+                    if (customFieldType == CustomFieldType.List || customFieldType == CustomFieldType.RemotePickList)
                     {
                         // The stored flag means "hide the description", while the grid column asks
                         // whether to show it, so the value is inverted here just as for the stored
@@ -262,7 +262,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     skip = cfRow[UserPreferenceCustomFieldColumnEntity.SkipColumn];
                     hide = cfRow[UserPreferenceCustomFieldColumnEntity.HideColumn];
 
-                    if (customFieldType == CustomFieldType.PickList || customFieldType == CustomFieldType.RemotePickList)
+                    if (customFieldType == CustomFieldType.List || customFieldType == CustomFieldType.RemotePickList)
                     {
                         hideDescription = cfRow[UserPreferenceCustomFieldColumnEntity.HideDescriptionColumn].Equals(false); // Show inverted to User
                     }
@@ -302,7 +302,7 @@ namespace TelveTro.Practice.Presentation.Setup
             string increment;
             // The increment is stored in hours. In hour style it is shown at the column's scale;
             // in minute style it is shown as whole minutes, for example 0.25 hours becomes 15.
-            if ((TimeStyle)userPreferences[UserPreferenceEntity.EntryTimeStyleKey] == TimeStyle.Hour)
+            if ((TimeStyle)userPreferences[UserPreferenceEntity.EntryTimeStyleKey] == TimeStyle.Hours)
             {
                 increment = Formatter.FormatNumber(userPreferences.Row.Field<decimal>(UserPreferenceEntity.EntryRoundingIncrement), _provider, UserPreferenceEntity.EntryRoundingIncrement.Scale);
             }
@@ -319,17 +319,17 @@ namespace TelveTro.Practice.Presentation.Setup
             // method value outside these three leaves every button as it was.
             switch ((RoundingMethod)userPreferences[UserPreferenceEntity.EntryRoundingMethodKey])
             {
-                case RoundingMethod.None:
+                case RoundingMethod.NoRounding:
                     _noRoundingRadioButton.Checked           = true;
                     _roundAccumulatedTimerRadioButton.Enabled = false;
                     _roundEachTimerRadioButton.Enabled        = false;
                     break;
-                case RoundingMethod.Standard:
+                case RoundingMethod.StandardRounding:
                     _standardRoundingRadioButton.Checked     = true;
                     _roundAccumulatedTimerRadioButton.Enabled = true;
                     _roundEachTimerRadioButton.Enabled        = true;
                     break;
-                case RoundingMethod.Up:
+                case RoundingMethod.AlwaysRoundUp:
                     _roundUpRadioButton.Checked              = true;
                     _roundAccumulatedTimerRadioButton.Enabled = true;
                     _roundEachTimerRadioButton.Enabled        = true;
@@ -342,10 +342,10 @@ namespace TelveTro.Practice.Presentation.Setup
             // format the increment.
             switch ((TimeStyle)userPreferences[UserPreferenceEntity.EntryTimeStyleKey])
             {
-                case TimeStyle.Hour:
+                case TimeStyle.Hours:
                     _hoursRadioButton.Checked = true;
                     break;
-                case TimeStyle.Minute:
+                case TimeStyle.Minutes:
                     _minutesRadioButton.Checked = true;
                     break;
             }

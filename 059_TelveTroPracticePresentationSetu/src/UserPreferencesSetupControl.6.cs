@@ -329,8 +329,7 @@ public partial class UserPreferencesSetupControl : SetupControl,  ITranslator
         DataRow customField = customFieldPreference.GetParentRow("FK_User_Preference_Custom_Field_Column__Custom_Field");
         // The default is turned into text using the field's own type and scale. A custom field row
         // with a null type or scale would fail the Field conversions.
-        customFieldPreference[UserPreferenceCustomFieldColumnEntity.DefaultValue] = GetCellValue(row.Cells[GRID_PREFERENCE_DEFAULT])
-                .ToOwnerString(
+        customFieldPreference[UserPreferenceCustomFieldColumnEntity.DefaultValue] = TelveTro.PracticeSchema.TableModules.Models.ModelBaseWithCustomFields.ToOwnerString(GetCellValue(row.Cells[GRID_PREFERENCE_DEFAULT]),
                     customField.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey),
                     customField.Field<int>(CustomFieldEntity.Scale)
                 );

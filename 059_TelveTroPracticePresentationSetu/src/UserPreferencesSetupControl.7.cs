@@ -23,6 +23,7 @@ using Infragistics.Win;
 using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 
 namespace TelveTro.Practice.Presentation.Setup
 {
@@ -149,7 +150,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// The String identifying the column which should remain visible.
         /// </param>
         
-        private static void InitializeLayoutForSingleColumnDropDown(UltraGridLayout layout, string descriptionKey)
+        private void InitializeLayoutForSingleColumnDropDown(UltraGridLayout layout, string descriptionKey)
         {
             // Headers are hidden and every column but the description is hidden, so the dropdown
             // shows one plain list of text.

@@ -16,6 +16,7 @@ namespace TelveTro.Practice.Presentation.Setup
   using Infragistics.Win;
   using Infragistics.Win.UltraWinEditors;
   using Infragistics.Win.UltraWinGrid;
+  using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
   using TelveTro.PracticeSchema;
   using TelveTro.PracticeSchema.Enumerations;
 
@@ -51,7 +52,7 @@ namespace TelveTro.Practice.Presentation.Setup
         CustomFieldType customFieldType = customFieldRow.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey);
         switch (customFieldType)
         {
-          case CustomFieldType.CustomGrouping:
+          case CustomFieldType.StaffList:
             // Editors are attached only when the cell has none. InitializeRow can fire again for
             // the same row, and this check stops a second hidden control being created for it.
             if (cell.EditorComponent == null)
@@ -71,7 +72,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             break;
 
-          case CustomFieldType.Money:
+          case CustomFieldType.Currency:
             cell.Appearance.TextHAlign = HAlign.Right;
 
             if (cell.EditorComponent == null)
@@ -85,7 +86,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             break;
 
-          case CustomFieldType.PickList:
+          case CustomFieldType.List:
             if (cell.EditorComponent == null)
             {
               CustomGroupingSearchTextBox customGroupingSearchTextBox = new CustomGroupingSearchTextBox();
@@ -117,7 +118,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             break;
 
-          case CustomFieldType.TimeStamp:
+          case CustomFieldType.Date:
             if (cell.EditorComponent == null)
             {
               DropDownCalendar dropDownCalendar = new DropDownCalendar();
@@ -380,7 +381,7 @@ namespace TelveTro.Practice.Presentation.Setup
       }
       else if (_roundUpRadioButton.Checked)
       {
-        roundingMethod = RoundingMethod.RoundUp;
+        roundingMethod = RoundingMethod.AlwaysRoundUp;
         _incrementUltraTextEditor.Enabled = true;
         _roundAccumulatedTimerRadioButton.Enabled = true;
         _roundEachTimerRadioButton.Enabled = true;
@@ -513,7 +514,7 @@ namespace TelveTro.Practice.Presentation.Setup
       }
       else if (_billingRoundUpRadioButton.Checked)
       {
-        roundingMethod = RoundingMethod.RoundUp;
+        roundingMethod = RoundingMethod.AlwaysRoundUp;
         _billingRoundingUltraTextEditor.Enabled = true;
       }
 

@@ -8,6 +8,7 @@ namespace TelveTro.Practice.Presentation.Setup
     using Infragistics.Win.UltraWinEditors;
     using Infragistics.Win.UltraWinGrid;
     using System.Windows.Forms;
+    using ColumnStyle = System.Windows.Forms.ColumnStyle;
 
     public partial class UserPreferencesSetupControl
     {

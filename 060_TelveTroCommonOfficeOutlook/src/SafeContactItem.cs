@@ -5,13 +5,13 @@ namespace TelveTro.Common.Office.Outlook {
 		/// <summary>Gets or sets the Outlook item this wrapper reads.</summary>
 		object Item { get; set; }
 		string Email1AddressType { get; }
-		string Email1Address { get; }
-		string Email1DisplayName { get; }
+		string Email1Address { get; set; }
+		string Email1DisplayName { get; set; }
 		string Email2AddressType { get; }
-		string Email2Address { get; }
-		string Email2DisplayName { get; }
+		string Email2Address { get; set; }
+		string Email2DisplayName { get; set; }
 		string Email3AddressType { get; }
-		string Email3Address { get; }
-		string Email3DisplayName { get; }
+		string Email3Address { get; set; }
+		string Email3DisplayName { get; set; }
 	}
 }

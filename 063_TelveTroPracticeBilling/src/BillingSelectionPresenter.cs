@@ -32,10 +32,10 @@ namespace TelveTro.Practice.Billing
 
             switch (UserPreferences.Instance.BillingStandardRoundingMethod)
             {
-                case TelveTro.PracticeSchema.Enumerations.RoundingMethod.None:
+                case TelveTro.PracticeSchema.Enumerations.RoundingMethod.NoRounding:
                     // do nothing.
                     break;
-                case TelveTro.PracticeSchema.Enumerations.RoundingMethod.Up:
+                case TelveTro.PracticeSchema.Enumerations.RoundingMethod.AlwaysRoundUp:
                     // we only round up
 
                     var value = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
@@ -57,7 +57,7 @@ namespace TelveTro.Practice.Billing
                     break;
                 // Rounds to the nearest increment in either direction, so the result may be lower
                 // than the amount entered.
-                case TelveTro.PracticeSchema.Enumerations.RoundingMethod.Nearest:
+                case TelveTro.PracticeSchema.Enumerations.RoundingMethod.StandardRounding:
 
                     // round to the nearest.
                     d2 = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);

@@ -85,7 +85,7 @@ namespace TelveTro.Practice.Presentation.File
 			DataTable table = null;
 			foreach (UltraGridRow gridRow in _printSelectionGrid.SelectionGrid.Rows)
 			{
-				if (MultiSelectionManager.IsSelected(gridRow))
+				if (TelveTro.Practice.Reports.PrintScreen.MultiSelectionManager.IsSelected(gridRow))
 				{
 					DataRow row = ReportRequestBuilder.GetInvoiceStatementDataRow(gridRow);
 					row["printed"] = true;

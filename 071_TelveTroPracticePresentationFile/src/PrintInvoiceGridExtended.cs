@@ -51,7 +51,7 @@ namespace TelveTro.Practice.Presentation.File
                 if (ServiceManager.CurrentDataService.Authorization.Privileges.HasRole(PracticeSchema.Privileges.CSP_Data_Billing_Links_View))
                 {
                     _canViewLinks = true;
-                    _linksImage = LinksSetupForm.LinksImage;
+                    _linksImage = TelveTro.Practice.Images.Loader.LoadImage("SetupLinks", ResourceLoader.ImageTypes.Small);
                     GridEffects.ConfigureButtonColumn(column, _linksImage);
                     SelectionGrid.ClickCellButton += Grid_ClickCellButton;
                 }
@@ -88,7 +88,7 @@ namespace TelveTro.Practice.Presentation.File
             // Reacts only on the active row, so a button click on another row does nothing.
             if (row.IsActiveRow && e.Cell.Column.Key == HasLinksColumnName)
             {
-                LinksSetupForm.ShowLinks(this.FindForm(), (int)row.Cells["invoice_KEY"].Value);
+                LinksControl.ShowDialog("Ledger_Entry", (int)row.Cells["invoice_KEY"].Value, this.FindForm());
             }
         }
 

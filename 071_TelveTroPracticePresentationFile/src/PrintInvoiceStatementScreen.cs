@@ -189,9 +189,9 @@ namespace TelveTro.Practice.Presentation.File
         {
             // merge invoice & statement report definitions
             DataSet dataSet = ServiceManager.CurrentDataService.Get("Report_Definition", null,
-                NameValuePair.Build("report_type_KEY", ReportType.INVOICE));
+                NameValuePair.Build("report_type_KEY", ReportType.Invoice));
             dataSet.Merge(ServiceManager.CurrentDataService.Get("Report_Definition", null,
-                NameValuePair.Build("report_type_KEY", ReportType.STATEMENT)));
+                NameValuePair.Build("report_type_KEY", ReportType.Statement)));
 
             // add report request schema to data set
             ReportRequestEntity.Instance.FillSchema(dataSet, false);
@@ -441,7 +441,7 @@ namespace TelveTro.Practice.Presentation.File
             if (_printSelectedButton.Enabled)
             {
                 // Selections are cleared only when output reports success.
-                if (ReportOutputManager.ShowOptionsAndOutputReports(this, ReportType.INVOICE))
+                if (ReportOutputManager.ShowOptionsAndOutputReports(this, ReportType.Invoice))
                 {
                     // clear selections (current selections will be cleared only if the last report output, if any, succeeds)
                     ToggleRowSelections(invoicesTabPageControl);

@@ -91,7 +91,7 @@ namespace TelveTro.Practice.Presentation.File
                         {
                             // Every DateTime column gets the single saved set of values, so
                             // columns that started with different formats end up sharing one.
-                            column.EditorComponent = editor;
+                            column.EditorComponent = (System.Windows.Forms.Control)editor;
                             column.MaskInput = columnMask;
                             column.FormatInfo = formatInfo;
                             column.Format = columnFormat;

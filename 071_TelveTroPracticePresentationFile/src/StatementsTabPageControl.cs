@@ -21,6 +21,7 @@ using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.Misc;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Glossary;
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 
 namespace TelveTro.Practice.Presentation.File
 {
@@ -58,7 +59,7 @@ namespace TelveTro.Practice.Presentation.File
 				this.AdjustSelectedRowsCount,
 				this.PrintInvoiceStatementPresenter,
 				"PrintStatementsGrid",
-				defaultMinimumColumnWidths: new Dictionary<string, int>
+				gridColumns: new Dictionary<string, int>
 				{
 					["client__client_id"] = 50,
 					["client__description"] = 100,

@@ -74,6 +74,7 @@ namespace Infragistics.Win.UltraWinSchedule
         public event EventHandler ValueChanged;
         public event CancelEventHandler BeforeDropDown;
         public event EventHandler AfterCloseUp;
+        public event EventHandler AfterDropDown;
         public event BeforeSpinEventHandler BeforeSpin;
         public event AfterSpinEventHandler AfterSpin;
         public event BeforeMonthScrollEventHandler BeforeMonthScroll;
@@ -84,6 +85,7 @@ namespace Infragistics.Win.UltraWinSchedule
         protected virtual void OnValueChanged(EventArgs e) => ValueChanged?.Invoke(this, e);
         protected virtual void OnBeforeDropDown(CancelEventArgs e) => BeforeDropDown?.Invoke(this, e);
         protected virtual void OnAfterCloseUp(EventArgs e) => AfterCloseUp?.Invoke(this, e);
+        protected virtual void OnAfterDropDown(EventArgs e) => AfterDropDown?.Invoke(this, e);
         protected virtual void OnBeforeSpin(BeforeSpinEventArgs e) => BeforeSpin?.Invoke(this, e);
         protected virtual void OnAfterSpin(AfterSpinEventArgs e) => AfterSpin?.Invoke(this, e);
 
@@ -131,6 +133,7 @@ namespace Infragistics.Win.UltraWinSchedule
             }
             _dropDown.Closed += (s, a) => OnAfterCloseUp(EventArgs.Empty);
             _dropDown.Show(this, new Point(0, Height));
+            OnAfterDropDown(EventArgs.Empty);
         }
         public void CloseUp() => _dropDown?.Close();
         /// <summary>Does what a key mapped to the action would do.</summary>

@@ -17,6 +17,7 @@ namespace Infragistics.Win.UltraWinExplorerBar
     public enum NavigationPaneExpansionMode { Default, OnButtonClick, ToSize, OnSizeOrButtonClick }
     public enum NavigationPaneExpandedState { Default, Expanded, Collapsed }
     public enum UltraExplorerBarStyle { Default, ExplorerBar, Listbar, OutlookNavigationPane, Toolbox, VisualStudio2005Toolbox }
+    public enum ItemSortType { Default, None, Ascending, Descending }
     public enum UltraExplorerBarViewStyle { Default, Standard, XP, ExplorerBar, OfficeXP, Outlook, Office2003, Office2007, VisualStudio2005, WindowsVista }
 
     public delegate void ItemClickEventHandler(object sender, ItemEventArgs e);
@@ -60,6 +61,8 @@ namespace Infragistics.Win.UltraWinExplorerBar
     public class GroupSettings
     {
         public GroupStyle Style { get; set; }
+        /// <summary>Order of the items shown in a group; Default on a group uses the bar's setting.</summary>
+        public ItemSortType ItemSort { get; set; }
         public ItemAppearances AppearancesSmall { get; } = new ItemAppearances();
         public ItemAppearances AppearancesLarge { get; } = new ItemAppearances();
         public DefaultableBoolean AllowEdit { get; set; }
@@ -259,7 +262,11 @@ namespace Infragistics.Win.UltraWinExplorerBar
                     continue;
                 }
                 if (!open) continue;
-                foreach (var item in g.Items.Where(i => i.Visible))
+                var sort = g.Settings.ItemSort != ItemSortType.Default ? g.Settings.ItemSort : GroupSettings.ItemSort;
+                var shown = g.Items.Where(i => i.Visible);
+                if (sort == ItemSortType.Ascending) shown = shown.OrderBy(i => i.Text, StringComparer.CurrentCultureIgnoreCase);
+                else if (sort == ItemSortType.Descending) shown = shown.OrderByDescending(i => i.Text, StringComparer.CurrentCultureIgnoreCase);
+                foreach (var item in shown)
                 {
                     Control link;
                     if (item.Settings.Style == ItemStyle.Label) link = new Label { Text = item.Text };

@@ -232,13 +232,20 @@ namespace Infragistics.Win.UltraWinToolbars
         public OptionSet(string key) { Key = key; }
         public bool AllowAllUp { get; set; } = true;
         public StateButtonTool SelectedTool { get; private set; }
-        public StateButtonTool[] Tools => Manager?.Tools.OfType<StateButtonTool>().Where(t => t.OptionSetKey == Key).ToArray() ?? new StateButtonTool[0];
+        public OptionSetToolsCollection Tools => new OptionSetToolsCollection(Manager?.Tools.OfType<StateButtonTool>().Where(t => t.OptionSetKey == Key).ToList() ?? new List<StateButtonTool>());
         internal void SetSelected(StateButtonTool tool)
         {
             if (SelectedTool == tool) return;
             SelectedTool = tool;
             NotifyPropChange(PropertyIds.SelectedTool);
         }
+    }
+
+    /// <summary>The state buttons of an option set, found by index or key.</summary>
+    public class OptionSetToolsCollection : ReadOnlyCollection<StateButtonTool>
+    {
+        public OptionSetToolsCollection(IList<StateButtonTool> tools) : base(tools) { }
+        public StateButtonTool this[string key] => this.FirstOrDefault(t => t.Key == key) ?? throw new ArgumentException("Key not found: " + key);
     }
 
     public class OptionSetsCollection : Collection<OptionSet>

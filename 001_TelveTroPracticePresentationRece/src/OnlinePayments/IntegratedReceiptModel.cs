@@ -7,7 +7,6 @@ using System.IO;
 using System.Xml.Serialization;
 using TelveTro.Common;
 using TelveTro.Common.Log;
-using TelveTro.Common.Net;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Core.Facade.OnlineBillPay;
 using TelveTro.Practice.Resources;
@@ -344,7 +343,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 		{
 			var select = PracticeSchema.Entities.Client
 				.Restrict(PracticeSchema.Fields.ClientGuid == receipt.ClientGuid)
-				.Restrict(PracticeSchema.TableModules.Staff.OfficeSecurityRestriction(ServiceManager.CurrentDataService, Privileges.CSP_Data_Receipt_Enter_MOSO, Fields.OfficeKey))
+				.Restrict(PracticeSchema.TableModules.Staff.OfficeSecurityRestriction(ServiceManager.CurrentAuthorization, Privileges.CSP_Data_Receipt_Enter_MOSO, Fields.OfficeKey, null))
 				.DropAllBut(Fields.ClientKey, Fields.ClientGuid, Fields.Description);
 
 			var result = ServiceManager.CurrentDataService.QueryRow(select);

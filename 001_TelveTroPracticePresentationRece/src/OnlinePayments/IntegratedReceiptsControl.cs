@@ -8,7 +8,6 @@ using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Controls.Grid;
-using TelveTro.Practice.Core.Facade.OnlinePayments;
 using TelveTro.Practice.Presentation.DataFilters;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.PracticeSchema;
@@ -22,6 +21,8 @@ using Infragistics.Win.UltraWinGrid;
 
 namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 {
+    using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+
 
 	public partial class IntegratedReceiptsControl : UserControl, ITranslator
 	{
@@ -209,7 +210,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 								// signed currency and cannot be edited.
 								case "PaymentAmount":
 									column.CellAppearance.TextHAlign = HAlign.Right;
-									GridEffects.SetColumnCalculator(column, ImpliedDecimalType.SignedCurrency, false);
+									GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing, false);
 									column.CellActivation = Activation.Disabled;
 									break;
 								case "RefNumber":
@@ -247,7 +248,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 							switch (column.Key)
 							{
 								case "PaymentAmount":
-									GridEffects.SetColumnCalculator(column, ImpliedDecimalType.SignedCurrency, false);
+									GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing, false);
 									column.CellActivation = Activation.Disabled;
 									column.CellAppearance.TextHAlign = HAlign.Right;
 									break;
@@ -353,10 +354,10 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 			{
 				switch (UserPreferences.Instance.ReceiptEntryUserPreferenceDefaultSheetDate.Value)
 				{
-					case UserPreferenceDefaultSheetDate.MostRecentControlDate:
+					case UserPreferenceDefaultSheetDate.MostRecent:
 						_controlDate.Value = Core.Facade.ReceiptEntryFacade.GetMostRecentControlDate();
 						break;
-					case UserPreferenceDefaultSheetDate.SystemDate:
+					case UserPreferenceDefaultSheetDate.Today:
 						_controlDate.Value = DateTime.Today;
 						break;
 				}
@@ -387,7 +388,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 			// When the comment text grows wider than its cell, the full editor opens so long
 			// comments are not edited blind. The cell's resolved font is used for measuring so the
 			// width matches what is drawn.
-			if (string.Equals(e.Cell.Column.Key, LedgerEntryEntity.COMMENT, StringComparison.OrdinalIgnoreCase))
+			if (string.Equals(e.Cell.Column.Key, LedgerEntryEntity.Comments, StringComparison.OrdinalIgnoreCase))
 			{
 				Graphics g = CreateGraphics();
 				AppearanceData data = new AppearanceData();

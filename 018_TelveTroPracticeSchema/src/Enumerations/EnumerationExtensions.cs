@@ -36,6 +36,13 @@ namespace TelveTro.PracticeSchema.Enumerations {
             => GetEnumDescription( languageInfo , enumValue );
 
         /// <summary>
+        /// Returns the description of every value of the enumeration type, in value order.
+        /// </summary>
+        [NotNull]
+        public static System.Collections.Generic.IEnumerable<string> GetAllDescriptions( [NotNull] this CultureInfo languageInfo , [NotNull] Type enumType )
+            => System.Linq.Enumerable.Select( System.Linq.Enumerable.Cast<Enum>( Enum.GetValues( enumType ) ) , value => GetEnumDescription( languageInfo , value ) );
+
+        /// <summary>
         /// Enum GetDescription - Returns the description of the enumeration value.
         /// </summary>
         /// <param name="languageInfo">The culture for which to retrieve the description.</param>

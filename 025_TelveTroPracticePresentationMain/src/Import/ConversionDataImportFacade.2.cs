@@ -100,7 +100,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 var isNonAccruable = string.IsNullOrEmpty(activityId);
                 if (isNonAccruable)
                 {
-                    if ((benefitEntryType != (int)BenefitEntryType.CompTimeEarned) && (benefitEntryType != (int)BenefitEntryType.ManualAdjustment) && (benefitEntryType != (int)BenefitEntryType.Payout))
+                    if ((benefitEntryType != (int)BenefitEntryType.Earned) && (benefitEntryType != (int)BenefitEntryType.ManualAdjustment) && (benefitEntryType != (int)BenefitEntryType.Disbursal))
                     {
                         globalRow.RowError = StringFormatter.Format(MainStrings.ConversionDataImportFacade_CompTimeBenefitEntryTypeError, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.CompTime, null).Singular);
                         return;
@@ -109,7 +109,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     // For adjustments and payouts, hours must equal hours_entered, and a missing
                     // hours value is copied from it. With hours_entered 4: hours null gives 4,
                     // hours 4 passes, hours 3 is rejected.
-                    if (benefitEntryType == (int)BenefitEntryType.ManualAdjustment || benefitEntryType == (int)BenefitEntryType.Payout)
+                    if (benefitEntryType == (int)BenefitEntryType.ManualAdjustment || benefitEntryType == (int)BenefitEntryType.Disbursal)
                     {
                         if (hours != null && (hours.Value != hoursEntered.Value))
                         {
@@ -121,7 +121,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                             hours = hoursEntered;
                         }
                     }
-                    else if (benefitEntryType == (int)BenefitEntryType.CompTimeEarned && hours == null)
+                    else if (benefitEntryType == (int)BenefitEntryType.Earned && hours == null)
                     {
                         hours = Practice.Presentation.Setup.ManageStaff.Models.StaffBenefitEntryModel.CalculateBenefitHours(_dataService, entryDate, (BenefitEntryType)benefitEntryType, hoursEntered.Value);
                     }
@@ -314,12 +314,12 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     newRow[AdditionalContactEntity.ParentContactKey] = parentContactKey;
                     // The child contact is created first, and its key becomes the child side of
                     // the new link row.
-                    newRow[AdditionalContactEntity.ChildContactKey] = ImportContactRow(dataSet, globalRow, null, ContactType.AdditionalContact, name);
+                    newRow[AdditionalContactEntity.ChildContactKey] = ImportContactRow(dataSet, globalRow, null, ContactType.Standalone, name);
                     additionalContact.Rows.Add(newRow);
                 }
                 else
                 {
-                    ImportContactRow(dataSet, globalRow, childKey.Value, ContactType.AdditionalContact, name);
+                    ImportContactRow(dataSet, globalRow, childKey.Value, ContactType.Standalone, name);
                 }
 
                 EntityTools.AddRelations(_dataService, dataCage.DataSet);
@@ -348,7 +348,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
             var dataSet = new DataSet { Locale = System.Globalization.CultureInfo.InvariantCulture };
 
-            ImportContactRow(dataSet, globalRow, childKey, ContactType.AdditionalContact, name);
+            ImportContactRow(dataSet, globalRow, childKey, ContactType.Standalone, name);
 
             Update(_dataService, globalRow, dataSet);
         }
@@ -407,7 +407,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 dataCage.Row["client_id"] = clientId;
                 dataCage.Row["description"] = description;
                 dataCage.Row["client_class_KEY"] =
-                    Coalesce(_keys.FindKey("Client_Class", ClientClassEntity.Description, globalRow[global.Client.Columns.client_class]), ClientClass.Income);
+                    Coalesce(_keys.FindKey("Client_Class", ClientClassEntity.Description, globalRow[global.Client.Columns.client_class]), ClientClass.Client);
                 dataCage.Row["name_1"] = Coalesce(globalRow[global.Client.Columns.name_1], string.Empty);
                 dataCage.Row["name_2"] = Coalesce(globalRow[global.Client.Columns.name_2], string.Empty);
                 dataCage.Row["federal_tin"] = Coalesce(globalRow[global.Client.Columns.federal_tin], string.Empty);
@@ -439,7 +439,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     var groupings = _dataService.Get("Client_Staff_Grouping", null,
                         NameValuePair.Build(
                         ClientStaffGroupingEntity.ClientKey, dataCage.Row["client_KEY"],
-                        ClientStaffGroupingEntity.ClientStaffGroupingTypeKey, ClientStaffGroupingType.PartnerResponsible.ToUnderlyingValue(),
+                        ClientStaffGroupingEntity.ClientStaffGroupingTypeKey, ClientStaffGroupingType.Partner.ToUnderlyingValue(),
                         ClientStaffGroupingEntity.LowerDateInclusive, new DateTime(1900, 1, 1)));
 
                     dataCage.DataSet.Merge(groupings);
@@ -456,7 +456,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     }
 
                     grouping[ClientStaffGroupingEntity.ClientKey] = dataCage.Row["client_KEY"];
-                    grouping.SetField(ClientStaffGroupingEntity.ClientStaffGroupingTypeKey, ClientStaffGroupingType.PartnerResponsible);
+                    grouping.SetField(ClientStaffGroupingEntity.ClientStaffGroupingTypeKey, ClientStaffGroupingType.Partner);
                     grouping[ClientStaffGroupingEntity.LowerDateInclusive] = new DateTime(1900, 1, 1);
                     grouping[ClientStaffGroupingEntity.StaffKey] = _keys.FindStaffKey(partnerStaffId);
 

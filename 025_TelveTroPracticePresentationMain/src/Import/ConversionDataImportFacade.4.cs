@@ -26,11 +26,11 @@ namespace TelveTro.Practice.Presentation.Main.Import
         private void DeleteAllFirmDateRecords()
         {
             var empty = FirmDateEntity.Instance.GetEmpty();
-            ICommonDataAdapter adapter = _dataService.CreateDataAdapter(empty, FirmDateEntity.TableName);
+            ICommonDataAdapter adapter = _dataService.CreateDataAdapter(empty, FirmDateEntity._TableName);
             // Only Year and Period records are loaded, so other firm date types stay in the
             // database.
             adapter.Fill(empty, ((Expression)Fields.FirmDateTypeKey).In(FirmDateType.Period, FirmDateType.Year));
-            DataTable dt = empty.Tables[FirmDateEntity.TableName];
+            DataTable dt = empty.Tables[FirmDateEntity._TableName];
 
             // Each pass deletes at most one row and saves it, then re-reads the table from the
             // returned set, so the loop runs until the database holds no Year or Period rows.
@@ -50,7 +50,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     // The set is saved after every single deletion, and the returned set replaces
                     // the local one, so later lookups must use the refreshed table.
                     empty = _dataService.Update(empty);
-                    dt = empty.Tables[FirmDateEntity.TableName];
+                    dt = empty.Tables[FirmDateEntity._TableName];
                     if (!empty.HasErrors)
                     {
                         break;
@@ -197,14 +197,14 @@ namespace TelveTro.Practice.Presentation.Main.Import
         {
             // Works from the saved firm date records, not the conversion rows, so it reflects what
             // was actually written.
-            DataSet dataSet = _dataService.Get(FirmDateEntity.TableName);
+            DataSet dataSet = _dataService.Get(FirmDateEntity._TableName);
             DateTime minimumRealYearDate = DateTime.MaxValue;
             DateTime maximumRealYearDate = DateTime.MinValue;
             DateTime minimumRealPeriodDate = DateTime.MaxValue;
             DateTime maximumRealPeriodDate = DateTime.MinValue;
             var yearsToImport = new ArrayList();
             var periodsToImport = new ArrayList();
-            foreach (DataRow row in dataSet.Tables[FirmDateEntity.TableName].Rows)
+            foreach (DataRow row in dataSet.Tables[FirmDateEntity._TableName].Rows)
             {
                 var date = (DateTime) row[FirmDateEntity.EndingDate];
                 var type = (int) row[FirmDateEntity.FirmDateTypeKey];
@@ -266,9 +266,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 }
             }
             previousMaximumYear = previousMaximumYear.AddDays(1);
-            dataSet = _dataService.Get(FirmEntity.TableName);
+            dataSet = _dataService.Get(FirmEntity._TableName);
             // Assumes the firm table holds at least one row; only the first row is updated.
-            DataRow firmRow = dataSet.Tables[FirmEntity.TableName].Rows[0];
+            DataRow firmRow = dataSet.Tables[FirmEntity._TableName].Rows[0];
             firmRow["period_begin_date"] = previousPeriod;
             firmRow["period_end_date"] = previousYear;
             firmRow["year_begin_date"] = previousMaximumYear;
@@ -300,8 +300,8 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 // caught below and recorded on the row.
                 var endingDate =
                     (DateTime) Coalesce(globalRow[global.FirmDate.Columns.ending_date], null);
-                DataSet set = _dataService.Get(FirmDateEntity.TableName);
-                DataTable dt = set.Tables[FirmDateEntity.TableName];
+                DataSet set = _dataService.Get(FirmDateEntity._TableName);
+                DataTable dt = set.Tables[FirmDateEntity._TableName];
                 DataRow newFirmDateRow = dt.NewRow();
                 // A stored record with the same ending date and type is reused so a repeated date
                 // updates it instead of adding a duplicate; if several match, the last one wins.
@@ -337,7 +337,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
         {
             try
             {
-                var importData = new DataCage(_dataService, FirmEntity.TableName, globalRow);
+                var importData = new DataCage(_dataService, FirmEntity._TableName, globalRow);
                 // Missing dunning texts become empty strings rather than nulls.
                 importData.Row["accounts_receivable_dunning_1"] = Coalesce(
                     globalRow[global.Firm.Columns.accounts_receivable_dunning_1], string.Empty);
@@ -382,14 +382,14 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 importData.Row["year_end_date"] = Coalesce(
                     globalRow[global.Firm.Columns.year_end_date], importData.Row["year_end_date"]);
 
-                importData.Row["office_KEY"] = _keys.FindKey(OfficeEntity.TableName, OfficeEntity.OfficeId,
+                importData.Row["office_KEY"] = _keys.FindKey(OfficeEntity._TableName, OfficeEntity.OfficeId,
                                                                     globalRow[global.Firm.Columns.home_office_id]);
                 importData.Row["service_charge_KEY"] =
-                    _keys.FindKey(ServiceChargeEntity.TableName, ServiceChargeEntity.Description,
+                    _keys.FindKey(ServiceChargeEntity._TableName, ServiceChargeEntity.Description,
                                  globalRow[global.Firm.Columns.service_charge_description]);
                 importData.Update();
                 // The firm row is re-read after saving so later steps use the stored values.
-                _firmRow = _dataService.Get(FirmEntity.TableName).Tables[0].Rows[0];
+                _firmRow = _dataService.Get(FirmEntity._TableName).Tables[0].Rows[0];
             }
             catch (Exception ex)
             {
@@ -433,7 +433,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
         {
             try
             {
-                var importData = new DataCage(_dataService, BankAccountEntity.TableName, BankAccountEntity.BankAccountId, globalRowForErrorMessage, id);
+                var importData = new DataCage(_dataService, BankAccountEntity._TableName, BankAccountEntity.BankAccountId, globalRowForErrorMessage, id);
 
                 importData.Row[BankAccountEntity.BankAccountId] = id;
                 importData.Row[BankAccountEntity.Description] = description;
@@ -441,7 +441,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 var set = importData.Update();
                 // Returns the key of the saved bank account, read from the first row of the
                 // returned set.
-                return (int) set.Tables[BankAccountEntity.TableName].Rows[0][BankAccountEntity.BankAccountKey];
+                return (int) set.Tables[BankAccountEntity._TableName].Rows[0][BankAccountEntity.BankAccountKey];
             }
             catch (Exception ex)
             {
@@ -475,7 +475,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 // Even if this is just a Project, not a Task, do a Schedule_Item and a Project
                 //
                 scheduleItemKey = _dataService.AllocateUniqueIdentifier(ScheduleItemEntity.Instance);
-                DataTable scheduleItemTable = ds.Tables[ScheduleItemEntity.TableName];
+                DataTable scheduleItemTable = ds.Tables[ScheduleItemEntity._TableName];
                 // Every project, even one that is not a task, gets its own schedule item row
                 // sharing the same allocated key.
                 DataRow scheduleItemRow = scheduleItemTable.NewRow();
@@ -485,7 +485,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 scheduleItemTable.Rows.Add(scheduleItemRow);
                 scheduleItemRow.EndEdit();
                 
-                var projectTable = ds.Tables[ProjectEntity.TableName];
+                var projectTable = ds.Tables[ProjectEntity._TableName];
                 var projectRow = projectTable.NewRow();
                 projectRow[ProjectEntity.ScheduleItemKey] = scheduleItemKey;
                 projectRow[ProjectEntity.ProjectKey] = projectKey;
@@ -558,7 +558,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             // Constraints are off while series keys are set on schedule item rows, and turned back
             // on after.
             updateSet.EnforceConstraints = false;
-            DataTable scheduleItemSeriesTable = updateSet.Tables[ScheduleItemSeriesEntity.TableName];
+            DataTable scheduleItemSeriesTable = updateSet.Tables[ScheduleItemSeriesEntity._TableName];
             // Clearing the series table keeps only rows built here in the update set.
             scheduleItemSeriesTable.Rows.Clear(); // Removes any previously used raw conversion table rows
             
@@ -566,7 +566,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             var projectTemplateClientKeys = new System.Collections.Generic.Dictionary<Tuple<int, int>, DataRow>();
             // Projects with the same template and client share one schedule item series; the key
             // comes from the key cache or is newly allocated and marked pending.
-            foreach (var projectRow in updateSet.Tables[ProjectEntity.TableName].AsEnumerable())
+            foreach (var projectRow in updateSet.Tables[ProjectEntity._TableName].AsEnumerable())
             {
                 var scheduleItemRow =
                     projectRow.GetParentRow("FK_Project__Schedule_Item");
@@ -597,7 +597,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                                                    scheduleItemSeriesKeys.Key);
                     scheduleItemSeriesRow.SetField(
                         ScheduleItemSeriesEntity.RecurrenceMethodKey,
-                        RecurrenceMethod.XML);
+                        RecurrenceMethod.UseProjectTemplate);
                     scheduleItemSeriesTable.Rows.Add(scheduleItemSeriesRow);
                     
                     // The series is already in the database, so mark the row as unchanged.
@@ -663,7 +663,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
         private void AddStaffRecord(DataSet scheduleItem, int staffKey, int scheduleItemKey, object budgetedHours, DataRow globalRow, BatchCommitData data)
         {
-            DataTable assignmentTable = scheduleItem.Tables[ScheduleItemAssignmentEntity.TableName];
+            DataTable assignmentTable = scheduleItem.Tables[ScheduleItemAssignmentEntity._TableName];
             DataRow assignmentRow = assignmentTable.NewRow();
             assignmentRow[ScheduleItemAssignmentEntity.StaffKey] = staffKey;
             assignmentRow[ScheduleItemAssignmentEntity.BudgetedHours] = budgetedHours;
@@ -681,7 +681,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             try
             {
                 var projExt = global.ProjectExtension.Columns;
-                var projExtTable = ds.Tables[ProjectExtensionEntity.TableName];
+                var projExtTable = ds.Tables[ProjectExtensionEntity._TableName];
                 var projExtRow = projExtTable.NewRow();
                 projExtRow[ProjectExtensionEntity.ProjectKey] = projectKey;
                 projExtRow[ProjectExtensionEntity.ProjectExtensionKey] = projectExtensionKey;

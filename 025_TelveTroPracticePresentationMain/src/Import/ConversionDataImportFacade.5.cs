@@ -12,6 +12,7 @@ using TelveTro.PracticeSchema.TableModules.Models;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Common.Windows.CopyData;
 using TelveTro.PracticeSchema.TableModules;
+using ProjectTemplateEntity = TelveTro.PracticeSchema.ProjectTemplateEntity;
 using System;
 using System.Data;
 using System.Linq;

@@ -26,6 +26,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
     {
         #region Other Private Methods
 
+        // This file names the conversion file's tables conversionFile; the facade holds them in global.
+        private Global conversionFile => global;
+
         /// <summary>
         /// Import all the entries of the conversion data file to the database.
         /// </summary>

@@ -133,7 +133,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             {
                 scheduleItemSeriesRow.SetField(
                     ScheduleItemSeriesEntity.RecurrenceMethodKey,
-                    RecurrenceMethod.NoRecurrence);
+                    RecurrenceMethod.None);
             }
 
             // A failure is appended to the global row's error text instead of being thrown, so the

@@ -432,21 +432,21 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 case "CM":
                     return LedgerEntryType.Credit;
                 case "NSF":
-                    return LedgerEntryType.NSF;
+                    return LedgerEntryType.NonSufficientFunds;
                 case "WO":
                     return LedgerEntryType.WriteOff;
                 case "PWO":
-                    return LedgerEntryType.PastDueWriteOff;
+                    return LedgerEntryType.ProformaWriteOff;
                 case "CA":
-                    return LedgerEntryType.Addition;
+                    return LedgerEntryType.Cash;
                 case "CC":
-                    return LedgerEntryType.Reclass;
+                    return LedgerEntryType.CreditCard;
                 case "CCR":
-                    return LedgerEntryType.ReclassReversal;
+                    return LedgerEntryType.CreditCardReturn;
                 case "ACH":
                     return LedgerEntryType.ACH;
                 case "CNA":
-                    return LedgerEntryType.Cancellation;
+                    return LedgerEntryType.CreditNoteApplication;
                 default:
                     return LedgerEntryType.Unknown;
             }

@@ -456,9 +456,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
 			addressTypes = addressTypes.Substring(0, 4);
 			contactRow["address_position"] = addressTypes;
 
-			ImportContactEmailRow(ds, contactKey, ContactEmailType.Business, (string)Coalesce(globalRow["email"], ""), (string)Coalesce(globalRow["email_display_as"], ""));
-			ImportContactEmailRow(ds, contactKey, ContactEmailType.Personal, (string)Coalesce(globalRow["email_2"], ""), (string)Coalesce(globalRow["email_2_display_as"], ""));
-			ImportContactEmailRow(ds, contactKey, ContactEmailType.Other, (string)Coalesce(globalRow["email_3"], ""), (string)Coalesce(globalRow["email_3_display_as"], ""));
+			ImportContactEmailRow(ds, contactKey, ContactEmailType.Email, (string)Coalesce(globalRow["email"], ""), (string)Coalesce(globalRow["email_display_as"], ""));
+			ImportContactEmailRow(ds, contactKey, ContactEmailType.Email2, (string)Coalesce(globalRow["email_2"], ""), (string)Coalesce(globalRow["email_2_display_as"], ""));
+			ImportContactEmailRow(ds, contactKey, ContactEmailType.Email3, (string)Coalesce(globalRow["email_3"], ""), (string)Coalesce(globalRow["email_3_display_as"], ""));
 
 			string phoneTypes = ImportContactPhoneRow(ds, globalRow, contactKey, "Business") +
 								ImportContactPhoneRow(ds, globalRow, contactKey, "Fax") +
@@ -587,7 +587,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 				if (
 					   activity.Row.RowState == DataRowState.Detached &&
 					   !activity.Row.IsNull(ActivityEntity.AdministrativeActivityTypeKey) &&
-					   (int)activity.Row[ActivityEntity.AdministrativeActivityTypeKey] == (int)AdministrativeActivityType.AccrualBank
+					   (int)activity.Row[ActivityEntity.AdministrativeActivityTypeKey] == (int)AdministrativeActivityType.AccruableBenefit
 					  ) {
 					// Accrual-bank setup is done only for a new activity, since it requires the
 					// extra tables to be filled in first.

@@ -530,9 +530,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
          switch (id as string)
          {
             case "After received date":
-               return TargetDateMethod.Days;
+               return TargetDateMethod.AfterReceivedDate;
             case "Before due date":
-               return TargetDateMethod.DueDateMinusDays;
+               return TargetDateMethod.BeforeDueDate;
             default:
                return InvalidKey;
          }

@@ -32,7 +32,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
                 IDataService dataService = ServiceManager.CurrentDataService;
                 try
                 {
-                    ThreadTools.CallWithModalBusyIndicator(() => dataService.PerformServerOperation(ServerOperation.RebuildCacheTables));
+                    ThreadTools.CallWithModalBusyIndicator(() => dataService.PerformServerOperation(ServerOperation.RebuildScheduleItemAssignmentListCacheTable));
                     MessageBox.Show(mainApp, MainStrings.CacheRebuilder_SuccessPrompt, applicationName, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
                 catch (InconsistentDataException exception)

@@ -25,6 +25,7 @@ using TelveTro.PracticeSchema.AutoComplete;
 using TelveTro.PracticeSchema.TableModules;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using Timer = System.Windows.Forms.Timer;
 
 namespace TelveTro.Practice.Presentation.Main.ToolActions {
     /// <summary>Locks the database for restricted access and sends notifications to logged-in staff</summary>
@@ -317,7 +318,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions {
                     // Opens a new mail message addressed to the cell text, with no CC, subject or
                     // body. An Outlook failure is shown in its own error form instead of being
                     // raised.
-                    Mail.CreateNewItem(new [] { cell.Text }, new string[0], string.Empty, string.Empty, MailActionTypes.CreateNewMessage);
+                    Mail.CreateNewItem(new [] { cell.Text }, new string[0], string.Empty, string.Empty, MailActionTypes.Display);
                 }
                 catch (OutlookComWrapperException outlookComWrapperException) {
                     OutlookErrorForm.Show(ParentForm, outlookComWrapperException);

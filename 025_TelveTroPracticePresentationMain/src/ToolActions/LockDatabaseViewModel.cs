@@ -41,16 +41,16 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
         /// </summary>
         private void UnregisterForRestrictedTableChangedEvents()
         {
-            this._dataSet.Tables[RestrictedClearanceStaffEntity.kTableName].RowChanged -= LockDatabaseViewModel_RowChanged;
-            this._dataSet.Tables[RestrictedClearanceStaffEntity.kTableName].RowDeleted -= LockDatabaseViewModel_RowDeleted;
-            this._dataSet.Tables[RestrictedClearanceStaffEntity.kTableName].ColumnChanged -= LockDatabaseViewModel_ColumnChanged;
+            this._dataSet.Tables[RestrictedClearanceStaffEntity._TableName].RowChanged -= LockDatabaseViewModel_RowChanged;
+            this._dataSet.Tables[RestrictedClearanceStaffEntity._TableName].RowDeleted -= LockDatabaseViewModel_RowDeleted;
+            this._dataSet.Tables[RestrictedClearanceStaffEntity._TableName].ColumnChanged -= LockDatabaseViewModel_ColumnChanged;
         }
 
         private void RegisterForRestrictedTableChangedEvents()
         {
-            this._dataSet.Tables[RestrictedClearanceStaffEntity.kTableName].RowChanged += LockDatabaseViewModel_RowChanged;
-            this._dataSet.Tables[RestrictedClearanceStaffEntity.kTableName].RowDeleted += LockDatabaseViewModel_RowDeleted;
-            this._dataSet.Tables[RestrictedClearanceStaffEntity.kTableName].ColumnChanged += LockDatabaseViewModel_ColumnChanged;
+            this._dataSet.Tables[RestrictedClearanceStaffEntity._TableName].RowChanged += LockDatabaseViewModel_RowChanged;
+            this._dataSet.Tables[RestrictedClearanceStaffEntity._TableName].RowDeleted += LockDatabaseViewModel_RowDeleted;
+            this._dataSet.Tables[RestrictedClearanceStaffEntity._TableName].ColumnChanged += LockDatabaseViewModel_ColumnChanged;
         }
 
 
@@ -129,7 +129,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
 
         public DataTable RestrictedClearanceStaffTable
         {
-            get { return _dataSet.Tables[RestrictedClearanceStaffEntity.kTableName]; }
+            get { return _dataSet.Tables[RestrictedClearanceStaffEntity._TableName]; }
         }
 
         public string Error
@@ -178,9 +178,9 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
                 | (Fields.PropertyName == restrictedAccessMessagePropertyName));
 
             DataSet dataSet = ServiceManager.CurrentDataService.QueryTables(
-            new TableQuery(RestrictedClearanceStaffEntity.kTableName,
+            new TableQuery(RestrictedClearanceStaffEntity._TableName,
             Entities.RestrictedClearanceStaff.Extend(new FieldReference("firm__authorized_staff_KEY"), 1)),
-            new TableQuery(DatabasePropertyEntity.kTableName, restriction));
+            new TableQuery(DatabasePropertyEntity._TableName, restriction));
             UnregisterForRestrictedTableChangedEvents();
             // Merge keys rows by primary key, so a repeated refresh updates existing rows instead
             // of duplicating them.
@@ -188,10 +188,10 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
             RegisterForRestrictedTableChangedEvents();
             // The [0] index throws if the database has no "Restricted Access" property row; the
             // message row below has the same requirement.
-            _lockedDataRow = _dataSet.Tables[DatabasePropertyEntity.kTableName].Select(
+            _lockedDataRow = _dataSet.Tables[DatabasePropertyEntity._TableName].Select(
                     string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
                                    DatabasePropertyEntity.PropertyName, restrictedAccessPropertyName))[0];
-            _lockMessageDataRow = _dataSet.Tables[DatabasePropertyEntity.kTableName].Select(
+            _lockMessageDataRow = _dataSet.Tables[DatabasePropertyEntity._TableName].Select(
                     string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
                                    DatabasePropertyEntity.PropertyName, restrictedAccessMessagePropertyName))[0];
 
@@ -211,7 +211,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
             Expression permitAdditionalStaffExpression = this.PermitAdditionalStaff ? Fields.StaffKey.In(restrictedStaffExpressions) : null;
 
             Expression restrictToAdministratorsExpression = this.RestrictToAdministrators
-                ? Expression.Exists(Entities.StaffSecurityGroup.Restrict(Fields.SecurityGroupKey == SecurityGroup.Administrators)
+                ? Expression.Exists(Entities.StaffSecurityGroup.Restrict(Fields.SecurityGroupKey == SecurityGroup.Administrator)
                                                         .DropAllBut(Fields.StaffKey).Rename(Fields.StaffKey, restrictedStaffKeyColumn).Restrict(Fields.StaffKey == restrictedStaffKeyColumn)) : null;
 
             Expression staffClauseExpression = Fields.DateLeft.IsNull() & Expression.Exists(Entities.StaffSecurityGroup
@@ -227,7 +227,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
         /// </summary>
         private IEnumerable<Expression> GetRestrictedStaff()
         {
-            return from DataRow x in _dataSet.Tables[RestrictedClearanceStaffEntity.kTableName].Rows.Cast<DataRow>()
+            return from DataRow x in _dataSet.Tables[RestrictedClearanceStaffEntity._TableName].Rows.Cast<DataRow>()
                    where x.RowState != DataRowState.Deleted
                    select (Expression)(int)x[RestrictedClearanceStaffEntity.StaffKey];
         }

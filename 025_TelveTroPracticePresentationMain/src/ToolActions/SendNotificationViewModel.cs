@@ -45,7 +45,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
                 Expression loggedInStaff = StaffExpressions.StaffBaseViewExpression.Join(((Expression)
                     new TableReference("User_Session_View")).DropAllBut(Fields.StaffKey, sessionGuid, sessionStatus,
                     expirationDate, hostName, lastActivity), Fields.StaffKey).Restrict(sessionGuid != _userSessionGuid &
-                    sessionStatus == UserSessionStatus.Active & expirationDate > DateTime.UtcNow);
+                    sessionStatus == UserSessionStatus.Open & expirationDate > DateTime.UtcNow);
                 return loggedInStaff;
             }
         }

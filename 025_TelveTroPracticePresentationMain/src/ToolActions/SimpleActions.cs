@@ -108,17 +108,17 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
         /// </summary>
         internal static void ShowGarrirelIntegrationOptions([NotNull] MainApp mainApp)
         {
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
             {
-                ServiceManager.GarrirelServices.GetInstance<IGarrirelClient>().ShowIntegrationOptions(mainApp);
+                ServiceManager.DigitaServices.GetInstance<Integration.Digita.IDigitaClient>().ShowIntegrationOptions(mainApp);
             }
         }
 
         internal static void ShowGarrirelIntegrationLogViewer([NotNull] MainApp mainApp)
         {
-            if (ServiceManager.IsGarrirel)
+            if (ServiceManager.IsDigita)
             {
-                ServiceManager.GarrirelServices.GetInstance<IGarrirelClient>().ShowIntegrationLogViewer(mainApp);
+                ServiceManager.DigitaServices.GetInstance<Integration.Digita.IDigitaClient>().ShowIntegrationLogViewer(mainApp);
             }
         }
     }

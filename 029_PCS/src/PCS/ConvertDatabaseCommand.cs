@@ -10,7 +10,6 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using TelveTro.Common;
-using TelveTro.Practice.Presentation.Main.Update;
 using TelveTro.PracticeSchema;
 
 

@@ -290,7 +290,7 @@ if(@@rowcount = 0)
                             new DatabaseUpdater(
                                 sqlConnection,
                                 userName,
-                                DatabaseUpdateReason.Startup,
+                                DatabaseUpdateReason.Normal,
                                 new UpdateEnvironment(BrandManager.GetProductName(Formatter.CurrentUICulture), BrandManager.BrandId),
                                 reportProgress,
                                 () => cts.IsCancellationRequested,

@@ -63,7 +63,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
 				var result = StaffBillingRateKEY;
 				if (!result.HasValue &&
 				    ActivityView != null &&
-				    ActivityView.ActivityMethod == ActivityMethod.Fixed)
+				    ActivityView.ActivityMethod == ActivityMethod.Amount)
 					return 0;
 				return result;
 			}

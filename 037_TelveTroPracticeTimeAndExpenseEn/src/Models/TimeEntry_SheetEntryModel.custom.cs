@@ -16,6 +16,8 @@ using JetBrains.Annotations;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.Models
 {
+    using TrackingDescription = TelveTro.PracticeSchema.Enumerations.TrackingDescription;
+
     /// <summary>
     /// This class contains members that are used to represent an entry in the Sheet_Entry table.
     /// </summary>
@@ -339,7 +341,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                         // A field with no stored value counts as false for Boolean fields and as
                         // empty for every other type. This is compared against the column's
                         // current value in the same string form.
-                        string ownerString = cv == null ? cf == CustomFieldType.Boolean ? bool.FalseString : string.Empty : cv.Field<string>(CustomValueEntity.CustomValue);
+                        string ownerString = cv == null ? cf == CustomFieldType.CheckBox ? bool.FalseString : string.Empty : cv.Field<string>(CustomValueEntity.CustomValue);
 
                         // The column is written only when the string forms differ. This avoids a
                         // row change, and the ID or description lookup, for values that already
@@ -363,14 +365,14 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
         /// <param name="customFieldType">Custom field type.</param>
         public void FillIdsAndDescriptions(string columnName, CustomFieldType customFieldType)
         {
-            if (customFieldType == CustomFieldType.StaffListing)
+            if (customFieldType == CustomFieldType.StaffList)
             {
                 FieldReference staffIdSortable = new FieldReference(Fields.StaffId.Name + "_sortable");
                 Expression query = ((Expression)Entities.Staff).DropAllBut(Fields.StaffKey, Fields.StaffId, staffIdSortable, Fields.Description).
                         Rename(Fields.StaffId, new FieldReference("id"), staffIdSortable, new FieldReference("id_sortable"));
                 FillIdAndDescription(columnName, query, Fields.StaffKey);
             }
-            if (customFieldType == CustomFieldType.GroupingElementId)
+            if (customFieldType == CustomFieldType.Grouping)
             {
                 FieldReference customGroupingIdSortable = new FieldReference(Fields.CustomGroupingId.Name + "_sortable");
                 Expression query = ((Expression)Entities.CustomGrouping).DropAllBut(Fields.CustomGroupingKey, Fields.CustomGroupingId, customGroupingIdSortable, Fields.Description).
@@ -728,6 +730,15 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                 SetValue_NullableDecimal("units", value);
                 ResetEntryValues("units");
             }
+        }
+
+        /// <summary>
+        /// The hours of a time entry, which are its units.
+        /// </summary>
+        public decimal? Hours
+        {
+            get { return Units; }
+            set { Units = value; }
         }
         /// <summary>
         /// Gets or sets the sheet unit cost field value.
@@ -1258,12 +1269,12 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                         {
                             if (ActivityView.ActivityMethod == ActivityMethod.Time && IsFixedRate)
                             {
-                                return EnumCache.GetTranslatedEnumDescription(RateType.Fixed);
+                                return EnumCache.GetTranslatedEnumDescription(RateType.FixedRate);
                             }
                         }
                         else if (Activity_activityMethodKEY == (int)ActivityMethod.Time)
                         {
-                            return EnumCache.GetTranslatedEnumDescription(RateType.Fixed);
+                            return EnumCache.GetTranslatedEnumDescription(RateType.FixedRate);
                         }
                     }
                     else if (!IsStaffBillingRateKeyNull)
@@ -1611,7 +1622,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                 // An engagement with a fixed rate type takes precedence over the activity's rate
                 // type.
                 if (engagementRow != null && engagementRow.Field<RateType>(EngagementEntity.RateTypeKey) ==
-                    RateType.Fixed)
+                    RateType.FixedRate)
                 {
                     return true;
                 }
@@ -1621,7 +1632,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                     activityRow = sheetEntryRow.GetChildRows("FK_Sheet_Entry__Activity").FirstOrDefault();
                 }
                 if (activityRow != null && activityRow.Field<RateType>(ActivityEntity.RateTypeKey) ==
-                    RateType.Fixed)
+                    RateType.FixedRate)
                 {
                     return true;
                 }
@@ -2016,7 +2027,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                         // item whose tracking is neither "none required" nor "none not required".
                         bool isNoneProject = ServiceManager.CurrentDataService.Exists(((Expression)Entities.ScheduleItem).Restrict(
                             Fields.EngagementKey == EngagementKEY.Value & Fields.ScheduleItemTypeKey == ScheduleItemType.Project
-                            & Fields.TrackingDescriptionKey.NotIn(TrackingDescription.NoneRequired, TrackingDescription.NoneNotRequired)));
+                            & Fields.TrackingDescriptionKey.NotIn(TrackingDescription.None, TrackingDescription.NotRequired)));
                         if (isNoneProject)
                             WriteError("project_KEY", StringFormatter.Format(TimeAndExpenseEntryStrings.TimeEntry_SheetEntryModel_SheetEntryWithRequireProjectEntry,
                                 GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Firm).Singular));
@@ -2094,7 +2105,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
             // A row without an entry type is defaulted to Regular on its first change.
             if (SheetEntryType == null)
             {
-                SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType.Regular;
+                SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType.Standard;
             }
 
             switch (e.Column.ColumnName)
@@ -2215,12 +2226,12 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                     TimeEntry_StaffRateTableModel staffRateRow = GetBillingRateTableData(EntryDate.Value);
                     if (staffRateRow != null)
                     {
-                        if (EngagementView != null && EngagementView.RateTypeKEY == (int)RateType.Fixed)
+                        if (EngagementView != null && EngagementView.RateTypeKEY == (int)RateType.FixedRate)
                         {
                             UnitPrice = EngagementView.FixedRate;
                             UnitCost = staffRateRow.HourlyCost;
                         }
-                        else if (ActivityKEY != null && ActivityView.RateTypeKEY == (int)RateType.Fixed)
+                        else if (ActivityKEY != null && ActivityView.RateTypeKEY == (int)RateType.FixedRate)
                         {
                             UnitPrice = ActivityView.UnitPrice;
                             UnitCost = staffRateRow.HourlyCost;
@@ -2329,7 +2340,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                 //KBA 5656-- this prevents activity from getting wiped by having a default value, also nullify the hidden activity on grid.
                 this.StaffBillingRateKEY = null;
             }
-            else if (EducationCourseScheduleItemKey != null && ActivityView != null && ActivityView.AdministrativeActivityType != AdministrativeActivityType.Education)
+            else if (EducationCourseScheduleItemKey != null && ActivityView != null && ActivityView.AdministrativeActivityType != AdministrativeActivityType.CPE)
             {
                 EducationCourseScheduleItemKey = null;
             }
@@ -2507,7 +2518,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                             case UserPreferenceDefaultEntryDate.SheetDate:
                                 EntryDate = SheetDate;
                                 break;
-                            case UserPreferenceDefaultEntryDate.CurrentDate:
+                            case UserPreferenceDefaultEntryDate.Today:
                                 EntryDate = new DateTime?(today);
                                 break;
                             default:
@@ -2518,9 +2529,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                     case "sheet_entry_type_KEY":
                         // Entries created against a disconnected database are typed as Retro.
                         if (ServiceManager.CurrentAuthorization.IsDisconnectedDatabase())
-                            SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType.Retro;
+                            SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType.RemoteStandard;
                         else
-                            SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType.Regular;
+                            SheetEntryType = TelveTro.PracticeSchema.Enumerations.SheetEntryType.Standard;
                         break;
                     case "billed":
                     case "amount_is_overridden":
@@ -2883,7 +2894,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                         #region FILL FIXED RATE TYPE
                         // An engagement with a fixed rate supplies the unit price directly, and no
                         // staff billing rate key is assigned.
-                        if (EngagementView.RateTypeKEY == (int)RateType.Fixed)
+                        if (EngagementView.RateTypeKEY == (int)RateType.FixedRate)
                         {
                             UnitPrice = EngagementView.FixedRate;
                             BillingRateTypeDescription = null;
@@ -2891,7 +2902,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                         #endregion
 
                         #region FILL VARIABLE RATE TYPE
-                        else if (EngagementView.RateTypeKEY == (int)RateType.Variable)
+                        else if (EngagementView.RateTypeKEY == (int)RateType.StaffRate)
                         {
                             // An engagement with a variable rate looks up the staff's billing rate
                             // of the engagement's rate type. If the staff has no such rate, the
@@ -2909,18 +2920,18 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                         #region FILL STAFF BILLING RATE
                         // The activity's rate settings apply only when the engagement is not fixed
                         // rate and the engagement did not already supply a staff billing rate.
-                        if (EngagementView.RateTypeKEY != (int)RateType.Fixed)
+                        if (EngagementView.RateTypeKEY != (int)RateType.FixedRate)
                         {
                             if (this.StaffBillingRateKEY == null)
                             {
                                 TimeEntry_StaffBillingRateModel defaultBillingRate = null;
 
-                                if (ActivityView.RateTypeKEY == (int)RateType.Fixed)
+                                if (ActivityView.RateTypeKEY == (int)RateType.FixedRate)
                                 {
                                     UnitPrice = ActivityView.UnitPrice;
                                     BillingRateTypeDescription = null;
                                 }
-                                else if (ActivityView.RateTypeKEY == (int)RateType.Variable &&
+                                else if (ActivityView.RateTypeKEY == (int)RateType.StaffRate &&
                                     ActivityView.BillingRateTypeKEY != null && staffRateRow != null)
                                 {
                                     defaultBillingRate = GetStaffBillingRate(staffRateRow, ActivityView.BillingRateTypeKEY);

@@ -17,6 +17,8 @@ using Expression = TelveTro.Common.DataService.Expression;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.Models
 {
+    using ExpressionExtensions = TelveTro.PracticeSchema.ExpressionExtensions;
+
     using PracticeSchema = TelveTro.PracticeSchema.Fields;
 
     /// <summary>
@@ -42,7 +44,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
             // SheetEntryBindingList always returns the same list; PopulateSheetEntryModelList only
             // appends to it.
             _timeEntry_SheetEntryModels =
-                new CustomFieldModelCollection<TimeEntry_SheetEntryModel>(customFieldValueQueryReference);
+                new CustomFieldModelCollection<TimeEntry_SheetEntryModel>(customFieldValueQueryReference, ServiceManager.CurrentDataService);
         }
 
         #endregion Constructors
@@ -121,21 +123,21 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                             Expression.Constant(
                                 Expression.Sum(
                                     Expression.IfThenElse(
-                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Hourly,
+                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Time,
                                         (Expression)PracticeSchema.Units, (Expression)0.00M)))
                         ),
                         cumTimeUnitsField.DefinedAs(
                             Expression.Constant(
                                 Expression.Sum(
                                     Expression.IfThenElse(
-                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Unit,
+                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Expense,
                                         (Expression)PracticeSchema.Units, (Expression)0.00M)))
                         ),
                         timeDollarsField.DefinedAs(
                             Expression.Constant(
                                 Expression.Sum(
                                     Expression.Case(
-                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Hourly,
+                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Time,
                                         (Expression)PracticeSchema.Amount,
                                         new[]
                                                       {
@@ -149,7 +151,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                             Expression.Constant(
                                 Expression.Sum(
                                     Expression.Case(
-                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Unit,
+                                        PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Expense,
                                         (Expression)PracticeSchema.Amount,
                                         new[]
                                                       {

@@ -745,7 +745,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 					{	
 						ScheduleItemType = container.ScheduleItemType,
 						ScheduleItemKey = container.ScheduleItemKey,
-						OpenMode = OpenMode.DeleteAssignment
+						OpenMode = OpenMode.Delete
 					};
 
 					if(SchedulingItemForm.OpenScheduleItem(this, args) != null)
@@ -803,7 +803,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 		{
 		    bool shouldRefreshScreen;
 			//Open the schedule entry form
-			if(e.DateType == ScheduleItemDateType.Scheduled)
+			if(e.DateType == ScheduleItemDateType.Schedule)
 				shouldRefreshScreen = OpenScheduleItemOrEntryForm(e.ScheduleItemKey, e.ScheduleEntryKey.Value, e.ScheduleItemType);
 			else
 			{

@@ -147,7 +147,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView {
         ScheduleItemAppointmentTypeOption scheduleItemAppointmentTypeOption = item as ScheduleItemAppointmentTypeOption;
         if( scheduleItemAppointmentTypeOption != null ) {
           // Items are queried by Schedule Dates or Target Dates depending on the selected date type
-          if( clientData.DateType == ScheduleItemDateType.ScheduleDate ) {
+          if( clientData.DateType == ScheduleItemDateType.Schedule ) {
             scheduleItemsByScheduleDate.Add( scheduleItemAppointmentTypeOption.Type );
           }
           else {
@@ -176,7 +176,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView {
         // Loop over result tables
         foreach( DataTable resultTable in resultsSet.Tables ) {
           // Get ScheduleItemDateType
-          ScheduleItemDateType dateType = resultTable.TableName == "Schedule_ItemTargetDates" ? ScheduleItemDateType.DueDate : ScheduleItemDateType.ScheduleDate;
+          ScheduleItemDateType dateType = resultTable.TableName == "Schedule_ItemTargetDates" ? ScheduleItemDateType.Target : ScheduleItemDateType.Schedule;
           // Loop Over Table Rows
           foreach( DataRow row in resultTable.Rows ) {
             // Report Progress for Main Client Data

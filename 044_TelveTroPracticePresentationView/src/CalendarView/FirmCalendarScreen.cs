@@ -38,7 +38,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
          InitializeComponent();
 
          // Set Calendar owner style to Firm
-         StaffCalendarView.CalendarOwnerStyle = CalendarOwnerStyle.Firm;
+         StaffCalendarView.CalendarOwnerStyle = CalendarOwnerStyle.Merged;
       }
 
       #endregion

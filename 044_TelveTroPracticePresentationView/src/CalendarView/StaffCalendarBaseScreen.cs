@@ -256,7 +256,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 
     protected override string GetScheduleItemDescription(DataRow row, int? ownerKey, ScheduleItemDateType dateType)
     {
-      return dateType == ScheduleItemDateType.StaffHours
+      return dateType == ScheduleItemDateType.Target
         ? CalendarScheduleItem.GetStaffScheduleItemDescription(row)
         : CalendarScheduleItem.GetScheduleEntryAppointmentDescription(row, CalendarBaseView.ScheduleItemDescriptionFormatType);
     }
@@ -527,8 +527,8 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
       // 
       // _staffCalendarView
       // 
-      this._staffCalendarView.CalendarOwnerStyle = TelveTro.Practice.Presentation.View.CalendarControls.CalendarOwnerStyle.ImageList;
-      this._staffCalendarView.DateType = ScheduleItemDateType.StaffHours;
+      this._staffCalendarView.CalendarOwnerStyle = TelveTro.Practice.Presentation.View.CalendarControls.CalendarOwnerStyle.Seperate;
+      this._staffCalendarView.DateType = ScheduleItemDateType.Target;
       this._staffCalendarView.Dock = System.Windows.Forms.DockStyle.Fill;
       this._staffCalendarView.Location = new System.Drawing.Point(0, 48);
       this._staffCalendarView.Name = "_staffCalendarView";

@@ -8,6 +8,7 @@ using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls.Grid;
+using TelveTro.Common.Dashboard;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Log;

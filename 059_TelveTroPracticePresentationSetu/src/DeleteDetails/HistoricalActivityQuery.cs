@@ -15,7 +15,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         {
             if( entityName == ActivityEntity._TableName )
             {
-                return new ActivityEntity().DropAllBut(Fields.ActivityId, Fields.Description, Fields.ActivityKey)
+                return Entities.Activity.DropAllBut(Fields.ActivityId, Fields.Description, Fields.ActivityKey)
                         .Restrict(Fields.ActivityKey == key);
             }
             return null;
@@ -32,10 +32,10 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             if (entityName == ActivityEntity._TableName)
             {
                 // The filter is on the innermost join, so only matching benefits spread outward.
-                return StaffEntity.DropAllBut(Fields.StaffKey, Fields.StaffId)
-                    .Join(StaffBenefitEntryEntity.DropAllBut(Fields.StaffBenefitKey, Fields.EntryDate)
-                    .Join(StaffBenefitEntity.DropAllBut(Fields.StaffKey, Fields.BenefitKey, Fields.StaffBenefitKey)
-                    .Join(AccruableBenefitEntity.DropAllBut(Fields.BenefitKey, Fields.ActivityKey).Restrict(Fields.ActivityKey == key), Fields.BenefitKey),
+                return Entities.Staff.DropAllBut(Fields.StaffKey, Fields.StaffId)
+                    .Join(Entities.StaffBenefitEntry.DropAllBut(Fields.StaffBenefitKey, Fields.EntryDate)
+                    .Join(Entities.StaffBenefit.DropAllBut(Fields.StaffKey, Fields.BenefitKey, Fields.StaffBenefitKey)
+                    .Join(Entities.AccruableBenefit.DropAllBut(Fields.BenefitKey, Fields.ActivityKey).Restrict(Fields.ActivityKey == key), Fields.BenefitKey),
                     Fields.StaffBenefitKey), Fields.StaffKey)
                     .DropAllBut(Fields.StaffId, Fields.EntryDate, Fields.ActivityKey)
                     .Extend(new FieldReference("SubGroup"), StringFormatter.Format(SetupStrings.HistoricalActivityQuery_AccruedBenefitEntriesGroupName, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Benefit).Singular));

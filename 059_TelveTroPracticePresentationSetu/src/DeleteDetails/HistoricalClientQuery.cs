@@ -81,9 +81,9 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             {
                 var fields = new[] {ClientId, Description, ClientKey, ManagerStaffKey, AssociateStaffKey, ReferredByStaffKey, Fields.ReferredByContactKey, PreferredContactKey, BillingContactKey};
 
-                string association = glossary.GetGlossaryTerm(AccountTeamMember).Singular;
-                string manages = glossary.GetGlossaryTerm(AccountManager).Singular;
-                string works = glossary.GetGlossaryTerm(AccountStaff).Singular;
+                string association = glossary.GetGlossaryTerm(Associate).Singular;
+                string manages = glossary.GetGlossaryTerm(Manager).Singular;
+                string works = glossary.GetGlossaryTerm(CustomTerm.Staff).Singular;
                 string ordinal = culture.GetCaption("Client", "referred_by__staff_KEY");
 
                 // Each role becomes one band. The manager and associate columns are copied into

@@ -97,7 +97,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                     new ColumnEntry {
                         Key = Fields.EntryDateUtc.Name,
                         Caption = Strings.InteractionSetupView_InteractionSetupView_Date_Time,
-                        InitializeColumn = col => col.SetDateTimeUtcToLocalTimeDataFilter("g")
+                        InitializeColumn = col => GridEffects.SetDateTimeUtcToLocalTimeDataFilter(col, "g")
                     }
                 };
                 case "File_Transfer": return new[] {
@@ -414,7 +414,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             foreach (var row in engagementRows) {
                 // Closed engagements are skipped entirely, along with their recurring billing
                 // entry.
-                if (row.Field<EngagementStatus>(EngagementEntity.EngagementStatusKey) != EngagementStatus.Closed) {
+                if (row.Field<EngagementStatus>(EngagementEntity.EngagementStatusKey) != EngagementStatus.Inactive) {
                     engagementTable.Rows.Add(row[EngagementEntity.EngagementKey], row[EngagementEntity.EngagementTemplateEngagementTemplateId],
                         row[EngagementEntity.Description]);
 

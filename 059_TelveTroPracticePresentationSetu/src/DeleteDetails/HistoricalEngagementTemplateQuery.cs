@@ -27,7 +27,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 
                 // Each role column is copied into StaffKey and tagged with its own SubGroup. The
                 // union then reports a template once for each role the staff member holds on it.
-                var templateQuery = new EngagementEntity().DropAllBut(Fields.ClientKey, Fields.EngagementTemplateEngagementTemplateId, Fields.ReviewerStaffKey, Fields.BillerStaffKey, Fields.ManagerStaffKey, Fields.RecurringBillStaffKey);
+                var templateQuery = Entities.Engagement.DropAllBut(Fields.ClientKey, Fields.EngagementTemplateEngagementTemplateId, Fields.ReviewerStaffKey, Fields.BillerStaffKey, Fields.ManagerStaffKey, Fields.RecurringBillStaffKey);
                 // The null ClientKey filter must be repeated in every branch, or client
                 // engagements would also appear in the results.
                 var templateStaffQuery = templateQuery
@@ -57,7 +57,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             // Only the recurring bill activity column refers to an activity here.
             if (entityName == ActivityEntity._TableName)
             {
-                return new EngagementEntity()
+                return Entities.Engagement
                     .DropAllBut(Fields.ClientKey, Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.RecurringBillActivityKey)
                     .Extend(Fields.ActivityKey, Fields.RecurringBillActivityKey)
                     .Extend(new FieldReference("SubGroup"), SetupStrings.HistoricalEngagementQuery_RecurringBillsGroup)

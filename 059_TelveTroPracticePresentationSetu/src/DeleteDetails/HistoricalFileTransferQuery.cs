@@ -26,9 +26,9 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 // Each branch adds a different SubGroup caption, so the union keeps one row per
                 // role. A transfer that uses the same contact in both columns appears twice.
                 return FileTransferContactQuery(contactGroup)
-                    .Join(ClientEntity.Restrict(Fields.ClientKey == key).Rename(Fields.ContactKey, Fields.ContactContactKey).DropAllBut(Fields.ClientKey, Fields.ContactContactKey), Fields.ContactContactKey)
+                    .Join(Entities.Client.Restrict(Fields.ClientKey == key).Rename(Fields.ContactKey, Fields.ContactContactKey).DropAllBut(Fields.ClientKey, Fields.ContactContactKey), Fields.ContactContactKey)
                     .Union(FileTransferContactQuery(SetupStrings.HistoricalFileTransferQuery_OfGroup)
-                        .Join(ClientEntity.Restrict(Fields.ClientKey == key).Rename(Fields.ContactKey, Fields.OfContactKey).DropAllBut(Fields.ClientKey, Fields.OfContactKey), Fields.OfContactKey));
+                        .Join(Entities.Client.Restrict(Fields.ClientKey == key).Rename(Fields.ContactKey, Fields.OfContactKey).DropAllBut(Fields.ClientKey, Fields.OfContactKey), Fields.OfContactKey));
             }
             
             if (entityName == StaffEntity._TableName)
@@ -36,9 +36,9 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 var FileTransferStaffTitle = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff_Entity).Singular;
 
                 return FileTransferContactQuery(FileTransferStaffTitle)
-                    .Join(StaffEntity.Restrict(Fields.StaffKey == key).Rename(Fields.ContactKey, Fields.StaffContactKey).DropAllBut(Fields.StaffKey, Fields.StaffContactKey), Fields.StaffContactKey)
+                    .Join(Entities.Staff.Restrict(Fields.StaffKey == key).Rename(Fields.ContactKey, Fields.StaffContactKey).DropAllBut(Fields.StaffKey, Fields.StaffContactKey), Fields.StaffContactKey)
                     .Union(FileTransferContactQuery(contactGroup)
-                        .Join(StaffEntity.Restrict(Fields.StaffKey == key).Rename(Fields.ContactKey, Fields.ContactContactKey).DropAllBut(Fields.StaffKey, Fields.ContactContactKey), Fields.ContactContactKey));
+                        .Join(Entities.Staff.Restrict(Fields.StaffKey == key).Rename(Fields.ContactKey, Fields.ContactContactKey).DropAllBut(Fields.StaffKey, Fields.ContactContactKey), Fields.ContactContactKey));
             }
             return null;
         }
@@ -53,7 +53,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             var translatedGroupCaption = GlossaryTerms.Instance.Translate(groupCaption);
             var primaryGroup = DesktopEntityExtensions.GetPluralCaption(Formatter.CurrentUICulture, FileTransferEntity._TableName);
 
-            return new FileTransferEntity()
+            return Entities.FileTransfer
                 .DropAllBut(Fields.FileTransferKey, Fields.FileTransferCreateDateUtc, Fields.StaffContactKey, Fields.ContactContactKey, Fields.OfContactKey)
                 .Extend(new FieldReference("SubGroup"), translatedGroupCaption)
                 .Extend(new FieldReference("PrimaryGroup"), primaryGroup);

@@ -29,8 +29,8 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             // caption, so mail, email, chat, SMS and document rows all fall under one file
             // transfer group. A subtype not listed gets no case match.
             Expression interactionSubGroups = Expression
-                .Case(Fields.InteractionSubtypeKey == InteractionSubtype.OutboundCall, EnumCache.GetEnumDescription(InteractionSubtype.OutboundCall),
-                    Fields.InteractionSubtypeKey == InteractionSubtype.InboundCall, callGroup,
+                .Case(Fields.InteractionSubtypeKey == InteractionSubtype.OutgoingPhoneCall, EnumCache.GetEnumDescription(InteractionSubtype.OutgoingPhoneCall),
+                    Fields.InteractionSubtypeKey == InteractionSubtype.IncomingPhoneCall, callGroup,
                     Fields.InteractionSubtypeKey.In(InteractionSubtype.Meeting, InteractionSubtype.ScheduledMeeting), meetingGroup,
                     Fields.InteractionSubtypeKey.In(InteractionSubtype.Link, InteractionSubtype.LinkReceived, InteractionSubtype.LinkSent), linkGroup,
                     Fields.InteractionSubtypeKey.In(InteractionSubtype.OutboundMail, InteractionSubtype.InboundMail, InteractionSubtype.DocumentSent, InteractionSubtype.DocumentReceived, InteractionSubtype.OutboundEmail, InteractionSubtype.InboundEmail, InteractionSubtype.OutboundMsteamsChat, InteractionSubtype.InboundMsteamsChat, InteractionSubtype.OutboundSms, InteractionSubtype.InboundSms, InteractionSubtype.Other, InteractionSubtype.OutboundEmailSingleFile, InteractionSubtype.InboundEmailSingleFile), currentCulture.GetPluralCaption("File_Transfer"));

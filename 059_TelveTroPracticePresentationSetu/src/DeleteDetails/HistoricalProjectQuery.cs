@@ -51,12 +51,12 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails {
 
             // Every row gets PrimaryGroup set to the plural jobs term, which becomes the top
             // grouping level in the details grid.
-            Expression query = Entities.Project.DropAllBut(Fields.ProjectNumber, Fields.CurrentDueDate, Fields.ResponsibleStaffKey, Fields.ScheduleItemKey).Extend("PrimaryGroup", glossaryTerms.GetGlossaryTerm(CustomTerm.Jobs).Plural);
+            Expression query = Entities.Project.DropAllBut(Fields.ProjectNumber, Fields.CurrentDueDate, Fields.ResponsibleStaffKey, Fields.ScheduleItemKey).Extend(new FieldReference("PrimaryGroup"), glossaryTerms.GetGlossaryTerm(CustomTerm.Jobs).Plural);
 
             // Null or empty leaves out the SubGroup column entirely, and the grid layout then
             // skips that grouping level.
             if (!string.IsNullOrEmpty(subGroupValue)) {
-                query = query.Extend("SubGroup", glossaryTerms.Translate(subGroupValue));
+                query = query.Extend(new FieldReference("SubGroup"), glossaryTerms.Translate(subGroupValue));
             }
 
             return query;

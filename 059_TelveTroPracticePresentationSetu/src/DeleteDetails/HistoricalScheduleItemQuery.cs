@@ -188,7 +188,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             Expression subGroupType = Expression.Case(Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Project, projectTerm,
                 Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Activity, activityTerm,
                 Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Task, taskTerm,
-                Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Call, callTerm,
+                Fields.ScheduleItemTypeKey == (int)ScheduleItemType.ScheduledPhoneCall, callTerm,
                 Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Appointment, appointmentTerm
             );
             Expression query = Entities.ScheduleItem
@@ -205,7 +205,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 )
                 .Extend(subGroup, subGroupType)
                 .Extend(primaryGroup, benefitTerm)
-                .Restrict(Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Project | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Task | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Call | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Activity | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Appointment);
+                .Restrict(Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Project | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Task | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.ScheduledPhoneCall | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Activity | Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Appointment);
             return query;
         }
 

@@ -53,10 +53,10 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             // Automatic transactions and unbilled transfers are shown together with ordinary
             // entries under the time and expense group.
             Expression sheetEntryTypeGroup = Expression.Case(
-                Fields.SheetEntryTypeKey == SheetEntryType.Entry, SetupStrings.HistoricalSheetEntryQuery_TimeAndExpenseEntriesGroup,
+                Fields.SheetEntryTypeKey == SheetEntryType.Standard, SetupStrings.HistoricalSheetEntryQuery_TimeAndExpenseEntriesGroup,
                 Fields.SheetEntryTypeKey == SheetEntryType.BillingAdjustment, SetupStrings.HistoricalSheetEntryQuery_ProgressBillEntriesGroup,
                 Fields.SheetEntryTypeKey == SheetEntryType.BillingWriteOff, SetupStrings.HistoricalSheetEntryQuery_AdjustmentEntriesGroup,
-                Fields.SheetEntryTypeKey == SheetEntryType.TimerSession, SetupStrings.HistoricalSheetEntryQuery_TimerEntriesGroup,
+                Fields.SheetEntryTypeKey == SheetEntryType.TimerEntry, SetupStrings.HistoricalSheetEntryQuery_TimerEntriesGroup,
                 Fields.SheetEntryTypeKey == SheetEntryType.AutomaticTransaction, SetupStrings.HistoricalSheetEntryQuery_TimeAndExpenseEntriesGroup,
                 Fields.SheetEntryTypeKey == SheetEntryType.UnbilledTransfer, SetupStrings.HistoricalSheetEntryQuery_TimeAndExpenseEntriesGroup);
 

@@ -20,8 +20,8 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             {
                 var staff = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular;
                 
-                return GetTaskQuery(staff).Join(ScheduleItemAssignmentEntity.DropAllBut(Fields.StaffKey, Fields.ScheduleItemKey).Restrict(Fields.StaffKey == key), Fields.ScheduleItemKey)
-                        .Union(GetTaskQuery(SetupStrings.HistoricalProjectQuery_ScheduledGroup).Join(ScheduleEntryEntity.DropAllBut(Fields.StaffKey, Fields.ScheduleItemKey).Restrict(Fields.StaffKey == key), Fields.ScheduleItemKey));
+                return GetTaskQuery(staff).Join(Entities.ScheduleItemAssignment.DropAllBut(Fields.StaffKey, Fields.ScheduleItemKey).Restrict(Fields.StaffKey == key), Fields.ScheduleItemKey)
+                        .Union(GetTaskQuery(SetupStrings.HistoricalProjectQuery_ScheduledGroup).Join(Entities.ScheduleEntry.DropAllBut(Fields.StaffKey, Fields.ScheduleItemKey).Restrict(Fields.StaffKey == key), Fields.ScheduleItemKey));
             }
 
             if (entityName == ActivityEntity._TableName)
@@ -29,7 +29,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 // A null caption leaves out SubGroup altogether, so this query has no SubGroup
                 // column, unlike the staff branch.
                 return GetTaskQuery(null)
-                        .Join(ScheduleItemEntity.DropAllBut(Fields.ActivityKey, Fields.ScheduleItemKey, Fields.ScheduleItemTypeKey).Restrict(Fields.ScheduleItemTypeKey == (int)ScheduleItemType.Task).Restrict(Fields.ActivityKey == key), Fields.ScheduleItemKey);
+                        .Join(Entities.ScheduleItem.DropAllBut(Fields.ActivityKey, Fields.ScheduleItemKey, Fields.ScheduleItemTypeKey).Restrict(Fields.ScheduleItemTypeKey == (int)Enumerations.ScheduleItemType.Task).Restrict(Fields.ActivityKey == key), Fields.ScheduleItemKey);
             }
 
             return null;
@@ -44,19 +44,19 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
             {
                 // The key columns are dropped after joining, so the rows show the template ID, the
                 // caption and the staff key. One row is returned per matching assignment.
-                return ProjectTemplateEntity.DropAllBut(Fields.ProjectTemplateKey, Fields.ProjectTemplateId)
+                return Entities.ProjectTemplate.DropAllBut(Fields.ProjectTemplateKey, Fields.ProjectTemplateId)
                     .Extend(new FieldReference("SubGroup"), subGroup)
-                    .Join(TaskTemplateEntity.DropAllBut(Fields.ProjectTemplateKey, Fields.TaskTemplateKey), Fields.ProjectTemplateKey)
-                    .Join(TaskTemplateAssignmentEntity.DropAllBut(Fields.TaskTemplateKey, Fields.StaffKey), Fields.TaskTemplateKey)
+                    .Join(Entities.TaskTemplate.DropAllBut(Fields.ProjectTemplateKey, Fields.TaskTemplateKey), Fields.ProjectTemplateKey)
+                    .Join(Entities.TaskTemplateAssignment.DropAllBut(Fields.TaskTemplateKey, Fields.StaffKey), Fields.TaskTemplateKey)
                     .Drop(Fields.ProjectTemplateKey, Fields.TaskTemplateKey)
                     .Restrict(Fields.StaffKey == key);
             }
             
             if (entityName == ActivityEntity._TableName)
             {
-                return ProjectTemplateEntity.DropAllBut(Fields.ProjectTemplateKey, Fields.ProjectTemplateId)
+                return Entities.ProjectTemplate.DropAllBut(Fields.ProjectTemplateKey, Fields.ProjectTemplateId)
                     .Extend(new FieldReference("SubGroup"), subGroup)
-                    .Join(TaskTemplateEntity.DropAllBut(Fields.ProjectTemplateKey, Fields.ActivityKey).Restrict(Fields.ActivityKey == key), Fields.ProjectTemplateKey)
+                    .Join(Entities.TaskTemplate.DropAllBut(Fields.ProjectTemplateKey, Fields.ActivityKey).Restrict(Fields.ActivityKey == key), Fields.ProjectTemplateKey)
                     .Drop(Fields.ProjectTemplateKey);
             }
             
@@ -72,7 +72,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
         {
             var glossaryTerms = GlossaryTerms.Instance;
 
-            var taskQuery = TaskEntity.DropAllBut(Fields.ProjectKey, Fields.ScheduleItemKey).Join(ProjectEntity.DropAllBut(Fields.CurrentDueDate, Fields.ProjectKey, Fields.ProjectNumber), Fields.ProjectKey)
+            var taskQuery = Entities.Task.DropAllBut(Fields.ProjectKey, Fields.ScheduleItemKey).Join(Entities.Project.DropAllBut(Fields.CurrentDueDate, Fields.ProjectKey, Fields.ProjectNumber), Fields.ProjectKey)
                 .Extend(new FieldReference("PrimaryGroup"), glossaryTerms.GetGlossaryTerm(CustomTerm.Project).Plural);
             
             if (!string.IsNullOrEmpty(subGroupValue))

@@ -453,7 +453,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         result = PortalMenuPresenter.PromptForCreate(
           FindForm(),
           this._dataService,
-          CreatePortalSource.PRO_DDE,
+          CreatePortalSource.AutoSaveFileTransfer,
           contactCard,
           portalUser == null ? (DateTime?)null : portalUser.Field<DateTime?>(PortalUserEntity.EndDate),
           portalUser == null ? (DateTime?)null : portalUser.Field<DateTime?>(PortalUserEntity.ExpirationDate));
@@ -559,7 +559,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
       if (toKey.HasValue)
       {
         var additionalContactKeyArray = InteractionSetupPresenter.LoadAdditionalContactKeyArray(AdditionalContactEntity.ChildContactKey, toKey.Value);
-        this._ofContactSearchBox.FilterByAdditionalContactKeys(additionalContactKeyArray, applyToQuerying: true);
+        this._ofContactSearchBox.FilterByAdditionalContactKeys(additionalContactKeyArray, true);
 
         // Auto-select of-contact if descendant has exactly one parent.
         if (additionalContactKeyArray != null && additionalContactKeyArray.Count() == 1)
@@ -574,7 +574,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
       }
       else
       {
-        this._ofContactSearchBox.FilterByAdditionalContactKeys(new int[0], applyToQuerying: false);
+        this._ofContactSearchBox.FilterByAdditionalContactKeys(new int[0], false);
       }
     }
 
@@ -617,7 +617,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 
       string subject = string.IsNullOrEmpty(this._subjectTextBox.Text) ? Strings.FileTransferSetupForm_Untitled : this._subjectTextBox.Text;
 
-      this.Text = DataSource.FileTransferType == FileTransferType.Request ? StringFormatter.Format(Strings.FileTransferSetupForm_RequestFiles, subject) : StringFormatter.Format(Strings.FileTransferSetupForm_SendFiles, subject);
+      this.Text = DataSource.FileTransferType == FileTransferType.FileRequest ? StringFormatter.Format(Strings.FileTransferSetupForm_RequestFiles, subject) : StringFormatter.Format(Strings.FileTransferSetupForm_SendFiles, subject);
     }
 
     /// <summary>
@@ -782,7 +782,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
             })
             .Where(a => !string.IsNullOrEmpty(a.fileName))
             .Select(a => Tuple.Create(a.fileName, a.fileRow.Field<int>(FileTransferFileEntity.FileSize),
-              a.fileRow.Field<FileTransferFileSignatureStatus>(FileTransferFileEntity.FileTransferFileSignatureStatusKey) != FileTransferFileSignatureStatus.New))
+              a.fileRow.Field<FileTransferFileSignatureStatus>(FileTransferFileEntity.FileTransferFileSignatureStatusKey) != FileTransferFileSignatureStatus.NotRequired))
         },
         ReadOnly = true
       })
@@ -799,19 +799,19 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
     public static Expression RestrictByViewPrivileges([NotNull] ICommonDataService dataService, [NotNull] Expression query)
     {
       var fileTransferStaffRestriction = Staff.OfficeSecurityForSelfAndOthersRestriction(dataService,
-        self: Privileges.CSP_Data_FileTrans_View_PracticeCS_ForSelf,
-        staffKey: Fields.StaffKey,
-        others_MOSS: Privileges.CSP_Data_FileTrans_View_PracticeCS_ForOthers_MOSS,
-        others_MOSO: Privileges.CSP_Data_FileTrans_View_PracticeCS_ForOthers_MOSO,
-        officeKey: Fields.OfficeKey);
+        forSelfPrivilege: Privileges.CSP_Data_FileTrans_View_PracticeCS_ForSelf,
+        staffKeyField: Fields.StaffKey,
+        forOthersSameOfficePrivilege: Privileges.CSP_Data_FileTrans_View_PracticeCS_ForOthers_MOSS,
+        forOthersOtherOfficePrivilege: Privileges.CSP_Data_FileTrans_View_PracticeCS_ForOthers_MOSO,
+        officeKeyField: Fields.OfficeKey);
 
-      if (fileTransferStaffRestriction != null)
+      if ((object)fileTransferStaffRestriction != null)
       {
         query = query.Restrict(fileTransferStaffRestriction);
       }
 
       var fileTransferRecipientRestriction = Contact.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_FileTrans_View_NetFirmCS_MOSS, Privileges.CSP_Data_FileTrans_View_NetFirmCS_MOSO, Privileges.CSP_Data_FileTrans_View_NetFirmCS_NoOffice, Fields.ContactContactKey);
-      if (fileTransferRecipientRestriction != null)
+      if ((object)fileTransferRecipientRestriction != null)
       {
         query = query.Restrict(fileTransferRecipientRestriction);
       }
@@ -1367,7 +1367,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         this._fileSize = fileSize;
         this._fileNameAsciiEncoded = AsciiEncode(System.IO.Path.GetFileName(path) ?? string.Empty);
         // Falls back to a generic document image when no icon can be extracted for the path.
-        this._fileIcon = IconExtractor.GetIconBitmap(path) ?? Loader.LoadImage("Document");
+        this._fileIcon = IconExtractor.GetIconBitmap(path) ?? Loader.LoadImage("Document", ResourceLoader.ImageTypes.Default);
       }
 
       [NotNull]

@@ -325,7 +325,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients {
                     dataRow[dataSet.Interaction_Phone_Number.interaction_KEYColumn.ColumnName] = this.InteractionKEY;
                     // These defaults must match the emptiness test in DeletePhoneRowIfEmpty, or a
                     // freshly created row would never be removed again.
-                    dataRow[dataSet.Interaction_Phone_Number.contact_phone_type_KEYColumn.ColumnName] = (int) ContactPhoneType.Miscellaneous;
+                    dataRow[dataSet.Interaction_Phone_Number.contact_phone_type_KEYColumn.ColumnName] = (int) ContactPhoneType.Other;
                     dataRow[dataSet.Interaction_Phone_Number.phone_numberColumn.ColumnName] = String.Empty;
                     dataRow[dataSet.Interaction_Phone_Number.extensionColumn.ColumnName] = String.Empty;
                     dataRow.EndEdit();
@@ -338,7 +338,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients {
             // A row counts as empty only when its type is Miscellaneous and both number and
             // extension are zero length; any other type keeps the row even with no number.
             if (InteractionPhoneNumber.DataSourceRow != null &&
-                InteractionPhoneNumber.ContactPhoneTypeKEY == ContactPhoneType.Miscellaneous &&
+                InteractionPhoneNumber.ContactPhoneTypeKEY == ContactPhoneType.Other &&
                 InteractionPhoneNumber.PhoneNumber.Length <= 0 &&
                 InteractionPhoneNumber.Extension.Length <= 0) {
                 InteractionPhoneNumber.DeleteRecord();

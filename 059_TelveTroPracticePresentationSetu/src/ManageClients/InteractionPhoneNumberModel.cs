@@ -15,7 +15,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         public ContactPhoneType ContactPhoneTypeKEY
 		{
             // An absent value reads as Business1, not as an error.
-            get { return GetValue_Enum<ContactPhoneType>("contact_phone_type_KEY", ContactPhoneType.Business1); }
+            get { return GetValue_Enum<ContactPhoneType>("contact_phone_type_KEY", ContactPhoneType.Business); }
             set { SetValue_Enum<ContactPhoneType>("contact_phone_type_KEY", value); }
 		}
 

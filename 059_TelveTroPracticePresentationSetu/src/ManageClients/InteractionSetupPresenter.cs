@@ -197,7 +197,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
             {
                 var starter = new OnTheFlyStarter(InteractionSetupScreen.GetInteractionScreenType(InteractionType.PhoneCall));
                 starter.OnTheFlyControlActivated += onTheFlyStarter_OnTheFlyControlActivated;
-                starter.AddOnTheFly(InteractionSetupView.FindForm());
+                starter.AddOnTheFly(InteractionSetupView.FindForm(), null, null);
                 // The handler is attached only around AddOnTheFly, so only the call screen it
                 // opens receives this record's values.
                 starter.OnTheFlyControlActivated -= onTheFlyStarter_OnTheFlyControlActivated;
@@ -838,11 +838,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
                     totalContactsAddtional += additionalContactTable.Rows.Count;
                 }
 
-                // If it's 3 (ContactType.Personnel), then it doesn't have a personal contactKEY
+                // If it's 3 (ContactType.Staff), then it doesn't have a personal contactKEY
                 // so we don't need to handle it. It will just use the additional contacts and bypass
                 // the client, which doesn't exist. Also it might get confused and assign the primary
                 // contactKey again, which would be bad.     
-                if (type != ContactType.Personnel)
+                if (type != ContactType.Staff)
                 {
                     totalContactsAddtional++;
                 }
@@ -853,10 +853,10 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
                 var additionalContacts = new int[totalContactsAddtional];
                 var addtionalIndex = 0;
 
-                // If it's 3 (ContactType.Personnel), then it doesn't have a personal contactKEY
+                // If it's 3 (ContactType.Staff), then it doesn't have a personal contactKEY
                 // so we don't need to handle it. It will just use the additional contacts and bypass
                 // the client, which doesn't exist.     
-                if (type != ContactType.Personnel)
+                if (type != ContactType.Staff)
                 {
                     // For a non-Personnel contact, its own key always comes first in the array.
                     additionalContacts[addtionalIndex++] = contactKey.Value;
@@ -960,9 +960,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
                 model.Extension = InteractionModel.Extension;
                 model.OfContactKEY = InteractionModel.OfContactKEY;
                 model.PriorityKEY = InteractionModel.PriorityKEY;
-                // A call started from this record is always created as the TwoWay subtype,
+                // A call started from this record is always created as the OutgoingPhoneCall subtype,
                 // whatever the subtype of the source record.
-                model.InteractionSubtypeKEY = (int)InteractionSubtype.TwoWay;
+                model.InteractionSubtypeKEY = (int)InteractionSubtype.OutgoingPhoneCall;
                 model.Subject = InteractionModel.Subject;
             }
         }

@@ -167,9 +167,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         {
             switch (interactionType)
             {
-                case Schema.Enumerations.InteractionType.ReminderInteraction:
+                case Schema.Enumerations.InteractionType.Note:
                     return typeof(NoteSetupScreen);
-                case Schema.Enumerations.InteractionType.Call:
+                case Schema.Enumerations.InteractionType.PhoneCall:
                     return typeof(PhoneCallSetupScreen);
                 // Every type other than reminders and calls, email included, maps to the phone
                 // message screen. Callers handle email before asking for a screen type.
@@ -436,7 +436,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
                 {
                     // The row comes from a new, empty interaction table and is not added to it. It
                     // only carries the values that addOnTheFlyData fills in.
-                    InteractionModel interactionModel = new InteractionModel(new InteractionDataSet().Interaction.NewRow());
+                    InteractionModel interactionModel = new InteractionModel(new Schema.InteractionDataSet().Interaction.NewRow());
 
                     // Fill the new DataSet row with the data.
                     addOnTheFlyData.GetData(interactionModel);
@@ -457,7 +457,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 
                     // An empty recipient list is passed when no address is found, so the new email
                     // opens with no recipients. A null subject becomes an empty string.
-                    Mail.CreateNewItem(string.IsNullOrEmpty(toAddress) ? new string[] { } : new string[] { toAddress }, new string[]{}, interactionModel.Subject ?? string.Empty, string.Empty, MailActionTypes.New);
+                    Mail.CreateNewItem(string.IsNullOrEmpty(toAddress) ? new string[] { } : new string[] { toAddress }, new string[]{}, interactionModel.Subject ?? string.Empty, string.Empty, MailActionTypes.Display);
                 }
                 else
                 {

@@ -88,7 +88,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 
 			// Captions change size after translation, so the auto-scroll area is recalculated from
 			// the new preferred size.
-			_tableLayoutPanel.SetAutoScroll(_tableLayoutPanel.PreferredSize);
+			Tools.SetAutoScroll(_tableLayoutPanel, _tableLayoutPanel.PreferredSize);
 		} //PerformTranslation
 
 		/// <summary>
@@ -623,6 +623,29 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 			_tableLayoutPanel.SetRow( this._phoneTypeContextMenuButton, fromRow );
 			_tableLayoutPanel.SetRow( this._rightContactPhonePanel, fromRow );
 		} //InitializeScreenForPhoneMessage
+
+		/// <summary>
+		/// Lays the screen out for the new interaction type; a type without its own layout gets the
+		/// Note layout, as in SelectFirstControl.
+		/// </summary>
+		private void OnInteractionTypeChanged()
+		{
+			switch (_interactionType)
+			{
+				default:
+				case InteractionType.Note:
+					InitializeScreenForNote();
+					break;
+
+				case InteractionType.PhoneCall:
+					InitializeScreenForPhoneCall();
+					break;
+
+				case InteractionType.PhoneMessage:
+					InitializeScreenForPhoneMessage();
+					break;
+			}
+		} //OnInteractionTypeChanged
 
 		private void ChangeIntegrationApplicationVisibility( bool visible )
 		{

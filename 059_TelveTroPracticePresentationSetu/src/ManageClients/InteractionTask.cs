@@ -196,8 +196,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
                                 .Restrict(Fields.ContactKey == contactKey
                                           &
                                           Fields.InteractionAssociationKey.In(
-                                              InteractionAssociation.ContactAndClientAssociation,
-                                              InteractionAssociation.ContactAndContactAssociation))
+                                              InteractionAssociation.Of,
+                                              InteractionAssociation.Contact))
                                 .DropAllBut(Fields.InteractionKey)
                 ));
 

@@ -95,7 +95,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients {
       // Binds an empty, schema-only result at once, before the filter handler is attached, so the
       // grid has columns before the first load.
       var dataset = _task.EmptyDataSource;
-      _view.SetInteractionBinding(dataset.Item1, InteractionViewInfo.TableName, dataset.Item2, initialLoad: true);
+      _view.SetInteractionBinding(dataset.Item1, InteractionViewInfo.TableName, dataset.Item2, gridOnly: true);
 
       _view.InteractionFilterChanged += view_InteractionFilterChanged;
     }
@@ -120,7 +120,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients {
                         result => {
                             // Runs as the completion callback. Translation is run again after
                             // rebinding because the new binding brings new columns.
-                            _view.SetInteractionBinding(result.Item1, InteractionViewInfo.TableName, result.Item2, initialLoad: false);
+                            _view.SetInteractionBinding(result.Item1, InteractionViewInfo.TableName, result.Item2, gridOnly: false);
                             _view.PerformTranslation();
                             _view.LoadingIndicatorVisible = false;
                         });

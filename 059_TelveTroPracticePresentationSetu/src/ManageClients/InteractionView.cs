@@ -361,7 +361,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 			// because it takes the next position once the loop has assigned the earlier ones.
 			imageColumn.Hidden = false;
 			imageColumn.CellAppearance.ImageHAlign = HAlign.Center;
-			imageColumn.ButtonDisplayStyle = ButtonDisplayStyle.Always;
+			imageColumn.ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle.Always;
 			// The image cells hold no data of their own, so sorting on this column compares the
 			// interaction type key of each row instead.
 			imageColumn.SortComparer = new InteractionTypeComparer("interaction_type_KEY");
@@ -607,7 +607,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 				interactionModel.ContactContactKEY = model.ContactContactKEY;
 				// The check reads the target model's subtype, not the loaded one. For discussion
 				// notes the phone fields are left as they are.
-				if (interactionModel.InteractionSubtypeKEY != (int)InteractionSubtype.DiscussionNote) // don't copy blank fields
+				if (interactionModel.InteractionSubtypeKEY != (int)InteractionSubtype.Note) // don't copy blank fields
 				{
 					// The phone details are copied only if they differ from the default: a
 					// non-Home type, a number or an extension. A null number or extension would
@@ -1022,7 +1022,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 				return
 					sortedColumns.GetSortElements(
 						column => column == ImageColumn ? InteractionEntity.InteractionTypeKey : column,
-						requiredKeys: InteractionEntity.InteractionKey);
+						null, InteractionEntity.InteractionKey.ColumnName);
 			}
 		}
 

@@ -18,7 +18,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 			{
 				// Presets the view to phone calls, then copies its size and title so the screen
 				// matches that type.
-				tempView.InteractionType = InteractionType.Phone_Call;
+				tempView.InteractionType = InteractionType.PhoneCall;
 				Size = tempView.Size;
 				Text = tempView.Text;
 			}

@@ -211,7 +211,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
         private void LaunchEditCommentForm(CellEventArgs e, bool isAutoOpen)
         {
-            EditCommentForm form = new EditCommentForm(e.Cell, includeDateFlags: false, isAutoOpen: isAutoOpen)
+            EditCommentForm form = new EditCommentForm(e.Cell, readOnly: false, isAutoOpen: isAutoOpen)
                 {
                     AllowInsertVariableDate = true
                 };
@@ -288,7 +288,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 				}
 				else if (column.Key == "Comments")
 				{
-					column.Style = ColumnStyle.EditButton;
+					column.Style = Infragistics.Win.UltraWinGrid.ColumnStyle.EditButton;
 					column.CellActivation = Activation.AllowEdit;
 				}
 				else if (column.Key == "RunningBalance")

@@ -18,7 +18,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
-using TableModules = TelveTro.PracticeSchema.TableModules;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 {
@@ -65,7 +64,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             _selectedProjectKeys = selectedProjectKeys;
             // The keys are also turned into a table so that query expressions can restrict on them
             // with In(...).
-            _selectedProjectTable = selectedProjectKeys.ToDataTable();
+            _selectedProjectTable = DataSetToolsInPractice.ToDataTable(selectedProjectKeys);
             _parentDataSet = parentDataSet;
         }
 
@@ -665,7 +664,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                 // Shown through the optional-prompt dialog under the given message id.
                 ConfigurablePromptDialog.ShowOptionalPrompt(SetupStrings.EditMultipleProjectsPresenter2_SaveExtensions_SuccessMessage, messageId,
                     BrandManager.GetProductName(Formatter.CurrentUICulture),
-                    ConfigurablePromptDialogButtons.OK);
+                    ConfigurablePromptDialogButtons.OK, false);
             }
         }        
 

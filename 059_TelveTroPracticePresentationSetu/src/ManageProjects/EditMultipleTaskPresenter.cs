@@ -104,7 +104,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
             _taskDataSet = taskDataSet;
 
             DataTable taskTable = taskDataSet.Tables[TaskEntity.Instance.TableName];
-            var modelList = new CustomValuesModelList<TaskModel>(taskDataSet.Tables[CustomFieldEntity.Name.SchemaName], TaskEntity.Instance.TableName);
+            var modelList = new CustomValuesModelList<TaskModel>(taskDataSet.Tables[CustomFieldEntity._TableName], TaskEntity.Instance.TableName);
             foreach (DataRow taskRow in taskTable.Rows) {
                 modelList.Add(new TaskModel(ServiceManager.CurrentDataService) {
                   DataSourceRow = taskRow,
@@ -118,17 +118,17 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
             // difference.
             int selectCount = selectedTasks.Count();
             string rightLabelText = StringFormatter.Format(
-                Pluralizer.Pluralize(SetupStrings.ResourceManager, selectCount, "EditMultipleTaskPresenter_RightLabelText"),
+                Pluralizer.Pluralize(SetupStrings.ResourceManager, selectCount, "EditMultipleTaskPresenter_RightLabelText", Formatter.CurrentUICulture),
                 selectCount.ToString(Formatter.CurrentCulture),
                 Pluralizer.PluralizeTerm(selectCount,
                   TaskTerm.Singular,
-                  TaskTerm.Plural)
+                  TaskTerm.Plural, Formatter.CurrentUICulture)
             );
             _view.RightLabelText = rightLabelText;
 
             int resultLimit = FirmSettings.Instance.ResultLimit;
             if (!_usingDataSet && selectCount > resultLimit) {
-                _view.SetResultLimitWarningText(StringFormatter.Format(Pluralizer.Pluralize(SetupStrings.ResourceManager, resultLimit, "EditMultipleTaskPresenter_ResultLimitWarningText"), Formatter.FormatInteger(resultLimit), Pluralizer.PluralizeTerm(resultLimit, TaskTerm.Singular, TaskTerm.Plural)), rightLabelText);
+                _view.SetResultLimitWarningText(StringFormatter.Format(Pluralizer.Pluralize(SetupStrings.ResourceManager, resultLimit, "EditMultipleTaskPresenter_ResultLimitWarningText", Formatter.CurrentUICulture), Formatter.FormatInteger(resultLimit), Pluralizer.PluralizeTerm(resultLimit, TaskTerm.Singular, TaskTerm.Plural, Formatter.CurrentUICulture)), rightLabelText);
             }
             _view.PreviewGrid.BeginUpdate();
             // Pending proposed edits are cancelled after binding so that unfinished values are
@@ -158,7 +158,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
 
             // Take applies the result limit, so keys beyond FirmSettings.ResultLimit are never
             // loaded.
-            DataSet scheduluingData = ServiceManager.CurrentDataService.QueryTables(TaskModel.RetrieveTaskDataQueries(taskSetupFacade, Fields.TaskKey.In(taskKeys.Take(FirmSettings.Instance.ResultLimit).ToDataTable())));
+            DataSet scheduluingData = ServiceManager.CurrentDataService.QueryTables(TaskModel.RetrieveTaskDataQueries(taskSetupFacade, Fields.TaskKey.In(new Expression(DataSetToolsInPractice.ToDataTable(taskKeys.Take(FirmSettings.Instance.ResultLimit))))));
             taskSetupFacade.Merge(scheduluingData);
             PopulateCustomFieldData(ServiceManager.CurrentDataService, taskSetupFacade, TaskEntity.Instance.TableName, TaskEntity.ScheduleItemKey.ColumnName);
 
@@ -191,25 +191,25 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
               var activityTermSingular = TelveTro.Common.Glossary.GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Activity).Singular;
               var cultureInfo = Formatter.CurrentUICulture;
               _items = new List<FieldItem> {
-                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_AssignedStaffFieldItem, itemTaskItemTerm, itemStaffTerm), TaskEntity.StaffKey.ColumnName, TaskEntity.TableSchemaName, () => EditMultipleStaffAssignmentControl.CreateMultipleStaffSelectionControl(TaskEntity.StaffKey)),
-								new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.CompletionOrder.ColumnName), TaskEntity.CompletionOrder.ColumnName, TaskEntity.TableSchemaName, Task.CompletionOrderColumnDescriptor.MinValue, Task.CompletionOrderColumnDescriptor.MaxValue, scale: 0),
-                new DelegateFieldItem(activityTermSingular, TaskEntity.ActivityKey.ColumnName, TaskEntity.TableSchemaName, () => DelegateFieldItem.CreateActiveActivitySearchTextBox()),
-                new DelegateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName), ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName, ScheduleItemEntity.TableSchemaName, () => DelegateFieldItem.CreateStaffQualificationsDropDown()),
-                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_StaffAssignmentMethodFieldItem, itemStaffTerm), ScheduleItemEntity.StaffAssignmentMethodKey.ColumnName, ScheduleItemEntity.TableSchemaName, DelegateFieldItem.CreateStaffAssignmentTypeSearchTextBox),
-                new TextFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.Description.ColumnName), TaskEntity.Description.ColumnName, TaskEntity.TableSchemaName, TaskEntity.Description.Precision, false),
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TargetStartDateUtc.ColumnName), TaskEntity.TargetStartDate.ColumnName, TaskEntity.TableSchemaName),
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TargetCompleteDateUtc.ColumnName), TaskEntity.TargetCompleteDate.ColumnName, TaskEntity.TableSchemaName), 
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.ActualStartDate.ColumnName), TaskEntity.ActualStartDate.ColumnName, TaskEntity.TableSchemaName),
-                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, TaskEntity.ActualCompleteDate.ColumnName), TaskEntity.ActualCompleteDate.ColumnName, TaskEntity.TableSchemaName),
-                new ReminderFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.ReminderDateUtc.ColumnName), ScheduleItemEntity.ReminderDateUtc.ColumnName, ScheduleItemEntity.TableSchemaName),
-                new ListFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.TrackingDescriptionKey.ColumnName), TaskEntity.TrackingDescriptionKey.ColumnName, TaskEntity.TableSchemaName, TrackingDescriptionEntity.Instance.TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, false),
-                new SolutionFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity.TableSchemaName, (string)TaskEntity.SolutionTypeName.ColumnName), TaskEntity.SolutionTypeName.ColumnName, TaskEntity.TableSchemaName, null),
-                new LongTextFieldItem(SetupStrings.EditMultipleTaskPresenter_NotesFieldItem, TaskEntity.Comments.ColumnName, TaskEntity.TableSchemaName, Task.CommentsColumnDescriptor.MaxLength),
+                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_AssignedStaffFieldItem, itemTaskItemTerm, itemStaffTerm), TaskEntity.StaffKey.ColumnName, TaskEntity._TableName, () => EditMultipleStaffAssignmentControl.CreateMultipleStaffSelectionControl(TaskEntity.StaffKey)),
+								new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity._TableName, TaskEntity.CompletionOrder.ColumnName), TaskEntity.CompletionOrder.ColumnName, TaskEntity._TableName, Task.CompletionOrderColumnDescriptor.MinValue, Task.CompletionOrderColumnDescriptor.MaxValue, decimalDigits: 0),
+                new DelegateFieldItem(activityTermSingular, TaskEntity.ActivityKey.ColumnName, TaskEntity._TableName, () => DelegateFieldItem.CreateActiveActivitySearchTextBox()),
+                new DelegateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName), ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName, ScheduleItemEntity._TableName, () => DelegateFieldItem.CreateStaffQualificationsDropDown()),
+                new DelegateFieldItem(StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_StaffAssignmentMethodFieldItem, itemStaffTerm), ScheduleItemEntity.StaffAssignmentMethodKey.ColumnName, ScheduleItemEntity._TableName, DelegateFieldItem.CreateStaffAssignmentTypeSearchTextBox),
+                new TextFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.Description.ColumnName), TaskEntity.Description.ColumnName, TaskEntity._TableName, TaskEntity.Description.Precision, false),
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.TargetStartDateUtc.ColumnName), TaskEntity.TargetStartDate.ColumnName, TaskEntity._TableName),
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.TargetCompleteDateUtc.ColumnName), TaskEntity.TargetCompleteDate.ColumnName, TaskEntity._TableName), 
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity._TableName, TaskEntity.ActualStartDate.ColumnName), TaskEntity.ActualStartDate.ColumnName, TaskEntity._TableName),
+                new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity._TableName, TaskEntity.ActualCompleteDate.ColumnName), TaskEntity.ActualCompleteDate.ColumnName, TaskEntity._TableName),
+                new ReminderFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.ReminderDateUtc.ColumnName), ScheduleItemEntity.ReminderDateUtc.ColumnName, ScheduleItemEntity._TableName),
+                new ListFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.TrackingDescriptionKey.ColumnName), TaskEntity.TrackingDescriptionKey.ColumnName, TaskEntity._TableName, TrackingDescriptionEntity.Instance.TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, false),
+                new SolutionFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity._TableName, (string)TaskEntity.SolutionTypeName.ColumnName), TaskEntity.SolutionTypeName.ColumnName, TaskEntity._TableName, null),
+                new LongTextFieldItem(SetupStrings.EditMultipleTaskPresenter_NotesFieldItem, TaskEntity.Comments.ColumnName, TaskEntity._TableName, Task.CommentsColumnDescriptor.MaxLength),
               };
               // Budget fields are offered only to users who hold the project budget role.
               if (ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget)) {
-                _items.Add(new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity.TableSchemaName, ScheduleItemEntity.BudgetedHours.ColumnName), TaskEntity.BudgetedHours.ColumnName, TaskEntity.TableSchemaName, 0, null, scale:TaskEntity.BudgetedHours.Scale));
-                _items.Add(new BudgetedAmountFieldItem(SetupStrings.EditMultipleTaskPresenter_BudgetAmountCalculateAutomaticallyFieldItem, TaskEntity.BudgetedAmountIsCalculated.ColumnName, TaskEntity.BudgetedAmount.ColumnName, TaskEntity.TableSchemaName));
+                _items.Add(new CalculatorFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.BudgetedHours.ColumnName), TaskEntity.BudgetedHours.ColumnName, TaskEntity._TableName, 0, null, decimalDigits:TaskEntity.BudgetedHours.Scale));
+                _items.Add(new BudgetedAmountFieldItem(SetupStrings.EditMultipleTaskPresenter_BudgetAmountCalculateAutomaticallyFieldItem, TaskEntity.BudgetedAmountIsCalculated.ColumnName, TaskEntity.BudgetedAmount.ColumnName, TaskEntity._TableName));
                 _items.Add(new DelegateFieldItem(SetupStrings.EditMultipleTaskPresenter_RemainingHoursFieldItem, TaskEntity.RemainingHours.ColumnName, ProjectEntity.Instance.TableName, () => new EditMultipleRemainingHoursControl(TaskEntity.RemainingHours.ColumnName)));
               }
             }
@@ -312,8 +312,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
 
                     // Rows deleted on the server are removed locally first, so the merge cannot
                     // bring them back.
-                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomValueEntity.Name.SchemaName], dataSet.Tables[CustomValueEntity.Name.SchemaName], CustomValueEntity.CustomValueKey.ColumnName);
-                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomFieldEntity.Name.SchemaName], dataSet.Tables[CustomFieldEntity.Name.SchemaName], CustomFieldEntity.CustomFieldKey.ColumnName);
+                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomValueEntity._TableName], dataSet.Tables[CustomValueEntity._TableName], CustomValueEntity.CustomValueKey.ColumnName);
+                    SetupFacade.RemoveDeletedRows(_taskDataSet.Tables[CustomFieldEntity._TableName], dataSet.Tables[CustomFieldEntity._TableName], CustomFieldEntity.CustomFieldKey.ColumnName);
 
                     // update the original data set with the newly gotten 
                     // rows (which will not be 'dirty' - that is the 'error'
@@ -426,27 +426,27 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                   continue;
                 }
 
-                DataRow scheduleItemRow = originalTaskRow.GetParentRow(TaskEntity.FK.ScheduleItemFk1);
+                DataRow scheduleItemRow = originalTaskRow.GetParentRow(TaskEntity.RelationToScheduleItem);
                 // The schedule item row is merged before the task row, so the task's parent is
                 // already there when the task arrives. After it come the assignments,
                 // remaining-hours entries, every custom field definition, and only the custom
                 // values whose RowKey matches this schedule item.
                 scheduleItemTable.DataSet.Merge(new[] { scheduleItemRow });
                 scheduleItemTable.DataSet.Merge(new[] { originalTaskRow });
-                scheduleItemTable.DataSet.Merge(scheduleItemRow.GetChildRows(ScheduleItemAssignmentEntity.FK.ScheduleItemFk));
-                scheduleItemTable.DataSet.Merge(scheduleItemRow.GetChildRows(ScheduleItemBudgetRemainingEntryEntity.FK.ScheduleItemFk));
-                scheduleItemTable.DataSet.Merge(taskTable.DataSet.Tables[CustomFieldEntity.Name.SchemaName]);
+                scheduleItemTable.DataSet.Merge(scheduleItemRow.GetChildRows(ScheduleItemAssignmentEntity.RelationToScheduleItem));
+                scheduleItemTable.DataSet.Merge(scheduleItemRow.GetChildRows(ScheduleItemBudgetRemainingEntryEntity.RelationToScheduleItem));
+                scheduleItemTable.DataSet.Merge(taskTable.DataSet.Tables[CustomFieldEntity._TableName]);
                 string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
                     CustomValueEntity.RowKey,
                     scheduleItemRow[ScheduleItemEntity.ScheduleItemKey.ColumnName]);
-                DataRow[] customValues = taskTable.DataSet.Tables[CustomValueEntity.Name.SchemaName].Select(filter);
+                DataRow[] customValues = taskTable.DataSet.Tables[CustomValueEntity._TableName].Select(filter);
                 scheduleItemTable.DataSet.Merge(customValues);
 
-                parentRow = originalTaskRow.GetParentRow(TaskEntity.FK.ProjectFk1);
+                parentRow = originalTaskRow.GetParentRow(TaskEntity.RelationToProject);
                 if (parentRow != null) {
                   // The project row and its own schedule item row are merged together, so the
                   // project target date check below has both halves of the project.
-                  scheduleItemTable.DataSet.Merge(new[] { parentRow, parentRow.GetParentRow(ProjectEntity.FK.ScheduleItemFk1)});
+                  scheduleItemTable.DataSet.Merge(new[] { parentRow, parentRow.GetParentRow(ProjectEntity.RelationToScheduleItem)});
                 }
                 taskRow = scheduleItemTable.Rows[0];
               }
@@ -634,7 +634,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                             activityDescription = string.Empty;
                         }
                         else {
-                            queries.Add(new TableQuery(Entities.Activity.TableName, Entities.Activity.Restrict(
+                            queries.Add(new TableQuery(Entities.Activity.Name, Entities.Activity.Restrict(
                                 Fields.ActivityKey == newValue.Value).DropAllBut(
                                     Fields.ActivityId,
                                     Fields.Description)));
@@ -644,7 +644,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                             trackingDescription = string.Empty;
                         }
                         else {
-                            queries.Add(new TableQuery(Entities.TrackingDescription.TableName, Entities.TrackingDescription.Restrict(
+                            queries.Add(new TableQuery(Entities.TrackingDescription.Name, Entities.TrackingDescription.Restrict(
                                     Fields.TrackingDescriptionKey == newValue.Value)
                                 .DropAllBut(Fields.Description)));
                         }
@@ -652,7 +652,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                 }
 
                 // Build a list of filters and project values we're going to need
-                if (selectedStaffAssignmentMethod == StaffAssignmentMethod.FilterBased ||
+                if (selectedStaffAssignmentMethod == StaffAssignmentMethod.WorkQueue ||
                     selectedStaffAssignmentMethod == null) {
                     Expression filterKeyExp;
                     if (selectedStaffQualificationFilter != null) {
@@ -662,16 +662,16 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                         // With no new filter selected, every filter key already used by the
                         // schedule items is looked up, so each row's own description can be found
                         // later.
-                        DataTable scheduleItemFilterValues = scheduleItems.Columns[ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName].GetColumnValueSetAsDataTable<int>();
-                        filterKeyExp = Fields.FilterKey.In(scheduleItemFilterValues);
+                        DataTable scheduleItemFilterValues = DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(scheduleItems.Columns[ScheduleItemEntity.StaffQualificationsFilterKey.ColumnName]);
+                        filterKeyExp = Fields.FilterKey.In(new Expression(scheduleItemFilterValues));
                     }
                     queries.Add(
                         new TableQuery(
-                            FilterEntity.DefaultTableName,
-                            new TableReference(FilterEntity.DefaultTableName).Restrict(
+                            FilterEntity._TableName,
+                            new TableReference(FilterEntity._TableName).Restrict(
                                 filterKeyExp).DropAllBut(Fields.FilterKey, Fields.Description)));
                 }
-                if (selectedStaffAssignmentMethod == StaffAssignmentMethod.List || selectedStaffAssignmentMethod == null) {
+                if (selectedStaffAssignmentMethod == StaffAssignmentMethod.SpecifiedStaff || selectedStaffAssignmentMethod == null) {
                     Expression staffKeyExp;
                     if (selectedStaff != null) {
                         staffKeyExp = Fields.StaffKey == selectedStaff.Value;
@@ -679,11 +679,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                         DataTable scheduleItems = taskTable.DataSet.Tables[ScheduleItemAssignmentEntity.Instance.TableName];
                         // With no new staff selected, every staff key already used by the
                         // assignments is looked up, so each row's list can be rebuilt.
-                        DataTable scheduleItemStaffValues = scheduleItems.Columns[ScheduleItemAssignmentEntity.StaffKey.ColumnName].GetColumnValueSetAsDataTable<int>();
-                        staffKeyExp = Fields.StaffKey.In(scheduleItemStaffValues);
+                        DataTable scheduleItemStaffValues = DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(scheduleItems.Columns[ScheduleItemAssignmentEntity.StaffKey.ColumnName]);
+                        staffKeyExp = Fields.StaffKey.In(new Expression(scheduleItemStaffValues));
                     }
                     queries.Add(new TableQuery(
-                        StaffEntity.DefaultTableName,
+                        StaffEntity._TableName,
                         Entities.Staff.Restrict(staffKeyExp).DropAllBut(
                             Fields.StaffKey,
                             Fields.StaffId,
@@ -697,11 +697,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                     if(staffAssignmentInfo.Rows.Count > 0) {
                         DataRow row = staffAssignmentInfo.Rows[0];
                         switch (staffAssignmentInfo.TableName) {
-                            case ActivityEntity.DefaultTableName:
+                            case ActivityEntity._TableName:
                                 activityId = row.Field<string>(ActivityEntity.ActivityId.ColumnName);
                                 activityDescription = row.Field<string>(ActivityEntity.Description.ColumnName);
                                 break;
-                            case TrackingDescriptionEntity.DefaultTableName:
+                            case TrackingDescriptionEntity._TableName:
                                 trackingDescription = row.Field<string>(TrackingDescriptionEntity.Description.ColumnName);
                                 break;
                         }
@@ -759,7 +759,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
               FilterEntity.Instance.FillSchema(infoDataSet, FilterEntity.FilterKeyColumnDescriptor);
               DataRow filterRow = infoDataSet.Tables[FilterEntity.Instance.TableName].Rows.Find(taskModel.StaffQualificationsFilterKey.Value);
               if (filterRow != null) {
-                selectedStaffQualificationFilterDesc = filterRow.Field<string>(FilterEntity.Description.ColumnName);
+                selectedStaffQualificationFilterDesc = filterRow.Field<string>(FilterEntity.Description);
 
               }
             }
@@ -772,9 +772,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                 DataRow staffRow = infoDataSet.Tables[StaffEntity.Instance.TableName].Rows.Find(staffAssignment.StaffKey);
                 if (staffRow != null) {
                   staffIdListBldr.Append(separator);
-                  staffIdListBldr.Append(staffRow.Field<string>(StaffEntity.StaffID.ColumnName));
+                  staffIdListBldr.Append(staffRow.Field<string>(StaffEntity.StaffId));
                   staffListBldr.Append(separator);
-                  staffListBldr.Append(staffRow.Field<string>(StaffEntity.Description.ColumnName));
+                  staffListBldr.Append(staffRow.Field<string>(StaffEntity.Description));
                   // The separator becomes "; " only after the first staff member found, giving IDs
                   // like "AB; CD" with nothing before the first one.
                   separator = "; ";
@@ -839,9 +839,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                 } else if (key == TaskEntity.TargetStartDate.ColumnName) {
                     // Target dates arrive as local dates and are stored as UTC. Actual dates are
                     // stored as given.
-                    taskModel.TargetStartDateUtc = ScheduleItemDateInfo.ToUtc(value as DateTime?);
+                    taskModel.TargetStartDateUtc = ScheduleItemDateInfo.ToUtc(value as DateTime?, taskModel.IsAllDayEvent);
                 } else if (key == TaskEntity.TargetCompleteDate.ColumnName) {
-                    taskModel.TargetCompleteDateUtc = ScheduleItemDateInfo.ToUtc(value as DateTime?);
+                    taskModel.TargetCompleteDateUtc = ScheduleItemDateInfo.ToUtc(value as DateTime?, taskModel.IsAllDayEvent);
                 } else if (key == TaskEntity.TrackingDescriptionKey.ColumnName) {
                     taskModel.TrackingDescriptionKey = value as int?;
                 } else if (key == TaskEntity.ActualStartDate.ColumnName) {
@@ -988,17 +988,17 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                     column = band.Columns["SolutionTypeName"];
                     column.Hidden = false;
                     column.Header.VisiblePosition = position++;
-                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.SolutionTypeName.ColumnName);
+                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity._TableName, TaskEntity.SolutionTypeName.ColumnName);
 
                     column = band.Columns["CompletionEvent"];
                     column.Hidden = false;
                     column.Header.VisiblePosition = position++;
-                    column.Header.Caption =  DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.CompletionEvent.ColumnName);
+                    column.Header.Caption =  DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity._TableName, TaskEntity.CompletionEvent.ColumnName);
 
                     column = band.Columns["Target"];
                     column.Hidden = false;
                     column.Header.VisiblePosition = position++;
-                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity.TableSchemaName, TaskEntity.Target.ColumnName);
+                    column.Header.Caption = DesktopEntityExtensions.GetCaption(uiCultureInfo, TaskEntity._TableName, TaskEntity.Target.ColumnName);
                     continue;
                   }
                   else if (fieldItem.ColumnName == TaskEntity.TargetStartDate.ColumnName) {
@@ -1059,7 +1059,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
           UltraGridColumn column = band.Columns["ProjectProjectNumber"];
           column.Header.Caption = StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_ProjectNumberColumnHeader, itemProjectTerm.Singular);
           column = band.Columns["CompletionOrder"];
-          column.Header.Caption = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, TaskEntity.TableSchemaName, (string)TaskEntity.CompletionOrder.ColumnName);
+          column.Header.Caption = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, TaskEntity._TableName, (string)TaskEntity.CompletionOrder.ColumnName);
           column = band.Columns["ActivityActivityId"];
           column.Header.Caption = activityTerm.Singular;
           column = band.Columns["AssignedStaffIdList"];
@@ -1076,9 +1076,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
 
           // Hours columns do not allow negative values and use the budgeted hours scale as their
           // precision.
-          GridEffects.SetColumnCalculator(band.Columns["BudgetedHours"], Scale: 0, AllowNegative: false, Precision: ScheduleItemEntity.BudgetedHours.Scale);
-          GridEffects.SetColumnCalculator(band.Columns["BudgetedAmount"]);
-          GridEffects.SetColumnCalculator(band.Columns["RemainingHours"], Scale: 0, AllowNegative: false, Precision: ScheduleItemEntity.BudgetedHours.Scale);
+          GridEffects.SetColumnCalculator(band.Columns["BudgetedHours"], ImpliedDecimalType.Hours, decimalDigits: ScheduleItemEntity.BudgetedHours.Scale, minValue: 0);
+          GridEffects.SetColumnCalculator(band.Columns["BudgetedAmount"], ImpliedDecimalType.Default);
+          GridEffects.SetColumnCalculator(band.Columns["RemainingHours"], ImpliedDecimalType.Hours, decimalDigits: ScheduleItemEntity.BudgetedHours.Scale, minValue: 0);
 
           // Set up columns exactly like those on the right had sides
           SetupCustomFieldGridColumns(_taskDataSet, band);

@@ -1062,13 +1062,13 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             {
                 // Excludes the Complete998 and Held999 tracking statuses.
                 filterExpression &= Fields.TrackingDescriptionKey.NotIn(
-                    (TrackingDescription.Complete998), (TrackingDescription.Held999));
+                    (Enumerations.TrackingDescription.Cancelled), (Enumerations.TrackingDescription.Completed));
             }
 
             // Staff Security
             filterExpression &= Staff.OfficeSecurityRestriction(
                 dataService, Privileges.CSP_Data_SchItem_Project_View_MOSO,
-                Fields.EngagementOfficeKey);
+                Fields.EngagementOfficeKey, null);
 
             filterExpression &= additionalRestriction;
 
@@ -1132,7 +1132,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
             using (EditMultipleProjectsForm form = new EditMultipleProjectsForm())
             {
-                EditMultipleProjectsPresenter2 presenter2 = new EditMultipleProjectsPresenter2(selectedProjectKeys);
+                EditMultipleProjectsPresenter2 presenter2 = new EditMultipleProjectsPresenter2(selectedProjectKeys, null);
                 presenter2.EditMultipleProjectsForm = form;
                 form.ShowDialog(_mangedProjectView);
 
@@ -1254,7 +1254,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
             var generatedProjectInfo = projectComponent.Generate(projectModel.ProjectTemplateKey, projectModel.EngagementClientKey, projectModel.CurrentDueDate, null,
                                                       true, projectModel.DataSourceRow, sourceScheduleItemSeriesRow,
-                                                      true, projectData);
+                                                      true, projectData, true);
             errorMsg = generatedProjectInfo.Item2;
 
             // DataSetExpressionFormatter's "@" format renders the column names for a

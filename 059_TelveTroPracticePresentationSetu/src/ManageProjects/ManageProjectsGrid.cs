@@ -375,7 +375,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
         if (!HasDeleteProjectPermission || ManageProjectPresenter.CheckEditDeleteMultipleOfficeSecurity(this, dataService, projects,
           StringFormatter.Format(SetupStrings.ManageProjectPresenter_InsufficientDeletePrivilegesForAllProjects, projectsTerm.Plural, officesTerm.Plural),
           StringFormatter.Format(SetupStrings.ManageProjectPresenter_InsufficientDeletePrivilegesForSomeProjects, projectsTerm.Plural, officesTerm.Plural),
-          Privileges.PELNODEX_Data_SchItem_Project_Delete_MOSS, Privileges.PELNODEX_Data_SchItem_Project_Delete_MOSO, null) == null) {
+          Privileges.CSP_Data_SchItem_Project_Delete_MOSS, Privileges.CSP_Data_SchItem_Project_Delete_MOSO, null) == null) {
           e.Cancel = true;
           return;
         }
@@ -385,7 +385,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
         if (!HasDeleteTaskPermission || ManageProjectPresenter.CheckEditDeleteMultipleOfficeSecurity(this, dataService, tasks,
           StringFormatter.Format(SetupStrings.ManageTasksPresenter_InsufficientDeletePrivilegesForAllTasks, tasksTerm.Plural, officesTerm.Plural),
           StringFormatter.Format(SetupStrings.ManageTasksPresenter_InsufficientDeletePrivilegesForSomeTasks, tasksTerm.Plural, officesTerm.Plural),
-          Privileges.PELNODEX_Data_SchItem_Project_Tasks_Delete_MOSS, Privileges.PELNODEX_Data_SchItem_Project_Tasks_Delete_MOSO, null) == null) {
+          Privileges.CSP_Data_SchItem_Project_Tasks_Delete_MOSS, Privileges.CSP_Data_SchItem_Project_Tasks_Delete_MOSO, null) == null) {
           e.Cancel = true;
           return;
         }
@@ -594,7 +594,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
           if (row2 != null) {
             // The work-queue flag is true only for the assignment method that uses the assigned-to
             // or required-qualification list.
-            row.Cells[InWorkQueueColumn].Value = row2.Field<StaffAssignmentMethod>(ScheduleItemEntity.StaffAssignmentMethodKey) == StaffAssignmentMethod.IndividualsInAssignedToOrRequiredQualificationList;
+            row.Cells[InWorkQueueColumn].Value = row2.Field<StaffAssignmentMethod>(ScheduleItemEntity.StaffAssignmentMethodKey) == StaffAssignmentMethod.WorkQueue;
             row.Cells[StaffQualificationColumn].Value = row2.Field<string>(ScheduleItemEntity.StaffQualificationsFilterDescription);
           }
         }
@@ -718,7 +718,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
     /// </summary>
     public void AddProject() {
       // The add needs both the grid permission and the account's add privilege.
-      if (!HasAddProjectPermission || !ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.PELNODEX_Data_SchItem_Project_Add)) {
+      if (!HasAddProjectPermission || !ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_Add)) {
         return;
       }
       UltraGridRow previousActiveRow = ActiveRow;
@@ -795,7 +795,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
     /// </summary>
     public void AddTask() {
       // The add needs both the grid permission and the account's task add privilege.
-      if (!HasAddTaskPermission || !ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.PELNODEX_Data_SchItem_Project_Tasks_Add)) {
+      if (!HasAddTaskPermission || !ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_Tasks_Add)) {
         return;
       }
       if (ActiveRow != null) {
@@ -1176,7 +1176,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
       IDataService dataService = ServiceManager.CurrentDataService;
       // Viewing needs the multi-office view role for the row's schedule item, whether the row is a
       // project or a task.
-      if (!Project.CheckScheduleItemHasMultipleOfficeRole(dataService, rowView[ProjectEntity.ScheduleItemKey] as int?, Privileges.PELNODEX_Data_SchItem_Project_View_MOSS, Privileges.PELNODEX_Data_SchItem_Project_View_MOSO)) {
+      if (!Project.CheckScheduleItemHasMultipleOfficeRole(dataService, rowView[ProjectEntity.ScheduleItemKey] as int?, Privileges.CSP_Data_SchItem_Project_View_MOSS, Privileges.CSP_Data_SchItem_Project_View_MOSO)) {
         string message;
         if (ActiveRow.Band.Key == "Project") {
           message = StringFormatter.Format(SetupStrings.ManageProjectsGrid_InsufficentMultiOfficeSecurityForProjectErrorMessage,
@@ -1214,7 +1214,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
         if (ActiveRow.Band.Key == "FK_Task__Project") {
           using (TaskSetupForm taskSetupForm = GetTaskSetupForm()) {
             taskSetupForm.TaskKey = rowView[TaskEntity.TaskKey];
-            bool readOnly = !HasEditTaskPermission || !dataService.Authorization.Privileges.HasRole(Privileges.PELNODEX_Data_SchItem_Project_Tasks_Edit);
+            bool readOnly = !HasEditTaskPermission || !dataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_Tasks_Edit);
             // Lock and engagement checks apply only to tasks that already exist; an added, unsaved
             // task stays editable.
             if (!readOnly && rowView.Row.RowState != DataRowState.Added) {
@@ -1229,7 +1229,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                 int? engagementKey = projectRow[ProjectEntity.EngagementKey] as int?;
                 if (originalEngagementKey.HasValue) {
                   bool? engagementInvalid = ProjectSetupScreen.ValidateEngagement(this, dataService, rowView.Row, rowView.Row.Table.DataSet,
-                    Engagement.HasMultipleOfficePrivileges(dataService, originalEngagementKey.Value, rowView.Row.Table.DataSet, Privileges.PELNODEX_Data_SchItem_Project_Tasks_Edit_MOSS, Privileges.PELNODEX_Data_SchItem_Project_Tasks_Edit_MOSO),
+                    Engagement.HasMultipleOfficePrivileges(dataService, originalEngagementKey.Value, rowView.Row.Table.DataSet, Privileges.CSP_Data_SchItem_Project_Tasks_Edit_MOSS, Privileges.CSP_Data_SchItem_Project_Tasks_Edit_MOSO),
                     engagementKey, null);
                   // Only a definite true from validation makes the task read-only; null leaves it
                   // editable.
@@ -1290,7 +1290,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
       get {
         // Budget columns are hidden by default, and without this role they cannot be chosen in the
         // column chooser either.
-        bool hasBudgetRole = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.PELNODEX_Data_SchItem_Project_AccBudget);
+        bool hasBudgetRole = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget);
         return new List<ColumnConfiguration> {
                   new ColumnConfiguration(ProjectEntity.ProjectNumber,
                   col => {   
@@ -1535,7 +1535,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
 
     private IEnumerable<ColumnConfiguration> TaskColumnConfigurations {
       get {
-        bool hasBudgetRole = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.PELNODEX_Data_SchItem_Project_AccBudget);
+        bool hasBudgetRole = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget);
         return new List<ColumnConfiguration>() {
                 new ColumnConfiguration(TaskEntity.ProjectTemplateProjectTemplateId,
                 col => {

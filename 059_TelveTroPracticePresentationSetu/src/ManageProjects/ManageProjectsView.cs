@@ -736,7 +736,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 					if (col.Key == "PercentComplete")
 					{
 						//Set the PercentComplete column from ProjectViewModel to display as a percentage.
-						col.SetColumnCalculator(ImpliedDecimalType.Percentage,
+						col.SetColumnCalculator(ImpliedDecimalType.Percent,
 												true,
 												ProjectEntity.PercentComplete.Scale);
 					}
@@ -748,17 +748,17 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 					{
 						// Hours columns share the budgeted-hours scale. Actual hours use their own
 						// field's scale below.
-						col.SetColumnCalculator(ImpliedDecimalType.Integer,
+						col.SetColumnCalculator(ImpliedDecimalType.Hours,
 						                        false,
 						                        ScheduleItemEntity.BudgetedHours.Scale);
 					}
 					else if (col.Key == "BudgetedAmount" || col.Key == "BudgetedAmountVariance" || col.Key == "PostedActualAmount")
 					{
-						col.SetColumnCalculator(ImpliedDecimalType.Currency);
+						col.SetColumnCalculator(ImpliedDecimalType.Default);
 					}
 					else if (col.Key == "PostedActualHours")
 					{
-						col.SetColumnCalculator(ImpliedDecimalType.Integer,
+						col.SetColumnCalculator(ImpliedDecimalType.Hours,
 						                        false,
 						                        ScheduleItemEntity.PostedActualHours.Scale);
 					}
@@ -796,7 +796,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 			if (!band.Columns.Exists(TargetLinkColumn))
 			{
 				var col = band.Columns.Add(TargetLinkColumn, string.Empty);
-				col.ButtonDisplayStyle = ButtonDisplayStyle.Always;
+				col.ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle.Always;
 				col.AllowGroupBy = DefaultableBoolean.False;
 				// A fixed narrow width fits the button image. The width is locked so the user
 				// cannot resize it.
@@ -1487,7 +1487,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 								Privileges.CSP_Data_SchItem_Project_History_MOSS, Privileges.CSP_Data_SchItem_Project_History_MOSO))
 			{
 				var expression = Fields.ProjectKey == model.ProjectKey;
-				ProjectEntity.Instance.GetHistory(historyContext, expression);
+				ProjectEntity.Instance.GetHistory(historyContext, expression, null);
 			}
 
 			// A context is always assigned, so the history grid never keeps data from the previous

@@ -380,7 +380,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                 DataRow scheduleItem = dataRowView.Row.Table.DataSet.Tables["Schedule_Item"].Rows.Find(dataRowView[TaskEntity.ScheduleItemKey]);
                 if (scheduleItem != null)
                 {
-                    row.Cells[InWorkQueueColumn].Value = (scheduleItem.Field<StaffAssignmentMethod>(ScheduleItemEntity.StaffAssignmentMethodKey) == StaffAssignmentMethod.InWorkQueue);
+                    row.Cells[InWorkQueueColumn].Value = (scheduleItem.Field<StaffAssignmentMethod>(ScheduleItemEntity.StaffAssignmentMethodKey) == StaffAssignmentMethod.WorkQueue);
                     row.Cells[StaffQualificationColumn].Value = scheduleItem.Field<string>(ScheduleItemEntity.StaffQualificationsFilterDescription);
                 }
             }
@@ -428,7 +428,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                 else if (column.Key == TaskEntity.BudgetedHours)
                 {
                     TelveTro.Practice.Controls.Grid.GridEffects.SetColumnCalculator(column,
-                        ImpliedDecimalType.ManuallyAdjustedDecimal,
+                        ImpliedDecimalType.Hours,
                         false,
                         ScheduleItemEntity.BudgetedHours.Scale,
                         default(decimal?),

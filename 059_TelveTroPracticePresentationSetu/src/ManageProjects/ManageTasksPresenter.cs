@@ -18,7 +18,6 @@ using TelveTro.Practice.Controls.Grid;
 using TelveTro.Practice.Presentation.ActiveTimers;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
 using TelveTro.Practice.Presentation.Setup.ScheduleItems;
-using ColumnLookup = TelveTro.Practice.Presentation.Grid.ColumnLookup;
 using JetBrains.Annotations;
 using TelveTro.Common.Models;
 using TelveTro.PracticeSchema.TableModules.Models;
@@ -147,7 +146,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             EditMultipleTaskPresenter.CompleteTasks(
                 ManageTasksView.FindForm(), 
                 ManageTasksView.RetrieveSelectedTasks(), 
-                (int)TrackingDescription.FinishAsComplete);
+                (int)Enumerations.TrackingDescription.Completed);
             RefreshData();
         }
 
@@ -160,7 +159,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
             // Rows.Find needs the task table's primary key; a task no longer in its project yields
             // null and no timer is started.
-            var dataRow = projectData.Tables[Tables.Task].Rows.Find(e.Model.TaskKey);
+            var dataRow = projectData.Tables[TaskEntity._TableName].Rows.Find(e.Model.TaskKey);
             if (dataRow != null)
             {
                 ActiveTimerManager.Instance.StartTimerForTask(dataRow, true, this, true, -1);
@@ -216,7 +215,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                             tasksToDelete.Count.ToString(Formatter.CurrentCulture),
                             Pluralizer.PluralizeTerm(tasksToDelete.Count, taskTerm.Singular, taskTerm.Plural, Formatter.CurrentUICulture));
 
-            if (ConfigurablePromptDialog.ShowOptionalPrompt(warningMsg, "ManageProjects_Task_Delete", BrandManager.GetProductName(Formatter.CurrentUICulture)) == ConfigurablePromptDialogResult.Yes)
+            if (ConfigurablePromptDialog.ShowOptionalPrompt(warningMsg, "ManageProjects_Task_Delete", BrandManager.GetProductName(Formatter.CurrentUICulture), ConfigurablePromptDialogButtons.YesNo, false) == ConfigurablePromptDialogResult.Yes)
             {
                 if (DeleteTasks(tasksToDelete))
                 {
@@ -254,12 +253,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             data.Merge(
                 _dataService.QueryTables(new[]
                 {
-                    new TableQuery(Tables.ScheduleItem, Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey.In(scheduleItemsToDelete))),
-                    new TableQuery(Tables.Task, Entities.Task.Restrict(Fields.TaskKey.In(tasksToQuery)))
+                    new TableQuery(ScheduleItemEntity._TableName, Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey.In(scheduleItemsToDelete))),
+                    new TableQuery(TaskEntity._TableName, Entities.Task.Restrict(Fields.TaskKey.In(tasksToQuery)))
                 }));
 
-            DataTable tasks = data.Tables[Tables.Task];
-            DataTable scheduleItems = data.Tables[Tables.ScheduleItem];
+            DataTable tasks = data.Tables[TaskEntity._TableName];
+            DataTable scheduleItems = data.Tables[ScheduleItemEntity._TableName];
 
             // Either table can be missing from the response, in which case it is skipped.
             if (tasks != null)
@@ -417,7 +416,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
                 if (selectedTasks.Count == 1)
                 {
-                    bool? success = ProjectSetupForm.OpenTasksProject(_manageTasksView.FindForm(), selectedTasks[0].ScheduleItemKey);
+                    int? success = ProjectSetupForm.OpenTasksProject(_manageTasksView.FindForm(), selectedTasks[0].ScheduleItemKey);
 
                     if (success != null)
                     {
@@ -597,8 +596,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             if (openTasksOnlyChecked)
             {
                 baseExpression = baseExpression.Restrict(Fields.TrackingDescriptionKey.NotIn(
-                    (int)TrackingDescription.FinishAsCanceled,
-                    (int)TrackingDescription.FinishAsComplete));
+                    (int)Enumerations.TrackingDescription.Cancelled,
+                    (int)Enumerations.TrackingDescription.Completed));
             }
 
             if (schemaOnly)
@@ -620,7 +619,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                 Staff.OfficeSecurityRestriction(
                     dataService,
                     Privileges.CSP_Data_SchItem_Project_View_MOSO,
-                    Fields.OfficeKey));
+                    Fields.OfficeKey, null));
 
             var query = baseExpression
                 .DropAllBut(taskFields)

@@ -800,7 +800,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                              col.Key == "BudgetedAmountVariance" ||
                              col.Key == "PostedActualAmount")
                     {
-                        GridEffects.SetColumnCalculator(col, ImpliedDecimalType.Dollars, false);
+                        GridEffects.SetColumnCalculator(col, ImpliedDecimalType.Default, false);
                     }
                     else if (col.Key == "PostedActualHours")
                     {
@@ -840,7 +840,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             if (!band.Columns.Exists(TargetLinkColumn))
             {
                 var targetLinkColumn = band.Columns.Add(TargetLinkColumn, "");
-                targetLinkColumn.ButtonDisplayStyle = ButtonDisplayStyle.Always;
+                targetLinkColumn.ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle.Always;
                 targetLinkColumn.AllowGroupBy = DefaultableBoolean.False;
                 targetLinkColumn.Width = 20;
                 targetLinkColumn.ColumnChooserCaption = SetupStrings.ManageProjectsView_TargetLinkHeaderToolTip;

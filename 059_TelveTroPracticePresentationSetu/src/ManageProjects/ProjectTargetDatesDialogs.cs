@@ -210,7 +210,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 			if (projectModel.ProjectTemplateKey.HasValue && owner != null)
 			{
 				IDataService dataService = ServiceManager.CurrentDataService;
-				if (TemplateHasTargetDateMethod(dataService, projectModel, TargetDateMethod.ReceivedDate))
+				if (TemplateHasTargetDateMethod(dataService, projectModel, TargetDateMethod.AfterReceivedDate))
 				{
 					VistaStyleTaskDialog.TaskDialogResult taskDialogResult = null;
 					if (priorDialogResults != null) priorDialogResults.TryGetValue("ReceivedDateChanged", out taskDialogResult);
@@ -480,8 +480,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 		private static void ExpandProjectDates (ProjectModel projectModel)
 		{
 			var taskModels = projectModel.Tasks.Where(t =>
-				t.TrackingDescriptionKey != (int) ActivityTrackingDescription.QualifierTaskPlaceholder &&
-				t.TrackingDescriptionKey != (int) ActivityTrackingDescription.DeliverableTaskPlaceholder);
+				t.TrackingDescriptionKey != (int) Enumerations.TrackingDescription.QualifierTaskPlaceholder &&
+				t.TrackingDescriptionKey != (int) Enumerations.TrackingDescription.DeliverableTaskPlaceholder);
 
 			if (projectModel.TargetStartDateUtc.HasValue)
 			{

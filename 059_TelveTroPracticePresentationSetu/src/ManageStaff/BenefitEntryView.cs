@@ -606,7 +606,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff
                    SetupStrings.BenefitEntryView_DeleteEntryConfirmation,
                                                         "BenefitEntryViewDelete",
                                                         BrandManager.GetProductName(Formatter.CurrentUICulture),
-                                                        ConfigurablePromptDialogButtons.YesNo) != ConfigurablePromptDialogResult.Yes)
+                                                        ConfigurablePromptDialogButtons.YesNo, false) != ConfigurablePromptDialogResult.Yes)
             {
                 e.Cancel = true;
                 return;

@@ -128,7 +128,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff
 
             // The order of this list is the order in which the view offers the fields; each item's
             // column name is the key later read from FieldUpdateValues.
-            _view.SetFieldItems(fieldItems);
+            _view.SetFieldItems(fieldItems, null);
         }
 
         #endregion

@@ -222,7 +222,7 @@ namespace TelveTro.Practice.Presentation.Setup.Models
          get
          {
             // A missing status value reads as Full_Time.
-            return GetValue_Int("staff_status_KEY", (int)StaffStatus.Full_Time);
+            return GetValue_Int("staff_status_KEY", (int)StaffStatus.Active);
          }
          set
          {

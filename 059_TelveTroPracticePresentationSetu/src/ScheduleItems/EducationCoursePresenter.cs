@@ -52,20 +52,20 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             Expression allSponsors =
                 Entities.EducationDeliveryFormat.DropAllBut(FieldReference.FromDataTable(dataset.Tables["Education_Delivery_Format"]));
 
-            dataset.Merge(dataService.QueryTables(new TableQuery(EducationDeliveryFormatEntity.Instance.EntityName, allSponsors)));
+            dataset.Merge(dataService.QueryTables(new TableQuery(EducationDeliveryFormatEntity.Instance.TableName, allSponsors)));
 
             // The sponsor id and the two description columns are not part of the schedule item
             // entity. They are filled by the joins in LoadEducationCourse, and an empty-string
             // default keeps new rows from AddCourse non-null.
-            DataColumn column = dataset.Tables[ScheduleItemEntity.Instance.EntityName]
+            DataColumn column = dataset.Tables[ScheduleItemEntity.Instance.TableName]
                 .Columns.Add(EducationSponsorEntity.EducationSponsorId, typeof(string));
             column.DefaultValue = string.Empty;
 
-            column = dataset.Tables[ScheduleItemEntity.Instance.EntityName]
+            column = dataset.Tables[ScheduleItemEntity.Instance.TableName]
                 .Columns.Add("education_sponsor__description", typeof(string));
             column.DefaultValue = string.Empty;
 
-            column = dataset.Tables[ScheduleItemEntity.Instance.EntityName]
+            column = dataset.Tables[ScheduleItemEntity.Instance.TableName]
                 .Columns.Add("education_delivery_format__description", typeof(string));
             column.DefaultValue = string.Empty;
             column.Caption = StringFormatter.Format(SetupStrings.EducationCoursePresenter_Sponsors, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Sponsor).Singular);
@@ -88,8 +88,8 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             column.DefaultValue = string.Empty;
             column.AllowDBNull = true;
 
-            dataset.SetCaptions(culture, itemEntity);
-            dataset.SetCaptions(culture, creditEntity);
+            culture.SetCaptions(dataset, itemEntity);
+            culture.SetCaptions(dataset, creditEntity);
 
             // Relations are added last, after every table and extra column exists, so they can see
             // the complete schema.
@@ -147,10 +147,10 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             Expression scheduleEntryToLoad = Entities.ScheduleEntry.Restrict(whereCrit);
 
             DataSet loadset = dataService.QueryTables(
-                new TableQuery(ScheduleItemEntity.Instance.EntityName, itemsToLoad),
-                new TableQuery(ScheduleItemAssignmentEntity.Instance.EntityName, assignmentsToLoad),
-                new TableQuery(EducationCreditEntity.Instance.EntityName, educationCreditsToLoad),   
-                new TableQuery(ScheduleEntryEntity.Instance.EntityName, scheduleEntryToLoad)
+                new TableQuery(ScheduleItemEntity.Instance.TableName, itemsToLoad),
+                new TableQuery(ScheduleItemAssignmentEntity.Instance.TableName, assignmentsToLoad),
+                new TableQuery(EducationCreditEntity.Instance.TableName, educationCreditsToLoad),   
+                new TableQuery(ScheduleEntryEntity.Instance.TableName, scheduleEntryToLoad)
                 );
 
             // Merging with preserveChanges true and MissingSchemaAction.Ignore keeps the schema
@@ -163,7 +163,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             // instead.
             ChangeColumnsToAllowDBNull(dataset);
 
-            DataTable itemTable = dataset.Tables[ScheduleItemEntity.Instance.EntityName];
+            DataTable itemTable = dataset.Tables[ScheduleItemEntity.Instance.TableName];
             // With no item row, for example a deleted course or a key of another type, the method
             // returns null and the caller shows a load error.
             if (itemTable != null && itemTable.Rows.Count > 0)
@@ -294,7 +294,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                         }
 
                         DataSet dataset = screen.DataSource.DataSourceRow.Table.DataSet;
-                        DataTable itemTable = dataset.Tables[ScheduleItemEntity.Instance.EntityName];
+                        DataTable itemTable = dataset.Tables[ScheduleItemEntity.Instance.TableName];
                         // Both end-time columns get the same caption. The screen may bind either
                         // the exclusive or the inclusive column.
                         itemTable.Columns[ScheduleItemEntity.TargetCompleteDateExclusiveUtc].Caption = Resources.Strings.EducationCourseScreen_End_time;
@@ -315,14 +315,14 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
                         form.CustomValueControl.DeleteMenuItemText = () => StringFormatter.Format(SetupStrings.EducationCoursePresenter_DeleteCpeCourseCustomFieldMenuItemText,
                             GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Sponsor).Singular);
-                        form.CustomValueControl.OwnerTableName = ScheduleItemEntity.Instance.EntityName;
+                        form.CustomValueControl.OwnerTableName = ScheduleItemEntity.Instance.TableName;
                         form.CustomValueControl.Category = ScheduleItemCustomFields.GetCustomFieldCategory(ScheduleItemType.EducationCourse);
                         // SetDataBinding needs the course key. For a new course this is the key
                         // allocated in AddCourse, so custom values attach to the row that is yet
                         // to be saved.
-                        form.CustomValueControl.SetDataBinding(dataset, ScheduleItemEntity.Instance.EntityName,
+                        form.CustomValueControl.SetDataBinding(dataset, ScheduleItemEntity.Instance.TableName,
                             presenter._view.DataSource.ScheduleItemKey);
-                        InitializeLinkControl(presenter, dataset, form, ScheduleItemEntity.Instance.EntityName);
+                        InitializeLinkControl(presenter, dataset, form, ScheduleItemEntity.Instance.TableName);
                         form.MainTabControl = screen;
                         form.ScheduleItemSavePresenter = presenter;
 
@@ -363,23 +363,23 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             form.LinkControl.SetDataSource(dataSet, presenter._view.DataSource.ScheduleItemKey);
             // Each link table is hooked only if LinksControlData.Get added it to the dataset. A
             // missing table is skipped rather than throwing.
-            if (dataSet.Tables.Contains(LinkGroupEntity.Instance.EntityName))
+            if (dataSet.Tables.Contains(LinkGroupEntity.Instance.TableName))
             {
-                dataSet.Tables[LinkGroupEntity.Instance.EntityName].RowChanged += (sender, e) => { form.IsDirty = true; };
-                dataSet.Tables[LinkGroupEntity.Instance.EntityName].TableNewRow += (sender, e) => { form.IsDirty = true; };
-                dataSet.Tables[LinkGroupEntity.Instance.EntityName].RowDeleted += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[LinkGroupEntity.Instance.TableName].RowChanged += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[LinkGroupEntity.Instance.TableName].TableNewRow += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[LinkGroupEntity.Instance.TableName].RowDeleted += (sender, e) => { form.IsDirty = true; };
             }
-            if (dataSet.Tables.Contains(LinkEntity.Instance.EntityName))
+            if (dataSet.Tables.Contains(LinkEntity.Instance.TableName))
             {
-                dataSet.Tables[LinkEntity.Instance.EntityName].RowChanged += (sender, e) => { form.IsDirty = true; };
-                dataSet.Tables[LinkEntity.Instance.EntityName].TableNewRow += (sender, e) => { form.IsDirty = true; };
-                dataSet.Tables[LinkEntity.Instance.EntityName].RowDeleted += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[LinkEntity.Instance.TableName].RowChanged += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[LinkEntity.Instance.TableName].TableNewRow += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[LinkEntity.Instance.TableName].RowDeleted += (sender, e) => { form.IsDirty = true; };
             }
-            if (dataSet.Tables.Contains(InteractionLinkEntity.Instance.EntityName))
+            if (dataSet.Tables.Contains(InteractionLinkEntity.Instance.TableName))
             {
-                dataSet.Tables[InteractionLinkEntity.Instance.EntityName].RowChanged += (sender, e) => { form.IsDirty = true; };
-                dataSet.Tables[InteractionLinkEntity.Instance.EntityName].TableNewRow += (sender, e) => { form.IsDirty = true; };
-                dataSet.Tables[InteractionLinkEntity.Instance.EntityName].RowDeleted += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[InteractionLinkEntity.Instance.TableName].RowChanged += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[InteractionLinkEntity.Instance.TableName].TableNewRow += (sender, e) => { form.IsDirty = true; };
+                dataSet.Tables[InteractionLinkEntity.Instance.TableName].RowDeleted += (sender, e) => { form.IsDirty = true; };
             }
         }
 
@@ -398,7 +398,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                 // Custom fields and links are loaded into the same DataSet as the model before the
                 // view is bound, so a single Update can save them together.
                 ScheduleItemCustomFields.LoadCustomFields(model, _dataService, ScheduleItemType.EducationCourse, model.ScheduleItemKey);
-                LinksControlData.Get(_dataService, model.DataSourceRow.Table.DataSet, ScheduleItemEntity.Instance.EntityName, model.ScheduleItemKey);
+                LinksControlData.Get(_dataService, model.DataSourceRow.Table.DataSet, ScheduleItemEntity.Instance.TableName, model.ScheduleItemKey);
                 _view.DataSource = model;
                 // The handler is added on each successful load. Calling this method twice on one
                 // presenter would run the validation twice for each change.
@@ -429,7 +429,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             // database.
             int key = _dataService.AllocateUniqueIdentifier(ScheduleItemEntity.Instance);
 
-            DataTable itemTable = dataset.Tables[ScheduleItemEntity.Instance.EntityName];
+            DataTable itemTable = dataset.Tables[ScheduleItemEntity.Instance.TableName];
             DataRow row = itemTable.NewRow();
             row[ScheduleItemEntity.ScheduleItemKey] = key;
             row[ScheduleItemEntity.ScheduleItemTypeKey] = (int) ScheduleItemType.EducationCourse;
@@ -441,12 +441,12 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             // the Added state for the later Update.
             row.EndEdit();
 
-            DataRow assignmentRow = dataset.Tables[ScheduleItemAssignmentEntity.Instance.EntityName].NewRow();
+            DataRow assignmentRow = dataset.Tables[ScheduleItemAssignmentEntity.Instance.TableName].NewRow();
             assignmentRow[ScheduleItemAssignmentEntity.ScheduleItemKey] = key;
             // A new course is assigned to the signed-in staff member by default.
             assignmentRow[ScheduleItemAssignmentEntity.StaffKey] = ServiceManager.CurrentAuthorization.StaffKey;
             assignmentRow[ScheduleItemAssignmentEntity.ScheduleItemAssignmentKey] = _dataService.AllocateUniqueIdentifier(ScheduleItemAssignmentEntity.Instance);
-            dataset.Tables[ScheduleItemAssignmentEntity.Instance.EntityName].Rows.Add(assignmentRow);
+            dataset.Tables[ScheduleItemAssignmentEntity.Instance.TableName].Rows.Add(assignmentRow);
             assignmentRow.EndEdit();
 
             // Default times: 10:07 rounds to a 10:30–11:00 slot, which matches BudgetedHours of

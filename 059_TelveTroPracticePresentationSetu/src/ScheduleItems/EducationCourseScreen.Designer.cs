@@ -11,6 +11,7 @@ using TelveTro.Practice.Controls.Grid;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinEditors.UltraWinCalc;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 
 namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 {
@@ -345,7 +346,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
       this._smartCalculatorDropDown1.CalculatorShowMemoryButtons = false;
       this._smartCalculatorDropDown1.DataBindings.Add(new Binding("Value", this._educationCourseBindControl, "Cost", true));
       this._smartCalculatorDropDown1.Dock = DockStyle.Fill;
-      this._smartCalculatorDropDown1.ImpliedDecimal = ImpliedDecimalType.Currency;
+      this._smartCalculatorDropDown1.ImpliedDecimal = ImpliedDecimalType.Default;
       this._smartCalculatorDropDown1.Location = new Point(153, 331);
       this._smartCalculatorDropDown1.Name = "_smartCalculatorDropDown1";
       this._smartCalculatorDropDown1.Size = new Size(287, 21);

@@ -78,7 +78,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
 		private void _view_StartOrEndDateValidated(object sender, EventArgs e)
 		{
-			var newTargetCompleteDateUtc = _view.DataSource.TargetCompleteDateUtc.TruncateToDate(DateTimeKind.Utc);
+			var newTargetCompleteDateUtc = DateTimeTools.TruncateToDate(_view.DataSource.TargetCompleteDateUtc, DateTimeKind.Utc);
 
 			// Compares whole UTC days, so moving only the time of day never triggers the
 			// recurrence prompt; the baseline is updated before prompting, so declining does not
@@ -125,7 +125,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 			{
 				var meetingTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.MeetingSingular);
 
-				using (var screen = new MeetingScreen())
+				using (var screen = new ToDoScreen())
 				using (var form = new SchedulingItemForm(ScheduleItemType.Meeting)
 				{
 					OpenedForDeletion = openMode == SchedulingItemForm.OpenMode.Delete,
@@ -202,7 +202,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
 					// Seeds the baseline with the loaded end date, so the first date validation
 					// only prompts when the day actually differs from the stored one.
-					presenter._originalTargetCompleteDateUtc = presenter._view.DataSource.TargetCompleteDateUtc.TruncateToDate(DateTimeKind.Utc);
+					presenter._originalTargetCompleteDateUtc = DateTimeTools.TruncateToDate(presenter._view.DataSource.TargetCompleteDateUtc, DateTimeKind.Utc);
 
 					form.MainTabControl = screen;
 

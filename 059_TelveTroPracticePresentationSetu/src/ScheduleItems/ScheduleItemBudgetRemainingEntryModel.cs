@@ -265,7 +265,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
         {
             var workingModels = models.Where(model => model.DataSourceRow.RowState != DataRowState.Added &&
                                                       !model.DataSourceRow.Table.DataSet.Tables["Schedule_Item_Budget_Remaining_Entry"].AsEnumerable()
-                                                          .Any(dataRow => (int)dataRow.GetMostRecentValue(ScheduleItemBudgetRemainingEntryEntity.ScheduleItemKey) == model.ScheduleItemKey));
+                                                          .Any(dataRow => dataRow.GetMostRecentValue<int>(ScheduleItemBudgetRemainingEntryEntity.ScheduleItemKey) == model.ScheduleItemKey));
 
             var firstModel = workingModels.FirstOrDefault();
             if (firstModel != null)

@@ -25,7 +25,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             // Start times are compared in UTC, so the local clock is converted once here.
             DateTime nowUtc = DateTime.Now.ToUniversalTime();
 
-            DataTable scheduleEntryTable = model.DataSourceRow.Table.DataSet.Tables[ScheduleEntry.TableName];
+            DataTable scheduleEntryTable = model.DataSourceRow.Table.DataSet.Tables[ScheduleEntryEntity._TableName];
             // An entry is removed only when it belongs to this item, starts after now, and its
             // staff member no longer appears in the item's assignments; past entries and deleted
             // rows are left alone.
@@ -67,7 +67,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             [NotNull] ScheduleItemModel scheduleItemModel,
             ScheduleItemType scheduleItemType)
         {
-            var seriesRow = scheduleItemModel.DataSourceRow.GetParentRow(ScheduleItemSeries.ForeignKeys.FkScheduleItemScheduleItemSeries);
+            var seriesRow = scheduleItemModel.DataSourceRow.GetParentRow(ScheduleItemEntity.RelationToScheduleItemSeries);
 
             if (seriesRow != null)
             {
@@ -87,7 +87,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                     DateTime todayLocal = DateTime.Today;
 
                     // min dueDate: use The greater of today or the unchanged current due date
-                    DateTime? minDueDate = (todayLocal as DateTime?).ToUtc(true);
+                    DateTime? minDueDate = ScheduleItemDateInfo.ToUtc(todayLocal, true);
                     // Nullable Max ignores nulls, so a missing current due date leaves today's UTC
                     // value; with both null the result stays null and the prompt falls back to
                     // today.
@@ -98,7 +98,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
                     // The suggested date is shown in local time; all-day items convert
                     // differently, so the item's IsAllDayEvent flag picks the conversion.
-                    DateTime suggestedStartDateLocal = minDueDate.ToLocal(scheduleItemModel.IsAllDayEvent) ?? todayLocal;
+                    DateTime suggestedStartDateLocal = ScheduleItemDateInfo.ToLocal(minDueDate, scheduleItemModel.IsAllDayEvent) ?? todayLocal;
 
                     var result = ShowRegenerateScheduleItemSeriesPrompt(parentForm, scheduleItemType, suggestedStartDateLocal, todayLocal);
 
@@ -112,7 +112,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                     {
                         // The regeneration columns are added to the series table only once; later
                         // calls find them present and just overwrite the values.
-                        if (!seriesTable.ContainsRegenerationColumns())
+                        if (!ScheduleItemSeries.ContainsRegenerationColumns(seriesTable))
                         {
                             foreach (DataColumn column in ScheduleItemSeries.RegenerateDataColumns)
                             {
@@ -125,7 +125,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                         // only branch that sets them.
                         seriesRow[ScheduleItemEntity.ScheduleItemKey] = scheduleItemModel.ScheduleItemKey;
                         seriesRow[ScheduleItemEntity.CurrentDueDateExclusiveUtc] = minDueDate;
-                        seriesRow[ScheduleItemEntity.CurrentDueDateUtc] = minDueDate.ToInclusive(scheduleItemModel.IsAllDayEvent);
+                        seriesRow[ScheduleItemEntity.CurrentDueDateUtc] = ScheduleItemDateInfo.ToInclusive(minDueDate, scheduleItemModel.IsAllDayEvent);
                     }
                     else if (seriesTable.Columns.Contains(ScheduleItemEntity.ScheduleItemKey))
                     {
@@ -200,7 +200,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                 // Any schedule item type without its own prompt text throws rather than showing a
                 // generic dialog.
                 default:
-                    throw new ArgumentException("ScheduleItemType {0} not implemented".FormatInvariant(scheduleItemType), nameof(scheduleItemType));
+                    throw new ArgumentException(InvariantCulture.Format("ScheduleItemType {0} not implemented", scheduleItemType), nameof(scheduleItemType));
             }
         }
 
@@ -229,7 +229,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                         .SummarizeBy(max_due_date.DefinedAs(Expression.Max(Fields.CurrentDueDateUtc)))) as DateTime?;
 
             // get max current due dates from projects for the other server side project series in the unchanged local data set
-            DataTable scheduleItemTable = originalDataSet.Tables[ScheduleItem.TableName];
+            DataTable scheduleItemTable = originalDataSet.Tables[ScheduleItemEntity._TableName];
 
             if (scheduleItemTable != null)
             {
@@ -300,14 +300,14 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
             if (scheduleItemSeriesKey.HasValue)
             {
-                tableQueries.Add(new TableQuery(ScheduleItem.TableName,
+                tableQueries.Add(new TableQuery(ScheduleItemEntity._TableName,
                     Entities.ScheduleItem.Restrict(Fields.ScheduleItemSeriesKey == scheduleItemSeriesKey.Value)
                         .SummarizeBy(minDueDateField.DefinedAs(Expression.Min(Fields.CurrentDueDateUtc)), maxDueDateField.DefinedAs(Expression.Max(Fields.CurrentDueDateUtc)))));
             }
 
             if (clientKey.HasValue)
             {
-                tableQueries.Add(new TableQuery(Client.TableName, Entities.Client.Restrict(Fields.ClientKey == clientKey.Value).DropAllBut(Fields.FiscalYearEndMonth)));
+                tableQueries.Add(new TableQuery(ClientEntity._TableName, Entities.Client.Restrict(Fields.ClientKey == clientKey.Value).DropAllBut(Fields.FiscalYearEndMonth)));
             }
 
             // The two queries are sent in one round trip, and only when at least one key is given.
@@ -315,7 +315,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             {
                 var serverData = dataService.QueryTables(tableQueries);
 
-                var serverSideScheduleItemTable = serverData.Tables[ScheduleItem.TableName];
+                var serverSideScheduleItemTable = serverData.Tables[ScheduleItemEntity._TableName];
 
                 if (serverSideScheduleItemTable != null && serverSideScheduleItemTable.Rows.Count > 0)
                 {
@@ -325,7 +325,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                     maxDueDate = scheduleItemRow.Field<DateTime?>(maxDueDateField.Name);
                 }
 
-                var clientTable = serverData.Tables[Client.TableName];
+                var clientTable = serverData.Tables[ClientEntity._TableName];
 
                 if (clientTable != null && clientTable.Rows.Count > 0)
                 {
@@ -337,7 +337,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
             // Local rows are merged in so the range also covers items that exist only in the
             // unsaved local data set.
-            var localScheduleItemTable = originalDataSet.Tables[ScheduleItem.TableName];
+            var localScheduleItemTable = originalDataSet.Tables[ScheduleItemEntity._TableName];
 
             if (scheduleItemSeriesKey.HasValue && localScheduleItemTable != null)
             {

@@ -372,7 +372,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             // A new item is open and In Process, so it starts unapproved and no approval text is
             // shown.
             row[PracticeSchema.ScheduleItemEntity.IsOpen] = true;
-            row[PracticeSchema.ScheduleItemEntity.ScheduledBenefitStatusKey] = ScheduledBenefitStatus.InProcess;
+            row[PracticeSchema.ScheduleItemEntity.ScheduledBenefitStatusKey] = ScheduledBenefitStatus.InProgress;
 
             // add it to the table
             scheduledBenefitDataSet.Tables["Schedule_Item"].Rows.Add(row);

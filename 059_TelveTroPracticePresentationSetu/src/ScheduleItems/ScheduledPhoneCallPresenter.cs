@@ -84,7 +84,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                     presenter._scheduleItemRecurrenceButtonPresenter = new ScheduleItemRecurrenceButtonPresenter(presenter._dataService, scheduledPhoneCallScreen.RecurrenceButton, !readOnly, scheduledPhoneCallScreen.DataSource);
                     // Record the loaded completion day as the baseline that later start or end
                     // date validation compares against; a new item starts from its default date.
-                    presenter._originalTargetCompleteDateUtc = presenter._view.DataSource.TargetCompleteDateUtc.TruncateToDate(DateTimeKind.Utc);
+                    presenter._originalTargetCompleteDateUtc = DateTimeTools.TruncateToDate(presenter._view.DataSource.TargetCompleteDateUtc, DateTimeKind.Utc);
 
                     schedulingItemForm.MainTabControl = scheduledPhoneCallScreen;
                     schedulingItemForm.ScheduleItemSavePresenter = presenter;
@@ -363,7 +363,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
         private void _view_StartOrEndDateValidated(object sender, EventArgs e)
         {
-            var newTargetCompleteDateUtc = _view.DataSource.TargetCompleteDateUtc.TruncateToDate(DateTimeKind.Utc);
+            var newTargetCompleteDateUtc = DateTimeTools.TruncateToDate(_view.DataSource.TargetCompleteDateUtc, DateTimeKind.Utc);
             // Dates are compared after truncation to the UTC date, so a change of time of day
             // alone never raises the recurrence prompt; only a change of calendar day does.
             if (_originalTargetCompleteDateUtc != newTargetCompleteDateUtc)

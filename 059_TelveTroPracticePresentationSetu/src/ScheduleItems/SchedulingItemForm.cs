@@ -366,7 +366,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
       {
         if (IsDirty)
         {
-          var message = StringFormatter.Format(Strings.SchedulingItemForm_Save_Changes_Prompt, this.Text.RemoveEnd(ControlStrings.SetupView_DirtyIndicator, StringComparison.Ordinal));
+          var message = StringFormatter.Format(Strings.SchedulingItemForm_Save_Changes_Prompt, StringTools.RemoveEnd(this.Text, ControlStrings.SetupView_DirtyIndicator, StringComparison.Ordinal));
           var result = MessageBox.Show(this, message,
                                        BrandManager.GetProductName(Formatter.CurrentUICulture),
                                        MessageBoxButtons.YesNoCancel,

@@ -160,13 +160,13 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             }
 
             if (!ScheduleItemUtilities.CheckRemoveScheduleEntryOnAssignmentRemoval(
-                (ThreadSafeControl)(Control)_view.FindForm(), _view.DataSource.ScheduleItemModel))
+                (ThreadSafeControl)(Control)_view.FindForm(), _view.DataSource.ScheduleItemModel, null))
             {
                 return false;
             }
 
             var dataSet = _view.DataSource.ExtractScheduleMeetingData();
-            return ScheduleItemSaveExtension.SaveItem(_view, _view.DataSource.ScheduleItemModel, dataSet, _dataService);
+            return ScheduleItemSaveExtension.SaveItem(_view, _view.DataSource.ScheduleItemModel, dataSet, _dataService, false);
         }
 
         public bool Delete()

@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems {
             this._engagementSearchTextBox = new TelveTro.Practice.Controls.Grid.EngagementSearchTextBox();
             this._activitySearchTextBox = new TelveTro.Practice.Controls.Grid.ActivitySearchTextBox();
             this._assignedStaffControl = new TelveTro.Practice.Presentation.Setup.LinkedMultiSelectionControl();
-            this._assignmentView = new TelveTro.Practice.Presentation.Setup.ScheduleItems.AssignmentView();
+            this._assignmentView = new TelveTro.Practice.Presentation.Setup.AssignmentView();
             this._errorProvider = new TelveTro.Practice.Controls.PracticeErrorProvider();
             ((System.ComponentModel.ISupportInitialize)(this._todoBindingSource)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this._notesUltraTextEditor)).BeginInit();

@@ -236,6 +236,12 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems {
             _clientSearchTextBox.KeyChanged += ClientSearchTextBox_KeyChanged;
         }
 
+        public void RefreshBindingData() {
+            // Shows data copied into the bound model after binding: the bound fields and the dates.
+            _todoBindingSource.ResetBindings(false);
+            RefreshDatesFromModel();
+        }
+
         private void RefreshDatesFromModel() {
             ToDoModel entity = DataSource;
             if (entity != null) {

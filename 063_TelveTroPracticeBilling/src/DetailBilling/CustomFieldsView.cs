@@ -158,7 +158,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // 
             this.smartPanelControl.BackColor = System.Drawing.Color.Transparent;
             this.smartPanelControl.Controls.Add(this._customValueGrid);
-            this.smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.DefaultFormatString;
+            this.smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Default;
             this.smartPanelControl.Size = new System.Drawing.Size(723, 459);
             this.smartPanelControl.Visible = false;
             // 

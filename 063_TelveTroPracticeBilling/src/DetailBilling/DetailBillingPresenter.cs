@@ -1011,7 +1011,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 					ProgressAdjustmentEntryModel.AddNewSheetEntry(_invoice,
 						prototypeSheetEntry.ClientKEY, engagementKEY, null,
 						prototypeEngagement.RecurringBill_activityKEY, prototypeEngagement.RecurringBill_staffKEY,
-						_invoice.InvoiceKEY, rblAmount, SheetEntryType.Progress, true);
+						_invoice.InvoiceKEY, rblAmount, SheetEntryType.ProgressBilling, true);
 				}
 			}
 

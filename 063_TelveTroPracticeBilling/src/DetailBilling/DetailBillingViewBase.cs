@@ -113,12 +113,12 @@ namespace TelveTro.Practice.Billing.DetailBilling {
                 // adjustment billing entries.
                 foreach (BillingDecisionModel billingDecisionModel in _invoice.BillingDecisions) {
                     SheetEntryModel sheet = billingDecisionModel.SheetEntry;
-                    if (SheetEntryType.AdjustmentBillingEntry == sheet.SheetEntryType && sheet.IsNewProgressBill) {
+                    if (SheetEntryType.BillingAdjustment == sheet.SheetEntryType && sheet.IsNewProgressBill) {
                         ses.Add(new ProgressAdjustmentEntryModel(sheet));
                     }
                 }
             }
-            using (ProgressAdjustmentEntryForm progressAdjustmentEntryForm = new ProgressAdjustmentEntryForm(ses, Invoice, SheetEntryType.AdjustmentBillingEntry)) {
+            using (ProgressAdjustmentEntryForm progressAdjustmentEntryForm = new ProgressAdjustmentEntryForm(ses, Invoice, SheetEntryType.BillingAdjustment)) {
                 return HandleSheetEntryDialogResult(progressAdjustmentEntryForm.ShowDialog(this));
             }
         }

@@ -32,6 +32,8 @@ using PropertyChangedEventArgs = System.ComponentModel.PropertyChangedEventArgs;
 
 namespace TelveTro.Practice.Billing.DetailBilling
 {
+    using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+
     /// <summary>
     /// This represents the control for the Detail View of Non-Billable Sheets.
     /// </summary>
@@ -82,10 +84,10 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 // Total hours and units use the same decimal scale as the sheet entry Units
                 // column, so they match the grid.
                 _totalHours.DecimalDigits = SheetEntryEntity.UnitsColumnDescriptor.Scale;
-                _totalHours.ImpliedDecimal = ImpliedDecimalType.Provider;
+                _totalHours.ImpliedDecimal = ImpliedDecimalType.Hours;
 
                 _totalUnits.DecimalDigits = SheetEntryEntity.UnitsColumnDescriptor.Scale;
-                _totalUnits.ImpliedDecimal = ImpliedDecimalType.Provider;
+                _totalUnits.ImpliedDecimal = ImpliedDecimalType.Hours;
             }
 		}
 
@@ -627,7 +629,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                         break;
 
                     case "LiveOpenUnits":
-                        GridEffects.SetColumnCalculator( column, ImpliedDecimalType.Provider, false, SheetEntryEntity.UnitsColumnDescriptor.Scale );
+                        GridEffects.SetColumnCalculator( column, ImpliedDecimalType.Hours, false, SheetEntryEntity.UnitsColumnDescriptor.Scale );
                         break;
 
                     case "UnitPrice":
@@ -1287,7 +1289,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // 
             this.smartPanelControl.BackColor = System.Drawing.Color.Transparent;
 			this.smartPanelControl.Controls.Add(this._splitContainer);
-            this.smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NotApplicable;
+            this.smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             this.smartPanelControl.Size = new System.Drawing.Size(705, 381);
 			this.smartPanelControl.Visible = false;
             this._dateCbx.AutoSize = true;
@@ -1387,10 +1389,10 @@ namespace TelveTro.Practice.Billing.DetailBilling
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummarySelected"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummarySheets"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummaryLiveOpenUnits"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "DetailBillingSheetEntrySummaryLiveOpenAmount"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "DetailBillingSheetEntrySummaryBillAmount"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "DetailBillingSheetEntrySummaryAdjustment"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "DetailBillingSheetEntrySummaryCarryover"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "DetailBillingSheetEntrySummaryLiveOpenAmount"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "DetailBillingSheetEntrySummaryBillAmount"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "DetailBillingSheetEntrySummaryAdjustment"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "DetailBillingSheetEntrySummaryCarryover"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummarySheetEntry"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummaryClientId"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummaryEngagementTemplateId"));
@@ -1405,10 +1407,10 @@ namespace TelveTro.Practice.Billing.DetailBilling
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummaryBillerNote"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "DetailBillingSheetEntrySummaryNote"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "SheetsLiveOpenUnits"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "SheetsLiveOpenAmount"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "SheetsBillAmount"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "SheetsAdjustment"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Money, "SheetsCarryover"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "SheetsLiveOpenAmount"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "SheetsBillAmount"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "SheetsAdjustment"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "SheetsCarryover"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "SheetsClientId"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "SheetsEngagementTemplateId"));
             this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "SheetsProjectTemplateId"));

@@ -397,7 +397,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // 
             this.smartPanelControl.BackColor = System.Drawing.Color.Transparent;
             this.smartPanelControl.Controls.Add(this._panel);
-            this.smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Decimal;
+            this.smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.General;
             this.smartPanelControl.Size = new System.Drawing.Size(667, 349);
             this.smartPanelControl.Visible = false;
             // 

@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 
             InitializeComponent();
 
-            _smartUserControl.SmartPanel.ImpliedDecimal = ImpliedDecimalType.Amount;
+            _smartUserControl.SmartPanel.ImpliedDecimal = ImpliedDecimalType.Billing;
             _gridBindingSource.DataSource = _rows;
         }
 
@@ -407,7 +407,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // One row with an error blocks the whole save, and the dialog stays open.
             if (GridHasErrors())
             {
-                string prompt = this._sheetEntryType.Equals(SheetEntryType.ProgressBill)
+                string prompt = this._sheetEntryType.Equals(SheetEntryType.ProgressBilling)
                                     ? BillingStrings.ProgressAdjustmentEntryForm_CompleteAllProgressEntriesPrompt
                                     : BillingStrings.ProgressAdjustmentEntryForm_CompleteAllAdjustmentEntriesPrompt;
 
@@ -756,7 +756,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 // the dialog mid-row does not leave an error behind.
                 if (!_cancelButton.ContainsFocus)
                 {
-                    model.Error = this._sheetEntryType.Equals(SheetEntryType.ProgressBill)
+                    model.Error = this._sheetEntryType.Equals(SheetEntryType.ProgressBilling)
                                       ? BillingStrings.ProgressAdjustmentEntryForm_ProgressAmountNotSpecifiedPrompt
                                       : BillingStrings.
                                             ProgressAdjustmentEntryForm_AdjustmentAmountNotSpecifiedPrompt;
@@ -777,10 +777,10 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // progress bill, whatever type the form was opened with.
             if (liveOpenAmount > model.Amount && 
                 model.Amount.HasValue && 
-                model.SheetEntryType == SheetEntryType.ProgressBill)
+                model.SheetEntryType == SheetEntryType.ProgressBilling)
             {
                     model.Error = string.Format(Formatter.CurrentCulture,
-                                                this._sheetEntryType.Equals(SheetEntryType.ProgressBill)
+                                                this._sheetEntryType.Equals(SheetEntryType.ProgressBilling)
                                                     ? BillingStrings.ProgressAdjustmentEntryForm_ProgressAmountCannotBeLessThanPrompt
                                                     : BillingStrings.ProgressAdjustmentEntryForm_AdjustmentAmountCannotBeLessThanPrompt,
                                                 Formatter.FormatCurrency(liveOpenAmount));
@@ -790,7 +790,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // any amount message set above.
             if (IsRowMissingInformation(row))
             {
-                model.Error = this._sheetEntryType.Equals(SheetEntryType.ProgressBill)
+                model.Error = this._sheetEntryType.Equals(SheetEntryType.ProgressBilling)
                                   ? BillingStrings.ProgressAdjustmentEntryForm_ProgressNotCompletePrompt
                                   : BillingStrings.ProgressAdjustmentEntryForm_AdjustmentNotCompletePrompt;
             }
@@ -813,7 +813,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // it or clear it.
             if (IsRowMissingInformation(row) && !_cancelButton.ContainsFocus)
             {
-                string message = _sheetEntryType.Equals(SheetEntryType.ProgressBill)
+                string message = _sheetEntryType.Equals(SheetEntryType.ProgressBilling)
                                      ? BillingStrings.ProgressAdjustmentEntryForm_ProgressNotCompletePrompt
                                      : BillingStrings.ProgressAdjustmentEntryForm_AdjustmentNotCompletePrompt;
 
@@ -836,7 +836,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
         {
             // set the grid's user settings
             if (!ZenlelixEnvironment.InVisualStudio)
-                _grid.GridSettings = new CommonGridSettings(this._sheetEntryType.Equals(SheetEntryType.ProgressBill)
+                _grid.GridSettings = new CommonGridSettings(this._sheetEntryType.Equals(SheetEntryType.ProgressBilling)
                                                                 ? "DetailBilling.Progress"
                                                                 : "DetailBilling.Adjustments");
         }
@@ -947,7 +947,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 {
                     // Progress-bill amounts must be above zero. The exception is shown as the cell
                     // error through Grid_Error, and the model keeps its previous amount.
-                    if (this._model.SheetEntryType.Equals(SheetEntryType.ProgressBill) &&
+                    if (this._model.SheetEntryType.Equals(SheetEntryType.ProgressBilling) &&
                         value <= decimal.Zero)
                     {
                         string message = string.Format(Formatter.CurrentCulture,
@@ -1012,7 +1012,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 
         public override void PerformTranslation()
         {
-            Text = this._sheetEntryType == SheetEntryType.ProgressBill
+            Text = this._sheetEntryType == SheetEntryType.ProgressBilling
                        ? BillingStrings.ProgressAdjustmentEntryForm_ProgressBillsTitle
                        : BillingStrings.ProgressAdjustmentEntryForm_AdjustmentEntriesTitle;
 
@@ -1188,17 +1188,17 @@ namespace TelveTro.Practice.Billing.DetailBilling
             this._grid.Location = new System.Drawing.Point(0, 0);
             this._grid.Name = "_grid";
             this._grid.Size = new System.Drawing.Size(532, 307);
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowClientKEY"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowClientId"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowEngagementKEY"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowEngagementId"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowProjectKEY"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowProjectId"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowActivityKEY"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowActivityId"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowStaffKEY"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.NotDefined, "ProgressAdjustmentGridRowStaffId"));
-            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Amount, "ProgressAdjustmentGridRowAmount"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowClientKEY"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowClientId"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowEngagementKEY"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowEngagementId"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowProjectKEY"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowProjectId"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowActivityKEY"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowActivityId"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowStaffKEY"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.None, "ProgressAdjustmentGridRowStaffId"));
+            this._grid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.CALCULATORDROPDOWNDOLLAR, "ProgressAdjustmentGridRowAmount"));
             this._grid.TabIndex = 7;
             this._grid.AfterCellUpdate += new Infragistics.Win.UltraWinGrid.CellEventHandler(this.Grid_AfterCellUpdate);
             this._grid.InitializeLayout += new Infragistics.Win.UltraWinGrid.InitializeLayoutEventHandler(this.Grid_InitializeLayout);

@@ -32,6 +32,10 @@ using Microsoft.Practices.CompositeUI.WinForms;
 
 namespace TelveTro.Practice.Billing.DetailBilling
 {
+    using CharacterCasing = System.Windows.Forms.CharacterCasing;
+
+    using ControlStrings = TelveTro.Practice.Controls.ControlStrings;
+
     /// <summary>
     /// Summary tab of the invoice editor. It binds header fields and the WIP, billed, adjusted and
     /// carryover amounts to the current invoice model through _invoiceModelBindingSource. It checks
@@ -1208,7 +1212,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             smartPanelControl.BackColor = System.Drawing.Color.Transparent;
             smartPanelControl.ContextMenuStrip = _contextMenuStrip;
             smartPanelControl.Controls.Add(tableLayoutPanel1);
-            smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            smartPanelControl.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             smartPanelControl.Location = new System.Drawing.Point(1, 1);
             smartPanelControl.Margin = new System.Windows.Forms.Padding(0);
             smartPanelControl.Size = new System.Drawing.Size(732, 474);
@@ -1337,7 +1341,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _timeBilled.Appearance = appearance1;
             _timeBilled.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             _timeBilled.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
-            _timeBilled.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            _timeBilled.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             _timeBilled.Location = new System.Drawing.Point(223, 183);
             _timeBilled.MaxLength = 25;
             _timeBilled.MaxValue = new decimal(new int[]
@@ -1454,7 +1458,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _timeAdjusted.Appearance = appearance2;
             _timeAdjusted.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             _timeAdjusted.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
-            _timeAdjusted.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            _timeAdjusted.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             _timeAdjusted.Location = new System.Drawing.Point(343, 183);
             _timeAdjusted.MaxLength = 25;
             _timeAdjusted.MaxValue = new decimal(new int[]
@@ -1483,7 +1487,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _expenseBilled.Appearance = appearance3;
             _expenseBilled.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             _expenseBilled.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
-            _expenseBilled.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            _expenseBilled.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             _expenseBilled.Location = new System.Drawing.Point(223, 207);
             _expenseBilled.MaxLength = 25;
             _expenseBilled.MaxValue = new decimal(new int[]
@@ -1512,7 +1516,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _expenseAdjusted.Appearance = appearance4;
             _expenseAdjusted.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             _expenseAdjusted.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
-            _expenseAdjusted.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            _expenseAdjusted.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             _expenseAdjusted.Location = new System.Drawing.Point(343, 207);
             _expenseAdjusted.MaxLength = 25;
             _expenseAdjusted.MaxValue = new decimal(new int[]
@@ -1619,7 +1623,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _totalBilled.Appearance = appearance9;
             _totalBilled.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             _totalBilled.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
-            _totalBilled.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            _totalBilled.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             _totalBilled.Location = new System.Drawing.Point(223, 277);
             _totalBilled.MaxLength = 25;
             _totalBilled.MaxValue = new decimal(new int[]
@@ -1648,7 +1652,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _totalAdjusted.Appearance = appearance10;
             _totalAdjusted.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             _totalAdjusted.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
-            _totalAdjusted.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            _totalAdjusted.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             _totalAdjusted.Location = new System.Drawing.Point(343, 277);
             _totalAdjusted.MaxLength = 25;
             _totalAdjusted.MaxValue = new decimal(new int[]
@@ -1866,7 +1870,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _discount.Appearance = appearance15;
             _discount.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.DropDown;
             _discount.DropDownButtonDisplayStyle = Infragistics.Win.ButtonDisplayStyle.OnMouseEnter;
-            _discount.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.NoImpliedDecimals;
+            _discount.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.None;
             _discount.Location = new System.Drawing.Point(223, 325);
             _discount.MaxLength = 25;
             _discount.MaxValue = new decimal(new int[]

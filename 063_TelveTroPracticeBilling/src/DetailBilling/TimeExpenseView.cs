@@ -350,7 +350,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 // and the entry itself is selected. An indeterminate summary still contributes its
                 // selected children. An empty selection gives an empty list.
                 var result = Model.SummarizedSheets
-                                  .Where(summary => summary.Selected != CheckStateWithIndeterminate.UnChecked)
+                                  .Where(summary => summary.Selected != CheckState.Unchecked)
                                   .SelectMany(
                                       summary => summary.Sheets,
                                       (summary, sheetEntry) => new {summary, sheetEntry})
@@ -551,7 +551,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // SetMenuItemsEnabledState.
             if (_selectedTypes == InvoiceModelForTETab.SelectedType.None) return;
             var sheets = Model.SummarizedSheets
-                              .Where(summary => summary.Selected != CheckStateWithIndeterminate.UnChecked)
+                              .Where(summary => summary.Selected != CheckState.Unchecked)
                               .SelectMany(
                                   summary => summary.Sheets,
                                   (summary, sheetEntry) => new {summary, sheetEntry})
@@ -682,7 +682,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 var summary = _grid.ActiveRow.ListObject as DetailBillingSheetEntrySummary;
                 if (summary != null)
                 {
-                    if (summary.Selected != CheckStateWithIndeterminate.UnChecked)
+                    if (summary.Selected != CheckState.Unchecked)
                     {
                         // On a summary row, the active row counts as deselected when any selected
                         // child is not a billing adjustment, since only those stay visible after
@@ -724,7 +724,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 var adjustment = new List<DetailBillingSheetEntry>();
                 foreach (var detailBillingSheetEntrySummary in Model.SummarizedSheets)
                 {
-                    if (detailBillingSheetEntrySummary.Selected != CheckStateWithIndeterminate.UnChecked)
+                    if (detailBillingSheetEntrySummary.Selected != CheckState.Unchecked)
                     {
                         foreach (var detailBillingSheetEntry in detailBillingSheetEntrySummary.Sheets)
                         {
@@ -791,7 +791,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // Only selected adjustment entries and new progress bills are deleted. Other selected
             // entries are ignored.
             var sheets = Model.SummarizedSheets
-                              .Where(summary => summary.Selected != CheckStateWithIndeterminate.UnChecked)
+                              .Where(summary => summary.Selected != CheckState.Unchecked)
                               .SelectMany(
                                   summary => summary.Sheets,
                                   (summary, sheetEntry) => new {summary, sheetEntry})
@@ -841,7 +841,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _grid.UpdateData();
 
             var sheetsToBill = Model.SummarizedSheets
-                              .Where(summary => summary.Selected != CheckStateWithIndeterminate.UnChecked)
+                              .Where(summary => summary.Selected != CheckState.Unchecked)
                               .SelectMany(
                                   summary => summary.Sheets,
                                   (summary, sheetEntry) => new { summary, sheetEntry })
@@ -903,7 +903,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _grid.UpdateData();
 
             var sheetsToBill = Model.SummarizedSheets
-                              .Where(summary => summary.Selected != CheckStateWithIndeterminate.UnChecked)
+                              .Where(summary => summary.Selected != CheckState.Unchecked)
                               .SelectMany(
                                   summary => summary.Sheets,
                                   (summary, sheetEntry) => new { summary, sheetEntry })

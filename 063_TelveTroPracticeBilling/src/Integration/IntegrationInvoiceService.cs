@@ -1043,7 +1043,7 @@ namespace TelveTro.Practice.Billing.Integration
                 // Only entries on engagements the current user may bill under office security are
                 // summed. Totals can therefore differ between users for the same client.
                 query = query.Restrict(
-                    TableModules.Staff.OfficeSecurityRestriction(
+                    PracticeSchema.TableModules.Staff.OfficeSecurityRestriction(
                         dataService.Authorization,
                         Privileges.CSP_Data_Billing_Bill_MOSO,
                         Fields.OfficeKey,

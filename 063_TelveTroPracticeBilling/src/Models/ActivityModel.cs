@@ -136,7 +136,7 @@ namespace TelveTro.Practice.Billing.Models
         public ActivitySurchargeMethod ActivitySurchargeMethod
         {
             // An empty surcharge method reads as None.
-            get { return GetValue_Enum("activity_surcharge_method_KEY", ActivitySurchargeMethod.None); }
+            get { return GetValue_Enum("activity_surcharge_method_KEY", ActivitySurchargeMethod.NoSurcharge); }
             set { SetValue_Enum("activity_surcharge_method_KEY", value); }
         }
 

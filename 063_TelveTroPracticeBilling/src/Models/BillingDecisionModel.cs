@@ -230,7 +230,7 @@ namespace TelveTro.Practice.Billing.Models
         {
             get
             {
-                if (SheetEntry.SheetEntryType != SheetEntryType.ProgressBill)
+                if (SheetEntry.SheetEntryType != SheetEntryType.ProgressBilling)
                 {
                     return false;
                 }
@@ -268,14 +268,14 @@ namespace TelveTro.Practice.Billing.Models
         /// </summary>
         public decimal SalesTax
         {
-            get { return SumTaxes(TaxingAuthorityType.StateSalesTax); }
-            set { DistributeTaxes(TaxingAuthorityType.StateSalesTax, value); }
+            get { return SumTaxes(TaxingAuthorityType.Sales); }
+            set { DistributeTaxes(TaxingAuthorityType.Sales, value); }
         }
 
         public decimal ServiceTax
         {
-            get { return SumTaxes(TaxingAuthorityType.StateServiceTax); }
-            set { DistributeTaxes(TaxingAuthorityType.StateServiceTax, value); }
+            get { return SumTaxes(TaxingAuthorityType.Services); }
+            set { DistributeTaxes(TaxingAuthorityType.Services, value); }
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace TelveTro.Practice.Billing.Models
                 }
 
                 var sheetEntry = SheetEntry;
-                if (sheetEntry.SheetEntryType == SheetEntryType.ProgressBill)
+                if (sheetEntry.SheetEntryType == SheetEntryType.ProgressBilling)
                 {
                     // A progress bill carries no adjustment.
                     Adjustment = decimal.Zero;
@@ -376,7 +376,7 @@ namespace TelveTro.Practice.Billing.Models
             newAdjustmentEntry.ProjectKEY = sheetEntry.ProjectKEY;
             newAdjustmentEntry.ActivityKEY = sheetEntry.ActivityKEY;
             newAdjustmentEntry.StaffKEY = staffKey;
-            newAdjustmentEntry.SheetEntryType = SheetEntryType.Adjustment;
+            newAdjustmentEntry.SheetEntryType = SheetEntryType.BillingAdjustment;
             newAdjustmentEntry.Amount = amount;
 
             return newAdjustmentEntry;
@@ -411,7 +411,7 @@ namespace TelveTro.Practice.Billing.Models
             }
 
             bool forceColumnSetOfDefaultValues;
-            TableModules.SheetEntry.ApproveAndPostAdjustmentEntry(newAdjustmentEntry.DataSourceRow,
+            PracticeSchema.TableModules.SheetEntry.ApproveAndPostAdjustmentEntry(newAdjustmentEntry.DataSourceRow,
                 out forceColumnSetOfDefaultValues, 
                 ServiceManager.CurrentDataService);
         }
@@ -505,8 +505,8 @@ namespace TelveTro.Practice.Billing.Models
                 var taxType = billingDecisionTaxingAuthority.TaxingAuthority.TaxingAuthorityType;
                 // Only rows whose tax type the activity charges go to the calculator; all others
                 // are set to zero.
-                if ((chargeSalesTax && taxType == TaxingAuthorityType.StateSalesTax) ||
-                    (chargeServiceTax && taxType == TaxingAuthorityType.StateServiceTax))
+                if ((chargeSalesTax && taxType == TaxingAuthorityType.Sales) ||
+                    (chargeServiceTax && taxType == TaxingAuthorityType.Services))
                 {
                     invoiceTaxCalculator.Add(billingDecisionTaxingAuthority);
                 }

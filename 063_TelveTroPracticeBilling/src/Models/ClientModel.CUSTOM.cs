@@ -105,7 +105,7 @@ namespace TelveTro.Practice.Billing.Models
 		/// <summary>
 		/// A missing or null class value reads as Business.
 		/// </summary>
-		public PracticeSchema.Enumerations.ClientClass ClientClassKEY { get { return GetValue_Enum<PracticeSchema.Enumerations.ClientClass>("client_class_KEY", PracticeSchema.Enumerations.ClientClass.Business); } set { SetValue_Enum<PracticeSchema.Enumerations.ClientClass>("client_class_KEY", value); } }
+		public PracticeSchema.Enumerations.ClientClass ClientClassKEY { get { return GetValue_Enum<PracticeSchema.Enumerations.ClientClass>("client_class_KEY", PracticeSchema.Enumerations.ClientClass.Client); } set { SetValue_Enum<PracticeSchema.Enumerations.ClientClass>("client_class_KEY", value); } }
 		public int? OfficeKEY { get { return GetValue_NullableInt("office_KEY"); } set { SetValue_NullableInt("office_KEY", value); } }
 
 		public bool HasSubsidiaryClients { get { return ClientHasChildren(); } }

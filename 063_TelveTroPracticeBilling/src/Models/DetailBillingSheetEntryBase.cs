@@ -87,10 +87,10 @@ namespace TelveTro.Practice.Billing.Models
 				// rate description shows the translated Standard rate type.
 				if (!sheetEntry.IsProgressBill && !sheetEntry.IsAdjustment)
 				{
-					if (sheetEntry.Activity.ActivityMethod == ActivityMethod.Hourly)
+					if (sheetEntry.Activity.ActivityMethod == ActivityMethod.Time)
 					{
 						string retVal = sheetEntry.StaffBillingRate.BillingRateDescription;
-						return string.IsNullOrEmpty(retVal) ? EnumCache.GetTranslatedEnumDescription(RateType.Standard) : retVal;
+						return string.IsNullOrEmpty(retVal) ? EnumCache.GetTranslatedEnumDescription(RateType.StaffRate) : retVal;
 					}
 				}
 				return string.Empty;
@@ -103,7 +103,7 @@ namespace TelveTro.Practice.Billing.Models
 				// at the column's scale; a null price shows as zero.
 				if (!sheetEntry.IsProgressBill && !sheetEntry.IsAdjustment)
 				{
-					if (sheetEntry.Activity.ActivityMethod == ActivityMethod.Flat)
+					if (sheetEntry.Activity.ActivityMethod == ActivityMethod.Amount)
 					{
 						decimal actualUnitPrice = sheetEntry.UnitPrice ?? 0;
 						return Formatter.FormatCurrencyWithoutSymbol(actualUnitPrice, Formatter.CurrentCulture,

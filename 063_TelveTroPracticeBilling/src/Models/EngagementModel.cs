@@ -183,7 +183,7 @@ namespace TelveTro.Practice.Billing.Models
         /// <value>The surcharge method code.</value>
         public EngagementSurchargeMethod EngagementSurchargeMethod
         {
-            get { return GetValue_Enum<EngagementSurchargeMethod>("engagement_surcharge_method_KEY", EngagementSurchargeMethod.None); }
+            get { return GetValue_Enum<EngagementSurchargeMethod>("engagement_surcharge_method_KEY", EngagementSurchargeMethod.NoSurcharge); }
             set { SetValue_Enum<EngagementSurchargeMethod>("engagement_surcharge_method_KEY", value); }
         }
 
@@ -341,12 +341,12 @@ namespace TelveTro.Practice.Billing.Models
 
             // The progress relief surcharge is set even when the engagement has no surcharge
             // method.
-            if (EngagementSurchargeMethod == EngagementSurchargeMethod.None)
+            if (EngagementSurchargeMethod == EngagementSurchargeMethod.NoSurcharge)
             {
                 return;
             }
 
-            if (EngagementSurchargeMethod == EngagementSurchargeMethod.ByActivity)
+            if (EngagementSurchargeMethod == EngagementSurchargeMethod.BasedOnActivity)
             {
                 CalculateSurchargeAmountByActivity();
                 return;
@@ -439,7 +439,7 @@ namespace TelveTro.Practice.Billing.Models
         {
             // Progress entries and entries with no units get no per-unit surcharge and keep their
             // zero.
-            if (sheet.SheetEntryType == SheetEntryType.Progress ||
+            if (sheet.SheetEntryType == SheetEntryType.ProgressBilling ||
                 !sheet.Units.HasValue) return;
 
             //Surcharge is applied per unit, we don't need to divvy it up by invoice amounts only by indiv. units

@@ -1331,12 +1331,12 @@ namespace TelveTro.Practice.Billing.Models
                     if (wipTotal != 0)
                     {
                         // Calculate the ratio of time to expense.
-                        timeAmountBilled = Common.Math.Round(origTotal * (timeWip / wipTotal), 2);
+                        timeAmountBilled = Common.MathTools.Round(origTotal * (timeWip / wipTotal), 2);
                     }
                     else
                     {
                         // Both WIPS have no entries.
-                        timeAmountBilled = Common.Math.Round((origTotal / 2), 2);
+                        timeAmountBilled = Common.MathTools.Round((origTotal / 2), 2);
                     }
 
                     // Expense gets whatever is left, not its own rounded share, so time plus
@@ -1482,11 +1482,11 @@ namespace TelveTro.Practice.Billing.Models
 
             if (info.Method == AmountAllocationMethod.Adjustment)
             {
-                sheetEntryType = SheetEntryType.Adjustment;
+                sheetEntryType = SheetEntryType.BillingAdjustment;
             }
             else if (info.Method == AmountAllocationMethod.Progress)
             {
-                sheetEntryType = SheetEntryType.Progress;
+                sheetEntryType = SheetEntryType.ProgressBilling;
             }
             else
             {

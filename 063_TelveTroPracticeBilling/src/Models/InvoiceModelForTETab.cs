@@ -162,12 +162,12 @@ namespace TelveTro.Practice.Billing.Models
 
         public decimal? TotalHours
         {
-            get { return CalculateLiveOpenUnits(ActivityMethod.Hourly); }
+            get { return CalculateLiveOpenUnits(ActivityMethod.Time); }
         }
 
         public decimal? TotalUnits
         {
-            get { return CalculateLiveOpenUnits(ActivityMethod.Unit); }
+            get { return CalculateLiveOpenUnits(ActivityMethod.Expense); }
         }
 
         public decimal? TotalWipAmt

@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Billing.Models {
             // taxable base.
             bool is_sales_tax =
                 (actModel.ChargeSalesTax && taType == TaxingAuthorityType.Sales) ||
-                    (actModel.ChargeServiceTax && taType == TaxingAuthorityType.Service);
+                    (actModel.ChargeServiceTax && taType == TaxingAuthorityType.Services);
 
             // Progress-relief items are not given a share; their amount is subtracted from the
             // authority's total instead.

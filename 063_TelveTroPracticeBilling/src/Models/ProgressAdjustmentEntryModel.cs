@@ -71,8 +71,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public int? ClientKEY
         {
-            get { return GetValue_NullableInt("client_KEY", FieldLocation.DataContainer); }
-            set { SetValue_NullableInt("client_KEY", value, FieldLocation.DataContainer); }
+            get { return GetValue_NullableInt("client_KEY", FieldLocation.Local); }
+            set { SetValue_NullableInt("client_KEY", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -82,8 +82,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public object ClientId
         {
-            get { return GetValue_Object("client__client_id", FieldLocation.DataContainer); }
-            set { SetValue_Object("client__client_id", value, FieldLocation.DataContainer); }
+            get { return GetValue_Object("client__client_id", FieldLocation.Local); }
+            set { SetValue_Object("client__client_id", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -93,8 +93,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public int? EngagementKEY
         {
-            get { return GetValue_NullableInt("engagement_KEY", FieldLocation.DataContainer); }
-            set { SetValue_NullableInt("engagement_KEY", value, FieldLocation.DataContainer); }
+            get { return GetValue_NullableInt("engagement_KEY", FieldLocation.Local); }
+            set { SetValue_NullableInt("engagement_KEY", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -104,8 +104,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public object EngagementId
         {
-            get { return GetValue_Object("engagement__engagement_template__engagement_template_id", FieldLocation.DataContainer); }
-            set { SetValue_Object("engagement__engagement_template__engagement_template_id", value, FieldLocation.DataContainer); }
+            get { return GetValue_Object("engagement__engagement_template__engagement_template_id", FieldLocation.Local); }
+            set { SetValue_Object("engagement__engagement_template__engagement_template_id", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -115,8 +115,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public int? ProjectKEY
         {
-            get { return GetValue_NullableInt("project_KEY", FieldLocation.DataContainer); }
-            set { SetValue_NullableInt("project_KEY", value, FieldLocation.DataContainer); }
+            get { return GetValue_NullableInt("project_KEY", FieldLocation.Local); }
+            set { SetValue_NullableInt("project_KEY", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -126,8 +126,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public object ProjectId
         {
-            get { return GetValue_Object("project_template__project_template_id", FieldLocation.DataContainer); }
-            set { SetValue_Object("project_template__project_template_id", value, FieldLocation.DataContainer); }
+            get { return GetValue_Object("project_template__project_template_id", FieldLocation.Local); }
+            set { SetValue_Object("project_template__project_template_id", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -137,8 +137,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public int? ActivityKEY
         {
-            get { return GetValue_NullableInt("activity_KEY", FieldLocation.DataContainer); }
-            set { SetValue_NullableInt("activity_KEY", value, FieldLocation.DataContainer); }
+            get { return GetValue_NullableInt("activity_KEY", FieldLocation.Local); }
+            set { SetValue_NullableInt("activity_KEY", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -148,8 +148,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public object ActivityId
         {
-            get { return GetValue_Object("activity__activity_id", FieldLocation.DataContainer); }
-            set { SetValue_Object("activity__activity_id", value, FieldLocation.DataContainer); }
+            get { return GetValue_Object("activity__activity_id", FieldLocation.Local); }
+            set { SetValue_Object("activity__activity_id", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -159,8 +159,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public int? StaffKEY
         {
-            get { return GetValue_NullableInt("staff_KEY", FieldLocation.DataContainer); }
-            set { SetValue_NullableInt("staff_KEY", value, FieldLocation.DataContainer); }
+            get { return GetValue_NullableInt("staff_KEY", FieldLocation.Local); }
+            set { SetValue_NullableInt("staff_KEY", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -170,8 +170,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public object StaffId
         {
-            get { return GetValue_Object("staff__staff_id", FieldLocation.DataContainer); }
-            set { SetValue_Object("staff__staff_id", value, FieldLocation.DataContainer); }
+            get { return GetValue_Object("staff__staff_id", FieldLocation.Local); }
+            set { SetValue_Object("staff__staff_id", value, FieldLocation.Local); }
         }
 
         /// <summary>
@@ -181,8 +181,8 @@ namespace TelveTro.Practice.Billing.Models
         [CanBeNull]
         public decimal? Amount
         {
-            get { return GetValue_NullableDecimal("Amount", FieldLocation.DataContainer); }
-            set { SetValue_NullableDecimal("Amount", value, FieldLocation.DataContainer); }
+            get { return GetValue_NullableDecimal("Amount", FieldLocation.Local); }
+            set { SetValue_NullableDecimal("Amount", value, FieldLocation.Local); }
         }
         #endregion
 
@@ -192,16 +192,16 @@ namespace TelveTro.Practice.Billing.Models
         [Browsable(false)]
         public decimal LiveOpenAmount
         {
-            get { return GetValue_Decimal("LiveOpenAmount", FieldLocation.DataContainer); }
-            set { SetValue_Decimal("LiveOpenAmount", value, FieldLocation.DataContainer); }
+            get { return GetValue_Decimal("LiveOpenAmount", FieldLocation.Local); }
+            set { SetValue_Decimal("LiveOpenAmount", value, FieldLocation.Local); }
         }
 
         [Bindable(false)]
         [Browsable(false)]
         public string Error
         {
-            get { return GetValue_String("Error", FieldLocation.DataContainer); }
-            set { SetValue_String("Error", value, FieldLocation.DataContainer); }
+            get { return GetValue_String("Error", FieldLocation.Local); }
+            set { SetValue_String("Error", value, FieldLocation.Local); }
         }
 
         [Bindable(false)]
@@ -209,8 +209,8 @@ namespace TelveTro.Practice.Billing.Models
         public bool IsAdjustmentChangeable
         {
             // Reads as true while the field has never been set.
-            get { return GetValue_Bool("IsAdjustmentChangeable", true, FieldLocation.DataContainer); }
-            set { SetValue_Bool("IsAdjustmentChangeable", value, FieldLocation.DataContainer); }
+            get { return GetValue_Bool("IsAdjustmentChangeable", true, FieldLocation.Local); }
+            set { SetValue_Bool("IsAdjustmentChangeable", value, FieldLocation.Local); }
         }
         #endregion
 
@@ -377,8 +377,8 @@ namespace TelveTro.Practice.Billing.Models
         internal SheetEntryType SheetEntryType
         {
             // Reads as Time while the field has never been set.
-            get { return GetValue_Enum<SheetEntryType>("SheetEntryType", SheetEntryType.Time, FieldLocation.DataContainer); }
-            set { SetValue_Enum<SheetEntryType>("SheetEntryType", value, FieldLocation.DataContainer); }
+            get { return GetValue_Enum<SheetEntryType>("SheetEntryType", SheetEntryType.TimeEntry, FieldLocation.Local); }
+            set { SetValue_Enum<SheetEntryType>("SheetEntryType", value, FieldLocation.Local); }
         }
 
         #region Private Methods

@@ -87,7 +87,7 @@ namespace TelveTro.Practice.Billing.Models
         case RecurringBillMethod.FlatFee:
           // Adjustment and FlatFee share one path and differ only in the entry type of the single
           // sheet entry added for the whole amount.
-          SheetEntryType sheetEntryType = info.Method == RecurringBillMethod.FlatFee ? SheetEntryType.FlatFeeEntry : SheetEntryType.AdjustmentEntry;
+          SheetEntryType sheetEntryType = info.Method == RecurringBillMethod.FlatFee ? SheetEntryType.FlatFee : SheetEntryType.BillingAdjustment;
 
           ProgressAdjustmentEntryModel.AddNewSheetEntry(invoice,
                                                         info.ClientKey,
@@ -101,19 +101,19 @@ namespace TelveTro.Practice.Billing.Models
                                                         true);
           break;
 
-        case RecurringBillMethod.WIPAtStandard:
+        case RecurringBillMethod.WipAtStandard:
           BillWipAtStandard(invoice, info);
           break;
 
-        case RecurringBillMethod.FixedTimeAndExps:
+        case RecurringBillMethod.FixedTimeAndExpenses:
           BillFixedTimeAndExpenses(invoice, info);
           break;
 
-        case RecurringBillMethod.FixedTimePlusExpsAtStandard:
+        case RecurringBillMethod.FixedTimePlusExpensesAtStandard:
           BillFixedTimePlusExpensesAtStandard(invoice, info);
           break;
 
-        case RecurringBillMethod.FixedExpsPlusTimeAtStandard:
+        case RecurringBillMethod.FixedExpensesPlusTimeAtStandard:
           BillFixedExpensesPlusTimeAtStandard(invoice, info);
           break;
       }
@@ -350,23 +350,23 @@ namespace TelveTro.Practice.Billing.Models
             _recurringBill.Sheets[0].BilledAmount = _recurringBill.Amount;
             break;
 
-          case RecurringBillMethod.WIPAtStandard:
+          case RecurringBillMethod.WipAtStandard:
             foreach (RecurringBillSheetModel sheet in _recurringBill.Sheets)
             {
               sheet.BilledAmount = sheet.LiveOpenAmount;
             }
             break;
 
-          case RecurringBillMethod.FixedTimeAndExps:
+          case RecurringBillMethod.FixedTimeAndExpenses:
             DistributeToBilledAmounts(_recurringBill.Amount);
             break;
 
-          case RecurringBillMethod.FixedTimePlusExpsAtStandard:
+          case RecurringBillMethod.FixedTimePlusExpensesAtStandard:
             DistributeToBilledAmounts(ActivityMethod.TimeMultiplier, _recurringBill.Amount);
             SetBilledAmountsToStandard(ActivityMethod.ExpenseUnitPlus);
             break;
 
-          case RecurringBillMethod.FixedExpsPlusTimeAtStandard:
+          case RecurringBillMethod.FixedExpensesPlusTimeAtStandard:
             DistributeToBilledAmounts(ActivityMethod.ExpenseUnitPlus, _recurringBill.Amount);
             SetBilledAmountsToStandard(ActivityMethod.TimeMultiplier);
             break;

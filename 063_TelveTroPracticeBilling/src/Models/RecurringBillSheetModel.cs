@@ -106,7 +106,7 @@ namespace TelveTro.Practice.Billing.Models
         switch (method)
         {
           case RecurringBillMethod.Adjustment:
-          case RecurringBillMethod.WIPAtStandard:
+          case RecurringBillMethod.WipAtStandard:
           case RecurringBillMethod.FlatFee:
             return 0;
 

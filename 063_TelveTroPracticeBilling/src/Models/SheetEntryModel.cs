@@ -270,7 +270,7 @@ namespace TelveTro.Practice.Billing.Models
         public SheetEntryType SheetEntryType
         {
             // A missing or null type reads as Time.
-            get { return GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.Time); }
+            get { return GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.TimeEntry); }
             set { SetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", value); }
         }
         #endregion sheet_entry_type_KEY
@@ -547,7 +547,7 @@ namespace TelveTro.Practice.Billing.Models
         {
             get
             {
-                return SheetEntryType == SheetEntryType.Adjustment;
+                return SheetEntryType == SheetEntryType.BillingAdjustment;
             }
         }
 
@@ -555,7 +555,7 @@ namespace TelveTro.Practice.Billing.Models
         {
             get
             {
-                return SheetEntryType == SheetEntryType.ProgressBill;
+                return SheetEntryType == SheetEntryType.ProgressBilling;
             }
         }
 

@@ -190,7 +190,7 @@ namespace TelveTro.Practice.Billing.Models {
         public TaxingAuthorityType TaxingAuthorityType {
             get {
                 // None is the fallback value passed to GetValue_Enum for the type column.
-                return base.GetValue_Enum<TaxingAuthorityType>("taxing_authority_type_KEY", TelveTro.PracticeSchema.Enumerations.TaxingAuthorityType.None);
+                return base.GetValue_Enum<TaxingAuthorityType>("taxing_authority_type_KEY", TelveTro.PracticeSchema.Enumerations.TaxingAuthorityType.NotApplicable);
             }
             set {
                 base.SetValue_Enum<TaxingAuthorityType>("taxing_authority_type_KEY", value);

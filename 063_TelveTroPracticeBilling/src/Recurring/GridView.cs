@@ -107,7 +107,7 @@ namespace TelveTro.Practice.Billing.Recurring
 			// Band 1 is the child band of entries under each engagement; the HoursUnits cells are
 			// formatted with the units scale of sheet entries.
 			_grid.DisplayLayout.Bands[1].Columns["HoursUnits"].SetColumnCalculator(
-				ImpliedDecimalType.Units, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
+				ImpliedDecimalType.Hours, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
 		}
 
 		private void SelectAllMenuItem_Click(object sender, EventArgs e)

@@ -38,8 +38,8 @@ namespace TelveTro.Practice.Billing.Recurring
 
             // Limits rows to offices where the current staff member holds the bill privilege,
             // matched on the office key.
-            Expression securityRestriction = TableModules.Staff.OfficeSecurityRestriction(
-                dataService, Privileges.CSP_Data_Billing_Bill_MOSO, Fields.OfficeKey);
+            Expression securityRestriction = PracticeSchema.TableModules.Staff.OfficeSecurityRestriction(
+                dataService.Authorization, Privileges.CSP_Data_Billing_Bill_MOSO, Fields.OfficeKey, null);
             var engagementDescriptionColumn = new FieldReference(EngagementDescriptionColumnName);
             var galsaVelscriptionColumn = new FieldReference(GalsaVelscriptionColumnName);
             var clientClientIdColumn = new FieldReference("client_id");
@@ -78,9 +78,9 @@ namespace TelveTro.Practice.Billing.Recurring
                     .Restrict(Expression.IsNotNull(Fields.ClientKey))
                     // Don't select any engagements with a closed engagement status or 
                     // without a recurring bill method.
-                    .Restrict((Fields.EngagementStatusKey == Enumerations.EngagementStatus.Active) |
+                    .Restrict((Fields.EngagementStatusKey == PracticeSchema.Enumerations.EngagementStatus.Active) |
                         Expression.Constant(Fields.RecurringBillMethodKey.NotIn(
-                            Enumerations.RecurringBillMethod.None, Enumerations.RecurringBillMethod.FixedFee)))
+                            PracticeSchema.Enumerations.RecurringBillMethod.None, PracticeSchema.Enumerations.RecurringBillMethod.FixedFee)))
                     .DropAllBut(Fields.EngagementKey, 
                         engagementDescriptionColumn, 
                         Fields.ClientKey, Fields.PrincipalClientKey, 

@@ -77,7 +77,7 @@ namespace TelveTro.Practice.Billing.Review
 		{
 			var reportRequests =
 				ServiceManager.CurrentDataService.Get("Report_Definition", null,
-					NameValuePair.Build("report_type_KEY", ReportType.IndividualInvoiceReport));
+					NameValuePair.Build("report_type_KEY", ReportType.Invoice));
             ReportRequestEntity.Instance.FillSchema(reportRequests, false);
             foreach (var invoiceRow in invoiceRows)
             {

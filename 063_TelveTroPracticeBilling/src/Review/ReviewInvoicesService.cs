@@ -63,7 +63,7 @@ namespace TelveTro.Practice.Billing.Review
             var officeId = new FieldReference(Fields.OfficeId.Name + SortableTag);
             var hasLinks = new FieldReference(HasLinksColumnName);
             var hasCustomValues = new FieldReference(HasCustomValuesColumnName);
-            var restriction = TableModules.Staff.OfficeSecurityRestriction(dataService, Privileges.CSP_Data_Billing_View_MOSO, Fields.OfficeKey);
+            var restriction = PracticeSchema.TableModules.Staff.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_Billing_View_MOSO, Fields.OfficeKey, null);
             // The client id and description are dropped from the invoice and then taken from the
             // joined client. A plain join drops invoices whose client is missing, while the
             // office, link, custom-value, online and staff joins are left joins so that such

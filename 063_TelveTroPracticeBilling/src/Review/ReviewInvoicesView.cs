@@ -42,6 +42,8 @@ using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Billing.Review
 {
+    using ControlStrings = TelveTro.Practice.Controls.ControlStrings;
+
     public class ReviewInvoicesView : BillingViewBase, IReviewInvoicesView, IBillingView, IReportOutputSender
     {
         private const string SettingsKey = "Billing.Review";
@@ -489,7 +491,7 @@ namespace TelveTro.Practice.Billing.Review
         /// </summary>
         public DataSet BuildReportRequests()
         {
-            DataSet reportRequests = ServiceManager.CurrentDataService.Get("Report_Definition", null, NameValuePair.Build("report_type_KEY", ReportType.InvoicePreview));
+            DataSet reportRequests = ServiceManager.CurrentDataService.Get("Report_Definition", null, NameValuePair.Build("report_type_KEY", ReportType.Invoice));
             ReportRequestEntity.Instance.FillSchema(reportRequests);
 
             foreach (DataRow invoiceRow in _selectedInvoiceData.SortedInvoices)
@@ -639,7 +641,7 @@ namespace TelveTro.Practice.Billing.Review
 
         protected override void OnLoad(EventArgs e)
         {
-            _printJournalButton.Initialize(TableModules.ReportDefinition.InvoiceJournalGuid);
+            _printJournalButton.Initialize(PracticeSchema.TableModules.ReportDefinition.InvoiceJournalGuid);
 
             base.OnLoad(e);
 
@@ -1086,7 +1088,7 @@ namespace TelveTro.Practice.Billing.Review
 
             column = columns["TotalAmount"];
             column.DefaultCellValue = 0.0;
-            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money);
+            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing);
             column.Header.VisiblePosition = index++;
 
             column = columns["HasNote"];
@@ -1168,7 +1170,7 @@ namespace TelveTro.Practice.Billing.Review
 
             column = columns["UnitsClosed"];
             column.DefaultCellValue = 0.0;
-            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.PercentUnits, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
+            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.UnitPercent, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
             column.Header.VisiblePosition = index++;
 
             column = columns["UnitPrice"];
@@ -1187,22 +1189,22 @@ namespace TelveTro.Practice.Billing.Review
 
             column = columns["Amount"];
             column.DefaultCellValue = 0.0;
-            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money);
+            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing);
             column.Header.VisiblePosition = index++;
 
             column = columns["BillAmount"];
             column.DefaultCellValue = 0.0;
-            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money);
+            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing);
             column.Header.VisiblePosition = index++;
 
             column = columns["AdjustmentAmount"];
             column.DefaultCellValue = 0.0;
-            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money);
+            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing);
             column.Header.VisiblePosition = index++;
 
             column = columns["CarryOverAmount"];
             column.DefaultCellValue = 0.0;
-            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Money);
+            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing);
             column.Header.VisiblePosition = index;
 
             // The band keys map to the names under which column layouts are stored in the
@@ -1340,7 +1342,7 @@ namespace TelveTro.Practice.Billing.Review
                 return;
             }
 
-            ReportOutputManager.ShowOptionsAndOutputReports(this, ReportType.InvoicePreview);
+            ReportOutputManager.ShowOptionsAndOutputReports(this, ReportType.Invoice);
 
             IndicateWait(false);
 
@@ -1481,7 +1483,7 @@ namespace TelveTro.Practice.Billing.Review
                             sheetEntry.ApprovedDate = DateTime.Today;
                             sheetEntry.Posted_staffKEY = bdIter.SheetEntry.Posted_staffKEY;
                             sheetEntry.PostedDate = DateTime.Today;
-                            sheetEntry.SheetEntryType = recoverWIP && !bdIter.IsAdjustment ? SheetEntryType.RecoveredWIP : SheetEntryType.WriteOff;
+                            sheetEntry.SheetEntryType = recoverWIP && !bdIter.IsAdjustment ? SheetEntryType.RecoveredWIP : SheetEntryType.BillingWriteOff;
                             sheetEntry.AmountIsOverridden = true;
                             sheetEntry.BillerNote = string.Empty;
                             sheetEntry.Comment = !bdIter.IsAdjustment ? string.Format(Formatter.CurrentCulture, BillingStrings.RecoveredWIP_ForInvoice, linkedInvoice.InvoiceNumberAsString) : string.Empty;
@@ -1614,7 +1616,7 @@ namespace TelveTro.Practice.Billing.Review
             invoice.LedgerEntrySubtype = LedgerEntrySubtype.CreditNote;
             // If the invoice date falls outside an allowed VAT period, it is stored as the tax
             // point override.
-            if (!TableModules.Invoice.ValidateInvoiceDateAgainstVatPeriod(ServiceManager.CurrentDataService, invoice.InvoiceDate))
+            if (!PracticeSchema.TableModules.Invoice.ValidateInvoiceDateAgainstVatPeriod(ServiceManager.CurrentDataService, invoice.InvoiceDate, invoice.GarrirelTaxPointDateOverride))
             {
                 invoice.GarrirelTaxPointDateOverride = invoice.InvoiceDate;
             }

@@ -134,7 +134,7 @@ namespace TelveTro.Practice.Billing.Review
             {
 				// A missing entry type falls back to Time, so such rows are treated as ordinary
 				// billable entries.
-				var entryType = (SheetEntryType) GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.Time);
+				var entryType = (SheetEntryType) GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.TimeEntry);
 				// Mark-up base and detail entries never show a rate description; the column stays
 				// blank for them.
 				if (entryType == SheetEntryType.MarkUpBase ||
@@ -153,7 +153,7 @@ namespace TelveTro.Practice.Billing.Review
 					// never as a blank cell.
 					if (string.IsNullOrEmpty(rateType))
 					{
-						return EnumCache.GetTranslatedEnumDescription(RateType.Unspecified);
+						return EnumCache.GetTranslatedEnumDescription(RateType.NoRate);
 					}
 					return rateType;
 				}
@@ -170,7 +170,7 @@ namespace TelveTro.Practice.Billing.Review
             {
 				// Same entry type rule as BillingRateDescription: mark-up base and detail rows
 				// show no unit price.
-				var entryType = (SheetEntryType) GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.Time);
+				var entryType = (SheetEntryType) GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.TimeEntry);
 				if (entryType == SheetEntryType.MarkUpBase ||
 				    entryType == SheetEntryType.Detail)
 				{
@@ -179,7 +179,7 @@ namespace TelveTro.Practice.Billing.Review
 				var activityMethod = GetValue_Enum<ActivityMethod>("activity__activity_method_KEY", ActivityMethod.BillingRate);
 				// Only fixed-price activities show a unit price, formatted without a currency
 				// symbol at the column's own scale; a missing price shows as zero.
-				if (activityMethod == ActivityMethod.Fixed)
+				if (activityMethod == ActivityMethod.Amount)
 				{
 					return Formatter.FormatCurrencyWithoutSymbol(
 						GetValue_Decimal("unit_price", decimal.Zero),

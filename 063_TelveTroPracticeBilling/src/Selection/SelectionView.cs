@@ -730,7 +730,7 @@ namespace TelveTro.Practice.Billing.Selection {
             col.SortIndicator = SortIndicator.Ascending;
 
             col = columns["wip_amount"];
-            col.SetColumnCalculator(ImpliedDecimalType.Amount);
+            col.SetColumnCalculator(ImpliedDecimalType.Billing);
             // Calculator and default of 0 keep amount cells numeric when a row carries no WIP
             // value.
             col.DefaultCellValue = 0.0;

@@ -26,6 +26,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataEnumerations
       ReportColumnsByWeek,
       ReportColumnsByMonth,
       ReportColumnsByPeriod,
-      DateOfServiceLine
+      DateOfServiceLine,
+      BillingCycle
       }
    }

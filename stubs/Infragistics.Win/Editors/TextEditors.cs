@@ -128,6 +128,8 @@ namespace Infragistics.Win.UltraWinEditors
         public bool Nullable { get; set; }
         public ButtonDisplayStyle SpinButtonDisplayStyle { get; set; }
         public int SpinIncrement { get; set; } = 1;
+        public char PromptChar { get; set; } = '_';
+        public bool SpinWrap { get; set; }
         public override object Value
         {
             get { if (decimal.TryParse(Text, out var d)) return NumericType == NumericType.Integer ? (object)(int)d : NumericType == NumericType.Double ? (object)(double)d : d; return Nullable ? null : (object)0; }

@@ -440,6 +440,8 @@ namespace Infragistics.Win.UltraWinGrid
         public event AfterColPosChangedEventHandler AfterColPosChanged;
         protected virtual void OnAfterColPosChanged(AfterColPosChangedEventArgs e) => AfterColPosChanged?.Invoke(this, e);
         internal void RaiseAfterColPosChanged(ColumnHeader[] headers) => OnAfterColPosChanged(new AfterColPosChangedEventArgs(PosChanged.Moved, headers));
+        /// <summary>What a cancelled row update does with the edited values and the active row.</summary>
+        public RowUpdateCancelAction RowUpdateCancelAction { get; set; }
     }
 
     /// <summary>Key-to-action rules of the grid.</summary>

@@ -463,6 +463,20 @@ namespace TelveTro.Practice.Core.Facade
 		}
 
 		/// <summary>
+		/// Recomputes the balances of every staff benefit row that is not deleted.
+		/// </summary>
+		public void UpdateBenefitBalances()
+		{
+			foreach(DataRow staffBenefitRow in Tables["Staff_Benefit"]!.Rows)
+			{
+				if(staffBenefitRow.RowState != DataRowState.Deleted && staffBenefitRow.RowState != DataRowState.Detached)
+				{
+					ComputeBenefitBalances(this, (int)staffBenefitRow[StaffBenefitEntity.StaffBenefitKey]);
+				}
+			}
+		}
+
+		/// <summary>
 		/// This does nothing when the key is null or has no matching Staff_Benefit row. The
 		/// Staff_Benefit table must exist in the data set and have a primary key, because Rows.Find
 		/// relies on one.

@@ -45,6 +45,20 @@ namespace TelveTro.Practice.Core.Facade
       AcceptChanges();
     }
 
+    /// <summary>Loads the preferences of the staff key given; a null or DBNull key loads the firm template row (no staff).</summary>
+    public void Load(object staffKey)
+    {
+      if (staffKey is int key)
+      {
+        Load(key);
+        return;
+      }
+      DataService.CreateDataAdapter(this, UserPreferenceDefaultSheetDateEntity._TableName).Fill(this, null);
+      DataService.CreateDataAdapter(this, UserPreferenceDefaultEntryDateEntity._TableName).Fill(this, null);
+      DataService.CreateDataAdapter(this, UserPreferenceEntity._TableName).Fill(this, Expression.IsNull(Fields.StaffKey));
+      AcceptChanges();
+    }
+
     /// <summary>Copies the firm template row's values into the given row; without a template the row keeps its defaults.</summary>
     public static void CopyUserPreferenceTemplate(DataRow row)
     {

@@ -40,8 +40,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 var exp = ((Expression)Entities.SheetEntry)
                     .Restrict(Fields.StaffKey == StaffKey.Value)
                     .Restrict(Fields.SheetDate == asOfDate)
-                    .Restrict(Fields.SheetEntryTypeKey == SheetEntryType.Time)
-                    .Restrict(((Expression)Fields.ActivityKey).IsNull() | Fields.ActivityActivityMethodKey == ActivityMethod.TimeAndExpense)
+                    .Restrict(Fields.SheetEntryTypeKey == SheetEntryType.TimeEntry)
+                    .Restrict(((Expression)Fields.ActivityKey).IsNull() | Fields.ActivityActivityMethodKey == ActivityMethod.Time)
                     .SummarizeBy(new FieldReference("min").DefinedAs(Expression.Min(Fields.EntryDate)),
                                  new FieldReference("max").DefinedAs(Expression.Max(Fields.EntryDate)));
 

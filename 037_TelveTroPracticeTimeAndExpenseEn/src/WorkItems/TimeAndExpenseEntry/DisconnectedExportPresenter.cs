@@ -139,8 +139,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                                                                     FilterSettings = new CommonFilterSettings( _disconnectedExportView.GridSettings.Key ),
                                                                     DefaultFilterArgs = new CurrentPeriodDateRangeDefaultFilterArgs
                                                                                       {
-                                                                                          FilterBaseTypeId = (int) WeeklyPeriodIndicator.DateRange,
-                                                                                          FilterRangeTypeId = (int)DateRangeIndicator.Period
+                                                                                          FilterBaseTypeId = (int) FilterBaseTypes.PeriodRange,
+                                                                                          FilterRangeTypeId = (int)FilterRangeTypes.CurrentPeriod
                                                                                       }
                                                                 } );
 
@@ -296,7 +296,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
         private void SetTransmittedState( TimeEntry_SheetEntryModel disconnectedSheetEntry , UltraGridRow row )
         {
-            if ( disconnectedSheetEntry.SheetEntryType == SheetEntryType.ExportComplete )
+            if ( disconnectedSheetEntry.SheetEntryType == SheetEntryType.ExportedRemoteStandard )
             {
                 row.RowSelectorAppearance.Image = _transmittedEntryImage;
                 row.Description = TimeAndExpenseEntryStrings.DisconnectedExportPresenter_TransmittedRowDescription;
@@ -360,7 +360,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 // The state is set before ImportRow, so both the exported file and the later
                 // database save carry ExportComplete. EndEdit commits the pending change so the
                 // imported copy includes it.
-                dataSourceRow.SheetEntryType        =   SheetEntryType.ExportComplete;
+                dataSourceRow.SheetEntryType        =   SheetEntryType.ExportedRemoteStandard;
                 dataSourceRow.DataSourceRow.EndEdit();
 
                 timeEntryExportData.ImportRow( dataSourceRow.DataSourceRow );
@@ -512,10 +512,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
             // Base query: entries ready for export, plus already exported ones when that option is
             // on, that are unbilled and belong to the signed-in staff member.
-            Expression entryQuery = Fields.SheetEntryTypeKey == (Enum)SheetEntryType.ReadyForExport;
+            Expression entryQuery = Fields.SheetEntryTypeKey == (Enum)SheetEntryType.RemoteStandard;
             
             if ( _disconnectedExportView.ShowExportedRows )
-                entryQuery |= Fields.SheetEntryTypeKey == (Enum)SheetEntryType.ExportComplete;
+                entryQuery |= Fields.SheetEntryTypeKey == (Enum)SheetEntryType.ExportedRemoteStandard;
 
             entryQuery = Expression.And(entryQuery, Fields.Billed == 0);
             entryQuery = Expression.And(entryQuery, Fields.StaffKey == ServiceManager.CurrentAuthorization.StaffKey);

@@ -338,11 +338,11 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 
 			// merge the data from the database with the working DataSet so we always have the most updated "AS-IS" data from database not any user changes made to the DataRow in the grid
 			var originalEntitiesSubset = InvariantCulture.NewDataSet();
-			IntegrationSheetEntryEntity.Instance.FillSchema(originalEntitiesSubset, shouldCreatePrimaryKey: false);
-			IntegrationCustomValueEntity.Instance.FillSchema(originalEntitiesSubset, shouldCreatePrimaryKey: false);
+			IntegrationSheetEntryEntity.Instance.FillSchema(originalEntitiesSubset).PrimaryKey = null;
+			IntegrationCustomValueEntity.Instance.FillSchema(originalEntitiesSubset).PrimaryKey = null;
 
 			//Fill needed Attachment tables
-			AttachmentEntity.Instance.FillSchema(originalEntitiesSubset, shouldCreatePrimaryKey: false);
+			AttachmentEntity.Instance.FillSchema(originalEntitiesSubset).PrimaryKey = null;
 
 			var originalDisconnectedSheetEntry = originalEntitiesSubset.Tables["Integration_Sheet_Entry"];
 			var originalDisconnectedbCustomValue = originalEntitiesSubset.Tables["Integration_Custom_Value"];
@@ -387,7 +387,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 					DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent);
 
 				foreach (var customValueRow in customValueRows) {
-					var origCustomValueRow = originalDisconnectedbCustomValue.Rows.Find(customValueRow.GetMostRecentValue(CustomValueEntity.CustomValueKey));
+					var origCustomValueRow = originalDisconnectedbCustomValue.Rows.Find(customValueRow.GetMostRecentValue<object>(CustomValueEntity.CustomValueKey));
 
 					// A custom value added in the grid has no staging counterpart, so one is
 					// created with a newly allocated key.
@@ -450,7 +450,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 				e.Cancel = true;
 
 				// Copy the errors back so that the user can see them in the UI
-				originalDisconnectedAttachment.CopyErrors(disconnectedSheetEntry.DataSourceRow.Table.DataSet.Tables["Attachment"], _dataService.LanguageProvider.Language);
+				DataSetTools.CopyErrors(originalDisconnectedAttachment, disconnectedSheetEntry.DataSourceRow.Table.DataSet.Tables["Attachment"], _dataService.LanguageProvider.Language);
 			}
 			else {
 				// No problems, so we can accept all the changes we made
@@ -498,7 +498,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 
 				SetupFacade.RemoveDeletedRows(originalEntitiesSubset.Tables[TableInfo.Attachment.Name],
 					queriedEntitiesSubset.Tables[TableInfo.Attachment.Name],
-					new[] { AttachmentEntity.TableInformationKey, AttachmentEntity.RowKey, AttachmentEntity.AttachmentContentKey },
+					new string[] { AttachmentEntity.TableInformationKey, AttachmentEntity.RowKey, AttachmentEntity.AttachmentContentKey },
 					string.Format(new DataSetExpressionFormatter(), "{0:@} = {1} AND {2:@} = {3}",
 					AttachmentEntity.TableInformationKey, TableInfo.IntegrationSheetEntry.TableInformationKey, AttachmentEntity.RowKey, disconnectedSheetEntry.IntegrationSheetEntryKey)
 					);
@@ -536,7 +536,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 		/// <returns><c>true</c> if the selected integrated sheet entries were deleted; otherwise <c>false</c>.</returns>
 		private bool DeleteSelectedIntegratedSheetEntries() {
 			var originalEntitiesSubset = InvariantCulture.NewDataSet();
-			IntegrationSheetEntryEntity.Instance.FillSchema(originalEntitiesSubset, shouldCreatePrimaryKey: false);
+			IntegrationSheetEntryEntity.Instance.FillSchema(originalEntitiesSubset).PrimaryKey = null;
 
 			var originalDisconnectedSheetEntry = originalEntitiesSubset.Tables["Integration_Sheet_Entry"];
 			originalEntitiesSubset.EnforceConstraints = false;
@@ -622,8 +622,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 					FilterSettings = new CommonFilterSettings("TimeEntry.DisconnectedExportGrid"),
 					// Load default date range filter for single line filter
 					DefaultFilterArgs = new CurrentPeriodDateRangeDefaultFilterArgs {
-						FilterBaseTypeId = (int)FilterBaseTypeEnum.SheetEntryDate,
-						FilterRangeTypeId = (int)DateRangeFilterStringValue.Current
+						FilterBaseTypeId = (int)FilterBaseTypes.PeriodRange,
+						FilterRangeTypeId = (int)FilterRangeTypes.CurrentPeriod
 					}
 				});
 
@@ -679,7 +679,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 				originalSheetEntries.Clear();
 				originalCustomValues.Clear();
 				sourceEntitySubset.Tables[TableInfo.Interaction.Name].Clear();
-				sourceEntitySubset.Tables[TableInfo.InteractionLink.Name].Clear();
+				sourceEntitySubset.Tables[InteractionLinkEntity._TableName].Clear();
 				sourceEntitySubset.Tables[TableInfo.Link.Name].Clear();
 				sourceEntitySubset.Tables[TableInfo.LinkGroup.Name].Clear();
 
@@ -782,7 +782,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 					Formatter.FormatInteger(
 						numSuccessful,
 						Formatter.CurrentCulture,
-						useGrouping: true));
+						useSeparators: true));
 			if (numImportFailures > 0) {
 				message +=
 					Environment.NewLine +
@@ -795,7 +795,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 						Formatter.FormatInteger(
 							numImportFailures,
 							Formatter.CurrentCulture,
-							useGrouping: true));
+							useSeparators: true));
 			}
 
 			MessageBox.Show(_disconnectedImportView.FindForm(), message, BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK);
@@ -891,7 +891,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 
 				//Confirm downloaded timesheets
 				foreach (var filePath in filePaths) {
-					if (filePath.EndsWithIgnoreCase(@".pod")) {
+					if (StringOrdinal.EndsWithIgnoreCase(filePath, @".pod")) {
 						//Parse filename and obtain security GUID
 						var filename = filePath.Substring(0, filePath.Length - 4);
 						var guidStartIndex = filePath.LastIndexOf('_') + 1;
@@ -940,7 +940,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 
 				// Unit-based activities show a unit price. Otherwise the billing rate column is
 				// shown only when a rate table, an activity and an engagement are all known.
-				if (sheetEntry.ActivityView != null && sheetEntry.ActivityView.ActivityMethodKEY == (int)Enums.ActivityMethodEnum.Unit) {
+				if (sheetEntry.ActivityView != null && sheetEntry.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Expense) {
 					gridRow.Cells["UnitPrice"].Hidden = false;
 					gridRow.Cells["BillingRateTypeDescription"].Hidden = true;
 				}
@@ -950,7 +950,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 						 sheetEntry.EngagementKEY != null) {
 						// The last argument is true when either the engagement or the activity
 						// requires the rate to be specified.
-						_disconnectedImportView.SetUpStaffBillingRates(sheetEntry.StaffKEY, staffBillingRateTableData.EffectiveDate, (sheetEntry.EngagementView != null && sheetEntry.EngagementView.RateTypeKEY == (int)Enums.RateByEnum.NeedToSpecify) || (sheetEntry.ActivityView != null && sheetEntry.ActivityView.RateTypeKEY == (int)Enums.RateByEnum.NeedToSpecify));
+						_disconnectedImportView.SetUpStaffBillingRates(sheetEntry.StaffKEY, staffBillingRateTableData.EffectiveDate, (sheetEntry.EngagementView != null && sheetEntry.EngagementView.RateTypeKEY == (int)RateType.NoRate) || (sheetEntry.ActivityView != null && sheetEntry.ActivityView.RateTypeKEY == (int)RateType.NoRate));
 						gridRow.Cells["BillingRateTypeDescription"].Hidden = false;
 						gridRow.Cells["UnitPrice"].Hidden = true;
 					}
@@ -1212,9 +1212,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
             var companyPrefix = string.Format(CultureInfo.InvariantCulture, "RemoteTimeEntry_{0}_", currentCatalogName.Substring(currentCatalogName.LastIndexOf('_') + 1));
 
             var originalEntitiesSubset = InvariantCulture.NewDataSet();
-            SheetEntryEntity.Instance.FillSchema(originalEntitiesSubset, shouldCreatePrimaryKey: false);
-            IntegrationSheetEntryEntity.Instance.FillSchema(originalEntitiesSubset, shouldCreatePrimaryKey: false);
-            IntegrationCustomValueEntity.Instance.FillSchema(originalEntitiesSubset, shouldCreatePrimaryKey: false);
+            SheetEntryEntity.Instance.FillSchema(originalEntitiesSubset).PrimaryKey = null;
+            IntegrationSheetEntryEntity.Instance.FillSchema(originalEntitiesSubset).PrimaryKey = null;
+            IntegrationCustomValueEntity.Instance.FillSchema(originalEntitiesSubset).PrimaryKey = null;
 
 			//Fill needed Attachment tables
 			EntityBase.BuildSchema(originalEntitiesSubset, AttachmentContentEntity.Instance, AttachmentEntity.Instance);
@@ -1468,9 +1468,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 
 			// Create a schema for the imported DataSet
 			var remoteSourceEntitySubset = InvariantCulture.NewDataSet();
-			IntegrationSheetEntryEntity.Instance.FillSchema(remoteSourceEntitySubset, shouldCreatePrimaryKey: false);
-			IntegrationCustomValueEntity.Instance.FillSchema(remoteSourceEntitySubset, shouldCreatePrimaryKey: false);
-			AttachmentEntity.Instance.FillSchema(remoteSourceEntitySubset, shouldCreatePrimaryKey: false);
+			IntegrationSheetEntryEntity.Instance.FillSchema(remoteSourceEntitySubset).PrimaryKey = null;
+			IntegrationCustomValueEntity.Instance.FillSchema(remoteSourceEntitySubset).PrimaryKey = null;
+			AttachmentEntity.Instance.FillSchema(remoteSourceEntitySubset).PrimaryKey = null;
 
 			//Task description and Attachment Action are pseudo columns introduced for the client
 			remoteSourceEntitySubset.Tables[TableInfo.Attachment.Name].Columns.Add(@"attachment_action", typeof(int));
@@ -1482,9 +1482,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			// Fetch required meta data from the remote source, so we don't get errors later,
 			// and create the schema in the current DataSet
 			var sourceEntitySubset = TimeEntry_SheetEntryModel.GenerateSheetEntryDatasource();
-			CustomValueEntity.Instance.FillSchema(sourceEntitySubset, shouldCreatePrimaryKey: false);
-			CustomFieldEntity.Instance.FillSchema(sourceEntitySubset, shouldCreatePrimaryKey: false);
-			AttachmentEntity.Instance.FillSchema(sourceEntitySubset, shouldCreatePrimaryKey: false);
+			CustomValueEntity.Instance.FillSchema(sourceEntitySubset).PrimaryKey = null;
+			CustomFieldEntity.Instance.FillSchema(sourceEntitySubset).PrimaryKey = null;
+			AttachmentEntity.Instance.FillSchema(sourceEntitySubset).PrimaryKey = null;
             var originalSheetEntries = sourceEntitySubset.Tables[TableInfo.SheetEntry.Name];
             var originalCustomValues = sourceEntitySubset.Tables[TableInfo.CustomValue.Name];
 			var originalCustomFields = sourceEntitySubset.Tables[TableInfo.CustomField.Name];
@@ -1513,7 +1513,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			// Only staging rows of the to-be-exported type are loaded, combined with the user's
 			// filter and the security restriction.
 			Expression additionalRestriction =
-				Fields.SheetEntryTypeKey == SheetEntryType.DisconnectedSheetEntryToBeExported;
+				Fields.SheetEntryTypeKey == SheetEntryType.RemoteStandard;
 			
 			if (!Equals(singleFilterExpression, null)) {
 				additionalRestriction &= singleFilterExpression;
@@ -1540,7 +1540,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 			//Query Custom Values Related To The SheetEntryDataQuery
 			var customValueDataQuery = Entities.IntegrationCustomValue
 				.Restrict(Fields.RowKey.In(integrationSheetEntryDataQuery.DropAllBut(Fields.IntegrationSheetEntryKey)))
-				.DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[TableInfo.IntegrationCustomValue.Name]));
+				.DropAllBut(FieldReference.FromDataTable(remoteSourceEntitySubset.Tables[IntegrationCustomValueEntity._TableName]));
 
             var attachmentDataQuery = Entities.Attachment
                 .Restrict(Fields.TableInformationKey == TableInfo.IntegrationSheetEntry.TableInformationKey)
@@ -1580,14 +1580,14 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 				new[]
 					{
                         new TableQuery(TableInfo.IntegrationSheetEntry.Name, integrationSheetEntryDataQuery),
-                        new TableQuery(TableInfo.IntegrationCustomValue.Name, customValueDataQuery),
+                        new TableQuery(IntegrationCustomValueEntity._TableName, customValueDataQuery),
                         new TableQuery(TableInfo.Attachment.Name, attachmentDataQuery)
 					}));
 
 		    sourceEntitySubset.Merge(allSheetEntryCustomFields);
 
             var originalSubsetSheetEntryTable = remoteSourceEntitySubset.Tables[TableInfo.IntegrationSheetEntry.Name];
-            var originalSubsetCustomValueTable = remoteSourceEntitySubset.Tables[TableInfo.IntegrationCustomValue.Name];
+            var originalSubsetCustomValueTable = remoteSourceEntitySubset.Tables[IntegrationCustomValueEntity._TableName];
             var originalSubsetAttachmentTable = remoteSourceEntitySubset.Tables[TableInfo.Attachment.Name];
 
             sourceEntitySubset.EnforceConstraints = false;
@@ -1708,7 +1708,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 								customFieldErrorCount,
 								@"DisconnectedImportPresenter_CustomFieldsChangedDialog_InstructionText",
 								Formatter.CurrentUICulture),
-							Formatter.FormatInteger(customFieldErrorCount, Formatter.CurrentCulture, useGrouping: true));
+							Formatter.FormatInteger(customFieldErrorCount, Formatter.CurrentCulture, useSeparators: true));
 						dialog.DetailText = TimeAndExpenseEntryStrings.DisconnectedImportPresenter_CustomFieldsChangedDialog_DetailText;
 						dialog.PromptText = TimeAndExpenseEntryStrings.DisconnectedImportPresenter_CustomFieldsChangedDialog_PromptText;
 						dialog.TaskButtons = new[] {
@@ -1783,8 +1783,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
                                     newRow = importDataSet.Tables["Integration_Sheet_Entry"].NewRow();
                                 }
 
-                                if(reader.Name == TableInfo.IntegrationCustomValue.Name) {
-                                    currentTable = TableInfo.IntegrationCustomValue.Name;
+                                if(reader.Name == IntegrationCustomValueEntity._TableName) {
+                                    currentTable = IntegrationCustomValueEntity._TableName;
                                     newRow = importDataSet.Tables["Integration_Custom_Value"].NewRow();
                                 }
                                 else if(reader.Name == TableInfo.AttachmentContent.Name) {

@@ -32,6 +32,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
     public partial class DisconnectedImportView : UserControl, IDisconnectedImportView, ITimeAndExpenseView, ITranslator
     {
+        private const string GridSettingsKey = "TimeEntry.DisconnectedImportGrid.1";
+
         #region Events
         public event EventHandler<EventArgs> ImportButtonClicked;
         public event EventHandler<EventArgs> AcceptButtonClicked;
@@ -247,7 +249,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
                 TimeExpenseEntrySmartGridBase.SetupCustomFieldColumn(disconnectedExportGrid, column, ServiceManager.CurrentAuthorization.Privileges, cfc);
 
-                if (cfc.CustomFieldType == CustomFieldType.Memo)
+                if (cfc.CustomFieldType == CustomFieldType.Text)
                 {
                     column.Style = ColumnStyle.Default;
                 }
@@ -415,7 +417,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                             col.EditorComponent = staffBillingRatesList;
                             col.Nullable = Nullable.EmptyString;
                         }),
-                    new ColumnConfiguration("Units", col => col.Header.Caption = UserPreferences.Instance.TimeEntryMethod == TimeStyle.ElapsedTime ? TimeAndExpenseEntryStrings.DisconnectedImportView_MinutesUnitsColumnHeader : TimeAndExpenseEntryStrings.DisconnectedExportView_HoursUnitsColumnHeader,
+                    new ColumnConfiguration("Units", col => col.Header.Caption = UserPreferences.Instance.TimeEntryMethod == TimeStyle.Minutes ? TimeAndExpenseEntryStrings.DisconnectedImportView_MinutesUnitsColumnHeader : TimeAndExpenseEntryStrings.DisconnectedExportView_HoursUnitsColumnHeader,
                         col =>
                         {
                             col.EditorComponent = _unitCalculator;
@@ -609,7 +611,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                         Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.FloatingMiddle,
                     CalculatorShowMemoryButtons = false,
                     DataFilterWithFormatting =
-                        new TimeImpliedDecimalDataFilter(SheetEntryEntity.UnitsColumnDescriptor.Scale),
+                        new TimeImpliedDecimalDataFilter(SheetEntryEntity.UnitsColumnDescriptor.Scale, NumberStyle.Number, true),
                     Visible = false
                 };
                 disconnectedExportGrid.Controls.Add(_unitCalculator);

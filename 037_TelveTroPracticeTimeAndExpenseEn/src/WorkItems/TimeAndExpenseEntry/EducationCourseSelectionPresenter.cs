@@ -121,7 +121,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             }
             var args = new OpenScheduleItemArgs
                            {
-                               OpenMode = SchedulingItemForm.OpenMode.New
+                               OpenMode = SchedulingItemForm.OpenMode.Add
                            };
             if (EducationCoursePresenter.OpenEducationCourse(_educationCourseSelectionView, args) != null)
             {
@@ -212,9 +212,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                               & assignedCoursesRestrictExpression)
                     .Join(Entities.EducationDeliveryFormat.DropAllBut(
                     Fields.EducationDeliveryFormatKey,
-                    Fields.Description).Rename(Fields.Description, "DeliveryFormatDescription"),
+                    Fields.Description).Rename(Fields.Description, new FieldReference("DeliveryFormatDescription")),
                     Fields.EducationDeliveryFormatKey)
-                    .Join(Entities.EducationSponsor.DropAllBut(Fields.EducationSponsorKey, Fields.Description).Rename(Fields.Description, "EducationSponsorDescription"),
+                    .Join(Entities.EducationSponsor.DropAllBut(Fields.EducationSponsorKey, Fields.Description).Rename(Fields.Description, new FieldReference("EducationSponsorDescription")),
                     Fields.EducationSponsorKey);
 
             DataTable dataTable = _dataService.QueryTable(query);
@@ -244,12 +244,12 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 // ToLocal returns for null rather than throwing.
                 DateTime? startDateUtc = dataRow[ScheduleItemEntity.TargetStartDateUtc] as DateTime?;
                 dataRow["TargetStartDateLocal"] =
-                    TableModules.ScheduleItemDateInfo.ToLocal(startDateUtc, isAllDayEvent);
+                    PracticeSchema.TableModules.ScheduleItemDateInfo.ToLocal(startDateUtc, isAllDayEvent);
 
                 DateTime? completeDateExclusiveUtc =
                     dataRow[ScheduleItemEntity.TargetCompleteDateExclusiveUtc] as DateTime?;
                 dataRow["TargetCompleteDateExclusiveLocal"] =
-                    TableModules.ScheduleItemDateInfo.ToLocal(completeDateExclusiveUtc, isAllDayEvent);
+                    PracticeSchema.TableModules.ScheduleItemDateInfo.ToLocal(completeDateExclusiveUtc, isAllDayEvent);
             }
 
             // Remove the UTC columns only after every row has been converted, since the loop reads

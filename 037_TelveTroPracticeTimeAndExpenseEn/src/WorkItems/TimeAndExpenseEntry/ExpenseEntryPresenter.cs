@@ -44,7 +44,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         {
           if (SelectedStaffKey != null)
           {
-            base.LoadSheetEntryData(sheetEntryData, ActivityMethod.Expense);
+            base.LoadSheetEntryData(sheetEntryData, ActivityMethod.Expense, null);
           }
         }
       }

@@ -278,7 +278,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
             // Loaded as unit-based entries; the returned query reference is stored back so later
             // loads reuse it.
-            LoadResults res = presenter.LoadSheetEntryDataWork(presenter.SheetEntryData, ActivityMethod.Time_and_Materials_by_Unit, false, presenter.CustomFieldValueQueryReference, null, null, true);
+            LoadResults res = presenter.LoadSheetEntryDataWork(presenter.SheetEntryData, ActivityMethod.Expense, false, presenter.CustomFieldValueQueryReference, null, null, true);
             presenter.CustomFieldValueQueryReference = res.CustomFieldValueQueryReference;
             // Only the Sheet_Entry table feeds the grid; the whole data set goes to the bottom
             // tabs.
@@ -396,7 +396,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             // that.
             if (this.expenseEntryGrid.DisplayLayout != null && this.expenseEntryGrid.DisplayLayout.Bands.Exists("Sheet_Entry"))
             {
-                this.expenseEntryGrid.DisplayLayout.Bands["Sheet_Entry"].Columns["units"].Header.Caption = TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry.TimeAndExpenseEntryStrings.ExpenseEntryView_UnitsColumnHeader;
+                this.expenseEntryGrid.DisplayLayout.Bands["Sheet_Entry"].Columns["units"].Header.Caption = TelveTro.Practice.TimeAndExpenseEntry.TimeAndExpenseEntryStrings.ExpenseEntryView_UnitsColumnHeader;
             }
         }
 

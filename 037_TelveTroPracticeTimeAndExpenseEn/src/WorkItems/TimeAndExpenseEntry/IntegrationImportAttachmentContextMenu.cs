@@ -346,7 +346,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			// Each entry keeps at most one automatic link, so existing links are removed before
 			// the new one is created. The same applies to the other two link builders.
 			IntegrationImportAttachmentContextMenu.DeleteExistingLinks(dataService, this._model.IntegrationSheetEntryKey);
-			LinksControlData.CreateLink(dataService, LinkType.FileSystem, 216, this._model.IntegrationSheetEntryKey, delegate (LinkModel linkModel)
+			LinksControlData.CreateLink(dataService, LinkType.FileSystemFile, 216, this._model.IntegrationSheetEntryKey, delegate (LinkModel linkModel)
 			{
 				linkModel.Description = linkName;
 				linkModel.Comment = StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_AutomaticLinkComment, new string[]
@@ -362,7 +362,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			// A missing alias is stored as an empty string rather than null.
 			string dataPathAlias = new FileCabinetData().GetDataPathAlias(dataLocationPath) ?? string.Empty;
 			IntegrationImportAttachmentContextMenu.DeleteExistingLinks(dataService, this._model.IntegrationSheetEntryKey);
-			LinksControlData.CreateLink(dataService, LinkType.FileCabinet, 216, this._model.IntegrationSheetEntryKey, delegate (LinkModel linkModel)
+			LinksControlData.CreateLink(dataService, LinkType.FileCabinetDocument, 216, this._model.IntegrationSheetEntryKey, delegate (LinkModel linkModel)
 			{
 				linkModel.Description = linkName;
 				linkModel.Comment = StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_AutomaticLinkComment, new string[]
@@ -376,7 +376,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		private void CreateLinkToGoFileRoom(IDataService dataService, string linkName, string drawerId, string documentId)
 		{
 			IntegrationImportAttachmentContextMenu.DeleteExistingLinks(dataService, this._model.IntegrationSheetEntryKey);
-			LinksControlData.CreateLink(dataService, LinkType.GoFileRoom, 216, this._model.IntegrationSheetEntryKey, delegate (LinkModel linkModel)
+			LinksControlData.CreateLink(dataService, LinkType.GoFileRoomDocument, 216, this._model.IntegrationSheetEntryKey, delegate (LinkModel linkModel)
 			{
 				linkModel.Description = linkName;
 				linkModel.Comment = StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_AutomaticLinkComment, new string[]

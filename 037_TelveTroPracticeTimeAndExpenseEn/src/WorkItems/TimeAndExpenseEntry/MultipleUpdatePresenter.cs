@@ -30,6 +30,9 @@ using ErrorData=TelveTro.Practice.Controls.ErrorData;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+	using FieldItem = TelveTro.Practice.Presentation.FieldItems.FieldItem;
+	using FieldReference = TelveTro.Common.DataService.FieldReference;
+
 	public class MultipleUpdatePresenter : 
 		EditMultiplesBasePresenter,
 		IMultipleUpdatePresenter,
@@ -103,24 +106,24 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					case "BillingRateTypeDescription": columnName = "StaffBillingRateKey"; break;
 					// Units get a fixed caption and calculator; a null name skips the field item
 					// lookup.
-					case SheetEntryEntity.UnitsTableName: columnName = null;
-						column.Header.Caption = Formatter.CurrentUICulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.UnitsColumnName);
-						GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Units, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
+					case SheetEntryEntity.Units: columnName = null;
+						column.Header.Caption = Formatter.CurrentUICulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.Units);
+						GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Hours, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
 						break;
-					case "UnitPrice": columnName = SheetEntryEntity.UnitPriceTableColumn;
+					case "UnitPrice": columnName = SheetEntryEntity.UnitPrice;
 						column.EditorComponent = _unitPriceEditor;
 						break;
 					case AmountColumnName:
-						GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Currency, false, default(int?));
+						GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Billing, false, default(int?));
 						break;
-					case SheetEntryEntity.StaffKeyTableColumn:
-					case SheetEntryEntity.ClientKeyTableColumn:
-					case SheetEntryEntity.ActivityKeyTableColumn:
-					case SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn:
-					case SheetEntryEntity.ProjectKeyTableColumn:
+					case SheetEntryEntity.StaffKey:
+					case SheetEntryEntity.ClientKey:
+					case SheetEntryEntity.ActivityKey:
+					case SheetEntryEntity.EngagementKey:
+					case SheetEntryEntity.ProjectKey:
 					// Raw key columns are bound but never shown; users see the ID or description
 					// columns instead.
-					case SheetEntryEntity.TaskKeyTableColumn: columnName = null; column.Hidden = true; break;
+					case SheetEntryEntity.TaskKey: columnName = null; column.Hidden = true; break;
 				}
 				if (!string.IsNullOrEmpty(columnName))
 				{
@@ -132,18 +135,18 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				}
 			}
 			// Fixed order; each of these columns must exist in the band or the indexer fails.
-			gridBand.Columns[SheetEntryEntity.StaffIDTableColumn].Header.VisiblePosition = 0;
-			gridBand.Columns[SheetEntryEntity.SheetDateTableColumn].Header.VisiblePosition = 1;
-			gridBand.Columns[SheetEntryEntity.ClientIDTableColumn].Header.VisiblePosition = 2;
-			gridBand.Columns[SheetEntryEntity.EngagementIDTableColumn].Header.VisiblePosition = 3;
-			gridBand.Columns[SheetEntryEntity.ActivityIDTableColumn].Header.VisiblePosition = 4;
-			gridBand.Columns[SheetEntryEntity.EntryDateTableColumn].Header.VisiblePosition = 5;
-			gridBand.Columns[SheetEntryEntity.BillingRateTypeDescriptionTableColumn].Header.VisiblePosition = 6;
-			gridBand.Columns[SheetEntryEntity.UnitsTableName].Header.VisiblePosition = 7;
+			gridBand.Columns[SheetEntryEntity.StaffStaffId].Header.VisiblePosition = 0;
+			gridBand.Columns[SheetEntryEntity.SheetDate].Header.VisiblePosition = 1;
+			gridBand.Columns[SheetEntryEntity.ClientClientId].Header.VisiblePosition = 2;
+			gridBand.Columns[SheetEntryEntity.EngagementEngagementTemplateEngagementTemplateId].Header.VisiblePosition = 3;
+			gridBand.Columns[SheetEntryEntity.ActivityActivityId].Header.VisiblePosition = 4;
+			gridBand.Columns[SheetEntryEntity.EntryDate].Header.VisiblePosition = 5;
+			gridBand.Columns[SheetEntryEntity.BillingRateTypeDescription].Header.VisiblePosition = 6;
+			gridBand.Columns[SheetEntryEntity.Units].Header.VisiblePosition = 7;
 			gridBand.Columns["UnitPrice"].Header.VisiblePosition = 8;
 			gridBand.Columns[AmountColumnName].Header.VisiblePosition = 9;
-			gridBand.Columns[SheetEntryEntity.CommentTableColumn].Header.VisiblePosition = 10;
-			gridBand.Columns[SheetEntryEntity.BillerNoteTableColumn].Header.VisiblePosition = 11;
+			gridBand.Columns[SheetEntryEntity.Comment].Header.VisiblePosition = 10;
+			gridBand.Columns[SheetEntryEntity.BillerNote].Header.VisiblePosition = 11;
 
 			//manage custom fields columns
 			SetupCustomFieldGridColumns(_sheetEntryDataSet, gridBand);
@@ -164,7 +167,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			var currentCulture = Formatter.CurrentUICulture;
 			if (canEditStaffs)
 			{
-				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular, SheetEntryEntity.StaffKeyTableColumn, SheetEntryEntity._TableName, () =>
+				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular, SheetEntryEntity.StaffKey, SheetEntryEntity._TableName, () =>
 				{
 					var searchTextBox = (StaffSearchTextBox)DelegateFieldItem.CreateActiveStaffSearchTextBox();
 					// Users without rights to enter their own time cannot pick themselves as the
@@ -175,48 +178,48 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					return searchTextBox;
 				}));
 			}
-			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.SheetDateColumnName), SheetEntryEntity.SheetDateTableColumn,
+			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.SheetDate), SheetEntryEntity.SheetDate,
 				SheetEntryEntity._TableName));
-			var fiClient = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular, SheetEntryEntity.ClientKeyTableColumn, SheetEntryEntity._TableName,
+			var fiClient = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular, SheetEntryEntity.ClientKey, SheetEntryEntity._TableName,
 				DelegateFieldItem.CreateActiveClientSearchTextBox);
-			var fiEngagement = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular, SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn,
+			var fiEngagement = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Engagement).Singular, SheetEntryEntity.EngagementKey,
 				SheetEntryEntity._TableName, DelegateFieldItem.CreateActiveEngagementTemplateSearchTextBox);
 			items.Add(fiClient);
 			items.Add(fiEngagement);
 			if (ServiceManager.CurrentDataService.License.IsProjectManagementEnabled)
 			{
-				var fiProject = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular, SheetEntryEntity.ProjectKeyTableColumn, SheetEntryEntity._TableName,
+				var fiProject = new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular, SheetEntryEntity.ProjectKey, SheetEntryEntity._TableName,
 					DelegateFieldItem.CreateProjectSearchTextBox) { ParentFieldItems = new[] { fiClient, fiEngagement } };
 				items.Add(fiProject);
-				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.TaskOrder).Singular, SheetEntryEntity.TaskKeyTableColumn, SheetEntryEntity._TableName,
+				items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.TaskOrder).Singular, SheetEntryEntity.TaskKey, SheetEntryEntity._TableName,
 					DelegateFieldItem.CreateTaskSearchTextBox) { ParentFieldItems = new[] { fiClient, fiEngagement, fiProject } });
 			}
-			items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Activity).Singular, SheetEntryEntity.ActivityKeyTableColumn, SheetEntryEntity._TableName,
+			items.Add(new DelegateFieldItem(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Activity).Singular, SheetEntryEntity.ActivityKey, SheetEntryEntity._TableName,
 				DelegateFieldItem.CreateActiveActivitySearchTextBox));
-			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.EntryDateColumnName), SheetEntryEntity.EntryDateTableColumn,
+			items.Add(new DateFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.EntryDate), SheetEntryEntity.EntryDate,
 				SheetEntryEntity._TableName));
 			var maxSupportedValue = SheetEntryEntity.UnitsColumnDescriptor.DetermineMaxSupportedValue();
 			// Hours and units share the units column limits, mirrored to allow negative values.
 			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_HoursFieldItemText, nameof(TimeEntry_SheetEntryModel.Hours), SheetEntryEntity._TableName, -maxSupportedValue, maxSupportedValue, false, SheetEntryEntity.UnitsColumnDescriptor.Scale));
-			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_UnitsFieldItemText, SheetEntryEntity.UnitsTableName, SheetEntryEntity._TableName, -maxSupportedValue, maxSupportedValue, false, SheetEntryEntity.UnitsColumnDescriptor.Scale));
+			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_UnitsFieldItemText, SheetEntryEntity.Units, SheetEntryEntity._TableName, -maxSupportedValue, maxSupportedValue, false, SheetEntryEntity.UnitsColumnDescriptor.Scale));
 			if (currentAuthorizationToken.Privileges.HasRole(Privileges.CSP_Data_TEEntry_OverideRat))
 			{
 				items.Add(new ListFieldItem(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_RateFieldItemText,
-					SheetEntryEntity.StaffBillingRateKeyTableColumn, SheetEntryEntity._TableName, BillingRateTypeEntity._TableName, (string)BillingRateTypeEntity.BillingRateTypeKey, false));
+					SheetEntryEntity.StaffBillingRateKey, SheetEntryEntity._TableName, BillingRateTypeEntity._TableName, (string)BillingRateTypeEntity.BillingRateTypeKey, false));
 			}
 			maxSupportedValue = SheetEntryEntity.UnitPriceColumnDescriptor.DetermineMaxSupportedValue();
 			// Unit price cannot be negative.
-			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.ExpenseEntryGrid_UnitPriceColumnHeader, SheetEntryEntity.UnitPriceTableColumn, SheetEntryEntity._TableName, 0m, maxSupportedValue,
+			items.Add(new CalculatorFieldItem(TimeAndExpenseEntryStrings.ExpenseEntryGrid_UnitPriceColumnHeader, SheetEntryEntity.UnitPrice, SheetEntryEntity._TableName, 0m, maxSupportedValue,
 				false, SheetEntryEntity.UnitPriceColumnDescriptor.Scale));
 			if (currentAuthorizationToken.Privileges.HasRole(Privileges.CSP_Data_TEEntry_WIPAmount_Edit))
 			{
-				_amountFieldItem = new AmountFieldItem(Formatter.CurrentUICulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.AmountColumnName), AmountColumnName, AmountIsOverriddenColumnName,
+				_amountFieldItem = new AmountFieldItem(Formatter.CurrentUICulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.Amount), AmountColumnName, AmountIsOverriddenColumnName,
 					SheetEntryEntity._TableName);
 				items.Add(_amountFieldItem);
 			}
-			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.CommentColumnName), SheetEntryEntity.CommentTableColumn,
+			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.Comment), SheetEntryEntity.Comment,
 				SheetEntryEntity._TableName, 1000));
-			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.BillerNoteColumnName), SheetEntryEntity.BillerNoteTableColumn,
+			items.Add(new LongTextFieldItem(currentCulture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.BillerNote), SheetEntryEntity.BillerNote,
 				SheetEntryEntity._TableName, 1000));
 
 			//save field items and rebuild them for view
@@ -265,7 +268,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			}
 
 			//bind TimeEntry_SheetEntryModel objects to datagrid
-			_datasource = new CustomValuesModelList<TimeEntry_SheetEntryModel>(_sheetEntryDataSet.Tables[CustomFieldEntity.CustomFieldTableName], SheetEntryEntity._TableName);
+			_datasource = new CustomValuesModelList<TimeEntry_SheetEntryModel>(_sheetEntryDataSet.Tables[CustomFieldEntity._TableName], SheetEntryEntity._TableName);
 
 			foreach (DataRow row in _sheetEntryDataSet.Tables[SheetEntryEntity._TableName].Rows)
 				_datasource.Add(new TimeEntry_SheetEntryModel(row, dataService));
@@ -287,9 +290,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			CustomValueEntity.Instance.FillSchema(ds);
 			var downloadLimit = FirmSettings.Instance.ResultLimit;
 			var query = Entities.SheetEntry
-				.Restrict(Fields.SheetEntryKey.In(DataSetToolsInPractice.ToDataTable(selectedSheetEntries)))
-				.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.Time, SheetEntryType.Expense))
-				.DropAllBut(ds.Tables[SheetEntryEntity._TableName]).Limit(downloadLimit, Fields.SheetEntryKey);
+				.Restrict(Fields.SheetEntryKey.In(new Expression(DataSetToolsInPractice.ToDataTable(selectedSheetEntries))))
+				.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.TimeEntry, SheetEntryType.Expense))
+				.DropAllBut(FieldReference.FromDataTable(ds.Tables[SheetEntryEntity._TableName])).Limit(downloadLimit, Fields.SheetEntryKey);
 			ds.Merge(dataService.QueryTable(SheetEntryEntity._TableName, query));
 			PopulateCustomFieldData(dataService, ds, SheetEntryEntity._TableName, "sheet_entry_KEY");
 
@@ -349,7 +352,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		public static bool ProcessUpdates(Form parentForm, Hashtable fieldUpdateValues, IEnumerable<int> keys, DataSet gridDataSet, EditType editType)
 		{
 			return ProcessUpdates(parentForm, fieldUpdateValues,
-				Entities.SheetEntry.Restrict(Fields.SheetEntryKey.In(DataSetToolsInPractice.ToDataTable(keys))).DropAllBut(Fields.SheetEntryKey), gridDataSet, editType);
+				Entities.SheetEntry.Restrict(Fields.SheetEntryKey.In(new Expression(DataSetToolsInPractice.ToDataTable(keys)))).DropAllBut(Fields.SheetEntryKey), gridDataSet, editType);
 		}
 
 		/// <summary>
@@ -392,16 +395,16 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		/// </summary>
 		static bool CheckForLostProjectData(TelveTro.Practice.Controls.ThreadSafeControl owner, Hashtable fieldUpdateValues, Expression sheetEntryKeysExpression)
 		{
-			if (!fieldUpdateValues.ContainsKey(SheetEntryEntity.ProjectKeyTableColumn))
+			if (!fieldUpdateValues.ContainsKey(SheetEntryEntity.ProjectKey))
 			{
 				Expression lostProjectReferenceMayOccurExpression = null;
 
 				//Engagement changed
-				if (fieldUpdateValues.ContainsKey(SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn))
+				if (fieldUpdateValues.ContainsKey(SheetEntryEntity.EngagementKey))
 				{
 					// A cleared engagement (null) adds no condition, so clearing it never triggers
 					// the warning.
-					int? engagementTemplateEngagementKey = fieldUpdateValues[SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn] as int?;
+					int? engagementTemplateEngagementKey = fieldUpdateValues[SheetEntryEntity.EngagementKey] as int?;
 					// Entries whose engagement is outside the chosen engagement's template family
 					// may lose their project.
 					if (engagementTemplateEngagementKey != null)
@@ -411,9 +414,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 									Entities.Engagement.Restrict(Fields.EngagementKey == engagementTemplateEngagementKey.Value).DropAllBut(Fields.EngagementTemplateKey),
 										Fields.EngagementTemplateKey).DropAllBut(Fields.EngagementKey));
 				}
-				if (fieldUpdateValues.ContainsKey(SheetEntryEntity.ClientKeyTableColumn))
+				if (fieldUpdateValues.ContainsKey(SheetEntryEntity.ClientKey))
 				{
-					int? clientKey = fieldUpdateValues[SheetEntryEntity.ClientKeyTableColumn] as int?;
+					int? clientKey = fieldUpdateValues[SheetEntryEntity.ClientKey] as int?;
 					if (clientKey != null)
 						lostProjectReferenceMayOccurExpression |= Fields.ClientKey != clientKey.Value;
 				}
@@ -422,7 +425,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					//Check to see if any of the sheet entries have a project key.
 					Expression query = Entities.SheetEntry
 						.Restrict(Fields.SheetEntryKey.In(sheetEntryKeysExpression))
-						.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.Time, SheetEntryType.Expense))
+						.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.TimeEntry, SheetEntryType.Expense))
 						.Restrict(Fields.ProjectKey.IsNotNull() & lostProjectReferenceMayOccurExpression);
 
 					if (ServiceManager.CurrentDataService.Exists(query))
@@ -443,11 +446,11 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			var glossaryTerms = GlossaryTerms.Instance;
 			var errorData = new ErrorData(TimeAndExpenseEntryStrings.MultipleUpdatePresenter_ErrorDialogTerm, new[] {
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Staff).Singular),
-				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.SheetDateColumnName)),
+				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.SheetDate)),
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Client).Singular),
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Engagement).Singular),
 				new ErrorDataColumn(glossaryTerms.GetGlossaryTerm(CustomTerm.Activity).Singular),
-				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.EntryDateColumnName)),
+				new ErrorDataColumn(culture.GetCaption(SheetEntryEntity._TableName, SheetEntryEntity.EntryDate)),
 				new ErrorDataColumn(Practice.Resources.Strings.EditMultipleClientsScreen_ExceptionColumnHeader)
 			});
 			var dataService = ServiceManager.CurrentDataService;
@@ -472,11 +475,11 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					// here, before the outer MoveNext, or keys would be skipped or repeated.
 					var dataTable = DataSetToolsInPractice.ToDataTable(BuildKeysTable(enumerator, batchSize));
 					var query = Entities.SheetEntry
-						.Restrict(Fields.SheetEntryKey.In(dataTable))
-						.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.Time, SheetEntryType.Expense))
-						.DropAllBut(dt);
+						.Restrict(Fields.SheetEntryKey.In(new Expression(dataTable)))
+						.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.TimeEntry, SheetEntryType.Expense))
+						.DropAllBut(FieldReference.FromDataTable(dt));
 					ds.Merge(dataService.QueryTable(SheetEntryEntity._TableName, query));
-					ds.Merge(gridDataSet.Tables[CustomFieldEntity.CustomFieldTableName]);
+					ds.Merge(gridDataSet.Tables[CustomFieldEntity._TableName]);
 					// Cancel is checked only after a batch has been fetched, so the first fetched
 					// row has something to name in the error report; an empty batch never records
 					// a cancel and the loop simply moves on.
@@ -564,9 +567,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					// Each row is sent with its custom field schema and only the custom values
 					// whose row key matches this entry.
 					ds.Merge(new[] { row });
-					ds.Merge(dataSet.Tables[CustomFieldEntity.CustomFieldTableName]);
+					ds.Merge(dataSet.Tables[CustomFieldEntity._TableName]);
 					var sheetEntryKey = row.Field<int>("sheet_entry_KEY");
-					ds.Merge(DataSetToolsInPractice.RowsOfTable(dataSet, CustomValueEntity.CustomValueTableName).Where(r => DataSetTools.GetMostRecentValue<int>(r, CustomValueEntity.RowKey) == sheetEntryKey).ToArray());
+					ds.Merge(DataSetToolsInPractice.RowsOfTable(dataSet, CustomValueEntity._TableName).Where(r => DataSetTools.GetMostRecentValue<int>(r, CustomValueEntity.RowKey) == sheetEntryKey).ToArray());
 
 					//update server/db with update
 					ds = dataService.Update(ds);
@@ -602,9 +605,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				else
 					processError = TimeAndExpenseEntryStrings.MultipleUpdatePresenter_DefaultErrorMessage;
 			}
-			var entryDate = sheetEntryRow[SheetEntryEntity.EntryDateColumnName] as DateTime?;
+			var entryDate = sheetEntryRow[SheetEntryEntity.EntryDate] as DateTime?;
 			var staff = sheetEntryRow.Field<string>("staff__staff_id") ?? string.Empty;
-			var sheetDate = ((DateTime)sheetEntryRow[SheetEntryEntity.SheetDateColumnName]).ToString("d", Formatter.CurrentCulture);
+			var sheetDate = ((DateTime)sheetEntryRow[SheetEntryEntity.SheetDate]).ToString("d", Formatter.CurrentCulture);
 			var client = sheetEntryRow.Field<string>("client__client_id") ?? string.Empty;
 
 			errorData.AddError(staff, sheetDate, client, sheetEntryRow.Field<string>("engagement__engagement_template__engagement_template_id") ?? string.Empty, sheetEntryRow["activity__activity_id"].ToString(),
@@ -630,9 +633,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
 		private static string[] FieldsThatCanAffectAmountCalculation => new[]
 		{
-			SheetEntryEntity.StaffKeyTableColumn, SheetEntryEntity.ClientKeyTableColumn, SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn, SheetEntryEntity.ProjectKeyTableColumn,
-			SheetEntryEntity.TaskKeyTableColumn, SheetEntryEntity.ActivityKeyTableColumn, SheetEntryEntity.EntryDateTableColumn, SheetEntryEntity.StaffBillingRateKeyTableColumn,
-			SheetEntryEntity.UnitPriceTableColumn, SheetEntryEntity.UnitsTableName, nameof(TimeEntry_SheetEntryModel.Hours), AmountColumnName
+			SheetEntryEntity.StaffKey, SheetEntryEntity.ClientKey, SheetEntryEntity.EngagementKey, SheetEntryEntity.ProjectKey,
+			SheetEntryEntity.TaskKey, SheetEntryEntity.ActivityKey, SheetEntryEntity.EntryDate, SheetEntryEntity.StaffBillingRateKey,
+			SheetEntryEntity.UnitPrice, SheetEntryEntity.Units, nameof(TimeEntry_SheetEntryModel.Hours), AmountColumnName
 		};
 
 		/// <summary>
@@ -656,9 +659,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			}
 
 			//StaffKEY
-			if (fieldUpdateValues.Contains(SheetEntryEntity.StaffKeyTableColumn))
+			if (fieldUpdateValues.Contains(SheetEntryEntity.StaffKey))
 			{
-				var staffKEY = fieldUpdateValues[SheetEntryEntity.StaffKeyTableColumn] as int?;
+				var staffKEY = fieldUpdateValues[SheetEntryEntity.StaffKey] as int?;
 				if (staffKEY == null)
 					sheetEntry.WriteError("staff_KEY", StringFormatter.Format(TimeAndExpenseEntryStrings.TimeEntry_SheetEntryModel_MustSelectAStaffError,
 						GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular));
@@ -667,34 +670,34 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			}
 
 			//SheetDate
-			if (fieldUpdateValues.Contains(SheetEntryEntity.SheetDateTableColumn))
+			if (fieldUpdateValues.Contains(SheetEntryEntity.SheetDate))
 			{
-				if (fieldUpdateValues[SheetEntryEntity.SheetDateTableColumn] == DBNull.Value)
-					sheetEntry.WriteError(SheetEntryEntity.SheetDateColumnName, TimeAndExpenseEntryStrings.TimeEntry_SheetEntryModel_MustEnterSheetDateError);
+				if (fieldUpdateValues[SheetEntryEntity.SheetDate] == DBNull.Value)
+					sheetEntry.WriteError(SheetEntryEntity.SheetDate, TimeAndExpenseEntryStrings.TimeEntry_SheetEntryModel_MustEnterSheetDateError);
 				else
-					sheetEntry.SheetDate = (DateTime?)fieldUpdateValues[SheetEntryEntity.SheetDateTableColumn];
+					sheetEntry.SheetDate = (DateTime?)fieldUpdateValues[SheetEntryEntity.SheetDate];
 			}
 
 			//ClientKEY
-			if (fieldUpdateValues.Contains(SheetEntryEntity.ClientKeyTableColumn))
-				sheetEntry.ClientKEY = fieldUpdateValues[SheetEntryEntity.ClientKeyTableColumn] as int?;
+			if (fieldUpdateValues.Contains(SheetEntryEntity.ClientKey))
+				sheetEntry.ClientKEY = fieldUpdateValues[SheetEntryEntity.ClientKey] as int?;
 
 			//EngagementTemplateEngagementKey
-			if (fieldUpdateValues.Contains(SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn))
-				sheetEntry.SetEngagementBasedOnEngagementTemplate(fieldUpdateValues[SheetEntryEntity.EngagementTemplateEngagementKeyTableColumn] as int?);
+			if (fieldUpdateValues.Contains(SheetEntryEntity.EngagementKey))
+				sheetEntry.SetEngagementBasedOnEngagementTemplate(fieldUpdateValues[SheetEntryEntity.EngagementKey] as int?);
 
 			//ProjectKEY
-			if (fieldUpdateValues.Contains(SheetEntryEntity.ProjectKeyTableColumn))
-				sheetEntry.ProjectKEY = fieldUpdateValues[SheetEntryEntity.ProjectKeyTableColumn] as int?;
+			if (fieldUpdateValues.Contains(SheetEntryEntity.ProjectKey))
+				sheetEntry.ProjectKEY = fieldUpdateValues[SheetEntryEntity.ProjectKey] as int?;
 
 			//TaskKey
-			if (fieldUpdateValues.Contains(SheetEntryEntity.TaskKeyTableColumn))
-				sheetEntry.TaskKEY = fieldUpdateValues[SheetEntryEntity.TaskKeyTableColumn] as int?;
+			if (fieldUpdateValues.Contains(SheetEntryEntity.TaskKey))
+				sheetEntry.TaskKEY = fieldUpdateValues[SheetEntryEntity.TaskKey] as int?;
 
 			//ActivityKEY
-			if (fieldUpdateValues.Contains(SheetEntryEntity.ActivityKeyTableColumn))
+			if (fieldUpdateValues.Contains(SheetEntryEntity.ActivityKey))
 			{
-				sheetEntry.ActivityKEY = fieldUpdateValues[SheetEntryEntity.ActivityKeyTableColumn] as int?;
+				sheetEntry.ActivityKEY = fieldUpdateValues[SheetEntryEntity.ActivityKey] as int?;
 				// Expense activities take no billing rate, so a rate left over from a time
 				// activity is cleared.
 				if (sheetEntry.ActivityView != null && sheetEntry.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Expense && sheetEntry.StaffBillingRateKEY.HasValue)
@@ -702,39 +705,39 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			}
 
 			//EntryDate
-			if (fieldUpdateValues.Contains(SheetEntryEntity.EntryDateTableColumn))
+			if (fieldUpdateValues.Contains(SheetEntryEntity.EntryDate))
 			{
-				if (fieldUpdateValues[SheetEntryEntity.EntryDateTableColumn] == DBNull.Value)
-					sheetEntry.WriteError(SheetEntryEntity.EntryDateColumnName, TimeAndExpenseEntryStrings.TimeEntry_SheetEntryModel_MustEnterAnEntryDateError);
+				if (fieldUpdateValues[SheetEntryEntity.EntryDate] == DBNull.Value)
+					sheetEntry.WriteError(SheetEntryEntity.EntryDate, TimeAndExpenseEntryStrings.TimeEntry_SheetEntryModel_MustEnterAnEntryDateError);
 				else
-					sheetEntry.EntryDate = (DateTime?)fieldUpdateValues[SheetEntryEntity.EntryDateTableColumn];
+					sheetEntry.EntryDate = (DateTime?)fieldUpdateValues[SheetEntryEntity.EntryDate];
 			}
 
 			//"StaffBillingRateKey" (field name)
-			if (fieldUpdateValues.Contains(SheetEntryEntity.StaffBillingRateKeyTableColumn))
+			if (fieldUpdateValues.Contains(SheetEntryEntity.StaffBillingRateKey))
 			{
 				// Rate applies only to time activities; for any other activity, or an unknown one,
 				// the row gets an error rather than a silent skip.
 				if (sheetEntry.ActivityView != null && sheetEntry.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Time)
-					sheetEntry.BillingRateTypeKEY = (int?)fieldUpdateValues[SheetEntryEntity.StaffBillingRateKeyTableColumn];
+					sheetEntry.BillingRateTypeKEY = (int?)fieldUpdateValues[SheetEntryEntity.StaffBillingRateKey];
 				else
 					sheetEntry.WriteError(string.Empty, TimeAndExpenseEntryStrings.MultipleUpdatePresenter_CanOnlyModifyRateForTimeEntriesError);
 			}
 
 			//Price
-			if (fieldUpdateValues.Contains(SheetEntryEntity.UnitPriceTableColumn))
+			if (fieldUpdateValues.Contains(SheetEntryEntity.UnitPrice))
 			{
 				if (sheetEntry.ActivityView != null && sheetEntry.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Expense)
-					sheetEntry.UnitPrice = (decimal)fieldUpdateValues[SheetEntryEntity.UnitPriceTableColumn];
+					sheetEntry.UnitPrice = (decimal)fieldUpdateValues[SheetEntryEntity.UnitPrice];
 				else
 					sheetEntry.WriteError(string.Empty, TimeAndExpenseEntryStrings.MultipleUpdatePresenter_CanOnlyModifyPriceForExpenseEntriesError);
 			}
 
 			//Units
-			if (fieldUpdateValues.Contains(SheetEntryEntity.UnitsTableName))
+			if (fieldUpdateValues.Contains(SheetEntryEntity.Units))
 			{
 				if (sheetEntry.ActivityView != null && sheetEntry.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Expense)
-					sheetEntry.Units = (decimal)fieldUpdateValues[SheetEntryEntity.UnitsTableName];
+					sheetEntry.Units = (decimal)fieldUpdateValues[SheetEntryEntity.Units];
 				else
 					sheetEntry.WriteError(string.Empty, TimeAndExpenseEntryStrings.MultipleUpdatePresenter_CanOnlyModifyUnitsForExpenseEntriesError);
 			}
@@ -755,12 +758,12 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			}
 
 			//Comment
-			if (fieldUpdateValues.Contains(SheetEntryEntity.CommentTableColumn))
-				sheetEntry.Comment = (string)fieldUpdateValues[SheetEntryEntity.CommentTableColumn] ?? string.Empty;
+			if (fieldUpdateValues.Contains(SheetEntryEntity.Comment))
+				sheetEntry.Comment = (string)fieldUpdateValues[SheetEntryEntity.Comment] ?? string.Empty;
 
 			//BillerNote
-			if (fieldUpdateValues.Contains(SheetEntryEntity.BillerNoteTableColumn))
-				sheetEntry.BillerNote = (string)fieldUpdateValues[SheetEntryEntity.BillerNoteTableColumn] ?? string.Empty;
+			if (fieldUpdateValues.Contains(SheetEntryEntity.BillerNote))
+				sheetEntry.BillerNote = (string)fieldUpdateValues[SheetEntryEntity.BillerNote] ?? string.Empty;
 
 			//custom fields
 			var haveGotCustomValues = false;
@@ -831,7 +834,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				if (!dataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_TEEntry_EditPrior_Amount))
 				{
 					var periodBeginDate = FirmSettings.Instance.PeriodBeginDate;
-					if (dataService.Exists(Entities.SheetEntry.Restrict(Fields.SheetEntryKey.In(DataSetToolsInPractice.ToDataTable(_selectedSheetEntryKeys))).Restrict(Fields.EntryDate.IsNotNull() & Fields.EntryDate < periodBeginDate)))
+					if (dataService.Exists(Entities.SheetEntry.Restrict(Fields.SheetEntryKey.In(new Expression(DataSetToolsInPractice.ToDataTable(_selectedSheetEntryKeys)))).Restrict(Fields.EntryDate.IsNotNull() & Fields.EntryDate < periodBeginDate)))
 						_fullFieldItemList.Remove(_amountFieldItem);
 				}
 			}

@@ -89,14 +89,14 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
                         // The amount cell shows for unit-based activities, or for any activity
                         // when the user may view WIP amounts, even if keys are missing.
-                        this._overviewView.AmountCellVisible = (model.ActivityView != null && model.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Time_and_Materials_by_Unit) || authPriv.HasRole(Privileges.CSP_Data_TEEntry_WIPAmount_View);
+                        this._overviewView.AmountCellVisible = (model.ActivityView != null && model.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Expense) || authPriv.HasRole(Privileges.CSP_Data_TEEntry_WIPAmount_View);
                         // The rate and unit price cells need staff, client, engagement and
                         // activity all set; the project is not required.
-                        bool rateCellVisible = allowAmount && model.ActivityView != null && model.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Time_and_Materials_by_Time;
+                        bool rateCellVisible = allowAmount && model.ActivityView != null && model.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Time;
                         // Time-based rates show only to users who may override the rate.
                         this._overviewView.RateCellVisible = rateCellVisible && authPriv.HasRole(Privileges.CSP_Data_TEEntry_OverideRat);
 
-                        bool unitPriceCellVisible = allowAmount && model.ActivityView != null && model.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Time_and_Materials_by_Unit;
+                        bool unitPriceCellVisible = allowAmount && model.ActivityView != null && model.ActivityView.ActivityMethodKEY == (int)ActivityMethod.Expense;
                         this._overviewView.UnitPriceCellVisible = unitPriceCellVisible;
                     }
                 }

@@ -48,7 +48,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             SheetEntryGrid.Presenter = presenter;
 
             LoadResults results = presenter.LoadSheetEntryDataWork(presenter.SheetEntryData, null, false,
-                                                                   presenter.CustomFieldValueQueryReference);
+                                                                   presenter.CustomFieldValueQueryReference, null, null, true);
             // Keep the query reference the load returned so the next load can reuse it.
             presenter.CustomFieldValueQueryReference = results.CustomFieldValueQueryReference;
 
@@ -451,7 +451,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             {
                 // The Deci time style shows the minutes header, and every other style shows the
                 // hours header.
-                overviewGrid.DisplayLayout.Bands["Sheet_Entry"].Columns["units"].Header.Caption = TelveTro.PracticeSchema.Settings.UserPreferences.Instance.TimeEntryMethod == TelveTro.PracticeSchema.Enumerations.TimeStyle.Deci ? TimeAndExpenseEntryStrings.DisconnectedImportView_MinutesUnitsColumnHeader : TimeAndExpenseEntryStrings.DisconnectedExportView_HoursUnitsColumnHeader;
+                overviewGrid.DisplayLayout.Bands["Sheet_Entry"].Columns["units"].Header.Caption = TelveTro.PracticeSchema.Settings.UserPreferences.Instance.TimeEntryMethod == TelveTro.PracticeSchema.Enumerations.TimeStyle.Minutes ? TimeAndExpenseEntryStrings.DisconnectedImportView_MinutesUnitsColumnHeader : TimeAndExpenseEntryStrings.DisconnectedExportView_HoursUnitsColumnHeader;
             }
         }
 

@@ -19,6 +19,18 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
     internal class RemoteTimeEntryPodService
     {
         /// <summary>
+        /// Status codes of a transmission: the ones this program sets itself and the success code
+        /// of the service (see SuccessfulErrorCodes and PodConnect).
+        /// </summary>
+        internal enum PodServiceStatus
+        {
+            Success = 0,
+            PartialSave = 1,
+            UnexpectedError = 1501,
+            CancelRequested = 1999
+        }
+
+        /// <summary>
         /// Firm id and file prefix are fixed at construction and sent with every request.
         /// </summary>
         readonly int _firmId;

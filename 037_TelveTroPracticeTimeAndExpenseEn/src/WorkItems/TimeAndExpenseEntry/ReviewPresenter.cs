@@ -298,7 +298,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 // Focus is set before the refresh and set again after it, because the refresh
                 // rebuilds the grid rows.
                 ReviewView.SetFocusToFirstRecord();
-                ReviewView.Refresh(updateFilters: true, lastDataOperationIsAdd: true);
+                ReviewView.Refresh(true);
                 ReviewView.SetFocusToFirstRecord();
             }
         }
@@ -497,13 +497,13 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             {
                 ThreadTools.CallWithModalBusyIndicator(reportProgress => errorData = UpdateSelectedEntriesWithProgress(reportProgress, cancelRequested,
                     sheetEntrySummaries, approveSelected, postSelected), // Worker
-                    cancelAction: () => cancelRequested.Set(), owner: form); // Cancelled since closing the busy dialog
+                    cancel: () => cancelRequested.Set(), owner: form); // Cancelled since closing the busy dialog
             }
 
             // The grid is refreshed only when HandleError returns true.
             if (ErrorData.HandleError(form, errorData))
             {
-                ReviewView.Refresh(updateFilters: true);
+                ReviewView.Refresh(true);
             }
         }
 
@@ -627,7 +627,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         /// </summary>
         public bool EditSelectedEntries(IEnumerable<int> selectedEntries)
         {
-            return selectedEntries.Any() && TimeAndExpenseBasePresenter.EditSelectedTimeAndExpenseEntries(ReviewView.FindForm(), selectedEntries, postedAndApprovedEditable: true);
+            return selectedEntries.Any() && TimeAndExpenseBasePresenter.EditSelectedTimeAndExpenseEntries(ReviewView.FindForm(), selectedEntries, wipTransfer: false);
         }
     }
 }

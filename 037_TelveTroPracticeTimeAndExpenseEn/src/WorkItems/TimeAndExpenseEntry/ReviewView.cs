@@ -34,6 +34,8 @@ using Microsoft.Practices.CompositeUI.SmartParts;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+    using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+
     [SmartPart]
     public partial class ReviewView : SmartUserControl, IReviewView, ITimeAndExpenseView, ITranslator
     {
@@ -237,7 +239,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                                                                 }, col =>
                                                                        {
                                                                            col.SetColumnCalculator(
-                                                                               ImpliedDecimalType.Time, false,
+                                                                               ImpliedDecimalType.Hours, false,
                                                                                StaffBenefitEntryEntity.Hours.Scale,
                                                                                null, null);
                                                                            col.Style = ColumnStyle.EditButton;
@@ -550,7 +552,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             UltraGridBand band = e.Layout.Bands[typeof(TimeEntry_SheetEntrySummaryModel).Name];
             band.Override.HeaderClickAction = HeaderClickAction.ExternalSortMulti;
 
-            UltraGridBand detailBand = e.Layout.Bands[typeof(SheetEntryBindingList).Name];
+            UltraGridBand detailBand = e.Layout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)];
             detailBand.Override.AllowColSizing = AllowColSizing.Free;
             detailBand.Override.CellClickAction = CellClickAction.RowSelect;
             detailBand.Override.SelectTypeCell = SelectType.None;
@@ -561,13 +563,13 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             // flag passed to the filter. The amount editor uses the currency decimal digits of the
             // current culture.
             _hoursTextEditor.DataFilter = new TimeImpliedDecimalDataFilter(SheetEntryEntity.UnitsColumnDescriptor.Scale,
-                                                                           NumberStyle.Either, true, null);
+                                                                           NumberStyle.Number, true, null);
             _unitsTextEditor.DataFilter = new TimeImpliedDecimalDataFilter(SheetEntryEntity.UnitsColumnDescriptor.Scale
-                                                                           , NumberStyle.Either, false, null);
+                                                                           , NumberStyle.Number, false, null);
             _unitPriceTextEditor.DataFilter =
                 new TimeEntryUnitPriceDataFilter(SheetEntryEntity.UnitPriceColumnDescriptor.Scale);
             _amountTextEditor.DataFilter = new TimeImpliedDecimalDataFilter(
-                Formatter.CurrentCulture.NumberFormat.CurrencyDecimalDigits, NumberStyle.AllowCommaOrDecimal, false,
+                Formatter.CurrentCulture.NumberFormat.CurrencyDecimalDigits, NumberStyle.Number, false,
                 null);
             GridEffects.InitializeLayout(band, SummaryRowColumnConfiguration, null);
             GridEffects.InitializeLayout(detailBand, SheetEntryRowColumnConfiguration, col =>
@@ -667,7 +669,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 // Only highlighted rows in the detail band count. Highlighted summary rows are
                 // ignored, and the cast expects every detail-band row to hold a
                 // TimeEntry_SheetEntryModel.
-                UltraGridBand detailsBand = reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name];
+                UltraGridBand detailsBand = reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)];
                 return
                     reviewGrid.Selected.Rows.Cast<UltraGridRow>()
                         .Where(selectedRow => selectedRow.Band == detailsBand)
@@ -896,10 +898,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
         public virtual bool HideGalsaVelscription
         {
-            get { return (reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].Columns["GalsaVelscription"].Hidden); }
+            get { return (reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].Columns["GalsaVelscription"].Hidden); }
             set
             {
-                reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].
+                reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].
                     Columns["GalsaVelscription"].Hidden = value;
             }
         }
@@ -920,30 +922,30 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
         public virtual bool HideEngagementDescription
         {
-            get { return (reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].Columns["EngagementDescription"].Hidden); }
+            get { return (reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].Columns["EngagementDescription"].Hidden); }
             set
             {
-                reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].
+                reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].
                     Columns["EngagementDescription"].Hidden = value;
             }
         }
 
         public virtual bool HideActivityDescription
         {
-            get { return (reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].Columns["ActivityDescription"].Hidden); }
+            get { return (reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].Columns["ActivityDescription"].Hidden); }
             set
             {
-                reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].
+                reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].
                     Columns["ActivityDescription"].Hidden = value;
             }
         }
 
         public virtual bool HideProjectDescription
         {
-            get { return (reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].Columns["ProjectDescription"].Hidden); }
+            get { return (reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].Columns["ProjectDescription"].Hidden); }
             set
             {
-                reviewGrid.DisplayLayout.Bands[typeof(SheetEntryBindingList).Name].
+                reviewGrid.DisplayLayout.Bands[nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)].
                     Columns["ProjectDescription"].Hidden = value;
             }
         }
@@ -1291,7 +1293,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             // the bands. The rows are then reloaded so cells take the translated text.
             GridEffects.PerformTranslation(reviewGrid.DisplayLayout.Bands.Cast<UltraGridBand>().FirstOrDefault(b => b.Key == typeof(TimeEntry_SheetEntrySummaryModel).Name),
                                               SummaryRowColumnConfiguration);
-            GridEffects.PerformTranslation(reviewGrid.DisplayLayout.Bands.Cast<UltraGridBand>().FirstOrDefault(b => b.Key == typeof(SheetEntryBindingList).Name),
+            GridEffects.PerformTranslation(reviewGrid.DisplayLayout.Bands.Cast<UltraGridBand>().FirstOrDefault(b => b.Key == nameof(TimeEntry_SheetEntrySummaryModel.SheetEntryBindingList)),
                                               SheetEntryRowColumnConfiguration);
             reviewGrid.Rows.Refresh(RefreshRow.ReloadData);
             approvedSelectedToolStripMenuItem.Text = TimeAndExpenseEntryStrings.ReviewView_ApproveSelectedButtonText;

@@ -39,6 +39,8 @@ using ViewStyle = Infragistics.Win.UltraWinGrid.ViewStyle;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+	using ControlStrings = TelveTro.Common.Controls.ControlStrings;
+
 	[ZenlelixHelp("Project_Management")]
 	public class TaskSelectionForm : JalsaLiaForm
 	{
@@ -504,7 +506,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		/// </summary>
 		private void AssignStaffToTask(ScheduleItemGroupModel taskModel)
 		{
-			taskModel.StaffAssignmentMethod = StaffAssignmentMethod.AssignTaskStaff;
+			taskModel.StaffAssignmentMethod = StaffAssignmentMethod.SpecifiedStaff;
 			ScheduleItemModel scheduleItemModel = taskModel.ScheduleItemModel;
 			ModelList<ScheduleItemAssignmentModel> staffAssignments = scheduleItemModel.StaffAssignments;
 

@@ -229,7 +229,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         {
             get
             {
-                return _timeAndExpenseEntryView.CurrentDataRowView();
+                return _timeAndExpenseEntryView.CurrentDataRowView(false);
             }
         }
 
@@ -284,7 +284,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             {
                 TimeAndExpenseEntryView.Billed = sheetEntryModel.IsBilled;
             }
-            else if (sheetEntryModel.SheetEntryTypeKEY == (int)SheetType.EmailAcknowledgment)
+            else if (sheetEntryModel.SheetEntryTypeKEY == (int)SheetEntryType.ExportedRemoteStandard)
             {
                 TimeAndExpenseEntryView.Transmitted = true;
             }
@@ -659,11 +659,11 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             // connected one shows only standard entries.
             if (ServiceManager.CurrentAuthorization.IsDisconnectedDatabase())
             {
-                sheetEntryTypeRestriction = Expression.Or((Fields.SheetEntryTypeKey == (int)SheetType.EmailSubmission), (Fields.SheetEntryTypeKey == (int)SheetType.EmailAcknowledgment));
+                sheetEntryTypeRestriction = Expression.Or((Fields.SheetEntryTypeKey == (int)SheetEntryType.RemoteStandard), (Fields.SheetEntryTypeKey == (int)SheetEntryType.ExportedRemoteStandard));
             }
             else
             {
-                sheetEntryTypeRestriction = (Fields.SheetEntryTypeKey == (int)SheetType.Standard);
+                sheetEntryTypeRestriction = (Fields.SheetEntryTypeKey == (int)SheetEntryType.Standard);
             }
             Expression singleConstriction = sheetEntryTypeRestriction;
 
@@ -1083,7 +1083,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                                 // staff added next counts as assigned.
                                 if (model.StaffAssignmentMethod == StaffAssignmentMethod.BySkillset)
                                 {
-                                    model.StaffAssignmentMethod = StaffAssignmentMethod.UseProjectTaskAssignments;
+                                    model.StaffAssignmentMethod = StaffAssignmentMethod.ProjectAssignedStaff;
                                 }
 
                                 // The entry's staff member is added only when the task has no
@@ -1101,9 +1101,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                                 {
                                     model.ActualStartDate = today;
                                 }
-                                if(model.TrackingDescriptionKey == (int)ScheduleTrackingDescription.NotApplicable)
+                                if(model.TrackingDescriptionKey == (int)PracticeSchema.Enumerations.TrackingDescription.NotApplicable)
                                 {
-                                    model.TrackingDescriptionKey = (int)ScheduleTrackingDescription.NotStarted;
+                                    model.TrackingDescriptionKey = (int)PracticeSchema.Enumerations.TrackingDescription.NotStarted;
                                 }
                             }
                         }
@@ -1432,7 +1432,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             {
                 switch (UserPreferences.Instance.EntrySheetDate)
                 {
-                    case UserPreferenceDefaultSheetDate.BeginningOfCurrentSheet:
+                    case UserPreferenceDefaultSheetDate.MostRecent:
                         // "Beginning of current sheet" uses the last entered row's date. Otherwise
                         // it falls back to the latest standard sheet date in the database for the
                         // logged-in staff member, not the selected one.
@@ -1461,7 +1461,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
             switch (UserPreferences.Instance.EntryDate)
             {
-                case UserPreferenceDefaultEntryDate.BeginningOfCurrentSheet:
+                case UserPreferenceDefaultEntryDate.SheetDate:
                     // Must follow the sheet date assignment, because it copies that value.
                     sheetEntryModel.EntryDate = sheetEntryModel.SheetDate;
                     break;
@@ -1544,7 +1544,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
         private static bool IsEducationCourseActive(TimeEntry_SheetEntryModel sheetEntryModel)
         {
-            return sheetEntryModel.ActivityView != null && sheetEntryModel.ActivityView.AdministrativeActivityType == AdministrativeActivityType.EducationCourse && sheetEntryModel.StaffKEY != null;
+            return sheetEntryModel.ActivityView != null && sheetEntryModel.ActivityView.AdministrativeActivityType == AdministrativeActivityType.CPE && sheetEntryModel.StaffKEY != null;
         }
 
         /// <summary>
@@ -1833,7 +1833,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             if (!sourceDataRow["client_KEY"].Equals(DBNull.Value))
             {
                 Expression filter = Expression.And(Fields.ClientKey == (int)sourceDataRow["client_KEY"],
-                Fields.ClientStatusKey == (int)ClientStatusType.Active);
+                Fields.ClientStatusKey == (int)ClientStatus.Active);
 
                 DataRow query = ServiceManager.CurrentDataService.QueryRow(Entities.Client.Restrict(filter).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description));
                 if ((object)query != null)
@@ -2281,7 +2281,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         {
             using (MultipleUpdateFormWithGrid editMultipleClientsForm = new MultipleUpdateFormWithGrid("Time_and_Expense_Entry\\csh_multipleupdateformwithgrid.htm"))
             {
-                MultipleUpdatePresenter editRateTypePresenter = new MultipleUpdatePresenter(wipTransfer ? MultipleUpdatePresenter.EditType.WipTransfer : MultipleUpdatePresenter.EditType.MultipleUpdate);
+                MultipleUpdatePresenter editRateTypePresenter = new MultipleUpdatePresenter(wipTransfer ? MultipleUpdatePresenter.EditType.WipTransfer : MultipleUpdatePresenter.EditType.Standard);
                 editMultipleClientsForm.MultipleUpdateView.Presenter = editRateTypePresenter;
                 editRateTypePresenter.View = editMultipleClientsForm.MultipleUpdateView;
                 editRateTypePresenter.LoadSelectedSheetEntryGrid(selectedSheetEntries, true);
@@ -2342,7 +2342,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             DataRow[] customValues = sourceDataSet.Tables["Custom_Value"].Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", CustomValueEntity.RowKey, sheetEntryKey), string.Empty, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent);
             foreach (DataRow customValue in customValues)
             {
-                DataRow customField = sourceDataSet.Tables["Custom_Field"].Rows.Find((int)customValue.GetMostRecentValue(CustomValueEntity.CustomFieldKey));
+                DataRow customField = sourceDataSet.Tables["Custom_Field"].Rows.Find(customValue.GetMostRecentValue<int>(CustomValueEntity.CustomFieldKey));
                 if (customField != null && (int)customField[CustomFieldEntity.TableInformationKey] == TableInfo.SheetEntry.TableInformationKey)
                 {
                     customValue.RejectChanges();
@@ -2360,7 +2360,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 sourceDataSet.EnforceConstraints = false;
                 foreach (DataRow linkGroupRow in linkGroupRows)
                 {
-                    string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", LinkEntity.LinkGroupKey, linkGroupRow.GetMostRecentValue(LinkGroupEntity.LinkGroupKey));
+                    string filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", LinkEntity.LinkGroupKey, linkGroupRow.GetMostRecentValue<object>(LinkGroupEntity.LinkGroupKey));
 
                     DataRow[] linkRows = sourceDataSet.Tables["Link"].Select(filter, string.Empty, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent);
                     foreach (DataRow linkRow in linkRows)
@@ -2491,7 +2491,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                                                                  InstructionText = instructionText,
                                                                  DetailText = detailText,
                                                                  PromptText = promptText,
-                                                                 CommonButtons = VistaStyleTaskDialog.CommonButton.Close,
+                                                                 CommonButtons = VistaStyleTaskDialog.CommonButton.Cancel,
                                                                  TaskButtons = new[]
                                                                      {
                                                                          new VistaStyleTaskDialog.TaskButton(
@@ -2580,15 +2580,5 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
             return false;
         }
-
-        #region Nested type: RefreshReason
-
-        public enum RefreshReason
-        {
-            CustomFieldsChanged,
-            UserIsLeavingScreen
-        }
-
-        #endregion
     }
 }

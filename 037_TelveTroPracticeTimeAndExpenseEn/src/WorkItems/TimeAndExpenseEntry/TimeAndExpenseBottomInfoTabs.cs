@@ -33,7 +33,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		private class SheetDateCalculator : CalendarRangeCalculator
 		{
 			public SheetDateCalculator
-				() : base( CalendarRangeKind.SingleDateRange, 0, "SheetDate", "SheetDate", false )
+				() : base( CalendarRangeKind.Day, 0, "SheetDate", "SheetDate", false )
 			{
 			}
 		}

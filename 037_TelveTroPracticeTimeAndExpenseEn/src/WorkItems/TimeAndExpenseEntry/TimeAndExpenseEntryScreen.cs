@@ -161,7 +161,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
           // When the screen is closing the change is cancelled so the timer form can be shown;
           // otherwise the change goes ahead.
           e.Cancel = IsClosing;
-          ActiveTimerManager.Instance.ExposeTimerForm();
+          ActiveTimerManager.Instance.ExposeTimerForm(runningTimers.First(), false);
         }
         else if (result.TaskButtonResultKey != "LeaveTimersRunning")
         {
@@ -242,7 +242,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         // edits on screen.
         if (_timeAndExpenseWorkItem.SaveCurrentRecord())
         {
-          _timeAndExpenseWorkItem.RefreshData();
+          _timeAndExpenseWorkItem.RefreshData(null);
         }
 
         base.RefreshData();

@@ -234,10 +234,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					{
 						switch (preferenceDefaultSheetDateType)
 						{
-							case UserPreferenceDefaultSheetDate.FirstDayLastWorkDayPeriod:
+							case UserPreferenceDefaultSheetDate.MostRecent:
 								TimeEntryEntryTabView.SelectedSheetDate = SheetEntry.GetLatestStandardSheetDate(dataService, staffKey);
 								break;
-							case UserPreferenceDefaultSheetDate.CurrentDay:
+							case UserPreferenceDefaultSheetDate.Today:
 								TimeEntryEntryTabView.SelectedSheetDate = todaysDate;
 								break;
 							default:
@@ -501,8 +501,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			// method add zero.
 			Expression sheetEntryTypeRestriction =
 				dataService.Authorization.IsDisconnectedDatabase()
-					? Fields.SheetEntryTypeKey.In(SheetEntryType.Item, SheetEntryType.ExpenseEntry)
-					: Fields.SheetEntryTypeKey == SheetEntryType.Time;
+					? Fields.SheetEntryTypeKey.In(SheetEntryType.Expense, SheetEntryType.ReimbursableExpense)
+					: Fields.SheetEntryTypeKey == SheetEntryType.TimeEntry;
 
 			// Query the summary information
 
@@ -521,7 +521,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 										Expression.Case(Fields.ActivityActivityMethodKey == ActivityMethod.Time, Fields.Units, new Expression[] { true, 0 }))),
 								totalUnits.DefinedAs(
 									Expression.Sum(
-										Expression.Case(Fields.ActivityActivityMethodKey == ActivityMethod.Unit, Fields.Units, new Expression[] { true, 0 }))))));
+										Expression.Case(Fields.ActivityActivityMethodKey == ActivityMethod.Expense, Fields.Units, new Expression[] { true, 0 }))))));
 		}
 
 		private static bool ValidateDefaultStaff(IDataService dataService, int staffKey)
@@ -602,7 +602,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					.Restrict(
 						Fields.StaffKey == sheetEntryStaffKey &
 						Fields.SheetDate == selectedSheetDate &
-						Fields.SheetEntryTypeKey.In(SheetEntryType.Time, SheetEntryType.Item) &
+						Fields.SheetEntryTypeKey.In(SheetEntryType.TimeEntry, SheetEntryType.Expense) &
 						Fields.EntryDate.IsNotNull())
 					.SummarizeBy(
 						sheetMaxDateFr.DefinedAs(Expression.Max(Fields.EntryDate)),

@@ -246,7 +246,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             staffDropDownList.FilterActiveOnly = true;
             staffDropDownList.UseDescriptionForDisplayMember = true;
 
-            _printJournalButton.Initialize(TableModules.ReportDefinition.TimeExpenseJournalGuid);
+            _printJournalButton.Initialize(PracticeSchema.TableModules.ReportDefinition.TimeExpenseJournalGuid);
 
             // Each handler is removed before it is added so that a second load does not attach it
             // twice and fire it twice.
@@ -442,8 +442,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
 
                 note.Description = StringFormatter.Format(format,
-                    Formatter.Format(hours.Value, NumberStyle.Decimal, Formatter.CurrentCulture, decimalPlaces, true),
-                    Formatter.Format(units.Value, NumberStyle.Decimal, Formatter.CurrentCulture, decimalPlaces, true));
+                    Formatter.Format(hours.Value, NumberStyle.Number, Formatter.CurrentCulture, decimalPlaces, true),
+                    Formatter.Format(units.Value, NumberStyle.Number, Formatter.CurrentCulture, decimalPlaces, true));
                 ultraCalendarInfo1.Notes.Add(note);
             }
         } 

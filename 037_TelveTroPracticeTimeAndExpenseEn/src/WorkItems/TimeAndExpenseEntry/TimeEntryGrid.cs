@@ -17,6 +17,8 @@ using System.Windows.Forms;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+	using Settings = TelveTro.PracticeSchema.Settings;
+
 	/// <summary>
 	/// The Time Entry SmartGrid implementation which implements the customer behavior of an Time Entry caption
 	/// </summary>

@@ -22,6 +22,9 @@ using TelveTro.Common.Glossary;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+	using Settings = TelveTro.PracticeSchema.Settings;
+	using PrivilegesBase = TelveTro.Common.Security.PrivilegesBase;
+
 	public class TimeEntryPresenter : TimeAndExpenseBasePresenter, IDisposable
 	{
 		//****************************************************************************
@@ -124,7 +127,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		public override void InitializeDataRow(DataRow timeEntryRowView)
 		{
 			// Only Sheet_Entry rows are initialized; null and other tables are ignored.
-			if (timeEntryRowView == null || timeEntryRowView.Table.TableName != TimeEntry_AssignedStaffEntities.Sheet_Entry)
+			if (timeEntryRowView == null || timeEntryRowView.Table.TableName != SheetEntryEntity._TableName)
 				return;
 
 			base.InitializeDataRow(timeEntryRowView);
@@ -162,7 +165,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			if (model.AllTimers.Count > 0)
 			{
 				decimal units = TimerModel.GetTimerUnits(model.AllTimers);
-				if (Settings.UserPreferences.Instance.TimeEntryMethod == TimeStyle.Legacy)
+				if (Settings.UserPreferences.Instance.TimeEntryMethod == TimeStyle.Minutes)
 					units = Math.Round(60 * units, MidpointRounding.AwayFromZero);
 				_timeEntryView.UpdateUnitsToolTipAndColor(model, units);
 			}
@@ -185,7 +188,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			if (!SelectedStaffKey.HasValue)
 				return;
 
-			base.LoadSheetEntryData(sheetEntryData, ActivityMethod.Time);
+			base.LoadSheetEntryData(sheetEntryData, ActivityMethod.Time, null);
 		}
 
 
@@ -195,7 +198,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			// The relation is added to a clone, so the caller's DataSet is left without the
 			// Sheet_Entry to Timer relation.
 			DataSet temp = dataSet.Clone();
-			DataSetTools.AddRelation(temp, TimeEntry_AssignedStaffEntities.Sheet_Entry, TimeEntry_SheetEntryEntity.sheet_entry_KEY, "Timer", TimerEntity.SheetEntryKey);
+			DataSetTools.AddRelation(temp, SheetEntryEntity._TableName, SheetEntryEntity.SheetEntryKey, "Timer", TimerEntity.SheetEntryKey);
 			return base.CreateDataAdapterForLoad(dataService, temp);
 		}
 
@@ -323,7 +326,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				sheetEntryRow.Row.Table.ExtendedProperties["IsStoppingTimerForKey"] = model.SheetEntryKEY;
 				try
 				{
-					UpdateRow(sheetEntryRow, refreshDataOnly: false, disallowReversePosting: true);
+					UpdateRow(sheetEntryRow, false);
 				}
 				finally
 				{
@@ -383,7 +386,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
 			// Begin stop the timer
 			// UpdateRow calls Validate and then saves; we want to validate and save here so that the unit calculations will happen
-			UpdateRow(sheetEntryRow, refreshDataOnly: false, disallowReversePosting: false);
+			UpdateRow(sheetEntryRow, false);
 			// Only stop the timer if the record is not invalid
 			if (!sheetEntryRow.Row.HasErrors)
 			{
@@ -433,7 +436,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			TimeEntry_SheetEntryModel model = GetSheetEntryModel(dataRowView.Row);
 
 			// The timer starts only when UpdateRow returns false.
-			if (model.ProjectView != null && !UpdateRow(dataRowView, disallowReversePosting: true))
+			if (model.ProjectView != null && !UpdateRow(dataRowView, false))
 			{
 				ActiveTimerManager.Instance.StartTimerForProject(model.ProjectView.DataSourceRow, true, this, false, model.SheetEntryKEY);
 				_timeEntryView.PostRow();
@@ -445,7 +448,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		{
 			TimeEntry_SheetEntryModel model = GetSheetEntryModel(dataRowView.Row);
 
-			if (model.TaskView != null && !UpdateRow(dataRowView, disallowReversePosting: true))
+			if (model.TaskView != null && !UpdateRow(dataRowView, false))
 			{
 				ActiveTimerManager.Instance.StartTimerForTask(model.TaskView.DataSourceRow, true, this, false, model.SheetEntryKEY);
 				_timeEntryView.PostRow();

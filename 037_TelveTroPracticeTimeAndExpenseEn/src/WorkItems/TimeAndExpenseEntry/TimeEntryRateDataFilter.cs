@@ -8,6 +8,8 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+	using SheetEntryEntity = TelveTro.PracticeSchema.SheetEntryEntity;
+
 	/// <summary>
 	/// If the Rate cell of a time entry is otherwise empty and the entry uses a fixed rate,
 	/// then the fixed rate description is displayed in the cell
@@ -38,8 +40,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					string value = cellWithTheProposedValue.Value as string;         // Only process when the edit cell is empty/null
 					if (string.IsNullOrEmpty(value))                                      // since our dynamically displayed word/description is inserted when this cell is empty
 					{
-						int? activityMethodKey = cellWithTheProposedValue.Row.Cells[TimeEntry_SheetEntryEntity.activity__activity_method_KEY].Value as int?;
-						int? staff_billing_rate_Key = cellWithTheProposedValue.Row.Cells[TimeEntry_SheetEntryEntity.staff_billing_rate_KEY].Value as int?;
+						int? activityMethodKey = cellWithTheProposedValue.Row.Cells[SheetEntryEntity.ActivityActivityMethodKey].Value as int?;
+						int? staff_billing_rate_Key = cellWithTheProposedValue.Row.Cells[SheetEntryEntity.StaffBillingRateKey].Value as int?;
 						if (activityMethodKey.HasValue)
 						{
 							if (activityMethodKey == (int)ActivityMethod.Time)
@@ -54,7 +56,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 									if ((_easyCheckOnly || Models.TimeEntry_SheetEntryModel.DetermineFixedRate(drv.Row, null, null)))
 									{
 										conversionArgs.Handled = true;
-										return EnumCache.GetTranslatedEnumDescription(RateType.Fixed);
+										return EnumCache.GetTranslatedEnumDescription(RateType.FixedRate);
 									}
 								}
 							}

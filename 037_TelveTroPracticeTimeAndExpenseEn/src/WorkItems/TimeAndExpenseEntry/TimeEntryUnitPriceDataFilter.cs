@@ -40,7 +40,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 							if (unitPrice.HasValue)
 							{
 								conversionArgs.Handled = true;
-								return Formatter.Format(unitPrice.Value, TelveTro.Common.NumberStyle.Normal, Formatter.CurrentCulture, _numberOfDecimalDigits, true);
+								return Formatter.Format(unitPrice.Value, TelveTro.Common.NumberStyle.Number, Formatter.CurrentCulture, _numberOfDecimalDigits, true);
 							}
 						}
 						else
@@ -58,7 +58,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 							// Text that cannot be parsed is stored as DBNull, so the cell becomes
 							// empty instead of keeping the old value.
 							conversionArgs.Handled = true;
-							decimal? result = TimeImpliedDecimalDataFilter.ParseDecimalImpliedDecimal(value, TelveTro.Common.NumberStyle.Normal, _numberOfDecimalDigits);
+							decimal? result = TimeImpliedDecimalDataFilter.ParseDecimalImpliedDecimal(value, TelveTro.Common.NumberStyle.Number, _numberOfDecimalDigits);
 							if (!result.HasValue)
 							{
 								return DBNull.Value;

@@ -21,6 +21,8 @@ using static TelveTro.PracticeSchema.Settings.UserPreferences;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+    using SheetEntryEntity = TelveTro.PracticeSchema.SheetEntryEntity;
+
     [SmartPart]
     public partial class TimeEntryView : TimeAndExpenseBaseView, ITimeEntryView
     {
@@ -429,7 +431,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             if (timeEntryGrid.DisplayLayout != null && timeEntryGrid.DisplayLayout.Bands.Exists("Sheet_Entry"))
             {
                 timeEntryGrid.DisplayLayout.Bands["Sheet_Entry"].Columns["units"].Header.Caption
-                        = UserPreferences.Instance.TimeEntryMethod == TimeStyle.InMinutes
+                        = UserPreferences.Instance.TimeEntryMethod == TimeStyle.Minutes
                         ? TimeAndExpenseEntryStrings.TimeEntryView_MinutesColumnHeader
                         : TimeAndExpenseEntryStrings.TimeEntryView_HoursColumnHeader;
             }

@@ -68,7 +68,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                             Formatter.CurrentUICulture)
                         .Format(
                             Formatter.FormatInteger(active),
-                            Pluralizer.PluralizeTerm(active, staffTerm.Singular, staffTerm.Plural));
+                            Pluralizer.PluralizeTerm(active, staffTerm.Singular, staffTerm.Plural, Formatter.CurrentUICulture));
 
                     // Pluralised on the excess rather than the active count, so it states how many
                     // staff must be made inactive.
@@ -80,7 +80,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                             Formatter.CurrentUICulture)
                         .Format(
                             Formatter.FormatInteger(excess),
-                            Pluralizer.PluralizeTerm(excess, staffTerm.Singular, staffTerm.Plural),
+                            Pluralizer.PluralizeTerm(excess, staffTerm.Singular, staffTerm.Plural, Formatter.CurrentUICulture),
                             staffTerm.Singular);
 
                     var msg =

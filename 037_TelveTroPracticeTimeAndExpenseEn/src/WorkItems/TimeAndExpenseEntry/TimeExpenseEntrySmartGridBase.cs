@@ -37,6 +37,10 @@ using Keys = System.Windows.Forms.Keys;
 
 namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 {
+	using ControlStrings = TelveTro.Common.Controls.ControlStrings;
+	using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
+	using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
+
 	/// <summary>
 	/// Base grid for the time and expense entry screens. It binds to the "Sheet_Entry" band, hosts
 	/// hidden search and calculator editors that serve as cell editors, and saves a dirty row when
@@ -270,8 +274,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				_amountCalculator = new OverridableDropDownCalculator {
 					CalculatorDropDownStyle = CalculatorDropDownStyle.None,
 					CalculatorShowMemoryButtons = false,
-					ImpliedDecimal = ImpliedDecimalType.Dollars,
-					DataFilterWithFormatting = new TimeImpliedDecimalDataFilter(Formatter.CurrentCulture.NumberFormat.CurrencyDecimalDigits, NumberStyle.Time, false, null),
+					ImpliedDecimal = ImpliedDecimalType.Billing,
+					DataFilterWithFormatting = new TimeImpliedDecimalDataFilter(Formatter.CurrentCulture.NumberFormat.CurrencyDecimalDigits, NumberStyle.Number, false, null),
 					Visible = false
 				};
 				_amountCalculator.OverrideDeleted += _amountCalculator_OverrideDeleted;
@@ -284,7 +288,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				_unitCalculator = new DropDownCalculator {
 					CalculatorDropDownStyle = CalculatorDropDownStyle.None,
 					CalculatorShowMemoryButtons = false,
-					DataFilterWithFormatting = new TimeImpliedDecimalDataFilter(SheetEntryEntity.UnitsColumnDescriptor.Scale, NumberStyle.Integer, true, cell => ActivityMethodFilter),
+					DataFilterWithFormatting = new TimeImpliedDecimalDataFilter(SheetEntryEntity.UnitsColumnDescriptor.Scale, NumberStyle.Number, true, cell => ActivityMethodFilter),
 					Visible = false
 				};
 				Controls.Add(_unitCalculator);
@@ -826,7 +830,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					column.MinValue = -value;
 					break;
 				}
-				case CustomFieldType.CustomGrouping: {
+				case CustomFieldType.Grouping: {
 					var columnName = CustomFieldValueQueryReference.BuildColumnName(cfc.CustomFieldKey);
 					var descriptionName = columnName + "_description";
 					var editor = column.EditorComponent as CustomGroupingSearchTextBox;
@@ -1152,16 +1156,16 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			NumberStyle style;
 			if (ActiveCell.Column.Key == "amount") {
 				desc = SheetEntry.AmountColumnDescriptor;
-				style = NumberStyle.Time;
+				style = NumberStyle.Number;
 			}
 			else if (ActiveCell.Column.Key == "unit_price" ||
 					 ActiveCell.Column.Key == "billing_rate_type__description") {
 				desc = SheetEntry.UnitPriceColumnDescriptor;
-				style = NumberStyle.Integer;
+				style = NumberStyle.Number;
 			}
 			else {
 				desc = SheetEntry.UnitsColumnDescriptor;
-				style = NumberStyle.Integer;
+				style = NumberStyle.Number;
 			}
 
 			var hasError = false;
@@ -1263,7 +1267,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				if (rowView.Row.HasVersion(DataRowVersion.Proposed) ||
 					rowView.Row.RowState == DataRowState.Modified ||
 					rowView.Row.RowState == DataRowState.Added) {
-					e.Cancel = Presenter.UpdateRow(rowView);
+					e.Cancel = Presenter.UpdateRow(rowView, true);
 				}
 			}
 
@@ -1285,7 +1289,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				if (ActiveRow != null && ActiveRow.Cells != null) {
 					// If no visible column with a tab stop exists, the first visible column in the
 					// scroll region is used instead, so ActiveCell is never set to null.
-					ActiveCell = ActiveRow.Cells[GetFirstActivatableColumn() ?? ActiveRow.Band.GetFirstVisibleCol(ActiveColScrollRegion)];
+					ActiveCell = ActiveRow.Cells[GetFirstActivatableColumn() ?? ActiveRow.Band.GetFirstVisibleCol(ActiveColScrollRegion, false)];
 				}
 				// Entering edit mode is posted with BeginInvoke so that it runs after the row
 				// deactivation event has fully unwound.
@@ -1685,7 +1689,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				}
 			}
 			if (Presenter != null && keys.Count > 0) {
-				Presenter.DeleteRows(keys.ToArray(), displayPrompt);
+				Presenter.DeleteRows(keys.ToArray(), displayPrompt, false);
 			}
 		}
 
@@ -1776,7 +1780,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				if (activeRowView != null && siblingRowView != null) {
 					activeCell.CancelUpdate();
 
-					Presenter.PopulateCellValueFromSource(siblingRowView.Row, activeRowView, siblingCell.Column.Key);
+					Presenter.PopulateCellValueFromSource(siblingRowView.Row, activeRowView, siblingCell.Column.Key, true, false);
 					Presenter.TimeAndExpenseEntryView.SetActiveRowDirty();
 				}
 			}

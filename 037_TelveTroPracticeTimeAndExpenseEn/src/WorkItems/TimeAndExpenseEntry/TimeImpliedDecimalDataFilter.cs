@@ -85,7 +85,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		{
 			if ((conversionArgs.Value != null) && (conversionArgs.Value != DBNull.Value))
 			{
-				if (_translateToMinutes && UserPreferences.Instance.TimeEntryMethod == TimeStyle.Implied_Decimal_Minutes)
+				if (_translateToMinutes && UserPreferences.Instance.TimeEntryMethod == TimeStyle.Minutes)
 				{
 					var activityMethod = _getActivityMethodFunc(conversionArgs.Context as UltraGridCell);
 

@@ -115,5 +115,6 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         private FlowLayoutPanel _buttonPanel;
         private Button _cancelButton;
         private Button _transferButton;
+        private WipTransferView _wipTransferView;
     }
 }

@@ -82,7 +82,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         private ActivityMethod ActivityMethod
         {
             // Falls back to Hours when the activity method key is missing from the row.
-            get { return GetValue_Enum<ActivityMethod>(Fields.ActivityActivityMethodKey.Name, ActivityMethod.Hours); }
+            get { return GetValue_Enum<ActivityMethod>(Fields.ActivityActivityMethodKey.Name, ActivityMethod.Time); }
         }
 
         public decimal? Amount
@@ -106,7 +106,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             // this query, an entry billed after loading is not picked up by the transfer.
             return Entities.SheetEntry.Restrict(restrict)
                           .Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.TimeEntry,
-                                                                SheetEntryType.TaxReturn))
+                                                                SheetEntryType.Tax))
                           .Restrict(Fields.Billed == false)
                           .DropAllBut(Fields.SheetEntryKey,
                                       Fields.ClientKey,

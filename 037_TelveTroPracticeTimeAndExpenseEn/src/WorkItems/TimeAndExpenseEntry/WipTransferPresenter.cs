@@ -108,6 +108,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         }
 
         private Expression _lastSheetEntryKeyQuery;
+        private WipTransferView _wipTransferView;
 
         private void LoadData(ApplyFilterEventArgs e)
         {

@@ -94,8 +94,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				                             		FilterSettings = new CommonFilterSettings("WipTransferView_Filter"),
 				                             		DefaultFilterArgs = new CurrentPeriodDateRangeDefaultFilterArgs
 				                             		                    	{
-				                             		                    		FilterBaseTypeId = (int)FilterBaseType.Sheet_Entry_Date_f,
-				                             		                    		FilterRangeTypeId = (int)FilterRangeType.Is_Between_f
+				                             		                    		FilterBaseTypeId = (int)FilterBaseTypes.PeriodRange,
+				                             		                    		FilterRangeTypeId = (int)FilterRangeTypes.CurrentPeriod
 				                             		                    	}
 				                             	});
 			}

@@ -46,7 +46,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			_grid.DisplayLayout.ApplyColumnChooserEffect();
 			_grid.ApplyColumnChooserOnCloseEffect(() =>
 			{
-				View.RefreshData();
+				View.RefreshData(true);
 			});
 			_grid.DisplayLayout.Override.SelectTypeRow = SelectType.ExtendedAutoDrag;
 			_grid.AfterSelectChange += _grid_AfterSelectChange;
@@ -130,7 +130,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				{
 					// engagement delete nukes whole staff list and limit changes
 					RefreshData();
-					View.RefreshScheduleItemGridData();
+					View.RefreshScheduleItemGridData(null);
 					// Deleting an engagement template changes the whole staff list and the result
 					// limit, so everything is reloaded here and false is returned to cancel the
 					// grid's own row removal; the reload already replaces the rows.
@@ -274,7 +274,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 		private static void SelectRow([NotNull] UltraGrid grid, int selectedScheduleItemKey)
 		{
 			grid.Selected.Rows.Clear();
-			var selectedRow = grid.GetRowsAndModels<AssignmentModel>()
+			var selectedRow = grid.GetRowsAndModels<AssignmentModel>(0)
 				.Where(rowAndModel => rowAndModel.Item2.ScheduleItemKey == selectedScheduleItemKey)
 				.Select(rowAndModel => rowAndModel.Item1)
 				.FirstOrDefault();
@@ -401,7 +401,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 					{
 						// reload assignments if the record was saved
 						View.LoadAssignments(StaffTileModel);
-						View.RefreshScheduleItemGridData();
+						View.RefreshScheduleItemGridData(null);
 					}));
 				}
 				Cursor = Cursors.Default;
@@ -535,7 +535,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			{
 				column.CellAppearance.TextHAlign = HAlign.Left;
 				var ultraTextEditor = new UltraTextEditor();
-				ultraTextEditor.DataFilter = new TranslationDataFilter();
+				ultraTextEditor.DataFilter = new ManageProjects.TranslationDataFilter();
 				column.EditorComponent = ultraTextEditor;
 			}
 			else if (mappedKey == Fields.EngagementDescription.Name)

@@ -801,7 +801,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
       if (selectedRows == null)
       {
         ScheduleItemSelectionModel.SetSelectedScheduleItemKeys(
-          assignment.ScheduleItemKey);
+          new[] { assignment.ScheduleItemKey });
 
         BeginInvoke(new Action(RefreshScheduleItemGridData));
       }

@@ -7,6 +7,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
     {
         All,
         TargetDateRange,
-        ScheduledDateRange
+        ScheduledDateRange,
+        RankOnlyEligbleTarget,
+        AssignmentEditDate
     }
 }

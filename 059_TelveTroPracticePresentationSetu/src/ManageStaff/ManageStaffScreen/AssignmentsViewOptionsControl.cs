@@ -387,7 +387,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                                                       Fields.OfficeKey);
 
             using (var form = new DoubleSelectionSetupForm(staffSelectionModel.StaffDataSet, "Selected__Staff",
-                       SelectionMode.One, StaffEntity.Instance, staffDataRestriction,
+                       (int)SelectionMode.One, StaffEntity.Instance, staffDataRestriction,
                        StaffEntity.StaffKeyColumnDescriptor, StaffEntity.StaffIdColumnDescriptor,
                        StaffEntity.DescriptionColumnDescriptor, "selected__staff_KEY", "staff_KEY", GetContextMenuStrip(),
                        false))

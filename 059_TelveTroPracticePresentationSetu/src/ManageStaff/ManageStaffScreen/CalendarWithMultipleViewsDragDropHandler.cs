@@ -300,14 +300,14 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 var dateInterval = (DateInterval)primaryInterval;
                 var allDayDateTime = DateTime.SpecifyKind( nullableActualDateTime.Value.Date, DateTimeKind.Local );
                 var timelineViewIntervalQuantity = _calendarWithMultipleViewsControl.UltraTimelineView.PrimaryInterval.Interval;
-                if ( dateInterval.IntervalUnits == CalendarInfragisticsInterval.Day )
+                if ( dateInterval.IntervalUnits == DateIntervalUnits.Days )
                 {
                     // Day units with an interval of 3 give a range of 3 days from midnight of the
                     // dropped date.
                     var dateTimeRange = new DateTimeRange( allDayDateTime, allDayDateTime.AddDays( timelineViewIntervalQuantity ) );
                     HandleDragDrop( e, dateTimeRange, ownerKey.Value, isLooselyScheduled: true );
                 } 
-                else if ( dateInterval.IntervalUnits == CalendarInfragisticsInterval.Week )
+                else if ( dateInterval.IntervalUnits == DateIntervalUnits.Weeks )
                 {
                     // Week units multiply by 7, so an interval of 2 gives 14 days.
                     var dateTimeRange = new DateTimeRange( allDayDateTime, allDayDateTime.AddDays( timelineViewIntervalQuantity * 7 ) );

@@ -539,5 +539,36 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         }
 
         #endregion INotifyPropertyChanged
+
+        /// <summary>
+        /// Names of the bound properties, used as grid column keys.
+        /// </summary>
+        public static class PropertyName
+        {
+            public const string ActivityDescription = nameof(GroupByWeekEntryModel.ActivityDescription);
+            public const string ActivityId = nameof(GroupByWeekEntryModel.ActivityId);
+            public const string ClientComplexity = nameof(GroupByWeekEntryModel.ClientComplexity);
+            public const string ClientId = nameof(GroupByWeekEntryModel.ClientId);
+            public const string Description = nameof(GroupByWeekEntryModel.Description);
+            public const string EngagementDescription = nameof(GroupByWeekEntryModel.EngagementDescription);
+            public const string EngagementId = nameof(GroupByWeekEntryModel.EngagementId);
+            public const string GalsaVelscription = nameof(GroupByWeekEntryModel.GalsaVelscription);
+            public const string Note = nameof(GroupByWeekEntryModel.Note);
+            public const string PriorityDescription = nameof(GroupByWeekEntryModel.PriorityDescription);
+            // No property of this name exists, so a column with this key is never bound.
+            public const string Rank = "Rank";
+            public const string RemainingHours = nameof(GroupByWeekEntryModel.RemainingHours);
+            public const string ScheduleEntryEndDayOfWeekAndTimeLocal = nameof(GroupByWeekEntryModel.ScheduleEntryEndDayOfWeekAndTimeLocal);
+            public const string ScheduleEntryEndLocal = nameof(GroupByWeekEntryModel.ScheduleEntryEndLocal);
+            public const string ScheduleEntryStartDayOfWeekAndTimeLocal = nameof(GroupByWeekEntryModel.ScheduleEntryStartDayOfWeekAndTimeLocal);
+            public const string ScheduleEntryStartLocal = nameof(GroupByWeekEntryModel.ScheduleEntryStartLocal);
+            public const string ScheduleItemType = nameof(GroupByWeekEntryModel.ScheduleItemType);
+            public const string ScheduleItemTypeDescription = nameof(GroupByWeekEntryModel.ScheduleItemTypeDescription);
+            public const string ScheduledHours = nameof(GroupByWeekEntryModel.ScheduledHours);
+            public const string ScheduledWithinRangeHours = nameof(GroupByWeekEntryModel.ScheduledWithinRangeHours);
+            public const string TargetCompleteDateLocal = nameof(GroupByWeekEntryModel.TargetCompleteDateLocal);
+            public const string TargetStartDateLocal = nameof(GroupByWeekEntryModel.TargetStartDateLocal);
+            public const string TrackingDescription = nameof(GroupByWeekEntryModel.TrackingDescription);
+        }
     }
 }

@@ -21,6 +21,7 @@ using TelveTro.Practice.Presentation.View.CalendarControls;
 using TelveTro.Practice.Resources;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
+using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using Infragistics.Win.UltraWinToolTip;
 using JetBrains.Annotations;
@@ -415,7 +416,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 					c.CellAppearance.TextHAlign = HAlign.Right;
 					// The entry count uses the currency calculator with zero decimal places and no
 					// sum. It shows a plain whole number.
-					GridEffects.SetColumnCalculator(c ,ImpliedDecimalType.Currency ,sum: false ,significantDigitsAfterDecimalPoint: 0);
+					GridEffects.SetColumnCalculator(c ,ImpliedDecimalType.Billing ,useSymbols: false, decimalDigits: 0);
 					c.Hidden = true;
 				}
 				else if(c.Key == GroupByWeekGroupModel.PropertyName.DateRangeLowerInclusive)
@@ -500,13 +501,13 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				else if(c.Key == GroupByWeekEntryModel.PropertyName.ScheduledHours)
 				{
 					c.CellAppearance.TextHAlign = HAlign.Right;
-					GridEffects.SetColumnCalculator(c, ImpliedDecimalType.DecimalHours ,sum: false, significantDigitsAfterDecimalPoint: 2);
+					GridEffects.SetColumnCalculator(c, ImpliedDecimalType.Hours ,useSymbols: false, decimalDigits: 2);
 					c.Hidden = true;
 				}
 				else if(c.Key == GroupByWeekEntryModel.PropertyName.ScheduledWithinRangeHours)
 				{
 					c.CellAppearance.TextHAlign = HAlign.Right;
-					GridEffects.SetColumnCalculator(c ,ImpliedDecimalType.DecimalHours ,sum: false ,significantDigitsAfterDecimalPoint: 2);
+					GridEffects.SetColumnCalculator(c ,ImpliedDecimalType.Hours ,useSymbols: false, decimalDigits: 2);
 					c.Hidden = false;
 				}
 				else if(c.Key == GroupByWeekEntryModel.PropertyName.TargetStartDateLocal)
@@ -654,7 +655,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			foreach(var c in band.Columns)
 			{
 				//Use the glossary term in the 'Description' column header caption.
-				if(c.Key == GroupByWeekStaffModel.PropertyName.Description)
+				if(c.Key == GroupByWeekStaffModel.PropertyName.StaffDescription)
 				{
 					c.Header.Caption = Strings.ManageStaff_ScheduleItemGrid_GenericDescription.Format(facilityTerm);
 					continue;

@@ -155,5 +155,20 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 nameof(ScheduledHoursTotal),
                 nameof(ScheduledWithinRangeHoursTotal));
         }
+
+        /// <summary>
+        /// Names of the bound properties, used as grid column keys.
+        /// </summary>
+        public static class PropertyName
+        {
+            public const string AvailableHours = nameof(GroupByWeekGroupModel.AvailableHours);
+            public const string DateRangeLowerInclusive = nameof(GroupByWeekGroupModel.DateRangeLowerInclusive);
+            public const string DateRangeUpperInclusive = nameof(GroupByWeekGroupModel.DateRangeUpperInclusive);
+            public const string EntryCount = nameof(GroupByWeekGroupModel.EntryCount);
+            public const string GroupDescription = nameof(GroupByWeekGroupModel.GroupDescription);
+            public const string ScheduledHoursTotal = nameof(GroupByWeekGroupModel.ScheduledHoursTotal);
+            public const string ScheduledWithinRangeHoursTotal = nameof(GroupByWeekGroupModel.ScheduledWithinRangeHoursTotal);
+            public const string TargetHours = nameof(GroupByWeekGroupModel.TargetHours);
+        }
     }
 }

@@ -61,19 +61,19 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 StaffId = row.Field<string>(@"staff_id");
             }
 
-            if (columns.Contains(StaffInfoDataTable.Definition.Fields.OfficeDescription.Name))
+            if (columns.Contains(Fields.OfficeDescription.Name))
             {
-                OfficeDescription = row.Field<string>(StaffInfoDataTable.Definition.Fields.OfficeDescription.Name);
+                OfficeDescription = row.Field<string>(Fields.OfficeDescription.Name);
             }
 
-            if (columns.Contains(StaffInfoDataTable.Definition.Fields.OfficeId.Name))
+            if (columns.Contains(Fields.OfficeId.Name))
             {
-                OfficeId = row.Field<string>(StaffInfoDataTable.Definition.Fields.OfficeId.Name);
+                OfficeId = row.Field<string>(Fields.OfficeId.Name);
             }
 
-            if (columns.Contains(StaffInfoDataTable.Definition.Fields.StaffLevelId.Name))
+            if (columns.Contains(Fields.StaffLevelId.Name))
             {
-                StaffLevelId = row.Field<string>(StaffInfoDataTable.Definition.Fields.StaffLevelId.Name);
+                StaffLevelId = row.Field<string>(Fields.StaffLevelId.Name);
             }
 
             if (columns.Contains(@"staff_level_description"))
@@ -99,16 +99,16 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     row.Field<string>(@"department_description");
             }
 
-            if (columns.Contains(StaffInfoDataTable.Definition.Fields.DepartmentId.Name))
+            if (columns.Contains(Fields.DepartmentId.Name))
             {
-                DepartmentId = row.Field<string>(StaffInfoDataTable.Definition.Fields.DepartmentId.Name);
+                DepartmentId = row.Field<string>(Fields.DepartmentId.Name);
             }
 
             // Field<decimal> throws when this column is DBNull, even though the property itself
             // can be null.
-            if (columns.Contains(StaffInfoDataTable.Definition.Fields.ScheduleItemAssignmentAssignedHours.Name))
+            if (columns.Contains(Fields.ScheduleItemAssignmentAssignedHours.Name))
             {
-                AssignedHoursTotal = row.Field<decimal>(StaffInfoDataTable.Definition.Fields.ScheduleItemAssignmentAssignedHours.Name);
+                AssignedHoursTotal = row.Field<decimal>(Fields.ScheduleItemAssignmentAssignedHours.Name);
             }
         }
 
@@ -133,7 +133,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 }
                 if (propertyName.Equals(@"StaffLevelId", StringComparison.OrdinalIgnoreCase))
                 {
-                    yield return StaffInfoDataTable.Definition.Fields.StaffLevelId.Name;
+                    yield return Fields.StaffLevelId.Name;
                 }
                 if (propertyName.Equals(@"StaffLevelDescription", StringComparison.OrdinalIgnoreCase))
                 {
@@ -153,15 +153,15 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 }
                 if (propertyName.Equals(@"DepartmentId", StringComparison.OrdinalIgnoreCase))
                 {
-                    yield return StaffInfoDataTable.Definition.Fields.DepartmentId.Name;
+                    yield return Fields.DepartmentId.Name;
                 }
                 if (propertyName.Equals(@"OfficeId", StringComparison.OrdinalIgnoreCase))
                 {
-                    yield return StaffInfoDataTable.Definition.Fields.OfficeId.Name;
+                    yield return Fields.OfficeId.Name;
                 }
                 if (propertyName.Equals(@"OfficeDescription", StringComparison.OrdinalIgnoreCase))
                 {
-                    yield return StaffInfoDataTable.Definition.Fields.OfficeDescription.Name;
+                    yield return Fields.OfficeDescription.Name;
                 }
             }
         }
@@ -442,7 +442,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             var effectiveRangeCalculator = new RelativeWeekCalculator(0, string.Empty, string.Empty);
 
             // current week
-            DateRange? dateRange = effectiveRangeCalculator.Calculate(NowLocal, startDayOfWeek);
+            DateRange? dateRange = effectiveRangeCalculator.Calculate(NowLocal, startDayOfWeek, null);
             // A target row counts toward a week when its date is on or after the week start and
             // before the next week start. Target rows dated outside the four week groups and this
             // week still count in _targetHours, which sums every row.
@@ -476,7 +476,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             );
 
             // next week
-            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7), startDayOfWeek);
+            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7), startDayOfWeek, null);
             _groups.Add(
                 new GroupByWeekGroupModel(
                     this,
@@ -487,7 +487,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             );
 
             // two weeks away
-            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7 * 2), startDayOfWeek);
+            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7 * 2), startDayOfWeek, null);
             _groups.Add(
                 new GroupByWeekGroupModel(
                     this,
@@ -498,7 +498,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             );
 
             // three weeks away
-            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7 * 3), startDayOfWeek);
+            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7 * 3), startDayOfWeek, null);
             _groups.Add(
                 new GroupByWeekGroupModel(
                     this,
@@ -509,7 +509,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             );
 
             // four weeks away
-            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7 * 4), startDayOfWeek);
+            dateRange = effectiveRangeCalculator.Calculate(NowLocal.AddDays(7 * 4), startDayOfWeek, null);
             _groups.Add(
                 new GroupByWeekGroupModel(
                     this,
@@ -601,6 +601,32 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         public bool Equals([NotNull] GroupByWeekStaffModel other)
         {
             return StaffKey == other.StaffKey;
+        }
+
+        /// <summary>
+        /// Names of the bound properties, used as grid column keys.
+        /// </summary>
+        public static class PropertyName
+        {
+            public const string AssignedHoursTotal = nameof(GroupByWeekStaffModel.AssignedHoursTotal);
+            public const string AvailableHours = nameof(GroupByWeekStaffModel.AvailableHours);
+            public const string DepartmentDescription = nameof(GroupByWeekStaffModel.DepartmentDescription);
+            public const string DepartmentId = nameof(GroupByWeekStaffModel.DepartmentId);
+            public const string EntryCount = nameof(GroupByWeekStaffModel.EntryCount);
+            public const string IsQualifiedDisplayText = nameof(GroupByWeekStaffModel.IsQualifiedDisplayText);
+            public const string OfficeDescription = nameof(GroupByWeekStaffModel.OfficeDescription);
+            public const string OfficeId = nameof(GroupByWeekStaffModel.OfficeId);
+            public const string ScheduledCount = nameof(GroupByWeekStaffModel.ScheduledCount);
+            public const string ScheduledHoursTotal = nameof(GroupByWeekStaffModel.ScheduledHoursTotal);
+            public const string ScheduledWithinRangeHoursTotal = nameof(GroupByWeekStaffModel.ScheduledWithinRangeHoursTotal);
+            public const string StaffDescription = nameof(GroupByWeekStaffModel.StaffDescription);
+            public const string StaffId = nameof(GroupByWeekStaffModel.StaffId);
+            public const string StaffLevelDescription = nameof(GroupByWeekStaffModel.StaffLevelDescription);
+            public const string StaffLevelId = nameof(GroupByWeekStaffModel.StaffLevelId);
+            public const string SupervisorDescription = nameof(GroupByWeekStaffModel.SupervisorDescription);
+            public const string SupervisorId = nameof(GroupByWeekStaffModel.SupervisorId);
+            public const string TargetHours = nameof(GroupByWeekStaffModel.TargetHours);
+            public const string UnscheduledCount = nameof(GroupByWeekStaffModel.UnscheduledCount);
         }
     }
 }

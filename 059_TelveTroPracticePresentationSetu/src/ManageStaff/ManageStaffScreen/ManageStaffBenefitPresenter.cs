@@ -14,6 +14,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = Infragistics.Win.UltraWinGrid.ColumnStyle;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
@@ -238,7 +239,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 // View_All lists entries from every year, so the stored beginning balance is not
                 // added and the running total starts at zero; the other selections start from the
                 // benefit's beginning balance.
-                if (ManageBenefitEntryView.BenefitSelectionType != BenefitSelectionType.View_All)
+                if (ManageBenefitEntryView.BenefitSelectionType != BenefitSelectionType.AllEntries)
                     beginningBalance = staffBenefitModel.BeginningBalance;
 
             }
@@ -249,7 +250,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             // New entries are only offered while the grid is restricted to a benefit-year window,
             // never under View_All.
-            bool allowAddNewEntriesForCurrentSelection = ManageBenefitEntryView.BenefitSelectionType != BenefitSelectionType.View_All;
+            bool allowAddNewEntriesForCurrentSelection = ManageBenefitEntryView.BenefitSelectionType != BenefitSelectionType.AllEntries;
 
             ManageBenefitEntryView.BenefitEntryDataSource = StaffBenefitEntryModel.CreateStaffBenefitEntryModels(benefitEntryDataSet, string.Empty,
                 ServiceManager.CurrentDataService, beginningBalance, allowAddNewEntriesForCurrentSelection);
@@ -264,11 +265,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             // Current_Year bounds entries by both firm benefit-year dates; To_Date keeps the same
             // start but ends at today, so entries dated after today are left out. View_All adds no
             // date restriction and returns every entry for the benefit.
-            if (benefitSelectionType == BenefitSelectionType.Current_Year)
+            if (benefitSelectionType == BenefitSelectionType.CurrentBenefitYear)
                 staffBenefitEntryExpression = staffBenefitEntryExpression.Restrict(
                     (Fields.EntryDate >= FirmSettings.Instance.BenefitYearBeginDate) &
                     (Fields.EntryDate <= FirmSettings.Instance.BenefitYearEndDate));
-            else if (benefitSelectionType == BenefitSelectionType.To_Date)
+            else if (benefitSelectionType == BenefitSelectionType.BenefitYearToDate)
             {
                 DateTime now = DateTime.Today; // Today
                 staffBenefitEntryExpression = staffBenefitEntryExpression.Restrict(

@@ -166,7 +166,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             }
             // The whole date range, including its named range and week-end day, is saved so it can
             // be restored when the screen next loads.
-            _manageStaffTargetsView.DateRange.SaveSettings(_stringSettings);
+            _manageStaffTargetsView.DateRange.SaveSettings(_stringSettings, null);
             RefreshData();
         }
 
@@ -244,7 +244,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             // saved value neither writes it back to settings nor triggers a refresh per value.
             using (_loading.BoundTo(true))
             {
-                var dateRangeControlData = DateRangeControlData.RestoreFrom(_stringSettings);
+                var dateRangeControlData = DateRangeControlData.RestoreFrom(_stringSettings, null);
                 if (dateRangeControlData != null)
                 {
                     _manageStaffTargetsView.DateRange = dateRangeControlData;
@@ -367,7 +367,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                                 .QueryTable(
                                     Entities.FirmDate.Restrict(
                                         CommonFields.FirmDateTypeKey ==
-                                        (Enum)FirmDateType.PeriodBased));
+                                        (Enum)FirmDateType.Period));
                         }
                         else
                         {

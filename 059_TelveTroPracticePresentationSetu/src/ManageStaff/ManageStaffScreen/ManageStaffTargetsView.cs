@@ -234,7 +234,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         /// </summary>
         public void ApplyFilter()
         {
-            this._filterSingleLine.FireRaiseApplyFilterEvent(ignoreFilterClickSetting: true);
+            this._filterSingleLine.FireRaiseApplyFilterEvent(raiseEventOnly: false);
         }
         
         private void ManageStaffTargetsView_Load(object sender, EventArgs e)

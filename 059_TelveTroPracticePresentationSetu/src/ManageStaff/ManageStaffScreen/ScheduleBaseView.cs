@@ -21,6 +21,7 @@ using TelveTro.Common.Office.Outlook;
 using static TelveTro.Common.ResourceLoader;
 using TelveTro.Common.Settings.Client;
 using TelveTro.Practice.Controls;
+using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Images;
 using TelveTro.Practice.Presentation.Setup.ScheduleItems;
 using TelveTro.Practice.Presentation.View.CalendarControls;
@@ -30,6 +31,8 @@ using TelveTro.PracticeSchema.TableModules;
 using TelveTro.PracticeSchema.TableModules.Models;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
+using Day = Infragistics.Win.UltraWinSchedule.Day;
+using VistaStyleTaskDialog = TelveTro.Common.Controls.VistaStyleTaskDialog;
 using Infragistics.Win.UltraWinToolTip;
 
 namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
@@ -208,7 +211,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             _staffDataTable = StaffDataLoader.StaffDataTableWithSchema;
 
-            OutlookCalendarPane.DefaultDateType = ScheduleItemDateType.TargetDates;
+            OutlookCalendarPane.DefaultDateType = ScheduleItemDateType.Target;
 
             OutlookCalendarPane.AppointmentTypeOptionClicked += OutlookCalendarPane_AppointmentTypeOptionClicked;
 
@@ -811,15 +814,15 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 case "CalendarViewDay":
                     calendarWithMultipleViewsControl.ShowDayView();
                     // The day view always jumps to today, not to the active day.
-                    CalendarUtils.SelectActiveDay(CalendarInfo, today);
+                    CalendarUtils.SelectActiveDay(CalendarInfo, today, false);
                     break;
                 case "CalendarViewWorkWeek":
                     calendarWithMultipleViewsControl.ShowDayView();
-                    CalendarUtils.SelectWorkWeek(CalendarInfo, activeDate);
+                    CalendarUtils.SelectWorkWeek(CalendarInfo, activeDate, false);
                     break;
                 case "CalendarViewWeek":
                     CalendarUtils.SelectActiveDay(CalendarInfo, today, false);
-                    CalendarUtils.SelectFullWeek(CalendarInfo, activeDate);
+                    CalendarUtils.SelectFullWeek(CalendarInfo, activeDate, false);
                     calendarWithMultipleViewsControl.ShowWeekView();
                     break;
                 case "CalendarViewMonth":
@@ -829,7 +832,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                         // In the Office 2010 style the month view shows exactly the weeks of the
                         // selected month. Other styles go back to the default week count.
                         calendarWithMultipleViewsControl.UltraMonthViewSingle.VisibleWeeks = CalendarUtils.SelectFullMonth(
-                            CalendarInfo, activeDate);
+                            CalendarInfo, activeDate, false);
                     }
                     else
                     {
@@ -931,7 +934,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                                                                                                     Fields.OfficeKey);
             var form = new DoubleSelectionSetupForm(_staffSelectionModel.StaffDataSet,
                                                     "Selected__Staff",
-                                                    (int) DoubleSelectionType.LooseMultiples, StaffEntity.Instance,
+                                                    1, StaffEntity.Instance,
                                                     activeRecordClause, StaffEntity.StaffKeyColumnDescriptor,
                                                     StaffEntity.StaffIdColumnDescriptor,
                                                     StaffEntity.DescriptionColumnDescriptor,
@@ -941,7 +944,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 Size = new Size(800,600),
                 Text = 
                 StringFormatter.Format(Resources.Strings.CalendarScreens_SelectStaffButtonText,
-                                                   GlossaryTerms.Instance.GetGlossaryTerm(CustomTerms.Staff).Singular)
+                                                   GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular)
             };
 
             var result = form.ShowDialog(this);
@@ -1040,7 +1043,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             {
                 // After first entry the saved selection is used as it is, without another security
                 // query.
-                foreach (var i in staffSettings)
+                foreach (int i in staffSettings)
                 {
                     returnValue.Add(i);
                 }
@@ -1116,7 +1119,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                                      string.Format(new DataSetExpressionFormatter(),
                                                    "{0:@} = {1}",
                                                    "selected__staff_KEY",
-                                                   (int)Selected.True),
+                                                   1),
                                      string.Empty,
                                      DataViewRowState.CurrentRows);
 
@@ -1392,9 +1395,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 var sbModel = scheduleItem as ScheduledBenefitModel;
                 // A denied scheduled benefit cannot be placed on the calendar. The drop is
                 // cancelled before any data is changed.
-                if (sbModel != null && sbModel.ScheduledBenefitStatusKey == ScheduledBenefitStatus.Denied)
+                if (sbModel != null && sbModel.ScheduledBenefitStatusKey == (int)ScheduledBenefitStatus.Denied)
                 {
-                    var term = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerms.BenefitAllotment);
+                    var term = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ScheduledBenefit);
                     MessageBox.Show(
                         this,
                         StringFormatter.Format(
@@ -1449,7 +1452,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     // are left as they are.
                     var numberOfIgnoredOtherStaffAssignments = saFormOriginalCount - selectedStaffCount;
 
-                    var glossaryStaff = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerms.Staff);
+                    var glossaryStaff = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff);
                     var message = numberOfIgnoredOtherStaffAssignments > 0 ?
                         Resources.Strings.
                             CalendarScreens_ReschedulingScheduleItemWithOtherStaffAssigned :
@@ -1605,7 +1608,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             var sType = (ScheduleItemType)e.ScheduleItemTypeKey;
             if (!ScheduleItemTypes.SupportsIsAllDayEvent(sType))
             {
-                var term = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerms.Staff).Singular;
+                var term = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular;
                 var scheduleItem = GetNonAllDayEventScheduleItemGroupModel(dataService, e.ScheduleItemKey, sType);
 
                 var scheduleItemDataSet = scheduleItem.DataSourceRow.Table.DataSet;
@@ -1954,7 +1957,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 
                 if (CalendarMenuItemOptionChanged != null)
                 {
-                    CalendarMenuItemOptionChanged(this, new CalendarMenuItemOptionChangedArgs(CalendarMenuItemOption.Week));
+                    CalendarMenuItemOptionChanged(this, new CalendarMenuItemOptionChangedArgs(CalendarMenuItemOption.Week, false));
                 }
                 
                 calendarWithMultipleViewsControl.UltraWeekView.ScrollDayIntoView(selectedDayPlusOne);
@@ -1966,7 +1969,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
                 if (CalendarMenuItemOptionChanged != null)
                 {
-                    CalendarMenuItemOptionChanged(this, new CalendarMenuItemOptionChangedArgs(CalendarMenuItemOption.Month));
+                    CalendarMenuItemOptionChanged(this, new CalendarMenuItemOptionChangedArgs(CalendarMenuItemOption.Month, false));
                 }
                 calendarWithMultipleViewsControl.UltraMonthViewSingle.ScrollDayIntoView(selectedDayPlusOne, true);
             }
@@ -2190,15 +2193,15 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             if (CalendarWithMultipleViewsControl.UltraDayView.Visible &&
                 CalendarInfo.AlternateSelectedDateRanges.SelectedDaysCount > 1)
             {
-                CalendarUtils.SelectWorkWeek(CalendarInfo, startDate.Value);
+                CalendarUtils.SelectWorkWeek(CalendarInfo, startDate.Value, false);
             }
             else if (CalendarWithMultipleViewsControl.UltraWeekView.Visible)
             {
-                CalendarUtils.SelectFullWeek(CalendarInfo, startDate.Value);
+                CalendarUtils.SelectFullWeek(CalendarInfo, startDate.Value, false);
             }
             else if (CalendarWithMultipleViewsControl.UltraMonthViewSingle.Visible)
             {
-                CalendarUtils.SelectFullMonth(CalendarInfo, startDate.Value);
+                CalendarUtils.SelectFullMonth(CalendarInfo, startDate.Value, false);
             }
             else
             {
@@ -2255,7 +2258,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         internal bool PromptIfTypeNotSelected(ScheduleItemType type)
         {
             var sia = ScheduleItemTypeToScheduleItemAppointmentTypeOption(type);
-            var pluralGlossaryForScheduleItem = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerms.ScheduleItem).Plural;
+            var pluralGlossaryForScheduleItem = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ScheduleItem).Plural;
             var pluralDescriptionForScheduleItem = GlossaryTerms.Instance.Translate(ScheduleItemTypes.GetPluralDescription(type));
             if (!sia.Selected)
             {
@@ -2442,7 +2445,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             // _outlookCalendarPane
             // 
             this._outlookCalendarPane.BackColor = System.Drawing.Color.White;
-            this._outlookCalendarPane.DateType = ScheduleItemDateType.TargetDates;
+            this._outlookCalendarPane.DateType = ScheduleItemDateType.Target;
             this._outlookCalendarPane.Dock = System.Windows.Forms.DockStyle.Fill;
             this._outlookCalendarPane.Location = new System.Drawing.Point(0, 0);
             this._outlookCalendarPane.Name = "_outlookCalendarPane";

@@ -227,7 +227,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             this._scheduledHoursEditBox.AllowDBNull = true;
             this._scheduledHoursEditBox.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.CalculatorAsEditorText;
             this._scheduledHoursEditBox.Dock = System.Windows.Forms.DockStyle.Fill;
-            this._scheduledHoursEditBox.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Hundredths;
+            this._scheduledHoursEditBox.ImpliedDecimal = TelveTro.Common.ImpliedDecimalType.Hours;
             this._scheduledHoursEditBox.Location = new System.Drawing.Point(205, 159);
             this._scheduledHoursEditBox.Margin = new System.Windows.Forms.Padding(5, 3, 3, 3);
             this._scheduledHoursEditBox.MaxValue = new decimal(new int[] {

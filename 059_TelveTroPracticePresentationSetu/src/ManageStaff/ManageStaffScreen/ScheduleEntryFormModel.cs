@@ -259,7 +259,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             // Results are merged into a set pre-shaped with the entry schema so the entry columns
             // get that schema's types, under an invariant culture.
             DataSet dataResults = new DataSet {Locale = System.Globalization.CultureInfo.InvariantCulture};
-            ScheduleEntryEntity.Instance.FillSchema(dataResults, includeExtendedProperties: false);
+            ScheduleEntryEntity.Instance.FillSchema(dataResults, false);
             dataResults.Merge(data);
 
             DataRowCollection rows = dataResults.Tables["Schedule_Entry"].Rows;

@@ -1125,7 +1125,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				return;
 			}
 
-			this.ReadQueue.EnqueueSkippableFunction( () => SchedulesViewData.GetScheduleItemTable( this.DataService.Clone(), restriction ), table =>
+			this.ReadQueue.EnqueueSkippableFunction( () => SchedulesViewData.GetScheduleItemTable( this.DataService.Clone(), restriction, null, null ), table =>
 			{
 				if ( grid.DataSource is List<ScheduleItemModelWithHours> models )
 				{
@@ -1749,7 +1749,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 					var toolStripMenuItem = new ToolStripMenuItem { Text = Strings.ManageStaff_UrgentTabWorkQueueMenuItem };
 					toolStripMenuItem.Click += ( sender, args ) =>
 					{
-						string result = new AssignmentsData( this.DataService ).AssignToWorkQueue( model.ScheduleItemKey );
+						string result = new AssignmentsData( this.DataService ).AssignToWorkQueue( new[] { model.ScheduleItemKey } );
 						if ( !string.IsNullOrEmpty( result ) )
 						{
 							MessageBox.Show( this, StringFormatter.Format( Strings.ManageStaff_UrgentTabAssignToWorkQueueErrorMessage, Environment.NewLine, result ),
@@ -1944,7 +1944,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				var scheduleItemType = (ScheduleItemType)smodel.ScheduleItemTypeKey;
 				string multipleErrorMessage = CalendarUtils.ScheduleAppointmentDeleteMultipleClickHandler( this.DataService, new[]
 				{
-					new ScheduleItemAppointmentContainer( sModel.ScheduleItemKey, sModel.ScheduleEntryKey, scheduleItemType, ScheduleItemDateType.ScheduleItemDate, sModel.Parent.StaffKey.ToString( CultureInfo.InvariantCulture ) ),
+					new ScheduleItemAppointmentContainer( sModel.ScheduleItemKey, sModel.ScheduleEntryKey, scheduleItemType, ScheduleItemDateType.Schedule, sModel.Parent.StaffKey.ToString( CultureInfo.InvariantCulture ) ),
 				} );
 				if ( !String.IsNullOrEmpty( multipleErrorMessage ) )
 				{
@@ -2232,7 +2232,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 					ProjectModel.FillSchema( mergeDataSet, dataService );
 					var project = new PracticeSchema.TableModules.Project( projectFacade, dataService );
 
-					ret = project.Generate( projectRow[(string)ProjectEntity.ProjectTemplateKey], projectRow[(string)ProjectEntity.EngagementClientKey], projectRow.Field<DateTime>( (string)ProjectEntity.CurrentDueDate ), null, true, projectRow, projectFacade.Tables["Schedule_Item_Series"].Rows[0], true, mergeDataSet );
+					ret = project.Generate( projectRow[(string)ProjectEntity.ProjectTemplateKey], projectRow[(string)ProjectEntity.EngagementClientKey], projectRow.Field<DateTime>( (string)ProjectEntity.CurrentDueDate ), null, true, projectRow, projectFacade.Tables["Schedule_Item_Series"].Rows[0], true, mergeDataSet, true );
 				}
 			}
 			else if ( scheduleItemType.SupportsRecurrence() )
@@ -2241,7 +2241,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				ret = PracticeSchema.TableModules.ScheduleItem.Generate( dataService, scheduleItemKey, null, null, true, null, true, mergeDataSet );
 			}
 
-			return ret ?? Tuple.Create( GenerationErrorType.Exception, StringFormatter.Format( SetupStrings.ScheduleItemUrgentTabControl_ItemNotRecurringGenerationError, EnumCache.GetTranslatedEnumDescription( scheduleItemType ) ) );
+			return ret ?? Tuple.Create( GenerationErrorType.Other, StringFormatter.Format( SetupStrings.ScheduleItemUrgentTabControl_ItemNotRecurringGenerationError, EnumCache.GetTranslatedEnumDescription( scheduleItemType ) ) );
 		}
 
 		private void _generateNextToolStripMenuItem_Click( object sender, EventArgs e )

@@ -7,6 +7,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
     using System.Linq;
     using System.Collections.Generic;
     using System.Windows.Forms;
+    using ColumnStyle = System.Windows.Forms.ColumnStyle;
 
     using Infragistics.Win;
     using Infragistics.Win.UltraWinGrid;
@@ -201,7 +202,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             this._calendarCategoryMenuItemAdder.AddMenuItems(this._calendarWithMultipleViewsControl.Appointment);
             // Print-all is turned off because it makes no sense from a calendar right-click.
-            this._scheduleItemUrgentTabControl.HandleScheduleItemContextMenuOpening(printAllMenuItemEnabled: false);
+            this._scheduleItemUrgentTabControl.HandleScheduleItemContextMenuOpening(projectTaskTodoVisibility: false);
             // While the merged menu is open, items added from it report this view through e.Data.
             // This subscription is removed again when the menu closes.
             this._scheduleItemUrgentTabControl.ScheduleItemAdding += this._scheduleItemUrgentTabControl_ScheduleItemAdding;
@@ -294,7 +295,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         private void ScheduleItemsUrgentGridRowActivated(object sender, RowEventArgs e)
         {
             this.RefreshQualifiedStaff();
-            this.UpdateSelectedAppointmentAppearances(null, requireScrollToFrist: false);
+            this.UpdateSelectedAppointmentAppearances(null, appearancesOnly: false);
         }
 
         #endregion
@@ -332,7 +333,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 // The scope marks the activation as in progress, so handlers can tell that this
                 // row change was made in code and not by the user. It is disposed even if Activate
                 // throws.
-                using (ChangingActiveRowInGrid.BoundTo(inProgress: true))
+                using (ChangingActiveRowInGrid.BoundTo(newValue: true))
                 {
                     gridRow.Activate();
                     gridRow.Selected = true;
@@ -433,7 +434,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             if (!ZenlelixEnvironment.InVisualStudio)
             {
-                this._scheduleItemUrgentTabControl.RestoreToolTipDelay(force: false);
+                this._scheduleItemUrgentTabControl.RestoreToolTipDelay(defaultToopTipEnabled: false);
 
                 this.OutlookCalendarPane.VisibleMonthsChanged += this.OutlookCalendarPane_VisibleMonthsChanged;
 

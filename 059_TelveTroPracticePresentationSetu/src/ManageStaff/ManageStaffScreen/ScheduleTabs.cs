@@ -156,7 +156,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         {
             switch (e.CalendarMenuItemOption)
             {
-                case CalendarMenuItemOption.ViewByDay:
+                case CalendarMenuItemOption.Day:
                     StateButtonTool stateButtonToolDay = _toolbarsManager.Tools["CalendarViewDay"] as StateButtonTool;
                     // The day button is left as it is when the change is flagged as one that must
                     // not leave the timeline.
@@ -166,7 +166,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     }
                     break;
 
-                case CalendarMenuItemOption.ViewByTimeline:
+                case CalendarMenuItemOption.Timeline:
                     StateButtonTool stateButtonToolTimeline = _toolbarsManager.Tools["CalendarViewTimeline"] as StateButtonTool;
                     if (stateButtonToolTimeline != null)
                     {
@@ -174,7 +174,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     }
                     break;
 
-                case CalendarMenuItemOption.ViewByWeek:
+                case CalendarMenuItemOption.Week:
                     StateButtonTool stateButtonToolWeek = _toolbarsManager.Tools["CalendarViewWeek"] as StateButtonTool;
                     if (stateButtonToolWeek != null)
                     {
@@ -182,7 +182,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     }
                     break;
 
-                case CalendarMenuItemOption.ViewByMonth:
+                case CalendarMenuItemOption.Month:
                     StateButtonTool stateButtonToolMonth = _toolbarsManager.Tools["CalendarViewMonth"] as StateButtonTool;
                     if (stateButtonToolMonth != null)
                     {

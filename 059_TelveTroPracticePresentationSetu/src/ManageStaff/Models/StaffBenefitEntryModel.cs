@@ -186,7 +186,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
 		/// </summary>
 		public static decimal CalculateBenefitHours(ICommonDataService dataService, DateTime entryDate, BenefitEntryType benefitEntryType, decimal hoursEntered)
 		{
-			if (dataService == null || benefitEntryType != BenefitEntryType.Accrual)
+			if (dataService == null || benefitEntryType != BenefitEntryType.Earned)
 				return hoursEntered;
 
 			var month = entryDate.Month;
@@ -211,7 +211,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
 		{
 			if (BenefitEntryType == BenefitEntryType.Used && HoursEntered > decimal.Zero)
 				HoursEntered = -HoursEntered;
-			else if (BenefitEntryType == BenefitEntryType.Accrual && HoursEntered < decimal.Zero)
+			else if (BenefitEntryType == BenefitEntryType.Earned && HoursEntered < decimal.Zero)
 				HoursEntered = -HoursEntered;
 		}
 
@@ -347,8 +347,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
 			// selection type skips the check.
 			if (benefitSelectionType == BenefitSelectionType.PriorYear)
 				return ValidateBenefitEntryDates(FirmSettings.Instance.BenefitYearBeginDate, FirmSettings.Instance.BenefitYearEndDate, BenefitSelectionType.PriorYear);
-			if (benefitSelectionType == BenefitSelectionType.ToDate)
-				return ValidateBenefitEntryDates(FirmSettings.Instance.BenefitYearBeginDate, DateTime.Today, BenefitSelectionType.ToDate);
+			if (benefitSelectionType == BenefitSelectionType.BenefitYearToDate)
+				return ValidateBenefitEntryDates(FirmSettings.Instance.BenefitYearBeginDate, DateTime.Today, BenefitSelectionType.BenefitYearToDate);
 
 			return true;
 		}
@@ -423,7 +423,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
 		{
 			switch (BenefitEntryType)
 			{
-				case BenefitEntryType.None:
+				case 0:
 					WriteError(StaffBenefitEntryEntity.BenefitEntryTypeKey, StringFormatter.Format(SetupStrings.StaffBenefitEntryModel_MissingDescriptionError));
 					break;
 				// Hour entries follow the Used rule here, yet ForceHoursEnteredToCorrectSign does
@@ -433,7 +433,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
 					if (hoursEnteredValue > 0m)
 						WriteError(StaffBenefitEntryEntity.HoursEntered, StringFormatter.Format(SetupStrings.StaffBenefitEntryModel_DecimalGreaterThanZeroError));
 					break;
-				case BenefitEntryType.Accrual:
+				case BenefitEntryType.Earned:
 					if (hoursEnteredValue < 0m)
 						WriteError(StaffBenefitEntryEntity.HoursEntered, StringFormatter.Format(SetupStrings.StaffBenefitEntryModel_DecimalGreaterThanZeroError));
 					break;

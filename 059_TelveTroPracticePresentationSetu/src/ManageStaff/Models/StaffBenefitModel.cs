@@ -81,7 +81,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
                     Fields.StaffId,
                     Fields.Description,
                     Fields.StaffStatusKey).Rename(
-                Fields.Description, "staff__description"), Fields.StaffKey)
+                Fields.Description, new FieldReference("staff__description")), Fields.StaffKey)
                 .LeftJoin(Entities.AccruableBenefit.DropAllBut(
                     Fields.BenefitKey,
                     Fields.ActivityKey), Fields.BenefitKey)
@@ -93,11 +93,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
                     Fields.MaximumCarryover), Fields.BenefitKey)
                 .Join(Entities.BenefitType.DropAllBut(
                     Fields.BenefitTypeKey,
-                    Fields.Description).Rename(Fields.Description, "benefit_type__description"), Fields.BenefitTypeKey)
+                    Fields.Description).Rename(Fields.Description, new FieldReference("benefit_type__description")), Fields.BenefitTypeKey)
                 .LeftJoin(
                     Entities.Activity.DropAllBut(Fields.ActivityKey, Fields.Description).Rename(Fields.Description,
-                        "activity__description"), Fields.ActivityKey)
-                .Redefine("activity__description", Expression.Coalesce(new FieldReference("activity__description"),
+                        new FieldReference("activity__description")), Fields.ActivityKey)
+                .Redefine(new FieldReference("activity__description"), Expression.Coalesce(new FieldReference("activity__description"),
                     Strings.StaffBenefitModel_CompTime));
             return expr;
         }

@@ -65,7 +65,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
             // week comes out of the summary. The week is taken to start the day after
             // lastDayOfWeek: with lastDayOfWeek Saturday, Saturday plus one day gives Sunday as
             // the week start.
-            var expression = StaffTarget.Restrict(Fields.TargetDate.Between(dateRange.LowerInclusive, dateRange.InclusiveUpper)).Redefine(Fields.TargetDate, Fields.TargetDate.FirstDateOfWeek(lastDayOfWeek.AddDays(1)));
+            var expression = StaffTarget.Restrict(Fields.TargetDate.Between(dateRange.LowerInclusive, dateRange.InclusiveUpper)).Redefine(Fields.TargetDate, Fields.TargetDate.FirstDateOfWeek((DayOfWeek)(((int)lastDayOfWeek + 1) % 7)));
 
             return SummarizeExpression(expression);
         }
@@ -110,7 +110,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
             var lowerDateInclusive = Fields.LowerDateInclusive;
             var expression  = StaffTarget
                 .Restrict(Fields.TargetDate >= lowerDate & Fields.TargetDate <= upperDate)
-                .Join(FirmDate.Restrict(Fields.FirmDateTypeKey==Expression.Constant(Enumerations.FirmDateType.FiscalPeriod)))
+                .Join(FirmDate.Restrict(Fields.FirmDateTypeKey==Expression.Constant(Enumerations.FirmDateType.Period)))
                 .Restrict(Fields.TargetDate >= Fields.LowerDateInclusive & Fields.TargetDate < Fields.UpperDateExclusive)
                 .Redefine(Fields.TargetDate, lowerDateInclusive);
 

@@ -318,8 +318,8 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 			{
 				return new ContactSynchronizationApplyChangeError(change,
 				                                                 overwriteOutlook 
-																 ? ApplyChangeErrorType.CouldNotOverwriteOutlookContact 
-				                                                 : ApplyChangeErrorType.CouldNotOverwritePracticeContact,
+																 ? ApplyChangeErrorType.CouldNotCommitChangeToOutlookContact 
+				                                                 : ApplyChangeErrorType.CouldNotCommitChangeToPracticeContact,
 				                                                                                  ex);
 			}
 			finally

@@ -223,14 +223,14 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
 			// The comparison is strict: a row updated exactly at the last sync time is left out.
 			var modifiedTable = physicalTable
-				.Restrict(FieldReference.CreateArithmeticFieldReference("update_date_utc") > lastSyncDateTimeUtc)
+				.Restrict(new FieldReference("update_date_utc") > lastSyncDateTimeUtc.Value)
 				.DropAllBut(FieldReference.ToArray("contact_KEY"));
 
 			var modifiedRows = new DataSet { Locale = CultureInfo.InvariantCulture };
-			modifiedRows.Merge(TelveTro.PracticeSchema.ServiceManager.CurrentDataService.QueryTable(ContactRow.TableName, modifiedTable, null, (int)QueryOptions.SuppressServerLogging, "GetModifiedPracticeContacts"));
+			modifiedRows.Merge(TelveTro.PracticeSchema.ServiceManager.CurrentDataService.QueryTable(ContactEntity._TableName, modifiedTable, null));
 
 			var list = new List<int>();
-			foreach (DataRow row in modifiedRows.Tables[ContactRow.TableName].Rows)
+			foreach (DataRow row in modifiedRows.Tables[ContactEntity._TableName].Rows)
 			{
 				list.Add((int)row["contact_KEY"]);
 			}

@@ -131,17 +131,17 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 				standaloneContactSetup.Initialize();
 				standaloneContactSetup.Load(practiceContactKey, true);
 
-				if (standaloneContactSetup.Tables[TelveTro.PracticeSchema.ContactRow.TableName].Rows.Count == 0)
+				if (standaloneContactSetup.Tables[TelveTro.PracticeSchema.ContactEntity._TableName].Rows.Count == 0)
 				{
 					// A key with no row, such as a contact that has been deleted, is skipped
 					// without a change.
 					continue;
 				}
-				var practiceContactRow = standaloneContactSetup.Tables[TelveTro.PracticeSchema.ContactRow.TableName].Rows[0];
-				var contactType = (ContactType) (int) practiceContactRow[TelveTro.PracticeSchema.ContactRow.COL_contact_type_KEY];
-				var fileAs = practiceContactRow[TelveTro.PracticeSchema.ContactRow.COL_file_as] as string;
-				var company = practiceContactRow[TelveTro.PracticeSchema.ContactRow.COL_company] as string;
-				var uid = (Guid) practiceContactRow[TelveTro.PracticeSchema.ContactRow.COL_contact_guid];
+				var practiceContactRow = standaloneContactSetup.Tables[TelveTro.PracticeSchema.ContactEntity._TableName].Rows[0];
+				var contactType = (ContactType) (int) practiceContactRow[TelveTro.PracticeSchema.ContactEntity.ContactTypeKey];
+				var fileAs = practiceContactRow[TelveTro.PracticeSchema.ContactEntity.FileAs] as string;
+				var company = practiceContactRow[TelveTro.PracticeSchema.ContactEntity.Company] as string;
+				var uid = (Guid) practiceContactRow[TelveTro.PracticeSchema.ContactEntity.ContactGuid];
 				var practiceContact = PracticeContact.CreateFromContactKey(practiceContactKey);
 				var practiceContactLastModification = practiceContact.LastModificationTime;
 				if (outlookContactsExportedByPractice.ContainsKey(uid))

@@ -371,7 +371,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport 
         iconColumn.Header.Caption = SetupStrings.ContactExportScreen_Type;
         iconColumn.CellActivation = Activation.NoEdit;
         iconColumn.CellAppearance.ImageHAlign = HAlign.Center;
-        iconColumn.ButtonDisplayStyle = ButtonDisplayStyle.Always;
+        iconColumn.ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle.Always;
         iconColumn.SortComparer = new TelveTro.Practice.Controls.SmartControls.SmartCombo.ContactTypeComparer("ContactType");
         iconColumn.Hidden = false;
         iconColumn.Width = 50;
@@ -473,11 +473,11 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport 
     public Expression ContactFilter {
       get { return _currentFilter; }
       set {
-        if (value == null && (object)_currentFilter == null) {
+        if ((object)value == null && (object)_currentFilter == null) {
           return;
         }
 
-        if ((value == null && (object)_currentFilter != null) || (value != null && (object)_currentFilter == null) || !(value.Equals(_currentFilter))) {
+        if (((object)value == null && (object)_currentFilter != null) || ((object)value != null && (object)_currentFilter == null) || !(value.Equals(_currentFilter))) {
           _currentFilter = value;
           OnContactFilterChanged();
         }

@@ -317,7 +317,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
                         return GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular;
                     case ContactType.RolodexContact:
                         return GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Contact).Singular;
-                    case ContactType.Employee:
+                    case ContactType.Staff:
                         return GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Employee).Singular;
                     case ContactType.Standalone:
                         return SetupStrings.ContactSync_ContactSynchronizationChange_Standalone;

@@ -120,7 +120,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport 
                 _calculateChangesOperation.Initialize(_importAsContactType, _practiceContactsToSync, _folder, ContactSynchronizationMonitor.Instance.LastSlowSyncUtc.Value);
             } else {
                 _calculateChangesOperation = new ChangeCalculatorSlowAsyncOperation(owner);
-                _calculateChangesOperation.Initialize(_importAsContactType, _practiceContactsToSync, _folder);
+                _calculateChangesOperation.Initialize(_importAsContactType, _practiceContactsToSync, _folder, null);
             }
             _calculateChangesOperation.Cancelled += calculateChanges_Cancelled;
             _calculateChangesOperation.Completed += calculateChanges_Completed;

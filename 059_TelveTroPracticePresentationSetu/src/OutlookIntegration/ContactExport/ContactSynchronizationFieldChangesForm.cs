@@ -59,7 +59,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 			this.InitializeComponent();
 
 			this._grid.InitializeLayout += this._grid_InitializeLayout;
-			this._grid.InitializeRow += this._grid_InitializeRow;
+			this._grid.InitializeRow += _grid_InitializeRow;
 			this._fileAsContactNameLabel.Text = String.Empty;
 			this._companyLabel.Text = String.Empty;
 		}
@@ -637,8 +637,8 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
 			// tableLayoutPanel1
 			this.tableLayoutPanel1.ColumnCount = 2;
-			this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle());
-			this.tableLayoutPanel1.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100F));
+			this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle());
+			this.tableLayoutPanel1.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(SizeType.Percent, 100F));
 			this.tableLayoutPanel1.Controls.Add(this._instructionLabel, 0, 0);
 			this.tableLayoutPanel1.Controls.Add(this._doNotShowCheckBox, 0, 8);
 			this.tableLayoutPanel1.Controls.Add(this._companyLabel, 1, 3);

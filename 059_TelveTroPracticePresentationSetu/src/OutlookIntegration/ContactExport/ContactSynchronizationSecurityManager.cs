@@ -16,7 +16,7 @@ static class ContactSynchronizationSecurityManager
     {
         // Company and individual contacts carry no office rights, so the basic view role alone
         // decides.
-        if (contactType == ContactType.Company || contactType == ContactType.Individual)
+        if (contactType == ContactType.Company || contactType == ContactType.Standalone)
         {
             return ContactMultipleSelectionScreen.HasBasicViewRole(contactType);
         }
@@ -77,7 +77,7 @@ static class ContactSynchronizationSecurityManager
     /// </summary>
     public static bool CanImportEdit(int contactKey, ContactType contactType)
     {
-        if (contactType == ContactType.Company || contactType == ContactType.Individual)
+        if (contactType == ContactType.Company || contactType == ContactType.Standalone)
         {
             return ContactMultipleSelectionScreen.HasBasicEditRole(contactType);
         }

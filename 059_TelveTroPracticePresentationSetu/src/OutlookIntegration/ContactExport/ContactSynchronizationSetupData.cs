@@ -340,7 +340,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
             // Ties folder rows to their profile through the profile key before the whole data set
             // is sent to the data service in one update.
-            this._dataSet.AddRelation(
+            DataSetTools.AddRelation(this._dataSet, 
                 "Outlook_Contact_Synchronization_Profile",
                 OutlookContactSynchronizationProfileEntity.OutlookContactSynchronizationProfileKey,
                 "Outlook_Contact_Synchronization_Folder",

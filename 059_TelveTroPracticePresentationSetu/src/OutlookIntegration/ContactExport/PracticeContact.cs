@@ -139,7 +139,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 		{
 			_contactRow = _dataSet.Contact.NewContactRow();
 
-			_contactRow["primary__contact_phone_type_KEY"] = (int)ContactPhoneType.BusinessPhone;
+			_contactRow["primary__contact_phone_type_KEY"] = (int)ContactPhoneType.Business;
 			_contactRow["primary__contact_address_type_KEY"] = (int)ContactAddressType.Business;
 			_contactRow["mailing__contact_address_type_KEY"] = (int)ContactAddressType.Business;
 			_contactRow["contact_type_KEY"] = contactType;
@@ -501,8 +501,8 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 			// logged and returned as the error.
 			if (_dataSet.HasErrors)
 			{
-				Logger.Warning("Could not PracticeContact.Commit(): " + _dataSet.GetConcatenatedErrors(_dataService.LanguageProvider.Language));
-				return new ContactSynchronizationApplyChangeError(ApplyChangeErrorType.CouldNotCommitChangeToPracticeContact, _dataSet.GetConcatenatedErrors(_dataService.LanguageProvider.Language));
+				Logger.Warning("Could not PracticeContact.Commit(): " + DataSetTools.GetConcatenatedErrors(_dataSet, _dataService.LanguageProvider.Language));
+				return new ContactSynchronizationApplyChangeError(ApplyChangeErrorType.CouldNotCommitChangeToPracticeContact, DataSetTools.GetConcatenatedErrors(_dataSet, _dataService.LanguageProvider.Language));
 			}
 			return null;
 		}
@@ -887,44 +887,44 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
 		public string BusinessTelephoneNumber
 		{
-			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.BusinessPhone); }
-			set { SetTelephoneNumber(ContactPhoneType.BusinessPhone, value); }
+			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.Business); }
+			set { SetTelephoneNumber(ContactPhoneType.Business, value); }
 		}
 
 		public string FaxNumber
 		{
-			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.FaxPhone); }
-			set { SetTelephoneNumber(ContactPhoneType.FaxPhone, value); }
+			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.Fax); }
+			set { SetTelephoneNumber(ContactPhoneType.Fax, value); }
 		}
 
 		public string CarTelephoneNumber
 		{
-			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.CarPhone); }
-			set { SetTelephoneNumber(ContactPhoneType.CarPhone, value); }
+			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.Car); }
+			set { SetTelephoneNumber(ContactPhoneType.Car, value); }
 		}
 
 		public string HomeTelephoneNumber
 		{
-			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.HomePhone); }
-			set { SetTelephoneNumber(ContactPhoneType.HomePhone, value); }
+			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.Home); }
+			set { SetTelephoneNumber(ContactPhoneType.Home, value); }
 		}
 
 		public string MobileTelephoneNumber
 		{
-			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.MobilePhone); }
-			set { SetTelephoneNumber(ContactPhoneType.MobilePhone, value); }
+			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.Mobile); }
+			set { SetTelephoneNumber(ContactPhoneType.Mobile, value); }
 		}
 
 		public string PagerNumber
 		{
-			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.PagerPhone); }
-			set { SetTelephoneNumber(ContactPhoneType.PagerPhone, value); }
+			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.Pager); }
+			set { SetTelephoneNumber(ContactPhoneType.Pager, value); }
 		}
 
 		public string OtherTelephoneNumber
 		{
-			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.OtherPhone); }
-			set { SetTelephoneNumber(ContactPhoneType.OtherPhone, value); }
+			get { return GetTelephoneNumber(ContactRow.GetContact_PhoneRows(), ContactPhoneType.Other); }
+			set { SetTelephoneNumber(ContactPhoneType.Other, value); }
 		}
 
 		public string PrimaryTelephoneNumber
@@ -1018,31 +1018,31 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
 		public string EmailAddress
 		{
-			get { return GetEmailAddress(ContactEmailType.Business1); }
-			set { SetEmailAddress(ResolveEmailRow(ContactEmailType.Business1, out _email1Row), value); }
+			get { return GetEmailAddress(ContactEmailType.Email); }
+			set { SetEmailAddress(ResolveEmailRow(ContactEmailType.Email, out _email1Row), value); }
 		}
 
 		public string Email2Address
 		{
-			get { return GetEmailAddress(ContactEmailType.Business2); }
-			set { SetEmailAddress(ResolveEmailRow(ContactEmailType.Business2, out _email2Row), value); }
+			get { return GetEmailAddress(ContactEmailType.Email2); }
+			set { SetEmailAddress(ResolveEmailRow(ContactEmailType.Email2, out _email2Row), value); }
 		}
 
 		public string Email3Address
 		{
-			get { return GetEmailAddress(ContactEmailType.Business3); }
-			set { SetEmailAddress(ResolveEmailRow(ContactEmailType.Business3, out _email3Row), value); }
+			get { return GetEmailAddress(ContactEmailType.Email3); }
+			set { SetEmailAddress(ResolveEmailRow(ContactEmailType.Email3, out _email3Row), value); }
 		}
 
 		public string Email1DisplayName
 		{
-			get { return GetEmailAddressDisplayAs(ContactEmailType.Business1); }
+			get { return GetEmailAddressDisplayAs(ContactEmailType.Email); }
 			set
 			{
 				// The row is resolved here if no e-mail address has been set yet. The value is
 				// truncated to the display-as column length.
 				if (_email1Row == null)
-					ResolveEmailRow(ContactEmailType.Business1, out _email1Row);
+					ResolveEmailRow(ContactEmailType.Email, out _email1Row);
 				if (_email1Row == null) return;
 				SetEmailAddressDisplayAs(_email1Row, value);
 			}
@@ -1050,11 +1050,11 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
 		public string Email2DisplayName
 		{
-			get { return GetEmailAddressDisplayAs(ContactEmailType.Business2); }
+			get { return GetEmailAddressDisplayAs(ContactEmailType.Email2); }
 			set
 			{
 				if (_email2Row == null)
-					ResolveEmailRow(ContactEmailType.Business2, out _email2Row);
+					ResolveEmailRow(ContactEmailType.Email2, out _email2Row);
 				if (_email2Row == null) return;
 				SetEmailAddressDisplayAs(_email2Row, value);
 			}
@@ -1062,11 +1062,11 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
 		public string Email3DisplayName
 		{
-			get { return GetEmailAddressDisplayAs(ContactEmailType.Business3); }
+			get { return GetEmailAddressDisplayAs(ContactEmailType.Email3); }
 			set
 			{
 				if (_email3Row == null)
-					ResolveEmailRow(ContactEmailType.Business3, out _email3Row);
+					ResolveEmailRow(ContactEmailType.Email3, out _email3Row);
 				if (_email3Row == null) return;
 				SetEmailAddressDisplayAs(_email3Row, value);
 			}

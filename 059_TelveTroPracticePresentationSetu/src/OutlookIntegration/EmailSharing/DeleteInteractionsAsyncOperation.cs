@@ -10,7 +10,6 @@ using TelveTro.PracticeSchema;
 using TelveTro.Common.DataService;
 using System.Globalization;
 using TelveTro.Common;
-using Enumerations = TelveTro.PracticeSchema.Enumerations;
 
 namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 {

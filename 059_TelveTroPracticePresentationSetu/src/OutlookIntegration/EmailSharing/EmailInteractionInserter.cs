@@ -3,10 +3,10 @@ using System.Data;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Office.Outlook;
+using Log = TelveTro.Common.Log;
 using TelveTro.PracticeSchema;
 using System;
 using JetBrains.Annotations;
-using Enumerations = TelveTro.PracticeSchema.Enumerations;
 
 namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 {
@@ -141,7 +141,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 			}
 
 			if (!String.IsNullOrEmpty(@from)) {
-				AddInteractionEmailAddressRow(OlMailRecipientType.olFrom, interactionKey, GetOrAddEmailAddress(@from ));
+				AddInteractionEmailAddressRow(OlMailRecipientType.olOriginator, interactionKey, GetOrAddEmailAddress(@from ));
 			}
 		
 			return true;
@@ -150,7 +150,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 		private static string ConvertToString(OlMailRecipientType field)
 		{
 			switch (field) {
-			case OlMailRecipientType.olFrom:
+			case OlMailRecipientType.olOriginator:
 				return "From";
 			case OlMailRecipientType.olTo:
 				return "To";

@@ -551,8 +551,8 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			CustomFormulaDataType dataType = CustomReportInvoiceComposed.GetOutputFormatDataType(outputFormat);
 			// Formula types map to field types: DateTime gives Date, Currency gives Number, and
 			// any other type gives Text.
-			this.DataType = dataType == CustomFormulaDataType.DateTime ?
-				DocumentFieldDataType.Date : dataType == CustomFormulaDataType.Currency ?
+			this.DataType = dataType == CustomFormulaDataType.Date ?
+				DocumentFieldDataType.Date : dataType == CustomFormulaDataType.Numeric ?
 					DocumentFieldDataType.Number : DocumentFieldDataType.Text;
 			this.OutputFormat = outputFormat;
 
@@ -1078,9 +1078,9 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
 			var dataType =
 				DataType == DocumentFieldDataType.Date ?
-					CustomFormulaDataType.DateTime :
+					CustomFormulaDataType.Date :
 				DataType == DocumentFieldDataType.Number ?
-					CustomFormulaDataType.Currency :
+					CustomFormulaDataType.Numeric :
 					CustomFormulaDataType.String;
 			return CustomReportInvoiceComposed.GetFormattedText(text, dataType, outputFormatText);
 			}

@@ -25,6 +25,8 @@ using Infragistics.Win.UltraWinGrid;
 
 namespace TelveTro.Practice.Billing.DetailBilling.Payment
 {
+    using ControlStrings = TelveTro.Practice.Controls.ControlStrings;
+
     public partial class PaymentApplicationScreen : ApplicationScreenBase
     {
         private bool _forceApplicationFix;
@@ -489,7 +491,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Payment
                     case "amount":
                     case "live_open_amount":
                         {
-                            SmartCalculatorDropDown calculatorDropDown = GridEffects.SetColumnCalculator(gridColumn, ImpliedDecimalType.Amount, false);
+                            SmartCalculatorDropDown calculatorDropDown = GridEffects.SetColumnCalculator(gridColumn, ImpliedDecimalType.Billing, false);
 
                             // The sign display of these amounts follows the ledger entry type.
                             calculatorDropDown.ShouldToggleSign = AmountDataFilter.ShouldToggleSign("ledger_entry_type_KEY");
@@ -504,7 +506,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Payment
                         break;
                     case "applied_amount":
                         {
-                            SmartCalculatorDropDown calculatorDropDown = GridEffects.SetColumnCalculator(gridColumn, ImpliedDecimalType.Amount, false);
+                            SmartCalculatorDropDown calculatorDropDown = GridEffects.SetColumnCalculator(gridColumn, ImpliedDecimalType.Billing, false);
 
                             calculatorDropDown.CalculatorDropDownStyle = Infragistics.Win.UltraWinEditors.UltraWinCalc.CalculatorDropDownStyle.EditableDropDownNumeric;
                             calculatorDropDown.CalculatorShowMemoryButtons = false;

@@ -48,7 +48,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids
             SmartPanel.HandleGlossaryChanges = false;
 
             // implied decimal processing
-            SmartPanel.ImpliedDecimal = ImpliedDecimalType.Currency;
+            SmartPanel.ImpliedDecimal = ImpliedDecimalType.Billing;
         }
 
         #region Properties
@@ -444,7 +444,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids
             #region Hours column Editor/Display Definition
 
             // SET CALCULATORS
-            GridEffects.SetColumnCalculator(columns["HrsUnits"], ImpliedDecimalType.FullAmount, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
+            GridEffects.SetColumnCalculator(columns["HrsUnits"], ImpliedDecimalType.Hours, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
 
             #endregion
 

@@ -214,10 +214,10 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids {
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowChildren"));
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowID"));
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowSort"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ProjectRowWIPAmount"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ProjectRowBilled"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ProjectRowAdjusted"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ProjectRowCarryover"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowWIPAmount"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowBilled"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowAdjusted"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowCarryover"));
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowIsBilled"));
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ProjectRowCanBill"));
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenStaff"));
@@ -225,10 +225,10 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids {
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenDate"));
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenHrsUnits"));
             this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenRate"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ChildrenWipAmt"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ChildrenBilled"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ChildrenAdjusted"));
-            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.YesNo, "ChildrenCarryover"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenWipAmt"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenBilled"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenAdjusted"));
+            this._projectParentRowSmartGrid.SmartColumns.Add(new TelveTro.Common.Controls.SmartControls.Grid.SmartColumnInfo(DropDownListManager.DefinedLists.None, "ChildrenCarryover"));
             this._projectParentRowSmartGrid.TabIndex = 0;
             // 
             // ProjectGrid

@@ -354,7 +354,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
         }
 
         /// <summary>
-        /// E-mail types map to fixed slots: Home to Email, Secondary to Email2, Primary to Email3.
+        /// E-mail types map to fixed slots: Email to Email, Email2 to Email2, Email3 to Email3.
         /// Other types are ignored. The cast throws if the type key is null.
         /// </summary>
         private void FillEmailValues(SimpleClientDataSet.SimpleClientRow sc, DataRow contact)
@@ -376,13 +376,13 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
                 var typeKey = (int)row[ContactEmailEntity.ContactEmailTypeKey];
                 switch ((ContactEmailType)typeKey)
                 {
-                    case ContactEmailType.Home:
+                    case ContactEmailType.Email:
                         sc.Email = row[ContactEmailEntity.Email].ToString();
                         break;
-                    case ContactEmailType.Secondary:
+                    case ContactEmailType.Email2:
                         sc.Email2 = row[ContactEmailEntity.Email].ToString();
                         break;
-                    case ContactEmailType.Primary:
+                    case ContactEmailType.Email3:
                         sc.Email3 = row[ContactEmailEntity.Email].ToString();
                         break;
                 }

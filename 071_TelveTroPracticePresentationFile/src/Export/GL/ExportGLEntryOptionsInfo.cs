@@ -176,14 +176,14 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
         #region Private Variables
 
         /// <summary>
-        /// Defaults are Accrual, Gross for both bill bases, and Total tax, so a new instance is
+        /// Defaults are Accrual, Summarize for both bill bases, and Summarize tax, so a new instance is
         /// usable before any option is chosen.
         /// </summary>
         private GLEntryExportAccountingMethod _accountingMethod = GLEntryExportAccountingMethod.Accrual;
-        private GLEntryExportBillAmountBasis _timeExpenseBasis = GLEntryExportBillAmountBasis.Gross;
-        private GLEntryExportBillAmountBasis _progressBillBasis = GLEntryExportBillAmountBasis.Gross;
+        private GLEntryExportBillAmountBasis _timeExpenseBasis = GLEntryExportBillAmountBasis.Summarize;
+        private GLEntryExportBillAmountBasis _progressBillBasis = GLEntryExportBillAmountBasis.Summarize;
 
-        private GLEntryExportTaxBasis _taxBasis = GLEntryExportTaxBasis.Total;
+        private GLEntryExportTaxBasis _taxBasis = GLEntryExportTaxBasis.Summarize;
 
         /// <summary>
         /// Account numbers start as empty strings rather than null, so readers can compare or trim

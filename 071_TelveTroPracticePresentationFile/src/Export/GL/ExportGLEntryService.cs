@@ -266,19 +266,19 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
             _summaryAccounts.Clear();
             var options = FindOptions();
 
-            _summaryAccounts[GLEntryExportType.AccountsReceivablePayment] = options.AccountsReceivableAccountNumber;
-            _summaryAccounts[GLEntryExportType.PracticeCreditAdj] = options.CreditMemosAccountNumber;
-            _summaryAccounts[GLEntryExportType.PracticeDebitAdj] = options.DebitMemosAccountNumber;
-            _summaryAccounts[GLEntryExportType.PracticeProgressBill] = options.ProgressBillAccountNumber;
-            _summaryAccounts[GLEntryExportType.PracticePayment] = options.ReceiptsAccountNumber;
-            _summaryAccounts[GLEntryExportType.PracticeUnappliedPayment] = options.UnappliedReceiptsAccountNumber;
-            // SalesAndUseTaxOnBill takes the service charges account, and both tax-on-hours and
+            _summaryAccounts[GLEntryExportType.AccountsReceivable] = options.AccountsReceivableAccountNumber;
+            _summaryAccounts[GLEntryExportType.CreditMemos] = options.CreditMemosAccountNumber;
+            _summaryAccounts[GLEntryExportType.DebitMemos] = options.DebitMemosAccountNumber;
+            _summaryAccounts[GLEntryExportType.ProgressBillings] = options.ProgressBillAccountNumber;
+            _summaryAccounts[GLEntryExportType.Receipts] = options.ReceiptsAccountNumber;
+            _summaryAccounts[GLEntryExportType.UnappliedReceipts] = options.UnappliedReceiptsAccountNumber;
+            // ServiceCharges takes the service charges account, and both tax-on-hours and
             // tax-on-expenses share the single tax account.
-            _summaryAccounts[GLEntryExportType.SalesAndUseTaxOnBill] = options.ServiceChargesAccountNumber;
-            _summaryAccounts[GLEntryExportType.TaxOnHours] = options.TaxAccountNumber;
-            _summaryAccounts[GLEntryExportType.TaxOnExpenses] = options.TaxAccountNumber;
-            _summaryAccounts[GLEntryExportType.TimeAndExpenses] = options.TimeExpenseAccountNumber;
-            _summaryAccounts[GLEntryExportType.WriteOff] = options.WriteOffsAccountNumber;
+            _summaryAccounts[GLEntryExportType.ServiceCharges] = options.ServiceChargesAccountNumber;
+            _summaryAccounts[GLEntryExportType.ServiceTaxes] = options.TaxAccountNumber;
+            _summaryAccounts[GLEntryExportType.SalesTaxes] = options.TaxAccountNumber;
+            _summaryAccounts[GLEntryExportType.Revenue] = options.TimeExpenseAccountNumber;
+            _summaryAccounts[GLEntryExportType.WriteOffs] = options.WriteOffsAccountNumber;
         }
 
         private void ClearCache()

@@ -204,14 +204,14 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
             _dateRangeTypeDropDown.ValueMember = "Key";
             _dateRangeTypeDropDown.DisplayMember = "Value";
             _dateRangeTypeDropDown.DataSource = list;
-            _dateRangeTypeDropDown.Value = DetailDateRange.ThisMonth;
+            _dateRangeTypeDropDown.Value = DetailDateRange.CurrentMonth;
         }
 
         private void UpdateStartEndDates()
         {
             // A null selection falls back to ThisMonth, the same default that
             // InitializeDateRangeTypeDropDown sets.
-            var detailDateRange = (DetailDateRange?)_dateRangeTypeDropDown.Value ?? DetailDateRange.ThisMonth;
+            var detailDateRange = (DetailDateRange?)_dateRangeTypeDropDown.Value ?? DetailDateRange.CurrentMonth;
             // Custom leaves the current picker values as they are and only enables the pickers for
             // editing.
             if (detailDateRange == DetailDateRange.Custom)

@@ -115,14 +115,14 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
             this._grid.Name = "_grid";
             this._grid.ReadOnly = true;
             this._grid.Size = new System.Drawing.Size(856, 610);
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Enum, "GridRowDescription"));
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Enum, "GridRowAccount"));
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Normal, "GridRowDebitAmount"));
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Normal, "GridRowCreditAmount"));
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Enum, "GridRowKey"));
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Enum, "GridRowSelected"));
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Enum, "GridRowID"));
-            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.Enum, "GridRowSort"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowDescription"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowAccount"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowDebitAmount"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowCreditAmount"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowKey"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowSelected"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowID"));
+            this._grid.SmartColumns.Add(new SmartColumnInfo(DropDownListManager.DefinedLists.None, "GridRowSort"));
             this._grid.TabIndex = 0;
             // 
             // _contextMenuStrip

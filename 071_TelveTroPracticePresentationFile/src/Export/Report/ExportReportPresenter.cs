@@ -239,7 +239,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Report
         /// </summary>
         private void PostExport(bool cancelled)
         {
-            View.IndicateProgress(isProgressing: false);
+            View.IndicateProgress(indicate: false);
 
             // A cancelled export discards partial results without reporting counts and
             // re-evaluates whether Export may be enabled.
@@ -291,12 +291,12 @@ namespace TelveTro.Practice.Presentation.File.Export.Report
             // a new line.
             if (successes > 0)
             {
-                message += string.Format(Formatter.CurrentCulture, Resourcex.ExportReportPresenter_NumCFsExported, Formatter.FormatNumber(successes, _provider, decimalPlaces: 0), Environment.NewLine);
+                message += string.Format(Formatter.CurrentCulture, Resourcex.ExportReportPresenter_NumCFsExported, Formatter.FormatNumber(successes, _provider, decimalDigits: 0), Environment.NewLine);
             }
 
             if (failures > 0)
             {
-                message += string.Format(Formatter.CurrentCulture, Resourcex.ExportReportPresenter_NumCfsNotExported, Formatter.FormatNumber(failures, _provider, decimalPlaces: 0));
+                message += string.Format(Formatter.CurrentCulture, Resourcex.ExportReportPresenter_NumCfsNotExported, Formatter.FormatNumber(failures, _provider, decimalDigits: 0));
             }
 
             // Nothing is shown when no results were collected.
@@ -357,14 +357,14 @@ namespace TelveTro.Practice.Presentation.File.Export.Report
                 string subject = StringFormatter.Format(Resourcex.ExportReportPresenter_PracticeCSCustomFormat, program);
                 var body = new StringBuilder();
                 body.AppendLine();
-                body.AppendFormat(Resourcex.ExportReportPresenter_NumCFsInEmail, program, Formatter.FormatNumber(files.Length, _provider, decimalPlaces: 0), "<br/>");
+                body.AppendFormat(Resourcex.ExportReportPresenter_NumCFsInEmail, program, Formatter.FormatNumber(files.Length, _provider, decimalDigits: 0), "<br/>");
                 // A single break only ends the previous line, so a second is needed to leave a
                 // blank line.
                 body.Append("<br/>"); // need 2 <br/> to get space after previous <br/>
                 body.AppendFormat(Resourcex.ExportReportPresenter_BoilerPlateInstructions, "<br/>", BrandManager.GetProductName(Formatter.CurrentUICulture));
 
                 // The message is displayed for the user to send, not sent automatically.
-                Mail.CreateNewItem(toAddresses, files, subject, OlBodyFormat.Html, body.ToString(), MailActionTypes.Display);
+                Mail.CreateNewItem(toAddresses, files, subject, OlBodyFormat.olFormatHTML, body.ToString(), MailActionTypes.Display);
             }
             catch (OutlookComWrapperException)
             {
@@ -427,7 +427,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Report
             // cancelled ExportCompleted.
             if (_exporting)
             {
-                _exporter.CancelExportAsync(cancel: true);
+                _exporter.CancelExportAsync(waitUntilCancelled: true);
             }
         }
 

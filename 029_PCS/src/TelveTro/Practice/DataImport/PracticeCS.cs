@@ -3,11 +3,6 @@ using System;
 using TelveTro.Common;
 using TelveTro.Common.Services;
 using TelveTro.Common.Security;
-using TelveTro.Common.DataAccess.Common;
-using TelveTro.Practice.Common;
-using TelveTro.Practice.Common.Configuration;
-using TelveTro.Practice.Common.Configuration.Dependency;
-using TelveTro.Practice.Common.Configuration.Extensions;
 using TelveTro.PracticeSchema.License;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Online;
@@ -59,7 +54,7 @@ namespace TelveTro.Practice.DataImport
             // must already be at version 3014.0.128.
             if( !dataSourceId.HasValue )
             {
-                var rows = securityService.GetFirmInfo( "CSP", licenseService.FirmId ).Tables["Firm_List"]
+                var rows = securityService.GetFirmInfo( "CSP", new[] { licenseService.FirmId } ).Tables["Firm_List"]
                     .Select( string.Format( new DataSetExpressionFormatter(), "catalog_name = {0}", catalogName ) );
                 if( rows.Length != 1 )
                     throw new Exception( StringFormatter.Format( PCSStrings.PracticeCS_ExactlyOneDatabaseNotFound, catalogName ) );

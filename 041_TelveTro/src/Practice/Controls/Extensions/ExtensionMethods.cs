@@ -234,6 +234,11 @@ namespace TelveTro.Practice.Controls.Extensions
 
     #region UltraGrid
     /// <summary>
+    /// Print preview of the grid with all row properties, see <see cref="PrintPreviewSafely(UltraGrid, RowPropertyCategories)"/>.
+    /// </summary>
+    public static void PrintPreviewSafely([NotNull]this UltraGrid grid) => PrintPreviewSafely(grid, RowPropertyCategories.All);
+
+    /// <summary>
     /// Safely provides print preview for <see cref="UltraGrid"/> by containing invalid
     /// printer exceptions and providing a meaningful messagebox to the user when printing
     /// fails from an exception.

@@ -35,7 +35,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <returns>An <see cref="IEnumerable{T}"/> which contains a <see cref="Tuple{T1,T2}"/> for each row in the grid.
         /// The generic type of the tuple is the <see cref="UltraGridRow"/> and <see cref="TListObjectType"/>.</returns>
         [NotNull]
-        public static IEnumerable<Tuple<UltraGridRow, TListObjectType>> GetRowsAndModels<TListObjectType>([NotNull] UltraGrid grid, int bandIndex)
+        public static IEnumerable<Tuple<UltraGridRow, TListObjectType>> GetRowsAndModels<TListObjectType>([NotNull] this UltraGrid grid, int bandIndex)
         {
             // Each row's ListObject is cast to the requested type, and the cast throws if a row
             // holds a different type. The sequence is lazy, so the rows are read only when it is
@@ -48,14 +48,14 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Sets all the column visible order for the current field list based upon the specified column keys.
         /// </summary>
-        public static void SetColumnVisibleOrder([NotNull] ColumnsCollection columns, [NotNull] params string[] columnKeys)
+        public static void SetColumnVisibleOrder([NotNull] this ColumnsCollection columns, [NotNull] params string[] columnKeys)
         {
             SetColumnVisibleOrder(columns, columnKeys.AsEnumerable());
         }
         /// <summary>
         /// Sets all the column visible order for the current field list based upon the specified column keys.
         /// </summary>
-        public static void SetColumnVisibleOrder([NotNull] ColumnsCollection columns, [NotNull] IEnumerable<string> columnKeys)
+        public static void SetColumnVisibleOrder([NotNull] this ColumnsCollection columns, [NotNull] IEnumerable<string> columnKeys)
         {
             if (columns == null)
             {
@@ -80,7 +80,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Sets all the columns not specified by column keys to be hidden.
         /// </summary>
-        public static void HideAllBut([NotNull] ColumnsCollection columns, [NotNull] IEnumerable<string> columnKeys)
+        public static void HideAllBut([NotNull] this ColumnsCollection columns, [NotNull] IEnumerable<string> columnKeys)
         {
             if (columns == null)
             {
@@ -137,7 +137,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Adds a column hash for an hours column in a grid.
         /// </summary>
-        public static SummarySettings AddColumnHashHours([NotNull] UltraGridColumn column, [NotNull] DataColumnDescriptor databaseColumn, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
+        public static SummarySettings AddColumnHashHours([NotNull] this UltraGridColumn column, [NotNull] DataColumnDescriptor databaseColumn, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
         {
             return AddColumnHash(column, summarySettings, new NumberSummaryCalculator(TelveTro.Common.NumberStyle.Number, databaseColumn.Scale), hashKey);
         }
@@ -190,7 +190,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies the standard grid configuration. Use this effect only if it is a non-interactive grid, such as printing.
         /// </summary>
-        public static void ApplyStandardEffect([NotNull] UltraGridBase grid)
+        public static void ApplyStandardEffect([NotNull] this UltraGridBase grid)
         {
             if (grid == null)
             {
@@ -210,7 +210,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies the read-only behavior of the grid.
         /// </summary>
-        public static void ApplyReadOnlyEffect([NotNull] UltraGridBase grid)
+        public static void ApplyReadOnlyEffect([NotNull] this UltraGridBase grid)
         {
             if (grid == null)
             {
@@ -234,7 +234,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies an effect where no selection is made of the grid elements.
         /// </summary>
-        public static void ApplyNoSelectionEffect([NotNull] UltraGridBase grid)
+        public static void ApplyNoSelectionEffect([NotNull] this UltraGridBase grid)
         {
             if (grid == null)
             {
@@ -262,7 +262,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies the effect where the standard ultra grid row selection effect is used.
         /// </summary>
-        public static void ApplySingleRowSelectEffect([NotNull] UltraGridBase grid)
+        public static void ApplySingleRowSelectEffect([NotNull] this UltraGridBase grid)
         {
             ApplyRowSelectEffectBase(grid);
             grid.DisplayLayout.Override.SelectTypeRow = SelectType.Single;
@@ -272,7 +272,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Applies the effect where clicking of the right mouse button selects the row.
         /// </summary>
         /// <param name="grid">The grid for which to select rows on right mouse click.</param>
-        public static void ApplySelectRowOnMouseDownEffect([NotNull] UltraGrid grid)
+        public static void ApplySelectRowOnMouseDownEffect([NotNull] this UltraGrid grid)
         {
             grid.MouseDown += (sender, args) =>
                 {
@@ -323,7 +323,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies effect where the column chooser can be displayed by right clicking on a header.
         /// </summary>
-        public static void ApplyColumnChooserEffect([NotNull] UltraGridLayout layout)
+        public static void ApplyColumnChooserEffect([NotNull] this UltraGridLayout layout)
         {
             layout.Override.RowSelectors = DefaultableBoolean.True;
             layout.Override.RowSelectorHeaderStyle = RowSelectorHeaderStyle.ColumnChooserButton;
@@ -371,7 +371,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// </summary>
         /// <param name="grid">The grid for which the column chooser close effect is applied.</param>
         /// <param name="columnChooserOnCloseMethod">The action to perform when the column chooser is closed.</param>
-        public static void ApplyColumnChooserOnCloseEffect([NotNull] UltraGridBase grid, [NotNull] Action columnChooserOnCloseMethod)
+        public static void ApplyColumnChooserOnCloseEffect([NotNull] this UltraGridBase grid, [NotNull] Action columnChooserOnCloseMethod)
         {
             // A new handler is attached each time this is called, so calling it twice runs the
             // close action twice.
@@ -403,7 +403,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies effect where the column chooser can be displayed by right clicking on a header of the band it is applied.
         /// </summary>
-        public static void ApplyColumnChooserEffectToTopBandOnly([NotNull] UltraGridBand topBand)
+        public static void ApplyColumnChooserEffectToTopBandOnly([NotNull] this UltraGridBand topBand)
         {
             topBand.Layout.Override.RowSelectors = DefaultableBoolean.True;
             topBand.Override.RowSelectorHeaderStyle = RowSelectorHeaderStyle.ColumnChooserButton;
@@ -433,7 +433,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Applies a link effect so that when a user hovers over any data cell it renders the whole row as a link, and
         /// mouse clicking on the row calls the provided event handler with the cell clicked.
         /// </summary>
-        public static void ApplyLinkGridEffect([NotNull] UltraControlBase grid, [NotNull] Action<UltraGridCell> cellClickedEventHandler)
+        public static void ApplyLinkGridEffect([NotNull] this UltraControlBase grid, [NotNull] Action<UltraGridCell> cellClickedEventHandler)
         {
             ApplyLinkGridEffect(grid, cellClickedEventHandler, null);
         }
@@ -456,7 +456,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <param name="cellClickedEventHandler">A method to call after the user has clicked the link.</param>
         /// <param name="enableLinkDelegate">A delegate which determines whether a specified cell is clickable and
         /// should display link colors when scrolled over. Can be null in which case all data cells are considered clickable.</param>
-        public static void ApplyLinkGridEffect([NotNull] UltraControlBase grid, [NotNull] Action<UltraGridCell> cellClickedEventHandler, [CanBeNull] Func<UltraGridCell, bool> enableLinkDelegate)
+        public static void ApplyLinkGridEffect([NotNull] this UltraControlBase grid, [NotNull] Action<UltraGridCell> cellClickedEventHandler, [CanBeNull] Func<UltraGridCell, bool> enableLinkDelegate)
         {
             if (grid == null)
             {
@@ -561,7 +561,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Applies a background to every "even" row based upon the theme.
         /// </summary>
         /// <param name="layout">The layout to which to apply the themed alternating row background color.</param>
-        public static void ApplyThemedAlternatingRowBackColorEffect(UltraGridLayout layout)
+        public static void ApplyThemedAlternatingRowBackColorEffect(this UltraGridLayout layout)
         {
             HSLColor bandHeadingColor = Office2007ColorTable.Colors.TaskPaneNavigationArea;
             Infragistics.Win.Appearance groupByRowAppearance = new Infragistics.Win.Appearance
@@ -575,7 +575,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies an effect where two or more columns are linked such that if one is moved the other will be moved along as well, maintaining order.
         /// </summary>
-        public static void ApplyLinkToMoveColumnsTogether(UltraGrid grid, params UltraGridColumn[] columns)
+        public static void ApplyLinkToMoveColumnsTogether(this UltraGrid grid, params UltraGridColumn[] columns)
         {
             // At least two columns are required, since a single column has nothing to stay linked
             // to.
@@ -703,7 +703,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies the hash total effect where column hash calculations are allowed.
         /// </summary>
-        public static void ApplyHashTotalEffect([NotNull] UltraGridBase grid)
+        public static void ApplyHashTotalEffect([NotNull] this UltraGridBase grid)
         {
             // The footer caption is turned off so only the summary values appear.
             grid.DisplayLayout.Override.SummaryFooterCaptionVisible = DefaultableBoolean.False;
@@ -712,7 +712,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies the transparent text effect to a specified column so that the value shows with a different font color instead of the background.
         /// </summary>
-        public static void ApplyTransparentTextEffect([NotNull] UltraGridBand band, [NotNull] string columnName)
+        public static void ApplyTransparentTextEffect([NotNull] this UltraGridBand band, [NotNull] string columnName)
         {
             UltraGridColumn column = band.Columns[columnName];
             if (column == null)
@@ -780,7 +780,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <param name="screenPositionY">The y value of the screen point.</param>
         /// <returns>The row at the specified screen point coordinates, or null if the row doesn't exist at this coordinate.</returns>
         [CanBeNull]
-        public static UltraGridRow GetGridRowFromScreenPoint([NotNull] UltraGridBase grid, int screenPositionX, int screenPositionY)
+        public static UltraGridRow GetGridRowFromScreenPoint([NotNull] this UltraGridBase grid, int screenPositionX, int screenPositionY)
         {
             UIElement element = grid.DisplayLayout.UIElement.ElementFromPoint(grid.PointToClient(new Point(screenPositionX, screenPositionY)));
             if (element == null)
@@ -923,7 +923,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// </summary>
         /// <param name="band">The UltraGridBand to analyze</param>
         /// <returns>All of the visible column names within the specified ultra grid band.</returns>
-        public static IEnumerable<string> GetVisibleColumnNames(UltraGridBand band)
+        public static IEnumerable<string> GetVisibleColumnNames(this UltraGridBand band)
         {
             return band.Columns.Cast<UltraGridColumn>()
                        .Where(column => !column.Hidden || column.IsGroupByColumn)
@@ -934,7 +934,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Sets the column presentation of the grid column to use the currency calculator drop down.
         /// </summary>
         [NotNull]
-        public static SmartCalculatorDropDown SetColumnCalculatorCurrency([NotNull] UltraGridColumn gridColumn)
+        public static SmartCalculatorDropDown SetColumnCalculatorCurrency([NotNull] this UltraGridColumn gridColumn)
         {
             return SetColumnCalculator(gridColumn, TelveTro.Common.ImpliedDecimalType.Billing);
         }
@@ -943,7 +943,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Sets the column presentation of the grid column to use the hours calculator drop down.
         /// </summary>
         [NotNull]
-        public static SmartCalculatorDropDown SetColumnCalculatorHours([NotNull] UltraGridColumn gridColumn, [NotNull] DataColumnDescriptor databaseColumn, decimal? minValue = null, decimal? maxValue = null)
+        public static SmartCalculatorDropDown SetColumnCalculatorHours([NotNull] this UltraGridColumn gridColumn, [NotNull] DataColumnDescriptor databaseColumn, decimal? minValue = null, decimal? maxValue = null)
         {
             return SetColumnCalculator(gridColumn, TelveTro.Common.ImpliedDecimalType.None, decimalDigits: databaseColumn.Scale, minValue: minValue, maxValue: maxValue);
         }
@@ -968,7 +968,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <param name="maxValue">The maximum value that will be allowed to be entered, or null (default) for no maximum value.</param>
         /// <returns>The configured <see cref="SmartCalculatorDropDown"/> control.</returns>
         [NotNull]
-        public static SmartCalculatorDropDown SetColumnCalculator([NotNull] UltraGridColumn column, TelveTro.Common.ImpliedDecimalType impliedDecimal, bool useSymbols = false, int? decimalDigits = null, decimal? minValue = null, decimal? maxValue = null)
+        public static SmartCalculatorDropDown SetColumnCalculator([NotNull] this UltraGridColumn column, TelveTro.Common.ImpliedDecimalType impliedDecimal, bool useSymbols = false, int? decimalDigits = null, decimal? minValue = null, decimal? maxValue = null)
         {
             // An existing calculator on the column is reused, and all its settings are overwritten
             // on each call. Only a new calculator is created and added to the grid's parent
@@ -1031,7 +1031,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <param name="grid">Ultra Grid receiving data source</param>
         /// <param name="dataSource">Data source (may be null)</param>
         /// <param name="dataMember">Name of the table that contains data</param>
-        public static void SetDataSource([NotNull] UltraGridBase grid, [CanBeNull] DataSet dataSource, [NotNull] string dataMember)
+        public static void SetDataSource([NotNull] this UltraGridBase grid, [CanBeNull] DataSet dataSource, [NotNull] string dataMember)
         {
             if (dataSource == null)
             {
@@ -1074,7 +1074,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Initializes the column layout based upon the needs of each company and their custom fields. Available
         /// columns will be made visible.
         /// </summary>
-        public static void InitializeCustomFieldColumns([NotNull] UltraGridBand band, [NotNull] CustomFieldValueQueryReference customFieldInfo)
+        public static void InitializeCustomFieldColumns([NotNull] this UltraGridBand band, [NotNull] CustomFieldValueQueryReference customFieldInfo)
         {
             foreach (var availableCustomFieldColumn in customFieldInfo.Columns.VisibleColumns)
             {
@@ -1130,7 +1130,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Make sure all 'CoreColumn' behaviors are followed when rendering a column with a true/false value.
         /// </summary>
         /// <param name="band">The band to render.</param>
-        public static void ApplyBooleanCheckImageColumnEffect(UltraGridBand band)
+        public static void ApplyBooleanCheckImageColumnEffect(this UltraGridBand band)
         {
             // When the row selector header shows the column chooser button, a hidden column can
             // still be shown by the user. Such boolean columns are styled unless excluded from the
@@ -1170,7 +1170,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// </summary>
         /// <param name="band">The band.</param>
         /// <param name="customFieldValueQueryReference">The custom field value query reference.</param>
-        public static void AddMissingCustomFieldColumns(UltraGridBand band, CustomFieldValueQueryReference customFieldValueQueryReference)
+        public static void AddMissingCustomFieldColumns(this UltraGridBand band, CustomFieldValueQueryReference customFieldValueQueryReference)
         {
             foreach (var customFieldValueColumn in customFieldValueQueryReference.Columns)
             {
@@ -1198,7 +1198,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// After the columns are configured, the column visible positions are set in the order of the column configurations and
         /// any translations defined by the column configurations are performed.
         /// </remarks>
-        public static void InitializeLayout([CanBeNull] UltraGridBand band,
+        public static void InitializeLayout([CanBeNull] this UltraGridBand band,
                                             [NotNull] IEnumerable<ColumnConfiguration> columnConfigurations,
                                             [CanBeNull] Action<UltraGridColumn> initializeLayoutUnknownColumnHandler = null)
         {
@@ -1249,7 +1249,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Performs a translation on any column configuration deemed necessary.
         /// This is useful when translated columns are allowed to change at run-time.
         /// </summary>
-        public static void PerformTranslation([CanBeNull] UltraGridBand band,
+        public static void PerformTranslation([CanBeNull] this UltraGridBand band,
                                               [NotNull] IEnumerable<ColumnConfiguration> columnConfigurations)
         {
             if (band == null)
@@ -1300,7 +1300,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Used to override the default grid editor to perform a conversion from UTC to local time of a DateTime value.
         /// </summary>
-        public static void SetDateTimeUtcToLocalTimeDataFilter([NotNull] UltraGridColumn col, string dateFormat)
+        public static void SetDateTimeUtcToLocalTimeDataFilter([NotNull] this UltraGridColumn col, string dateFormat)
         {
             SetTranslationDataFilter<DateTime>(col, utcDateTime =>
                 {
@@ -1315,7 +1315,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Used to override the default grid editor to perform a translation based on a translation method.
         /// </summary>
-        public static void SetTranslationDataFilter<TTypeToTranslate>([NotNull] UltraGridColumn column, [NotNull] Func<TTypeToTranslate, string> translationMethod)
+        public static void SetTranslationDataFilter<TTypeToTranslate>([NotNull] this UltraGridColumn column, [NotNull] Func<TTypeToTranslate, string> translationMethod)
         {
             // A new editor is created on every call, replacing any editor component the column
             // already had.
@@ -1384,7 +1384,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// </summary>
         /// <param name="column">The column.</param>
         /// <param name="translationMethod">The translation method to be used.</param>
-        public static void SetTranslationDataFilter<TTypeToTranslate>([NotNull] UltraGridColumn column, [NotNull] Func<UltraGridCell, TTypeToTranslate, string> translationMethod)
+        public static void SetTranslationDataFilter<TTypeToTranslate>([NotNull] this UltraGridColumn column, [NotNull] Func<UltraGridCell, TTypeToTranslate, string> translationMethod)
         {
             column.EditorComponent = new UltraTextEditor { DataFilter = new TranslationViaDelegateDataFilter<TTypeToTranslate>(translationMethod) };
         }
@@ -1393,7 +1393,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// Gets the grid at mouse position.
         /// </summary>
         [CanBeNull]
-        public static UltraGrid GetGridAtCursor([NotNull] Control portlet, [NotNull] SplitContainer splitContainer, [NotNull] UltraGrid summaryGrid, [NotNull] UltraGrid detailGrid)
+        public static UltraGrid GetGridAtCursor([NotNull] this Control portlet, [NotNull] SplitContainer splitContainer, [NotNull] UltraGrid summaryGrid, [NotNull] UltraGrid detailGrid)
         {
             Control child = portlet.GetChildAtPoint(portlet.PointToClient(Cursor.Position));
             // A grid is returned only when the cursor is directly over the split container and one
