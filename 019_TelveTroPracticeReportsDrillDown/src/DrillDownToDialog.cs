@@ -187,7 +187,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 			}
 			else if (_dialogType == DialogType.ScheduleItem)
 			{
-				SchedulingItemForm.OpenScheduleItem(owner, new OpenScheduleItemArgs { ScheduleItemType = (ScheduleItemType)_typeKey.Value, ScheduleItemKey = _itemKey.Value });
+				SchedulingItemForm.OpenScheduleItem(owner, new OpenScheduleItemArgs { ScheduleItemType = (ScheduleItemType)_typeKey.Value, ScheduleItemKey = (int?)_itemKey.Value });
 			}
 		}
 

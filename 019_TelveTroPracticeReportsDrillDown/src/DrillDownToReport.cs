@@ -266,7 +266,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 
             // The chosen dates are always written into detail line 1 of the destination, even when
             // they came from detail line 2 of the parent.
-            userOptions.DetailLine1 = new DetailLineOption(DetailDateRange.NoDateRangeRequired, fromDate, toDate);
+            userOptions.DetailLine1 = new DetailLineOption(DetailDateRange.Custom, fromDate, toDate);
 
             if (_setDetailLine2ForDrillDown)
             {

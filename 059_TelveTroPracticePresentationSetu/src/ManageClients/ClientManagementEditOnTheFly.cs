@@ -62,5 +62,15 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         {
             ShowInteractionWithPermission(owner, grid.ActiveRow);
         }
+
+        /// <summary>
+        /// Opens a contact for editing. The contact screen itself shows an error and closes when
+        /// the user may not view the contact.
+        /// </summary>
+        public static void ShowContact(IWin32Window owner, object contactKey)
+        {
+            var starter = new OnTheFlyStarter(typeof(ContactOnTheFlyScreen));
+            starter.EditOnTheFly(owner, "contact_KEY", contactKey);
+        }
     }
 }
