@@ -140,7 +140,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			if (_dataSet != null && _rowKey.HasValue)
 			{
 				foreach (DataRow row in LinksControlData.GetExistingLinkGroupRows(_dataSet, _linkedTableName, _rowKey.Value)
-					.OrderBy(r => r[(string)LinkGroupEntity.Sort] as int? ?? 0))
+					.Where(r => r.RowState != DataRowState.Deleted).OrderBy(r => r[(string)LinkGroupEntity.Sort] as int? ?? 0))
 				{
 					_groups.Add(new LinkGroupModel(row));
 				}

@@ -37,7 +37,7 @@ namespace TelveTro.Common.Win32
             {
                 module = LoadLibraryEx(moduleFileName, IntPtr.Zero, LoadLibraryAsDatafile);
             }
-            catch (DllNotFoundException)
+            catch (Exception ex) when (ex is DllNotFoundException || ex is EntryPointNotFoundException)
             {
                 return null;
             }

@@ -1,0 +1,133 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using TelveTro.Practice.Presentation.Setup;
+using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.Enumerations;
+using TelveTro.PracticeSchema.TableModules.Models;
+using Xunit;
+
+namespace Program.Tests.P059
+{
+    [Collection("059 data service")]
+    public class ClientSetupTests
+    {
+        private static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        /// <summary>Adds a row with the given values, the other non-null columns taking their type's default.</summary>
+        internal static DataRow Row(DataTable table, params (string Column, object Value)[] values)
+        {
+            var row = table.NewRow();
+            foreach (DataColumn c in table.Columns)
+                if (!c.AllowDBNull && !c.AutoIncrement)
+                    row[c] = c.DataType == typeof(string) ? (object)string.Empty : c.DataType == typeof(byte[]) ? new byte[0] : Activator.CreateInstance(c.DataType);
+            foreach (var (column, value) in values)
+                row[column] = value;
+            table.Rows.Add(row);
+            return row;
+        }
+
+        [Fact]
+        public void AClientsLinksAreShownAddedAndKeptInItsDataSet()
+        {
+            MemoryDataService.Install();
+            var data = new DataSet();
+            LinksControlData.AddInteractionLinkMissingSchema(data);
+            var groups = data.Tables[PracticeSchemaTables.LinkGroup];
+            int clientTable = TableInfo.ForName("Client").TableInformationKey;
+            DataRow Group(int key, int client, string name, int sort) => Row(groups, ("link_group_KEY", key), ("table_information_KEY", clientTable),
+                ("row_KEY", client), ("description", name), ("sort", sort));
+            Group(1, 5, "Tax", 1);
+            var audit = Group(2, 5, "Audit", 0);
+            Group(3, 6, "Other client", 0);
+            Row(data.Tables[PracticeSchemaTables.Link], ("link_KEY", 10), ("link_group_KEY", 1), ("link_type_KEY", (int)LinkType.Uri),
+                ("target", "http://example.com"), ("description", "Site"), ("sort", 0));
+            data.AcceptChanges();
+
+            using (var form = new Form())
+            {
+                var links = new LinksControl { LinkedTableName = "Client" };
+                form.Controls.Add(links);
+                form.Show();
+                links.SetDataSource(data, 5);
+                var tree = Field<TreeView>(links, "_treeView");
+                Assert.Equal(new[] { "Audit", "Tax" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal("Site", tree.Nodes[1].Nodes[0].Text);
+                Assert.False(links.IsDirty);
+
+                // A second link of the same name in the group gets a number; the row joins the Link table.
+                typeof(LinksControl).GetMethod("AddLink", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(links, new object[] { tree.Nodes[1].Tag, LinkType.Uri, "http://example.org", "Site" });
+                var added = data.Tables[PracticeSchemaTables.Link].Select("link_group_KEY = 1", "", DataViewRowState.Added).Single();
+                Assert.Equal("Site 2", added["description"]);
+                Assert.Equal("http://example.org", added["target"]);
+                Assert.True(links.IsDirty);
+
+                Field<ToolStripButton>(links, "_addGroupButton").PerformClick();
+                var group = groups.Select("", "", DataViewRowState.Added).Single();
+                Assert.Equal(5, group["row_KEY"]);
+                Assert.Equal(clientTable, group["table_information_KEY"]);
+                Assert.Equal(2, group["sort"]);
+                Assert.Equal(3, tree.Nodes.Count);
+
+                // After a save that failed, the links are shown again from the DataSet: a group the user deleted stays away.
+                audit.Delete();
+                links.RefreshData();
+                Assert.Equal(new[] { "Tax", SetupStrings.LinksControl_NewGroupName }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                Assert.Throws<ArgumentException>(() => links.SetDataSource(null, 5));
+            }
+        }
+
+        [Fact]
+        public void EditingManyContactsFillsEachContactsOwnPhoneAddressAndEmailSlots()
+        {
+            var memory = MemoryDataService.Install();
+            var data = new DataSet();
+            var contacts = data.Tables.Add("Contact");
+            contacts.Columns.Add("contact_KEY", typeof(int));
+            contacts.Columns.Add("file_as", typeof(string));
+            DataTable Child(string name, string type, params string[] columns)
+            {
+                var t = data.Tables.Add(name);
+                t.Columns.Add("contact_KEY", typeof(int));
+                t.Columns.Add(type, typeof(int));
+                foreach (var c in columns) t.Columns.Add(c, typeof(string));
+                return t;
+            }
+            var phones = Child("Contact_Phone", ContactPhoneEntity.ContactPhoneTypeKey, ContactPhoneEntity.Phone, ContactPhoneEntity.Extension);
+            var emails = Child("Contact_Email", ContactEmailEntity.ContactEmailTypeKey, ContactEmailEntity.Email);
+            var addresses = Child("Contact_Address", ContactAddressEntity.ContactAddressTypeKey, ContactAddressEntity.City);
+            var ann = contacts.Rows.Add(70, "Smith, Ann");
+            contacts.Rows.Add(71, "Acme Ltd");
+            var fax = phones.Rows.Add(70, (int)ContactPhoneType.Fax, "555-0199");
+            var acme = phones.Rows.Add(71, (int)ContactPhoneType.Business, "555-0000");
+            phones.Rows.Add(70, (int)ContactPhoneType.Business, "555-0111").Delete();
+            data.AcceptChanges();
+
+            var model = new ContactModel { DataSourceRow = ann };
+            Assert.Equal("", model.Phone1);
+            Assert.Equal("555-0199", model.Phone2);
+            var values = new System.Collections.Hashtable { ["Phone1"] = "555-0100", ["Address2City"] = "Springfield", ["Email1"] = "ann@example.com" };
+            typeof(EditMultipleContactsPresenter).GetMethod("UpdateRowValues", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { memory.Service, values, model });
+
+            var business = phones.Select("contact_KEY = 70", "", DataViewRowState.Added).Single();
+            Assert.Equal((int)ContactPhoneType.Business, business[ContactPhoneEntity.ContactPhoneTypeKey]);
+            Assert.Equal("555-0100", business[ContactPhoneEntity.Phone]);
+            Assert.Equal("555-0000", acme[ContactPhoneEntity.Phone]);
+            Assert.Equal(DataRowState.Unchanged, fax.RowState);
+            Assert.Equal(2, addresses.Rows[0][ContactAddressEntity.ContactAddressTypeKey]);
+            Assert.Equal(70, emails.Rows[0]["contact_KEY"]);
+            Assert.Equal("ann@example.com", new ContactModel { DataSourceRow = ann }.Email1);
+
+            // A rule broken on a phone of the contact is the contact's error.
+            Assert.Equal("", model.Error);
+            fax.SetColumnError(ContactPhoneEntity.Phone, "bad number");
+            Assert.Equal("bad number", model.Error);
+        }
+    }
+}

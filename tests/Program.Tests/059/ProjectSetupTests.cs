@@ -1,0 +1,69 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using TelveTro.Practice.Presentation.Setup.ProjectTemplateImport;
+using TelveTro.PracticeSchema;
+using Xunit;
+
+namespace Program.Tests.P059
+{
+    [Collection("059 data service")]
+    public class ProjectSetupTests
+    {
+        /// <summary>The template store: knows the ids given and records the templates created.</summary>
+        private sealed class Templates : IProjectTemplateImportService
+        {
+            public readonly HashSet<string> Ids = new HashSet<string>();
+            public readonly List<(int Definition, int Engagement)> Created = new List<(int, int)>();
+            public IProjectTemplateImportService Clone() => this;
+            public List<ProjectTemplateImportDataSet.Project_Template_DefinitionRow> GetProjectTemplateDefinitionRows(FilterInfo filterInfo) => null;
+            public bool CreateProjectTemplate(int definitionKey, int defaultEngagementTemplateKey)
+            {
+                Created.Add((definitionKey, defaultEngagementTemplateKey));
+                return true;
+            }
+            public bool ProjectTemplateExists(string id) => Ids.Contains(id);
+        }
+
+        [Fact]
+        public void ImportingTemplatesSkipsAnIdThatAlreadyExistsAndSaysWhy()
+        {
+            MemoryDataService.Install();
+            var store = new Templates();
+            store.Ids.Add("1040");
+            var existing = new ProjectTemplateDefinition { Key = 1, Id = "1040" };
+            var fresh = new ProjectTemplateDefinition { Key = 2, Id = "PAYROLL" };
+
+            using (var importer = new ProjectTemplateImporter())
+                importer.Import(new ImportArgument(store, new List<ProjectTemplateDefinition> { existing, fresh }, 7));
+
+            Assert.Equal(new[] { (2, 7) }, store.Created);
+            Assert.Contains("1040", ((IDataErrorInfo)existing).Error);
+            Assert.Equal("", ((IDataErrorInfo)fresh).Error);
+
+            // Checked again once the template is gone, the old error is cleared.
+            store.Ids.Clear();
+            Assert.True(existing.Validate(new ImportValidator(store)));
+            Assert.Equal("", ((IDataErrorInfo)existing).Error);
+        }
+
+        private const int Unranked = 999999999;
+
+        private static Dictionary<int, int> Ranks(params (int Key, int Rank)[] assignments) =>
+            AssignmentRankCalculator.AdjustDatabaseRanks(assignments.Select(a => new KeyValuePair<int, int>(a.Key, a.Rank)));
+
+        [Fact]
+        public void AssignmentRanksAreMendedWhereTheOrderIsBrokenOnly()
+        {
+            Assert.Empty(Ranks());
+            // Unranked assignments follow the highest rank, a gap apart.
+            Assert.Equal(new Dictionary<int, int> { [2] = 100100, [3] = 100100 }, Ranks((1, 100), (2, Unranked), (3, Unranked)));
+            Assert.Equal(new Dictionary<int, int> { [7] = 200000 }, Ranks((7, Unranked)));
+            // A misplaced rank goes halfway between its neighbours (or halfway to 1 at the top).
+            Assert.Equal(new Dictionary<int, int> { [2] = 150 }, Ranks((1, 100), (2, 300), (3, 200)));
+            Assert.Equal(new Dictionary<int, int> { [1] = 150 }, Ranks((1, 500), (2, 300), (3, 400)));
+            // With no room between the neighbours, the next one moves up a gap instead.
+            Assert.Equal(new Dictionary<int, int> { [3] = 100002 }, Ranks((1, 1), (2, 2), (3, 1)));
+        }
+    }
+}

@@ -1,0 +1,113 @@
+using System;
+using System.Data;
+using System.Reflection;
+using System.Windows.Forms;
+using TelveTro.Practice.Presentation.Setup;
+using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
+using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.Enumerations;
+using TelveTro.PracticeSchema.TableModules;
+using Xunit;
+
+namespace Program.Tests.P059
+{
+    [Collection("059 data service")]
+    public class StaffSetupTests
+    {
+        private static T Field<T>(object o, string name) =>
+            (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        [Fact]
+        public void AnAccruableBenefitRecursOnTheLastDayOfTheMonthOrOnTheStaffAnniversary()
+        {
+            MemoryDataService.Install();
+            using (var form = new Form())
+            {
+                var control = new BenefitRecurrenceControl();
+                form.Controls.Add(control);
+                form.Show();
+                int changes = 0;
+                control.ValueChanged += (s, e) => changes++;
+
+                Field<ComboBox>(control, "_recursComboBox").SelectedValue = RecurrenceType.Monthly;
+                Field<NumericUpDown>(control, "_dayNumericUpDown").Value = 31;
+                Field<NumericUpDown>(control, "_intervalNumericUpDown").Value = 2;
+
+                Assert.Equal(3, changes);
+                Assert.Equal(RecurrenceType.Monthly, control.SelectedRecurrenceType);
+                var monthly = new BenefitRecurrence { Value = control.Value };
+                Assert.Equal(2, monthly.Recurrences[0].Interval);
+                Assert.True(monthly.IsEndOfMonth);
+                monthly.FirstInstance(new DateTime(2024, 2, 10), false, out var due, out _);
+                Assert.Equal(new DateTime(2024, 2, 29), due);
+
+                // The saved text shown again gives back the same choices (the last day as 31).
+                var shown = new BenefitRecurrenceControl { Value = control.Value };
+                form.Controls.Add(shown);
+                Assert.Equal(31m, Field<NumericUpDown>(shown, "_dayNumericUpDown").Value);
+                Assert.Equal(2m, Field<NumericUpDown>(shown, "_intervalNumericUpDown").Value);
+
+                Field<ComboBox>(control, "_recursComboBox").SelectedValue = RecurrenceType.AccruableYearly;
+                Field<RadioButton>(control, "_anniversaryRadioButton").Checked = true;
+                var yearly = new BenefitRecurrence { Value = control.Value, StaffAnniversary = new DateTime(2019, 6, 15) };
+                Assert.Equal(RecurrenceType.AccruableYearly, yearly.RecurrenceType);
+                yearly.FirstInstance(new DateTime(2024, 1, 1), false, out due, out _);
+                Assert.Equal(new DateTime(2024, 6, 15), due);
+            }
+        }
+
+        private static StaffBenefitEntryModel Entry(MemoryDataService memory, out DataRow row)
+        {
+            var table = StaffBenefitEntryModel.FillSchema().Tables["Staff_Benefit_Entry"];
+            row = table.NewRow();
+            foreach (DataColumn c in table.Columns)
+                if (!c.AllowDBNull && row[c] == DBNull.Value)
+                    row[c] = c.DataType == typeof(string) ? (object)string.Empty : Activator.CreateInstance(c.DataType);
+            table.Rows.Add(row);
+            return new StaffBenefitEntryModel { DataSourceRow = row, DataService = memory.Service };
+        }
+
+        [Fact]
+        public void UsedHoursAreNegativeEarnedHoursTakeTheDateFactorAndEntriesMustFollowTheEffectiveDate()
+        {
+            var memory = MemoryDataService.Install();
+            memory.Scalar = 0.5m;
+            var entry = Entry(memory, out var row);
+            entry.BenefitEntryTypeKey = (int)BenefitEntryType.Used;
+            entry.HoursEntered = 8m;
+            Assert.Equal(-8m, entry.HoursEntered);
+            Assert.Equal(-8m, entry.Hours);
+
+            entry.BenefitEntryTypeKey = (int)BenefitEntryType.Earned;
+            Assert.Equal(8m, entry.HoursEntered);
+            Assert.Equal(4m, entry.Hours);
+            Assert.True(entry.Validate());
+
+            entry.SheetDate = entry.EntryDate = new DateTime(2024, 2, 1);
+            Assert.True(StaffBenefitEntryModel.ValidateBenefitEntryDates(entry, new DateTime(2024, 1, 1)));
+            Assert.False(StaffBenefitEntryModel.ValidateBenefitEntryDates(entry, new DateTime(2024, 3, 1)));
+            Assert.Contains("effective", entry.Error, StringComparison.OrdinalIgnoreCase);
+
+            // Prior-year entries must lie in the firm's benefit year (2024 here).
+            entry.ClearErrors();
+            Assert.True(entry.ValidateBenefitEntryDates(BenefitSelectionType.PriorYear));
+            entry.EntryDate = new DateTime(2025, 1, 2);
+            Assert.False(entry.ValidateBenefitEntryDates(BenefitSelectionType.PriorYear));
+            Assert.NotEmpty(entry.Error);
+        }
+
+        [Fact]
+        public void AnEntryWithoutATypeOrWithHoursOfTheWrongSignIsRefused()
+        {
+            var entry = Entry(MemoryDataService.Install(), out var row);
+            Assert.False(entry.Validate());
+            Assert.NotEmpty(row.GetColumnError(StaffBenefitEntryEntity.BenefitEntryTypeKey));
+
+            entry.ClearErrors();
+            row[StaffBenefitEntryEntity.BenefitEntryTypeKey] = (int)BenefitEntryType.Hour;
+            row[StaffBenefitEntryEntity.HoursEntered] = 3m;
+            Assert.False(entry.Validate());
+            Assert.Equal(entry.Error, row.GetColumnError(StaffBenefitEntryEntity.HoursEntered));
+        }
+    }
+}
