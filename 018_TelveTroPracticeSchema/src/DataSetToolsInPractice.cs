@@ -232,7 +232,7 @@ namespace TelveTro.PracticeSchema
         }
 
         [NotNull]
-        public static DataTable ToDataTable<T>([NotNull] IEnumerable<T> keys)
+        public static DataTable ToDataTable<T>([NotNull] this IEnumerable<T> keys)
         {
             // The single column is named "Key".
             return ToDataTable("Key", keys);

@@ -326,7 +326,7 @@ namespace TelveTro.Practice.Presentation.Main
 			}
 			var data = LegacyContactPortalMappingEntity.Instance.GetEmpty();
 			ContactEntity.Instance.FillSchema(data, ContactEntity.ContactKeyColumnDescriptor, ContactEntity.PortalUserKeyColumnDescriptor, ContactEntity.ContactTypeKeyColumnDescriptor, ContactEntity.ContactIdColumnDescriptor, ContactEntity.DescriptionColumnDescriptor, ContactEntity.FileAsColumnDescriptor);
-			_dataService.AddRelations(data);
+			EntityTools.AddRelations(_dataService, data);
 			var legacyContactPortalMappings = data.Tables["Legacy_Contact_Portal_Mapping"];
 			var contacts = data.Tables["Contact"];
 			var legacyContactPortalMapping = Entities.LegacyContactPortalMapping;

@@ -48,7 +48,7 @@ namespace TelveTro.Practice.Presentation.Main {
                          DataViewRowState.CurrentRows);
             // Subscribe before DataSource is set, because binding raises InitializeLayout and a
             // later subscription would miss the first layout.
-            this._grid.InitializeLayout += this._grid_InitializeLayout;
+            this._grid.InitializeLayout += _grid_InitializeLayout;
             this._grid.DataSource = this._warnings;
         }
 

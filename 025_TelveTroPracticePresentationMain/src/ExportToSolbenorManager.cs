@@ -36,7 +36,7 @@ namespace TelveTro.Practice.Presentation.Main
             
             // The configured path overrides the registry only if the file exists there. Otherwise
             // the registry is used.
-            if(!string.IsNullOrEmpty(path) && File.Exists(path))
+            if(!string.IsNullOrEmpty(path) && System.IO.File.Exists(path))
             {
                 return path;
             }

@@ -204,7 +204,7 @@ namespace TelveTro.Practice.Presentation.Main {
         /// </summary>
         private static string WriteReport(IEnumerable<HelpInfo> helpInfos) {
             string path = Path.Combine(Application.UserAppDataPath, "FormAndScreenFinder.Report.csv");
-            using (FileStream stream = File.Open(path, FileMode.Create, FileAccess.Write)) {
+            using (FileStream stream = System.IO.File.Open(path, FileMode.Create, FileAccess.Write)) {
                 using (var writer = new StreamWriter(stream)) {
                     writer.WriteLine("Name, Help file not found, Help file URI, " + "Type, Has NoZenlelixHelpAttribute, NoZenlelixHelp Reason, Root Namespace, Namespace, " + "Suspected incorrect derivation?, Help File Content, Help File Get Error");
                     foreach (HelpInfo info in helpInfos) {
@@ -247,7 +247,7 @@ namespace TelveTro.Practice.Presentation.Main {
         private static string WriteErrors(IEnumerable<string> errors) {
             string path = Path.Combine(Application.UserAppDataPath, "FormAndScreenFinder.Log.txt");
             if (errors.Any()) {
-                File.WriteAllLines(path, errors.ToArray(), Encoding.Default);
+                System.IO.File.WriteAllLines(path, errors.ToArray(), Encoding.Default);
                 return path;
             }
 

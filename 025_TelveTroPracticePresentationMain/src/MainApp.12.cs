@@ -230,11 +230,11 @@ namespace TelveTro.Practice.Presentation.Main
                                          Available(
                                              ToolAvailability.DigitaBrand,
                                              Privilege(Privileges.CSP_Setup_Integrate_LogViewer,
-                                                 ClickAction(SimpleActions.ShowGarrirelIntegrationLogViewer, CreateButtonTool("GarrirelIntegrationLogViewer", () => { return MainStrings.MainApp_SetupDigitaIntegrationLogViewerMenu; }, "Setup")))),
+                                                 ClickAction(SimpleActions.ShowGarrirelIntegrationLogViewer, CreateButtonTool("DigitaIntegrationLogViewer", () => { return MainStrings.MainApp_SetupDigitaIntegrationLogViewerMenu; }, "Setup")))),
                                          Available(
                                              ToolAvailability.DigitaBrand,
                                              Privilege(Privileges.CSP_Setup_Integrate_Options,
-                                                 ClickAction(SimpleActions.ShowGarrirelIntegrationOptions, CreateButtonTool("GarrirelIntegrationOptions", () => { return MainStrings.MainApp_SetupDigitaIntegrationOptionsMenu; }, "Setup")))),
+                                                 ClickAction(SimpleActions.ShowGarrirelIntegrationOptions, CreateButtonTool("DigitaIntegrationOptions", () => { return MainStrings.MainApp_SetupDigitaIntegrationOptionsMenu; }, "Setup")))),
                                          CreatePopupMenuTool("Edit", () => { return MainStrings.MainApp_EditMenu; }, "Edit"),
                                          CreateButtonTool("EditCopy", () => { return MainStrings.MainApp_EditCopyMenu; }, "Edit").Shortcut(Shortcut.CtrlC),
                                          CreateButtonTool("EditCustomFieldview", () => { return MainStrings.MainApp_EditCustomFieldviewMenu; }, "Edit").Shortcut(Shortcut.CtrlW),
@@ -419,7 +419,7 @@ namespace TelveTro.Practice.Presentation.Main
                                          CreatePopupMenuTool("SetupCustomFields", () => { return MainStrings.MainApp_SetupCustomFieldsMenu; }, "Setup"),
                                          Privilege(Privileges.CSP_Setup_CustFormat, CreateButtonTool("SetupCustomFormats", () => { return MainStrings.MainApp_SetupCustomFormatsMenu; }, "Setup")),
                                          Available(ToolAvailability.CustomPortlets, CreateButtonTool("SetupCustomPortlets", () => { return MainStrings.MainApp_SetupCustomPortletsMenu; }, "Setup")),
-                                         CreatePopupMenuTool("SetupGarrirelIntegration", () => { return MainStrings.MainApp_SetupDigitaIntegrationMenu; }, "Setup"),
+                                         CreatePopupMenuTool("SetupDigitaIntegration", () => { return MainStrings.MainApp_SetupDigitaIntegrationMenu; }, "Setup"),
                                          Available(
                                              ToolAvailability.StaffManagement,
                                              Privilege(Privileges.CSP_Setup_CustFields,

@@ -70,13 +70,13 @@ namespace TelveTro.Practice.Presentation.Main
             // A FormatException raised inside the reporting engine's own formatting code while the
             // custom-format text box changes is swallowed; both stack conditions must match, so
             // the same exception type from anywhere else still surfaces.
-            if (e is FormatException && e.StackTraceStartsWith(@"#yb.#Btb.#91b(Object expression, String style, CultureInfo culture)") && e.StackTraceContains(@"DataDynamics.ActiveReports.Design.Dialogs.OutputFormatDialog.txtCustomFormat_TextChanged(Object sender, EventArgs e)", false))
+            if (e is FormatException && ReportUtility.StackTraceStartsWith(e, @"#yb.#Btb.#91b(Object expression, String style, CultureInfo culture)") && ReportUtility.StackTraceContains(e, @"DataDynamics.ActiveReports.Design.Dialogs.OutputFormatDialog.txtCustomFormat_TextChanged(Object sender, EventArgs e)", false))
                 return true;
 
             // A failure on the chart wizard's type page is handled only when exactly one open form
             // is not tracked by ChartWizard and that form is the engine's wizard form; that form
             // gets a message and is disposed before the error counts as handled.
-            if (e.StackTraceContains(@"DataDynamics.ActiveReports.Chart.Wizard.WizardChartTypePage", false))
+            if (ReportUtility.StackTraceContains(e, @"DataDynamics.ActiveReports.Chart.Wizard.WizardChartTypePage", false))
             {
                 // Forms already known to ChartWizard are left out, so the single remaining form is
                 // taken to be the failing wizard; with zero or several candidates nothing is

@@ -202,13 +202,13 @@ namespace TelveTro.Practice.Presentation.Main
                                     // indicator closes.
                                     this.BeginInvoke(new Action(() =>
                                     {
-                                        DatasharingService.EncryptionConvertClient(localClientId);
+                                        DatasharingService.EncryptionConvertClient(localClientId, null);
                                     }));
 
                                     clientNumber++;
                                 }
 
-                            }, null, this, modalTimeThreshold: 100);
+                            }, null, this, initialDelay: 100);
                         }
 
                         DatasharingService.EncryptionEnd();

@@ -6,6 +6,7 @@ using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Threading;
+using System.Web.Services.Protocols;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Common.Controls.SpellCheck;
@@ -113,7 +114,7 @@ namespace TelveTro.Practice.Presentation.Main
                     bounds.Size = mainAppSettings.Size;
                 // The saved bounds are applied only if they are valid for the current monitors, so
                 // the window does not open off-screen.
-                if (MultimonitorTools.BoundsAreValid(bounds))
+                if (TelveTro.Common.Controls.MultimonitorTools.BoundsAreValid(bounds))
                     Bounds = bounds;
                 // The window state is applied even when the saved bounds were rejected.
                 WindowState = mainAppSettings.WindowState;

@@ -16,5 +16,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         ActivityClass2 = 9,
         Engagement = 10,
         TimeAndExpense = 11,
+        ActivityClass_Billing = 12,
     }
 }

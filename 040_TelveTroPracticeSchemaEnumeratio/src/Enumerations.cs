@@ -761,6 +761,16 @@ namespace TelveTro.PracticeSchema.Enumerations
         Compliance = 56,
         RequiredServices = 57,
         TaskList = 58,
+        Assessment = 59,
+        Interview = 60,
+        MasterEvent = 61,
+        SingleEvent = 62,
+        MasterAppointment = 63,
+        SingleAppointment = 64,
+        MasterTask = 65,
+        SingleTask = 66,
+        MasterMilestone = 67,
+        DeadLine = 68,
     }
 
     public enum ScheduledBenefitStatus
@@ -773,6 +783,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Cancelled = 6,
         Canceled = 7,
         InProgress = 8,
+        Deleted = 9,
+        Scheduled = 10,
     }
 
     public enum ScheduledPhoneCallStatus
@@ -791,6 +803,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Administrator = 24,
         Processing = 25,
+        AllReportWriters = 26,
     }
 
     public enum ServiceChargeType
@@ -970,6 +983,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Hours = 1,
         Minutes = 2,
+        Units = 3,
     }
 
     /// <summary>
@@ -1055,6 +1069,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Closed = 2,
         Expired = 3,
         Killed = 4,
+        AccessSucceeded = 5,
     }
 
     /// <summary>

@@ -117,5 +117,14 @@ namespace TelveTro.PracticeSchema.Enumerations
         ClientAdvance = 109,
         DepositTransfer = 110,
         DetailedClientAdvance = 111,
+        BillingStatement = 112,
+        AssessmentEntry = 113,
+        BillToClientPayment = 114,
+        BillToClientWrittenOff = 115,
+        ClientPayment = 116,
+        InsuranceApprovedAdjustment = 117,
+        PatientWrittenOff = 118,
+        Paid = 119,
+        Unknown = 120,
     }
 }

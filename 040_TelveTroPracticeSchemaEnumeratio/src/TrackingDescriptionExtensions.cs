@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         /// True for the three BudgetGeneration keys (998 to 1000) and for 997. These fixed keys
         /// share the same number space as tracking descriptions.
         /// </summary>
-        public static bool IsSystemDescription(int trackingDescriptionKey)
+        public static bool IsSystemDescription(this int trackingDescriptionKey)
         {
             return trackingDescriptionKey == (int)BudgetGeneration.Budgeted ||
                 trackingDescriptionKey == (int)BudgetGeneration.Actual ||

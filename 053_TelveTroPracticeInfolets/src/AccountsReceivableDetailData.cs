@@ -145,7 +145,7 @@ namespace TelveTro.Practice.Infolets
             // Limits invoice offices to those the current user may view under the billing
             // privilege.
             var office = TableModules.Staff.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_Billing_Bill_MOSO,
-                Fields.OfficeKey);
+                Fields.OfficeKey, null);
             var query = Entities.InvoiceOffice
                 .Restrict(Fields.LedgerEntryKey == ledgerEntryKey)
                 .Restrict(office)

@@ -206,8 +206,8 @@ namespace TelveTro.Practice.Infolets
 			                                 	FilterSettings = CreateFilterSettings("AccountsReceivableDetailPortletFilter"),
 			                                 	DefaultFilterArgs = new CurrentPeriodDateRangeDefaultFilterArgs
 			                                 	                    {
-			                                 	                    	FilterBaseTypeId = PracticeSchema.Enumerations.FilterBaseType.LedgerEntry.AsInteger(),
-																		FilterRangeTypeId = PracticeSchema.Enumerations.FilterRangeType.ByDate.AsInteger()
+			                                 	                    	FilterBaseTypeId = (int)Practice.Controls.Filters.FilterBaseTypes.PeriodRange,
+																		FilterRangeTypeId = (int)Practice.Controls.Filters.FilterRangeTypes.CurrentPeriod
 			                                 	                    },
 																AdditionalSearchFields = _searchFields
 			                                 });
@@ -569,7 +569,7 @@ namespace TelveTro.Practice.Infolets
 				, column => column.Header.Caption = Strings.AccountsReceivableDetailPortlet_Description
 				, column =>
 				  {
-					  column.SetTranslationDataFilter((cell, val) =>
+					  column.SetTranslationDataFilter<object>((cell, val) =>
 					                                  {
 					                                  	var entryType = ((LedgerEntryType)cell.Row.Cells["ledger_entry_type_KEY"].Value);
 

@@ -5,6 +5,7 @@ using TelveTro.Common;
 using TelveTro.Common.Dashboard;
 using TelveTro.Practice.Integration.GoFileRoom;
 using TelveTro.Practice.Resources;
+using Strings = TelveTro.Practice.Resources.Strings;
 using JetBrains.Annotations;
 using Microsoft.Web.WebView2.Core;
 using TelveTro.PracticeSchema;

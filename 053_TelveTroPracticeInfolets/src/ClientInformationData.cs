@@ -36,20 +36,20 @@ namespace TelveTro.Practice.Infolets
             setupFacade.Initialize();
             setupFacade.Load(clientKey, false);
 
-            DataRowCollection clientRows = setupFacade.Tables[Client.TableName].Rows;
+            DataRowCollection clientRows = setupFacade.Tables[ClientEntity._TableName].Rows;
             // Any row count other than one, including zero for an unknown key, yields an empty
             // panel rather than an error.
             if (clientRows.Count == 1)
             {
                 DataRow clientRow = clientRows[0];
-                DataRow contactRow = clientRow.GetParentRow(Relations.Client__Contact);
+                DataRow contactRow = clientRow.GetParentRow(ClientEntity.RelationToContact);
                 // Read once because it gates two separate blocks. Additional contacts come after
                 // the staff rows, so they cannot be added inside the first block.
                 bool mayViewContact = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Contact_Client_View);
 
                 if (mayViewContact)
                 {
-                    dataSource.Add(new ClientDataModel {Label = GlossaryTerms.Instance.GetGlossaryTerm(ClientCustomTerm.Name).Singular, Data = contactRow[ContactEntity.FileAs] as String, ContactKey = (Int32)contactRow[ContactEntity.ContactKey]});
+                    dataSource.Add(new ClientDataModel {Label = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular, Data = contactRow[ContactEntity.FileAs] as String, ContactKey = (Int32)contactRow[ContactEntity.ContactKey]});
 
                     // View rights show the TIN as stored. Edit-only rights show it through the
                     // masking helper. With neither right the TIN row is left out.
@@ -173,10 +173,10 @@ namespace TelveTro.Practice.Infolets
 
             if (queryRow != null)
             {
-                AddContact(list, queryRow, GlossaryTerms.Instance.GetGlossaryTerm(ContactCustomTerm.Associate).Singular, "associate__");
-                AddContact(list, queryRow, GlossaryTerms.Instance.GetGlossaryTerm(ContactCustomTerm.Manager).Singular, "manager__");
-                AddContact(list, queryRow, GlossaryTerms.Instance.GetGlossaryTerm(ContactCustomTerm.ClientContact).Singular, "partner__"); // Presently, we map the "Partner" staff field to "Client Contact."
-                list.Add(queryRow, GlossaryTerms.Instance.GetGlossaryTerm(ClientCustomTerm.Entity).Singular, descriptionColumn.Name);
+                AddContact(list, queryRow, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Associate).Singular, "associate__");
+                AddContact(list, queryRow, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Manager).Singular, "manager__");
+                AddContact(list, queryRow, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Partner).Singular, "partner__"); // Presently, we map the "Partner" staff field to "Client Contact."
+                list.Add(queryRow, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Entity).Singular, descriptionColumn.Name);
             }
             // Ensure an empty model is added if we added any rows so the portlet shows the empty entries.
             if (sizeBefore < list.Count)
@@ -190,7 +190,7 @@ namespace TelveTro.Practice.Infolets
         private static void AddEmailModels([NotNull] ICollection<ClientDataModel> list, [NotNull] DataRow contactRow)
         {
             Boolean emailFound = false;
-            DataRow[] childRows = contactRow.GetChildRows(Relations.ContactEmail__Contact);
+            DataRow[] childRows = contactRow.GetChildRows(ContactEmailEntity.RelationToContact);
             foreach (DataRow childRow in childRows)
             {
                 if (!String.IsNullOrEmpty(childRow[ContactEmailEntity.Email] as String))
@@ -218,7 +218,7 @@ namespace TelveTro.Practice.Infolets
         private static void AddAddressModels([NotNull] ICollection<ClientDataModel> list, [NotNull] DataRow contactRow)
         {
             int start = list.Count;
-            DataRow[] addressRows = contactRow.GetChildRows(Relations.ContactAddress__Contact);
+            DataRow[] addressRows = contactRow.GetChildRows(ContactAddressEntity.RelationToContact);
             // Reused for each address. The extension Add below copies its items into the list, so
             // clearing it on the next pass does not affect rows already added.
             var rowGroup = new List<ClientDataModel>();
@@ -303,7 +303,7 @@ namespace TelveTro.Practice.Infolets
         private static void AddPhoneModels([NotNull] ICollection<ClientDataModel> list, [NotNull] DataRow contactRow)
         {
             Boolean phoneFound = false;
-            DataRow[] childRows = contactRow.GetChildRows(Relations.ContactPhone__Contact);
+            DataRow[] childRows = contactRow.GetChildRows(ContactPhoneEntity.RelationToContact);
             foreach (DataRow childRow in childRows)
             {
                 var data = FormatPhone((String) childRow[ContactPhoneEntity.Phone], (String)childRow[ContactPhoneEntity.Extension]);
@@ -373,7 +373,7 @@ namespace TelveTro.Practice.Infolets
                 
                 list.Add(new ClientDataModel
                            {
-                               Label = StringFormatter.Format(Strings.ClientInformationPortlet_AdditionalContact, GlossaryTerms.Instance.GetGlossaryTerm(ContactCustomTerm.Additional).Singular),
+                               Label = StringFormatter.Format(Strings.ClientInformationPortlet_AdditionalContact, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Contact).Singular),
                                Data = (row["file_as"] as String) ?? String.Empty,
                                ContactKey = contactKey,
                                Primary = true
@@ -401,7 +401,7 @@ namespace TelveTro.Practice.Infolets
                 {
                     list.Add(new ClientDataModel
                                  {
-                                     Label = "     " + GlossaryTerms.Instance.GetGlossaryTerm(ContactCustomTerm.CategoryPlural).Plural,
+                                     Label = "     " + GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ContactCategory).Plural,
                                      Data = categoryList
                                  });
                 }
@@ -425,7 +425,7 @@ namespace TelveTro.Practice.Infolets
                                                    Entities.ContactContactCategory.Join(
                                                        Entities.ContactCategory.DropAllBut(Fields.ContactCategoryKey, Fields.Description),
                                                        Fields.ContactCategoryKey).Restrict(Fields.ContactKey == contactKey).DropAllBut(Fields.Description),
-                                                   new OrderingListElement(Fields.Description));
+                                                   new OrderingListElement[] { Fields.Description });
             return StringTools.ToSeparatedList(dataTable.Rows, ", ", row => (String) row[ContactCategoryEntity.Description]);
         }
 
@@ -452,7 +452,7 @@ namespace TelveTro.Practice.Infolets
                                                            Fields.Description + " (" + Fields.CustomGroupingId + ")")
                                                                      .DropAllBut(Fields.CustomGroupingKey, fieldDescriptionColumn),
                                                                  Fields.CustomGroupingKey),
-                                                   new OrderingListElement(Fields.Sort), new OrderingListElement(Fields.Description));
+                                                   new OrderingListElement[] { Fields.Sort, Fields.Description });
             foreach (DataRow row in dataTable.Rows)
             {
                 var clientData = new ClientDataModel {Label = row[CustomFieldEntity.Description] as String ?? String.Empty};
@@ -472,7 +472,7 @@ namespace TelveTro.Practice.Infolets
                             clientData.Data = customValueDate.ToString("d", Formatter.CurrentCulture);
                         }
                         break;
-                    case CustomFieldType.NumericText:
+                    case CustomFieldType.Number:
                         Decimal numericValue;
                         // Numbers are stored as invariant-culture text and displayed in the
                         // current culture, rounded to the field's scale. Text that does not parse
@@ -482,7 +482,7 @@ namespace TelveTro.Practice.Infolets
                             clientData.Data = Formatter.FormatNumber(numericValue, Formatter.CurrentCulture, (Int32) row[CustomFieldEntity.Scale]);
                         }
                         break;
-                    case CustomFieldType.PickList:
+                    case CustomFieldType.List:
                         // Shown as Yes or No from the checkbox column. A null value reads as No.
                         if (row.IsNull(CustomValueEntity.CustomValueAsCheckbox) || !(Boolean)row[CustomValueEntity.CustomValueAsCheckbox])
                             clientData.Data = Strings.DisplayNo;

@@ -85,7 +85,7 @@ namespace TelveTro.Practice.Infolets
 			this._grid.Size = new System.Drawing.Size(512, 336);
 			this._grid.TabIndex = 0;
 			this._grid.InitializeLayout += new Infragistics.Win.UltraWinGrid.InitializeLayoutEventHandler(this._grid_InitializeLayout);
-			this._grid.InitializeRow += new Infragistics.Win.UltraWinGrid.InitializeRowEventHandler(this._grid_InitializeRow);
+			this._grid.InitializeRow += new Infragistics.Win.UltraWinGrid.InitializeRowEventHandler(_grid_InitializeRow);
 			// 
 			// ClientInformationInfolet
 			// 
@@ -155,7 +155,7 @@ namespace TelveTro.Practice.Infolets
 				try
 				{
 					Mail.CreateNewItem(new[] {details.Data}, new string[0],
-						string.Empty, string.Empty, MailActionTypes.Appointment);
+						string.Empty, string.Empty, MailActionTypes.Display);
 				}
 				catch (OutlookComWrapperException comEx)
 				{
@@ -203,7 +203,7 @@ namespace TelveTro.Practice.Infolets
 		}
 
         private static string CopyClientMenuItemText => StringFormatter.Format(Strings.ClientInformationInfolet_ContextMenu_CopyClientInformation,
-            new object[] { GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular });
+            new[] { GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular });
 
         private void _grid_InitializeLayout(object sender, InitializeLayoutEventArgs e)
 		{
@@ -342,7 +342,7 @@ namespace TelveTro.Practice.Infolets
         /// <returns>The portlet name.</returns>
         [UsedImplicitly, PublicAPI]
         public static string PortletName => StringFormatter.Format(Strings.ClientInformationInfolet_PortletName,
-            new object[] { GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular });
+            new[] { GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client, null, null).Singular });
 
         private static void _grid_InitializeRow(object sender, InitializeRowEventArgs e)
 		{

@@ -80,7 +80,7 @@ namespace TelveTro.Practice.Infolets
             var associations = new PhysicalTableReference("Interaction_Contact")
                 .Restrict(
                     Expression.And(
-                        new FieldReference("interaction_association_KEY") == InteractionAssociation.To,
+                        new FieldReference("interaction_association_KEY") == InteractionAssociation.Recipient,
                         new FieldReference("contact_KEY").In(contacts)))
                 .DropAllBut(new FieldReference("interaction_KEY"));
 

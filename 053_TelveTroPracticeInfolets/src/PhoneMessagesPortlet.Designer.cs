@@ -218,7 +218,7 @@ namespace TelveTro.Practice.Infolets
 				BeginInvoke((MethodInvoker)delegate
 				{
 					ClientManagementEditOnTheFly.ShowInteraction(
-						this, InteractionType.Phone, e.Cell.Row.Cells["interaction_KEY"].Value);
+						this, InteractionType.PhoneMessage, e.Cell.Row.Cells["interaction_KEY"].Value);
 				});
 			}
 		}

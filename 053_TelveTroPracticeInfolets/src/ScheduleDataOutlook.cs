@@ -6,6 +6,8 @@ using TelveTro.Common.DataService;
 using TelveTro.Common.Dates;
 using TelveTro.Common.Log;
 using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.Enumerations;
+using TelveTro.Common.Office.Outlook;
 using JetBrains.Annotations;
 using TelveTro.Practice.Presentation.View.CalendarView;
 
@@ -213,7 +215,7 @@ namespace TelveTro.Practice.Infolets
                 return;
             }
 
-            AddItem(date, type, description, allDayEvent, start, end, hours, source, outlookEntryId, outlookStoreId);
+            AddItem(date, type, description, allDayEvent, start, end, hours, source, outlookEntryId, outlookStoreId, null, null, false, null);
         }
 
         private void AddAllDayAppointment(DateTime start, DateTime end, [NotNull] String description,
@@ -235,7 +237,7 @@ namespace TelveTro.Practice.Infolets
             DateTime date = clippingRange.LowerInclusive;
             string itemDescription = description;
             this.AddItem(date, (int)ScheduleItemType.Appointment, itemDescription, allDayEvent,
-                start, end, 24m, ScheduleItemSource.OutlookAppointment, outlookEntryId, outlookStoreId);
+                start, end, 24m, ScheduleItemSource.OutlookAppointment, outlookEntryId, outlookStoreId, null, null, false, null);
         }
     }
 }

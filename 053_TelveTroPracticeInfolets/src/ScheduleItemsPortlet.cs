@@ -30,6 +30,7 @@ using TelveTro.PracticeSchema.TableModules;
 using JetBrains.Annotations;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 
 namespace TelveTro.Practice.Infolets
 {
@@ -451,7 +452,7 @@ namespace TelveTro.Practice.Infolets
                                            int trackingDescriptionKey = (int)cell.Row.Cells[TrackingDescriptionEntity.TrackingDescriptionKey].Value;
                                            if (trackingDescriptionKey.IsSystemDescription())
                                            {
-                                             return DesktopEnumerationExtensions.GetTranslatedDescription(Formatter.CurrentUICulture, (TrackingDescription)trackingDescriptionKey);
+                                             return DesktopEnumerationExtensions.GetTranslatedDescription(Formatter.CurrentUICulture, (Enumerations.TrackingDescription)trackingDescriptionKey);
                                            }
 
                                            return trackingDescription;

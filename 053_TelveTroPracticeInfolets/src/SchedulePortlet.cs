@@ -29,6 +29,8 @@ using TelveTro.Practice.Presentation;
 using JetBrains.Annotations;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using Appearance = Infragistics.Win.Appearance;
+using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 
 namespace TelveTro.Practice.Infolets
 {
@@ -234,15 +236,15 @@ namespace TelveTro.Practice.Infolets
 			// Checks run in priority order: past due, then past complete, then past start. With
 			// several flags set, only the first one matching is reported, and no flag yields an
 			// empty string.
-			if ((lateness & ScheduleItemLateness.PastDueDate) != ScheduleItemLateness.None)
+			if ((lateness & ScheduleItemLateness.PastCurrentDue) != ScheduleItemLateness.None)
 			{
 				return PortletStrings.SchedulePortlet_Lateness_Past_Due_Date;
 			}
-			if ((lateness & ScheduleItemLateness.PastCompleteDate) != ScheduleItemLateness.None)
+			if ((lateness & ScheduleItemLateness.PastTargetComplete) != ScheduleItemLateness.None)
 			{
 				return PortletStrings.SchedulePortlet_Lateness_Past_Complete_Date;
 			}
-			if ((lateness & ScheduleItemLateness.PastStartDate) != ScheduleItemLateness.None)
+			if ((lateness & ScheduleItemLateness.PastTargetStart) != ScheduleItemLateness.None)
 			{
 				return PortletStrings.SchedulePortlet_Lateness_Past_Start_Date;
 			}
@@ -583,7 +585,7 @@ namespace TelveTro.Practice.Infolets
 			get
 			{
 				var hashtable = new Hashtable();
-				hashtable["Staff"] = Privileges.PELNODEX_View_StaffDash_Schedule;
+				hashtable["Staff"] = Privileges.CSP_View_StaffDash_Schedule;
 				return hashtable;
 			}
 		}
@@ -645,7 +647,7 @@ namespace TelveTro.Practice.Infolets
 				{
 					return string.Empty;
 				}
-				return GetLatenessDescription(ScheduleItemLateness.PastDueDate);
+				return GetLatenessDescription(ScheduleItemLateness.PastCurrentDue);
 			}
 			if (type == FirmClosureItemType)
 			{
@@ -798,10 +800,10 @@ namespace TelveTro.Practice.Infolets
 		public override void HeaderClickAction()
 		{
 			base.HeaderClickAction();
-			if ((ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.PELNODEX_View_StaffCal) &&
+			if ((ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_View_StaffCal) &&
 			     OutlookManager.IsOutlookInstalled) ||
-				(PresentationUtility.GetProjectManagementPrivilege(ServiceManager.CurrentAuthorization.Privileges, Privileges.PELNODEX_View_StaffCal) ||
-				 PresentationUtility.GetStaffManagementPrivilege(ServiceManager.CurrentAuthorization.Privileges, Privileges.PELNODEX_View_StaffCal)))
+				(PresentationUtility.GetProjectManagementPrivilege(ServiceManager.CurrentAuthorization.Privileges, Privileges.CSP_View_StaffCal) ||
+				 PresentationUtility.GetStaffManagementPrivilege(ServiceManager.CurrentAuthorization.Privileges, Privileges.CSP_View_StaffCal)))
 			{
 				OpenStaffCalendarScreen();
 			}
@@ -818,7 +820,7 @@ namespace TelveTro.Practice.Infolets
 			switch (itemType)
 			{
 				case FirmClosureItemType:
-					Utilities.OpenFirmSetupScreen(this, FirmSetupControlTab.Holidays);
+					Utilities.OpenFirmSetupScreen(this, FirmSetupControlTab.Benefit);
 					// The portlets are refreshed without condition after the holidays setup screen
 					// is used. A schedule item triggers a refresh only when its form returns a
 					// value.

@@ -464,7 +464,7 @@ namespace TelveTro.Practice.Infolets
                                                 // type shows as Time Entry.
                                                 col.SetTranslationDataFilter<SheetEntryType>(sheetEntryType =>
                                                     {
-                                                        if (sheetEntryType == SheetEntryType.Desktop)
+                                                        if (sheetEntryType == SheetEntryType.TimerEntry)
                                                         {
                                                             return PortletStrings.StaffActiveTimersPortlet_Desktop;
                                                         }

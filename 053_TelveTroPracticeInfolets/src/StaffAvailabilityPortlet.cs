@@ -19,6 +19,7 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 using JetBrains.Annotations;
 
 

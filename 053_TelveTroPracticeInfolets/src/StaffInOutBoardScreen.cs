@@ -271,7 +271,7 @@ namespace TelveTro.Practice.Infolets
                 {
                     // The address goes in as the sole recipient, with no extra recipients, subject
                     // or body. Outlook failures are shown to the user instead of being thrown.
-                    Mail.CreateNewItem(new[] { (string)cell.Value }, new string[] { }, string.Empty, string.Empty, MailActionTypes.DisplayViaInspectorDeferred);
+                    Mail.CreateNewItem(new[] { (string)cell.Value }, new string[] { }, string.Empty, string.Empty, MailActionTypes.Display);
                 }
                 catch (OutlookComWrapperException outlookComWrapperException)
                 {

@@ -23,6 +23,7 @@ using System.Collections;
 using TelveTro.Common.Controls.Filters;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ColumnStyle = System.Windows.Forms.ColumnStyle;
 using TelveTro.Practice.Infolets;
 using TelveTro.Common.Settings;
 
@@ -159,7 +160,7 @@ namespace TelveTro.Practice.Infolets
             // action.
             if (ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Actions_ManStaff_SchedTab))
             {
-                ScreenContainerPanel.GetMyScreenContainer(this).DoLink(typeof(ManageStaffScreen), new ManageStaffLinkInfo { SelectedTab = ManageStaffScreenTab.StaffSchedule });
+                ScreenContainerPanel.GetMyScreenContainer(this).DoLink(typeof(ManageStaffScreen), new ManageStaffLinkInfo { SelectedTab = ManageStaffScreenTab.Schedules });
             }
         }
 

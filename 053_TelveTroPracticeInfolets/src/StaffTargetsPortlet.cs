@@ -160,7 +160,7 @@ namespace TelveTro.Practice.Infolets
 			var xmlDocument = new XmlDocument();
 			// Used when the state is empty, unreadable or restores to null: the firm's current
 			// period, weeks ending Friday.
-			var defaultDateRange = new DateRangeControlData(FirmSettings.Instance.PeriodBeginDate, FirmSettings.Instance.PeriodEndDate, NamedDateRange.Period, DayOfWeek.Friday);
+			var defaultDateRange = new DateRangeControlData(FirmSettings.Instance.PeriodBeginDate, FirmSettings.Instance.PeriodEndDate, NamedDateRange.CurrentPeriod, DayOfWeek.Friday);
 			try
 			{
 				// A null state becomes an empty string, which LoadXml rejects with XmlException,
@@ -187,7 +187,7 @@ namespace TelveTro.Practice.Infolets
 
 				// Passes the whole current range, including named range and week end day, so the
 				// targets tab opens on the same dates.
-				rootScreen.DoLink(screenType, new ManageStaffLinkInfo { SelectedTab = ManageStaffScreenTab.ManageTargetHours, TargetsLinkInfo = new ManageStaffTargetsLinkInfo { NamedDateRange = _dateRangeOptionsControl.DateRangeControl.NamedDateRange, WeekEndsOn = _dateRangeOptionsControl.DateRangeControl.WeekEndsOn, BeginDate = _dateRangeOptionsControl.DateRangeControl.BeginDate, EndDate = _dateRangeOptionsControl.DateRangeControl.EndDate } });
+				rootScreen.DoLink(screenType, new ManageStaffLinkInfo { SelectedTab = ManageStaffScreenTab.Targets, TargetsLinkInfo = new ManageStaffTargetsLinkInfo { NamedDateRange = _dateRangeOptionsControl.DateRangeControl.NamedDateRange, WeekEndsOn = _dateRangeOptionsControl.DateRangeControl.WeekEndsOn, BeginDate = _dateRangeOptionsControl.DateRangeControl.BeginDate, EndDate = _dateRangeOptionsControl.DateRangeControl.EndDate } });
 			}
 		}
 

@@ -76,10 +76,10 @@ namespace TelveTro.Practice.Infolets
             // The fallback is used for empty state, a missing tag, a value RestoreFrom cannot
             // read, and malformed XML.
             var defaultDateData = new DateRangeControlData(
-                practiceSetting: FirmSettings.Instance.PeriodBeginDate,
-                asOfSetting: FirmSettings.Instance.PeriodEndDate,
-                namedDateRange: NamedDateRange.LastYear,
-                startingDayOfWeek: DayOfWeek.Friday);
+                beginDate: FirmSettings.Instance.PeriodBeginDate,
+                endDate: FirmSettings.Instance.PeriodEndDate,
+                namedDateRange: NamedDateRange.PreviousCalendarYear,
+                weekEndsOn: DayOfWeek.Friday);
 
             if (string.IsNullOrEmpty(state))
             {
@@ -410,7 +410,7 @@ namespace TelveTro.Practice.Infolets
         }
 
         [NotNull]
-        public static MenuItem CreatePrintGridMenuItem([NotNull] UltraGrid grid)
+        public static MenuItem CreatePrintGridMenuItem([NotNull] this UltraGrid grid)
         {
             return new MenuItem(PortletStrings.Portlet_Print_Grid_Menu_Item, (sender, eventArgs) => grid.PrintPreviewSafely(RowPropertyCategories.All));
         }
@@ -439,7 +439,7 @@ namespace TelveTro.Practice.Infolets
             return item;
         }
 
-        public static void PerformTranslationOnMenuItems([CanBeNull] MenuItem printGrid, [CanBeNull] MenuItem showOptions = null)
+        public static void PerformTranslationOnMenuItems([CanBeNull] this MenuItem printGrid, [CanBeNull] MenuItem showOptions = null)
         {
             if (printGrid != null)
             {
@@ -483,7 +483,7 @@ namespace TelveTro.Practice.Infolets
             [CanBeNull] string portletName,
             [CanBeNull] string filterDescription,
             [CanBeNull] ApplyFilterEventArgs filterEventArgs,
-            [CanBeNull] DateRangeControlData dateRange)
+            [CanBeNull] DateRangeControlData dateRange = null)
         {
             var hasDateRange = dateRange != null;
             var hasFilter = !string.IsNullOrEmpty(filterDescription);

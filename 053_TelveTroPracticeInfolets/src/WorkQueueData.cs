@@ -89,7 +89,7 @@ namespace TelveTro.Practice.Infolets {
                           ScheduleItemType.DeadLine,
                           ScheduleItemType.Event)
                         & Fields.IsOpenNow == true
-                        & Fields.StaffAssignmentMethodKey == StaffAssignmentMethod.StaffQualification));
+                        & Fields.StaffAssignmentMethodKey == StaffAssignmentMethod.BySkillset));
             // Stays null when readyTasksOnly is false, and that null is handed to Restrict below.
             Expression statusRestriction = null;
             if (readyTasksOnly) {
@@ -290,7 +290,7 @@ namespace TelveTro.Practice.Infolets {
             // Moving the item away from StaffQualification removes it from every work queue,
             // because Get only lists items with that assignment method.
             scheduleItem[ScheduleItemEntity.StaffAssignmentMethodKey] =
-                StaffAssignmentMethod.ManualSelection;
+                StaffAssignmentMethod.Manual;
 
             DataTable assignments = interimDataSet.Tables["Schedule_Item_Assignment"];
             DataRow newAssignment =

@@ -22,6 +22,7 @@ using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
+using ButtonDisplayStyle = Infragistics.Win.UltraWinGrid.ButtonDisplayStyle;
 using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Infolets
@@ -481,7 +482,7 @@ namespace TelveTro.Practice.Infolets
 			{
 				ScreenContainerPanel.GetMyScreenContainer(this).DoLink(typeof(ManageStaffScreen), new ManageStaffLinkInfo
 				{
-					SelectedTab = ManageStaffScreenTab.WorkQueueAssignment
+					SelectedTab = ManageStaffScreenTab.Assignments
 				});
 			}
 		}

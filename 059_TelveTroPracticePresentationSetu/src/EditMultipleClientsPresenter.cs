@@ -550,7 +550,7 @@ namespace TelveTro.Practice.Presentation.Setup
 						.Rename(Fields.ClientKey, Fields.PrincipalClientKey)
 						.Rename(Fields.ClientId, new FieldReference("principal__client_id")),
 					Fields.PrincipalClientKey)
-				.Restrict(Fields.ClientKey.In(new Expression(DataSetToolsInPractice.ToDataTable(Enumerable.Take(selectedClients, FirmSettings.Instance.ResultLimit)))))
+				.Restrict(Fields.ClientKey.In(new Expression(Enumerable.Take(selectedClients, FirmSettings.Instance.ResultLimit).ToDataTable())))
 				.DropAllBut(FieldReference.FromDataTable(clientTable));
 
 			IDataService pcDataService = ServiceManager.CurrentDataService;
@@ -1231,7 +1231,7 @@ namespace TelveTro.Practice.Presentation.Setup
 						.Join(Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientStatusKey), Fields.ClientKey)
 						.Restrict(Fields.ClientStatusKey != ClientStatus.Active
 						          & Fields.EngagementStatusKey != EngagementStatus.Active
-						          & Fields.ClientKey.In(new Expression(DataSetToolsInPractice.ToDataTable(selectedClients))))
+						          & Fields.ClientKey.In(new Expression(selectedClients.ToDataTable())))
 						.DropAllBut(Fields.ClientKey);
 
 				if (currentDataService.Exists(inactiveEngagementExpr))

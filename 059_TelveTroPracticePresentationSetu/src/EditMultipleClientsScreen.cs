@@ -1508,7 +1508,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     }
                     else
                     {
-                        parameterValue = Fields.ClientKey.In(new Expression(DataSetToolsInPractice.ToDataTable(ClientKeys)));
+                        parameterValue = Fields.ClientKey.In(new Expression(ClientKeys.ToDataTable()));
                     }
 
                     _editMultipleClientEngagementsControl1.SystemFilter = parameterValue;
@@ -1645,7 +1645,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     .Restrict(Fields.ClientKey == clientKey)
                     .DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description);
 
-                Expression keyExpression = new Expression(DataSetToolsInPractice.ToDataTable(engagementTemplateKeys));
+                Expression keyExpression = new Expression(engagementTemplateKeys.ToDataTable());
 
                 // Asks only for templates this client does not already have, so running the action
                 // twice does not duplicate engagements.

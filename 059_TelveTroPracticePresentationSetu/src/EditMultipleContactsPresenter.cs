@@ -512,7 +512,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 		public bool LoadGridData(IWin32Window owner, IDataService dataService, IEnumerable<int> contactKeys)
 		{
-			DataTable selectedRows = DataSetToolsInPractice.ToDataTable(contactKeys);
+			DataTable selectedRows = contactKeys.ToDataTable();
 			Expression restriction = TelveTro.PracticeSchema.TableModules.Contact.GetMultipleOfficeEditRestriction(dataService);
 			// With no restriction every selected key is treated as editable without a query.
 			DataTable contactRows = (object)restriction == null ? selectedRows :

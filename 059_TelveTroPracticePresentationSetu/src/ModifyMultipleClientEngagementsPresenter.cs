@@ -495,7 +495,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			// returned to the client
 			Expression engagementsQuery = Entities.Engagement
 				.Restrict(
-					Fields.EngagementKey.In(new Expression(DataSetToolsInPractice.ToDataTable(selectedEngagements.Take(FirmSettings.Instance.ResultLimit)))))
+					Fields.EngagementKey.In(new Expression(selectedEngagements.Take(FirmSettings.Instance.ResultLimit).ToDataTable())))
 				.DropAllBut(FieldReference.FromDataTable(engagementDataSet.Tables["Engagement"]));
 
 			engagementDataSet.Merge(

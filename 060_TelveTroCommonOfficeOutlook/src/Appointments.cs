@@ -14,6 +14,15 @@ namespace TelveTro.Common.Office.Outlook
     /// </summary>
     public static class Appointments
     {
+        /// <summary>Columns of the appointment table read by callers.</summary>
+        public const string SubjectColumn = "Subject";
+        public const string StartColumn = "Start";
+        public const string EndColumn = "End";
+        public const string AllDayEventColumn = "AllDayEvent";
+        public const string DurationColumn = "Duration";
+        public const string EntryIdColumn = "EntryID";
+        public const string StoreIdColumn = "StoreID";
+
         /// <summary>
         /// Opens the appointment item from ID.
         /// </summary>

@@ -304,6 +304,12 @@ namespace TelveTro.Common.Office.Outlook
         }
         /// <summary>The Status column of the task table, also the Outlook property that filters use.</summary>
         public const string StatusColumn = "Status";
+        /// <summary>Columns of the task table read by callers.</summary>
+        public const string SubjectColumn = "Subject";
+        public const string StartDateColumn = "StartDate";
+        public const string DueDateColumn = "DueDate";
+        public const string EntryIdColumn = "EntryID";
+        public const string StoreIdColumn = "StoreID";
         /// <summary>
         /// Returns the Task Data Set Schema.
         /// </summary>

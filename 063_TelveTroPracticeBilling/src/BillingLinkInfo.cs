@@ -96,7 +96,7 @@ namespace TelveTro.Practice.Billing {
                                                  PrincipalId = dataRow.Field<string>("PrincipalId"),
                                                  PrincipalSort = dataRow.Field<string>("PrincipalSort"),
                                                  IsNew = false,
-                                                 InvoiceEditability = dataRow["Editability"] as InvoiceEditability? ?? InvoiceEditability.Default
+                                                 InvoiceEditability = dataRow["Editability"] as InvoiceEditability? ?? InvoiceEditability.None
                                              };
                         InvoiceInfos.Add(newInvoiceInfo);
                     }

@@ -93,7 +93,7 @@ namespace TelveTro.Practice.Billing
 		private ReviewInvoicesView _reviewInvoicesView;
 		private RecurringBillView _recurringBillView;
 		private IntegrationInvoiceView _integrationInvoiceView;
-		private static bool AllowIntegration => FirmSettings.Instance.IsIntegrationAllowed;
+		private static bool AllowIntegration => FirmSettings.Instance.IsIntegrationAllowed as bool? == true;
 
 		public static string GetSelectionViewTitle()
 		{

@@ -781,6 +781,25 @@ namespace Infragistics.Win.UltraWinToolbars
             control.ContextMenuStrip = strip;
         }
 
+        /// <summary>Shows the popup menu tool of the key as the context menu of the tray icon.</summary>
+        public void SetContextMenuUltra(NotifyIcon notifyIcon, string key)
+        {
+            if (notifyIcon == null) return;
+            if (string.IsNullOrEmpty(key)) { notifyIcon.ContextMenuStrip = null; return; }
+            var strip = new ContextMenuStrip();
+            strip.Items.Add(new ToolStripSeparator());
+            strip.Opening += (s, e) =>
+            {
+                var tool = Tools.Exists(key) ? Tools[key] as PopupMenuTool : null;
+                if (tool == null || !OnBeforeToolDropdownInternal(tool)) { e.Cancel = true; return; }
+                strip.Items.Clear();
+                FillItems(strip.Items, tool.ResolvedTools, true);
+                e.Cancel = strip.Items.Count == 0;
+            };
+            strip.Closed += (s, e) => { if (Tools.Exists(key)) OnAfterToolCloseupInternal(Tools[key]); };
+            notifyIcon.ContextMenuStrip = strip;
+        }
+
         /// <summary>Places each toolbar's strip in the dock area for its position, or on the container.</summary>
         internal void Layout()
         {

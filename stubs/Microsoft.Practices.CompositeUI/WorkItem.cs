@@ -161,7 +161,8 @@ namespace Microsoft.Practices.CompositeUI
                 foreach (var entry in SiteEntries.ToList()) entry.Remove();
                 foreach (var pair in Store.ToList())
                 {
-                    if (ReferenceEquals(pair.Value, this) || pair.Value is WorkItem) continue;
+                    // Workspaces stay resolvable by name while a derived work item's Dispose detaches from them.
+                    if (ReferenceEquals(pair.Value, this) || pair.Value is WorkItem || pair.Value is IWorkspace) continue;
                     bool created = Created.Contains(pair.Value);
                     RemoveObject(pair.Value);
                     if (created && pair.Value is IDisposable d) { try { d.Dispose(); } catch (ObjectDisposedException) { } }

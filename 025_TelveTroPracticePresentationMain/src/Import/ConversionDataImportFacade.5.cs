@@ -202,7 +202,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
                 scheduleItemSeries[ScheduleItemSeriesEntity.ScheduleItemSeriesKey] = seriesKey;
 
-                scheduleItemSeries.SetField(ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.SharedSeries);
+                scheduleItemSeries.SetField(ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.UseSpecificRule);
                 // Yes/no flags arrive as "Y"; any other value, including the column default,
                 // becomes false.
                 scheduleItemSeries[ScheduleItemSeriesEntity.GenerationDateBasedOnFiscalYearEnd] = CoalesceToDefault(globalRow, columns.due_date_based_on_fiscal_year_end).Equals("Y");
@@ -384,7 +384,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 // The contact's file-as name is cut to the column's precision so a long
                 // description cannot overflow it. Any existing contact key is passed in so the
                 // contact is reused rather than duplicated.
-                cage.Row[OfficeEntity.ContactKey] = ImportContactRow(cage.DataSet, globalRow, cage.Row[OfficeEntity.ContactKey], ContactType.Office, description.Truncate(ContactEntity.FileAsColumnDescriptor.Precision));
+                cage.Row[OfficeEntity.ContactKey] = ImportContactRow(cage.DataSet, globalRow, cage.Row[OfficeEntity.ContactKey], ContactType.Office, StringTools.Truncate(description, ContactEntity.FileAsColumnDescriptor.Precision));
 
                 // Relations are added before saving so the contact and office rows are written in
                 // dependency order.

@@ -378,7 +378,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 try
                 {
                     var serializer = new XmlSerializer(typeof(DataSet));
-                    using (FileStream stream = File.Create(GetErrorFileName()))
+                    using (FileStream stream = System.IO.File.Create(GetErrorFileName()))
                     {
                         serializer.Serialize(stream, _errors);
                     }

@@ -910,7 +910,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                         _defaultBatchSize
                         );
 
-                    foreach (var ledgerEntryFileName in ledgerEntryTableObject.ImportFiles)
+                    foreach (string ledgerEntryFileName in ledgerEntryTableObject.ImportFiles)
                     {
                         using (
                             var ledgerEntryXmlTableEnumerator = new XmlTableEnumerator(ledgerEntryFileName)
@@ -944,7 +944,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                                     batchRows.Clear();
                                 }
 
-                                DataRow Ledger_Entry_Row = ledgerEntryTableObject.LoadRecord(ledgerEntryXmlTableEnumerator.Current);
+                                DataRow Ledger_Entry_Row = ledgerEntryTableObject.LoadRecord((XmlTableRecord)ledgerEntryXmlTableEnumerator.Current);
                                 CheckAbort();
                                 ImportLedgerEntryRow(dataSet, Ledger_Entry_Row);
                                 batchRows.Add(Ledger_Entry_Row.Field<int>(conversionFile.LedgerEntry.Columns.ledger_entry_KEY), Ledger_Entry_Row);
@@ -996,7 +996,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                         _defaultBatchSize
                         );
 
-                    foreach (var sheetEntryFileName in sheetEntryTableObject.ImportFiles)
+                    foreach (string sheetEntryFileName in sheetEntryTableObject.ImportFiles)
                     {
                         using (
                             var sheetEntryXmlTableEnumerator = new XmlTableEnumerator(sheetEntryFileName)
@@ -1022,7 +1022,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                                     conversionFile.SheetEntry.Table.Clear(); // error 509913 - prevent memory leak
                                 }
 
-                                DataRow Sheet_Entry_Row = sheetEntryTableObject.LoadRecord(sheetEntryXmlTableEnumerator.Current);
+                                DataRow Sheet_Entry_Row = sheetEntryTableObject.LoadRecord((XmlTableRecord)sheetEntryXmlTableEnumerator.Current);
                                 CheckAbort();
                                 int sheetEntryNr = Sheet_Entry_Row.Field<int>(conversionFile.SheetEntry.Columns.sheet_entry_number);
                                 // The indexer throws when a number is missing from the map, which
@@ -1157,7 +1157,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
                     // Unlike the ledger and sheet entries, the batch continues across import
                     // files, and only the final leftover batch is committed after the loop.
-                    foreach (var customValueFileName in customValueTableObject.ImportFiles)
+                    foreach (string customValueFileName in customValueTableObject.ImportFiles)
                     {
                         using (
                             var customValueXmlTableEnumerator =
@@ -1173,7 +1173,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                                     batchRows.Clear();
                                 }
 
-                                DataRow Custom_Value_Row = customValueTableObject.LoadRecord(customValueXmlTableEnumerator.Current);
+                                DataRow Custom_Value_Row = customValueTableObject.LoadRecord((XmlTableRecord)customValueXmlTableEnumerator.Current);
                                 CheckAbort();
 
                                 // Find the primary key to the table that the custom value belongs to.

@@ -244,7 +244,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
             // The prior map is deleted only after the updated one has been written and closed. The
             // updated map keeps its "_resume" name.
-            File.Delete(priorMapPath);
+            System.IO.File.Delete(priorMapPath);
             // Max throws on an empty sequence, so at least one sheet entry number must come from
             // the prior map or the import files.
             int maxSheetEntryKey = sheetEntryNumberToKeyMap.Values.Max();
@@ -295,7 +295,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             public InvoiceData(ICommonDataService dataService, IEntity invoiceEntity)
             {
                 DataSet = invoiceEntity.GetEmpty(
-                    "Billing_Decision", "Billing_Decision_Taxing_Authority");
+                    new[] { "Billing_Decision", "Billing_Decision_Taxing_Authority" });
 
                 EntityTools.AddRelations(dataService, DataSet);
 

@@ -363,7 +363,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 			// row matches, a new key is allocated.
 			existingContactKey = Coalesce(existingContactKey, 0);
 
-			string[] relatedTableInformation = RelatedTableInfo.BuildArray("Contact_Address", "Contact_Contact_Category", "Contact_Email", "Contact_Phone");
+			RelatedTableInfo[] relatedTableInformation = RelatedTableInfo.BuildArray("Contact_Address", "Contact_Contact_Category", "Contact_Email", "Contact_Phone");
 
 			// Merges the contact and its address, category, e-mail and phone rows into ds, so the
 			// Import*Row helpers below update existing child rows instead of adding duplicates.

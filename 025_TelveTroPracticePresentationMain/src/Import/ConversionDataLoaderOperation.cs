@@ -255,7 +255,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     record.Add(destCol, num.ToString(CultureInfo.InvariantCulture));
                 }
 
-                records.Sort(new XmlTableRecordComparer(_global.BillingDecisionTaxingAuthority.Columns.invoice_number));
+                records.Sort(new XmlTableRecordComparer(new[] { _global.BillingDecisionTaxingAuthority.Columns.invoice_number }));
                 WriteXmlRecordsToFile(tempFile, records);
                 sortedTempFiles.Add(tempFile);
                 records.Clear();

@@ -255,7 +255,7 @@ namespace TelveTro.Practice.Presentation.Main.Import {
                 if (disposed) return;
                 foreach (String sortedFile in cto.SortedFiles) {
                     try {
-                        File.Delete(sortedFile);
+                        System.IO.File.Delete(sortedFile);
                     } catch(Exception ex) {
                         TelveTro.Common.Log.Logger.Warning(ex);
                     }

@@ -151,7 +151,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             // at once.
             var result = _dataService.Clone().QueryScalar(new TableReference(tableName)
                                                              .Restrict((FieldReference) columnName == value)
-                                                             .DropAllBut(StringTools.GetKeyColumnNameFromTableName(tableName)));
+                                                             .DropAllBut(new FieldReference(StringTools.GetKeyColumnNameFromTableName(tableName))));
             if (result == null)
                num = -1;
             else
@@ -179,7 +179,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             if (!_keys.TryGetValue(key, out dictionary))
             {
                var keyColumnNameFromTableName = StringTools.GetKeyColumnNameFromTableName(tableName);
-               var table = _dataService.Clone().QueryTable(new TableReference(tableName).DropAllBut(columnName, keyColumnNameFromTableName));
+               var table = _dataService.Clone().QueryTable(new TableReference(tableName).DropAllBut(new FieldReference(columnName), new FieldReference(keyColumnNameFromTableName)));
                var enumType = EnumerationTableMapping.EnumForTableName(tableName);
                if (enumType == null)
                {

@@ -24,7 +24,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 				row => row.Field<TResult>(lookupField.Name));
 		}
 
-		public TResult Lookup(TFirstKey firstKey, TSecondKey secondKey, TResult defaultValue)
+		public TResult Lookup(TFirstKey firstKey, TSecondKey secondKey, TResult defaultValue = default(TResult))
 		{
 			// Returns the default when this exact pair is absent.
 			return _mapOfMaps.Lookup(Tuple.Create(firstKey, secondKey), defaultValue);

@@ -74,7 +74,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
                         var toCopy = copyData.ToString();
                         if (!string.IsNullOrEmpty(toCopy))
                         {
-                            toCopy.CopyDataToClipboard();
+                            ExtensionMethods.CopyDataToClipboard(toCopy);
                         }
                     };
                     // Copied into a list so the grid binds to a plain IList of SqlError objects.

@@ -137,7 +137,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
             var toCopy = copyData.ToString();
             if (!string.IsNullOrEmpty(toCopy))
             {
-                toCopy.CopyDataToClipboard();
+                ExtensionMethods.CopyDataToClipboard(toCopy);
             }
         }
 

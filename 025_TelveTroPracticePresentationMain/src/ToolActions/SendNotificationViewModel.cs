@@ -26,7 +26,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
 
         public DataTable GetLoggedInStaffTable()
         {
-            return ServiceManager.CurrentDataService.QueryTable(Entities.Staff, LoggedInStaffExpression);
+            return ServiceManager.CurrentDataService.QueryTable(StaffEntity._TableName, LoggedInStaffExpression);
         }
 
         private Expression LoggedInStaffExpression

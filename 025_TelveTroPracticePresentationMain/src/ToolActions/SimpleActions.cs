@@ -96,7 +96,7 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions
                     using (GridWithCopyButtonForm resultForm = new GridWithCopyButtonForm(GlossaryTerms.Instance.Translate(string.Join(System.Environment.NewLine, result)), true))
                     {
                         resultForm.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-                        resultForm.CopyClicked += (sender, e) => result.CopyDataToClipboard();
+                        resultForm.CopyClicked += (sender, e) => ExtensionMethods.CopyDataToClipboard(string.Join(System.Environment.NewLine, result));
                         resultForm.ShowDialog(mainApp);
                     }
                 }

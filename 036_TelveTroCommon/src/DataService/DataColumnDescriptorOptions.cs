@@ -36,6 +36,12 @@ namespace TelveTro.Common.DataService
 		/// underlying index. This value is typically not used, and is mainly available for
 		/// specialized sorting.
 		/// </summary>
-		NotNaturallySorted = 8
+		NotNaturallySorted = 8,
+
+		/// <summary>
+		/// The associated column is ignored when a row is checked (as in the integration tables,
+		/// whose files may leave it out), so it allows <see cref="DBNull"/> values.
+		/// </summary>
+		Ignored = AllowDBNull
 	}
 }

@@ -312,7 +312,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 
             // Attempt to make sure that the ledger entry row is a Ledger Entry row.
             if (EntityTools.EntityTableCompare(ledgerEntryRow.Table, LedgerEntryEntity.Instance) ==
-                EntityTableCompareStates.TableNotRelevant)
+                EntityTableCompareStates.Invalid)
             {
                 throw new ArgumentException("DataRow must be a Ledger Entry row.", "ledgerEntryRow");
             }

@@ -308,7 +308,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary {
 		private void AddReportRequest( System.Data.DataRow reportFormat, System.Data.DataTable reportRequests ) {
 			UserReportOptions userDefinedReportOptions = ReportRequestBuilder.CreateUserReportOptions( reportFormat, FirmSettings.Instance.PeriodBeginDate, FirmSettings.Instance.PeriodEndDate );
 			userDefinedReportOptions.ReportDate = DateTime.Today;
-			userDefinedReportOptions.ReportDateOption = ReportDateOption.ProcessingDate;
+			userDefinedReportOptions.ReportDateOption = ReportDateOption.Today;
 			userDefinedReportOptions.DetailLine1.DateRange = DetailDateRange.All;
 			userDefinedReportOptions.DetailGroup.GroupBy = "[Key(Client)]";
 			userDefinedReportOptions.DetailGroup.SortOn = "[ID(Client)]";

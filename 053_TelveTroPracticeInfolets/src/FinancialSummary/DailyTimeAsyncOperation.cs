@@ -127,7 +127,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
                     Expression.And(
                         Fields.EntryDate == DateTime.Today,
                         Fields.StaffKey == ServiceManager.CurrentAuthorization.StaffKey,
-                        Fields.SheetEntryTypeKey == SheetEntryType.TimeOrExpense,
+                        Fields.SheetEntryTypeKey == Enumerations.SheetEntryType.Standard,
                         Fields.SheetEntryKey.NotIn((Timer.Restrict(
                             Fields.ElapsedSeconds == 0).DropAllBut(Fields.SheetEntryKey)))))
                 .DropAllBut(Fields.ClientKey, Fields.EngagementKey, Fields.ActivityKey, Fields.SheetEntryKey, Fields.Units, Fields.SheetDate)
@@ -152,7 +152,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 
             // In the hours, minutes and tenths style the hours are shown as minutes, for example
             // 1.5 hours becomes 90.
-            if (UserPreferences.Instance.TimeEntryMethod == TimeStyle.HoursMinTenths)
+            if (UserPreferences.Instance.TimeEntryMethod == Enumerations.TimeStyle.Minutes)
             {
                 var table = Results.Tables["TodaysTime"];
                 foreach (DataRow row in table.Rows)

@@ -389,7 +389,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
                         {
                             // Hours are rounded with banker's rounding at the scale of the sheet
                             // entry units column, so the totals match stored precision.
-                            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Bankers, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
+                            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.General, false, SheetEntryEntity.UnitsColumnDescriptor.Scale);
                             GridEffects.AddColumnHashNumeric(column, SheetEntryEntity.UnitsColumnDescriptor, hashTotals);
                         }),
                 };

@@ -316,8 +316,8 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
       get
       {
         Hashtable hashTable = new Hashtable();
-        hashTable["Client"] = Privileges.PELNODEX_View_ClientDash_History5;
-        hashTable["Firm"] = Privileges.PELNODEX_View_FirmDash_History5;
+        hashTable["Client"] = Privileges.CSP_View_ClientDash_History5;
+        hashTable["Firm"] = Privileges.CSP_View_FirmDash_History5;
         return hashTable;
       }
     }

@@ -125,7 +125,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
     /// <value>The portlet's name.</value>
     public static string PortletName
     {
-      get { return PortletStrings.PeriodHistoryPortlet_PortletName; }
+      get { return TelveTro.Practice.Resources.Strings.PeriodHistoryPortlet_PortletName; }
     }
 
     /// <summary>

@@ -46,7 +46,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 			var hasLink = new FieldReference(SummaryColumnHasLinks);
 			var hasCusomField = new FieldReference(SummaryColumnHasCustomFields);
 			var invoiceTableInformationKey = TableInfo.LedgerEntry.TableInformationKey;
-			var officeRestriction = Staff.OfficeSecurityRestriction(dataService, CSP_Data_Billing_Bill_MOSO, invoiceOffices);
+			var officeRestriction = TableModules.Staff.OfficeSecurityRestriction(dataService, CSP_Data_Billing_Bill_MOSO, invoiceOffices, null);
 			// With no office restriction every row may be opened; otherwise the restriction
 			// becomes a per-row true/false column.
 			Expression drillDownEnabledExpression = object.ReferenceEquals(officeRestriction, null) ? true : Expression.IfThenElse(officeRestriction, true, false);
@@ -106,13 +106,13 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 						new FieldReference(SummaryColumnDividend).DefinedAs(
 							Expression.Sum(
 								Expression.Case(
-									Fields.SheetEntrySheetEntryTypeKey == Enumerations.SheetEntryType.SheetEntryType_Expense,
+									Fields.SheetEntrySheetEntryTypeKey == Enumerations.SheetEntryType.Expense,
 									0,
 									true, Fields.BillAmount))),
 						new FieldReference(SummaryColumnDivisor).DefinedAs(
 							Expression.Sum(
 								Expression.Case(
-									Fields.SheetEntrySheetEntryTypeKey == Enumerations.SheetEntryType.SheetEntryType_Expense,
+									Fields.SheetEntrySheetEntryTypeKey == Enumerations.SheetEntryType.Expense,
 									0,
 									true, Fields.BillAmount - Fields.Adjustment))))
 					.Extend(drillDownEnabled, drillDownEnabledExpression)

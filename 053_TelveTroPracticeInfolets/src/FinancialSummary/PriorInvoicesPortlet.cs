@@ -652,7 +652,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
                         column => column.Header.Caption = StringFormatter.Format(PortletStrings.PriorInvoicesPortlet_Realization_Percentage, Formatter.CurrentCulture.NumberFormat.PercentSymbol), 
                         column =>
                         {
-                            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Percent, isRequired: false, scale: 4);
+                            GridEffects.SetColumnCalculator(column, ImpliedDecimalType.Percent, decimalDigits: 4);
                             column.CellAppearance.TextHAlign = HAlign.Right;
                             GridEffects.AddColumnHashUnitPercent(column, summarySettings, new PriorInvoicesRealizationSummaryCalculator());
                         }),

@@ -20,6 +20,8 @@ using JetBrains.Annotations;
 
 namespace TelveTro.Practice.Infolets.GoFileRoom
 {
+    using Utilities = TelveTro.Practice.Integration.GoFileRoom.Utilities;
+
     /// <summary>
     /// Dashboard Portlet that displays the Firm Flow canned page
     /// </summary>

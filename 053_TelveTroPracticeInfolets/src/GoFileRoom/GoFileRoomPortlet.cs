@@ -290,7 +290,7 @@ using System.Collections.Generic;
 			using (var form = new GoFileRoomPortletSetupForm())
 			{
 				form.State = State;
-				form.MappingContext = (IsClientDashboard) ? MappingContext.Client : MappingContext.Staff;
+				form.MappingContext = (IsClientDashboard) ? MappingContext.ClientDashboard : MappingContext.NoClientFields;
 				form.ShowDialog(this);
 				
 				if (form.DialogResult == DialogResult.OK)

@@ -274,7 +274,7 @@ namespace TelveTro.Practice.Infolets.Project
         protected override void OnInitialized()
         {
             base.OnInitialized();
-            _view.GridSettingsKeyBase = Utilities.GenerateGridSettingsKey(Dashboard, Name);
+            _view.GridSettingsKeyBase = Utilities.GenerateGridSettingsKey(Dashboard as TabbedDashboardScreenBase, Name);
             _view.ProjectContextMenu.MenuItems.Add(_showOptionsMenuItem);
             _view.ProjectContextMenu.MenuItems.Add("-");
             _view.ProjectContextMenu.MergeMenu(DashboardContextMenu);

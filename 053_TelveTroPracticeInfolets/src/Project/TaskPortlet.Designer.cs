@@ -203,7 +203,7 @@ namespace TelveTro.Practice.Infolets.Project
 
         protected override void OnInitialized()
         {
-            _view.GridSettingsKeyBase = Utilities.GenerateGridSettingsKey(Dashboard, Name);
+            _view.GridSettingsKeyBase = Utilities.GenerateGridSettingsKey(Dashboard as TabbedDashboardScreenBase, Name);
             ContextMenu = new ContextMenu(new[] {_showOptionsMenuItem});
             ContextMenu.MergeMenu(DashboardContextMenu);
             _view.TaskContextMenu.MenuItems.Add(_showOptionsMenuItem);

@@ -83,7 +83,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
                     .Join(Entities.ReportDefinition.DropAllBut(Fields.ReportDefinitionKey, Fields.ReportDefinitionGuid),
                           Fields.ReportDefinitionKey)
                     .Restrict(Fields.Description == this.CustomPortletDisplayName)
-                    .DropAllBut(Fields.ReportDefinitionGuid), XmlTagReportDefinitionGuid);
+                    .DropAllBut(Fields.ReportDefinitionGuid), memberName: XmlTagReportDefinitionGuid);
             // The "is" test is already false for null, so the null check changes nothing.
             if (scalar == null || !(scalar is Guid))
                 return null;
@@ -102,7 +102,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
                     .Join(Entities.ReportDefinition.DropAllBut(Fields.ReportDefinitionKey, Fields.ReportDefinitionGuid),
                           Fields.ReportDefinitionKey)
                     .Restrict(Fields.Description == this.CustomPortletDisplayName)
-                    .DropAllBut(Fields.ReportDefinitionKey), "GetReportDefinitionKey");
+                    .DropAllBut(Fields.ReportDefinitionKey), memberName: "GetReportDefinitionKey");
             if (scalar is int)
                 return (int)scalar;
             return null;

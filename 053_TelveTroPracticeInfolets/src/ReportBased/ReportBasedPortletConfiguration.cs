@@ -18,6 +18,7 @@ using Infragistics.Win.Misc;
 using Infragistics.Win.UltraWinEditors;
 using Infragistics.Win.UltraWinTree;
 using CustomTerm = TelveTro.Common.Glossary.CustomTerm;
+using CustomPortletTypes = TelveTro.PracticeSchema.Enumerations.PracticeCustomPortletType;
 using System.Drawing;
 
 namespace TelveTro.Practice.Infolets.ReportBased
@@ -44,7 +45,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
 		{
 			InitializeComponent();
 
-			_reportTreeCategoryExpandedSettings = new ReportTreeCategoryExpandedSettings(_tree, settingsKeyPrefix: "CustomPortletScreen");
+			_reportTreeCategoryExpandedSettings = new ReportTreeCategoryExpandedSettings(_tree, clientSettingsKey: "CustomPortletScreen");
 		}
 
 		protected override void OnLoad(EventArgs e)
@@ -61,7 +62,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
 				informationLabelAppearance.TextVAlignAsString = VAlign.Middle.ToString();
 				_informationUltraLabel.Appearance = informationLabelAppearance;
 
-				ReportType reportType = ReportType.Regular;
+				ReportType reportType = ReportType.StandardReport;
 				_reportTreeCategoryExpandedSettings.LoadStandardLayoutsAndPopulateTree(reportType, true);
 
 				_loaded = true;
@@ -269,7 +270,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
 			GlossaryTerms glossary = GlossaryTerms.Instance;
 			_reportNameLabel.Text = Strings.ReportBasedPortletConfiguration_SelectedReport;
 			_filterByDashboardContextCheckbox.Text = StringFormatter.Format(Strings.ReportBasedPortletConfiguration_FilterCheckBox, new string[] { glossary.GetGlossaryTerm(CustomTerm.report).Singular, glossary.GetGlossaryTerm(CustomTerm.dashboard).Singular });
-			_informationUltraLabel.Text = PortletStrings.FirmNewsFeedConfiguration_Information_Label;
+			_informationUltraLabel.Text = TelveTro.Common.Portlets.PortletStrings.FirmNewsFeedConfiguration_Information_Label;
 
 			// Column 0 takes the larger of the parent's label width and this label's own width, so
 			// captions line up across sibling panels.

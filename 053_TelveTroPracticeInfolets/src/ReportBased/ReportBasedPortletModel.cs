@@ -14,7 +14,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
 		{
 			get
 			{
-				return GetValue_Int(ReportBasedPortletEntity.ReportDefinitionKey, -1, FieldLocation.RemoteEntity);
+				return GetValue_Int(ReportBasedPortletEntity.ReportDefinitionKey, -1, FieldLocation.DataSource);
 			}
 			set { SetValue_Int(ReportBasedPortletEntity.ReportDefinitionKey, value); }
 		}
@@ -22,7 +22,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
 		public bool FilterByDashboardContext
 		{
 			// Reads true when unset, so older portlets follow the dashboard filter.
-			get { return GetValue_Bool(ReportBasedPortletEntity.FilterByDashboardContext, true, FieldLocation.RemoteEntity); }
+			get { return GetValue_Bool(ReportBasedPortletEntity.FilterByDashboardContext, true, FieldLocation.DataSource); }
 			set { SetValue_Bool(ReportBasedPortletEntity.FilterByDashboardContext, value); }
 		}
 	}

@@ -22,7 +22,7 @@ namespace TelveTro.Practice.Infolets.SolutionsPortlet
 
     public static string PortletName
     {
-      get { return Strings.FirmLinksPortlet_PortletName; }
+      get { return FirmLinksPortlet_PortletName; }
     }
 
     public static Hashtable ContextPrivileges

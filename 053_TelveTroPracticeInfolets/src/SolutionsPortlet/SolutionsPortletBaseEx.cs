@@ -282,10 +282,18 @@ namespace TelveTro.Practice.Infolets.SolutionsPortlet
       return item;
     }
 
+    /// <summary>
+    /// The shortcut tables follow the dashboard the portlet is placed on.
+    /// </summary>
+    protected override void OnDashboardChanged(EventArgs e)
+    {
+      base.OnDashboardChanged(e);
+      if (Dashboard != null)
+        ConfigureData();
+    }
+
     protected override void OnInitialized()
     {
-      ConfigureData();
-
       ContextMenu = new ContextMenu(new[]
       {
         _addSolutionMenuItem, _addFolderMenuItem, new MenuItem("-"),

@@ -19,6 +19,7 @@ namespace TelveTro.Practice.Infolets.Staff
     using TelveTro.Common.Settings.Client;
     using TelveTro.Practice.Controls.Grid;
     using TelveTro.Practice.Presentation.Setup;
+    using TelveTro.Practice.Presentation.Setup.ManageProjects;
     using TelveTro.Practice.Resources;
     using TelveTro.PracticeSchema;
     using Infragistics.Win.UltraWinEditors;
@@ -334,7 +335,7 @@ namespace TelveTro.Practice.Infolets.Staff
         public override void HeaderClickAction()
         {
             base.HeaderClickAction();
-            Utilities.OpenFirmSetupScreen(this, FirmSetupControlTab.Notifications);
+            Utilities.OpenFirmSetupScreen(this, FirmSetupControlTab.Notification);
         }
 
         #endregion

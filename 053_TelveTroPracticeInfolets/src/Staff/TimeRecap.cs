@@ -156,7 +156,7 @@ namespace TelveTro.Practice.Infolets.Staff
             else
             {
                 WeekEndsOn = DayOfWeek.Saturday;
-                NamedDateRange = NamedDateRange.LastSevenDays;
+                NamedDateRange = NamedDateRange.PreviousWeek;
             }
 
             ContextMenu = new ContextMenu(new[]

@@ -52,7 +52,7 @@ namespace TelveTro.Practice.Infolets.SystemInformation
             const string url = "https://www.vendor.example/products/practice-cs";
             // Opens the product page as an external page in the containing screen, captioned with
             // the same brand-specific name as PortletName.
-            ScreenContainerPanel.GetMyScreenContainer(this).DoLink(typeof(WebBrowserScreen), new WebBrowserLinkInfo(new WebBrowserPage(StringFormatter.Format(PortletStrings.PracticeCSNewsPortlet_PortletName, BrandManager.GetProductName(Formatter.CurrentUICulture)), url, WebBrowserPageType.External), CaptionTextRoot));
+            ScreenContainerPanel.GetMyScreenContainer(this).DoLink(typeof(WebBrowserScreen), new WebBrowserLinkInfo(new WebBrowserPage(StringFormatter.Format(PortletStrings.PracticeCSNewsPortlet_PortletName, BrandManager.GetProductName(Formatter.CurrentUICulture)), url, WebBrowserPageType.ExternalPage), CaptionTextRoot));
         }
 
         /// <summary>
@@ -70,7 +70,7 @@ namespace TelveTro.Practice.Infolets.SystemInformation
             _internalWebBrowser.WebPageChanged += _internalWebBrowser_WebPageChanged;
             // The address bar entry is disabled so the user cannot navigate away from the feed
             // inside the portlet.
-            _internalWebBrowser.Navigate("http://feeds.vendor.example/support/programs/feeds/practicecs/news.xml",AddressBarEntryState.Disabled);
+            _internalWebBrowser.Navigate("http://feeds.vendor.example/support/programs/feeds/practicecs/news.xml",AddressBarEntryState.None);
         }
 
         protected override void OnInitialized()

@@ -152,7 +152,7 @@ namespace TelveTro.Practice.Infolets.SystemInformation
 			_gettingStartedLinkLabel.Links[0].LinkData = new WebBrowserLinkInfo(new WebBrowserPage( 
 				PortletStrings.ResourcesPortlet_Getting_Started_Guide, 
 				ZenlelixHelp.Default.GetHelpUri().AbsoluteUri, 
-				WebBrowserPageType.Html ), null);
+				WebBrowserPageType.WebPage ), null);
 
 			_csHomePageLinkLabel.Links[0].LinkData = new WebBrowserLinkInfo( 
 				WebBrowserPageAddresses.Instance.TelveTroHomePage, null);

@@ -26,6 +26,8 @@ using ComputerInfo = Microsoft.VisualBasic.Devices.ComputerInfo;
 
 namespace TelveTro.Practice.Infolets.SystemInformation
 {
+    using Utilities = TelveTro.Practice.Presentation.Setup.OutlookIntegration.Utilities;
+
     public static class SystemInfo
     {
         /// <summary> Outlook version</summary>

@@ -284,7 +284,7 @@ namespace TelveTro.Practice.Infolets.SystemInformation
             yield return new SystemInfoPortletModel { Key = "SystemInformation_DiskSize", Data = SystemInfo.SystemDiskSize };
             yield return new SystemInfoPortletModel { Key = "SystemInformation_Video", Data = SystemInfo.MonitorInformation };
             yield return new SystemInfoPortletModel { Key = "SystemInformation_VideoDriver", Data = SystemInfo.VideoDriver };
-            yield return new SystemInfoPortletModel { Key = "SystemInformation_UserId", Data = new Deferred<string>(() => SystemInformation.UserName) };
+            yield return new SystemInfoPortletModel { Key = "SystemInformation_UserId", Data = new Deferred<string>(() => System.Windows.Forms.SystemInformation.UserName) };
             yield return new SystemInfoPortletModel { Key = "SystemInformation_Machine", Data = new Deferred<string>(() => Environment.MachineName) };
             yield return new SystemInfoPortletModel { Key = "SystemInformation_UserLocalAdmin", Data = SystemInfo.AdminPrivileges };
             yield return new SystemInfoPortletModel { Key = "SystemInformation_InternetExplorerVersion", Data = SystemInfo.IEVersion };

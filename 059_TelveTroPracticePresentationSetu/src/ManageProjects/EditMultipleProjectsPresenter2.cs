@@ -64,7 +64,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             _selectedProjectKeys = selectedProjectKeys;
             // The keys are also turned into a table so that query expressions can restrict on them
             // with In(...).
-            _selectedProjectTable = DataSetToolsInPractice.ToDataTable(selectedProjectKeys);
+            _selectedProjectTable = selectedProjectKeys.ToDataTable();
             _parentDataSet = parentDataSet;
         }
 

@@ -686,7 +686,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 		{
 			if(IsDirty)
 			{
-				DialogResult result = _view.PromptMessage(
+				DialogResult result = MessageBox.Show(_view as IWin32Window,
 					BillingStrings.DetailBillingPresenter_CancelInvoiceChangesPrompt,
 						BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
 				// Declining keeps the edits and does not navigate.

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.IUI;
 using Microsoft.Practices.CompositeUI.WinForms;
+using TelveTro.Practice.Presentation.Setup;
 
 namespace TelveTro.Practice.Billing.DetailBilling
 {

@@ -240,25 +240,25 @@ namespace TelveTro.Practice.Billing.DetailBilling
             this.InitializeContextList(presenter);
 
             // Define and add tabs to the WorkSpace
-            _summaryTab = this.AddTabToView<SummaryView>("SummaryTab", BillingStrings.DetailBilling_SummaryTab, false);
+            _summaryTab = this.AddTabToView<SummaryView>("SummaryTab", BillingStrings.DetailBilling_SummaryTab, false, presenter);
             _timeExpenseTab = this.AddTabToView<TimeExpenseView>("TimeExpenseTab",
-                BillingStrings.DetailBilling_TimeAndExpenseTab, false);
+                BillingStrings.DetailBilling_TimeAndExpenseTab, false, presenter);
             _nonbillableTab = this.AddTabToView<NonbillableView>("NonbillableTab",
-                BillingStrings.DetailBilling_NonbillableTab, false);
+                BillingStrings.DetailBilling_NonbillableTab, false, presenter);
 
             // The Links and Custom Fields tabs exist only with the matching privilege; their
             // fields stay null otherwise, which SetTitle and the Items lookups must tolerate.
             if (ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Billing_Links_View))
             {
                 _linksTab = this.AddTabToView<LinksView>("LinksTab",
-                    Practice.Presentation.Setup.SetupStrings.ClientSetupControl_Links, false);
+                    Practice.Presentation.Setup.SetupStrings.ClientSetupControl_Links, false, presenter);
             }
 
             if (ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Billing_CustFields_View))
             {
                 _customFieldsTab =
                     this.AddTabToView<CustomFieldsView>("CustomFieldsTab",
-                        Practice.Presentation.Setup.SetupStrings.ClientSetupControl_CustomFields, false);
+                        Practice.Presentation.Setup.SetupStrings.ClientSetupControl_CustomFields, false, presenter);
             }
 
             _composeTab = this.AddTabToView<ComposeInvoiceView, ComposeInvoicePresenter>("ComposeTab",

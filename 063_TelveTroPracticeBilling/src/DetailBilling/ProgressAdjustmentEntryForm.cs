@@ -470,7 +470,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 if (mousePoint.Y > 6) 
                     mousePoint = new Point(mousePoint.X, mousePoint.Y - 6);
 
-                UIElement uiElement = _grid.DisplayLayout.UIElement.ElementFromPoint(mousePoint);
+                Infragistics.Win.UIElement uiElement = _grid.DisplayLayout.UIElement.ElementFromPoint(mousePoint);
                 if (uiElement == null) 
                     return; // nothing found
 
@@ -639,8 +639,8 @@ namespace TelveTro.Practice.Billing.DetailBilling
 
             IDataService services = ServiceManager.CurrentDataService;
             DataTable table = services.QueryTable(
-                (Entities.Project).DropAllBut(ProjectEntity.ProjectKey, ProjectEntity.EngagementKey,
-                                              ProjectEntity.EngagementTemplateEngagementTemplateId)
+                (Entities.Project).DropAllBut(new FieldReference(ProjectEntity.ProjectKey), new FieldReference(ProjectEntity.EngagementKey),
+                                              new FieldReference(ProjectEntity.EngagementTemplateEngagementTemplateId))
                 .Restrict(new FieldReference(ProjectEntity.ProjectKey) == (int) projectKey));
 
             if (table == null)

@@ -229,7 +229,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 Size = new Size(206, 22),
                 Name = "_garrirelInvoiceType",
                 TabIndex = _number.TabIndex - 2,
-                DefinedList = DropDownListManager.DefinedLists.ledger_entry_subtype
+                DefinedList = DropDownListManager.DefinedLists.InvoiceType
             };
             // The type combo and the date get the two tab slots just before the number, so tabbing
             // goes type, date, number on this layout.
@@ -503,7 +503,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             {
                 ActivateView();
                 MessageBox.Show(this,
-                    BillingReviewInvoicesFacade.GetReadOnlyInvoiceMessage(InvoiceEditability.ReadOnly_VRP),
+                    BillingReviewInvoicesFacade.GetReadOnlyInvoiceMessage(InvoiceEditability.UnapprovedDueToTaxPoint),
                     BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK,
                     MessageBoxIcon.Asterisk);
                 _garrirelTaxPointDateOverride.Focus();
@@ -1013,7 +1013,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 
             if (!ServiceManager.IsDigita)
                 return;
-            _garrirelInvoiceType.DefinedList = DropDownListManager.DefinedLists.ledger_entry_subtype;
+            _garrirelInvoiceType.DefinedList = DropDownListManager.DefinedLists.InvoiceType;
             _garrirelInvoiceType.ConfigureDropDownList();
         }
 
@@ -2128,7 +2128,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             _format.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left | System.Windows.Forms.AnchorStyles.Right;
             _format.AutoCompleteMode = Infragistics.Win.AutoCompleteMode.Suggest;
             tableLayoutPanel1.SetColumnSpan(_format, 4);
-            _format.DefinedList = TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.Report_Definition;
+            _format.DefinedList = TelveTro.Practice.Presentation.Setup.DropDownListManager.DefinedLists.ReportDefinition;
             appearance25.BorderAlpha = Infragistics.Win.Alpha.UseAlphaLevel;
             _format.DisplayLayout.Override.CellAppearance = appearance25;
             appearance26.BackColor = System.Drawing.SystemColors.Control;

@@ -22,7 +22,7 @@ namespace TelveTro.Practice.Billing.Models
 
         #region Constructors
 
-        public BillingDecisionModel(DataRow dr, ICommonDataService dataService)
+        public BillingDecisionModel(DataRow dr, ICommonDataService dataService = null)
             : base(dataService)
         {
             if (dr == null)

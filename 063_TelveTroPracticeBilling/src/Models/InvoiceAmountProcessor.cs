@@ -185,7 +185,7 @@ namespace TelveTro.Practice.Billing.Models
             // Nudge the rounded shares so they add up exactly to _distributionAmount. Ties are
             // ordered by SheetEntryKEY so the same input always puts the leftover cents on the
             // same items. Only shares computed by ratio take part.
-            roundingDistributions.AdjustForRoundingError(_distributionAmount, (x, y) => x.SheetEntryKEY.CompareTo(y.SheetEntryKEY), Formatter.CurrentCulture);
+            MathInPractice.AdjustForRoundingError(roundingDistributions, _distributionAmount, (x, y) => x.SheetEntryKEY.CompareTo(y.SheetEntryKEY), Formatter.CurrentCulture);
 
             // Write the values only after rounding has been adjusted, so each item receives its
             // final share and not its first rounded value.

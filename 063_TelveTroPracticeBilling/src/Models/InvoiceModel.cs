@@ -1,5 +1,5 @@
 // Stand-in for the missing InvoiceModel (the invoice model over the billing DataSets), written from this
-// program's calls. Work in progress: only the members written here exist yet.
+// program's calls; the rest of the class is in InvoiceModel.Fields.cs, .Billing.cs and .Load.cs.
 using System;
 using System.Data;
 using TelveTro.Common.DataService;

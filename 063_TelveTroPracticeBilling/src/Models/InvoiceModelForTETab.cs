@@ -28,6 +28,7 @@ namespace TelveTro.Practice.Billing.Models
         [Flags]
         public enum SelectedType
         {
+            None        = 0x0,
             Standard    = 0x1,
             OldProgress = 0x2,
             NewProgress = 0x4,
@@ -420,7 +421,7 @@ namespace TelveTro.Practice.Billing.Models
 
             foreach (var sum in SummarizedSheets)
             {
-                if (sum.Selected == SummarizedState.Unselected)
+                if (sum.Selected == System.Windows.Forms.CheckState.Unchecked)
                 {
                     continue;
                 }

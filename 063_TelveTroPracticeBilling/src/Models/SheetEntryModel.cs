@@ -24,7 +24,7 @@ namespace TelveTro.Practice.Billing.Models
 
         TelveTro.Common.Models.ModelCollection<BillingDecisionModel> _billingDecisionModels;
 
-        public SheetEntryModel([NotNull] DataRow dr, [NotNull] ICommonDataService dataService)
+        public SheetEntryModel([NotNull] DataRow dr, [NotNull] ICommonDataService dataService = null)
             : base(dataService)
         {
             if (dr == null)

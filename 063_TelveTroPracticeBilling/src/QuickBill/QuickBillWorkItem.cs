@@ -95,7 +95,7 @@ namespace TelveTro.Practice.Billing.QuickBill
                 new SmartPartInfo(BillingStrings.QuickBillScreen_FormTitleText, ""));
             var presenter = new SimplePresenter(_simpleView, BillingStrings.QuickBillScreen_FormTitleText);
             Items.Add(presenter, "presenter");
-            AddSmartPartToView<QuickBillView>("ViewQuickBill");
+            AddSmartPartToView<QuickBillView>("ViewQuickBill", BillingStrings.QuickBillScreen_FormTitleText, presenter);
         }
         #endregion
     }

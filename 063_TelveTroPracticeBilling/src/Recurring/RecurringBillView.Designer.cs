@@ -187,7 +187,7 @@ namespace TelveTro.Practice.Billing.Recurring
             
             this._invoiceDateDropDown.DefaultValue = InvoiceModel.InvoiceDateDefault.ToString("d", Formatter.CurrentCulture);
 
-            DropDownListManagerBase.Instance.Configure(this._formatOverrideDropDownList, "Report_Definition", true, DropDownListManager.DefinedLists.AccountStatementFormat);
+            DropDownListManagerBase.Instance.Configure(this._formatOverrideDropDownList, "Report_Definition", true, DropDownListManager.DefinedLists.InvoiceFormats);
             this._formatOverrideDropDownList.DropDownStyle = UltraComboStyle.DropDown;
             this._formatOverrideDropDownList.UpdateMinWidthFromListText();
 
@@ -216,7 +216,7 @@ namespace TelveTro.Practice.Billing.Recurring
                 GridColumnDescriptor.ForString("partner__staff_id", () => glossary.GetGlossaryTerm(CustomTerm.Partner).Singular),
                 GridColumnDescriptor.ForString(EngagementEntity.RecurringBillDescription, () => DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, "Recurring_Bill")),
 
-                new GridColumnDescriptor(new DataColumnDescriptor("recurring_bill_last_generate_date", System.Data.SqlDbType.SmallDateTime, 16, 0, DBNull.Value, DataColumnDescriptorOptions.Nullable))
+                new GridColumnDescriptor(new DataColumnDescriptor("recurring_bill_last_generate_date", System.Data.SqlDbType.SmallDateTime, 16, 0, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull))
                 {
                     LabelGetter = () => BillingStrings.RecurringBilling_RecurringBillLastGenerationDateColumnCaption
                 },

@@ -92,7 +92,7 @@ namespace TelveTro.Practice.Billing.Review
 
             List<FieldItem> formFields = new List<FieldItem>();
             formFields.AddRange(InitFieldItems());
-            formFields.AddRange(InitCustomFieldItems(invoiceDataSet, "Invoice"));
+            formFields.AddRange(InitCustomFieldItems(invoiceDataSet, "Invoice", Privileges.CSP_Data_Billing_CustFields_Edit));
             _view.SetFieldItems(formFields, null);
         }
 

@@ -220,7 +220,7 @@ namespace TelveTro.Practice.Billing.Review
       // Binds an empty result first: the query is restricted with false, so the grid has its
       // schema before any real load runs.
       _gridDataSet = ReviewInvoicesService.CreateGridDataSource(_dataService, _invoiceExpression.Restrict(false));
-      _view.Grid.SetDataBinding(ReviewInvoiceRow.CreateModelList(_dataService, _gridDataSet.Tables[Invoice.InvoiceTable]), string.Empty);
+      _view.Grid.SetDataBinding(ReviewInvoiceRow.CreateModelList(_dataService, _gridDataSet.Tables[InvoiceEntity._TableName]), string.Empty);
       var requireBillingApproval = FirmSettings.Instance.RequireBillingApproval;
       // The default filters are reset only when the firm setting differs from the last value
       // applied, so the user's own filter choices survive re-initialization. The first call always
@@ -294,7 +294,7 @@ namespace TelveTro.Practice.Billing.Review
     /// </summary>
     private void RestoreReviewInvoicesViewState()
     {
-      var invoiceTable = _gridDataSet.Tables[Invoice.InvoiceTable];
+      var invoiceTable = _gridDataSet.Tables[InvoiceEntity._TableName];
 
       // FirstKey is cleared once applied, so later reloads such as a re-sort do not jump back to
       // the saved row.
@@ -311,7 +311,7 @@ namespace TelveTro.Practice.Billing.Review
           {
             // The flag is written to the underlying data row. Keys no longer in the result are
             // ignored silently.
-            foundRow[ReviewInvoiceRow.ColumnSelected] = true;
+            foundRow["selected"] = true;
           }
         }
       }
@@ -337,7 +337,7 @@ namespace TelveTro.Practice.Billing.Review
                                                                       _view.ApplyFilterEventArgs);
       // The invoice number is passed as an extra sort column, so the ordering stays stable when
       // the user sorts by a column that has duplicate values.
-      var sortElements = _view.Grid.SortedColumns.GetSortElements(ReviewInvoiceRow.GetColumnName, null, new[] { Invoice.InvoiceNumber });
+      var sortElements = _view.Grid.SortedColumns.GetSortElements(ReviewInvoiceRow.GetColumnName, null, new[] { InvoiceEntity.InvoiceNumber });
       var sortList = sortElements.ToOrderingListElements();
 
       // The query runs on a cloned data service so the background work does not share the screen's
@@ -354,7 +354,7 @@ namespace TelveTro.Practice.Billing.Review
                             resultDataSet =>
                             {
                               _gridDataSet = resultDataSet;
-                              _view.Grid.SetDataBinding(ReviewInvoiceRow.CreateModelList(_dataService, _gridDataSet.Tables[Invoice.InvoiceTable]), string.Empty);
+                              _view.Grid.SetDataBinding(ReviewInvoiceRow.CreateModelList(_dataService, _gridDataSet.Tables[InvoiceEntity._TableName]), string.Empty);
                               _view.ResetFocus();
                               // The saved top row and selection are applied after rebinding,
                               // because the key lookups need the new table. SelectionChanged then
@@ -366,7 +366,7 @@ namespace TelveTro.Practice.Billing.Review
                               // A result count equal to the limit means more rows may exist, so
                               // the "show more" control is offered. For example, a limit of 500
                               // with 500 rows returned shows it, and 499 rows hides it.
-                              _view.SetResultLimitVisible(resultLimit == resultDataSet.Tables[Invoice.InvoiceTable].Rows.Count);
+                              _view.SetResultLimitVisible(resultLimit == resultDataSet.Tables[InvoiceEntity._TableName].Rows.Count);
                             });
     }
 
@@ -396,10 +396,10 @@ namespace TelveTro.Practice.Billing.Review
           break;
         }
 
-        var invoice = invoiceData.Tables[Invoice.InvoiceTable].Rows.Find(keyValuePair.Key);
+        var invoice = invoiceData.Tables[InvoiceEntity._TableName].Rows.Find(keyValuePair.Key);
         if (invoice != null)
         {
-          builder.AppendFormat(Formatter.CurrentCulture, FacadeStrings.BillingReview_InvoiceNumberInfoPrepend, invoice[Invoice.InvoiceNumber]);
+          builder.AppendFormat(Formatter.CurrentCulture, FacadeStrings.BillingReview_InvoiceNumberInfoPrepend, invoice[InvoiceEntity.InvoiceNumber]);
           builder.Append(BillingReviewInvoicesFacade.GetReadOnlyInvoiceMessage(keyValuePair.Value));
           builder.AppendLine();
           ++messageCount;
@@ -882,9 +882,9 @@ namespace TelveTro.Practice.Billing.Review
 
     private void SelectAll(bool selected)
     {
-      foreach (DataRow row in _gridDataSet.Tables[Invoice.InvoiceTable].Rows)
+      foreach (DataRow row in _gridDataSet.Tables[InvoiceEntity._TableName].Rows)
       {
-        row[ReviewInvoiceRow.ColumnSelected] = selected;
+        row["selected"] = selected;
         // EndEdit commits each change so the bound grid sees it before the refresh below.
         row.EndEdit();
       }

@@ -156,7 +156,7 @@ namespace TelveTro.Practice.Billing.Review
 
             smartPanelControl.HandleGlossaryChanges = false;
             _tableLayoutPanel.Resize += _topPanel_Resize;
-            Grid = new SelectionGridController(_grid, _selectAllMenuItem, _deselectAllMenuItem, _printGridMenuItem);
+            Grid = new SelectionGridController(_grid, _selectAllMenuItem, _deselectAllMenuItem, _printGridMenuItem, null, null);
         }
 
         /// <summary>

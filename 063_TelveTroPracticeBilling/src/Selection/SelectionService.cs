@@ -168,7 +168,7 @@ namespace TelveTro.Practice.Billing.Selection
                     {
                         PrincipalClientKey = principalClientKey,
                         IsNew = true,
-                        InvoiceEditability = InvoiceEditability.AllowAll
+                        InvoiceEditability = InvoiceEditability.Editable
                     };
                     lookupMap[principalClientKey] = invoiceInfo;
                     results.Add(invoiceInfo);

@@ -276,7 +276,7 @@ namespace Infragistics.Win.UltraWinGrid
             void AddBand(string key, int parentIndex, PropertyDescriptorCollection props, PropertyDescriptor parentPd, int depth)
             {
                 var band = designed.FirstOrDefault(b => b.Key == key) ?? designed.ElementAtOrDefault(bands.Count) ?? new UltraGridBand(key, parentIndex);
-                if (string.IsNullOrEmpty(band.Key)) band.Key = key;
+                if (string.IsNullOrEmpty(band.Key) || list is DataView) band.Key = key;
                 band.ParentIndex = parentIndex; band.ParentPropertyDescriptor = parentPd;
                 bands.Add(band);
                 int myIndex = bands.Count - 1;
@@ -302,7 +302,8 @@ namespace Infragistics.Win.UltraWinGrid
             }
             var rootProps = list is ITypedList tl ? tl.GetItemProperties(null) : ListBindingHelper.GetListItemProperties(list);
             var rootKey = list is DataView dv ? dv.Table?.TableName ?? "Band 0" : (list.GetType().IsGenericType ? list.GetType().GetGenericArguments()[0].Name : "Band 0");
-            if (designed.Count > 0 && !string.IsNullOrEmpty(designed[0].Key)) rootKey = designed[0].Key;
+            // Bound to a table, the bands take the names of the table and its relations, as designed bands are laid over them.
+            if (designed.Count > 0 && !string.IsNullOrEmpty(designed[0].Key) && !(list is DataView)) rootKey = designed[0].Key;
             AddBand(rootKey, -1, rootProps, null, 0);
         }
         private void OnListChanged(object sender, ListChangedEventArgs e)

@@ -69,6 +69,19 @@ namespace Program.Tests.P029
         }
 
         [Fact]
+        public void ConversionschemaWritesOneSchemaPerTableWithSequencesInsteadOfChoices()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Assert.Equal(0, Run("conversionschema", "-folder:" + folder).ExitCode);
+            Assert.Contains("xs:choice", File.ReadAllText(Path.Combine(folder, "PracticeCSImport.xsd")));
+            string client = File.ReadAllText(Path.Combine(folder, "Client.xsd"));
+            Assert.StartsWith("<?xml version=\"1.0\" standalone=\"yes\"?>", client);
+            Assert.DoesNotContain("xs:choice", client);
+            Assert.Contains("xs:sequence", client);
+        }
+
+        [Fact]
         public void ConvertdbShowsUsageWithoutAConnectionStringAndRejectsABadOne()
         {
             var (exitCode, output) = Run("convertdb", "-shrink");

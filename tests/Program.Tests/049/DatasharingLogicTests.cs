@@ -1,9 +1,11 @@
 using System;
 using System.Data;
+using System.Reflection;
 using System.Runtime.Serialization;
 using TelveTro.Common.Datasharing;
 using TelveTro.Practice.Datasharing;
 using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.Settings;
 using Xunit;
 
 namespace Program.Tests.P049
@@ -29,6 +31,10 @@ namespace Program.Tests.P049
             // Mono has no COM activation, so creating the commands server by ProgID throws and no instance is kept.
             Assert.IsType<NotImplementedException>(Record.Exception(() => DatasharingLogic.InitializeApplication(() => null)));
             Assert.Null(DatasharingLogicBase.Instance);
+            // The constructor attached its settings handler before it failed: take it off, so later settings changes don't reach the half-made instance.
+            var handlers = (EventHandler)typeof(FirmSettings).GetField("FirmSettingsChanged", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            foreach (var handler in handlers?.GetInvocationList() ?? new Delegate[0])
+                if (handler.Target is DatasharingLogic) FirmSettings.FirmSettingsChanged -= (EventHandler)handler;
         }
 
         [Fact]

@@ -1,3 +1,5 @@
+using TelveTro.Common.Controls;
+using System.Reflection;
 using System;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -87,6 +89,12 @@ namespace Program.Tests.P051
         [Fact]
         public void BeforeSignInOnlyTheDefaultCommandsAreAvailable()
         {
+            // Nobody is signed in, whatever an earlier test left behind.
+            var tokenActive = typeof(CommonServiceManager).GetField("_isCurrentAuthorizationTokenActive", BindingFlags.NonPublic | BindingFlags.Static);
+            var before = tokenActive.GetValue(null);
+            tokenActive.SetValue(null, (Func<bool>)(() => false));
+            try
+            {
             using (var form = new Form())
             {
                 var elements = new Elements();
@@ -96,6 +104,8 @@ namespace Program.Tests.P051
                 Assert.Equal(CommandStatus.Excluded, shell.Commands["Refresh"].Status);
                 Assert.False(toolbars.Toolbars[Bars.Main.ToString()].Tools.Cast<ToolBase>().Single().SharedProps.Visible);
             }
+            }
+            finally { tokenActive.SetValue(null, before); }
         }
 
         [Fact]

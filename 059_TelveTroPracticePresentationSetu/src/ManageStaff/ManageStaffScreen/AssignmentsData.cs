@@ -318,7 +318,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
     /// </summary>
     public string AssignToWorkQueue([NotNull] IEnumerable<int> scheduleItemKeys)
     {
-      var restriction = Fields.ScheduleItemKey.In(new Expression(DataSetToolsInPractice.ToDataTable(scheduleItemKeys)));
+      var restriction = Fields.ScheduleItemKey.In(new Expression(scheduleItemKeys.ToDataTable()));
       var assignmentQuery = new TableQuery("Schedule_Item_Assignment", TelveTro.PracticeSchema.Entities.ScheduleItemAssignment.Restrict(restriction));
       var scheduleItemQuery = new TableQuery("Schedule_Item", TelveTro.PracticeSchema.Entities.ScheduleItem.Restrict(restriction));
       var dataSet = _dataService.QueryTables(new[] { assignmentQuery, scheduleItemQuery });

@@ -28,6 +28,14 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
         public DataTable GetTableForGroup(Group group) => group == null ? null : Tables[group.GroupByTableName];
 
+        /// <summary>Stores the document's page margins, page size and layout (read back by Document when it loads).</summary>
+        internal void SaveDocumentProperties(IDocument document)
+        {
+            IDocument_Properties.SetPropertyValue("PageMargins", ReportDocumentHelper.GetSerializedStringFromObject(document.PageMargins, typeof(PageMargins)));
+            IDocument_Properties.SetPropertyValue("PageSize", ReportDocumentHelper.GetSerializedStringFromObject(document.PageSize, typeof(System.Drawing.SizeF)));
+            IDocument_Properties.SetPropertyValue("Layout", ReportDocumentHelper.GetSerializedStringFromObject(document.Layout, typeof(DocumentLayout)));
+        }
+
         public DataTable GetTableForGroupLevel(int level) => GetTableForGroup(GroupTable.Rows.Cast<Group>().FirstOrDefault(g => g.GroupByLevel == level));
 
         public static string CreateTableNameFromLevel(int level, bool isDetail) => isDetail ? DetailTableName : "Group_Level_" + level;
@@ -110,11 +118,15 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
             {
                 TableName = Name;
                 PrimaryKey = new[] { Columns.Add("column_name", typeof(string)) };
-                Columns.Add("group_by_table_name", typeof(string));
-                Columns.Add("formula", typeof(string));
+                Columns.Add("control_name", typeof(string));
+                GroupByTableNameColumn = Columns.Add("group_by_table_name", typeof(string));
+                FormulaColumn = Columns.Add("formula", typeof(string));
                 Columns.Add("summary_function", typeof(string));
                 Columns.Add("read_only", typeof(bool)).DefaultValue = false;
             }
+
+            public DataColumn GroupByTableNameColumn { get; }
+            public DataColumn FormulaColumn { get; }
 
             public ColumnInfo NewColumnInfo() => (ColumnInfo)NewRow();
             public void AddColumnInfo(ColumnInfo row) => Rows.Add(row);
@@ -130,6 +142,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
             internal ColumnInfo(DataRowBuilder builder) : base(builder) { }
 
             public string ColumnName { get => this["column_name"] as string; set => this["column_name"] = value; }
+            public string ControlName { get => this["control_name"] as string; set => this["control_name"] = (object)value ?? DBNull.Value; }
             public string GroupByTableName { get => this["group_by_table_name"] as string; set => this["group_by_table_name"] = value; }
             public string Formula { get => this["formula"] as string; set => this["formula"] = (object)value ?? DBNull.Value; }
             public string SummaryFunction { get => this["summary_function"] as string; set => this["summary_function"] = (object)value ?? DBNull.Value; }

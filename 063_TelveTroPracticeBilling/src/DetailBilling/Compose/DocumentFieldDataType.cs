@@ -18,6 +18,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
     {
         Header,
         Detail,
-        Footer
+        Footer,
+        Group
     }
 }

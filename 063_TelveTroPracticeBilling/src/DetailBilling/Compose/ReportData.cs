@@ -263,7 +263,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
                 	return fieldName;
                 }
                 string error = "Failed to evaluate this PrintWhen formula: " + printWhen;
-                Log.Logger.Info(error);
+                TelveTro.Common.Log.Logger.Info(error);
             }
             return null;
         }

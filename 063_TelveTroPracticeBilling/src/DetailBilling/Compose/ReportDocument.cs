@@ -733,7 +733,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			DocumentData.Group group = Data.GroupTable.NewGroup();
 			group.GroupByFormula = groupIsDetail ? "[Key(Billing Decision)]" : ReportData.CleanFormula(reportGroup.GroupBy);
 			group.SortOnFormula = ReportData.CleanFormula(reportGroup.SortOn);
-			group.SortDirection = reportGroup.SortDirection == DataEnumerations.SortDirection.Descending ? "DESC" : "ASC";
+			group.SortDirection = reportGroup.SortDirection == TelveTro.PracticeSchema.Reports.Variables.DataEnumerations.SortDirection.Descending ? "DESC" : "ASC";
 			group.GroupByLevel = groupLevel;
 			group.GroupByTableName = DocumentData.CreateTableNameFromLevel(groupLevel, groupIsDetail);
 			group.GroupByTableKeyName = DocumentData.CreateKeyColumnNameFromLevel(groupLevel);

@@ -491,9 +491,9 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids
                 {
                     if(childRow.SheetEntry.IsProgressBill)
                     {
-                        UltraGridCell discountCell = e.Row.Cells["Adjusted"];
-                        discountCell.Activation = Activation.NoEdit;
-                        discountCell.TabStop = DefaultableBoolean.False;
+                        UltraGridCell adjustedCell = e.Row.Cells["Adjusted"];
+                        adjustedCell.Activation = Activation.NoEdit;
+                        adjustedCell.TabStop = DefaultableBoolean.False;
                     }
                 }
                 
@@ -501,7 +501,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids
                 return;
             }
 
-            var parentRow = e.Row.ListObject as ParentRow.IRow;
+            var parentRow = e.Row.ListObject as Models.GridRow.ParentRow.IRow;
 
             if (parentRow == null) return; // guard clause
 

@@ -101,7 +101,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Iterates across all bands and columns and sets excludes from column chooser for hidden columns.
         /// </summary>
-        public static void ExcludeHiddenColumns([NotNull] BandsCollection bands)
+        public static void ExcludeHiddenColumns([NotNull] this BandsCollection bands)
         {
             foreach (UltraGridBand band in bands)
             {
@@ -123,7 +123,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Adds a column hash for a string column in a grid with an empty string for the hash.
         /// </summary>
-        public static SummarySettings AddColumnHashStringBlank([NotNull] UltraGridColumn column, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
+        public static SummarySettings AddColumnHashStringBlank([NotNull] this UltraGridColumn column, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
         {
             return AddColumnHash(column, summarySettings, new BlankSummaryCalculator(), hashKey);
         }
@@ -144,7 +144,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Adds a column hash for a numeric column in a grid.
         /// </summary>
-        public static SummarySettings AddColumnHashNumeric([NotNull] UltraGridColumn column, [NotNull] DataColumnDescriptor databaseColumn, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
+        public static SummarySettings AddColumnHashNumeric([NotNull] this UltraGridColumn column, [NotNull] DataColumnDescriptor databaseColumn, [NotNull] SummarySettingsCollection summarySettings, string hashKey = null)
         {
             return AddColumnHash(column, summarySettings, new NumberSummaryCalculator(TelveTro.Common.NumberStyle.Number, databaseColumn.Scale), hashKey);
         }
@@ -253,7 +253,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies the effect where the standard ultra grid row selection effect is used.
         /// </summary>
-        public static void ApplyMultipleRowSelectEffect([NotNull] UltraGridBase grid)
+        public static void ApplyMultipleRowSelectEffect([NotNull] this UltraGridBase grid)
         {
             ApplyRowSelectEffectBase(grid);
             grid.DisplayLayout.Override.SelectTypeRow = SelectType.Extended;
@@ -315,7 +315,7 @@ namespace TelveTro.Practice.Controls.Grid
         /// <summary>
         /// Applies effect of being able to use the header block to group/ungroup columns.
         /// </summary>
-        public static void ApplyGroupByEffect([NotNull] UltraGridLayout layout)
+        public static void ApplyGroupByEffect([NotNull] this UltraGridLayout layout)
         {
             layout.Override.AllowGroupBy = DefaultableBoolean.True;
         }

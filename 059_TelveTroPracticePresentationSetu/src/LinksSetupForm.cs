@@ -1,12 +1,15 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Drawing;
 using System.Windows.Forms;
 using TelveTro.Common.Controls;
 using TelveTro.Common.DataService;
-using TelveTro.Practice.Presentation.Setup;
+using TelveTro.Practice.Images;
+using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.TableModules.Models;
 
-namespace TelveTro.Practice.Presentation.ReceiptEntry
+namespace TelveTro.Practice.Presentation.Setup
 {
     /// <summary>
     /// Dialog that edits the links of one record, held in the given data set (its Link_Group,
@@ -63,6 +66,29 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             {
                 _linksControl.ReadOnly = value;
                 _cancelButton.Visible = !value;
+            }
+        }
+
+        /// <summary>The small image of a record's links (a grid cell showing that links exist).</summary>
+        public static Image LinksImage
+        {
+            get { return Loader.LoadImage("SetupLinks"); }
+        }
+
+        /// <summary>
+        /// Shows, read-only and owned by <paramref name="owner"/>, the links of the invoice (its ledger entry)
+        /// <paramref name="ledgerEntryKey"/>, read from the database.
+        /// </summary>
+        public static void ShowLinks(IWin32Window owner, int ledgerEntryKey)
+        {
+            DataSet linksDataSet = new DataSet { Locale = CultureInfo.InvariantCulture };
+            EntityBase.BuildSchema(linksDataSet, LinksControlData.RequiredEntities);
+            LinksControlData.Get(ServiceManager.CurrentDataService, linksDataSet, "Ledger_Entry", ledgerEntryKey);
+
+            using (var form = new LinksSetupForm(linksDataSet, "Ledger_Entry", ledgerEntryKey, null))
+            {
+                form.ReadOnly = true;
+                form.ShowDialog(owner);
             }
         }
 
