@@ -21,5 +21,45 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         {
             return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Interact_Delete);
         }
+
+        public static bool HasViewClientTabPermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Actions_ManClients_Client);
+        }
+
+        public static bool HasViewContactTabPermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Actions_ManClients_Contact);
+        }
+
+        public static bool HasViewInteractionTabPermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Actions_ManClients_Interact);
+        }
+
+        public static bool HasViewFileTransferTabPermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Actions_ManClients_FileTrans);
+        }
+
+        public static bool HasContactViewPermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Contact_Client_View);
+        }
+
+        public static bool HasClientAddPermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Client_Add);
+        }
+
+        public static bool HasClientEditPermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Client_Edit);
+        }
+
+        public static bool HasGalsaVelletePermission()
+        {
+            return ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_GalsaVellete);
+        }
     }
 }
