@@ -11,7 +11,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Interaction,
         FileCabinetDocument,
         GoFileRoomDocument,
-        StagedAttachment = 0,
-        GoFileFolderAttachment = 1,
+        StagedAttachment = 6,
+        GoFileFolderAttachment = 7,
     }
 }
