@@ -90,9 +90,7 @@ namespace TelveTro.Common
             {
                 string[] languageSplit = preferredLanguage.Split('-');
                 string[] osSplit = osLanguage.Split('-');
-                // Expects osLanguage to have a region part. A value without '-' throws
-                // IndexOutOfRangeException.
-                preferredLanguage = languageSplit[0] + '-' + osSplit[1];
+                preferredLanguage = languageSplit[0] + '-' + (osSplit.Length > 1 ? osSplit[1] : string.Empty);
                 resultLanguage =
                     SupportedLanguages.FirstOrDefault
                     (c => c.Name == preferredLanguage) ??

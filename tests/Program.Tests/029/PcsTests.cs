@@ -20,8 +20,8 @@ namespace Program.Tests.P029
                 RedirectStandardOutput = true,
                 RedirectStandardError = true,
             };
-            // The brand's language lookup needs a UI culture with a region (017 BrandManager.GetSupportedLanguage).
-            info.EnvironmentVariables["LANG"] = "en_US.UTF-8";
+            // A system language with no region: the brand's language lookup (017 BrandManager) must still find one.
+            info.EnvironmentVariables["LANG"] = "C.UTF-8";
             using (var process = Process.Start(info))
             {
                 var error = process.StandardError.ReadToEndAsync();
