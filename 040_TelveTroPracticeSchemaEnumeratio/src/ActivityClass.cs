@@ -17,5 +17,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Engagement = 10,
         TimeAndExpense = 11,
         ActivityClass_Billing = 12,
+        Client = 13,
     }
 }

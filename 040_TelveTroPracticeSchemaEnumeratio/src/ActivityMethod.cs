@@ -16,5 +16,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         ExpenseUnitPlus = 9,
         NotSet = 10,
         TimeMultiplier = 11,
+        TimeAndExpenses = 12,
     }
 }

@@ -8,6 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Budgeted = 998,
         Actual = 999,
-        Template = 1000
+        Template = 1000,
+        NoChange = 1001,
+        Manually = 1002,
     }
 }

@@ -519,6 +519,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         GenerateJustOnce = 1002,
         RelativeBack = 1003,
         None = 1004,
+        Pending = 1005,
+        Until = 1006,
+        AssociateWithProject = 1007,
     }
 
     /// <summary>
@@ -858,6 +861,15 @@ namespace TelveTro.PracticeSchema.Enumerations
         SheetEntryAdjustment = 37,
         TimeAndExpenses = 38,
         UnpaidTimeEntry = 39,
+        HoursAdjustment = 40,
+        AmountAdjustment = 41,
+        Approved = 42,
+        CreativeTime = 43,
+        CardEntry = 44,
+        BudgetTime = 45,
+        Bonus = 47,
+        UnchargedTime = 48,
+        RnROffset = 49,
     }
 
     /// <summary>
@@ -965,6 +977,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         DueDate = 1001,
         Fixed = 1002,
         Repetition = 1003,
+        DaysAfterProjectTargetStart = 1004,
+        SameAsProjectOriginalDueDate = 1005,
     }
 
     public enum TaxingAuthorityType
@@ -1020,6 +1034,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         ServiceMaster = 1023,
         QualifierTaskPlaceholder = 1024,
         DeliverableTaskPlaceholder = 1025,
+        EngagementProjectKey = 1026,
+        ClientEngagementProjectKey = 1027,
     }
 
     public enum UserPreferenceDefaultEntryDate

@@ -9,5 +9,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Period = 2,
         BenefitYear = 3,
         Distribution = 4,
+        RulesBeginDate = 5,
     }
 }

@@ -15,5 +15,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         GenerationComplete = 7,
         Required = 8,
         SeriesIssue = 9,
+        PerpetualRecurrenceLimit = 10,
+        MaximumOccurrencesLimit = 11,
+        JulianDateOverlap = 12,
+        NoMoreInstancesInMonth = 13,
     }
 }

@@ -59,9 +59,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				//
 				if ((rowState & (DataViewRowState.Added | DataViewRowState.ModifiedCurrent)) != 0)
 				{
-					this.UpdateModifiedRows(changes, FirmDateType.FiscalEndDate);
+					this.UpdateModifiedRows(changes, FirmDateType.Year);
 					this.UpdateModifiedRows(changes, FirmDateType.RulesBeginDate);
-					this.UpdateModifiedRows(changes, FirmDateType.CarryoverRunDate);
+					this.UpdateModifiedRows(changes, FirmDateType.BenefitYear);
 				}
 			}
 
@@ -89,7 +89,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				// The checks run when the original type was carryover and either the type or the
 				// ending date changed.
 				if ((!firmDateType.Equals(updatedFirmDateType) || !originalDate.Equals(updatedDate)) &&
-				    firmDateType == FirmDateType.CarryoverRunDate)
+				    firmDateType == FirmDateType.BenefitYear)
 				{
 					StaffBenefitEntryModule.CheckCarryoverAdjustmentEntryDate(Context, Table.DataSet);
 					FirmModule.AddCheckFirmDateType(Context, firmDateType, Table.DataSet);
@@ -98,7 +98,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			else if (row.RowState == DataRowState.Deleted)
 			{
 				FirmDateType firmDateType = (FirmDateType) (int)row[FirmDateEntity.FirmDateTypeKey, DataRowVersion.Original];
-				if (firmDateType == FirmDateType.CarryoverRunDate)
+				if (firmDateType == FirmDateType.BenefitYear)
 				{
 					StaffBenefitEntryModule.CheckCarryoverAdjustmentEntryDate(Context, Table.DataSet);
 					FirmModule.AddCheckFirmDateType(Context, firmDateType, Table.DataSet);
@@ -151,7 +151,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			DataRow[] updatedRows = changes.Select(filter, FirmDateEntity.EndingDate, DataViewRowState.Added | DataViewRowState.ModifiedCurrent);
 
 			// If we're referring to CarryoverRunDate, be sure to schedule or reschedule it here.
-			if ((firmDateType == FirmDateType.CarryoverRunDate) && (updatedRows.Length > 0))
+			if ((firmDateType == FirmDateType.BenefitYear) && (updatedRows.Length > 0))
 			{
 				// The last row in ending date order is the latest date; the value passed as
 				// reschedule is whether that row was added.

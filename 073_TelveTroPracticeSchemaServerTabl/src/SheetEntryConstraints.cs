@@ -366,7 +366,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 							Fields.TrackingDescriptionKey.NotIn(TrackingDescription.EngagementProjectKey, TrackingDescription.ClientEngagementProjectKey))
 						.SummarizeBy(new[] { Fields.EngagementKey }, new FieldReference("projectexists").DefinedAs(true)), Fields.EngagementKey)
 					.Restrict(Fields.ProjectKey.IsNull() & new FieldReference("projectexists").IsNotNull())
-					.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.Time, SheetEntryType.Bonus, SheetEntryType.UnchargedTime, SheetEntryType.RnROffset))
+					.Restrict(Fields.SheetEntryTypeKey.In(SheetEntryType.TimeEntry, SheetEntryType.Bonus, SheetEntryType.UnchargedTime, SheetEntryType.RnROffset))
 					.Restrict(Fields.Complete == true)
 					.Restrict(Fields.SheetEntryKey.NotIn(Entities.Timer.Restrict(Fields.ElapsedSeconds == 0).DropAllBut(Fields.SheetEntryKey)))
 					.Restrict(Fields.SheetEntryKey.In(candidateSheetEntryKeys));
@@ -406,7 +406,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 					.Any() 
 				|| changes.RowsOfTable(ActivityEntity._TableName)
 					.TouchedRows(DataRowState.Modified, ActivityEntity.AdministrativeActivityTypeKey)
-					.Where(r => DataSetTools.GetLeastRecentValue<AdministrativeActivityType?>(r, ActivityEntity.AdministrativeActivityTypeKey) == AdministrativeActivityType.EducationCourse)
+					.Where(r => DataSetTools.GetLeastRecentValue<AdministrativeActivityType?>(r, ActivityEntity.AdministrativeActivityTypeKey) == AdministrativeActivityType.CPE)
 					.Any()))
 			{
 				var query =
@@ -415,7 +415,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 					.LeftJoin(Entities.Activity.Physical().DropAllBut(Fields.AdministrativeActivityTypeKey, Fields.ActivityKey), Fields.ActivityKey)
 					.Restrict(Fields.EducationCourseScheduleItemKey.IsNotNull()
 						& (Fields.AdministrativeActivityTypeKey.IsNull()
-						| Fields.AdministrativeActivityTypeKey != AdministrativeActivityType.EducationCourse))
+						| Fields.AdministrativeActivityTypeKey != AdministrativeActivityType.CPE))
 					.DropAllBut(Fields.SheetEntryKey, Fields.ActivityKey);
 
 				var descriptor = new ConstraintViolationQueryDescriptor(query,

@@ -104,7 +104,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // usage benefit with a single by-month row.
       Expression benefitErrors = Entities.Benefit.Restrict(
         (Fields.BenefitTypeKey == (Enum) BenefitType.Accruable & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)) |
-         Fields.BenefitTypeKey == (Enum) BenefitType.Usage & (Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) | Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)))));
+         Fields.BenefitTypeKey == (Enum) BenefitType.CompTime & (Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) | Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)))));
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(benefitErrors, new EntityRelationship[3]
       {
         new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitEntity.Instance),

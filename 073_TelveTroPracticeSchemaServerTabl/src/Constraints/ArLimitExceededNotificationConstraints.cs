@@ -23,7 +23,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
             MonitoredEvent.LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair((string)EventClassTypeEntity.EventClassTypeKey, EventClassType.Client));
 
-            DataRow[] eventRows = MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.ARLimit, EventClassType.Client, null);
+            DataRow[] eventRows = MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.Client_AR_Limit_Exceeded, EventClassType.Client, null);
             // The event is recorded only when exactly one AR limit monitored event is configured
             // for clients; none or several means nothing is recorded.
             if (eventRows == null || eventRows.Length != 1) return;

@@ -96,11 +96,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // violations.
       Expression noCompTimeBenefit =
         Expression.Constant(Entities.Benefit.Physical()
-          .Restrict(Fields.BenefitTypeKey == (Enum) BenefitType.Usage &
+          .Restrict(Fields.BenefitTypeKey == (Enum) BenefitType.CompTime &
                     Fields.BenefitKey != (Expression) 1).DropAllBut(Fields.BenefitKey)
           .Union((Expression) Expression.TrueTable.Extend(Fields.BenefitKey, (Expression) 1)
             .Restrict(Expression.NotExists((Expression) Entities.Benefit.Physical().Restrict(
-              Fields.BenefitTypeKey == (Enum) BenefitType.Usage &
+              Fields.BenefitTypeKey == (Enum) BenefitType.CompTime &
               Fields.BenefitKey == (Expression) 1)))));
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(noCompTimeBenefit, new EntityRelationship(Fields.BenefitKey, (IEntity) BenefitEntity.Instance));
       Expression findViolations =

@@ -33,7 +33,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // The inner join keeps only radio and list fields; values of other field types are never
       // checked here.
       var query = Entities.CustomValue
-        .Join( Entities.CustomField.Restrict( Fields.CustomFieldTypeKey.In( CustomFieldType.Radio, CustomFieldType.List ) ).DropAllBut( Fields.CustomFieldKey ),
+        .Join( Entities.CustomField.Restrict( Fields.CustomFieldTypeKey.In( CustomFieldType.Grouping, CustomFieldType.List ) ).DropAllBut( Fields.CustomFieldKey ),
           Fields.CustomFieldKey )
         .DropAllBut(
           Fields.CustomFieldKey, Fields.TableInformationKey, Fields.RowKey, nameForCustomValueCustomGroupingKey,

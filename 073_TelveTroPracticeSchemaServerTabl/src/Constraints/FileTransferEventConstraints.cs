@@ -63,7 +63,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             if (!rows.Any()) return;
             var mon = stmc.MonitoredEvents;
             LoadMonitoredEvents(context.DataService, mon, new NameValuePair(EventClassTypeEntity.EventClassTypeKey,
-               EventClassType.ForFileTransfer));
+               EventClassType.File_Transfer));
             var rev = stmc.RecordedEvents;
             // The violations copy is taken before the loop overwrites the stored values with the
             // corrected ones. The failure handler can then report the rows as they were read from
@@ -232,7 +232,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
             var mon = stmc.MonitoredEvents;
             LoadMonitoredEvents(context.DataService, mon, new NameValuePair(EventClassTypeEntity.EventClassTypeKey,
-               EventClassType.ForFileTransfer));
+               EventClassType.File_Transfer));
             var rev = stmc.RecordedEvents;  
             var violations = tbl.Copy();
             // The request language is read once and is used both for the contact tokens and for
@@ -263,7 +263,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                               var codeType = rw.Field<FileTransferType>(Fields.FileTransferTypeKey.Name);
                               // For a transfer to the client the downloader is named by the staff
                               // description; otherwise the FileAs value is used.
-                              var calledFor = codeType == FileTransferType.ToClient
+                              var calledFor = codeType == FileTransferType.Send
                                  ? rw["staff__description"].ToString()
                                  : rw[Fields.FileAs.Name].ToString();
                               RecordedEventDetailsInfo evtDetails = null;
@@ -318,7 +318,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                   }
                   // Both signing and rejection are recorded against the FileSignRequested
                   // monitored event.
-                  var mevts = GetMonitoredEventRows(mon, EventType.FileSignRequested);
+                  var mevts = GetMonitoredEventRows(mon, EventType.Signed);
                   if (mevts.Count()>0 && rwKey!=null)
                   {
                      var mevt = mevts[0];

@@ -57,9 +57,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 										 .Join((Expression)Entities.BillingDecision, Fields.SheetEntryKey)
 										 .SummarizeBy(
 															new[] {Fields.LedgerEntryKey},
-															progressNew.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey == SheetEntryType.Progress & (Expression)Fields.BillAmount > 0.00m, (Expression)Fields.Amount, 0.00m))),
-															progressRelief.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey == SheetEntryType.Progress & (Expression)Fields.BillAmount < 0.00m, (Expression)Fields.Amount, 0.00m))),
-															nonProgress.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey != SheetEntryType.Progress, (Expression)Fields.Amount, 0.00m))))
+															progressNew.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & (Expression)Fields.BillAmount > 0.00m, (Expression)Fields.Amount, 0.00m))),
+															progressRelief.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & (Expression)Fields.BillAmount < 0.00m, (Expression)Fields.Amount, 0.00m))),
+															nonProgress.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey != SheetEntryType.ProgressBilling, (Expression)Fields.Amount, 0.00m))))
 										 .Restrict((Expression)progressNew != 0.00m)
 										 .Restrict((Expression)progressRelief != 0.00m)
 										 .Restrict((Expression)nonProgress + (Expression)progressRelief < 0.00m)
@@ -88,7 +88,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		{
 			var query = ((Expression)Entities.SheetEntry).DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey)
 								 .Join((Expression)Entities.BillingDecision, Fields.SheetEntryKey)
-								 .Restrict((Expression)Fields.SheetEntryTypeKey == SheetEntryType.Progress & (Expression)Fields.Adjustment != 0.00m)
+								 .Restrict((Expression)Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & (Expression)Fields.Adjustment != 0.00m)
 								 .DropAllBut(Fields.SheetEntryKey);
 
 			var descriptor = new ConstraintViolationQueryDescriptor(query, new EntityRelationship(Fields.SheetEntryKey, BillingDecisionEntity.Instance));
@@ -195,7 +195,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			var query = Entities.BillingDecision.Physical().DropAllBut(Fields.BillingDecisionKey, Fields.SheetEntryKey, Fields.UnitsClosed)
 										 .Join(Entities.SheetEntry.Physical().DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey), Fields.SheetEntryKey)
 										 .Restrict(sheetEntryKey == null ? null : (Expression)Fields.SheetEntryKey == sheetEntryKey)
-										 .Restrict((Expression)Fields.UnitsClosed != 0 & ((Expression)Fields.SheetEntryTypeKey).In(SheetEntryType.Progress, SheetEntryType.NonProgress));
+										 .Restrict((Expression)Fields.UnitsClosed != 0 & ((Expression)Fields.SheetEntryTypeKey).In(SheetEntryType.ProgressBilling, SheetEntryType.BillingAdjustment));
 
 			var descriptor = new ConstraintViolationQueryDescriptor(query, new EntityRelationship(Fields.BillingDecisionKey, BillingDecisionEntity.Instance),
 				new EntityRelationship(Fields.SheetEntryKey, SheetEntryEntity.Instance));

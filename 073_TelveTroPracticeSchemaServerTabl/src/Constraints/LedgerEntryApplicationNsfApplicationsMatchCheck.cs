@@ -43,7 +43,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 				queryDescriptor.BuildAndThrowDataConstraintViolation(
 					result,
-					x => ServerStrings.LedgerEntryApplicationNsfApplicationsMatchCheck_Error(context.DataService.LanguageProvider.Language).Format(EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCard), EnumerationExtensions.GetDescription(language, LedgerEntryType.NonSufficientFundsFee))
+					x => ServerStrings.LedgerEntryApplicationNsfApplicationsMatchCheck_Error(context.DataService.LanguageProvider.Language).Format(EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCard), EnumerationExtensions.GetDescription(language, LedgerEntryType.NonSufficientFunds))
 				);
 			});
 		}

@@ -43,7 +43,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 					result,
 					x => ServerStrings.LedgerEntryApplicationNsfAppliedToOneCheckDifferentAmountCheck_Error(language).Format(
 						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.CreditCard), 
-						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.NonSufficientFundsFee),
+						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.NonSufficientFunds),
 						EnumerationExtensions.GetTranslatedDescription(language, glossaryTerms, LedgerEntryType.SignerFee))
 				);
 			});

@@ -104,7 +104,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // occurrence.
       DataTable scheduleItemPredecessor = changes.RowsOfTable("Schedule_Item")
         .TouchedRows(DataRowState.Modified, ScheduleItemEntity.TrackingDescriptionKey)
-        .Where(row => row.Field<TrackingDescription?>(ScheduleItemEntity.TrackingDescriptionKey) == TrackingDescription.Closed)
+        .Where(row => row.Field<TrackingDescription?>(ScheduleItemEntity.TrackingDescriptionKey) == TrackingDescription.Completed)
         .Select(row => row.Field<int>(ScheduleItemEntity.ScheduleItemKey))
         .ToDataTable();
 
@@ -335,7 +335,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       DateTime today, DataSet dataSet, IList<string> generationErrors)
     {
       RecurrenceMethod recurrenceMethod = itemSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey);
-      if (recurrenceMethod == RecurrenceMethod.Single) return;
+      if (recurrenceMethod == RecurrenceMethod.None) return;
       
       RecurrenceGenerationMethod generationMethod = itemSeriesRow.Field<RecurrenceGenerationMethod>(ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey);
       bool pendingGenerationMethod = generationMethod == RecurrenceGenerationMethod.Pending;

@@ -28,8 +28,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			// Only these item types must carry exactly one primary assignment; every other type
 			// must carry none.
 			var primaryAssignmentEntities = new Expression[] {
-					Enumerations.ScheduleItemType.Operations ,
-					Enumerations.ScheduleItemType.ProjectEstimate
+					Enumerations.ScheduleItemType.Project ,
+					Enumerations.ScheduleItemType.Task
 			} ;
 			var primaryAssignmentCount = new FieldReference ( "primary_assignment_count" ) ;
 
@@ -73,8 +73,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 					violationQueryDescriptor.BuildAndThrowDataConstraintViolation ( errors , dataRow => {
 						var itemType = (Enumerations.ScheduleItemType)dataRow[ Fields.ScheduleItemTypeKey.Name ] ;
 						switch ( itemType ) {
-							case Enumerations.ScheduleItemType.Operations :
-							case Enumerations.ScheduleItemType.ProjectEstimate :
+							case Enumerations.ScheduleItemType.Project :
+							case Enumerations.ScheduleItemType.Task :
 								return StringFormatter.Format ( ServerStrings.ScheduleItemAssignmentConstraints_ExactlyOneAssignedStaffError ( context.DataService.LanguageProvider.Language ) , new[] { "<Projects>" , "<ProjectTasks>" , "<ProjectAssigned>" , "<Staff>" } ) ;
 							default :
 								return StringFormatter.Format ( ServerStrings.ScheduleItemAssignmentConstraints_AssignedStaffError ( context.DataService.LanguageProvider.Language ) , new[] { "<Projects>" , "<ProjectTasks>" , "<ProjectAssigned>" , "<Staff>" } ) ;

@@ -359,7 +359,7 @@ internal class ScheduleItemSeriesConstraints
 		// template's series, whose columns carry the template__ prefix.
 		Expression needToScheduleFromTemplate =
 			((Expression)Entities.ScheduleItemSeries)
-				.Restrict(Fields.RecurrenceMethodKey == RecurrenceMethod.ScheduleItemSeries)
+				.Restrict(Fields.RecurrenceMethodKey == RecurrenceMethod.UseProjectTemplate)
 				.Join(ServerSideExpressionExtensions.Physical(Entities.ScheduleItem)
 						.DropAllBut([
 							Fields.ScheduleItemKey,

@@ -232,7 +232,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			// Any type outside this list cannot hold a timer at all, whether running or stopped.
 			Expression isTimerSpecificSheetEntryType =
 					Fields.SheetEntryTypeKey
-						.NotIn(SheetEntryType.Normal, SheetEntryType.HoursAdjustment, SheetEntryType.AmountAdjustment, SheetEntryType.Expense, SheetEntryType.InProgress, SheetEntryType.Approved);
+						.NotIn(SheetEntryType.Standard, SheetEntryType.HoursAdjustment, SheetEntryType.AmountAdjustment, SheetEntryType.Expense, SheetEntryType.TimerEntry, SheetEntryType.Approved);
 			Expression isExpenseWithTimer_A =
 					Fields.ElapsedSeconds == 0 &
 					Fields.SheetEntryTypeKey == SheetEntryType.Expense;

@@ -27,8 +27,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             if (stmContext == null)
                 return;
             
-            LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, (EventClassType)EventClassType.ClientEvent));
-            var eventRows = GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.WipLimitExceedanceNotification, EventClassType.ClientEvent);
+            LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, (EventClassType)EventClassType.Client_WIP_Limit_Exceeded));
+            var eventRows = GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.Client_AR_Limit_Exceeded, EventClassType.Client_WIP_Limit_Exceeded);
             // Nothing is recorded unless exactly one monitored event for WIP limit notifications
             // on clients is set up.
             if (eventRows == null || eventRows.Length != 1)

@@ -56,7 +56,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 
 					// Notify-class monitored events are loaded inside the deferred test, so they
 					// reflect the state when the test runs rather than when it was scheduled.
-					MonitoredEvent.LoadMonitoredEvents(context.DataService, stmc.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, EventClassType.Notify));
+					MonitoredEvent.LoadMonitoredEvents(context.DataService, stmc.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, EventClassType.Portal_User_Changed));
 
 					var monitoredEventRows = MonitoredEvent.GetMonitoredEventRows(stmc.MonitoredEvents,
 						EventType.Registered);
@@ -96,7 +96,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 							portalUserRow.Field<int>(MonitoredEventEntity.MonitoredEventKey.ColumnName),
 							stmc.RecordedEvents,
 							portalUserDetails.Field<int?>(Fields.ClientKey.Name) ?? 0,
-							(int)EventClassType.Notify,
+							(int)EventClassType.Portal_User_Changed,
 							portalUserDetails,
 							null,
 							context.DataService,

@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 									.RowsOfTable(changes, "Schedule_Item")
 									.Where(row => row.RowState == DataRowState.Added
 												&& row.Field<ScheduleItemType>(ScheduleItemEntity.ScheduleItemTypeKey) == ScheduleItemType.ScheduledBenefit
-												&& row.Field<ScheduledBenefitStatus>(ScheduleItemEntity.ScheduledBenefitStatusKey) == ScheduledBenefitStatus.Entered)
+												&& row.Field<ScheduledBenefitStatus>(ScheduleItemEntity.ScheduledBenefitStatusKey) == ScheduledBenefitStatus.Requested)
 									.Select(row => (Expression)row.Field<int>(ScheduleItemEntity.ScheduleItemKey))
 									.ToList();
 
@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 			// there is nothing to do.
 			var monitoredEventRows = MonitoredEvent.GetMonitoredEventRows(context.MonitoredEvents,
 																		EventType.Entered,
-																		EventClassType.ScheduledBenefitStaff);
+																		EventClassType.Benefit_Change_Request_Entered);
 			// With no monitored event configured for this type and class, no query is run and
 			// nothing is recorded.
 			if (monitoredEventRows.Length == 0)
@@ -78,7 +78,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 			// create a query for the scheduled benefits being entered.
 			Expression query = Entities.ScheduleItem
 							.Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys)
-										& Fields.ScheduledBenefitStatusKey == ScheduledBenefitStatus.Entered)
+										& Fields.ScheduledBenefitStatusKey == ScheduledBenefitStatus.Requested)
 							.DropAllBut(
 								Fields.TargetCompleteDateUtc,
 								Fields.TargetStartDateUtc,
@@ -206,8 +206,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 			// there is nothing to do.
 			var monitoredEventRows =
 				MonitoredEvent.GetMonitoredEventRows(context.MonitoredEvents,
-													   EventType.ScheduledBenefitStatusChanged,
-													   EventClassType.ScheduledBenefitStaff);
+													   EventType.Notification,
+													   EventClassType.Benefit_Change_Request_Entered);
 			// With no monitored event configured for a status change, nothing is queried or
 			// recorded.
 			if (monitoredEventRows.Length == 0)
@@ -264,8 +264,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 				var benefitType = row.Field<BenefitType>(BenefitEntity.BenefitTypeKey);
 				// Time-away benefits show the localized enum name instead of the item's own
 				// description.
-				var description = benefitType == BenefitType.TimeAway
-									? (object)EnumLanguageResolver.GetInstance(BenefitType.TimeAway)
+				var description = benefitType == BenefitType.CompTime
+									? (object)EnumLanguageResolver.GetInstance(BenefitType.CompTime)
 									: row[ScheduleItemEntity.Description];
 
 				// The original status comes from the change set captured before saving; the new
@@ -289,7 +289,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 				{
 					RecordedEvent.CreateRecordedEventData2(context.MonitoredEvents,
 															(int)monitoredEvent[MonitoredEventEntity.MonitoredEventKey],
-															context.RecordedEvents, 0, (int)EventClassType.ScheduledBenefitStaff,
+															context.RecordedEvents, 0, (int)EventClassType.Benefit_Change_Request_Entered,
 															row,
 															scheduleItemKey,
 															context.DataService,

@@ -31,7 +31,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 						.RowsOfTable(changes, "Sheet_Entry")
 						.TouchedRows(DataRowState.Added | DataRowState.Modified, "units", "staff_KEY", "posted__staff_KEY", "activity_KEY")
 						.Where(row =>
-								row.FieldEquals<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.Data)
+								row.FieldEquals<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.Standard)
 								&& !row.IsNull("activity_KEY"))
 						.Select(row => new Expression(row["sheet_entry_KEY"]))
 						.ToArray();
@@ -45,11 +45,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 				{
 					// Monitored events for this class are loaded here because, unlike the
 					// schedule-item checks, they are not assumed to be loaded already.
-					MonitoredEvent.LoadMonitoredEvents(context.DataService, context.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, EventClassType.BenefitTimeUsed));
+					MonitoredEvent.LoadMonitoredEvents(context.DataService, context.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, EventClassType.Benefit_Record_Changed));
 					DataRow[] monitoredEventRows =
 						MonitoredEvent.GetMonitoredEventRows(context.MonitoredEvents,
 															   EventType.TimeUsed,
-															   EventClassType.BenefitTimeUsed);
+															   EventClassType.Benefit_Record_Changed);
 					// With nothing monitored for benefit time used, the query is skipped.
 					if (monitoredEventRows.Length == 0)
 						return;
@@ -88,7 +88,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 							// no grouping by supervisor.
 							RecordedEvent.CreateRecordedEventData2(context.MonitoredEvents,
 																   monitoredEvent.Field<int>(MonitoredEventEntity.MonitoredEventKey),
-																   context.RecordedEvents, 0, (int)EventClassType.BenefitTimeUsed,
+																   context.RecordedEvents, 0, (int)EventClassType.Benefit_Record_Changed,
 																   null,
 																   null,
 																   context.DataService,
