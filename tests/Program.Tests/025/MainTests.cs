@@ -67,6 +67,7 @@ namespace Program.Tests.P025
             var toolsType = typeof(MainApp).GetNestedType("Tools", System.Reflection.BindingFlags.NonPublic);
             dynamic tools = Activator.CreateInstance(toolsType, true);
             var manager = new Infragistics.Win.UltraWinToolbars.UltraToolbarsManager();
+            TelveTro.PracticeSchema.Settings.UserPreferences.AvailableStartupWindows.Clear();   // the tools list each startup window once per process
             toolsType.GetMethod("Configure").Invoke(tools, new object[] { manager });
             var licence = new PracticeLicenseData(new[] { new ProductInformation(PracticeProductInformation.PracticeProductCode, "Practice", new sbyte[] { 1, 2, 3 }, true, null) });
 
