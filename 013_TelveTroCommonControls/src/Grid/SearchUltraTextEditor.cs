@@ -147,7 +147,7 @@ namespace TelveTro.Common.Controls.Grid
         {
             add
             {
-                this._searchEditorWithText.InitializeLayout += value;
+                ((SearchEditorWithText)this.Editor).InitializeLayout += value;
             }
             remove
             {
@@ -162,7 +162,7 @@ namespace TelveTro.Common.Controls.Grid
         {
             add
             {
-                this._searchEditorWithText.InitializeRowPaged += value;
+                ((SearchEditorWithText)this.Editor).InitializeRowPaged += value;
             }
             remove
             {

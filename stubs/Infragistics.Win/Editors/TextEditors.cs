@@ -24,6 +24,8 @@ namespace Infragistics.Win.UltraWinEditors
             ButtonsRight.SetOwner(this); ButtonsLeft.SetOwner(this);
             ButtonsRight.Changed += (s, e) => LayoutButtons(); ButtonsLeft.Changed += (s, e) => LayoutButtons();
         }
+        /// <summary>The control whose editor is being made; the editor's text box is that control from the start.</summary>
+        [ThreadStatic] internal static TextEditorControlBase Making;
         [Browsable(false)] public IUIElementDrawFilter DrawFilter { get; set; }
         [Browsable(false)] public IUIElementCreationFilter CreationFilter { get; set; }
         public ControlUIElementBase MainUIElement => _main ?? (_main = new SimpleControlUIElement(this));
@@ -45,7 +47,7 @@ namespace Infragistics.Win.UltraWinEditors
         public ScrollBars Scrollbars { get => ScrollBars; set => ScrollBars = value; }
         public bool IsInEditMode => Focused;
         public virtual object Value { get => Text; set => Text = value == null || value == DBNull.Value ? string.Empty : value.ToString(); }
-        public EditorWithText Editor { get { if (_editor == null) { _editor = CreateEditorWithText(); _editor.Control = this; } return _editor; } }
+        public EditorWithText Editor { get { if (_editor == null) { var was = Making; Making = this; try { _editor = CreateEditorWithText(); } finally { Making = was; } _editor.Control = this; } return _editor; } }
         protected virtual EditorWithText CreateEditorWithText() => new EditorWithText();
         protected virtual EditorWithText CreateEditorWithText(EmbeddableEditorOwnerBase owner) => new EditorWithText(owner);
         public IEditorDataFilter DataFilter { get => Editor.DataFilter; set { Editor.DataFilter = value; OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(this, PropertyID.DataFilter, null))); } }

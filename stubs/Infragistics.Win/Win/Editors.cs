@@ -120,7 +120,7 @@ namespace Infragistics.Win
     /// <summary>The plain text editor (text box) of the library.</summary>
     public class EditorWithText : EmbeddableEditorBase
     {
-        public EditorWithText() { }
+        public EditorWithText() { Control = UltraWinEditors.TextEditorControlBase.Making; }
         public EditorWithText(EmbeddableEditorOwnerBase defaultOwner) : base(defaultOwner) { }
         public EmbeddableTextBox TextBox => Control as EmbeddableTextBox;
         public event KeyEventHandler KeyUp;

@@ -25,6 +25,7 @@ namespace Program.Tests.P034
         [Fact]
         public void ValuesAreTrimmedAndKeptOnceIgnoringCase()
         {
+            Manager.Provider = null;   // no store behind the lists, whatever a screen made earlier installed
             Manager.Add("P034.Colours", " Red ");
             Manager.Add("P034.Colours", "red");
             Manager.Add("P034.Colours", "Blue");

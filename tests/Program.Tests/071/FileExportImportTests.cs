@@ -338,7 +338,7 @@ namespace Program.Tests.P071
             string message = ReportImporter.DoWork(new ImportReportArgument(rows, true), null);
 
             // The first failure ends a run that has no importer to report to, and names the row.
-            Assert.Equal(StringFormatter.Format(Strings.ReportImporter_FailedToImport, "Aged receivables", TelveTro.Practice.Reports.ReportStrings.Error_InvalidCustomFormatDataStream), message);
+            Assert.Equal(StringFormatter.Format(Strings.ReportImporter_FailedToImport, "Aged receivables", TelveTro.Practice.Reports.ReportStrings.Error_InvalidCustomFormatInternal), message);
             Assert.True(File.Exists(file));
             File.Delete(file);
         }
