@@ -33,14 +33,5 @@ namespace TelveTro.Practice.Infolets
         {
             ScheduleItemDateInfo.AddLocalTimeColumn(existingUtcColumn, existingIsAllDayEventColumn, newColumnName);
         }
-
-        /// <summary>
-        /// The value of a cell of the row; an empty cell reads as the type's default.
-        /// </summary>
-        public static T GetRowValue<T>([NotNull] this UltraGridRow row, [NotNull] string columnKey)
-        {
-            var value = row.Cells[columnKey].Value;
-            return value == null || value is DBNull ? default(T) : (T)value;
-        }
     }
 }

@@ -286,7 +286,7 @@ namespace TelveTro.Practice.Infolets
             return existingExpression.Extend(new FieldReference(newColumnName), newColumnDefinition);
         }
 
-        internal static TValue GetRowValue<TValue>([NotNull] UltraGridRow row, [NotNull] string columnName)
+        internal static TValue GetRowValue<TValue>([NotNull] this UltraGridRow row, [NotNull] string columnName)
         {
             var rowView = row.ListObject as DataRowView;
             // Returns default(TValue) when the row is not bound to a DataRowView or the value is
