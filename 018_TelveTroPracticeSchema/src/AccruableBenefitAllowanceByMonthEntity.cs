@@ -70,10 +70,10 @@ namespace TelveTro.PracticeSchema
         /// The update stamp columns are marked IgnoreChanges. Edits to them do not count as row
         /// changes.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
         public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
         /// <summary>
         /// to_month may be left as DBNull, unlike from_month, which rejects empty values.
         /// </summary>

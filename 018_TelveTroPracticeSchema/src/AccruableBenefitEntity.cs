@@ -57,27 +57,27 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the Accruable_Benefit_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor AccruableBenefitKey = new DataColumnDescriptor("accruable_benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor AccruableBenefitKey = new DataColumnDescriptor("accruable_benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the Update__Staff_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.HasDefaultValue);
 		
 		/// <summary>
 		/// Defines the Update_Date_UTC column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.HasDefaultValue);
 		
 		/// <summary>
 		/// Defines the benefit_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the activity_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ActivityKey = new DataColumnDescriptor("activity_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ActivityKey = new DataColumnDescriptor("activity_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Unknown);
 		
 		#endregion // Column Descriptor Collection
 		

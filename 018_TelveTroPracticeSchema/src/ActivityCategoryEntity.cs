@@ -43,12 +43,12 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         ///   The update__staff_KEY column descriptor. The update staff key.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor ( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor ( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNull );
         
         /// <summary>
         ///   The update_date_utc column descriptor. The update date utc.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor ( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor ( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowNull );
         
         /// <summary>
         ///   The activity_category_id column descriptor. The activity category id.

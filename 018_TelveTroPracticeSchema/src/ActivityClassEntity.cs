@@ -38,12 +38,12 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         ///   The activity_class_KEY column descriptor. The activity class key.
         /// </summary>
-        public static readonly DataColumnDescriptor ActivityClassKey = new DataColumnDescriptor ( "activity_class_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor ActivityClassKey = new DataColumnDescriptor ( "activity_class_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadOnly );
         
         /// <summary>
         ///   The description column descriptor. The description.
         /// </summary>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor ( "description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor ( "description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadOnly );
         
 
         #endregion

@@ -156,12 +156,12 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The update__staff_KEY column descriptor. This contains the update staff key.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor ( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor ( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNull );
         
         /// <summary>
         /// The update_date_utc column descriptor. This contains the update date utc in coordinated universal time.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor ( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor ( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowNull );
         
         /// <summary>
         /// The activity_id column descriptor. This contains the activity identifier.
@@ -181,7 +181,7 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The activity_category_KEY column descriptor. This contains the activity category key.
         /// </summary>
-        public static readonly DataColumnDescriptor ActivityCategoryKey = new DataColumnDescriptor ( "activity_category_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor ActivityCategoryKey = new DataColumnDescriptor ( "activity_category_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNull );
         
         /// <summary>
         /// The activity_class_KEY column descriptor. This contains the activity class key.
@@ -196,7 +196,7 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The billing_rate_type_KEY column descriptor. This contains the billing rate type key.
         /// </summary>
-        public static readonly DataColumnDescriptor BillingRateTypeKey = new DataColumnDescriptor ( "billing_rate_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor BillingRateTypeKey = new DataColumnDescriptor ( "billing_rate_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNull );
         
         /// <summary>
         /// The unit_price column descriptor. This contains the unit price.
@@ -251,7 +251,7 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The administrative_activity_type_KEY column descriptor. This contains the administrative activity type key.
         /// </summary>
-        public static readonly DataColumnDescriptor AdministrativeActivityTypeKey = new DataColumnDescriptor ( "administrative_activity_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor AdministrativeActivityTypeKey = new DataColumnDescriptor ( "administrative_activity_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNull );
         #endregion
 
         /// <summary>

@@ -23,8 +23,8 @@ namespace TelveTro.PracticeSchema
 		public static ActivityStatusEntity Instance => _instance;
 
 		public const string _TableName = "Activity_Status";
-		public static readonly DataColumnDescriptor ActivityStatusKey = new DataColumnDescriptor(		"activity_status_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.None		);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.None		);
+		public static readonly DataColumnDescriptor ActivityStatusKey = new DataColumnDescriptor(		"activity_status_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.Protected		);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.Protected		);
 
 		private ActivityStatusEntity() { }
 

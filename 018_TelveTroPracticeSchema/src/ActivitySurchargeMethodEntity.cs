@@ -27,8 +27,8 @@ namespace TelveTro.PracticeSchema
 		/// Protected with a DBNull default: the key must come from existing data, since this table
 		/// is not written back.
 		/// </summary>
-		public static readonly DataColumnDescriptor ActivitySurchargeMethodKey = new DataColumnDescriptor(		"activity_surcharge_method_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.None		);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.None		);
+		public static readonly DataColumnDescriptor ActivitySurchargeMethodKey = new DataColumnDescriptor(		"activity_surcharge_method_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.Protected		);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.Protected		);
 
 		private ActivitySurchargeMethodEntity() { }
 

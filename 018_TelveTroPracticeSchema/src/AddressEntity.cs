@@ -41,7 +41,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the column "<c>address_checksum</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor AddressChecksum = new DataColumnDescriptor("address_checksum", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor AddressChecksum = new DataColumnDescriptor("address_checksum", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
 
 		/// <summary>
 		/// Defines the column "<c>address_KEY</c>".
@@ -76,12 +76,12 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the column "<c>update__staff_KEY</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadonlyColumn);
 
 		/// <summary>
 		/// Defines the column "<c>update_date_utc</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.ReadonlyColumn);
 
 		#endregion
 

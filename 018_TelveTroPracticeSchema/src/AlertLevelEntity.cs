@@ -26,8 +26,8 @@ namespace TelveTro.PracticeSchema
 		/// Protected with no default key: alert levels are predefined rows and are not created
 		/// here.
 		/// </summary>
-		public static readonly DataColumnDescriptor AlertLevelKey = new DataColumnDescriptor(		"alert_level_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.None		);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.None		);
+		public static readonly DataColumnDescriptor AlertLevelKey = new DataColumnDescriptor(		"alert_level_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.Protected		);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.Protected		);
 
 		private AlertLevelEntity() { }
 

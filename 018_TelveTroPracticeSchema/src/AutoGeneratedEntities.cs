@@ -55,15 +55,15 @@ namespace TelveTro.PracticeSchema
         /// row per sheet entry. Every column is ReadOnly and PersistChanges is false, so rows here
         /// are only read, never written back.
         /// </summary>
-        public static readonly DataColumnDescriptor SheetEntryKey = new DataColumnDescriptor("sheet_entry_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor SheetEntryKey = new DataColumnDescriptor("sheet_entry_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
         /// <summary>
         /// Amounts are decimal(17,2), which allows up to 15 digits before the point. Units are
         /// decimal(9,2), which tops out at 9,999,999.99.
         /// </summary>
-        public static readonly DataColumnDescriptor BillableLiveOpenAmount = new DataColumnDescriptor("billable_live_open_amount", System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor BillableLiveOpenUnits = new DataColumnDescriptor("billable_live_open_units", System.Data.SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor NonbillableLiveOpenAmount = new DataColumnDescriptor("nonbillable_live_open_amount", System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor NonbillableLiveOpenUnits = new DataColumnDescriptor("nonbillable_live_open_units", System.Data.SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor BillableLiveOpenAmount = new DataColumnDescriptor("billable_live_open_amount", System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor BillableLiveOpenUnits = new DataColumnDescriptor("billable_live_open_units", System.Data.SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor NonbillableLiveOpenAmount = new DataColumnDescriptor("nonbillable_live_open_amount", System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor NonbillableLiveOpenUnits = new DataColumnDescriptor("nonbillable_live_open_units", System.Data.SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
         
         /// <summary>
         ///    Represents the relationship between Sheet_Entry and Sheet_Entry_Open_Value_Cache.
@@ -154,22 +154,22 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The default is DBNull here, while the Staff_Benefit tables default the same column to 0.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls);
         public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor StaffSkillRatingKey = new DataColumnDescriptor("staff_skill_rating_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// The description columns come from Staff_Area_Rating_View and are ReadOnly. Edit the
         /// rating or area key instead. The default is an empty string, not DBNull.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffSkillRatingDescription = new DataColumnDescriptor("staff_skill_rating__description", System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor StaffSkillRatingDescription = new DataColumnDescriptor("staff_skill_rating__description", System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
         public static readonly DataColumnDescriptor StaffSkillAreaKey = new DataColumnDescriptor("staff_skill_area_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor StaffSkillAreaDescription = new DataColumnDescriptor("staff_skill_area__description", System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor StaffSkillAreaDescription = new DataColumnDescriptor("staff_skill_area__description", System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
         /// <summary>
         /// This column is also view-only and nullable, so a new row has no value here until it is
         /// re-read from the view.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffSkillAreaRatingKey = new DataColumnDescriptor("staff_skill_area_rating_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor StaffSkillAreaRatingKey = new DataColumnDescriptor("staff_skill_area_rating_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
         
         /// <summary>
         ///    Represents the relationship between Staff and Staff_Area_Rating.
@@ -235,8 +235,8 @@ namespace TelveTro.PracticeSchema
         /// Both columns are ReadOnly and PersistChanges is false, so the assignment methods are
         /// read as a fixed list, not edited through this entity.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffAssignmentMethodKey = new DataColumnDescriptor("staff_assignment_method_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor StaffAssignmentMethodKey = new DataColumnDescriptor("staff_assignment_method_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
         
         private StaffAssignmentMethodEntity()
         {
@@ -313,8 +313,8 @@ namespace TelveTro.PracticeSchema
         /// The default is 0, not DBNull, so a new row carries 0 in update__staff_KEY until it is
         /// set, even though nulls are allowed.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowNulls);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls);
         public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
@@ -326,22 +326,22 @@ namespace TelveTro.PracticeSchema
         /// This column and the balance figures below come from Staff_Benefit_View and are ReadOnly.
         /// They are shown, never written.
         /// </summary>
-        public static readonly DataColumnDescriptor ActiveStaffKey = new DataColumnDescriptor("active__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ActiveStaffKey = new DataColumnDescriptor("active__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
         /// <summary>
         /// effective_date is a smalldatetime, so values are stored to the minute. Seconds are lost
         /// on save.
         /// </summary>
-        public static readonly DataColumnDescriptor EffectiveDate = new DataColumnDescriptor("effective_date", System.Data.SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor Allowance = new DataColumnDescriptor("allowance", System.Data.SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor EffectiveDate = new DataColumnDescriptor("effective_date", System.Data.SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls);
+        public static readonly DataColumnDescriptor Allowance = new DataColumnDescriptor("allowance", System.Data.SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
         /// <summary>
         /// The balance columns are decimal(38,2), wider than allowance at decimal(9,2), which tops
         /// out at 9,999,999.99.
         /// </summary>
-        public static readonly DataColumnDescriptor BeginningBalance = new DataColumnDescriptor("beginning_balance", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor EarnedYtd = new DataColumnDescriptor("earned_ytd", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor UsedYtd = new DataColumnDescriptor("used_ytd", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor BalanceYtd = new DataColumnDescriptor("balance_ytd", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor Remaining = new DataColumnDescriptor("remaining", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor BeginningBalance = new DataColumnDescriptor("beginning_balance", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor EarnedYtd = new DataColumnDescriptor("earned_ytd", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor UsedYtd = new DataColumnDescriptor("used_ytd", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor BalanceYtd = new DataColumnDescriptor("balance_ytd", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor Remaining = new DataColumnDescriptor("remaining", System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
         
         /// <summary>
         ///    Represents the relationship between Benefit and Staff_Benefit.
@@ -432,12 +432,12 @@ namespace TelveTro.PracticeSchema
         /// sheet_entry_KEY is nullable and ReadOnly, and no relation to Sheet_Entry is added for
         /// it, so it is filled only from Staff_Benefit_Entry_View.
         /// </summary>
-        public static readonly DataColumnDescriptor SheetEntryKey = new DataColumnDescriptor("sheet_entry_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor SheetEntryKey = new DataColumnDescriptor("sheet_entry_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls | DataColumnDescriptorOptions.ReadOnly);
         /// <summary>
         /// As on Staff_Benefit, a new row defaults to 0 here rather than DBNull.
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowNulls);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowNulls);
         public static readonly DataColumnDescriptor StaffBenefitKey = new DataColumnDescriptor("staff_benefit_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// Both dates are required smalldatetime values, so they are kept to the minute.

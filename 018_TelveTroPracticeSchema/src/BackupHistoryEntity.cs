@@ -58,7 +58,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			string.Intern("Latin1_General_CS_AS"),
 			@"",
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// The type code is a single character stored with a case-sensitive collation, so letter
@@ -71,7 +71,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			string.Intern("Latin1_General_CS_AS"),
 			@"",
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		public static readonly DataColumnDescriptor BackupStartDate = new DataColumnDescriptor(
 			"backup_start_date",
@@ -80,7 +80,7 @@ namespace TelveTro.PracticeSchema
 			3,
 			null,
 			DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		public static readonly DataColumnDescriptor BackupFinishDate = new DataColumnDescriptor(
 			"backup_finish_date",
@@ -89,7 +89,7 @@ namespace TelveTro.PracticeSchema
 			3,
 			null,
 			DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		public static readonly DataColumnDescriptor ServerName = new DataColumnDescriptor(
 			"server_name",
@@ -98,7 +98,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			string.Intern("Latin1_General_CS_AS"),
 			@"",
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		public static readonly DataColumnDescriptor MachineName = new DataColumnDescriptor(
 			"machine_name",
@@ -107,7 +107,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			string.Intern("Latin1_General_CS_AS"),
 			@"",
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		public static readonly DataColumnDescriptor UserName = new DataColumnDescriptor(
 			"user_name",
@@ -116,7 +116,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			string.Intern("Latin1_General_CS_AS"),
 			@"",
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// The size is decimal(20,0), a whole number wider than Int32.
@@ -128,7 +128,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			null,
 			DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		public static readonly DataColumnDescriptor BackupLocation = new DataColumnDescriptor(
 			"backup_location",
@@ -137,7 +137,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			string.Intern("Latin1_General_CS_AS"),
 			@"",
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// The view supplies the age in minutes, so no code here computes it.
@@ -149,7 +149,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			null,
 			DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull);
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		private static DataColumnDescriptorCollection _columnDescriptors;
 

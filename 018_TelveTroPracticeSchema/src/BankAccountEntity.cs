@@ -19,23 +19,23 @@ namespace TelveTro.PracticeSchema
 		public static BankAccountEntity Instance => _instance;
 
 		public const string _TableName = "Bank_Account";
-		public static readonly DataColumnDescriptor BankAccountKey = new DataColumnDescriptor(		"bank_account_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.None		);
+		public static readonly DataColumnDescriptor BankAccountKey = new DataColumnDescriptor(		"bank_account_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.IncludeInUpdate		);
 		/// <summary>
 		/// Staff and timestamp columns may be posted back and are required on the update call, so
 		/// each save must supply them.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor(		"update__staff_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.None		);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor(		"update_date_utc",		System.Data.SqlDbType.DateTime,	23,	3,	null,	DBNull.Value,	DataColumnDescriptorOptions.None		);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor(		"update__staff_KEY",		System.Data.SqlDbType.Int,	10,	0,	null,	DBNull.Value,	DataColumnDescriptorOptions.PostBackAllowed|DataColumnDescriptorOptions.UpdateCallRequired		);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor(		"update_date_utc",		System.Data.SqlDbType.DateTime,	23,	3,	null,	DBNull.Value,	DataColumnDescriptorOptions.PostBackAllowed|DataColumnDescriptorOptions.UpdateCallRequired		);
 		/// <summary>
 		/// The account id is limited to 11 characters and serves as the row's identifier.
 		/// </summary>
-		public static readonly DataColumnDescriptor BankAccountId = new DataColumnDescriptor(		"bank_account_id",		System.Data.SqlDbType.NVarChar,	11,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.None		);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.None		);
+		public static readonly DataColumnDescriptor BankAccountId = new DataColumnDescriptor(		"bank_account_id",		System.Data.SqlDbType.NVarChar,	11,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.IncludeInUpdate		);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(		"description",		System.Data.SqlDbType.NVarChar,	250,	0,	string.Intern("Latin1_General_CI_AS"),	"",	DataColumnDescriptorOptions.IncludeInUpdate		);
 		/// <summary>
 		/// A case-sensitive VarChar(48) copy of the id, meant for ordering. It is a separate
 		/// column, so it must be kept in step with bank_account_id whenever the id changes.
 		/// </summary>
-		public static readonly DataColumnDescriptor BankAccountIdSortable = new DataColumnDescriptor(		"bank_account_id_sortable",		System.Data.SqlDbType.VarChar,	48,	0,	string.Intern("Latin1_General_CS_AS"),	"",	DataColumnDescriptorOptions.None		);
+		public static readonly DataColumnDescriptor BankAccountIdSortable = new DataColumnDescriptor(		"bank_account_id_sortable",		System.Data.SqlDbType.VarChar,	48,	0,	string.Intern("Latin1_General_CS_AS"),	"",	DataColumnDescriptorOptions.IncludeInUpdate		);
 
 		private BankAccountEntity() { }
 

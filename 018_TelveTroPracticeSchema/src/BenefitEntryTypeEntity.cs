@@ -47,8 +47,8 @@ namespace TelveTro.PracticeSchema
         /// Both columns are ReadOnly, and PersistChanges is false, so entry types are never written
         /// from here.
         /// </summary>
-        public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ReadOnly);
         public override DataColumnDescriptorCollection ColumnDescriptors
         {
             get

@@ -77,8 +77,8 @@ namespace TelveTro.PracticeSchema
 
         #region column descriptors ...
         public static readonly DataColumnDescriptor BenefitFactorKey = new DataColumnDescriptor("benefit_factor_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
         public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
         public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
         /// <summary>
@@ -88,8 +88,8 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The start month and start day must be supplied; they reject empty values.
         /// </summary>
-        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor FromDay = new DataColumnDescriptor("from_day", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
+        public static readonly DataColumnDescriptor FromDay = new DataColumnDescriptor("from_day", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
         /// <summary>
         /// The end defaults to month 12, day 31. A new row left at the default end runs to the
         /// year's end, for example from 3/1 to 12/31.
@@ -100,8 +100,8 @@ namespace TelveTro.PracticeSchema
         /// The sortable date columns are smalldatetime and must not be empty. They must be filled
         /// along with the month and day fields.
         /// </summary>
-        public static readonly DataColumnDescriptor SortableFromDate = new DataColumnDescriptor("sortable_from_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor SortableToDate = new DataColumnDescriptor("sortable_to_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor SortableFromDate = new DataColumnDescriptor("sortable_from_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
+        public static readonly DataColumnDescriptor SortableToDate = new DataColumnDescriptor("sortable_to_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
         public override DataColumnDescriptorCollection ColumnDescriptors
         {
             get

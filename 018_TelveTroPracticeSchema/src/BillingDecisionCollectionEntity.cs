@@ -69,7 +69,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[update__staff_KEY]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDbNull);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -78,7 +78,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[update_date_utc]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -177,7 +177,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[units_collected]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UnitsCollected = new DataColumnDescriptor("units_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor UnitsCollected = new DataColumnDescriptor("units_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.PrecalculatedExpression);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -186,7 +186,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[time_amount_collected]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor TimeAmountCollected = new DataColumnDescriptor("time_amount_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor TimeAmountCollected = new DataColumnDescriptor("time_amount_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.PrecalculatedExpression);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -195,7 +195,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[time_units_collected]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor TimeUnitsCollected = new DataColumnDescriptor("time_units_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor TimeUnitsCollected = new DataColumnDescriptor("time_units_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.PrecalculatedExpression);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -204,7 +204,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[expense_amount_collected]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor ExpenseAmountCollected = new DataColumnDescriptor("expense_amount_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor ExpenseAmountCollected = new DataColumnDescriptor("expense_amount_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.PrecalculatedExpression);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -213,7 +213,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[expense_units_collected]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor ExpenseUnitsCollected = new DataColumnDescriptor("expense_units_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor ExpenseUnitsCollected = new DataColumnDescriptor("expense_units_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.PrecalculatedExpression);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -222,7 +222,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Collection].[progress_amount_collected]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor ProgressAmountCollected = new DataColumnDescriptor("progress_amount_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor ProgressAmountCollected = new DataColumnDescriptor("progress_amount_collected", SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.PrecalculatedExpression);
         
         // Implement as a singleton.
         private static readonly BillingDecisionCollectionEntity _instance = new BillingDecisionCollectionEntity();

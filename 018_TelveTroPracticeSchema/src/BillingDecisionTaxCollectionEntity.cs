@@ -68,7 +68,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Tax_Collection].[update__staff_KEY]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDbNull);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -77,7 +77,7 @@ namespace TelveTro.PracticeSchema
         ///       [Billing_Decision_Tax_Collection].[update_date_utc]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for

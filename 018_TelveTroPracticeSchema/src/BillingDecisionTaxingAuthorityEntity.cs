@@ -56,13 +56,13 @@ namespace TelveTro.PracticeSchema
 		/// Records who updated this record last
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateStaffKey =
-			new DataColumnDescriptor(@"update__staff_KEY",SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
+			new DataColumnDescriptor(@"update__staff_KEY",SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.Nullable);
 
 		/// <summary>
 		/// Records when updated
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateDateUtc =
-			new DataColumnDescriptor(@"update_date_utc",SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
+			new DataColumnDescriptor(@"update_date_utc",SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.Nullable);
         
 
 		public static readonly DataColumnDescriptor BillingDecisionKey =
@@ -75,7 +75,7 @@ namespace TelveTro.PracticeSchema
 		/// Read-only, so it is carried in reads and not set by this entity.
 		/// </summary>
 		public static readonly DataColumnDescriptor SheetEntryKey =
-			new DataColumnDescriptor(@"sheet_entry_KEY",SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
+			new DataColumnDescriptor(@"sheet_entry_KEY",SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// Decimal(9,2) holds at most 9,999,999.99. The default is 0, so a new row starts with no
@@ -88,7 +88,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable, unlike Amount, so a row can exist before any amount is calculated.
 		/// </summary>
 		public static readonly DataColumnDescriptor CalculatedAmount =
-			new DataColumnDescriptor(@"calculated_amount",SqlDbType.Decimal,9,2,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
+			new DataColumnDescriptor(@"calculated_amount",SqlDbType.Decimal,9,2,null,DBNull.Value,DataColumnDescriptorOptions.Nullable);
 
 		public static readonly DataColumnDescriptor AmountIsOverridden =
 			new DataColumnDescriptor(@"amount_is_overridden",SqlDbType.Bit,1,0,null,false,DataColumnDescriptorOptions.None);
@@ -98,7 +98,7 @@ namespace TelveTro.PracticeSchema
 		/// before the default of 0.
 		/// </summary>
 		public static readonly DataColumnDescriptor AmountCollected =
-			new DataColumnDescriptor(@"amount_collected",SqlDbType.Decimal,9,2,0d,DataColumnDescriptorOptions.None);
+			new DataColumnDescriptor(@"amount_collected",SqlDbType.Decimal,9,2,0d,DataColumnDescriptorOptions.ReadOnly);
 
 		#endregion
 		#region Constructor

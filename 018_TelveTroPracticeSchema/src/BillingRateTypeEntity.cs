@@ -23,13 +23,13 @@ namespace TelveTro.PracticeSchema
 		/// Records who updated this record last
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateStaffKey =
-			new DataColumnDescriptor(@"update__staff_KEY",SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
+			new DataColumnDescriptor(@"update__staff_KEY",SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.Nullable);
 
 		/// <summary>
 		/// Records when updated
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateDateUtc =
-			new DataColumnDescriptor(@"update_date_utc",SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
+			new DataColumnDescriptor(@"update_date_utc",SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.Nullable);
 
 		/// <summary>
 		/// Never null. The default is an empty string, the limit is 250 characters, and the

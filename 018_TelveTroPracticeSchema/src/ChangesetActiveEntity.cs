@@ -82,7 +82,7 @@ namespace TelveTro.PracticeSchema
 			0,
 			null,
 			DBNull.Value,
-			DataColumnDescriptorOptions.None);
+			DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// The start time is stored in UTC, as the column name states.
@@ -94,7 +94,7 @@ namespace TelveTro.PracticeSchema
 			3,
 			null,
 			DBNull.Value,
-			DataColumnDescriptorOptions.None);
+			DataColumnDescriptorOptions.ReadOnly);
 
 		private static DataColumnDescriptorCollection _columnDescriptors;
 

@@ -86,42 +86,42 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/3/11 17:53:21
         /// </summary>
-        public static readonly DataColumnDescriptor ChangesetKey = new DataColumnDescriptor(@"changeset_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ChangesetKey = new DataColumnDescriptor(@"changeset_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:39:0
         /// </summary>
-        public static readonly DataColumnDescriptor BeginDateUtc = new DataColumnDescriptor(@"begin_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor BeginDateUtc = new DataColumnDescriptor(@"begin_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:40:48
         /// </summary>
-        public static readonly DataColumnDescriptor EndDateUtc = new DataColumnDescriptor(@"end_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor EndDateUtc = new DataColumnDescriptor(@"end_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet | DataColumnDescriptorOptions.ForceServerInitialization);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:42:13
         /// </summary>
-        public static readonly DataColumnDescriptor UserSessionPatternGuid = new DataColumnDescriptor(@"user_session_pattern_guid", SqlDbType.UniqueIdentifier, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UserSessionPatternGuid = new DataColumnDescriptor(@"user_session_pattern_guid", SqlDbType.UniqueIdentifier, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet | DataColumnDescriptorOptions.ForceServerInitialization);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:40:48
         /// </summary>
-        public static readonly DataColumnDescriptor UserName = new DataColumnDescriptor(@"user_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UserName = new DataColumnDescriptor(@"user_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.PersistOnDataSet | DataColumnDescriptorOptions.ForceServerInitialization);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:40:51
         /// </summary>
-        public static readonly DataColumnDescriptor HostName = new DataColumnDescriptor(@"host_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor HostName = new DataColumnDescriptor(@"host_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.PersistOnDataSet | DataColumnDescriptorOptions.ForceServerInitialization);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:40:55
         /// </summary>
-        public static readonly DataColumnDescriptor ProgramName = new DataColumnDescriptor(@"program_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ProgramName = new DataColumnDescriptor(@"program_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.PersistOnDataSet | DataColumnDescriptorOptions.ForceServerInitialization);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:41:00
         /// </summary>
-        public static readonly DataColumnDescriptor WindowsUserName = new DataColumnDescriptor(@"windows_user_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor WindowsUserName = new DataColumnDescriptor(@"windows_user_name", SqlDbType.NVarChar, 128, 0, @"Latin1_General_CI_AS", "", DataColumnDescriptorOptions.PersistOnDataSet | DataColumnDescriptorOptions.ForceServerInitialization);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:41:08
         /// </summary>
-        public static readonly DataColumnDescriptor ResolvedEndDateUtc = new DataColumnDescriptor(@"resolved_end_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ResolvedEndDateUtc = new DataColumnDescriptor(@"resolved_end_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2020/4/6 13:42:55
         /// </summary>
-        public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor(@"row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor(@"row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet | DataColumnDescriptorOptions.ForceServerInitialization);
     }
 }

@@ -122,10 +122,10 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Created by Code Generation Tool. Date: 2025/2/9 18:52:2
         /// </summary>
-        public static readonly DataColumnDescriptor ChangesetKey = new DataColumnDescriptor(@"changeset_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ChangesetKey = new DataColumnDescriptor(@"changeset_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet);
         /// <summary>
         /// Created by Code Generation Tool. Date: 2025/2/9 18:52:2
         /// </summary>
-        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor(@"table_information_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor(@"table_information_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PersistOnDataSet);
     }
 }

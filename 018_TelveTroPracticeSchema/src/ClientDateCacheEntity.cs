@@ -24,52 +24,52 @@ namespace TelveTro.PracticeSchema
 		/// Columns for metadata access.
 		/// </summary>
 		
-		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 		
 		/// <summary>
 		/// TID.
 		/// </summary>
-		public static readonly DataColumnDescriptor PrincipalClientKey = new DataColumnDescriptor("principal__client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor PrincipalClientKey = new DataColumnDescriptor("principal__client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 		
 		/// <summary>
 		/// SmallDateTime keeps whole minutes only, so seconds in entry dates are not stored.
 		/// </summary>
-		public static readonly DataColumnDescriptor EntryDate = new DataColumnDescriptor("entry_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EntryDate = new DataColumnDescriptor("entry_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 		
 		/// <summary>
 		/// This key column is listed, but PrimaryKeyName does not use it.
 		/// </summary>
-		public static readonly DataColumnDescriptor ClientDateCacheKey = new DataColumnDescriptor("client_date_cache_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ClientDateCacheKey = new DataColumnDescriptor("client_date_cache_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 		
 		/// <summary>
 		/// All money columns share decimal(9,2), which holds values up to 9,999,999.99. Each
 		/// defaults to zero rather than null, so a missing total counts as 0.
 		/// </summary>
-		public static readonly DataColumnDescriptor Produced = new DataColumnDescriptor("produced", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Produced = new DataColumnDescriptor("produced", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor Adjustment = new DataColumnDescriptor("adjustment", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Adjustment = new DataColumnDescriptor("adjustment", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor NonprogressBillAmount = new DataColumnDescriptor("nonprogress_bill_amount", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor NonprogressBillAmount = new DataColumnDescriptor("nonprogress_bill_amount", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor ProgressBillAmount = new DataColumnDescriptor("progress_bill_amount", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ProgressBillAmount = new DataColumnDescriptor("progress_bill_amount", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor Surcharge = new DataColumnDescriptor("surcharge", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Surcharge = new DataColumnDescriptor("surcharge", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor SalesTax = new DataColumnDescriptor("sales_tax", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor SalesTax = new DataColumnDescriptor("sales_tax", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor ServiceTax = new DataColumnDescriptor("service_tax", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ServiceTax = new DataColumnDescriptor("service_tax", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor Discount = new DataColumnDescriptor("discount", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Discount = new DataColumnDescriptor("discount", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor Invoiced = new DataColumnDescriptor("invoiced", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Invoiced = new DataColumnDescriptor("invoiced", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor Collected = new DataColumnDescriptor("collected", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Collected = new DataColumnDescriptor("collected", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor ArReceived = new DataColumnDescriptor("ar_received", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ArReceived = new DataColumnDescriptor("ar_received", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor ArAdjustment = new DataColumnDescriptor("ar_adjustment", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ArAdjustment = new DataColumnDescriptor("ar_adjustment", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
-		public static readonly DataColumnDescriptor ArServiceCharge = new DataColumnDescriptor("ar_service_charge", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ArServiceCharge = new DataColumnDescriptor("ar_service_charge", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.ReadOnly);
 		
 		/// <summary>
 		/// Built lazily on first use. The array order below sets the column order every caller

@@ -472,13 +472,13 @@ namespace TelveTro.PracticeSchema {
         /// SmallDateTime only holds dates from 1900-01-01 through 2079-06-06, to the minute. Dates
         /// of birth outside that range will not store.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor IndividualDateOfBirthColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("individual_date_of_birth", global::System.Data.SqlDbType.SmallDateTime, 16, 0, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor IndividualDateOfBirthColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("individual_date_of_birth", global::System.Data.SqlDbType.SmallDateTime, 16, 0, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowNull);
 
         public static readonly TelveTro.Common.DataService.DataColumnDescriptor SpouseFirstNameColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("spouse_first_name", global::System.Data.SqlDbType.NVarChar, 100, 0, string.Empty, false, true);
 
         public static readonly TelveTro.Common.DataService.DataColumnDescriptor SpouseLastNameColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("spouse_last_name", global::System.Data.SqlDbType.NVarChar, 100, 0, string.Empty, false, true);
 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor SpouseDateOfBirthColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("spouse_date_of_birth", global::System.Data.SqlDbType.SmallDateTime, 16, 0, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor SpouseDateOfBirthColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("spouse_date_of_birth", global::System.Data.SqlDbType.SmallDateTime, 16, 0, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowNull);
 
         /// <summary>
         /// As with the client class, the default key 1 depends on Client_Status having a row 1.
@@ -493,7 +493,7 @@ namespace TelveTro.PracticeSchema {
         /// Uses the options overload instead of the two flags; PersistChanges and AllowNull are set
         /// here explicitly.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PartnerStaffKeyColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("partner__staff_KEY", global::System.Data.SqlDbType.Int, 10, 0, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PartnerStaffKeyColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("partner__staff_KEY", global::System.Data.SqlDbType.Int, 10, 0, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PersistChanges | TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowNull);
 
         public static readonly TelveTro.Common.DataService.DataColumnDescriptor ManagerStaffKeyColumnDescriptor = new TelveTro.Common.DataService.DataColumnDescriptor("manager__staff_KEY", global::System.Data.SqlDbType.Int, 10, 0, global::System.DBNull.Value, true, true);
 
@@ -620,15 +620,15 @@ namespace TelveTro.PracticeSchema {
         /// The complexity columns use a longer overload that has an extra null argument before the
         /// DBNull default.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Complexity = new TelveTro.Common.DataService.DataColumnDescriptor("complexity", global::System.Data.SqlDbType.Int, 10, 0, null, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Complexity = new TelveTro.Common.DataService.DataColumnDescriptor("complexity", global::System.Data.SqlDbType.Int, 10, 0, null, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowNull);
 
         /// <summary>
         /// DateTime with scale 3 gives millisecond-level text such as 2000-01-01 00:00:00.000, 23
         /// characters; the name marks the value as UTC.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ComplexityEventDateUtc = new TelveTro.Common.DataService.DataColumnDescriptor("complexity_event_date_utc", global::System.Data.SqlDbType.DateTime, 23, 3, null, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ComplexityEventDateUtc = new TelveTro.Common.DataService.DataColumnDescriptor("complexity_event_date_utc", global::System.Data.SqlDbType.DateTime, 23, 3, null, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowNull);
 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ComplexityProductYear = new TelveTro.Common.DataService.DataColumnDescriptor("complexity_product_year", global::System.Data.SqlDbType.Int, 10, 0, null, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ComplexityProductYear = new TelveTro.Common.DataService.DataColumnDescriptor("complexity_product_year", global::System.Data.SqlDbType.Int, 10, 0, null, global::System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowNull);
 
         /// <summary>
         /// A bit with no size given and a default of false, with no options set.

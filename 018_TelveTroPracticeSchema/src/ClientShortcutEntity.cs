@@ -37,7 +37,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// TID.
 		/// </summary>
-		public static readonly DataColumnDescriptor ClientShortcutKey = new DataColumnDescriptor("client_shortcut_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ClientShortcutKey = new DataColumnDescriptor("client_shortcut_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadWrite);
 		
 		/// <summary>
 		/// Audit columns allow DBNull, so rows can exist without an updating staff member or time.
@@ -49,22 +49,22 @@ namespace TelveTro.PracticeSchema
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		
-		public static readonly DataColumnDescriptor ClientShortcutGroupKey = new DataColumnDescriptor("client_shortcut_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ClientShortcutGroupKey = new DataColumnDescriptor("client_shortcut_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadWrite);
 		
 		/// <summary>
 		/// Target holds up to 2048 characters and defaults to an empty string, never null.
 		/// </summary>
-		public static readonly DataColumnDescriptor Target = new DataColumnDescriptor("target", SqlDbType.NVarChar, 2048, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Target = new DataColumnDescriptor("target", SqlDbType.NVarChar, 2048, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.ReadWrite);
 		
 		/// <summary>
 		/// null = ''.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 260, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 260, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.ReadWrite);
 		
 		/// <summary>
 		/// Sort has no default (DBNull), so callers have to supply an order value.
 		/// </summary>
-		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadWrite);
 		
 		private static DataColumnDescriptorCollection _columnDescriptors;
 		

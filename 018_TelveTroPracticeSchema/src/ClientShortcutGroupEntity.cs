@@ -36,19 +36,19 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// TID.
 		/// </summary>
-		public static readonly DataColumnDescriptor ClientShortcutGroupKey = new DataColumnDescriptor("client_shortcut_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ClientShortcutGroupKey = new DataColumnDescriptor("client_shortcut_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadWrite);
 		
 		/// <summary>
 		/// null = ''.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.ReadWrite);
 		
-		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadWrite);
 		
 		/// <summary>
 		/// Links each group to its owning row in the Client table.
 		/// </summary>
-		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadWrite);
 		
 		/// <summary>
 		/// The audit columns are nullable and are the only columns not marked read-write.

@@ -75,7 +75,7 @@ public class ClientStatusEventEntity
         0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.NotPersisted
+        DataColumnDescriptorOptions.NotInDatabase
     );
     // PERFORMANCE: Local table column: Good
     // SCALABILITY: Local table column: Good
@@ -90,7 +90,7 @@ public class ClientStatusEventEntity
         0,
         null,
         0,
-        DataColumnDescriptorOptions.NotPersisted
+        DataColumnDescriptorOptions.NotInDatabase
     );
     // PERFORMANCE: Local table column: Good
     // SCALABILITY: Local table column: Good
@@ -105,7 +105,7 @@ public class ClientStatusEventEntity
         3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.NotPersisted
+        DataColumnDescriptorOptions.NotInDatabase
     );
     // PERFORMANCE: Local table column: Good
     // SCALABILITY: Local table column: Good

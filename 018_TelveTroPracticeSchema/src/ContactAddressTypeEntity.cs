@@ -39,7 +39,7 @@ public class ContactAddressTypeEntity
         0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.None
+        DataColumnDescriptorOptions.PrimaryKey
     );
 
     // ReSharper disable once UnusedMember.Global
@@ -53,7 +53,7 @@ public class ContactAddressTypeEntity
         0,
         "Latin1_General_CI_AS",
         "",
-        DataColumnDescriptorOptions.None
+        DataColumnDescriptorOptions.PrimaryKey
     );
 
     #endregion
@@ -217,7 +217,7 @@ public class ContactAddressTypeEntity
     // Automatically generated
     /// <summary>
     /// <para>Returns a flag indicating if the primary key on this entity can be auto-generated.</para>
-    /// <para>Returns <see langword="null"/> if the default value of DataColumnDescriptorOptions.None should be used.</para>
+    /// <para>Returns <see langword="null"/> if the default value of DataColumnDescriptorOptions.AutoNumber should be used.</para>
     /// </summary>
     public override bool? PrimaryKeyAutoNumberOverride
     {

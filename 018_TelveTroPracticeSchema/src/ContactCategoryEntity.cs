@@ -55,7 +55,7 @@ public class ContactCategoryEntity
         0,
         null,
         0,
-        DataColumnDescriptorOptions.NotPersisted
+        DataColumnDescriptorOptions.NotInDatabase
     );
     // PERFORMANCE: Local table column: Good
     // SCALABILITY: Local table column: Good

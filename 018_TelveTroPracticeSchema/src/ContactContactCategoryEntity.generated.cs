@@ -62,7 +62,7 @@ namespace TelveTro.PracticeSchema
 
 		public static readonly DataColumnDescriptor ContactContactCategoryKey = new DataColumnDescriptor("contact_contact_category_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);	
 		
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);	
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.IsAutoPopulated);	
 		
 		public static readonly DataColumnDescriptor ContactKey = new DataColumnDescriptor("contact_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);	
 		

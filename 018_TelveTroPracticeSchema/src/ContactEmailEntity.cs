@@ -52,14 +52,14 @@ namespace TelveTro.PracticeSchema
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor
 		(
-			"update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None
+			"update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull
 		);
 		/// <summary>
 		/// Greenwich mean time representation of the last time this row was updated.
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor
 		(
-			"update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None
+			"update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull
 		);
 		/// <summary>
 		/// Contact represented by the contact_KEY column. Links to primary key of the Contact table.

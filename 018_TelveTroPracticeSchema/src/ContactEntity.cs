@@ -126,9 +126,9 @@ namespace TelveTro.PracticeSchema
 		/// so the two have to spell the same column.
 		/// </summary>
 		public static readonly DataColumnDescriptor PortalUserKeyColumnDescriptor = new DataColumnDescriptor(PortalUserEntity.PortalUserKey, SqlDbType.Int, 10, 0, DBNull.Value, true, true);
-		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor StaffOfficeKey = new DataColumnDescriptor("staff__office_KEY", SqlDbType.Int, 10, 0, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ClientOfficeKey = new DataColumnDescriptor("client__office_KEY", SqlDbType.Int, 10, 0, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, DBNull.Value, DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.AllowNullAlways);
+		public static readonly DataColumnDescriptor StaffOfficeKey = new DataColumnDescriptor("staff__office_KEY", SqlDbType.Int, 10, 0, DBNull.Value, DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.AllowNullAlways);
+		public static readonly DataColumnDescriptor ClientOfficeKey = new DataColumnDescriptor("client__office_KEY", SqlDbType.Int, 10, 0, DBNull.Value, DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.AllowNullAlways);
 		/// <summary>
 		/// Evaluated once when the type is initialized, so the default is the first supported
 		/// language at that moment; an empty SupportedLanguages makes First() throw and the type
@@ -136,12 +136,12 @@ namespace TelveTro.PracticeSchema
 		/// </summary>
 		public static readonly DataColumnDescriptor PreferredLocale = new DataColumnDescriptor("preferred_locale", SqlDbType.NVarChar, 50, 0, "Latin1_General_CI_AS", BrandManager.SupportedLanguages.First().Name, 0);
 		public static readonly DataColumnDescriptor TimeZoneKey = new DataColumnDescriptor("time_zone_KEY", SqlDbType.SmallInt, 5, 0, null, 0, 0);
-		public static readonly DataColumnDescriptor DigitaEntityId = new DataColumnDescriptor("digita_entityid", SqlDbType.UniqueIdentifier, 0, 0, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor DigitaEntityId = new DataColumnDescriptor("digita_entityid", SqlDbType.UniqueIdentifier, 0, 0, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		/// <summary>
 		/// The length is int.MaxValue / 2 characters, the size reported for an nvarchar(max)
 		/// column.
 		/// </summary>
-		public static readonly DataColumnDescriptor DigitaMetadata = new DataColumnDescriptor("digita_metadata", SqlDbType.NVarChar, 1073741823, 0, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor DigitaMetadata = new DataColumnDescriptor("digita_metadata", SqlDbType.NVarChar, 1073741823, 0, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		#endregion
 
 		/// <summary>

@@ -33,7 +33,7 @@ namespace TelveTro.PracticeSchema
             SqlDbType.Int, 10,
             0, null,
             DBNull.Value,
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.PrimaryKey
         );
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema
             SqlDbType.NVarChar, 250,
             0, "Latin1_General_CI_AS",
             "",
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.PrimaryKey
         );
         
         // ReSharper disable once EmptyConstructor
@@ -200,7 +200,7 @@ namespace TelveTro.PracticeSchema
         // Automatically generated
         /// <summary>
         /// <para>Returns a flag indicating if the primary key on this entity can be auto-generated.</para>
-        /// <para>Returns <see langword="null"/> if the default value of DataColumnDescriptorOptions.None should be used.</para>
+        /// <para>Returns <see langword="null"/> if the default value of DataColumnDescriptorOptions.AutoNumber should be used.</para>
         ///<para><strong>NOTE</strong>: This data is automatically generated... Do not edit!</para>
         /// </summary>
         public override bool? PrimaryKeyAutoNumberOverride

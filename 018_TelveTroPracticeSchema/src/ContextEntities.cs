@@ -587,11 +587,11 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// The description of the user_session_status_KEY column.
 		/// </summary>
-		public static readonly DataColumnDescriptor UserSessionStatusKey = new DataColumnDescriptor("user_session_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UserSessionStatusKey = new DataColumnDescriptor("user_session_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsReadOnly);
 		/// <summary>
 		/// The description of the description column.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.IsReadOnly);
 		#endregion
 	}
 	/// <summary>
@@ -708,11 +708,11 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// The description of the valid_date column.
 		/// </summary>
-		public static readonly DataColumnDescriptor ValidDate = new DataColumnDescriptor("valid_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ValidDate = new DataColumnDescriptor("valid_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsReadOnly);
 		/// <summary>
 		/// The description of the valid_date_KEY column.
 		/// </summary>
-		public static readonly DataColumnDescriptor ValidDateKey = new DataColumnDescriptor("valid_date_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ValidDateKey = new DataColumnDescriptor("valid_date_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsReadOnly);
 		#endregion
 	}
 	/// <summary>
@@ -1120,7 +1120,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// The description of the filter__filter_type__list_name column.
 		/// </summary>
-		public static readonly DataColumnDescriptor FilterFilterTypeListName = new DataColumnDescriptor("filter__filter_type__list_name", SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor FilterFilterTypeListName = new DataColumnDescriptor("filter__filter_type__list_name", SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.AllowDBNull | DataColumnDescriptorOptions.IsReadOnly);
 		#endregion
 	}
 }

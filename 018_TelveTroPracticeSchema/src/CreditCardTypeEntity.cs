@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable:    No
 		/// Flags:       IsIdentifier
 		/// </remarks>
-		public static readonly DataColumnDescriptor CreditCardTypeKey = new DataColumnDescriptor("credit_card_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor CreditCardTypeKey = new DataColumnDescriptor("credit_card_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// CreditCardId
@@ -45,7 +45,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable:    No
 		/// Flags:       IsIdentifier
 		/// </remarks>
-		public static readonly DataColumnDescriptor CreditCardId = new DataColumnDescriptor("credit_card_id", SqlDbType.NVarChar, 4, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor CreditCardId = new DataColumnDescriptor("credit_card_id", SqlDbType.NVarChar, 4, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// Description
@@ -56,7 +56,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable:    No
 		/// Flags:       IsIdentifier
 		/// </remarks>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 20, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 20, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// CreditCardIdSortable
@@ -65,7 +65,7 @@ namespace TelveTro.PracticeSchema
 		/// Data Type:   VarChar
 		/// Size:        48
 		/// </remarks>
-		public static readonly DataColumnDescriptor CreditCardIdSortable = new DataColumnDescriptor("credit_card_id_sortable", SqlDbType.VarChar, 48, 0, "Latin1_General_CS_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor CreditCardIdSortable = new DataColumnDescriptor("credit_card_id_sortable", SqlDbType.VarChar, 48, 0, "Latin1_General_CS_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
 		public override String PrimaryKeyName => CreditCardTypeKey;
 

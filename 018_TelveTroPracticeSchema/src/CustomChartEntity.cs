@@ -20,26 +20,26 @@ namespace TelveTro.PracticeSchema {
 		/// </summary>
 		public static readonly DataColumnDescriptor CreateChangesetKey =
 			new DataColumnDescriptor("create__changeset_KEY", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 
 		public static readonly DataColumnDescriptor UpdateChangesetKey =
 			new DataColumnDescriptor("update__changeset_KEY", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 
 		public static readonly DataColumnDescriptor CustomChartKey =
 			new DataColumnDescriptor("custom_chart_KEY", SqlDbType.Int, 10,
 				0, null, DBNull.Value,
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 
 		public static readonly DataColumnDescriptor OwnerTableName =
 			new DataColumnDescriptor("owner_table_name", SqlDbType.NVarChar, 128,
 				0, string.Intern("Latin1_General_CI_AS"), "",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor Description =
 			new DataColumnDescriptor("description", SqlDbType.NVarChar, 250,
 				0, string.Intern("Latin1_General_CI_AS"), "",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 		
 		/// <summary>
 		/// The size 1073741823 is the largest character count an nvarchar(max) column holds, so the
@@ -48,7 +48,7 @@ namespace TelveTro.PracticeSchema {
 		public static readonly DataColumnDescriptor Chart =
 			new DataColumnDescriptor("chart", SqlDbType.NVarChar, 1073741823,
 				0, string.Intern("Latin1_General_CI_AS"), "",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 		
 		/// <summary>
 		/// New charts default to type key 1, so a row with that key must exist in Custom_Chart_Type
@@ -56,12 +56,12 @@ namespace TelveTro.PracticeSchema {
 		/// </summary>
 		public static readonly DataColumnDescriptor CustomChartTypeKey =
 			new DataColumnDescriptor("custom_chart_type_KEY", SqlDbType.Int, 10,
-				0, null, 1, DataColumnDescriptorOptions.None);
+				0, null, 1, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor Version =
 			new DataColumnDescriptor("version", SqlDbType.NVarChar, 19,
 				0, string.Intern("Latin1_General_CI_AS"), "",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 
 		public const string _TableName = "Custom_Chart";
 		public const string RelationToCustomChartType = "FK_Custom_Chart__Custom_Chart_Type";

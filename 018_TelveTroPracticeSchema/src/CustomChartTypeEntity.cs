@@ -21,12 +21,12 @@ namespace TelveTro.PracticeSchema {
 		public static readonly DataColumnDescriptor CustomChartTypeKey =
 			new DataColumnDescriptor("custom_chart_type_KEY", SqlDbType.Int, 10,
 				0, null, DBNull.Value,
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly);
 		
 		public static readonly DataColumnDescriptor Description =
 			new DataColumnDescriptor("description", SqlDbType.NVarChar, 250,
 				0, string.Intern("Latin1_General_CI_AS"), "",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly);
 
 		public const string _TableName = "Custom_Chart_Type";
 		private static DataColumnDescriptorCollection _columnDescriptors;

@@ -17,45 +17,45 @@ namespace TelveTro.PracticeSchema {
 
 		public static readonly DataColumnDescriptor CreateChangesetKey =
 			new DataColumnDescriptor("create__changeset_KEY", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 
 		public static readonly DataColumnDescriptor UpdateChangesetKey =
 			new DataColumnDescriptor("update__changeset_KEY", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 
 		public static readonly DataColumnDescriptor CustomFieldKey =
 			new DataColumnDescriptor("custom_field_KEY", SqlDbType.Int, 10,
 				0, null, DBNull.Value,
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor Description =
 			new DataColumnDescriptor("description", SqlDbType.NVarChar, 250,
 				0, string.Intern("Latin1_General_CI_AS"), "",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 		
 		/// <summary>
 		/// New fields default to type key 1 and a length of 30 with scale 0.
 		/// </summary>
 		public static readonly DataColumnDescriptor CustomFieldTypeKey =
 			new DataColumnDescriptor("custom_field_type_KEY", SqlDbType.Int, 10,
-				0, null, 1, DataColumnDescriptorOptions.None);
+				0, null, 1, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor Length =
 			new DataColumnDescriptor("length", SqlDbType.Int, 10,
-				0, null, 30, DataColumnDescriptorOptions.None);
+				0, null, 30, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor Scale =
 			new DataColumnDescriptor("scale", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 
 		public static readonly DataColumnDescriptor Sort =
 			new DataColumnDescriptor("sort", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor Category =
 			new DataColumnDescriptor("category", SqlDbType.NVarChar, 30,
 				0, string.Intern("Latin1_General_CI_AS"), "",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.Default);
 		
 		/// <summary>
 		/// The default of 0 for table_information_KEY only passes the relation if a
@@ -63,11 +63,11 @@ namespace TelveTro.PracticeSchema {
 		/// </summary>
 		public static readonly DataColumnDescriptor TableInformationKey =
 			new DataColumnDescriptor("table_information_KEY", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor CustomFieldSlot =
 			new DataColumnDescriptor("custom_field_slot", SqlDbType.Int, 10,
-				0, null, 0, DataColumnDescriptorOptions.None);
+				0, null, 0, DataColumnDescriptorOptions.Default);
 
 		public const string _TableName = "Custom_Field";
 		public const string RelationToCustomFieldType = "FK_Custom_Field__Custom_Field_Type";

@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable:    No
 		/// Flags:       IsIdentifier
 		/// </remarks>
-		public static readonly DataColumnDescriptor CustomFieldTypeKey = new DataColumnDescriptor("custom_field_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor CustomFieldTypeKey = new DataColumnDescriptor("custom_field_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 
 		/// <summary>
 		/// Description
@@ -45,7 +45,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable:    No
 		/// Flags:       IsIdentifier
 		/// </remarks>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
 		public override String PrimaryKeyName => CustomFieldTypeKey;
 

@@ -67,7 +67,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable:    Yes
 		/// Flags:       IsForeignKey
 		/// </remarks>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Audit);
 
 		/// <summary>
 		/// UpdateDateUtc
@@ -78,7 +78,7 @@ namespace TelveTro.PracticeSchema
 		/// Nullable:    Yes
 		/// Flags:       None
 		/// </remarks>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.Audit);
 
 		/// <summary>
 		/// CustomFieldviewTypeKey

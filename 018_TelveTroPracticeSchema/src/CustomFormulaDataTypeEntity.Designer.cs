@@ -28,8 +28,8 @@ namespace TelveTro.PracticeSchema
 
         public override RelatedTableEntryCollection RelatedTables { get { return new RelatedTableEntryCollection( new[] { new RelatedTableEntry( "Custom_Formula", "custom_formula_data_type_KEY", _TableName, CustomFormulaDataTypeKey ) } ); } }
 
-        public static readonly DataColumnDescriptor CustomFormulaDataTypeKey = new DataColumnDescriptor( "custom_formula_data_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor CustomFormulaDataTypeKey = new DataColumnDescriptor( "custom_formula_data_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly );
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

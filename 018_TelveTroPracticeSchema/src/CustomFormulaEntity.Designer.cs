@@ -45,14 +45,14 @@ namespace TelveTro.PracticeSchema
         public override bool HasIdentifier { get { return true; } }
         public override string IdentifierName { get { return Description; } }
 
-        public static readonly DataColumnDescriptor CustomFormulaKey = new DataColumnDescriptor( "custom_formula_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor OwnerTableName = new DataColumnDescriptor( "owner_table_name", SqlDbType.NVarChar, 128, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor Formula = new DataColumnDescriptor( "formula", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor CustomFormulaDataTypeKey = new DataColumnDescriptor( "custom_formula_data_type_KEY", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor Version = new DataColumnDescriptor( "version", SqlDbType.NVarChar, 19, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor CustomFormulaKey = new DataColumnDescriptor( "custom_formula_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ServerGenerated );
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.ServerGenerated );
+        public static readonly DataColumnDescriptor OwnerTableName = new DataColumnDescriptor( "owner_table_name", SqlDbType.NVarChar, 128, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor Formula = new DataColumnDescriptor( "formula", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor CustomFormulaDataTypeKey = new DataColumnDescriptor( "custom_formula_data_type_KEY", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor Version = new DataColumnDescriptor( "version", SqlDbType.NVarChar, 19, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

@@ -172,12 +172,12 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         ///A column of type int(10).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.NotNull);
         
         /// <summary>
         ///A column of type datetime(3).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateDateUtc = new TelveTro.Common.DataService.DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor UpdateDateUtc = new TelveTro.Common.DataService.DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.NotNull);
         
         /// <summary>
         ///A column of type nvarchar(250).
@@ -192,6 +192,6 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         ///A column of type int(10).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PrivateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("private__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PrivateStaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("private__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.NotNull);
     }
 }

@@ -116,11 +116,11 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         ///A column of type int(10).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor CustomPortletTypeKey = new TelveTro.Common.DataService.DataColumnDescriptor("custom_portlet_type_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor CustomPortletTypeKey = new TelveTro.Common.DataService.DataColumnDescriptor("custom_portlet_type_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Read);
         
         /// <summary>
         ///A column of type nvarchar(30).
         ///</summary> 
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 30, 0, string.Intern("Latin1_General_CI_AS"), "", TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 30, 0, string.Intern("Latin1_General_CI_AS"), "", TelveTro.Common.DataService.DataColumnDescriptorOptions.Read);
     }
 }

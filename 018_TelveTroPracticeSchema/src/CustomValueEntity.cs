@@ -333,22 +333,22 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_value column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomValue = new DataColumnDescriptor("custom_value", SqlDbType.NVarChar, 4000, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor CustomValue = new DataColumnDescriptor("custom_value", SqlDbType.NVarChar, 4000, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Writeable);
 
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_value_as_number column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomValueAsNumber = new DataColumnDescriptor("custom_value_as_number", SqlDbType.Decimal, 25, 10, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull | DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor CustomValueAsNumber = new DataColumnDescriptor("custom_value_as_number", SqlDbType.Decimal, 25, 10, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ExpressionColumn);
 
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_value_as_checkbox column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomValueAsCheckbox = new DataColumnDescriptor("custom_value_as_checkbox", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.AllowDBNull | DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor CustomValueAsCheckbox = new DataColumnDescriptor("custom_value_as_checkbox", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ExpressionColumn);
 
         /// <summary>
         /// Contains the column descriptor for the Custom_Value.custom_field_slot column.
         /// </summary>
-        public static readonly DataColumnDescriptor CustomFieldSlot = new DataColumnDescriptor("custom_field_slot", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull | DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor CustomFieldSlot = new DataColumnDescriptor("custom_field_slot", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ExpressionColumn);
         #endregion
     }
 }

@@ -45,12 +45,12 @@ namespace TelveTro.PracticeSchema
         public override bool HasIdentifier { get { return true; } }
         public override string IdentifierName { get { return Description; } }
 
-        public static readonly DataColumnDescriptor DashboardLayoutKey = new DataColumnDescriptor( "dashboard_layout_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor DashboardLayoutTypeKey = new DataColumnDescriptor( "dashboard_layout_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor Layout = new DataColumnDescriptor( "layout", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor DashboardLayoutKey = new DataColumnDescriptor( "dashboard_layout_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor DashboardLayoutTypeKey = new DataColumnDescriptor( "dashboard_layout_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor Layout = new DataColumnDescriptor( "layout", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor( "update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ServerGenerated );
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor( "update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.ServerGenerated );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

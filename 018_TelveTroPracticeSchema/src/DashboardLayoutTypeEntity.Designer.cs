@@ -28,8 +28,8 @@ namespace TelveTro.PracticeSchema
 
         public override RelatedTableEntryCollection RelatedTables { get { return new RelatedTableEntryCollection( new[] { new RelatedTableEntry( "Dashboard_Layout", "dashboard_layout_type_KEY", _TableName, DashboardLayoutTypeKey ), new RelatedTableEntry( "Firm_Dashboard_Layout", "dashboard_layout_type_KEY", _TableName, DashboardLayoutTypeKey ) } ); } }
 
-        public static readonly DataColumnDescriptor DashboardLayoutTypeKey = new DataColumnDescriptor( "dashboard_layout_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor DashboardLayoutTypeKey = new DataColumnDescriptor( "dashboard_layout_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly );
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

@@ -24,11 +24,11 @@ namespace TelveTro.PracticeSchema
 		/// Nullable, but its default is 0 rather than DBNull, unlike the other nullable columns in
 		/// this file.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Nullable);
 		/// <summary>
 		/// SQL datetime: 23 characters of precision with 3 fractional-second digits.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
 		public static readonly DataColumnDescriptor PropertyName = new DataColumnDescriptor("property_name", SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 		/// <summary>
 		/// A length of 1073741823 characters is how SQL Server reports nvarchar(max).

@@ -18,8 +18,8 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Both columns are ReadOnly, which matches PersistChanges returning false below.
 		/// </summary>
-		public static readonly DataColumnDescriptor DatasharingApplicationKey = new DataColumnDescriptor("datasharing_application_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor DatasharingApplicationKey = new DataColumnDescriptor("datasharing_application_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ReadOnly);
 		#endregion
 
 		#region Instance

@@ -136,9 +136,9 @@ namespace TelveTro.PracticeSchema {
         /// <summary>Gets the DataColumnDescriptor for DepartmentKey.</summary>
         public static readonly DataColumnDescriptor DepartmentKey = new DataColumnDescriptor("department_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>Gets the DataColumnDescriptor for UpdateStaffKey.</summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
         /// <summary>Gets the DataColumnDescriptor for UpdateDateUtc.</summary>
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
         /// <summary>Gets the DataColumnDescriptor for DepartmentId.</summary>
         public static readonly DataColumnDescriptor DepartmentId = new DataColumnDescriptor("department_id", System.Data.SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         /// <summary>Gets the DataColumnDescriptor for Description.</summary>

@@ -136,15 +136,15 @@ namespace TelveTro.PracticeSchema {
         private static readonly DepartmentGroupingTypeEntity _instance = new DepartmentGroupingTypeEntity();
 
         /// <summary>Gets the DataColumnDescriptor for DepartmentGroupingTypeKey.</summary>
-        public static readonly DataColumnDescriptor DepartmentGroupingTypeKey = new DataColumnDescriptor("department_grouping_type_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor DepartmentGroupingTypeKey = new DataColumnDescriptor("department_grouping_type_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary>Gets the DataColumnDescriptor for Sort.</summary>
-        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary>Gets the DataColumnDescriptor for Description.</summary>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary>Gets the DataColumnDescriptor for TableName.</summary>
-        public static readonly DataColumnDescriptor TableNameColumn = new DataColumnDescriptor("table_name", System.Data.SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor TableNameColumn = new DataColumnDescriptor("table_name", System.Data.SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary>Gets the DataColumnDescriptor for ColumnName.</summary>
-        public static readonly DataColumnDescriptor ColumnName = new DataColumnDescriptor("column_name", System.Data.SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ColumnName = new DataColumnDescriptor("column_name", System.Data.SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary> The schema name of this table.</summary>
         public const string _TableName = "Department_Grouping_Type";
         /// <summary>

@@ -18,7 +18,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// TinyInt holds 0 through 255; precision 3 is its digit count.
 		/// </summary>
-		public static readonly DataColumnDescriptor DigitKey = new DataColumnDescriptor("digit_KEY", SqlDbType.TinyInt, 3, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor DigitKey = new DataColumnDescriptor("digit_KEY", SqlDbType.TinyInt, 3, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 		#endregion
 
 		#region Instance

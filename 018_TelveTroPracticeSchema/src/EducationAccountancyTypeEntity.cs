@@ -108,7 +108,7 @@ using TelveTro.PracticeSchema.Resources;
         /// View-only column, left out of inserts and updates because the base table cannot accept
         /// it.
         /// </summary>
-        public static readonly DataColumnDescriptor EducationAccountancyDescription = new DataColumnDescriptor("education_accountancy__description", SqlDbType.NVarChar, 50, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor EducationAccountancyDescription = new DataColumnDescriptor("education_accountancy__description", SqlDbType.NVarChar, 50, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.IgnoreForCreate | DataColumnDescriptorOptions.IgnoreForUpdate);
 
     }
 }

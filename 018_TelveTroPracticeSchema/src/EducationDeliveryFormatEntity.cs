@@ -81,11 +81,11 @@ using TelveTro.PracticeSchema.Resources;
         /// <summary>
         /// Both columns skip create, matching a table that this code never writes to.
         /// </summary>
-        public static readonly DataColumnDescriptor EducationDeliveryFormatKey = new DataColumnDescriptor("education_delivery_format_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor EducationDeliveryFormatKey = new DataColumnDescriptor("education_delivery_format_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreForCreate);
         /// <summary>
         /// Descriptions run up to 250 characters, five times the accountancy descriptions.
         /// </summary>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.IgnoreForCreate);
 
     }
 }

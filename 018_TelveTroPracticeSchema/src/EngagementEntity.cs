@@ -285,7 +285,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ClientKey = 
 			new DataColumnDescriptor(
 				"client_KEY",
@@ -294,7 +294,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ClientClientId = 
 			new DataColumnDescriptor(
 				"client__client_id",
@@ -303,7 +303,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		/// <summary>
 		/// The sortable id is a case-sensitive varchar of up to 48 characters, while the displayed
 		/// id is a case-insensitive nvarchar of up to 11 characters, so the two are compared
@@ -317,7 +317,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CS_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ClientPrincipalClientKey = 
 			new DataColumnDescriptor(
 				"client__principal__client_KEY",
@@ -326,7 +326,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor GalsaVelscription = 
 			new DataColumnDescriptor(
 				"client__description",
@@ -335,7 +335,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor EngagementTemplateKey = 
 			new DataColumnDescriptor(
 				"engagement_template_KEY",
@@ -344,7 +344,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor EngagementTemplateEngagementTemplateId = 
 			new DataColumnDescriptor(
 				"engagement_template__engagement_template_id",
@@ -353,7 +353,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor Description = 
 			new DataColumnDescriptor(
 				"description",
@@ -384,7 +384,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor EngagementTypeDescription = 
 			new DataColumnDescriptor(
 				"engagement_type__description",
@@ -393,7 +393,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		/// <summary>
 		/// A new engagement defaults to status key 1 instead of DBNull, so the status is never
 		/// empty on insert unless it is set explicitly.
@@ -415,7 +415,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor OfficeKey = 
 			new DataColumnDescriptor(
 				"office_KEY",
@@ -424,7 +424,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor OfficeDescription = 
 			new DataColumnDescriptor(
 				"office__description",
@@ -433,7 +433,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor OfficeOfficeId = 
 			new DataColumnDescriptor(
 				"office__office_id",
@@ -442,7 +442,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor BillerStaffKey = 
 			new DataColumnDescriptor(
 				"biller__staff_KEY",
@@ -451,7 +451,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor BillerStaffDescription = 
 			new DataColumnDescriptor(
 				"biller__staff__description",
@@ -460,7 +460,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ReviewerStaffKey = 
 			new DataColumnDescriptor(
 				"reviewer__staff_KEY",
@@ -469,7 +469,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ReviewerStaffDescription = 
 			new DataColumnDescriptor(
 				"reviewer__staff__description",
@@ -478,7 +478,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ManagerStaffKey = 
 			new DataColumnDescriptor(
 				"manager__staff_KEY",
@@ -487,7 +487,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ManagerStaffStaffId = 
 			new DataColumnDescriptor(
 				"manager__staff__staff_id",
@@ -496,7 +496,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor ManagerStaffDescription = 
 			new DataColumnDescriptor(
 				"manager__staff__description",
@@ -505,7 +505,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		/// <summary>
 		/// The rate type also defaults to key 1. The billing rate type has no default and stays
 		/// DBNull.
@@ -527,7 +527,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor BillingRateTypeKey = 
 			new DataColumnDescriptor(
 				"billing_rate_type_KEY",
@@ -536,7 +536,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor BillingRateTypeDescription = 
 			new DataColumnDescriptor(
 				"billing_rate_type__description",
@@ -545,7 +545,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		/// <summary>
 		/// A decimal of precision 9 and scale 2 allows at most 9,999,999.99. The default is 0.
 		/// </summary>
@@ -579,7 +579,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor TaxAreaDescription = 
 			new DataColumnDescriptor(
 				"tax_area__description",
@@ -588,7 +588,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillKey = 
 			new DataColumnDescriptor(
 				"recurring_bill_KEY",
@@ -597,7 +597,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillDescription = 
 			new DataColumnDescriptor(
 				"recurring_bill__description",
@@ -606,7 +606,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillMethodKey = 
 			new DataColumnDescriptor(
 				"recurring_bill_method_KEY",
@@ -615,7 +615,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillMethodDescription = 
 			new DataColumnDescriptor(
 				"recurring_bill_method__description",
@@ -624,7 +624,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillAmount = 
 			new DataColumnDescriptor(
 				"recurring_bill_amount",
@@ -642,7 +642,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillStaffDescription = 
 			new DataColumnDescriptor(
 				"recurring_bill__staff__description",
@@ -651,7 +651,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillActivityKey = 
 			new DataColumnDescriptor(
 				"recurring_bill__activity_KEY",
@@ -660,7 +660,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				null,
 				DBNull.Value,
-				 DataColumnDescriptorOptions.None);
+				 DataColumnDescriptorOptions.RestrictedByReadRange);
 		public static readonly DataColumnDescriptor RecurringBillActivityDescription = 
 			new DataColumnDescriptor(
 				"recurring_bill__activity__description",
@@ -669,7 +669,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CI_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		/// <summary>
 		/// The GL account is compared case-sensitively, unlike the description columns.
 		/// </summary>
@@ -716,7 +716,7 @@ namespace TelveTro.PracticeSchema
 				0,
 				"Latin1_General_CS_AS",
 				"",
-				DataColumnDescriptorOptions.None);
+				DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.RestrictedByReadRange);
 		#endregion
 
 		#region Table Relations

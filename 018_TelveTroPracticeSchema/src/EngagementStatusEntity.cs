@@ -127,9 +127,9 @@ namespace TelveTro.PracticeSchema {
         private static readonly EngagementStatusEntity _instance = new EngagementStatusEntity();
 
         /// <summary>Gets the DataColumnDescriptor for EngagementStatusKey.</summary>
-        public static readonly DataColumnDescriptor EngagementStatusKey = new DataColumnDescriptor("engagement_status_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor EngagementStatusKey = new DataColumnDescriptor("engagement_status_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary>Gets the DataColumnDescriptor for Description.</summary>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary> The schema name of this table.</summary>
         public const string _TableName = "Engagement_Status";
         /// <summary>

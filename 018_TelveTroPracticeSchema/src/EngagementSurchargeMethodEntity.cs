@@ -127,9 +127,9 @@ namespace TelveTro.PracticeSchema {
         private static readonly EngagementSurchargeMethodEntity _instance = new EngagementSurchargeMethodEntity();
 
         /// <summary>Gets the DataColumnDescriptor for EngagementSurchargeMethodKey.</summary>
-        public static readonly DataColumnDescriptor EngagementSurchargeMethodKey = new DataColumnDescriptor("engagement_surcharge_method_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor EngagementSurchargeMethodKey = new DataColumnDescriptor("engagement_surcharge_method_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary>Gets the DataColumnDescriptor for Description.</summary>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.KeyFieldAutoNumberDisabled);
         /// <summary> The schema name of this table.</summary>
         public const string _TableName = "Engagement_Surcharge_Method";
         /// <summary>

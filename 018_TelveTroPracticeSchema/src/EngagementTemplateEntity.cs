@@ -123,43 +123,43 @@ namespace TelveTro.PracticeSchema
 		// Column constants
 		#region Columns
 
-		public static readonly DataColumnDescriptor EngagementTemplateKey = new DataColumnDescriptor("engagement_template_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EngagementTemplateKey = new DataColumnDescriptor("engagement_template_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nothing);
 
 		/// <summary>
 		/// Read-only, as is the update date below: these audit columns are written outside this
 		/// descriptor's callers.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The identifier is case-insensitive, while the sortable form below uses a case-sensitive
 		/// collation, so two identifiers that differ only in case compare equal here but sort apart
 		/// there.
 		/// </summary>
-		public static readonly DataColumnDescriptor EngagementTemplateId = new DataColumnDescriptor("engagement_template_id", SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EngagementTemplateId = new DataColumnDescriptor("engagement_template_id", SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor EngagementTemplateIdSortable = new DataColumnDescriptor("engagement_template_id_sortable", SqlDbType.VarChar, 48, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EngagementTemplateIdSortable = new DataColumnDescriptor("engagement_template_id_sortable", SqlDbType.VarChar, 48, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.Nothing);
 
 		/// <summary>
 		/// New rows default to grouping type key 1000, so that row must exist in the parent table
 		/// for an insert that leaves the column unset to satisfy the relation.
 		/// </summary>
-		public static readonly DataColumnDescriptor OfficeGroupingTypeKey = new DataColumnDescriptor("office_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor OfficeGroupingTypeKey = new DataColumnDescriptor("office_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor BillerStaffGroupingTypeKey = new DataColumnDescriptor("biller__staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor BillerStaffGroupingTypeKey = new DataColumnDescriptor("biller__staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor ReviewerStaffGroupingTypeKey = new DataColumnDescriptor("reviewer__staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ReviewerStaffGroupingTypeKey = new DataColumnDescriptor("reviewer__staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor ManagerStaffGroupingTypeKey = new DataColumnDescriptor("manager__staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ManagerStaffGroupingTypeKey = new DataColumnDescriptor("manager__staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.Nothing);
 
 		/// <summary>
 		/// A new template is not the default unless set explicitly.
 		/// </summary>
-		public static readonly DataColumnDescriptor IsDefault = new DataColumnDescriptor("is_default", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor IsDefault = new DataColumnDescriptor("is_default", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Nothing);
 
 		#endregion
 	}

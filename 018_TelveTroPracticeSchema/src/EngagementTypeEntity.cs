@@ -82,27 +82,27 @@ namespace TelveTro.PracticeSchema
 		// Column constants
 		#region Columns
 
-		public static readonly DataColumnDescriptor EngagementTypeKey = new DataColumnDescriptor("engagement_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EngagementTypeKey = new DataColumnDescriptor("engagement_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The identifier is limited to 11 characters and compared without regard to case; the
 		/// sortable copy below is case-sensitive and up to 48 characters.
 		/// </summary>
-		public static readonly DataColumnDescriptor EngagementTypeId = new DataColumnDescriptor("engagement_type_id", SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EngagementTypeId = new DataColumnDescriptor("engagement_type_id", SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Nothing);
 
-		public static readonly DataColumnDescriptor EngagementTypeIdSortable = new DataColumnDescriptor("engagement_type_id_sortable", SqlDbType.VarChar, 48, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EngagementTypeIdSortable = new DataColumnDescriptor("engagement_type_id_sortable", SqlDbType.VarChar, 48, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.Nothing);
 
 		/// <summary>
 		/// A length of 1073741823 is the NVARCHAR(MAX) character limit, so the long description is
 		/// effectively unbounded. It uses a case-sensitive collation, unlike the short description.
 		/// </summary>
-		public static readonly DataColumnDescriptor LongDescription = new DataColumnDescriptor("long_description", SqlDbType.NVarChar, 1073741823, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor LongDescription = new DataColumnDescriptor("long_description", SqlDbType.NVarChar, 1073741823, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.Nothing);
 
 		#endregion
 	}

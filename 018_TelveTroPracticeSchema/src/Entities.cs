@@ -373,11 +373,11 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The OfficeGroupingTypeKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor OfficeGroupingTypeKey = new TelveTro.Common.DataService.DataColumnDescriptor("office_grouping_type_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor OfficeGroupingTypeKey = new TelveTro.Common.DataService.DataColumnDescriptor("office_grouping_type_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The Description column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
     }
 }
 
@@ -504,11 +504,11 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The LicenseReportDefinitionGuid column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor LicenseReportDefinitionGuid = new TelveTro.Common.DataService.DataColumnDescriptor("license__report_definition_guid", global::System.Data.SqlDbType.UniqueIdentifier, 0, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor LicenseReportDefinitionGuid = new TelveTro.Common.DataService.DataColumnDescriptor("license__report_definition_guid", global::System.Data.SqlDbType.UniqueIdentifier, 0, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The PrivilegeKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PrivilegeKey = new TelveTro.Common.DataService.DataColumnDescriptor("privilege_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor PrivilegeKey = new TelveTro.Common.DataService.DataColumnDescriptor("privilege_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
     }
 }
 
@@ -641,51 +641,51 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The SheetEntryKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor SheetEntryKey = new TelveTro.Common.DataService.DataColumnDescriptor("sheet_entry_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor SheetEntryKey = new TelveTro.Common.DataService.DataColumnDescriptor("sheet_entry_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The ClientKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ClientKey = new TelveTro.Common.DataService.DataColumnDescriptor("client_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ClientKey = new TelveTro.Common.DataService.DataColumnDescriptor("client_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The EntryDate column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EntryDate = new TelveTro.Common.DataService.DataColumnDescriptor("entry_date", global::System.Data.SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EntryDate = new TelveTro.Common.DataService.DataColumnDescriptor("entry_date", global::System.Data.SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The EngagementKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EngagementKey = new TelveTro.Common.DataService.DataColumnDescriptor("engagement_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EngagementKey = new TelveTro.Common.DataService.DataColumnDescriptor("engagement_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The EngagementTemplateKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EngagementTemplateKey = new TelveTro.Common.DataService.DataColumnDescriptor("engagement_template_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EngagementTemplateKey = new TelveTro.Common.DataService.DataColumnDescriptor("engagement_template_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The ProjectKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ProjectKey = new TelveTro.Common.DataService.DataColumnDescriptor("project_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ProjectKey = new TelveTro.Common.DataService.DataColumnDescriptor("project_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The ActivityKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ActivityKey = new TelveTro.Common.DataService.DataColumnDescriptor("activity_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ActivityKey = new TelveTro.Common.DataService.DataColumnDescriptor("activity_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The StaffKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("staff_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("staff_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The TimeLiveOpenAmount column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor TimeLiveOpenAmount = new TelveTro.Common.DataService.DataColumnDescriptor("time_live_open_amount", global::System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor TimeLiveOpenAmount = new TelveTro.Common.DataService.DataColumnDescriptor("time_live_open_amount", global::System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The ExpenseLiveOpenAmount column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ExpenseLiveOpenAmount = new TelveTro.Common.DataService.DataColumnDescriptor("expense_live_open_amount", global::System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ExpenseLiveOpenAmount = new TelveTro.Common.DataService.DataColumnDescriptor("expense_live_open_amount", global::System.Data.SqlDbType.Decimal, 17, 2, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The HasSalesTax column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor HasSalesTax = new TelveTro.Common.DataService.DataColumnDescriptor("has_sales_tax", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor HasSalesTax = new TelveTro.Common.DataService.DataColumnDescriptor("has_sales_tax", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The HasServiceTax column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor HasServiceTax = new TelveTro.Common.DataService.DataColumnDescriptor("has_service_tax", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor HasServiceTax = new TelveTro.Common.DataService.DataColumnDescriptor("has_service_tax", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
     }
 }
 
@@ -812,27 +812,27 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The ScheduleItemKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The ScheduleItemAssignmentKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemAssignmentKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_assignment_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemAssignmentKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_assignment_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The CourseCredits column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor CourseCredits = new TelveTro.Common.DataService.DataColumnDescriptor("course_credits", global::System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor CourseCredits = new TelveTro.Common.DataService.DataColumnDescriptor("course_credits", global::System.Data.SqlDbType.Decimal, 38, 2, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The StaffCost column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffCost = new TelveTro.Common.DataService.DataColumnDescriptor("staff_cost", global::System.Data.SqlDbType.Decimal, 38, 6, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffCost = new TelveTro.Common.DataService.DataColumnDescriptor("staff_cost", global::System.Data.SqlDbType.Decimal, 38, 6, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The StaffExpense column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffExpense = new TelveTro.Common.DataService.DataColumnDescriptor("staff_expense", global::System.Data.SqlDbType.Decimal, 38, 6, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffExpense = new TelveTro.Common.DataService.DataColumnDescriptor("staff_expense", global::System.Data.SqlDbType.Decimal, 38, 6, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
         /// <summary>
         /// The TotalCost column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor TotalCost = new TelveTro.Common.DataService.DataColumnDescriptor("total_cost", global::System.Data.SqlDbType.Decimal, 38, 6, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor TotalCost = new TelveTro.Common.DataService.DataColumnDescriptor("total_cost", global::System.Data.SqlDbType.Decimal, 38, 6, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
     }
 }
 
@@ -958,14 +958,14 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The ScheduleItemKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The EducationCreditKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EducationCreditKey = new TelveTro.Common.DataService.DataColumnDescriptor("education_credit_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor EducationCreditKey = new TelveTro.Common.DataService.DataColumnDescriptor("education_credit_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The ScheduleItemAssignmentKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemAssignmentKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_assignment_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ScheduleItemAssignmentKey = new TelveTro.Common.DataService.DataColumnDescriptor("schedule_item_assignment_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Nullable);
     }
 }

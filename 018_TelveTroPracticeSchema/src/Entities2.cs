@@ -182,11 +182,11 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The StaffKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("staff_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffKey = new TelveTro.Common.DataService.DataColumnDescriptor("staff_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.Required);
         /// <summary>
         /// The StaffDescription column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffDescription = new TelveTro.Common.DataService.DataColumnDescriptor("staff__description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor StaffDescription = new TelveTro.Common.DataService.DataColumnDescriptor("staff__description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.NotPersisted | TelveTro.Common.DataService.DataColumnDescriptorOptions.AllowDBNull);
         /// <summary>
         /// A relation to the table Client.
         /// </summary>
@@ -360,10 +360,10 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The ClientStaffGroupingTypeKey column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ClientStaffGroupingTypeKey = new TelveTro.Common.DataService.DataColumnDescriptor("client_staff_grouping_type_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor ClientStaffGroupingTypeKey = new TelveTro.Common.DataService.DataColumnDescriptor("client_staff_grouping_type_KEY", global::System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// The Description column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
     }
 }

@@ -72,8 +72,8 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Column name holds "__", so the foreign-key parsing maps it to table "staff".
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		public static readonly DataColumnDescriptor EntityId = new DataColumnDescriptor("entity_id", SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), String.Empty, DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), String.Empty, DataColumnDescriptorOptions.None);
 		/// <summary>

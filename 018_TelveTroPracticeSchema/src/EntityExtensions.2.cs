@@ -164,7 +164,7 @@ namespace TelveTro.PracticeSchema
         public static readonly DataColumnDescriptor RowKey = new DataColumnDescriptor(@"row_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(@"description", SqlDbType.NVarChar, 260, 0, @"Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor(@"sort", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor(@"update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor(@"update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
         public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor(@"create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor(@"update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
 

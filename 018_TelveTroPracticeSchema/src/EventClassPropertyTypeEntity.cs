@@ -61,11 +61,11 @@ namespace TelveTro.PracticeSchema
 				}
 			}
 
-		public static readonly DataColumnDescriptor EventClassPropertyTypeKey = new DataColumnDescriptor("event_class_property_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EventClassPropertyTypeKey = new DataColumnDescriptor("event_class_property_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumberKey);
 		/// <summary>
 		/// Description carries the AutoNumberKey option as the key column does.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), string.Empty, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), string.Empty, DataColumnDescriptorOptions.AutoNumberKey);
 		private static DataColumnDescriptorCollection _columnDescriptors;
 
 		public override DataColumnDescriptorCollection ColumnDescriptors

@@ -62,11 +62,11 @@ namespace TelveTro.PracticeSchema
 				}
 			}
 
-		public static readonly DataColumnDescriptor EventClassTypeKey = new DataColumnDescriptor("event_class_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EventClassTypeKey = new DataColumnDescriptor("event_class_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumberKey);
 		/// <summary>
 		/// Description is limited to 30 characters here, against 250 in the other tables.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 30, 0, string.Intern("Latin1_General_CI_AS"), string.Empty, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 30, 0, string.Intern("Latin1_General_CI_AS"), string.Empty, DataColumnDescriptorOptions.AutoNumberKey);
 		private static DataColumnDescriptorCollection _columnDescriptors;
 
 		public override DataColumnDescriptorCollection ColumnDescriptors

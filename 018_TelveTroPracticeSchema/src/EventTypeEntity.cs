@@ -136,13 +136,13 @@ namespace TelveTro.PracticeSchema
         /// <para>The key field that uniquely identifies each row in the table.</para>
         /// </summary>
         [NotNull]
-        public static readonly DataColumnDescriptor EventTypeKey = new DataColumnDescriptor("event_type_KEY", SqlDbType.Int, /*size*/10, /*decimal places, if applicable*/0, /*collation*/ null, /*default value*/DBNull.Value, /*options*/ DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor EventTypeKey = new DataColumnDescriptor("event_type_KEY", SqlDbType.Int, /*size*/10, /*decimal places, if applicable*/0, /*collation*/ null, /*default value*/DBNull.Value, /*options*/ DataColumnDescriptorOptions.PrimaryKey);
 
         /// <summary>
         /// <para>Label/name for event type.</para>
         /// </summary>
         [NotNull]
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, /*size*/250, /*decimal places, if applicable*/0, /*collation*/ String.Intern("Latin1_General_CI_AS"), /*default value*/"", /*options*/ DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, /*size*/250, /*decimal places, if applicable*/0, /*collation*/ String.Intern("Latin1_General_CI_AS"), /*default value*/"", /*options*/ DataColumnDescriptorOptions.PrimaryKey);
         
         #endregion
     }

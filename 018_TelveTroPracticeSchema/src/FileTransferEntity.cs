@@ -278,7 +278,7 @@ public class FileTransferEntity : EntityBase
    		/// Of Contact KEY
 		/// <br/>Default value for this column is (DBNull.Value)
    		/// </summary>
-		public static readonly DataColumnDescriptor OfContactKey = new DataColumnDescriptor("of__contact_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor OfContactKey = new DataColumnDescriptor("of__contact_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowNull);
 
    		/// <summary>
    		/// The <see cref="DataColumnDescriptor"/> for the property Subject.
@@ -327,7 +327,7 @@ public class FileTransferEntity : EntityBase
    		/// Complete date UTC
 		/// <br/>Default value for this column is (DBNull.Value)
    		/// </summary>
-		public static readonly DataColumnDescriptor CompleteDateUtc = new DataColumnDescriptor("complete_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor CompleteDateUtc = new DataColumnDescriptor("complete_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowNull);
 
 		/// <summary>
 		/// Your code must use the <see cref="FileTransferEntity.TableName"/>

@@ -223,7 +223,7 @@ public class FileTransferEventEntity : EntityBase
    		/// File_Transfer_File KEY
 		/// <br/>Default value for this column is (DBNull.Value)
    		/// </summary>
-		public static readonly DataColumnDescriptor FileTransferFileKey = new DataColumnDescriptor("file_transfer_file_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor FileTransferFileKey = new DataColumnDescriptor("file_transfer_file_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowNull);
 
    		/// <summary>
    		/// The <see cref="DataColumnDescriptor"/> for the property FileTransferEventTypeKey.
@@ -251,7 +251,7 @@ public class FileTransferEventEntity : EntityBase
    		/// Label
 		/// <br/>Default value for this column is ("")
    		/// </summary>
-		public static readonly DataColumnDescriptor Label = new DataColumnDescriptor("label", SqlDbType.NVarChar, 260, 0, string.Intern(@"Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor Label = new DataColumnDescriptor("label", SqlDbType.NVarChar, 260, 0, string.Intern(@"Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.AllowNull);
 
    		/// <summary>
    		/// The <see cref="DataColumnDescriptor"/> for the property IPAddress.
@@ -265,7 +265,7 @@ public class FileTransferEventEntity : EntityBase
    		/// File size
 		/// <br/>Default value for this column is (DBNull.Value)
    		/// </summary>
-		public static readonly DataColumnDescriptor FileSize = new DataColumnDescriptor("file_size", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor FileSize = new DataColumnDescriptor("file_size", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowNull);
 
    		/// <summary>
    		/// The <see cref="DataColumnDescriptor"/> for the property PortalEventId.

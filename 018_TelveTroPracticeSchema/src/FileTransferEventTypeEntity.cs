@@ -142,14 +142,14 @@ public class FileTransferEventTypeEntity : EntityBase
    		/// File_Transfer_Event_Type KEY
 		/// <br/>Default value for this column is (DBNull.Value)
    		/// </summary>
-		public static readonly DataColumnDescriptor FileTransferEventTypeKey = new DataColumnDescriptor("file_transfer_event_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor FileTransferEventTypeKey = new DataColumnDescriptor("file_transfer_event_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None|DataColumnDescriptorOptions.Lookup);
 
    		/// <summary>
    		/// The <see cref="DataColumnDescriptor"/> for the property Description.
    		/// Description
 		/// <br/>Default value for this column is ("")
    		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern(@"Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern(@"Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None|DataColumnDescriptorOptions.Lookup);
 
 		/// <summary>
 		/// Your code must use the <see cref="FileTransferEventTypeEntity.TableName"/>

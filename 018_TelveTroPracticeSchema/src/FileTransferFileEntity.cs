@@ -148,17 +148,17 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Maps to physical column: 'signature_request_date_utc'
         /// </summary>
-        public static readonly DataColumnDescriptor SignatureRequestDateUtc = new DataColumnDescriptor("signature_request_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor SignatureRequestDateUtc = new DataColumnDescriptor("signature_request_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
         
         /// <summary>
         /// Maps to physical column: 'signature_sign_date_utc'
         /// </summary>
-        public static readonly DataColumnDescriptor SignatureSignDateUtc = new DataColumnDescriptor("signature_sign_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor SignatureSignDateUtc = new DataColumnDescriptor("signature_sign_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
         
         /// <summary>
         /// Maps to physical column: 'signature_reject_date_utc'
         /// </summary>
-        public static readonly DataColumnDescriptor SignatureRejectDateUtc = new DataColumnDescriptor("signature_reject_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor SignatureRejectDateUtc = new DataColumnDescriptor("signature_reject_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
         
         #endregion Class Property Declarations
 

@@ -45,12 +45,12 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Maps to physical column: 'file_transfer_status_KEY'
         /// </summary>
-        public static readonly DataColumnDescriptor FileTransferStatusKey = new DataColumnDescriptor("file_transfer_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor FileTransferStatusKey = new DataColumnDescriptor("file_transfer_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
         
         /// <summary>
         /// Maps to physical column: 'description'
         /// </summary>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, /*Locale:*/ string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ReadOnly);
         
         #endregion Class Property Declarations
 

@@ -21,7 +21,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// The only nullable column, so a layout row may omit a specific dashboard layout.
 		/// </summary>
-		public static readonly DataColumnDescriptor DashboardLayoutKey = new DataColumnDescriptor("dashboard_layout_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor DashboardLayoutKey = new DataColumnDescriptor("dashboard_layout_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
 		#endregion
 
 		/// <summary>

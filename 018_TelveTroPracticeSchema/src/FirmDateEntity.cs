@@ -107,49 +107,49 @@ namespace TelveTro.PracticeSchema
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor FirmDateKey
-   = new DataColumnDescriptor("firm_date_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+   = new DataColumnDescriptor("firm_date_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NoFlags);
 
   /// <summary>
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor RowVersion
-   = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+   = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
   /// <summary>
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor UpdateStaffKey
-   = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+   = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
   /// <summary>
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor UpdateDateUtc
-   = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+   = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
   /// <summary>
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor FirmDateTypeKey
-   = new DataColumnDescriptor("firm_date_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+   = new DataColumnDescriptor("firm_date_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NoFlags);
 
   /// <summary>
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor EndingDate
-   = new DataColumnDescriptor("ending_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+   = new DataColumnDescriptor("ending_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.NoFlags);
 
   /// <summary>
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor LowerDateInclusive
-   = new DataColumnDescriptor("lower_date_inclusive", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+   = new DataColumnDescriptor("lower_date_inclusive", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNullOnInsert);
 
   /// <summary>
   /// Return the column definitions.
   /// </summary>
   public static readonly DataColumnDescriptor UpperDateExclusive
-   = new DataColumnDescriptor("upper_date_exclusive", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+   = new DataColumnDescriptor("upper_date_exclusive", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowNullOnInsert);
 
   /// <summary>
   /// Rows of this table are written back when changes are saved.

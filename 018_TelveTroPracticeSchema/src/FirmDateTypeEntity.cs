@@ -15,15 +15,15 @@ namespace TelveTro.PracticeSchema
 		public const string _TableName = "Firm_Date_Type";
 
 		#region Column Descriptors
-		public static readonly DataColumnDescriptor FirmDateTypeKey = new DataColumnDescriptor("firm_date_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor FirmDateTypeKey = new DataColumnDescriptor("firm_date_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 		/// <summary>
 		/// New rows default to 10000, which sorts them after lower-numbered entries.
 		/// </summary>
-		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.ReadOnly);
 		/// <summary>
 		/// Description is the identifier shown for a row (see IdentifierName).
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ReadOnly);
 		#endregion
 
 		#region Instance

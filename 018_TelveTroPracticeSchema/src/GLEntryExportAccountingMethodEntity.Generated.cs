@@ -139,7 +139,7 @@ namespace TelveTro.PracticeSchema
             SqlDbType.Int,
             10,
             0, null,
-            DBNull.Value, DataColumnDescriptorOptions.None);
+            DBNull.Value, DataColumnDescriptorOptions.IsIdentifier);
 
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(
             "description",
@@ -148,7 +148,7 @@ namespace TelveTro.PracticeSchema
             0,
             string.Intern("Latin1_General_CI_AS"),
             "",
-            DataColumnDescriptorOptions.None);
+            DataColumnDescriptorOptions.IsIdentifier);
         #endregion
 
         #region Relations

@@ -183,7 +183,7 @@ namespace TelveTro.PracticeSchema
             10, 0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsReadOnly
         );
 
         #endregion //Property: GLEntryExportBillAmountBasisKey
@@ -200,7 +200,7 @@ namespace TelveTro.PracticeSchema
             250, 0,
             string.Intern("Latin1_General_CI_AS"),
             "",
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsReadOnly
         );
 
         #endregion //Property: Description

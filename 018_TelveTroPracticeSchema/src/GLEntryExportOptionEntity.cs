@@ -500,7 +500,7 @@ namespace TelveTro.PracticeSchema
             10, 0,
             null,
             0,
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsUpdateStamp
         );
 
         #endregion //Property: UpdateStaffKey
@@ -517,7 +517,7 @@ namespace TelveTro.PracticeSchema
             23, 3,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsUpdateStamp
         );
 
         #endregion //Property: UpdateDateUtc

@@ -177,7 +177,7 @@ namespace TelveTro.PracticeSchema
             10, 0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsReadOnly
         );
 
         #endregion //Property: GLEntryExportTaxBasisKey
@@ -194,7 +194,7 @@ namespace TelveTro.PracticeSchema
             250, 0,
             string.Intern("Latin1_General_CI_AS"),
             "",
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsReadOnly
         );
 
         #endregion //Property: Description

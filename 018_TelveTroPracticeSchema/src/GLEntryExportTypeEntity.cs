@@ -163,7 +163,7 @@ namespace TelveTro.PracticeSchema
             10, 0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsReadOnly
         );
 
         #endregion //Property: GLEntryExportTypeKey
@@ -180,7 +180,7 @@ namespace TelveTro.PracticeSchema
             30, 0,
             string.Intern("Latin1_General_CS_AS"),
             "",
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsReadOnly
         );
 
         #endregion //Property: Description
@@ -197,7 +197,7 @@ namespace TelveTro.PracticeSchema
             1, 0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.None
+            DataColumnDescriptorOptions.IsReadOnly
         );
 
         #endregion //Property: NormalSign

@@ -25,26 +25,26 @@ namespace TelveTro.PracticeSchema
 		/// The key is persisted on insert and update. Because PrimaryKeyAutoNumberOverride is
 		/// false, the caller supplies the key value.
 		/// </summary>
-		static public readonly DataColumnDescriptor GofileroomWorkflowKey = new DataColumnDescriptor("gofileroom_workflow_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		static public readonly DataColumnDescriptor GofileroomWorkflowKey = new DataColumnDescriptor("gofileroom_workflow_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
 		/// <summary>
 		/// Every text column here uses a case-sensitive collation.
 		/// </summary>
-		static public readonly DataColumnDescriptor FolderId = new DataColumnDescriptor("folder_id", SqlDbType.NVarChar, 10, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor WorkflowId = new DataColumnDescriptor("workflow_id", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor WorkflowTemplateId = new DataColumnDescriptor("workflow_template_id", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor ServiceTypeId = new DataColumnDescriptor("service_type_id", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor ClientName = new DataColumnDescriptor("client_name", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor ClientNumber = new DataColumnDescriptor("client_number", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor Engagement = new DataColumnDescriptor("engagement", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
+		static public readonly DataColumnDescriptor FolderId = new DataColumnDescriptor("folder_id", SqlDbType.NVarChar, 10, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor WorkflowId = new DataColumnDescriptor("workflow_id", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor WorkflowTemplateId = new DataColumnDescriptor("workflow_template_id", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor ServiceTypeId = new DataColumnDescriptor("service_type_id", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor ClientName = new DataColumnDescriptor("client_name", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor ClientNumber = new DataColumnDescriptor("client_number", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor Engagement = new DataColumnDescriptor("engagement", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
 		/// <summary>
 		/// Year and period end are stored as text, up to 255 characters, not as numbers or dates.
 		/// </summary>
-		static public readonly DataColumnDescriptor WorkflowYear = new DataColumnDescriptor("workflow_year", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor PeriodEnd = new DataColumnDescriptor("period_end", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor Workflow = new DataColumnDescriptor("workflow", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor WorkflowDescription = new DataColumnDescriptor("workflow_description", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor ServiceType = new DataColumnDescriptor("service_type", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-		static public readonly DataColumnDescriptor PersonInCharge = new DataColumnDescriptor("person_in_charge", SqlDbType.NVarChar, 100, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
+		static public readonly DataColumnDescriptor WorkflowYear = new DataColumnDescriptor("workflow_year", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor PeriodEnd = new DataColumnDescriptor("period_end", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor Workflow = new DataColumnDescriptor("workflow", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor WorkflowDescription = new DataColumnDescriptor("workflow_description", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor ServiceType = new DataColumnDescriptor("service_type", SqlDbType.NVarChar, 255, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor PersonInCharge = new DataColumnDescriptor("person_in_charge", SqlDbType.NVarChar, 100, 0, System.String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
 
 		static private DataColumnDescriptorCollection _columnDescriptors;
 

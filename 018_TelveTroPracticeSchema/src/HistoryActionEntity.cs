@@ -44,12 +44,12 @@ namespace TelveTro.PracticeSchema
 
 		#region [====== Data Column Descriptors ======]
 
-		public static readonly DataColumnDescriptor HistoryActionKey = new DataColumnDescriptor("history_action_KEY", SqlDbType.TinyInt, 3, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor HistoryActionKey = new DataColumnDescriptor("history_action_KEY", SqlDbType.TinyInt, 3, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey);
 
 		/// <summary>
 		/// Case-sensitive collation, so descriptions differing only in case count as different.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 30, 0, "Latin1_General_CS_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 30, 0, "Latin1_General_CS_AS", "", DataColumnDescriptorOptions.IsPrimaryKey);
 
 		#endregion
 

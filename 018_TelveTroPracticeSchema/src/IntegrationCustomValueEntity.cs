@@ -77,7 +77,7 @@ namespace TelveTro.PracticeSchema
         ///       [Integration_Custom_Value].[update__staff_KEY]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -86,7 +86,7 @@ namespace TelveTro.PracticeSchema
         ///       [Integration_Custom_Value].[update_date_utc]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -113,7 +113,7 @@ namespace TelveTro.PracticeSchema
         ///       [Integration_Custom_Value].[table_information_KEY]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor("table_information_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor("table_information_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PrecalculatedExpression);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for

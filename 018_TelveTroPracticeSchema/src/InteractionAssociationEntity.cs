@@ -23,13 +23,13 @@ namespace TelveTro.PracticeSchema
 		/// TinyInt key, so values run from 0 to 255; every column in this view is marked as
 		/// allowing null.
 		/// </summary>
-		public static readonly DataColumnDescriptor InteractionAssociationKey = new DataColumnDescriptor("interaction_association_KEY", SqlDbType.TinyInt, 3, ((byte)(0)), null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor InteractionAssociationKey = new DataColumnDescriptor("interaction_association_KEY", SqlDbType.TinyInt, 3, ((byte)(0)), null, DBNull.Value, DataColumnDescriptorOptions.None);
 		/// <summary>
 		/// The collation argument sets case-insensitive comparison on the description.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, ((byte)(0)), "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor AssociateWithContact = new DataColumnDescriptor("associate_with_contact", SqlDbType.Bit, 1, ((byte)(0)), null, false, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor AssociateWithObject = new DataColumnDescriptor("associate_with_object", SqlDbType.Bit, 1, ((byte)(0)), null, false, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, ((byte)(0)), "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor AssociateWithContact = new DataColumnDescriptor("associate_with_contact", SqlDbType.Bit, 1, ((byte)(0)), null, false, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor AssociateWithObject = new DataColumnDescriptor("associate_with_object", SqlDbType.Bit, 1, ((byte)(0)), null, false, DataColumnDescriptorOptions.None);
 		#endregion
 		#region Properties
 		public override string TableName { get { return _TableName; } }

@@ -18,10 +18,10 @@ namespace TelveTro.PracticeSchema
 		private InteractionClientEntity() {}
 		public static InteractionClientEntity Instance { get { return _instance; } }
 		#region ColumnDescriptors
-		public static readonly DataColumnDescriptor GalsaVelscription = new DataColumnDescriptor("client__description", SqlDbType.NVarChar, 30, ((byte)(0)), "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, ((byte)(0)), null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor EntryDateUtc = new DataColumnDescriptor("entry_date_utc", SqlDbType.DateTime, 23, ((byte)(3)), null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor InteractionKey = new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, ((byte)(0)), null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor GalsaVelscription = new DataColumnDescriptor("client__description", SqlDbType.NVarChar, 30, ((byte)(0)), "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowNull);
+		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, ((byte)(0)), null, DBNull.Value, DataColumnDescriptorOptions.AllowNull);
+		public static readonly DataColumnDescriptor EntryDateUtc = new DataColumnDescriptor("entry_date_utc", SqlDbType.DateTime, 23, ((byte)(3)), null, DBNull.Value, DataColumnDescriptorOptions.AllowNull);
+		public static readonly DataColumnDescriptor InteractionKey = new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, ((byte)(0)), null, DBNull.Value, DataColumnDescriptorOptions.AllowNull);
 		#endregion
 
 		#region Properties

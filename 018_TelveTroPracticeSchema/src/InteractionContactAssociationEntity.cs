@@ -314,13 +314,13 @@ namespace TelveTro.PracticeSchema
 		}
 
 		static public readonly DataColumnDescriptor InteractionKey
-			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 		/// <summary>
 		/// Both columns carry PrimaryKeyColumn, so a row is identified by the pair; one interaction
 		/// may have many contacts.
 		/// </summary>
 		static public readonly DataColumnDescriptor ContactKey
-			= new DataColumnDescriptor("contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 
 	#region EntityBase methods and properties
 		/// <summary>
@@ -415,13 +415,13 @@ namespace TelveTro.PracticeSchema
 		}
 
 		static public readonly DataColumnDescriptor InteractionKey
-			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 		/// <summary>
 		/// The column name is client_KEY as the view exposes it, not of__client_KEY as in the
 		/// association table.
 		/// </summary>
 		static public readonly DataColumnDescriptor ClientKey
-			= new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 
 	#region EntityBase methods and properties
 		/// <summary>
@@ -511,9 +511,9 @@ namespace TelveTro.PracticeSchema
 		}
 
 		static public readonly DataColumnDescriptor InteractionKey
-			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 		static public readonly DataColumnDescriptor OfficeKey
-			= new DataColumnDescriptor("office_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("office_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 
 	#region EntityBase methods and properties
 		/// <summary>
@@ -604,9 +604,9 @@ namespace TelveTro.PracticeSchema
 		}
 
 		static public readonly DataColumnDescriptor InteractionKey
-			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 		static public readonly DataColumnDescriptor StaffKey
-			= new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 
 	#region EntityBase methods and properties
 		/// <summary>
@@ -697,9 +697,9 @@ namespace TelveTro.PracticeSchema
 		}
 
 		static public readonly DataColumnDescriptor InteractionKey
-			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("interaction_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 		static public readonly DataColumnDescriptor StaffKey
-			= new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+			= new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKeyColumn);
 
 	#region EntityBase methods and properties
 		/// <summary>

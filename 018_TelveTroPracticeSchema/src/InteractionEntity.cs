@@ -108,7 +108,7 @@ namespace TelveTro.PracticeSchema
         /// The type key is Immutable while the subtype key is editable, and each subtype row
         /// carries its own type key.
         /// </summary>
-        public static readonly DataColumnDescriptor InteractionTypeKey = new DataColumnDescriptor("interaction_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor InteractionTypeKey = new DataColumnDescriptor("interaction_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Immutable);
         /// <summary>
         /// TinyInt, so subtype keys must fit in 0 to 255; Interaction_Subtype declares the matching
         /// key with the same type.
@@ -119,7 +119,7 @@ namespace TelveTro.PracticeSchema
         /// NoInsert: the value is supplied on the database side when the row is inserted, not by
         /// the client.
         /// </summary>
-        public static readonly DataColumnDescriptor EntryDateUtc = new DataColumnDescriptor("entry_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor EntryDateUtc = new DataColumnDescriptor("entry_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.NoInsert);
         public static readonly DataColumnDescriptor Subject = new DataColumnDescriptor("subject", SqlDbType.NVarChar, 50, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
         /// <summary>
         /// 1073741823 is the length for an nvarchar(max) column (2^30 - 1 characters).
@@ -134,24 +134,24 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// NoInsert, yet editable afterwards; a new interaction starts with no file-transfer link.
         /// </summary>
-        public static readonly DataColumnDescriptor FileTransferEventKey = new DataColumnDescriptor("file_transfer_event_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor FileTransferEventKey = new DataColumnDescriptor("file_transfer_event_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NoInsert);
         /// <summary>
         /// The columns marked Immutable from here down are kept in step with other data and are not
         /// to be edited directly.
         /// </summary>
-        public static readonly DataColumnDescriptor HasBody = new DataColumnDescriptor("has_body", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor HasBody = new DataColumnDescriptor("has_body", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Immutable);
         /// <summary>
         /// These lists use the case-sensitive collation (CS), unlike subject and body, which use
         /// the case-insensitive one (CI).
         /// </summary>
-        public static readonly DataColumnDescriptor ContactList = new DataColumnDescriptor("contact_list", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor OfList = new DataColumnDescriptor("of_list", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor StaffList = new DataColumnDescriptor("staff_list", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor ForContactKey = new DataColumnDescriptor("for__contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor OfClientKey = new DataColumnDescriptor("of__client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor OfOfficeKey = new DataColumnDescriptor("of__office_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor OfStaffKey = new DataColumnDescriptor("of__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ContactList = new DataColumnDescriptor("contact_list", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.Immutable);
+        public static readonly DataColumnDescriptor OfList = new DataColumnDescriptor("of_list", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.Immutable);
+        public static readonly DataColumnDescriptor StaffList = new DataColumnDescriptor("staff_list", SqlDbType.NVarChar, 1073741823, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.Immutable);
+        public static readonly DataColumnDescriptor ForContactKey = new DataColumnDescriptor("for__contact_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Immutable);
+        public static readonly DataColumnDescriptor OfClientKey = new DataColumnDescriptor("of__client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Immutable);
+        public static readonly DataColumnDescriptor OfOfficeKey = new DataColumnDescriptor("of__office_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Immutable);
+        public static readonly DataColumnDescriptor OfStaffKey = new DataColumnDescriptor("of__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Immutable);
+        public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Immutable);
 
         #region Relations
         /// <summary>

@@ -86,7 +86,7 @@ namespace TelveTro.PracticeSchema
         ///       [Interaction_Link].[update__staff_KEY]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         
         /// <summary>   
         /// This property returns a DataColumn object containing metadata for
@@ -95,7 +95,7 @@ namespace TelveTro.PracticeSchema
         ///       [Interaction_Link].[update_date_utc]
         ///    </para>
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         
         // Implement as a singleton.
         private static readonly InteractionLinkEntity _instance = new InteractionLinkEntity();

@@ -52,9 +52,9 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// TinyInt key, range 0 to 255, matching Interaction.interaction_subtype_KEY.
         /// </summary>
-        public static readonly DataColumnDescriptor InteractionSubtypeKey = new DataColumnDescriptor("interaction_subtype_KEY", SqlDbType.TinyInt, 3, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor InteractionTypeKey = new DataColumnDescriptor("interaction_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor InteractionSubtypeKey = new DataColumnDescriptor("interaction_subtype_KEY", SqlDbType.TinyInt, 3, 0, null, DBNull.Value, DataColumnDescriptorOptions.StringId);
+        public static readonly DataColumnDescriptor InteractionTypeKey = new DataColumnDescriptor("interaction_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.StringId);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.StringId);
 
         #region Relations
         public override void AddRelations(DataSet ds)

@@ -25,12 +25,12 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// TID.
 		/// </summary>
-		public static readonly DataColumnDescriptor InvoiceFormatStorageStyleKey = new DataColumnDescriptor("invoice_format_storage_style_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor InvoiceFormatStorageStyleKey = new DataColumnDescriptor("invoice_format_storage_style_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 		
 		/// <summary>
 		/// null = ''.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), String.Intern(""), DataColumnDescriptorOptions.ReadOnly);
 		
 		/// <summary>
 		/// Built on the first ColumnDescriptors access and shared afterwards.

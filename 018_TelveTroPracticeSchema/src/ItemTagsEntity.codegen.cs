@@ -42,7 +42,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor( 
             "table_information_KEY", 
@@ -51,7 +51,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         /// <summary>
         /// Length 1073741823 marks nvarchar(max). The collation is case-sensitive, unlike the CI_AS
@@ -64,7 +64,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CS_AS" ),
             "",
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly 
         );
         #endregion
 

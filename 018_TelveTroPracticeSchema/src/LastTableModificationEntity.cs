@@ -37,12 +37,12 @@ namespace TelveTro.PracticeSchema
         public override string PrimaryKeyName { get { return string.Empty; } }
         public override string ReadSource { get { return LastTableModificationEntity._TableName + "_View"; } }
 
-        public static readonly DataColumnDescriptor Name = new DataColumnDescriptor("name", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Name = new DataColumnDescriptor("name", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.StringId);
         /// <summary>
         /// The action is a single case-sensitive character.
         /// </summary>
-        public static readonly DataColumnDescriptor Action = new DataColumnDescriptor("action", SqlDbType.Char, 1, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Action = new DataColumnDescriptor("action", SqlDbType.Char, 1, 0, String.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.StringId);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Immutable);
 
         private static DataColumnDescriptorCollection _columnDescriptors;
         public override DataColumnDescriptorCollection ColumnDescriptors

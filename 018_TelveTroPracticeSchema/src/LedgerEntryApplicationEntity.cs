@@ -84,9 +84,9 @@ namespace TelveTro.PracticeSchema
 		public const String RelationToLedgerEntryByToLedgerEntryKey = "FK_Ledger_Entry_Application__Ledger_Entry__to__ledger_entry_KEY";
 		#region Column Descriptors
 		public static readonly DataColumnDescriptor LedgerEntryApplicationKey = new DataColumnDescriptor("ledger_entry_application_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.Volatile);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Volatile);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Volatile);
 		public static readonly DataColumnDescriptor FromLedgerEntryKey = new DataColumnDescriptor("from__ledger_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor ToLedgerEntryKey = new DataColumnDescriptor("to__ledger_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
 		/// <summary>
@@ -94,9 +94,9 @@ namespace TelveTro.PracticeSchema
 		/// point.
 		/// </summary>
 		public static readonly DataColumnDescriptor AppliedAmount = new DataColumnDescriptor("applied_amount", SqlDbType.Decimal, 17, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor FromLedgerEntryLedgerEntryTypeKey = new DataColumnDescriptor("from__ledger_entry__ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ToLedgerEntryLedgerEntryTypeKey = new DataColumnDescriptor("to__ledger_entry__ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ToLedgerEntryPostedStaffKey = new DataColumnDescriptor("to__ledger_entry__posted__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor FromLedgerEntryLedgerEntryTypeKey = new DataColumnDescriptor("from__ledger_entry__ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Volatile | DataColumnDescriptorOptions.ReadOnly);
+		public static readonly DataColumnDescriptor ToLedgerEntryLedgerEntryTypeKey = new DataColumnDescriptor("to__ledger_entry__ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Volatile | DataColumnDescriptorOptions.ReadOnly);
+		public static readonly DataColumnDescriptor ToLedgerEntryPostedStaffKey = new DataColumnDescriptor("to__ledger_entry__posted__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Volatile | DataColumnDescriptorOptions.ReadOnly);
 		#endregion
 		/// <summary>
 		/// Built lazily without a lock. Two threads reading it first may each build a collection.

@@ -170,7 +170,7 @@ namespace TelveTro.PracticeSchema
 		/// and Unsafe. In the collection it comes after the staff ids, not in the order of the
 		/// constants.
 		/// </summary>
-		public static readonly DataColumnDescriptor AppliedAmountColumnDescriptor = new DataColumnDescriptor("applied_amount", SqlDbType.Decimal, 17, 2, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor AppliedAmountColumnDescriptor = new DataColumnDescriptor("applied_amount", SqlDbType.Decimal, 17, 2, DBNull.Value, DataColumnDescriptorOptions.Volatile | DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.Unsafe);
 		public static readonly DataColumnDescriptor BankAccountDescriptionColumnDescriptor = new DataColumnDescriptor("bank_account__description", SqlDbType.NVarChar, 30, 0, "", true, false);
 		public static readonly DataColumnDescriptor LedgerEntryTypeDescriptionColumnDescriptor = new DataColumnDescriptor("ledger_entry_type__description", SqlDbType.NVarChar, 30, 0, "", true, false);
 		public static readonly DataColumnDescriptor ClientClientIdColumnDescriptor = new DataColumnDescriptor("client__client_id", SqlDbType.NVarChar, 11, 0, "", true, false);

@@ -72,14 +72,14 @@ namespace TelveTro.PracticeSchema {
     #region  Column Metadata
 
     public static readonly DataColumnDescriptor LedgerEntryServiceChargeKey = new DataColumnDescriptor("ledger_entry_service_charge_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None)
+      , RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull)
+      , UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull)
+      , UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull)
       , ServiceChargeLedgerEntryKey = new DataColumnDescriptor("service_charge__ledger_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
       , PastDueLedgerEntryKey = new DataColumnDescriptor("past_due__ledger_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
       , Amount = new DataColumnDescriptor("amount", SqlDbType.Decimal, 17, 2, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , CalculatedAmount = new DataColumnDescriptor("calculated_amount", SqlDbType.Decimal, 17, 2, DBNull.Value, DataColumnDescriptorOptions.NotPersisted)
-      , DueDate = new DataColumnDescriptor("due_date", SqlDbType.DateTime, 23, 3, DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+      , CalculatedAmount = new DataColumnDescriptor("calculated_amount", SqlDbType.Decimal, 17, 2, DBNull.Value, DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.ExcludeFromUpdates | DataColumnDescriptorOptions.Computed)
+      , DueDate = new DataColumnDescriptor("due_date", SqlDbType.DateTime, 23, 3, DBNull.Value, DataColumnDescriptorOptions.ReadOnly | DataColumnDescriptorOptions.ExcludeFromUpdates | DataColumnDescriptorOptions.Computed);
 
     #endregion
 

@@ -19,15 +19,15 @@ namespace TelveTro.PracticeSchema
 		private static readonly LedgerEntrySubmittalEntity _instance = new LedgerEntrySubmittalEntity();
 	
 		// The column descriptors for this class
-		public static readonly DataColumnDescriptor CreditCardKey = new DataColumnDescriptor("credit_card_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor CreditCardKey = new DataColumnDescriptor("credit_card_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		public static readonly DataColumnDescriptor LedgerEntryKey = new DataColumnDescriptor("ledger_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
 		/// <summary>
 		/// An explicit collation is given for text columns only; the numeric columns pass null.
 		/// </summary>
 		public static readonly DataColumnDescriptor OrderNumber = new DataColumnDescriptor("order_number", SqlDbType.NVarChar, 40, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor SubmittalStatusKey = new DataColumnDescriptor("submittal_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		/// <summary>
 		/// The default of false means a submittal that sets no value counts as not swiped.
 		/// </summary>

@@ -119,9 +119,9 @@ namespace TelveTro.PracticeSchema {
     /// <summary>
     /// Every column is ExcludeFromUpdates, which matches PersistChanges returning false.
     /// </summary>
-    public static readonly DataColumnDescriptor LedgerEntrySubtypeKey = new DataColumnDescriptor("ledger_entry_subtype_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , LedgerEntryTypeKey = new DataColumnDescriptor("ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 30, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor LedgerEntrySubtypeKey = new DataColumnDescriptor("ledger_entry_subtype_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ExcludeFromUpdates)
+      , LedgerEntryTypeKey = new DataColumnDescriptor("ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ExcludeFromUpdates)
+      , Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 30, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ExcludeFromUpdates);
 
     #endregion
   }

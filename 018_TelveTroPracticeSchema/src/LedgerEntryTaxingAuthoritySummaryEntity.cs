@@ -26,42 +26,42 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the column "<c>detail_sort_order</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor DetailSortOrder = new DataColumnDescriptor("detail_sort_order", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor DetailSortOrder = new DataColumnDescriptor("detail_sort_order", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber);
 
 		/// <summary>
 		/// Defines the column "<c>ledger_entry_KEY</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor LedgerEntryKey = new DataColumnDescriptor("ledger_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor LedgerEntryKey = new DataColumnDescriptor("ledger_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber);
 
 		/// <summary>
 		/// Defines the column "<c>taxing_authority_KEY</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor TaxingAuthorityKey = new DataColumnDescriptor("taxing_authority_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor TaxingAuthorityKey = new DataColumnDescriptor("taxing_authority_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
 
 		/// <summary>
 		/// Defines the column "<c>discount</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor Discount = new DataColumnDescriptor("discount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Discount = new DataColumnDescriptor("discount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
 
 		/// <summary>
 		/// Defines the column "<c>prior_receipt_open_tax_amount</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor PriorReceiptOpenTaxAmount = new DataColumnDescriptor("prior_receipt_open_tax_amount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor PriorReceiptOpenTaxAmount = new DataColumnDescriptor("prior_receipt_open_tax_amount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
 
 		/// <summary>
 		/// Defines the column "<c>net_amount</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor NetAmount = new DataColumnDescriptor("net_amount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor NetAmount = new DataColumnDescriptor("net_amount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
 
 		/// <summary>
 		/// Defines the column "<c>invoiced</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor Invoiced = new DataColumnDescriptor("invoiced", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Invoiced = new DataColumnDescriptor("invoiced", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
 
 		/// <summary>
 		/// Defines the column "<c>receipt_open_amount</c>".
 		/// </summary>
-		public static readonly DataColumnDescriptor ReceiptOpenAmount = new DataColumnDescriptor("receipt_open_amount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ReceiptOpenAmount = new DataColumnDescriptor("receipt_open_amount", SqlDbType.Decimal, 38, 2, null, DBNull.Value, DataColumnDescriptorOptions.AutoNumber | DataColumnDescriptorOptions.ReadonlyColumn);
 
 		#endregion
 

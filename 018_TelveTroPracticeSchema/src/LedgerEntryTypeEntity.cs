@@ -19,18 +19,18 @@ namespace TelveTro.PracticeSchema
 		private static readonly LedgerEntryTypeEntity _instance = new LedgerEntryTypeEntity();
 	
 		// The column descriptors for this class
-		public static readonly DataColumnDescriptor LedgerEntryTypeKey = new DataColumnDescriptor("ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor LedgerEntryTypeId = new DataColumnDescriptor("ledger_entry_type_id", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor LedgerEntryTypeKey = new DataColumnDescriptor("ledger_entry_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AlwaysRetrieve);
+		public static readonly DataColumnDescriptor LedgerEntryTypeId = new DataColumnDescriptor("ledger_entry_type_id", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AlwaysRetrieve);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AlwaysRetrieve);
 		/// <summary>
 		/// Decimal with precision 1 and scale 0 holds a single whole digit, from -9 to 9.
 		/// </summary>
-		public static readonly DataColumnDescriptor NormalSign = new DataColumnDescriptor("normal_sign", SqlDbType.Decimal, 1, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor NormalSign = new DataColumnDescriptor("normal_sign", SqlDbType.Decimal, 1, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AlwaysRetrieve);
 		/// <summary>
 		/// This is VarChar with a case-sensitive collation, unlike the NVarChar case-insensitive
 		/// id, so sorting on it is byte and case exact.
 		/// </summary>
-		public static readonly DataColumnDescriptor LedgerEntryTypeIdSortable = new DataColumnDescriptor("ledger_entry_type_id_sortable", SqlDbType.VarChar, 250, 0, "Latin1_General_CS_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor LedgerEntryTypeIdSortable = new DataColumnDescriptor("ledger_entry_type_id_sortable", SqlDbType.VarChar, 250, 0, "Latin1_General_CS_AS", "", DataColumnDescriptorOptions.AlwaysRetrieve);
 		#endregion //Class Members
 	
 		#region Constants

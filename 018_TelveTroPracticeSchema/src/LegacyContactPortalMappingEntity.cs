@@ -104,7 +104,7 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// Maps to physical column: 'netstaff_id'
         /// </summary>
-        public static readonly DataColumnDescriptor NetstaffId = new DataColumnDescriptor("netstaff_id", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor NetstaffId = new DataColumnDescriptor("netstaff_id", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Nullable);
         
         /// <summary>
         /// Maps to physical column: 'mobilecs_enabled'

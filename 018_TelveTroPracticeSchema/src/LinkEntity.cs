@@ -130,7 +130,7 @@ namespace TelveTro.PracticeSchema
         /// </summary>
         public static readonly DataColumnDescriptor UpdateStaffKey
             = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value,
-                              DataColumnDescriptorOptions.None);
+                              DataColumnDescriptorOptions.ServerUpdated);
 
         /// <summary>
         /// The changeset keys default to 0 rather than DBNull, so new rows never carry null here.

@@ -47,11 +47,11 @@ namespace TelveTro.PracticeSchema
 
         public static readonly DataColumnDescriptor LinkTypeKey
             = new DataColumnDescriptor("link_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value,
-                              DataColumnDescriptorOptions.None);
+                              DataColumnDescriptorOptions.ReadOnly);
 
         public static readonly DataColumnDescriptor Description
             = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "",
-                              DataColumnDescriptorOptions.None);
+                              DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Created once on first read and reused afterwards.

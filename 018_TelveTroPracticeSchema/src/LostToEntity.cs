@@ -107,7 +107,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -120,7 +120,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -150,7 +150,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 	}

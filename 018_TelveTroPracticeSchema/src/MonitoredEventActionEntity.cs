@@ -124,7 +124,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -187,7 +187,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.Immutable
 		);
 		#endregion
 
@@ -229,7 +229,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -242,7 +242,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -255,7 +255,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 	}

@@ -158,7 +158,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -188,7 +188,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -231,7 +231,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -278,7 +278,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -308,7 +308,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -321,7 +321,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 	}

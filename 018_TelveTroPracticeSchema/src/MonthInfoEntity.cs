@@ -19,17 +19,17 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         /// Every column, the key included, is flagged CanLookup and AutoNumber.
         /// </summary>
-        public static readonly DataColumnDescriptor MonthInfoKey = new DataColumnDescriptor("month_info_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor MonthInfoKey = new DataColumnDescriptor("month_info_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
-        public static readonly DataColumnDescriptor MonthInfoId = new DataColumnDescriptor("month_info_id", System.Data.SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor MonthInfoId = new DataColumnDescriptor("month_info_id", System.Data.SqlDbType.NVarChar, 11, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
         /// <summary>
         /// Text form of the id that sorts in the wanted order, where the plain id in month_info_id
         /// may not.
         /// </summary>
-        public static readonly DataColumnDescriptor MonthInfoIdSortable = new DataColumnDescriptor("month_info_id_sortable", System.Data.SqlDbType.NVarChar, 48, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor MonthInfoIdSortable = new DataColumnDescriptor("month_info_id_sortable", System.Data.SqlDbType.NVarChar, 48, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
         private static readonly MonthInfoEntity _instance = new MonthInfoEntity();
 

@@ -150,7 +150,7 @@ namespace TelveTro.PracticeSchema {
 			0,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 
@@ -163,7 +163,7 @@ namespace TelveTro.PracticeSchema {
 			3,
 			null,
 			System.DBNull.Value,
-			DataColumnDescriptorOptions.AllowDBNull
+			DataColumnDescriptorOptions.Nullable
 		);
 		#endregion
 

@@ -15,13 +15,13 @@ namespace TelveTro.PracticeSchema {
     /// </summary>
     [CLSCompliant(false)]
     public class OptionListEntity : EntityBase {
-        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor("table_information_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor TableInformationKey = new DataColumnDescriptor("table_information_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
-        public static readonly DataColumnDescriptor OptionValue = new DataColumnDescriptor("option_value", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor OptionValue = new DataColumnDescriptor("option_value", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
-        public static readonly DataColumnDescriptor Locale = new DataColumnDescriptor("locale", System.Data.SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Locale = new DataColumnDescriptor("locale", System.Data.SqlDbType.NVarChar, 128, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", System.Data.SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.CanLookup | DataColumnDescriptorOptions.AutoNumber);
 
         /// <summary>
         /// The relation-name check runs at most once per process. The flag is set before the check

@@ -218,8 +218,8 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Nullable column whose default value is 0 instead of DBNull.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Nullable);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable);
 		public static readonly DataColumnDescriptor OutlookContactSynchronizationProfileKey = new DataColumnDescriptor("outlook_contact_synchronization_profile_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor Enabled = new DataColumnDescriptor("enabled", System.Data.SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor ConfirmChanges = new DataColumnDescriptor("confirm_changes", System.Data.SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
@@ -231,11 +231,11 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// This is the only nullable foreign key here, so a folder can exist without a filter.
 		/// </summary>
-		public static readonly DataColumnDescriptor FilterKey = new DataColumnDescriptor("filter_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor FilterKey = new DataColumnDescriptor("filter_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable);
 		/// <summary>
 		/// This column carries the PrimaryKey option even though PrimaryKeyName returns the folder
 		/// key column.
 		/// </summary>
-		public static readonly DataColumnDescriptor EntryIdChecksum = new DataColumnDescriptor("entry_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EntryIdChecksum = new DataColumnDescriptor("entry_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
 	}
 }

@@ -210,9 +210,9 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Nullable column whose default value is 0 instead of DBNull.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Nullable);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable);
+		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable);
 		public static readonly DataColumnDescriptor EnableAutomaticImport = new DataColumnDescriptor("enable_automatic_import", System.Data.SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
 		/// <summary>
 		/// Not nullable, with a default of 1, so a new profile refers to contact type key 1 unless

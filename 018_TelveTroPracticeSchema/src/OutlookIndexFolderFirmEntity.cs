@@ -195,6 +195,6 @@ namespace TelveTro.PracticeSchema
 		/// DBNull.
 		/// </summary>
 		public static readonly DataColumnDescriptor EntryId = new DataColumnDescriptor("entry_id", System.Data.SqlDbType.VarBinary, 0, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor EntryIdChecksum = new DataColumnDescriptor("entry_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EntryIdChecksum = new DataColumnDescriptor("entry_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
 	}
 }

@@ -196,6 +196,6 @@ namespace TelveTro.PracticeSchema
 		/// The length is 4096, and the default is an empty byte array rather than DBNull.
 		/// </summary>
 		public static readonly DataColumnDescriptor EntryId = new DataColumnDescriptor("entry_id", System.Data.SqlDbType.VarBinary, 4096, 0, null, new System.Byte[0], DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor EntryIdChecksum = new DataColumnDescriptor("entry_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EntryIdChecksum = new DataColumnDescriptor("entry_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
 	}
 }

@@ -146,6 +146,6 @@ namespace TelveTro.PracticeSchema
 		/// This column carries the PrimaryKey option even though PrimaryKeyName returns
 		/// outlook_store_KEY.
 		/// </summary>
-		public static readonly DataColumnDescriptor StoreIdChecksum = new DataColumnDescriptor("store_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor StoreIdChecksum = new DataColumnDescriptor("store_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
 	}
 }

@@ -105,7 +105,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CI_AS" ),
             "",
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor LastModificationDate = new DataColumnDescriptor( 
             "last_modification_date", 
@@ -123,7 +123,7 @@ namespace TelveTro.PracticeSchema
             3,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor FirstName = new DataColumnDescriptor( 
             "first_name", 
@@ -132,7 +132,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CI_AS" ),
             "",
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor LastName = new DataColumnDescriptor( 
             "last_name", 
@@ -141,7 +141,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CI_AS" ),
             "",
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor EmailAddress = new DataColumnDescriptor( 
             "email_address", 
@@ -150,7 +150,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CI_AS" ),
             "",
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor OnlineBillPayEnabled = new DataColumnDescriptor( 
             "online_bill_pay_enabled", 
@@ -159,7 +159,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             false,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor MobilecsEnabled = new DataColumnDescriptor( 
             "mobilecs_enabled", 
@@ -168,7 +168,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             false,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         /// <summary>
         /// Foreign key to Portal_User_Type. It is not nullable, so every portal user row must carry
@@ -190,7 +190,7 @@ namespace TelveTro.PracticeSchema
             3,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor RegistrationSentDate = new DataColumnDescriptor( 
             "registration_sent_date", 
@@ -199,7 +199,7 @@ namespace TelveTro.PracticeSchema
             3,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor ExpirationDate = new DataColumnDescriptor( 
             "expiration_date", 
@@ -208,7 +208,7 @@ namespace TelveTro.PracticeSchema
             3,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         /// <summary>
         /// Not nullable and with a DBNull default, so callers must set a value before a new row is

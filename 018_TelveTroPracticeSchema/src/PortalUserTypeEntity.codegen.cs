@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( 
             "description", 
@@ -48,7 +48,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CI_AS" ),
             "",
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         #endregion
 

@@ -109,7 +109,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.AutoCreateWithoutDefault);
 
 		/// <summary>
 		/// Descriptor for the Update Date UTC column.
@@ -123,7 +123,7 @@ namespace TelveTro.PracticeSchema
 						23, 3,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.AutoCreateWithoutDefault);
 
 		/// <summary>
 		/// Descriptor for the Staff Key column.
@@ -277,7 +277,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.AutoCreateWithoutDefault);
 
 		/// <summary>
 		/// Descriptor for the Fcs Client Key column.
@@ -291,7 +291,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.AutoCreateWithoutDefault);
 
 		/// <summary>
 		/// Descriptor for the File Output Type column.
@@ -389,7 +389,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.AutoCreateWithoutDefault);
 
 		/// <summary>
 		/// Descriptor for the Output To Gofileroom column.
@@ -445,7 +445,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.AutoCreateWithoutDefault);
 
 		/// <summary>
 		/// Descriptor for the Output To Online Bill Pay column.
@@ -585,7 +585,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.AutoCreateWithoutDefault);
 
 		/// <summary>
 		/// Descriptor for the DraleRen File By Type column.

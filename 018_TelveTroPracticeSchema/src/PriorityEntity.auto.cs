@@ -59,7 +59,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.IsView);
 
 		/// <summary>
 		/// Descriptor for the Sort column.
@@ -73,7 +73,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						10000,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.IsView);
 
 		/// <summary>
 		/// Descriptor for the Description column.
@@ -87,7 +87,7 @@ namespace TelveTro.PracticeSchema
 						250, 0,
 						global::System.String.Intern( "Latin1_General_CI_AS" ),
 						"",
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.IsView);
 
 		#endregion
 

@@ -72,7 +72,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.IsView);
 
 		/// <summary>
 		/// Descriptor for the Privilege Key column.
@@ -86,7 +86,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.IsView);
 
 		/// <summary>
 		/// Descriptor for the Dependent Privilege Key column.
@@ -100,7 +100,7 @@ namespace TelveTro.PracticeSchema
 						10, 0,
 						null,
 						global::System.DBNull.Value,
-						TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
+						TelveTro.Common.DataService.DataColumnDescriptorOptions.IsView);
 
 		#endregion
 

@@ -159,62 +159,62 @@ namespace TelveTro.PracticeSchema {
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor PrivilegeKey =
-      new DataColumnDescriptor("privilege_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("privilege_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'parent__privilege_KEY'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor ParentPrivilegeKey =
-      new DataColumnDescriptor("parent__privilege_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("parent__privilege_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'code'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor Code =
-      new DataColumnDescriptor("code", SqlDbType.NVarChar, 10, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("code", SqlDbType.NVarChar, 10, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'description'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor Description =
-      new DataColumnDescriptor("description", SqlDbType.NVarChar, 50, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("description", SqlDbType.NVarChar, 50, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'sort'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor Sort =
-      new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'leaf'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor Leaf =
-      new DataColumnDescriptor("leaf", SqlDbType.TinyInt, 3, 0, null, 0, DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("leaf", SqlDbType.TinyInt, 3, 0, null, 0, DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'tree_level'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor TreeLevel =
-      new DataColumnDescriptor("tree_level", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("tree_level", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'hierarchy'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor Hierarchy =
-      new DataColumnDescriptor("hierarchy", SqlDbType.NVarChar, 450, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("hierarchy", SqlDbType.NVarChar, 450, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PersistenceIgnored);
 
     /// <summary>
     /// Gets the data column descriptor on the table's column 'sort_hierarchy'.
     /// </summary>
     [NotNull]
     public static readonly DataColumnDescriptor SortHierarchy =
-      new DataColumnDescriptor("sort_hierarchy", SqlDbType.NVarChar, 450, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+      new DataColumnDescriptor("sort_hierarchy", SqlDbType.NVarChar, 450, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PersistenceIgnored);
   }
 }

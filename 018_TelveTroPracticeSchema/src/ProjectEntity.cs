@@ -378,11 +378,11 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         /// Unique identifier for the newly inserted project.
         /// </summary>
-        public static readonly DataColumnDescriptor ProjectKey = new DataColumnDescriptor("project_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ProjectKey = new DataColumnDescriptor("project_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor ProjectTemplateKey = new DataColumnDescriptor("project_template_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ProjectTemplateKey = new DataColumnDescriptor("project_template_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor("schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor("schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
         /// <summary>
         /// Static field initializers run in the order they appear, so this instance is created
@@ -395,14 +395,14 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         /// Was update performed on behalf of a staff member?
         /// </summary>
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IsNullable);
 
         /// <summary>
         /// New rows default to -1 until a real project number is assigned.
         /// </summary>
-        public static readonly DataColumnDescriptor ProjectNumber = new DataColumnDescriptor("project_number", SqlDbType.Int, 10, 0, null, -1, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ProjectNumber = new DataColumnDescriptor("project_number", SqlDbType.Int, 10, 0, null, -1, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A length of 1073741823 (2^30 − 1 characters) is the size used for nvarchar(max).
@@ -410,46 +410,46 @@ namespace TelveTro.PracticeSchema {
         /// </summary>
         public static readonly DataColumnDescriptor LongDescription = new DataColumnDescriptor("long_description", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
-        public static readonly DataColumnDescriptor EngagementKey = new DataColumnDescriptor("engagement_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor EngagementKey = new DataColumnDescriptor("engagement_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor EngagementTemplateEngagementTemplateId = new DataColumnDescriptor("engagement_template__engagement_template_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor EngagementTemplateEngagementTemplateId = new DataColumnDescriptor("engagement_template__engagement_template_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor EngagementClientGalsaVelscription = new DataColumnDescriptor("engagement__client__galsavelscription", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor EngagementClientGalsaVelscription = new DataColumnDescriptor("engagement__client__galsavelscription", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor EngagementClientClientId = new DataColumnDescriptor("engagement__client__client_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor EngagementClientClientId = new DataColumnDescriptor("engagement__client__client_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Defaults to 999 when no priority is given.
         /// </summary>
-        public static readonly DataColumnDescriptor PriorityKey = new DataColumnDescriptor("priority_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor PriorityKey = new DataColumnDescriptor("priority_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor PriorityDescription = new DataColumnDescriptor("priority__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor PriorityDescription = new DataColumnDescriptor("priority__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// The sort value defaults to 10000.
         /// </summary>
-        public static readonly DataColumnDescriptor PrioritySort = new DataColumnDescriptor("priority__sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor PrioritySort = new DataColumnDescriptor("priority__sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Defaults to 1000 when no tracking description is given.
         /// </summary>
-        public static readonly DataColumnDescriptor TrackingDescriptionKey = new DataColumnDescriptor("tracking_description_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor TrackingDescriptionKey = new DataColumnDescriptor("tracking_description_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor TrackingDescriptionDescription = new DataColumnDescriptor("tracking_description__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor TrackingDescriptionDescription = new DataColumnDescriptor("tracking_description__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor ResponsibleStaffKey = new DataColumnDescriptor("responsible__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ResponsibleStaffKey = new DataColumnDescriptor("responsible__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor ResponsibleStaffDescription = new DataColumnDescriptor("responsible__staff__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ResponsibleStaffDescription = new DataColumnDescriptor("responsible__staff__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor ResponsibleStaffStaffId = new DataColumnDescriptor("responsible__staff__staff_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ResponsibleStaffStaffId = new DataColumnDescriptor("responsible__staff__staff_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor AssignedStaffKey = new DataColumnDescriptor("assigned__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor AssignedStaffKey = new DataColumnDescriptor("assigned__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor AssignedStaffDescription = new DataColumnDescriptor("assigned__staff__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor AssignedStaffDescription = new DataColumnDescriptor("assigned__staff__description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor AssignedStaffStaffId = new DataColumnDescriptor("assigned__staff__staff_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor AssignedStaffStaffId = new DataColumnDescriptor("assigned__staff__staff_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor DepartmentKey = new DataColumnDescriptor("department_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor DepartmentKey = new DataColumnDescriptor("department_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
         public static readonly DataColumnDescriptor Target = new DataColumnDescriptor("target", SqlDbType.NVarChar, 1000, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
 
@@ -466,21 +466,21 @@ namespace TelveTro.PracticeSchema {
         /// <summary>
         /// Decimal(9,2) holds values up to 9,999,999.99. BudgetedAmount has the same range.
         /// </summary>
-        public static readonly DataColumnDescriptor BudgetedHours = new DataColumnDescriptor("budgeted_hours", SqlDbType.Decimal, 9, 2, null, 0.0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor BudgetedHours = new DataColumnDescriptor("budgeted_hours", SqlDbType.Decimal, 9, 2, null, 0.0, DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Decimal(19,2) leaves room for a difference between two (9,2) or larger values without
         /// overflow.
         /// </summary>
-        public static readonly DataColumnDescriptor BudgetedHoursVariance = new DataColumnDescriptor("budgeted_hours_variance", SqlDbType.Decimal, 19, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor BudgetedHoursVariance = new DataColumnDescriptor("budgeted_hours_variance", SqlDbType.Decimal, 19, 2, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor IsOverBudgetedHours = new DataColumnDescriptor("is_over_budgeted_hours", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor IsOverBudgetedHours = new DataColumnDescriptor("is_over_budgeted_hours", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
         public static readonly DataColumnDescriptor BudgetedAmount = new DataColumnDescriptor("budgeted_amount", SqlDbType.Decimal, 9, 2, null, 0.0, DataColumnDescriptorOptions.None);
 
-        public static readonly DataColumnDescriptor BudgetedAmountVariance = new DataColumnDescriptor("budgeted_amount_variance", SqlDbType.Decimal, 19, 2, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor BudgetedAmountVariance = new DataColumnDescriptor("budgeted_amount_variance", SqlDbType.Decimal, 19, 2, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor IsOverBudgetedAmount = new DataColumnDescriptor("is_over_budgeted_amount", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor IsOverBudgetedAmount = new DataColumnDescriptor("is_over_budgeted_amount", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Decimal(3,2) limits values to the range −9.99 to 9.99 with two decimal places.
@@ -491,60 +491,60 @@ namespace TelveTro.PracticeSchema {
         /// Decimal(38,2) is the widest precision SQL Server allows. The posted and live actual
         /// columns use the same width.
         /// </summary>
-        public static readonly DataColumnDescriptor RemainingHours = new DataColumnDescriptor("remaining_hours", SqlDbType.Decimal, 38, 2, null, 0.0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor RemainingHours = new DataColumnDescriptor("remaining_hours", SqlDbType.Decimal, 38, 2, null, 0.0, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor HasTasks = new DataColumnDescriptor("has_tasks", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor HasTasks = new DataColumnDescriptor("has_tasks", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor HasTimeWithoutTask = new DataColumnDescriptor("has_time_without_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor HasTimeWithoutTask = new DataColumnDescriptor("has_time_without_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor HasRemainingHoursEntries = new DataColumnDescriptor("has_remaining_hours_entries", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor HasRemainingHoursEntries = new DataColumnDescriptor("has_remaining_hours_entries", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// SmallDateTime stores values to the minute, from 1900-01-01 through 2079-06-06. Seconds
         /// are rounded when stored. The other date columns of this type behave the same way.
         /// </summary>
-        public static readonly DataColumnDescriptor ReceivedDate = new DataColumnDescriptor("received_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ReceivedDate = new DataColumnDescriptor("received_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor TargetStartDate = new DataColumnDescriptor("target_start_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor TargetStartDate = new DataColumnDescriptor("target_start_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor TargetCompleteDate = new DataColumnDescriptor("target_complete_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor TargetCompleteDate = new DataColumnDescriptor("target_complete_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor ActualStartDate = new DataColumnDescriptor("actual_start_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ActualStartDate = new DataColumnDescriptor("actual_start_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor ActualCompleteDate = new DataColumnDescriptor("actual_complete_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ActualCompleteDate = new DataColumnDescriptor("actual_complete_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor Comments = new DataColumnDescriptor("comments", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Comments = new DataColumnDescriptor("comments", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A SQL Server timestamp (rowversion) is generated by the server on every write. It is not
         /// set by callers and changes each time the row is updated.
         /// </summary>
-        public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor ProjectTemplateProjectTemplateId = new DataColumnDescriptor("project_template__project_template_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ProjectTemplateProjectTemplateId = new DataColumnDescriptor("project_template__project_template_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor OriginalDueDate = new DataColumnDescriptor("original_due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor OriginalDueDate = new DataColumnDescriptor("original_due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor CurrentDueDate = new DataColumnDescriptor("current_due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor CurrentDueDate = new DataColumnDescriptor("current_due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Defaults to 0 for a project that has not been extended.
         /// </summary>
-        public static readonly DataColumnDescriptor ExtensionNumber = new DataColumnDescriptor("extension_number", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor ExtensionNumber = new DataColumnDescriptor("extension_number", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor IsExtended = new DataColumnDescriptor("is_extended", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor IsExtended = new DataColumnDescriptor("is_extended", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor EngagementClientKey = new DataColumnDescriptor("engagement__client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor EngagementClientKey = new DataColumnDescriptor("engagement__client_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor Recurring = new DataColumnDescriptor("recurring", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Recurring = new DataColumnDescriptor("recurring", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor PostedActualHours = new DataColumnDescriptor("posted_actual_hours", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor PostedActualHours = new DataColumnDescriptor("posted_actual_hours", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor PostedActualAmount = new DataColumnDescriptor("posted_actual_amount", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor PostedActualAmount = new DataColumnDescriptor("posted_actual_amount", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor LiveActualHours = new DataColumnDescriptor("live_actual_hours", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor LiveActualHours = new DataColumnDescriptor("live_actual_hours", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor LiveActualAmount = new DataColumnDescriptor("live_actual_amount", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor LiveActualAmount = new DataColumnDescriptor("live_actual_amount", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.ReadOnly);
 
         public static readonly DataColumnDescriptor SolutionTypeName = new DataColumnDescriptor("solution_type_name", SqlDbType.NVarChar, 50, 0, "Latin1_General_CS_AS", "", DataColumnDescriptorOptions.None);
 
@@ -552,38 +552,38 @@ namespace TelveTro.PracticeSchema {
         /// DateTime with precision 23 and scale 3 keeps milliseconds. Per its name, it holds a UTC
         /// value.
         /// </summary>
-        public static readonly DataColumnDescriptor CompletionEventRecordedDateUtc = new DataColumnDescriptor("completion_event_recorded_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor CompletionEventRecordedDateUtc = new DataColumnDescriptor("completion_event_recorded_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
 
-        public static readonly DataColumnDescriptor GenerateDescriptionsFromProject = new DataColumnDescriptor("generate_descriptions_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateDescriptionsFromProject = new DataColumnDescriptor("generate_descriptions_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateEngagementFromProject = new DataColumnDescriptor("generate_engagement_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateEngagementFromProject = new DataColumnDescriptor("generate_engagement_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateGroupingsFromProject = new DataColumnDescriptor("generate_groupings_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateGroupingsFromProject = new DataColumnDescriptor("generate_groupings_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateAssignedFromProject = new DataColumnDescriptor("generate_assigned_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateAssignedFromProject = new DataColumnDescriptor("generate_assigned_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateNotesFromProject = new DataColumnDescriptor("generate_notes_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateNotesFromProject = new DataColumnDescriptor("generate_notes_from_project", SqlDbType.Bit, 1, 0, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateTasksFromProject = new DataColumnDescriptor("generate_tasks_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateTasksFromProject = new DataColumnDescriptor("generate_tasks_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateCustomValuesFromProject = new DataColumnDescriptor("generate_custom_values_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateCustomValuesFromProject = new DataColumnDescriptor("generate_custom_values_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateLinksFromProject = new DataColumnDescriptor("generate_links_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateLinksFromProject = new DataColumnDescriptor("generate_links_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Defaults to 1000 when no budget generation is given.
         /// </summary>
-        public static readonly DataColumnDescriptor BudgetGenerationKey = new DataColumnDescriptor("budget_generation_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor BudgetGenerationKey = new DataColumnDescriptor("budget_generation_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Decimal(6,4) holds factors up to 99.9999. The default of 1.0 leaves the budgeted hours
         /// unscaled.
         /// </summary>
-        public static readonly DataColumnDescriptor GenerateBudgetedHoursFactor = new DataColumnDescriptor("generate_budgeted_hours_factor", SqlDbType.Decimal, 6, 4, null, 1.0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateBudgetedHoursFactor = new DataColumnDescriptor("generate_budgeted_hours_factor", SqlDbType.Decimal, 6, 4, null, 1.0, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor GenerateBudgetedAmountFactor = new DataColumnDescriptor("generate_budgeted_amount_factor", SqlDbType.Decimal, 6, 4, 1.0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor GenerateBudgetedAmountFactor = new DataColumnDescriptor("generate_budgeted_amount_factor", SqlDbType.Decimal, 6, 4, 1.0, DataColumnDescriptorOptions.ReadOnly);
 
-        public static readonly DataColumnDescriptor AssignedStaffList = new DataColumnDescriptor("assigned_staff_list", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor AssignedStaffList = new DataColumnDescriptor("assigned_staff_list", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsNullable | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Defaults to true, so a new project's budgeted amount is treated as calculated unless
@@ -597,7 +597,7 @@ namespace TelveTro.PracticeSchema {
         /// </summary>
         public static readonly DataColumnDescriptor PercentCompleteIsOverridden = new DataColumnDescriptor("percent_complete_is_overridden", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
 
-        public static readonly DataColumnDescriptor GofileroomWorkflowKey = new DataColumnDescriptor("gofileroom_workflow_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor GofileroomWorkflowKey = new DataColumnDescriptor("gofileroom_workflow_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsNullable);
         /// <summary>Lookup columns that setup screens add beside the stored ones (joined, not persisted).</summary>
         public static readonly DataColumnDescriptor PrincipalClientClientKey = new DataColumnDescriptor("principal_client__client_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotPersisted);
         public static readonly DataColumnDescriptor PrincipalClientClientId = new DataColumnDescriptor("principal_client__client_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.NotPersisted);

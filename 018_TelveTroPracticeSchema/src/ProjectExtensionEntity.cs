@@ -17,12 +17,12 @@ namespace TelveTro.PracticeSchema
         public const string _TableName = "Project_Extension";
         public const string RelationToProject = "FK_Project_Extension__Project";
         public static readonly DataColumnDescriptor ProjectExtensionKey = new DataColumnDescriptor("project_extension_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, 0);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotNull);
         public static readonly DataColumnDescriptor ProjectKey = new DataColumnDescriptor("project_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, 0);
         public static readonly DataColumnDescriptor ExtensionNumber = new DataColumnDescriptor("extension_number", SqlDbType.Int, 10, 0, null, 0, 0);
-        public static readonly DataColumnDescriptor DueDate = new DataColumnDescriptor("due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor OriginalDueDate = new DataColumnDescriptor("original_due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor DueDate = new DataColumnDescriptor("due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotNull);
+        public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotNull);
+        public static readonly DataColumnDescriptor OriginalDueDate = new DataColumnDescriptor("original_due_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotNull);
         public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor("create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, 0);
         public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor("update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, 0);
         private static DataColumnDescriptorCollection _columnDescriptors;

@@ -35,7 +35,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         /// <summary>
         /// Display order for the methods; the rows are read through a view, not the base table.
@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( 
             "description", 
@@ -56,7 +56,7 @@ namespace TelveTro.PracticeSchema
             0,
            String.Intern( "Latin1_General_CI_AS" ),
             "",
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         #endregion
 

@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema
 			, 0
 			, null
 			, 0
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptor for the update_date_utc column.
@@ -78,7 +78,7 @@ namespace TelveTro.PracticeSchema
 			, 3
 			, null
 			, DBNull.Value
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptor for the project_template_definition_id column.
@@ -162,7 +162,7 @@ namespace TelveTro.PracticeSchema
 			, 0
 			, null
 			, DBNull.Value
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptor for the project_template_definition_id_sortable column.

@@ -56,7 +56,7 @@ namespace TelveTro.PracticeSchema
 			, 0
 			, null
 			, 0
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptor for the update_date_utc column.
@@ -68,7 +68,7 @@ namespace TelveTro.PracticeSchema
 			, 3
 			, null
 			, DBNull.Value
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptor for the project_template_definition_KEY column.
@@ -128,7 +128,7 @@ namespace TelveTro.PracticeSchema
 			, 0
 			, null
 			, DBNull.Value
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptors backing the entity.

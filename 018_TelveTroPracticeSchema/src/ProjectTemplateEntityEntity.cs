@@ -60,7 +60,7 @@ namespace TelveTro.PracticeSchema
 			, 0
 			, null
 			, 0
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptor for the update_date_utc column.
@@ -72,7 +72,7 @@ namespace TelveTro.PracticeSchema
 			, 3
 			, null
 			, DBNull.Value
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptor for the project_template_KEY column.
@@ -108,7 +108,7 @@ namespace TelveTro.PracticeSchema
 			, 0
 			, null
 			, DBNull.Value
-			, DataColumnDescriptorOptions.None);
+			, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// The column descriptors backing the entity.

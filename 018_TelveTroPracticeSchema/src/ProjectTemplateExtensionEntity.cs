@@ -128,7 +128,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         0,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     public static readonly DataColumnDescriptor UpdateDateUtc
@@ -137,7 +137,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     public static readonly DataColumnDescriptor ProjectTemplateKey
@@ -186,7 +186,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Timestamp, 0, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
 

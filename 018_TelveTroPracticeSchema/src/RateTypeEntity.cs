@@ -96,7 +96,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.None
+        DataColumnDescriptorOptions.AllowExternalSet
       );
 
     /// <summary>
@@ -108,7 +108,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.NVarChar, 250, 0,
         String.Intern("Latin1_General_CI_AS"),
         "",
-        DataColumnDescriptorOptions.None
+        DataColumnDescriptorOptions.AllowExternalSet
       );
 
 

@@ -178,7 +178,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     public static readonly DataColumnDescriptor EventTypeKey
@@ -227,7 +227,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     /// <summary>
@@ -248,7 +248,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         0,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     /// <summary>
@@ -261,7 +261,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.None
+        DataColumnDescriptorOptions.AllowExternalSet
       );
 
     #endregion

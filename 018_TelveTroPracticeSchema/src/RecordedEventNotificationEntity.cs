@@ -131,7 +131,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     /// <summary>
@@ -143,7 +143,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     public static readonly DataColumnDescriptor ReadDateUtc
@@ -152,7 +152,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     /// <summary>
@@ -182,7 +182,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.Int, 10, 0,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
     public static readonly DataColumnDescriptor UpdateDateUtc
@@ -191,7 +191,7 @@ namespace TelveTro.PracticeSchema
         SqlDbType.DateTime, 23, 3,
         null,
         DBNull.Value,
-        DataColumnDescriptorOptions.AllowDBNull
+        DataColumnDescriptorOptions.AllowNull
       );
 
 

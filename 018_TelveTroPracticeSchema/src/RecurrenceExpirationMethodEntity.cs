@@ -53,17 +53,17 @@ namespace TelveTro.PracticeSchema
 		);
 		#region [====== Data Column Descriptors ======]
 
-		public static readonly DataColumnDescriptor RecurrenceExpirationMethodKey = new DataColumnDescriptor("recurrence_expiration_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor RecurrenceExpirationMethodKey = new DataColumnDescriptor("recurrence_expiration_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey);
 
 		/// <summary>
 		/// New rows default to a sort of 10000, placing them after rows given smaller values.
 		/// </summary>
-		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.IsPrimaryKey);
 
 		/// <summary>
 		/// Case-insensitive collation, unlike the history action description.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsPrimaryKey);
 
 		#endregion
 

@@ -178,18 +178,18 @@ namespace TelveTro.PracticeSchema
 
         /// <summary>Column named recurrence_generation_method_KEY.</summary>
         /// <remarks>Deemed Integer using a size of 10.</remarks>
-        /// <seealso cref="DataColumnDescriptorOptions.None"/>
-        public static readonly DataColumnDescriptor RecurrenceGenerationMethodKey = new DataColumnDescriptor("recurrence_generation_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        /// <seealso cref="DataColumnDescriptorOptions.ListColumn"/>
+        public static readonly DataColumnDescriptor RecurrenceGenerationMethodKey = new DataColumnDescriptor("recurrence_generation_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ListColumn);
 
         /// <summary>Column named sort.</summary>
         /// <remarks>Deemed Integer using a size of 10.</remarks>
-        /// <seealso cref="DataColumnDescriptorOptions.None"/>
-        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.None);
+        /// <seealso cref="DataColumnDescriptorOptions.ListColumn"/>
+        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.ListColumn);
 
         /// <summary>Column named description.</summary>
         /// <remarks>Deemed UnicodeVarChar using a size of 250.</remarks>
-        /// <seealso cref="DataColumnDescriptorOptions.None"/>
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+        /// <seealso cref="DataColumnDescriptorOptions.ListColumn"/>
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ListColumn);
         #endregion
 
         #region Entity Specific Methods and Members

@@ -116,10 +116,10 @@ namespace TelveTro.PracticeSchema
         /// ReadOnly, consistent with the entity never being saved.
         /// </summary>
         public static readonly DataColumnDescriptor RecurringBillMethodKey = new DataColumnDescriptor(
-            "recurring_bill_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+            "recurring_bill_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(
-            "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+            "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
         #endregion
     }

@@ -111,10 +111,10 @@ namespace TelveTro.PracticeSchema
         /// ReadOnly key. Client rows rely on these values staying fixed.
         /// </summary>
         public static readonly DataColumnDescriptor ReferralTypeKey = new DataColumnDescriptor(
-            "referral_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+            "referral_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(
-            "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+            "description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
         #endregion
     }

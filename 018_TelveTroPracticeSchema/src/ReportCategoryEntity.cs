@@ -108,21 +108,21 @@ namespace TelveTro.PracticeSchema
         #region Columns
 
         public static readonly DataColumnDescriptor ReportCategoryKey = new DataColumnDescriptor(
-            "report_category_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+            "report_category_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Category descriptions are capped at 30 characters, shorter than the 250 used by the
         /// other lookups.
         /// </summary>
         public static readonly DataColumnDescriptor Description = new DataColumnDescriptor(
-            "description", SqlDbType.NVarChar, 30, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+            "description", SqlDbType.NVarChar, 30, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Display order. A lower value presumably comes first, but the shown code does not fix the
         /// direction.
         /// </summary>
         public static readonly DataColumnDescriptor SortOrder = new DataColumnDescriptor(
-            "sort_order", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+            "sort_order", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 
         #endregion
     }

@@ -88,27 +88,27 @@ namespace TelveTro.PracticeSchema
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_definition_security_group_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor ReportDefinitionSecurityGroupKey = new DataColumnDescriptor("report_definition_security_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportDefinitionSecurityGroupKey = new DataColumnDescriptor("report_definition_security_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column update__staff_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.MayBeNull);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column update_date_utc
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.MayBeNull);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_definition_guid
     /// </summary>
-    public static readonly DataColumnDescriptor ReportDefinitionGuid = new DataColumnDescriptor("report_definition_guid", SqlDbType.UniqueIdentifier, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportDefinitionGuid = new DataColumnDescriptor("report_definition_guid", SqlDbType.UniqueIdentifier, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column security_group_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor SecurityGroupKey = new DataColumnDescriptor("security_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor SecurityGroupKey = new DataColumnDescriptor("security_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     #endregion
 

@@ -38,27 +38,27 @@ namespace TelveTro.PracticeSchema
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_image_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor ReportImageKey = new DataColumnDescriptor("report_image_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportImageKey = new DataColumnDescriptor("report_image_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_image
     /// </summary>
-    public static readonly DataColumnDescriptor ReportImage = new DataColumnDescriptor("report_image", SqlDbType.VarBinary, 2147483647, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportImage = new DataColumnDescriptor("report_image", SqlDbType.VarBinary, 2147483647, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column byte_count
     /// </summary>
-    public static readonly DataColumnDescriptor ByteCount = new DataColumnDescriptor("byte_count", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ByteCount = new DataColumnDescriptor("byte_count", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column file_path
     /// </summary>
-    public static readonly DataColumnDescriptor FilePath = new DataColumnDescriptor("file_path", SqlDbType.NVarChar, 260, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor FilePath = new DataColumnDescriptor("file_path", SqlDbType.NVarChar, 260, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column hash_code
     /// </summary>
-    public static readonly DataColumnDescriptor HashCode = new DataColumnDescriptor("hash_code", SqlDbType.VarChar, 40, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor HashCode = new DataColumnDescriptor("hash_code", SqlDbType.VarChar, 40, 0, string.Intern("Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.Default);
 
     #endregion
 

@@ -83,32 +83,32 @@ namespace TelveTro.PracticeSchema
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_profile_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor ReportProfileKey = new DataColumnDescriptor("report_profile_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportProfileKey = new DataColumnDescriptor("report_profile_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column update__staff_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.MayBeNull);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column update_date_utc
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.MayBeNull);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column description
     /// </summary>
-    public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column staff_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+    public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.MayBeNull);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_type_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor ReportTypeKey = new DataColumnDescriptor("report_type_KEY", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportTypeKey = new DataColumnDescriptor("report_type_KEY", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.Default);
 
     #endregion
 

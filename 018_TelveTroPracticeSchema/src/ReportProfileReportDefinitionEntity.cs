@@ -85,38 +85,38 @@ namespace TelveTro.PracticeSchema
     /// <see cref="DataColumnDescriptor" /> for column report_profile_report_definition_KEY
     /// </summary>
     public static readonly DataColumnDescriptor ReportProfileReportDefinitionKey = new DataColumnDescriptor("report_profile_report_definition_KEY", SqlDbType.Int, 10, 0, null,
-                                                                                                            DBNull.Value, DataColumnDescriptorOptions.None);
+                                                                                                            DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column update__staff_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.MayBeNull);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column update_date_utc
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.MayBeNull);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_profile_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor ReportProfileKey = new DataColumnDescriptor("report_profile_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportProfileKey = new DataColumnDescriptor("report_profile_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_definition_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor ReportDefinitionKey = new DataColumnDescriptor("report_definition_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportDefinitionKey = new DataColumnDescriptor("report_definition_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column ordinal_position
     /// </summary>
-    public static readonly DataColumnDescriptor OrdinalPosition = new DataColumnDescriptor("ordinal_position", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor OrdinalPosition = new DataColumnDescriptor("ordinal_position", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Default);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_options
     /// </summary>
     public static readonly DataColumnDescriptor ReportOptions = new DataColumnDescriptor("report_options", SqlDbType.NVarChar, 1073741823, 0, string.Intern("Latin1_General_CI_AS"), "",
-                                                                                         DataColumnDescriptorOptions.None);
+                                                                                         DataColumnDescriptorOptions.Default);
 
     #endregion
 

@@ -50,29 +50,29 @@ namespace TelveTro.PracticeSchema
     #region Column Descriptors
 
     // explicit keys
-    public static readonly DataColumnDescriptor ReportRequestKeyColumnDescriptor = new DataColumnDescriptor( ReportRequestKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.None );
+    public static readonly DataColumnDescriptor ReportRequestKeyColumnDescriptor = new DataColumnDescriptor( ReportRequestKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.Default );
     /// <summary>
     /// No default value is passed, unlike the descriptors in the other entities.
     /// </summary>
-    public static readonly DataColumnDescriptor ReportDefinitionKeyColumnDescriptor = new DataColumnDescriptor( ReportDefinitionKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.None );
+    public static readonly DataColumnDescriptor ReportDefinitionKeyColumnDescriptor = new DataColumnDescriptor( ReportDefinitionKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.Default );
 
     // immutable data columns
-    public static readonly DataColumnDescriptor ReportDateColumnDescriptor = new DataColumnDescriptor( ReportDate, SqlDbType.DateTime, 10, 0, DateTime.Today, DataColumnDescriptorOptions.None );
+    public static readonly DataColumnDescriptor ReportDateColumnDescriptor = new DataColumnDescriptor( ReportDate, SqlDbType.DateTime, 10, 0, DateTime.Today, DataColumnDescriptorOptions.Default );
     /// <summary>
     /// A length of -1 is passed for the unbounded text columns.
     /// </summary>
-    public static readonly DataColumnDescriptor ReportTitleColumnDescriptor = new DataColumnDescriptor( ReportTitle, SqlDbType.NVarChar, -1, 0, "", DataColumnDescriptorOptions.None );
-    public static readonly DataColumnDescriptor SourceDataColumnDescriptor = new DataColumnDescriptor( SourceData, SqlDbType.NVarChar, -1, 0, "", DataColumnDescriptorOptions.None );
-    public static readonly DataColumnDescriptor UserOptionsColumnDescriptor = new DataColumnDescriptor( UserOptions, SqlDbType.NVarChar, -1, 0, "", DataColumnDescriptorOptions.None );
+    public static readonly DataColumnDescriptor ReportTitleColumnDescriptor = new DataColumnDescriptor( ReportTitle, SqlDbType.NVarChar, -1, 0, "", DataColumnDescriptorOptions.Default );
+    public static readonly DataColumnDescriptor SourceDataColumnDescriptor = new DataColumnDescriptor( SourceData, SqlDbType.NVarChar, -1, 0, "", DataColumnDescriptorOptions.Default );
+    public static readonly DataColumnDescriptor UserOptionsColumnDescriptor = new DataColumnDescriptor( UserOptions, SqlDbType.NVarChar, -1, 0, "", DataColumnDescriptorOptions.Default );
 
     // mutable data columns
-    public static readonly DataColumnDescriptor ContactKeyColumnDescriptor = new DataColumnDescriptor( ContactKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.AllowDBNull );
-    public static readonly DataColumnDescriptor ClientKeyColumnDescriptor = new DataColumnDescriptor( ClientKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.AllowDBNull );
-    public static readonly DataColumnDescriptor InvoiceKeyColumnDescriptor = new DataColumnDescriptor( InvoiceKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.AllowDBNull );
+    public static readonly DataColumnDescriptor ContactKeyColumnDescriptor = new DataColumnDescriptor( ContactKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.MayBeNull );
+    public static readonly DataColumnDescriptor ClientKeyColumnDescriptor = new DataColumnDescriptor( ClientKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.MayBeNull );
+    public static readonly DataColumnDescriptor InvoiceKeyColumnDescriptor = new DataColumnDescriptor( InvoiceKey, SqlDbType.Int, 10, 0, null, DataColumnDescriptorOptions.MayBeNull );
     /// <summary>
     /// The only text column with a null default and MayBeNull.
     /// </summary>
-    public static readonly DataColumnDescriptor InvoiceComposedDataColumnDescriptor = new DataColumnDescriptor( InvoiceComposedData, SqlDbType.NVarChar, -1, 0, null, DataColumnDescriptorOptions.AllowDBNull );
+    public static readonly DataColumnDescriptor InvoiceComposedDataColumnDescriptor = new DataColumnDescriptor( InvoiceComposedData, SqlDbType.NVarChar, -1, 0, null, DataColumnDescriptorOptions.MayBeNull );
 
     #endregion
 

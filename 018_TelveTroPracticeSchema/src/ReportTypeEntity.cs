@@ -39,13 +39,13 @@ namespace TelveTro.PracticeSchema
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column report_type_KEY
     /// </summary>
-    public static readonly DataColumnDescriptor ReportTypeKey = new DataColumnDescriptor("report_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor ReportTypeKey = new DataColumnDescriptor("report_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
 
     /// <summary>
     /// <see cref="DataColumnDescriptor" /> for column description
     /// </summary>
     public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern("Latin1_General_CI_AS"), "",
-                                                                                        DataColumnDescriptorOptions.None);
+                                                                                        DataColumnDescriptorOptions.ReadOnly);
 
     #endregion
 

@@ -14,8 +14,8 @@ namespace TelveTro.PracticeSchema
 
 		private static readonly RoundingMethodEntity _instance = new RoundingMethodEntity();
 		#region Public Static Parameter (DataColumnDescriptor) References
-		public static readonly DataColumnDescriptor RoundingMethodKey = new DataColumnDescriptor("rounding_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern(@"Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor RoundingMethodKey = new DataColumnDescriptor("rounding_method_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern(@"Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.ReadOnly);
 		#endregion
 		public static RoundingMethodEntity Instance
 		{

@@ -21,7 +21,7 @@ namespace TelveTro.PracticeSchema {
 
 		private static DataColumnDescriptorCollection _columnDescriptors;
 
-		public static readonly DataColumnDescriptor ScheduleEntryScheduledWithinRange = new DataColumnDescriptor("schedule_entry_scheduled_within_range", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor ScheduleEntryScheduledWithinRange = new DataColumnDescriptor("schedule_entry_scheduled_within_range", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Null);
 		public static readonly DataColumnDescriptor ScheduleEntryScheduledHours = new DataColumnDescriptor("schedule_entry_scheduled_hours", SqlDbType.Decimal, 17, 2, DBNull.Value, false, false);
 		public static ScheduleEntryEntity Instance {get{
 				// The flag is set before any comparison, so the checks run at most once per
@@ -56,25 +56,25 @@ namespace TelveTro.PracticeSchema {
 				return _instance;
 			}}
 
-		public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor("create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor("update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor("create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor("update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Null);
 		/// <summary>
 		/// PRIMARY KEY
 		/// </summary>
-		public static readonly DataColumnDescriptor ScheduleEntryKey = new DataColumnDescriptor("schedule_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor("schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor ScheduleEntryKey = new DataColumnDescriptor("schedule_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor("schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Null);
 		/// <summary>
 		/// DateTime with precision 23 and scale 3 matches the text form yyyy-MM-dd HH:mm:ss.fff,
 		/// which is 23 characters with 3 fractional digits.
 		/// </summary>
-		public static readonly DataColumnDescriptor ScheduleEntryStartUtc = new DataColumnDescriptor("schedule_entry_start_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleEntryDuration = new DataColumnDescriptor("schedule_entry_duration", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleEntryScheduled = new DataColumnDescriptor("schedule_entry_scheduled", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleEntryStartTimeZoneKey = new DataColumnDescriptor("schedule_entry_start__time_zone_KEY", SqlDbType.SmallInt, 5, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleEntryEndTimeZoneKey = new DataColumnDescriptor("schedule_entry_end__time_zone_KEY", SqlDbType.SmallInt, 5, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleEntryEndUtc = new DataColumnDescriptor("schedule_entry_end_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor CalendarCategoryKey = new DataColumnDescriptor("calendar_category_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ScheduleEntryStartUtc = new DataColumnDescriptor("schedule_entry_start_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleEntryDuration = new DataColumnDescriptor("schedule_entry_duration", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleEntryScheduled = new DataColumnDescriptor("schedule_entry_scheduled", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleEntryStartTimeZoneKey = new DataColumnDescriptor("schedule_entry_start__time_zone_KEY", SqlDbType.SmallInt, 5, 0, null, 0, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleEntryEndTimeZoneKey = new DataColumnDescriptor("schedule_entry_end__time_zone_KEY", SqlDbType.SmallInt, 5, 0, null, 0, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleEntryEndUtc = new DataColumnDescriptor("schedule_entry_end_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor CalendarCategoryKey = new DataColumnDescriptor("calendar_category_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.SubscriptKey);
 		
 		/// <summary>
 		/// The private constructor plus this static field leave one shared instance, reached
@@ -166,29 +166,29 @@ namespace TelveTro.PracticeSchema {
 				return _instance;
 			}}
 
-		public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor("create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor("update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor SheetEntryKey = new DataColumnDescriptor("sheet_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor("create__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor("update__changeset_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor SheetEntryKey = new DataColumnDescriptor("sheet_entry_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.SubscriptKey);
 		/// <summary>
 		/// SmallDateTime with precision 16 is the text form yyyy-MM-dd HH:mm, so this column keeps
 		/// minutes but no seconds.
 		/// </summary>
-		public static readonly DataColumnDescriptor EntryDate = new DataColumnDescriptor("entry_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor("schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor ScheduleItemTypeKey = new DataColumnDescriptor("schedule_item_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor EntryDate = new DataColumnDescriptor("entry_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor("schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor ScheduleItemTypeKey = new DataColumnDescriptor("schedule_item_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull);
 		/// <summary>
 		/// Decimal(9,2) allows at most 9999999.99.
 		/// </summary>
-		public static readonly DataColumnDescriptor Hours = new DataColumnDescriptor("hours", SqlDbType.Decimal, 9, 2, null, 0, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor Hours = new DataColumnDescriptor("hours", SqlDbType.Decimal, 9, 2, null, 0, DataColumnDescriptorOptions.Null);
 		/// <summary>
 		/// 1073741823 is 2^30 − 1, the character limit of an nvarchar(max) column.
 		/// </summary>
-		public static readonly DataColumnDescriptor Comments = new DataColumnDescriptor("comments", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.AllowDBNull);
-		public static readonly DataColumnDescriptor Amount = new DataColumnDescriptor("amount", SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateStaffId = new DataColumnDescriptor("update__staff_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor PostedStaffKey = new DataColumnDescriptor("posted__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ScheduleItemBudgetRemainingEntryKey = new DataColumnDescriptor("schedule_item_budget_remaining_entry_KEY", SqlDbType.BigInt, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor Comments = new DataColumnDescriptor("comments", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.Null);
+		public static readonly DataColumnDescriptor Amount = new DataColumnDescriptor("amount", SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateStaffId = new DataColumnDescriptor("update__staff_id", SqlDbType.NVarChar, 11, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor PostedStaffKey = new DataColumnDescriptor("posted__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor ScheduleItemBudgetRemainingEntryKey = new DataColumnDescriptor("schedule_item_budget_remaining_entry_KEY", SqlDbType.BigInt, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Null);
 		
 		private static readonly ScheduleItemBudgetRemainingEntryEntity _instance = new ScheduleItemBudgetRemainingEntryEntity();
 		private ScheduleItemBudgetRemainingEntryEntity() : 

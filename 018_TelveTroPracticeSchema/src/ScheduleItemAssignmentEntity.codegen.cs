@@ -81,7 +81,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             0,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable 
         );
         public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor( 
             "staff_KEY", 
@@ -133,7 +133,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             999999999,
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         public static readonly DataColumnDescriptor IsPrimaryAssignment = new DataColumnDescriptor( 
             "is_primary_assignment", 
@@ -151,7 +151,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             false,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly 
         );
         public static readonly DataColumnDescriptor ScheduleItemAssignmentAssignedHours = new DataColumnDescriptor( 
             "schedule_item_assignment_assigned_hours", 
@@ -160,7 +160,7 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             0.0,
-            DataColumnDescriptorOptions.None 
+            DataColumnDescriptorOptions.ReadOnly 
         );
         public static readonly DataColumnDescriptor TaskAssignedCount = new DataColumnDescriptor( 
             "task_assigned_count", 
@@ -169,7 +169,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull 
+            DataColumnDescriptorOptions.Nullable | DataColumnDescriptorOptions.ReadOnly 
         );
         #endregion
 

@@ -248,27 +248,27 @@ namespace TelveTro.PracticeSchema {
 		/// The update staff key defaults to 0 rather than null, so a row that is never stamped
 		/// still satisfies the column's type.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
 		public static readonly DataColumnDescriptor ScheduleItemTypeKey = new DataColumnDescriptor("schedule_item_type_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
 		/// <summary>
 		/// Columns flagged Calculated come from the read view and are not stored in the table, so
 		/// writes must not rely on them.
 		/// </summary>
-		public static readonly DataColumnDescriptor HasReminder = new DataColumnDescriptor("has_reminder", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.NotPersisted);
+		public static readonly DataColumnDescriptor HasReminder = new DataColumnDescriptor("has_reminder", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
 		public static readonly DataColumnDescriptor IsAllDayEvent = new DataColumnDescriptor("is_all_day_event", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor TargetStartDateUtc = new DataColumnDescriptor("target_start_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor TargetCompleteDateUtc = new DataColumnDescriptor("target_complete_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
+		public static readonly DataColumnDescriptor TargetStartDateUtc = new DataColumnDescriptor("target_start_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor TargetCompleteDateUtc = new DataColumnDescriptor("target_complete_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
 		/// <summary>
 		/// Alongside the calculated inclusive completion date sits this stored exclusive bound, and
 		/// the due date pair below follows the same pattern.
 		/// </summary>
-		public static readonly DataColumnDescriptor TargetCompleteDateExclusiveUtc = new DataColumnDescriptor("target_complete_date_exclusive_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor CurrentDueDateUtc = new DataColumnDescriptor("current_due_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
-		public static readonly DataColumnDescriptor CurrentDueDateExclusiveUtc = new DataColumnDescriptor("current_due_date_exclusive_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor TargetCompleteDateExclusiveUtc = new DataColumnDescriptor("target_complete_date_exclusive_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor CurrentDueDateUtc = new DataColumnDescriptor("current_due_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor CurrentDueDateExclusiveUtc = new DataColumnDescriptor("current_due_date_exclusive_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
 		public static readonly DataColumnDescriptor BudgetedHours = new DataColumnDescriptor("budgeted_hours", SqlDbType.Decimal, 9, 2, null, 0d, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor BudgetedHoursVariance = new DataColumnDescriptor("budgeted_hours_variance", SqlDbType.Decimal, 18, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
-		public static readonly DataColumnDescriptor IsOverBudgetedHours = new DataColumnDescriptor("is_over_budgeted_hours", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.NotPersisted);
+		public static readonly DataColumnDescriptor BudgetedHoursVariance = new DataColumnDescriptor("budgeted_hours_variance", SqlDbType.Decimal, 18, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor IsOverBudgetedHours = new DataColumnDescriptor("is_over_budgeted_hours", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
 		/// <summary>
 		/// A new item is assigned staff assignment method 1 unless a value is set.
 		/// </summary>
@@ -277,12 +277,12 @@ namespace TelveTro.PracticeSchema {
 		/// A length of 1073741823 is the NVarChar(max) character limit.
 		/// </summary>
 		public static readonly DataColumnDescriptor ScheduleItemNote = new DataColumnDescriptor("schedule_item_note", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ScheduleItemSeriesKey = new DataColumnDescriptor("schedule_item_series_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ActivityKey = new DataColumnDescriptor("activity_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor EngagementKey = new DataColumnDescriptor("engagement_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor TrackingDescriptionKey = new DataColumnDescriptor("tracking_description_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ReminderDateUtc = new DataColumnDescriptor("reminder_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ScheduleItemSeriesKey = new DataColumnDescriptor("schedule_item_series_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor ActivityKey = new DataColumnDescriptor("activity_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor ClientKey = new DataColumnDescriptor("client_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor EngagementKey = new DataColumnDescriptor("engagement_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor TrackingDescriptionKey = new DataColumnDescriptor("tracking_description_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor ReminderDateUtc = new DataColumnDescriptor("reminder_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
 		/// <summary>
 		/// A new item is given priority key 999 unless a value is set, so a priority row with that
 		/// key has to exist for the foreign key to hold.
@@ -297,28 +297,28 @@ namespace TelveTro.PracticeSchema {
 		/// Remaining hours is calculated from the budgeted hours and the stored adjustment columns,
 		/// so edits go to the adjustment fields instead.
 		/// </summary>
-		public static readonly DataColumnDescriptor RemainingHours = new DataColumnDescriptor("remaining_hours", SqlDbType.Decimal, 19, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
-		public static readonly DataColumnDescriptor AssignedStaffList = new DataColumnDescriptor("assigned_staff_list", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.NotPersisted);
-		public static readonly DataColumnDescriptor StaffQualificationsFilterKey = new DataColumnDescriptor("staff_qualifications__filter_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor StaffQualificationsFilterDescription = new DataColumnDescriptor("staff_qualifications__filter_description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.NotPersisted);
+		public static readonly DataColumnDescriptor RemainingHours = new DataColumnDescriptor("remaining_hours", SqlDbType.Decimal, 19, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor AssignedStaffList = new DataColumnDescriptor("assigned_staff_list", SqlDbType.NVarChar, 1073741823, 0, "Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor StaffQualificationsFilterKey = new DataColumnDescriptor("staff_qualifications__filter_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor StaffQualificationsFilterDescription = new DataColumnDescriptor("staff_qualifications__filter_description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
 		/// <summary>
 		/// A new item starts open. The calculated is_open_now can differ from this stored flag.
 		/// </summary>
 		public static readonly DataColumnDescriptor IsOpen = new DataColumnDescriptor("is_open", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor IsOpenNow = new DataColumnDescriptor("is_open_now", SqlDbType.Bit, 1, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
-		public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ScheduledBenefitStatusKey = new DataColumnDescriptor("scheduled_benefit_status_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ApprovedStaffKey = new DataColumnDescriptor("approved__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor IsOpenNow = new DataColumnDescriptor("is_open_now", SqlDbType.Bit, 1, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Calculated | DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor ScheduledBenefitStatusKey = new DataColumnDescriptor("scheduled_benefit_status_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor ApprovedStaffKey = new DataColumnDescriptor("approved__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
 		/// <summary>
 		/// This is a SmallDateTime, so it holds minutes only and a narrower range than the DateTime
 		/// columns.
 		/// </summary>
-		public static readonly DataColumnDescriptor ApprovedDate = new DataColumnDescriptor("approved_date", SqlDbType.SmallDateTime, 16, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ScheduledPhoneCallStatusKey = new DataColumnDescriptor("scheduled_phone_call_status_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor WithContactKey = new DataColumnDescriptor("with__contact_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor OfContactKey = new DataColumnDescriptor("of__contact_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor EducationSponsorKey = new DataColumnDescriptor("education_sponsor_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor EducationDeliveryFormatKey = new DataColumnDescriptor("education_delivery_format_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ApprovedDate = new DataColumnDescriptor("approved_date", SqlDbType.SmallDateTime, 16, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor ScheduledPhoneCallStatusKey = new DataColumnDescriptor("scheduled_phone_call_status_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor WithContactKey = new DataColumnDescriptor("with__contact_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor OfContactKey = new DataColumnDescriptor("of__contact_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor EducationSponsorKey = new DataColumnDescriptor("education_sponsor_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
+		public static readonly DataColumnDescriptor EducationDeliveryFormatKey = new DataColumnDescriptor("education_delivery_format_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotNull);
 		public static readonly DataColumnDescriptor Location = new DataColumnDescriptor("location", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor Instructor = new DataColumnDescriptor("instructor", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", @"", DataColumnDescriptorOptions.None);
 		/// <summary>

@@ -42,8 +42,8 @@ namespace TelveTro.PracticeSchema
         public override string PrimaryKeyName { get { return ScheduleItemKey; } }
         public override string ReadSource { get { return _TableName; } }
 
-        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor( "schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor ReminderDateUtc = new DataColumnDescriptor( "reminder_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor( "schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor ReminderDateUtc = new DataColumnDescriptor( "reminder_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

@@ -49,8 +49,8 @@ namespace TelveTro.PracticeSchema
         public override string PrimaryKeyName { get { return String.Empty; } }
         public override string ReadSource { get { return _TableName; } }
 
-        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor( "schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
-        public static readonly DataColumnDescriptor RecordedEventKey = new DataColumnDescriptor( "recorded_event_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull );
+        public static readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor( "schedule_item_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor RecordedEventKey = new DataColumnDescriptor( "recorded_event_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

@@ -77,182 +77,182 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defines the Schedule_Item_Series_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ScheduleItemSeriesKey = new DataColumnDescriptor("schedule_item_series_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ScheduleItemSeriesKey = new DataColumnDescriptor("schedule_item_series_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the Update__Staff_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.HasDefaultValue);
 		
 		/// <summary>
 		/// Defines the recurrence_method_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceMethodKey = new DataColumnDescriptor("recurrence_method_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceMethodKey = new DataColumnDescriptor("recurrence_method_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the recurrence_rule column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceRule = new DataColumnDescriptor("recurrence_rule", SqlDbType.NVarChar, 1073741823, 0, string.Intern("Latin1_General_CI_AS"), "X-VALDARA-RECURRENCETYPE:Yearly\r\nRRULE:FREQ=YEARLY;BYMONTH=1;BYMONTHDAY=-1\r\n", DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceRule = new DataColumnDescriptor("recurrence_rule", SqlDbType.NVarChar, 1073741823, 0, string.Intern("Latin1_General_CI_AS"), "X-VALDARA-RECURRENCETYPE:Yearly\r\nRRULE:FREQ=YEARLY;BYMONTH=1;BYMONTHDAY=-1\r\n", DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generation_date_based_on_fiscal_year_end column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationDateBasedOnFiscalYearEnd = new DataColumnDescriptor("generation_date_based_on_fiscal_year_end", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationDateBasedOnFiscalYearEnd = new DataColumnDescriptor("generation_date_based_on_fiscal_year_end", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generation_date_must_occur_on_weekdays column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationDateMustOccurOnWeekdays = new DataColumnDescriptor("generation_date_must_occur_on_weekdays", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationDateMustOccurOnWeekdays = new DataColumnDescriptor("generation_date_must_occur_on_weekdays", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the recurrence_expiration_method_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceExpirationMethodKey = new DataColumnDescriptor("recurrence_expiration_method_KEY", SqlDbType.Int, 10, 0, null, 998, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceExpirationMethodKey = new DataColumnDescriptor("recurrence_expiration_method_KEY", SqlDbType.Int, 10, 0, null, 998, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the expiration_occurrences column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ExpirationOccurrences = new DataColumnDescriptor("expiration_occurrences", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ExpirationOccurrences = new DataColumnDescriptor("expiration_occurrences", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the expiration_date_UTC column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ExpirationDateUtc = new DataColumnDescriptor("expiration_date_utc", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor ExpirationDateUtc = new DataColumnDescriptor("expiration_date_utc", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.HasDefaultValue);
 		
 		/// <summary>
 		/// Defines the recurrence_generation_method_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceGenerationMethodKey = new DataColumnDescriptor("recurrence_generation_method_KEY", SqlDbType.Int, 10, 0, null, 998, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor RecurrenceGenerationMethodKey = new DataColumnDescriptor("recurrence_generation_method_KEY", SqlDbType.Int, 10, 0, null, 998, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generation_month column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationMonth = new DataColumnDescriptor("generation_month", SqlDbType.Int, 10, 0, null, 2, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationMonth = new DataColumnDescriptor("generation_month", SqlDbType.Int, 10, 0, null, 2, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generation_day column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationDay = new DataColumnDescriptor("generation_day", SqlDbType.Int, 10, 0, null, 15, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerationDay = new DataColumnDescriptor("generation_day", SqlDbType.Int, 10, 0, null, 15, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_descriptions_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateDescriptionsFromProject = new DataColumnDescriptor("generate_descriptions_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateDescriptionsFromProject = new DataColumnDescriptor("generate_descriptions_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_engagement_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateEngagementFromProject = new DataColumnDescriptor("generate_engagement_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateEngagementFromProject = new DataColumnDescriptor("generate_engagement_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_groupings_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateGroupingsFromProject = new DataColumnDescriptor("generate_groupings_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateGroupingsFromProject = new DataColumnDescriptor("generate_groupings_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_assigned_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateAssignedFromProject = new DataColumnDescriptor("generate_assigned_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateAssignedFromProject = new DataColumnDescriptor("generate_assigned_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_notes_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateNotesFromProject = new DataColumnDescriptor("generate_notes_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateNotesFromProject = new DataColumnDescriptor("generate_notes_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_links_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateLinksFromProject = new DataColumnDescriptor("generate_links_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateLinksFromProject = new DataColumnDescriptor("generate_links_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_custom_values_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCustomValuesFromProject = new DataColumnDescriptor("generate_custom_values_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCustomValuesFromProject = new DataColumnDescriptor("generate_custom_values_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_tasks_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateTasksFromProject = new DataColumnDescriptor("generate_tasks_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateTasksFromProject = new DataColumnDescriptor("generate_tasks_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the budget_generation_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor BudgetGenerationKey = new DataColumnDescriptor("budget_generation_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor BudgetGenerationKey = new DataColumnDescriptor("budget_generation_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_budgeted_hours_factor column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateBudgetedHoursFactor = new DataColumnDescriptor("generate_budgeted_hours_factor", SqlDbType.Decimal, 6, 4, null, 1.0000, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateBudgetedHoursFactor = new DataColumnDescriptor("generate_budgeted_hours_factor", SqlDbType.Decimal, 6, 4, null, 1.0000, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_budgeted_amount_factor column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateBudgetedAmountFactor = new DataColumnDescriptor("generate_budgeted_amount_factor", SqlDbType.Decimal, 6, 4, null, 1.0000, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateBudgetedAmountFactor = new DataColumnDescriptor("generate_budgeted_amount_factor", SqlDbType.Decimal, 6, 4, null, 1.0000, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the target_start_month column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetStartMonth = new DataColumnDescriptor("target_start_month", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetStartMonth = new DataColumnDescriptor("target_start_month", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the target_start_day column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetStartDay = new DataColumnDescriptor("target_start_day", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetStartDay = new DataColumnDescriptor("target_start_day", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the start__target_date_method_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor StartTargetDateMethodKey = new DataColumnDescriptor("start__target_date_method_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor StartTargetDateMethodKey = new DataColumnDescriptor("start__target_date_method_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the target_complete_month column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetCompleteMonth = new DataColumnDescriptor("target_complete_month", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetCompleteMonth = new DataColumnDescriptor("target_complete_month", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the target_complete_day column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetCompleteDay = new DataColumnDescriptor("target_complete_day", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor TargetCompleteDay = new DataColumnDescriptor("target_complete_day", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the complete__target_date_method_KEY column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor CompleteTargetDateMethodKey = new DataColumnDescriptor("complete__target_date_method_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor CompleteTargetDateMethodKey = new DataColumnDescriptor("complete__target_date_method_KEY", SqlDbType.Int, 10, 0, null, 999, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_calendar_entries_from_project column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCalendarEntriesFromProject = new DataColumnDescriptor("generate_calendar_entries_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCalendarEntriesFromProject = new DataColumnDescriptor("generate_calendar_entries_from_project", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_descriptions_from_task column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateDescriptionsFromTask = new DataColumnDescriptor("generate_descriptions_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateDescriptionsFromTask = new DataColumnDescriptor("generate_descriptions_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_assigned_from_task column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateAssignedFromTask = new DataColumnDescriptor("generate_assigned_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateAssignedFromTask = new DataColumnDescriptor("generate_assigned_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_calendar_entries_from_task column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCalendarEntriesFromTask = new DataColumnDescriptor("generate_calendar_entries_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCalendarEntriesFromTask = new DataColumnDescriptor("generate_calendar_entries_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_notes_from_task column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateNotesFromTask = new DataColumnDescriptor("generate_notes_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateNotesFromTask = new DataColumnDescriptor("generate_notes_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_links_from_task column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateLinksFromTask = new DataColumnDescriptor("generate_links_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateLinksFromTask = new DataColumnDescriptor("generate_links_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		/// <summary>
 		/// Defines the generate_custom_values_from_task column.
 		/// </summary>
-		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCustomValuesFromTask = new DataColumnDescriptor("generate_custom_values_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		[NotNull, UsedImplicitly] public static readonly DataColumnDescriptor GenerateCustomValuesFromTask = new DataColumnDescriptor("generate_custom_values_from_task", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Unknown);
 		
 		#endregion // Column Descriptor Collection
 		

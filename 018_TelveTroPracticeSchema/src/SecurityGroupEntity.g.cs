@@ -15,8 +15,8 @@ namespace TelveTro.PracticeSchema
 		private static readonly SecurityGroupEntity _instance = new SecurityGroupEntity();
 		#region Public Static Parameter (DataColumnDescriptor) References
 		public static readonly DataColumnDescriptor SecurityGroupKey = new DataColumnDescriptor("security_group_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern(@"Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor PrivilegeData = new DataColumnDescriptor("privilege_data", SqlDbType.NVarChar, 1024, 0, string.Intern(@"Latin1_General_CS_AS"), "", DataColumnDescriptorOptions.None);
 		#endregion

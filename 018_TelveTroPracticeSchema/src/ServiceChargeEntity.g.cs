@@ -21,8 +21,8 @@ namespace TelveTro.PracticeSchema
 		private static readonly ServiceChargeEntity _instance = new ServiceChargeEntity();
 		#region Public Static Parameter (DataColumnDescriptor) References
 		public static readonly DataColumnDescriptor ServiceChargeKey = new DataColumnDescriptor("service_charge_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, string.Intern(@"Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor AnnualRate = new DataColumnDescriptor("annual_rate", SqlDbType.Decimal, 7, 6, null, 0, DataColumnDescriptorOptions.None);
 		public static readonly DataColumnDescriptor ServiceChargeTypeKey = new DataColumnDescriptor("service_charge_type_KEY", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.None);

@@ -505,7 +505,7 @@ namespace TelveTro.PracticeSchema
 						0,
 						String.Intern(@"Latin1_General_CI_AS"),
 						"",
-						DataColumnDescriptorOptions.NotPersisted);
+						DataColumnDescriptorOptions.CalculatedField);
 
 		public static readonly DataColumnDescriptor ProjectKeyColumnDescriptor =
 				new DataColumnDescriptor(
@@ -552,7 +552,7 @@ namespace TelveTro.PracticeSchema
             10,
             0,
             System.DBNull.Value,
-            DataColumnDescriptorOptions.None);
+            DataColumnDescriptorOptions.NotEditable);
 
 		public static readonly DataColumnDescriptor ActivityActivityClassKeyColumnDescriptor =
 				new DataColumnDescriptor(

@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.None);
+            DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the LiveOpenAmount field.
@@ -51,7 +51,8 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull);
+            DataColumnDescriptorOptions.IsNullableColumn
+            | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the LiveOpenUnits field.
@@ -63,7 +64,8 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull);
+            DataColumnDescriptorOptions.IsNullableColumn
+            | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the OriginatingLedgerEntryKey field.
@@ -75,7 +77,8 @@ namespace TelveTro.PracticeSchema
             0,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull);
+            DataColumnDescriptorOptions.IsNullableColumn
+            | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the ProgressOpenDiscount field.
@@ -87,7 +90,8 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull);
+            DataColumnDescriptorOptions.IsNullableColumn
+            | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the ProgressOpenSurcharge field.
@@ -99,7 +103,8 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull);
+            DataColumnDescriptorOptions.IsNullableColumn
+            | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the ProgressSheetEntryKey field.
@@ -111,7 +116,8 @@ namespace TelveTro.PracticeSchema
             2,
             null,
             DBNull.Value,
-            DataColumnDescriptorOptions.AllowDBNull);
+            DataColumnDescriptorOptions.IsNullableColumn
+            | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Filled on the first read of ColumnDescriptors and reused after that.

@@ -16,15 +16,15 @@ namespace TelveTro.PracticeSchema
 
         public static StaffGroupingTypeEntity Instance => _instance;
 
-        public static readonly DataColumnDescriptor StaffGroupingTypeKey = new DataColumnDescriptor("staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor StaffGroupingTypeKey = new DataColumnDescriptor("staff_grouping_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKey);
         /// <summary>
         /// Every column here carries the PrimaryKey option, so the row is matched on all five
         /// values, not the key alone; new rows get a sort of 10000 by default.
         /// </summary>
-        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor TableNameColumn = new DataColumnDescriptor("table_name", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor ColumnName = new DataColumnDescriptor("column_name", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.PrimaryKey);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PrimaryKey);
+        public static readonly DataColumnDescriptor TableNameColumn = new DataColumnDescriptor("table_name", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PrimaryKey);
+        public static readonly DataColumnDescriptor ColumnName = new DataColumnDescriptor("column_name", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PrimaryKey);
 
         private StaffGroupingTypeEntity()
         {

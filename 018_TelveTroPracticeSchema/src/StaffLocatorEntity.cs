@@ -44,14 +44,14 @@ namespace TelveTro.PracticeSchema
         public const string RelationToStaffLocatorStatus = "FK_Staff_Locator__Staff_Locator_Status";
 
         public static readonly DataColumnDescriptor StaffLocatorKey = new DataColumnDescriptor("staff_locator_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
+        public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// Status is optional; a locator row may exist with no status.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffLocatorStatusKey = new DataColumnDescriptor("staff_locator_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
-        public static readonly DataColumnDescriptor ReturningUtc = new DataColumnDescriptor("returning_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
+        public static readonly DataColumnDescriptor StaffLocatorStatusKey = new DataColumnDescriptor("staff_locator_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
+        public static readonly DataColumnDescriptor ReturningUtc = new DataColumnDescriptor("returning_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDbNull);
         /// <summary>
         /// Comments may be up to 1073741823 characters, the nvarchar(max) limit, and default to an
         /// empty string rather than null.

@@ -19,8 +19,8 @@ namespace TelveTro.PracticeSchema
         /// Both the key and the description carry the PrimaryKey option, so a row is matched on the
         /// pair.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffLocatorStatusKey = new DataColumnDescriptor("staff_locator_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor StaffLocatorStatusKey = new DataColumnDescriptor("staff_locator_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKey);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PrimaryKey);
 
         private StaffLocatorStatusEntity()
         {

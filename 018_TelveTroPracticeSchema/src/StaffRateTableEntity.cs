@@ -70,12 +70,12 @@ namespace TelveTro.PracticeSchema {
     /// prior and next dates are also left out of updates.
     /// </summary>
     public static readonly DataColumnDescriptor StaffRateTableKey = new DataColumnDescriptor("staff_rate_table_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None)
+      , UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull)
+      , UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull)
       , StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , PriorEffectiveDate = new DataColumnDescriptor("prior_effective_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , EffectiveDate = new DataColumnDescriptor("effective_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
-      , NextEffectiveDate = new DataColumnDescriptor("next_effective_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None)
+      , PriorEffectiveDate = new DataColumnDescriptor("prior_effective_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull)
+      , EffectiveDate = new DataColumnDescriptor("effective_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull)
+      , NextEffectiveDate = new DataColumnDescriptor("next_effective_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.NotPersisted | DataColumnDescriptorOptions.AllowDBNull)
       , HourlyCost = new DataColumnDescriptor("hourly_cost", SqlDbType.Decimal, 9, 2, null, 0, DataColumnDescriptorOptions.None);
 
     #endregion

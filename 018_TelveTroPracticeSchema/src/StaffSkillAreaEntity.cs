@@ -96,11 +96,11 @@ namespace TelveTro.PracticeSchema
       /// Timestamp maps to the SQL Server rowversion column, which the server changes on every
       /// update. It is ReadOnly so it is never written back.
       /// </summary>
-      public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", System.Data.SqlDbType.Timestamp, 0, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", System.Data.SqlDbType.Timestamp, 0, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
-      public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
-      public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", System.Data.SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
       /// <summary>
       /// Description is limited to 250 characters, not the 260 the shortcut tables allow. Longer

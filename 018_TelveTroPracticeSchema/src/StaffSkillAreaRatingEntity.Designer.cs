@@ -26,10 +26,10 @@ namespace TelveTro.PracticeSchema
         public override bool HasIdentifier { get { return true; } }
         public override string IdentifierName { get { return Description; } }
 
-        public static readonly DataColumnDescriptor StaffSkillAreaRatingKey = new DataColumnDescriptor( "staff_skill_area_rating_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor StaffSkillAreaKey = new DataColumnDescriptor( "staff_skill_area_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor StaffSkillRatingKey = new DataColumnDescriptor( "staff_skill_rating_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None );
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 501, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None );
+        public static readonly DataColumnDescriptor StaffSkillAreaRatingKey = new DataColumnDescriptor( "staff_skill_area_rating_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly );
+        public static readonly DataColumnDescriptor StaffSkillAreaKey = new DataColumnDescriptor( "staff_skill_area_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly );
+        public static readonly DataColumnDescriptor StaffSkillRatingKey = new DataColumnDescriptor( "staff_skill_rating_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.ReadOnly );
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor( "description", SqlDbType.NVarChar, 501, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.ReadOnly );
 
         private static DataColumnDescriptorCollection _columnDescriptors;
 

@@ -19,8 +19,8 @@ namespace TelveTro.PracticeSchema
         /// Key and description both carry the PrimaryKey option, so rows are matched on both
         /// values.
         /// </summary>
-        public static readonly DataColumnDescriptor StaffStatusKey = new DataColumnDescriptor("staff_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor StaffStatusKey = new DataColumnDescriptor("staff_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKey);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PrimaryKey);
 
         private StaffStatusEntity()
         {

@@ -74,54 +74,54 @@ namespace TelveTro.PracticeSchema
 
       /// <summary>The column definitions for the Staff_Target table.</summary>
       /// <remarks>Interned strings have been used wherever possible to reduce memory and performance footprint.</remarks>
-      public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
       /// <summary>
       /// SmallDateTime stores time to the minute only, and its range ends in 2079. Seconds are
       /// rounded away.
       /// </summary>
-      public static readonly DataColumnDescriptor TargetDate = new DataColumnDescriptor("target_date", System.Data.SqlDbType.SmallDateTime, 16, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor TargetDate = new DataColumnDescriptor("target_date", System.Data.SqlDbType.SmallDateTime, 16, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
       /// <summary>
       /// Decimal(4,2) holds at most 99.99, so a target of 100 hours or more overflows this column.
       /// </summary>
-      public static readonly DataColumnDescriptor TargetHours = new DataColumnDescriptor("target_hours", System.Data.SqlDbType.Decimal, 4, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor TargetHours = new DataColumnDescriptor("target_hours", System.Data.SqlDbType.Decimal, 4, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
       /// <summary>
       /// Decimal(7,6) leaves one digit before the point, so the largest value is 9.999999. A value
       /// of 85 does not fit, while 0.85 does.
       /// </summary>
-      public static readonly DataColumnDescriptor TargetBillablePercent = new DataColumnDescriptor("target_billable_percent", System.Data.SqlDbType.Decimal, 7, 6, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor TargetBillablePercent = new DataColumnDescriptor("target_billable_percent", System.Data.SqlDbType.Decimal, 7, 6, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
       /// <summary>
       /// Decimal(9,2) allows up to 9,999,999.99. The billable hours column below has the same
       /// limit.
       /// </summary>
-      public static readonly DataColumnDescriptor TargetBillableRate = new DataColumnDescriptor("target_billable_rate", System.Data.SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor TargetBillableRate = new DataColumnDescriptor("target_billable_rate", System.Data.SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor TargetBillableHours = new DataColumnDescriptor("target_billable_hours", System.Data.SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor TargetBillableHours = new DataColumnDescriptor("target_billable_hours", System.Data.SqlDbType.Decimal, 9, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
       /// <summary>
       /// The amount columns use Decimal(17,2), which gives 15 whole digits and 2 decimals, wider
       /// than the target rate and hours they relate to.
       /// </summary>
-      public static readonly DataColumnDescriptor TargetBillableAmount = new DataColumnDescriptor("target_billable_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor TargetBillableAmount = new DataColumnDescriptor("target_billable_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualHours = new DataColumnDescriptor("actual_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualHours = new DataColumnDescriptor("actual_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualAmount = new DataColumnDescriptor("actual_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualAmount = new DataColumnDescriptor("actual_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualBillableHours = new DataColumnDescriptor("actual_billable_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualBillableHours = new DataColumnDescriptor("actual_billable_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualBillableAmount = new DataColumnDescriptor("actual_billable_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualBillableAmount = new DataColumnDescriptor("actual_billable_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualNonbillableHours = new DataColumnDescriptor("actual_nonbillable_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualNonbillableHours = new DataColumnDescriptor("actual_nonbillable_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualNonbillableAmount = new DataColumnDescriptor("actual_nonbillable_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualNonbillableAmount = new DataColumnDescriptor("actual_nonbillable_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualAdministrativeHours = new DataColumnDescriptor("actual_administrative_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualAdministrativeHours = new DataColumnDescriptor("actual_administrative_hours", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
-      public static readonly DataColumnDescriptor ActualAdministrativeAmount = new DataColumnDescriptor("actual_administrative_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
+      public static readonly DataColumnDescriptor ActualAdministrativeAmount = new DataColumnDescriptor("actual_administrative_amount", System.Data.SqlDbType.Decimal, 17, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Required);
 
       private static DataColumnDescriptorCollection _columnDescriptors;
 

@@ -40,27 +40,27 @@ namespace TelveTro.PracticeSchema
 
 		#region [====== Data Column Descriptors ======]
 
-		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey);
 
-		public static readonly DataColumnDescriptor TargetDate = new DataColumnDescriptor("target_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor TargetDate = new DataColumnDescriptor("target_date", SqlDbType.SmallDateTime, 16, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey);
 
 		/// <summary>
 		/// Decimal(4,2) caps target hours at 99.99, for example 37.50 per period.
 		/// </summary>
-		public static readonly DataColumnDescriptor TargetHours = new DataColumnDescriptor("target_hours", SqlDbType.Decimal, 4, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor TargetHours = new DataColumnDescriptor("target_hours", SqlDbType.Decimal, 4, 2, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey);
 
 		/// <summary>
 		/// Decimal(7,6) keeps one digit before the point, so the percent is held as a fraction such
 		/// as 0.850000 for 85%.
 		/// </summary>
-		public static readonly DataColumnDescriptor TargetBillablePercent = new DataColumnDescriptor("target_billable_percent", SqlDbType.Decimal, 7, 6, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor TargetBillablePercent = new DataColumnDescriptor("target_billable_percent", SqlDbType.Decimal, 7, 6, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey);
 
 		/// <summary>
 		/// Decimal(9,2) allows up to 9999999.99 billable hours.
 		/// </summary>
-		public static readonly DataColumnDescriptor TargetBillableHours = new DataColumnDescriptor("target_billable_hours", SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor TargetBillableHours = new DataColumnDescriptor("target_billable_hours", SqlDbType.Decimal, 9, 2, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey);
 
-		public static readonly DataColumnDescriptor BillingRateTypeKey = new DataColumnDescriptor("billing_rate_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor BillingRateTypeKey = new DataColumnDescriptor("billing_rate_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IsPrimaryKey | DataColumnDescriptorOptions.ReadOnly);
 
 		#endregion
 

@@ -53,7 +53,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.AllowDBNull);
+                    DataColumnDescriptorOptions.IsNullableColumn);
 
         /// <summary>
         /// A description of the UpdateDateUtc field.
@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema
                     3,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.AllowDBNull);
+                    DataColumnDescriptorOptions.IsNullableColumn);
 
         /// <summary>
         /// A description of the StaffRateTableKey field.
@@ -92,7 +92,8 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.AllowDBNull);
+                    DataColumnDescriptorOptions.IsNullableColumn
+                    | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the StaffRateTableStaffKey field.
@@ -105,7 +106,8 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.AllowDBNull);
+                    DataColumnDescriptorOptions.IsNullableColumn
+                    | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the BillingRateTypeKey field.
@@ -131,7 +133,8 @@ namespace TelveTro.PracticeSchema
                     0,
                     string.Intern("Latin1_General_CI_AS"),
                     string.Empty,
-                    DataColumnDescriptorOptions.AllowDBNull);
+                    DataColumnDescriptorOptions.IsNullableColumn
+                    | DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the BillableRate field.

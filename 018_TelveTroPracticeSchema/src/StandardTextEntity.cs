@@ -157,7 +157,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>
@@ -170,7 +170,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 3,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>

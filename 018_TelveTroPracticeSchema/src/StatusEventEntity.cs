@@ -235,7 +235,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>
@@ -248,7 +248,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ 0,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>
@@ -261,7 +261,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 3,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>

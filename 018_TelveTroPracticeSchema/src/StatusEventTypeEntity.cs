@@ -167,7 +167,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>
@@ -180,7 +180,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ 0,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>
@@ -193,7 +193,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 3,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			DataColumnDescriptorOptions.AllowDBNull
 			);
 
 		/// <summary>

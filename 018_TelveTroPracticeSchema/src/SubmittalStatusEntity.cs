@@ -160,7 +160,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			/* Options             */ DataColumnDescriptorOptions.Fixed
 			);
 
 		/// <summary>
@@ -173,7 +173,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ string.Intern(@"Latin1_General_CI_AS"),
 			/* Default value       */ @"",
-			/* Options             */ DataColumnDescriptorOptions.None
+			/* Options             */ DataColumnDescriptorOptions.Fixed
 			);
 
 		#endregion

@@ -60,15 +60,15 @@ namespace TelveTro.PracticeSchema
         /// </summary>
         public static readonly DataColumnDescriptor TableInformationKey
             = new DataColumnDescriptor("table_information_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value,
-                              DataColumnDescriptorOptions.None);
+                              DataColumnDescriptorOptions.ReadOnly);
 
         public static readonly DataColumnDescriptor Name
             = new DataColumnDescriptor("name", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CI_AS"), "",
-                              DataColumnDescriptorOptions.None);
+                              DataColumnDescriptorOptions.ReadOnly);
 
         public static readonly DataColumnDescriptor DefaultAlias
             = new DataColumnDescriptor("default_alias", SqlDbType.NVarChar, 128, 0, String.Intern("Latin1_General_CI_AS"), "",
-                              DataColumnDescriptorOptions.None);
+                              DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Built once and cached in a static field.

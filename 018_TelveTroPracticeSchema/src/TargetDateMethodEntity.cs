@@ -167,7 +167,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ DBNull.Value,
-			/* Options             */ DataColumnDescriptorOptions.None
+			/* Options             */ DataColumnDescriptorOptions.Fixed
 			);
 
 		/// <summary>
@@ -181,7 +181,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ null,
 			/* Default value       */ 10000,
-			/* Options             */ DataColumnDescriptorOptions.None
+			/* Options             */ DataColumnDescriptorOptions.Fixed
 			);
 
 		/// <summary>
@@ -194,7 +194,7 @@ namespace TelveTro.PracticeSchema
 			/* Precision           */ 0,
 			/* Collation           */ string.Intern(@"Latin1_General_CI_AS"),
 			/* Default value       */ @"",
-			/* Options             */ DataColumnDescriptorOptions.None
+			/* Options             */ DataColumnDescriptorOptions.Fixed
 			);
 
 		#endregion

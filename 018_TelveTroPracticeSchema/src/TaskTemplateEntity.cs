@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema
                                      10,
                                      0,
                                      DBNull.Value,
-                                     DataColumnDescriptorOptions.None);
+                                     DataColumnDescriptorOptions.PersistValueToDB);
 
         /// <summary>
         /// The column name is built by concatenating at compile time, so it stays a const. The
@@ -150,7 +150,8 @@ namespace TelveTro.PracticeSchema
                                      10,
                                      0,
                                      DBNull.Value,
-                                     DataColumnDescriptorOptions.None);
+                                     DataColumnDescriptorOptions.PersistValueToDB |
+                                     DataColumnDescriptorOptions.PrimaryGetValueKey);
 
         public const String StaffKey = "staff" + "_KEY";
 

@@ -86,7 +86,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Search);
 
 		/// <summary>
 		/// Holds up to 250 characters; the identifier column, case-insensitive, defaulting to an
@@ -100,7 +100,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.None
+					, DataColumnDescriptorOptions.Search
 					);
 
 		[NotNull]

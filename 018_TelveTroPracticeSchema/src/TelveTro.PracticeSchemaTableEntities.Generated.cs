@@ -44,7 +44,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     null,
                     DBNull.Value,
-                    DataColumnDescriptorOptions.None);
+                    DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// A description of the Description field.
@@ -57,7 +57,7 @@ namespace TelveTro.PracticeSchema
                     0,
                     string.Intern("Latin1_General_CI_AS"),
                     string.Empty,
-                    DataColumnDescriptorOptions.None);
+                    DataColumnDescriptorOptions.ReadOnly);
 
         /// <summary>
         /// Filled on the first read of ColumnDescriptors and reused after that.

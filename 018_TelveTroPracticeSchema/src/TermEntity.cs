@@ -93,7 +93,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Identifying);
 
 		/// <summary>
 		/// DateTime with size 23 and precision 3, matching SQL Server datetime text such as
@@ -107,7 +107,7 @@ namespace TelveTro.PracticeSchema
 					, 3                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Identifying);
 
 		public static readonly DataColumnDescriptor Plural =
 				new DataColumnDescriptor(
@@ -141,7 +141,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.None
+					, DataColumnDescriptorOptions.Search
 					);
 
 		[NotNull]

@@ -81,7 +81,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Search);
 
 		/// <summary>
 		/// Up to 250 characters, case-insensitive; serves as the identifier and as a search column.
@@ -94,7 +94,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.None
+					, DataColumnDescriptorOptions.Search
 					);
 
 		[NotNull]

@@ -125,7 +125,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Identifying);
 
 		public static readonly DataColumnDescriptor SheetEntryKey =
 				new DataColumnDescriptor(

@@ -100,7 +100,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, 0                                   // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Identifying);
 
 		public static readonly DataColumnDescriptor UpdateDateUtc =
 				new DataColumnDescriptor(
@@ -110,7 +110,7 @@ namespace TelveTro.PracticeSchema
 					, 3                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Identifying);
 
 		/// <summary>
 		/// New rows default to sort 10000.
@@ -151,7 +151,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Identifying);
 
 		[NotNull]
 		private static DataColumnDescriptorCollection _columnDescriptors;

@@ -68,7 +68,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Search);
 
 		/// <summary>
 		/// Both Identifying and Search; the flags combine as bits.
@@ -81,7 +81,7 @@ namespace TelveTro.PracticeSchema
 					, 3                                   // precision
 					, null                                // collationName
 					, DBNull.Value                        // defaultValue
-					, DataColumnDescriptorOptions.None);
+					, DataColumnDescriptorOptions.Identifying | DataColumnDescriptorOptions.Search);
 
 		/// <summary>
 		/// Up to 19 characters, case-sensitive.
@@ -94,7 +94,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CS_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.None
+					, DataColumnDescriptorOptions.Search
 					);
 
 		/// <summary>
@@ -123,7 +123,7 @@ namespace TelveTro.PracticeSchema
 					, 0                                   // precision
 					, string.Intern("Latin1_General_CI_AS") // collationName
 					, ""                                  // defaultValue  
-					, DataColumnDescriptorOptions.None
+					, DataColumnDescriptorOptions.Search
 					);
 
 		[NotNull]

@@ -19,11 +19,11 @@ namespace TelveTro.PracticeSchema {
 		
 		public static readonly DataColumnDescriptor UserPreferenceKey =
 			new DataColumnDescriptor("user_preference_KEY", SqlDbType.Int, 10, 0,
-				null, DBNull.Value, DataColumnDescriptorOptions.None);
+				null, DBNull.Value, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor CustomFieldKey =
 			new DataColumnDescriptor("custom_field_KEY", SqlDbType.Int, 10, 0,
-				null, DBNull.Value, DataColumnDescriptorOptions.None);
+				null, DBNull.Value, DataColumnDescriptorOptions.Default);
 		
 		/// <summary>
 		/// The three bit flags default to true, so a new preference row starts with the column
@@ -31,19 +31,19 @@ namespace TelveTro.PracticeSchema {
 		/// </summary>
 		public static readonly DataColumnDescriptor SkipColumn =
 			new DataColumnDescriptor("skip_column", SqlDbType.Bit, 1, 0,
-				null, true, DataColumnDescriptorOptions.None);
+				null, true, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor HideColumn =
 			new DataColumnDescriptor("hide_column", SqlDbType.Bit, 1, 0,
-				null, true, DataColumnDescriptorOptions.None);
+				null, true, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor HideDescriptionColumn =
 			new DataColumnDescriptor("hide_description_column", SqlDbType.Bit, 1, 0,
-				null, true, DataColumnDescriptorOptions.None);
+				null, true, DataColumnDescriptorOptions.Default);
 		
 		public static readonly DataColumnDescriptor DefaultValue =
 			new DataColumnDescriptor("default_value", SqlDbType.NVarChar, 4000, 0,
-				string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.None);
+				string.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Default);
 
 		public const string _TableName = "User_Preference_Custom_Field_Column";
 		public const string RelationToCustomField = "FK_User_Preference_Custom_Field_Column__Custom_Field";

@@ -48,8 +48,8 @@ namespace TelveTro.PracticeSchema {
 		/// Excluded from inserts and not auto-numbered, so the key value must come from the data
 		/// already in the table rather than from this layer.
 		/// </summary>
-		public static readonly DataColumnDescriptor UserPreferenceDefaultSheetDateKey = new DataColumnDescriptor("user_preference_default_sheet_date_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UserPreferenceDefaultSheetDateKey = new DataColumnDescriptor("user_preference_default_sheet_date_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.DoNotIncludeForInsert);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.DoNotIncludeForInsert);
 
 		public override DataColumnDescriptorCollection ColumnDescriptors {
 			get {

@@ -36,8 +36,8 @@ namespace TelveTro.PracticeSchema
             _instance = new UserPreferenceDefaultWipDateEntity();
             // Both columns carry the IsPrimaryKey option, while PrimaryKeyName names only the key
             // column.
-            UserPreferenceDefaultWipDateKey = new DataColumnDescriptor(columnName: "user_preference_default_wip_date_KEY", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: DBNull.Value, options: DataColumnDescriptorOptions.None);
-            Description = new DataColumnDescriptor(columnName: "description", dataType: SqlDbType.NVarChar, precision: 250, scale: 0, collation: "Latin1_General_CI_AS", defaultValue: "", options: DataColumnDescriptorOptions.None);
+            UserPreferenceDefaultWipDateKey = new DataColumnDescriptor(columnName: "user_preference_default_wip_date_KEY", dataType: SqlDbType.Int, precision: 10, scale: 0, collation: null, defaultValue: DBNull.Value, options: DataColumnDescriptorOptions.IsPrimaryKey);
+            Description = new DataColumnDescriptor(columnName: "description", dataType: SqlDbType.NVarChar, precision: 250, scale: 0, collation: "Latin1_General_CI_AS", defaultValue: "", options: DataColumnDescriptorOptions.IsPrimaryKey);
         }
 
         private UserPreferenceDefaultWipDateEntity()

@@ -131,12 +131,12 @@ namespace TelveTro.PracticeSchema
     /// <summary>
     /// Gets the name of the update__staff_KEY database table column for entity Web_Page_Portlet.
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
     /// <summary>
     /// Gets the name of the update_date_utc database table column for entity Web_Page_Portlet.
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
     /// <summary>
     /// Gets the name of the url database table column for entity Web_Page_Portlet.

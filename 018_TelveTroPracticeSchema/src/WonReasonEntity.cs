@@ -76,12 +76,12 @@ namespace TelveTro.PracticeSchema
     /// <summary>
     /// Gets the name of the update__staff_KEY database table column for entity Won_Reason.
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
     /// <summary>
     /// Gets the name of the update_date_utc database table column for entity Won_Reason.
     /// </summary>
-    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
     /// <summary>
     /// Gets the name of the description database table column for entity Won_Reason.
@@ -91,7 +91,7 @@ namespace TelveTro.PracticeSchema
     /// <summary>
     /// Gets the name of the row_version database table column for entity Won_Reason.
     /// </summary>
-    public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+    public static readonly DataColumnDescriptor RowVersion = new DataColumnDescriptor("row_version", SqlDbType.Timestamp, 0, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
     #endregion
 

@@ -64,20 +64,20 @@ namespace TelveTro.PracticeSchema
 		/// compile-time values, not static fields that are initialised in order.
 		/// </summary>
 		private static readonly AdditionalContactEntity _instance = new AdditionalContactEntity();
-		public static readonly DataColumnDescriptor AdditionalContactKey = new DataColumnDescriptor("additional_contact_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor AdditionalContactKey = new DataColumnDescriptor("additional_contact_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IncludeInUpdate);
 		/// <summary>
 		/// The update staff key may be posted back by the caller and is required on the update
 		/// call, unlike the other columns, which are only included.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ParentContactKey = new DataColumnDescriptor("parent__contact_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor ChildContactKey = new DataColumnDescriptor("child__contact_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PostBackAllowed | DataColumnDescriptorOptions.UpdateCallRequired);
+		public static readonly DataColumnDescriptor ParentContactKey = new DataColumnDescriptor("parent__contact_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IncludeInUpdate);
+		public static readonly DataColumnDescriptor ChildContactKey = new DataColumnDescriptor("child__contact_KEY", System.Data.SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.IncludeInUpdate);
 		/// <summary>
 		/// Changeset keys default to 0 instead of DBNull, so a new row starts with 0 until a
 		/// changeset is assigned.
 		/// </summary>
-		public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor("create__changeset_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
-		public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor("update__changeset_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor CreateChangesetKey = new DataColumnDescriptor("create__changeset_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IncludeInUpdate);
+		public static readonly DataColumnDescriptor UpdateChangesetKey = new DataColumnDescriptor("update__changeset_KEY", System.Data.SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IncludeInUpdate);
 
 		private AdditionalContactEntity() { }
 

@@ -80,7 +80,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// The recurring flag defaults to false and is included in updates.
 		/// </summary>
-		public static readonly DataColumnDescriptor RecurringBill = new DataColumnDescriptor("recurring_bill", System.Data.SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor RecurringBill = new DataColumnDescriptor("recurring_bill", System.Data.SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.IncludeInUpdate);
 
 		private BillingDecisionEntity() { }
 

@@ -44,12 +44,12 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Name of the staff member whose information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// A description of the Universal Date and Time when the information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// A description of the Observed Holiday Description database column
@@ -59,7 +59,7 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Holiday Date database column
 		/// </summary>
-		public static readonly DataColumnDescriptor HolidayDate = new DataColumnDescriptor("holiday_date", SqlDbType.SmallDateTime,16,0,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor HolidayDate = new DataColumnDescriptor("holiday_date", SqlDbType.SmallDateTime,16,0,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
 		#endregion
 
 		#region Constructor initializes relations and puts relations in cache list
@@ -201,12 +201,12 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Name of the staff member whose information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// A description of the Universal Date and Time when the information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
 		#endregion
 
 		#region Constructor initializes relations and puts relations in cache list
@@ -342,12 +342,12 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Name of the staff member whose information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// A description of the Universal Date and Time when the information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
 		#endregion
 
 		#region Constructor initializes relations and puts relations in cache list
@@ -468,37 +468,37 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Practice User Key database column
 		/// </summary>
-		public static readonly DataColumnDescriptor PracticeUserKey = new DataColumnDescriptor("practice_user_KEY", SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor PracticeUserKey = new DataColumnDescriptor("practice_user_KEY", SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.DisplayOnly);
 		
 		/// <summary>
 		/// A description of the Name of the staff member whose information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		
 		/// <summary>
 		/// A description of the Universal Date and Time when the information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
 		
 		/// <summary>
 		/// A description of the staff key database column
 		/// </summary>
-		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor StaffKey = new DataColumnDescriptor("staff_KEY", SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.DisplayOnly);
 		
 		/// <summary>
 		/// A description of the salt database column
 		/// </summary>
-		public static readonly DataColumnDescriptor Salt = new DataColumnDescriptor("salt", SqlDbType.NVarChar,8,0,string.Intern("Latin1_General_CS_AS"),string.Empty,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Salt = new DataColumnDescriptor("salt", SqlDbType.NVarChar,8,0,string.Intern("Latin1_General_CS_AS"),string.Empty,DataColumnDescriptorOptions.DisplayOnly);
 		
 		/// <summary>
 		/// A description of the password hash database column
 		/// </summary>
-		public static readonly DataColumnDescriptor PasswordHash = new DataColumnDescriptor("password_hash", SqlDbType.NVarChar,28,0,string.Intern("Latin1_General_CS_AS"),string.Empty,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor PasswordHash = new DataColumnDescriptor("password_hash", SqlDbType.NVarChar,28,0,string.Intern("Latin1_General_CS_AS"),string.Empty,DataColumnDescriptorOptions.DisplayOnly);
 		
 		/// <summary>
 		/// A description of the Must Change Password database column
 		/// </summary>
-		public static readonly DataColumnDescriptor MustChangePassword = new DataColumnDescriptor("must_change_password", SqlDbType.Bit,1,0,null,false,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor MustChangePassword = new DataColumnDescriptor("must_change_password", SqlDbType.Bit,1,0,null,false,DataColumnDescriptorOptions.DisplayOnly);
 		
 		/// <summary>
 		/// This table's descriptions of its columns.
@@ -622,12 +622,12 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Name of the staff member whose information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// A description of the Universal Date and Time when the information was last updated.
 		/// </summary>
-		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime,23,3,null,DBNull.Value,DataColumnDescriptorOptions.AllowDBNull);
 
 		/// <summary>
 		/// A description of the Staff Key database column
@@ -927,12 +927,12 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Product Code database column
 		/// </summary>
-		public static readonly DataColumnDescriptor ProductCode = new DataColumnDescriptor("product_code", SqlDbType.VarChar,4,0,string.Intern("Latin1_General_CI_AS"),string.Empty,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ProductCode = new DataColumnDescriptor("product_code", SqlDbType.VarChar,4,0,string.Intern("Latin1_General_CI_AS"),string.Empty,DataColumnDescriptorOptions.DisplayOnly);
 
 		/// <summary>
 		/// A description of the Report Definition Guid database column
 		/// </summary>
-		public static readonly DataColumnDescriptor ReportDefinitionGuid = new DataColumnDescriptor("report_definition_guid", SqlDbType.UniqueIdentifier,0,0,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ReportDefinitionGuid = new DataColumnDescriptor("report_definition_guid", SqlDbType.UniqueIdentifier,0,0,null,DBNull.Value,DataColumnDescriptorOptions.DisplayOnly);
 		#endregion
 
 		#region Constructor initializes relations and puts relations in cache list
@@ -1048,12 +1048,12 @@ namespace TelveTro.PracticeSchema {
 		/// <summary>
 		/// A description of the Schedule Item Type Key database column
 		/// </summary>
-		public static readonly DataColumnDescriptor ScheduleItemTypeKey = new DataColumnDescriptor("schedule_item_type_KEY", SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor ScheduleItemTypeKey = new DataColumnDescriptor("schedule_item_type_KEY", SqlDbType.Int,10,0,null,DBNull.Value,DataColumnDescriptorOptions.DisplayOnly);
 		
 		/// <summary>
 		/// A description of the Description database column
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar,250,0,string.Intern("Latin1_General_CI_AS"),string.Empty,DataColumnDescriptorOptions.None);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar,250,0,string.Intern("Latin1_General_CI_AS"),string.Empty,DataColumnDescriptorOptions.DisplayOnly);
 		
 		/// <summary>
 		/// This table's descriptions of its columns.
