@@ -85,6 +85,8 @@ namespace Program.Tests.P037
 
             Add(FirmEntity.Instance.FillSchema(Tables, false), ("period_begin_date", new DateTime(2024, 3, 1)), ("period_end_date", new DateTime(2024, 3, 31)));
             FirmDateEntity.Instance.FillSchema(Tables, false);
+            foreach (var periodEnd in new[] { new DateTime(2024, 2, 29), new DateTime(2024, 3, 31) })
+                Add(Tables.Tables[FirmDateEntity._TableName], ("firm_date_type_KEY", (int)FirmDateType.Period), ("ending_date", periodEnd));
         }
 
         /// <summary>Adds a row to the table, with the values given and the column defaults of its type for every other column that takes no null.</summary>
