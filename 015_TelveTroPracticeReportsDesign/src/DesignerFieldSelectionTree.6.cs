@@ -369,8 +369,7 @@ namespace TelveTro.Practice.Reports.Design
                     // Add files to the table node.
                     if (isChart)
                     {
-                        // New charts are added with CustomChartType.None, so the chart type is not
-                        // known when the node is first added.
+                        // Charts added here are custom charts (CustomChartType.None is CustomChart).
                         AddCustomChartNode(tableNode, description, CustomChartType.None, primaryKey, customText);
                     }
                     else

@@ -9,9 +9,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         CarryoverAdjustment = 2,
         Earned = 3,
         Used = 4,
-        Lost = 5,
-        Hour = 6,
-        Disbursal = 7,
-        EarnedAnnualBalance = 8,
+        Lost = CarryoverAdjustment,
+        Hour = CarryoverAdjustment,
+        Disbursal = Used,
+        EarnedAnnualBalance = Earned,
     }
 }

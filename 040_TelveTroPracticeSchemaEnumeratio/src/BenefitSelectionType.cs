@@ -8,9 +8,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         BenefitYearToDate = 1,
         CurrentBenefitYear = 2,
         AllEntries = 3,
-        Donated = 4,
-        Accrued = 5,
-        Used = 6,
-        PriorYear = 7,
+        Donated = BenefitYearToDate,
+        Accrued = CurrentBenefitYear,
+        Used = AllEntries,
+        PriorYear = CurrentBenefitYear,
     }
 }

@@ -7,8 +7,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         CompTime = 1,
         Accruable = 2,
-        ProgramPlan = 3,
-        Sick = 4,
-        Holiday = 5,
+        ProgramPlan = CompTime,
+        Sick = Accruable,
+        Holiday = CompTime,
     }
 }

@@ -8,10 +8,10 @@ namespace TelveTro.PracticeSchema.Enumerations
         Client = 1,
         Engagement = 2,
         Project = 3,
-        TransactionBased = 4,
-        Workflow = 5,
-        Services = 6,
-        NoInvoicing = 7,
-        Time = 8,
+        TransactionBased = Engagement,
+        Workflow = Project,
+        Services = Client,
+        NoInvoicing = Project,
+        Time = Engagement,
     }
 }

@@ -9,7 +9,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Budgeted = 998,
         Actual = 999,
         Template = 1000,
-        NoChange = 1001,
-        Manually = 1002,
+        NoChange = Template,
+        Manually = Template,
     }
 }

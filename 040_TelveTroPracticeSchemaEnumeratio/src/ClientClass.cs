@@ -8,8 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Client = 1,
         Administrative = 2,
         Prospect = 3,
-        Incidents = 4,
-        Lob = 5,
-        New = 6,
+        Incidents = Administrative,
+        Lob = Administrative,
+        New = Client,
     }
 }

@@ -12,9 +12,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         Mobile = 5,
         Pager = 6,
         Other = 7,
-        Cellular = 8,
-        Cellular2 = 9,
-        Residence = 10,
-        Work = 11,
+        Cellular = Car,
+        Cellular2 = Mobile,
+        Residence = Home,
+        Work = Business,
     }
 }

@@ -10,6 +10,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Billing = 3,
         Additional = 4,
         Associations = 5,
-        Self = 6,
+        Self = Primary,
     }
 }

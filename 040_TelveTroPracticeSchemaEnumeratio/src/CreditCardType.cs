@@ -10,7 +10,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Visa = 2,
         AmericanExpress = 3,
         Discover = 4,
-        Other = 5,
-        Unknown = 6,
+        Other = None,
+        Unknown = None,
     }
 }

@@ -7,7 +7,7 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         StandardChart = 1,
         CustomChart = 2,
-        None = 3,
-        Chart = 4,
+        None = CustomChart,
+        Chart = CustomChart,
     }
 }

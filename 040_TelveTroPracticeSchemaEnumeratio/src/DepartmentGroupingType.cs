@@ -8,7 +8,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         ProjectResponsiblesDepartment = 998,
         ProjectAssignedsDepartment = 999,
         SpecifiedDepartment = 1000,
-        Parent_Engagement = 1001,
-        Project_Template = 1002,
+        Parent_Engagement = SpecifiedDepartment,
+        Project_Template = ProjectAssignedsDepartment,
     }
 }

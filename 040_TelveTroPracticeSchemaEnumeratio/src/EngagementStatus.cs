@@ -7,6 +7,6 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         Active = 1,
         Inactive = 2,
-        Indeterminate = 3,
+        Indeterminate = Inactive,
     }
 }

@@ -9,7 +9,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Downloaded,
         Expired,
         Canceled,
-        Error = 4,
-        PendingUploading = 5
+        Error = Canceled,
+        PendingUploading = Expired
     }
 }

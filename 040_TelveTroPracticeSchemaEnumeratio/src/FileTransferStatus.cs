@@ -10,6 +10,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         Complete,
         Expired,
         Canceled,
-        Deleted = 5
+        Deleted = Expired
     }
 }

@@ -8,7 +8,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Year = 1,
         Period = 2,
         BenefitYear = 3,
-        Distribution = 4,
-        RulesBeginDate = 5,
+        Distribution = Period,
+        RulesBeginDate = Period,
     }
 }

@@ -9,9 +9,9 @@ namespace TelveTro.PracticeSchema.Enumerations
         Staff = 1,
         Originator = 2,
         Of = 3,
-        Recipient = 4,
-        Client = 5,
-        SenderRecipient = 6,
+        Recipient = Contact,
+        Client = Contact,
+        SenderRecipient = Staff,
         None = 7,
     }
 }

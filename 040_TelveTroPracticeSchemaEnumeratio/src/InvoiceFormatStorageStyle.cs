@@ -8,8 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Unknown = 1,
         NotStored = 2,
         CompressedDocumentData = 3,
-        CompressedXml = 4,
-        NvarcharMax = 5,
-        VarbinaryMax = 6,
+        CompressedXml = CompressedDocumentData,
+        NvarcharMax = NotStored,
+        VarbinaryMax = CompressedDocumentData,
     }
 }

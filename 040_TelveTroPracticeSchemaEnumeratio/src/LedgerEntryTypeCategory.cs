@@ -9,6 +9,6 @@ namespace TelveTro.PracticeSchema.Enumerations
         ServiceCharge,
         Adjustment,
         Receipt,
-        ClientAccountsReceivableFinanceComponent = 5,
+        ClientAccountsReceivableFinanceComponent = Receipt,
     }
 }

@@ -11,7 +11,7 @@ namespace TelveTro.PracticeSchema.Enumerations
         Interaction,
         FileCabinetDocument,
         GoFileRoomDocument,
-        StagedAttachment = 6,
-        GoFileFolderAttachment = 7,
+        StagedAttachment = FileSystemFile,
+        GoFileFolderAttachment = GoFileRoomDocument,
     }
 }

@@ -8,8 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         NetStaff = 1,
         NetClient = 2,
         TemporaryNetClient = 3,
-        MobileCS = 4,
-        NetClientCSPortal = 5,
-        NetProspect = 6,
+        MobileCS = NetStaff,
+        NetClientCSPortal = NetClient,
+        NetProspect = TemporaryNetClient,
     }
 }

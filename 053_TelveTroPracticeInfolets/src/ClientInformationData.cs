@@ -482,7 +482,7 @@ namespace TelveTro.Practice.Infolets
                             clientData.Data = Formatter.FormatNumber(numericValue, Formatter.CurrentCulture, (Int32) row[CustomFieldEntity.Scale]);
                         }
                         break;
-                    case CustomFieldType.List:
+                    case CustomFieldType.CheckBox:
                         // Shown as Yes or No from the checkbox column. A null value reads as No.
                         if (row.IsNull(CustomValueEntity.CustomValueAsCheckbox) || !(Boolean)row[CustomValueEntity.CustomValueAsCheckbox])
                             clientData.Data = Strings.DisplayNo;

@@ -233,10 +233,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			FirmSettings settings = FirmSettings.Instance;
 			string text = null;
 
-			// Staff and Person contacts always get the staff text; other contacts get text only
+			// Staff and Office contacts always get the staff text; other contacts get text only
 			// when online bill pay is enabled for the firm.
 			bool forNetStaff = _portalMenuPresenter.ContactCardViewModel.ContactType == ContactType.Staff ||
-				_portalMenuPresenter.ContactCardViewModel.ContactType == ContactType.Person;
+				_portalMenuPresenter.ContactCardViewModel.ContactType == ContactType.Office;
 
 			if (forNetStaff)
 			{

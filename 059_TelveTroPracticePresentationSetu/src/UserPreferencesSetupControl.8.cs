@@ -131,7 +131,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             break;
 
-          case CustomFieldType.YesNo:
+          case CustomFieldType.CheckBox:
             // Yes/no fields need no hidden editor; the checkbox style is enough.
             cell.Style = ColumnStyle.CheckBox;
             break;

@@ -57,8 +57,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
         private static Dictionary<EventClassPropertyType, DataColumnDescriptor> MonitoredProperties =>
             new Dictionary<EventClassPropertyType, DataColumnDescriptor>()
             {
-                { EventClassPropertyType.ActualStartDate, ScheduleItemEntity.TargetStartDateUtc },
-                { EventClassPropertyType.ActualCompleteDate, ScheduleItemEntity.TargetCompleteDateUtc },
+                { EventClassPropertyType.TargetStartDate, ScheduleItemEntity.TargetStartDateUtc },
+                { EventClassPropertyType.TargetCompleteDate, ScheduleItemEntity.TargetCompleteDateUtc },
             };
 
         public IEnumerable<EventClassType> EventClasses => new List<EventClassType>()

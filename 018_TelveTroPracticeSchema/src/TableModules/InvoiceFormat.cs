@@ -264,9 +264,8 @@ namespace TelveTro.PracticeSchema.TableModules
                 invoiceRow["invoice_format_compressed"] = CompressBytes(
                     memoryStream.GetBuffer(), checked((int)memoryStream.Length));
 
-                // A data set named EditorDataSet is still stored as compressed XML; any other name
-                // is tagged as the newer serialized data-set style, though both go through the
-                // same gzip column.
+                // A data set named EditorDataSet is still stored as compressed XML, any other as a
+                // serialized data set; both go through the same gzip column under the same style.
                 var formatStyle = IsLegacyDataSet(composedData)
                     ? InvoiceFormatStorageStyle.CompressedXml
                     : InvoiceFormatStorageStyle.CompressedDocumentData;

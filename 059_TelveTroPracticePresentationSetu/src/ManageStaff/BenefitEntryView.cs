@@ -76,7 +76,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff
             _benefitSelectionTypes = new List<NameValuePair>();
             // The drop-down lists the enum members in their declared order, with the enum's int
             // value as the Value member.
-            foreach (BenefitSelectionType benefitSelectionType in Enum.GetValues(typeof(BenefitSelectionType)))
+            foreach (BenefitSelectionType benefitSelectionType in Enum.GetValues(typeof(BenefitSelectionType)).Cast<BenefitSelectionType>().Distinct())
             {
                 string name = EnumCache.GetTranslatedEnumDescription(benefitSelectionType);
                 _benefitSelectionTypes.Add(new NameValuePair(name, (int)benefitSelectionType));
