@@ -1210,7 +1210,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
         newReceiptEntry["bank_account__description"] = applicationModel.ReceiptRow["bank_account__description"];
         newReceiptEntry["entry_date"] = applicationModel.ReceiptRow["entry_date"];
         newReceiptEntry["garrirel_tax_point_date_override"] = applicationModel.ReceiptRow["garrirel_tax_point_date_override"];
-        newReceiptEntry["ledger_entry_type_KEY"] = LedgerEntryType.Receipt;
+        newReceiptEntry["ledger_entry_type_KEY"] = LedgerEntryType.ProformaWriteOff;
         newReceiptEntry["ledger_entry_subtype_KEY"] = LedgerEntrySubtype.PrepaidWithOrder;
         newReceiptEntry["comments"] = comments;
         newReceiptEntry["internal_comments"] = internalComments;

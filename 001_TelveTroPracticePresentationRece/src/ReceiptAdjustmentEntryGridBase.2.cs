@@ -45,7 +45,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			match1.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_INVOICE", "SYSTEM");
 			var match2 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.ServiceCharge);
 			match2.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_SERVICECHARGE", "SYSTEM");
-			var match3 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.Receipt);
+			var match3 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.CreditNoteApplication);
 			match3.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");
 			var match4 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.ElectronicReceipt);
 			match4.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");

@@ -72,7 +72,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						LedgerEntryType ledgerEntryType = (LedgerEntryType)ledgerEntryTypeId;
 						// These types are hidden from the receipt grid, so the rest of the setup
 						// is skipped for them.
-						if (ledgerEntryType == LedgerEntryType.Credit || ledgerEntryType == LedgerEntryType.Invoice ||
+						if (ledgerEntryType == LedgerEntryType.CreditNoteApplication || ledgerEntryType == LedgerEntryType.Invoice ||
 							ledgerEntryType == LedgerEntryType.FinanceCharge || ledgerEntryType == TelveTro.PracticeSchema.Enumerations.LedgerEntryType.EStampPurchase)
 						{
 							e.Row.Hidden = true;
@@ -216,7 +216,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			LedgerEntryType type = (LedgerEntryType)row["ledger_entry_type_KEY"];
 			int? submittalStatus = row.Field<int?>("submittal_status_KEY");
 
-			if (type == LedgerEntryType.Refund || type == LedgerEntryType.Payment || type == LedgerEntryType.CreditCardRefund)
+			if (type == LedgerEntryType.ACH || type == LedgerEntryType.CreditCard || type == LedgerEntryType.CreditCardRefund)
 			{
 				// The three fields lock only once the card or bank submission has been accepted;
 				// pending or declined entries stay editable.
@@ -249,12 +249,12 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			int ledgerEntryKey = (int)row.Cells["ledger_entry_KEY"].Value;
 			bool icsDetailExists = false;
 
-			// Operator precedence groups this as (not trial AND ACH enabled AND Refund) OR (card
-			// processing enabled AND Payment or CreditCardRefund), so the trial check applies only
+			// Operator precedence groups this as (not trial AND ACH enabled AND ACH) OR (card
+			// processing enabled AND CreditCard or CreditCardRefund), so the trial check applies only
 			// to the ACH branch.
 			if (!ServiceManager.CurrentDataService.License.IsPracticeTrial &&
-				FirmSettings.Instance.EnableAchProcessing && type == LedgerEntryType.Refund ||
-				(FirmSettings.Instance.EnableCreditCardProcessing && (type == LedgerEntryType.Payment || type == LedgerEntryType.CreditCardRefund)))
+				FirmSettings.Instance.EnableAchProcessing && type == LedgerEntryType.ACH ||
+				(FirmSettings.Instance.EnableCreditCardProcessing && (type == LedgerEntryType.CreditCard || type == LedgerEntryType.CreditCardRefund)))
 			{
 				bool timedOut = false;
 

@@ -176,11 +176,11 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 								{
 									var ledgerEntryType = (LedgerEntryType)ledgerEntryTypeCell.Value;
 									// The sign of these amounts must be negative to match with invoices.
-									if (ledgerEntryType == LedgerEntryType.Adjustment ||
+									if (ledgerEntryType == LedgerEntryType.ACH ||
 										ledgerEntryType == LedgerEntryType.BadDebtAdjustment ||
 										ledgerEntryType == LedgerEntryType.ClientCredit ||
 										ledgerEntryType == LedgerEntryType.CreditNote ||
-										ledgerEntryType == LedgerEntryType.Discount ||
+										ledgerEntryType == LedgerEntryType.ProformaWriteOff ||
 										ledgerEntryType == LedgerEntryType.PaymentReversal ||
 										ledgerEntryType == LedgerEntryType.WriteOff ||
 										ledgerEntryType == LedgerEntryType.WriteOffReversal) //PostedOpen Amount relates to what is outstanding on the invoice and therefore negative
@@ -252,14 +252,14 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						object amountValue = (object)dataRowView["amount"];
 
 						if (e.Cell.Value == null || e.Cell.Value == System.DBNull.Value ||
-							(LedgerEntryType)e.Cell.Value == LedgerEntryType.Payment ||
+							(LedgerEntryType)e.Cell.Value == LedgerEntryType.DebitMemo ||
 							(LedgerEntryType)e.Cell.Value == LedgerEntryType.ClientRefund)
 						{
 							e.Cell.Row.Cells["AppliedButton"].Activation = Activation.NoEdit;
 							if (amountValue != System.DBNull.Value && (decimal)amountValue < 0)
 							{
 								// For example, -50.00 becomes 50.00 once the type is changed to
-								// Payment.
+								// a debit memo.
 								dataRowView["amount"] = -1 * (decimal)amountValue;
 							}
 						}

@@ -618,7 +618,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                 // Response, approval and transaction fields are listed only for credit card and
                 // debit entries. Other types show just the error code, the description and the
                 // order number.
-                if (type == LedgerEntryType.CreditCard || type == LedgerEntryType.Debit)
+                if (type == LedgerEntryType.CreditCard || type == LedgerEntryType.CreditCardReturn)
                 {
                     raw.Add(formatColumn("Ledger_Entry_Submittal_Result", LedgerEntrySubmittalResultEntity.Responsecode, resultRow));
                     raw.Add(formatColumn("Ledger_Entry_Submittal_Result", LedgerEntrySubmittalResultEntity.Response, resultRow));

@@ -98,7 +98,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             c.Tag = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");
             c = ft.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.Refund);
             c.Tag = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");
-            c = ft.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.Receipt);
+            c = ft.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.CreditNoteApplication);
             c.Tag = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");
             c = ft.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.Retainer);
             c.Tag = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
+using System.Linq;
 using TelveTro.Common;
 using TelveTro.Common.Glossary;
 using TelveTro.Practice.Controls;
@@ -371,7 +372,7 @@ namespace TelveTro.Practice.Reports.Design
                     // Each enum value is converted to LedgerEntryTypeId and its ToString becomes
                     // the key, so those names must stay distinct from each other and from the five
                     // combined keys added below, or Dictionary.Add throws.
-                    foreach (LedgerEntryType type in Enum.GetValues(typeof(LedgerEntryType)))
+                    foreach (LedgerEntryType type in Enum.GetValues(typeof(LedgerEntryType)).Cast<LedgerEntryType>().Distinct())
                     {
                         string display;
                         display = EnumCache.GetTranslatedEnumDescription(type);

@@ -25,7 +25,7 @@ public partial class DesignerFieldSelectionTree : DesignerDragDropTreePanel, ITr
 		var tableName = DesignerDragDropTreePanel.AddChildTableNode(tableNode,
 			DesignStrings.FieldTree_ContactPhone, TableName_ContactPhone);
 
-		foreach (ContactPhoneType phoneType in Enum.GetValues(typeof(ContactPhoneType)))
+		foreach (ContactPhoneType phoneType in Enum.GetValues(typeof(ContactPhoneType)).Cast<ContactPhoneType>().Distinct())
 		{
 			// The doubled braces leave a "{0}" placeholder for the table later, while the phone
 			// type is filled in now.

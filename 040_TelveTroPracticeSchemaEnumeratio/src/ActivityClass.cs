@@ -5,18 +5,18 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ActivityClass
     {
-        Billable = 1,
-        NonBillable = 2,
-        Administrative = 3,
-        Incident = Administrative,
-        Lob = Administrative,
         Time = Billable,
-        Unknown = 7,
         Produce = Billable,
-        ActivityClass2 = NonBillable,
         Engagement = Billable,
         TimeAndExpense = Billable,
         ActivityClass_Billing = Billable,
         Client = Billable,
+        Billable = 1,
+        NonBillable = 2,
+        ActivityClass2 = NonBillable,
+        Administrative = 3,
+        Incident = Administrative,
+        Lob = Administrative,
+        Unknown = 7,
     }
 }

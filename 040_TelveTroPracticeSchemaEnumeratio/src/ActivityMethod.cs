@@ -5,17 +5,17 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ActivityMethod
     {
-        Time = 1,
-        Expense = 2,
         Service = Time,
-        Amount = Expense,
         Actual = Time,
         ActivityDriven = Time,
-        AdministrativeActivity = Expense,
         BillingRate = Time,
-        ExpenseUnitPlus = Expense,
-        NotSet = 10,
         TimeMultiplier = Time,
+        Time = 1,
+        Amount = Expense,
+        AdministrativeActivity = Expense,
+        Expense = 2,
+        ExpenseUnitPlus = Expense,
         TimeAndExpenses = Expense,
+        NotSet = 10,
     }
 }

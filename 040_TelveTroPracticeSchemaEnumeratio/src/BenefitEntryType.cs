@@ -6,12 +6,12 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum BenefitEntryType
     {
         ManualAdjustment = 1,
-        CarryoverAdjustment = 2,
-        Earned = 3,
-        Used = 4,
         Lost = CarryoverAdjustment,
         Hour = CarryoverAdjustment,
-        Disbursal = Used,
+        CarryoverAdjustment = 2,
         EarnedAnnualBalance = Earned,
+        Earned = 3,
+        Used = 4,
+        Disbursal = Used,
     }
 }

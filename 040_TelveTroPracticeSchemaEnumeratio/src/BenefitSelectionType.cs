@@ -5,12 +5,12 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BenefitSelectionType
     {
-        BenefitYearToDate = 1,
-        CurrentBenefitYear = 2,
-        AllEntries = 3,
         Donated = BenefitYearToDate,
+        BenefitYearToDate = 1,
         Accrued = CurrentBenefitYear,
-        Used = AllEntries,
+        CurrentBenefitYear = 2,
         PriorYear = CurrentBenefitYear,
+        AllEntries = 3,
+        Used = AllEntries,
     }
 }

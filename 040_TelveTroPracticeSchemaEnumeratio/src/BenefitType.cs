@@ -5,10 +5,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BenefitType
     {
+        ProgramPlan = CompTime,
+        Holiday = CompTime,
         CompTime = 1,
         Accruable = 2,
-        ProgramPlan = CompTime,
         Sick = Accruable,
-        Holiday = CompTime,
     }
 }

@@ -5,13 +5,13 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BillingMethod
     {
-        Client = 1,
-        Engagement = 2,
-        Project = 3,
-        TransactionBased = Engagement,
-        Workflow = Project,
         Services = Client,
-        NoInvoicing = Project,
+        Client = 1,
+        TransactionBased = Engagement,
+        Engagement = 2,
         Time = Engagement,
+        Project = 3,
+        Workflow = Project,
+        NoInvoicing = Project,
     }
 }

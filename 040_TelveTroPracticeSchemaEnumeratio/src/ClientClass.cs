@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum ClientClass
     {
         Client = 1,
+        New = Client,
         Administrative = 2,
-        Prospect = 3,
         Incidents = Administrative,
         Lob = Administrative,
-        New = Client,
+        Prospect = 3,
     }
 }

@@ -6,15 +6,15 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum ContactPhoneType
     {
         Business = 1,
+        Work = Business,
         Fax = 2,
         Car = 3,
+        Cellular = Car,
         Home = 4,
+        Residence = Home,
+        Cellular2 = Mobile,
         Mobile = 5,
         Pager = 6,
         Other = 7,
-        Cellular = Car,
-        Cellular2 = Mobile,
-        Residence = Home,
-        Work = Business,
     }
 }

@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum ContactRelationship
     {
         Primary = 1,
+        Self = Primary,
         Preferred = 2,
         Billing = 3,
         Additional = 4,
         Associations = 5,
-        Self = Primary,
     }
 }

@@ -5,20 +5,20 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ContactType
     {
-        Client = 1,
-        Staff = 2,
-        Standalone = 3,
-        Office = 4,
         OrganizationMain = Client,
-        Firm = Office,
-        Undetermined = Standalone,
-        NetStaff = Staff,
-        Vendor = Office,
+        Client = 1,
         Person = Client,
+        Staff = 2,
+        NetStaff = Staff,
+        Undetermined = Standalone,
         Referral = Standalone,
-        Company = Office,
+        Standalone = 3,
         Organization = Standalone,
         Relationship = Standalone,
+        Firm = Office,
+        Office = 4,
+        Vendor = Office,
+        Company = Office,
         RolodexContact = Office,
     }
 }

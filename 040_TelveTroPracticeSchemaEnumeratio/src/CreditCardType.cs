@@ -5,12 +5,12 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum CreditCardType
     {
+        Other = None,
         None = 0,
+        Unknown = None,
         MasterCard = 1,
         Visa = 2,
         AmericanExpress = 3,
         Discover = 4,
-        Other = None,
-        Unknown = None,
     }
 }

@@ -6,9 +6,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum DepartmentGroupingType
     {
         ProjectResponsiblesDepartment = 998,
+        Project_Template = ProjectAssignedsDepartment,
         ProjectAssignedsDepartment = 999,
         SpecifiedDepartment = 1000,
         Parent_Engagement = SpecifiedDepartment,
-        Project_Template = ProjectAssignedsDepartment,
     }
 }

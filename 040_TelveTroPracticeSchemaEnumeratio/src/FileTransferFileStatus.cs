@@ -8,8 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Uploaded = 0,
         Downloaded,
         Expired,
+        PendingUploading = Expired,
         Canceled,
         Error = Canceled,
-        PendingUploading = Expired
     }
 }

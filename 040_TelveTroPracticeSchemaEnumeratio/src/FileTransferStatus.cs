@@ -8,8 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         WaitingForFiles = 0,
         ReadyForDownload,
         Complete,
-        Expired,
+        Deleted = Expired,
+        Expired = 3,
         Canceled,
-        Deleted = Expired
     }
 }

@@ -6,9 +6,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum FirmDateType
     {
         Year = 1,
-        Period = 2,
-        BenefitYear = 3,
         Distribution = Period,
+        Period = 2,
         RulesBeginDate = Period,
+        BenefitYear = 3,
     }
 }

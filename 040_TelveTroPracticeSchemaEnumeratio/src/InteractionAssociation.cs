@@ -5,13 +5,13 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum InteractionAssociation : byte
     {
+        Recipient = Contact,
         Contact = 0,
+        Client = Contact,
         Staff = 1,
+        SenderRecipient = Staff,
         Originator = 2,
         Of = 3,
-        Recipient = Contact,
-        Client = Contact,
-        SenderRecipient = Staff,
         None = 7,
     }
 }

@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum InvoiceFormatStorageStyle
     {
         Unknown = 1,
-        NotStored = 2,
-        CompressedDocumentData = 3,
-        CompressedXml = CompressedDocumentData,
         NvarcharMax = NotStored,
+        NotStored = 2,
+        CompressedXml = CompressedDocumentData,
+        CompressedDocumentData = 3,
         VarbinaryMax = CompressedDocumentData,
     }
 }

@@ -5,13 +5,13 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum LinkType
     {
-        FileSystemFile,
+        StagedAttachment = FileSystemFile,
+        FileSystemFile = 0,
         FileSystemFolder,
         Uri,
         Interaction,
         FileCabinetDocument,
         GoFileRoomDocument,
-        StagedAttachment = FileSystemFile,
         GoFileFolderAttachment = GoFileRoomDocument,
     }
 }

@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum PortalUserType
     {
         NetStaff = 1,
-        NetClient = 2,
-        TemporaryNetClient = 3,
         MobileCS = NetStaff,
+        NetClient = 2,
         NetClientCSPortal = NetClient,
+        TemporaryNetClient = 3,
         NetProspect = TemporaryNetClient,
     }
 }

@@ -5,8 +5,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     {
         UnKnown = 0,
         Low = 1,
-        Normal = 999,
         High = 3,
-        MostImportant = High
+        MostImportant = High,
+        Normal = 999,
     }
 }

@@ -2026,7 +2026,7 @@ namespace TelveTro.Practice.Integration
         private void CreateClientContactPhones(DataTable contactPhones, int contactKey, DataRow intxClient)
         {
             // Create the client's phone numbers
-            foreach (int phoneType in Enum.GetValues(typeof(ContactPhoneType)))
+            foreach (int phoneType in Enum.GetValues(typeof(ContactPhoneType)).Cast<int>().Distinct())
             {
                 string phoneName = Enum.GetName(typeof(ContactPhoneType), phoneType);
                 DataRow newPhone = contactPhones.NewRow();

@@ -127,7 +127,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				case LedgerEntryType.TimeReimbursement:
 				case LedgerEntryType.WriteOff:
 				case LedgerEntryType.Payment:
-				case LedgerEntryType.Adjustment:
+				case LedgerEntryType.CreditNoteApplication:
 				{
 					return ReceiptSecurity.ValidateSecurity(row, Context);
 				}

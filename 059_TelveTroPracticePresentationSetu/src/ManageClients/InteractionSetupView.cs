@@ -54,7 +54,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 			InitializeComponent();
             // The items are sorted by their numeric value so that menu position lines up with the
             // phone type key used in the context menu handler.
-            _phoneTypeContextMenuButton.EnumItems = Enum.GetValues(typeof(ContactPhoneType)).Cast<ContactPhoneType>().OrderBy(t => (int) t).Cast<Enum>();
+            _phoneTypeContextMenuButton.EnumItems = Enum.GetValues(typeof(ContactPhoneType)).Cast<ContactPhoneType>().Distinct().OrderBy(t => (int) t).Cast<Enum>();
             InteractionDataSet interactionDataSet = new InteractionDataSet();
 			// The editor limits come from the dataset schema, so text can never exceed the
 			// database column length.

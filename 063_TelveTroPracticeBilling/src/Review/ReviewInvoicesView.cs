@@ -1646,7 +1646,7 @@ namespace TelveTro.Practice.Billing.Review
                 receiptRow["control_date"] = invoice.InvoiceDate;
                 receiptRow["entry_date"] = entryDate;
                 receiptRow["garrirel_tax_point_date_override"] = invoice.InvoiceDate;
-                receiptRow["ledger_entry_type_KEY"] = LedgerEntryType.Receipt;
+                receiptRow["ledger_entry_type_KEY"] = LedgerEntryType.CreditNoteApplication;
                 receiptRow["ledger_entry_subtype_KEY"] = LedgerEntrySubtype.CreditNoteReceipt;
                 receiptRow["comments"] = comments;
                 receiptRow["internal_comments"] = internalComments;

@@ -36,10 +36,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             //@formatter:off
             var hasLES = new FieldReference("has_LES");
             // A row needs a submittal record when the firm has card processing on and the entry is
-            // CC or CCR, or ACH processing on and the entry is a Receipt; it must not have one
+            // CC or CCR, or ACH processing on and the entry is an ACH; it must not have one
             // when the matching option is off.
-            var recordsThatShouldHaveLES = ! hasLES  & (EnableCreditCardProcessing == true  & LedgerEntryTypeKey.In(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn) | EnableAchProcessing == true  & LedgerEntryTypeKey == LedgerEntryType.Receipt);
-            var recordsThatShouldNotHaveLES =   hasLES & (EnableCreditCardProcessing == false & LedgerEntryTypeKey.In(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn) | EnableAchProcessing == false & LedgerEntryTypeKey == LedgerEntryType.Receipt);
+            var recordsThatShouldHaveLES = ! hasLES  & (EnableCreditCardProcessing == true  & LedgerEntryTypeKey.In(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn) | EnableAchProcessing == true  & LedgerEntryTypeKey == LedgerEntryType.ACH);
+            var recordsThatShouldNotHaveLES =   hasLES & (EnableCreditCardProcessing == false & LedgerEntryTypeKey.In(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn) | EnableAchProcessing == false & LedgerEntryTypeKey == LedgerEntryType.ACH);
             var expr = Entities.LedgerEntry
                 .DropAllBut(LedgerEntryKey, LedgerEntryTypeKey)
                 .LeftJoin(Entities.LedgerEntrySubmittal.DropAllBut(LedgerEntryKey).Extend(hasLES, true),
@@ -78,10 +78,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         [Description("Ledger_Entry_Submittal records are only allowed for ACH, CC, and CCR type Ledger_Entry records.")]
         public static void LedgerEntrySubmittalOnlyAllowedForCertainLedgerEntryTypes(CommonRequestContext context, DataSet changes)
         {
-            // Any ledger entry outside CC, CCR and Receipt that still has a submittal row is a
+            // Any ledger entry outside CC, CCR and ACH that still has a submittal row is a
             // violation, whichever of the two tables changed.
             var violationExpression = Entities.LedgerEntry
-                .Restrict(LedgerEntryTypeKey.NotIn(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn, LedgerEntryType.Receipt))
+                .Restrict(LedgerEntryTypeKey.NotIn(LedgerEntryType.CreditCard, LedgerEntryType.CreditCardReturn, LedgerEntryType.ACH))
                 .DropAllBut(LedgerEntryKey)
                 .Join(Entities.LedgerEntrySubmittal.DropAllBut(LedgerEntryKey), LedgerEntryKey);                                   //@formatter:on
 
@@ -100,7 +100,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
             // The message is built once at scheduling time and shared by every violating row.
             string errorMessage = ServerStrings.CheckLedgerEntrySubmittalRecordExistenceConstraint_ReceiptError(language).Format(
-                EnumerationExtensions.GetDescription(language, LedgerEntryType.Receipt),
+                EnumerationExtensions.GetDescription(language, LedgerEntryType.ACH),
                 EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCard),
                 EnumerationExtensions.GetDescription(language, LedgerEntryType.CreditCardReturn));
 

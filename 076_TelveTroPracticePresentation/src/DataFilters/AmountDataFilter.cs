@@ -35,7 +35,7 @@ namespace TelveTro.Practice.Presentation.DataFilters {
                              || ledgerEntryType == LedgerEntryType.CompanyCheckRegister
                              || ledgerEntryType == LedgerEntryType.PersonalCheckRegister
                              || ledgerEntryType == LedgerEntryType.MasterCardCheckRegister
-                             || ledgerEntryType == LedgerEntryType.Deposit
+                             || ledgerEntryType == LedgerEntryType.ACH
                              || ledgerEntryType == LedgerEntryType.ServiceCharge
                              || ledgerEntryType == LedgerEntryType.CreditCardTransaction) {
                                 return true;

@@ -291,7 +291,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                                         .LeftJoin(
                                                   Entities.OnlineInvoice.DropAllBut(Fields.LedgerEntryKey, Fields.OnlineInvoiceGuid),
                                                   Fields.LedgerEntryKey).Restrict(Fields.PostedStaffKey.IsNotNull())
-                                        .Restrict(Fields.ClientKey.In(clientKeys)).Restrict(Fields.LedgerEntryTypeKey.In(new Expression[] { LedgerEntryType.Receivable, LedgerEntryType.Receipt, LedgerEntryType.Proforma, LedgerEntryType.Discount })).Restrict(
+                                        .Restrict(Fields.ClientKey.In(clientKeys)).Restrict(Fields.LedgerEntryTypeKey.In(new Expression[] { LedgerEntryType.Receivable, LedgerEntryType.NonSufficientFunds, LedgerEntryType.Proforma, LedgerEntryType.Discount })).Restrict(
                                                                                                                                                                                                                            InvoiceRestriction)
                                         .Restrict(includeZeroBalanceItems ? null : autoApplyCondition)
                                         .Restrict(
@@ -316,7 +316,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                           .LeftJoin(
                                     Entities.OnlineInvoice.DropAllBut(Fields.LedgerEntryKey, Fields.OnlineInvoiceGuid),
                                     Fields.LedgerEntryKey).Restrict(Fields.PostedStaffKey.IsNotNull())
-                          .Restrict(Fields.ClientKey.In(clientKeys)).Restrict(Fields.LedgerEntryTypeKey.In(new Expression[] { LedgerEntryType.Receivable, LedgerEntryType.Receipt, LedgerEntryType.Proforma, LedgerEntryType.Discount }))
+                          .Restrict(Fields.ClientKey.In(clientKeys)).Restrict(Fields.LedgerEntryTypeKey.In(new Expression[] { LedgerEntryType.Receivable, LedgerEntryType.NonSufficientFunds, LedgerEntryType.Proforma, LedgerEntryType.Discount }))
                           .Restrict(InvoiceRestriction)
                           .Restrict(includeZeroBalanceItems ? null : autoApplyCondition);
             // Applications are fetched in either direction, so applications already recorded for
