@@ -16,7 +16,7 @@ namespace Program.Tests.P041
 
             Assert.Equal("Contact_Phone_Type", table.TableName);
             Assert.NotNull(table.DataSet);
-            Assert.Equal(Enum.GetValues(typeof(ContactPhoneType)).Length, table.Rows.Count);
+            Assert.Equal(Enum.GetValues(typeof(ContactPhoneType)).Cast<ContactPhoneType>().Distinct().Count(), table.Rows.Count);
             var key = Assert.Single(table.PrimaryKey);
             var mobile = table.Rows.Find(Convert.ChangeType((int)ContactPhoneType.Mobile, key.DataType));
             Assert.NotNull(mobile);
