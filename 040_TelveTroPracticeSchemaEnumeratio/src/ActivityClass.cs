@@ -5,18 +5,18 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ActivityClass
     {
+        Time = Billable,
+        Produce = Billable,
+        Engagement = Billable,
+        TimeAndExpense = Billable,
+        ActivityClass_Billing = Billable,
+        Client = Billable,
         Billable = 1,
         NonBillable = 2,
+        ActivityClass2 = NonBillable,
         Administrative = 3,
-        Incident = 4,
-        Lob = 5,
-        Time = 6,
+        Incident = Administrative,
+        Lob = Administrative,
         Unknown = 7,
-        Produce = 8,
-        ActivityClass2 = 9,
-        Engagement = 10,
-        TimeAndExpense = 11,
-        ActivityClass_Billing = 12,
-        Client = 13,
     }
 }

@@ -5,17 +5,17 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ActivityMethod
     {
+        Service = Time,
+        Actual = Time,
+        ActivityDriven = Time,
+        BillingRate = Time,
+        TimeMultiplier = Time,
         Time = 1,
+        Amount = Expense,
+        AdministrativeActivity = Expense,
         Expense = 2,
-        Service = 3,
-        Amount = 4,
-        Actual = 5,
-        ActivityDriven = 6,
-        AdministrativeActivity = 7,
-        BillingRate = 8,
-        ExpenseUnitPlus = 9,
+        ExpenseUnitPlus = Expense,
+        TimeAndExpenses = Expense,
         NotSet = 10,
-        TimeMultiplier = 11,
-        TimeAndExpenses = 12,
     }
 }

@@ -6,12 +6,12 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum BenefitEntryType
     {
         ManualAdjustment = 1,
+        Lost = CarryoverAdjustment,
+        Hour = CarryoverAdjustment,
         CarryoverAdjustment = 2,
+        EarnedAnnualBalance = Earned,
         Earned = 3,
         Used = 4,
-        Lost = 5,
-        Hour = 6,
-        Disbursal = 7,
-        EarnedAnnualBalance = 8,
+        Disbursal = Used,
     }
 }

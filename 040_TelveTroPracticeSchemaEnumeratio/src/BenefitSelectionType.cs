@@ -5,12 +5,12 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BenefitSelectionType
     {
+        Donated = BenefitYearToDate,
         BenefitYearToDate = 1,
+        Accrued = CurrentBenefitYear,
         CurrentBenefitYear = 2,
+        PriorYear = CurrentBenefitYear,
         AllEntries = 3,
-        Donated = 4,
-        Accrued = 5,
-        Used = 6,
-        PriorYear = 7,
+        Used = AllEntries,
     }
 }

@@ -5,10 +5,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BenefitType
     {
+        ProgramPlan = CompTime,
+        Holiday = CompTime,
         CompTime = 1,
         Accruable = 2,
-        ProgramPlan = 3,
-        Sick = 4,
-        Holiday = 5,
+        Sick = Accruable,
     }
 }

@@ -5,13 +5,13 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BillingMethod
     {
+        Services = Client,
         Client = 1,
+        TransactionBased = Engagement,
         Engagement = 2,
+        Time = Engagement,
         Project = 3,
-        TransactionBased = 4,
-        Workflow = 5,
-        Services = 6,
-        NoInvoicing = 7,
-        Time = 8,
+        Workflow = Project,
+        NoInvoicing = Project,
     }
 }

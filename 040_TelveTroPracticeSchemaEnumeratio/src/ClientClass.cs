@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum ClientClass
     {
         Client = 1,
+        New = Client,
         Administrative = 2,
+        Incidents = Administrative,
+        Lob = Administrative,
         Prospect = 3,
-        Incidents = 4,
-        Lob = 5,
-        New = 6,
     }
 }

@@ -5,20 +5,20 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ContactType
     {
+        OrganizationMain = Client,
         Client = 1,
+        Person = Client,
         Staff = 2,
+        NetStaff = Staff,
+        Undetermined = Standalone,
+        Referral = Standalone,
         Standalone = 3,
+        Organization = Standalone,
+        Relationship = Standalone,
+        Firm = Office,
         Office = 4,
-        OrganizationMain = 5,
-        Firm = 6,
-        Undetermined = 7,
-        NetStaff = 8,
-        Vendor = 9,
-        Person = 10,
-        Referral = 11,
-        Company = 12,
-        Organization = 13,
-        Relationship = 14,
-        RolodexContact = 15,
+        Vendor = Office,
+        Company = Office,
+        RolodexContact = Office,
     }
 }

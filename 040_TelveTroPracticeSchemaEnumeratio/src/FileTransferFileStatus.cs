@@ -8,8 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Uploaded = 0,
         Downloaded,
         Expired,
+        PendingUploading = Expired,
         Canceled,
-        Error = 4,
-        PendingUploading = 5
+        Error = Canceled,
     }
 }

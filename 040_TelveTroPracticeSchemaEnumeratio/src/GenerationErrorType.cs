@@ -6,18 +6,18 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum GenerationErrorType
     {
         None = 0,
+        SeriesIssue = ItemRecurrenceNotSupported,
         ItemRecurrenceNotSupported = 1,
+        NoMoreInstancesInMonth = ItemRecurrenceNotSupported,
         ItemNotRecurring = 2,
+        PerpetualRecurrenceLimit = ItemNotRecurring,
         ItemRecurrenceExists = 3,
+        JulianDateOverlap = ItemRecurrenceExists,
+        GenerationComplete = OccurrencesHaveBeenGenerated,
+        MaximumOccurrencesLimit = OccurrencesHaveBeenGenerated,
         OccurrencesHaveBeenGenerated = 4,
+        ClientIssue = Other,
         Other = 5,
-        ClientIssue = 6,
-        GenerationComplete = 7,
-        Required = 8,
-        SeriesIssue = 9,
-        PerpetualRecurrenceLimit = 10,
-        MaximumOccurrencesLimit = 11,
-        JulianDateOverlap = 12,
-        NoMoreInstancesInMonth = 13,
+        Required = Other,
     }
 }

@@ -5,13 +5,13 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum InteractionAssociation : byte
     {
+        Recipient = Contact,
         Contact = 0,
+        Client = Contact,
         Staff = 1,
+        SenderRecipient = Staff,
         Originator = 2,
         Of = 3,
-        Recipient = 4,
-        Client = 5,
-        SenderRecipient = 6,
         None = 7,
     }
 }

@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum InvoiceFormatStorageStyle
     {
         Unknown = 1,
+        NvarcharMax = NotStored,
         NotStored = 2,
+        CompressedXml = CompressedDocumentData,
         CompressedDocumentData = 3,
-        CompressedXml = 4,
-        NvarcharMax = 5,
-        VarbinaryMax = 6,
+        VarbinaryMax = CompressedDocumentData,
     }
 }

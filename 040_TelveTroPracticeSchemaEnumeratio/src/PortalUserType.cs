@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum PortalUserType
     {
         NetStaff = 1,
+        MobileCS = NetStaff,
         NetClient = 2,
+        NetClientCSPortal = NetClient,
         TemporaryNetClient = 3,
-        MobileCS = 4,
-        NetClientCSPortal = 5,
-        NetProspect = 6,
+        NetProspect = TemporaryNetClient,
     }
 }
