@@ -527,14 +527,14 @@ namespace TelveTro.Practice.Presentation.View
             get
             {
                 // The default layout is the firm's chosen layout for this dashboard type. If there
-                // is none, or its Layout column is not a string, this returns null.
+                // is none, or its Layout column is not a string, the screen's embedded default is used.
                 var firmDashboardLayout = ServiceManager.CurrentDataService.QueryScalar(Entities.FirmDashboardLayout.Restrict(Fields.DashboardLayoutTypeKey == DashboardLayoutType).DropAllBut(Fields.DashboardLayoutKey));
                 object layoutStringObject = null;
                 if (firmDashboardLayout is int)
                 {
                     layoutStringObject = ServiceManager.CurrentDataService.QueryScalar(Entities.DashboardLayout.Restrict(Fields.DashboardLayoutKey == (int)firmDashboardLayout).DropAllBut(Fields.Layout));
                 }
-                return layoutStringObject as string;
+                return layoutStringObject as string ?? base.DefaultLayout;
             }
         }
 
