@@ -416,7 +416,8 @@ namespace DataDynamics.ActiveReports
                 LayoutXml.ReadProperties(se, section);
                 foreach (XmlElement ce in se.SelectNodes("Control"))
                 {
-                    var ct = typeof(ARControl).Assembly.GetType("DataDynamics.ActiveReports." + ce.GetAttribute("Type"));
+                    string typeName = ce.GetAttribute("Type");
+                    var ct = typeof(ARControl).Assembly.GetType("DataDynamics.ActiveReports." + (typeName.StartsWith("AR.", StringComparison.Ordinal) ? typeName.Substring(3) : typeName));
                     if (ct == null || !typeof(ARControl).IsAssignableFrom(ct) || ct.IsAbstract) continue;
                     var control = (ARControl)Activator.CreateInstance(ct);
                     LayoutXml.ReadProperties(ce, control);
@@ -448,7 +449,7 @@ namespace DataDynamics.ActiveReports
                 foreach (ARControl c in s.Controls)
                 {
                     var ce = (XmlElement)se.AppendChild(xml.CreateElement("Control"));
-                    ce.SetAttribute("Type", c.GetType().Name);
+                    ce.SetAttribute("Type", "AR." + c.GetType().Name);   // charts are found in the layout text as AR.ChartControl
                     LayoutXml.WriteProperties(ce, c);
                     LayoutXml.WriteProperties((XmlElement)ce.AppendChild(xml.CreateElement("Border")), c.Border);
                     if (c is ChartControl chart) chart.WriteChart((XmlElement)ce.AppendChild(xml.CreateElement("Chart")));
