@@ -12,11 +12,17 @@ using DataDynamics.ActiveReports.Chart;
 
 namespace DataDynamics.ActiveReports
 {
-    /// <summary>A chart placed on a report section; the chart itself is a ChartModel.</summary>
+    /// <summary>
+    /// A chart placed on a report section; the chart itself is the ChartModel of its SharpGraph, which the program
+    /// reaches by reflection as the private field "#h" (the build gives _sharpGraph that name, see the project file).
+    /// </summary>
     public class ChartControl : ARControl
     {
-        internal readonly ChartModel Model = new ChartModel();
+        private readonly SharpGraph _sharpGraph = new SharpGraph();
+        internal ChartModel Model => _sharpGraph.Model;
         public ChartControl() { Width = 4f; Height = 3f; }
+        /// <summary>The chart's own tag, which is its SharpGraph's.</summary>
+        public override object Tag { get => _sharpGraph.Tag; set => _sharpGraph.Tag = value; }
         public SeriesCollection Series => Model.Series;
         public TitlesCollection Titles => Model.Titles;
         public LegendCollection Legends => Model.Legends;
@@ -359,90 +365,122 @@ namespace DataDynamics.ActiveReports.Chart
             return bmp;
         }
 
+        /// <summary>
+        /// Writes the chart as elements: each area, axis, legend, legend header and footer, series and title carries an
+        /// id (its only attribute, first child right after it), and the legend's dock area and each series' area, axes
+        /// and legend refer to those ids by an empty element with a reference-id.
+        /// </summary>
         public void WriteXml(XmlElement e)
         {
             var d = e.OwnerDocument;
+            var ids = new Dictionary<object, string>();
             XmlElement Child(XmlElement parent, string name) => (XmlElement)parent.AppendChild(d.CreateElement(name));
+            XmlElement Item(XmlElement parent, string name, object item)
+            {
+                var x = Child(parent, name);
+                x.SetAttribute("id", ids[item] = Guid.NewGuid().ToString());
+                return x;
+            }
+            void Value(XmlElement parent, string name, object value) => Child(parent, name).InnerText = Convert.ToString(value, CultureInfo.InvariantCulture);
+            void Reference(XmlElement parent, string name, object item)
+            {
+                var x = Child(parent, name);
+                if (item != null && ids.TryGetValue(item, out var id)) x.SetAttribute("reference-id", id);
+            }
             e.SetAttribute("ColorPalette", ColorPalette.ToString());
             e.SetAttribute("Backdrop", Backdrop.Style.ToString());
+            var areas = Child(e, "ChartAreas");
             foreach (ChartArea a in ChartAreas)
             {
-                var ae = Child(e, "ChartArea"); ae.SetAttribute("Name", a.Name);
+                var ae = Item(areas, "ChartArea", a);
+                var axes = Child(ae, "Axes");
                 foreach (AxisBase x in a.Axes)
                 {
-                    var xe = Child(ae, "Axis");
-                    xe.SetAttribute("Name", x.Name); xe.SetAttribute("Visible", x.Visible.ToString()); xe.SetAttribute("Title", x.Title);
-                    xe.SetAttribute("LabelsVisible", x.LabelsVisible.ToString()); xe.SetAttribute("LabelFormat", x.LabelFormat);
-                    xe.SetAttribute("SmartLabels", x.SmartLabels.ToString());
+                    var xe = Item(axes, "Axis", x);
+                    Value(xe, "Name", x.Name); Value(xe, "Visible", x.Visible); Value(xe, "Title", x.Title);
+                    Value(xe, "LabelsVisible", x.LabelsVisible); Value(xe, "LabelFormat", x.LabelFormat); Value(xe, "SmartLabels", x.SmartLabels);
                 }
+                Value(ae, "Name", a.Name);
             }
+            var legends = Child(e, "Legends");
             foreach (Legend l in Legends)
             {
-                var le = Child(e, "Legend"); le.SetAttribute("Name", l.Name); le.SetAttribute("Header", l.Header.Text); le.SetAttribute("Footer", l.Footer.Text);
-                le.SetAttribute("Visible", l.Visible.ToString()); if (l.DockArea != null) le.SetAttribute("DockArea", l.DockArea.Name);
+                var le = Item(legends, "Legend", l);
+                Value(Item(le, "Header", l.Header), "Text", l.Header.Text);
+                Value(Item(le, "Footer", l.Footer), "Text", l.Footer.Text);
+                Value(le, "Name", l.Name); Value(le, "Visible", l.Visible);
+                Reference(le, "DockArea", l.DockArea);
             }
-            foreach (Title t in Titles)
-            {
-                var te = Child(e, "Title"); te.SetAttribute("Name", t.Name); te.SetAttribute("Text", t.Text); te.SetAttribute("Visible", t.Visible.ToString());
-                te.SetAttribute("DockArea", t.DockArea.ToString()); te.SetAttribute("Font", new FontConverter().ConvertToInvariantString(t.Font.Font));
-            }
+            var series = Child(e, "Series");
             foreach (Series s in Series)
             {
-                var se = Child(e, "Series");
-                se.SetAttribute("Name", s.Name); se.SetAttribute("Type", s.Type.ToString()); se.SetAttribute("Visible", s.Visible.ToString());
-                if (s.ValueMemberX != null) se.SetAttribute("ValueMemberX", s.ValueMemberX);
-                if (s.ValueMembersY != null) se.SetAttribute("ValueMembersY", s.ValueMembersY);
-                se.SetAttribute("ColorPalette", s.ColorPalette.ToString());
-                if (s.ChartArea != null) se.SetAttribute("ChartArea", s.ChartArea.Name);
-                if (s.Legend != null) se.SetAttribute("Legend", s.Legend.Name);
-                if (s.AxisX != null) se.SetAttribute("AxisX", s.AxisX.Name);
-                if (s.AxisY != null) se.SetAttribute("AxisY", s.AxisY.Name);
-                foreach (var kv in s.Properties.Values) { var pe = Child(se, "Property"); pe.SetAttribute("Name", kv.Key); pe.InnerText = Convert.ToString(kv.Value, CultureInfo.InvariantCulture); }
+                var se = Item(series, "Series", s);
+                Value(se, "Name", s.Name); Value(se, "Type", s.Type); Value(se, "Visible", s.Visible); Value(se, "ColorPalette", s.ColorPalette);
+                if (s.ValueMemberX != null) Value(se, "ValueMemberX", s.ValueMemberX);
+                if (s.ValueMembersY != null) Value(se, "ValueMembersY", s.ValueMembersY);
+                Reference(se, "ChartArea", s.ChartArea); Reference(se, "AxisX", s.AxisX); Reference(se, "AxisY", s.AxisY); Reference(se, "Legend", s.Legend);
+                var props = Child(se, "Properties");
+                foreach (var kv in s.Properties.Values) { var pe = Child(props, "Property"); pe.SetAttribute("Name", kv.Key); pe.InnerText = Convert.ToString(kv.Value, CultureInfo.InvariantCulture); }
+                var points = Child(se, "Points");
                 foreach (DataPoint p in s.Points)
                 {
-                    var pe = Child(se, "Point"); pe.SetAttribute("X", Convert.ToString(p.XValue, CultureInfo.InvariantCulture));
+                    var pe = Child(points, "Point"); pe.SetAttribute("X", Convert.ToString(p.XValue, CultureInfo.InvariantCulture));
                     pe.SetAttribute("Y", string.Join(";", p.YValues.Select(v => v.ToString("R", CultureInfo.InvariantCulture))));
                 }
             }
+            var titles = Child(e, "Titles");
+            foreach (Title t in Titles)
+            {
+                var te = Item(titles, "Title", t);
+                Value(te, "Name", t.Name); Value(te, "Text", t.Text); Value(te, "Visible", t.Visible); Value(te, "Dock", t.DockArea);
+                Value(te, "Font", new FontConverter().ConvertToInvariantString(t.Font.Font));
+            }
         }
 
+        /// <summary>Reads what WriteXml wrote; a reference that names no id leaves the default (the first area, its axes X and Y, the first legend).</summary>
         public void ReadXml(XmlElement e)
         {
             Series.Clear(); Titles.Clear(); Legends.Clear(); ChartAreas.Clear();
-            bool B(XmlElement x, string n, bool def) => x.HasAttribute(n) ? bool.Parse(x.GetAttribute(n)) : def;
-            T En<T>(XmlElement x, string n, T def) where T : struct => x.HasAttribute(n) && Enum.TryParse(x.GetAttribute(n), out T v) ? v : def;
-            ColorPalette = En(e, "ColorPalette", ColorPalette.Default);
-            Backdrop.Style = En(e, "Backdrop", BackdropStyle.None);
-            foreach (XmlElement ae in e.SelectNodes("ChartArea"))
+            var ids = new Dictionary<string, object>();
+            string V(XmlElement x, string n) => x[n]?.InnerText ?? string.Empty;
+            bool B(XmlElement x, string n, bool def) => x[n] != null ? bool.Parse(x[n].InnerText) : def;
+            T En<T>(XmlElement x, string n, T def) where T : struct => x[n] != null && Enum.TryParse(x[n].InnerText, out T v) ? v : def;
+            T Item<T>(XmlElement x, T item) { if (x.HasAttribute("id")) ids[x.GetAttribute("id")] = item; return item; }
+            T Ref<T>(XmlElement x, string n) where T : class => x[n] != null && ids.TryGetValue(x[n].GetAttribute("reference-id"), out var o) ? o as T : null;
+            ColorPalette = e.HasAttribute("ColorPalette") && Enum.TryParse(e.GetAttribute("ColorPalette"), out ColorPalette cp) ? cp : ColorPalette.Default;
+            Backdrop.Style = e.HasAttribute("Backdrop") && Enum.TryParse(e.GetAttribute("Backdrop"), out BackdropStyle bs) ? bs : BackdropStyle.None;
+            foreach (XmlElement ae in e.SelectNodes("ChartAreas/ChartArea"))
             {
-                var a = new ChartArea { Name = ae.GetAttribute("Name") };
-                foreach (XmlElement xe in ae.SelectNodes("Axis"))
-                    a.Axes.Add(new Axis { Name = xe.GetAttribute("Name"), Visible = B(xe, "Visible", true), Title = xe.GetAttribute("Title"), LabelsVisible = B(xe, "LabelsVisible", true), LabelFormat = xe.GetAttribute("LabelFormat"), SmartLabels = B(xe, "SmartLabels", true) });
+                var a = Item(ae, new ChartArea { Name = V(ae, "Name") });
+                foreach (XmlElement xe in ae.SelectNodes("Axes/Axis"))
+                    a.Axes.Add(Item(xe, new Axis { Name = V(xe, "Name"), Visible = B(xe, "Visible", true), Title = V(xe, "Title"), LabelsVisible = B(xe, "LabelsVisible", true), LabelFormat = V(xe, "LabelFormat"), SmartLabels = B(xe, "SmartLabels", true) }));
                 ChartAreas.Add(a);
             }
-            foreach (XmlElement le in e.SelectNodes("Legend"))
+            foreach (XmlElement le in e.SelectNodes("Legends/Legend"))
             {
-                var l = new Legend { Name = le.GetAttribute("Name"), Visible = B(le, "Visible", true), DockArea = ChartAreas[le.GetAttribute("DockArea")] };
-                l.Header.Text = le.GetAttribute("Header"); l.Footer.Text = le.GetAttribute("Footer");
+                var l = Item(le, new Legend { Name = V(le, "Name"), Visible = B(le, "Visible", true) });
+                l.DockArea = Ref<ChartArea>(le, "DockArea") ?? (ChartAreas.Count > 0 ? ChartAreas[0] : null);
+                if (le["Header"] != null) l.Header.Text = V(le["Header"], "Text");
+                if (le["Footer"] != null) l.Footer.Text = V(le["Footer"], "Text");
                 Legends.Add(l);
             }
-            foreach (XmlElement te in e.SelectNodes("Title"))
+            foreach (XmlElement te in e.SelectNodes("Titles/Title"))
             {
-                var t = new Title { Name = te.GetAttribute("Name"), Text = te.GetAttribute("Text"), Visible = B(te, "Visible", true), DockArea = En(te, "DockArea", DockArea.Top) };
-                if (te.HasAttribute("Font")) t.Font.Font = (Font)new FontConverter().ConvertFromInvariantString(te.GetAttribute("Font"));
+                var t = new Title { Name = V(te, "Name"), Text = V(te, "Text"), Visible = B(te, "Visible", true), DockArea = En(te, "Dock", DockArea.Top) };
+                if (te["Font"] != null) t.Font.Font = (Font)new FontConverter().ConvertFromInvariantString(te["Font"].InnerText);
                 Titles.Add(t);
             }
-            foreach (XmlElement se in e.SelectNodes("Series"))
+            foreach (XmlElement se in e.SelectNodes("Series/Series"))
             {
-                var s = new Series { Name = se.GetAttribute("Name"), Type = En(se, "Type", ChartType.Bar2D), Visible = B(se, "Visible", true), ColorPalette = En(se, "ColorPalette", ColorPalette.None) };
-                s.ChartArea = ChartAreas[se.GetAttribute("ChartArea")];
-                s.Legend = Legends[se.GetAttribute("Legend")];
-                s.AxisX = s.ChartArea?.Axes[se.GetAttribute("AxisX")];
-                s.AxisY = s.ChartArea?.Axes[se.GetAttribute("AxisY")];
-                if (se.HasAttribute("ValueMemberX")) s.ValueMemberX = se.GetAttribute("ValueMemberX");
-                if (se.HasAttribute("ValueMembersY")) s.ValueMembersY = se.GetAttribute("ValueMembersY");
-                foreach (XmlElement pe in se.SelectNodes("Property")) s.Properties[pe.GetAttribute("Name")] = pe.InnerText;
-                foreach (XmlElement pe in se.SelectNodes("Point"))
+                var s = new Series { Name = V(se, "Name"), Type = En(se, "Type", ChartType.Bar2D), Visible = B(se, "Visible", true), ColorPalette = En(se, "ColorPalette", ColorPalette.None) };
+                s.ChartArea = Ref<ChartArea>(se, "ChartArea");
+                s.Legend = Ref<Legend>(se, "Legend");
+                s.AxisX = Ref<AxisBase>(se, "AxisX");
+                s.AxisY = Ref<AxisBase>(se, "AxisY");
+                if (se["ValueMemberX"] != null) s.ValueMemberX = se["ValueMemberX"].InnerText;
+                if (se["ValueMembersY"] != null) s.ValueMembersY = se["ValueMembersY"].InnerText;
+                foreach (XmlElement pe in se.SelectNodes("Properties/Property")) s.Properties[pe.GetAttribute("Name")] = pe.InnerText;
+                foreach (XmlElement pe in se.SelectNodes("Points/Point"))
                     s.Points.Add(new DataPoint(pe.GetAttribute("X"), pe.GetAttribute("Y").Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(v => double.Parse(v, CultureInfo.InvariantCulture)).ToArray()));
                 Series.Add(s);
             }
