@@ -17,7 +17,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
     {
         public static DialogResult LaunchAppliedAmountsForm([NotNull] IWin32Window target, [NotNull] DataRow ledgerEntryReceiptRow)
         {
-            var receiptType = ledgerEntryReceiptRow.Field<LedgerEntryType?>("ledger_entry_type_KEY");
+            var receiptType = (LedgerEntryType?)ledgerEntryReceiptRow.Field<int?>("ledger_entry_type_KEY");
             // A receipt row with no entry type cannot be routed, so the two auto-apply preferences
             // are logged and the dialog is reported as cancelled.
             if (!receiptType.HasValue)

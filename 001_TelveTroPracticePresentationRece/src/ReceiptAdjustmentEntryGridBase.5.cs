@@ -581,7 +581,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
         {
             DataRowView ledgerEntry = row.ListObject as DataRowView;
             if (ledgerEntry == null) return;
-            LedgerEntryType? ledgerEntryType = ledgerEntry.Row.Field<LedgerEntryType?>("ledger_entry_type_KEY");
+            LedgerEntryType? ledgerEntryType = (LedgerEntryType?)ledgerEntry.Row.Field<int?>("ledger_entry_type_KEY");
             if (!ledgerEntryType.HasValue) return;
             // Only entry types whose normal sign is -1 are auto-applied; others return untouched.
             if (ledgerEntryType.Value.NormalSign() != -1) return;

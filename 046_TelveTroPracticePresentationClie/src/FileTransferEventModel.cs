@@ -93,7 +93,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 
             if (columnsInRow.Contains(OfPrefix + "description"))                                    { OfContactDescription = row.Field<string>(OfPrefix + "description"); }
             if (columnsInRow.Contains(OfPrefix + "contact_id"))                                     { OfContactId = row.Field<string>(OfPrefix + "contact_id"); }
-            if (columnsInRow.Contains(OfPrefix + "contact_type_KEY"))                               { OfContactType = row.Field<ContactType?>(OfPrefix + "contact_type_KEY"); }
+            if (columnsInRow.Contains(OfPrefix + "contact_type_KEY"))                               { OfContactType = (ContactType?)row.Field<int?>(OfPrefix + "contact_type_KEY"); }
             if (columnsInRow.Contains(OfPrefix + "contact_type__description"))                      { OfContactTypeDescription = row.Field<string>(OfPrefix + "contact_type__description"); }
             return this;
         }

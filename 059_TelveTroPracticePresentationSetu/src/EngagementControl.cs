@@ -1409,7 +1409,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // A row with no recurring bill can keep no method, so the method is cleared first; the
             // checks below then read the cleared value and also clear the amount, staff and
             // activity of such a row.
-            var recurringBillMethod = dataRow.Field<PracticeSchema.Enumerations.RecurringBillMethod?>((string) PracticeSchema.EngagementEntity.RecurringBillMethodKey);
+            var recurringBillMethod = (PracticeSchema.Enumerations.RecurringBillMethod?)dataRow.Field<int?>((string) PracticeSchema.EngagementEntity.RecurringBillMethodKey);
 
             // Clear the _amount_ when there is no method or the method is activity based.
             if(!dataRow[(string) PracticeSchema.EngagementEntity.RecurringBillAmount].Equals(0.00m))

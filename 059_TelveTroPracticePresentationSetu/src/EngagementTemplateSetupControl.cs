@@ -267,9 +267,12 @@ public class EngagementTemplateSetupControl : DoubleSetupControl, ISetupScreenCo
 			}
 
 			// If there is already an engagement template in the database, refresh it.
-			DataRowView oCurrentItem = (DataRowView)this._itemTemplateBindingManager.Current;
-			int primaryKey = (Int32)oCurrentItem.Row[EngagementTemplateEntity.EngagementTemplateKey];
-			this._facade.Load( primaryKey );
+			if (this._itemTemplateBindingManager.Position >= 0)
+			{
+				DataRowView oCurrentItem = (DataRowView)this._itemTemplateBindingManager.Current;
+				int primaryKey = (Int32)oCurrentItem.Row[EngagementTemplateEntity.EngagementTemplateKey];
+				this._facade.Load( primaryKey );
+			}
 		}
 	}
 
@@ -527,8 +530,18 @@ public class EngagementTemplateSetupControl : DoubleSetupControl, ISetupScreenCo
 			this._listBindingManager = this.BindingContext[this._facade.EngagementTemplateListTable.DataSet, "Engagement_Template"];
 			this._itemTemplateBindingManager = this.BindingContext[this._facade, "Engagement_Template"];
 			// This member follows the FK_Engagement__Engagement_Template relation, so it tracks
-			// engagements of the current template only.
+			// engagements of the current template only. Mono makes no manager for it while no template
+			// is current, so a template is added and cancelled around it, as .NET does inside.
+			bool noTemplate = this._itemTemplateBindingManager.Count == 0;
+			if (noTemplate)
+			{
+				this._itemTemplateBindingManager.AddNew();
+			}
 			this._itemEngagementBindingManager = this.BindingContext[this._facade, "Engagement_Template.FK_Engagement__Engagement_Template"];
+			if (noTemplate)
+			{
+				this._itemTemplateBindingManager.CancelCurrentEdit();
+			}
 
 			this.ListBindingManagers.Add(this._listBindingManager);
 			this.DataBindingManagers.Add(this._itemTemplateBindingManager);
@@ -542,9 +555,9 @@ public class EngagementTemplateSetupControl : DoubleSetupControl, ISetupScreenCo
 			this._engagementControl.EngagementMember = "Engagement_Template.FK_Engagement__Engagement_Template";
 			this._engagementControl.DataSource = this._facade;
 
-			this._keyComboBox.DataSource = this._facade;
-			this._keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Engagement_Template", EngagementTemplateEntity.EngagementTemplateKey);
-			this._keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Engagement_Template", EngagementTemplateEntity.EngagementTemplateKey);
+			this._keyComboBox.DataSource = new CurrencyManagerListSource(this._itemTemplateBindingManager);
+			this._keyComboBox.DisplayMember = EngagementTemplateEntity.EngagementTemplateKey;
+			this._keyComboBox.ValueMember = EngagementTemplateEntity.EngagementTemplateKey;
 			this._keyComboBox.DataBindings.Add("SelectedValue", this._facade.EngagementTemplateListTable.DataSet, StringFormatter.Format("{0}.{1}", "Engagement_Template", EngagementTemplateEntity.EngagementTemplateKey));
 		}
 	}

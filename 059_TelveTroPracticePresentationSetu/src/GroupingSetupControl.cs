@@ -174,15 +174,11 @@ namespace TelveTro.Practice.Presentation.Setup
                     new Binding("Text", _groupingSetupFacade, _businessEntity.TableName + ".description"));
 
                 // Bind combobox control to data source in order to simulate current row index management
-                _keyComboBox.DataSource = _groupingSetupFacade;
+                _keyComboBox.DataSource = new CurrencyManagerListSource(_itemBindingManager);
 
-                _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}",
-                                                                    itemType,
-                                                                    _businessEntity.PrimaryKeyName);
+                _keyComboBox.DisplayMember = _businessEntity.PrimaryKeyName;
 
-                _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}",
-                                                                  itemType,
-                                                                  _businessEntity.PrimaryKeyName);
+                _keyComboBox.ValueMember = _businessEntity.PrimaryKeyName;
                 _keyComboBox.DataBindings.Add("SelectedValue",
                                               ListFacade.Instance,
                                               StringFormatter.Format("{0}.{1}",

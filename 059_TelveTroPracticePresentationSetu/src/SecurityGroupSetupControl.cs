@@ -79,9 +79,9 @@ namespace TelveTro.Practice.Presentation.Setup
             this._securityTreeView.ParentMember = PrivilegeEntity.ParentPrivilegeKey;
             this._listUltraGrid.DataMember = "Security_Group";
             this._listUltraGrid.DataSource = ListFacade.Instance;
-            this._keyComboBox.DataSource = this._securityGroupSetupFacade;
-            this._keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Security_Group", SecurityGroupEntity.SecurityGroupKey);
-            this._keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Security_Group", SecurityGroupEntity.SecurityGroupKey);
+            this._keyComboBox.DataSource = new CurrencyManagerListSource(this._itemBindingManager);
+            this._keyComboBox.DisplayMember = SecurityGroupEntity.SecurityGroupKey;
+            this._keyComboBox.ValueMember = SecurityGroupEntity.SecurityGroupKey;
             this._keyComboBox.DataBindings.Add("SelectedValue", ListFacade.Instance, StringFormatter.Format("{0}.{1}", "Security_Group", SecurityGroupEntity.SecurityGroupKey));
         }
 

@@ -75,12 +75,19 @@ namespace TelveTro.Practice.Reports
 
         public static void SetSizeRatio(this System.Windows.Forms.PropertyGrid propertyGrid, int sizeRatio)
         {
-            SetFieldNonPublic(propertyGrid, "dcSizeRatio", sizeRatio);
+            // Mono's property grid has neither this field nor the doc comment below; its description pane keeps its own size.
+            if (FindFieldNonPublic(propertyGrid, "dcSizeRatio") != null)
+            {
+                SetFieldNonPublic(propertyGrid, "dcSizeRatio", sizeRatio);
+            }
         }
 
         public static void SetUserSized(this System.Windows.Forms.PropertyGrid propertyGrid, bool userSized)
         {
-            SetFieldNonPublic(GetFieldNonPublic(propertyGrid, "doccomment"), "userSized", userSized);
+            if (FindFieldNonPublic(propertyGrid, "doccomment") != null)
+            {
+                SetFieldNonPublic(GetFieldNonPublic(propertyGrid, "doccomment"), "userSized", userSized);
+            }
         }
 
         public static void AppendGridItemPropertyDescriptors(this System.Windows.Forms.PropertyGrid propertyGrid, [NotNull] System.Collections.Generic.Dictionary<Type, System.Collections.Generic.HashSet<PropertyDescriptor>> gridItemPropertyDescriptors)

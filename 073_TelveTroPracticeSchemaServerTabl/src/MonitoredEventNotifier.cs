@@ -306,7 +306,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				galsaVelscription = row.Field<string>(galsaVelscriptionField.Name);
 				ScheduleItemType type = row.Field<ScheduleItemType>(ScheduleItemTypeEntity.ScheduleItemTypeKey);
 				typeResolver = EnumLanguageResolver.GetInstance(type);
-				BenefitType? benefitType = row.Field<BenefitType?>(BenefitEntity.BenefitTypeKey);
+				BenefitType? benefitType = (BenefitType?)row.Field<int?>(BenefitEntity.BenefitTypeKey);
 				// Program plan benefits show the localized benefit type name instead of the item's
 				// own description.
 				descriptionResolver = benefitType == BenefitType.ProgramPlan

@@ -145,11 +145,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             
             foreach (var row in rows)
             {
-                var trackingDescription = row.Field<TrackingDescription?>(
+                var trackingDescription = (TrackingDescription?)row.Field<int?>(
                     ScheduleItemEntity.TrackingDescriptionKey);
-                var scheduleBenefitStatus = row.Field<ScheduledBenefitStatus?>(
+                var scheduleBenefitStatus = (ScheduledBenefitStatus?)row.Field<int?>(
                     ScheduleItemEntity.ScheduledBenefitStatusKey);
-                var scheduledPhoneCallStatus = row.Field<ScheduledPhoneCallStatus?>(
+                var scheduledPhoneCallStatus = (ScheduledPhoneCallStatus?)row.Field<int?>(
                     ScheduleItemEntity.ScheduledPhoneCallStatusKey);
                 // Any one closing status makes the item closed (0); a null status never closes it.
                 // Example: tracking still open but phone call Done gives 0.

@@ -418,7 +418,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                     engagementTable.Rows.Add(row[EngagementEntity.EngagementKey], row[EngagementEntity.EngagementTemplateEngagementTemplateId],
                         row[EngagementEntity.Description]);
 
-                    var recurringBillMethod = row.Field<RecurringBillMethod?>(EngagementEntity.RecurringBillMethodKey);
+                    var recurringBillMethod = (RecurringBillMethod?)row.Field<int?>(EngagementEntity.RecurringBillMethodKey);
                     // Only engagements whose recurring billing is off or always on hold get a
                     // recurring bill row. A null method also skips the row.
                     if (recurringBillMethod != RecurringBillMethod.OffBilling && recurringBillMethod != RecurringBillMethod.AlwaysHoldBilling) {

@@ -246,7 +246,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                             && scheduleItemRow.Field<Enumerations.TrackingDescription>(ScheduleItemEntity.TrackingDescriptionKey).IsClosed()
                     })
                     .Where(a => a.isClosedByTrackingDescription
-                        || a.scheduleItemRow.Field<ScheduledPhoneCallStatus?>(ScheduleItemEntity.ScheduledPhoneCallStatusKey) == ScheduledPhoneCallStatus.Cancelled
+                        || (ScheduledPhoneCallStatus?)a.scheduleItemRow.Field<int?>(ScheduleItemEntity.ScheduledPhoneCallStatusKey) == ScheduledPhoneCallStatus.Cancelled
                     )
                     .Select(a => new
                     {

@@ -77,7 +77,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                      row["correct_file_transfer_status_KEY"]))
                {
                   int ftKey = row.Field<int>(FileTransferEntity.FileTransferKey);
-                  var newState = row.Field<FileTransferStatus?>("correct_file_transfer_status_KEY");
+                  var newState = (FileTransferStatus?)row.Field<int?>("correct_file_transfer_status_KEY");
                   switch (newState)
                   {
                      case FileTransferStatus.ReadyForDownload:
@@ -94,7 +94,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                            // notification query.
                            foreach (DataRow row2 in data.Rows)
                            {
-                              var toType = row2.Field<ContactType?>(Fields.ContactTypeKey.Name);
+                              var toType = (ContactType?)row2.Field<int?>(Fields.ContactTypeKey.Name);
                               // A row with a contact type uses the "with client" resource, which
                               // takes two extra format values. A null contact type falls back to
                               // the three-value form.
@@ -139,7 +139,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                         // No row from the completion query means no event is recorded, but the
                         // status is still corrected below.
                         if (rw == null) break;
-                        var ct = rw.Field<ContactType?>(Fields.ContactTypeKey.Name);
+                        var ct = (ContactType?)rw.Field<int?>(Fields.ContactTypeKey.Name);
                         var ir = ct.HasValue
                            ? new RecordedEventDetailsInfo
                            {
@@ -259,7 +259,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                            var rw = context.DataService.QueryRow(expr);
                            if (rw != null)
                            {
-                              var toType = rw.Field<ContactType?>(Fields.ContactTypeKey.Name);
+                              var toType = (ContactType?)rw.Field<int?>(Fields.ContactTypeKey.Name);
                               var codeType = rw.Field<FileTransferType>(Fields.FileTransferTypeKey.Name);
                               // For a transfer to the client the downloader is named by the staff
                               // description; otherwise the FileAs value is used.
@@ -306,7 +306,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                   // leaves rwKey null, so no event is raised for it.
                   bool signed = false;
                   int? rwKey = null;
-                  switch (row.Field<FileTransferFileSignatureStatus?>("correct_file_transfer_file_signature_status_KEY"))
+                  switch ((FileTransferFileSignatureStatus?)row.Field<int?>("correct_file_transfer_file_signature_status_KEY"))
                   {
                      case FileTransferFileSignatureStatus.Signed:
                         signed = true;
@@ -326,7 +326,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                      var rw = context.DataService.QueryRow(expr);
                      if (rw != null)
                      {
-                        var toType = rw.Field<ContactType?>(Fields.ContactTypeKey.Name);
+                        var toType = (ContactType?)rw.Field<int?>(Fields.ContactTypeKey.Name);
                         RecordedEventDetailsInfo evtDetails = null;
                         if (toType.HasValue)
                            evtDetails = new RecordedEventDetailsInfo

@@ -104,7 +104,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // occurrence.
       DataTable scheduleItemPredecessor = changes.RowsOfTable("Schedule_Item")
         .TouchedRows(DataRowState.Modified, ScheduleItemEntity.TrackingDescriptionKey)
-        .Where(row => row.Field<TrackingDescription?>(ScheduleItemEntity.TrackingDescriptionKey) == TrackingDescription.Completed)
+        .Where(row => (TrackingDescription?)row.Field<int?>(ScheduleItemEntity.TrackingDescriptionKey) == TrackingDescription.Completed)
         .Select(row => row.Field<int>(ScheduleItemEntity.ScheduleItemKey))
         .ToDataTable();
 
@@ -326,7 +326,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     private static bool HasClosedItems(DataSet dataSet)
     {
       return dataSet.RowsOfTable("Schedule_Item")
-        .Select(row => row.Field<TrackingDescription?>(ScheduleItemEntity.TrackingDescriptionKey))
+        .Select(row => (TrackingDescription?)row.Field<int?>(ScheduleItemEntity.TrackingDescriptionKey))
         .Any(tracking => tracking.HasValue && tracking.Value.IsClosed());
     }
 

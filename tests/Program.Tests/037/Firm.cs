@@ -139,6 +139,9 @@ namespace Program.Tests.P037
                 case "GetByKey": result = Select(call); break;
                 case "CreateDataAdapter": result = new Adapter(this, (string)call.Args[1]).GetTransparentProxy(); break;
                 case "AllocateUniqueIdentifier": result = _nextKey++; break;
+                case "TryGetEntity":   // the table's entity, as SQL Server's data service names it (a facade adds its relations)
+                    EntityFactory.Instance.TryCreateBusinessEntity((string)call.Args[0], out var entity);
+                    return new ReturnMessage(entity != null, new object[] { call.Args[0], entity }, 2, call.LogicalCallContext, call);
                 case "Update":
                     var data = (DataSet)call.Args[0];
                     Updates.Add(data.Copy());

@@ -1122,7 +1122,7 @@ namespace TelveTro.Practice.Core.Facade
                 }
                 EventType evType = (EventType)dataRow[MonitoredEventEntity.EventTypeKey];
                 EventClassType evClass = (EventClassType)dataRow[MonitoredEventEntity.EventClassTypeKey];
-                EventClassPropertyType? evClassProp = dataRow.Field<EventClassPropertyType?>(MonitoredEventEntity.EventClassPropertyTypeKey);
+                EventClassPropertyType? evClassProp = (EventClassPropertyType?)dataRow.Field<int?>(MonitoredEventEntity.EventClassPropertyTypeKey);
                 // An error on the key column is preferred. Otherwise the first other column
                 // holding an error is used, and if no column has one the row-level failure falls
                 // back to the generic message.

@@ -171,7 +171,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 			get
 			{
 				if( LinkType == LinkType.Interaction && InteractionRow != null )
-					return InteractionRow.Field< InteractionType? >( (string) InteractionEntity.InteractionTypeKey );
+					return (InteractionType?)InteractionRow.Field< int? >( (string) InteractionEntity.InteractionTypeKey );
 				return null;
 			}
 		}

@@ -33,7 +33,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					var dataRow = ((DataRowView)cell.Row.ListObject).Row;
 
 					// if method is populated, save the db call
-                    var activityMethod = dataRow.Field<ActivityMethod?>("activity__activity_method_KEY");
+                    var activityMethod = (ActivityMethod?)dataRow.Field<int?>("activity__activity_method_KEY");
 
 					// The cached method is used only when activity_KEY is unchanged, because a new
 					// activity may have another method.
@@ -49,7 +49,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 						var activityRow = dataRow.Table.DataSet.Tables["Activity"].Rows.Find(activityKey.Value) ?? ServiceManager.CurrentDataService.QueryRow(Entities.Activity.Restrict(Fields.ActivityKey == activityKey.Value).DropAllBut(Fields.ActivityMethodKey));
 
 						if (activityRow != null)
-							return activityRow.Field<ActivityMethod?>(ActivityEntity.ActivityMethodKey);
+							return (ActivityMethod?)activityRow.Field<int?>(ActivityEntity.ActivityMethodKey);
 					}
 				}
                 else if (cell.Row.ListObject is Models.TimeEntry_SheetEntrySummaryModel) // only used in approval

@@ -119,7 +119,7 @@ namespace TelveTro.PracticeSchema.Settings
 
         public UserPreferenceDefaultSheetDate? EntrySheetDate {
             // Nullable read, so a missing value gives null rather than an exception.
-            get { return _currentRow.Field<UserPreferenceDefaultSheetDate?>(UserPreferenceEntity.EntryUserPreferenceDefaultSheetDateKey); }
+            get { return (UserPreferenceDefaultSheetDate?)_currentRow.Field<int?>(UserPreferenceEntity.EntryUserPreferenceDefaultSheetDateKey); }
         }
 
         public bool EntrySheetDateSkip {
@@ -596,7 +596,7 @@ namespace TelveTro.PracticeSchema.Settings
             {
                 // A null column means no choice was stored, so the default is InvoiceDate.
                 // GetBillingWipDate then returns the invoice date itself.
-                return _currentRow.Field<UserPreferenceDefaultWipDate?>(UserPreferenceEntity.BillingUserPreferenceDefaultWipDateKey) ?? UserPreferenceDefaultWipDate.InvoiceDate;
+                return (UserPreferenceDefaultWipDate?)_currentRow.Field<int?>(UserPreferenceEntity.BillingUserPreferenceDefaultWipDateKey) ?? UserPreferenceDefaultWipDate.InvoiceDate;
             }
         }
 
@@ -646,7 +646,7 @@ namespace TelveTro.PracticeSchema.Settings
             get
             {
                 return
-                    _currentRow.Field<UserPreferenceDefaultSheetDate?>(
+                    (UserPreferenceDefaultSheetDate?)_currentRow.Field<int?>(
                         UserPreferenceEntity.ReceiptEntryUserPreferenceDefaultSheetDateKey);
             }
         }
