@@ -490,9 +490,9 @@ namespace TelveTro.Practice.Presentation.Setup
 				colorBinding.Parse += colorBinding_Parse;
 				_colorPicker.DataBindings.Add(colorBinding);
 
-				_keyComboBox.DataSource = _facade;
-				_keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Calendar_Category", (string)E.CalendarCategoryKey);
-				_keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Calendar_Category", (string)E.CalendarCategoryKey);
+				_keyComboBox.DataSource = new CurrencyManagerListSource(_itemBindingManager);
+				_keyComboBox.DisplayMember = E.CalendarCategoryKey;
+				_keyComboBox.ValueMember = E.CalendarCategoryKey;
 				_keyComboBox.DataBindings.Add("SelectedValue", ListFacade.Instance, StringFormatter.Format("{0}.{1}", "Calendar_Category", (string)E.CalendarCategoryKey));
 			}
 		}
