@@ -10,7 +10,7 @@ namespace Program.Tests.P010
         [Fact]
         public void StringsClassesReadTheirEmbeddedTexts()
         {
-            Assert.Equal("Phone #{0}", VariableStrings.DataOutput_Phone(CultureInfo.InvariantCulture));
+            Assert.Equal("Phone", VariableStrings.DataOutput_Phone(CultureInfo.InvariantCulture));
             Assert.False(string.IsNullOrEmpty(TelveTro.Practice.Resources.Strings.CalendarScreenTimelineHeader_IntervalLabel));
             Assert.NotNull(TelveTro.Common.Glossary.GlossaryStrings.ResourceManager.GetResourceSet(CultureInfo.InvariantCulture, true, false));
         }
@@ -20,7 +20,7 @@ namespace Program.Tests.P010
         {
             var manager = ResourceManagers.GetManager("Captions.NoSuchTable");
             Assert.Null(manager.GetString("Anything"));
-            Assert.Equal("Phone #{0}", ResourceManagers.GetManagerForType(typeof(VariableStrings)).GetString("DataOutput_Phone"));
+            Assert.Equal("Phone", ResourceManagers.GetManagerForType(typeof(VariableStrings)).GetString("DataOutput_Phone"));
         }
     }
 }
