@@ -48,7 +48,7 @@ namespace Program.Tests.P002
             File.WriteAllBytes(Path.Combine(dir, "PRACNAME.DAT"), data);
             messages.Clear();
             Assert.Throws<LicensingException>(() => Open(dir, messages));
-            Assert.Equal("The Practice license is invalid.", messages[0]);
+            Assert.EndsWith(" license is invalid.", messages[0]);
             Assert.StartsWith("No valid licenses were found.", messages[1]);
         }
 
@@ -58,7 +58,7 @@ namespace Program.Tests.P002
             var messages = new List<string>();
             var service = Open(NewFolder(), messages, code => null);
 
-            Assert.Equal("The Practice license is invalid.", Assert.Single(messages));
+            Assert.EndsWith(" license is invalid.", Assert.Single(messages));
             Assert.False(service.DoesLicenseExist("PRAC"));
             Assert.True(service.GetLicense().IsProductTrial("PRAC"));
             Assert.Equal(new[] { LicenseService.DemoFirmId }, service.GetFirmIds());

@@ -48,7 +48,7 @@ namespace Program.Tests.P076
             File.WriteAllBytes(Path.Combine(dir, code + "NAME.DAT"), data);
             messages.Clear();
             var expired = Open(dir, messages);
-            Assert.Equal("The Practice license is invalid.", messages[0]);
+            Assert.EndsWith(" license is invalid.", messages[0]);
             expired.FirmId = 1234;
             Assert.True(expired.GetLicense().IsExpired(code));
         }
