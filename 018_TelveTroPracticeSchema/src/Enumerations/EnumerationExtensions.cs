@@ -65,7 +65,9 @@ namespace TelveTro.PracticeSchema.Enumerations {
             }
 
             var enumType = enumValue.GetType();
-            var enumFullName = enumValue.ToString();
+            // Aliases share a value and ToString may give any of them, so the first member declared
+            // with the value names it.
+            var enumFullName = Array.Find(enumType.GetFields(BindingFlags.Public | BindingFlags.Static), f => f.GetValue(null).Equals(enumValue))?.Name ?? enumValue.ToString();
 
             // Checked only after the resource lookup, so a non-enum value reaches
             // GetBaseEnumDescription first and fails there or here.

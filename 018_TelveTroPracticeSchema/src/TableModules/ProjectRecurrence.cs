@@ -83,7 +83,7 @@ namespace TelveTro.PracticeSchema.TableModules
             return ValueDescriptionEntry.BuildEntries(CharacterCasing.Normal, languageInfo, currentCulture, false,
                                 RecurrenceType.None, RecurrenceType.Daily, RecurrenceType.Weekly, 
                                 RecurrenceType.SemiMonthly, RecurrenceType.Monthly, RecurrenceType.Quarterly,
-                                RecurrenceType.Yearly, RecurrenceType.Periodic, RecurrenceType.SemiAnnual);
+                                RecurrenceType.Yearly, RecurrenceType.Periodic, RecurrenceType.Custom);
         }
 
         public static ValueDescriptionEntry[] GetAccruableRecurrenceTypeValues(CultureInfo languageInfo, CultureInfo currentCulture)

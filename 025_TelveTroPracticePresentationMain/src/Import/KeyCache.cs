@@ -199,10 +199,11 @@ namespace TelveTro.Practice.Presentation.Main.Import
                   {
                      var localKey = row.IsNull(keyColumnNameFromTableName) ? InvalidKey : row.Field<int>(keyColumnNameFromTableName);
 
-                     // GetEnumName returns null when no member has the row's key, so the column
-                     // text is used instead.
-                     object value = enumType.GetEnumName(localKey) ?? row[columnName];
-                     dictionary[value] = localKey;
+                     // Every member name of the row's key finds it, aliases included; when no member
+                     // has the key, the column text is used instead.
+                     var names = Array.FindAll(enumType.GetEnumNames(), name => Convert.ToInt32(Enum.Parse(enumType, name), CultureInfo.InvariantCulture) == localKey);
+                     foreach (object value in names.Length > 0 ? names : new[] { row[columnName] })
+                        dictionary[value] = localKey;
                   }
                }
                _keys[key] = dictionary;

@@ -109,16 +109,15 @@ namespace TelveTro.Practice.Billing.DetailBilling {
                 }
             }
             else {
-                // With no sheets given, the dialog lists only new progress-bill entries that are
-                // adjustment billing entries.
+                // With no sheets given, the dialog lists only the new progress-bill entries.
                 foreach (BillingDecisionModel billingDecisionModel in _invoice.BillingDecisions) {
                     SheetEntryModel sheet = billingDecisionModel.SheetEntry;
-                    if (SheetEntryType.BillingAdjustment == sheet.SheetEntryType && sheet.IsNewProgressBill) {
+                    if (SheetEntryType.ProgressBilling == sheet.SheetEntryType && sheet.IsNewProgressBill) {
                         ses.Add(new ProgressAdjustmentEntryModel(sheet));
                     }
                 }
             }
-            using (ProgressAdjustmentEntryForm progressAdjustmentEntryForm = new ProgressAdjustmentEntryForm(ses, Invoice, SheetEntryType.BillingAdjustment)) {
+            using (ProgressAdjustmentEntryForm progressAdjustmentEntryForm = new ProgressAdjustmentEntryForm(ses, Invoice, SheetEntryType.ProgressBilling)) {
                 return HandleSheetEntryDialogResult(progressAdjustmentEntryForm.ShowDialog(this));
             }
         }

@@ -349,7 +349,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                     SheetEntryType sheetEntryType = (SheetEntryType) row["sheet_entry_type_KEY"];
                     // Only adjustment entries added in this session are approved and posted;
                     // stored adjustments keep their state.
-                    if (row.RowState == DataRowState.Added && (sheetEntryType == SheetEntryType.BillingAdjustment || sheetEntryType == SheetEntryType.AdjustmentNonBillingEntry)) {
+                    if (row.RowState == DataRowState.Added && (sheetEntryType == SheetEntryType.ProgressBilling || sheetEntryType == SheetEntryType.AdjustmentNonBillingEntry)) {
                         bool isPostedFromBilledStatus;
                         PracticeSchema.TableModules.SheetEntry.ApproveAndPostAdjustmentEntry(row, out isPostedFromBilledStatus, ServiceManager.CurrentDataService);
 

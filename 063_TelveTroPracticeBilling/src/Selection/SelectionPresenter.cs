@@ -493,7 +493,7 @@ namespace TelveTro.Practice.Billing.Selection
             // leaves the WIP amount as it is.
             switch (UserPreferences.Instance.BillingStandardRoundingMethod)
             {
-                case RoundingMethod.AlwaysRoundUp:
+                case RoundingMethod.StandardRounding:
                     result = TelveTro.Common.MathTools.RoundToInterval(result, UserPreferences.Instance.BillingRoundingIncrement);
                     break;
                 case RoundingMethod.UpIfExceeds:

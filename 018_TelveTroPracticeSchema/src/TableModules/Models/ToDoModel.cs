@@ -94,7 +94,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             {
                 DataSourceRow = dataRow,
                 IsAllDayEvent = true,
-                TrackingDescriptionKey = (int)Enumerations.TrackingDescription.ToBeScheduled,
+                TrackingDescriptionKey = (int)Enumerations.TrackingDescription.NotStarted,
                 TargetStartDateLocal = today,
                 TargetCompleteDateExclusiveLocal = today.AddDays(1)
             };

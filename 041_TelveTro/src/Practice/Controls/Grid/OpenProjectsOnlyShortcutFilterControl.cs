@@ -144,8 +144,8 @@ namespace TelveTro.Practice.Controls.Grid
 				{
 					restriction1 &= Expression.Constant(Fields.TrackingDescriptionKey.NotIn(new Expression[]
 					{
-						TrackingDescription.IncompletelyClosed,
-						TrackingDescription.FullyClosed
+						TrackingDescription.Cancelled,
+						TrackingDescription.Completed
 					}));
 				}
 

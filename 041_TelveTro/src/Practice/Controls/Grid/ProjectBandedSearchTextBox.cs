@@ -309,7 +309,7 @@ namespace TelveTro.Practice.Controls.Grid
             // unrestricted.
             SearchTextParent.CustomExpression = BuildBaseExpression().Restrict(
                 _infoIcon.Visible
-                    ? Fields.StaffKey.IsNotNull() & Expression.Constant(Fields.TrackingDescriptionKey.NotIn(TrackingDescription.FullyClosed, TrackingDescription.IncompletelyClosed))
+                    ? Fields.StaffKey.IsNotNull() & Expression.Constant(Fields.TrackingDescriptionKey.NotIn(TrackingDescription.Completed, TrackingDescription.Cancelled))
                     : null);
         }
 

@@ -177,7 +177,7 @@ namespace TelveTro.Practice.Controls.Grid
             // Open-only excludes only the two closed tracking descriptions. Every other tracking
             // description still matches.
             if (_filterOpenOnly)
-                systemFilter &= Expression.Constant(Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.FullyClosed, Enumerations.TrackingDescription.IncompletelyClosed));
+                systemFilter &= Expression.Constant(Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.Completed, Enumerations.TrackingDescription.Cancelled));
             SystemFilter = systemFilter;
         }
 

@@ -269,7 +269,7 @@ namespace TelveTro.Practice.Controls.Grid {
             {
                 // Because filter starts as null, this makes the filter the single NotIn condition.
                 // With the option off, SystemFilter is cleared to null.
-                filter &= Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.FullyClosed, Enumerations.TrackingDescription.IncompletelyClosed);
+                filter &= Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.Completed, Enumerations.TrackingDescription.Cancelled);
             }
 
             SystemFilter = filter;
@@ -388,7 +388,7 @@ namespace TelveTro.Practice.Controls.Grid {
                         Fields.ScheduleItemKey
                     )
                     .Restrict(_infoIcon.Visible ? ((Fields.AssignedStaffKey.IsNotNull()) & Expression.Constant(//Engagements may be drafts so fix that
-                            Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.FullyClosed, Enumerations.TrackingDescription.IncompletelyClosed))) : null)
+                            Fields.TrackingDescriptionKey.NotIn(Enumerations.TrackingDescription.Completed, Enumerations.TrackingDescription.Cancelled))) : null)
                     .Join(//Client
                         Entities.Client
                         .DropAllBut(Fields.ClientKey, Fields.Name1)

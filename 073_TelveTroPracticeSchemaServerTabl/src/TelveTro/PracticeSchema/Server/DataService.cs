@@ -672,7 +672,8 @@ namespace TelveTro.PracticeSchema.Server
                     if(enumForTableName != null)
                     {
                         Array enumValues = Enum.GetValues(enumForTableName);
-                        foreach (Enum item in enumValues)
+                        // Aliases repeat a value, which gets its rows once.
+                        foreach (Enum item in enumValues.Cast<Enum>().Distinct())
                         {
                             string baseEnumDescription = EnumerationExtensions.GetBaseEnumDescription(language, item, null);
                             addOptionList(tableInfo, language, Convert.ToInt32(item, CultureInfo.InvariantCulture), baseEnumDescription);
