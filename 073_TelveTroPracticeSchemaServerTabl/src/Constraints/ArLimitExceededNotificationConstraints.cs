@@ -21,9 +21,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             var stmContext = context as ServerTableModuleContext;
             if (stmContext == null) return;
 
-            MonitoredEvent.LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair((string)EventClassTypeEntity.EventClassTypeKey, EventClassType.Client));
+            MonitoredEvent.LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair((string)EventClassTypeEntity.EventClassTypeKey, EventClassType.Client_AR_Limit_Exceeded));
 
-            DataRow[] eventRows = MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.Client_AR_Limit_Exceeded, EventClassType.Client, null);
+            DataRow[] eventRows = MonitoredEvent.GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.Client_AR_Limit_Exceeded, EventClassType.Client_AR_Limit_Exceeded, null);
             // The event is recorded only when exactly one AR limit monitored event is configured
             // for clients; none or several means nothing is recorded.
             if (eventRows == null || eventRows.Length != 1) return;

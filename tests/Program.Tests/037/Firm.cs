@@ -177,7 +177,7 @@ namespace Program.Tests.P037
                 return result;
             var table = source.Clone();
             foreach (DataRow row in source.Rows)
-                if (keys.All(k => !source.Columns.Contains(k.Key) || Equals(row[k.Key], k.Value)))
+                if (keys.All(k => !source.Columns.Contains(k.Key) || Equals(row[k.Key], k.Value is Enum ? Convert.ToInt32(k.Value) : k.Value)))
                     table.ImportRow(row);
             result.Tables.Add(table);
             foreach (var related in call.Args.OfType<RelatedTableInfo[]>().SelectMany(r => r))
