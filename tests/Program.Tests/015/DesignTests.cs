@@ -37,7 +37,7 @@ namespace Program.Tests.P015
         [Theory]
         [InlineData(ReportType.Invoice, "INVOICE_ROOT")]
         [InlineData(ReportType.Statement, "STATEMENT_ROOT")]
-        [InlineData(ReportType.WebSite, null)]
+        [InlineData(ReportType.Undefined, null)]
         public void FormatsHangUnderTheirRoot(ReportType type, string parentKey)
         {
             // Invoices and statements sit directly under their roots; types with no layout get no parent.
