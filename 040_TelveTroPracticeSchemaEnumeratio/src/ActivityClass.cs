@@ -5,13 +5,13 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ActivityClass
     {
+        Billable = 1,
         Time = Billable,
         Produce = Billable,
         Engagement = Billable,
         TimeAndExpense = Billable,
         ActivityClass_Billing = Billable,
         Client = Billable,
-        Billable = 1,
         NonBillable = 2,
         ActivityClass2 = NonBillable,
         Administrative = 3,

@@ -5,17 +5,17 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ActivityMethod
     {
+        Time = 1,
         Service = Time,
         Actual = Time,
         ActivityDriven = Time,
         BillingRate = Time,
         TimeMultiplier = Time,
-        Time = 1,
-        Amount = Expense,
-        AdministrativeActivity = Expense,
         Expense = 2,
         ExpenseUnitPlus = Expense,
         TimeAndExpenses = Expense,
+        Amount = Expense,
+        AdministrativeActivity = Expense,
         NotSet = 10,
     }
 }

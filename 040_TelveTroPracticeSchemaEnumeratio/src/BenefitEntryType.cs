@@ -6,11 +6,11 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum BenefitEntryType
     {
         ManualAdjustment = 1,
+        CarryoverAdjustment = 2,
         Lost = CarryoverAdjustment,
         Hour = CarryoverAdjustment,
-        CarryoverAdjustment = 2,
-        EarnedAnnualBalance = Earned,
         Earned = 3,
+        EarnedAnnualBalance = Earned,
         Used = 4,
         Disbursal = Used,
     }

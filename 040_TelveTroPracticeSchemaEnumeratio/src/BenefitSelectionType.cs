@@ -5,11 +5,11 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BenefitSelectionType
     {
-        Donated = BenefitYearToDate,
         BenefitYearToDate = 1,
-        Accrued = CurrentBenefitYear,
+        Donated = BenefitYearToDate,
         CurrentBenefitYear = 2,
         PriorYear = CurrentBenefitYear,
+        Accrued = CurrentBenefitYear,
         AllEntries = 3,
         Used = AllEntries,
     }

@@ -5,9 +5,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BenefitType
     {
+        CompTime = 1,
         ProgramPlan = CompTime,
         Holiday = CompTime,
-        CompTime = 1,
         Accruable = 2,
         Sick = Accruable,
     }

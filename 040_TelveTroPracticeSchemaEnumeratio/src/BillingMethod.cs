@@ -5,11 +5,11 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum BillingMethod
     {
-        Services = Client,
         Client = 1,
-        TransactionBased = Engagement,
+        Services = Client,
         Engagement = 2,
         Time = Engagement,
+        TransactionBased = Engagement,
         Project = 3,
         Workflow = Project,
         NoInvoicing = Project,

@@ -12,8 +12,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         Cellular = Car,
         Home = 4,
         Residence = Home,
-        Cellular2 = Mobile,
         Mobile = 5,
+        Cellular2 = Mobile,
         Pager = 6,
         Other = 7,
     }

@@ -5,20 +5,20 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum ContactType
     {
-        OrganizationMain = Client,
         Client = 1,
         Person = Client,
+        OrganizationMain = Client,
         Staff = 2,
         NetStaff = Staff,
-        Undetermined = Standalone,
-        Referral = Standalone,
         Standalone = 3,
         Organization = Standalone,
         Relationship = Standalone,
-        Firm = Office,
+        Undetermined = Standalone,
+        Referral = Standalone,
         Office = 4,
         Vendor = Office,
         Company = Office,
         RolodexContact = Office,
+        Firm = Office,
     }
 }

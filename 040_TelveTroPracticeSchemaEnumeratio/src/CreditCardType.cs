@@ -5,9 +5,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum CreditCardType
     {
-        Other = None,
         None = 0,
         Unknown = None,
+        Other = None,
         MasterCard = 1,
         Visa = 2,
         AmericanExpress = 3,

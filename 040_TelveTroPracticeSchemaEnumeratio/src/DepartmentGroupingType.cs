@@ -6,8 +6,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum DepartmentGroupingType
     {
         ProjectResponsiblesDepartment = 998,
-        Project_Template = ProjectAssignedsDepartment,
         ProjectAssignedsDepartment = 999,
+        Project_Template = ProjectAssignedsDepartment,
         SpecifiedDepartment = 1000,
         Parent_Engagement = SpecifiedDepartment,
     }

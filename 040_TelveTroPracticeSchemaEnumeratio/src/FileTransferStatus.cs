@@ -8,8 +8,8 @@ namespace TelveTro.PracticeSchema.Enumerations
         WaitingForFiles = 0,
         ReadyForDownload,
         Complete,
-        Deleted = Expired,
         Expired = 3,
+        Deleted = Expired,
         Canceled,
     }
 }

@@ -6,9 +6,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum FirmDateType
     {
         Year = 1,
-        Distribution = Period,
         Period = 2,
         RulesBeginDate = Period,
+        Distribution = Period,
         BenefitYear = 3,
     }
 }

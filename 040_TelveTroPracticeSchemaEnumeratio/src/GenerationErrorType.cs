@@ -6,18 +6,18 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum GenerationErrorType
     {
         None = 0,
-        SeriesIssue = ItemRecurrenceNotSupported,
         ItemRecurrenceNotSupported = 1,
         NoMoreInstancesInMonth = ItemRecurrenceNotSupported,
+        SeriesIssue = ItemRecurrenceNotSupported,
         ItemNotRecurring = 2,
         PerpetualRecurrenceLimit = ItemNotRecurring,
         ItemRecurrenceExists = 3,
         JulianDateOverlap = ItemRecurrenceExists,
+        OccurrencesHaveBeenGenerated = 4,
         GenerationComplete = OccurrencesHaveBeenGenerated,
         MaximumOccurrencesLimit = OccurrencesHaveBeenGenerated,
-        OccurrencesHaveBeenGenerated = 4,
-        ClientIssue = Other,
         Other = 5,
         Required = Other,
+        ClientIssue = Other,
     }
 }

@@ -5,9 +5,9 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum InteractionAssociation : byte
     {
-        Recipient = Contact,
         Contact = 0,
         Client = Contact,
+        Recipient = Contact,
         Staff = 1,
         SenderRecipient = Staff,
         Originator = 2,

@@ -6,10 +6,10 @@ namespace TelveTro.PracticeSchema.Enumerations
     public enum InvoiceFormatStorageStyle
     {
         Unknown = 1,
-        NvarcharMax = NotStored,
         NotStored = 2,
-        CompressedXml = CompressedDocumentData,
+        NvarcharMax = NotStored,
         CompressedDocumentData = 3,
         VarbinaryMax = CompressedDocumentData,
+        CompressedXml = CompressedDocumentData,
     }
 }

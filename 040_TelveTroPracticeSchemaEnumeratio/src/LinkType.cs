@@ -5,8 +5,8 @@ namespace TelveTro.PracticeSchema.Enumerations
     /// </summary>
     public enum LinkType
     {
-        StagedAttachment = FileSystemFile,
         FileSystemFile = 0,
+        StagedAttachment = FileSystemFile,
         FileSystemFolder,
         Uri,
         Interaction,

@@ -53,6 +53,8 @@ namespace Program.Tests.P030
         public DashboardTests()
         {
             NoDatabase.Install();
+            // The registry is a process-wide singleton: start from what a process with no signed-in user has.
+            typeof(Portlets).GetField("_allPortlets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Portlets.Instance, null);
         }
 
         private static DataSet SavedLayout()

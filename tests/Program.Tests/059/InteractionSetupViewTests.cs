@@ -23,7 +23,7 @@ namespace Program.Tests.P059
                 form.Controls.Add(view);
                 form.Show();
                 var button = (EnumContextTypeButton)view.Controls.Find("_phoneTypeContextMenuButton", true).Single();
-                Assert.Equal(Enum.GetValues(typeof(ContactPhoneType)).Cast<int>().OrderBy(k => k), button.EnumItems.Select(Convert.ToInt32));
+                Assert.Equal(Enum.GetValues(typeof(ContactPhoneType)).Cast<int>().Distinct().OrderBy(k => k), button.EnumItems.Select(Convert.ToInt32));
             }
         }
     }
