@@ -147,6 +147,26 @@ namespace TelveTro.Practice.Presentation.Setup
 		private KernelStackSpaceProtectionTableLayoutPanel _tableLayoutPanel;
 		private Panel _recurrencePanel;
 
+		public ProjectTemplateSetupControl()
+		{
+			_copyContextMenu = new ContextMenu();
+			InitializeComponent();
+			InitializeContextMenu();
+			InitializeCopyMenu();
+
+			_dataService = ServiceManager.CurrentDataService;
+			_trackingDescriptionIdEditor = new UltraTextEditor { DataFilter = new TrackingDescriptionDataFilter() };
+			_staffQualificationDescriptionEditor = new UltraTextEditor();
+
+			_projectTemplateSetupFacade = new ProjectTemplateSetupFacade();
+			_projectTemplateSetupFacade.Locale = System.Globalization.CultureInfo.InvariantCulture;
+			_projectTemplateSetupFacade.IsDirtyChanged += ProjectTemplateSetupFacade_IsDirtyChanged;
+
+			_taskTemplateGrid.BeforeRowsDeleted += TaskTemplateGrid_BeforeRowsDeleted;
+			_projectTemplateExtensionGrid.AfterRowInsert += _projectTemplateExtensionGrid_AfterRowAddOrRemove;
+			_projectTemplateExtensionGrid.AfterRowsDeleted += _projectTemplateExtensionGrid_AfterRowAddOrRemove;
+		}
+
 		/// <summary>
 		/// Releases the facade's data access together with the control, so closing the screen does
 		/// not leave the template data access open.

@@ -27,6 +27,19 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private readonly TaxAreaSetupFacade _facade;
 
+        #region Constructor
+        public TaxAreaControl()
+        {
+            // This call is required by the Windows.Forms Designer.
+            InitializeComponent();
+
+            _facade = new TaxAreaSetupFacade();
+            _facade.DataSetName = "Tax_Area";
+            _facade.Locale = CultureInfo.InvariantCulture;
+            _facade.IsDirtyChanged += facade_IsDirtyChanged;
+        }
+        #endregion
+
         #region TranslationSupport
         /// <summary>
         /// Translate all the internal controls.
