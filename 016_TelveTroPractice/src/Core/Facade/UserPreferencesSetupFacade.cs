@@ -20,6 +20,7 @@ namespace TelveTro.Practice.Core.Facade
       UserPreferenceCustomFieldColumnEntity.Instance.FillSchema(this, false);
       UserPreferenceDefaultSheetDateEntity.Instance.FillSchema(this, false);
       UserPreferenceDefaultEntryDateEntity.Instance.FillSchema(this, false);
+      CustomFieldEntity.Instance.FillSchema(this, false);
       _userPreferencesTable = Tables[UserPreferenceEntity._TableName];
       _userPreferencesTable.ColumnChanged += ColumnChangedDirty;
     }
@@ -42,6 +43,7 @@ namespace TelveTro.Practice.Core.Facade
       DataService.CreateDataAdapter(this, UserPreferenceDefaultSheetDateEntity._TableName).Fill(this, null);
       DataService.CreateDataAdapter(this, UserPreferenceDefaultEntryDateEntity._TableName).Fill(this, null);
       DataService.CreateDataAdapter(this, UserPreferenceEntity._TableName).Fill(this, Fields.StaffKey == staffKey);
+      LoadCustomFields(Fields.StaffKey == staffKey);
       AcceptChanges();
     }
 
@@ -56,7 +58,16 @@ namespace TelveTro.Practice.Core.Facade
       DataService.CreateDataAdapter(this, UserPreferenceDefaultSheetDateEntity._TableName).Fill(this, null);
       DataService.CreateDataAdapter(this, UserPreferenceDefaultEntryDateEntity._TableName).Fill(this, null);
       DataService.CreateDataAdapter(this, UserPreferenceEntity._TableName).Fill(this, Expression.IsNull(Fields.StaffKey));
+      LoadCustomFields(Expression.IsNull(Fields.StaffKey));
       AcceptChanges();
+    }
+
+    /// <summary>Loads the time entry custom fields and the loaded preference row's settings for them.</summary>
+    private void LoadCustomFields(Expression staff)
+    {
+      DataService.CreateDataAdapter(this, CustomFieldEntity._TableName).Fill(this, Fields.TableInformationKey == TableInfo.SheetEntry.TableInformationKey);
+      DataService.CreateDataAdapter(this, UserPreferenceCustomFieldColumnEntity._TableName)
+        .Fill(this, Fields.UserPreferenceKey.In(Entities.UserPreference.Restrict(staff).DropAllBut(Fields.UserPreferenceKey)));
     }
 
     /// <summary>Copies the firm template row's values into the given row; without a template the row keeps its defaults.</summary>
