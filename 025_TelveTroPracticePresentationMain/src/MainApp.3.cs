@@ -71,6 +71,8 @@ namespace TelveTro.Practice.Presentation.Main
 
       _menuUltraToolbarsManager.EndUpdate();
 
+			DropDownListManager.InitializeInstance();
+
 			// Initialize some dynamic date range values
 			PracticeDynamicValues.InitializeCalendarRanges();
 

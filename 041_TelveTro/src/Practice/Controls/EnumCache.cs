@@ -143,7 +143,7 @@ namespace TelveTro.Practice.Controls
         /// <summary>The entity of the enum's table (e.g. InteractionSubtype → InteractionSubtypeEntity.Instance), or null.</summary>
         private static EntityBase FindEntity(Type enumType)
         {
-            Type entityType = typeof(EnumerationTableMapping).Assembly.GetType("TelveTro.PracticeSchema." + enumType.Name + "Entity", false);
+            Type entityType = typeof(EntityBase).Assembly.GetType("TelveTro.PracticeSchema." + enumType.Name + "Entity", false);
             PropertyInfo instance = entityType?.GetProperty("Instance", BindingFlags.Public | BindingFlags.Static);
             try
             {
