@@ -143,6 +143,9 @@ namespace Microsoft.Practices.CompositeUI.WinForms
             {
                 if (smartPartInfo.Position == TabPosition.Beginning) TabPages.Insert(0, page);
                 else TabPages.Add(page);
+                // Windows Forms creates a page added to a created tab control (so its smart part
+                // loads) before hiding it; Mono leaves a page that is not selected uncreated.
+                if (IsHandleCreated && SelectedTab != page) { Control shown = page; shown.Visible = true; shown.Visible = false; }
             }
             finally { _populating = wasPopulating; }
         }
