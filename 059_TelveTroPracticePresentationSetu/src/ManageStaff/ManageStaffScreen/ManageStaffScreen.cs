@@ -1,10 +1,13 @@
 // Missing project class, written from its callers (025 MainApp, 053 portlets, 044 calendar screens) and
 // from ManageStaffWorkItem, which nothing else builds: the Manage Staff screen hosts the work item's tab
 // control (assignments, schedules, schedule items, benefits, targets; each only with its view privilege).
+using System;
+using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTabControl;
 using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.IUI;
+using TelveTro.Common.Glossary;
 using TelveTro.Common.Settings.Client;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
@@ -23,15 +26,18 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             Controls.Add(_tabControl);
         }
 
-        /// <summary>Builds the tabs on first showing, then opens the tab the link asks for.</summary>
+        /// <summary>Builds the tabs when loaded, so the screen's translation finds them.</summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            _workItem = new ManageStaffWorkItem(new CommonStringKeyValueSettings("Actions.ManageStaff"), ServiceManager.CurrentDataService) { TabControl = _tabControl };
+            _workItem.Run();
+            base.OnLoad(e);
+        }
+
+        /// <summary>Opens the tab the link asks for.</summary>
         protected override void OnScreenVisible()
         {
             base.OnScreenVisible();
-            if (_workItem == null)
-            {
-                _workItem = new ManageStaffWorkItem(new CommonStringKeyValueSettings("Actions.ManageStaff"), ServiceManager.CurrentDataService) { TabControl = _tabControl };
-                _workItem.Run();
-            }
             _workItem.LinkInfo = LinkInfo as ManageStaffLinkInfo ?? new ManageStaffLinkInfo();
             _workItem.ShowScreen();
             _workItem.RefreshData();
@@ -46,6 +52,13 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 _workItem.CancelBackgroundTasks();
             }
             base.OnScreenChanging(e);
+        }
+
+        public override void PerformTranslation()
+        {
+            foreach (var tab in _tabControl.Tabs.OfType<ITranslator>())
+                tab.PerformTranslation();
+            base.PerformTranslation();
         }
 
         public override void RefreshData()
