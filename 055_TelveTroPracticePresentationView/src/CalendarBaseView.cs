@@ -66,7 +66,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             multipleViewsControl = new CalendarWithMultipleViewsControl { Dock = DockStyle.Fill };
             headerPanel = new Panel { Dock = DockStyle.Top, Height = 32 };
             panel1 = new Panel { Dock = DockStyle.Left, Width = 213 };
-            timelineIntervalControl = new TimelineIntervalControl { Dock = DockStyle.Right };
+            timelineIntervalControl = new TimelineIntervalControl { Dock = DockStyle.Right, UltraTimeLine = multipleViewsControl.UltraTimelineView };
             SuspendLayout();
             headerPanel.Controls.Add(timelineIntervalControl);
             headerPanel.Controls.Add(panel1);
