@@ -8,7 +8,7 @@ namespace Program.Tests.P007
     public class StartTests
     {
         /// <summary>The built program beside the test's own build (NNN_Name/bin/Debug/net48 under the tree's root).</summary>
-        private static string Exe()
+        internal static string Exe()
         {
             for (var dir = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory); dir != null; dir = dir.Parent)
             {

@@ -17,10 +17,10 @@ namespace TelveTro.Practice.Core.Facade
     public UserPreferencesSetupFacade()
     {
       UserPreferenceEntity.Instance.FillSchema(this);
+      CustomFieldEntity.Instance.FillSchema(this, false);
       UserPreferenceCustomFieldColumnEntity.Instance.FillSchema(this, false);
       UserPreferenceDefaultSheetDateEntity.Instance.FillSchema(this, false);
       UserPreferenceDefaultEntryDateEntity.Instance.FillSchema(this, false);
-      CustomFieldEntity.Instance.FillSchema(this, false);
       _userPreferencesTable = Tables[UserPreferenceEntity._TableName];
       _userPreferencesTable.ColumnChanged += ColumnChangedDirty;
     }

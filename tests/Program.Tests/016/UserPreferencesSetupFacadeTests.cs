@@ -1,0 +1,30 @@
+using System.Data;
+using TelveTro.Practice.Core.Facade;
+using TelveTro.PracticeSchema;
+using Xunit;
+
+namespace Program.Tests.P016
+{
+    [Collection("037 firm")]
+    public class UserPreferencesSetupFacadeTests
+    {
+        [Fact]
+        public void AStaffMembersPreferencesComeWithTheTimeEntryCustomFieldsAndTheirSettings()
+        {
+            var firm = new P037.Firm("Practice_ab12");
+            firm.Preferences((UserPreferenceEntity.UserPreferenceKey, 3));
+            P037.Firm.Add(CustomFieldEntity.Instance.FillSchema(firm.Tables, false),
+                (CustomFieldEntity.CustomFieldKey, 5), (CustomFieldEntity.TableInformationKey, TableInfo.SheetEntry.TableInformationKey));
+            P037.Firm.Add(UserPreferenceCustomFieldColumnEntity.Instance.FillSchema(firm.Tables, false),
+                (UserPreferenceCustomFieldColumnEntity.UserPreferenceKey, 3), (UserPreferenceCustomFieldColumnEntity.CustomFieldKey, 5));
+            firm.Open();
+
+            var facade = new UserPreferencesSetupFacade();
+            facade.Initialize();
+            facade.Load(7);
+
+            Assert.NotNull(facade.Tables[CustomFieldEntity._TableName].Rows.Find(5));
+            Assert.NotNull(facade.Tables[UserPreferenceCustomFieldColumnEntity._TableName].Rows.Find(new object[] { 3, 5 }));
+        }
+    }
+}
