@@ -60,14 +60,13 @@ namespace Program.Tests.P037
                 if (call.MethodName == "Fill" || call.MethodName == "FillFromQuery")
                 {
                     var target = (DataSet)call.Args[0];
+                    // One merge for all the tables, so that the target's relations are checked once parents and children are both in.
+                    var set = new DataSet { Locale = CultureInfo.InvariantCulture };
                     foreach (DataTable table in target.Tables)
                         if (_firm.Tables.Tables[table.TableName] != null)
-                        {
-                            var set = new DataSet { Locale = CultureInfo.InvariantCulture };
                             set.Tables.Add(_firm.Tables.Tables[table.TableName].Copy());
-                            set.AcceptChanges();
-                            target.Merge(set, false, MissingSchemaAction.Ignore);
-                        }
+                    set.AcceptChanges();
+                    target.Merge(set, false, MissingSchemaAction.Ignore);
                     result = target.Tables[_table]?.Rows.Count ?? 0;
                 }
                 return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
