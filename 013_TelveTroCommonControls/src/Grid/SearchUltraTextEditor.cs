@@ -147,7 +147,7 @@ namespace TelveTro.Common.Controls.Grid
         {
             add
             {
-                ((SearchEditorWithText)this.Editor).InitializeLayout += value;
+                this._searchEditorWithText.InitializeLayout += value;
             }
             remove
             {
@@ -162,7 +162,7 @@ namespace TelveTro.Common.Controls.Grid
         {
             add
             {
-                ((SearchEditorWithText)this.Editor).InitializeRowPaged += value;
+                this._searchEditorWithText.InitializeRowPaged += value;
             }
             remove
             {

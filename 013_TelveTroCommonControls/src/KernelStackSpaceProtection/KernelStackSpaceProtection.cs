@@ -18,7 +18,7 @@ namespace TelveTro.Common.Controls.KernelStackSpaceProtection
         protected override void OnSizeChanged(EventArgs e)
         {
             if (IsHandleCreated)
-                BeginInvoke(new Action<EventArgs>(base.OnSizeChanged), e);
+                BeginInvoke(new Action<EventArgs>(args => base.OnSizeChanged(args)), e);
             else
                 base.OnSizeChanged(e);
         }
@@ -29,7 +29,7 @@ namespace TelveTro.Common.Controls.KernelStackSpaceProtection
         protected override void OnSizeChanged(EventArgs e)
         {
             if (IsHandleCreated)
-                BeginInvoke(new Action<EventArgs>(base.OnSizeChanged), e);
+                BeginInvoke(new Action<EventArgs>(args => base.OnSizeChanged(args)), e);
             else
                 base.OnSizeChanged(e);
         }
@@ -40,7 +40,7 @@ namespace TelveTro.Common.Controls.KernelStackSpaceProtection
         protected override void OnSizeChanged(EventArgs e)
         {
             if (IsHandleCreated)
-                BeginInvoke(new Action<EventArgs>(base.OnSizeChanged), e);
+                BeginInvoke(new Action<EventArgs>(args => base.OnSizeChanged(args)), e);
             else
                 base.OnSizeChanged(e);
         }
@@ -51,7 +51,7 @@ namespace TelveTro.Common.Controls.KernelStackSpaceProtection
         protected override void OnSizeChanged(EventArgs e)
         {
             if (IsHandleCreated)
-                BeginInvoke(new Action<EventArgs>(base.OnSizeChanged), e);
+                BeginInvoke(new Action<EventArgs>(args => base.OnSizeChanged(args)), e);
             else
                 base.OnSizeChanged(e);
         }

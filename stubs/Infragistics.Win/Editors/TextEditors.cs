@@ -23,6 +23,7 @@ namespace Infragistics.Win.UltraWinEditors
             ButtonsRight = new EditorButtonsCollection(); ButtonsLeft = new EditorButtonsCollection();
             ButtonsRight.SetOwner(this); ButtonsLeft.SetOwner(this);
             ButtonsRight.Changed += (s, e) => LayoutButtons(); ButtonsLeft.Changed += (s, e) => LayoutButtons();
+            var was = Making; Making = this; try { _editor = CreateEditorWithText(); } finally { Making = was; } _editor.Control = this;
         }
         /// <summary>The control whose editor is being made; the editor's text box is that control from the start.</summary>
         [ThreadStatic] internal static TextEditorControlBase Making;
@@ -46,8 +47,11 @@ namespace Infragistics.Win.UltraWinEditors
         public new Infragistics.Win.AutoCompleteMode AutoCompleteMode { get; set; }
         public ScrollBars Scrollbars { get => ScrollBars; set => ScrollBars = value; }
         public bool IsInEditMode => Focused;
+        internal override bool Editing => IsInEditMode;
+        /// <summary>The control's own TextChanged, raised for every change of its text (its editor's text box raises its own while editing only).</summary>
+        public new event EventHandler TextChanged { add => ((Control)this).TextChanged += value; remove => ((Control)this).TextChanged -= value; }
         public virtual object Value { get => Text; set => Text = value == null || value == DBNull.Value ? string.Empty : value.ToString(); }
-        public EditorWithText Editor { get { if (_editor == null) { var was = Making; Making = this; try { _editor = CreateEditorWithText(); } finally { Making = was; } _editor.Control = this; } return _editor; } }
+        public EditorWithText Editor => _editor;
         protected virtual EditorWithText CreateEditorWithText() => new EditorWithText();
         protected virtual EditorWithText CreateEditorWithText(EmbeddableEditorOwnerBase owner) => new EditorWithText(owner);
         public IEditorDataFilter DataFilter { get => Editor.DataFilter; set { Editor.DataFilter = value; OnPropertyChanged(new PropertyChangedEventArgs(new PropChangeInfo(this, PropertyID.DataFilter, null))); } }

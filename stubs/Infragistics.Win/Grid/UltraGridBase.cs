@@ -235,9 +235,14 @@ namespace Infragistics.Win.UltraWinGrid
         }
 
         // ---- binding ----
+        private int _initializing;
+        /// <summary>Between BeginInit and EndInit (a designer's InitializeComponent) the grid binds nothing; EndInit binds the data source then set.</summary>
+        public override void BeginInit() => _initializing++;
+        public override void EndInit() { if (_initializing > 0 && --_initializing == 0 && _dataSource != null) Bind(); }
         /// <summary>Builds bands and columns from the data source (keeping designer columns), raises InitializeLayout, then loads the rows.</summary>
         protected void Bind()
         {
+            if (_initializing > 0) return;
             if (_bindingList != null) _bindingList.ListChanged -= OnListChanged;
             _bindingList = null;
             var list = ResolveList();
@@ -301,7 +306,11 @@ namespace Infragistics.Win.UltraWinGrid
                 }
             }
             var rootProps = list is ITypedList tl ? tl.GetItemProperties(null) : ListBindingHelper.GetListItemProperties(list);
-            var rootKey = list is DataView dv ? dv.Table?.TableName ?? "Band 0" : (list.GetType().IsGenericType ? list.GetType().GetGenericArguments()[0].Name : "Band 0");
+            // The root band takes the list's name; through a binding source, that of the list inside it (Mono names a table's by its rows' type).
+            var inner = (list as BindingSource)?.List ?? list;
+            var rootKey = inner is DataView dv ? dv.Table?.TableName ?? "Band 0"
+                : inner is ITypedList named && !string.IsNullOrEmpty(named.GetListName(null)) ? named.GetListName(null)
+                : (inner.GetType().IsGenericType ? inner.GetType().GetGenericArguments()[0].Name : "Band 0");
             // Bound to a table, the bands take the names of the table and its relations, as designed bands are laid over them.
             if (designed.Count > 0 && !string.IsNullOrEmpty(designed[0].Key) && !(list is DataView)) rootKey = designed[0].Key;
             AddBand(rootKey, -1, rootProps, null, 0);

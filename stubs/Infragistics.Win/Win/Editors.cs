@@ -161,8 +161,13 @@ namespace Infragistics.Win
     public interface IProvidesEmbeddableEditor { EmbeddableEditorBase Editor { get; } }
     /// <summary>A control that an editor places over its element while editing.</summary>
     public interface IEmbeddedControl { UIElement OwningElement { get; } }
-    /// <summary>The text box a text editor edits in.</summary>
-    public class EmbeddableTextBox : TextBox { }
+    /// <summary>The text box a text editor edits in. The library shows it in edit mode only, so its TextChanged is raised while editing.</summary>
+    public class EmbeddableTextBox : TextBox
+    {
+        public new event EventHandler TextChanged;
+        internal virtual bool Editing => true;
+        protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); if (Editing) TextChanged?.Invoke(this, e); }
+    }
     /// <summary>The text box an editor shows over its element while editing.</summary>
     public class EmbeddableTextBoxWithUIPermissions : EmbeddableTextBox, IEmbeddedControl
     {

@@ -25,16 +25,16 @@ namespace Program.Tests.P049
         }
 
         [Fact]
-        public void InitialisingNeedsAFactoryAndStopsAtTheMissingCommandsServer()
+        public void InitialisingNeedsAFactoryAndGoesOnWithoutTheCommandsServer()
         {
             Assert.Throws<ArgumentNullException>(() => DatasharingLogic.InitializeApplication(null));
-            // Mono has no COM activation, so creating the commands server by ProgID throws and no instance is kept.
-            Assert.IsType<NotImplementedException>(Record.Exception(() => DatasharingLogic.InitializeApplication(() => null)));
-            Assert.Null(DatasharingLogicBase.Instance);
-            // The constructor attached its settings handler before it failed: take it off, so later settings changes don't reach the half-made instance.
-            var handlers = (EventHandler)typeof(FirmSettings).GetField("FirmSettingsChanged", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-            foreach (var handler in handlers?.GetInvocationList() ?? new Delegate[0])
-                if (handler.Target is DatasharingLogic) FirmSettings.FirmSettingsChanged -= (EventHandler)handler;
+            // No datasharing COM server is registered here (Mono has no COM activation): the logic is made without it, as
+            // InitializeApplication makes it (not kept as the process-wide instance, which can be set only once).
+            var logic = (DatasharingLogic)Activator.CreateInstance(typeof(DatasharingLogic), BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { (Func<IDataService>)(() => null) }, null);
+            // Its settings handler is taken off, so later settings changes don't reach it.
+            FirmSettings.FirmSettingsChanged -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), logic, "FirmSettings_FirmSettingsChanged");
+
+            Assert.False(logic.DatasharingEnabled);
         }
 
         [Fact]
@@ -42,7 +42,7 @@ namespace Program.Tests.P049
         {
             var client = new WCisClient();
 
-            Assert.IsType<NotImplementedException>(Record.Exception(() => client.CreateNewClient()));
+            Assert.False(client.CreateNewClient());
             Assert.Null(client.ComObject);
         }
 

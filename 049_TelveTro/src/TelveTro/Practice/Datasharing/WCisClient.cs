@@ -121,9 +121,12 @@ namespace TelveTro.Practice.Datasharing
 		[CanBeNull]
 		private static wcis.ICISClient CreateOleClient()
 		{
-			// The ProgID must be registered on the machine, or creation returns null.
+			// The ProgID must be registered on the machine, or creation returns null (Mono, which has no
+			// COM activation, refuses every ProgID instead).
 			const string progId = "CSDataShare_Version8_PRACTICE_CS.OleManager";
-			var t = Type.GetTypeFromProgID(progId);
+			Type t;
+			try { t = Type.GetTypeFromProgID(progId); }
+			catch (NotImplementedException) { t = null; }
 			if (t == null)
 			{
 				Logger.Warning(string.Format("Could not find Type information for: {0}", progId));

@@ -99,9 +99,11 @@ namespace TelveTro.Practice.Datasharing
         private static ICISCommands CreateOleCommands()
         {
             const string progId = "CSDataShare_Version8_PRACTICE_CS.OleCommands";
-            // Returns null when the ProgID is not registered on this machine, so a missing COM
-            // install is logged rather than thrown.
-            var type = Type.GetTypeFromProgID(progId);
+            // Returns null when the ProgID is not registered on this machine (Mono, which has no COM
+            // activation, refuses every ProgID instead), so a missing COM install is logged rather than thrown.
+            Type type;
+            try { type = Type.GetTypeFromProgID(progId); }
+            catch (NotImplementedException) { type = null; }
             if (type is null)
             {
                 Logger.Warning($"Could not find Type information for: {progId}");
