@@ -201,7 +201,9 @@ namespace Infragistics.Win.UltraWinGrid
         public IValueList ValueList { get; set; }
         public IEditorDataFilter EditorDataFilter { get; set; }
         public System.Windows.Forms.Control EditorComponent { get; set; }
-        public EmbeddableEditorBase Editor { get; set; }
+        private EmbeddableEditorBase _editor;
+        /// <summary>The column's editor: a text editor unless one is set.</summary>
+        public EmbeddableEditorBase Editor { get => _editor ?? (_editor = new EditorWithText()); set => _editor = value; }
         public EmbeddableEditorBase EditorResolved => Editor;
         public string Formula { get; set; }
         public RowLayoutColumnInfo RowLayoutColumnInfo { get; } = new RowLayoutColumnInfo();

@@ -68,7 +68,7 @@ namespace Infragistics.Win.Misc
         private ToolStripDropDown _host;
         public SplitButtonDisplayStyle Style { get; set; }
         internal override ControlUIElementBase CreateMainElement() => new DropDownButtonElement(this);
-        /// <summary>The button's elements: the main part and, in split style, the arrow part.</summary>
+        /// <summary>The button's elements: the main part and the arrow part (which, in split style, alone drops the popup down).</summary>
         private class DropDownButtonElement : ControlUIElementBase
         {
             private readonly UltraDropDownButton _b;
@@ -77,13 +77,9 @@ namespace Infragistics.Win.Misc
             {
                 ChildElements.Clear();
                 var r = _b.ClientRectangle;
-                if (_b.Style == SplitButtonDisplayStyle.Split)
-                {
-                    int w = _b.DropDownArrowWidth > 0 ? _b.DropDownArrowWidth : 16;
-                    ChildElements.Add(new SplitButtonUIElement(this) { Rect = new Rectangle(r.X, r.Y, r.Width - w, r.Height) });
-                    ChildElements.Add(new SplitButtonDropDownUIElement(this) { Rect = new Rectangle(r.Right - w, r.Y, w, r.Height) });
-                }
-                else ChildElements.Add(new SplitButtonUIElement(this) { Rect = r });
+                int w = _b.DropDownArrowWidth > 0 ? _b.DropDownArrowWidth : 16;
+                ChildElements.Add(new SplitButtonUIElement(this) { Rect = new Rectangle(r.X, r.Y, r.Width - w, r.Height) });
+                ChildElements.Add(new SplitButtonDropDownUIElement(this) { Rect = new Rectangle(r.Right - w, r.Y, w, r.Height) });
             }
         }
         public object PopupItem { get; set; }
