@@ -306,11 +306,9 @@ namespace Infragistics.Win.UltraWinGrid
                 }
             }
             var rootProps = list is ITypedList tl ? tl.GetItemProperties(null) : ListBindingHelper.GetListItemProperties(list);
-            // The root band takes the list's name; through a binding source, that of the list inside it (Mono names a table's by its rows' type).
+            // Through a binding source, the root band takes the name of the list inside it.
             var inner = (list as BindingSource)?.List ?? list;
-            var rootKey = inner is DataView dv ? dv.Table?.TableName ?? "Band 0"
-                : inner is ITypedList named && !string.IsNullOrEmpty(named.GetListName(null)) ? named.GetListName(null)
-                : (inner.GetType().IsGenericType ? inner.GetType().GetGenericArguments()[0].Name : "Band 0");
+            var rootKey = inner is DataView dv ? dv.Table?.TableName ?? "Band 0" : (inner.GetType().IsGenericType ? inner.GetType().GetGenericArguments()[0].Name : "Band 0");
             // Bound to a table, the bands take the names of the table and its relations, as designed bands are laid over them.
             if (designed.Count > 0 && !string.IsNullOrEmpty(designed[0].Key) && !(list is DataView)) rootKey = designed[0].Key;
             AddBand(rootKey, -1, rootProps, null, 0);
