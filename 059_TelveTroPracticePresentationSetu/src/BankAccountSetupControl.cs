@@ -301,14 +301,10 @@ namespace TelveTro.Practice.Presentation.Setup
                                    StringFormatter.Format("{0}.{1}", "Bank_Account",
                                                           BankAccountEntity.BankAccountId)));
 
-                _keyComboBox.DataSource = _facade;
-                _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}",
-                                                                    "Bank_Account",
-                                                                    BankAccountEntity.BankAccountKey);
+                _keyComboBox.DataSource = new CurrencyManagerListSource(_itemBindingManager);
+                _keyComboBox.DisplayMember = BankAccountEntity.BankAccountKey;
 
-                _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}",
-                                                                  "Bank_Account",
-                                                                  BankAccountEntity.BankAccountKey);
+                _keyComboBox.ValueMember = BankAccountEntity.BankAccountKey;
 
                 // Binding SelectedValue to the list keeps the detail record following the row
                 // selected in the grid.

@@ -2321,9 +2321,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
 				// Binding the key combo box to Contact.contact_KEY is what makes ContactKey follow
 				// the current row.
-				_keyComboBox.DataSource = _datasource;
-				_keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Contact", "contact_KEY");
-				_keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Contact", "contact_KEY");
+				_keyComboBox.DataSource = new CurrencyManagerListSource(ItemBindingManager);
+				_keyComboBox.DisplayMember = "contact_KEY";
+				_keyComboBox.ValueMember = "contact_KEY";
 
 				RefreshLinksAndCustomFieldsBinding();
 			}

@@ -1283,9 +1283,9 @@ namespace TelveTro.Practice.Presentation.Setup
 			_lengthCalculatorDropDown.DataBindings.Add("Value", _facade, property + CustomFieldEntity.Length);
 			_scaleCalculatorDropDown.DataBindings.Add("Value", _facade, property + CustomFieldEntity.Scale);
 
-			_keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Custom_Field", CustomFieldEntity.CustomFieldKey);
-			_keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Custom_Field", CustomFieldEntity.CustomFieldKey);
-			_keyComboBox.DataSource = _facade;
+			_keyComboBox.DisplayMember = CustomFieldEntity.CustomFieldKey;
+			_keyComboBox.ValueMember = CustomFieldEntity.CustomFieldKey;
+			_keyComboBox.DataSource = new CurrencyManagerListSource(_customFieldBindingManager);
 			_keyComboBox.DataBindings.Add(new Binding("SelectedValue", ListFacade.Instance, StringFormatter.Format("{0}.{1}", "Custom_Field", CustomFieldEntity.CustomFieldKey)));
 
 			_sortCalculatorDropDown.DataBindings.Add("Value", _facade, property + CustomFieldEntity.Sort);

@@ -314,9 +314,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
 			// The hidden combo shares the key between the detail facade and the list position: its
 			// value is bound to the list and its items come from the facade.
-			this._keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", tableName, EducationAccountancyEntity.EducationAccountancyKey);
-			this._keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", tableName, EducationAccountancyEntity.EducationAccountancyKey);
-			this._keyComboBox.DataSource = _facade;
+			this._keyComboBox.DisplayMember = EducationAccountancyEntity.EducationAccountancyKey;
+			this._keyComboBox.ValueMember = EducationAccountancyEntity.EducationAccountancyKey;
+			this._keyComboBox.DataSource = new CurrencyManagerListSource(_bindingManager);
             this._keyComboBox.DataBindings.Add(new Binding("SelectedValue", ListFacade.Instance, StringFormatter.Format("{0}.{1}", tableName, EducationAccountancyEntity.EducationAccountancyKey)));
 
             _listUltraGrid.DataMember = tableName;

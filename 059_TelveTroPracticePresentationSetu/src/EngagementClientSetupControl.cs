@@ -15,6 +15,7 @@ namespace TelveTro.Practice.Presentation.Setup
   using TelveTro.PracticeSchema;
   using TelveTro.PracticeSchema.TableModules;
   using TelveTro.Common;
+  using TelveTro.Common.Controls;
   using TelveTro.Common.Glossary;
   using TelveTro.PracticeSchema.Enumerations;
   using TelveTro.Common.DataService;
@@ -607,9 +608,9 @@ namespace TelveTro.Practice.Presentation.Setup
         ListBindingManagers.Add(_listBindingManager);
         DataBindingManagers.Add(_itemEngagementBindingManager);
 
-        _keyComboBox.DataSource = _facade;
-        _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Engagement", EngagementEntity.EngagementKey);
-        _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Engagement", EngagementEntity.EngagementKey);
+        _keyComboBox.DataSource = new CurrencyManagerListSource(_itemEngagementBindingManager);
+        _keyComboBox.DisplayMember = EngagementEntity.EngagementKey;
+        _keyComboBox.ValueMember = EngagementEntity.EngagementKey;
         _keyComboBox.DataBindings.Add("SelectedValue", _facade.EngagementListTable.DataSet, StringFormatter.Format("{0}.{1}", "Engagement_List", "engagement_KEY"));
 
         _listUltraGrid.DataMember = "Engagement_List";

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinGrid;
 using TelveTro.Common;
+using TelveTro.Common.Controls;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;
 using TelveTro.PracticeSchema;

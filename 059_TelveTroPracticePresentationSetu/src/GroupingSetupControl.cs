@@ -6,6 +6,7 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using TelveTro.Common;
+using TelveTro.Common.Controls;
 using TelveTro.Common.DataSharing;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Glossary;

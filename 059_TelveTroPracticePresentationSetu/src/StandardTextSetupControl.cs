@@ -404,9 +404,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 this._idEnhancedUltraTextEditor.DataBindings.Add("Text", this._standardTextSetupFacade, Common.StringFormatter.Format("{0}.{1}", StandardTextTableName, StandardTextEntity.StandardTextId));
                 this._descriptionUltraTextEditor.DataBindings.Add("Text", this._standardTextSetupFacade, Common.StringFormatter.Format("{0}.{1}", StandardTextTableName, StandardTextEntity.LongDescription));
 
-                this._keyComboBox.DataSource = this._standardTextSetupFacade;
-                this._keyComboBox.DisplayMember = Common.StringFormatter.Format("{0}.{1}", StandardTextTableName, StandardTextEntity.StandardTextKey);
-                this._keyComboBox.ValueMember = Common.StringFormatter.Format("{0}.{1}", StandardTextTableName, StandardTextEntity.StandardTextKey);
+                this._keyComboBox.DataSource = new CurrencyManagerListSource(this._itemBindingManager);
+                this._keyComboBox.DisplayMember = StandardTextEntity.StandardTextKey;
+                this._keyComboBox.ValueMember = StandardTextEntity.StandardTextKey;
                 // SelectedValue is bound to the key of the current list row, while the items come
                 // from the detail facade, so the combo links the list selection with the item
                 // being edited.

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using TelveTro.Common;
+using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.SmartControls;
 using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.DataService;
@@ -580,9 +581,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 _glAccountUltraText.DataBindings.Add(new Binding("Text", _facade, "Taxing_Authority." + (string)TaxingAuthorityEntity.GLAccount));
 
-                _keyComboBox.DataSource = _facade;
-                _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Taxing_Authority", (string)TaxingAuthorityEntity.TaxingAuthorityKey);
-                _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Taxing_Authority", (string)TaxingAuthorityEntity.TaxingAuthorityKey);
+                _keyComboBox.DataSource = new CurrencyManagerListSource(_itemBindingManager);
+                _keyComboBox.DisplayMember = (string)TaxingAuthorityEntity.TaxingAuthorityKey;
+                _keyComboBox.ValueMember = (string)TaxingAuthorityEntity.TaxingAuthorityKey;
                 // The combo lists facade keys but binds its selected value to the list's key
                 // column. A change of list selection therefore changes the combo's value.
                 _keyComboBox.DataBindings.Add(

@@ -244,11 +244,11 @@ namespace TelveTro.Common.Controls.Filters
         {
             _dataSource = dataSet;
                 
-            _keyComboBox.DataSource = _dataSource;
-            // Display and value both use Filter.FilterID, so SelectedValue is the ID of the
-            // current Filter row.
-            _keyComboBox.DisplayMember = "Filter.FilterID";
-            _keyComboBox.ValueMember = "Filter.FilterID";
+            _keyComboBox.DataSource = new CurrencyManagerListSource(BindingContext[_dataSource, "Filter"]);
+            // Display and value both use the Filter rows' FilterID, so SelectedValue is the ID of
+            // the current Filter row.
+            _keyComboBox.DisplayMember = "FilterID";
+            _keyComboBox.ValueMember = "FilterID";
             _keyComboBox.DataBindings.Clear();
         }
 

@@ -1008,9 +1008,9 @@ namespace TelveTro.Common.Controls.Filters
 
       _filterNameTextBox.DataBindings.Clear();
       _filterNameTextBox.DataBindings.Add("Text", _dataSource, "Filter.Description");
-      _keyComboBox.DataSource = _dataSource;
-      _keyComboBox.DisplayMember = "Filter.FilterID";
-      _keyComboBox.ValueMember = "Filter.FilterID";
+      _keyComboBox.DataSource = new CurrencyManagerListSource(_filterCurrencyManager);
+      _keyComboBox.DisplayMember = "FilterID";
+      _keyComboBox.ValueMember = "FilterID";
       _keyComboBox.DataBindings.Add("SelectedValue", _listDataSource, "FilterID");
 
       // FilterBy data is built only when there is a current filter; it must exist before the

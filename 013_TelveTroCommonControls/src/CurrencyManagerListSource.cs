@@ -2,14 +2,14 @@ using System.Collections;
 using System.ComponentModel;
 using System.Windows.Forms;
 
-namespace TelveTro.Practice.Presentation.Setup
+namespace TelveTro.Common.Controls
 {
 	/// <summary>
 	/// A list control's data source that hands it a binding manager already made (such as one taken for
 	/// "Table" of a data set), so that selecting an item moves that manager's position. Mono's list
 	/// controls take no "Table.Column" members; through this source they bind to "Column" alone.
 	/// </summary>
-	internal sealed class CurrencyManagerListSource : IListSource, ICurrencyManagerProvider
+	public sealed class CurrencyManagerListSource : IListSource, ICurrencyManagerProvider
 	{
 		public CurrencyManagerListSource(BindingManagerBase bindingManager)
 		{
