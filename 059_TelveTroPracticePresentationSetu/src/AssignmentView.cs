@@ -354,8 +354,11 @@ namespace TelveTro.Practice.Presentation.Setup
                 // The filter control offers only filters from the "Staff" filter list.
                 _subFilterControl.FilterTypeKey = CommonServiceManager.ActiveFilterManager.ConvertFilterListNameToID("Staff");
                 // OnValidation writes the key back only when the filter control validates, the
-                // same moment SubFilterControl_Validating rebuilds the staff filter.
-                _subFilterControl.DataBindings.Add("Value", _dataSource, "StaffQualificationsFilterKey", true, DataSourceUpdateMode.OnValidation);
+                // same moment SubFilterControl_Validating rebuilds the staff filter. An empty filter
+                // holds DBNull, which the nullable key takes as null (as .NET's formatting parses it;
+                // Mono's binding passes DBNull on).
+                _subFilterControl.DataBindings.Add("Value", _dataSource, "StaffQualificationsFilterKey", true, DataSourceUpdateMode.OnValidation)
+                    .Parse += (sender, e) => { if (e.Value == DBNull.Value) e.Value = null; };
                 _staffRadioButton.DataBindings.Add("Checked", _dataSource, "IsAssignedStaffMethod");
                 _workQueueRadioButton.DataBindings.Add("Checked", _dataSource, "IsWorkQueueMethod");
                 _errorProvider.DataSource = _dataSource;

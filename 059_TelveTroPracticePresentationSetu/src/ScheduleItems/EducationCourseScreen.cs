@@ -59,6 +59,10 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
       _deleteMenuStrip.Opening += _deleteMenuStrip_Opening;
 
       _assignedStaffControl.OnTheFlyStrings = new StaffOnTheFlyStrings();
+
+      // An empty key box holds DBNull, which a nullable key takes as null (as .NET's formatting
+      // parses it; Mono's binding passes DBNull on).
+      _deliveryFormatSearchTextBox.DataBindings["Key"].Parse += (sender, e) => { if (e.Value == DBNull.Value) e.Value = null; };
     }
 
     private void _dateRangeDisplayManager_PropertyChanged(object? sender, PropertyChangedEventArgs e)

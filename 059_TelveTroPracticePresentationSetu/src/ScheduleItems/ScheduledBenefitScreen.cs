@@ -38,6 +38,11 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             _staffSearchTextBox.KeyChanged += (sender, e) => OnStaffChanged?.Invoke(this, EventArgs.Empty);
             _benefitSearchTextBox.KeyChanged += (sender, e) => OnBenefitChanged?.Invoke(this, EventArgs.Empty);
             _statusDropDownList.ValueChanged += (sender, e) => OnStatusChanged?.Invoke(this, EventArgs.Empty);
+
+            // An empty key box holds DBNull, which a nullable key takes as null (as .NET's formatting
+            // parses it; Mono's binding passes DBNull on).
+            _staffSearchTextBox.DataBindings["Key"].Parse += (sender, e) => { if (e.Value == DBNull.Value) e.Value = null; };
+            _benefitSearchTextBox.DataBindings["Key"].Parse += (sender, e) => { if (e.Value == DBNull.Value) e.Value = null; };
         }
 
         public ScheduledBenefitModel DataSource

@@ -125,6 +125,11 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems {
             _assignedStaffControl.Validated += (sender, e) => { _errorProvider.SetError(_assignedStaffControl, string.Empty); };
 
             _assignedStaffControl.OnTheFlyStrings = new StaffOnTheFlyStrings();
+
+            // An empty reminder date or tracking description holds DBNull, which the nullable value
+            // takes as null (as .NET's formatting parses it; Mono's binding passes DBNull on).
+            _reminderDateTimeControl.DataBindings["Value"].Parse += (sender, e) => { if (e.Value == DBNull.Value) e.Value = null; };
+            _trackingDescriptionDropDownList.DataBindings["Value"].Parse += (sender, e) => { if (e.Value == DBNull.Value) e.Value = null; };
         }
 
         #endregion

@@ -23,6 +23,7 @@ namespace Program.Tests.P037
         public readonly List<DataSet> Updates = new List<DataSet>();
         private readonly AuthorizationToken _token;
         private int _nextKey = 1000;
+        private readonly ServiceLocator _services = new ServiceLocator();
         private readonly TelveTro.PracticeSchema.License.PracticeLicenseData _license = new TelveTro.PracticeSchema.License.PracticeLicenseData(new[] {
             new TelveTro.Common.License.ProductInformation(TelveTro.PracticeSchema.License.PracticeProductInformation.PracticeProductCode, "Practice", new sbyte[] { 1, 2, 3, 4, 5, 6, 7 }, true, null) });
 
@@ -78,6 +79,7 @@ namespace Program.Tests.P037
         public Firm(string catalogName, params Privilege[] deniedRoles) : base(typeof(IDataService))
         {
             Privileges.Initialize();
+            _services.Register<TelveTro.Common.Glossary.GlossaryTerms>(_ => TelveTro.Common.Glossary.GlossaryTerms.Instance);
             var roles = Enumerable.Repeat('1', 4096).ToArray();
             foreach (var role in deniedRoles)
                 roles[(int)role] = '0';
@@ -136,6 +138,7 @@ namespace Program.Tests.P037
                 case "get_Authorization": result = _token; break;
                 case "get_LanguageProvider": result = this; break;
                 case "get_License": result = _license; break;
+                case "get_Services": result = _services; break;
                 case "Clone": result = Service; break;
                 case "Get":
                 case "GetByKey": result = Select(call); break;
@@ -149,6 +152,13 @@ namespace Program.Tests.P037
                     Updates.Add(data.Copy());
                     data.AcceptChanges();
                     result = data;
+                    break;
+                case "QueryTables":
+                    var tables = new DataSet { Locale = CultureInfo.InvariantCulture };
+                    foreach (var query in (IEnumerable<TableQuery>)call.Args[0])
+                        tables.Tables.Add(Tables.Tables[query.TableName]?.Copy() ?? new DataTable(query.TableName));
+                    tables.AcceptChanges();
+                    result = tables;
                     break;
                 case "QueryTable":
                     if (call.Args[0] is string name)
