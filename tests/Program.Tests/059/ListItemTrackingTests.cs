@@ -1,6 +1,11 @@
+using System;
 using System.Data;
 using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
 using System.Windows.Forms;
+using TelveTro.Common.Controls;
+using TelveTro.Practice.Controls.Filters;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.PracticeSchema;
 using Xunit;
@@ -19,9 +24,25 @@ namespace Program.Tests.P059
             var firm = new P037.Firm("Practice_ab12");
             LastTableModificationEntity.Instance.FillSchema(firm.Tables, false);
             ActiveFilterEntity.Instance.FillSchema(firm.Tables, false);
+            var filterTypes = firm.Tables.Tables.Add("Filter_Type");
+            filterTypes.Columns.Add("filter_type_KEY", typeof(int));
+            filterTypes.Columns.Add("list_name");
             ListFacade.Instance.ClearAllTables();
             firm.Open();
+            CommonServiceManager.Initialize(ActiveFilterManager.Instance);
             return firm;
+        }
+
+        /// <summary>Shows the form and throws what its screen threw while opening; left unhandled, Mono
+        /// prints it and quits the thread's message loops, which ends a later test's modal dialog.</summary>
+        private static void Show(Form form)
+        {
+            Exception thrown = null;
+            ThreadExceptionEventHandler keep = (s, e) => thrown = thrown ?? e.Exception;
+            Application.ThreadException += keep;
+            try { form.Show(); }
+            finally { Application.ThreadException -= keep; }
+            if (thrown != null) ExceptionDispatchInfo.Capture(thrown).Throw();
         }
 
         [Fact]
@@ -33,7 +54,7 @@ namespace Program.Tests.P059
             {
                 var control = Brand.With(() => new GroupingSetupControl());
                 form.Controls.Add(control);
-                form.Show();
+                Show(form);
                 control.BusinessEntity = DepartmentEntity.Instance;
 
                 Assert.Equal(4, Field<ComboBox>(control, "_keyComboBox").SelectedValue);
@@ -55,7 +76,7 @@ namespace Program.Tests.P059
             {
                 var control = Brand.With(() => new SecurityGroupSetupControl());
                 form.Controls.Add(control);
-                form.Show();
+                Show(form);
 
                 Assert.Equal(3, Field<ComboBox>(control, "_keyComboBox").SelectedValue);
                 Assert.Equal("Partners", ((DataRowView)Field<BindingManagerBase>(control, "_itemBindingManager").Current)["description"]);
@@ -71,7 +92,7 @@ namespace Program.Tests.P059
             {
                 var control = Brand.With(() => new EngagementTemplateSetupControl());
                 form.Controls.Add(control);
-                form.Show();
+                Show(form);
                 control.RefreshData();
 
                 Assert.Equal(0, Field<BindingManagerBase>(control, "_itemEngagementBindingManager").Count);
