@@ -83,7 +83,7 @@ namespace Program.Tests.P013
             try
             {
                 terms.DataLoadingDelegate = () => null;
-                terms.Refresh();
+                terms.Refresh(true);
                 using (var label = new CaptionLabel { Text = "<Client> name", AddColon = true })
                 {
                     Assert.Equal("Client name:", label.Text);

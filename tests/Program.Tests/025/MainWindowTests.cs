@@ -53,7 +53,7 @@ namespace Program.Tests.P025
             Application.DoEvents();
 
             Assert.Empty(_window.Errors);
-            var items = All(_window.Main).OfType<TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen.ScheduleItemUrgentTabControl>().Single();
+            var items = All(tabs.SelectedTab.TabPage).OfType<TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen.ScheduleItemUrgentTabControl>().Single();
             Assert.True(items.UrgentGrid.DisplayLayout.Bands.Exists("UrgentDescription"));
         }
 

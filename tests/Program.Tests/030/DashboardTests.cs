@@ -40,7 +40,12 @@ namespace Program.Tests.P030
             object result = type == typeof(ICommonDataService) ? GetTransparentProxy() : type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
             return new ReturnMessage(result, call.Args, call.ArgCount, call.LogicalCallContext, call);
         }
-        public static void Install() => CommonServiceManager.Initialize((ICommonDataService)new NoDatabase().GetTransparentProxy());
+        public static void Install()
+        {
+            CommonServiceManager.Initialize((ICommonDataService)new NoDatabase().GetTransparentProxy());
+            // The portlet registry is a process-wide singleton: start from what a process with no signed-in user has.
+            typeof(Portlets).GetField("_allPortlets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Portlets.Instance, null);
+        }
     }
 
     public class DashboardTests
@@ -53,8 +58,6 @@ namespace Program.Tests.P030
         public DashboardTests()
         {
             NoDatabase.Install();
-            // The registry is a process-wide singleton: start from what a process with no signed-in user has.
-            typeof(Portlets).GetField("_allPortlets", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(Portlets.Instance, null);
         }
 
         private static DataSet SavedLayout()
