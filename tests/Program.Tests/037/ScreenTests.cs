@@ -1,7 +1,11 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using Microsoft.Practices.CompositeUI;
+using TelveTro.Common.Controls;
 using TelveTro.Common.DataService;
+using TelveTro.Practice.Controls.Filters;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry;
 using TelveTro.PracticeSchema;
@@ -18,6 +22,8 @@ namespace Program.Tests.P037
         {
             var firm = new Firm("Practice_ab12");
             var service = firm.Open();   // a connected firm that requires sheet approval
+            ActiveFilterManager.ClearInstance();   // the firm open's filter manager
+            CommonServiceManager.Initialize(ActiveFilterManager.Instance);
             var root = new WorkItem();
             root.InitializeRootWorkItem(new Builder());
             root.Services.Add<ICommonDataService>(service);
@@ -30,8 +36,12 @@ namespace Program.Tests.P037
                 using (var screen = new TimeAndExpenseEntryScreen { Dock = DockStyle.Fill })
                 {
                     form.Controls.Add(screen);
-                    form.Show();
-                    Application.DoEvents();
+                    var thrown = new List<Exception>();   // what the tabs throw as they open; left to Mono, it quits a later modal loop
+                    System.Threading.ThreadExceptionEventHandler onError = (s, e) => thrown.Add(e.Exception);
+                    Application.ThreadException += onError;
+                    try { form.Show(); Application.DoEvents(); }
+                    finally { Application.ThreadException -= onError; }
+                    Assert.Empty(thrown);
                     var tabs = screen.Controls.Find("detailWorkspace", true).Single();
                     string[] Titles() => tabs.Controls.Cast<Control>().Select(c => c.Text).ToArray();
                     Assert.Equal(new[] { "Entry", "Overview", "Integrated entries", "Review" }, Titles());
