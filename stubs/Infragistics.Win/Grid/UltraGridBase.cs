@@ -236,9 +236,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         // ---- binding ----
         private int _initializing;
-        /// <summary>Between BeginInit and EndInit (a designer's InitializeComponent) the grid binds nothing; EndInit binds the data source then set.</summary>
+        /// <summary>Between BeginInit and EndInit (a designer's InitializeComponent) the grid binds nothing; EndInit, however many BeginInit calls came before, binds the data source then set.</summary>
         public override void BeginInit() => _initializing++;
-        public override void EndInit() { if (_initializing > 0 && --_initializing == 0 && _dataSource != null) Bind(); }
+        public override void EndInit() { if (_initializing > 0) { _initializing = 0; if (_dataSource != null) Bind(); } }
         /// <summary>Builds bands and columns from the data source (keeping designer columns), raises InitializeLayout, then loads the rows.</summary>
         protected void Bind()
         {
@@ -278,10 +278,12 @@ namespace Infragistics.Win.UltraWinGrid
             var designed = bands.Cast<UltraGridBand>().ToList();
             if (list == null) return;
             bands.Clear();
+            // Through a binding source, the root band takes the name of the list inside it.
+            var inner = (list as BindingSource)?.List ?? list;
             void AddBand(string key, int parentIndex, PropertyDescriptorCollection props, PropertyDescriptor parentPd, int depth)
             {
                 var band = designed.FirstOrDefault(b => b.Key == key) ?? designed.ElementAtOrDefault(bands.Count) ?? new UltraGridBand(key, parentIndex);
-                if (string.IsNullOrEmpty(band.Key) || list is DataView) band.Key = key;
+                if (string.IsNullOrEmpty(band.Key) || inner is DataView) band.Key = key;
                 band.ParentIndex = parentIndex; band.ParentPropertyDescriptor = parentPd;
                 bands.Add(band);
                 int myIndex = bands.Count - 1;
@@ -306,11 +308,9 @@ namespace Infragistics.Win.UltraWinGrid
                 }
             }
             var rootProps = list is ITypedList tl ? tl.GetItemProperties(null) : ListBindingHelper.GetListItemProperties(list);
-            // Through a binding source, the root band takes the name of the list inside it.
-            var inner = (list as BindingSource)?.List ?? list;
             var rootKey = inner is DataView dv ? dv.Table?.TableName ?? "Band 0" : (inner.GetType().IsGenericType ? inner.GetType().GetGenericArguments()[0].Name : "Band 0");
             // Bound to a table, the bands take the names of the table and its relations, as designed bands are laid over them.
-            if (designed.Count > 0 && !string.IsNullOrEmpty(designed[0].Key) && !(list is DataView)) rootKey = designed[0].Key;
+            if (designed.Count > 0 && !string.IsNullOrEmpty(designed[0].Key) && !(inner is DataView)) rootKey = designed[0].Key;
             AddBand(rootKey, -1, rootProps, null, 0);
         }
         private void OnListChanged(object sender, ListChangedEventArgs e)
