@@ -89,6 +89,7 @@ namespace Program.Tests.P025
         {
             var firm = new P037.Firm("Practice_ab12");
             TelveTro.PracticeSchema.SheetEntryEntity.Instance.FillSchema(firm.Tables);   // the running timers, read at firm open (empty)
+            TelveTro.PracticeSchema.UserPreferenceEntity.Instance.FillSchema(firm.Tables);   // the user preferences the dashboards keep their layouts in (none saved)
             TelveTro.PracticeSchema.TimerEntity.Instance.FillSchema(firm.Tables);
             _root.InitializeRootWorkItem(new Builder());
             SetupControl.WorkItem = _root;   // as the start hands these on before the main window
