@@ -1,0 +1,31 @@
+using System.Reflection;
+using System.Runtime.Remoting;
+using TelveTro.PracticeSchema;
+using TelveTro.Practice.Billing;
+using TelveTro.PracticeSchema.Enumerations;
+using TelveTro.PracticeSchema.Settings;
+using Xunit;
+
+namespace Program.Tests.P063
+{
+    [Collection("037 firm")]
+    public class BillingScreenTests
+    {
+        [Fact]
+        public void ActionsBillingOpensForAUserWhoseWipDatePreferenceIsSet()
+        {
+            using (var window = new P025.MainWindow())
+            {
+                var proxy = RemotingServices.GetRealProxy(ServiceManager.CurrentDataService);
+                var firm = (P037.Firm)proxy.GetType().GetField("_firm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(proxy);
+                firm.Preferences(("billing__user_preference_default_wip_date_KEY", (int)UserPreferenceDefaultWipDate.PeriodEndDate));
+                UserPreferences.Instance.Refresh();
+
+                window.Click("ActionsBilling");
+
+                Assert.Empty(window.Errors);
+                Assert.IsType<BillingScreen>(window.CurrentScreen);
+            }
+        }
+    }
+}
