@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Windows.Forms;
 using TelveTro.Common;
+using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Services;
@@ -395,9 +396,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 _taskTemplateGrid.DataMember = "Project_Template.FK_Task_Template__Project_Template";
                 _taskTemplateGrid.DataSource = _projectTemplateSetupFacade;
 
-                _keyComboBox.DataSource = _projectTemplateSetupFacade;
-                _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey);
-                _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey);
+                _keyComboBox.DataSource = new CurrencyManagerListSource(_itemBindingManager);
+                _keyComboBox.DisplayMember = ProjectTemplateEntity.ProjectTemplateKey;
+                _keyComboBox.ValueMember = ProjectTemplateEntity.ProjectTemplateKey;
                 // The combo's selected value is bound to the key in the list DataSet, so setting
                 // SelectedValue moves the list to that template.
                 _keyComboBox.DataBindings.Add("SelectedValue", _projectTemplateSetupFacade.ProjectTemplateListTable.DataSet, StringFormatter.Format("{0}.{1}", ProjectTemplateEntity._TableName, ProjectTemplateEntity.ProjectTemplateKey));

@@ -4,6 +4,7 @@ using System.Globalization;
 using System.ComponentModel;
 using System.Windows.Forms;
 using TelveTro.Common;
+using TelveTro.Common.Controls;
 using TelveTro.Common.Controls.Grid;
 using TelveTro.Common.Glossary;
 using TelveTro.Common.Settings.Client;
@@ -238,9 +239,9 @@ namespace TelveTro.Practice.Presentation.Setup
                     taxingAuthorityTable.RowChanged += taxingAuthorityTable_RowChanged;
                 }
                 
-                _keyComboBox.DataSource = _facade;
-                _keyComboBox.DisplayMember = StringFormatter.Format("{0}.{1}", "Tax_Area", PracticeSchema.TaxAreaEntity.TaxAreaKey);
-                _keyComboBox.ValueMember = StringFormatter.Format("{0}.{1}", "Tax_Area", PracticeSchema.TaxAreaEntity.TaxAreaKey);
+                _keyComboBox.DataSource = new CurrencyManagerListSource(_itemBindingManager);
+                _keyComboBox.DisplayMember = PracticeSchema.TaxAreaEntity.TaxAreaKey;
+                _keyComboBox.ValueMember = PracticeSchema.TaxAreaEntity.TaxAreaKey;
                 _keyComboBox.DataBindings.Add("SelectedValue", ListFacade.Instance, StringFormatter.Format("{0}.{1}", "Tax_Area", PracticeSchema.TaxAreaEntity.TaxAreaKey));
             }
         }
