@@ -97,11 +97,12 @@ namespace Infragistics.Win.UltraWinDataSource
         private Dictionary<UltraDataBand, UltraDataRowsCollection> _children;
         private object[] _initial;
         internal UltraDataRow(UltraDataRowsCollection owner) { ParentCollection = owner; }
+        /// <summary>A row as a designer writes it: each column key followed by its value.</summary>
         public UltraDataRow(object[] values) { _initial = values; }
         internal void Attach(UltraDataRowsCollection owner)
         {
             ParentCollection = owner;
-            if (_initial != null) { for (int i = 0; i < _initial.Length && i < Band.Columns.Count; i++) _values[Band.Columns[i]] = _initial[i]; _initial = null; }
+            if (_initial != null) { for (int i = 0; i + 1 < _initial.Length; i += 2) _values[Band.Columns[(string)_initial[i]]] = _initial[i + 1]; _initial = null; }
         }
         void IEditableObject.BeginEdit() { }
         void IEditableObject.EndEdit() => Band.DataSource?.RaiseRowEndEdit(this);
