@@ -54,7 +54,7 @@ namespace TelveTro.PracticeSchema
                                                                                               DBNull.Value,
                                                                                               DataColumnDescriptorOptions
                                                                                                   .
-                                                                                                  None);
+                                                                                                  AllowDBNull);
         public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date" + "_utc",
                                                                                              SqlDbType.DateTime,
                                                                                              23,
@@ -63,7 +63,7 @@ namespace TelveTro.PracticeSchema
                                                                                              DBNull.Value,
                                                                                              DataColumnDescriptorOptions
                                                                                                  .
-                                                                                                 None);
+                                                                                                 AllowDBNull);
         /// <summary>
         /// The collation string is passed through String.Intern, so every entity naming the same
         /// collation shares one string instance. Under the "CI" collation, descriptions that differ

@@ -28,6 +28,7 @@ namespace Program.Tests.P025
     {
         private const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
         public readonly MainApp Main;
+        internal readonly P037.Firm Firm;
         public readonly Exception FirmOpen;
         public readonly List<Form> Dialogs = new List<Form>();
         public readonly List<Exception> Errors = new List<Exception>();
@@ -35,6 +36,7 @@ namespace Program.Tests.P025
         private readonly WorkItem _before = SetupControl.WorkItem;
         private readonly IDisposable _brand;
         private readonly Timer _closer = new Timer { Interval = 200 };
+        public Timer Closer => _closer;
 
         /// <summary>
         /// The firm as SQL Server holds a firm in use: its first-use seeding (FirmInitializer) was done, so what it is asked
@@ -47,7 +49,7 @@ namespace Program.Tests.P025
             public override IMessage Invoke(IMessage msg)
             {
                 var call = (IMethodCallMessage)msg;
-                object result;
+                object result; var args = call.Args;   // a forwarded call's out values come back in them
                 if (call.MethodName == "Clone") result = GetTransparentProxy();
                 else if (call.MethodName == "Exists" && call.ArgCount == 1) result = true;
                 else if (call.MethodName == "QueryTables" && call.Args[0] is IEnumerable<TableQuery> queries)
@@ -58,9 +60,9 @@ namespace Program.Tests.P025
                     result = set;
                 }
                 else
-                    try { result = call.MethodBase.Invoke(_firm.Service, call.Args); }
+                    try { result = call.MethodBase.Invoke(_firm.Service, args); }
                     catch (TargetInvocationException x) { return new ReturnMessage(x.InnerException, call); }
-                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
+                return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
             }
         }
 
@@ -87,7 +89,7 @@ namespace Program.Tests.P025
 
         public MainWindow()
         {
-            var firm = new P037.Firm("Practice_ab12");
+            var firm = Firm = new P037.Firm("Practice_ab12");
             TelveTro.PracticeSchema.SheetEntryEntity.Instance.FillSchema(firm.Tables);   // the running timers, read at firm open (empty)
             TelveTro.PracticeSchema.TimerEntity.Instance.FillSchema(firm.Tables);
             _root.InitializeRootWorkItem(new Builder());

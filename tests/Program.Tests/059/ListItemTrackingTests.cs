@@ -19,7 +19,7 @@ namespace Program.Tests.P059
         private static T Field<T>(object o, string name) =>
             (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
-        private static P037.Firm Firm()
+        internal static P037.Firm Firm()
         {
             var firm = new P037.Firm("Practice_ab12");
             LastTableModificationEntity.Instance.FillSchema(firm.Tables, false);
@@ -35,7 +35,7 @@ namespace Program.Tests.P059
 
         /// <summary>Shows the form and throws what its screen threw while opening; left unhandled, Mono
         /// prints it and quits the thread's message loops, which ends a later test's modal dialog.</summary>
-        private static void Show(Form form)
+        internal static void Show(Form form)
         {
             Exception thrown = null;
             ThreadExceptionEventHandler keep = (s, e) => thrown = thrown ?? e.Exception;
