@@ -92,6 +92,7 @@ namespace Program.Tests.P025
             var firm = Firm = new P037.Firm("Practice_ab12");
             TelveTro.PracticeSchema.SheetEntryEntity.Instance.FillSchema(firm.Tables);   // the running timers, read at firm open (empty)
             TelveTro.PracticeSchema.TimerEntity.Instance.FillSchema(firm.Tables);
+            foreach (var date in new[] { 1, 2 }) P037.Firm.Add(UserPreferenceDefaultEntryDateEntity.Instance.FillSchema(firm.Tables, false), (UserPreferenceDefaultEntryDateEntity.Instance.PrimaryKeyName, date));   // seeded in every firm: the preferences' entry dates
             _root.InitializeRootWorkItem(new Builder());
             SetupControl.WorkItem = _root;   // as the start hands these on before the main window
             TelveTro.Common.Controls.InstanceManagers.ApplicationShellSetupBase = new TelveTro.Common.Shell.ApplicationShellSetup();
