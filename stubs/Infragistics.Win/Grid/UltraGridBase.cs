@@ -267,11 +267,20 @@ namespace Infragistics.Win.UltraWinGrid
             if (_dataSource == null) return null;
             try
             {
+                // A "Table.Relation" member is the child list of the table's current row, as the binding context gives it.
+                if (_dataMember.IndexOf('.') >= 0 && BindingContext?[_dataSource, _dataMember] is CurrencyManager related)
+                {
+                    if (_related != related) { if (_related != null) _related.ItemChanged -= OnRelatedChanged; _related = related; related.ItemChanged += OnRelatedChanged; }
+                    return ListBindingHelperEx.AsList(related.List);
+                }
                 var l = ListBindingHelper.GetList(_dataSource, string.IsNullOrEmpty(_dataMember) ? null : _dataMember);
                 return ListBindingHelperEx.AsList(l);
             }
             catch (Exception) { return null; }
         }
+        private CurrencyManager _related;
+        /// <summary>The parent row moved: the related manager holds another child list.</summary>
+        private void OnRelatedChanged(object sender, ItemChangedEventArgs e) { if (e.Index == -1 && !ReferenceEquals(_related.List, _bindingList)) Bind(); }
         private void BuildBands(IList list)
         {
             var bands = DisplayLayout.Bands;

@@ -59,5 +59,23 @@ namespace Program.Tests.P059
                 Assert.Equal("AUDIT", saved[ProjectTemplateEntity.ProjectTemplateId]);
             }
         }
+
+        [Fact]
+        public void AProjectTemplateShowsItsTaskTemplates()
+        {
+            var firm = ListItemTrackingTests.Firm();
+            P037.Firm.Add(ProjectTemplateEntity.Instance.FillSchema(firm.Tables, false), (ProjectTemplateEntity.ProjectTemplateKey, 5), (ProjectTemplateEntity.ProjectTemplateId, "AUDIT"));
+            P037.Firm.Add(ScheduleItemSeriesEntity.Instance.FillSchema(firm.Tables, false));   // the template's series (key 0)
+            P037.Firm.Add(TaskTemplateEntity.Instance.FillSchema(firm.Tables, false), (TaskTemplateEntity.TaskTemplateKey, 1), (TaskTemplateEntity.ProjectTemplateKey, 5));
+            using (var form = new Form())
+            {
+                var control = Brand.With(() => new ProjectTemplateSetupControl());
+                form.Controls.Add(control);
+                ListItemTrackingTests.Show(form);
+
+                var grid = (Infragistics.Win.UltraWinGrid.UltraGridBase)control.Controls.Find("_taskTemplateGrid", true).Single();
+                Assert.Equal(1, ((DataRowView)grid.Rows.Single().ListObject)[TaskTemplateEntity.TaskTemplateKey]);
+            }
+        }
     }
 }
