@@ -268,8 +268,15 @@ namespace Infragistics.Win.UltraWinGrid
             try
             {
                 // A "Table.Relation" member is the child list of the table's current row, as the binding context gives it.
-                if (_dataMember.IndexOf('.') >= 0 && BindingContext?[_dataSource, _dataMember] is CurrencyManager related)
+                int cut = _dataMember.LastIndexOf('.');
+                if (cut > 0 && BindingContext != null)
                 {
+                    var parent = BindingContext[_dataSource, _dataMember.Substring(0, cut)];
+                    if (_parent != parent) { if (_parent != null) _parent.CurrentChanged -= OnParentChanged; _parent = parent; parent.CurrentChanged += OnParentChanged; }
+                    // With no current row the band shows its columns and no rows (Mono's binding context makes no related manager then).
+                    if (parent.Position < 0 && _dataSource is DataSet set && set.Relations[_dataMember.Substring(cut + 1)] is DataRelation relation)
+                        return new DataView(relation.ChildTable, "1 = 0", null, DataViewRowState.CurrentRows);
+                    var related = (CurrencyManager)BindingContext[_dataSource, _dataMember];
                     if (_related != related) { if (_related != null) _related.ItemChanged -= OnRelatedChanged; _related = related; related.ItemChanged += OnRelatedChanged; }
                     return ListBindingHelperEx.AsList(related.List);
                 }
@@ -279,6 +286,9 @@ namespace Infragistics.Win.UltraWinGrid
             catch (Exception) { return null; }
         }
         private CurrencyManager _related;
+        private BindingManagerBase _parent;
+        /// <summary>The table's first current row came: the related manager can be had now.</summary>
+        private void OnParentChanged(object sender, EventArgs e) { if (_related == null) Bind(); }
         /// <summary>The parent row moved: the related manager holds another child list.</summary>
         private void OnRelatedChanged(object sender, ItemChangedEventArgs e) { if (e.Index == -1 && !ReferenceEquals(_related.List, _bindingList)) Bind(); }
         private void BuildBands(IList list)
