@@ -54,7 +54,7 @@ namespace TelveTro.PracticeSchema
                                                                                               DBNull.Value,
                                                                                               DataColumnDescriptorOptions
                                                                                                   .
-                                                                                                  None);
+                                                                                                  AllowDBNull);
         public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date" + "_utc",
                                                                                              SqlDbType.DateTime,
                                                                                              23,
@@ -63,7 +63,7 @@ namespace TelveTro.PracticeSchema
                                                                                              DBNull.Value,
                                                                                              DataColumnDescriptorOptions
                                                                                                  .
-                                                                                                 None);
+                                                                                                 AllowDBNull);
         public static readonly DataColumnDescriptor TaxAreaKey = new DataColumnDescriptor("tax_area" + "_KEY",
                                                                                           SqlDbType.Int,
                                                                                           10,

@@ -51,7 +51,7 @@ namespace TelveTro.PracticeSchema
                                                                                               DBNull.Value,
                                                                                               DataColumnDescriptorOptions
                                                                                                   .
-                                                                                                  PersistValueToDB);
+                                                                                                  AllowDBNull);
         public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date" + "_utc",
                                                                                              SqlDbType.DateTime,
                                                                                              23,
@@ -60,7 +60,7 @@ namespace TelveTro.PracticeSchema
                                                                                              DBNull.Value,
                                                                                              DataColumnDescriptorOptions
                                                                                                  .
-                                                                                                 PersistValueToDB);
+                                                                                                 AllowDBNull);
         /// <summary>
         /// The collation is case-insensitive ("CI"), unlike gl_account. Descriptions that differ
         /// only in letter case compare as equal.

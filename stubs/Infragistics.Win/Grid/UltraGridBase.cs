@@ -236,9 +236,9 @@ namespace Infragistics.Win.UltraWinGrid
 
         // ---- binding ----
         private int _initializing;
-        /// <summary>Between BeginInit and EndInit (a designer's InitializeComponent) the grid binds nothing; EndInit, however many BeginInit calls came before, binds the data source then set.</summary>
+        /// <summary>Between BeginInit and EndInit (a designer's InitializeComponent) the grid binds nothing; EndInit, however many BeginInit calls came before, binds the data source then set, once that source has ended its own initialization.</summary>
         public override void BeginInit() => _initializing++;
-        public override void EndInit() { if (_initializing > 0) { _initializing = 0; if (_dataSource != null) Bind(); } }
+        public override void EndInit() { if (_initializing > 0) { _initializing = 0; if (_dataSource is ISupportInitializeNotification source && !source.IsInitialized) source.Initialized += (s, e) => Bind(); else if (_dataSource != null) Bind(); } }
         /// <summary>Builds bands and columns from the data source (keeping designer columns), raises InitializeLayout, then loads the rows.</summary>
         protected void Bind()
         {
