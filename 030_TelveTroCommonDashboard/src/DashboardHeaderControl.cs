@@ -6,6 +6,7 @@ namespace TelveTro.Common.Dashboard {
   public partial class DashboardHeaderControl : UserControl {
     public DashboardHeaderControl() {
       InitializeComponent();
+      MaximumSize = new System.Drawing.Size(0, _dateLabel.Height);
     }
 
     protected override void Dispose(bool disposing) {
