@@ -58,6 +58,15 @@ namespace Program.Tests.P025
         }
 
         [Fact]
+        public void ManageStaffShowsItsTabsTexts()
+        {
+            _window.Click("ActionsManageStaff");
+
+            var tabs = ((TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen.ManageStaffScreen)_window.CurrentScreen).Controls.OfType<UltraTabControl>().Single().Tabs;
+            Assert.Subset(new HashSet<string>(tabs.Cast<UltraTab>().Select(t => t.Text)), new HashSet<string> { "Assignments", "Schedules", "Targets" });
+        }
+
+        [Fact]
         public void FileChangeToALanguageTakesIt()
         {
             try

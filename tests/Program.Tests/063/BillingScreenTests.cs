@@ -1,6 +1,3 @@
-using System.Reflection;
-using System.Runtime.Remoting;
-using TelveTro.PracticeSchema;
 using TelveTro.Practice.Billing;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
@@ -16,9 +13,7 @@ namespace Program.Tests.P063
         {
             using (var window = new P025.MainWindow())
             {
-                var proxy = RemotingServices.GetRealProxy(ServiceManager.CurrentDataService);
-                var firm = (P037.Firm)proxy.GetType().GetField("_firm", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(proxy);
-                firm.Preferences(("billing__user_preference_default_wip_date_KEY", (int)UserPreferenceDefaultWipDate.PeriodEndDate));
+                window.Firm.Preferences(("billing__user_preference_default_wip_date_KEY", (int)UserPreferenceDefaultWipDate.PeriodEndDate));
                 UserPreferences.Instance.Refresh();
 
                 window.Click("ActionsBilling");
