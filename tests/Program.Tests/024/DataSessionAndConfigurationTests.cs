@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using TelveTro.Common;
 using TelveTro.PracticeMobileCs.Support;
 using Xunit;
@@ -79,6 +80,9 @@ namespace Program.Tests.P024
         public void AVoSessionWithoutItsFirmFoldersFailsBeforeAnyServerIsAsked(string brandId)
         {
             bool assert = LanguageProvider.AssertOnIncorrectUse;
+            string brand = BrandManager.BrandId;   // the session registers its brand process-wide; later tests (070's brand-chosen layouts) need the one before
+            var brandStrings = BrandManager.ResourceManager;
+            var languages = BrandManager.SupportedLanguages.ToArray();
             string network = NewFolder(), firm = NewFolder();
             try
             {
@@ -100,6 +104,7 @@ namespace Program.Tests.P024
             finally
             {
                 LanguageProvider.AssertOnIncorrectUse = assert;
+                BrandManager.Register(brand, brandStrings, languages);
                 Directory.Delete(network, true);
                 Directory.Delete(firm, true);
             }
