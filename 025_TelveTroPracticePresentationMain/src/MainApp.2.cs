@@ -343,14 +343,15 @@ namespace TelveTro.Practice.Presentation.Main
         #endregion IToolBarActionScreens
 
         /// <summary>
-        /// Hides this form's own navigation pane, toolbars and status strip so they do not
-        /// duplicate the common shell's.
+        /// Hides the common shell's navigation pane, toolbars, status strip and screen panel, which
+        /// this form's own navigator, toolbars, status bar and screen panel take the place of.
         /// </summary>
         public void ConfigurePracticeMainAppToWorkWithCommonShellBaseClass()
         {
             NavigationPaneDockWorkspace.HideAll();
             UltraToolBarsManagerWorkspace.Visible = false;
             StatusStrip.Hide();
+            ShellDeckWorkspace.Parent.Hide();
         }
 
         protected override void OnPaint(PaintEventArgs e)

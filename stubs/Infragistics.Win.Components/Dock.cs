@@ -1,6 +1,7 @@
 // Stand-in for the outside grid-toolkit library's docking manager (not served by any registry): written from this
 // program's calls. The designer code puts each pane's control in a DockableWindow inside a WindowDockingArea (both
-// panels here); the manager keeps the panes and shows, hides and sizes those panels.
+// panels here); for a dock area added at run time the manager makes those panels itself. It keeps the panes and shows,
+// hides and sizes those panels.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -191,7 +192,7 @@ namespace Infragistics.Win.UltraWinDock
         internal DockAreasCollection(UltraDockManager owner) { _owner = owner; }
         public void AddRange(DockAreaPane[] panes) { foreach (var p in panes) Add(p); }
         public void Insert(DockAreaPane pane, int index) => Insert(index, pane);
-        protected override void InsertItem(int index, DockAreaPane item) { item.Manager = _owner; base.InsertItem(index, item); }
+        protected override void InsertItem(int index, DockAreaPane item) { item.Manager = _owner; base.InsertItem(index, item); _owner.Place(item); }
     }
 
     public class ControlPanesCollection : IEnumerable<DockableControlPane>
@@ -205,11 +206,18 @@ namespace Infragistics.Win.UltraWinDock
         public DockableControlPane this[Control control] => All.FirstOrDefault(p => p.Control == control);
         public bool Exists(string key) => All.Any(p => p.Key == key);
         public bool Contains(DockableControlPane pane) => All.Contains(pane);
-        /// <summary>Takes the pane out of its dock area and hides its window.</summary>
+        /// <summary>Takes the pane out of its dock area and its control out of its window, which goes with its docking area once empty.</summary>
         public void Remove(DockableControlPane pane)
         {
             if (pane?.ParentGroup == null) return;
             pane.Closed = true;
+            if (pane.Control?.Parent is DockableWindow window)
+            {
+                var area = window.Parent;
+                window.Controls.Remove(pane.Control);
+                window.Dispose();
+                if (area != null && area.Controls.Count == 0) area.Dispose();
+            }
             pane.ParentGroup.Panes.Remove(pane);
             pane.Dispose();
         }
@@ -277,8 +285,49 @@ namespace Infragistics.Win.UltraWinDock
         public event PaneButtonEventHandler AfterPaneButtonClick;
 
         public DockableControlPane PaneFromControl(Control control) => ControlPanes[control];
-        public void BeginInit() { }
-        public void EndInit() { foreach (var a in DockAreas) foreach (var p in a.ControlPanes) p.Manager = this; }
+        private bool _initializing;
+        public void BeginInit() { _initializing = true; }
+        public void EndInit()
+        {
+            _initializing = false;
+            foreach (var a in DockAreas) { foreach (var p in a.ControlPanes) p.Manager = this; Place(a); }
+        }
+
+        /// <summary>
+        /// Gives the panes whose controls are in no dockable window (a dock area added at run time) a dockable window each,
+        /// in the area's docking area at the host's edge, sized from the pane; the dock areas lie inward in their order.
+        /// </summary>
+        internal void Place(DockAreaPane area)
+        {
+            var panes = area.ControlPanes.Where(p => p.Control != null && !(p.Control.Parent is DockableWindow)).ToList();
+            if (HostControl == null || _initializing || panes.Count == 0) return;
+            bool across = area.DockedLocation == DockedLocation.DockedLeft || area.DockedLocation == DockedLocation.DockedRight;
+            var docking = area.WindowControl ?? new WindowDockingArea { Owner = this };
+            docking.Dock = area.DockedLocation switch
+            {
+                DockedLocation.DockedLeft => DockStyle.Left, DockedLocation.DockedRight => DockStyle.Right,
+                DockedLocation.DockedTop => DockStyle.Top, DockedLocation.DockedBottom => DockStyle.Bottom, _ => DockStyle.None
+            };
+            var size = !area.Size.IsEmpty ? area.Size : !panes[0].Size.IsEmpty ? panes[0].Size : panes[0].Control.Size;
+            if (docking.Dock == DockStyle.None) docking.Bounds = new Rectangle(area.FloatingLocation, size);
+            else if (across) docking.Width = size.Width;
+            else docking.Height = size.Height;
+            // The last pane fills what the others, laid along the area from its start, leave.
+            for (int i = panes.Count - 1; i >= 0; i--)
+            {
+                var window = new DockableWindow { Owner = this, Text = panes[i].Text };
+                if (i < panes.Count - 1)
+                {
+                    window.Dock = across ? DockStyle.Top : DockStyle.Left;
+                    window.Size = panes[i].Size.IsEmpty ? panes[i].Control.Size : panes[i].Size;
+                }
+                panes[i].Control.Dock = DockStyle.Fill;
+                window.Controls.Add(panes[i].Control);
+                docking.Controls.Add(window);
+            }
+            HostControl.Controls.Add(docking);
+            foreach (var a in DockAreas.Reverse()) a.WindowControl?.SendToBack();
+        }
         public void HideAll() { foreach (var p in ControlPanes) p.Closed = true; }
         public int AutoHideDelay { get; set; }
         /// <summary>Shows the first unpinned pane; panes here stay docked, so it just shows it.</summary>
@@ -334,9 +383,11 @@ namespace Infragistics.Win.UltraWinDock
         public UltraDockManager Owner { get; set; }
     }
 
+    /// <summary>Holds an unpinned pane while it flies out; panes here stay pinned, so it stays hidden.</summary>
     [ToolboxItem(false)]
     public class AutoHideControl : Control
     {
+        public AutoHideControl() { Visible = false; }
         public UltraDockManager Owner { get; set; }
     }
 }

@@ -26,6 +26,14 @@ namespace Program.Tests.P025
             Assert.NotNull(_window.Field<TimerPopupForm>("_timersForm"));   // made among the last steps
         }
 
+        [Fact]
+        public void TheWindowShowsItsOwnScreenPanelWithNothingOfTheShellsOverIt()
+        {
+            var own = _window.Field<Panel>("_screenPanel");
+
+            Assert.Equal(new Control[] { own }, _window.Main.Controls.Cast<Control>().Where(c => c.Visible && c.Bounds.IntersectsWith(own.Bounds)));
+        }
+
         [Theory]
         [InlineData("ActionsManageStaff", typeof(TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen.ManageStaffScreen))]
         [InlineData("FileExportCustomFormats", typeof(TelveTro.Practice.Presentation.File.Export.Report.ExportReportScreen))]

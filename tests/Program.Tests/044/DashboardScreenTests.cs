@@ -18,8 +18,9 @@ namespace Program.Tests.P044
             using (var window = new P025.MainWindow())
             {
                 var home = Assert.IsType<HomeDashboardScreen>(window.CurrentScreen);
-                Assert.Equal(new[] { "SystemInformationPortlet" },
-                    All(home).OfType<DashboardControl>().SelectMany(d => d.Portlets.Cast<object>()).Select(p => p.GetType().Name));
+                var dashboard = All(home).OfType<DashboardControl>().Single();
+                Assert.Equal(new[] { "SystemInformationPortlet" }, dashboard.Portlets.Cast<object>().Select(p => p.GetType().Name));
+                Assert.Contains((Control)dashboard.Portlets[0], All(dashboard).Where(c => c.Visible));
             }
         }
     }
