@@ -456,7 +456,9 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
           if (!_viewModel.HasErrors && e != null) {
             e.Cancel = true;
           }
-          return;
+          if (!_viewModel.HasErrors) {
+            return;
+          }
         }
       } else {
         _viewModel.Save();
@@ -634,7 +636,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
       // On any failure the original row is forced to zero applied, so the follow-up view-model
       // save does not apply cash to the payment request.
       if (returnSaved) {
-        appliedAmounts.Add(applicationModel.FromLedgerEntryKey, 0.00m);
+        appliedAmounts[applicationModel.FromLedgerEntryKey] = 0.00m;
       }
 
       return returnSaved;
