@@ -28,8 +28,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
         #region Public Functions
         /// <summary>
         /// Applies each open credit to the client's open debits, client by client. A failure on one
-        /// credit does not stop the loop, and saveResult reflects only the last credit processed,
-        /// so a later success clears HasErrors while ErrorMessage keeps the earlier text.
+        /// credit does not stop the loop, and any failed credit leaves HasErrors set for the run.
         /// </summary>
         public void ApplyAllOpenCredits()
         {
@@ -49,9 +48,9 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                             appliedAmount.RefreshData();
                             appliedAmount.AutoApply();
                             appliedAmount.Save();
-                            saveResult = !appliedAmount.HasErrors;
-                            if (!saveResult)
+                            if (appliedAmount.HasErrors)
                             {
+                                saveResult = false;
                                 // Each failing credit replaces the message rather than appending,
                                 // so only the latest failure's errors are kept, one per line.
                                 _errorMessage = string.Empty;
