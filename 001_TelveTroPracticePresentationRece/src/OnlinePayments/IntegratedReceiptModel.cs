@@ -249,10 +249,10 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 
 					// The invoice, the receipt and the application row are saved together in one
 					// update.
-					ServiceManager.CurrentDataService.Update(allocationsDataSet);
-					if (allocationsDataSet.HasErrors)
+					var allocationResult = ServiceManager.CurrentDataService.Update(allocationsDataSet);
+					if (allocationResult.HasErrors)
 					{
-						errorLog.Add(StringFormatter.Format(Strings.IntegratedReceiptModel_GenericInvoiceError, Formatter.FormatInteger(invoice.InvoiceNumber), DataSetTools.GetFirstError(allocationsDataSet)));
+						errorLog.Add(StringFormatter.Format(Strings.IntegratedReceiptModel_GenericInvoiceError, Formatter.FormatInteger(invoice.InvoiceNumber), DataSetTools.GetFirstError(allocationResult)));
 						continue;
 					}
 				}
@@ -285,8 +285,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 		}
 
 		/// <summary>
-		/// Throws on null input. Malformed XML makes Deserialize throw rather than return false;
-		/// false comes back only when the result is not an xdoc.
+		/// Throws on null input. Returns false when the XML is malformed or the result is not
+		/// an xdoc.
 		/// </summary>
 		private static bool TryParseTransactionResults(string transactionResults, out xdoc xDoc)
 		{
@@ -297,7 +297,14 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry.OnlinePayments
 
 			var xmlReader = new StringReader(transactionResults);
 			var serializer = new XmlSerializer(typeof (xdoc));
-			xDoc = serializer.Deserialize(xmlReader) as xdoc;
+			try
+			{
+				xDoc = serializer.Deserialize(xmlReader) as xdoc;
+			}
+			catch (InvalidOperationException)
+			{
+				xDoc = null;
+			}
 
 			return xDoc != null;
 		}
