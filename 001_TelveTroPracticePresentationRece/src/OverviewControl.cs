@@ -223,6 +223,10 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				FirmSettings.FirmSettingsChanged -= FirmSettings_FirmSettingsChanged;
+			}
 			base.Dispose(disposing);
 		}
 
