@@ -32,7 +32,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 	public partial class ReceiptAdjustmentEntryGridBase : CommonAccessGrid, ITranslator
 	{
 		/// <summary>
-		/// Adds four equality conditions on the entry type key with the And operator. Conditions
+		/// Adds four inequality conditions on the entry type key with the And operator. Conditions
 		/// added by overrides combine with these under the same operator. Receipt and electronic
 		/// receipt share the same tag.
 		/// </summary>
@@ -41,13 +41,13 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			var ledgerEntryTypeFilter = ledgerEntryTypeBand.ColumnFilters[LedgerEntryTypeEntity.LedgerEntryTypeKey];
 			ledgerEntryTypeFilter.LogicalOperator = FilterLogicalOperator.And;
 
-			var match1 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.Invoice);
+			var match1 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.Invoice);
 			match1.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_INVOICE", "SYSTEM");
-			var match2 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.ServiceCharge);
+			var match2 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.ServiceCharge);
 			match2.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_SERVICECHARGE", "SYSTEM");
-			var match3 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.CreditNoteApplication);
+			var match3 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.CreditNoteApplication);
 			match3.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");
-			var match4 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.Equals, LedgerEntryType.ElectronicReceipt);
+			var match4 = ledgerEntryTypeFilter.FilterConditions.Add(FilterComparisionOperator.NotEquals, LedgerEntryType.ElectronicReceipt);
 			match4.Tag = String.Format(CultureInfo.InvariantCulture, "{0}_RECEIPT", "SYSTEM");
 		}
 
@@ -158,9 +158,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 						_priorCellRowIndex = -1;
 					}
 
-					// The check is strictly greater than zero, so a prior row index of 0 never
-					// reads its own amount. Instead it falls through to the active row's amount.
-					if (_priorCellRowIndex > 0
+					// Any valid prior row index, including 0, reads that row's own amount.
+					if (_priorCellRowIndex >= 0
 					    && _priorCellRowIndex < ActiveCell.Row.Band.Layout.Grid.Rows.Count
 					    && ActiveCell.Row.Band.Layout.Grid.Rows[_priorCellRowIndex].Cells != null
 					    && ActiveCell.Row.Band.Layout.Grid.Rows[_priorCellRowIndex].Cells["amount"].Value != DBNull.Value)
