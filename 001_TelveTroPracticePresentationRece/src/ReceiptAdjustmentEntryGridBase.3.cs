@@ -113,7 +113,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 									// Applications are loaded only once per IOLTA row and only
 									// when the row has no unsaved changes, so a reload cannot
 									// overwrite pending edits.
-									if (!e.Row.HasChild(true) && !e.Row.DataChanged)
+									if (_facade != null && !e.Row.HasChild(true) && !e.Row.DataChanged)
 									{
 										_facade.LoadReceiptEntryLedgerEntryApplications((int)e.Row.Cells["ledger_entry_KEY"].Value);
 										e.Row.Refresh(RefreshRow.ReloadData, true);
