@@ -172,8 +172,10 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                 UltraGridCell cell;
                 if (targetRow == null)
                 {
-                    // The cell result is not used here. Only the row is needed to find an index.
+                    // When a cell is hit only the cell is returned, so its row is taken from it.
                     GetRowAndCellFromPoint(out targetRow, out cell);
+                    if (targetRow == null && cell != null)
+                        targetRow = cell.Row;
                 }
 
                 // If we got a row, figure out its index
