@@ -191,15 +191,15 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
                 }
 
                 DataRow ledgerEntryRow =
-                    ((DataRowView)rows[index].ListObject).Row;
+                    (rows[index].ListObject as DataRowView)?.Row;
 
                 // An unchanged row is reloaded from the facade so it picks up the new status; a
                 // row with pending edits only has its status column written, which leaves the
                 // user's edits in place.
-                if (ledgerEntryRow.RowState == DataRowState.Unchanged) {
+                if (ledgerEntryRow?.RowState == DataRowState.Unchanged) {
                     _facade.LoadLedgerEntry(ledgerEntryKey);
                 }
-                else {
+                else if (ledgerEntryRow != null) {
                     ledgerEntryRow[
                         "submittal_status_KEY"] =
                         status;
