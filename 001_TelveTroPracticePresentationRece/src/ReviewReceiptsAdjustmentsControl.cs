@@ -557,7 +557,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					bandColumn.Header.Caption = ReceiptEntryStrings.ReceiptEntryGrid_AppliedColumnText;
 					bandColumn.Header.VisiblePosition = 10;
 				}
-				else
+				// The unbound columns added below outlive a rebind and keep their own visibility.
+				else if (bandColumn.IsBound)
 				{
 					bandColumn.Hidden = true;
 				}
@@ -570,6 +571,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			// The unbound "reference", "ledger_entry_type_KEY", "entry_number", "entry_date" and
 			// "amount" columns are filled per row in ReviewGrid_InitializeRow from the other
 			// ledger entry in the application.
+			if (!ledgerEntryApplicationBand.Columns.Exists("reference"))
+			{
 			column = ledgerEntryApplicationBand.Columns.Add("reference");
 			column.CellActivation = Activation.NoEdit;
 			column.DataType = typeof(string);
@@ -603,6 +606,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			column.DataType = typeof(decimal);
 			column.CellAppearance.TextHAlign = HAlign.Right;
 			column.Header.VisiblePosition = ledgerEntryApplicationBand.Columns[LedgerEntryApplicationEntity.AppliedAmount].Header.VisiblePosition;
+			}
 
 			// The reverse application relation is hidden, so each entry shows its applications
 			// only once, through the "from" band.
