@@ -157,10 +157,10 @@ namespace TelveTro.Common.Services
                     ActiveWorkItem = newWorkItem;
                     WorkItemToTerminate = null;
                     // The previous item is queued for termination only if it is not the root and
-                    // is still Active; it is held weakly so this service keeps nothing alive.
+                    // is not already Terminated; it is held weakly so this service keeps nothing alive.
                     if (current != null
                         && current != current.RootWorkItem
-                        && current.Status == WorkItemStatus.Active)
+                        && current.Status != WorkItemStatus.Terminated)
                     {
                         WorkItemToTerminate = new WeakReference(current);
                     }
