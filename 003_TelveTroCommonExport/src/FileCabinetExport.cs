@@ -29,6 +29,9 @@ namespace TelveTro.Common.Export
         [DllImport("gdi32.dll")]
         private static extern short GetDeviceCaps([In][MarshalAs(UnmanagedType.U4)] int hDc, [In][MarshalAs(UnmanagedType.U2)] short funct); // Get screen information
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteEnhMetaFile(IntPtr hemf);
+
         protected abstract RectangleF GetPageRectangle(object page, Graphics graphics);
 
         protected abstract void DrawPageGraphics(object page, Graphics gMeta, RectangleF pageRectangle);
@@ -287,13 +290,18 @@ namespace TelveTro.Common.Export
                         }
                     }
                     // Pages with descriptions are passed as a metafile handle with their note;
-                    // otherwise the finished temp file is submitted, then the metafile is closed
-                    // so the file can be deleted.
+                    // otherwise the finished temp file is submitted; either way the metafile is
+                    // then closed so the file can be deleted.
                     if (tempFile.Length > 0)
                     {
                         if (document.HasPageDescriptions)
                         {
-                            pageAdder.submitPage(metafile.GetHenhmetafile().ToInt32(), document.PageDescription(page));
+                            // The handle is ours once taken, and it holds the temp file open until freed.
+                            IntPtr henhmetafile = metafile.GetHenhmetafile();
+                            pageAdder.submitPage(henhmetafile.ToInt32(), document.PageDescription(page));
+                            DeleteEnhMetaFile(henhmetafile);
+                            metafile?.Dispose();
+                            File.Delete(tempFile);
                         }
                         else
                         {
