@@ -83,7 +83,7 @@ namespace TelveTro.PracticeSchema.Online
 			{
 				// The watcher is never disposed or stored, so it lives as long as its event
 				// handler keeps it referenced.
-				var watcher = new FileSystemWatcher(directoryName!, filePath)
+				var watcher = new FileSystemWatcher(directoryName!, Path.GetFileName(filePath))
 				{
 					IncludeSubdirectories = false,
 					NotifyFilter = NotifyFilters.LastWrite,
