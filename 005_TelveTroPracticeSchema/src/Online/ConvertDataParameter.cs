@@ -16,15 +16,15 @@ namespace TelveTro.PracticeSchema.Online
 		/// <returns>The <see cref="SqlString"/> result.</returns>
 		public static SqlString ToSqlString(IDbDataParameter p)
 		{
-			// A value that is neither null, SqlString nor string makes the cast throw
+			// A value that is neither null, DBNull, SqlString nor string makes the cast throw
 			// InvalidCastException.
 			if (p.Value is SqlString)
 			{
 				return (SqlString)p.Value;
 			}
 
-			// DBNull.Value is not null, so it reaches the cast below and throws.
-			if (p.Value == null)
+			// DBNull.Value is not null, so it is checked here as well.
+			if (p.Value == null || p.Value is DBNull)
 			{
 				return SqlString.Null;
 			}
@@ -39,14 +39,14 @@ namespace TelveTro.PracticeSchema.Online
 		/// <returns>The <see cref="SqlDateTime"/> result.</returns>
 		public static SqlDateTime ToSqlDateTime(IDbDataParameter p)
 		{
-			// A value that is neither null, SqlDateTime nor DateTime throws; dates outside
+			// A value that is neither null, DBNull, SqlDateTime nor DateTime throws; dates outside
 			// SqlDateTime's range throw in the constructor.
 			if (p.Value is SqlDateTime)
 			{
 				return (SqlDateTime)p.Value;
 			}
 
-			if (p.Value == null)
+			if (p.Value == null || p.Value is DBNull)
 			{
 				return SqlDateTime.Null;
 			}
