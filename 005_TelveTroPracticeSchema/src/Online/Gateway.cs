@@ -897,7 +897,7 @@ namespace TelveTro.PracticeSchema.Online
 		/// Three paths create the database. On a managed instance it restores from the blob
 		/// template. Otherwise it restores from the template file next to master when that file
 		/// holds a backup with the matching product and version description. Failing both, it
-		/// builds the schema and then backs it up as the next template.
+		/// builds the schema and then backs it up as the next template when a location is known.
 		/// </summary>
 		public void CreateDatabase(string newCatalogName, string connectionString, string applicationName, bool isAzManagedInstance = false)
 		{
@@ -972,7 +972,10 @@ namespace TelveTro.PracticeSchema.Online
 					// encrypted with the service key. Encryption is restored afterwards.
 					DisableAndDropEncryption(newCatalogName, cxn, isAzManagedInstance);
 
-					BackupDatabase(newCatalogName, desiredBackupDescription, backupFilePath, cxn, isAzManagedInstance);
+					if (isAzManagedInstance || !string.IsNullOrEmpty(backupFilePath))
+					{
+						BackupDatabase(newCatalogName, desiredBackupDescription, backupFilePath, cxn, isAzManagedInstance);
+					}
 
 					if (isAzManagedInstance)
 					{
