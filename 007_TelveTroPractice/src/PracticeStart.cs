@@ -384,7 +384,7 @@ namespace TelveTro.Practice
                         splashWindow.Refresh();
                     }
                 }
-                catch (ArithmeticException ex)
+                catch (Exception ex)
                 {
                     Logger.Warning("Received exception displaying splash window:" + ex);
                 }
