@@ -40,9 +40,9 @@ namespace CyvaVio.Authenticator.Desktop.BrowserHandlerHelpers
             {
                 // wait until pipe is connected
                 var task = pipe.WaitForConnectionAsync(_cancelToken);
-                // Wait rethrows cancellation as an AggregateException instead of returning, so the
-                // IsCanceled branch may not be reached.
-                task.Wait();
+                // Wait rethrows cancellation as an AggregateException instead of returning, so it is
+                // caught here and the IsCanceled branch handles it.
+                try { task.Wait(); } catch (AggregateException) when (task.IsCanceled) { }
                 if (!task.IsCanceled)
                 {
                     using (var sr = new StreamReader(pipe))
