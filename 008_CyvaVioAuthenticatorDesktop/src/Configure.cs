@@ -1099,7 +1099,7 @@ namespace CyvaVio.Authenticator.Desktop
             }
             // Unlike the non-silent variant, this never creates a manager. An unknown key returns
             // an empty string and starts no sign-in.
-            if (uniqueAuthentications.TryGetValue(key, out var manager))
+            if (TryGetUniqueManager(key, out var manager))
             {
                 // lock this declared variable, it has a copy of the reference
                 lock (manager)
@@ -1142,7 +1142,7 @@ namespace CyvaVio.Authenticator.Desktop
                 return string.Empty;
             }
             // Never creates a manager. An unknown key gives an empty string.
-            if (uniqueAuthentications.TryGetValue(key, out var manager))
+            if (TryGetUniqueManager(key, out var manager))
             {
                 // lock this declared variable, it has a copy of the reference
                 lock (manager)
@@ -1163,30 +1163,41 @@ namespace CyvaVio.Authenticator.Desktop
         /// </summary>
         private static Manager GetOrCreateUniqueManager(string key)
         {
-            if (!uniqueAuthentications.TryGetValue(key, out Manager manager))
+            lock (uniqueAuthentications)
             {
-                // The copy takes the shared settings as they are when this key is first used.
-                // Later changes to the static properties do not reach a manager that already
-                // exists for the key.
-                ConfigurationBundle configCopy = legacySingleConfig.Clone();
-                // The token and session members are cleared so that the new set starts
-                // unauthenticated. Without this, the shallow copy would share the legacy session
-                // and tokens with the singleton.
-                configCopy.Auth0Tokens = null;
-                // The copy gets an empty string here rather than null.
-                configCopy.UDSLongToken = string.Empty;
-                // Only copies made here are marked as unique token sets. The shared bundle keeps
-                // whatever the caller gave IsUniqueTokenSet.
-                configCopy.IsUniqueTokenSet = true;
-                configCopy.Session = null;
+                if (!uniqueAuthentications.TryGetValue(key, out Manager manager))
+                {
+                    // The copy takes the shared settings as they are when this key is first used.
+                    // Later changes to the static properties do not reach a manager that already
+                    // exists for the key.
+                    ConfigurationBundle configCopy = legacySingleConfig.Clone();
+                    // The token and session members are cleared so that the new set starts
+                    // unauthenticated. Without this, the shallow copy would share the legacy session
+                    // and tokens with the singleton.
+                    configCopy.Auth0Tokens = null;
+                    // The copy gets an empty string here rather than null.
+                    configCopy.UDSLongToken = string.Empty;
+                    // Only copies made here are marked as unique token sets. The shared bundle keeps
+                    // whatever the caller gave IsUniqueTokenSet.
+                    configCopy.IsUniqueTokenSet = true;
+                    configCopy.Session = null;
 
-                manager = new Manager(configCopy);
-                // Add throws on a duplicate key. The TryGetValue check above is what normally
-                // keeps a key from being added twice.
-                uniqueAuthentications.Add(key, manager);
+                    manager = new Manager(configCopy);
+                    // Add throws on a duplicate key. The TryGetValue check above is what normally
+                    // keeps a key from being added twice.
+                    uniqueAuthentications.Add(key, manager);
+                }
+
+                return manager;
             }
+        }
 
-            return manager;
+        private static bool TryGetUniqueManager(string key, out Manager manager)
+        {
+            lock (uniqueAuthentications)
+            {
+                return uniqueAuthentications.TryGetValue(key, out manager);
+            }
         }
 
         /// <summary>
@@ -1200,7 +1211,7 @@ namespace CyvaVio.Authenticator.Desktop
             {
                 return false;
             }
-            if (uniqueAuthentications.TryGetValue(key, out var manager))
+            if (TryGetUniqueManager(key, out var manager))
             {
                 // lock this declared variable, it has a copy of the reference
                 lock (manager)
@@ -1212,7 +1223,10 @@ namespace CyvaVio.Authenticator.Desktop
                     // registered, so a later call can retry with the same manager.
                     if (revoked)
                     {
-                        uniqueAuthentications.Remove(key);
+                        lock (uniqueAuthentications)
+                        {
+                            uniqueAuthentications.Remove(key);
+                        }
                     }
                     return revoked;
                 }
