@@ -238,7 +238,7 @@ public class RoundedButton : Button
         
         //Draw Thin inner border. Component with size 2 will interpret this as an inner border.
         Rectangle rectFocusCueRadius = Rectangle.Inflate(rectSurface, focusCueRadiusInflationSize, focusCueRadiusInflationSize);
-        using (GraphicsPath pathFocusCue = GetFigurePath(rectFocusCueRadius, borderRadius - focusCueRadiusCompensation))
+        using (GraphicsPath pathFocusCue = GetFigurePath(rectFocusCueRadius, Math.Max(1, borderRadius - focusCueRadiusCompensation)))
         {
             using (Pen penFocusCue = new Pen(whiteButtonColor, this.borderSize))
             {
