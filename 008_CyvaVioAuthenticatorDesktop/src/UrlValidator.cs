@@ -20,6 +20,8 @@ namespace CyvaVio.Authenticator.Desktop
             throw new ArgumentException("There is a problem with the sign-in link. Try again, or contact Support if the issue continues.");
         }
 
-        private static bool IsDomainCorrect(Uri uri, string expectedDomain) => uri.Host.EndsWith(expectedDomain, StringComparison.OrdinalIgnoreCase);
+        private static bool IsDomainCorrect(Uri uri, string expectedDomain) =>
+            uri.Host.Equals(expectedDomain, StringComparison.OrdinalIgnoreCase) ||
+            uri.Host.EndsWith(expectedDomain.StartsWith(".", StringComparison.Ordinal) ? expectedDomain : "." + expectedDomain, StringComparison.OrdinalIgnoreCase);
     }
 }
