@@ -115,6 +115,7 @@ namespace CyvaVio.Authenticator.Desktop
                     fs = null; // loaded into sr
                     cachedData = Load(sr);
                     cachedFileStats = new FileInfo(userDataPath);
+                    cachedFileStats.Refresh();
                     return cachedData;
                 }
             }
