@@ -86,13 +86,21 @@ namespace CyvaVio.Authenticator.Desktop
             }));
         }
 
-        private void EnsureWebView2()
+        private async void EnsureWebView2(Action<Exception> failed)
         {
 
             string userDataDir = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Microsoft\Edge";
 
-            var env = CoreWebView2Environment.CreateAsync(null, userDataDir ?? "").Result;
-            _webView.EnsureCoreWebView2Async(env);
+            // Nothing waits on this method, so a failure is handed back instead of thrown.
+            try
+            {
+                var env = await CoreWebView2Environment.CreateAsync(null, userDataDir ?? "");
+                _webView.EnsureCoreWebView2Async(env);
+            }
+            catch (Exception ex)
+            {
+                failed(ex);
+            }
         }
 
         private string WebView2CoreInitialize(bool forceMessageLoop = false)
@@ -105,14 +113,19 @@ namespace CyvaVio.Authenticator.Desktop
                 initErrorMessage = args.InitializationException?.Message;
                 initializationCompletedTask.SetResult(true);
             };
+            Action<Exception> failed = ex =>
+            {
+                initErrorMessage = ex.Message;
+                initializationCompletedTask.TrySetResult(true);
+            };
             _webView.CoreWebView2InitializationCompleted += initializationCompleted;
             if (!forceMessageLoop)
             {
-                _webView.Invoke((Action)(() => EnsureWebView2()));
+                _webView.Invoke((Action)(() => EnsureWebView2(failed)));
             }
             else
             {
-                EnsureWebView2();
+                EnsureWebView2(failed);
             }
 
             if (forceMessageLoop)

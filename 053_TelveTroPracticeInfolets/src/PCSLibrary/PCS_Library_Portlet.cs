@@ -211,7 +211,7 @@ namespace TelveTro.Practice.Infolets.PCSLibrary
 			try
 			{
 				string userDataFolder = Path.Combine(AppConfigFile.LocalUserAppDataPath, "WebView2");
-				var environment = CoreWebView2Environment.CreateAsync(null, userDataFolder, null).Result;
+				var environment = await CoreWebView2Environment.CreateAsync(null, userDataFolder, null);
 				await _webView.EnsureCoreWebView2Async(environment);
 				this.isReady = true;
 			}
