@@ -68,7 +68,8 @@ namespace TelveTro.Common.Controls.ActionView
             base.InitLayout();
             // Dock layout is restored under a key built from the work item's runtime type name, so
             // every view owned by the same work item type shares one saved layout.
-            new CommonDockingSettings(WorkItem.GetType().ToString()).Restore(_ultraDockManager);
+            if ( WorkItem != null )
+                new CommonDockingSettings(WorkItem.GetType().ToString()).Restore(_ultraDockManager);
         }
 
         #endregion
