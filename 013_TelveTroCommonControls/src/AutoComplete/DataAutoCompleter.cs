@@ -239,14 +239,19 @@ namespace TelveTro.Common.Controls.AutoComplete
 					// lock, so completion callbacks from the worker block until it returns.
 					if (forceForegroundMatch)
 					{
-						object result;
-						if (DoWork(argument, out result))
+						try
 						{
-							if (result is AutoCompleteEventArgs)
-								OnMatchFound((AutoCompleteEventArgs)result);
+							object result;
+							if (DoWork(argument, out result))
+							{
+								if (result is AutoCompleteEventArgs)
+									OnMatchFound((AutoCompleteEventArgs)result);
+							}
 						}
-
-						_searching = false;
+						finally
+						{
+							_searching = false;
+						}
 					}
 					else
 					{
