@@ -110,7 +110,7 @@ namespace TelveTro.Common.Controls
         }
 
         /// <summary>
-        /// Always yields the first row of the bound table, not the binding's current position; null
+        /// Yields the row at the binding's current position; null
         /// when the first binding is not the Image one or any link is missing.
         /// </summary>
         private DataRow CurrentRow()
@@ -140,7 +140,13 @@ namespace TelveTro.Common.Controls
                     break;
                 }
 
-                return dt.Rows[0];
+                var rowView = bindingSource.Current as DataRowView;
+                if (rowView == null)
+                {
+                    break;
+                }
+
+                return rowView.Row;
             }
             return null;
         }
