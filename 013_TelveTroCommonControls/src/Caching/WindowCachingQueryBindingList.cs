@@ -92,7 +92,7 @@ namespace TelveTro.Common.Controls.Caching
 
 		public void ChangeQueryAsync(Expression query, ICollection<FieldReference> key, ListSortDescriptionCollection sortDescriptions)
 		{
-			var orderingList = ToOrderingList(sortDescriptions);
+			var orderingList = ToOrderingList(sortDescriptions, key);
 
 			// The query runs on a clone of the data service, so the background load does not share
 			// the service used for schema lookups.
@@ -126,6 +126,11 @@ namespace TelveTro.Common.Controls.Caching
 
 		private IEnumerable<OrderingListElement> ToOrderingList(ListSortDescriptionCollection sortDescriptions)
 		{
+			return ToOrderingList(sortDescriptions, Key);
+		}
+
+		private IEnumerable<OrderingListElement> ToOrderingList(ListSortDescriptionCollection sortDescriptions, ICollection<FieldReference> keyFields)
+		{
 			var result = new List<OrderingListElement>();
 			foreach (ListSortDescription descriptor in sortDescriptions)
 			{
@@ -137,11 +142,11 @@ namespace TelveTro.Common.Controls.Caching
 			}
 
 			// add key to order list when it is not already part of the user's sort
-			foreach (var key in Key)
+			foreach (var key in keyFields)
 			{
 				// don't add key to order list if the key criterion is used for a user sort adjustment
-				var matched = true;
-				// With an empty sort collection, matched stays true and no key field is appended.
+				var matched = false;
+				// With an empty sort collection, matched stays false and every key field is appended.
 				foreach (ListSortDescription sortDescriptor in sortDescriptions)
 				{
 					matched = (sortDescriptor.PropertyDescriptor.Name == key.Name);
