@@ -112,12 +112,9 @@ namespace TelveTro.Common.Controls
             Color col = Color.Empty;
             int cleft = RECTCOLOR_LEFT;
 
-            // The state is compared for exact equality, so combined states such as Selected with
-            // Focus do not take this branch.
-            if (e.State == DrawItemState.Selected || e.State == DrawItemState.None)
-            {
-                e.DrawBackground();
-            }
+            // The background is drawn for every state, including combined states such as Selected
+            // with Focus.
+            e.DrawBackground();
 
             // Only try to fill the rectangle if there is an item to draw
             if (e.Index == -1)
@@ -182,6 +179,7 @@ namespace TelveTro.Common.Controls
                     Array webOnly = Array.CreateInstance (typeof (String), all.Length-27); // Total colors - 27 non-standard
 
                     Array.Copy (all, 27, webOnly, 0, webOnly.Length); // Copy only standard colors
+                    webOnly = webOnly.Cast<string>().Where(n => !Color.FromName(n).IsSystemColor).ToArray();
                     // Sorting by hue, then saturation, then brightness keeps similar colours next
                     // to each other in the drop-down.
                     Array.Sort (webOnly, new ColorSortByHSB());
