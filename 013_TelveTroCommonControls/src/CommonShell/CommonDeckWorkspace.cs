@@ -105,7 +105,7 @@ namespace TelveTro.Common.Controls.CommonShell
 			
 			base.OnActivate(smartPart);
 
-			if (oldSmartPart != null)
+			if (oldSmartPart != null && oldSmartPart != smartPart)
 			{
 				// The outgoing part is hidden after base activation, so one deck page is never
 				// visible on top of another.
