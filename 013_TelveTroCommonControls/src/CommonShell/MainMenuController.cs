@@ -99,7 +99,7 @@ namespace TelveTro.Common.Controls.CommonShell
                     return childWorkItemFromRoot;
                 }
             }
-            else if (currentWorkItemIfCancelableWorkItemActivationService != null && currentWorkItemIfCancelableWorkItemActivationService.ActiveWorkItem.GetType() == workItemType)
+            else if (currentWorkItemIfCancelableWorkItemActivationService != null && currentWorkItemIfCancelableWorkItemActivationService.ActiveWorkItem != null && currentWorkItemIfCancelableWorkItemActivationService.ActiveWorkItem.GetType() == workItemType)
             {
                 return currentWorkItemIfCancelableWorkItemActivationService.ActiveWorkItem;
             }
