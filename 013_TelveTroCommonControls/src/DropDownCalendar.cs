@@ -544,7 +544,7 @@ namespace TelveTro.Common.Controls
 				{
 					conversionArgs.Handled = true; // Don't do any conversion.
 					var oldText = UpdateTextForCustomDefaultDates();
-					if (conversionArgs.Value is DateTime?)
+					if (string.IsNullOrEmpty(oldText) && conversionArgs.Value is DateTime?)
 					{
 						return ((DateTime?) conversionArgs.Value).Value;
 					}
@@ -605,7 +605,7 @@ namespace TelveTro.Common.Controls
 						// first, "123" becomes day 12, month 3, while under "M" first it becomes
 						// month 1, day 23.
 						var idx = (text.Length == 3) ? 1 : 2;
-						if (pattern.StartsWith("D", StringComparison.Ordinal)) idx = (text.Length == 3) ? 2 : 1;
+						if (pattern.StartsWith("D", StringComparison.Ordinal)) idx = 2;
 						first = text.Substring(0, idx);
 						middle = text.Substring(idx);
 					}
