@@ -141,7 +141,7 @@ namespace TelveTro.Common.Controls.ExpressionExplorer
 
             var results = _provider.CompileAssemblyFromSource(compilerParams, src);
 
-            if (results.Errors.Count != 0)
+            if (results.Errors.HasErrors)
             {
                 ShowCompilationErrors(results, offset);
                 ResultsTabControl.SelectedTab = ErrorsTabPage;
@@ -192,11 +192,12 @@ namespace TelveTro.Common.Controls.ExpressionExplorer
                 // A negative result means the error lies in the generated prefix rather than the
                 // user's code, and is shown as "context".
                 var line = err.Line - linesOffset;
-                ErrorsTextBox.Text += string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0},{1}): error {2}: {3}" + _nl,
+                ErrorsTextBox.Text += string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0},{1}): {4} {2}: {3}" + _nl,
                     line < 0 ? "context" : line.ToString(System.Globalization.CultureInfo.InvariantCulture),
                     Formatter.FormatInteger(err.Column, System.Globalization.CultureInfo.InvariantCulture, true),
                     err.ErrorNumber,
-                    err.ErrorText.Replace("\n", _nl));
+                    err.ErrorText.Replace("\n", _nl),
+                    err.IsWarning ? "warning" : "error");
             }
         }
 
