@@ -256,9 +256,12 @@ namespace TelveTro.Common.Controls.Filters
         {
             SuspendLayout();
             _panel.Visible = false;
-            // Clears every child, the key combo included.
+            // Clears every line control; the key combo is moved to the container so it stays in
+            // the control tree.
+            if (_keyComboBox.Parent == _panel)
+                Controls.Add(_keyComboBox);
             while (_panel.Controls.Count > 0)
-                _panel.Controls.RemoveAt(0);
+                _panel.Controls[0].Dispose();
 
             // Uses the same currency manager as the key combo, so the lines follow the Filter row
             // it points at.
