@@ -158,10 +158,10 @@ current culture")]
 			}
 			if (_dayCombo.Visible)
 			{
-				// With no day chosen the label shows Saturday by name, which can differ from
-				// DefaultEndOfWeek under cultures whose week ends on another day.
+				// With no day chosen the label shows the name of DefaultEndOfWeek, the culture's
+				// last day of week.
 				return _dayCombo.Value == null
-					? Formatter.CurrentCulture.DateTimeFormat.GetDayName(DayOfWeek.Saturday)
+					? Formatter.CurrentCulture.DateTimeFormat.GetDayName(DefaultEndOfWeek)
 					: _dayCombo.Text;
 			}
 			return string.Empty;
