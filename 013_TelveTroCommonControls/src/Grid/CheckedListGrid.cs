@@ -85,11 +85,15 @@ namespace TelveTro.Common.Controls.Grid
 			set
 			{
 				// The value is held in _dataSource and only passed to the base grid once both
-				// column keys are set. This keeps binding from happening before the layout knows
-				// which columns to show.
+				// column keys are set, while null clears the base grid at once. This keeps binding
+				// from happening before the layout knows which columns to show.
 				if(base.DataSource != value)
 				{
 					_dataSource = value;
+					if(value == null)
+					{
+						base.DataSource = null;
+					}
 					CheckDataProperties();
 				}
 			}
