@@ -537,10 +537,9 @@ namespace TelveTro.Common.Controls.Grid
                     {
                         foreach (UltraGridChildBand childBand in row.ChildBands)
                         {
-                            // The recursion always activates the matching row, because this
-                            // overload passes no activate flag; found stops the outer loops once a
-                            // match is made.
-                            SelectGridRowByKey(childBand.Rows, bandKey, columnKey, keyValue, ref found);
+                            // The recursion passes the caller's activate flag on; found stops the
+                            // outer loops once a match is made.
+                            SelectGridRowByKey(childBand.Rows, bandKey, columnKey, keyValue, ref found, activate);
                             if (found)
                                 return;
                         }
