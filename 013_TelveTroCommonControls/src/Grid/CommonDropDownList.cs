@@ -983,13 +983,18 @@ namespace TelveTro.Common.Controls.Grid
             // Conditions whose tag has the SYSTEM prefix stay; untagged ones are removed too.
             foreach (ColumnFilter columnFilter in this.DisplayLayout.Bands[0].ColumnFilters)
             {
+                var conditionsToRemove = new List<FilterCondition>();
                 foreach (FilterCondition condition in columnFilter.FilterConditions)
                 {
                     string tag = condition.Tag as string;
                     if (tag == null || !tag.StartsWith(SystemFilterTag, StringComparison.Ordinal))
                     {
-                        columnFilter.FilterConditions.Remove(condition);
+                        conditionsToRemove.Add(condition);
                     }
+                }
+                foreach (FilterCondition condition in conditionsToRemove)
+                {
+                    columnFilter.FilterConditions.Remove(condition);
                 }
             }
         }
