@@ -641,6 +641,7 @@ namespace TelveTro.Common.Controls.Grid
                 e.Layout.ScrollStyle = ScrollStyle.Immediate;
                 e.Layout.ScrollBounds = ScrollBounds.ScrollToLastItem;
 
+                CellDataError -= CommonPreferenceGrid_CellDataError;
                 CellDataError += CommonPreferenceGrid_CellDataError;
 
                 // Set default values for all columns in this grid
