@@ -1106,7 +1106,7 @@ namespace TelveTro.Common.Controls.Grid
 								row.Hidden = true;
 								row.Selected = false;
 								rightRow.Hidden = false;
-								break;
+								continue;
 							}
 						}
 					}
