@@ -148,7 +148,7 @@ namespace TelveTro.Common.Controls.Grid {
 		public OnTheFlyStrings OnTheFlyStrings { get; set; }
 
 		[Category("Behavior")]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		[Description("Determines a popup value is required for adding an item.")]
 		public bool RequirePopupValueOnAdd {
 			get {
