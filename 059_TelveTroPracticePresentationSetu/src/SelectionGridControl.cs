@@ -586,7 +586,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			}
 			else
 			{
-				int compareResult = cell.Column.SortComparer.Compare(cell, matches[cell.Column.Index].Cells[cell.Column.Index]);
+				int compareResult = cell.Column.SortComparer == null ? 0 : cell.Column.SortComparer.Compare(cell, matches[cell.Column.Index].Cells[cell.Column.Index]);
 				if (compareResult < 0)
 				{
 					matches[cell.Column.Index] = row;

@@ -165,7 +165,8 @@ namespace TelveTro.Common.Controls.Grid
 
         /// <summary>
         /// Keeps, per column, the row whose cell sorts first under that column's SortComparer; a
-        /// cell that compares equal does not replace the row already stored.
+        /// cell that compares equal does not replace the row already stored. Without a
+        /// SortComparer the first matching row is kept.
         /// </summary>
         private void CompareCells(ref UltraGridRow[] matches, ref int[] matchCount, UltraGridRow row, UltraGridCell cell)
         {
@@ -177,7 +178,7 @@ namespace TelveTro.Common.Controls.Grid
             }
             else
             {
-                if (cell.Column.SortComparer.Compare(cell, matches[cell.Column.Index].Cells[cell.Column.Index]) < 0)
+                if (cell.Column.SortComparer != null && cell.Column.SortComparer.Compare(cell, matches[cell.Column.Index].Cells[cell.Column.Index]) < 0)
                 {
                     matches[cell.Column.Index] = row;
                     matchCount[cell.Column.Index] = 1;

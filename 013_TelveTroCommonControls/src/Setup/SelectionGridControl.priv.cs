@@ -103,7 +103,7 @@ namespace TelveTro.Common.Controls.Setup
                 matches[cell.Column.Index] = row;
                 matchCount[cell.Column.Index] = 1;
             }
-            else if (cell.Column.SortComparer.Compare(cell, matches[cell.Column.Index].Cells[cell.Column.Index]) < 0)
+            else if (cell.Column.SortComparer != null && cell.Column.SortComparer.Compare(cell, matches[cell.Column.Index].Cells[cell.Column.Index]) < 0)
             {
                 matches[cell.Column.Index] = row;
                 matchCount[cell.Column.Index] = 1;
