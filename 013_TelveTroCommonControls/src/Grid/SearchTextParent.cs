@@ -171,7 +171,8 @@ namespace TelveTro.Common.Controls.Grid
             _searchUltraTextEditor.Key = previousValues.PreviousKey;
             _searchUltraTextEditor.Text = previousValues.PreviousDisplayText;
             _searchUltraTextEditor.SelectionStart = num;
-            _searchUltraTextEditor.SelectionLength = previousValues.PreviousDisplayText.Length - num;
+            if (previousValues.PreviousDisplayText.Length - num > -1)
+                _searchUltraTextEditor.SelectionLength = previousValues.PreviousDisplayText.Length - num;
             UltraGrid parent = _searchUltraTextEditor.Parent as UltraGrid;
             // When the editor sits in a grid cell, the text box the user sees belongs to the
             // cell's resolved editor, so the restore must also be applied there.
