@@ -131,11 +131,11 @@ namespace TelveTro.Common.Controls
             _defaultColumnSortDescending = defaultColumnSortDescending; 
 
             _mapOfCustomCellDataFuncs = new Dictionary<string, GridColumnDescriptor.CustomCellDataFunc>(); 
-            // Only descriptors with a cell function are mapped; the key is the column descriptor,
+            // Only descriptors with a cell function are mapped; the key is the column name,
             // so two descriptors with the same one leave the later function in place.
             foreach (var commonGridDesciptor in commonVirtualGridColumnDescriptors) { 
                 if (commonGridDesciptor.CellDataFunc != null) { 
-                    _mapOfCustomCellDataFuncs[commonGridDesciptor.DataColumnDescriptor] = commonGridDesciptor.CellDataFunc; 
+                    _mapOfCustomCellDataFuncs[commonGridDesciptor.DataColumnDescriptor.ColumnName] = commonGridDesciptor.CellDataFunc; 
                 } 
             } 
 
