@@ -52,9 +52,9 @@ namespace TelveTro.Common.Controls.IUI.Controls
 				if (control is IAutoSizeable)
 				{
 					IAutoSizeable autoSizeableControl = (IAutoSizeable)control;
-					// A ratio of zero or less is changed to one before layout, so the zero-ratio
-					// "fixed size" case never appears here for IAutoSizeable children.
-					if (autoSizeableControl.AutoSizeRatio <= 0) autoSizeableControl.AutoSizeRatio = 1;
+					// A negative ratio is changed to one before layout; a ratio of zero is kept
+					// so the "fixed size" case applies to IAutoSizeable children.
+					if (autoSizeableControl.AutoSizeRatio < 0) autoSizeableControl.AutoSizeRatio = 1;
 				}
 				Controls.Add(control);
 			}
