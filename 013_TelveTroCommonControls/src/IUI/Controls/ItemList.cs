@@ -228,6 +228,7 @@ namespace TelveTro.Common.Controls.IUI.Controls
 			{
 				System.Windows.Forms.Control c = (System.Windows.Forms.Control)controlList[i];
 				int xPos = 0;
+				int advance = c.Visible ? c.Size.Height + ItemSpacing : 0;
 
 				DefaultItemAlignmentStyle alignment = DefaultItemAlignment;
 
@@ -261,7 +262,7 @@ namespace TelveTro.Common.Controls.IUI.Controls
 						c.Location = new Point(xPos, defaultAlignNextTop);
 						// A negative ItemSpacing overlaps neighbours. With the default of -2, a
 						// 20-high item at top 10 puts the next item at 28.
-						defaultAlignNextTop += c.Size.Height + ItemSpacing;
+						defaultAlignNextTop += advance;
 						break;
 					}
 					case DefaultItemAlignmentStyle.Center: {
@@ -269,14 +270,14 @@ namespace TelveTro.Common.Controls.IUI.Controls
 						// 196 and a child width of 50 give x = 98 - 25 = 73.
 						xPos = this.Size.Width / 2 - c.Size.Width / 2;
 						c.Location = new Point(xPos, centerAlignNextTop);
-						centerAlignNextTop += c.Size.Height + ItemSpacing;
+						centerAlignNextTop += advance;
 						break;
 					}
 					case DefaultItemAlignmentStyle.Right: {
 						// Width 196, Padding 10 and a child width of 50 give x = 136.
 						xPos = this.Size.Width - Padding - c.Size.Width;
 						c.Location = new Point(xPos, rightAlignNextTop);
-						rightAlignNextTop += c.Size.Height + ItemSpacing;
+						rightAlignNextTop += advance;
 						break;
 					}
 				}
@@ -402,9 +403,11 @@ namespace TelveTro.Common.Controls.IUI.Controls
 				return;
 			}
 
-			// the internal order list gets changed whenever we our child controls are repositioned or added or removed.
-			// because we always keep this list sorted, positing by control index is an effective setup
-			Control beforeMe = internalControlList[index] as Control;
+			// the order is taken from the current child controls, sorted the same way as the internal order list,
+			// so positing by control index is an effective setup
+			System.Collections.ArrayList orderedControls = new System.Collections.ArrayList(this.Controls);
+			orderedControls.Sort(new ItemListVLocationSorter(this, false));
+			Control beforeMe = orderedControls[index] as Control;
             // One pixel above the current holder of the index makes the sort place the new control
             // just before it.
             c.Location = new Point(0, beforeMe.Location.Y - 1);
@@ -615,9 +618,9 @@ namespace TelveTro.Common.Controls.IUI.Controls
 			result = leftAlign - rightAlign;
 
 			if (result == 0) {
-				// Subtracting Y values overflows at the int.MinValue and int.MaxValue positions
+				// Comparing Y values also handles the int.MinValue and int.MaxValue positions
 				// set by AddToTop and AddToBottom.
-				result = leftControl.Location.Y - rightControl.Location.Y;
+				result = leftControl.Location.Y.CompareTo(rightControl.Location.Y);
 			}
 
 			return result;
