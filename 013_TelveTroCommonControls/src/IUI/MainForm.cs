@@ -313,6 +313,10 @@ namespace TelveTro.Common.Controls.IUI
 
       private void derivedClass_DoneInitializing(object sender, EventArgs e)
       {
+         if (this.IsDoneInitializing)
+         {
+            return;
+         }
          // The flag is set before the event is raised so handlers that read IsDoneInitializing see
          // true.
          this.IsDoneInitializing = true;
