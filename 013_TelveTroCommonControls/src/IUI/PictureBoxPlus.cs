@@ -53,8 +53,8 @@ namespace TelveTro.Common.Controls.IUI
          SizeF diSizeOrg = new SizeF(image.Width / image.HorizontalResolution,
                                    image.Height / image.VerticalResolution);
 
-         // Get the factor (using whichever dimension gives a larger image).
-         float factor = Math.Max(rect.Width / diSizeOrg.Width,
+         // Get the factor (using whichever dimension gives a smaller image).
+         float factor = Math.Min(rect.Width / diSizeOrg.Width,
                                  rect.Height / diSizeOrg.Height);
 
          // To get the new width and height, just multiply.
