@@ -99,9 +99,9 @@ namespace TelveTro.Common.Controls.IUI
       /// <returns>The ScreenAttribute object or null.</returns>
       public static ScreenAttribute GetFromType(Type type)
       {
-         // Unlike InvalidLinkInfoException, inherit=false: a derived screen without its own
-         // attribute gets null here.
-         object[] attributes = type.GetCustomAttributes(typeof(ScreenAttribute), false);
+         // Like InvalidLinkInfoException, inherit=true: a derived screen without its own
+         // attribute gets the one declared on its nearest attributed base screen.
+         object[] attributes = type.GetCustomAttributes(typeof(ScreenAttribute), true);
          if (attributes.Length > 0)
          {
             return (ScreenAttribute)attributes[0];
