@@ -159,9 +159,9 @@ namespace TelveTro.Common.Controls.IUI
                 {
                     return false;
                 }
-                // Compares types, not instances, so this is also true for a different instance of
-                // the same screen class that is current.
-                return ScreenContainer.CurrentScreen.GetType() == GetType();
+                // Compares instances, so this is false when a different instance of the same
+                // screen class is current.
+                return object.ReferenceEquals(ScreenContainer.CurrentScreen, this);
             }
         }
 
@@ -385,6 +385,7 @@ namespace TelveTro.Common.Controls.IUI
             //if event args dictate cancellation, stop here
             if (e.Cancel)
             {
+                isClosing = false;
                 return;
             }
      
