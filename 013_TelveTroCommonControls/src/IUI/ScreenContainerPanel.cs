@@ -24,6 +24,7 @@ namespace TelveTro.Common.Controls.IUI
 		bool updatingHistory;
 		bool activating;
 		bool deactivating;
+		bool recoveringShowScreen;
 		ScreenCollection screens;
 		Type homeScreen;
 		ScreenBase currentScreen;
@@ -289,7 +290,7 @@ namespace TelveTro.Common.Controls.IUI
 			//collection, I think.  In either case, the screencontainerpanel will be properly
 			//registered by its own registercontrols.  This panel's registercontrols will be
 			//called on the other panel later too.
-			if ((comp is ScreenContainerPanel) && (comp != this) && (comp is Control) && (!Contains(comp as Control)))
+			if ((comp is ScreenContainerPanel) && (comp != this) && (comp is Control))
 			{
 				// Another panel inside this one registers its own tree, so its links must not also
 				// reach this panel's HandleLinkClicked.
@@ -546,9 +547,9 @@ namespace TelveTro.Common.Controls.IUI
 					return;
 				}
 
-				// This assumes a current screen; with one missing the GetType call throws.
+				// With no current screen there is nothing to add to forward history.
 				ScreenBase oldScreen = CurrentScreen;
-				HistoryItem oldHistoryItem = new HistoryItem(oldScreen.GetType(), oldScreen.ScreenTitle, oldScreen.LinkInfo);
+				HistoryItem oldHistoryItem = (oldScreen != null) ? new HistoryItem(oldScreen.GetType(), oldScreen.ScreenTitle, oldScreen.LinkInfo) : null;
 
 				// Index howMany - 1 is the target: Back(1) uses BackHistory[0], the screen shown
 				// just before this one.
@@ -564,7 +565,10 @@ namespace TelveTro.Common.Controls.IUI
 				{
 					if (i == 0)
 					{
-						ForwardHistory.Insert(0, oldHistoryItem);
+						if (oldHistoryItem != null)
+						{
+							ForwardHistory.Insert(0, oldHistoryItem);
+						}
 					}
 					else
 					{
@@ -619,7 +623,7 @@ namespace TelveTro.Common.Controls.IUI
 				}
 
 				ScreenBase oldScreen = CurrentScreen;
-				HistoryItem oldHistoryItem = new HistoryItem(oldScreen.GetType(), oldScreen.ScreenTitle, oldScreen.LinkInfo);
+				HistoryItem oldHistoryItem = (oldScreen != null) ? new HistoryItem(oldScreen.GetType(), oldScreen.ScreenTitle, oldScreen.LinkInfo) : null;
 
 				HistoryItem newScreenItem = ForwardHistory[howMany - 1];
 				if (!DoShowScreen(newScreenItem.ScreenType, newScreenItem.LinkInfo))
@@ -633,7 +637,10 @@ namespace TelveTro.Common.Controls.IUI
 				{
 					if (i == 0)
 					{
-						BackHistory.Insert(0, oldHistoryItem);
+						if (oldHistoryItem != null)
+						{
+							BackHistory.Insert(0, oldHistoryItem);
+						}
 					}
 					else
 					{
@@ -961,11 +968,23 @@ namespace TelveTro.Common.Controls.IUI
 			BackHistory.Clear();
 			ForwardHistory.Clear();
 
-			if (HomeScreen != null)
+			if (recoveringShowScreen)
+			{
+				//	A screen shown during recovery failed as well, so no further screen is tried.
+			}
+			else if (HomeScreen != null)
 			{
 				// Falls back to home, then to redisplaying the current screen; with neither, the
 				// screen stays as it is and the caller sees false.
-				DoShowScreen(HomeScreen);
+				recoveringShowScreen = true;
+				try
+				{
+					DoShowScreen(HomeScreen);
+				}
+				finally
+				{
+					recoveringShowScreen = false;
+				}
 			}
 			else if (CurrentScreen != null)
 			{
