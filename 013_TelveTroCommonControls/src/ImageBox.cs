@@ -74,10 +74,10 @@ namespace TelveTro.Common.Controls
         //picture should always be the same aspect ratio as the original image
         private void ResizePicture()
         {
-            // Without an image, the picture box takes the control's bounds.
+            // Without an image, the picture box fills the control.
             if (_pictureBox.Image == null)
             {
-                _pictureBox.Bounds = Bounds;
+                _pictureBox.Bounds = new Rectangle(0, 0, Size.Width, Size.Height);
                 return;
             }
             // Both candidate sizes are computed and the one that fits is kept, using integer
