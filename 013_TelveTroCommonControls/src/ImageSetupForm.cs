@@ -197,6 +197,8 @@ namespace TelveTro.Common.Controls
                     {
                         memoryStream = new System.IO.MemoryStream(imageData);
                         _imagePictureBox.Image = Image.FromStream(memoryStream);
+                        // The image keeps using the stream for its whole lifetime.
+                        memoryStream = null;
                     }
                     catch
                     {
