@@ -59,7 +59,7 @@ namespace TelveTro.Common.Controls
                 DataView filter = _data.DataSource as DataView;
                 if (filter != null)
                 {
-                    _permanentFilter = filter.RowFilter;
+                    _rowFilter = _permanentFilter = filter.RowFilter;
                 }
             }
 
@@ -238,7 +238,7 @@ namespace TelveTro.Common.Controls
                 searchAsSql = _permanentFilter;
             // If a filter was specified with the call, append it to the user's terms.
             else if (!string.IsNullOrEmpty(_permanentFilter))
-                searchAsSql = StringFormatter.Format("({0} AND {1})", searchAsSql, _permanentFilter);
+                searchAsSql = StringFormatter.Format("(({0}) AND ({1}))", searchAsSql, _permanentFilter);
 
             // Combine search terms and saved key values.
             if (string.IsNullOrEmpty(searchAsSql) && string.IsNullOrEmpty(keyValuesAgs))
@@ -347,7 +347,12 @@ namespace TelveTro.Common.Controls
 
             foreach (var keyValue in savedKeyValues)
             {
-                string keyValueForColumn = string.Format(CultureInfo.InvariantCulture, "{0} = {1}", _keyFieldName, keyValue);
+                object keyLiteral = keyValue;
+                if (keyValue is string)
+                    keyLiteral = "'" + ((string)keyValue).Replace("'", "''") + "'";
+                else if (keyValue is Guid)
+                    keyLiteral = "CONVERT('" + keyValue + "', 'System.Guid')";
+                string keyValueForColumn = string.Format(CultureInfo.InvariantCulture, "{0} = {1}", _keyFieldName, keyLiteral);
                 if (allKeyCriteria.Length > 0)
                     allKeyCriteria.Append(" OR ");
                 allKeyCriteria.Append(keyValueForColumn);
