@@ -360,7 +360,7 @@ namespace TelveTro.Common.Controls
 			{ 
 				try
 				{
-					return Convert.ToInt32(Text, CultureInfo.InvariantCulture);
+					return Int32.Parse(Text, NumberStyles.Integer | NumberStyles.AllowThousands | NumberStyles.AllowParentheses, CultureInfo.InvariantCulture);
 				} 
 				catch (FormatException)
 				{
@@ -384,7 +384,7 @@ namespace TelveTro.Common.Controls
 			{ 
 				try
 				{
-					return Convert.ToInt64(Text, CultureInfo.InvariantCulture);
+					return Int64.Parse(Text, NumberStyles.Integer | NumberStyles.AllowThousands | NumberStyles.AllowParentheses, CultureInfo.InvariantCulture);
 				} 
 				catch (FormatException)
 				{
@@ -408,7 +408,7 @@ namespace TelveTro.Common.Controls
 			{ 
 				try
 				{
-					return Convert.ToSingle(Text, CultureInfo.InvariantCulture);
+					return Single.Parse(Text, NumberStyles.Float | NumberStyles.AllowThousands | NumberStyles.AllowParentheses, CultureInfo.InvariantCulture);
 				} 
 				catch (FormatException)
 				{
@@ -432,7 +432,7 @@ namespace TelveTro.Common.Controls
 			{ 
 				try
 				{
-					return Convert.ToDouble(Text, CultureInfo.InvariantCulture);
+					return Double.Parse(Text, NumberStyles.Float | NumberStyles.AllowThousands | NumberStyles.AllowParentheses, CultureInfo.InvariantCulture);
 				} 
 				catch (FormatException)
 				{
@@ -610,11 +610,11 @@ namespace TelveTro.Common.Controls
 					val = 0;
 				}
 
-				// A zero is cleared on entry so the user types over an empty box; base.OnEnter is
-				// not called on this path.
+				// A zero is cleared on entry so the user types over an empty box.
 				if (val == 0)
 				{ 
 					this.Text = "";
+					base.OnEnter(e);
 					return;
 				}
 			}
@@ -1119,9 +1119,9 @@ namespace TelveTro.Common.Controls
 			// Seeded with 1 at scale 1, but TryParse overwrites it with zero on failure, so text
 			// that is not a number is formatted as 0 with the fixed decimals.
 			decimal valueAsDecimal = new decimal(0, 0, 0, false, 1);
-			// The parse uses the current culture, while the output below is always "en-US" with no
+			// The parse uses the invariant culture, and the output below is always "en-US" with no
 			// group separator, so a number with 2 places comes out as "1234.50".
-			decimal.TryParse(val, out valueAsDecimal);
+			decimal.TryParse(val, NumberStyles.Number, CultureInfo.InvariantCulture, out valueAsDecimal);
 
 			// Rounds before formatting so the "N" format only pads zeros: 1.005 with 2 places
 			// becomes 1.00 by banker's rounding.
@@ -1164,6 +1164,13 @@ namespace TelveTro.Common.Controls
 			if (num == 0 && !displayZero)
 			{ 
 				val = "";
+				return;
+			}
+
+			long longNum;
+			if (numericType == NumericTypeStyle.Long && long.TryParse(text, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out longNum))
+			{
+				val = longNum.ToString(CultureInfo.InvariantCulture);
 				return;
 			}
 
