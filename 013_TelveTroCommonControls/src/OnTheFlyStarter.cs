@@ -499,7 +499,7 @@ namespace TelveTro.Common.Controls
 				{
 					_itemValue = null;
 				}
-				if (!_modal)
+				if (_modal)
 				{
 					((Form) sender).DialogResult = DialogResult.OK;
 				}
