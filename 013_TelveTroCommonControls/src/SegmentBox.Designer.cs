@@ -45,6 +45,7 @@ namespace TelveTro.Common.Controls
 
         public void UpdateMaskText(string inMaskText, int inMaskWidth)
         {
+            MaskText = inMaskText;
             _segmentTextBox.Text = inMaskText + SeperatorText;
             MaskWidth = inMaskWidth;
             _segmentTextBox.Width = inMaskWidth + SeperatorWidth;
