@@ -341,10 +341,10 @@ namespace TelveTro.Common.Controls.Setup
 			OnDeleting(deletingArgs);
 			if (!deletingArgs.Cancel)
 			{
-				// The delete confirmation is always requested, even for embedded views and
-				// whatever value showConfirmationPrompt has. Any answer other than Yes returns
+				// The delete confirmation is requested when showConfirmationPrompt is true, even
+				// for embedded views. Any answer other than Yes returns
 				// false silently.
-				if (ShowPrompt(EditSequencerPromptReason.DeleteConfirmation, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+				if (!showConfirmationPrompt || ShowPrompt(EditSequencerPromptReason.DeleteConfirmation, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
 					EditSequencerCancelEventArgs deleteArgs = new EditSequencerCancelEventArgs(EditSequencerAction.Delete);
 					OnDelete(deleteArgs);
