@@ -30,6 +30,10 @@ namespace TelveTro.Common.Controls.Setup
         }
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                Infragistics.Win.XPThemes.ThemeChanged -= new EventHandler(XPThemes_ThemeChanged);
+            }
             if (disposing && (components != null))
             {
                 components.Dispose();
@@ -82,6 +86,8 @@ namespace TelveTro.Common.Controls.Setup
                     // Colours are refreshed again after load because the constructor call may have
                     // run before the environment check could tell designer from runtime.
                     RefreshColors();
+                    LayoutLeftButtons();
+                    LayoutRightButtons();
                 }
             }
             base.OnLoad(e);
