@@ -145,7 +145,7 @@ namespace TelveTro.Common.Controls.SetupDialog
                     {
                         DropDownListManagerBase.Instance.UpdateCurrentValue(oDropDownList, oDropDownList.Tag.ToString());
                     }
-                    else if (oSearchUltraTextEdit != null)
+                    else if ((oSearchUltraTextEdit != null) && (oSearchUltraTextEdit.SearchTextParent != null))
                     {
                         //Update Search Text
                         oSearchUltraTextEdit.UpdateAfterOnTheFlyEvent(NewItem, oSearchUltraTextEdit.SearchTextParent.Key);
