@@ -74,7 +74,7 @@ namespace TelveTro.Common.Controls.SetupView.DefaultItemDetail
             get
             {
                 //check for valid collection
-                if (this._descriptors == null)
+                if (this._descriptors == null || this._descriptors.Count == 0)
                 {
                     //check for opportunity
                     if (this._workItem != null)
