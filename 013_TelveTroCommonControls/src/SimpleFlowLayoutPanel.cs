@@ -63,6 +63,8 @@ namespace TelveTro.Common.Controls
 					// The negated offset reverses the shift made at hide time.
 					if( LeftToRight ) UpdateControlsGoingForwards( e.AffectedControl, -offSet );
 					else UpdateControlsGoingBackwards( e.AffectedControl, -offSet );
+
+					_mapOfOffsets.Remove( e.AffectedControl );
 				}
 				else
 				{
