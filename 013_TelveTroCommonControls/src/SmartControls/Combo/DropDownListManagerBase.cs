@@ -482,7 +482,7 @@ namespace TelveTro.Common.Controls.SmartControls.Combo
                         dropDownList.ClearNonSystemFilterConditions();
 
                         //After clearing filter conditions see if band 0 even still exists. Will not exist on combo with no values.
-                        if (dropDownList.DisplayLayout.Bands[0].Columns.Count > 0)
+                        if (dropDownList.DisplayLayout.Bands.Count > 0 && dropDownList.DisplayLayout.Bands[0].Columns.Count > 0)
                         {
                             var userCustomFilterCondition = new UserCustomFilterCondition(dropDownList.DisplayLayout.Bands[0].Columns[primaryKeyName], filteredData);
 
