@@ -88,6 +88,7 @@ namespace TelveTro.Common.Controls.SmartControls.Combo {
       }
       // Columns are cleared and added again on every refill, so repeated calls leave exactly two
       // columns.
+      BindingSource.Rows.Clear();
       BindingSource.Columns.Clear();
       foreach( string columnName in new[] { "Postal Code", "Name" } ) {
         BindingSource.Columns.Add( new DataColumn() );
