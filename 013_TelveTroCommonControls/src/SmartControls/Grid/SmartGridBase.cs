@@ -1237,22 +1237,22 @@ namespace TelveTro.Common.Controls.SmartControls.Grid
 
         public void InitializeHeaderCaption(UltraGridColumn gc, GlossaryTerms glossaryTerms)
         {
-            // Keyed by column index and then column key. The first caption seen is stored
+            // Keyed by band index and then column key. The first caption seen is stored
             // untranslated, so later language changes always translate the original text and never
             // a translation.
-            if (!_originalHeaderText.ContainsKey(gc.Index))
+            if (!_originalHeaderText.ContainsKey(gc.Band.Index))
             {
-                _originalHeaderText[gc.Index] = new Dictionary<string, KeyValuePair<string, UltraGridColumn>>();
+                _originalHeaderText[gc.Band.Index] = new Dictionary<string, KeyValuePair<string, UltraGridColumn>>();
             }
             string headerCaption;
 
-            if (_originalHeaderText[gc.Index].ContainsKey(gc.Key))
+            if (_originalHeaderText[gc.Band.Index].ContainsKey(gc.Key))
             {
-                headerCaption = _originalHeaderText[gc.Index][gc.Key].Key;
+                headerCaption = _originalHeaderText[gc.Band.Index][gc.Key].Key;
             }
             else
             {
-                _originalHeaderText[gc.Index][gc.Key] = new KeyValuePair<string, UltraGridColumn>(gc.Header.Caption, gc);
+                _originalHeaderText[gc.Band.Index][gc.Key] = new KeyValuePair<string, UltraGridColumn>(gc.Header.Caption, gc);
                 headerCaption = gc.Header.Caption;
             }
             gc.Header.Caption = glossaryTerms.Translate(headerCaption);
