@@ -109,7 +109,7 @@ namespace TelveTro.Common.Controls.SmartControls
                 conversionArgs.Direction == ConversionDirection.DisplayToEditor ||
                 conversionArgs.Direction == ConversionDirection.OwnerToEditor)
             {
-                returnValue = output.ToString();
+                returnValue = output.ToString(CultureInfo.InvariantCulture);
 
                 // Editor-side values keep a trailing decimal point when digits are expected. For
                 // example, 5 becomes "5."
