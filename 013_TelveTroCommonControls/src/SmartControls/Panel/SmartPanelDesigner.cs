@@ -77,9 +77,10 @@ namespace TelveTro.Common.Controls.SmartControls.Panel
 				// The Changing and Changed notifications wrap the edit so the designer records it
 				// for undo and serialises the new text.
 				PropertyDescriptor oldProp = TypeDescriptor.GetProperties(typeof(Label))["Text"];
-				RaiseComponentChanging(oldProp);
+				var changeService = (IComponentChangeService) GetService(typeof(IComponentChangeService));
+				if (changeService != null) changeService.OnComponentChanging(lbl, oldProp);
 				lbl.Text = BuildNewString(lbl.Text);
-				RaiseComponentChanged(oldProp, oldText, lbl.Text);
+				if (changeService != null) changeService.OnComponentChanged(lbl, oldProp, oldText, lbl.Text);
 				return true;
 			}
 			return false;
@@ -127,7 +128,7 @@ namespace TelveTro.Common.Controls.SmartControls.Panel
 							// Copies a positive MaxLength only; a MaxLength of -1 on a DataTable
 							// column means no limit and is left alone.
 							if (col.DataType == typeof(string) && (col.Key != null) && 
-								(dataTable != null && dataTable.Columns[col.Key].MaxLength > 0))
+								(dataTable != null && dataTable.Columns.Contains(col.Key) && dataTable.Columns[col.Key].MaxLength > 0))
 							{
 								col.MaxLength = dataTable.Columns[col.Key].MaxLength;
 							}
@@ -315,7 +316,7 @@ namespace TelveTro.Common.Controls.SmartControls.Panel
 			var container = smartPanel.Parent == null ? smartPanel.Controls : smartPanel.Parent.Controls;
 			foreach (Control c in container)
 			{
-				ConfigureSmartControls(c);
+				ConfigureSingleSmartControl(c);
 			}
 		}
 
