@@ -1027,6 +1027,8 @@ namespace TelveTro.Common.Controls.SmartControls
 
     public void AddFormatAndParseSupport(Binding b)
     {
+      b.Format -= DecimalToString;
+      b.Parse -= StringToDecimal;
       b.Format += DecimalToString;
       b.Parse += StringToDecimal;
     }
