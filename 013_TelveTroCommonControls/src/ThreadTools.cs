@@ -145,8 +145,15 @@ namespace TelveTro.Common.Controls
                         {
                             dialog = busyDialog;
                         }
-                        if (null != dialog)
-                            dialog.Invoke(new MethodInvoker(() => (dialog).DialogResult = DialogResult.OK));
+                        try
+                        {
+                            if (null != dialog)
+                                dialog.Invoke(new MethodInvoker(() => (dialog).DialogResult = DialogResult.OK));
+                        }
+                        catch (InvalidOperationException)
+                        {
+                            // The dialog was already closed and disposed, so there is nothing to close.
+                        }
                     }
                 };
 
@@ -195,6 +202,8 @@ namespace TelveTro.Common.Controls
                             dialog.StatusMessage = busyStatusMessage;
                         }
                         dialog.ShowDialog(owner);
+                        lock (dialogSkippedOrActive)
+                            busyDialog = null;
                     }
                 }
             }
