@@ -556,7 +556,7 @@ namespace TelveTro.Common.Controls
                 this.Height = ActualHeight;
                 this._toastState = ToastState.Visible;
                 // Seven seconds gives an interval of 7000 ms for the single Visible tick.
-                timer1.Interval = _numFinalPositionWaitSeconds * 1000;
+                timer1.Interval = (_numFinalPositionWaitSeconds > 0 ? _numFinalPositionWaitSeconds : _defaultNumFinalPositionWaitSeconds) * 1000;
             }
             else
             {
