@@ -116,8 +116,8 @@ namespace TelveTro.Common.Controls
             }
 
             _changingData = false;
-            _addingData = false;
          }
+         _addingData = false;
       }
       protected void OnRowCancelEdit(Object sender, RowCancelEditEventArgs e) {
          try {
@@ -319,8 +319,12 @@ namespace TelveTro.Common.Controls
                else if (!allowNull )
                {
                   // Creates the missing child model only when a model is demanded; with allowNull
-                  // the nearest ancestor model is returned instead.
+                  // null is returned instead.
                   returnModel = (IModel)modelList.AddNew();
+               }
+               else
+               {
+                  return null;
                }
             }
          }
@@ -344,6 +348,9 @@ namespace TelveTro.Common.Controls
             }
 
             returnModel.DataSourceRow = workingTable.NewRow();
+            if(OnUpdatableGridControlAddingRow(returnModel.DataSourceRow)) {
+               return null;
+            }
 
             workingTable.Rows.Add(returnModel.DataSourceRow);
 
@@ -421,9 +428,11 @@ namespace TelveTro.Common.Controls
             DataRow parentRow = GetCellDataRow(gridRow.ParentRow);
             // Child rows are located by position among the parent's children in the given
             // relation.
-            DataRow[] childRows = parentRow.GetChildRows(gridRow.Band.Key);
-            if(gridRow.Index < childRows.Length) {
-               workingRow = childRows[gridRow.Index];
+            if(parentRow != null && parentRow.Table.DataSet != null && parentRow.Table.DataSet.Relations.Contains(gridRow.Band.Key)) {
+               DataRow[] childRows = parentRow.GetChildRows(gridRow.Band.Key);
+               if(gridRow.Index < childRows.Length) {
+                  workingRow = childRows[gridRow.Index];
+               }
             }
          }
          if(workingRow == null) {
@@ -453,10 +462,10 @@ namespace TelveTro.Common.Controls
                   table = _dataChanges.Tables[relation.ChildTable.TableName];
                }
                if(table == null) {
-                  table = IDataPager.PagedData.Tables[gridRow.Band.Key];
+                  table = relation != null ? relation.ChildTable : IDataPager.PagedData.Tables[gridRow.Band.Key];
                   if(table != null) {
                      _dataChanges.Tables.Add(table.Clone());   
-                     table = _dataChanges.Tables[gridRow.Band.Key];
+                     table = _dataChanges.Tables[table.TableName];
                   } else {
                      throw new ArgumentException("The DataTable for the band specified could not be found.");
                   }
