@@ -35,7 +35,7 @@ namespace TelveTro.Common.Controls
     /// <summary>
     /// Indicates whether we will show alternating BackColors in the listbox.
     /// </summary>
-    [Category("Appearance"), DefaultValue(true), Description("Indicates whether we will show alternating BackColors in the listbox.")]
+    [Category("Appearance"), DefaultValue(false), Description("Indicates whether we will show alternating BackColors in the listbox.")]
     public bool AlternatingBackColors
     {
       get { return alternatingBackColors; }
