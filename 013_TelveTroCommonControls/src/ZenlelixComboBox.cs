@@ -100,12 +100,20 @@ namespace TelveTro.Common.Controls
       //The following keys can alter our data, so we will disallow them.
       if (ReadOnly)
       {
-        // Up, Down, Delete and F4 are the keys that change the selection, delete text or open the
-        // list; other keys such as Tab still pass through.
+        // Up, Down, Page Up, Page Down, Delete and F4 (plus Home, End, Left and Right in a drop-down
+        // list) are the keys that change the selection, delete text or open the list; other keys
+        // such as Tab still pass through.
         if ((e.KeyCode == Keys.Up) ||
           (e.KeyCode == Keys.Down) ||
+          (e.KeyCode == Keys.PageUp) ||
+          (e.KeyCode == Keys.PageDown) ||
           (e.KeyCode == Keys.Delete) ||
-          (e.KeyCode == Keys.F4))
+          (e.KeyCode == Keys.F4) ||
+          ((DropDownStyle == ComboBoxStyle.DropDownList) &&
+           ((e.KeyCode == Keys.Home) ||
+            (e.KeyCode == Keys.End) ||
+            (e.KeyCode == Keys.Left) ||
+            (e.KeyCode == Keys.Right))))
         {
           //Since the data (both textwise and listwise) can be altered with the above keys, and the
           //default implementation of this method, when not in readonly mode, doesn't handle either handle
