@@ -190,7 +190,7 @@ namespace TelveTro.Common.Controls
                 if (text != e.TextToPaste)
                 {
                     // An empty filtered result leaves both the text and the clipboard untouched.
-                    if (text.Length == 0)
+                    if (e.TextToPaste.Length == 0)
                         return;
                     Clipboard.SetDataObject(e.TextToPaste, true);
                     base.WndProc(ref m);
