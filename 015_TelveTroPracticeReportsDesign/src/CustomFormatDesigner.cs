@@ -116,7 +116,7 @@ namespace TelveTro.Practice.Reports.Design
       var layout = CustomReportLayout.GetUpdatedLayoutAndSaveInRow(reportDefinition, _dataService);
       // Removing compose variables changes the layout, so in that case the designer must stay
       // dirty even when the caller asked for a reset.
-      if (resetDirty && ReportFormulaUpdater.RemoveComposeVariables(layout, (PracticeReportFormulaEngine)_layoutDesigner.FormulaEngine, false))
+      if (ReportFormulaUpdater.RemoveComposeVariables(layout, (PracticeReportFormulaEngine)_layoutDesigner.FormulaEngine, false) && resetDirty)
       {
         resetDirty = false;
       }
