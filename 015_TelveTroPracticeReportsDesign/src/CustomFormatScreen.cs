@@ -112,8 +112,8 @@ namespace TelveTro.Practice.Reports.Design
 				_layoutDesigner.LoadLayouts(linkInfo.LoadedReports, _reportPresenter);
 				SubscribeToToolbarEvents();
 			}
-			// Runs even without link info; it reads the FilePrintPreview tool, so a toolbar
-			// manager must be set by now.
+			// Runs even without link info; the FilePrintPreview tool is read only when a toolbar
+			// manager is set.
 			ToolbarsManager_RefreshToolbar(null);
 			_layoutDesigner.CurrentDesignerChanged += LayoutDesigner_CurrentDesignerChanged;
 			_layoutDesigner.CurrentDesignerChanging += LayoutDesigner_CurrentDesignerChanging;
@@ -313,9 +313,12 @@ namespace TelveTro.Practice.Reports.Design
 
 		private void ToolbarsManager_RefreshToolbar(PropertyValueChangedEventArgs e)
 		{
-			_toolbarsManager.RefreshToolbar(_layoutDesigner.CurrentDesigner, this, e);
 			// Preview refresh follows the FilePrintPreview tool's enabled state.
-			_previewCustomFormatManager.EnablePreviewRefresh(_toolbarsManager.Manager.Tools["FilePrintPreview"].SharedProps.Enabled);
+			if (_toolbarsManager.Manager != null)
+			{
+				_toolbarsManager.RefreshToolbar(_layoutDesigner.CurrentDesigner, this, e);
+				_previewCustomFormatManager.EnablePreviewRefresh(_toolbarsManager.Manager.Tools["FilePrintPreview"].SharedProps.Enabled);
+			}
 		}
 
 		#endregion
