@@ -532,7 +532,7 @@ namespace TelveTro.Practice.Reports.Design
                     // its own.
                     dirty |= tab.UpdateReport() || tab._deletedSubReports.Count > 0;
                 }
-                return dirty;
+                return dirty || _deletedSubReports.Count > 0;
             }
             
             var reportDefinition = GetReportDefinitionRow();
@@ -560,7 +560,7 @@ namespace TelveTro.Practice.Reports.Design
             }
             // Dirty is judged by row state, so rows left modified by earlier edits also count, not
             // just current designer changes.
-            return reportDefinition.RowState == DataRowState.Added || reportDefinition.RowState == DataRowState.Modified;
+            return reportDefinition.RowState == DataRowState.Added || reportDefinition.RowState == DataRowState.Modified || _deletedSubReports.Count > 0;
         }
         #endregion
     }
