@@ -650,6 +650,9 @@ namespace TelveTro.Practice.Reports.Design
             }
 
             _designerTabControl.TabPages.Remove(designerTabPage);
+
+            designerTabPage.SelectedDesignerChanged -= SelectedDesignerChanged;
+            designerTabPage.Dispose();
         }
 
         private void RefreshColors()
