@@ -183,6 +183,7 @@ namespace TelveTro.Practice.Reports.Design
 			{
 				category = OutputFormatCategory.Custom;
 				this.FindCustomTypeMatch(this._originalUIPattern, false);
+				this._customTypeUltraTextEditor.Text = this._originalUIPattern;
 			}
 
 			// Initial values are set before the handlers are attached, so no example is computed
@@ -496,7 +497,7 @@ namespace TelveTro.Practice.Reports.Design
 		}
 		private void UpdateNumericExample(bool skipActualExample = false)
 		{
-			string activeNodeKey = this._formatTypeUltraTree.ActiveNode.Key;
+			string activeNodeKey = this._numericFormatTypeNodeKey;
 			bool forPercentage = this.IsPercentageOutputFormat;
 			// Percentage never uses parentheses for negatives, whatever node is active.
 			bool useParen = (!forPercentage && (activeNodeKey == "1"));
