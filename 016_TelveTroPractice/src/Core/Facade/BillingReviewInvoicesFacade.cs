@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Core.Facade {
     /// 2. delete the billing decision
     /// 2. delete the invoice, and delete or unbill the sheet entries
     /// </summary>
-    private void DeleteInvoice(int invoiceKey) {
+    private bool DeleteInvoice(int invoiceKey) {
       DataRow deleteRow;
 
       var relatedInvoiceInformation = DataService.Get(
@@ -120,8 +120,10 @@ namespace TelveTro.Practice.Core.Facade {
         }
 
         if (doNotDeleteCreditNoteReceipt) {
-          DeleteCreditNoteReceiptAndApplication(deleteInvoice.Field<int>(InvoiceEntity.ClientKeyColumnDescriptor), invoiceKey);
-          DeleteCreditNoteReceiptAndApplication(deleteInvoice.Field<int>(InvoiceEntity.ClientKeyColumnDescriptor), invoiceKey);
+          if (!DeleteCreditNoteReceiptAndApplication(deleteInvoice.Field<int>(InvoiceEntity.ClientKeyColumnDescriptor), invoiceKey) ||
+              !DeleteCreditNoteReceiptAndApplication(deleteInvoice.Field<int>(InvoiceEntity.ClientKeyColumnDescriptor), invoiceKey)) {
+            return false;
+          }
         }
       }
 
@@ -163,6 +165,7 @@ namespace TelveTro.Practice.Core.Facade {
       foreach (var row in Tables[TableName.Invoice].Select(String.Format(ExpBD, "{0:@} = {1}", InvoiceEntity.InvoiceKeyColumnDescriptor, invoiceKey))) {
         row.Delete();
       }
+      return true;
     }
 
     /// <summary>
@@ -350,7 +353,10 @@ namespace TelveTro.Practice.Core.Facade {
           return a > b ? -1 : 1;
         });
       foreach (var keyToDelete in keys) {
-        DeleteInvoice(keyToDelete);
+        if (!DeleteInvoice(keyToDelete)) {
+          RejectChanges();
+          return FacadeStrings.BillingReviewInvoicesFacade_InvoiceHasReceiptsAndAdjustmentsApplied;
+        }
       }
 
 
