@@ -74,11 +74,11 @@ namespace TelveTro.Practice.Core.Facade
         var stateAbbreviationField = (string) ContactAddressEntity.StateAbbreviation;
         var postalCodeField = (string) ContactAddressEntity.PostalCode;
 
-        // A DBNull in any of these columns would fail the cast.
-        startingAddress1 = (string) dataRow[address1Field];
-        startingCity = (string) dataRow[cityField];
-        startingStateAbbreviation = (string) dataRow[stateAbbreviationField];
-        startingPostalCode = (string) dataRow[postalCodeField];
+        // A DBNull in any of these columns is treated as an empty string.
+        startingAddress1 = dataRow[address1Field] as string ?? string.Empty;
+        startingCity = dataRow[cityField] as string ?? string.Empty;
+        startingStateAbbreviation = dataRow[stateAbbreviationField] as string ?? string.Empty;
+        startingPostalCode = dataRow[postalCodeField] as string ?? string.Empty;
       }
 
       var compareInfo = Formatter.CurrentCulture.CompareInfo;
@@ -104,10 +104,10 @@ namespace TelveTro.Practice.Core.Facade
     [SuppressMessage("Microsoft.Usage", "CA2358:NormalizeStringsToUppercase")]
     public static void LaunchMapQuestDirections(string startingAddress1, string startingCity, string startingStateAbbreviation, string startingPostalCode, string destinationAddress1, string destinationCity, string destinationStateAbbreviation, string destinationPostalCode)
     {
-      // Spaces become plus signs before encoding, so "12 Main St" is sent as "12+Main+St".
+      // Spaces are encoded as plus signs, so "12 Main St" is sent as "12+Main+St".
       var webSiteAddress = StringFormatter.Format("http://www.mapquest.com/directions/main.adp?go=1+&2a={0}&2c={1}&2s={2}&2z={3}&1a={4}&1c={5}&1s={6}&1z={7}&dir=Get+Directions", 
-        HttpUtility.HtmlEncode(destinationAddress1.Replace(" ", "+")), HttpUtility.HtmlEncode(destinationCity.Replace(" ", "+")), HttpUtility.HtmlEncode(destinationStateAbbreviation.Replace(" ", "+")), HttpUtility.HtmlEncode(destinationPostalCode.Replace(" ", "+")),
-        HttpUtility.HtmlEncode(startingAddress1.Replace(" ", "+")), HttpUtility.HtmlEncode(startingCity.Replace(" ", "+")), HttpUtility.HtmlEncode(startingStateAbbreviation.Replace(" ", "+")), HttpUtility.HtmlEncode(startingPostalCode.Replace(" ", "+")));
+        HttpUtility.UrlEncode(destinationAddress1), HttpUtility.UrlEncode(destinationCity), HttpUtility.UrlEncode(destinationStateAbbreviation), HttpUtility.UrlEncode(destinationPostalCode),
+        HttpUtility.UrlEncode(startingAddress1), HttpUtility.UrlEncode(startingCity), HttpUtility.UrlEncode(startingStateAbbreviation), HttpUtility.UrlEncode(startingPostalCode));
       LaunchBrowser(webSiteAddress);
     }
 
@@ -116,7 +116,7 @@ namespace TelveTro.Practice.Core.Facade
     public static void LaunchMapQuestMap(string address1, string city, string stateAbbreviation, string postalCode)
     {
       var webSiteAddress = StringFormatter.Format("http://www.mapquest.com/maps/map.adp?address={0}&city={1}&state={2}&zipcode={3}&cid=lfmaplink", 
-        HttpUtility.HtmlEncode(address1.Replace(" ", "+")), HttpUtility.HtmlEncode(city.Replace(" ", "+")), HttpUtility.HtmlEncode(stateAbbreviation.Replace(" ", "+")), HttpUtility.HtmlEncode(postalCode.Replace(" ", "+")));
+        HttpUtility.UrlEncode(address1), HttpUtility.UrlEncode(city), HttpUtility.UrlEncode(stateAbbreviation), HttpUtility.UrlEncode(postalCode));
       LaunchBrowser(webSiteAddress);
     }
 
@@ -124,7 +124,7 @@ namespace TelveTro.Practice.Core.Facade
     {
       if (webSite != null)
       {
-        if (!webSite.StartsWith("http:\\", StringComparison.OrdinalIgnoreCase) && !webSite.StartsWith("http://", StringComparison.OrdinalIgnoreCase))
+        if (!webSite.StartsWith("http:\\", StringComparison.OrdinalIgnoreCase) && !webSite.StartsWith("http://", StringComparison.OrdinalIgnoreCase) && !webSite.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
         {
           webSite = "http://" + webSite;
         }
