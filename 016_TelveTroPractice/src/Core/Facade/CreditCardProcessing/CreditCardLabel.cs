@@ -71,7 +71,7 @@ namespace TelveTro.Practice.Core.Facade.CreditCardProcessing
             }
             else
             {
-                IDataService service = ServiceManager.CurrentDataService;
+                IDataService service = dataService;
 
                 // The key is allocated before the insert because the row needs its primary key set
                 // explicitly.
