@@ -37,6 +37,7 @@ namespace TelveTro.Practice.Core.Facade {
                 // COM-type failures are logged and swallowed so the object still builds with
                 // _fileCabinet left null; any other exception propagates.
                 if (IsComException(ex)) {
+                    _readAccessAvailable = false;
                     Logger.Warning(ex);
                 }
                 else {
