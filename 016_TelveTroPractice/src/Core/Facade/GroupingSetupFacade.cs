@@ -59,6 +59,7 @@ namespace TelveTro.Practice.Core.Facade
 					foreach (EntityBase oldEntity in _relatedTables)
 					{
 						DataTable oldTable = Tables[oldEntity.TableName];
+						if (oldTable == null) continue;
 						oldTable.ColumnChanged -= ColumnChangedDirty;
 						oldTable.RowChanged -= RowChangedDirty;
 						oldTable.RowDeleted -= RowChangedDirty;
