@@ -133,10 +133,12 @@ namespace TelveTro.Practice.Core.Facade
             _backgroundWorker.WorkerSupportsCancellation = true;
             _backgroundWorker.DoWork += BackgroundWorker_DoWork;
             _backgroundWorker.RunWorkerCompleted += BackgroundWorker_RunWorkerCompleted;
-            // If cancelled after setup the worker is never started; the lock stays held and Done
-            // stays false.
+            // If cancelled after setup the worker is never started; the lock is released and Done
+            // is set here.
             if (_cancel)
             {
+                _done = true;
+                _appLock.Release();
                 return null;
             }
             _backgroundWorker.RunWorkerAsync(paymentInfo);
@@ -174,9 +176,10 @@ namespace TelveTro.Practice.Core.Facade
 
         private void BackgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            // Returning without a Result makes the completed handler see no payment info.
+            // Flagging cancellation makes the completed handler see the submittal as cancelled.
             if (_backgroundWorker.CancellationPending)
             {
+                e.Cancel = true;
                 return;
             }
             var paymentInfo = e.Argument as PaymentInfo;
@@ -191,15 +194,19 @@ namespace TelveTro.Practice.Core.Facade
 
         private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            // On error or cancellation the handler returns without releasing the lock or setting
-            // Done.
+            // On error or cancellation the handler releases the lock and sets Done before
+            // returning.
             if (e.Error != null)
             {
                 Logger.Error(StringFormatter.Format("LedgerEntrySubmittalMonitor.BackgroundWorker_RunWorkerCompleted(): {0}\r\n{1}", e.Error.Message, e.Error.StackTrace));
+                _done = true;
+                _appLock.Release();
                 return;
             }
             if (e.Cancelled)
             {
+                _done = true;
+                _appLock.Release();
                 return;
             }
 
