@@ -86,7 +86,9 @@ namespace TelveTro.Practice.Core.Facade
 
             // The contact is removed before the office row, so both deletions go out in the same
             // Update.
-            _contactSetupFacade.Delete((int) dataView[0][OfficeEntity.ContactKey]);
+            var contactKey = dataView[0][OfficeEntity.ContactKey];
+            if (contactKey != DBNull.Value)
+                _contactSetupFacade.Delete((int) contactKey);
 
             if (dataView.Count > 0)
                 dataView[0].Delete();
@@ -101,7 +103,7 @@ namespace TelveTro.Practice.Core.Facade
             // was called.
             RejectChanges();
             SetDirty(false);
-            return !HasErrors;
+            return false;
         }
 
         public void LoadList(bool preserveChanges)
