@@ -521,6 +521,10 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
                 }
                 return results;
             }
+            catch (WebException ex)
+            {
+                throw new OnlineBillPayException(ConnectionError, ex);
+            }
             catch (SoapException ex)
             {
                 throw new OnlineBillPayException(
@@ -1029,7 +1033,7 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
                             // entries with the same name.
                             zipOut.PutNextEntry(new ZipEntry(invoice.InvoiceDocumentFileName));
 
-                            using (var stream = new FileStream(sourceFileName, FileMode.Open))
+                            using (var stream = new FileStream(sourceFileName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                             {
                                 var data = new byte[stream.Length];
                                 stream.Read(data, 0, data.Length);
@@ -1150,7 +1154,11 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
                         // Receipt was not acknowledged, so the local marks saved just before are
                         // rolled back. Rollback errors are appended to the message so that both
                         // failures are reported.
-                        DeleteOnlineInvoices(new List<OnlineInvoice>(onlineInvoices).ConvertAll<int>(i => i.LedgerEntryKey));
+                        List<int> newInvoiceKeys = onlineInvoices.Where(i => !i.WasPreviouslySent).Select(i => i.LedgerEntryKey).ToList();
+                        if (newInvoiceKeys.Count > 0)
+                        {
+                            DeleteOnlineInvoices(newInvoiceKeys);
+                        }
                     }
                     catch (OnlineBillPayException ex)
                     {
@@ -1393,7 +1401,7 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
             // When some deletions failed, the rows without errors are copied to a separate table
             // and written again, and any errors from that second write are copied back onto the
             // original table for the caller.
-            DataTable deletedInvoices = onlineInvoiceTable.Clone();
+            DataTable deletedInvoices = onlineInvoiceTable.DataSet.Clone().Tables[onlineInvoiceTable.TableName];
 
             foreach (DataRow row in onlineInvoiceTable.Rows)
             {
