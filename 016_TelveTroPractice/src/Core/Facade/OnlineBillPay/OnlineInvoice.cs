@@ -67,7 +67,7 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
 			if (invoice == null)
 				throw new ArgumentNullException("invoice");
 
-			// A serialization failure is swallowed here, so the caller cannot tell a partial or
+			// A serialization failure is rethrown here, so the caller can tell a partial or
 			// empty write from a good one.
 			XmlSerializer serializer = new XmlSerializer(typeof (OnlineInvoice));
 
@@ -77,6 +77,7 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
 			}
 			catch (Exception)
 			{
+				throw;
 				
 			}
 		}
