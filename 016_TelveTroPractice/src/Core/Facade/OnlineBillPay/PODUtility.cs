@@ -108,6 +108,8 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
 					ZipEntry entry;
 					while ((entry = input.GetNextEntry()) != null)
 					{
+						if (entry.IsDirectory)
+							continue;
 						var name = entry.Name;
 						// An entry without a name gets a random .pod name so its content is still
 						// written out.
