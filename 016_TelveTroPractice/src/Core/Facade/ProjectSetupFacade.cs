@@ -553,7 +553,7 @@ namespace TelveTro.Practice.Core.Facade
                                 TableInfo.Task.TableInformationKey))
                         .DropAllBut(FieldReference.FromDataTable(customFieldTable));
 
-                queries.Add(new TableQuery("Custom_Field", Expression.Constant(customFieldRestriction)));
+                queries.Add(new TableQuery("Custom_Field", customFieldRestriction));
 
                 Expression customValueExpression =
                     (Fields.TableInformationKey == Expression.Constant(TableInfo.Project.TableInformationKey) &
