@@ -179,14 +179,13 @@ namespace TelveTro.Practice.Core.Facade.ReceiptDistribution
 				{
 					var firstModel = models.First();
 
-					// The whole receipt amount is offered to the chosen invoice first, not just
-					// what was left unapplied.
-					AppliedAmountDistributor.AutoApply(models, Amount);
+					// Only what is left unapplied is offered to the chosen invoice first, since
+					// the distributor adds to amounts already applied.
+					AppliedAmountDistributor.AutoApply(models, remainingAmount);
 
-					// Remaining is counted from the first invoice only, ignoring amounts applied
-					// elsewhere. For example, receipt 100 with 40 taken by the first invoice
-					// leaves 60 for the rest.
-					remainingAmount = Amount - firstModel.AppliedAmount;
+					// Remaining is counted across all invoices. For example, receipt 100 with 40
+					// applied in total leaves 60 for the rest.
+					remainingAmount = Amount - AppliedAmount;
 
 					if (remainingAmount <= 0)
 						return;
