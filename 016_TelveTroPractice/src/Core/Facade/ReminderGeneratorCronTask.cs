@@ -120,7 +120,7 @@ namespace TelveTro.Practice.Core.Facade
 						var priorRecordedEventRow = LookupExistingRecordedEventRowOrAddNewList(scheduleItemReminderToRecordedEventRowsMap, scheduleItemKey, locale);
 						if (priorRecordedEventRow == null)
 						{
-							var cultureInfo = new CultureInfo(locale);
+							var cultureInfo = new CultureInfo(locale ?? string.Empty);
 							var dateTimeRangeFormatInfo = DateTimeRangeFormatInfo.GetInstance(cultureInfo);
 							var extraArguments = new Dictionary<Type, object>() {{typeof (DateTimeRangeFormatInfo), dateTimeRangeFormatInfo}};
 							var cultureInfoEx = new CultureInfoEx(cultureInfo, extraArguments);
