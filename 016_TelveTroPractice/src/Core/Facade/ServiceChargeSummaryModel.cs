@@ -212,9 +212,9 @@ namespace TelveTro.Practice.Core.Facade
             foreach (IServiceChargeDetailModel detail in ServiceChargeDetails)
             {
                 totalAppliedAmount += detail.CalculatedAmount;
-                totalOpenAmount += detail.PostedOpenAmount;
                 if (!detail.IsAdjustment)
                 {
+                    totalOpenAmount += detail.PostedOpenAmount;
                     detailsCount++;
                 }
                 else
@@ -240,7 +240,7 @@ namespace TelveTro.Practice.Core.Facade
                     }
                     else if (!detail.IsAdjustment)
                     {   //distribute overridden amount across non-adjustment applications
-                        // Divides by the open total of all details, adjustments included, and
+                        // Divides by the open total of the non-adjustment details, and
                         // throws DivideByZeroException when that total is 0.
                         decimal calculatedAmount = Math.Round(detail.PostedOpenAmount / totalOpenAmount * value, 2, MidpointRounding.AwayFromZero);
                         detail.ProposedAmount = calculatedAmount;
@@ -251,8 +251,10 @@ namespace TelveTro.Practice.Core.Facade
                 //need to fix the rounding problems that distribution can cause
                 foreach (IServiceChargeDetailModel detail in ServiceChargeDetails)
                 {
-                    // All penny differences land on the first detail, since the loop brings the
-                    // sum to the target before moving on.
+                    // All penny differences land on the first non-adjustment detail, since the loop
+                    // brings the sum to the target before moving on.
+                    if (detail.IsAdjustment)
+                        continue;
                     while (totalProposedAmount != value)
                     {
                         if (totalProposedAmount < value)
