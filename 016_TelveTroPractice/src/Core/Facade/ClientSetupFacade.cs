@@ -658,8 +658,7 @@ namespace TelveTro.Practice.Core.Facade
             }
 
             // Data sharing is told about the delete only after the save succeeds. On failure the
-            // delete is rolled back, and the result is true only when the failure left no row
-            // errors.
+            // delete is rolled back and the result is false.
             if (Update())
             {
                 AcceptChanges();
@@ -672,7 +671,7 @@ namespace TelveTro.Practice.Core.Facade
             {
                 RejectChanges();
                 SetDirty(false);
-                return !HasErrors;
+                return false;
             }
         }
 

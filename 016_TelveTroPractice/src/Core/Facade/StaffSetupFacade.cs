@@ -162,9 +162,13 @@ namespace TelveTro.Practice.Core.Facade
 				return false;
 			}
 
-			// The linked contact is deleted before the staff row. The cast assumes contact_KEY is
-			// not DBNull.
-			_contactSetupFacade.Delete((int)staffView[0]["contact_KEY"]);
+			// The linked contact is deleted before the staff row. A null contact key skips the
+			// contact delete.
+			Object contactKey = staffView[0]["contact_KEY"];
+			if(contactKey != DBNull.Value)
+			{
+				_contactSetupFacade.Delete((int)contactKey);
+			}
 			if(staffView.Count > 0)
 			{
 				staffView[0].Delete();
@@ -194,9 +198,8 @@ namespace TelveTro.Practice.Core.Facade
 
 			RejectChanges();
 			SetDirty(false);
-			// On failure, pending changes are discarded, and the method still reports success if
-			// no row ended up with errors.
-			return !HasErrors;
+			// On failure, pending changes are discarded and the method reports failure.
+			return false;
 		}
 
 		public void AddStaffBenefits(int staffKey)

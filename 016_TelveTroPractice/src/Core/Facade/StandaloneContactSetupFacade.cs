@@ -108,12 +108,11 @@ namespace TelveTro.Practice.Core.Facade
                 return true;
             }
 
-            // On failure the pending deletion is rolled back; true can still be returned when no
-            // row errors were recorded.
+            // On failure the pending deletion is rolled back and false is returned.
             RejectChanges();
             SetDirty(false);
 
-            return !HasErrors;
+            return false;
         }
 
         private string GetClientId(int primaryKey)
