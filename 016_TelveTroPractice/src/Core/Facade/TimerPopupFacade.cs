@@ -306,7 +306,7 @@ namespace TelveTro.Practice.Core.Facade
                long elapsedTicks = Convert.ToInt64(elapsedTicksObject, Formatter.CurrentCulture) * 10000000;
 
                // With a timer key set, the running span of the first open timer is added to the
-               // stored total; with none open the result is zero.
+               // stored total; with none open only the stored total is returned.
                if (!sheetEntryRow.IsNull(SheetEntryEntity.TimerKey))
                {
                   if (rows.Length >= 1)
@@ -318,7 +318,7 @@ namespace TelveTro.Practice.Core.Facade
                                      (endTimeUtc.Ticks - ((DateTime)partialTimerRow[TimerEntity.TimerStartUtc]).Ticks));
                   }
 
-                  return TimeSpan.Zero;
+                  return new TimeSpan(elapsedTicks);
                }
 
                return new TimeSpan(elapsedTicks);
