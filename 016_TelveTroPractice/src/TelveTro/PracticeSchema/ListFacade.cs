@@ -182,6 +182,12 @@ namespace TelveTro.PracticeSchema
                 }
             }
 
+	        // A forced refresh reloads the whole list and drops local rows the server no longer has.
+	        if (forceRefresh && refreshType == RefreshType.None)
+	        {
+	            refreshType = RefreshType.Delete;
+	        }
+
 	        // Remove both checks and clears the glossary flag, so a glossary change triggers at
 	        // most one extra reload per table. The reload only happens for names in the enum
 	        // views.
