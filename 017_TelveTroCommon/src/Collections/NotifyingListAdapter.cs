@@ -133,10 +133,10 @@ namespace TelveTro.Common.Collections {
 
 
         public void CopyTo (T[] array, int arrayIndex) {
-            // The loop runs to the array's full length from index 0 and reads from arrayIndex
-            // onward, so it is bounded by the destination rather than by Count.
-            for (int i = 0; i < array.Length; i++)
-                array[i] = this[i + arrayIndex];
+            // The loop runs over Count elements from index 0 and writes from arrayIndex
+            // onward, so it is bounded by Count rather than by the destination.
+            for (int i = 0; i < Count; i++)
+                array[i + arrayIndex] = this[i];
         }
 
 
@@ -146,8 +146,8 @@ namespace TelveTro.Common.Collections {
 
 
         public void CopyTo (Array array, int index) {
-            for (int i = 0; i < array.Length; i++)
-                array.SetValue(this[i + index], i);
+            for (int i = 0; i < Count; i++)
+                array.SetValue(this[i], i + index);
         }
 
 
