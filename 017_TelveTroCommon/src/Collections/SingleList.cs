@@ -131,11 +131,10 @@ namespace TelveTro.Common.Collections
                 var first = obj.First as SingleList;
                 if (first is null)
                 {
-                    // A null head element throws NullReferenceException here, and so does an empty
-                    // nested list that is not EmptyList. XOR does not depend on order, so the
+                    // A null head element hashes as zero. XOR does not depend on order, so the
                     // lists (a b) and (b a) hash the same. Equal elements also cancel out: (a a)
                     // hashes the same as the empty list.
-                    return obj.First.GetHashCode() ^ GetHashCode(obj.Rest);
+                    return (obj.First?.GetHashCode() ?? 0) ^ GetHashCode(obj.Rest);
                 }
                 else
                 {
@@ -1082,10 +1081,10 @@ namespace TelveTro.Common.Collections
         {
             foreach( var leader in this)
             {
-                // This calls Equals on the element, so a null element in the list throws
-                // NullReferenceException. A null result means either no match or a match on a
+                // This calls Equals on the element when it is not null; a null element matches
+                // only a null item. A null result means either no match or a match on a
                 // null.
-                if (leader.Equals(item))
+                if (object.Equals(leader, item))
                     return leader;
             }
             return null;
