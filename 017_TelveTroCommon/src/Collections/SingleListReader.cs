@@ -202,8 +202,9 @@ namespace TelveTro.Common.Collections
                     // remainder.
                     return AddRange(list.Rest, (cur.Low + 1), cur.High);
                 }
-                // only remaining option is high == item and cur.Low != item
-                return AddRange(list.Rest, cur.Low, cur.High - 1);
+                // Remaining options: high == item and cur.Low != item, or item strictly inside the range
+                if (cur.High == item) return AddRange(list.Rest, cur.Low, cur.High - 1);
+                return AddRange(list.Rest, item + 1, cur.High).Prepend(new Range(cur.Low, item - 1));
             }
 
             /// <summary>Enumerates the ranges of the collection.</summary>
@@ -275,7 +276,7 @@ namespace TelveTro.Common.Collections
             // ReaderMacro are therefore seen by the dispatcher.
             _readerMacros[dispatchChar] = new ReaderMacro(
                 (rdr, textRdr, macroChar) => Dispatch(rdr, textRdr, macroChar, dispatchTable),
-                dispatchTable: dispatchTable);
+                isTerminating, dispatchTable: dispatchTable);
         }
 
         private static object Dispatch(SingleListReader reader, TextReader textReader, char macroChar,
