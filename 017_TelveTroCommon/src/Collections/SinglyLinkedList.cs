@@ -147,10 +147,9 @@ namespace TelveTro.Common.Collections
         /// </summary>
         public bool Contains(TItem item)
         {
-            Comparer<TItem> comparer = Comparer<TItem>.Default;
-            // Items are matched by Comparer ordering equal to zero, not by Equals, so TItem must
-            // be comparable through Comparer<TItem>.Default.
-            return !Member(x => (comparer.Compare(item, x) == 0)).IsEmpty;
+            EqualityComparer<TItem> comparer = EqualityComparer<TItem>.Default;
+            // Items are matched by the default equality comparer for TItem.
+            return !Member(x => comparer.Equals(item, x)).IsEmpty;
         }
 
 
@@ -184,10 +183,10 @@ namespace TelveTro.Common.Collections
             // the prefix up to the match, so comparing heads tells whether an item was removed.
             Node startNode = _node;
 
-            Comparer<TItem> comparer = Comparer<TItem>.Default;
+            EqualityComparer<TItem> comparer = EqualityComparer<TItem>.Default;
             // Assigning to this replaces only this struct's head; other copies still hold the
             // original chain, which the new list may share as a suffix.
-            this = this.Remove(x => (comparer.Compare(item, x) == 0),
+            this = this.Remove(x => comparer.Equals(item, x),
                                 count: 1);
 
             // If nothing matched, Remove returns this unchanged and the head is the same
@@ -764,7 +763,7 @@ namespace TelveTro.Common.Collections
             {
                 // The multiplier makes item order matter, so (a b) and (b a) usually hash
                 // differently.
-                return (First.GetHashCode()*397)
+                return (EqualityComparer<TItem>.Default.GetHashCode(First)*397)
                        ^ ((Next == null)
                           ? 0
                           : Next.GetHashCode());
