@@ -205,12 +205,10 @@ namespace TelveTro.Common.Collections
         /// <param name="arrayIndex"></param>
         public void CopyTo(T[] array, int arrayIndex)
         {
-            for (var i = 0; i < array.Length; i++)
+            for (var i = 0; i < Count; i++)
             {
-                // The whole length of the array is filled starting from source index arrayIndex,
-                // not starting at array[arrayIndex]. An array longer than Count minus arrayIndex
-                // throws from the indexer.
-                array[i] = this[i + arrayIndex];
+                // Every item of the list is copied, starting at array[arrayIndex].
+                array[arrayIndex + i] = this[i];
             }
         }
 
