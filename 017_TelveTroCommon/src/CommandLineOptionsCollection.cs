@@ -13,7 +13,7 @@ namespace TelveTro.Common
         /// Accepts "/name", "--name", "--no-name" and "--name=value". The value may be wrapped in
         /// double quotes, and a double quote inside it must be preceded by a backslash.
         /// </summary>
-        private static readonly Regex _optionWithValue = new Regex("^(/|--)(?<negator>no-)?(?<option>[\\w-]+)(=(?<quote>\"?)(?<value>([^\"]|(?<!\\\\)\")+)\\k<quote>)?$");
+        private static readonly Regex _optionWithValue = new Regex("^(/|--)(?<negator>no-)?(?<option>[\\w-]+)(=(?<quote>\"?)(?<value>([^\"]|(?<=\\\\)\")+)\\k<quote>)?$");
         /// <summary>
         /// A descriptor is "name" or "name=argName". Any '=' part marks the option as requiring a
         /// value; the text after '=' only appears in the help.
