@@ -78,8 +78,8 @@ namespace TelveTro.Common
         var impl = Implementor as SsnEinTextFormatImplementorBase;
         return impl != null
           ? (impl.DefaultIsEin
-               ? FormatType.Ssn
-               : FormatType.Ein)
+               ? FormatType.Ein
+               : FormatType.Ssn)
           : _ssnOrEinDefaultFormat;
       }
       set
@@ -821,6 +821,8 @@ namespace TelveTro.Common
       // gives "12-3456789".
       foreach (int index in StringTools.IndexOfAll(formatExpression, '-', System.Globalization.CultureInfo.InvariantCulture))
       {
+        if (index > unformattedSsnEin.Length)
+          break;
         unformattedSsnEin = unformattedSsnEin.Insert(index, "-");
       }
 
