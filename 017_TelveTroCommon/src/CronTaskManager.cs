@@ -138,8 +138,10 @@ namespace TelveTro.Common{
 			if (task == null) return Guid.Empty;
 			// Adding the same task twice does nothing and returns its existing Id; a null task
 			// gives Guid.Empty.
-			if (FindTaskIndex(task.Id) < 0)
-				_tasks.Add(task);
+			lock (this) {
+				if (FindTaskIndex(task.Id) < 0)
+					_tasks.Add(task);
+			}
 			return task.Id;
 		}
 
