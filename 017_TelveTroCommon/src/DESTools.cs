@@ -82,7 +82,14 @@ namespace TelveTro.Common {
             MemoryStream cypherStream = new MemoryStream (cypherText);
             CryptoStream cryptoStream = new CryptoStream (cypherStream, cryptoProvider.CreateDecryptor(), CryptoStreamMode.Read);
             StreamReader m_reader = new StreamReader (cryptoStream);
-            string plainText = m_reader.ReadLine();
+            string plainText = m_reader.ReadToEnd();
+            if (plainText.Length == 0) {
+                plainText = null;
+            } else if (plainText.EndsWith("\r\n", System.StringComparison.Ordinal)) {
+                plainText = plainText.Substring(0, plainText.Length - 2);
+            } else if (plainText.EndsWith("\n", System.StringComparison.Ordinal) || plainText.EndsWith("\r", System.StringComparison.Ordinal)) {
+                plainText = plainText.Substring(0, plainText.Length - 1);
+            }
 
             m_reader.Close();
             cryptoStream.Close();
