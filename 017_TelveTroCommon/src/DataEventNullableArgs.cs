@@ -36,7 +36,7 @@ namespace TelveTro.Common {
         /// <returns>A string that represents the current object.</returns>
         public override string ToString() {
             TData data = this.data;
-            return data.ToString();
+            return data == null ? string.Empty : data.ToString();
         }
 
         #endregion
