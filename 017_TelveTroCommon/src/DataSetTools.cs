@@ -453,7 +453,7 @@ namespace TelveTro.Common
 		{
 			foreach (DataRelation childRelation in dataTable.ChildRelations)
 			{
-				if (childRelation.ChildKeyConstraint.DeleteRule == Rule.Cascade)
+				if (childRelation.ChildKeyConstraint != null && childRelation.ChildKeyConstraint.DeleteRule == Rule.Cascade)
 				{
 					ClearTableAlertRowBinding(childRelation.ChildTable);
 				}
@@ -595,9 +595,9 @@ namespace TelveTro.Common
 						{
 							// The row key is read only for a single-column key and is cast to int,
 							// so the key must be an int; other tables report key 0. The Original
-							// version is read, which a row added since the last AcceptChanges does
-							// not have.
-							num = (int)row[dataColumn, DataRowVersion.Original];
+							// version is read when the row has one; a row added since the last
+							// AcceptChanges reports its current key.
+							num = (int)row[dataColumn, row.HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current];
 						}
 						if (!string.IsNullOrEmpty(row.RowError))
 						{
@@ -867,8 +867,8 @@ namespace TelveTro.Common
 					{
 						StringBuilder stringBuilder = new StringBuilder();
 						// Builds a filter such as "id = 5 AND line = 2" from the source key names
-						// and invariant-culture values. Names are not bracketed and strings are
-						// not quoted, so some keys give a syntax error, which is rethrown with
+						// and invariant-culture values, with string values quoted. Names are not
+						// bracketed, so some keys give a syntax error, which is rethrown with
 						// context.
 						for (int j = 0; j < num; j++)
 						{
@@ -878,7 +878,14 @@ namespace TelveTro.Common
 							}
 							stringBuilder.Append(sourceTable.PrimaryKey[j].ColumnName);
 							stringBuilder.Append(" = ");
-							stringBuilder.Append(Convert.ToString(primaryKey[j], CultureInfo.InvariantCulture));
+							if (primaryKey[j] is string keyText)
+							{
+								stringBuilder.Append('\'').Append(keyText.Replace("'", "''")).Append('\'');
+							}
+							else
+							{
+								stringBuilder.Append(Convert.ToString(primaryKey[j], CultureInfo.InvariantCulture));
+							}
 						}
 						try
 						{
@@ -1765,7 +1772,7 @@ namespace TelveTro.Common
 			{
 				// Rows are sorted on all columns so equal rows lie next to each other and one pass
 				// comparing each row with the last kept one finds duplicates.
-				DataRow[] array = table.Select(string.Empty, GetAscendingSortSpecification(table.Columns), DataViewRowState.OriginalRows);
+				DataRow[] array = table.Select(string.Empty, GetAscendingSortSpecification(table.Columns), DataViewRowState.CurrentRows);
 				int num = array.Length;
 				if (num == 0)
 				{
