@@ -47,7 +47,11 @@ public class DataSetWriteProtection : Disposable
         // from happening.
         _tables.CollectionChanging += PreventTablesCollectionChanging;
         foreach (var table in _registeredTables)
+        {
             table.RowChanging += PreventRowChanging;
+            table.RowDeleting += PreventRowChanging;
+            table.TableClearing += PreventTableClearing;
+        }
     }
 
     private void Unregister()
@@ -55,15 +59,25 @@ public class DataSetWriteProtection : Disposable
         // Unregister undoes Register handler by handler, so the dataset is left without these
         // handlers once disposed.
         foreach (var table in _registeredTables)
+        {
             table.RowChanging -= PreventRowChanging;
+            table.RowDeleting -= PreventRowChanging;
+            table.TableClearing -= PreventTableClearing;
+        }
         _tables.CollectionChanging -= PreventTablesCollectionChanging;
     }
 
     private static void PreventRowChanging(object sender, DataRowChangeEventArgs e)
     {
-        // RowChanging fires before the row is committed, so the exception aborts the change. Adds,
+        // RowChanging and RowDeleting fire before the row is committed, so the exception aborts the change. Adds,
         // deletes and edits are all blocked.
         var message = e.Action.ToString() + " of rows in table " + e.Row.Table.TableName + " not allowed at this time.";
+        throw new InvalidOperationException(message);
+    }
+
+    private static void PreventTableClearing(object sender, DataTableClearEventArgs e)
+    {
+        var message = "Clear of rows in table " + e.TableName + " not allowed at this time.";
         throw new InvalidOperationException(message);
     }
 
