@@ -376,13 +376,16 @@ namespace TelveTro.Common
                         {
                             // String values are quoted, with inner single quotes doubled, to fit
                             // DataTable.Select expression syntax. For example, O'Hare becomes
-                            // 'O''Hare'. Other values are formatted with invariant culture.
+                            // 'O''Hare'. Dates are wrapped in '#'. Other values are formatted with
+                            // invariant culture.
                             var keyValue = childColumnKeyValues[i] is string stringKeyValue
                                                ? "'" + EscapeForSql(stringKeyValue) + "'"
-                                               : childColumnKeyValues[i];
+                                               : childColumnKeyValues[i] is DateTime dateKeyValue
+                                                   ? "#" + dateKeyValue.ToString("yyyy-MM-dd HH:mm:ss.fffffff", CultureInfo.InvariantCulture) + "#"
+                                                   : childColumnKeyValues[i];
                             // The parent's related column at the same position is paired with each
-                            // child column, giving clauses like "ParentId = 7 AND ".
-                            selectByClause.AppendFormat(CultureInfo.InvariantCulture, "{0} = {1} AND ", fkc.RelatedColumns[i].ColumnName, keyValue);
+                            // child column, giving clauses like "[ParentId] = 7 AND ".
+                            selectByClause.AppendFormat(CultureInfo.InvariantCulture, "[{0}] = {1} AND ", fkc.RelatedColumns[i].ColumnName.Replace("\\", "\\\\").Replace("]", "\\]"), keyValue);
                         }
 
                         var selectBy = selectByClause.ToString();
