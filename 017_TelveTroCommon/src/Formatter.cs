@@ -655,10 +655,10 @@ public static class Formatter
     public static bool TryParseInteger(string text, [NotNull] IFormatProvider provider, out int? result)
     {
         if (provider == null) throw new NullReferenceException(nameof(provider) + " was not provided");
-        // Values in range are truncated by the cast, so "3.7" gives 3. Blank text yields null,
+        // Only whole values in range pass, so "3.7" fails. Blank text yields null,
         // which fails this check.
         if (TryParseDecimal(text, provider, out var dec) && dec.HasValue && dec.Value <= int.MaxValue &&
-            dec.Value >= int.MinValue)
+            dec.Value >= int.MinValue && dec.Value == decimal.Truncate(dec.Value))
         {
             result = (int) dec.Value;
             return true;
