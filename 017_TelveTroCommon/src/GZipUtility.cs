@@ -80,13 +80,17 @@ namespace TelveTro.Common
 					using (var gZipStream = new GZipStream(memoryStream, CompressionMode.Decompress))
 					{
 						var bytes = new byte[BytesInFourKilobytes];
+						var decoder = System.Text.Encoding.UTF8.GetDecoder();
+						var chars = new char[System.Text.Encoding.UTF8.GetMaxCharCount(BytesInFourKilobytes)];
 
 						int numRead;
 						while ((numRead = gZipStream.Read(bytes, 0, bytes.Length)) != 0)
 						{
-							var s = System.Text.Encoding.UTF8.GetString(bytes, 0, numRead);
-							stringWriter.Write(s);
+							var charCount = decoder.GetChars(bytes, 0, numRead, chars, 0);
+							stringWriter.Write(chars, 0, charCount);
 						}
+						var finalCount = decoder.GetChars(bytes, 0, 0, chars, 0, true);
+						stringWriter.Write(chars, 0, finalCount);
 
                         return stringWriter.ToString();
 					}
