@@ -62,7 +62,7 @@ namespace TelveTro.Common
             /// </summary>
             public AssertingLanguageInfo( string name ) : base(name)
             {
-                if ( !IsNeutralCulture )
+                if ( !IsNeutralCulture && !string.IsNullOrEmpty( Name ) )
                 {
                     // The base CultureInfo constructor has already run at this point, so the
                     // IsNeutralCulture check sees this culture's real data.
