@@ -39,6 +39,7 @@ namespace TelveTro.Common.Log
 
 			try
 			{
+				Directory.CreateDirectory(Path.GetDirectoryName(basePath));
 				//read-only streams won't trigger this.
 				writeableStream = new FileStream(basePath, FileMode.OpenOrCreate, FileAccess.Write, FileShare.Read);
 
@@ -49,8 +50,8 @@ namespace TelveTro.Common.Log
 			}
 			catch (Exception e)
 			{
-				Trace.WriteLine(e.ToString());
 				_enabled = false;
+				Trace.WriteLine(e.ToString());
 			}
 			return writeableStream;
 		}
@@ -80,11 +81,15 @@ namespace TelveTro.Common.Log
 					else
 					{
 						writeableStream = OpenEmergencyWriteableStream();
-						// This call is recursive through WriteLine and WriteToFile. It runs before
-						// _usingEmergencyStream is set, and it runs while the stream just opened
-						// is still held.
-						WriteLine("Opened emergency stream due to the following error:" + e, "ERROR");
+						if (writeableStream != null)
+							writeableStream.Close();
+						writeableStream = null;
 						_usingEmergencyStream = true;
+						// This call is recursive through WriteLine and WriteToFile. It runs after
+						// _usingEmergencyStream is set and after the stream just opened is
+						// closed; the loop then reopens the fallback file.
+						WriteLine("Opened emergency stream due to the following error:" + e, "ERROR");
+						retry = _enabled;
 					}
 				}
 				catch (SecurityException e)
@@ -94,8 +99,12 @@ namespace TelveTro.Common.Log
 					else
 					{
 						writeableStream = OpenEmergencyWriteableStream();
-						WriteLine("Opened emergency stream due to the following error:" + e, "ERROR");
+						if (writeableStream != null)
+							writeableStream.Close();
+						writeableStream = null;
 						_usingEmergencyStream = true;
+						WriteLine("Opened emergency stream due to the following error:" + e, "ERROR");
+						retry = _enabled;
 					}
 				}
 				catch (Exception e)
@@ -111,8 +120,12 @@ namespace TelveTro.Common.Log
 						if (timeWaitedInMilliseconds > 1000)
 						{
 							writeableStream = OpenEmergencyWriteableStream();
-							WriteLine("Opened emergency stream due to the following error:" + e, "ERROR");
+							if (writeableStream != null)
+								writeableStream.Close();
+							writeableStream = null;
 							_usingEmergencyStream = true;
+							WriteLine("Opened emergency stream due to the following error:" + e, "ERROR");
+							retry = _enabled;
 						}
 						else
 						{
