@@ -196,10 +196,11 @@ namespace TelveTro.Common.Log
         /// <param name="category">Message category</param>
         private void WriteToSinks(object thing, string category, bool appendNewLine)
         {
-            // Only the six Logger category strings pass; an empty category from the uncategorised
-            // overloads also returns here, so those writes never reach a sink.
+            // Only the six Logger category strings and the empty category from the uncategorised
+            // overloads pass; anything else returns here.
             switch (category)
             {
+                case "":
                 case Logger.LogLevelError:
                 case Logger.LogLevelDiagnostic:
                 case Logger.LogLevelInformation:
@@ -211,8 +212,8 @@ namespace TelveTro.Common.Log
                     return;
             }
 
-            // A null object reaching here would throw on ToString.
-            string message = thing as string ?? thing.ToString();
+            // A null object is written as an empty string.
+            string message = thing as string ?? (thing == null ? string.Empty : thing.ToString());
 
             // The foreach casts each element to ILogWriter, so a non-writer in the list throws.
             foreach (ILogWriter sink in _sinks)
