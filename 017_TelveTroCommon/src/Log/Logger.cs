@@ -350,7 +350,7 @@ namespace TelveTro.Common.Log
             Exception exceptionValue = value as Exception;
             if (exceptionValue != null)
             {
-                if (!seenExceptions.Add(exceptionValue))
+                if (seenExceptions.Contains(exceptionValue))
                 {
                     return
                         $"[an instance of {exceptionValue.GetType()} referenced by another property: {exceptionValue.Message}]";
