@@ -89,7 +89,7 @@ namespace TelveTro.Common.PrettyPrinting
             _logicalBlockOutputDisabled = new DynamicallyBindable<bool>(false);
             // Console output adopts the window width as the right margin; other targets keep the
             // default of 132.
-            if (target == Console.Out)
+            if (target == Console.Out && !Console.IsOutputRedirected)
             {
                 _options.Value.RightMargin = Console.WindowWidth;
             }
@@ -398,11 +398,18 @@ namespace TelveTro.Common.PrettyPrinting
                 _target.Value.Write(queuedText.Text);
             }
             var lineNumber = _lineNumber + 1;
-            // When the line cap is reached, " .." ends the output and the queue is left as it is,
-            // so nothing further is written on a new line.
+            // When the line cap is reached, " .." ends the output and the queue head moves past
+            // the written text, so nothing further is written on a new line.
             if (MaxLines >= 0 && lineNumber >= MaxLines)
             {
                 _target.Value.Write(" ..");
+                _queueStartColumn = checked(_queueStartColumn + lineLength + 3);
+                _queuedTextLength -= lineLength;
+                _queueOldest = rest;
+                if (_queueOldest.IsEmpty)
+                {
+                    _queueNewest = _queueOldest;
+                }
                 return;
             }
             else
@@ -1116,7 +1123,7 @@ namespace TelveTro.Common.PrettyPrinting
                         {
                             // The nesting limit applies only to sequences; scalars are still
                             // written at any depth.
-                            if (obj is IEnumerable && MaxNestingLevelReached)
+                            if (obj is IEnumerable && !(obj is string) && MaxNestingLevelReached)
                             {
                                 WriteLevelElisionMark();
                                 return;
