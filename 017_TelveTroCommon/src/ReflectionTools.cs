@@ -66,7 +66,7 @@ namespace TelveTro.Common {
 
             PropertyInfo[] props = type1.GetProperties();
             foreach (PropertyInfo prop in props) {
-                if (prop.GetGetMethod() != null) {
+                if (prop.GetGetMethod() != null && prop.GetIndexParameters().Length == 0) {
                     object val1 = prop.GetValue(item1, null);
                     object val2 = prop.GetValue(item2, null);
 
@@ -96,6 +96,7 @@ namespace TelveTro.Common {
         /// <param name="type">type to lookup default value for</param>
         /// <returns>default value for that type</returns>
         public static object GetDefaultValue(Type type) {
+            lock (_typeDefaults) {
             if (!_typeDefaults.ContainsKey(type)) {
                 var mi = typeof(ReflectionTools).GetMethod("GetDefault");
                 var genericArguments = new[] { type };
@@ -105,6 +106,7 @@ namespace TelveTro.Common {
             }
 
             return _typeDefaults[type];
+            }
         }
 
         /// <summary>
