@@ -45,7 +45,18 @@ namespace TelveTro.Common
 
                 if (xmlReader.NodeType == XmlNodeType.Element)
 				{
+					var isEmptyElement = xmlReader.IsEmptyElement;
 					var attributes = GetAttributes(xmlReader);
+
+					if (isEmptyElement)
+					{
+						if (attributes.Count > 0)
+						{
+							PrepareTableRow(context, currentNodeName, attributes);
+							context.Stack.Pop();
+						}
+						continue;
+					}
 
 					if (!xmlReader.Read())
 					{
@@ -63,6 +74,11 @@ namespace TelveTro.Common
 					switch (currentNodeType)
 					{
 						case XmlNodeType.EndElement:
+							if (attributes.Count > 0)
+							{
+								PrepareTableRow(context, currentNodeName, attributes);
+								context.Stack.Pop();
+							}
 							break;
 
 						case XmlNodeType.Element:
