@@ -174,7 +174,11 @@ namespace TelveTro.Common
             }
 
 			if (IsAppliedForString(result, culture) && ValidateChar(c))
+			{
 				result = string.Empty;
+				selectionStart = 0;
+				selectionLength = 0;
+			}
 
             if (string.IsNullOrEmpty(result) && c == '-')
 			{
@@ -182,7 +186,7 @@ namespace TelveTro.Common
 				return GetAppliedForString(culture);
 			}
 
-			return base.FormatOnKeyPress(value, ref selectionStart, selectionLength, c, ref handled);
+			return base.FormatOnKeyPress(result, ref selectionStart, selectionLength, c, ref handled);
 		}
 		
 	    public override string FormatText(string input, bool isFinal, ref int selectionStart)
