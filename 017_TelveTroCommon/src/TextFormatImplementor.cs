@@ -157,6 +157,9 @@ namespace TelveTro.Common {
                             useRule = ruleSelection[0];
                         }
                     }
+                    else {
+                        return input;
+                    }
                 }
                 else {
                     return input;
