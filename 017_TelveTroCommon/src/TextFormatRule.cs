@@ -321,8 +321,8 @@ namespace TelveTro.Common
         private static char[] DetermineLiteralCharacters([NotNull] string format,
             [NotNull] IEnumerable<char> expressionCharacters)
         {
-            // A format that is empty or starts with '[' gets no literals at all.
-            if (format.Length == 0 || format[0] == '[')
+            // A format that is empty gets no literals at all.
+            if (format.Length == 0)
             {
                 return new char[0];
             }
@@ -341,6 +341,7 @@ namespace TelveTro.Common
                 {
                     // Skipping to ']' means characters inside brackets never become literals.
                     i = format.IndexOf(']', i);
+                    if (i < 0) break;
                     continue;
                 }
 
@@ -441,12 +442,11 @@ namespace TelveTro.Common
             int snipIdx = 0;
 
             int i = 0;
-            StringBuilder newValue = new StringBuilder(MaxLengthWithLiterals);
-            // The output is always MaxLengthWithLiterals long, so input shorter than the mask's
-            // data positions makes snip[snipIdx] throw.
-            for (; i < MaxLengthWithLiterals; i = checked(i + 1))
+            StringBuilder newValue = new StringBuilder();
+            // The output stops at MaxLengthWithLiterals or when the input's data characters run out.
+            for (; i < MaxLengthWithLiterals && snipIdx < snip.Length; i = checked(i + 1))
             {
-                char c = FormatWithLiterals[i];
+                char c = GetExpressionChar(FormatWithLiterals, i);
                 if (IsLiteralCharacter(c))
                 {
                     newValue.Append(c);
@@ -556,9 +556,9 @@ namespace TelveTro.Common
             if (value.Length > MaxLengthWithLiterals)
                 return false;
 
-            // A final value must match the mask text length exactly, which for bracketed masks
-            // counts the bracket syntax characters.
-            if (isFinal && snip.Length != expression.Length)
+            // A final value must fit the mask's length range, where bracketed blocks count their
+            // repeats rather than their syntax characters.
+            if (isFinal && (snip.Length < GetMinLength(expression) || snip.Length > GetMaxLength(expression)))
                 return false;
 
             for (int i = 0; i < snip.Length; i = checked(i + 1))
