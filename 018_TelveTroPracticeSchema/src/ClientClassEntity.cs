@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema
             SqlDbType.NVarChar, 250,
             0, "Latin1_General_CI_AS",
             "",
-            DataColumnDescriptorOptions.PrimaryKey
+            (DataColumnDescriptorOptions)0
         );
         
         // ReSharper disable once EmptyConstructor
