@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema
             SqlDbType.NVarChar, 250,
             0, "Latin1_General_CI_AS",
             "",
-            DataColumnDescriptorOptions.PrimaryKey
+            default(DataColumnDescriptorOptions)
         );
         
         // ReSharper disable once EmptyConstructor
