@@ -104,11 +104,11 @@ namespace TelveTro.PracticeSchema
             // NewRow gives a detached row; adding it below makes it Added.
             var nr = t.NewRow();
 
+            // A Deleted row has no current version, so its original version is copied instead.
+            var v = row.HasVersion(DataRowVersion.Current) ? DataRowVersion.Current : DataRowVersion.Original;
             foreach (DataColumn c in t.Columns)
             {
-                // A Deleted row has no current version, so reading it here throws; only Unchanged
-                // and Modified rows copy.
-                nr[c] = row[c];
+                nr[c] = row[c, v];
             }
 
             // Remove on a row that was not Added drops it from the collection entirely; the copy
@@ -288,11 +288,18 @@ namespace TelveTro.PracticeSchema
                 // ReSharper disable once RedundantDelegateCreation
                 table.RowDeleted += new DataRowChangeEventHandler(table_RowDeleted);
             }
-            row.Delete();
-            foreach (DataTable table in row.Table.DataSet.Tables)
+            var tables = row.Table.DataSet.Tables;
+            try
             {
-                // ReSharper disable once RedundantDelegateCreation
-                table.RowDeleted -= new DataRowChangeEventHandler(table_RowDeleted);
+                row.Delete();
+            }
+            finally
+            {
+                foreach (DataTable table in tables)
+                {
+                    // ReSharper disable once RedundantDelegateCreation
+                    table.RowDeleted -= new DataRowChangeEventHandler(table_RowDeleted);
+                }
             }
         }
 
@@ -438,9 +445,9 @@ namespace TelveTro.PracticeSchema
         public static TimeSpan GetServerTimeZoneDifference([NotNull] this IDataService dataService)
         {
             var serverTime = dataService.GetCurrentTimestamp();
-            var difference = DateTime.Now - serverTime;
+            var difference = serverTime - DateTime.Now;
             // Rounded to whole hours, so clock drift and call delay do not count; a 2.5 hour gap
-            // gives 3. Note the value is client time minus server time.
+            // gives 3. Note the value is server time minus client time.
             difference = new TimeSpan((int)Math.Round(difference.TotalHours, MidpointRounding.AwayFromZero), 0, 0);
             return difference;
         }
