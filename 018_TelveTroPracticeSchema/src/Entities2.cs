@@ -364,6 +364,6 @@ namespace TelveTro.PracticeSchema
         /// <summary>
         /// The Description column.
         /// </summary>
-        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.PrimaryKey);
+        public static readonly TelveTro.Common.DataService.DataColumnDescriptor Description = new TelveTro.Common.DataService.DataColumnDescriptor("description", global::System.Data.SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", TelveTro.Common.DataService.DataColumnDescriptorOptions.None);
     }
 }
