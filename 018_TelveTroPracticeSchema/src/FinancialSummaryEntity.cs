@@ -157,9 +157,9 @@ namespace TelveTro.PracticeSchema
 			{
 				if (FinancialSummaryEntity._RangeDescriptionColumnDescriptor == null)
 				{
-					// This column holds up to 20 characters. The longest constant below, "current
-					// year to period", is 22 characters and so is longer than that.
-					FinancialSummaryEntity._RangeDescriptionColumnDescriptor = new DataColumnDescriptor("range_description", SqlDbType.NVarChar, 20, 0, DBNull.Value, true, false);
+					// This column holds up to 22 characters. The longest constant below, "current
+					// year to period", is 22 characters and so fits exactly.
+					FinancialSummaryEntity._RangeDescriptionColumnDescriptor = new DataColumnDescriptor("range_description", SqlDbType.NVarChar, 22, 0, DBNull.Value, true, false);
 				}
 
 				return FinancialSummaryEntity._RangeDescriptionColumnDescriptor;
