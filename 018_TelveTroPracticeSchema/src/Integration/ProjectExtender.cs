@@ -58,6 +58,7 @@ namespace TelveTro.PracticeSchema.Integration
                     PracticeAppConfigFile.AppLockTimeoutMilliseconds
                 )) {
                     DataTable table;
+                    var attemptedEventKeys = new HashSet<int>();
 
                     // While true:
                     // Collect events.
@@ -94,10 +95,17 @@ namespace TelveTro.PracticeSchema.Integration
                             continue;
                         }
 
+                        var newEventKeys = (from row in table.AsEnumerable()
+                            select row.Field<int>(ClientStatusEventEntity.ClientStatusEventKey))
+                            .Where(attemptedEventKeys.Add).ToList();
+                        if (newEventKeys.Count == 0) {
+                            Logger.Warning("Could not extend projects: Remaining events could not be marked as processed.");
+                            break;
+                        }
+
                         resultList.AddRange(ProcessEventsForProjectExtension(
                             dataService,
-                            from row in table.AsEnumerable()
-                            select row.Field<int>(ClientStatusEventEntity.ClientStatusEventKey)
+                            newEventKeys
                         ));
                     } while (table.Rows.Count > 0);
                 }
