@@ -532,9 +532,10 @@ namespace TelveTro.PracticeSchema
 
 					if (hasTrackingDescription && isOpen && engagementBecomingInactive)
 					{
-						// The item is marked with the merge completion tracking description; its
-						// is_open value is not changed here.
+						// The item is marked with the merge completion tracking description and
+						// closed.
 						scheduleItemRow.SetField(ScheduleItemEntity.TrackingDescriptionKey, TrackingDescription.MarkedAsCompleteDueToClientMerge);
+						scheduleItemRow.SetField(ScheduleItemEntity.IsOpen, false);
 					}
 				}
 			}
@@ -628,7 +629,7 @@ namespace TelveTro.PracticeSchema
 				}
 				// No row is added if the other side already is the destination contact, which
 				// would link the contact to itself, or if the same pair already exists. The source
-				// row itself is not changed here.
+				// row itself is deleted.
 				if (contactKey2 != destinationContactKey
 				    && additionalContactTable.Rows.Find(additionalContactKeyValues) == null)
 				{
@@ -637,6 +638,7 @@ namespace TelveTro.PracticeSchema
 					newAdditionalContactRow.SetField(contactKey2ColumnName, contactKey2);
 					additionalContactTable.Rows.Add(newAdditionalContactRow);
 				}
+				additionalContactRow.Delete();
 			}
 		}
 
@@ -853,7 +855,7 @@ namespace TelveTro.PracticeSchema
 		private static void UpdateMappedServiceCharges(ICommonDataService dataService, DataTable serviceChargesMappingTable,
 			DataTable ledgerEntryTable, int destinationClientKey)
 		{
-			if (ledgerEntryTable != null && ledgerEntryTable.Rows.Count > 0)
+			if (ledgerEntryTable != null && serviceChargesMappingTable.Rows.Count > 0)
 			{
 				SetTableCaption(ledgerEntryTable, PracticeSchemaStrings.MergeClients_TableCaption_LedgerEntry(dataService.LanguageProvider.Language));
 				DataColumn newAmountColumn = serviceChargesMappingTable.Columns[_serviceChargeDestinationAmount.Name];
