@@ -112,7 +112,7 @@ namespace TelveTro.PracticeSchema {
       foreach (var digit in digits.Reverse()) {
         // Copies the literal mask characters to the output until the next digit slot. A closing
         // character remembers its opener, and meeting that opener clears it.
-        while (digitIndex >= 0 && (char.IsDigit(format[digitIndex]) == false)) {
+        while (digitIndex >= 0 && format[digitIndex] != '#' && (char.IsDigit(format[digitIndex]) == false)) {
           var c = format[digitIndex];
 
           char pair;
