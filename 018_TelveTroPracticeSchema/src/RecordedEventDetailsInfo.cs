@@ -84,7 +84,7 @@ namespace TelveTro.PracticeSchema
             //
             // Build the non-translated XML that can be resolved at runtime.
             //
-            var xml = Serialize(resourceName, args);
+            var xml = Serialize(resourceName, args, pluralizeValue);
 
             return new Tuple<string, string>(formattedString, xml);
         }
@@ -95,12 +95,18 @@ namespace TelveTro.PracticeSchema
 
         private static string Serialize(string templateString, object[] args)
         {
+            return Serialize(templateString, args, null);
+        }
+
+        private static string Serialize(string templateString, object[] args, decimal? pluralizeValue)
+        {
             var serializer = new XmlSerializer(typeof(RecordedEventDetailsInfo));
             using (var stringWriter = new Utf8StringWriter())
             {
                 var details = new RecordedEventDetailsInfo
                               {
                                   ResourceString = templateString,
+                                  PluralizeValue = pluralizeValue,
                                   Values = args
                               };
 
