@@ -97,6 +97,7 @@ namespace TelveTro.PracticeSchema
                                   DismissedDateUtcColumnDescriptor, 
                                   RecordedEventKeyColumnDescriptor, 
                                   StaffKeyColumnDescriptor, 
+                                  RecordedEventCreateDateUtcColumnDescriptor, 
                                   RecordedEventAlertLevelKeyColumnDescriptor, 
                                   RecordedEventUpdateStaffKeyColumnDescriptor, 
                                   RecordedEventClientKeyColumnDescriptor, 
