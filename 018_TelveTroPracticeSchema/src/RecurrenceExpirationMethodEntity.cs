@@ -58,12 +58,12 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// New rows default to a sort of 10000, placing them after rows given smaller values.
 		/// </summary>
-		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, DataColumnDescriptorOptions.IsPrimaryKey);
+		public static readonly DataColumnDescriptor Sort = new DataColumnDescriptor("sort", SqlDbType.Int, 10, 0, null, 10000, default(DataColumnDescriptorOptions));
 
 		/// <summary>
 		/// Case-insensitive collation, unlike the history action description.
 		/// </summary>
-		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", DataColumnDescriptorOptions.IsPrimaryKey);
+		public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, "Latin1_General_CI_AS", "", default(DataColumnDescriptorOptions));
 
 		#endregion
 
