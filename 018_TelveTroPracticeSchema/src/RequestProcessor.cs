@@ -186,9 +186,9 @@ namespace TelveTro.PracticeSchema {
 					if(result != null) {
 						return result;
 					}
-					// After a commit, tokens already resolved in the key map are lost. Later
-					// records in the same request cannot refer to keys from before the commit.
-					ClearCaches();
+					// After a commit, adapters are rebuilt for the new batch. Tokens already
+					// resolved in the key map are kept so later records can refer to them.
+					_adapters.Clear();
 					ds = new DataSet { Locale = System.Globalization.CultureInfo.InvariantCulture };
 					continue;
 				}
