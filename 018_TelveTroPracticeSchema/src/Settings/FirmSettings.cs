@@ -283,7 +283,7 @@ namespace TelveTro.PracticeSchema.Settings
 		public DateTime GetCurrentVATPeriodEndDate(DateTime date)
 		{
 			var vatEnd = (DateTime?)_digitaVatPeriodDataService.QueryScalar(Entities.DigitaVatPeriod
-				.Restrict(Fields.StartDate < date & Fields.EndDate > date.AddDays(-1))
+				.Restrict(Fields.StartDate < date.AddDays(1) & Fields.EndDate > date.AddDays(-1))
 				.DropAllBut(Fields.EndDate));
 
 			return vatEnd ?? date;
