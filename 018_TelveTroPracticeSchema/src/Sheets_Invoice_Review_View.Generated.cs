@@ -387,6 +387,7 @@ namespace TelveTro.PracticeSchema
                     // descriptor.
                     _columnDescriptors = new DataColumnDescriptorCollection(new[]
                     {
+                        InvoiceKeyColumnDescriptor,
                         SheetEntryTypeKeyColumnDescriptor,
                         EngagementColumnDescriptor,
                         ProjectColumnDescriptor,
