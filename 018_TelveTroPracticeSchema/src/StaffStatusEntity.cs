@@ -16,11 +16,11 @@ namespace TelveTro.PracticeSchema
         public static StaffStatusEntity Instance => _instance;
 
         /// <summary>
-        /// Key and description both carry the PrimaryKey option, so rows are matched on both
-        /// values.
+        /// Only the key carries the PrimaryKey option, so rows are matched on that
+        /// value.
         /// </summary>
         public static readonly DataColumnDescriptor StaffStatusKey = new DataColumnDescriptor("staff_status_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.PrimaryKey);
-        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.PrimaryKey);
+        public static readonly DataColumnDescriptor Description = new DataColumnDescriptor("description", SqlDbType.NVarChar, 250, 0, String.Intern("Latin1_General_CI_AS"), "", default(DataColumnDescriptorOptions));
 
         private StaffStatusEntity()
         {
