@@ -35,7 +35,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_activityKeyColumnDescriptor == null)
                 {
-                    // Activity key. Unlike the Benefit key, its second and third flags are false.
+                    // Activity key. Like the Benefit key, its second and third flags are false.
                     _activityKeyColumnDescriptor = new KeyColumnDescriptor(AccruableBenefitEntity.ActivityKey,
                         true, false, false, "Activity");
                 }
@@ -50,9 +50,9 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_benefitKeyColumnDescriptor == null)
                 {
-                    // Benefit key, with the same flags as this table's own primary key descriptor.
+                    // Benefit key, with the same flags as the Activity key descriptor.
                     _benefitKeyColumnDescriptor = new KeyColumnDescriptor(AccruableBenefitEntity.BenefitKey,
-                        true, true, true, "Benefit");
+                        true, false, false, "Benefit");
                 }
                 return _benefitKeyColumnDescriptor;
             }
