@@ -134,8 +134,8 @@ namespace TelveTro.PracticeSchema.TableModules
         /// the Active column of the rows related to that BenefitKey.</param>
         public static void ChangeStatusByBenefitKey(DataSet dataSet, object benefitKey, bool isActive)
         {
-            DataTable benefitTable = dataSet.Tables["Benefit"];
-            // If the DataSet has no Benefit table, this is a no-op.
+            DataTable benefitTable = dataSet.Tables["Staff_Benefit"];
+            // If the DataSet has no Staff_Benefit table, this is a no-op.
             if (benefitTable != null)
             {
                 // Find the rows associated with the BenefitKey
