@@ -49,6 +49,68 @@ namespace Program.Tests.P013
                 Assert.Throws<ArgumentException>(() => ScreenContainerPanel.ShowScreen(invoker, "X", null, null));
             }
         }
+
+        [Fact]
+        public void AScreenWhoseCloseIsRefusedIsNoLongerClosing()
+        {
+            using (var panel = new ScreenContainerPanel())
+            {
+                panel.DoLink(typeof(P013FirstScreen), "first");
+                var screen = panel.CurrentScreen;
+                screen.Closing += (s, e) => e.Cancel = true;
+                Assert.False(screen.Close());
+                Assert.False(screen.IsClosing);
+            }
+        }
+
+        [Fact]
+        public void BackAndForwardStillWorkAfterTheCurrentScreenIsClosed()
+        {
+            using (var panel = new ScreenContainerPanel())
+            {
+                panel.DoLink(typeof(P013FirstScreen), "first");
+                panel.DoLink(typeof(P013SecondScreen), "second");
+                Assert.True(panel.CloseScreen(panel.CurrentScreen));
+                Assert.Null(panel.CurrentScreen);
+
+                panel.Back();
+                Assert.IsType<P013FirstScreen>(panel.CurrentScreen);
+
+                panel.DoLink(typeof(P013SecondScreen), "second");
+                panel.Back();
+                Assert.True(panel.CloseScreen(panel.CurrentScreen));
+                panel.Forward();
+                Assert.IsType<P013SecondScreen>(panel.CurrentScreen);
+            }
+        }
+    }
+
+    public class EditingControlTests
+    {
+        [Fact]
+        public void DeleteWithoutConfirmationDeletesTheItem()
+        {
+            using (var sequencer = new TelveTro.Common.Controls.Setup.EditSequencer())
+            {
+                int deletes = 0;
+                sequencer.Delete += (s, e) => deletes++;
+                Assert.True(sequencer.PerformDelete(false));
+                Assert.Equal(1, deletes);
+            }
+        }
+
+        [Fact]
+        public void NumberBoxReadsValuesShownWithSeparatorsOrParentheses()
+        {
+            using (var box = new NumericTextBox())
+            {
+                box.Text = "1,234";
+                Assert.Equal(1234, box.Integer);
+                Assert.Equal(1234L, box.LongInteger);
+                box.Text = "(1,234.5)";
+                Assert.Equal(-1234.5, box.Double);
+            }
+        }
     }
 
     public class FilterTests
@@ -69,6 +131,24 @@ namespace Program.Tests.P013
                 Assert.False(condition.MeetsCriteria(grid.Rows[0]));
                 Assert.True(condition.MeetsCriteria(grid.Rows[1]));
                 Assert.False(condition.MeetsCriteria(grid.Rows[2]));
+            }
+        }
+
+        [Fact]
+        public void ClearingUserFiltersOfADropDownListKeepsOnlyTheSystemOnes()
+        {
+            var rows = new DataTable("Rows");
+            rows.Columns.Add("Code", typeof(string));
+            rows.Rows.Add("A"); rows.Rows.Add("B");
+            using (var list = new TelveTro.Common.Controls.Grid.CommonDropDownList { DataSource = rows })
+            {
+                list.CreateControl();
+                var filter = list.DisplayLayout.Bands[0].ColumnFilters["Code"];
+                filter.FilterConditions.Add(FilterComparisionOperator.Equals, "A").Tag = TelveTro.Common.Controls.Grid.CommonDropDownList.SystemFilterTag;
+                filter.FilterConditions.Add(FilterComparisionOperator.Equals, "B");
+                filter.FilterConditions.Add(FilterComparisionOperator.NotEquals, "C");
+                list.ClearNonSystemFilterConditions();
+                Assert.Equal("A", Assert.Single(filter.FilterConditions).CompareValue);
             }
         }
     }
