@@ -63,6 +63,14 @@ namespace Program.Tests.P017
         }
 
         [Fact]
+        public void ATaxNumberLeftAfterOneDigitIsKeptAsTyped()
+        {
+            BrandManager.Register("CS", CommonStrings.ResourceManager);
+            var formatter = new CommonTextFormatter { Format = FormatType.SsnOrEin, LanguageProvider = new LanguageProvider(() => CultureInfo.InvariantCulture) };
+            Assert.Equal("1", formatter.FormatText("1", true));
+        }
+
+        [Fact]
         public void DataSetErrorsAreListedByTableAndColumn()
         {
             var dataSet = new DataSet();
