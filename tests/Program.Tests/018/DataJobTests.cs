@@ -4,7 +4,6 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
-using System.Runtime.Remoting.Proxies;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Security;
@@ -15,38 +14,6 @@ using Xunit;
 
 namespace Program.Tests.P018
 {
-    /// <summary>A data service without a server: each method named in the map answers through its handler, the rest with a default.</summary>
-    internal sealed class ScriptedDataService : RealProxy, ILanguageProvider
-    {
-        private readonly Dictionary<string, Func<IMethodCallMessage, object>> _answers;
-
-        private ScriptedDataService(Dictionary<string, Func<IMethodCallMessage, object>> answers) : base(typeof(IDataService))
-        {
-            _answers = answers;
-        }
-
-        public static IDataService Create(Dictionary<string, Func<IMethodCallMessage, object>> answers) =>
-            (IDataService)new ScriptedDataService(answers).GetTransparentProxy();
-
-        public CultureInfo Language => CultureInfo.InvariantCulture;
-
-        public override IMessage Invoke(IMessage message)
-        {
-            var call = (IMethodCallMessage)message;
-            object result;
-            if (call.MethodName == "get_LanguageProvider")
-                result = this;
-            else if (_answers.TryGetValue(call.MethodName, out var answer))
-                result = answer(call);
-            else
-            {
-                var type = ((System.Reflection.MethodInfo)call.MethodBase).ReturnType;
-                result = type.IsValueType && type != typeof(void) ? Activator.CreateInstance(type) : null;
-            }
-            return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
-        }
-    }
-
     /// <summary>The schema's data jobs (row state helpers, client merge, project extension) on in-memory data.</summary>
     public class DataJobTests
     {
@@ -127,18 +94,14 @@ namespace Program.Tests.P018
             contacts.Columns.Add("contact_KEY", typeof(int));
             contacts.Rows.Add(1, 11);
             contacts.Rows.Add(2, 12);
-            var updates = new List<DataSet>();
-            var service = ScriptedDataService.Create(new Dictionary<string, Func<IMethodCallMessage, object>>
-            {
-                ["get_Authorization"] = _ => new AuthorizationToken(Guid.Empty, 1, Guid.Empty, "ADMIN", "host", everything, "test", "test", DateTime.Now, "1", 1, "Firm", "0", "0", false, false, null),
-                ["QueryTable"] = _ => contacts,
-                ["QueryScalar"] = _ => false,
-                ["QueryTables"] = _ => data,
-                ["Update"] = call => { updates.Add((DataSet)call.Args[0]); return call.Args[0]; },
-            });
+            var memory = P059.MemoryDataService.Install();
+            memory.Scalar = false;
+            memory.Answers["get_Authorization"] = _ => new AuthorizationToken(Guid.Empty, 1, Guid.Empty, "ADMIN", "host", everything, "test", "test", DateTime.Now, "1", 1, "Firm", "0", "0", false, false, null);
+            memory.Answers["QueryTable"] = _ => contacts;
+            memory.Answers["QueryTables"] = _ => data;
 
-            Assert.Equal("", MergeClients.Merge(service, 1, 2, false));
-            return updates;
+            Assert.Equal("", MergeClients.Merge(memory.Service, 1, 2, false));
+            return memory.Updates;
         }
 
         [Fact]
@@ -176,9 +139,8 @@ namespace Program.Tests.P018
         public void ProjectExtensionGivesUpOnAnEventThatCannotBeMarkedProcessed()
         {
             var reads = 0;
-            var service = ScriptedDataService.Create(new Dictionary<string, Func<IMethodCallMessage, object>>
-            {
-                ["QueryTable"] = call =>
+            var memory = P059.MemoryDataService.Install();
+            memory.Answers["QueryTable"] = call =>
                 {
                     var table = new DataTable("Client_Status_Event");
                     table.Columns.Add(ClientStatusEventEntity.ClientStatusEventKey, typeof(int));
@@ -186,16 +148,15 @@ namespace Program.Tests.P018
                     if (call.Args.Contains("Client_Status_Event") && ++reads <= 20)
                         table.Rows.Add(7);
                     return table;
-                },
-                ["Update"] = call =>
+                };
+            memory.Answers["Update"] = call =>
                 {
                     var changes = (DataSet)call.Args[0];
                     changes.Tables[0].Rows[0].RowError = "The row was changed by another user.";
                     return changes;
-                },
-            });
+                };
 
-            var results = ProjectExtender.ExtendProjects(service).ToList();
+            var results = ProjectExtender.ExtendProjects(memory.Service).ToList();
 
             Assert.Single(results);
             Assert.Equal(7, results[0].ClientStatusEventKey);

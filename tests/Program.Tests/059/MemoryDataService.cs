@@ -36,7 +36,8 @@ namespace Program.Tests.P059
 
     /// <summary>
     /// A data service with no server: Get and QueryTable answer every row of the table of that name, QueryScalar
-    /// answers Scalar, keys are allocated from 1000 up and Update keeps the DataSet it is given.
+    /// answers Scalar, keys are allocated from 1000 up and Update keeps the DataSet it is given. A method named in
+    /// Answers answers through its handler instead.
     /// </summary>
     internal sealed class MemoryDataService : RealProxy, ILanguageProvider
     {
@@ -44,6 +45,7 @@ namespace Program.Tests.P059
         public readonly List<DataSet> Updates = new List<DataSet>();
         public object Scalar;
         public PracticeLicenseData License;
+        public readonly Dictionary<string, Func<IMethodCallMessage, object>> Answers = new Dictionary<string, Func<IMethodCallMessage, object>>();
         private int _nextKey = 1000;
         private readonly ServiceLocator _services = new ServiceLocator();
 
@@ -77,6 +79,8 @@ namespace Program.Tests.P059
             var call = (IMethodCallMessage)msg;
             var method = (System.Reflection.MethodInfo)call.MethodBase;
             object result = null;
+            if (Answers.TryGetValue(method.Name, out var answer))
+                return new ReturnMessage(answer(call), null, 0, call.LogicalCallContext, call);
             switch (method.Name)
             {
                 case "get_Authorization":
