@@ -113,6 +113,10 @@ namespace TelveTro.PracticeSchema.TableModules
             //// use reverse order to avoid hitting invisible deleted rows
 			foreach (DataRow r in table.AsEnumerable().Reverse())
 			{
+				if (r.RowState == DataRowState.Deleted)
+				{
+					continue;
+				}
 			    // Each amount is cast straight to decimal, so a DBNull in any of these columns
 			    // throws InvalidCastException.
 			    var billAmountCollected = (decimal)r[billAmountCollectedColumn];
