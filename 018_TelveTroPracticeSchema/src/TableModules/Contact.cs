@@ -220,7 +220,7 @@ namespace TelveTro.PracticeSchema.TableModules
 				{
 					_primaryContactEmailTypeKeyColumnDescriptor = new KeyColumnDescriptor(
 						ContactEntity.PrimaryContactEmailTypeKeyColumnDescriptor, false, false, false,
-						"Contact_Address_Type");
+						"Contact_Email_Type");
 				}
 				return _primaryContactEmailTypeKeyColumnDescriptor;
 			}
