@@ -88,9 +88,8 @@ namespace TelveTro.PracticeSchema.TableModules
                                               out string referencedSectionName,
                                               out string referencedControlName)
         {
-            // Finds the first "}" in the whole text, not the first one after referenceStart, so
-            // the reference must end at the text's first closing brace.
-            int formulaEnd = StringOrdinal.IndexOf(dataText, "}");
+            // Finds the first "}" after referenceStart, which ends the reference.
+            int formulaEnd = StringOrdinal.IndexOf(dataText, "}", referenceStart);
             referenceText = dataText.Substring(referenceStart + 1, formulaEnd - referenceStart - 1);
             int separatorIndex = StringOrdinal.IndexOf(referenceText, ".");
             referencedSectionName = (separatorIndex != -1) ? referenceText.Substring(0, separatorIndex) : referenceText;
