@@ -138,7 +138,7 @@ namespace TelveTro.PracticeSchema.TableModules
       {
         Table.Columns.Add(_descriptionColumn);
       }
-      // The finally block removes "Description" even when the base validation throws. Without it
+      // The finally block removes the computed column even when the base validation throws. Without it
       // the computed column would be left on the table.
       try
       {
@@ -146,7 +146,10 @@ namespace TelveTro.PracticeSchema.TableModules
       }
       finally
       {
-        Table.Columns.Remove("Description");
+        if (_descriptionColumn.Table == Table)
+        {
+          Table.Columns.Remove(_descriptionColumn);
+        }
       }
       // Only new and edited rows are date-checked. Unchanged and deleted rows are skipped.
       if (row.RowState == DataRowState.Added ||
