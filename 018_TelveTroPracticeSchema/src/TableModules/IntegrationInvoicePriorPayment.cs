@@ -97,6 +97,7 @@ namespace TelveTro.PracticeSchema.TableModules
           _columnDescriptors = new ColumnDescriptorCollection(new IColumnDescriptor[]
             {
               DescriptionColumnDescriptor,
+              PaymentDateColumnDescriptor,
               PaymentAmountColumnDescriptor,
               IntegrationInvoiceKeyColumnDescriptor,
             });
