@@ -280,11 +280,9 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             var returnValue = true;
 
-            // ValidateAmount returns false for every known entry type, even when the amount sign
-            // is correct, so this result is false for those types regardless of the other checks.
+            // ValidateAmount returns false only when the amount sign does not suit the entry type.
             returnValue = returnValue & base.DataValidation(row) & ValidateAmount(row) & ValidateDateFields(row);
-            // ValidateLedgerEntryStatus returns HasErrors rather than its negation, so a row with
-            // no errors makes this whole expression false.
+            // ValidateLedgerEntryStatus returns false when the row has errors.
             returnValue = returnValue & ValidateApprovedBy(row) & ValidatePostedBy(row) & ValidateLedgerEntryStatus(row);
 
             return returnValue;
@@ -371,10 +369,10 @@ namespace TelveTro.PracticeSchema.TableModules
         /// </summary>
         public bool ValidateAmount(DataRow row)
         {
-            if (row.RowState != DataRowState.Deleted)
+            if (row.RowState != DataRowState.Deleted && !row.IsNull("ledger_entry_type_KEY"))
             {
-                // The cast assumes ledger_entry_type_KEY holds an int; a DBNull here throws an
-                // InvalidCastException.
+                // The cast assumes ledger_entry_type_KEY holds an int; a missing type is skipped
+                // here and reported by ShouldPostLedgerEntry.
                 switch ((LedgerEntryType)row["ledger_entry_type_KEY"])
                 {
                     case LedgerEntryType.ChargeAdjustment:
@@ -391,7 +389,7 @@ namespace TelveTro.PracticeSchema.TableModules
                                                PracticeSchemaStrings.LedgerEntry_AmountMustBeLessThanOrEqualToZero(DataService.LanguageProvider.
                                                                                                                        Language));
                         }
-                        return false;
+                        return row.Field<decimal>("amount") <= 0.00M;
                     case LedgerEntryType.Charge:
                     case LedgerEntryType.Refund:
                         if (row.Field<decimal>("amount") < 0.00M)
@@ -400,7 +398,7 @@ namespace TelveTro.PracticeSchema.TableModules
                                                PracticeSchemaStrings.LedgerEntry_AmountMustBeGreaterThanOrEqualToZero(DataService.LanguageProvider.
                                                                                                                           Language));
                         }
-                        return false;
+                        return row.Field<decimal>("amount") >= 0.00M;
                 }
             }
 
@@ -529,7 +527,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
         /// <summary>
         /// Entries that should go straight to posted must carry both an approver and a poster.
-        /// Returns HasErrors, so true here means the row failed.
+        /// Returns false when the row has errors.
         /// </summary>
         private bool ValidateLedgerEntryStatus(DataRow ledgerEntryRow)
         {
@@ -542,7 +540,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 }
             }
 
-            return ledgerEntryRow.HasErrors;
+            return !ledgerEntryRow.HasErrors;
         }
 
         /// <summary>
