@@ -135,7 +135,8 @@ namespace TelveTro.PracticeSchema.TableModules
                     foreach (
                         var ledgerEntryRow in
                             from DataRow ledgerEntryRow in ledgerEntryTable.Rows
-                            where (int)ledgerEntryRow["ledger_entry_KEY", DataRowVersion.Original] == toLedgerEntryKey
+                            where ledgerEntryRow.HasVersion(DataRowVersion.Original) &&
+                                  (int)ledgerEntryRow["ledger_entry_KEY", DataRowVersion.Original] == toLedgerEntryKey
                             select ledgerEntryRow)
                     {
                         toLedgerEntryRow = ledgerEntryRow;
@@ -148,7 +149,8 @@ namespace TelveTro.PracticeSchema.TableModules
                     foreach (
                         var ledgerEntryRow in
                             from DataRow ledgerEntryRow in ledgerEntryTable.Rows
-                            where (int)ledgerEntryRow["ledger_entry_KEY", DataRowVersion.Original] == fromLedgerEntryKey
+                            where ledgerEntryRow.HasVersion(DataRowVersion.Original) &&
+                                  (int)ledgerEntryRow["ledger_entry_KEY", DataRowVersion.Original] == fromLedgerEntryKey
                             select ledgerEntryRow)
                     {
                         fromLedgerEntryRow = ledgerEntryRow;
