@@ -122,7 +122,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             foreach (IDetailModel model in details)
             {
                 decimal amountUncollected = model.OriginalAmount - model.Collected;
-                decimal amountToCollect = ((amountUncollected / sumOfUncollected) * appliedAmount);
+                decimal amountToCollect = sumOfUncollected == 0.00M ? 0.00M : ((amountUncollected / sumOfUncollected) * appliedAmount);
                 // If a line rejects its share, it is capped at its remaining uncollected amount,
                 // but only when the share moves in the same direction as that balance. Otherwise
                 // its proposal stays as it was.
