@@ -397,6 +397,11 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 
       foreach (DataRow sourceLinkGroupRow in linkGroups)
       {
+        if (sourceLinkGroupRow.RowState == DataRowState.Deleted)
+        {
+          continue;
+        }
+
         // Each source group becomes a new group row on the destination table and key, keeping the
         // source description.
         LinkGroupModel destinationLinkGroup =
