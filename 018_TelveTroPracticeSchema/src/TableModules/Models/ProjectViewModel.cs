@@ -35,7 +35,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				).LeftJoin(
 					((Expression)Entities.Office).DropAllBut(Fields.OfficeKey, Fields.OfficeId, new FieldReference("office_id_sortable")).Rename(Fields.OfficeKey, Fields.EngagementOfficeKey),
 					Fields.EngagementOfficeKey
-				).Join(
+				).LeftJoin(
 					((Expression)Entities.Client)
 						.DropAllBut(Fields.ClientKey, Fields.ClientId, new FieldReference("client_id_sortable"))
 						.Rename(Fields.ClientKey, Fields.PrincipalClientKey)

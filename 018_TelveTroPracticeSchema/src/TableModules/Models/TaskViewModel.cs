@@ -21,9 +21,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models
         {
             get
             {
-                // A left join on the engagement client keeps tasks that have no client. The plain
-                // Join calls drop any task that lacks a matching schedule item, engagement,
-                // principal client or priority.
+                // A left join on the engagement client and its principal client keeps tasks that
+                // have no client. The plain Join calls drop any task that lacks a matching schedule
+                // item, engagement or priority.
                 return ((Expression)Entities.Task)
                     .LeftJoin(((Expression)Entities.Client)
                         .DropAllBut(Fields.ClientKey, Fields.Name1, Fields.PrincipalClientKey, Fields.Complexity)
@@ -44,7 +44,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                         .DropAllBut(Fields.OfficeKey, Fields.OfficeId, new FieldReference("office_id_sortable")),
 
                         Fields.OfficeKey)
-                    .Join(((Expression)Entities.Client)
+                    .LeftJoin(((Expression)Entities.Client)
                     // Pull off columns, then re-add them as ones we want
                         .DropAllBut(Fields.ClientKey, Fields.ClientId, new FieldReference("client_id_sortable"))
                     // Perform renames in place
