@@ -78,7 +78,11 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             get => GetValue_DateTime(ScheduleEntryEntity.ScheduleEntryStartUtc).ChangeKind(DateTimeKind.Utc);
             // The start is truncated to whole minutes because the end is derived from it plus a
             // whole-minute duration.
-            set => SetValue_DateTime(ScheduleEntryEntity.ScheduleEntryStartUtc, value.TruncateToMinute());
+            set
+            {
+                SetValue_DateTime(ScheduleEntryEntity.ScheduleEntryStartUtc, value.TruncateToMinute());
+                DataSourceRow[ScheduleEntryEntity.ScheduleEntryEndUtc] = EndUtc;
+            }
         }
 
         public DateTime EndInEndTimeZone
