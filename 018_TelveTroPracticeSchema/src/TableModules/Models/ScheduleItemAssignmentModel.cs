@@ -114,15 +114,12 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
             // The row is detached until Rows.Add, and Add throws if a key column such as a primary
             // key holds a duplicate.
             dataRow.EndEdit();
+            // Load the cache from the table before the new row joins it, so it holds the existing
+            // entries and the new one is not listed twice.
+            _scheduleEntries = ScheduleEntries;
             scheduleEntryTable.Rows.Add(dataRow);
 
-            // Appends to the cache without loading it. If ScheduleEntries was never read, the list
-            // holds only entries added through this method, and a later read does not load the
-            // rest.
-            if (_scheduleEntries == null) {
-                _scheduleEntries = new ModelList<ScheduleEntryModel>();
-            }
-
+            // Appends to the cache, which was loaded from the table above.
             _scheduleEntries.Add(model);
             return model;
         }
