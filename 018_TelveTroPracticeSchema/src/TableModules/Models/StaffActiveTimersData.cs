@@ -107,17 +107,17 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                     // The stored value is treated as UTC whatever its Kind; a start time later
                     // than now gives a negative span.
                     var elapsedTimeSpan = systemNowUtc - DateTime.SpecifyKind(startTimeDotNetValueUtc, DateTimeKind.Utc);
-                    // Only hours, minutes and seconds are kept, so whole days are dropped: 1 day
-                    // 2:03:04 elapsed shows as 2:03:04.
-                    dataRow[elapsedTimeColumnName] = new TimeSpan(elapsedTimeSpan.Hours, elapsedTimeSpan.Minutes, elapsedTimeSpan.Seconds);
+                    // Days, hours, minutes and seconds are kept, so only fractions of a second are
+                    // dropped: 1 day 2:03:04.5 elapsed shows as 1.02:03:04.
+                    dataRow[elapsedTimeColumnName] = new TimeSpan(elapsedTimeSpan.Days, elapsedTimeSpan.Hours, elapsedTimeSpan.Minutes, elapsedTimeSpan.Seconds);
 
                     // Units are hours; null units count as zero, so total time then equals elapsed
                     // time.
                     var units = dataRow.IsNull(unitsColumnName) ? 0m : (decimal)dataRow[unitsColumnName];
                     // Example: 0:30:00 elapsed plus 1.25 units gives 1:45:00 total; as above, any
-                    // whole days in the sum are dropped.
+                    // fractions of a second in the sum are dropped.
                     var totalTimeSpan = elapsedTimeSpan + TimeSpan.FromHours(Convert.ToDouble(units));
-                    dataRow[totalTimeColumnName] = new TimeSpan(totalTimeSpan.Hours, totalTimeSpan.Minutes, totalTimeSpan.Seconds);
+                    dataRow[totalTimeColumnName] = new TimeSpan(totalTimeSpan.Days, totalTimeSpan.Hours, totalTimeSpan.Minutes, totalTimeSpan.Seconds);
                 }
             }
         }
