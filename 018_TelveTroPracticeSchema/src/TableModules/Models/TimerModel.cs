@@ -227,7 +227,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 					if (timer.RoundingMethod != roundingMethod
 						|| timer.RoundingIncrement != roundingIncrement)
 					{
-						result += TimerModel.GetTimerUnits(timer.ElapsedSeconds, timer.RoundingMethod, timer.RoundingIncrement);
+						result += TimerModel.GetTimerUnits(elapsedSeconds, roundingMethod, roundingIncrement);
 						result = System.Math.Round(result, 2, MidpointRounding.AwayFromZero);
 						elapsedSeconds = 0;
 					}
