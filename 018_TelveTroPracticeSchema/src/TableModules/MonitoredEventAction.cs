@@ -29,8 +29,8 @@ namespace TelveTro.PracticeSchema.TableModules
             // cannot have empty <Staff> selections
             if ((row.RowState == DataRowState.Added || row.RowState == DataRowState.Modified))
             {
-                string lookupTableName = (string)row[MonitoredEventActionEntity.LookupTableName];
-                string fieldName = (string)row[MonitoredEventActionEntity.FieldName];
+                string lookupTableName = row[MonitoredEventActionEntity.LookupTableName] as string;
+                string fieldName = row[MonitoredEventActionEntity.FieldName] as string;
 
                 if (string.IsNullOrEmpty(lookupTableName) || string.IsNullOrEmpty(fieldName))
                 {
