@@ -1250,7 +1250,8 @@ namespace TelveTro.PracticeSchema.TableModules
 
         DateTime? nextDueDate;
         DateTime? nextOriginalDueDate;
-        // The window starts at lastDueDate itself, not the day after, unlike Generate.
+        // The window starts at lastDueDate itself, not the day after, unlike Generate; callers
+        // pass the day after the last target date.
         recurrence.NextInstanceBetween(lastDueDate, expirationDateUtc.Value, requireBusinessDay, out nextDueDate, out nextOriginalDueDate);
         if (nextDueDate != null)
         {
@@ -2165,7 +2166,7 @@ namespace TelveTro.PracticeSchema.TableModules
         DataRow projectScheduleItemSeriesRow = projectScheduleItemSeriesTable.NewRow();
         Project.CopyRow(projectScheduleItemSeriesRecord, projectScheduleItemSeriesRow);
         projectScheduleItemSeriesTable.Rows.Add(projectScheduleItemSeriesRow);
-        projectScheduleItemSeriesTable.AcceptChanges();
+        projectScheduleItemSeriesRow.AcceptChanges();
       }
 
       // The new schedule item joins the series through the series key.
