@@ -225,9 +225,9 @@ namespace TelveTro.PracticeSchema.TableModules
                     previousExtension = extension;
                 }
             }
-            // The result reflects errors on the input table, not the errors just written to
-            // resultTable, so errors set only in resultTable do not change it.
-            return !projectExtensionTable.HasErrors;
+            // The result reflects errors on the input table and the errors just written to
+            // resultTable.
+            return !projectExtensionTable.HasErrors && !resultTable.HasErrors;
         }
     }
 }
