@@ -372,11 +372,9 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_budgetedAmountColumnDescriptor == null)
                 {
-                    // This descriptor is bound to the BudgetedHours entity column, the same column
-                    // as BudgetedHoursColumnDescriptor, so both entries in the collection describe
-                    // that one column.
+                    // This descriptor is bound to the BudgetedAmount entity column.
                     _budgetedAmountColumnDescriptor =
-                        new DecimalColumnDescriptor(PracticeSchema.ProjectTemplateEntity.BudgetedHours, false, false, 0m,
+                        new DecimalColumnDescriptor(PracticeSchema.ProjectTemplateEntity.BudgetedAmount, false, false, 0m,
                                                     decimal.MaxValue, false);
                 }
                 return _budgetedAmountColumnDescriptor;
