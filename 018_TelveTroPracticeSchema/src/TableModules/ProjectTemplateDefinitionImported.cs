@@ -37,13 +37,13 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_projectTemplateDefinitionKeyColumnDescriptor == null)
                 {
-                    // The referenced table is given as "Contact", the name used for this key's
+                    // The referenced table is given as "Project_Template_Definition", the name used for this key's
                     // referenced table.
                     _projectTemplateDefinitionKeyColumnDescriptor =
                         new KeyColumnDescriptor(
                             PracticeSchema.ProjectTemplateDefinitionImportedEntity.ProjectTemplateDefinitionKey, false,
                             false, false,
-                            "Contact");
+                            "Project_Template_Definition");
                 }
                 return _projectTemplateDefinitionKeyColumnDescriptor;
             }
