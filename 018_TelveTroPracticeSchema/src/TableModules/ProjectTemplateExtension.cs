@@ -38,12 +38,12 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_projectTemplateKeyColumnDescriptor == null)
                 {
-                    // The referenced table is given as "Contact", the name used for this key's
+                    // The referenced table is given as "Project_Template", the name used for this key's
                     // referenced table.
                     _projectTemplateKeyColumnDescriptor =
                         new KeyColumnDescriptor(PracticeSchema.ProjectTemplateExtensionEntity.ProjectTemplateKey, false,
                                                 false, false,
-                                                "Contact");
+                                                "Project_Template");
                 }
                 return _projectTemplateKeyColumnDescriptor;
             }
