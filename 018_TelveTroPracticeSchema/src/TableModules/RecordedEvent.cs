@@ -343,8 +343,8 @@ namespace TelveTro.PracticeSchema.TableModules
                     .Join(Entities.Contact
                                   .DropAllBut(Fields.ContactKey, Fields.PrimaryContactEmailTypeKey, Fields.PreferredLocale), Fields.ContactKey, Fields.PrimaryContactEmailTypeKey);
             var table = dataService.QueryTable(contactEmailTableView);
-            // The table is keyed on staff key, so each staff member can hold only one row here.
-            table.PrimaryKey = new[] { table.Columns[Fields.StaffKey.Name] };
+            // The table is keyed on staff key and contact e-mail key, so a staff member can hold several rows here.
+            table.PrimaryKey = new[] { table.Columns[Fields.StaffKey.Name], table.Columns[Fields.ContactEmailKey.Name] };
             return table;
         }
 
@@ -583,10 +583,9 @@ namespace TelveTro.PracticeSchema.TableModules
             int? scheduleItemKey,
             ICollection<int> supervisorStaffKeys)
         {
-            // A DBNull value in either lookup column makes this cast throw rather than giving
-            // null.
-            var lookupTableName = (string)actionRow[MonitoredEventActionEntity.LookupTableName];
-            var lookupFieldName = (string)actionRow[MonitoredEventActionEntity.FieldName];
+            // A DBNull value in either lookup column gives null, and the action is then skipped.
+            var lookupTableName = actionRow[MonitoredEventActionEntity.LookupTableName] as string;
+            var lookupFieldName = actionRow[MonitoredEventActionEntity.FieldName] as string;
 
             if (lookupTableName != null && lookupFieldName != null)
             {
