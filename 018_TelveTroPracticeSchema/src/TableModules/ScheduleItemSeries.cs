@@ -1098,7 +1098,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     object currentRecurrenceRule = row[recurrenceRuleKeyColumn];
                     // The rule is only re-validated when it has changed, so an unchanged stored
                     // rule is never re-parsed on update.
-                    if ((!originalRecurrenceRule.Equals(currentRecurrenceRule)))
+                    if ((!originalRecurrenceRule.Equals(currentRecurrenceRule)) && (currentRecurrenceRule != DBNull.Value))
                     {
                         // Record changed ...
                         string recurrenceRule = (string)currentRecurrenceRule;
