@@ -253,7 +253,7 @@ namespace TelveTro.PracticeSchema.TableModules
         public override bool DataValidation(System.Data.DataRow row)
         {
             var valid = true;
-            base.DataValidation(row);
+            valid &= base.DataValidation(row);
             valid &= ValidateDateFields(row);
             return valid;
         }
