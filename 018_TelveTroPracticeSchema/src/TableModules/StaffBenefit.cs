@@ -72,7 +72,7 @@ namespace TelveTro.PracticeSchema.TableModules
 			{
                 if (_benefitKeyColumnDescriptor == null)
                 {
-                    _benefitKeyColumnDescriptor = new KeyColumnDescriptor(BenefitEntity.BenefitKey, true, true, true, "Benefit");
+                    _benefitKeyColumnDescriptor = new KeyColumnDescriptor(StaffBenefitEntity.BenefitKey, true, false, false, "Benefit");
                 }
                 return _benefitKeyColumnDescriptor;
             }
