@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 {
                     // Only the entry key is built with the three flags set to true, unlike the
                     // other keys.
-                    _staffBenefitEntryKeyColumnDescriptor = new KeyColumnDescriptor(StaffBenefitEntryEntity.StaffBenefitEntryKey, true, true, true, "Staff_Benefit");
+                    _staffBenefitEntryKeyColumnDescriptor = new KeyColumnDescriptor(StaffBenefitEntryEntity.StaffBenefitEntryKey, true, true, true, "Staff_Benefit_Entry");
                 }
                 return _staffBenefitEntryKeyColumnDescriptor;
             }
