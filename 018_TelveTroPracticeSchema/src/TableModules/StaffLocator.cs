@@ -42,7 +42,7 @@ namespace TelveTro.PracticeSchema.TableModules {
 			get {
 				if(_staffLocatorStatusKeyColumnDescriptor == null) {
 					_staffLocatorStatusKeyColumnDescriptor = new KeyColumnDescriptor(StaffLocatorEntity.StaffLocatorStatusKey
-						, false, false, true, "Staff_Locator");
+						, false, false, true, "Staff_Locator_Status");
 				}
 				return _staffLocatorStatusKeyColumnDescriptor;
 			}
