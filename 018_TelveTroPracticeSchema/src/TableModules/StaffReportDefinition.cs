@@ -23,8 +23,8 @@ namespace TelveTro.PracticeSchema.TableModules {
 		#region Properties
 		public static KeyColumnDescriptor StaffKeyColumnDescriptor {
 			get {
-				// The staff key is described as referring to Report_Profile, as written.
-				return (_StaffKeyColumnDescriptor == null) ? _StaffKeyColumnDescriptor = new KeyColumnDescriptor(StaffReportDefinitionEntity.StaffKey, true, false, true, "Report_Profile") : _StaffKeyColumnDescriptor;
+				// The staff key is described as referring to Staff.
+				return (_StaffKeyColumnDescriptor == null) ? _StaffKeyColumnDescriptor = new KeyColumnDescriptor(StaffReportDefinitionEntity.StaffKey, true, false, true, "Staff") : _StaffKeyColumnDescriptor;
 			}
 		}
 
