@@ -112,7 +112,7 @@ public class ScheduleItem(DataSet data, IDataService dataService) : TableModuleB
         get
         {
             return _staffAssignmentMethodKeyColumnDescriptor ??=
-                new KeyColumnDescriptor(ScheduleItemEntity.StaffAssignmentMethodKey, false, false, false, "Schedule_Item_Type");
+                new KeyColumnDescriptor(ScheduleItemEntity.StaffAssignmentMethodKey, false, false, false, "Staff_Assignment_Method");
         }
     }
 

@@ -122,7 +122,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_budgetedAmountColumnDescriptor == null)
                 {
-                    _budgetedAmountColumnDescriptor = new DecimalColumnDescriptor(TaskTemplateEntity.BudgetedHoursColumnDescriptor, false, false, 0, decimal.MaxValue, false);
+                    _budgetedAmountColumnDescriptor = new DecimalColumnDescriptor(TaskTemplateEntity.BudgetedAmountColumnDescriptor, false, false, 0, decimal.MaxValue, false);
                 }
                 return _budgetedAmountColumnDescriptor;
             }
@@ -285,7 +285,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_staffAssignmentMethodKeyColumnDescriptor == null)
                 {
-                    _staffAssignmentMethodKeyColumnDescriptor = new KeyColumnDescriptor(TaskTemplateEntity.StartTargetDateMethodKeyColumnDescriptor, false, false, false, "Schedule_Item_Type");
+                    _staffAssignmentMethodKeyColumnDescriptor = new KeyColumnDescriptor(TaskTemplateEntity.StaffAssignmentMethodKeyColumnDescriptor, false, false, false, "Staff_Assignment_Method");
                 }
                 return _staffAssignmentMethodKeyColumnDescriptor;
             }
