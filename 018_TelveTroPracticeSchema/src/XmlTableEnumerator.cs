@@ -177,6 +177,8 @@ namespace TelveTro.PracticeSchema
                 current.AddAttribute(reader.Name, reader.Value);
             }
 
+            reader.MoveToElement();
+
             // An empty record element has no columns and no end tag, so the record is complete as
             // soon as its attributes are read.
             if (reader.IsEmptyElement)
