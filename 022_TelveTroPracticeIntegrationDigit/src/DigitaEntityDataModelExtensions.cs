@@ -100,6 +100,8 @@ namespace TelveTro.Practice.Integration.Digita
                     Relevance = Relevance.Significant,
                 };
 
+                foreach (var existing in metadata.Items.Where(i => i.EntityType == DomainEntityType.Contact && i.EntityId == address.ContactId).ToList())
+                    metadata.Items.Remove(existing);
                 metadata.Items.Add(item);
             }
 
