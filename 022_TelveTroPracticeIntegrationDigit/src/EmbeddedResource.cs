@@ -14,7 +14,9 @@ namespace TelveTro.Practice.Integration.Digita
 			{
 				// The resource name is case-sensitive; an unknown name gives a null stream and the
 				// load throws.
-				return Image.FromStream(stream);
+				MemoryStream buffer = new MemoryStream();
+				stream.CopyTo(buffer);
+				return Image.FromStream(buffer);
 			}
 		}
 		
