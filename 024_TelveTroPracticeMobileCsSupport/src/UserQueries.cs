@@ -87,7 +87,7 @@ namespace TelveTro.PracticeMobileCs.Support
                     MobileCsStrings.ResourceManager.GetString("UserQueries_TimerType_Desktop", dataService.LanguageProvider.Language),
                         MobileCsStrings.ResourceManager.GetString("UserQueries_TimerType_TimeEntry", dataService.LanguageProvider.Language)))
                 .DropAllBut(netStaffLogin, clientName, engagementName, taskName, projectName,
-                        Fields.TimerStartUtc, Fields.Units)
+                        Fields.TimerStartUtc, Fields.Units, new FieldReference("timer_type"))
                     .Extend(new FieldReference("timer_start"), Fields.TimerStartUtc)
                     .Extend(Fields.ElapsedSeconds, false)
                     .Extend(new FieldReference("total_time"), false);
