@@ -38,8 +38,8 @@ namespace TelveTro.Practice.Presentation.Main {
         /// neither base class.
         /// </summary>
         public bool SuspectedIncorrectDerivation { get { return !IsForm && !IsScreen; } }
-        public bool InCommon { get { return TypeNamespace.StartsWith("TelveTro.Common", StringComparison.Ordinal); } }
-        public bool InPractice { get { return TypeNamespace.StartsWith("TelveTro.Practice", StringComparison.Ordinal); } }
+        public bool InCommon { get { return TypeNamespace != null && TypeNamespace.StartsWith("TelveTro.Common", StringComparison.Ordinal); } }
+        public bool InPractice { get { return TypeNamespace != null && TypeNamespace.StartsWith("TelveTro.Practice", StringComparison.Ordinal); } }
         public string HasNoZenlelixHelpAttributeComment { get; set; }
     }
 
