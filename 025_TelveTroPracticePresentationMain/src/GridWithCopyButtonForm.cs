@@ -10,9 +10,10 @@ namespace TelveTro.Practice.Presentation.Main {
     internal partial class GridWithCopyButtonForm : JalsaLiaForm {
         /// <summary>
         /// An empty message leaves the message panel collapsed, and hideGrid is then ignored. The
-        /// splitter only grows to fit the text and must leave Panel2MinSize for the grid. For
-        /// example, with a height of 346 and a minimum of 25, a preferred height of 150 moves it
-        /// from 96 to 150. A height of 40 or 330 leaves it at 96, and the text box scrolls.
+        /// splitter only grows to fit the text and must leave its own width and Panel2MinSize for
+        /// the grid. For example, with a height of 346 and a minimum of 25, a preferred height of
+        /// 150 moves it from 96 to 150. A height of 40 or 330 leaves it at 96, and the text box
+        /// scrolls.
         /// </summary>
         public GridWithCopyButtonForm(string message, bool hideGrid = false)
             : this() {
@@ -24,7 +25,7 @@ namespace TelveTro.Practice.Presentation.Main {
                 }
                 else {
                     int preferredHeight = _messageLabel.PreferredSize.Height;
-                    if (preferredHeight > _splitContainer.SplitterDistance && preferredHeight < _splitContainer.Height - _splitContainer.Panel2MinSize) {
+                    if (preferredHeight > _splitContainer.SplitterDistance && preferredHeight < _splitContainer.Height - _splitContainer.Panel2MinSize - _splitContainer.SplitterWidth) {
                         _splitContainer.SplitterDistance = preferredHeight;
                     }
                 }
