@@ -83,6 +83,13 @@ namespace TelveTro.Practice.Presentation.Main.Import
             var periodsToImport = new ArrayList();
             foreach (DataRow oldDateRow in global.FirmDate.Table.Rows)
             {
+                // Rows without a date or type are skipped here; ImportFirmDateRow marks them with
+                // an error.
+                if (oldDateRow.IsNull(global.FirmDate.Columns.ending_date) ||
+                    oldDateRow.IsNull(global.FirmDate.Columns.firm_date_type))
+                {
+                    continue;
+                }
                 var date = (DateTime) oldDateRow[global.FirmDate.Columns.ending_date];
                 string type = (string) oldDateRow[global.FirmDate.Columns.firm_date_type];
                 // Any type other than "Year" is counted here as a period, although
