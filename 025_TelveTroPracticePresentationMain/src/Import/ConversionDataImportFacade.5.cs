@@ -246,9 +246,11 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 cage.Row[ProjectTemplateEntity.ScheduleItemSeriesKey] = seriesKey;
                 cage.Row[ProjectTemplateEntity.Target] = CoalesceToDefault(globalRow, columns.target);
                 cage.Row[ProjectTemplateEntity.TrackingDescriptionKey] = _keys.FindTrackingDescriptionKey(CoalesceToDefault(globalRow, columns.tracking_description));
-                // A new key is allocated on every import, even when the cage matched an existing
-                // template row.
-                cage.Row[ProjectTemplateEntity.ProjectTemplateKey] = _dataService.AllocateUniqueIdentifier(ProjectTemplateEntity.Instance);
+                // An existing template keeps its key; a key is allocated only for a new row.
+                if (cage.Row.IsNull(ProjectTemplateEntity.ProjectTemplateKey))
+                {
+                    cage.Row[ProjectTemplateEntity.ProjectTemplateKey] = _dataService.AllocateUniqueIdentifier(ProjectTemplateEntity.Instance);
+                }
                 cage.Row[ProjectTemplateEntity.BudgetedAmountIsCalculated] = false;
 
                 cage.Update();
@@ -366,7 +368,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 var cage = new DataCage(_dataService, "Office", OfficeEntity.OfficeId, globalRow, Coalesce(globalRow[@global.Office.Columns.office_id], Environment.NewLine));
 
                 var id = Coalesce(globalRow[@global.Office.Columns.office_id], Environment.NewLine).ToString();
-                var description = (string)Coalesce(globalRow[@global.Office.Columns.description], Environment.NewLine);
+                var description = (string)Coalesce(globalRow[@global.Office.Columns.description], String.Empty);
 
                 if (String.IsNullOrEmpty(description))
                 {
