@@ -250,6 +250,27 @@ namespace TelveTro.Practice.Presentation.Main.Import {
                 }
 
                 DataRow[] errorRows = entityTable.GetErrors();
+                if ( errorRows.Length == 0 ) {
+                    // An error on a child row is carried to its entity row.
+                    foreach ( DataRelation relation in entityTable.ChildRelations ) {
+                        foreach ( DataRow childRow in relation.ChildTable.GetErrors() ) {
+                            DataRow parentRow = childRow.GetParentRow( relation );
+                            if ( parentRow != null ) {
+                                parentRow.RowError += GetRowErrorText( childRow );
+                            }
+                        }
+                    }
+                    errorRows = entityTable.GetErrors();
+                }
+                if ( errorRows.Length == 0 ) {
+                    // Errors only on other tables cannot be traced to one entity row, so every
+                    // entity row is treated as failed and carries those errors.
+                    string otherTableErrors = string.Concat( dataSet.Tables.Cast<DataTable>().SelectMany( table => table.GetErrors() ).Select( GetRowErrorText ) );
+                    errorRows = entityTable.Select();
+                    foreach ( DataRow entityRow in errorRows ) {
+                        entityRow.RowError = otherTableErrors;
+                    }
+                }
                 foreach ( DataRow row in errorRows.AsEnumerable() ) {
                     CheckAbort();
                     DataRow globalRow;
