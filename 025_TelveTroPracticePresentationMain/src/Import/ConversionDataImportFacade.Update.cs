@@ -345,7 +345,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 var ledgerEntryRow = ledgerEntryTable.NewRow();
 
                 ledgerEntryRow["amount"] = Convert.ToDecimal(globalRow[@global.LedgerEntry.Columns.amount], System.Globalization.CultureInfo.InvariantCulture);
-                ledgerEntryRow["approved_date"] = Convert.ToDateTime(globalRow[@global.LedgerEntry.Columns.approved_date], System.Globalization.CultureInfo.InvariantCulture);
+                ledgerEntryRow["approved_date"] = globalRow.IsNull(@global.LedgerEntry.Columns.approved_date)
+                    ? (object)DBNull.Value
+                    : Convert.ToDateTime(globalRow[@global.LedgerEntry.Columns.approved_date], System.Globalization.CultureInfo.InvariantCulture);
                 if (ledgerEntryRow["approved_date"] != DBNull.Value)
                 {
                     ledgerEntryRow["approved__staff_KEY"] = _keys.FindKey("Staff", "staff_id", Coalesce(globalRow[@global.LedgerEntry.Columns.approved__staff_id], ServiceManager.CurrentAuthorization.StaffId));
@@ -389,7 +391,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 ledgerEntryRow["entry_date"] = Convert.ToDateTime(Coalesce(globalRow[@global.LedgerEntry.Columns.entry_date], ledgerEntryRow["control_date"]), System.Globalization.CultureInfo.InvariantCulture);
                 ledgerEntryRow["entry_number"] = entryNumber;
                 ledgerEntryRow["ledger_entry_type_KEY"] = (int)ledgerEntryType;
-                ledgerEntryRow["posted_date"] = Convert.ToDateTime(globalRow[@global.LedgerEntry.Columns.posted_date], System.Globalization.CultureInfo.InvariantCulture);
+                ledgerEntryRow["posted_date"] = globalRow.IsNull(@global.LedgerEntry.Columns.posted_date)
+                    ? (object)DBNull.Value
+                    : Convert.ToDateTime(globalRow[@global.LedgerEntry.Columns.posted_date], System.Globalization.CultureInfo.InvariantCulture);
                 if (ledgerEntryRow["posted_date"] != DBNull.Value)
                 {
                     ledgerEntryRow["posted__staff_KEY"] = _keys.FindKey("Staff", "staff_id", Coalesce(globalRow[@global.LedgerEntry.Columns.posted__staff_id], ServiceManager.CurrentAuthorization.StaffId));
