@@ -145,7 +145,13 @@ namespace TelveTro.Practice.Presentation.Main.Import
          var dictionary = GetKeyHashtable(tableName, columnName);
          // A cached InvalidKey is queried again only when refreshThisOne is set, so repeated
          // misses do not hit the database.
-         if (!dictionary.TryGetValue(value, out var num) || (num == InvalidKey & refreshThisOne))
+         int num;
+         bool found;
+         lock(dictionary)
+         {
+            found = dictionary.TryGetValue(value, out num);
+         }
+         if (!found || (num == InvalidKey & refreshThisOne))
          {
             // Queries through a cloned data service, since this method can run on several threads
             // at once.
@@ -156,8 +162,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                num = -1;
             else
                num = Convert.ToInt32(result, CultureInfo.InvariantCulture);
-            // Writes are locked, but the TryGetValue above reads without the lock while other
-            // threads may be writing.
+            // Reads and writes both take the dictionary lock, since other threads may be writing.
             lock(dictionary)
             {
                dictionary[value] = num;
@@ -170,10 +175,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
       {
          // One dictionary per table and column pair, keyed as "Table.column".
          var key = tableName + "." + columnName;
-         // Checked once without the lock and again inside it, so the table is loaded only once
-         // even under concurrent first use.
-         if (_keys.TryGetValue(key, out var dictionary))
-            return dictionary;
+         // Checked and loaded under one lock, so the table is loaded only once even under
+         // concurrent first use.
+         Dictionary<object, int> dictionary;
          lock(_keys)
          {
             if (!_keys.TryGetValue(key, out dictionary))
