@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
 using System.Threading;
 
 namespace TelveTro.Practice.Presentation.Main.Import
@@ -15,13 +16,33 @@ namespace TelveTro.Practice.Presentation.Main.Import
          {
             object locker = new object();
             var running = new List<IAsyncResult>(runSize);
+            var errors = new List<Exception>();
+            Action<T> guarded = item =>
+            {
+               try
+               {
+                  action(item);
+               }
+               catch (Exception e)
+               {
+                  lock (errors)
+                     errors.Add(e);
+               }
+            };
             for (var i = 0; i < runSize; i++)
-               Callback(running, enumer, action, null, locker);
+               Callback(running, enumer, guarded, null, locker);
             while (running.Count > 0)
             {
                // Spins until every started action has removed itself; the count is read here
                // without the lock.
                Thread.Sleep(0);
+            }
+            lock (errors)
+            {
+               // The first failure is rethrown as itself, as a plain loop would throw it, so a
+               // cancel still reaches the caller as a cancel.
+               if (errors.Count > 0)
+                  ExceptionDispatchInfo.Capture(errors[0]).Throw();
             }
          }
       }
