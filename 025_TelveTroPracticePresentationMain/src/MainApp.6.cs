@@ -162,7 +162,8 @@ namespace TelveTro.Practice.Presentation.Main
 
                         // Encryption conversion runs only when the shared-data folder is set and
                         // present and EncryptionBegin reports work to do; EncryptionEnd is reached
-                        // only on that path, after all conversions have been posted.
+                        // only on that path, and is posted after the conversions so that it runs
+                        // once they have run.
                         var clients = (from fn in Directory.EnumerateFiles(cisdata)
                                        select Path.GetFileName(fn) into clientSternDatadataFileName
                                        where clientSternDatadataFileName.EndsWith("$", StringComparison.OrdinalIgnoreCase)
@@ -211,7 +212,7 @@ namespace TelveTro.Practice.Presentation.Main
                             }, null, this, initialDelay: 100);
                         }
 
-                        DatasharingService.EncryptionEnd();
+                        this.BeginInvoke(new Action(() => DatasharingService.EncryptionEnd()));
                     }
                 }
 
