@@ -379,6 +379,9 @@ namespace TelveTro.Practice.Presentation.Main.ToolActions {
         }
 
         void RefreshLoggedInStaffGrid() {
+            if (_notificationViewModel == null) {
+                return;
+            }
             DataTable dataTable = _notificationViewModel.GetLoggedInStaffTable();
             _gridLoggedInStaff.DataSource = dataTable;
             // Send to All is only enabled when someone is logged in. The selection-based buttons
