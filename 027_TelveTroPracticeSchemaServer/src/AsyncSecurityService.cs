@@ -248,8 +248,8 @@ namespace TelveTro.PracticeSchema.Server
         {
             // Keeps the administration message for reporting a database error below
             string message = null;
-            // The message from the administration exception is kept, and its inner exception is
-            // rethrown alone, so a database error reaches the outer catch as a DbException.
+            // The message from the administration exception is kept, and an inner database exception
+            // is rethrown alone, so a database error reaches the outer catch as a DbException.
             try
             {
                 DataServiceOperationBase.ExecuteAsynchronously(() =>
@@ -263,7 +263,7 @@ namespace TelveTro.PracticeSchema.Server
                         // Saved before rethrowing so the outer handler can reuse the
                         // administration message instead of the raw database text.
                         message = exception.Message;
-                        if (exception.InnerException != null)
+                        if (exception.InnerException is System.Data.Common.DbException)
                         {
                             // Rethrowing the inner exception this way resets its stack trace.
                             throw exception.InnerException;
