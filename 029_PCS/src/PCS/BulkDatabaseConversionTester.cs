@@ -22,8 +22,8 @@ namespace PCS
             // Arguments are read before the input file, so -input must be given; without it
             // ReadXml has no path and startup fails.
             var parameters = new Parameters(args);
-            // With no -runtime argument EndTimeUtc stays DateTime.MinValue, so every time check
-            // passes and the run stops after the first batch.
+            // With no -runtime argument EndTimeUtc stays DateTime.MaxValue, so no time check
+            // passes and the run continues until every database is tested.
             Console.WriteLine("run time will be limited to " + parameters.EndTimeUtc.ToLocalTime());
             Console.WriteLine("batch size is " + parameters.BatchSize);
 
@@ -39,6 +39,7 @@ namespace PCS
                 // are absent.
                 this.BatchSize = 1;
                 this.ThreadCount = 1;
+                this.EndTimeUtc = DateTime.MaxValue;
                 foreach (var arg in args)
                 {
                     if (arg.StartsWith("-threads:", StringComparison.Ordinal))
@@ -204,9 +205,13 @@ namespace PCS
                         UseShellExecute = false
                     });
 
-                // Waits up to two hours; if the process is still running, reading ExitCode then
-                // throws InvalidOperationException.
-                process.WaitForExit(7200000);
+                // Waits up to two hours; a process still running then is killed so ExitCode can
+                // be read.
+                if (!process.WaitForExit(7200000))
+                {
+                    process.Kill();
+                    process.WaitForExit();
+                }
 
                 return process.ExitCode;
             }
