@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Windows.Forms;
 using TelveTro.Common;
 using TelveTro.Practice.Presentation.Main.Import;
@@ -67,7 +68,7 @@ namespace PCS
             {
                 var dataSet = GlobalSchema.CreateDataSet();
                 dataSet.DataSetName = "PracticeCSImport";
-                File.WriteAllText(Path.Combine(this.path, "PracticeCSImport.xsd"), dataSet.GetXmlSchema());
+                File.WriteAllText(Path.Combine(this.path, "PracticeCSImport.xsd"), dataSet.GetXmlSchema(), Encoding.Unicode);
 
                 foreach (DataTable table in dataSet.Tables)
                 {
