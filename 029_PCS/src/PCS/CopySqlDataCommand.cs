@@ -82,6 +82,8 @@ FROM OPENDATASOURCE('SQLNCLI', '{1}').{2}.{0}",
                     // references between them.
                     ToggleConstraints(tableInfo, cmd, false);
 
+                    try
+                    {
                     foreach (var info in tableInfo)
                     {
                         // Every destination row is removed before the insert, so the table ends up
@@ -128,9 +130,13 @@ FROM OPENDATASOURCE('SQLNCLI', '{2}').{3}.{0}",
                             cmd.ExecuteNonQuery();
                         }
                     }
-                    // Foreign keys are re-enabled WITH CHECK CHECK, so existing rows are validated
-                    // again; copied data that breaks a reference makes this step throw.
-                    ToggleConstraints(tableInfo, cmd, true);
+                    }
+                    finally
+                    {
+                        // Foreign keys are re-enabled WITH CHECK CHECK, so existing rows are validated
+                        // again; copied data that breaks a reference makes this step throw.
+                        ToggleConstraints(tableInfo, cmd, true);
+                    }
                     Console.WriteLine(PCSStrings.ImportCommand_Succeeded);
 
                     return ExitSuccess;
