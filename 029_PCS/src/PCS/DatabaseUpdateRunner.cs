@@ -78,7 +78,7 @@ namespace PCS
 
             if (warnings.Length > 0)
             {
-                Output(warnings);
+                Output("{0}", warnings);
 
                 return warnings;
             }
@@ -326,7 +326,7 @@ if(@@rowcount = 0)
                 result.Exception = exception;
 
                 Output();
-                Output(exception.ToString());
+                Output("{0}", exception.ToString());
             }
 
             return result;
@@ -397,7 +397,7 @@ if(@@rowcount = 0)
                 }
                 catch (Exception exception)
                 {
-                    Output(exception.ToString());
+                    Output("{0}", exception.ToString());
                 }
             }
 
