@@ -72,7 +72,7 @@ namespace TelveTro.Common.Dashboard {
     private static Rectangle GetFilterButtonLocation([NotNull] UIElement parent) {
       var lowestButtonLocation = new Point {
         X = int.MaxValue,
-        Y = int.MinValue
+        Y = int.MaxValue
       };
 
       bool horizontal = parent.Rect.Width > parent.Rect.Height;
@@ -88,7 +88,7 @@ namespace TelveTro.Common.Dashboard {
             lowestButtonLocation.X = closeButtonUIElement.Rect.X;
           }
         } else {
-          if (lowestButtonLocation.Y < closeButtonUIElement.Rect.Y) {
+          if (lowestButtonLocation.Y > closeButtonUIElement.Rect.Y) {
             lowestButtonLocation.Y = closeButtonUIElement.Rect.Y;
           }
         }
