@@ -57,7 +57,7 @@ namespace TelveTro.Common.Dashboard
 			{
 				// A context without its own entry falls back to the "Any" entry; null means the
 				// panel is not offered there.
-				result = (string)ContextPrivileges["Any"];
+				result = ContextPrivileges["Any"] is Privilege ? ((Privilege)ContextPrivileges["Any"]).Name : (string)ContextPrivileges["Any"];
 			}
 
 			return result;
