@@ -234,11 +234,11 @@ namespace TelveTro.Common.Dashboard
 			foreach(DictionaryEntry de in AllPortlets)
 			{
 				PortletData portletData = (PortletData)de.Value;
-				// Renames only the first entry whose caption ends with the report id, so id 2
-				// would also match a caption ending in "12".
+				// Renames only the first entry whose caption is its display name followed by the
+				// report id.
 				if(!string.IsNullOrEmpty(portletData.PortletAttribute.CaptionText) && portletData.PortletAttribute.CaptionText.Trim().Length > 0 &&
 					portletData.PortletAttribute.CaptionText.Length >= reportIDAsString.Length &&
-					portletData.PortletAttribute.CaptionText.Substring(portletData.PortletAttribute.CaptionText.Length - reportIDAsString.Length) == reportIDAsString)
+					portletData.PortletAttribute.CaptionText == portletData.DisplayName + reportIDAsString)
 				{
 					portletData.PortletAttribute.CaptionText = newReportName + reportIDAsString;
 					portletData.DisplayName = newReportName;
