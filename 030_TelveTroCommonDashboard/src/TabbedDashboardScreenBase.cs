@@ -293,9 +293,9 @@ namespace TelveTro.Common.Dashboard {
 
         public override void RefreshData() {
             base.RefreshData();
-            // This local variable hides the field of the same name, so one new id is shared by
-            // every portlet in this refresh while RefreshDataRequestId returns the field.
-            Guid _refreshDataRequestId = Guid.NewGuid();
+            // One new id is stored in the field and shared by every portlet in this refresh, and
+            // RefreshDataRequestId returns that same id.
+            _refreshDataRequestId = Guid.NewGuid();
             if (ActiveDashboardControl != null) {
                 // Portlets are iterated over a copy so that a portlet refresh which changes the
                 // list does not break the loop.
