@@ -399,7 +399,12 @@ namespace TelveTro.Common.Security
 				}
 			}
 
-			AddToMaps(privilege);
+			Privilege existing;
+
+			if (!(_nameToPrivilege.TryGetValue(privilege.Name, out existing) && existing.Position == privilege.Position))
+			{
+				AddToMaps(privilege);
+			}
 			_dynamicPrivileges.Add(privilege);
 		}
 
