@@ -262,7 +262,8 @@ namespace TelveTro.Common.Datasharing
 				}
 				else if (IsApplicationNameUltraTax(appName))
 				{
-					outputPath = GenerateClientDataPath(pathGroup.UltraTaxPath, clientID, false);
+					string utPath;
+					outputPath = GenerateClientDataPath(_utAppNameToPath.TryGetValue(appName, out utPath) ? utPath : pathGroup.UltraTaxPath, clientID, false);
 				}
 				else if (appName == StringConstants.FileCabinetCS.ApplicationName)
 				{
