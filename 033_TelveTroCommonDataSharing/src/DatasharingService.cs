@@ -470,7 +470,7 @@ namespace TelveTro.Common.Datasharing
 		{
 			try
 			{
-				DatasharingLogicBase.Instance.WcisCommands.EncryptionBegin();
+				DatasharingLogicBase.Instance.WcisCommands.EncryptionEnd();
 			}
 			catch (Exception ex)
 			{
