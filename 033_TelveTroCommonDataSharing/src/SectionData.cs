@@ -269,9 +269,9 @@ namespace TelveTro.Common.Datasharing
 		private Field FindField(string fieldName)
 		{
 			// Turns the client-specific name back into the stored template. For example, with
-			// ClientInfo "2", "Name2" becomes "Name<#>". When ClientInfo is null the name is
+			// ClientInfo "2", "Name2" becomes "Name<#>". When ClientInfo is null or empty the name is
 			// unchanged. First throws when no field matches.
-			string originalFieldName = fieldName.Replace(ClientInfo ?? @"<#>", @"<#>");
+			string originalFieldName = fieldName.Replace(string.IsNullOrEmpty(ClientInfo) ? @"<#>" : ClientInfo, @"<#>");
 			return Section.Fields.First(f => f.Name == originalFieldName);
 		}
 
