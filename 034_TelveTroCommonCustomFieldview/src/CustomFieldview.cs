@@ -486,7 +486,7 @@ using TelveTro.Common.Model.Controls;
 								ListType = (CustomFieldviewListType) System.Enum.Parse(typeof(CustomFieldviewListType), name);
 						}
 					}
-					if( value != stringListType )
+					if( value != Convert.ToString(_listType, Formatter.CurrentCulture) )
 						ListType = CustomFieldviewListType.Other;
 
 					_listName = value;
