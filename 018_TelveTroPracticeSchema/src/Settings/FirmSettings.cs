@@ -293,20 +293,20 @@ namespace TelveTro.PracticeSchema.Settings
 		{
 			// Latest period ending at least two days before the date. Maximum start and maximum
 			// end are queried separately, so they can come from different rows if periods overlap.
-			var priorVatStart = (DateTime?)_digitaVatPeriodDataService.QueryScalar(Entities.DigitaVatPeriod
+			var priorVatStart = _digitaVatPeriodDataService.QueryScalar(Entities.DigitaVatPeriod
 				.Restrict(Fields.EndDate < date.AddDays(-1))
 				.DropAllBut(Fields.StartDate)
-				.SummarizeBy(Fields.StartDate.DefinedAs(Expression.Max(Fields.StartDate))));
+				.SummarizeBy(Fields.StartDate.DefinedAs(Expression.Max(Fields.StartDate)))) as DateTime?;
 
 			return priorVatStart ?? date;
 		}
 
 		public DateTime GetPriorVATPeriodEndDate(DateTime date)
 		{
-			var priorVatEnd = (DateTime?)_digitaVatPeriodDataService.QueryScalar(Entities.DigitaVatPeriod
+			var priorVatEnd = _digitaVatPeriodDataService.QueryScalar(Entities.DigitaVatPeriod
 				.Restrict(Fields.EndDate < date.AddDays(-1))
 				.DropAllBut(Fields.EndDate)
-				.SummarizeBy(Fields.EndDate.DefinedAs(Expression.Max(Fields.EndDate))));
+				.SummarizeBy(Fields.EndDate.DefinedAs(Expression.Max(Fields.EndDate)))) as DateTime?;
 
 			return priorVatEnd ?? date;
 		}

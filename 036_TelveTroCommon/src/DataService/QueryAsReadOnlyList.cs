@@ -35,8 +35,8 @@ namespace TelveTro.Common.DataService
             // The row count is taken as the largest row number, which assumes row numbers run 1..N
             // without gaps.
             Expression maximum = queryExpression.SummarizeBy(new FieldReference[0], RowNumberColumn.DefinedAs(Expression.Max(RowNumberColumn)));
-            // An empty query makes Max yield no value, so Count falls back to 0.
-            Count = (int?) dataService.QueryScalar(maximum) ?? 0;
+            // An empty query makes Max yield a database null (DBNull), so Count falls back to 0.
+            Count = dataService.QueryScalar(maximum) as int? ?? 0;
 
             DataColumnCollection definedColumns =
                 dataService.QueryTable(queryExpression.Drop(rowNumberColumn).Restrict(false)).Columns;

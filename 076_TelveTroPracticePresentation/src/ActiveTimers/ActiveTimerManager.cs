@@ -1074,12 +1074,12 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			{
 				// With PreviousUsedDate, the staff member's latest sheet date is used. When they
 				// have none, it falls back to today.
-				sheetEntryRow[SheetEntryEntity.SheetDate] = (DateTime?)dataService.QueryScalar(
+				sheetEntryRow[SheetEntryEntity.SheetDate] = dataService.QueryScalar(
 					Entities.SheetEntry.Restrict(
 						Fields.StaffKey == dataService.Authorization.StaffKey
 						& Fields.SheetDate.IsNotNull()
 					).DropAllBut(Fields.SheetDate).SummarizeBy(new FieldReference("MaxSheetDate").DefinedAs(Expression.Max(Fields.SheetDate)))
-				) ?? sheetDate;
+				) as DateTime? ?? sheetDate;
 			}
 			else
 			{

@@ -447,14 +447,14 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
         {
             // This finds the earliest period-end row with EndingDate > date - 1 day. For a date at
             // midnight, that is the first period ending on or after that date.
-            DateTime? endDate = (DateTime?)dataService.QueryScalar(Entities.FirmDate
+            DateTime? endDate = dataService.QueryScalar(Entities.FirmDate
                 .Restrict(
                     Fields.FirmDateTypeKey == Constant(FirmDateType.Period) &
                     Fields.EndingDate > date.AddDays(-1))
                 .DropAllBut(
                     Fields.EndingDate)
                 .SummarizeBy(
-                    Fields.EndingDate.DefinedAs(Min(Fields.EndingDate))));
+                    Fields.EndingDate.DefinedAs(Min(Fields.EndingDate)))) as DateTime?;
 
             // When no later period end exists, the result is DateTime.MaxValue, which leaves the
             // range open-ended.
@@ -467,10 +467,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
 
         internal static DateTime GetLastEntryDate(DateTime reportDate, int clientKey, IDataService dataService)
         {
-            DateTime? lastEntryDate = (DateTime?)dataService.QueryScalar(Entities.LedgerEntry
+            DateTime? lastEntryDate = dataService.QueryScalar(Entities.LedgerEntry
                 .Restrict(Fields.ClientKey == clientKey)
                 .DropAllBut(Fields.EntryDate)
-                .SummarizeBy(Fields.EntryDate.DefinedAs(Max(Fields.EntryDate))));
+                .SummarizeBy(Fields.EntryDate.DefinedAs(Max(Fields.EntryDate)))) as DateTime?;
 
             // A client with no ledger entries falls back to the report date.
             if (!lastEntryDate.HasValue)

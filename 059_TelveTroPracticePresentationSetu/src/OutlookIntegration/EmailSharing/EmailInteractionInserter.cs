@@ -261,7 +261,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 				.Restrict(Fields.EmailAddress == emailAddress)
 				.SummarizeBy(Fields.EmailAddressKey.DefinedAs(Expression.Min(Fields.EmailAddressKey)));
 
-            key = (int?)_dataService.QueryScalar(emailAddressAggregate);
+            key = _dataService.QueryScalar(emailAddressAggregate) as int?;
 
 			if (key != null) {
 				return key;
