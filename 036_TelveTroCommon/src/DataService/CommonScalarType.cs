@@ -420,8 +420,11 @@ namespace TelveTro.Common.DataService
         {
             var dataColumn = new DataColumn(colName, ClrType);
             // A null precision maps to -1, the DataColumn value for no length limit. It is applied
-            // to every CLR type, not only to strings.
-            dataColumn.MaxLength = Precision ?? -1;
+            // only to strings.
+            if (ClrType == typeof(string))
+            {
+                dataColumn.MaxLength = Precision ?? -1;
+            }
             dataColumn.AllowDBNull = AllowsNull;
             if (!String.IsNullOrEmpty(Collation))
             {
