@@ -44,14 +44,16 @@ namespace TelveTro.Common.DataService
         public static CommonTableType InferTypeForDataTable(DataTable model)
         {
             var keys = new List<IEnumerable<Symbol>>();
-            // The primary key always goes first. A table without one still adds an empty key, and
-            // a primary key also found among the unique constraints will appear twice.
+            // The primary key always goes first; a table without one adds an empty key, which
+            // declares no primary key. The unique constraint backing the primary key is not
+            // listed again.
             keys.Add(model.PrimaryKey
                 .Select(dc => Symbol.Intern(dc.ColumnName))
                 .ToArray());
             keys.AddRange(model
                 .Constraints
                 .OfType<UniqueConstraint>()
+                .Where(key => !key.IsPrimaryKey)
                 .Select(key => key.Columns
                     .Select(dc => Symbol.Intern(dc.ColumnName))
                     .ToArray()));
