@@ -744,8 +744,8 @@ namespace TelveTro.Common.DataService
                     if (icds == null || !icds.TryGetEntity(dRe.ChildTable.TableName, out entity) || entity == null || entity.PersistChanges)
                     {
                         // Children are handled depth first before the row itself, so a delete
-                        // removes descendants before their parent. Actions other than delete
-                        // change nothing on this path.
+                        // removes descendants before their parent. Other actions are applied
+                        // to the children and then to the row.
                         foreach (DataRow childRow in dr.GetChildRows(dRe))
                         {
                             // The recursive result is ignored, because the child call catches its
@@ -758,6 +758,21 @@ namespace TelveTro.Common.DataService
                 if (action == DataSetActions.DeleteAllRows)
                 {
                     dr.Delete();
+                }
+                else if (action == DataSetActions.BeginEdit)
+                {
+                    dr.BeginEdit();
+                }
+                else if (action == DataSetActions.EndEdit)
+                {
+                    if (forceUnchangedRowsToBeModified || dr.RowState != DataRowState.Unchanged)
+                    {
+                        dr.EndEdit();
+                    }
+                }
+                else if (action == DataSetActions.CancelEdit)
+                {
+                    dr.CancelEdit();
                 }
             }
             catch (Exception )
@@ -922,7 +937,7 @@ namespace TelveTro.Common.DataService
 
                 string selection = sb.ToString();
                 DataRow[] dr = tbl.Select(selection);
-                if (dr != null && dr.Length > 0)
+                if (selection.Length > 0 && dr != null && dr.Length > 0)
                 {
                     return dr[0];
                 }
