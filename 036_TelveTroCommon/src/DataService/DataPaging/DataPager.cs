@@ -248,10 +248,10 @@ namespace TelveTro.Common.DataService.DataPaging
                 }
 
                 //have to explicitly select key columns if we have a simplified temp table.
-                var key = new object[_tempTableColumns.Count];
-                for (var i = 0; i < _tempTableColumns.Count; ++i)
+                var key = new object[_tableKeyColumns.Count];
+                for (var i = 0; i < _tableKeyColumns.Count; ++i)
                 {
-                    key[i] = dataRow[_tempTableColumns[i].Name];
+                    key[i] = dataRow[_tableKeyColumns[i].Name];
                 }
                 return key;
             }
@@ -541,7 +541,10 @@ namespace TelveTro.Common.DataService.DataPaging
         /// </summary>
         private static void _backgroundWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            Thread.CurrentThread.Name = "DataPager background worker";
+            if (Thread.CurrentThread.Name == null)
+            {
+                Thread.CurrentThread.Name = "DataPager background worker";
+            }
             var worker = (BackgroundWorker)sender;
             var request = (BackgroundQueryRequest)e.Argument;
             if (worker.CancellationPending)
@@ -774,9 +777,8 @@ namespace TelveTro.Common.DataService.DataPaging
             table.Columns.Add(rowNumberColumn);
             table.PrimaryKey = new[] { rowNumberColumn };
 
-            // These bounds compare 1-based row numbers against a 0-based begin, so the cached
-            // range reaches one row lower than what was actually loaded.
-            _pagedDataStartingRowNumber = begin;
+            // These bounds hold the 1-based row numbers of the first and last rows loaded.
+            _pagedDataStartingRowNumber = begin + 1;
             _pagedDataLastRowNumber = end;
 
             // The pre-increment makes the first row number begin + 1 and the temp table index
