@@ -145,7 +145,7 @@ namespace TelveTro.Common.DataService
             if (Data is SingleList dataAsList && objAsExpression.Data is SingleList dataObjAsExpressionAsList)
                 return SingleList.StructuralEqualityComparer.Equals(dataAsList, dataObjAsExpressionAsList);
 
-            return Data.Equals(objAsExpression.Data);
+            return object.Equals(Data, objAsExpression.Data);
         }
 
         /// <summary>
@@ -913,7 +913,7 @@ namespace TelveTro.Common.DataService
 
             var leftAsList = left.Data as SingleList;
             
-            if (leftAsList != null && leftAsList.First == op)
+            if (leftAsList != null && leftAsList.First == op && !leftAsList.Rest.IsEmpty() && !leftAsList.Rest.Rest.IsEmpty())
                 result = SingleList.Append(leftAsList.Rest, result);
             else
                 SingleList.Push(left.Data, ref result);
