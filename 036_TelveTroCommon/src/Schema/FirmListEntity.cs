@@ -297,12 +297,11 @@ public class FirmListEntity : EntityBase
         {
             if(_ZenlelixFirmIdColumnDescriptor == null)
             {
-                // The default passed here is the enum member itself, not its number 3, so whatever
-                // consumes the default receives a boxed DatabaseStatus.
+                // The firm id may be absent; its default is DBNull until a value is set.
                 _ZenlelixFirmIdColumnDescriptor = 
                     new TelveTro.Common.DataService.DataColumnDescriptor(
                         ZenlelixFirmId, SqlDbType.Int, 10
-                        , 0, DatabaseStatus.Invalid, true, true);
+                        , 0, System.DBNull.Value, true, true);
             }
             return _ZenlelixFirmIdColumnDescriptor;
         }
