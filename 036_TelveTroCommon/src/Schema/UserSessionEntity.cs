@@ -419,6 +419,7 @@ public class UserSessionEntity : EntityBase
                         , ClientApplicationNameColumnDescriptor
                         , ServerApplicationNameColumnDescriptor
                         , MustChangePasswordColumnDescriptor
+                        , WindowsUserNameColumnDescriptor
                         );
             }
             return _columnDescriptors;
