@@ -75,6 +75,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
 			if (timeEntry_TaskModel == null)
 			{
 				timeEntry_TaskModel = new TimeEntry_TaskModel();
+				e.NewObject = timeEntry_TaskModel;
 			}
 
             // The same guard as in TaskView, so the task model's row always comes from the table
