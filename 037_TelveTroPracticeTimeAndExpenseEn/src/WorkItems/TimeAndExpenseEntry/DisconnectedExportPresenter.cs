@@ -201,7 +201,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
         private void _exportSheetEntryWorker_RunWorkerCompleted( object sender,RunWorkerCompletedEventArgs e )
         {
-            PODServiceReturn result = e.Result as PODServiceReturn;
+            PODServiceReturn result = e.Error != null
+                                          ? RemoteTimeEntryPodService.CreatePodServiceReturn( (int)RemoteTimeEntryPodService.PodServiceStatus.UnexpectedError,
+                                                                                              e.Error.Message )
+                                          : e.Result as PODServiceReturn;
 
             //Only process result if progress dialog was closed by a completed task or incorrectly as a cancel. Otherwise cancel was selected
             if( _progressDialog.DialogResult != DialogResult.Cancel )
@@ -488,8 +491,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         }
 
         /// <summary>
-        /// Called by the filter control. It differs from RefreshData in that the export button
-        /// state is not updated here.
+        /// Called by the filter control. The export button state is updated after the reload.
         /// </summary>
         private void FilterSingleLine_ApplyFilter(object sender, ApplyFilterEventArgs e)
         {
@@ -497,6 +499,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 FilterTools.BuildSearchFilterRestriction( ServiceManager.CurrentDataService , Fields.SheetEntryKey , e );
             _dataSource                 =   LoadSheetEntryData( restriction );
             DisconnectedExportView.DataSource = _dataSource;
+            ToggleExportButton();
         }
 
         private ModelList<DisconnectedExportSheetEntry> LoadSheetEntryData( Expression singleFilterExpression )
