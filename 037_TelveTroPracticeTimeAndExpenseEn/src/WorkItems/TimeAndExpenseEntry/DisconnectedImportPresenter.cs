@@ -701,7 +701,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 					//Copy row from original DataSet to the DataSubSet
 					disconSheetEntry["sheet_entry_KEY"] = newKeyValue;
 					disconSheetEntry["sheet_entry_type_KEY"] = 1;
-					var applicationDescription = (string)disconSheetEntry[SheetEntryEntity.IntegrationApplicationDescription];
+					var applicationDescription = disconSheetEntry[SheetEntryEntity.IntegrationApplicationDescription] as string;
 					if (!string.IsNullOrEmpty(applicationDescription)) {
 						disconSheetEntry["integration_application_KEY"] = integrationDataFacade.FindApplicationKey(applicationDescription);
 					}
@@ -1122,7 +1122,14 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 		/// <param name="sender">The source of the event</param>
 		/// <param name="e">The <see cref="System.ComponentModel.RunWorkerCompletedEventArgs"/> instance containing the event data</param>
 		private void _exportSheetEntryWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
-			var serviceReturn = e.Result as PODServiceReturn;
+			PODServiceReturn serviceReturn;
+			if (e.Error != null) {
+				Logger.Error(e.Error);
+				serviceReturn = RemoteTimeEntryPodService.CreatePodServiceReturn(-3, e.Error.Message);
+			}
+			else {
+				serviceReturn = e.Result as PODServiceReturn;
+			}
 
 			// After a cancel, no service status is shown.
 			if (_progressDialog.DialogResult != DialogResult.Cancel) {
