@@ -51,9 +51,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         protected override RectangleF GetPageRectangle(object page, Graphics g)
         {
             var image = (Image)page;
-            // Here the image's pixel size is read as hundredths of an inch and scaled to device
-            // units. At DpiX 96, a 300 px wide image becomes 288.
-            return new RectangleF(0, 0, image.Width / 100f * g.DpiX, image.Height / 100f * g.DpiY);
+            // Here the image's pixel size is divided by its resolution to get inches and scaled to
+            // device units. At DpiX 96, a 300 px wide image at 300 DPI becomes 96.
+            return new RectangleF(0, 0, image.Width / image.HorizontalResolution * g.DpiX, image.Height / image.VerticalResolution * g.DpiY);
         }
 
         /// <summary>
