@@ -398,8 +398,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 					using (BinaryWriter binaryWriter = new BinaryWriter(fileStream))
 					{
 						binaryWriter.Write(attachmentContentData);
-						// Only the listed I/O and security exceptions become false;
-						// UnauthorizedAccessException and others propagate to the caller.
+						// Only the listed I/O, access and security exceptions become false;
+						// others propagate to the caller.
 						return true;
 					}
 				}
@@ -407,6 +407,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			catch (System.Security.SecurityException ex)
 			{
 				Logger.Info(ex);
+			}
+			catch (UnauthorizedAccessException ex5)
+			{
+				Logger.Info(ex5);
 			}
 			catch (DirectoryNotFoundException ex2)
 			{
