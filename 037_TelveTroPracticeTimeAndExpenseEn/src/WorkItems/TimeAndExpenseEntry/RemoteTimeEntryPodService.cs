@@ -229,8 +229,36 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                         TimeAndExpenseEntryStrings.RemoteTimeEntryPodService_StandardPodServiceErrorMessage
                         );
                 }
-                // Only WebException, SoapException and XmlException are turned into failure
+                // Only web, communication, timeout, SOAP and XML exceptions are turned into failure
                 // results; any other exception propagates to the caller.
+                return false;
+            }
+            catch (CommunicationObjectAbortedException)
+            {
+                // The channel was aborted, as from Abort; reported as a cancelled request.
+                podServiceReturn =
+                    CreatePodServiceReturn(
+                        1999,
+                        TimeAndExpenseEntryStrings.RemoteTimeEntryPodService_CanceledErrorMessage
+                    );
+                return false;
+            }
+            catch (CommunicationException ex)
+            {
+                Logger.Info(ex);
+                podServiceReturn = CreatePodServiceReturn(
+                    1404,
+                    TimeAndExpenseEntryStrings.RemoteTimeEntryPodService_StandardPodServiceErrorMessage
+                    );
+                return false;
+            }
+            catch (TimeoutException ex)
+            {
+                Logger.Info(ex);
+                podServiceReturn = CreatePodServiceReturn(
+                    1404,
+                    TimeAndExpenseEntryStrings.RemoteTimeEntryPodService_StandardPodServiceErrorMessage
+                    );
                 return false;
             }
             catch (SoapException ex)
