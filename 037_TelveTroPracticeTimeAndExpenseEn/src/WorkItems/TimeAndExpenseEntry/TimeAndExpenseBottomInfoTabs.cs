@@ -202,10 +202,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			get { return _linksControlReadOnly; }
 			set
 			{
-				// While a delayed refresh is pending, the links control is held read-only by
-				// DelayedRefreshSelectedTab. The new value is only stored here and applied when
+				// While a delayed refresh of the selected tab is pending, the links control is held
+				// read-only by DelayedRefreshSelectedTab. The new value is only stored here and applied when
 				// the timer ticks.
-				if ( !_delayedRefreshTimer.Enabled )
+				if ( !_delayedRefreshTimer.Enabled || !_refreshSelectedTab )
 				{
 					_linksControl.ReadOnly = value;
 				}
