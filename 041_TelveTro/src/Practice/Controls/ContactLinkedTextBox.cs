@@ -46,7 +46,14 @@ namespace TelveTro.Practice.Controls
         public ContactType[] FilterIncludeContactTypes
         {
             get { return _filterIncludeContactTypes; }
-            set { _filterIncludeContactTypes = value; }
+            set
+            {
+                if (_filterIncludeContactTypes != value)
+                {
+                    _filterIncludeContactTypes = value;
+                    RebuildSystemFilter();
+                }
+            }
         }
 
         [DefaultValue(null)]
@@ -59,8 +66,7 @@ namespace TelveTro.Practice.Controls
                 {
                     _filterByNotContactKey = value;
                     // Setting a filter takes effect at once only through this rebuild.
-                    // FilterIncludeContactTypes does not rebuild, so it applies at the next
-                    // selection change or the next change to another filter.
+                    // FilterIncludeContactTypes rebuilds in the same way.
                     RebuildSystemFilter();
                 }
             }
