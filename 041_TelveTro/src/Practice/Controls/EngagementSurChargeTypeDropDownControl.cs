@@ -70,7 +70,7 @@ namespace TelveTro.Practice.Controls
 
 				// Text matching none of the three descriptions falls through and selects index 0,
 				// the first item, rather than throwing.
-				int _selectedIndex = 0;
+				int _selectedIndex = (int) EngagementSurchargeMethod.NoSurcharge;
 				// Matching uses the formatter's current culture, the same culture the translated
 				// descriptions are shown in.
 				CompareInfo _comparer = Formatter.CurrentCulture.CompareInfo;
@@ -87,7 +87,7 @@ namespace TelveTro.Practice.Controls
 					_selectedIndex = (int) EngagementSurchargeMethod.FlatAmount;
 				}
 
-				this.SelectedIndex = _selectedIndex;
+				this.SelectedIndex = _selectedIndex - 1;
 			}
 		}
 
@@ -101,16 +101,15 @@ namespace TelveTro.Practice.Controls
 					throw new ArgumentNullException("value");
 				}
 
-				// Subtracts one before the range check, so the incoming value is treated as one
-				// higher than the enum value; checked makes an int.MinValue input throw
-				// OverflowException, and a non-int value fails the cast.
-				var _selectedIndex = (EngagementSurchargeMethod) checked((int) value - 1);
+				// The incoming value is the enum's integer; a non-int value fails the cast.
+				var _selectedIndex = (EngagementSurchargeMethod) (int) value;
 				if (!Enum.IsDefined(typeof (EngagementSurchargeMethod), _selectedIndex))
 				{
 					throw new ArgumentOutOfRangeException("value");
 				}
-				// The enum's integer is used directly as the item index.
-				this.SelectedIndex = (int) _selectedIndex;
+				// The items are listed in enum order from NoSurcharge (1), so the item index is the
+				// enum's integer less one.
+				this.SelectedIndex = (int) _selectedIndex - 1;
 			}
 		}
 
@@ -167,7 +166,9 @@ namespace TelveTro.Practice.Controls
 
 		public void PerformTranslation()
 		{
+			var _selectedIndex = this.SelectedIndex;
 			InitListItems(this.Items);
+			this.SelectedIndex = _selectedIndex;
 		}
 
 		#endregion
