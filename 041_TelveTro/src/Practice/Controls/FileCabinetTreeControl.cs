@@ -242,6 +242,9 @@ namespace TelveTro.Practice.Controls
 
         private bool ReOpenClient(UltraTreeNode childNode)
         {
+            if (FileCabinetFailed)
+                return false;
+
             try
             {
                 var parentNode = childNode.RootNode;
@@ -436,6 +439,8 @@ namespace TelveTro.Practice.Controls
                     newNode.Text = _fcsClient.itemName((string)fcItems.GetValue(i));
                     newNode.DataKey = fcItems.GetValue(i);
                     SetIcon(newNode, (string)newNode.DataKey);
+                    if (FileCabinetFailed)
+                        return;
                     var itemType = _fcsClient.itemType((string)fcItems.GetValue(i));
 
                     if (itemType == "AppFolder")
