@@ -224,17 +224,21 @@ namespace TelveTro.Practice.Controls.Filters
         return;
       }
       // Rows are selected by the same key value they are then given, so the loop leaves values as
-      // they are. The change that counts is that AcceptChanges marks every pending edit, add and
-      // delete in the table as saved.
+      // they are. Only rows that had no pending change are marked saved again, so pending edits,
+      // adds and deletes are kept for SaveActiveFilters.
       var filter = string.Format(new TelveTro.Common.DataSetExpressionFormatter(), @"{0:@} = {1}",
                                         ActiveFilterEntity.FilterKey, filterKey);
             
       var rows = _activeFilters.Tables["Active_Filter"].Select(filter);
       foreach (DataRow row in rows)
       {
+        var wasUnchanged = row.RowState == DataRowState.Unchanged;
         row[ActiveFilterEntity.FilterKey] = filterKey;
+        if (wasUnchanged)
+        {
+          row.AcceptChanges();
+        }
       }
-      _activeFilters.Tables["Active_Filter"].AcceptChanges();
 
       FilterRefresh?.Invoke(this, EventArgs.Empty);
     }
@@ -301,12 +305,12 @@ namespace TelveTro.Practice.Controls.Filters
       FilterRefresh?.Invoke(this, EventArgs.Empty);
     }
 
-    /// <summary>
-    /// There is no initialization check here, so this depends on _activeFilters already holding the
-    /// Active_Filter table.
-    /// </summary>
     public void RemoveActiveFilter(string filterTypeListName, string activeFilterDescription)
     {
+      if (!_initialized)
+      {
+        return;
+      }
       var row = _activeFilters
                     .Tables["Active_Filter"]
                     .Rows
@@ -320,6 +324,10 @@ namespace TelveTro.Practice.Controls.Filters
 
     public int GetActiveFilter(string filterTypeListName, string activeFilterDescription)
     {
+      if (!_initialized)
+      {
+        return -1;
+      }
       var row = _activeFilters
                     .Tables["Active_Filter"]
                     .Rows
