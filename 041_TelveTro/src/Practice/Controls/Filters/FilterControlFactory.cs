@@ -326,7 +326,8 @@ namespace TelveTro.Practice.Controls.Filters
                     columnsToLookUp.Add(new FieldReference("description"));
 
                     // check if the column exist (id, ksc code, or name)
-                    bool idColumnExist = filterSelectTable.Columns.Contains(multipleSelectionControl.IdColumnName);
+                    PracticeSchema.ServiceManager.CurrentDataService.TryGetEntity(lookupListName, out IEntity lookupEntity);
+                    bool idColumnExist = lookupEntity != null && lookupEntity.ColumnDescriptors.Contains(multipleSelectionControl.IdColumnName);
                     if (idColumnExist)
                     {
                         columnsToLookUp.Add(new FieldReference(multipleSelectionControl.IdColumnName));
