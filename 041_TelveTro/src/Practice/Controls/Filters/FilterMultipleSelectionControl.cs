@@ -209,9 +209,8 @@ namespace TelveTro.Practice.Controls.Filters
 
                     DataView view = new DataView(table);
                     StoreNewItems(view);
-                    // This throws NullReferenceException if nothing has subscribed to
-                    // SelectionChanged. Subscribe before assigning Keys.
-                    SelectionChanged(this, new EventArgs());
+                    // SelectionChanged is raised only if something has subscribed to it.
+                    SelectionChanged?.Invoke(this, new EventArgs());
                 }
             }
         }
@@ -349,7 +348,7 @@ namespace TelveTro.Practice.Controls.Filters
 
                 IList list = multipleSelectionForm.SelectedItems;
                 StoreNewItems(list);
-                SelectionChanged(this, new EventArgs());
+                SelectionChanged?.Invoke(this, new EventArgs());
             }
         }
 
