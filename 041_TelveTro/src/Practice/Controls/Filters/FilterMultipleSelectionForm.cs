@@ -188,10 +188,10 @@ namespace TelveTro.Practice.Controls.Filters
         protected override void OnClosing(CancelEventArgs e)
         {
             base.OnClosing(e);
-            // Closing is refused until the double-selection control has initialized. This includes
-            // when LoadMultipleSelectionForm returned early with no data service, in which case
-            // only an initialized control lets the form close.
-            if (!_doubleSelection.IsInitialized)
+            // Closing is refused until the double-selection control has initialized, unless
+            // LoadMultipleSelectionForm returned early with no data service, in which case
+            // the form may close without an initialized control.
+            if (_dataService != null && !_doubleSelection.IsInitialized)
             {
                 e.Cancel = true;
             }
