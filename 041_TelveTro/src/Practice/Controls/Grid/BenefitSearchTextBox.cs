@@ -56,9 +56,9 @@ namespace TelveTro.Practice.Controls.Grid
 			}
 
 			DefaultMaxLength = BenefitEntity.Description.Precision;
-			// Privileges are read only when the parent is in design mode; otherwise AllowAdd,
+			// Privileges are read only when the parent is not in design mode; in design mode AllowAdd,
 			// AllowEdit and AllowDelete keep the base defaults.
-			if (ControlsZenlelixEnvironment.IsParentInDesignMode(this))
+			if (!ControlsZenlelixEnvironment.IsParentInDesignMode(this))
 			{
 				var privileges = ServiceManager.CurrentAuthorization.Privileges;
 				AllowAdd = privileges.HasRole(Privileges.CSP_Data_Activity_Add);
