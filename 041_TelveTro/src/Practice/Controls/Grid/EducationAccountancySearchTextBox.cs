@@ -72,7 +72,7 @@ namespace TelveTro.Practice.Controls.Grid {
          InitializerInformation.Columns.Clear();
          InitializerInformation.Columns.AddRange(new GridColumnDescriptor[] {
             new GridColumnDescriptor(EducationAccountancyEntity.EducationAccountancyKey) {IsKeyValue = true},
-            new GridColumnDescriptor(EducationAccountancyCategoryEntity.Description) {
+            new GridColumnDescriptor(EducationAccountancyEntity.Description) {
                Label = ControlStrings.EducationAccountancySearchTextBox_DescriptionColumnHeader,
             }
          });
