@@ -29,9 +29,8 @@ namespace TelveTro.Practice.Controls.Grid
 			SearchTextParent.AutoCompleter = new StaffAssignmentMethodAutoCompleter();
 			SearchTextParent.TableName = "Staff_Assignment_Method";
 			SearchTextParent.ChildKeyMember = StaffAssignmentMethodEntity.StaffAssignmentMethodKey;
-			// The description member is taken from the staff level entity, not the assignment
-			// method entity.
-			SearchTextParent.ChildDescriptionMember = StaffLevelEntity.Description;
+			// The description member is taken from the assignment method entity.
+			SearchTextParent.ChildDescriptionMember = StaffAssignmentMethodEntity.Description;
       SearchTextParent.UseDescriptionForDisplayMember = true;
 			// ** required: default on-th-fly
 			CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? (CreateScreenDelegate)null : (obj) => CreateOnTheFlyScreenDelegate(this);
