@@ -62,9 +62,10 @@ namespace TelveTro.Practice.Controls.Grid
             if (_overflowedDecimal)
                 return;
 
-            // The cell's displayed text is parsed, not its value, so any formatting in that text
-            // must be readable as currency in the current culture.
-            var stringValue = row.Cells[summarySettings.SourceColumn].Text.Trim();
+            // The cell's displayed text is parsed, not its value, so any formatting in that text,
+            // apart from a percent sign, must be readable as currency in the current culture.
+            var stringValue = row.Cells[summarySettings.SourceColumn].Text
+                .Replace(NumberFormatInfo.GetInstance(Formatter.CurrentCulture).PercentSymbol, string.Empty).Trim();
 
             decimal tempDecimal;
             // Text that cannot be parsed, such as an empty cell, is skipped silently and adds
