@@ -116,8 +116,8 @@ namespace TelveTro.Practice.Controls
             // Checking firm year disables period and year, and unchecking re-enables them; this
             // keeps the one-time-basis rule in the UI and matches the setter check.
             bool enabled = !_firmYearUltraCheckEditor.Checked;
-            _periodUltraCheckEditor.Enabled = enabled;
-            _yearUltraCheckEditor.Enabled = enabled;
+            _periodUltraCheckEditor.Enabled = enabled && !_yearUltraCheckEditor.Checked;
+            _yearUltraCheckEditor.Enabled = enabled && !_periodUltraCheckEditor.Checked;
             OnInvoiceReferenceNumberCountTypeChanged();
         }
 
@@ -131,8 +131,8 @@ namespace TelveTro.Practice.Controls
             // Same rule as for firm year: while period is checked, firm year and year cannot be
             // picked.
             bool enabled = !_periodUltraCheckEditor.Checked;
-            _firmYearUltraCheckEditor.Enabled = enabled;
-            _yearUltraCheckEditor.Enabled = enabled;
+            _firmYearUltraCheckEditor.Enabled = enabled && !_yearUltraCheckEditor.Checked;
+            _yearUltraCheckEditor.Enabled = enabled && !_firmYearUltraCheckEditor.Checked;
             OnInvoiceReferenceNumberCountTypeChanged();
         }
 
@@ -146,8 +146,8 @@ namespace TelveTro.Practice.Controls
             // Same rule as for firm year: while year is checked, firm year and period cannot be
             // picked.
             bool enabled = !_yearUltraCheckEditor.Checked;
-            _firmYearUltraCheckEditor.Enabled = enabled;
-            _periodUltraCheckEditor.Enabled = enabled;
+            _firmYearUltraCheckEditor.Enabled = enabled && !_periodUltraCheckEditor.Checked;
+            _periodUltraCheckEditor.Enabled = enabled && !_firmYearUltraCheckEditor.Checked;
             OnInvoiceReferenceNumberCountTypeChanged();
         }
 
