@@ -61,6 +61,9 @@ namespace TelveTro.Practice.Controls
             if (utility != null)
             {
                 utility._toolbase.BeforeToolEnterEditMode -= utility.ToolBase_BeforeToolEnterEditMode;
+                utility._toolbase.BeforeToolExitEditMode -= utility.ToolBase_BeforeToolExitEditMode;
+                utility._toolbase.AfterToolExitEditMode -= utility.ToolBase_AfterToolExitEditMode;
+                utility._toolbase.AfterToolDeactivate -= utility.ToolBase_AfterToolDeactivate;
                 utility._setRichTextDesignTimeIsActive = null;
                 utility._richTextBoxInEditMode = null;
                 utility._toolbase = null;
