@@ -83,6 +83,10 @@ namespace TelveTro.Practice.Controls
         {
             //NOTE: This method returns the ERROR message (or NULL) instead of SUCCESS
             string browserpath = GetSystemDefaultBrowser();
+            if (browserpath != null && browserpath.StartsWith("ERROR:", StringComparison.Ordinal))
+            {
+                browserpath = string.Empty;
+            }
             string defaultbrowser = string.Empty;
             try
             {
@@ -100,8 +104,8 @@ namespace TelveTro.Practice.Controls
                 else
                 {
                     var path = string.Empty;
-                    // On a lookup failure browserpath holds an "ERROR: ..." text, which is not
-                    // empty and is used as the path; File.Exists then fails and nothing opens.
+                    // On a lookup failure browserpath was cleared above, so the Edge fallback
+                    // below is used instead.
                     if (!string.IsNullOrEmpty(browserpath) || !string.IsNullOrWhiteSpace(browserpath))
                     {
                         path = browserpath;
