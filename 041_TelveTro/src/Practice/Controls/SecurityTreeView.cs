@@ -146,7 +146,7 @@ namespace TelveTro.Practice.Controls
             {
                 // The whole string is rebuilt from the root on every user check, because one click
                 // can cascade to children and parents.
-                _privilegeData = SaveNodeData(Nodes[0], _privilegeData);
+                _privilegeData = SaveNodeData(Nodes[0], _privilegeData ?? string.Empty);
                 OnPrivilegeDataChanged(EventArgs.Empty);
             }
         }
@@ -259,7 +259,7 @@ namespace TelveTro.Practice.Controls
                 // Only leaf nodes read the string. Parent states come from the cascade. A key past
                 // the end of the string is treated as "0".
                 var intValue = int.Parse(node.Key, CultureInfo.InvariantCulture);
-                if ((intValue < _privilegeData.Length) && (_privilegeData.Substring(intValue, 1) == "1"))
+                if ((_privilegeData != null) && (intValue < _privilegeData.Length) && (_privilegeData.Substring(intValue, 1) == "1"))
                 {
                     node.CheckedState = CheckState.Checked;
                 }
