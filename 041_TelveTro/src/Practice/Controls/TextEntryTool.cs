@@ -52,7 +52,11 @@ namespace TelveTro.Practice.Controls
                 if(string.IsNullOrWhiteSpace(value))
                     ShowNullText();
                 else
+                {
+                    if(_isShowingNullText)
+                        HideNullText();
                     base.Text = value;
+                }
             }
         }
 
