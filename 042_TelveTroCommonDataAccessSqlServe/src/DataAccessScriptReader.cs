@@ -236,6 +236,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 PopNextBatch();
             }
             CloseCurrentReader(); 
+            DisposeCurrentReader();
         }
 
         public DataTable GetSchemaTable() // daInterface
