@@ -69,9 +69,8 @@ namespace TelveTro.Common.DataAccess.SqlServer
         {
             SymbolColumnBinding columnBinding = this.GetColumnBinding(oldName);
             SinglyLinkedList<SymbolColumnBinding> columns = this._columns.Substitute((SymbolColumnBinding)new SymbolColumnBinding(newName, columnBinding.ReferenceGenerator), (Func<SymbolColumnBinding, bool>)(x => x.Name == oldName), new int?(1));
-            // The new instance starts with a correlation name suffix of 0 instead of carrying this
-            // one's over.
-            return (ExtensibleQuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator(0, columns, this._wherePredicate);
+            // The new instance carries this one's correlation name suffix over.
+            return (ExtensibleQuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator(this.LastCorrelationNameSuffixUsed, columns, this._wherePredicate);
         }
 
         public override ExtensibleQuerySqlTextGenerator Extend(Symbol name, ScalarSqlTextGenerator definition)
