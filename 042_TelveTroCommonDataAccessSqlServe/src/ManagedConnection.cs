@@ -101,11 +101,12 @@ namespace TelveTro.Common.DataAccess.SqlServer
         public void Close()
         {
             CheckForDisposal();
-            // Closing with a pending transaction rolls it back, but _transaction is not cleared
+            // Closing with a pending transaction rolls it back, and _transaction is cleared
             // here.
-            if (IsTransactionPending) { _transaction.Rollback(); }
+            if (IsTransactionPending) { SqlTransaction tempTransaction = _transaction; _transaction = null; tempTransaction.Rollback(); }
             _connection.Close();
             _shouldBeClosed = true;
+            _closeWhenTransactionEnds = false;
         }
 
         public int ExecuteNonQuery(DbCommand command)
