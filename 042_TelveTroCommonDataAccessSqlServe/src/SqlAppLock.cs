@@ -94,10 +94,15 @@ namespace TelveTro.Common.DataAccess.SqlServer {
             // connection is kept open by this lock for its whole lifetime.
             SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder(connectionString) {Pooling = false};      //  Persisting a connection externally.
             SqlConnection connection = new SqlConnection(builder.ToString());
-            connection.Open();
-            // CloseConnection makes release close the connection this method opened; the other
-            // overloads leave the caller's connection open.
-            return ObtainCore(resourceName, lockMode, connection, null, lockTimeout, CommandBehavior.CloseConnection);
+            try {
+                connection.Open();
+                // CloseConnection makes release close the connection this method opened; the other
+                // overloads leave the caller's connection open.
+                return ObtainCore(resourceName, lockMode, connection, null, lockTimeout, CommandBehavior.CloseConnection);
+            } catch {
+                connection.Dispose();
+                throw;
+            }
         }
         /// <summary>Obtains an application-defined lock.</summary>
         /// <param name="resourceName">The resource name.</param>
