@@ -128,7 +128,11 @@ namespace TelveTro.Common.DataAccess.SqlServer {
         columnNames,
         SQL_NEW_LINE) ;
       statementText.AppendBlockWithHangingIndent(
-          InvariantCulture.Format("{0};{1}", inputRow.GetQueryText(false), SQL_NEW_LINE)) ;
+          InvariantCulture.Format("{0};{1}",
+            new SelectQuerySqlTextGenerator(inputRow)
+              .DropAllBut(inputRow.ColumnNames.Intersect(targetTable.ColumnNames).ToArray())
+              .GetQueryText(false),
+            SQL_NEW_LINE)) ;
 
       // The rows-changed binding is always a dependency because the statement assigns it; the
       // identity binding is added only when it is written.
