@@ -103,7 +103,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
 			return
 				new ScalarSqlTextGenerator(
-					context.LastCorrelationNameSuffixUsed,
+					dateTimeResult.LastCorrelationNameSuffixUsed,
 					InvariantCulture.Format(
 						"CONVERT(datetime, CONVERT(varchar(8), ({0}), 112), 112)",
 						dateTimeResult.GetScalarText()),
@@ -139,7 +139,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 			return new ScalarSqlTextGenerator(
 				SqlCompiler.MaxCorrelationNameSuffixUsed(new[] { numberResult, dateResult }),
 				sb.ToString(),
-				new CommonScalarType(typeof(Int32), null, null, nullable),
+				new CommonScalarType(typeof(DateTime), null, null, nullable),
 				SqlCompiler.UnionOfReferencedBindings(new[] { numberResult, dateResult }),
 				false,
 				numberResult.IsConstantExpression && dateResult.IsConstantExpression);
@@ -329,9 +329,12 @@ namespace TelveTro.Common.DataAccess.SqlServer
 			switch (dbType)
 			{
 				case DbType.AnsiString:
-					// A negative precision means an unbounded length and becomes varchar(max).
-					if (commonType.Precision >= 0)
+					// varchar allows explicit lengths from 1 to 8000. A precision of 0 becomes
+					// length 1, and null, negative or larger values become varchar(max).
+					if (commonType.Precision > 0 && commonType.Precision <= 8000)
 						result = result + "(" + commonType.Precision + ")";
+					else if (commonType.Precision == 0)
+						result = result + "(1)";
 					else
 						result = result + "(max)";
 					break;
