@@ -417,17 +417,17 @@ namespace TelveTro.Common.DataAccess.SqlServer
             var generatedArgs =
                 (from arg in args select context.CompileForm(arg) as SqlCompiler.ScalarSqlTextGenerator).ToArray();
 
-            // Aggregate without a seed throws on an empty sequence, so a call with no arguments
-            // does not reach a valid EXEC here.
+            // A call with no arguments gets an empty argument clause and no referenced bindings.
             argsClause =
                 generatedArgs
                     .Select(arg => arg.GetScalarText())
+                    .DefaultIfEmpty(string.Empty)
                     .Aggregate((lhs, t) => lhs + $",{SQL_NEW_LINE}" + t);
 
             var valueBindings =
                 generatedArgs
-                    .Select(arg => arg.ReferencedBindings)
-                    .Aggregate((x, y) => x.Union(y))
+                    .SelectMany(arg => arg.ReferencedBindings)
+                    .Distinct()
                     .ToArray();
 
             var scriptText = new StringBuilder("EXEC ");
