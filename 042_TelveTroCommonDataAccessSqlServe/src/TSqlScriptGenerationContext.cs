@@ -97,16 +97,16 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 .AppendQuery(InvariantCulture.Format("{0};{1}", query.GetQueryText(true), SQL_NEW_LINE), query.ReferencedBindings)
                 .AppendStatements("SET FMTONLY OFF;\r\n");
 
-            // Parameters still need values to bind, so each gets the default instance of its CLR
-            // type; any binding not backed by a scalar generator with a CommonScalarType makes the
-            // cast throw.
+            // Parameters still need values to bind, so each gets the default value of its CLR type
+            // (an empty string or array for those types); any binding not backed by a scalar
+            // generator with a CommonScalarType makes the cast throw.
             var bindingValues = inferenceScript.ParameterBindings
                 .Select(x => x.ReferenceGenerator)
                 .Cast<ScalarSqlTextGenerator>()
                 .Select(x => x.CommonType)
                 .Cast<CommonScalarType>()
                 .Select(x => x.ClrType)
-                .Select(Activator.CreateInstance)
+                .Select(DefaultValueFor)
                 .ToArray();
             var executor = inferenceScript.MakeScriptExecutor();
             using (DbConnection connection = _accessProvider.CreateConnection(_accessProvider.ConnectionString))
@@ -152,7 +152,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 .Select(x => x.CommonType)
                 .Cast<CommonScalarType>()
                 .Select(x => x.ClrType)
-                .Select(Activator.CreateInstance)
+                .Select(DefaultValueFor)
                 .ToArray();
             var executor = inferenceScript.MakeScriptExecutor();
             using(DbConnection connection = _accessProvider.CreateConnection(_accessProvider.ConnectionString))
@@ -169,6 +169,17 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     }
                 }
             }
+        }
+
+        private static object DefaultValueFor(Type type)
+        {
+            if(type == typeof(string)) {
+                return string.Empty;
+            }
+            if(type.IsArray) {
+                return Array.CreateInstance(type.GetElementType(), 0);
+            }
+            return Activator.CreateInstance(type);
         }
 
         private static CommonTableType DetermineQueryType(SqlDataAccessProvider provider, string query)
