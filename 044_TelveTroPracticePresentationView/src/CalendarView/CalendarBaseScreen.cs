@@ -144,6 +144,10 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 			if(e.Error != null)
 			{
 				HandleException(e.Error);
+
+				if(_refreshAgain)
+					StartBackgroundWorker();
+
 				return;
 			}
 
@@ -176,6 +180,9 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 			}
 
 			CalendarBaseView.StatusIndicatorVisible = false;
+
+			if(_refreshAgain)
+				StartBackgroundWorker();
 		}
 
 		private void OperationProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -568,7 +575,12 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 				}
 
 				var dataSet = dataService.Update(scheduleModelDataSet);
-				return dataSet.HasErrors ? GlossaryTerms.Instance.Translate(dataSet.GetFirstError()) : null;
+				if(dataSet.HasErrors)
+				{
+					e.Cancel = true;
+					return GlossaryTerms.Instance.Translate(dataSet.GetFirstError());
+				}
+				return null;
 			}
 			
 			// Items that support all-day events are stored as schedule entries, not as target
