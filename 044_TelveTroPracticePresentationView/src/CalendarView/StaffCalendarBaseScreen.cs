@@ -496,10 +496,10 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
       var menu = new OnTheFlyContextMenuStrip { CreateEntryScreenDelegate = context => new StaffSetupScreen() };
       menu.KeyMember = "staff_KEY";
       menu.OnTheFlyStrings = new StaffOnTheFlyStrings();
-      // Add, edit and delete in the picker's menu all depend on the single staff view right.
-      menu.AllowAdd = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_View);
-      menu.AllowEdit = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_View);
-      menu.AllowDelete = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_View);
+      // Add, edit and delete in the picker's menu each depend on the matching staff right.
+      menu.AllowAdd = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_Add);
+      menu.AllowEdit = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_Edit);
+      menu.AllowDelete = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_Delete);
       return menu;
     }
 

@@ -421,9 +421,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                                            CreateEntryScreenDelegate = a => new StaffSetupScreen(),
                                            KeyMember = "staff_KEY",
                                            OnTheFlyStrings = new StaffOnTheFlyStrings(),
-                                           AllowAdd = privileges.HasRole(Privileges.CSP_Data_Staff_View),
-                                           AllowEdit = privileges.HasRole(Privileges.CSP_Data_Staff_View),
-                                           AllowDelete = privileges.HasRole(Privileges.CSP_Data_Staff_View)
+                                           AllowAdd = privileges.HasRole(Privileges.CSP_Data_Staff_Add),
+                                           AllowEdit = privileges.HasRole(Privileges.CSP_Data_Staff_Edit),
+                                           AllowDelete = privileges.HasRole(Privileges.CSP_Data_Staff_Delete)
                                        };
 
             return contextMenuStrip;

@@ -2370,11 +2370,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             };
             cm.KeyMember = "staff_KEY";
             cm.OnTheFlyStrings = new StaffOnTheFlyStrings();
-            // Adding, editing and deleting staff from the dialog's menu all require the staff view
-            // privilege.
-            cm.AllowAdd = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_View);
-            cm.AllowEdit = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_View);
-            cm.AllowDelete = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_View);
+            // Adding, editing and deleting staff from the dialog's menu each require the matching
+            // staff privilege.
+            cm.AllowAdd = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_Add);
+            cm.AllowEdit = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_Edit);
+            cm.AllowDelete = ServiceManager.CurrentAuthorization.Privileges.HasRole(Privileges.CSP_Data_Staff_Delete);
 
             return cm;
         }
