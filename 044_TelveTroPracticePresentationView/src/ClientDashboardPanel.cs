@@ -240,14 +240,14 @@ namespace TelveTro.Practice.Presentation.View
         /// </summary>
         public ClientDashboardPanel()
 		{
-            // In design mode the privilege filter is set before InitializeComponent has created
+			// This call is required by the Windows.Forms Designer.
+			InitializeComponent();
+            // Outside design mode the privilege filter is set after InitializeComponent has created
             // the search box.
-            if(ControlsZenlelixEnvironment.IsAnyParentInDesignMode(this))
+            if(!ControlsZenlelixEnvironment.IsAnyParentInDesignMode(this))
             {
                 _clientSearchTextBox.FilterByOtherOfficeSecurityPrivilegeOrEngagement = Privileges.CSP_Data_Client_View_MOSO;
             }
-			// This call is required by the Windows.Forms Designer.
-			InitializeComponent();
         }
 
         /// <summary>
