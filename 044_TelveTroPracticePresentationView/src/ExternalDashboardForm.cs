@@ -17,7 +17,7 @@ namespace TelveTro.Practice.Presentation.View
 {
     /// <summary>
     /// Every instance stays in a static list from construction until CloseExternalDashboardForms
-    /// removes it. Closing a form any other way leaves it in the list.
+    /// removes it. Disposing a form any other way also removes it from the list.
     /// </summary>
     [NoZenlelixHelp("Handled by contained classes")]
     public class ExternalDashboardForm : JalsaLiaForm
@@ -39,6 +39,7 @@ namespace TelveTro.Practice.Presentation.View
             // detached and screens closed only in that case.
             if (disposing)
             {
+                _externalDashobardForms.Remove(this);
                 if (components != null)
                 {
                     _screenContainerPanel.HistoryChanged -= new EventHandler(OnHistoryChanged);
@@ -309,8 +310,9 @@ namespace TelveTro.Practice.Presentation.View
                 // Close and remove external dashboard forms 
                 while (_externalDashobardForms.Count > 0)
                 {
-                    ((ExternalDashboardForm)_externalDashobardForms[0]).Close();
+                    ExternalDashboardForm formToClose = (ExternalDashboardForm)_externalDashobardForms[0];
                     _externalDashobardForms.RemoveAt(0);
+                    formToClose.Close();
                 }
 
             }
@@ -392,14 +394,11 @@ namespace TelveTro.Practice.Presentation.View
                 return;
             }
 
-            // Closes screens on every listed window, not only this one. A refusal is logged but
-            // does not cancel this close.
-            foreach (ExternalDashboardForm externalDashboardForm in _externalDashobardForms)
+            // Closes screens on this window only. A refusal is logged but does not cancel this
+            // close.
+            if (!CloseScreens())
             {
-                if (!externalDashboardForm.CloseScreens())
-                {
-                    Logger.Warning("ExternalDashboardForm could not CloseScreens.");
-                }
+                Logger.Warning("ExternalDashboardForm could not CloseScreens.");
             }
         }
     }
