@@ -60,6 +60,8 @@ namespace zenvovia
 		{
 			Object result = null;
 			SqlDataReader paramQueryResults = ExecuteReader(CommandBehavior.SingleRow);
+			if (null == paramQueryResults)
+				return result;
 			if (paramQueryResults.Read())
 				result = paramQueryResults[0];
 			paramQueryResults.Close();
