@@ -1018,7 +1018,7 @@ namespace zenvovia
 			foreach (string sql in sql_queue) {
 				UnicodeEncoding uniEncoding = new UnicodeEncoding();
 				byte[] data = uniEncoding.GetBytes(sql_dictionary[sql]);
-				stream.Write(data, 0, sql_dictionary[sql].Length);
+				stream.Write(data, 0, data.Length);
 			}
 
 			// Get MD5 hash of stream
