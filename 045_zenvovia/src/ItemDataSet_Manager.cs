@@ -540,10 +540,10 @@ namespace zenvovia
             d.init_dataset (r);
             d.m_readers++;
 
-            // No bulk query runs while no fill mode is set, or when a partial read is asked for
+            // No bulk query runs when a full fill is already cached, or when a partial read is asked for
             // over data that is already partial. A full request over partial data always refills.
-            if ((d.m_fill_mode == ItemDataSet.Fill_tp.None_) ||
-                    ((d.m_fill_mode == ItemDataSet.Fill_tp.Partial_) && (ItemDataSet.Fill_tp.Partial_ == fill)))
+            if ((d.m_fill_mode != ItemDataSet.Fill_tp.None_) &&
+                    ((d.m_fill_mode != ItemDataSet.Fill_tp.Partial_) || (ItemDataSet.Fill_tp.Partial_ == fill)))
             {
                 return;
             }
