@@ -30,7 +30,7 @@ namespace zenvovia
                 Close();
             }
             else
-                DialogResult = DialogResult.OK;
+                DialogResult = DialogResult.None;
         }
         private void LongOpWarningMsgForm_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
         {
