@@ -182,7 +182,8 @@ namespace zenvovia
 
                 // The cache entry is removed only after the delete succeeds, so a failed delete
                 // leaves the key cached.
-                s_client_list_KEYs[dbpath].Remove(m_clientID);
+                if (s_client_list_KEYs.ContainsKey(dbpath))
+                    s_client_list_KEYs[dbpath].Remove(m_clientID);
             }
             catch (SqlException ex) {
                 if (ex.Number == 1101 || ex.Number == 1105)
@@ -198,7 +199,8 @@ namespace zenvovia
                 add_in_param<bool>(cmd, "@del_sync", true);
                 cmd.ExecuteNonQuery();
 
-                s_client_list_KEYs[dbpath].Remove(m_clientID);
+                if (s_client_list_KEYs.ContainsKey(dbpath))
+                    s_client_list_KEYs[dbpath].Remove(m_clientID);
             }
         }
 
