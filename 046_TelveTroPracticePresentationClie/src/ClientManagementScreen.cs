@@ -87,10 +87,9 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
         private void InteractionSetupScreen_DataUpdated(object sender, EventArgs e) {
             if (!IsCurrentScreen) { return; }
 
-            // SelectedIndex is a position among the tabs now shown. InitPermissions adds them in
-            // the order clients, contacts, interactions, file transfer, skipping any the user may
-            // not see.
-            switch (_manageClientsTabControl.SelectedIndex) {
+            // The selected page is matched by tab, not by position, since InitPermissions skips
+            // any tab the user may not see.
+            switch (SelectedTabKind(_manageClientsTabControl)) {
                 case 0:
                     // Only the interaction lists on the client and contact tabs are reloaded, not
                     // the clients or contacts themselves.
@@ -149,7 +148,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
         public bool GetData(object data) {
             InteractionModel model = data as InteractionModel;
             if (model != null) {
-                switch (_manageClientsTabControl.SelectedIndex) {
+                switch (SelectedTabKind(_manageClientsTabControl)) {
                     case 0:
                         return _clientView.GetData(model);
                     case 1:
@@ -207,7 +206,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
         /// </summary>
         public override void RefreshData() {
             base.RefreshData();
-            switch (_manageClientsTabControl.SelectedIndex) {
+            switch (SelectedTabKind(_manageClientsTabControl)) {
                 case 0:
                     _clientPresenter.RefreshView();
                     break;
@@ -228,7 +227,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
 
         /// <summary>
         /// The interaction presenter is switched off first and back on only when the interactions
-        /// position is selected. It is active only while that tab is shown.
+        /// tab is selected. It is active only while that tab is shown.
         /// </summary>
         private void manageClientsTabControl_SelectedIndexChanged(object sender, EventArgs e) {
             var tabControl = sender as TabControl;
@@ -239,7 +238,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
             if (tabControl != null)
             {
 
-                switch (tabControl.SelectedIndex)
+                switch (SelectedTabKind(tabControl))
                 {
                     case 0:
                         _clientPresenter.RefreshView();
@@ -256,6 +255,19 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
                         break;
                 }
             }           
+        }
+
+        /// <summary>
+        /// Maps the selected page to 0 clients, 1 contacts, 2 interactions, 3 file transfer, or -1.
+        /// </summary>
+        private int SelectedTabKind(TabControl tabControl) {
+            var tab = tabControl.SelectedTab;
+            if (tab == null) { return -1; }
+            if (tab == _clientsTabPage) { return 0; }
+            if (tab == _contactsTabPage) { return 1; }
+            if (tab == _interactionsTabPage) { return 2; }
+            if (tab == _fileTransferTab) { return 3; }
+            return -1;
         }
 
         void LoadLinkInfo() {
