@@ -1093,6 +1093,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 		/// </summary>
 		private void _contextMenu_deleteFileTransferMenuItem_Click(object sender, EventArgs e)
 		{
+			_openFile = false;
 			UltraGridRow selectedRow = _transferGrid.Selected.Rows.Cast<UltraGridRow>().FirstOrDefault();
 			if (selectedRow == null)
 			{
