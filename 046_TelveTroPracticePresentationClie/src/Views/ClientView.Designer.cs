@@ -551,7 +551,8 @@ namespace TelveTro.Practice.Presentation.ClientManagement.Views
             UltraGridBand band = _clientGrid.DisplayLayout.Bands["Client"];
             band.Header.Caption =
                 GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Plural;
-            _clientGrid.DisplayLayout.Bands[1].Header.Caption = presentationCultureContactTypeGlossaryTerm.Plural;
+            if (_clientGrid.DisplayLayout.Bands.Count > 1)
+                _clientGrid.DisplayLayout.Bands[1].Header.Caption = presentationCultureContactTypeGlossaryTerm.Plural;
             foreach (GridColumnDescriptor desc in ClientViewInfo.Columns)
                     band.Columns[desc.DataColumnDescriptor.ColumnName].Header.Caption =
                         GlossaryTerms.Instance.Translate(desc.Label);
