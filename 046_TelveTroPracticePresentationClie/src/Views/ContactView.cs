@@ -633,13 +633,16 @@ namespace TelveTro.Practice.Presentation.ClientManagement.Views
         }
 
         /// <summary>
-        /// The text cell is filled from contact_type_KEY for every row. The key cell itself is left
-        /// for the shared initializer, which uses it for the type icon.
+        /// The text cell is filled from contact_type_KEY for every data row. The key cell itself is
+        /// left for the shared initializer, which uses it for the type icon.
         /// </summary>
         private static void _contactGrid_InitializeRow(object sender, InitializeRowEventArgs e)
         {
-            e.Row.Cells[ContactTypeAsTextColumnKey].Value = EnumCache.GetTranslatedEnumDescription((ContactType)e.Row.Cells["contact_type_KEY"].Value);
-            ContactMultipleSelectionScreen.InitializeRow(e, "contact_type_KEY");
+            if (e.Row.IsDataRow)
+            {
+                e.Row.Cells[ContactTypeAsTextColumnKey].Value = EnumCache.GetTranslatedEnumDescription((ContactType)e.Row.Cells["contact_type_KEY"].Value);
+                ContactMultipleSelectionScreen.InitializeRow(e, "contact_type_KEY");
+            }
         }
 
         private void SelectContactRows(int[] contactKeys, int? activeRowKey, string columnKey)
