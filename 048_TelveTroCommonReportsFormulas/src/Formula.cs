@@ -907,7 +907,7 @@ namespace TelveTro.Common.Reports.Formulas
 				string workingString = this.originalFormulaString;
 
 				//	If the string begins and ends with brackets then mark the Formula as HasBrackets and remove the brackets from the working string
-				if (workingString[0] == '[' && workingString[(workingString.Length - 1)] == ']')
+				if (workingString[0] == '[' && workingString[(workingString.Length - 1)] == ']' && Formula.FindCloseBracket(workingString, this.FormulaEngine.ParseWithoutEscapeCharacters) == (workingString.Length - 1))
 				{
 					workingString = workingString.Substring(1, workingString.Length - 2);
 					_parsedFormula.HasBrackets = true;
