@@ -96,10 +96,10 @@ namespace TelveTro.Common.Reports.Formulas
 		}
 		
 		public static void ReloadFormulaErrors(params string[] pathsToSearch) {
-			tempList = new ArrayList();
-			// Scans only when the cache is empty; callers must clear allFormulaErrorAttributes
-			// first to force new paths.
-			if (allFormulaErrorAttributes == null || allFormulaErrorAttributes.Length == 0) {
+			tempList = allFormulaErrorAttributes == null ? new ArrayList() : new ArrayList(allFormulaErrorAttributes);
+			// Scans when the cache is empty or when folders are given; errors already loaded are
+			// kept.
+			if (allFormulaErrorAttributes == null || allFormulaErrorAttributes.Length == 0 || (pathsToSearch != null && pathsToSearch.Length > 0)) {
 				pathsToSearch = GetResolvedPathsToSearch(pathsToSearch);
 				foreach (string path in pathsToSearch) {
 					var typeLoader = new TypeLoader(typeof(FormulaErrorAttribute), path, false, OnlyLoadZenlelixFiles, false);

@@ -121,13 +121,10 @@ namespace TelveTro.Common.Reports.Formulas {
     /// <see cref="String" /> array of paths that contain .NET assemblies to search.  Can be empty or null.
     /// </param>
     public static void ReloadItems(params string[] pathsToSearch) {
-      // Reallocated before the early return, so a later call made while definitions exist leaves
-      // it non-null but unused.
-      tempList = new ArrayList();
-      // Once definitions are loaded, later calls do nothing even if paths are given; only the
-      // OnlyLoadZenlelixFiles setter clears the array first. An empty result causes a rescan each
-      // time.
-      if (AllVariableTypeDefinitions != null && AllVariableTypeDefinitions.Length != 0) {
+      tempList = AllVariableTypeDefinitions == null ? new ArrayList() : new ArrayList(AllVariableTypeDefinitions);
+      // Once definitions are loaded, later calls without paths do nothing; given paths are scanned
+      // and definitions already loaded are kept. An empty result causes a rescan each time.
+      if (AllVariableTypeDefinitions != null && AllVariableTypeDefinitions.Length != 0 && (pathsToSearch == null || pathsToSearch.Length == 0)) {
         return;
       }
       pathsToSearch = FormulaErrorBase.GetResolvedPathsToSearch(pathsToSearch);
@@ -234,6 +231,12 @@ namespace TelveTro.Common.Reports.Formulas {
     }
 
     private static void typeLoader_AttributeFound(object sender, AttributeFoundEventArgs e) {
+      // A class already loaded, e.g. from a folder scanned before, is not added twice.
+      foreach (VariableTypeDefinition definition in tempList) {
+        if (definition.VariableType == e.ClassType) {
+          return;
+        }
+      }
       foreach (VariableTypeDefinitionAttribute attribute in (Array) e.Attributes) {
         tempList.Add(new VariableTypeDefinition(attribute, e.ClassType));
       }
