@@ -338,7 +338,7 @@ namespace TelveTro.Common.Reports.Formulas
 
             // All three parts are passed isIfTrueValue=true, so GetExpressionForObject never
             // appends " = FALSE" here; negation is added explicitly below.
-            var conditionString = this.GetExpressionForObject(ifVariable.Condition, expectedValue, true, detailsType);
+            var conditionString = this.GetExpressionForObject(ifVariable.Condition, true, true, detailsType);
             var ifTrueString = this.GetExpressionForObject(ifVariable.ValueIfTrue, expectedValue, true, detailsType);
             var ifFalseString = this.GetExpressionForObject(ifVariable.ValueIfFalse, expectedValue, true, detailsType);
 
