@@ -387,13 +387,16 @@ namespace TelveTro.Common.Reports.Formulas
 							// Walks left to find where the comparison begins. The range starts
 							// after the first lower-precedence operator, meaning a higher
 							// OrderOfOperationsIndex, found left of a comparison. It falls back to
-							// item 0.
+							// item 0 only when a comparison was found.
 							for (var previousIndex = checked(index - 1); previousIndex >= 0; previousIndex = checked(previousIndex - 1))
 							{
 								var previousItem = list[previousIndex];
 								if (previousIndex == 0)
 								{
-									comparisonStartItem = previousItem;
+									if (foundComparison)
+									{
+										comparisonStartItem = previousItem;
+									}
 								}
 								else
 								{
