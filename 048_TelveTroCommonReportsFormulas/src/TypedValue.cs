@@ -16,13 +16,6 @@ namespace TelveTro.Common.Reports.Formulas
     {
         #region Private fields
 
-        static int hashCodeCounter;
-
-        /// <summary>
-        /// A unique hash code of the value.
-        /// </summary>
-        readonly int hashCode;
-
         /// <summary>
         /// The type of the value.
         /// </summary>
@@ -128,13 +121,6 @@ namespace TelveTro.Common.Reports.Formulas
             this.value = value;
             this.allowConversionToAnyType = allowConversionToAnyType;
             this.allowFormattingOfAnyKind = allowFormattingOfAnyKind;
-
-            // Every instance gets its own hash from a static counter, so the hash does not follow
-            // Value.
-            hashCode = hashCodeCounter;
-            // The counter is static and unsynchronised, so instances created on several threads at
-            // once can share a hash.
-            hashCodeCounter = checked(hashCodeCounter + 1); // will fail after int.MaxValue is exceeded
         }
         #endregion // Constructor
 
@@ -151,7 +137,7 @@ namespace TelveTro.Common.Reports.Formulas
             if (object.ReferenceEquals(left, null) && object.ReferenceEquals(right, null)) return true;
 
             if (!object.ReferenceEquals(left, null) && !object.ReferenceEquals(right, null))
-                return left.Type == right.Type && left.Value == right.Value;
+                return left.Type == right.Type && object.Equals(left.Value, right.Value);
 
             return false;
         }
@@ -161,7 +147,7 @@ namespace TelveTro.Common.Reports.Formulas
         }
         public override int GetHashCode()
         {
-            return hashCode;
+            return type.GetHashCode() ^ (value == null ? 0 : value.GetHashCode());
         }
         public override string ToString()
         {
