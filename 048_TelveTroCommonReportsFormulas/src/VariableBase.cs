@@ -195,7 +195,8 @@ namespace TelveTro.Common.Reports.Formulas
 				// early return still goes through finally, so 0 is cached as EvaluatedValue.
 				if(result is DivideByZeroError && this.FormulaEngine.ConvertDivideByZeroToZero)
 				{
-					return(0);
+					result = 0;
+					return(result);
 				}
 				// A ValueWithFormulas result holds formula text that is evaluated in turn, with
 				// GeneralFormat used when it names no format.
