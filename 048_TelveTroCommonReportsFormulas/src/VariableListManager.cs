@@ -143,6 +143,8 @@ namespace TelveTro.Common.Reports.Formulas {
         // criteria are cleared and rebuilt on the next read.
         allVariables.ResetVariableDefinitionsForCriteria(subsetCriteria);
         allVariableNodeItems.ResetVariableNodeItemsForCriteria(subsetCriteria);
+        variableDefinitionsForThisCriteria = null;
+        variableNodeItemsForThisCriteria = null;
       }
     }
 
@@ -157,14 +159,16 @@ namespace TelveTro.Common.Reports.Formulas {
 
     public Hashtable AllVariableNodeItems {
       get {
-        // Unlike AllVariableDefinitions, this load runs without reloadLock.
-        if (!loadedVariableNodeItems) {
-          ReloadVariableNodeItems();
+        // Like AllVariableDefinitions, this load runs under reloadLock.
+        lock (reloadLock) {
+          if (!loadedVariableNodeItems) {
+            ReloadVariableNodeItems();
+          }
+          if (variableNodeItemsForThisCriteria == null) {
+            variableNodeItemsForThisCriteria = allVariableNodeItems.GetAllVariableNodeItems(SubsetCriteria);
+          }
+          return variableNodeItemsForThisCriteria;
         }
-        if (variableNodeItemsForThisCriteria == null) {
-          variableNodeItemsForThisCriteria = allVariableNodeItems.GetAllVariableNodeItems(SubsetCriteria);
-        }
-        return variableNodeItemsForThisCriteria;
       }
     }
 
