@@ -20,6 +20,7 @@ namespace TelveTro.Common.Reports.Formulas
 		///  </summary>
 		private readonly Hashtable _variableListsForCriteria = new Hashtable();
 		private bool _showedDuplicateVariableMessage = false;
+		private VariableSubsetCriteriaBase _defaultSubsetCriteria;
 
 		internal bool LoadingVariableDefinitions { get; set; }
 
@@ -56,10 +57,11 @@ namespace TelveTro.Common.Reports.Formulas
 			}
 			if(subsetCriteria == null)
 			{
-				subsetCriteria = new VariableSubsetCriteriaBase();
+				subsetCriteria = _defaultSubsetCriteria ?? (_defaultSubsetCriteria = new VariableSubsetCriteriaBase());
 			}
 			// Results are cached per criteria object, so a new criteria instance is only a cache
-			// hit if its Equals and GetHashCode match an earlier one.
+			// hit if its Equals and GetHashCode match an earlier one; the default criteria object is
+			// kept and reused so that calls without criteria hit the cache.
 			Hashtable list = this._variableListsForCriteria[subsetCriteria] as Hashtable;
 			if(list != null)
 			{

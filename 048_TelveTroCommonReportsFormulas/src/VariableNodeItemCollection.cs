@@ -15,6 +15,8 @@ namespace TelveTro.Common.Reports.Formulas {
 
     private bool showedDuplicateVariableMessage;
 
+    private VariableSubsetCriteriaBase defaultSubsetCriteria;
+
     public bool Add(VariableNodeItem variableNodeItem) {
       if (variableNodeItem == null) {
         return false;
@@ -44,10 +46,10 @@ namespace TelveTro.Common.Reports.Formulas {
     /// </returns>
     public Hashtable GetAllVariableNodeItems(VariableSubsetCriteriaBase subsetCriteria) {
       if (subsetCriteria == null) {
-        subsetCriteria = new VariableSubsetCriteriaBase();
+        subsetCriteria = defaultSubsetCriteria ?? (defaultSubsetCriteria = new VariableSubsetCriteriaBase());
       }
-      // Caching is keyed on the criteria object, so criteria must keep a stable hash; a new
-      // default criteria object for each call will miss the cache unless equality is overridden.
+      // Caching is keyed on the criteria object, so criteria must keep a stable hash; the
+      // default criteria object is kept and reused so that calls without criteria hit the cache.
       var variableList = variableListsForCriteria[subsetCriteria] as Hashtable;
       if (variableList != null) {
         return variableList;
