@@ -201,6 +201,9 @@ namespace TelveTro.Common.Reports.Formulas {
     /// </summary>
     /// <param name="parameters"><see cref="ParameterItemBase" /> parameters to use.</param>
     public bool ValidateParameters(params ParameterItemBase[] parameters) {
+      if (parameters == null) {
+        parameters = new ParameterItemBase[0];
+      }
       if (parameters.Length == 0 && !Required) {
         return true;
       }
