@@ -99,9 +99,8 @@ namespace TelveTro.Practice.Datasharing
       FileCabinetRow = fileCabinetRow;
       FixedAssetsRow = fixedAssetsRow;
       SolbenorRow = solbenorLinkRow;
-      // The solbenorLinkRow is not part of this chain, so a group whose only row is the Solbenor Link
-      // row fails here with a null reference.
-      DataTable table = pathTable ?? (ultraTaxRow ?? accountingRow ?? accountingCsRow ?? sbprRow ?? fileCabinetRow ?? fixedAssetsRow).Table;
+      // The path table is taken from the first non-null row when no table is given.
+      DataTable table = pathTable ?? (ultraTaxRow ?? accountingRow ?? accountingCsRow ?? sbprRow ?? fileCabinetRow ?? fixedAssetsRow ?? solbenorLinkRow).Table;
 
       // CreatePathRow reads GroupRow, so GroupRow must be assigned before these lines run.
       _partnerPathRows[DatasharingApplication.UltraTaxCS] = ultraTaxRow ?? CreatePathRow(table, DatasharingApplication.UltraTaxCS, dataService);
@@ -444,8 +443,8 @@ namespace TelveTro.Practice.Datasharing
 
     private Tuple<bool, string> PartnerPathValid(DatasharingApplication application)
     {
-      // A direct cast, so a DBNull target throws here, unlike GetPath, which treats it as empty.
-      string value = (string)_partnerPathRows[application][DatasharingPathEntity.Target];
+      // A DBNull target reads as empty, as in GetPath.
+      string value = _partnerPathRows[application][DatasharingPathEntity.Target] as string;
       // Empty means not configured and is treated as valid.
       if (!string.IsNullOrEmpty(value))
       {
