@@ -130,7 +130,7 @@ namespace TelveTro.Practice.Datasharing
 
             public static readonly Section SectionInfo = new Section()
             {
-                Name = "Practice Client",
+                Name = "Practice Spouse",
                 NumFields = 4,
                 Fields = new[] {
                     TIN,
