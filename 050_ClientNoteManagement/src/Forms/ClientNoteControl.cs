@@ -451,7 +451,7 @@ namespace ClientNoteManagement.Forms {
           return _tsbCut.Enabled;
         if (86 == key || 118 == key)
           return _tsbPaste.Enabled;
-        if (85 == key || 117 == key)
+        if (90 == key || 122 == key)
           return _tsbUndo.Enabled;
       }
       return false;
@@ -767,6 +767,7 @@ namespace ClientNoteManagement.Forms {
       }
 
       // ensure the correct app name
+      if (clientNoteCollection != null)
       foreach (ClientNote clientNote in clientNoteCollection.Values) {
         clientNote.AppName = AppNameManager.ConvertAppName(clientNote.AppName);
       }
