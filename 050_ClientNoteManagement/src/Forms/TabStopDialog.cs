@@ -96,6 +96,8 @@ namespace ClientNoteManagement.Forms
     {
       // Needs a selected item, because a SelectedIndex of -1 makes RemoveAt throw
       // ArgumentOutOfRangeException.
+      if (_lbTabStops.SelectedIndex == -1)
+        return;
       _lbTabStops.Items.RemoveAt(_lbTabStops.SelectedIndex);
       _btnClearAll.Enabled = _lbTabStops.Items.Count == 0 ? false : true;
     }
