@@ -194,8 +194,8 @@ namespace ClientNoteManagement.Interop
 		/// </summary>
 		public bool fieldIsDemographic(string FieldName)
 		{
-			// Every field is reported as demographic, whatever name is passed.
-			return true;
+			// Every field is a client note, so none is reported as demographic, whatever name is passed.
+			return false;
 		}
 
 		/// <summary>
