@@ -65,13 +65,13 @@ namespace DraleRen.CoreServices
 
             var path = $"{RoutingTable[RoutingTableKeys.CoreServices]}/v3/companies/{companyId}/clients/search";
 
-            // StartIndex is 1-based: page 3 with 20 items per page gives (3 - 1) * 20 + 1 = 41.
+            // StartIndex is 0-based: page 3 with 20 items per page gives (3 - 1) * 20 = 40.
             var dto = new PostClientWithExpansionRequestV3Dto
             {
                 PagingDataRequest = new PagingDataRequest
                 {
                     ItemsPerPage = itemsPerPage,
-                    StartIndex = (pageIndex - 1) * itemsPerPage + 1
+                    StartIndex = (pageIndex - 1) * itemsPerPage
                 }
             };
 
