@@ -55,7 +55,7 @@ namespace DraleRen.DTOs.DocumentsServices.Requests
                     modelState.AddModelError($".project.primaryAssociationType", "The project primaryAssociationType field is required.");
                 }
             }
-            else
+            else if (Project == null)
             {
                 modelState.AddModelError($".project.id", "The project id field is required when not creating a new project.");
             }
