@@ -143,8 +143,8 @@ namespace DraleRen.DocumentsServices
                     var fileContent = new ByteArrayContent(File.ReadAllBytes(filePath));
                     fileContent.Headers.Add("Content-Type", MimeMappingHelper.GetMimeMapping(filePath));
 
-                    // A null name here leaves the part without a usable filename.
-                    content.Add(fileContent, "file[]", name);
+                    // Without a name, the local file name is used as the part's filename.
+                    content.Add(fileContent, "file[]", string.IsNullOrWhiteSpace(name) ? Path.GetFileName(filePath) : name);
 
                     var response = HttpClientWrapper.Put<JsonResponse<Responses.Document>>(uri, content);
                     return response.Data;
