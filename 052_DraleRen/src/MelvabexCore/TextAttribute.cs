@@ -103,7 +103,7 @@ namespace DraleRen.MelvabexCore
             // Get the custom attributes
             TextAttribute[] attributes = GetInformation(enumeration);
             // A value with no attributes falls back to its own name.
-            if (attributes.Length == 0)
+            if (attributes == null || attributes.Length == 0)
                 return textVal;
 
             // The first attribute without a feature is the fallback; a feature match anywhere
@@ -146,7 +146,7 @@ namespace DraleRen.MelvabexCore
             bool bFirstNonTemplateMatch = false;
             // Get the custom attributes
             TextAttribute[] attributes = GetInformation(enumeration);
-            if (attributes.Length == 0)
+            if (attributes == null || attributes.Length == 0)
                 return textVal;
 
             for (int i = 0; i < attributes.Length; i++)
@@ -272,13 +272,17 @@ namespace DraleRen.MelvabexCore
             bool bFirstNonTemplateMatch = false;
             string matchedVal = text;
 
-            // Initialize it to the first enum value, no matter if it fails we can count on the field being
+            // Initialize it to the first enum value when the type has one; the field is always
             // set no matter what
-            result = (Enum)Enum.GetValues(enumType).GetValue(0);
+            result = null;
             try
             {
                 if (enumType == null || enumType.IsSubclassOf(typeof(Enum)) == false)
                     return false;
+
+                Array values = Enum.GetValues(enumType);
+                if (values.Length > 0)
+                    result = (Enum)values.GetValue(0);
 
                 if (String.IsNullOrEmpty(text))
                     return false;
