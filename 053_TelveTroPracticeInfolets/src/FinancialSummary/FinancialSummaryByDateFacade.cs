@@ -16,12 +16,18 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
         #region Class Member Declarations
 
         /// <summary>
-        /// Set when a refresh with a different request id arrives while a run is in progress; the
-        /// running operation is then started once more instead of reporting its result.
+        /// Set when a refresh with a different request id arrives while a run is in progress; an
+        /// operation for the latest request is then started instead of reporting its result.
         /// </summary>
         private bool _refreshDataAgain;
 
         private Guid _refreshDataRequestId = Guid.Empty;
+
+        private Guid _pendingRequestId = Guid.Empty;
+        private ISynchronizeInvoke _pendingTarget;
+        private TelveTro.Common.DataService.NameValuePair[] _pendingParameters;
+        private FilterConfigurationDataSet _pendingFilterCriteria;
+        private int _pendingFilterId;
 
         #endregion
 
@@ -56,9 +62,9 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
             {
                 _refreshDataAgain = false;
 
-                // The operation is still held at this point, so it is restarted, not released, and
+                // The finished operation is released and one for the latest request is started;
                 // the pending flag is cleared first so that only one extra run happens.
-                _target.BeginInvoke(new MethodInvoker(_asyncOperation.Start), null);
+                _target.BeginInvoke(new MethodInvoker(RefreshDataAgain), null);
             }
             else
             {
@@ -78,7 +84,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 
                 // Unlike the failed and cancelled paths, this path restarts directly rather than
                 // through the target's invoke queue.
-                _asyncOperation.Start();
+                RefreshDataAgain();
             }
             else
             {
@@ -103,13 +109,19 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
             _asyncOperation = null;
         }
 
+        private void RefreshDataAgain()
+        {
+            ReleaseAsyncOperation();
+            RefreshDataInternal(_pendingRequestId, _pendingTarget, _pendingParameters, _pendingFilterCriteria, _pendingFilterId);
+        }
+
         private void _asyncOperation_Cancelled(object sender, EventArgs e)
         {
             if (_refreshDataAgain)
             {
                 _refreshDataAgain = false;
 
-                _target.BeginInvoke(new MethodInvoker(_asyncOperation.Start), null);
+                _target.BeginInvoke(new MethodInvoker(RefreshDataAgain), null);
             }
             else
             {
@@ -213,10 +225,17 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
             }
             else
             {
-                // Later parameters are not stored; the rerun reuses the operation built for the
-                // first request.
+                // The latest request's parameters are stored; the rerun builds a new operation
+                // from them.
                 if (_refreshDataRequestId != id)
+                {
                     _refreshDataAgain = true;
+                    _pendingRequestId = id;
+                    _pendingTarget = target;
+                    _pendingParameters = parameters;
+                    _pendingFilterCriteria = filterCriteria;
+                    _pendingFilterId = filterId;
+                }
             }
         }
 
