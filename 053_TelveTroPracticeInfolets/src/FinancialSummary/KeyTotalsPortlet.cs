@@ -595,7 +595,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 
 		private void LabelsVisible(bool visible)
 		{
-			foreach (Control control in Controls)
+			foreach (Control control in _tableLayoutPanel.Controls)
 			{
 				if (control is System.Windows.Forms.Label label)
 				{
