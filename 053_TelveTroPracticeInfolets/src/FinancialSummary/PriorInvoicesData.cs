@@ -167,7 +167,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 				.Drop(Fields.ProjectKey)
 				.LeftJoin(Entities.ScheduleItem.DropAllBut(Fields.ScheduleItemKey, Fields.CurrentDueDateUtc), Fields.ScheduleItemKey)
 				.Drop(Fields.ScheduleItemKey)
-				.AddCustomFieldsAndLinksColumns(SummaryColumnHasLinks, SummaryColumnHasCustomFields, "Invoice", invoiceTableInformationKey, Fields.SheetEntryKey)
+				.AddCustomFieldsAndLinksColumns(SummaryColumnHasLinks, SummaryColumnHasCustomFields, "Sheet_Entry", invoiceTableInformationKey, Fields.SheetEntryKey)
 				.Restrict(Fields.InvoiceKey == invoiceKey);
 			// Null and empty both mean every column is queried; Any() is evaluated once here and
 			// the flag is reused after the query.
