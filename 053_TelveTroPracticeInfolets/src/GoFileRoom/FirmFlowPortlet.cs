@@ -189,7 +189,10 @@ namespace TelveTro.Practice.Infolets.GoFileRoom
                         else if (collectingUrl && reader.NodeType == XmlNodeType.CDATA)
                             myWorkUrlString = reader.Value;
                         else if (reader.Name.Equals("url", StringComparison.OrdinalIgnoreCase) && reader.NodeType == XmlNodeType.Element)
+                        {
                             collectingUrl = true;
+                            collectingErrorMessage = false;
+                        }
                         else if (reader.Name.Equals("GetFirmFlowMyWorkUrl", StringComparison.OrdinalIgnoreCase) && reader.NodeType == XmlNodeType.Element)
                         {
                             var attr = reader.GetAttribute("status");
@@ -312,10 +315,9 @@ namespace TelveTro.Practice.Infolets.GoFileRoom
                     && Uri.TryCreate(e.Uri, UriKind.Absolute, out var target)
                     && (target.Scheme == Uri.UriSchemeHttp || target.Scheme == Uri.UriSchemeHttps))
                 {
-                    // The URI is unescaped before being passed as a shell file name, so escaped
-                    // characters reach the browser already decoded.
-                    var uriDecode = Uri.UnescapeDataString(e.Uri);
-                    p.StartInfo.FileName = uriDecode;
+                    // The checked absolute address is passed as the shell file name, so escaped
+                    // characters reach the browser still escaped.
+                    p.StartInfo.FileName = target.AbsoluteUri;
                     p.Start();
                 }
             }

@@ -958,11 +958,9 @@ namespace TelveTro.Practice.Integration.GoFileRoom
                 if (url != null && url.AbsoluteUri != null)
                 {
                     string encodedUrl = Uri.EscapeDataString(url.AbsoluteUri);
-                    // The unescaped absolute URI is what gets shell-executed, so the default
+                    // The absolute URI is shell-executed as it is, still escaped, so the default
                     // browser opens it.
-                    string unEscapedUrl = Uri.UnescapeDataString(url.AbsoluteUri);
-
-                    process.StartInfo.FileName = unEscapedUrl;
+                    process.StartInfo.FileName = url.AbsoluteUri;
                     process.Start();
                 }
             }
