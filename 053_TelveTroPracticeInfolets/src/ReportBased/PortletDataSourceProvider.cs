@@ -233,8 +233,16 @@ namespace TelveTro.Practice.Infolets.ReportBased
 
       DataRow customPortletRow = dataSet.Tables["Custom_Portlet"].Rows[0];
 
+      // Another staff member's private portlet is treated as not found.
+      if (customPortletRow[CustomPortletEntity.PrivateStaffKey] != DBNull.Value && (int)customPortletRow[CustomPortletEntity.PrivateStaffKey] != ServiceManager.CurrentAuthorization.StaffKey)
+        throw new InvalidOperationException("Custom portlet can not be found to update.");
+
       if (customPortletRow != null)
       {
+        // A new description that another portlet already uses is refused, as in Add.
+        if (customPortlet.Description != oldDescription && dataService.QueryTable("Custom_Portlet", Entities.CustomPortlet.Restrict(Fields.Description == customPortlet.Description & Fields.CustomPortletKey != (int)customPortletRow[CustomPortletEntity.CustomPortletKey])).Rows.Count > 0)
+          throw new InvalidOperationException("A portlet by this name already exists.");
+
         customPortletRow[CustomPortletEntity.Description] = customPortlet.Description;
         // Making a portlet private always assigns it to the current staff member, even if it was
         // created by someone else.
@@ -332,6 +340,11 @@ namespace TelveTro.Practice.Infolets.ReportBased
 
       // Removing an unknown description does nothing.
       if (dataSet.Tables["Custom_Portlet"].Rows.Count == 0)
+        return;
+
+      // Another staff member's private portlet is treated as not found.
+      if (dataSet.Tables["Custom_Portlet"].Rows[0][CustomPortletEntity.PrivateStaffKey] != DBNull.Value
+        && (int)dataSet.Tables["Custom_Portlet"].Rows[0][CustomPortletEntity.PrivateStaffKey] != ServiceManager.CurrentAuthorization.StaffKey)
         return;
 
       // The type is read from the stored row, not from the caller, so the matching detail rows are
@@ -841,6 +854,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
       feedChannelRow[FeedChannelEntity.FeedChannelKey] = feedChannel.FeedChannelKey;
       feedChannelRow[FeedChannelEntity.Title] = (feedChannel.Title.Length > FeedChannelEntity.Title.Precision) ? feedChannel.Title.Substring(0, FeedChannelEntity.Title.Precision) : feedChannel.Title;
       feedChannelRow[FeedChannelEntity.Url] = feedChannel.Url;
+      feedChannelRow[FeedChannelEntity.Link] = (object)feedChannel.Link ?? DBNull.Value;
       feedChannelRow[FeedChannelEntity.PublicationDate] = feedChannel.PublicationDate;
       feedChannelRow[FeedChannelEntity.MinutesToLive] = feedChannel.MinutesToLive;
       feedChannelRow[FeedChannelEntity.ItemsToKeep] = feedChannel.ItemsToKeep;
