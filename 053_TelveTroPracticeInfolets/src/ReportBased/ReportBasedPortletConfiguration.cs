@@ -173,7 +173,7 @@ namespace TelveTro.Practice.Infolets.ReportBased
 				_filterByDashboardContextCheckbox.Checked = true;
 
 				// Create runs after SelectFirstReport so the model picks up the selected node;
-				// with nothing selected it returns null and the lines below would fail.
+				// with nothing selected it returns null and Model stays null.
 				Create(string.Empty, true);
 			}
 			else
@@ -182,8 +182,11 @@ namespace TelveTro.Practice.Infolets.ReportBased
 				_filterByDashboardContextCheckbox.Checked = Model.FilterByDashboardContext;
 			}
 
-			_startingReportDefitionKey = Model.ReportDefinitionKey;
-			_startingFilterByDashboardContext = Model.FilterByDashboardContext;
+			if(Model != null)
+			{
+				_startingReportDefitionKey = Model.ReportDefinitionKey;
+				_startingFilterByDashboardContext = Model.FilterByDashboardContext;
+			}
 		}
 
 		/// <summary>
@@ -300,13 +303,13 @@ namespace TelveTro.Practice.Infolets.ReportBased
 			{
 				// The model is updated here on focus loss, not on each selection, so Create or
 				// Validating must run before the model reflects the tree.
-				if(_tree.SelectedNodes[0].DataKey is int reportDefinitionKey && Model.ReportDefinitionKey != reportDefinitionKey)
+				if(_tree.SelectedNodes[0].DataKey is int reportDefinitionKey && Model != null && Model.ReportDefinitionKey != reportDefinitionKey)
 				{
 					Model.ReportDefinitionKey = reportDefinitionKey;
 				}
 			}
 
-			if(HasChanges(Model.CustomPortletKey == 0))
+			if(HasChanges(Model == null || Model.CustomPortletKey == 0))
 			{
 				IsDirtyChanged?.Invoke(this, EventArgs.Empty);
 			}
@@ -314,7 +317,11 @@ namespace TelveTro.Practice.Infolets.ReportBased
 
 		private void _filterByDashboarContextCheckbox_Validating(object sender, CancelEventArgs e)
 		{
-			if(HasChanges(Model.CustomPortletKey == 0))
+			if(Model != null)
+			{
+				Model.FilterByDashboardContext = _filterByDashboardContextCheckbox.Checked;
+			}
+			if(HasChanges(Model == null || Model.CustomPortletKey == 0))
 			{
 				IsDirtyChanged?.Invoke(this, EventArgs.Empty);
 			}
