@@ -74,9 +74,13 @@ namespace TelveTro.Practice.Infolets
 
             foreach (DataRow itemRow in unknownHourItemRows)
             {
-                // Throws KeyNotFoundException when the staff member has no target row for an
-                // item's date.
-                itemRow["Hours"] = targetHoursByDate[GetItemDate(itemRow)];
+                // An item keeps its hours when the staff member has no target row for its
+                // date.
+                decimal targetHours;
+                if (targetHoursByDate.TryGetValue(GetItemDate(itemRow), out targetHours))
+                {
+                    itemRow["Hours"] = targetHours;
+                }
             }
         }
 
