@@ -46,6 +46,7 @@ namespace TelveTro.Practice.Infolets
     private bool _disposed;
     private readonly MenuItem _showOptionsMenuItem;
     private readonly MenuItem _printGridMenuItem;
+    private List<UltraGridColumn> _dateColumns = new List<UltraGridColumn>();
 
     public ScheduleItemsPortlet()
     {
@@ -342,7 +343,7 @@ namespace TelveTro.Practice.Infolets
     {
       get
       {
-        var dateColumns = new List<UltraGridColumn>();
+        var dateColumns = _dateColumns;
         var band = _grid.DisplayLayout.Bands.Cast<UltraGridBand>().FirstOrDefault();
 
         if (band == null)
@@ -690,7 +691,7 @@ namespace TelveTro.Practice.Infolets
         band.Columns.Add(IconColumnName);
       }
 
-      var dateColumns = new List<UltraGridColumn>();
+      var dateColumns = _dateColumns = new List<UltraGridColumn>();
       // Columns without an explicit configuration start hidden. A custom field column marked
       // visible gets its translated display name and can be picked in the column chooser. Any
       // other column is kept out of the chooser entirely.
