@@ -113,5 +113,19 @@ namespace Program.Tests.P037
             Assert.Equal(TimeAndExpenseEntryStrings.TimeEntry_SheetEntryModel_InsufficientPrivilegesToEnterNegativeWipError,
                 entry.DataSourceRow.GetColumnError("units"));
         }
+
+        [Fact]
+        public void ATaskAddedUnderAProjectIsTheModelThatHoldsItsNewRow()
+        {
+            var firm = new Firm("Practice_ab12");
+            firm.Open();
+            var data = TimeEntry_SheetEntryModel.GenerateSheetEntryDatasource();
+            var project = new TimeEntry_ProjectModel(Firm.Add(data.Tables["Project"], ("project_KEY", 4)), firm.Service);
+
+            var task = project.TaskView.AddNew();
+
+            Assert.Same(data.Tables["Task"].Rows.Cast<DataRow>().Single(), task.DataSourceRow);
+            Assert.Equal(4, task.ProjectKEY);
+        }
     }
 }

@@ -113,5 +113,19 @@ namespace Program.Tests.P037
             Assert.Empty(office.Updates);
             Directory.Delete(folder, true);
         }
+
+        [Fact]
+        public void AServerThatCannotBeReachedOrIsCancelledGivesAFailedTransmissionAndNoCrash()
+        {
+            var podConnect = typeof(DisconnectedExportPresenter).Assembly.GetType(typeof(DisconnectedExportPresenter).Namespace + ".RemoteTimeEntryPodService")
+                .GetMethod("PodConnect", BindingFlags.NonPublic | BindingFlags.Static);
+            Exception Wcf(string name) => (Exception)Activator.CreateInstance(Type.GetType("System.ServiceModel." + name + ", System.ServiceModel, Version=4.0.0.0, Culture=neutral, PublicKeyToken=b77a5c561934e089"), "pod");
+            foreach (var (error, code) in new[] { (Wcf("EndpointNotFoundException"), 1404), (new TimeoutException(), 1404), (Wcf("CommunicationObjectAbortedException"), 1999) })
+            {
+                var args = new object[] { (Func<byte[]>)(() => throw error), null, null };
+                Assert.False((bool)podConnect.Invoke(null, args));
+                Assert.Equal(code, ((PODServiceReturn)args[2]).Status.Code);
+            }
+        }
     }
 }
