@@ -1,7 +1,9 @@
 using System;
 using System.Drawing;
+using TelveTro.Common.Controls;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Controls.VariableText;
+using TelveTro.PracticeSchema.Enumerations;
 using Xunit;
 
 namespace Program.Tests.P041
@@ -67,6 +69,25 @@ namespace Program.Tests.P041
                 Assert.Equal(string.Empty, form.FormulaText);
             }
             Assert.Contains("yyyy-MM-dd", InsertVariableDateForm.DateFormats);
+        }
+
+        [Fact]
+        public void SurchargeMethodBoxSelectsTheMethodItIsGivenByValueOrText()
+        {
+            using (var box = new EngagementSurChargeTypeDropDownControl("engagement_surcharge_method_KEY"))
+            {
+                box.CreateControl();
+                IValueControl control = box;
+                foreach (EngagementSurchargeMethod method in Enum.GetValues(typeof(EngagementSurchargeMethod)))
+                {
+                    control.Value = (int)method;
+                    Assert.Equal((int)method, control.Value);
+                    control.Text = method.GetTranslatedEnumDescription();
+                    Assert.Equal((int)method, control.Value);
+                }
+                box.PerformTranslation();
+                Assert.Equal((int)EngagementSurchargeMethod.FlatAmount, control.Value);
+            }
         }
     }
 }
