@@ -39,6 +39,13 @@ namespace Program.Tests.P048
         }
 
         [Fact]
+        public void AFormulaOfTwoBracketedPartsKeepsTheirBrackets()
+        {
+            TelveTro.Common.Formatter.InitializeCurrentCulture(new System.Globalization.CultureInfo("en-US"));
+            Assert.Equal(3d, System.Convert.ToDouble(FormulaEngine.EvaluateResult(new TestFormulaEngine().EvaluateFormula("[1] + [2]"))));
+        }
+
+        [Fact]
         public void DividingByZeroGivesTheDivideByZeroErrorValueInsteadOfThrowing()
         {
             var result = Evaluate("[1 / 0]");
