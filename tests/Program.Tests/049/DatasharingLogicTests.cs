@@ -57,5 +57,24 @@ namespace Program.Tests.P049
             dataSet.Tables.Add(DatasharingGroupEntity._TableName);
             PracticeDatasharingService.ValidatePathGroupDataSet(dataSet);
         }
+
+        [Fact]
+        public void AGroupStoredWithOnlyItsSolbenorPathLoadsWithTheOtherPathsEmpty()
+        {
+            var memory = P059.MemoryDataService.Install();
+            var dataSet = new DataSet();
+            var group = DatasharingGroupEntity.Instance.FillSchema(dataSet, false).NewRow();
+            group[DatasharingGroupEntity.DatasharingGroupKey] = 1;
+            var solbenor = DatasharingPathEntity.Instance.FillSchema(dataSet, false).NewRow();
+            solbenor[DatasharingPathEntity.DatasharingPathKey] = 2;
+            solbenor[DatasharingPathEntity.DatasharingGroupKey] = 1;
+            solbenor[DatasharingPathEntity.DatasharingApplicationKey] = TelveTro.PracticeSchema.Enumerations.DatasharingApplication.Solbenor;
+            solbenor[DatasharingPathEntity.Target] = @"C:\Solbenor";
+
+            var model = new DatasharingGroupModel(memory.Service, group, null, null, null, null, null, null, solbenor);
+
+            Assert.Equal(@"C:\Solbenor", model.SolbenorPath);
+            Assert.Equal(string.Empty, model.UltraTaxPath);
+        }
     }
 }
