@@ -6,6 +6,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using DraleRen;
+using DraleRen.CoreServices;
 using DraleRen.DocumentsServices;
 using DraleRen.DTOs.DocumentsServices.Enumerations;
 using DraleRen.DTOs.DocumentsServices.Responses;
@@ -73,7 +74,7 @@ namespace Program.Tests.P052
     public class DraleRenClientTests
     {
         private static string Bindings(string root) =>
-            "{\"RoutingTable\":{\"SecurityServices\":\"" + root + "/sec\",\"DocumentServices\":\"" + root + "/docs\"},\"ApplicationConfiguration\":{\"CompanyId\":\"c-1\"}}";
+            "{\"RoutingTable\":{\"SecurityServices\":\"" + root + "/sec\",\"DocumentServices\":\"" + root + "/docs\",\"CoreServices\":\"" + root + "/core\"},\"ApplicationConfiguration\":{\"CompanyId\":\"c-1\"}}";
 
         [Fact]
         public void FolderChildrenRequestCarriesPagingAndTokenAndItsPageIsParsed()
@@ -95,6 +96,26 @@ namespace Program.Tests.P052
                 Assert.Equal(2, page.TotalItems);
                 Assert.Equal(new[] { "Tax 2023", "return.pdf" }, page.Items.Select(i => i.Name).ToArray());
                 Assert.Equal("folder", page.Items[0].ItemType);
+            }
+        }
+
+        [Fact]
+        public void TheFirstPageOfClientsStartsAtTheFirstClient()
+        {
+            string sent = null;
+            using (var server = new LocalJsonServer((request, body) =>
+            {
+                if (request.Url.AbsolutePath == "/api/security/v1/session-bindings")
+                    return Tuple.Create(200, Bindings("http://127.0.0.1:" + request.Url.Port));
+                sent = body;
+                return Tuple.Create(200, "{}");
+            }))
+            {
+                MelvabexConsumer.Address = server.Root;
+                new Clients(Security.CreateSecurityService(Guid.NewGuid(), null, "t")).GetPageOfUnfilteredClients("c-1", 1, 20);
+
+                Assert.Equal("POST /core/v3/companies/c-1/clients/search", server.Requests[1]);
+                Assert.Contains("\"StartIndex\":0", sent);
             }
         }
 
