@@ -1,11 +1,14 @@
 using System.Collections;
+using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using TelveTro.Common.Dashboard;
 using Infragistics.Win;
 using Infragistics.Win.UltraWinGrid;
 using TelveTro.Practice.Infolets;
+using TelveTro.Practice.Infolets.FinancialSummary;
 using Xunit;
 
 namespace Program.Tests.P053
@@ -60,6 +63,18 @@ namespace Program.Tests.P053
                 options.ShowDetails = false;
                 Assert.True(container.Panel2Collapsed);
             }
+        }
+
+        [Fact]
+        public void InvoiceDetailLinesFlagTheCustomValuesOfTheirOwnSheetEntries()
+        {
+            var memory = P059.MemoryDataService.Install();
+            string query = null;
+            memory.Answers["QueryTable"] = call => { query = Regex.Replace(call.Args[0].ToString(), @"\s+", " "); return new DataTable(); };
+
+            PriorInvoicesData.GetDetail(5, null);
+
+            Assert.Contains("(Restrict #<Custom_Value> (And (= table_information_KEY 120) (= row_KEY sheet_entry_KEY)))", query);
         }
 
         [Fact]
