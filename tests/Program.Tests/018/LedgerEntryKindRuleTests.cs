@@ -1,6 +1,9 @@
+using System;
 using System.Data;
 using Program.Tests.P059;
+using TelveTro.Common.License;
 using TelveTro.PracticeSchema;
+using TelveTro.PracticeSchema.License;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.TableModules;
@@ -32,6 +35,31 @@ namespace Program.Tests.P018
             Assert.Equal(PracticeSchemaStrings.LedgerEntry_AmountMustBeLessThanOrEqualToZero(memory.Language), check.GetColumnError("amount"));
             Assert.Equal(PracticeSchemaStrings.LedgerEntry_AmountMustBeGreaterThanOrEqualToZero(memory.Language), serviceCharge.GetColumnError("amount"));
             Assert.True(module.ShouldPostLedgerEntry(check, false));
+        }
+
+        [Fact]
+        public void APostedReceiptWithTheRightSignPassesValidation()
+        {
+            var memory = MemoryDataService.Install();
+            memory.License = new PracticeLicenseData(new[] { new ProductInformation(PracticeProductInformation.PracticeProductCode, "Practice", new sbyte[] { 1, 2, 3, 4, 5, 6, 7 }, true, null) });
+            var firm = memory.Tables.Tables[FirmEntity._TableName];
+            firm.Columns.Add("require_receipt_approval", typeof(bool));
+            firm.Rows[0]["require_receipt_approval"] = false;
+            var data = new DataSet();
+            var entries = data.Tables.Add("Ledger_Entry");
+            foreach (var c in new[] { "bank_account_KEY", "ledger_entry_type_KEY", "client_KEY", "approved__staff_KEY", "posted__staff_KEY" })
+                entries.Columns.Add(c, typeof(int));
+            foreach (var c in new[] { "control_date", "entry_date", "approved_date", "posted_date" })
+                entries.Columns.Add(c, typeof(DateTime));
+            foreach (var c in new[] { "reference", "comments", "internal_comments" })
+                entries.Columns.Add(c, typeof(string));
+            entries.Columns.Add("amount", typeof(decimal));
+            var module = new LedgerEntry(data, memory.Service, new FirmSettings(memory.Service));
+            var day = new DateTime(2024, 5, 2);
+
+            var receipt = entries.Rows.Add(1, (int)LedgerEntryType.Receipt, 7, 1, 1, day, day, day, day, "1001", "", "", -25m);
+
+            Assert.True(module.DataValidation(receipt));
         }
 
         [Fact]
