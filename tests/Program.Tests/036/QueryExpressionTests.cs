@@ -36,6 +36,16 @@ namespace Program.Tests.P036
         }
 
         [Fact]
+        public void SubtractingFromANegationKeepsTheNegation()
+        {
+            var a = new FieldReference("a");
+            var b = new FieldReference("b");
+
+            Assert.Equal("(- (- a) b)", (-a - b).ToString());
+            Assert.Equal("(- a b c)", (a - b - new FieldReference("c")).ToString());
+        }
+
+        [Fact]
         public void StoredColumnNamesBecomeDataSetNamesWithIdForKey()
         {
             Assert.Equal("FilterLineID", FilterProvider.ConvertColumnName("filter_line_KEY"));
