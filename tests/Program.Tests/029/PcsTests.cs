@@ -82,6 +82,15 @@ namespace Program.Tests.P029
         }
 
         [Fact]
+        public void ConversionschemaWritesTheCombinedSchemaInTheEncodingItsHeaderNames()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            Assert.Equal(0, Run("conversionschema", "-folder:" + folder).ExitCode);
+            Assert.Equal("PracticeCSImport", System.Xml.Linq.XDocument.Load(Path.Combine(folder, "PracticeCSImport.xsd")).Root.Attribute("id").Value);
+        }
+
+        [Fact]
         public void ConvertdbShowsUsageWithoutAConnectionStringAndRejectsABadOne()
         {
             var (exitCode, output) = Run("convertdb", "-shrink");
