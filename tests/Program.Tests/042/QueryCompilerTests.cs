@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Linq;
 using System.Reflection;
+using TelveTro.Common;
 using TelveTro.Common.DataAccess.Server;
 using TelveTro.Common.DataAccess.SqlServer;
 using TelveTro.Common.DataService;
@@ -66,6 +67,50 @@ namespace Program.Tests.P042
             var provider = new OfflineSqlProvider(Program.Tests.P074.CatalogResultSets.Load(), "Practice3");
 
             Assert.ThrowsAny<Exception>(() => provider.ExpressionToQueryText(new TableReference("Nowhere")));
+        }
+
+        /// <summary>The text the compiled script sends; with no connection the command is refused once filled in.</summary>
+        private static string CommandTextOf(SqlDataAccessProvider provider, DataAccessScript script)
+        {
+            var command = new System.Data.SqlClient.SqlCommand();
+            Assert.Throws<InvalidOperationException>(() => provider.CompileScriptReader(script)(command, new object[0]));
+            return command.CommandText;
+        }
+
+        [Fact]
+        public void AScriptCallsAStoredProcedureThatTakesNoArguments()
+        {
+            var provider = new OfflineSqlProvider(Program.Tests.P074.CatalogResultSets.Load(), "Practice4");
+            var script = provider.CreateScript();
+            script.CallProcedure(Symbol.Intern("dp_Client_refresh"));
+
+            Assert.Contains("EXEC dbo.\"dp_Client_refresh\"", CommandTextOf(provider, script));
+        }
+
+        [Fact]
+        public void ARowInsertedWithAColumnTheTableLacksSendsOnlyTheTablesColumns()
+        {
+            var provider = new OfflineSqlProvider(Program.Tests.P074.CatalogResultSets.Load(), "Practice5");
+            var script = provider.CreateScript();
+            script.InsertRow(new PhysicalTableReference("Invoice"), Expression.TrueTable.Extend(new FieldReference("invoice_KEY"), 7)
+                .Extend(new FieldReference("amount"), 12.5m).Extend(new FieldReference("scratch_note"), "x"));
+
+            string sql = CommandTextOf(provider, script);
+            Assert.Contains("INSERT dbo.\"Invoice\"", sql);
+            // The values inserted are the select list before any FROM: the extra column may be read, not inserted.
+            Assert.DoesNotContain("scratch_note", sql.Split(new[] { "FROM" }, StringSplitOptions.None)[0]);
+        }
+
+        [Fact]
+        public void ADateMovedOnByDaysIsWrittenAsIsoTextWhenReadAsText()
+        {
+            var provider = new OfflineSqlProvider(Program.Tests.P074.CatalogResultSets.Load(), "Practice6");
+            var script = provider.CreateScript();
+            var due = new FieldReference("due_text");
+            script.ReadQuery(new TableReference("Client")
+                .Extend(due, new FieldReference("update_date").AddDays(30).Coerce(CommonScalarType.LargeString)).DropAllBut(due));
+
+            Assert.Contains("CONVERT(nvarchar(max), DATEADD(day, @_V1, _T1.\"update_date\"), 126)", CommandTextOf(provider, script));
         }
     }
 }
