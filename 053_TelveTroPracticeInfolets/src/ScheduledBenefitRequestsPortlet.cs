@@ -212,11 +212,12 @@ namespace TelveTro.Practice.Infolets
 		}
 
 		/// <summary>
-		/// A failed load is only logged and the grid is cleared; the throbber is not hidden here.
+		/// A failed load is only logged, the throbber is hidden and the grid is cleared.
 		/// </summary>
 		private void _limiter_Failed( object sender, ThreadExceptionEventArgs e )
 		{
 			Logger.Warning(e.Exception);
+			this.ThrobberVisible = false;
 			this._grid.DataSource = null;
 		}
 
