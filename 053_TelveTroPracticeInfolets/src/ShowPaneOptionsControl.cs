@@ -77,7 +77,7 @@ namespace TelveTro.Practice.Infolets
                 this._checkBox.Checked = ShowPaneCheckboxDefault;
             else
                 this._checkBox.Checked = bool.Parse(XElement.Parse(value)
-                    .Descendants(this.StateKey)
+                    .DescendantsAndSelf(this.StateKey)
                     .Select(option => option.Value)
                     .FirstOrDefault() ?? ShowPaneCheckboxDefault.ToString());
         }
