@@ -78,7 +78,7 @@ namespace TelveTro.Practice.Infolets.SolutionsPortlet {
     private void OnThemeComboBoxOnTextChanged(
       object sender, EventArgs e) {
       // Applies the choice at once as a preview. Without Bar, only the combo changes.
-      if (Bar != null) {
+      if (Bar != null && _themeComboBox.SelectedItem != null) {
         Bar.ViewStyle =
           (UltraExplorerBarViewStyle)
             _themeComboBox.SelectedItem.DataValue;
@@ -87,7 +87,7 @@ namespace TelveTro.Practice.Infolets.SolutionsPortlet {
 
     private void OnViewComboBoxOnTextChanged(
       object sender, EventArgs e) {
-      if (Bar != null) {
+      if (Bar != null && _viewComboBox.SelectedItem != null) {
         Bar.GroupSettings.Style =
           (GroupStyle)_viewComboBox.SelectedItem.DataValue;
       }
