@@ -520,8 +520,8 @@ namespace TelveTro.Practice.Infolets.Staff
 
         private void refreshTimer_Tick(object sender, EventArgs e)
         {
-            // Each tick repaints the control. It does not call RefreshData.
-            this.Refresh();
+            // Each tick reloads the notifications through RefreshData.
+            RefreshData();
         }
 
         #region Portlet static methods
