@@ -210,12 +210,12 @@ namespace TelveTro.Practice.Infolets {
               .Rename(Fields.ScheduleItemKey, WorkQueueDataConstants.ScheduleItemKey)
               .Rename(Fields.IsAllDayEvent, WorkQueueDataConstants.IsAllDayEvent)
               .Rename(Fields.RemainingHours, WorkQueueDataConstants.RemainingHours);
-            // Priority holds the priority description text at this point, so the third sort key
-            // orders by that text, not by PrioritySort.
+            // PrioritySort holds the priority sort value at this point, so the third sort key
+            // orders by that value, not by the Priority description text.
             var ordering = new OrderingListElement[] {
                                                           Expression.Ascending(new FieldReference(WorkQueueDataConstants.StartDateUtc)),
                                                           Expression.Ascending(new FieldReference(WorkQueueDataConstants.IsAllDayEvent)),
-                                                          Expression.Descending(new FieldReference(WorkQueueDataConstants.Priority))
+                                                          Expression.Descending(new FieldReference(WorkQueueDataConstants.PrioritySort))
                                                       };
             // Ordering is applied in the query, before ItemType is translated below, so the row
             // order does not depend on the translated text.
