@@ -229,6 +229,8 @@ namespace TelveTro.Practice.Infolets
 		private void _grid_DoubleClickRow(object sender, DoubleClickRowEventArgs e)
 		{
 			UltraGridRow row = e.Row;
+			if (null == row || !row.IsDataRow)
+				return;
 
 			// The row must carry ledger_entry_type_KEY, ledger_entry_KEY and a non-null
 			// control_date. Both grids share this handler, so both data sources need these

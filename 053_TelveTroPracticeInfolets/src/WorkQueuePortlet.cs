@@ -201,6 +201,8 @@ namespace TelveTro.Practice.Infolets
 
 		void _grid_DoubleClickRow(object sender, DoubleClickRowEventArgs e)
 		{
+			if (e.Row == null || !e.Row.IsDataRow)
+				return;
 			OpenScheduleItemArgs openArgs = new OpenScheduleItemArgs
 			{
 				ScheduleItemType = (ScheduleItemType)e.Row.Cells["ScheduleItemTypeKey"].Value,

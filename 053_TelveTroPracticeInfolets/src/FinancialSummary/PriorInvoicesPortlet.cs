@@ -470,6 +470,8 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 
         private void _summaryGrid_DoubleClickRow(object sender, DoubleClickRowEventArgs e)
         {
+            if (e.Row == null || !e.Row.IsDataRow)
+                return;
             // The double click passes the row's ledger_entry_KEY, not invoice_KEY, as the single
             // key for the detail billing screen.
             PortletBase.ShowScreen(this, "DetailBillingScreen", "TelveTro.Practice.Billing", new DetailBillingLinkInfo(new[] { (int)e.Row.Cells["ledger_entry_KEY"].Value }, this));
