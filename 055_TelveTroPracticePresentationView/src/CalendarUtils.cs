@@ -956,7 +956,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             }
 
             // calculate rows needed to view a month
-            var calculatedRowsForMonth = (int)Math.Ceiling(Formatter.CurrentCulture.Calendar.GetDaysInMonth(date.Year, date.Month) / 7.0);
+            var calculatedRowsForMonth = (int)Math.Ceiling(((firstDayOfMonth - firstDayOfSelection).Days + Formatter.CurrentCulture.Calendar.GetDaysInMonth(date.Year, date.Month)) / 7.0);
 
             // Now add the weeks of the month to highlight the month
             var dateRanges = alternate ? calendarUltraCalendarInfo.AlternateSelectedDateRanges : calendarUltraCalendarInfo.SelectedDateRanges;
