@@ -118,6 +118,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 				_editTasksProjectMenuItem.Click += _editTasksProjectMenuItem_Click;
 				_removeStaffToolStripMenuItem.Click += staffMenuItem_Click;
 				_appointmentDescriptionFormatTypeItem = new ToolStripMenuItem(@"To Be Determined");
+				_appointmentDescriptionFormatTypeItem.Click += _appointmentDescriptionFormatTypeItem_Click;
 				ContextMenuStrip = _contextMenuStrip;
 			}
 			ultraWeekView1.AfterActiveOwnerChanged += UltraWeekView_AfterActiveOwnerChanged;
@@ -450,20 +451,14 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 				if (ScheduleItemDescriptionFormatType == ScheduleItemDescriptionFormatType.Client)
 				{
 					_appointmentDescriptionFormatTypeItem.Text = Strings.CalendarScreens_DisplayItemCentricContextMenuItem;
-					_appointmentDescriptionFormatTypeItem.Click += delegate
-					{
-						ScheduleItemDescriptionFormatType = ScheduleItemDescriptionFormatType.Item;
-					};
+					_appointmentDescriptionFormatTypeItem.Tag = ScheduleItemDescriptionFormatType.Item;
 				}
 				else
 				{
 					string scheduleItemGlossaryName = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular;
 					_appointmentDescriptionFormatTypeItem.Text =
 						StringFormatter.Format(Strings.CalendarScreens_DisplayClientCentricContextMenuItem, scheduleItemGlossaryName);
-					_appointmentDescriptionFormatTypeItem.Click += delegate
-					{
-						ScheduleItemDescriptionFormatType = ScheduleItemDescriptionFormatType.Client;
-					};
+					_appointmentDescriptionFormatTypeItem.Tag = ScheduleItemDescriptionFormatType.Client;
 				}
 				_contextMenuStrip.Items.Add(new ToolStripSeparator());
 				_contextMenuStrip.Items.Add(_appointmentDescriptionFormatTypeItem);
@@ -471,6 +466,13 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 
 
 			OnContextMenuOpened();
+		}
+
+		private void _appointmentDescriptionFormatTypeItem_Click(object sender, EventArgs e)
+		{
+			// the tag holds the format type to switch to, set when the menu opened
+			if (_appointmentDescriptionFormatTypeItem.Tag is ScheduleItemDescriptionFormatType)
+				ScheduleItemDescriptionFormatType = (ScheduleItemDescriptionFormatType)_appointmentDescriptionFormatTypeItem.Tag;
 		}
 
 		private void OnContextMenuOpened()
@@ -1041,7 +1043,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 		{
 			if (ultraDayView1.Visible) return ultraDayView1.SelectedTimeSlotRange.StartDateTime;
 
-			return CalendarInfo.SelectedAppointments != null && CalendarInfo.SelectedAppointments.Count > 0
+			return CalendarInfo.SelectedAppointments != null && CalendarInfo.SelectedAppointments.Count > 0 && CalendarInfo.SelectedDateRanges.Count > 0
 				? CalendarInfo.SelectedDateRanges[0].StartDate : (DateTime?)null;
 		}
 
