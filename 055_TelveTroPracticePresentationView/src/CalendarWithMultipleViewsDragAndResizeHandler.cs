@@ -327,6 +327,14 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                         staffKey = Formatter.ParseInteger(e.InitialOwner.Key, CultureInfo.InvariantCulture);
                     }
 
+                    if (!staffKey.HasValue)
+                    {
+                        // if ownerkey doesnt exist (unassigned), cancel dragging.
+                        e.Cancel = true;
+                        Logger.Warning("Owner Key is null");
+                        break;
+                    }
+
                     // Default length in minutes from the exclusive end; all-day events replace it
                     // below.
                     int duration = (int)(scheduleItemAppt.ExclusiveEndDate - scheduleItemAppt.StartDateTime).TotalMinutes;
