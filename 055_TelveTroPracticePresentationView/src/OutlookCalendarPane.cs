@@ -461,6 +461,14 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             // Checkboxes are only built at run time; in the designer the panel stays empty.
             if ( !DesignMode && !ZenlelixEnvironment.InVisualStudio )
             {
+                foreach (var oldCheckBox in _itemPanel.Controls.OfType<CheckBox>().Where(c => c.Tag is AppointmentTypeOption).ToList())
+                {
+                    oldCheckBox.CheckedChanged -= checkBox_CheckedChanged;
+                    oldCheckBox.DataBindings.Clear();
+                    _itemPanel.Controls.Remove(oldCheckBox);
+                    oldCheckBox.Dispose();
+                }
+
                 int h = 0;
                 const int minHeight = 75;
                 var padding = new Padding(7, 1, 0, 0);
