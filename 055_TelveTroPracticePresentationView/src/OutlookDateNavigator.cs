@@ -93,11 +93,11 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             {
                 // A 14-day selection is full for day clicks, so one more day is refused before
                 // anything changes.
-                if (day != null && (SelectedDateRanges.SelectedDaysCount == 14))
+                if (day != null && !clearExistingSelection && (SelectedDateRanges.SelectedDaysCount == 14))
                     return false;
 
                 // 42 days is six weeks, the cap for week selection.
-                if (week != null && (SelectedDateRanges.SelectedDaysCount == 42))
+                if (week != null && !clearExistingSelection && (SelectedDateRanges.SelectedDaysCount == 42))
                     return false;
 
                 // The pane is told a selection is starting before the ranges are touched, so
@@ -206,16 +206,16 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                 var dateTimeSpan = endDate.Subtract(startDate);
 
                 // Day ranges are capped at 14 days past the start, week ranges and translated day
-                // ranges at 42; for example a start of the 1st and an end of the 20th becomes the
+                // ranges at 41 (six whole weeks); for example a start of the 1st and an end of the 20th becomes the
                 // 1st to the 15th.
                 int differenceInDays = 14;
                 //we are doing a week or we need to cap the days at 6 weeks
                 if (week != null || _isInTranslationMode)
-                    differenceInDays = 42;
+                    differenceInDays = 41;
 
                 // Only the end is moved, so the pivot side of the range is always kept.
-                if ((int)dateTimeSpan.TotalDays > differenceInDays)
-                    endDate = startDate.AddDays(differenceInDays);
+                if (Math.Abs((int)dateTimeSpan.TotalDays) > differenceInDays)
+                    endDate = startDate.AddDays(dateTimeSpan.Ticks < 0 ? -differenceInDays : differenceInDays);
 
 
                 //The reason we add the days to the selected date range is because SelectedDateRang.Add will go off
