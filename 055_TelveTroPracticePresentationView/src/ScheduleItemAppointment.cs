@@ -29,7 +29,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
         public ScheduleItemAppointment(SerializationInfo info, StreamingContext context)
             : base(info, context)
         {
-            // Only the two custom values written by GetObjectData are restored here; other entries
+            // Only the custom values written by GetObjectData are restored here; other entries
             // are ignored in this loop.
             foreach (SerializationEntry entry in info)
             {
@@ -44,6 +44,28 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                         break;
                     case "ScheduleItemKey":
                         ScheduleItemKey = (int) Utils.DeserializeProperty(entry, typeof (int), ScheduleItemKey);
+                        break;
+                    case "ScheduleItemType":
+                        _scheduleItemType =
+                            (ScheduleItemType) Utils.DeserializeProperty(entry, typeof (ScheduleItemType),
+                                                                         _scheduleItemType);
+                        break;
+                    case "OriginalDurationInMinutes":
+                        _originalDurationInMinutes =
+                            (int) Utils.DeserializeProperty(entry, typeof (int), _originalDurationInMinutes);
+                        break;
+                    case "OrignalEndDateExclusive":
+                        _orignalEndDateExclusive =
+                            (DateTime) Utils.DeserializeProperty(entry, typeof (DateTime), _orignalEndDateExclusive);
+                        break;
+                    case "ScheduleEntryKey":
+                        ScheduleEntryKey = (int?) entry.Value;
+                        break;
+                    case "ScheduleEntryScheduledMinutes":
+                        ScheduleEntryScheduledMinutes = (int?) entry.Value;
+                        break;
+                    case "CalendarCategoryKey":
+                        CalendarCategoryKey = (int?) entry.Value;
                         break;
                 }
             }
@@ -125,6 +147,12 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             // These names must match the cases read in the deserialization constructor.
             info.AddValue("ScheduleItemDateType", ScheduleItemDateType);
             info.AddValue("ScheduleItemKey", ScheduleItemKey);
+            info.AddValue("ScheduleItemType", _scheduleItemType);
+            info.AddValue("OriginalDurationInMinutes", _originalDurationInMinutes);
+            info.AddValue("OrignalEndDateExclusive", _orignalEndDateExclusive);
+            info.AddValue("ScheduleEntryKey", ScheduleEntryKey);
+            info.AddValue("ScheduleEntryScheduledMinutes", ScheduleEntryScheduledMinutes);
+            info.AddValue("CalendarCategoryKey", CalendarCategoryKey);
         }
     }
 }
