@@ -265,7 +265,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                     // If hours are being displayed in minutes, then
                     // show an hour interval that scrolls with the minutes.
                     //
-                    var hourInterval = new TimeInterval(data.Interval + 1, TimeIntervalUnits.Hours);
+                    var hourInterval = new TimeInterval(1, TimeIntervalUnits.Hours);
                     hourInterval.HeaderTextFormat = "d";
                     UltraTimeLine.AdditionalIntervals.Add(hourInterval);
                 }
@@ -307,9 +307,8 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 
         public Enum DateIntervalUnitsValue
         {
-            // SelectedItem is the bound row view, not the enum value, so this cast does not follow
-            // the combo's ValueMember.
-            get { return (Enum)_cmbViewStyle.SelectedItem; }
+            // SelectedValue follows the combo's ValueMember, so it is the enum value of the row.
+            get { return (Enum)_cmbViewStyle.SelectedValue; }
         }
 
         public int Interval
