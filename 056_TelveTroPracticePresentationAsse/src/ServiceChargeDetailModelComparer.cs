@@ -25,14 +25,14 @@ namespace TelveTro.Practice.Presentation.AssessServiceCharges
             var model1 = (IServiceChargeDetailModel)( (UltraGridCell)x ).Row.ListObject;
             var model2 = (IServiceChargeDetailModel)( (UltraGridCell)y ).Row.ListObject;
 
-            // An adjustment on the left always sorts after, even against another adjustment, so
-            // two adjustments never compare as equal and their order is unstable.
-            if ( model1.IsAdjustment )
+            // An adjustment always sorts after a regular charge; two adjustments are ordered by
+            // the past-due ledger entry key like regular charges.
+            if ( model1.IsAdjustment && !model2.IsAdjustment )
             {
                 return 1;
             }
 
-            if ( model2.IsAdjustment )
+            if ( model2.IsAdjustment && !model1.IsAdjustment )
             {
                 return -1;
             }
