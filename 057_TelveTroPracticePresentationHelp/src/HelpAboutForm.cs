@@ -147,10 +147,10 @@ namespace TelveTro.Practice.Presentation.Help
 		{
 		    using (var graphics = control.CreateGraphics())
 		    {
-		        // Multiplies by 96/DpiX rather than DpiX/96, so the result shrinks as DPI rises.
-		        // At 96 DPI 60 stays 60; at 144 DPI it becomes Ceiling(40) = 40. Ceiling never
+		        // Multiplies by DpiX/96, so the result grows as DPI rises.
+		        // At 96 DPI 60 stays 60; at 144 DPI it becomes Ceiling(90) = 90. Ceiling never
 		        // rounds a nonzero fraction down to less space.
-		        return (int)Math.Ceiling(value * (96d / graphics.DpiX));
+		        return (int)Math.Ceiling(value * (graphics.DpiX / 96d));
 		    }
 		}
 		#endregion
