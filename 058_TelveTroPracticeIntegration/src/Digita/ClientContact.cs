@@ -134,9 +134,8 @@ namespace TelveTro.Practice.Integration.Digita
         /// </summary>
         private void Table_RowChanged(object sender, DataRowChangeEventArgs e)
         {
-            // Rollback and Delete are skipped because the row's current values may be gone or
-            // about to go.
-            if (e.Action == DataRowAction.Rollback || e.Action == DataRowAction.Delete || e.Row != DataSource)
+            // Delete is skipped because the row's current values are about to go.
+            if (e.Action == DataRowAction.Delete || e.Row != DataSource)
                 return;
 
             Refresh();
