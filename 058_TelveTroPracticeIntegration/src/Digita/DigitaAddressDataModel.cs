@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
 namespace TelveTro.Practice.Integration.Digita
@@ -29,9 +30,9 @@ namespace TelveTro.Practice.Integration.Digita
         protected void CopyTo(DigitaAddressDataModel model)
         {
             base.CopyTo(model);
-            // The same collection instance is shared rather than duplicated, so adding a line to a
-            // copy also changes the original.
-            model.AddressLines = AddressLines;
+            // The lines are duplicated into a new collection, so adding a line to a copy does not
+            // change the original.
+            model.AddressLines = new Collection<string>(new List<string>(AddressLines));
             model.Town = Town;
             model.County = County;
             model.Postcode = Postcode;
