@@ -129,9 +129,10 @@ namespace TelveTro.Practice.Integration.Digita {
     }
 
     public override bool Equals(object obj) {
-      // Equality is decided only by the hash, so two different entities whose hashes collide
-      // compare equal. A null obj throws.
-      return ((this.GetHashCode() == obj.GetHashCode()) ? true : false);
+      // Equality is decided by Id, LocalId and EntityType, as in the == operator. A null obj or
+      // an object of another type is not equal.
+      var other = obj as DigitaEntity;
+      return (!ReferenceEquals(other, null) && this == other);
     }
 
     public static EntityType GetEntityTypeFromMetadata(string metadata) {
