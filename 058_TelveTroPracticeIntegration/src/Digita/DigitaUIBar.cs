@@ -247,6 +247,11 @@ namespace TelveTro.Practice.Integration.Digita
             _PopupManager.Tools.Clear();
             _PopupManager.Tools.Add(_PopupMenu);
 
+            if (_Controller.ClientContacts == null)
+            {
+                return;
+            }
+
             foreach (var clientContact in _Controller.ClientContacts.List)
             {
                 if (clientContact.DataSource[ContactEntity.DigitaEntityId] is DBNull)
@@ -330,7 +335,7 @@ namespace TelveTro.Practice.Integration.Digita
 
                     // With no contacts the caption keeps its last text; the button is disabled
                     // above in that case.
-                    if (_Controller.ClientContacts.List.Count > 0)
+                    if (_Controller.ClientContacts != null && _Controller.ClientContacts.List.Count > 0)
                     {
                         var contact = _Controller.ClientContacts.List.FirstOrDefault(x => x.Id == _Controller.ClientContacts.SelectedContactId);
                         // If the selected id matches no contact, the caption becomes "Edit " with
