@@ -830,7 +830,7 @@ namespace TelveTro.Practice.Integration.GoFileRoom
                 }
 
                 reader.Read();
-                if (reader.NodeType == XmlNodeType.Text)
+                if (reader.NodeType == XmlNodeType.Text || reader.NodeType == XmlNodeType.CDATA)
                 {
                     var val = reader.Value;
                     if (int.TryParse(val, NumberStyles.Integer, CultureInfo.InvariantCulture, out var statusValue))
