@@ -97,9 +97,12 @@ namespace TelveTro.Practice.Integration.GoFileRoom
             }
 
             // GetIndexes returns null when the index list cannot be fetched or is empty. The
-            // foreach would then throw NullReferenceException when this iterator is first
-            // enumerated.
+            // iterator then yields nothing.
             IEnumerable<Index> indexes = GoFileRoom.Utilities.GetIndexes(session, drawerId);
+            if (indexes == null)
+            {
+                yield break;
+            }
             foreach (Index index in indexes)
             {
                 // Only the first matching mapping row is used. If no row matches, the index is
@@ -181,10 +184,9 @@ namespace TelveTro.Practice.Integration.GoFileRoom
 
         private static bool ValidateLength(IGoFileRoomSession session, string drawerId, IndexMapping indexMapping, IEnumerable<IndexMapping> indexesAndValues, ref string errorMessage)
         {
-            // Throws NullReferenceException if the value is null. Callers are expected to supply a
-            // non-null IndexValue.Value, which GetResolvedIndexValues normalises for dynamic and
-            // custom field values.
-            return indexMapping.IndexValue.Value.Length <= indexMapping.Index.MaxLength || GenerateErrorMessage(IntegrationStrings.Utilities_IndexValueTooLong, ref errorMessage);
+            // A null value is treated as empty. GetResolvedIndexValues normalises dynamic and
+            // custom field values to non-null.
+            return (indexMapping.IndexValue.Value ?? string.Empty).Length <= indexMapping.Index.MaxLength || GenerateErrorMessage(IntegrationStrings.Utilities_IndexValueTooLong, ref errorMessage);
         }
 
         private static bool ValidateRequired(IGoFileRoomSession session, string drawerId, IndexMapping indexMapping, IEnumerable<IndexMapping> indexesAndValues, ref string errorMessage)
@@ -201,7 +203,7 @@ namespace TelveTro.Practice.Integration.GoFileRoom
         {
             // This asks the session for at most one matching lookup value. The result is true when
             // the parsed response reports a match.
-            return GoFileRoomXml.ParseGetLookupValues(session.GetLookupValues(drawerId, indexMapping.Index.DisplayName, indexMapping.IndexValue.Value, 1, 1)) ||
+            return GoFileRoomXml.ParseGetLookupValues(session.GetLookupValues(drawerId, indexMapping.Index.DisplayName, indexMapping.IndexValue.Value ?? string.Empty, 1, 1)) ||
                    GenerateErrorMessage(IntegrationStrings.Utilities_LookupListInvalidSelection, ref errorMessage);
         }
 
@@ -285,20 +287,20 @@ namespace TelveTro.Practice.Integration.GoFileRoom
         {
             // This checks characters only. "1-2" passes, and an empty string passes because
             // TrueForAll over no elements is true.
-            return Array.TrueForAll(indexMapping.IndexValue.Value.ToCharArray(), c => char.IsDigit(c) || c == '-') || GenerateErrorMessage(IntegrationStrings.Utilities_IntegersMustBeDigits, ref errorMessage);
+            return Array.TrueForAll((indexMapping.IndexValue.Value ?? string.Empty).ToCharArray(), c => char.IsDigit(c) || c == '-') || GenerateErrorMessage(IntegrationStrings.Utilities_IntegersMustBeDigits, ref errorMessage);
         }
 
         private static bool ValidateFloatChars(IGoFileRoomSession session, string drawerId, IndexMapping indexMapping, IEnumerable<IndexMapping> indexesAndValues, ref string errorMessage)
         {
             // Character check only. "1.2.3" and "--" both pass.
-            return Array.TrueForAll(indexMapping.IndexValue.Value.ToCharArray(), c => char.IsDigit(c) || c == '.' || c == '-') || GenerateErrorMessage(IntegrationStrings.Utilities_FloatsMustBeDigits, ref errorMessage);
+            return Array.TrueForAll((indexMapping.IndexValue.Value ?? string.Empty).ToCharArray(), c => char.IsDigit(c) || c == '.' || c == '-') || GenerateErrorMessage(IntegrationStrings.Utilities_FloatsMustBeDigits, ref errorMessage);
         }
 
         private static bool ValidateCurrencyChars(IGoFileRoomSession session, string drawerId, IndexMapping indexMapping, IEnumerable<IndexMapping> indexesAndValues, ref string errorMessage)
         {
             // Character check only. "$", "$-" and "1$2" all pass. The value's length and format
             // are not checked here.
-            return Array.TrueForAll(indexMapping.IndexValue.Value.ToCharArray(), c => char.IsDigit(c) || c == '.' || c == '-' || c == '$') || GenerateErrorMessage(IntegrationStrings.Utilities_CurrencyMustBeDigits, ref errorMessage);
+            return Array.TrueForAll((indexMapping.IndexValue.Value ?? string.Empty).ToCharArray(), c => char.IsDigit(c) || c == '.' || c == '-' || c == '$') || GenerateErrorMessage(IntegrationStrings.Utilities_CurrencyMustBeDigits, ref errorMessage);
         }
 
         private static bool ValidateDateFormat(IGoFileRoomSession session, string drawerId, IndexMapping indexMapping, IEnumerable<IndexMapping> indexesAndValues, ref string errorMessage)
