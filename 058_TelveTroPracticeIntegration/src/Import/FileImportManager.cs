@@ -219,14 +219,33 @@ namespace TelveTro.Practice.Integration.Import
 
         private static void HandleOperationCompleted(FileImportAsyncOperation operation, Queue queue)
         {
-            // Only one request is dequeued per completion; the next one waits for the following
-            // Completed event.
-            if (operation.IsDone && (queue.Count > 0))
+            // Requests that would not start are skipped; only one run is started per completion,
+            // and the next one waits for the following Completed event.
+            if (operation.IsDone)
             {
-                var next = queue.Dequeue() as FileImportRequest;
-                StartOperation(operation, next);
+                while (queue.Count > 0)
+                {
+                    var next = queue.Dequeue() as FileImportRequest;
+                    if (next != null && CanStart(next))
+                    {
+                        StartOperation(operation, next);
+                        break;
+                    } // if
+                } // while
             } // if
         }   // HandleOperationCompleted()
+
+        private static bool CanStart(FileImportRequest fileImportRequest)
+        {
+            if (String.IsNullOrEmpty(fileImportRequest.FileName) || String.IsNullOrEmpty(fileImportRequest.IntegrationDataType))
+            {
+                return false;
+            } // if
+
+            var importedTypes = new StringCollection();
+            importedTypes.AddRange(IntegrationDataFacade.GetAutomaticallyImportedTypes());
+            return importedTypes.Contains(fileImportRequest.IntegrationDataType);
+        }   // CanStart()
 
         private void OnImported(ImportedEventArgs e)
         {
