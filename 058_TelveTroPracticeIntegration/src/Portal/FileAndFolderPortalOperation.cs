@@ -131,9 +131,9 @@ namespace TelveTro.Practice.Integration.Portal
       if (!SetWebClientCredential(WebClient.Headers)) return;
       try
       {
-        // The file path is taken from OriginalString, so the destination must be a file URI. The
+        // The file path is taken from LocalPath, so the destination must be a file URI. The
         // context is passed as user state and comes back as the Tag in the handlers.
-        WebClient.DownloadFileAsync(new Uri(url), Context.Destination.OriginalString, Context);
+        WebClient.DownloadFileAsync(new Uri(url), Context.Destination.LocalPath, Context);
       }
       catch (WebException ex)
       {
