@@ -467,7 +467,7 @@ namespace TelveTro.Practice.Integration.Portal
 
                         zipOutputStream.PutNextEntry(new ZipEntry(uploadFileName));
                         long amountCopied = 0;
-                        using (FileStream uploadFileStream = new FileStream(fileLocation.LocalPath, FileMode.Open))
+                        using (FileStream uploadFileStream = new FileStream(fileLocation.LocalPath, FileMode.Open, FileAccess.Read))
                         {
                             FileInfo fileInfo = new FileInfo(fileLocation.LocalPath);
                             int readLength;
