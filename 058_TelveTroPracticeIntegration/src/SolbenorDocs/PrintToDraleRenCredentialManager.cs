@@ -67,9 +67,9 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
                     userContext.DraleRenSession = createResult.Session;
                     return true;
 
-                // Rejected is deliberately not handled here, so only an Error result triggers the
-                // reaction. Both paths return false.
-                case DraleRenSessionCreateResult.ResultType.Error:
+                // Only a rejected token triggers the reaction; an Error result returns false
+                // silently. Both paths return false.
+                case DraleRenSessionCreateResult.ResultType.Rejected:
                     ReactToSolbenorLoginFailedError(isKickoffLogin: false);
                     break;
             }
