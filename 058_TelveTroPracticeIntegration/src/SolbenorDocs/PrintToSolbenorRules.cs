@@ -77,7 +77,11 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
 										// looked up by name in the same folder.
 										var getResult = GetDocumentIdFromSolbenor(credentialManager, folderType, folderId, fileName);
 										if (getResult.Data != null)
-											UpdateDocumentInSolbenor(credentialManager, folderType, folderId, (string) getResult.Data, fileName, filePath);
+										{
+											var updateResult = UpdateDocumentInSolbenor(credentialManager, folderType, folderId, (string) getResult.Data, fileName, filePath);
+											if (updateResult.Exception != null)
+												AddFeedbackForDocumentError(feedbackManager, fileName, updateResult.Exception);
+										}
 										else if (getResult.Exception != null)
 											AddFeedbackForDocumentError(feedbackManager, fileName, getResult.Exception);
 									}
@@ -444,8 +448,8 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
 
 					}
 
-					// Failures are only logged here, and the caller in AddDocumentToSolbenor does not
-					// look at the result.
+					// Failures are only logged here, and the caller in AddDocumentToSolbenor reports
+					// them to the user from the result.
 					result = new DraleRenResult { Exception = rex };
 					Logger.Error(rex);
 				}
