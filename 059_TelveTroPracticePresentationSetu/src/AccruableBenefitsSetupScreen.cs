@@ -72,7 +72,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 var highestToMonth = 0;
                 foreach (DataRow r in ActivityFacade.RowsOfTable("Accruable_Benefit_Allowance_By_Month"))
-                    if (r.Field<int>(AccruableBenefitAllowanceByMonthEntity.ToMonth) > highestToMonth)
+                    if (r.RowState != DataRowState.Deleted && r.Field<int>(AccruableBenefitAllowanceByMonthEntity.ToMonth) > highestToMonth)
                         highestToMonth = r.Field<int>(AccruableBenefitAllowanceByMonthEntity.ToMonth);
 
                 // int.MaxValue in ToMonth marks the open-ended final band. A row is appended only
@@ -80,8 +80,8 @@ namespace TelveTro.Practice.Presentation.Setup
                 // bands ending at 12 and 24, highestToMonth is 24, so a row from 25 to
                 // int.MaxValue is added.
                 var lastMonthHasBeenAdded = highestToMonth != int.MaxValue;
-                var tableHasNoRows = dataTable.Rows.Count == 0;
-                // The null check on dataTable comes after dataTable.Rows has already been read, so
+                var tableHasNoRows = dataTable.Select().Length == 0;
+                // The null check on dataTable comes after dataTable has already been read, so
                 // the table must exist before this method is called.
                 if (dataTable != null && (tableHasNoRows || lastMonthHasBeenAdded))
                 {
@@ -89,7 +89,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // existing rows. Only the first row of an empty table takes the fixed-hours
                     // value, falling back to the column default when the calculator holds no
                     // number.
-                    decimal? fixedHours = lastMonthHasBeenAdded && dataTable.Rows.Count > 0 ? (decimal?)0 : GetFixedHours();
+                    decimal? fixedHours = lastMonthHasBeenAdded && !tableHasNoRows ? (decimal?)0 : GetFixedHours();
                     DataRow newRow = dataTable.NewRow();
                     // The first row starts at month 0, and every later row starts one month after
                     // the highest existing ToMonth, so no month is left uncovered.
@@ -126,8 +126,16 @@ namespace TelveTro.Practice.Presentation.Setup
             int count = dataTable.Rows.Count;
             for (int i = count - 1; i >= 0; i--)
             {
-                dataTable.Rows.RemoveAt(i);
+                dataTable.Rows[i].Delete();
             }
+        }
+
+        private static DataRow FirstLiveRow(DataTable dataTable)
+        {
+            foreach (DataRow row in dataTable.Rows)
+                if (row.RowState != DataRowState.Deleted)
+                    return row;
+            return null;
         }
 
         void DisplayMonthlyAllowanceForm()
@@ -163,7 +171,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         // month bands clears every staff-level row.
                         DeleteTableRows(ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Staff_Level"]);
                         _allowanceFixedHoursDropDownCalculator.Value =
-                            dataTable.Rows[0][AccruableBenefitAllowanceByMonthEntity.Allowance];
+                            FirstLiveRow(dataTable)[AccruableBenefitAllowanceByMonthEntity.Allowance];
                         // Rows marked Deleted still count in Rows.Count, so they are subtracted.
                         // Exactly one live row switches the choice back to fixed hours.
                         DataTable deleted = dataTable.GetChanges(DataRowState.Deleted);
@@ -430,10 +438,13 @@ namespace TelveTro.Practice.Presentation.Setup
                 decimal? fixedHours = GetFixedHours();
                 if (fixedHours != null)
                 {
-                    // Values above the calculator's MaxValue reset the control to 0. The
-                    // fixedHours value already read is still the one rounded and stored below.
+                    // Values above the calculator's MaxValue reset the control to 0, and 0 is
+                    // the value rounded and stored below.
                     if (fixedHours.Value > _allowanceFixedHoursDropDownCalculator.MaxValue)
+                    {
                         _allowanceFixedHoursDropDownCalculator.Value = 0d;
+                        fixedHours = 0m;
+                    }
                     // Rounding is to 2 decimals, away from zero. For example, 7.125 becomes 7.13
                     // and 7.124 becomes 7.12.
                     fixedHours = Math.Round(fixedHours.Value, 2, MidpointRounding.AwayFromZero);
@@ -442,13 +453,13 @@ namespace TelveTro.Practice.Presentation.Setup
                     DataTable dataTable = ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Month"];
                     // An empty table gets its first, open-ended row, which takes its allowance
                     // from the calculator.
-                    if (dataTable.Rows.Count == 0)
+                    DataRow firstRow = FirstLiveRow(dataTable);
+                    if (firstRow == null)
                     {
                         MaybeAddOpenEndedRow();
                     }
                     else
                     {
-                        DataRow firstRow = dataTable.Rows[0];
 
                         // Boxed comparison of the nullable decimal with the row value. The row is
                         // written only when the value differs, so an unchanged entry does not
@@ -544,14 +555,14 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // Months-of-service needs more than the single open-ended row. With one row or fewer,
             // the entry is the same as fixed hours and is refused.
-            if (_emplomentBasedRadioButton.Checked && ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Month"].Rows.Count <= 1)
+            if (_emplomentBasedRadioButton.Checked && ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Month"].Select().Length <= 1)
             {
                 MessageBox.Show(FindForm(), SetupStrings.AccruableBenefitsSetupScreen_EnterMonthsOfEmploymentAllowancesErrorPrompt, BrandManager.GetProductName(Formatter.CurrentUICulture),
                                 MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
 
-            if (_statusLevelRadioButton.Checked && ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Staff_Level"].Rows.Count == 0)
+            if (_statusLevelRadioButton.Checked && ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Staff_Level"].Select().Length == 0)
             {
                 string prompt = StringFormatter.Format(
                     SetupStrings.AccruableBenefitsSetupScreen_EnterStaffTypeAllowancesErrorPrompt,
