@@ -249,6 +249,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 var datamemeber = "Firm.";
                 // The data member needs the table prefix, e.g. "Firm." plus "InvoiceEmailSubject"
                 // gives "Firm.InvoiceEmailSubject".
+                _subjectUltraTextEditor.DataBindings.Clear();
                 _subjectUltraTextEditor.DataBindings.Add("Text", _localDataSource, datamemeber + _subjectMember);
                 _errorProvider.DataMember = "Firm";
                 _errorProvider.DataSource = _localDataSource;
