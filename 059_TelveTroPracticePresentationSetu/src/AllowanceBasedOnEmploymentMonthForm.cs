@@ -37,9 +37,9 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             InitializeComponent();
 
-            // Dirty state is read from the screen's facade rather than the screen itself, so the
-            // form's flag follows whatever the facade reports after each change.
-            _allowanceByMonths.IsDirtyChanged += (sender, e) => this.IsDirty = _allowanceByMonths.SetupFacade.IsDirty;
+            // Dirty state is read from the screen itself, so the form's flag follows whatever
+            // the screen reports after each change.
+            _allowanceByMonths.IsDirtyChanged += (sender, e) => this.IsDirty = _allowanceByMonths.IsDirty;
         }
 
         /// <summary>
