@@ -684,8 +684,12 @@ namespace TelveTro.Practice.Presentation.Setup
         private void EnterEditMode()
         {
             this.ActiveControl = _allowanceUltraGrid;
-            // This assumes at least one row is bound. Focus goes to the last row's To cell, where
-            // the ranges are extended.
+            // Focus goes to the last row's To cell, where the ranges are extended. An empty grid
+            // gets no active cell.
+            if (this._allowanceUltraGrid.Rows.Count == 0)
+            {
+                return;
+            }
             _allowanceUltraGrid.ActiveRow = this._allowanceUltraGrid.Rows[this._allowanceUltraGrid.Rows.Count - 1];
             _allowanceUltraGrid.ActiveCell = this._allowanceUltraGrid.ActiveRow.Cells[_colToIndex];
             _allowanceUltraGrid.ActiveCell.Activate();
