@@ -649,7 +649,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			//     2) something else is meant to have a popup menu, or
 			//     3) the grid is read-only
 			//
-			e.Cancel |= _allowanceGrid.ActiveRow.IsUnmodifiedTemplateAddRow || isAnchoredOffOfSearch || ReadOnly;
+			e.Cancel |= _allowanceGrid.ActiveRow == null || _allowanceGrid.ActiveRow.IsUnmodifiedTemplateAddRow || isAnchoredOffOfSearch || ReadOnly;
 		}
 		#endregion popup menu
 
