@@ -241,7 +241,7 @@ namespace TelveTro.Practice.Presentation.Setup
             }
 
             // The maximum can be set only while carryover is allowed.
-            _maxAllowedCheckBox.Enabled = _allowCarryOverCheckBox.Checked;
+            _maxAllowedCheckBox.Enabled = !_readOnly && _allowCarryOverCheckBox.Checked;
             _maxAllowedCheckBox.TabStop = _allowCarryOverCheckBox.Checked;
             _carryoverDropDownCalculator.TabStop = _allowCarryOverCheckBox.Checked;
 
@@ -284,12 +284,12 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 if (value.Value > _carryoverDropDownCalculator.MaxValue)
                 {
+                    // An over-limit entry is reset to zero and reported.
+                    _carryoverDropDownCalculator.Value = 0.0M;
                     _errorProvider.SetError(_carryoverDropDownCalculator, StringFormatter.Format(
                         SetupStrings.ErrorMessage_ValidateRangeError,
                             Formatter.FormatNumber(decimal.Zero, Formatter.CurrentCulture, BenefitEntity.MaximumCarryover.Scale),
                             Formatter.FormatNumber(_carryoverDropDownCalculator.MaxValue, Formatter.CurrentCulture, BenefitEntity.MaximumCarryover.Scale)));
-                    // An over-limit entry is reported and the field is reset to zero.
-                    _carryoverDropDownCalculator.Value = 0.0M;
                 }
             }
             // This raises the control's own Validating with the same arguments, so the parent's
