@@ -63,10 +63,10 @@ namespace TelveTro.Practice.Presentation.Setup
                         DialogResult = DialogResult.OK;
                     }
                 }
-                else
+                else if (_associationSetupScreen.IsInitialized)
                 {
-                    // Closing is refused when the screen is not initialized or when the user picks
-                    // Cancel in the save prompt.
+                    // Closing is refused when the user picks Cancel in the save prompt. A screen
+                    // that is not initialized has nothing to save, so its close is allowed.
                     e.Cancel = true;
                 }
             }

@@ -239,7 +239,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 Expression keyFilter = (Fields.ContactKey == (int)_childContactKey);
 
                 // Nothing is bound when no data service is set. In that case IsInitialized stays
-                // false, and the form refuses to close from OnClosing.
+                // false, and the form closes from OnClosing without saving.
                 _contactDoubleSelection.Initialize(_dataService, ContactEntity.Instance, "Contact", leftFilter, keyFilter, GetSavedSelected(), fieldDescriptors, "AssociationsSetupScreen.ContactDoubleSelectionPaged.Left", "AssociationsSetupScreen.ContactDoubleSelectionPaged.Right");
             }
         } // end SetDataBinding
