@@ -303,12 +303,11 @@ namespace TelveTro.Practice.Presentation.Setup {
                         .Restrict(Fields.ClientKey == clientKey)
                         .DropAllBut(Fields.Comments, Fields.ClientNoteData));
 
-            // When the client exists, a DBNull in either column makes the string cast throw rather
-            // than return null.
+            // When the client exists, a DBNull in either column is returned as null.
             if (clientRow != null) {
                 return Tuple.Create(
-                    (string)clientRow["comments"],
-                    (string)clientRow["client_note_data"]);
+                    clientRow["comments"] as string,
+                    clientRow["client_note_data"] as string);
             }
 
             // No matching client gives a tuple of two nulls, never a null tuple.
