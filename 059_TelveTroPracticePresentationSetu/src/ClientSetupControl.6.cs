@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 InitializeSSNControl(currentAuthorization);
 
-                _projectGrid.HasViewPermission = true;
+                _projectGrid.HasViewPermission = currentAuthorization.Privileges.HasRole(TelveTro.PracticeSchema.Privileges.CSP_Data_SchItem_Project_View);
                 _projectGrid.AllowPopupMenu = _projectGrid.HasViewPermission;
 
                 // The multi-client edit link is hidden whenever the Done button is showing, even
