@@ -367,8 +367,8 @@ namespace TelveTro.Practice.Presentation.Setup
         return;
       }
 
-      string clientId = (string)view["client_id"];
-      string federalTin = (string)view["federal_tin"];
+      string clientId = view["client_id"] as string;
+      string federalTin = view["federal_tin"] as string;
 
       if (string.IsNullOrEmpty(clientId) || !DatasharingService.IsValidTin(federalTin))
       {
