@@ -476,8 +476,8 @@ namespace TelveTro.Practice.Presentation.Setup
 				where r["client_KEY"].Equals(currentKey.Value)
 				select r;
 
-			Dictionary<int, int> clientDictionary = dictionary["Engagement"];
-			if (dictionary != null)
+			Dictionary<int, int> clientDictionary;
+			if (dictionary != null && dictionary.TryGetValue("Engagement", out clientDictionary))
 			{
 				foreach (DataRow dataRow in engagements)
 				{
