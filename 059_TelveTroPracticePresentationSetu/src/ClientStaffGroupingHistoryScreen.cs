@@ -347,7 +347,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // The menu is cancelled on the unmodified add row, on a cell whose editor brings its
             // own context menu (the staff search box adds a delete entry to that menu), and in
             // read-only mode. |= keeps any cancel already set by another handler.
-            e.Cancel |= _grid.ActiveRow.IsUnmodifiedTemplateAddRow | cellHasContextMenu | ReadOnly;
+            e.Cancel |= (_grid.ActiveRow == null || _grid.ActiveRow.IsUnmodifiedTemplateAddRow) | cellHasContextMenu | ReadOnly;
         }
 
         [Category("Action")]
