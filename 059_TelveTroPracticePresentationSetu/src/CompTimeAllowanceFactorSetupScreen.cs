@@ -539,6 +539,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			// the new end. It stops at the first row that ends later, or at the last row.
 			if (e.Cell.Row.HasNextSibling())
 			{
+				_compTimeAllowanceGrid.Selected.Rows.Clear();
 				UltraGridRow row = e.Cell.Row.GetSibling(SiblingRow.Next);
 				while (true)
 				{
@@ -568,8 +569,8 @@ namespace TelveTro.Practice.Presentation.Setup
 
 					row = row.GetSibling(SiblingRow.Next);
 				}
-				// The flag reflects every row selected in the grid, not only the ones selected by
-				// this walk.
+				// The selection is cleared before the walk, so the flag reflects only the rows
+				// selected by this walk.
 				_deleteSelectedRows = _compTimeAllowanceGrid.Selected.Rows.Count > 0;
 			}
 		}
@@ -834,7 +835,7 @@ namespace TelveTro.Practice.Presentation.Setup
 							row.Cells[BenefitFactorEntity.FromDay].Value = nextRowDate.Day.ToString(Formatter.CurrentCulture);
 
 							row.Cells[CalcualteFromDayColumn].Value = ConvertMonthDayToInt(_fiscalYearStartDate.Year,
-								nextRowDate.Month, nextRowDate.Day);
+								(int)row.Cells[BenefitFactorEntity.ToMonth].Value, (int)row.Cells[BenefitFactorEntity.ToDay].Value);
 							row.Update();
 						}
 					}
