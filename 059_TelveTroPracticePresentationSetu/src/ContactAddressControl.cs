@@ -647,14 +647,20 @@ namespace TelveTro.Practice.Presentation.Setup
             if ( contactRow != null )
             {
                 DataRow[] addressRows = contactRow.GetChildRows( "FK_Contact_Address__Contact" );
-                // These casts throw if either key is DBNull. Each key minus one must also be a
+                // A DBNull key leaves its mark unset. Each key minus one must also be a
                 // valid menu index.
-                int primaryAddressTypeValue = (int)contactRow["primary__contact_address_type_KEY"];
-                int mailingAddressTypeValue = (int)contactRow["mailing__contact_address_type_KEY"];
+                if ( !contactRow.IsNull( "primary__contact_address_type_KEY" ) )
+                {
+                    int primaryAddressTypeValue = (int)contactRow["primary__contact_address_type_KEY"];
+                    e.ContextMenu.MenuItems[primaryAddressTypeValue - 1].DefaultItem = true;
+                }
 
-                e.ContextMenu.MenuItems[primaryAddressTypeValue - 1].DefaultItem = true;
-                e.ContextMenu.MenuItems[mailingAddressTypeValue - 1].RadioCheck = true;
-                e.ContextMenu.MenuItems[mailingAddressTypeValue - 1].Checked = true;
+                if ( !contactRow.IsNull( "mailing__contact_address_type_KEY" ) )
+                {
+                    int mailingAddressTypeValue = (int)contactRow["mailing__contact_address_type_KEY"];
+                    e.ContextMenu.MenuItems[mailingAddressTypeValue - 1].RadioCheck = true;
+                    e.ContextMenu.MenuItems[mailingAddressTypeValue - 1].Checked = true;
+                }
 
                 foreach ( DataRow addressRow in addressRows )
                 {
