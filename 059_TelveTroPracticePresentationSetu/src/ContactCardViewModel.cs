@@ -49,7 +49,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 int contactKey = contactRow.Field<int>(ContactEmailEntity.ContactKey);
                 int[] columNames = new int[MaxPhoneNumbers];
-                StringTools.StringToIntArray(string.Empty, ";", columNames);
+                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactPhoneType)).Cast<int>().Distinct().Take(MaxPhoneNumbers)), ";", columNames);
                 // A phone row's slot is the position of its type key in this list. IndexOf returns
                 // the first match, so if a key appears twice, only its first position is ever
                 // filled.
@@ -84,7 +84,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 int contactKey = contactRow.Field<int>(ContactEmailEntity.ContactKey);
                 int[] columNames = new int[MaxEmails];
-                StringTools.StringToIntArray(string.Empty, ";", columNames);
+                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactEmailType)).Cast<int>().Take(MaxEmails)), ";", columNames);
                 List<int> emailTypeKeys = columNames.ToList();
                 // Emails follow the same slot rules as phones: unknown types are dropped, and the
                 // last row of a type wins.
@@ -112,7 +112,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 int contactKey = contactRow.Field<int>(ContactEmailEntity.ContactKey);
                 int[] columNames = new int[MaxAddresses];
-                StringTools.StringToIntArray(string.Empty, ";", columNames);
+                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactAddressType)).Cast<int>().Take(MaxAddresses)), ";", columNames);
                 List<int> addressTypeKeys = columNames.ToList();
                 // Addresses follow the same slot rules as phones: unknown types are dropped, and
                 // the last row of a type wins.
