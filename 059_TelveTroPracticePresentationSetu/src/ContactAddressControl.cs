@@ -451,7 +451,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 // When disabled, the contact row is never touched. The order is fed straight into
                 // the display instead.
-                StringTools.StringToIntArray( sCanonical, ";", this._displayOrder );
+                StringTools.StringToIntArray( strSelectedAddress, ";", this._displayOrder );
                 this.InitializeData( this._contactKey, this._displayOrder );
             }
         }

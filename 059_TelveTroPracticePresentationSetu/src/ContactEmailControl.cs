@@ -430,7 +430,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     // When disabled nothing is written; only the local display order changes
                     // before the reload.
-                    StringTools.StringToIntArray(newValue, ";", _displayOrder);
+                    StringTools.StringToIntArray(newPosition, ";", _displayOrder);
                     InitializeData(_contactKey, _displayOrder);
                 }
             }
