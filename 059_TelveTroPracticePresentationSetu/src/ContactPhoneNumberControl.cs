@@ -764,7 +764,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                     // A row is only created once text is typed; clearing a field for a type that
                     // has no row adds nothing.
-                    if (childRow == null && source.Text.Length > 0)
+                    if (childRow == null && source.Text.Length > 0 && _contactRow != null)
                     {
                         newItem = true;
 
