@@ -814,7 +814,10 @@ namespace TelveTro.Practice.Presentation.Setup
 				// Binding waits for both Load and an owner. Whichever happens second triggers it,
 				// either here or in the OwnerTableInfo setter.
 				if (_ownerTableInfo != null)
+				{
                     BindControls();
+                    GetNextSortValue();
+				}
 			}
 		}
 
