@@ -261,7 +261,10 @@ namespace TelveTro.Practice.Presentation.Setup
                     drow.Delete();
                     // Accepting at once removes the row outright instead of leaving a pending
                     // delete.
-                    drow.AcceptChanges();
+                    if (drow.RowState != DataRowState.Detached)
+                    {
+                        drow.AcceptChanges();
+                    }
                 }
             }
 
