@@ -1463,7 +1463,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 						// Only errors for the record currently shown count; errors on other
 						// records in the same table are ignored.
-						if ( tableKey == TableInfo.ForName( OwnerTableName ).TableInformationKey && rowKey == _rowKey )
+						if ( tableKey == TableInfo.ForName( _actualOwnerTableName ).TableInformationKey && rowKey == _rowKey )
 						{
 							return true;
 						}
