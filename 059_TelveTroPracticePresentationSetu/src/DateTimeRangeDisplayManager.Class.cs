@@ -182,6 +182,11 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 // The start moves while the current length in minutes is kept, so the end shifts
                 // by the same amount.
+                if ((value.Kind == DateTimeKind.Local) && (this._startTimeZone != TimeZoneInfo.Local))
+                {
+                    value = DateTime.SpecifyKind(value, DateTimeKind.Unspecified);
+                }
+
                 DateTime startUtc = TimeZoneInfo.ConvertTimeToUtc(value, this._startTimeZone);
                 Int32 duration = this.Duration;
 
