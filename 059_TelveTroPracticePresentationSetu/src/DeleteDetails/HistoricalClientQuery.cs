@@ -89,10 +89,10 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 // Each role becomes one band. The manager and associate columns are copied into
                 // StaffKey, and general staff assignment comes from ClientStaffGrouping.
                 return
-                    ClientQuery(fields, association)
+                    ClientQuery(fields, manages)
                         .Extend(StaffKey, ManagerStaffKey)
                         .Restrict(StaffKey == key)
-                    .Union(ClientQuery(fields, manages)
+                    .Union(ClientQuery(fields, association)
                         .Extend(StaffKey, AssociateStaffKey)
                         .Restrict(StaffKey == key))
                     .Union(ClientQuery(fields, works)
