@@ -78,7 +78,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 .DropAllBut(Fields.ClientId, Fields.ClientKey);
 
             return Entities.Engagement
-                .DropAllBut(Fields.ClientKey, Fields.EngagementTemplateEngagementTemplateId, Fields.BillerStaffKey, Fields.ReviewerStaffKey, Fields.ManagerStaffKey, Fields.RecurringBillStaffKey, Fields.RecurringBillActivityKey)
+                .DropAllBut(Fields.ClientKey, Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.BillerStaffKey, Fields.ReviewerStaffKey, Fields.ManagerStaffKey, Fields.RecurringBillStaffKey, Fields.RecurringBillActivityKey)
                 .Extend(new FieldReference("SubGroup"), referenceBand)
                 .Extend(new FieldReference("PrimaryGroup"), engagementGroup)
                 .Join(client, Fields.ClientKey);
