@@ -82,7 +82,10 @@ namespace TelveTro.Practice.Presentation.Setup
                     ApplyChanges(message);
                     success = true;
                 })
-                .WhenEntityIsOutOfDate(entity => OnEntityOutOfDate(entity.LocalId))
+                .WhenEntityIsOutOfDate(entity =>
+                {
+                    if (OnEntityOutOfDate != null) OnEntityOutOfDate(entity.LocalId);
+                })
                 .Start();
             // This returns the value set by the callbacks. It is true only if the success callback
             // has already run by the time Start returns.
@@ -96,7 +99,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // If neither the current entity nor a related entity has this local id, FirstOrDefault
             // gives null.
             var entity = CurrentEntity.LocalId == localId ? CurrentEntity : CurrentEntity.RelatedEntities.FirstOrDefault(x => x.LocalId == localId);
-            if (entity == DigitaEntity.Empty)
+            if (entity == null || entity == DigitaEntity.Empty)
                 return false;
             var success = false;
             Services.GetInstance<IDigitaCommunicationForEdit>()
@@ -120,9 +123,10 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     if (CurrentDataRow != message.LocalData) return;
                     if (ActiveCommunication != message) return;
+                    success = true;
                     BeginSynchronize();
                 })
-                .WhenEntityIsOutOfDate(entity_ => OnEntityOutOfDate(entity_.LocalId))
+                .WhenEntityIsOutOfDate(entity_ => { if (OnEntityOutOfDate != null) OnEntityOutOfDate(entity_.LocalId); })
                 .Start();
             return success;
         }
@@ -162,7 +166,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     if (ActiveCommunication != message) return;
                     BeginSynchronize();
                 })
-                .WhenEntityIsOutOfDate(entity_ => OnEntityOutOfDate(entity_.LocalId))
+                .WhenEntityIsOutOfDate(entity_ => { if (OnEntityOutOfDate != null) OnEntityOutOfDate(entity_.LocalId); })
                 .Start();
             return true;
         }
