@@ -429,7 +429,7 @@ namespace TelveTro.Practice.Presentation.Setup
             [Category("Appearance")]
             [Bindable(true)]
             [Browsable(true)]
-            [DefaultValue(true)]
+            [DefaultValue(false)]
             [Description("Show the Done button when the List is visible.")]
             public bool DoneButtonVisible
                 {

@@ -1324,7 +1324,7 @@ namespace TelveTro.Practice.Presentation.Setup
             }
         }
 
-        [Category("Appearance"), Bindable(true), Browsable(true), DefaultValue(true),
+        [Category("Appearance"), Bindable(true), Browsable(true), DefaultValue(false),
             Description("Show the Done button when the List is visible.")]
         public bool DoneButtonVisible
         {
