@@ -243,7 +243,7 @@ namespace TelveTro.Practice.Presentation.Setup {
                                 this._commentUltraTextEditor.SelectionStart = commentLength + variableText.Length;
                             }
                             this._selectionStart = this._commentUltraTextEditor.SelectionStart;
-                            this._selectionLength = this._commentUltraTextEditor.Text.Length;
+                            this._selectionLength = this._commentUltraTextEditor.SelectionLength;
                         }
                     }
                 }
