@@ -1300,8 +1300,10 @@ namespace TelveTro.Practice.Presentation.Setup
 			DataRowView row = item as DataRowView;
 			if (row != null)
 			{
+				int clientKey = (int)row.Row["client_KEY"];
 				// Delete only marks the row; it is removed at the next AcceptChanges.
 				row.Row.Delete();
+				_selectedClients = _selectedClients.Where(k => k != clientKey).ToArray();
 			}
 		}
 
