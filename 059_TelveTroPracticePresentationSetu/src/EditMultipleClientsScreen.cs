@@ -1101,6 +1101,12 @@ namespace TelveTro.Practice.Presentation.Setup
                     CurrentAction = firstAvailableAction;
                 }
 
+                // A preset action takes precedence over the radio checked above.
+                if (CurrentAction != Actions.None)
+                {
+                    InternalAction = CurrentAction;
+                }
+
                 // Each side of a double selection gets its own strip instance, so the same strip
                 // is never shared between two controls.
                 _clientDoubleSelection.LeftContextMenu = CreateClientContextMenuStrip();
@@ -1462,11 +1468,9 @@ namespace TelveTro.Practice.Presentation.Setup
                     {
                         // Passes the client page by moving one further in the same direction. The
                         // setter re-enters this method for the neighbouring page, and the return
-                        // stops button updates for the skipped page. The client page is never
-                        // first for a fixed action when ClientKeys is set, and for None the main
-                        // page comes before it, so moving back from the skipped page stays in
-                        // range.
-                        CurrentPanelIndex = CurrentPanelIndex + (forwardMovement ? 1 : -1);
+                        // stops button updates for the skipped page. When the client page is
+                        // first, it is always passed forward, so the index stays in range.
+                        CurrentPanelIndex = CurrentPanelIndex + (forwardMovement || _currentPanelIndex == 0 ? 1 : -1);
                         return;
                     }
                 }
@@ -1823,15 +1827,16 @@ namespace TelveTro.Practice.Presentation.Setup
                                       Fields.ScheduleItemKey
                                   )
                                   .DropAllBut(Fields.ProjectTemplateKey, Fields.ClientKey)
+                                  .Restrict(selectedProjectTemplatesRestriction)
+                                  .SummarizeBy(new[] { Fields.ClientKey, Fields.ProjectTemplateKey })
                                   .SummarizeBy(
-                                      new[] { Fields.ClientKey, Fields.ProjectTemplateKey },
+                                      new[] { Fields.ClientKey },
                                       new Expression.ColumnDefinition[]
                                       {
                                           countColumn.DefinedAs(Expression.Count())
                                       }
                                   )
-                                  .Restrict(selectedProjectTemplatesRestriction
-                                            & ((Expression)countColumn).In(selectedProjectsExpression
+                                  .Restrict(((Expression)countColumn).In(selectedProjectsExpression
                                                 .SummarizeBy(
                                                     Enumerable.Empty<FieldReference>(),
                                                     new Expression.ColumnDefinition[]
@@ -2307,7 +2312,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 if (nextTabKey == _mergeClientsTabPage.Tab.Key
                     && _internalAction == Actions.MergeClients)
                 {
-                    _mergeDestinationClientSearchTextBox.FilterByExcludeClientKeys = _clientDoubleSelection.GetSelectionKeyEnumerator();
+                    _mergeDestinationClientSearchTextBox.FilterByExcludeClientKeys = ClientKeys ?? _clientDoubleSelection.GetSelectionKeyEnumerator();
                     _mergeDestinationClientSearchTextBox.FilterByOtherOfficeSecurityPrivilege = Privileges.CSP_Data_Client_Merge_MOSO;
                 }
             }
