@@ -50,7 +50,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private static readonly String[] KeysThatMustRecalculateBudgetAmount = new[]
         {
-            "AssignedStaffKey",
+            "AssignedStaffKeys",
             "EngagementKey",
             "CurrentDueDate",
             "TrackingDescriptionKey",
@@ -383,9 +383,12 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             var extKeyTable = new System.Collections.Specialized.NameValueCollection();
             var extList = new ArrayList();
-            var rowCount = projectTable.Rows.Count;
+            var selectedRows = projectTable.AsEnumerable()
+                .Where(row => row.RowState != DataRowState.Deleted && _selectedProjects.Contains((int)row[ProjectEntity.ProjectKey]))
+                .ToList();
+            var rowCount = selectedRows.Count;
 
-            foreach (DataRow projectRow in projectTable.Rows)
+            foreach (DataRow projectRow in selectedRows)
             {
                 var extensionRows = projectTable.DataSet.Tables["Project_Extension"].Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ProjectExtensionEntity.ProjectKey, projectRow[ProjectEntity.ProjectKey]));
                 foreach (DataRow extensionRow in extensionRows)
@@ -972,9 +975,12 @@ namespace TelveTro.Practice.Presentation.Setup
                                 }
                             }
 
-                            if (validationError == null && changes.HasErrors)
+                            // In parent data set mode only this project's own set is checked, because the
+                            // parent set can hold row errors from earlier projects in this run.
+                            var resultSet = usingDataSet ? schemaSet : changes;
+                            if (validationError == null && resultSet.HasErrors)
                             {
-                                validationError = DataSetTools.GetFirstError(changes);
+                                validationError = DataSetTools.GetFirstError(resultSet);
                             }
                         }
 
@@ -1515,7 +1521,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     task.RemoveModelData();
                 }
                 projectModel.RemoveModelData();
-                ((ModelList<ProjectModel>)view.PreviewDataSource).Remove(projectModel);
+                ((CustomValuesModelList<IEditMultipleProjectsModel>)view.PreviewDataSource).Remove(projectModel);
             }
         }
 
