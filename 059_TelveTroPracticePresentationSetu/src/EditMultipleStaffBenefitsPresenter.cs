@@ -226,6 +226,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             bool hasErrors = false;
             DateTime today = DateTime.Today;
+            var addedEntryRows = new List<DataRow>();
             foreach (StaffBenefitModel staffBenefitModel in dataSource)
             {
                 // Cancelling first discards edits from an earlier failed attempt, so a retry
@@ -325,6 +326,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                     dr.EndEdit();
                     staffBenefitEntryTable.Rows.Add(dr);
+                    addedEntryRows.Add(dr);
                 }
 
                 //Force validation of all properties
@@ -355,6 +357,17 @@ namespace TelveTro.Practice.Presentation.Setup
                 DataSet staffBenefitDataSet = dataSource.First().DataSourceRow.Table.DataSet;
 
                 hasErrors = !Update(staffBenefitDataSet);
+            }
+
+            // Manual adjustment rows added by a failed attempt are taken out again, so a retry
+            // adds only its own.
+            if (hasErrors)
+            {
+                foreach (DataRow addedRow in addedEntryRows)
+                {
+                    if (addedRow.RowState == DataRowState.Added)
+                        addedRow.Table.Rows.Remove(addedRow);
+                }
             }
 
             return !hasErrors;
