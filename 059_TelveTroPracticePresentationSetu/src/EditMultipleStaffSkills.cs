@@ -114,6 +114,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 int? staffSkillAreaKey = bindedRow[StaffAreaRatingEntity.StaffSkillAreaKey] as int?;
                 int? staffSkillRatingKey = bindedRow[StaffAreaRatingEntity.StaffSkillRatingKey] as int?;
 
+                bindedRow.SetColumnError(StaffAreaRatingEntity.StaffSkillRatingDescription, string.Empty);
+                bindedRow.SetColumnError(StaffAreaRatingEntity.StaffSkillAreaDescription, string.Empty);
+
                 // An area with no rating is flagged on the rating description cell, the column the
                 // user sees, not on the hidden key column.
                 if (staffSkillAreaKey != null && staffSkillRatingKey == null)
