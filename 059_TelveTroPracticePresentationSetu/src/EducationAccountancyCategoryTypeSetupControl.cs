@@ -328,6 +328,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // Local pending changes are thrown away before the rows for the new record key are
             // loaded. The reload runs only when the key actually changes.
             _localDataSource.RejectChanges();
+            _localDataSource.Clear();
             DataSet data = new DataSet { Locale = CultureInfo.InvariantCulture };
             data.Merge(_completeDataSource.Tables[BusinessEntity.TableName]
                        .Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
@@ -338,10 +339,11 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private void SaveLocalDataSource()
         {
-            // Rows still in the Added state in the shared set are deleted first, so the merge
-            // below cannot leave behind new rows that were dropped or undone locally. Deleting an
-            // Added row detaches it rather than marking it deleted.
-            DataRow[] detachedRows = _completeDataSource.Tables[BusinessEntity.TableName].Select(string.Empty, string.Empty, (DataViewRowState.Added));
+            // Rows of the current record still in the Added state in the shared set are deleted
+            // first, so the merge below cannot leave behind new rows that were dropped or undone
+            // locally. Deleting an Added row detaches it rather than marking it deleted.
+            DataRow[] detachedRows = _completeDataSource.Tables[BusinessEntity.TableName].Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
+                                             EducationAccountancyCategoryEntity.EducationAccountancyKey, _educationAccountancyKey), string.Empty, (DataViewRowState.Added));
             foreach (DataRow row in detachedRows)
             {
                 row.Delete();
