@@ -2480,7 +2480,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     // The engagement key is read only when a row is current; a row with no key
                     // gets no custom-value or link binding here.
-                    int? engagementKey = (int?)((DataRowView)_engagementBindingManager.Current).Row[(string)PracticeSchema.EngagementEntity.EngagementKey];
+                    int? engagementKey = ((DataRowView)_engagementBindingManager.Current).Row[(string)PracticeSchema.EngagementEntity.EngagementKey] as int?;
                     if (engagementKey != null)
                     {
                         _customValueGrid.SetDataBinding(_dataSource, "Engagement",
