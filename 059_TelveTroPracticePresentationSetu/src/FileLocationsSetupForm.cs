@@ -645,11 +645,12 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private bool PracticeDirectoryAccessConfirmed()
         {
-            // Starting at Ignore means a first test that passes leaves the loop at once. After a
-            // failure, dialogResult keeps the last button pressed until the next failure.
+            // Starting at Ignore means a first test that passes leaves the loop at once. Each pass
+            // resets dialogResult, so a later test that passes also leaves the loop.
             var dialogResult = DialogResult.Ignore;
             do
             {
+                dialogResult = DialogResult.Ignore;
                 var validateTellMeMoreMessage = TestDirectoryWriteAccess(_practiceCsDataPathTextBox.Text);
                 if (!validateTellMeMoreMessage.Item1)
                 {
