@@ -612,9 +612,9 @@ namespace TelveTro.Practice.Presentation.Setup
                     currentRow[BenefitFactorEntity.ToDay] = 31;
                     currentRow[BenefitFactorEntity.Factor] = _allowanceFactorDropDownCalculator.Value;
 
-                    // Delete only marks rows as deleted and keeps them in the collection, so the
-                    // indexes stay valid while the loop runs.
-                    for (int benefitFactorIndex = 1; benefitFactorIndex <= benefitFactorCount - 1; ++benefitFactorIndex)
+                    // Rows are deleted from the last one back to the second, so an added row that
+                    // Delete removes from the collection does not shift the indexes still to visit.
+                    for (int benefitFactorIndex = benefitFactorCount - 1; benefitFactorIndex >= 1; --benefitFactorIndex)
                     {
                         _firmSetupFacade.Tables["Benefit_Factor"].Rows[benefitFactorIndex].Delete();
                     }
@@ -648,7 +648,12 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 //Idealy should never evaluate to null.
                 DataTable benefitFactorTable = _firmSetupFacade.Tables["Benefit_Factor"];
-                // An empty factor table throws here, before the read-only check.
+                // An empty factor table has no row to validate against, so nothing is done.
+                if (benefitFactorTable.Rows.Count == 0)
+                {
+                    return;
+                }
+
                 DataRow benefitFactorRow = benefitFactorTable.Rows[0];
 
                 if (!_allowanceFactorDropDownCalculator.ReadOnly)
