@@ -144,6 +144,9 @@ namespace TelveTro.Practice.Presentation.Setup
 						}
 					}
 				}
+
+				if (cancelled)
+					break;
 			}
 
 			// ReSharper restore LocalizableElement
