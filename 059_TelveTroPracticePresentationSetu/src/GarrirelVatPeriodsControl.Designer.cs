@@ -297,6 +297,7 @@ namespace TelveTro.Practice.Presentation.Setup
             _detailBorderPanel.ResumeLayout(false);
             _listPanel.ResumeLayout(false);
             _listCenterPanel.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(_standardRateEditor)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(_listUltraGrid)).EndInit();
             _listBorderPanel.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(_vatPeriodsErrorProvider)).EndInit();
