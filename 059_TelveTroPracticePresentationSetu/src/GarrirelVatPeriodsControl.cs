@@ -794,7 +794,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         /// <summary>
         /// Compares date cells for the list sort. Anything that is not a grid cell compares as
-        /// equal. Both cell values must be DateTime.
+        /// equal. A cell without a date sorts before one with a date.
         /// </summary>
         private class DateSortComparer : System.Collections.IComparer
         {
@@ -814,7 +814,14 @@ namespace TelveTro.Practice.Presentation.Setup
                     return 0;
                 }
 
-                return _Compare((DateTime)firstCell.Value, (DateTime)secondCell.Value);
+                var firstDate = firstCell.Value as DateTime?;
+                var secondDate = secondCell.Value as DateTime?;
+                if (!firstDate.HasValue || !secondDate.HasValue)
+                {
+                    return System.Nullable.Compare(firstDate, secondDate);
+                }
+
+                return _Compare(firstDate.Value, secondDate.Value);
             }
 
             #endregion
