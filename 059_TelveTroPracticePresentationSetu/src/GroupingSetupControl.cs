@@ -115,6 +115,8 @@ namespace TelveTro.Practice.Presentation.Setup
                 this.DataBindingManagers.Clear();
                 this._idEnhancedUltraTextEditor.DataBindings.Clear();
                 this._descriptionUltraTextEditor.DataBindings.Clear();
+                this._keyComboBox.DataBindings.Clear();
+                this._longDescriptionVariableTextEditorControl.DataBindings.Clear();
                 this._listUltraGrid.DataMember = null;
                 this._listUltraGrid.DataSource = null;
 
