@@ -276,7 +276,15 @@ namespace TelveTro.Practice.Presentation.Setup
 		public void SelectItem(int primaryKey)
 		{
 			_linkedTextBox.SelectItemsFromList(
-				_linkedTextBox.List,
+				new DataView(
+					_sourceTable,
+					String.Format(
+						new DataSetExpressionFormatter(),
+						"{0:@} = {1}",
+						_sourcePrimaryKeyColumnDescriptor.ColumnName,
+						primaryKey),
+					string.Empty,
+					DataViewRowState.CurrentRows),
 				_sourcePrimaryKeyColumnDescriptor.ColumnName,
 				_sourcePrimaryKeyColumnDescriptor.ColumnName);
 		}
