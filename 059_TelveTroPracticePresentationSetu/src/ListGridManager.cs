@@ -186,7 +186,8 @@ namespace TelveTro.Practice.Presentation.Setup
       else 
       {
         //Hide all rows if no data to filter with
-        grid.DisplayLayout.Bands[0].ColumnFilters[table.PrimaryKeyName].FilterConditions.Add(Infragistics.Win.UltraWinGrid.FilterComparisionOperator.Equals, -1);
+        var fc = grid.DisplayLayout.Bands[0].ColumnFilters[table.PrimaryKeyName].FilterConditions.Add(Infragistics.Win.UltraWinGrid.FilterComparisionOperator.Equals, -1);
+        fc.Tag = ListGridManager.UserFilter;
       }
     }
   }
