@@ -228,7 +228,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         var files = DataSource.Files ?? Enumerable.Empty<Tuple<string, int, bool>>();
         foreach (var file in files)
         {
-          this._fileModelList.Add(new FileModel(file.Item1, file.Item2));
+          this._fileModelList.Add(new FileModel(file.Item1, file.Item2) { SignatureRequired = file.Item3 });
         }
       }
       else
@@ -264,6 +264,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 
       foreach (var fileName in fileNameAndPath)
       {
+        if (Directory.Exists(fileName))
+        {
+          continue;
+        }
+
         var modelToAdd = new FileModel(fileName, new FileInfo(fileName).Length);
 
         // Prevent duplicate entries with the same file name.
@@ -732,7 +737,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 
     /// <summary>
     /// Opens a stored transfer read-only. No matching row means the view privileges filtered it
-    /// out. A transfer with no file rows gets its own message.
+    /// out. A send transfer with no file rows gets its own message.
     /// </summary>
     public static void Show(IWin32Window owner, ICommonDataService dataService, int interactionKey)
     {
@@ -757,7 +762,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
       var fileTransferKey = fileTransferRow.Field<int>(FileTransferEntity.FileTransferKey);
 
       var fileRows = dataService.QueryTable("File_Transfer_File", Entities.FileTransferFile.Restrict(Fields.FileTransferKey == fileTransferKey));
-      if (fileRows.Rows.Count == 0)
+      if (fileRows.Rows.Count == 0 && fileTransferRow.Field<FileTransferType>(FileTransferEntity.FileTransferTypeKey) == FileTransferType.Send)
       {
         MessageBox.Show(owner, Strings.FileTransferSetupForm_DoNotHaveSufficientPrivilegesToViewFileTransfer);
         return;
