@@ -278,7 +278,13 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
         {
             if (LoadPracticeCSInterationApplication(InteractionData))
             {
-                var interactionType = Enum.GetName(typeof(InteractionType), InteractionSetupView.InteractionType);
+                var interactionType = InteractionSetupView.InteractionType == InteractionType.Email
+                    ? $"<{CustomTerm.EmailsCustom}>"
+                    : InteractionSetupView.InteractionType == InteractionType.PhoneCall
+                        ? $"<{CustomTerm.PhoneCallsCustom}>"
+                        : InteractionSetupView.InteractionType == InteractionType.PhoneMessage
+                            ? $"<{CustomTerm.PhoneMessagesCustom}>"
+                            : Enum.GetName(typeof(InteractionType), InteractionSetupView.InteractionType);
 
                 var dataService = ServiceManager.CurrentDataService;
                 // The key is allocated before the row exists so that custom values can be loaded
