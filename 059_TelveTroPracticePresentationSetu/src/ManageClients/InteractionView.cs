@@ -116,6 +116,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 
 		private void interactionGrid_DoubleClickRow(object sender, DoubleClickRowEventArgs e)
 		{
+			if (e.Row == null || !e.Row.IsDataRow)
+			{
+				return;
+			}
+
 			// if it is a file transfer, we'll need to
 			// select the messages tab and highlight the file transfer
 			if ((InteractionType)e.Row.Cells[InteractionSubtypeEntity.InteractionTypeKey].Value == InteractionType.FileTransfer)
