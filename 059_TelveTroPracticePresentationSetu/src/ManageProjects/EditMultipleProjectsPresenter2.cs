@@ -135,7 +135,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                     .SummarizeBy(Fields.ExtensionNumber.DefinedAs(Expression.Max(Fields.ExtensionNumber)));
                 var extensionsRow = _dataService.QueryRow(extensionsExpr);
                 // A null row leaves the start at 0, so the first proposal is 1.
-                if (extensionsRow != null)
+                if (extensionsRow != null && !extensionsRow.IsNull(ProjectExtensionEntity.ExtensionNumber))
                     nextExtensionNum = (int)extensionsRow[ProjectExtensionEntity.ExtensionNumber];
             }
             else
@@ -249,9 +249,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                     if (taskTable != null && taskTable.Rows.Count > 0)
                     {
                         DataRow taskRow = taskTable.Rows[0];
-                        // A plain cast, so this throws if the summarized value comes back as
-                        // DBNull.
-                        maxCompletionOrder = (int)taskRow[TaskEntity.CompletionOrder];
+                        // A summarized value of DBNull leaves the order at 0.
+                        if (!taskRow.IsNull(TaskEntity.CompletionOrder))
+                            maxCompletionOrder = (int)taskRow[TaskEntity.CompletionOrder];
                     }
                 }
             }
@@ -519,6 +519,10 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                                 }
                                 parentDataSet.Merge(dataSource);
                             }
+                        }
+                        else if (errorMessage == null)
+                        {
+                            errorMessage = dataSource.GetFirstError();
                         }
 
                         if (!string.IsNullOrEmpty(errorMessage))
