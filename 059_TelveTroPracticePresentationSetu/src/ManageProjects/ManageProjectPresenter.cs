@@ -326,8 +326,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
         }
 
         /// <summary>
-        /// Passes tracking status 999, the same value used for TrackingDescription.Held999 in the
-        /// open-projects filter.
+        /// Passes tracking status 999, TrackingDescription.Completed, one of the two statuses the
+        /// open-projects filter excludes.
         /// </summary>
         private void MangedProjectViewCompleteSelectedProjectsClicked(object sender, EventArgs e)
         {
@@ -1232,7 +1232,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
         }
 
         /// <summary>
-        /// Throws when the project has no parent Schedule_Item_Series row, which means it is not
+        /// Sets errorMsg and returns -1 when the project has no parent Schedule_Item_Series row, which means it is not
         /// recurring. Returns the generated project's key only when exactly one row in the dataset
         /// matches the same template and engagement with a later due date. Otherwise returns -1,
         /// even when generation succeeded.
@@ -1247,9 +1247,10 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
             if (sourceScheduleItemSeriesRow == null)
             {
-                throw new InvalidOperationException(StringFormatter.Format(
+                errorMsg = StringFormatter.Format(
                         SetupStrings.ManageProjectPresenter_GenerateProjects_NoScheduleItemSeriesRecordException,
-                        GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular));
+                        GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Singular);
+                return -1;
             }
 
             var generatedProjectInfo = projectComponent.Generate(projectModel.ProjectTemplateKey, projectModel.EngagementClientKey, projectModel.CurrentDueDate, null,
