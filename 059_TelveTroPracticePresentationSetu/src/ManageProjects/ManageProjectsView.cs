@@ -936,7 +936,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 			// Do not show context menu if right click was done in the Manage Task Grid
 			// Postposes Applying Overridden "this.ContextMenu" (ManageProjectsView.ContextMenu)
 			// If not done it will show this context menu and not the added Manage By tasks context menu
-			if (!projectsCommonAccessGrid.ContextMenu.SourceControl.ClientRectangle.Contains(PointToClient(mousePoint)))
+			if (!projectsCommonAccessGrid.ContextMenu.SourceControl.ClientRectangle.Contains(projectsCommonAccessGrid.ContextMenu.SourceControl.PointToClient(mousePoint)))
 				return;
 
 			var projectTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project);
