@@ -475,7 +475,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
 			foreach (UltraGridColumn column in printBand.Columns)
 			{
-				column.PerformAutoResize(PerformAutoSizeType.None);
+				column.PerformAutoResize(PerformAutoSizeType.AllRowsInBand);
             }
         }
 

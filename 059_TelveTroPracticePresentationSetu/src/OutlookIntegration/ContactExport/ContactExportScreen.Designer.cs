@@ -342,7 +342,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport 
       UltraGridBand band = e.PrintLayout.Bands[0];
       
       foreach (UltraGridColumn column in band.Columns) {
-        column.PerformAutoResize(PerformAutoSizeType.None);
+        column.PerformAutoResize(PerformAutoSizeType.AllRowsInBand);
       }
     }
 
