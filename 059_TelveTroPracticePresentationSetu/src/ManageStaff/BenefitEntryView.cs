@@ -975,6 +975,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff
                 return;
             }
 
+            // Rows without a bound object are never validated here.
+            if (row.ListObject == null)
+            {
+                return;
+            }
+
             var args = new ModelEventArgs<StaffBenefitEntryModel>
             {
                 Model = row.ListObject as StaffBenefitEntryModel
