@@ -207,8 +207,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         {
             var rankedAssignments = CreateSortedListOfRankedAssignments();
             // This count includes this item if it is already ranked. With 4 ranked items, a
-            // proposed rank of 4 or more makes this item the last one.
-            if (proposedRank >= rankedAssignments.Count)
+            // proposed rank of 4 or more makes this item the last one; an unranked item needs 5.
+            if (proposedRank >= rankedAssignments.Count + (this.UserRank.HasValue ? 0 : 1))
             {
                 this.RankLowest();
                 return;
