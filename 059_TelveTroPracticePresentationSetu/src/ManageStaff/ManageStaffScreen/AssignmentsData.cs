@@ -54,10 +54,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
       if (visibleColumns.Contains("TargetHours"))
       {
         // With no date range, all of a staff member's target-hour rows are summed. Staff with no
-        // target-hour rows are dropped by the inner join in this branch.
+        // target-hour rows are kept by the left join in this branch and shown with zero hours.
         Expression staffTargetHoursRestriction = dateRange == null ? (Expression)null : new Expression(Fields.TargetDate >= dateRange.Value.LowerInclusive & Fields.TargetDate < dateRange.Value.UpperExclusive);
         query = Entities.Staff.DropAllBut(Fields.SupervisorStaffKey, Fields.StaffId, Fields.StaffKey, Fields.StaffLevelKey, Fields.Description)
-                             .Join(Entities.StaffTargetHours.Restrict(staffTargetHoursRestriction).DropAllBut(Fields.StaffKey, Fields.TargetHours).SummarizeBy(new[]{Fields.StaffKey}, totalTargetHours.DefinedAs(Expression.Sum(Fields.TargetHours))), Fields.StaffKey)
+                             .LeftJoin(Entities.StaffTargetHours.Restrict(staffTargetHoursRestriction).DropAllBut(Fields.StaffKey, Fields.TargetHours).SummarizeBy(new[]{Fields.StaffKey}, totalTargetHours.DefinedAs(Expression.Sum(Fields.TargetHours))), Fields.StaffKey)
+                             .Redefine(totalTargetHours, Expression.IfThenElse(totalTargetHours.IsNull(), decimal.Zero, totalTargetHours))
                              .LeftJoin(Entities.StaffLevel.DropAllBut(Fields.StaffLevelKey, Fields.StaffLevelId, Fields.Description).Rename(Fields.Description, new FieldReference("staff_level_description")), Fields.StaffLevelKey)
                              .LeftJoin(Entities.Staff.DropAllBut(Fields.StaffKey, Fields.StaffId, Fields.Description).Rename(Fields.StaffKey, Fields.SupervisorStaffKey, Fields.StaffId, new FieldReference("supervisor_staff_id"), Fields.Description, new FieldReference("supervisor_description")), Fields.SupervisorStaffKey)
                              .Restrict(staffRestriction);
@@ -257,12 +258,13 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
       if (row != null)
         row.Delete();
 
-      // This deletes every loaded row, including the target staff's assignments to other schedule
-      // items, since the restriction also matched those by staff key.
+      // This deletes only the loaded rows of the schedule item being reassigned; the target staff's
+      // assignments to other schedule items, also matched by staff key, are kept.
       if (deleteExistingAssignments)
       {
         foreach (var r in table.AsEnumerable())
-          r.Delete();
+          if (r.RowState != DataRowState.Deleted && r.Field<int>(ScheduleItemAssignmentEntity.ScheduleItemKey) == fromScheduleItemKey.Value)
+            r.Delete();
       }
 
       int? newKey = null;
