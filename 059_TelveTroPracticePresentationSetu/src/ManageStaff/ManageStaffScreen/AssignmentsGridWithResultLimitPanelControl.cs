@@ -631,6 +631,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				_staffTileModel = value;
 				_grid.DataSource = value.Assignments;
 				UpdateResultLimitPanelVisibility(value.Assignments);
+				_notQualifiedPanel.Visible = !value.IsQualifiedStaff;
 				_staffTileModel.IsQualifiedStaffChanged += delegate
 				{
 					// The not-qualified warning tracks the model's qualification flag on every
