@@ -1552,8 +1552,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         droppedAssignment.ClearRank();
 
       // Moves the row one position above the target's visible index, after the rank has been
-      // changed.
-      droppedGrid.Rows.Move(droppedGridRow, targetGridRow.VisibleIndex - 1);
+      // changed; a drop on the first row moves it to the top.
+      droppedGrid.Rows.Move(droppedGridRow, Math.Max(targetGridRow.VisibleIndex - 1, 0));
 
       // The whole staff model is saved; a failed save leaves the moved row in place and only
       // reports the error.
