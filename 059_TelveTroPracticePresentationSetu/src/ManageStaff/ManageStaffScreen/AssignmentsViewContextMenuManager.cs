@@ -484,11 +484,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             return new ToolStripMenuItem(SetupStrings.AssignmentsViewContextMenuManager_Unschedule, null, (s, args) =>
             {
                 // The queued function gets its own cloned data service instead of sharing
-                // View.DataService with the UI thread. The selection is enumerated when the queued
-                // function runs, not when the item is clicked.
+                // View.DataService with the UI thread. The selection is captured when the item is
+                // clicked, not when the queued function runs.
+                var selectedEntries = this.SelectedEntries.ToList();
                 TaskQueue.EnqueueSkippableFunction(() => ScheduleItemData.DeleteScheduleEntries(
                         (ICommonDataService)this.DataService.Clone(),
-                        this.SelectedEntries.Select(entry => entry.ScheduleEntryKey.Value)),
+                        selectedEntries.Select(entry => entry.ScheduleEntryKey.Value)),
                     resultSet =>
                 {
                     if (resultSet.HasErrors)
@@ -499,10 +500,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                             GlossaryTerms.Instance.Translate(resultSet.GetFirstError())));
                     }
                     
-                    // This runs after the delete and re-reads SelectedEntries. It refreshes the
-                    // staff of whatever is selected at that point, and it refreshes even when
-                    // errors were reported.
-                    Controller.RefreshStaff(SelectedEntries.Select(entry => entry.WeekModel.StaffModel));
+                    // This runs after the delete and refreshes the staff of the entries captured
+                    // on the click, even when errors were reported.
+                    Controller.RefreshStaff(selectedEntries.Select(entry => entry.WeekModel.StaffModel));
                 });
             });
         }
