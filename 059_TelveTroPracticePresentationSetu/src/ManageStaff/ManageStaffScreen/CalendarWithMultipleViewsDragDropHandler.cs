@@ -234,6 +234,10 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             // Week and month drops carry no time of day, so they always book the full day loosely.
             var dayDropTarget = _calendarWithMultipleViewsControl.UltraWeekView.GetDayFromPoint( pointInGrid );
+            if ( dayDropTarget == null )
+            {
+                return;
+            }
             var dateTimeRange = new DateTimeRange( DateTime.SpecifyKind( dayDropTarget.Date, DateTimeKind.Local ),
                                                    DateTime.SpecifyKind( dayDropTarget.Date.AddDays( 1 ), DateTimeKind.Local ) );
 
@@ -256,6 +260,10 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             }
 
             var dayDropTarget = _calendarWithMultipleViewsControl.UltraMonthViewSingle.GetDayFromPoint( pointInGrid );
+            if ( dayDropTarget == null )
+            {
+                return;
+            }
             var dateTimeRange = new DateTimeRange( DateTime.SpecifyKind( dayDropTarget.Date, DateTimeKind.Local ),
                                                    DateTime.SpecifyKind( dayDropTarget.Date.AddDays( 1 ), DateTimeKind.Local ) );
 
