@@ -27,21 +27,20 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         {
             if (availableColumns.Contains(Fields.ScheduleEntryKey.Name))
             {
-                // Non-nullable Field<int> reads throw if the cell is DBNull, so these columns must
-                // always hold a value when present.
-                ScheduleEntryKey = row.Field<int>(ScheduleEntryEntity.ScheduleEntryKey);
+                // Nullable Field<int?> reads leave the key null when the cell is DBNull.
+                ScheduleEntryKey = row.Field<int?>(ScheduleEntryEntity.ScheduleEntryKey);
             }
 
             if (availableColumns.Contains(Fields.ScheduleEntryScheduled.Name))
             {
                 // Setting the minutes raises a change for ScheduledHours, the public property
                 // bound to the grid, not for the private minutes property.
-                ScheduleEntryScheduledMinutes = row.Field<int>(Fields.ScheduleEntryScheduled.Name);
+                ScheduleEntryScheduledMinutes = row.Field<int?>(Fields.ScheduleEntryScheduled.Name);
             }
 
             if (availableColumns.Contains(Fields.ScheduleEntryScheduledWithinRange.Name))
             {
-                ScheduleEntryScheduledWithinRangeMinutes = row.Field<int>(Fields.ScheduleEntryScheduledWithinRange.Name);
+                ScheduleEntryScheduledWithinRangeMinutes = row.Field<int?>(Fields.ScheduleEntryScheduledWithinRange.Name);
             }
 
             if (availableColumns.Contains(Fields.ScheduleItemAssignmentAssignedHours.Name))
@@ -51,12 +50,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             if (availableColumns.Contains(Fields.ScheduleEntryStartUtc.Name))
             {
-                ScheduleEntryStartUtc = row.Field<DateTime>(Fields.ScheduleEntryStartUtc.Name);
+                ScheduleEntryStartUtc = row.Field<DateTime?>(Fields.ScheduleEntryStartUtc.Name);
             }
 
             if (availableColumns.Contains(Fields.ScheduleEntryEndUtc.Name))
             {
-                ScheduleEntryEndUtc = row.Field<DateTime>(Fields.ScheduleEntryEndUtc.Name);
+                ScheduleEntryEndUtc = row.Field<DateTime?>(Fields.ScheduleEntryEndUtc.Name);
             }
 
             // These target date columns are looked up by literal name rather than through Fields,
