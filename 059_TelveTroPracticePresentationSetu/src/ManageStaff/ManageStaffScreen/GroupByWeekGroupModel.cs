@@ -145,15 +145,19 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
         /// <summary>
         /// The totals are plain auto-properties that raise no events, so whoever sets them must
-        /// call this afterwards to refresh bound views; the hours and counts left out of this list
-        /// are not refreshed.
+        /// call this afterwards to refresh bound views.
         /// </summary>
         internal void FirePropertyChanged()
         {
             OnPropertyChanged(nameof(GroupDescription),
                 nameof(EntryCount),
+                nameof(ScheduledCount),
+                nameof(UnscheduledCount),
+                nameof(AssignedHoursTotal),
+                nameof(UnscheduledHoursTotal),
                 nameof(ScheduledHoursTotal),
-                nameof(ScheduledWithinRangeHoursTotal));
+                nameof(ScheduledWithinRangeHoursTotal),
+                nameof(AvailableHours));
         }
 
         /// <summary>
