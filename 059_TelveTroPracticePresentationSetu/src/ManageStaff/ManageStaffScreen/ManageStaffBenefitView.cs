@@ -518,9 +518,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         {
             if (RowDoubleClicked != null)
             {
-                // Here the row's Index, rather than its ListIndex, is shifted by one to get the
-                // one-based pager record.
-                DataRow dataRow = _staffBenefitDataPager.GetRecord(selectedRow.Index + 1) as DataRow;
+                // The row's ListIndex is shifted by one to get the one-based pager record.
+                DataRow dataRow = _staffBenefitDataPager.GetRecord(selectedRow.ListIndex + 1) as DataRow;
 
                 RowDoubleClicked(this, new ModelEventArgs
                 {
@@ -752,8 +751,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             foreach (UltraGridRow row in staffBenefitUltraGrid.Selected.Rows)
             {
-                // The record number is the row index plus one, the same as in OnRowDoubleClicked.
-                DataRow dataRow = _staffBenefitDataPager.GetRecord(row.Index + 1) as DataRow;
+                // The record number is the row's list index plus one, the same as in OnRowDoubleClicked.
+                DataRow dataRow = _staffBenefitDataPager.GetRecord(row.ListIndex + 1) as DataRow;
 
                 if (dataRow != null)
                     staffKeyList.Add((int)dataRow[StaffBenefitEntity.StaffKey]);
