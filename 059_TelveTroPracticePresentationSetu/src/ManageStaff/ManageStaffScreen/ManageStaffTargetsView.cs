@@ -888,7 +888,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     {"TargetWorkHours", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.TargetHours){Label = SetupStrings.ManageStaffTargetsView_TargetWorkHours}},
                     {"TargetBillableHours", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.TargetBillableHours){Label = SetupStrings.ManageStaffTargetsView_TargetBillableHours}},
                     {"TargetBillableAmount", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.TargetBillableAmount){Label = SetupStrings.ManageStaffTargetsView_TargetBillableAmount}},
-                    {"ActualBillableUnits", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.ActualBillableHours){Label = SetupStrings.ManageStaffTargetsView_Actual_illableHours}},
+                    {"ActualBillableUnits", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.ActualBillableHours){Label = SetupStrings.ManageStaffTargetsView_ActualBillableHours}},
                     {"ActualNonBillableUnits", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.ActualNonbillableHours){Label = SetupStrings.ManageStaffTargetsView_ActualNonbillableHours}},
                     {"ActualAdminUnits", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.ActualAdministrativeHours){Label = SetupStrings.ManageStaffTargetsView_ActualAdminHours}},
                     {"ActualBillableAmount", new GridColumnDescriptor(PracticeSchema.StaffTargetEntity.ActualBillableAmount){Label = SetupStrings.ManageStaffTargetsView_ActualBillableAmount}},
