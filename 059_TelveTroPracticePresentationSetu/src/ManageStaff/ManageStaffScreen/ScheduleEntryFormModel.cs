@@ -91,6 +91,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             {
                 _otherScheduledHours = value;
                 OnPropertyChanged(nameof(OtherScheduledHours), nameof(TotalScheduledHours));
+                OnPropertyChanged(nameof(UnscheduledHours));
             }
         }
 
@@ -109,6 +110,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             {
                 _entryModel.ScheduledHours = value;
                 OnPropertyChanged(nameof(ScheduledHours), nameof(TotalScheduledHours));
+                OnPropertyChanged(nameof(UnscheduledHours));
             }
         }
 
@@ -120,7 +122,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 // the stored value is kept and only the change is raised.
                 _entryModel.Scheduled = _entryModel.Duration;
             }
-            OnPropertyChanged(nameof(ScheduledHours));
+            OnPropertyChanged(nameof(ScheduledHours), nameof(TotalScheduledHours));
+            OnPropertyChanged(nameof(UnscheduledHours));
         }
 
         public decimal ScheduledHoursInFuture
