@@ -61,7 +61,7 @@ public class ScheduleItemModelWithImage
 		if (availableColumns.Contains(Fields.RemainingHours.Name))
 			RemainingHours = dataRow.Field<decimal>(Fields.RemainingHours.Name);
 		if (availableColumns.Contains(Fields.PriorityDescription.Name))
-			PriorityDescription = (string)dataRow[Fields.PriorityDescription.Name];
+			PriorityDescription = dataRow.Field<string?>(Fields.PriorityDescription.Name);
 
 		if (availableColumns.Contains("client_id"))
 			ClientId = dataRow.Field<string>("client_id");
