@@ -753,6 +753,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				return SchedulesViewData.GetScheduleItemModels( dt );
 			}, models =>
 			{
+				if ( this.IsDisposed )
+					return;
+
 				UpdateUrgentText( models.Count );
 
 				if ( urgentRestriction != null )
@@ -1127,6 +1130,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
 			this.ReadQueue.EnqueueSkippableFunction( () => SchedulesViewData.GetScheduleItemTable( this.DataService.Clone(), restriction, null, null ), table =>
 			{
+				if ( this.IsDisposed )
+					return;
+
 				if ( grid.DataSource is List<ScheduleItemModelWithHours> models )
 				{
 					if ( table != null && table.Rows.Count == 1 )
