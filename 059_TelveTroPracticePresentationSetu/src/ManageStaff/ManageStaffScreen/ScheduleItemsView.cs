@@ -92,7 +92,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 // are set up, so the calendar is fully configured before it starts reacting.
                 this._calendarWithMultipleViewsControl.TimelineIntervalControl = this._timelineIntervalControl;
                 this._calendarWithMultipleViewsControl.AppointmentDescriptionFormatTypeChanged += this.CalendarWithMultipleViewsControlAppointmentDescriptionFormatTypeChanged;
-                this._calendarWithMultipleViewsControl.ContextMenuStrip.Opened += this.ContextMenuStrip_Opening;
+                this._calendarWithMultipleViewsControl.ContextMenuStrip.Opening += this.ContextMenuStrip_Opening;
                 this._calendarWithMultipleViewsControl.ContextMenuStrip.Closed += this.ContextMenuStrip_Closed;
                 this._calendarWithMultipleViewsControl.CalendarMenuItemOptionChanged += this.CalendarWithMultipleViewsControlCalendarMenuItemOptionChanged;
                 this._calendarWithMultipleViewsControl.ScheduleItemDeleteMultipleClick += this._calendarWithMultipleViewsControl_ScheduleItemDeleteMultipleClick;
@@ -821,9 +821,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         {
             if (disposing)
             {
-                // Only the tooltip handler is unregistered here. This assumes the constructor
-                // created it, which happens only outside the designer.
-                this._calendarWithMultipleViewsToolTipHandler.UnregisterEvents();
+                // Only the tooltip handler is unregistered here. The constructor creates it only
+                // outside the designer, so it may be null.
+                if (this._calendarWithMultipleViewsToolTipHandler != null)
+                {
+                    this._calendarWithMultipleViewsToolTipHandler.UnregisterEvents();
+                }
 
                 if (this.components != null)
                 {

@@ -68,7 +68,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			_calendarWithMultipleViewsControl.AppointmentDescriptionFormatTypeChanged
 				+= CalendarWithMultipleViewsControlAppointmentDescriptionFormatTypeChanged;
 
-			_calendarWithMultipleViewsControl.ContextMenuStrip.Opened += ContextMenuStrip_Opening;
+			_calendarWithMultipleViewsControl.ContextMenuStrip.Opening += ContextMenuStrip_Opening;
 			_calendarWithMultipleViewsControl.ContextMenuStrip.Closed += ContextMenuStrip_Closed;
 
 			_calendarWithMultipleViewsControl.CalendarMenuItemOptionChanged +=
