@@ -280,6 +280,9 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 					{
 						using (ChangingActiveRowInGrid.BoundTo(true))
 						{
+							grid.Selected.Rows.Clear();
+							grid.ActiveRow = row;
+							row.Selected = true;
 							return;
 						}
 					}
