@@ -82,12 +82,17 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
         private void value_ListChanged(object sender, ListChangedEventArgs e)
         {
-            // A Reset clears the tiles without re-adding them from the list.
+            // A Reset clears the tiles and re-adds them from the list.
             if (e.ListChangedType == ListChangedType.Reset)
             {
                 using (_clearingTiles.BoundTo(true))
                 {
                     Tiles.Clear();
+                }
+
+                for (int index = 0; index < _dataSource.Count; index++)
+                {
+                    AddTile(_dataSource[index]);
                 }
             }
 
