@@ -325,12 +325,18 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
 		public static bool ValidateBenefitEntryDates([NotNull] StaffBenefitEntryModel staffBenefitEntryModel, [NotNull] IDataService dataService)
 		{
 			// A null scalar means no benefit record was found for the key and is reported as a row
-			// error. A DBNull is not checked before the cast.
+			// error. A DBNull means the effective date is missing and is also reported.
 			var effectiveDate = dataService.QueryScalar(Entities.StaffBenefit.Restrict(Fields.StaffBenefitKey == staffBenefitEntryModel.StaffBenefitKey).DropAllBut(Fields.EffectiveDate));
 			if (effectiveDate == null)
 			{
 				var terms = GlossaryTerms.Instance;
 				staffBenefitEntryModel.WriteError(string.Empty, StringFormatter.Format(SetupStrings.StaffBenefitEntryModel_EffectiveDateNotFound, terms.GetGlossaryTerm(CustomTerm.Benefit).Singular, terms.GetGlossaryTerm(CustomTerm.Staff).Singular));
+				return false;
+			}
+			if (effectiveDate is DBNull)
+			{
+				var terms = GlossaryTerms.Instance;
+				staffBenefitEntryModel.WriteError(string.Empty, StringFormatter.Format(SetupStrings.StaffBenefitEntryModel_MissingEffectiveDate, terms.GetGlossaryTerm(CustomTerm.Benefit).Singular, terms.GetGlossaryTerm(CustomTerm.Staff).Singular));
 				return false;
 			}
 
