@@ -35,7 +35,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.Models
 
             staffTarget.Columns.Add("staff_id", typeof(string));
             staffTarget.Columns.Add("description", typeof(string));
-            staffTarget.Columns.Add("office__description", typeof(string));
+            staffTarget.Columns.Add("office_id", typeof(string));
             staffTarget.Columns.Add("department_id", typeof(string));
             staffTarget.Columns.Add("supervisor__description", typeof(string));
             return ds;
