@@ -612,6 +612,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff
                 // pending, so the next attempt's CancelEdit can restore them.
                 if(!failureDetected)
                 {
+                    // Treated as failed until the save returns, so an exception keeps the form open.
+                    failureDetected = true;
                     foreach(StaffModel model in _datasource)
                     {
                         model.EndEdit();
