@@ -2738,11 +2738,16 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
         public void WriteError(string propertyName, string errorMessage)
         {
             // Without a row, errors are dropped. A column error sets the row error only when no
-            // row error is set yet, so the first message is kept.
+            // row error is set yet, so the first message is kept. A row error taken from the same
+            // column is dropped first, so clearing that column clears it too.
             if (DataSourceRow != null)
             {
                 if (!string.IsNullOrEmpty(propertyName))
                 {
+                    if (DataSourceRow.RowError == DataSourceRow.GetColumnError(propertyName))
+                    {
+                        DataSourceRow.RowError = string.Empty;
+                    }
                     DataSourceRow.SetColumnError(propertyName, errorMessage);
                 }
                 if (string.IsNullOrEmpty(propertyName) || string.IsNullOrEmpty(DataSourceRow.RowError))

@@ -338,6 +338,10 @@ namespace TelveTro.Practice.Presentation.Setup.Models
             }
             else
             {
+               if (DataSourceRow.RowError == DataSourceRow.GetColumnError(propertyName))
+               {
+                  DataSourceRow.RowError = string.Empty;
+               }
                DataSourceRow.SetColumnError(propertyName, errorMessage);
             }
             // Mirrors the first column error into RowError when no row error is set. That lets

@@ -533,6 +533,10 @@ namespace TelveTro.Practice.Presentation.Setup.Models
             }
             else
             {
+               if (DataSourceRow.RowError == DataSourceRow.GetColumnError(propertyName))
+               {
+                  DataSourceRow.RowError = string.Empty;
+               }
                DataSourceRow.SetColumnError(propertyName, errorMessage);
             }
 
