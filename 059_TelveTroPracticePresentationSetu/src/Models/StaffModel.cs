@@ -381,9 +381,12 @@ namespace TelveTro.Practice.Presentation.Setup.Models
                {
                   dt.Merge(DataService.QueryTable("Staff", Entities.Staff.Restrict(Fields.StaffKey == SupervisorKey.Value), null));
                   staffRow = dt.Select(String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", "staff_KEY", SupervisorKey.Value));
-                  // After merging, the first match is taken directly; if the query returned no row
-                  // this index throws instead of falling through to empty.
-                  row = staffRow[0];
+                  // After merging, the first match is taken if the query returned one; otherwise
+                  // the lookup falls through to empty.
+                  if (staffRow.Length > 0)
+                  {
+                     row = staffRow[0];
+                  }
                }
 
                if (null != row)
