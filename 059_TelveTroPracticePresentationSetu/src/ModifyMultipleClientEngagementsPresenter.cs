@@ -989,19 +989,22 @@ namespace TelveTro.Practice.Presentation.Setup
 		}
 
 		/// <summary>
-		/// Drops an engagement from the preview list only; it does not change the selected keys
-		/// that ProcessUpdates saves. Removing the last one closes the form with Cancel.
+		/// Drops an engagement from the preview list and from the selected keys that
+		/// ProcessUpdates saves. Removing the last one closes the form with Cancel.
 		/// </summary>
 		public void RemoveItem(object item)
 		{
 			var engagement = item as EngagementModel;
-			if (item == null)
+			if (engagement == null)
 			{
 				throw new ArgumentException(@"Object must be of type EngagementModel", "item");
 			}
 
-			// remove the selected engagement from the engagement display list
+			// remove the selected engagement from the engagement display list and from the keys
+			// that ProcessUpdates saves
+			int engagementKey = engagement.EngagementKEY;
 			_dataSource.Remove(engagement);
+			_selectedEngagements = _selectedEngagements.Where(k => k != engagementKey).ToArray();
 
 			// if the engagement list is empty close the form
 			if (_dataSource.Count == 0)
