@@ -153,7 +153,18 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
                 var outlooks = GetOutlookContacts(practice.UniqueIdentifier);
                 if (outlooks.Count > 0)
                 {
-                    UpdateOutlookContact(practice, outlooks);
+                    try
+                    {
+                        UpdateOutlookContact(practice, outlooks);
+                    }
+                    finally
+                    {
+                        foreach (var outlook in outlooks)
+                        {
+                            if (outlook != null)
+                                outlook.Dispose();
+                        }
+                    }
                 }
                 else
                 {
