@@ -19,6 +19,10 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
     {
         private ContactSynchronizationChangeType _changeType;
 
+        private static readonly Random ClientIdRandom = new Random();
+
+        private static readonly object ClientIdRandomLock = new object();
+
         private string _practiceContactFileAs = string.Empty;
 
         private string _practiceCompany = string.Empty;
@@ -174,14 +178,19 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
         /// <summary>
         /// Produces "OL" followed by a random number from 0 to 999,999,998, formatted with the
         /// current culture, e.g. "OL" plus 123456789 as the culture formats it. Uniqueness against
-        /// existing client IDs is not checked here, and a fresh Random per call seeded from the
-        /// clock can repeat values for calls made close together.
+        /// existing client IDs is not checked here; a single shared Random supplies the numbers.
         /// </summary>
         public static string GenerateClientID()
         {
+            int number;
+            lock (ClientIdRandomLock)
+            {
+                number = ClientIdRandom.Next(999999999);
+            }
+
             return StringFormatter.Format(
                 "OL{0}",
-                TelveTro.Common.Formatter.FormatInteger(new Random().Next(999999999), TelveTro.Common.Formatter.CurrentCulture));
+                TelveTro.Common.Formatter.FormatInteger(number, TelveTro.Common.Formatter.CurrentCulture));
         }
 
         [NotNull]
