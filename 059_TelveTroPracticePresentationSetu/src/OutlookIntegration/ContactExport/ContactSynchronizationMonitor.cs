@@ -217,9 +217,10 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 				// A delete takes priority over adds and edits in the same update. Only the first
 				// contact found is turned into a change, and a contact with no matching Outlook
 				// item gives no change.
-				if (deletedContacts.Count > 0)
+				int contactDeleteIndex = deletedContacts.FindIndex(c => c.Value != Guid.Empty);
+				if (contactDeleteIndex >= 0)
 				{
-					OutlookContact olContact = OutlookContact.CreateFromExistingContact(folder, deletedContacts[0].Value);
+					OutlookContact olContact = OutlookContact.CreateFromExistingContact(folder, deletedContacts[contactDeleteIndex].Value);
 					if (olContact != null)
 					{
 						syncChange = ContactSynchronizationChange.CreateOutlookDeleteChange(olContact);
@@ -229,8 +230,12 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 				{
 					// Added / Updated Contacts
 					List<KeyValuePair<int, Guid>> changedContacts = CalculateChangedContacts(tableNames, changes);
-					// The deleted count is always zero on this branch, so only an empty changed
-					// list returns here.
+					// Child rows deleted from a contact count as an edit of that contact.
+					foreach (KeyValuePair<int, Guid> deletedContact in deletedContacts)
+					{
+						AddIfMissing(changedContacts, deletedContact);
+					}
+					// Only an empty changed list returns here.
 					if (deletedContacts.Count == 0 && changedContacts.Count == 0)
 					{
 						return;
@@ -401,7 +406,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 				}
 				else
 				{
-					int contactKey = (int) addedOrModifiedRow["contact_KEY", DataRowVersion.Original];
+					int contactKey = (int) addedOrModifiedRow["contact_KEY", addedOrModifiedRow.RowState == DataRowState.Added ? DataRowVersion.Current : DataRowVersion.Original];
 					AddIfMissing(changedContacts, new KeyValuePair<int, Guid>(contactKey, Guid.Empty));
 				}
 			}
