@@ -305,6 +305,16 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
             if (outlookStoreRecord == null)
             {
+                if (profileAdded)
+                {
+                    this._profileRow = null;
+                }
+
+                if (folderAdded)
+                {
+                    this._folderRow = null;
+                }
+
                 return Tuple.Create(false, Strings.ContactSynchronizationSetupData_CouldnotSaveSelectedOutlookFolder);
             }
 
