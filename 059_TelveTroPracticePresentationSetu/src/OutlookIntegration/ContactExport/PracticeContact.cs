@@ -784,12 +784,13 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 			string phone;
 			string extension;
 			ContactSynchronizationFormatter.ToPracticeTelephoneFields(value, out phone, out extension);
-			// The lookup searches the whole Contact_Phone table by type. A newly created row is
-			// queued in _rowsToAdd rather than added to the table.
-			var rows = _dataSet.Contact_Phone.Select(String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}",
-																	ContactPhoneEntity.ContactPhoneTypeKey,(int)type));
+			// The lookup searches this contact's phone rows and its queued rows by type. A newly
+			// created row is queued in _rowsToAdd rather than added to the table.
+			var rows = new List<ContactExportDataSet.Contact_PhoneRow>(_contactRow.GetContact_PhoneRows());
+			rows.AddRange(_rowsToAdd);
+			rows = rows.FindAll(r => r.contact_phone_type_KEY == (int)type);
 			ContactExportDataSet.Contact_PhoneRow row;
-			if(rows.Length == 0)
+			if(rows.Count == 0)
 			{
 				row = _dataSet.Contact_Phone.NewContact_PhoneRow();
 				row.contact_phone_type_KEY = (int)type;
