@@ -166,6 +166,10 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
                 if (_publicFolderTextBox.Text.Length == 0)
                 {
                     row.Delete();
+                    ServiceManager.CurrentDataService.Update(_addFolderDataSet);
+                    _firmSetupFacade.Tables["Firm"].Rows[0]["index_email"] =
+                        _accessPublicFolderCheckBox.Checked;
+                    _firmSetupFacade.Update();
                 }
                 else
                 {
