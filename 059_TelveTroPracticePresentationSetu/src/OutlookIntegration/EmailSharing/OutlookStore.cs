@@ -96,20 +96,20 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
         }
 
         /// <summary>
-        /// Clearing the data set first means Update only sends this one new row.
+        /// Using a separate data set means Update only sends this one new row.
         /// </summary>
         private EmailIndexDataSet.Outlook_StoreRow AddOutlookStoreRow(string storeId)
         {
-            _isOutlookStoreStoredDataSet.Clear();
+            EmailIndexDataSet newStoreDataSet = new EmailIndexDataSet();
             // The key comes from the data service's allocator rather than from the database on
             // insert.
             int keyId = ServiceManager.CurrentDataService.AllocateUniqueIdentifier(OutlookStoreEntity.Instance);
-            EmailIndexDataSet.Outlook_StoreRow newOutlook_StoreRow = _isOutlookStoreStoredDataSet.Outlook_Store.NewOutlook_StoreRow();
+            EmailIndexDataSet.Outlook_StoreRow newOutlook_StoreRow = newStoreDataSet.Outlook_Store.NewOutlook_StoreRow();
             newOutlook_StoreRow.outlook_store_KEY = keyId;
             newOutlook_StoreRow.store_id = OutlookUtilities.ToBytes(storeId);
-            _isOutlookStoreStoredDataSet.Outlook_Store.Rows.Add(newOutlook_StoreRow);
+            newStoreDataSet.Outlook_Store.Rows.Add(newOutlook_StoreRow);
 
-            ServiceManager.CurrentDataService.Update(_isOutlookStoreStoredDataSet);
+            ServiceManager.CurrentDataService.Update(newStoreDataSet);
 
             return newOutlook_StoreRow;
         }
