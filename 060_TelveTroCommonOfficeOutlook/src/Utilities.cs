@@ -150,21 +150,23 @@ namespace TelveTro.Common.Office.Outlook
                 return folder;
             }
 
-            // Descends one level per path element and stops at the deepest folder found. A partial
-            // match returns that ancestor, not null.
+            // Descends one level per path element. A partial match releases the folder reached and
+            // returns null.
             for (int j = 1; j < pathElelist.Length; j++)
             {
                 using (Folders subFolders = folder.Folders)
                 {
                     if (subFolders.Count == 0)
                     {
-                        break;
+                        folder.Dispose();
+                        return null;
                     }
 
                     MAPIFolder newFolder = subFolders[pathElelist[j]];
                     if (newFolder == null)
                     {
-                        break;
+                        folder.Dispose();
+                        return null;
                     }
 
                     // The parent is released only after its child has been obtained, so exactly

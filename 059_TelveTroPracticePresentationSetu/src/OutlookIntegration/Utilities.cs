@@ -89,12 +89,11 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration {
 			// The root folder alone matches the whole path when the path names no subfolder.
 			if (folderPath == outlookFolderPath.Remove(0,2)) return folder; // clip away the first 2 "\" forming the folder path
 					
-			// Walks the remaining path segments; on a missing segment the result is null, but when
-			// a folder has no subfolders the loop stops and that partial folder is returned rather
-			// than null.
+			// Walks the remaining path segments; on a missing segment, or when a folder has no
+			// subfolders, the result is null.
 			for(int j=1; j< path.Length; j++) {
 				// if there are no subfolders insight the OlDefaultfolder named and they are a part of path, return null and let CS_Shared handles creation of new folder
-				if (folder.Folders.Count == 0) break;
+				if (folder.Folders.Count == 0) return null;
 
 				folder = folder.Folders[path[j]];
                 if (folder == null) break;
