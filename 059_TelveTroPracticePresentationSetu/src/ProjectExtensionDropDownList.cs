@@ -271,7 +271,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // Only the first row that matches the model's extension number is selected, and only
             // while nothing is selected yet; rows initialized later do not override the user's
             // choice.
-            if (SelectedRow == null)
+            if (SelectedRow == null && ProjectModel != null)
             {
                 var dataRowView = e.Row.ListObject as DataRowView;
                 if (dataRowView != null && (int)dataRowView.Row[ProjectExtensionEntity.ExtensionNumber] == ProjectModel.ExtensionNumber)
@@ -330,7 +330,8 @@ namespace TelveTro.Practice.Presentation.Setup
             if (Value != null
                 && !Value.Equals(DBNull.Value)
                 && !_initializingValue.Value
-                && SelectedRow != null)
+                && SelectedRow != null
+                && ProjectModel != null)
             {
                 var dataRowView = SelectedRow.ListObject as DataRowView;
                 if (dataRowView != null)
