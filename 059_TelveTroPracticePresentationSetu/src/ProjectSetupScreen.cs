@@ -348,9 +348,9 @@ namespace TelveTro.Practice.Presentation.Setup
 					DataTable clientTable = _dataSource.Tables["Client"];
 					if (clientTable != null)
 					{
-						// When a Client table is present, ClientKey must hold an int here, or the
-						// cast throws.
-						DataRow clientRow = DataSetTools.FindRow(clientTable, "client_KEY", (int)ClientKey);
+						// When a Client table is present, the client row is looked up only if a
+						// client key is set.
+						DataRow clientRow = _clientKey.HasValue ? DataSetTools.FindRow(clientTable, "client_KEY", _clientKey.Value) : null;
 						if (clientRow != null)
 						{
 							_projectModel.EngagementClientGalsaVelscription = clientRow["description"] as string;
