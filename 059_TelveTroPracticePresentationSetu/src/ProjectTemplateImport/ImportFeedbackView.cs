@@ -126,7 +126,7 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
         }
 
         /// <summary>
-        /// Closing the form only hides it, because e.Cancel is set, so the same instance can be
+        /// A user close only hides the form, because e.Cancel is set, so the same instance can be
         /// shown again. A close during an import raises CancelImport before Done.
         /// </summary>
         protected override void OnFormClosing(FormClosingEventArgs e)
@@ -140,7 +140,7 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
 
             // Set before calling the base method so that FormClosing subscribers see the close
             // already cancelled.
-            e.Cancel = true;
+            e.Cancel = e.CloseReason == CloseReason.UserClosing;
             base.OnFormClosing(e);
         }
 
