@@ -82,8 +82,8 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
 
                 argument.Grid.Rows.Clear();
 
-                // Runs on the caller's thread while holding the lock. Rows still go out through
-                // ReportProgress, which needs the worker to have no async operation in flight.
+                // Runs on the caller's thread while holding the lock. Rows are added directly on
+                // this thread rather than through ReportProgress.
                 DoWork(new DoWorkEventArgs(argument));
             }
         }
@@ -158,6 +158,11 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
             }
 
             LoadDefinitions(argument);
+
+            if (_isWorking && _worker.CancellationPending)
+            {
+                e.Cancel = true;
+            }
         }
 
         private void LoadDefinitions(LoadArgument argument)
@@ -168,13 +173,25 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
 
             foreach (var row in service.GetProjectTemplateDefinitionRows(argument.FilterInfo))
             {
+                if (_isWorking && _worker.CancellationPending)
+                {
+                    return;
+                }
+
                 var definition = new ProjectTemplateDefinition();
                 LoadDefinition(definition, row);
 
-                // The percentage is always 0; only the user state matters. Cancellation is not
-                // checked inside this loop, so a cancel takes effect only after every row has been
-                // read.
-                _worker.ReportProgress(0, new WorkResult(argument, definition));
+                // The percentage is always 0; only the user state matters. Cancellation is
+                // checked before each row is read.
+                var workResult = new WorkResult(argument, definition);
+                if (_isWorking)
+                {
+                    _worker.ReportProgress(0, workResult);
+                }
+                else
+                {
+                    HandleProgress(new ProgressChangedEventArgs(0, workResult));
+                }
             }
         }
 
