@@ -277,9 +277,12 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && components != null)
+			if (disposing)
 			{
-				components.Dispose();
+				if (components != null)
+				{
+					components.Dispose();
+				}
 
 				if (_importFeedbackView != null)
 				{
@@ -297,7 +300,10 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
 					}
 				}
 
-				_presenter.Dispose();
+				if (_presenter != null)
+				{
+					_presenter.Dispose();
+				}
 			}
 			base.Dispose(disposing);
 		}
