@@ -65,7 +65,7 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
 
         /// <summary>
         /// Runs on the caller's thread and raises no progress or completion events, because
-        /// _worker.ReportProgress only relays when the worker is running.
+        /// progress is only relayed while the worker is running.
         /// </summary>
         public void Import(ImportArgument argument)
         {
@@ -202,7 +202,7 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
 
                 // Percent of items finished before this one; with 4 definitions the second reports
                 // 1 * 100 / 4 = 25.
-                _worker.ReportProgress(progress * 100 / count, new ImportResult(definition, ImportStatus.InProgress));
+                ReportProgress(progress * 100 / count, new ImportResult(definition, ImportStatus.InProgress));
                 ImportStatus status = ImportStatus.Failed;
                 // A definition that fails validation is not created and is reported as Failed, and
                 // the import moves on.
@@ -211,7 +211,15 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
                     status = ImportStatus.Success;
                 }
                 // Reported after the increment, so the last item always reports 100.
-                _worker.ReportProgress((++progress) * 100 / count, new ImportResult(definition, status));
+                ReportProgress((++progress) * 100 / count, new ImportResult(definition, status));
+            }
+        }
+
+        private void ReportProgress(int percentProgress, object userState)
+        {
+            if (_worker.IsBusy)
+            {
+                _worker.ReportProgress(percentProgress, userState);
             }
         }
         private static bool ValidateImportArgument(ImportArgument argument)
