@@ -243,7 +243,8 @@ namespace TelveTro.Practice.Presentation.Setup
         /// </summary>
         private bool CheckForBEProjectTemplateEntityErrors(object projectTemplateKey)
         {
-            if (_projectTemplateSetupFacade.Tables["Project_Template_Entity"].HasErrors)
+            if (_projectTemplateSetupFacade.Tables["Project_Template_Entity"] != null &&
+                _projectTemplateSetupFacade.Tables["Project_Template_Entity"].HasErrors)
             {
                 foreach (DataRow projectTemplateEntityRow in _projectTemplateSetupFacade.Tables["Project_Template_Entity"].Select(
                     string.Format(new DataSetExpressionFormatter(),
