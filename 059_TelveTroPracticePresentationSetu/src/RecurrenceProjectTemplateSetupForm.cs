@@ -140,7 +140,7 @@ namespace TelveTro.Practice.Presentation.Setup
 							break;
 					}
 				}
-				else
+				else if (DialogResult != DialogResult.OK)
 				{
 					CancelChanges();
 				}
