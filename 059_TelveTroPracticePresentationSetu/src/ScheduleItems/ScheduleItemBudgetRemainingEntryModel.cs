@@ -246,7 +246,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
         public void ClearErrors()
         {
-            DataSourceRow.ClearErrors();
+            DataSourceRow?.ClearErrors();
         }
 
         /// <summary>
