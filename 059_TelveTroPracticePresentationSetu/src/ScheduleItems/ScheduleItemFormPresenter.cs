@@ -42,9 +42,8 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                 if (value == null)
                     throw new System.Data.NoNullAllowedException();
 
-                _schedulingView.MainTabControl.Controls.Clear();
+                // The view clears its page and hosts the control itself.
                 _schedulingView.MainTabControl = value;
-                _schedulingView.MainTabControl.Controls.Add(value);
                 _schedulingView.MainTabControl.Dock = DockStyle.Fill;
             }
         }
