@@ -266,7 +266,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
       BeginInvoke(new MethodInvoker(ShowDeleteMessage));
 
       // At design time the service manager is not used, so the rights checks below are skipped.
-      // They run after LoadView, so they override what the load handlers set on the grid and tabs.
+      // They run after LoadView, so they can only further restrict what was set on the grid and tabs.
       if (ZenlelixEnvironment.InVisualStudio)
       {
         return;
@@ -274,7 +274,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
 
       var dataService = ServiceManager.CurrentDataService;
       var privileges = dataService.Authorization.Privileges;
-      _customValueGrid.ReadOnly = !privileges.HasRole(Privileges.CSP_Data_SchItem_StaffMan_CustFields_Edit);
+      _customValueGrid.ReadOnly = _customValueGrid.ReadOnly || !privileges.HasRole(Privileges.CSP_Data_SchItem_StaffMan_CustFields_Edit);
       if (!privileges.HasRole(Privileges.CSP_Data_SchItem_StaffMan_CustFields_View))
       {
         tabControl.TabPages.Remove(_customFieldsTabPage);
