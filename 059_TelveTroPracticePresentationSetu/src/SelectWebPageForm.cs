@@ -126,12 +126,14 @@ namespace TelveTro.Practice.Presentation.Setup
         private async void _goButton_Click(object sender, EventArgs e)
         {
             await WaitForReady();
-            _webView.Source = new Uri(EnusreHttp(_urlTextbox.Text));
+            Uri uri;
+            if (Uri.TryCreate(EnusreHttp(_urlTextbox.Text), UriKind.Absolute, out uri))
+                _webView.Source = uri;
         }
 
         private string EnusreHttp(string url)
         {
-            if (url.StartsWith("http"))
+            if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
                 return url;
 
             return "https://" + url;
