@@ -44,8 +44,9 @@ namespace TelveTro.Practice.Presentation.Setup
 	{
 		/// <summary>
 		/// The Active flag is committed to the row before any eligibility check below. When a check
-		/// fails and the method returns early, the row stays Active but no benefit entries are
-		/// generated and no balances are updated.
+		/// fails, the flag is set back to inactive and the method returns early, before the
+		/// effective date is unlocked or defaulted, so no benefit entries are generated and no
+		/// balances are updated.
 		/// </summary>
 		private void OnActiveCellUpdate(UltraGridCell cell)
 		{
@@ -70,15 +71,6 @@ namespace TelveTro.Practice.Presentation.Setup
 
 				if ((bool) cell.Value == true)
 				{
-					effectiveDateCell.TabStop = DefaultableBoolean.True;
-					effectiveDateCell.Activation = Activation.AllowEdit;
-
-					if (valueHasNotBeenSetYet)
-					{
-						rowView[StaffBenefitEntity.EffectiveDate] = DateTime.Today;
-						rowView.EndEdit();
-					}
-
 					// Benefits whose type key is 1 skip both the staff-level check and the
 					// hire-date check.
 					int accrual = 1;
@@ -104,6 +96,8 @@ namespace TelveTro.Practice.Presentation.Setup
 										GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Individual).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Multiple_Staff).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Benefit_Allowances).Plural),
 									Common.BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK);
 
+								rowView[StaffBenefitEntity.Active] = false;
+								rowView.EndEdit();
 								return;
 							default: // Need hired date
 								if (dateTime != null)
@@ -115,8 +109,19 @@ namespace TelveTro.Practice.Presentation.Setup
 									StringFormatter.Format(SetupStrings.StaffSetupControl_HiredDateNotPopulatedErrorPrompt, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Individual).Singular, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular),
 									Common.BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK);
 
+								rowView[StaffBenefitEntity.Active] = false;
+								rowView.EndEdit();
 								return;
 						}
+					}
+
+					effectiveDateCell.TabStop = DefaultableBoolean.True;
+					effectiveDateCell.Activation = Activation.AllowEdit;
+
+					if (valueHasNotBeenSetYet)
+					{
+						rowView[StaffBenefitEntity.EffectiveDate] = DateTime.Today;
+						rowView.EndEdit();
 					}
 				}
 				else
