@@ -264,7 +264,7 @@ namespace TelveTro.Practice.Presentation.Setup {
               Description = e.Cell.Row.Cells[ActivityEntity.Description].Value as string,
               IsAccruableBenefit = isAccruableBenefit,
               BeginningBalance = (decimal) e.Cell.Row.Cells[StaffBenefitEntity.BeginningBalance].Value,
-              ReadOnly = (activeCell.Column.CellActivation == Activation.ActivateOnly || !true.Equals(activeCell.Value)),
+              ReadOnly = (activeCell.Column.CellActivation == Activation.ActivateOnly || activeCell.Activation == Activation.ActivateOnly || !true.Equals(activeCell.Value)),
               StaffBenefitEntryData = _staffSetupFacade
             };
 
