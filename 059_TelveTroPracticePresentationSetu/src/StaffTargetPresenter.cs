@@ -173,9 +173,12 @@ namespace TelveTro.Practice.Presentation.Setup
         private static void _staffTargetView_RowDeactivating(object sender, ModelEventArgs<StaffTargetRangeModel> e)
         {
             var model = e.Model;
-            // This runs before the null checks below, so a null model would throw here.
-            e.Model.ClearErrors();
-            e.Model.Validate();
+            // This runs before the checks below and is skipped when there is no model.
+            if (model != null)
+            {
+                model.ClearErrors();
+                model.Validate();
+            }
 
             // Leaving a row with validation errors is blocked, which keeps the user on the invalid
             // row.
