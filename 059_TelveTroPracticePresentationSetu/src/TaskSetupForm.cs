@@ -308,10 +308,16 @@ namespace TelveTro.Practice.Presentation.Setup
                     switch (result)
                     {
                         case System.Windows.Forms.DialogResult.Yes:
-                            // The result of SaveChanges is not checked, so the form closes as OK
-                            // after choosing Yes.
-                            this._taskSetupScreen.SaveChanges();
-                            this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                            // The form closes as OK only when the save succeeds; otherwise it stays
+                            // open.
+                            if (this._taskSetupScreen.SaveChanges())
+                            {
+                                this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                            }
+                            else
+                            {
+                                e.Cancel = true;
+                            }
                             break;
                         case System.Windows.Forms.DialogResult.No:
                             this._taskSetupScreen.UndoChanges();
