@@ -207,9 +207,9 @@ namespace TelveTro.Practice.Presentation.Setup
             get { return _taskKey; }
             set
             {
-                // This compares references, so a newly boxed key with the same number still
-                // triggers a rebind.
-                if (value != _taskKey)
+                // This compares values, so a newly boxed key with the same number does not
+                // trigger a rebind.
+                if (!Equals(value, _taskKey))
                 {
                     _taskKey = value;
                     OnTaskKeyChanged();

@@ -887,9 +887,9 @@ namespace TelveTro.Practice.Presentation.Setup
 			get { return _taskTemplateKey; }
 			set
 			{
-				// Reference comparison on object: a boxed int equal in value to the current key is
-				// still a different object, so binding runs again.
-				if (value != _taskTemplateKey)
+				// Value comparison on object: a boxed int equal in value to the current key does
+				// not run binding again.
+				if (!Equals(value, _taskTemplateKey))
 				{
 					_taskTemplateKey = value;
 					this.OnTaskTemplateKeyChanged();
