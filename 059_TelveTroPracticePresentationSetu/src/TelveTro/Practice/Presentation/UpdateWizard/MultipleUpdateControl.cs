@@ -394,6 +394,14 @@ namespace TelveTro.Practice.Presentation.Setup
             RemoveField(multipleUpdateFieldControl);
             multipleUpdateFieldControl.Dispose();
 
+            // Removing a row together with its child rows can leave none; a new row is added
+            // then, so at least one row always remains.
+            if (fieldUpdateRowControls.Count == 0)
+            {
+                AddField(-1);
+                UpdateDisplay(false);
+            }
+
             // Focus moves to the row that took the removed row's place, or to the last row if the
             // removed row was at the end.
             if (index < fieldUpdateRowControls.Count)
