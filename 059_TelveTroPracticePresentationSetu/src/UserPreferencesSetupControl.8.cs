@@ -47,7 +47,7 @@ namespace TelveTro.Practice.Presentation.Setup
       DataRow customFieldRow = CurrentUserPreferencesDataRowView.Row.Table.DataSet.Tables["Custom_Field"].Rows.Find(customFieldKey);
 
       // All Custom Fields can adjust the 'Default Value' setting. Other preferences are checked against role
-      if (hasCustomFieldsViewRole && hasCustomFieldsEditRole)
+      if (hasCustomFieldsEditRole)
       {
         CustomFieldType customFieldType = customFieldRow.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey);
         switch (customFieldType)
@@ -137,7 +137,7 @@ namespace TelveTro.Practice.Presentation.Setup
             break;
         }
       }
-      else
+      if (!hasCustomFieldsViewRole || !hasCustomFieldsEditRole)
       {
         // One hidden check editor is shared by every restricted row. It is created once and added
         // to Controls once, so the control does not grow with the number of rows.
