@@ -24,7 +24,7 @@ namespace TelveTro.Common.Office.Outlook {
 		/// </summary>
 		[MethodImpl(MethodImplOptions.InternalCall)]
 		[DispId(61442)]
-		void ItemSend([In] [MarshalAs(UnmanagedType.IDispatch)] object Item, [In] ref bool Cancel);
+		void ItemSend([In] [MarshalAs(UnmanagedType.IDispatch)] object Item, [In] [Out] ref bool Cancel);
 		/// <summary>
 		/// Raised once the session logon has finished.
 		/// </summary>
