@@ -180,6 +180,10 @@ namespace TelveTro.Common.Office.Outlook
                 // enumerator is disposed.
                 bool shouldDisposeFolder = !string.IsNullOrEmpty(recipientName);
                 MAPIFolder folder = GetMapiTaskFolder(recipientName);
+                if (null == folder)
+                {
+                    yield break;
+                }
 
                 using (shouldDisposeFolder ? folder : null)
                 {
@@ -470,7 +474,7 @@ namespace TelveTro.Common.Office.Outlook
             // Rows without ID columns or with null IDs return null, and UpdateTask then adds a new
             // task.
             if (columns.Contains("EntryID") && columns.Contains("StoreID")
-                && !taskRow.IsNull("EntryID") && !taskRow.IsNull("StoreID"))
+                && !taskRow.IsNull(columns["EntryID"], version) && !taskRow.IsNull(columns["StoreID"], version))
             {
                 return GetItemFromID(taskRow["EntryID", version].ToString(), taskRow["StoreID", version].ToString());
             }
