@@ -358,7 +358,7 @@ namespace TelveTro.Common.Model.Models
                 foreach (PropertyDescriptor propertyDescriptor in listAccessors)
                 {
                     if (propertyDescriptor is ModelPropertyDescriptor &&
-                        typeof (IModelList).IsAssignableFrom(listAccessors[0].PropertyType))
+                        typeof (IModelList).IsAssignableFrom(propertyDescriptor.PropertyType))
                     {
                         type = DetermineModelListComponentType(propertyDescriptor.PropertyType);
                     }
