@@ -100,19 +100,20 @@ namespace TelveTro.Common.Model.SetupView
 			var modelType = typeof(TModel);
 
 			//use the first definition found
-			var method = modelType.GetMethod("FillSchema");
+			var method = FindFillSchema(modelType, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public, workItemReference);
 
-			// GetMethod without flags finds public methods but not inherited statics, so a second
-			// search flattens the hierarchy. An overloaded FillSchema makes GetMethod throw
-			// AmbiguousMatchException.
+			// The first search finds public methods but not inherited statics, so a second
+			// search flattens the hierarchy. Among overloads, the one with the most suppliable
+			// parameters is chosen.
 			if (method == null || !method.IsStatic)
 			{
 				// get inherited static methods too
-				method = modelType.GetMethod(
-					"FillSchema",
+				method = FindFillSchema(
+					modelType,
 					BindingFlags.Static
 					| BindingFlags.Public
-					| BindingFlags.FlattenHierarchy
+					| BindingFlags.FlattenHierarchy,
+					workItemReference
 				);
 
 				if (method == null || !method.IsStatic)
@@ -161,6 +162,16 @@ namespace TelveTro.Common.Model.SetupView
 		public static void DefaultSave(ICommonDataService dataService, DataSet dataSet, CommonEntityBase entityInstance)
 		{
 			dataService.CreateDataAdapter(dataSet, entityInstance.TableName).Update(dataSet);
+		}
+
+		private static MethodInfo FindFillSchema(Type modelType, BindingFlags bindingFlags, object workItemReference)
+		{
+			return modelType.GetMethods(bindingFlags)
+				.Where(m => m.Name == "FillSchema" && m.IsStatic)
+				.OrderByDescending(m => m.GetParameters().Length)
+				.FirstOrDefault(m => m.GetParameters().Length > 0
+					&& m.GetParameters().All(p => p.ParameterType == typeof(DataSet)
+						|| (workItemReference != null && p.ParameterType.IsAssignableFrom(workItemReference.GetType()))));
 		}
 	}
 }
