@@ -595,7 +595,7 @@ namespace TelveTro.Common.Models {
       }
 
       protected decimal GetValue_Decimal(string fieldName, decimal defaultValue, FieldLocation fieldLocation) {
-         return GetValue_ValueType<decimal>(fieldName, defaultValue, fieldLocation, LocalFields.DecimalValues, (string val) => { return decimal.Parse(val, Formatter.CurrentCulture); });
+         return GetValue_ValueType<decimal>(fieldName, defaultValue, fieldLocation, LocalFields.DecimalValues, (string val) => { return decimal.Parse(val, CultureInfo.InvariantCulture); });
       }
 
 
@@ -1006,7 +1006,7 @@ namespace TelveTro.Common.Models {
       protected decimal? GetValue_NullableDecimal(string fieldName, decimal? defaultValue, FieldLocation fieldLocation) {
          // This is the same as the nullable int read, with decimal.Parse, for example "3.50"
          // becomes 3.50M.
-         return GetValue_Nullable<decimal?>(fieldName, defaultValue, fieldLocation, LocalFields.NullableDecimalValues, (val) => { return new decimal?(decimal.Parse(val, Formatter.CurrentCulture)); });
+         return GetValue_Nullable<decimal?>(fieldName, defaultValue, fieldLocation, LocalFields.NullableDecimalValues, (val) => { return new decimal?(decimal.Parse(val, CultureInfo.InvariantCulture)); });
       }
 
 
@@ -1588,7 +1588,7 @@ namespace TelveTro.Common.Models {
                object rowValue = row[fieldName];
                // A value of another type is converted with the invariant culture. An Int16 value
                // of 7 is cached as Int32 7 in the int dictionary.
-               values[fieldName] = (rowValue is T || rowValue == DBNull.Value) ? (T)rowValue : (T)Convert.ChangeType(rowValue, typeof(T), CultureInfo.InvariantCulture);
+               values[fieldName] = rowValue is T ? (T)rowValue : rowValue == DBNull.Value ? default(T) : (T)Convert.ChangeType(rowValue, typeof(T), CultureInfo.InvariantCulture);
                break;
             default:
                // This is reached only if a new TransferDirection member is added without a branch
@@ -1612,7 +1612,7 @@ namespace TelveTro.Common.Models {
                   }
                }
                else if (setNoncachedFields) {
-                  row[fieldName] = null;
+                  row[fieldName] = DBNull.Value;
                }
                break;
             case TransferDirection.DataSourceRowToLocal:
@@ -2067,8 +2067,7 @@ namespace TelveTro.Common.Models {
             }
 
             // Each dictionary is copied into a new one so the copy and the source can change
-            // apart. The copy ctor leaves _byteArrayValues unset, so byte arrays cached before
-            // BeginEdit are not in the snapshot.
+            // apart.
             if (localFieldsInfo._objectValues != null) {
                _objectValues = new Dictionary<string, object>(localFieldsInfo._objectValues);
             }
@@ -2115,6 +2114,10 @@ namespace TelveTro.Common.Models {
 
             if (localFieldsInfo._stringValues != null) {
                _stringValues = new Dictionary<string, string>(localFieldsInfo._stringValues);
+            }
+
+            if (localFieldsInfo._byteArrayValues != null) {
+               _byteArrayValues = new Dictionary<string, byte[]>(localFieldsInfo._byteArrayValues);
             }
          }
 
