@@ -47,7 +47,7 @@ namespace TelveTro.Common.Models
                 // first one that holds the index wins.
                 if (_primaryTableView != null && i >= 0 && i < _primaryTableView.Count)
                 {
-                    _currentEntityObject.DataSourceRow = _primaryTableView[i].Row;
+                    SharedWrapper().DataSourceRow = _primaryTableView[i].Row;
 
                     var modelBase = _currentEntityObject as ModelBase;
                     if (modelBase != null)
@@ -60,7 +60,7 @@ namespace TelveTro.Common.Models
 
                 if (_dataRows != null && i >= 0 && i < _dataRows.Length)
                 {
-                    _currentEntityObject.DataSourceRow = _dataRows[i];
+                    SharedWrapper().DataSourceRow = _dataRows[i];
 
                     var modelBase = _currentEntityObject as ModelBase;
                     if (modelBase != null)
@@ -220,7 +220,7 @@ namespace TelveTro.Common.Models
                 // row array, then added list.
                 foreach (DataRowView dataRow in _primaryTableView)
                 {
-                    _currentEntityObject.DataSourceRow = dataRow.Row;
+                    SharedWrapper().DataSourceRow = dataRow.Row;
                     var modelBase = _currentEntityObject as ModelBase;
                     if (modelBase != null)
                     {
@@ -234,7 +234,7 @@ namespace TelveTro.Common.Models
             {
                 foreach (var dataRow in _dataRows)
                 {
-                    _currentEntityObject.DataSourceRow = dataRow;
+                    SharedWrapper().DataSourceRow = dataRow;
                     var modelBase = _currentEntityObject as ModelBase;
                     if (modelBase != null)
                     {
@@ -293,6 +293,18 @@ namespace TelveTro.Common.Models
             _dataRows = dataRows;
         }
 
+        /// <summary>
+        /// Returns the shared wrapper, replacing it first if it is currently one of the added models.
+        /// </summary>
+        private TModel SharedWrapper()
+        {
+            if (_list != null && _list.Any(m => ReferenceEquals(m, _currentEntityObject)))
+            {
+                _currentEntityObject = new TModel();
+            }
+            return _currentEntityObject;
+        }
+
         #region IEnumerable Members
 
         IEnumerator IEnumerable.GetEnumerator()
@@ -311,6 +323,17 @@ namespace TelveTro.Common.Models
 
         public bool Contains(TModel item)
         {
+            if (_primaryTableView != null)
+            {
+                foreach (DataRowView rowView in _primaryTableView)
+                {
+                    if (ReferenceEquals(item.DataSourceRow, rowView.Row))
+                    {
+                        return true;
+                    }
+                }
+            }
+
             if (_dataRows != null)
             {
                 foreach (var row in _dataRows)
