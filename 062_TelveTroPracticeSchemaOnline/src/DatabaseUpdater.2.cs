@@ -189,7 +189,7 @@ namespace TelveTro.PracticeSchema.Online
                 version = SimpleUpdate(command, null, "3005.0.152");
 
             if (version == "3005.0.152")
-                version = SimpleUpdate(command, "ServicePacks.V3005_0.152.sql", "3005.0.153");
+                version = SimpleUpdate(command, "ServicePacks.V3005_0.153.sql", "3005.0.153");
 
             if (version == "3005.0.153")
                 version = SimpleUpdate(command, "ServicePacks.V3005_0.154.sql", "3005.0.154");
