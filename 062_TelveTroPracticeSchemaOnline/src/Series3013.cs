@@ -146,7 +146,7 @@ begin
 				X.{1} as calendar_date
 			from 
 				dbo.{0} as X
-			where not exists (select calendar_date from #CalendarDates as C where X.{1} = C.calendar_date)
+			where X.{1} is not null and not exists (select calendar_date from #CalendarDates as C where X.{1} = C.calendar_date)
 		 ');
 end
 ",
@@ -163,7 +163,7 @@ begin
 				X.{1} as calendar_date
 			from 
 				dbo.{0} as X
-			where not exists (select calendar_date from #CalendarDates as C where X.{1} = C.calendar_date)
+			where X.{1} is not null and not exists (select calendar_date from #CalendarDates as C where X.{1} = C.calendar_date)
 		 ');
 end
 ",
@@ -182,7 +182,7 @@ end
 							tableName =>
 							{
 								// Both columns are set in one statement when both exist. Rows
-								// whose date is null find no match in the inner join and are left
+								// whose date is null find no match in the join and are left
 								// unchanged.
 								command.CommandText =
 									string.Format(
@@ -198,9 +198,9 @@ begin
 				create_date = C2.calendar_date_utc
 			from
 				dbo.{0} as X
-			inner join
+			left join
 				#CalendarDates as C on C.calendar_date = X.update_date
-			inner join
+			left join
 				#CalendarDates as C2 on C2.calendar_date = X.create_date
 		 ');
 end
