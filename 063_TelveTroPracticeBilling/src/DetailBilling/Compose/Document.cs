@@ -94,6 +94,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			try
 			{
 				DocumentGroupNode lastGroup = null;
+				var numberedGroups = new HashSet<DocumentGroupNode>();
 				var displayOrder = 0;
 				var lastSectiontop = 0.0f;
 				foreach (var section in _sections)
@@ -106,10 +107,10 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 						section.Top = lastSectiontop; // try not to break the area underneath.
 						continue;
 					}
-					// Sections of one group node sit next to each other, so a node gets a new
-					// display order only when the node changes. Order numbers start at 0 and count
+					// A parent node's footer follows its children's sections, so a node gets a
+					// display order only at its first visible section. Order numbers start at 0 and count
 					// visible nodes only.
-					if (!section.GroupNode.Equals(lastGroup))
+					if (!section.GroupNode.Equals(lastGroup) && numberedGroups.Add(section.GroupNode))
 					{
 						section.GroupNode.DisplayOrder = displayOrder++;
 						lastGroup = section.GroupNode;
