@@ -136,7 +136,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			// has opened the document.
 			_editControl.Dpi = _viewer.Dpi;
 			// In read-only mode nothing is selected and the edit control stays hidden.
-			if(!_readOnly)
+			if(!_readOnly && _document != null)
 			{
 				SelectFirstField();
 			}
