@@ -30,7 +30,11 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 				{
 				// Indices are given from the current count in enumeration order. The collection is
 				// enumerated twice, so it must yield the same items both times.
-				this._nameIndexDictionary[field.Name] = newIndex++;
+				if (field.Name != null)
+					{
+					this._nameIndexDictionary[field.Name] = newIndex;
+					}
+				newIndex++;
 				}
 			((List<DocumentField>)_list).AddRange(collection);
 			}
@@ -44,14 +48,12 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			{
 			// RebuildNameIndex recomputes every index after an insert, since later items shift up
 			// by one.
-			this._nameIndexDictionary[item.Name] = index;
 			((List<DocumentField>)_list).Insert(index, item);
 			RebuildNameIndex();
 			}
 
 		public void RemoveAt(int index)
 			{
-			this._nameIndexDictionary.Remove(_list[index].Name);
 			((List<DocumentField>)_list).RemoveAt(index);
 			RebuildNameIndex();
 			}
@@ -62,9 +64,8 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			set
 				{
 				((List<DocumentField>)_list)[index] = value;
-				// The replaced item's name is not removed from the map, so an old name can still
-				// point at this slot.
-				this._nameIndexDictionary[value.Name] = index;
+				// The map is rebuilt so the replaced item's name no longer points at this slot.
+				RebuildNameIndex();
 				}
 			}
 
@@ -93,9 +94,10 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 					{
 					throw new ArgumentNullException("name");
 					}
-				// An unknown name here throws KeyNotFoundException, unlike the getter, and the map
-				// is not updated for the new item's name.
+				// An unknown name here throws KeyNotFoundException, unlike the getter; the map is
+				// then rebuilt for the new item's name.
 				_list[this._nameIndexDictionary[name]] = value;
+				RebuildNameIndex();
 				}
 			}
 
@@ -105,7 +107,10 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
 		public void Add(DocumentField item)
 			{
-			this._nameIndexDictionary[item.Name] = _list.Count;
+			if (item.Name != null)
+				{
+				this._nameIndexDictionary[item.Name] = _list.Count;
+				}
 			((List<DocumentField>)_list).Add(item);
 			}
 
@@ -142,7 +147,6 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
 		public bool Remove(DocumentField item)
 			{
-			this._nameIndexDictionary.Remove(item.Name);
 			bool removed = ((List<DocumentField>)_list).Remove(item);
 			RebuildNameIndex();
 			return removed;
