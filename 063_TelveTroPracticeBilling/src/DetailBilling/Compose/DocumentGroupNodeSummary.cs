@@ -81,9 +81,9 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 				// expression does not conform to the following syntax (function name, field name,parent reference)
 				throw new ApplicationException(BillingStrings.Compose_ComputeCouldNotCalculateTheSummaryValuePrompt, ex);
 			}
-			// The DataTable aggregate must return a decimal here. Columns are typed decimal, but a
-			// function such as Count would fail this cast.
-			return value != DBNull.Value ? (decimal?)value : null;
+			// The DataTable aggregate may return a decimal, an int (Count) or a double (StDev, Var),
+			// so the result is converted to decimal.
+			return value != DBNull.Value ? (decimal?)Convert.ToDecimal(value) : null;
 		}
 
 		public static decimal? Compute(IDocument document, DocumentGroupNode start, string function, string formula, bool excludeInaccessibleData)
