@@ -96,6 +96,12 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
             {
                 return;
             }
+
+            // A node that neither the destination nor its parent can take is left where it is.
+            if (!destination.CanParent(node) && !destination.Parent.CanParent(node))
+            {
+                return;
+            }
             
             Document.SuspendLayout();
             Document.BeginUpdate();
@@ -150,7 +156,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
                 else
                 {
                     // If neither the destination nor its parent can take the node, the method
-                    // returns with the sections already removed.
+                    // returned earlier, before any section was removed.
                     return;
                 }
 
