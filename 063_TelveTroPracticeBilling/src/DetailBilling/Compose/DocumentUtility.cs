@@ -9,7 +9,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
     internal static class DocumentUtility
     {
         /// <summary>
-        /// Propagates a numeric edit: detail fields copy the new value to accessible same-formula
+        /// Propagates a numeric edit: detail fields copy the new value to inaccessible same-formula
         /// fields, and summed bill or adjustment fields spread the change over hidden detail
         /// fields.
         /// </summary>
@@ -278,7 +278,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
                      f.DataType == DocumentFieldDataType.Number &&
                      !string.IsNullOrEmpty(f.Formula) &&
                      StringOrdinal.EqualsIgnoreCase(field.Formula, f.Formula) &&
-                     FieldIsAccessible(f)));
+                     !FieldIsAccessible(f)));
 
             foreach (var siblingField in siblingFields)
             {
