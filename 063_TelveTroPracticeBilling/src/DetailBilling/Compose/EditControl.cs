@@ -509,7 +509,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
                         OnFieldContextMenuRequested(new FieldContextMenuRequestedEventArgs(Field, Location));
                         return true;
                     case Keys.Control | Keys.V:
-                        Paste();
+                        PasteText();
                         return true;
                     default:
                         // Any other key hides the placeholder before the base handles it, so typed
@@ -949,11 +949,11 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
                     {
                         try
                         {
-                            // The start adds LastLineLength on top of the last-line offset from
-                            // the original text. If the range falls outside the text, Select
+                            // The start adds the last-line offset from the original text to the
+                            // paste position. If the range falls outside the text, Select
                             // throws and the alignment below goes to the current selection
                             // instead.
-                            _editControl.Select(_pasteToIndex + _original.LastLineStart + _original.LastLineLength,
+                            _editControl.Select(_pasteToIndex + _original.LastLineStart,
                                 _original.LastLineLength);
                         }
                         catch (ArgumentOutOfRangeException)
