@@ -209,7 +209,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			if (intersection.IsEmpty)
 				return null;
 
-			Rectangle imageUnits = new Rectangle(GetDisplayUnitPoint(intersection.Location), GetDisplayUnitSize(intersection.Size));
+			Rectangle imageUnits = new Rectangle(GetDisplayUnitPoint(intersection.Location - new SizeF(ContentBoundsInDocument.Location)), GetDisplayUnitSize(intersection.Size));
 			Bitmap clip = new Bitmap(imageUnits.Width, imageUnits.Height);
 			using (Graphics g=Graphics.FromImage(clip))
 			{
