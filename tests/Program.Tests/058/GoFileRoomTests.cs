@@ -101,5 +101,23 @@ namespace Program.Tests.P058
             Assert.Equal(string.Empty, IndexValue.Empty.Value);
             Assert.NotSame(IndexValue.Empty, IndexValue.Empty);
         }
+
+        [Fact]
+        public void LookupRowCountGivenAsCdataIsRead()
+        {
+            Assert.True(GoFileRoomXml.ParseGetLookupValues("<getlist version=\"3\"><total_rows><![CDATA[1]]></total_rows><rows /></getlist>"));
+            Assert.False(GoFileRoomXml.ParseGetLookupValues("<getlist version=\"3\"><total_rows><![CDATA[2]]></total_rows><rows /></getlist>"));
+        }
+
+        [Fact]
+        public void IndexLeftWithoutValueIsReportedAsAnError()
+        {
+            var session = new GoFileRoomAsyncWebRequest("http://127.0.0.1:9/", 2000, null, null);
+            var mapping = new IndexMapping(new Index("1", null, "Year", "integer", true, false, 4), new IndexValue());
+            var error = string.Empty;
+
+            Assert.False(Utilities.ValidateIndexValue(session, "0001", mapping, new[] { mapping }, ref error));
+            Assert.NotEqual(string.Empty, error);
+        }
     }
 }
