@@ -1,9 +1,11 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
+using TelveTro.Practice.Presentation.Setup.Models;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
@@ -108,6 +110,19 @@ namespace Program.Tests.P059
             row[StaffBenefitEntryEntity.HoursEntered] = 3m;
             Assert.False(entry.Validate());
             Assert.Equal(entry.Error, row.GetColumnError(StaffBenefitEntryEntity.HoursEntered));
+        }
+
+        [Fact]
+        public void AStaffMemberWhoseSupervisorIsNoLongerThereShowsNoSupervisor()
+        {
+            var memory = MemoryDataService.Install();
+            var staff = new DataSet { Locale = CultureInfo.InvariantCulture }.Tables.Add("Staff");
+            staff.Columns.Add("staff_KEY", typeof(int));
+            staff.Columns.Add("description", typeof(string));
+            staff.Columns.Add("supervisor__staff_KEY", typeof(int));
+            var row = staff.Rows.Add(1, "Ann", 7);
+
+            Assert.Equal(string.Empty, new StaffModel(row, memory.Service).SupervisorDescription);
         }
     }
 }
