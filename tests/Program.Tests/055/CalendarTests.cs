@@ -1,5 +1,7 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using Infragistics.Win.UltraWinSchedule;
 using TelveTro.Practice.Presentation.View.CalendarControls;
 using TelveTro.PracticeSchema.Enumerations;
@@ -44,6 +46,34 @@ namespace Program.Tests.P055
             Assert.Equal("E", outlook.EntryId);
             Assert.Equal("Call back", task.Subject);
             Assert.False(new OutlookAppointmentTypeOption(false).IsAppointment);
+        }
+
+        [Fact]
+        public void ACopiedScheduleItemKeepsItsTypeKeysAndLength()
+        {
+            var item = (ScheduleItemAppointment)AppointmentFactory.Create(new DateTime(2026, 3, 2, 9, 0, 0), new DateTime(2026, 3, 2, 9, 59, 0),
+                ScheduleItemType.Meeting, 7, 70, "Planning", "12", ScheduleItemDateType.Schedule, false, 60, 4, null);
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, item);
+            stream.Position = 0;
+            var copy = (ScheduleItemAppointment)new BinaryFormatter().Deserialize(stream);
+
+            Assert.Equal(ScheduleItemType.Meeting, copy.ScheduleItemType);
+            Assert.Equal(70, copy.ScheduleEntryKey);
+            Assert.Equal(60, copy.ScheduleEntryScheduledMinutes);
+            Assert.Equal(4, copy.CalendarCategoryKey);
+            Assert.Equal(new DateTime(2026, 3, 2, 10, 0, 0), copy.ExclusiveEndDate);
+            Assert.Equal(new DateTime(2026, 3, 2, 10, 0, 0), copy.OrignalEndDateExclusive);
+        }
+
+        [Fact]
+        public void AMonthStartingOnTheLastWeekdayIsSelectedToItsLastDay()
+        {
+            var info = new UltraCalendarInfo { FirstDayOfWeek = FirstDayOfWeek.Sunday };
+
+            // August 2026 starts on a Saturday, so its 31 days take six weeks.
+            Assert.Equal(6, CalendarUtils.SelectFullMonth(info, new DateTime(2026, 8, 1), false));
+            Assert.True(info.SelectedDateRanges.Contains(new DateTime(2026, 8, 31)));
         }
     }
 }
