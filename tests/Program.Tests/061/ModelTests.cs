@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
+using System.Linq;
+using TelveTro.Common;
 using TelveTro.Common.Models;
 using Xunit;
 
@@ -87,6 +90,67 @@ namespace Program.Tests.P061
             list.Import(new[] { a, c });
             list.Clear();
             Assert.Equal(new[] { "b", "a", "c" }, deleted);
+        }
+
+        public class HoursModel : DataRowWrapper
+        {
+            public decimal Hours => GetValue_Decimal("hours");
+            public decimal? Budget => GetValue_NullableDecimal("budget");
+        }
+
+        [Fact]
+        public void ADoubleColumnReadsAsTheSameDecimalInACommaCulture()
+        {
+            var table = new DataTable("entry");
+            table.Columns.Add("hours", typeof(double)).AllowDBNull = false;
+            table.Columns.Add("budget", typeof(double));
+            var model = new HoursModel { DataSourceRow = table.Rows.Add(1.5, 2.25) };
+
+            var culture = Formatter.CurrentCulture;
+            Formatter.InitializeCurrentCulture(new CultureInfo("de-DE"));
+            try
+            {
+                Assert.Equal(1.5m, model.Hours);
+                Assert.Equal(2.25m, model.Budget);
+            }
+            finally
+            {
+                Formatter.InitializeCurrentCulture(culture);
+            }
+        }
+
+        [Fact]
+        public void AnEmptyNameIsDetachedAndUnsetNullableFieldsAttachAsEmpty()
+        {
+            var table = ClientTable();
+            table.Columns.Add("office_KEY", typeof(int));
+            var model = new ClientModel { DataSourceRow = table.Rows.Add(null, DBNull.Value, 12.5m, 3) };
+
+            model.DetachDataSourceRowFromModel();
+            Assert.Null(model.Name);
+            Assert.Equal(12.5m, model.Fee);
+
+            var fresh = new ClientModel { Name = "Gamma" };
+            var newRow = table.NewRow();
+            fresh.AttachNewDataSourceRowToModel(newRow, true);
+            Assert.Equal("Gamma", newRow["name"]);
+            Assert.Equal(DBNull.Value, newRow["office_KEY"]);
+        }
+
+        [Fact]
+        public void ACollectionOfAViewAndAddedModelsLeavesTheAddedModelsAlone()
+        {
+            var table = ClientTable();
+            table.Rows.Add(null, "Acme", 1m);
+            var added = new ClientModel { Name = "Beta" };
+            var collection = new ModelCollection<ClientModel>();
+            collection.SetDataSource(table, "");
+            collection.Add(added);
+
+            Assert.Equal(new[] { "Acme", "Beta" }, collection.Select(m => m.Name).ToArray());
+            Assert.Equal(new[] { "Acme", "Beta" }, collection.Select(m => m.Name).ToArray());
+            Assert.Null(added.DataSourceRow);
+            Assert.True(collection.Contains(collection[0]));
         }
     }
 }
