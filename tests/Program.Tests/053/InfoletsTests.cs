@@ -1,14 +1,20 @@
+using System;
 using System.Collections;
 using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using TelveTro.Common.Dashboard;
 using Infragistics.Win;
+using Infragistics.Win.UltraWinEditors;
+using Infragistics.Win.UltraWinExplorerBar;
 using Infragistics.Win.UltraWinGrid;
 using TelveTro.Practice.Infolets;
 using TelveTro.Practice.Infolets.FinancialSummary;
+using TelveTro.Practice.Infolets.SolutionsPortlet;
+using TelveTro.Practice.Infolets.Staff;
 using Xunit;
 
 namespace Program.Tests.P053
@@ -75,6 +81,57 @@ namespace Program.Tests.P053
             PriorInvoicesData.GetDetail(5, null);
 
             Assert.Contains("(Restrict #<Custom_Value> (And (= table_information_KEY 120) (= row_KEY sheet_entry_KEY)))", query);
+        }
+
+        [Fact]
+        public void DoubleClickingAGroupByRowInTheWorkQueueOpensNothing()
+        {
+            using (var portlet = new WorkQueuePortlet())
+            using (var grid = new UltraGrid())
+            {
+                var table = new DataTable("WorkQueueData");
+                table.Columns.Add("ScheduleItemTypeKey", typeof(int));
+                table.Columns.Add("ScheduleItemKey", typeof(int));
+                table.Columns.Add("Priority", typeof(string));
+                table.Rows.Add(1, 7, "High");
+                grid.DataSource = table;
+                var groupByRow = (UltraGridRow)Activator.CreateInstance(typeof(UltraGridGroupByRow), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                    new object[] { grid.Rows, grid.DisplayLayout.Bands[0].Columns["Priority"], "High", grid.Rows }, null);
+
+                typeof(WorkQueuePortlet).GetMethod("_grid_DoubleClickRow", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(portlet, new object[] { grid, new DoubleClickRowEventArgs(groupByRow, RowArea.Other) });
+            }
+        }
+
+        [Fact]
+        public void TypingAThemeThatIsNotListedLeavesTheBarAsItWas()
+        {
+            using (var bar = new UltraExplorerBar { ViewStyle = UltraExplorerBarViewStyle.Office2003 })
+            using (var form = P059.Brand.With(() => new SolutionsPortletOptionsForm()))
+            {
+                typeof(SolutionsPortletOptionsForm).GetProperty("Bar", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, bar);
+                var themes = (UltraComboEditor)typeof(SolutionsPortletOptionsForm).GetField("_themeComboBox", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+
+                themes.Text = "My own theme";
+
+                Assert.Null(themes.SelectedItem);
+                Assert.Equal(UltraExplorerBarViewStyle.Office2003, bar.ViewStyle);
+            }
+        }
+
+        [Fact]
+        public void TheNotificationRefreshTimerReloadsTheNotifications()
+        {
+            var memory = P059.MemoryDataService.Install();
+            using (var queried = new ManualResetEventSlim())
+            using (var portlet = new NotificationPortlet())
+            {
+                memory.Answers["QueryTables"] = call => { queried.Set(); return new DataSet(); };
+
+                typeof(NotificationPortlet).GetMethod("refreshTimer_Tick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(portlet, new object[] { null, EventArgs.Empty });
+
+                Assert.True(queried.Wait(5000));
+            }
         }
 
         [Fact]
