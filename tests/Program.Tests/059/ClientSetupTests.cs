@@ -129,5 +129,51 @@ namespace Program.Tests.P059
             fax.SetColumnError(ContactPhoneEntity.Phone, "bad number");
             Assert.Equal("bad number", model.Error);
         }
+
+        [Fact]
+        public void AContactCardShowsEachPhoneEmailAndAddressOfTheContact()
+        {
+            var data = new DataSet();
+            var contacts = data.Tables.Add("Contact");
+            contacts.Columns.Add("contact_KEY", typeof(int));
+            DataTable Child(string name, string type, params string[] columns)
+            {
+                var t = data.Tables.Add(name);
+                t.Columns.Add("contact_KEY", typeof(int));
+                t.Columns.Add(type, typeof(int));
+                foreach (var c in columns) t.Columns.Add(c, typeof(string));
+                return t;
+            }
+            var phones = Child("Contact_Phone", ContactPhoneEntity.ContactPhoneTypeKey, ContactPhoneEntity.Phone, ContactPhoneEntity.Extension);
+            var emails = Child("Contact_Email", ContactEmailEntity.ContactEmailTypeKey, ContactEmailEntity.Email);
+            var addresses = Child("Contact_Address", ContactAddressEntity.ContactAddressTypeKey, ContactAddressEntity.Address1);
+            var ann = contacts.Rows.Add(70);
+            phones.Rows.Add(70, (int)ContactPhoneType.Business, "555-0100", "12");
+            phones.Rows.Add(70, (int)ContactPhoneType.Other, "555-0177", "");
+            emails.Rows.Add(70, (int)ContactEmailType.Email2, "ann@example.com");
+            addresses.Rows.Add(70, (int)ContactAddressType.Home, "1 Main St");
+
+            var card = new ContactCardViewModel(ann);
+            Assert.Equal("555-0100 12", card.Phone1);
+            Assert.Equal("555-0177", card.Phone7);
+            Assert.Equal("ann@example.com", card.Email2);
+            Assert.Equal(new[] { "ann@example.com" }, card.AllEmailAddresses);
+            Assert.Equal("1 Main St", card.Address2Line1);
+        }
+
+        [Fact]
+        public void AClientWithoutNotesGivesNoNoteText()
+        {
+            var memory = MemoryDataService.Install();
+            var client = new DataTable("Client");
+            client.Columns.Add("comments", typeof(string));
+            client.Columns.Add("client_note_data", typeof(string));
+            client.Rows.Add(DBNull.Value, "<notes/>");
+            memory.Answers["QueryRow"] = call => client.Rows[0];
+
+            var notes = ClientNoteControlUtilities.GetClientNotes(memory.Service, 5);
+            Assert.Null(notes.Item1);
+            Assert.Equal("<notes/>", notes.Item2);
+        }
     }
 }
