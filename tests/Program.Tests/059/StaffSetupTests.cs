@@ -1,9 +1,11 @@
 using System;
 using System.Data;
+using System.Linq;
 using System.Globalization;
 using System.Reflection;
 using System.Windows.Forms;
 using TelveTro.Practice.Presentation.Setup;
+using TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
 using TelveTro.Practice.Presentation.Setup.Models;
 using TelveTro.PracticeSchema;
@@ -123,6 +125,79 @@ namespace Program.Tests.P059
             var row = staff.Rows.Add(1, "Ann", 7);
 
             Assert.Equal(string.Empty, new StaffModel(row, memory.Service).SupervisorDescription);
+        }
+
+        [Fact]
+        public void ABenefitWhoseEffectiveDateIsEmptyIsReportedAsAnErrorOnTheEntry()
+        {
+            var memory = MemoryDataService.Install();
+            memory.Scalar = DBNull.Value;
+            var entry = Entry(memory, out _);
+            Assert.False(StaffBenefitEntryModel.ValidateBenefitEntryDates(entry, memory.Service));
+            Assert.NotEmpty(entry.Error);
+        }
+
+        [Fact]
+        public void ReassigningAnItemToAStaffMemberKeepsTheirAssignmentsToOtherItems()
+        {
+            var memory = MemoryDataService.Install();
+            var table = ScheduleItemAssignmentEntity.Instance.FillSchema(memory.Tables, false);
+            foreach (var (key, item) in new[] { (1, 10), (2, 20) })
+            {
+                var row = table.NewRow();
+                foreach (DataColumn c in table.Columns)
+                    if (!c.AllowDBNull)
+                        row[c] = c.DataType == typeof(string) ? (object)string.Empty : Activator.CreateInstance(c.DataType);
+                row[ScheduleItemAssignmentEntity.ScheduleItemAssignmentKey] = key;
+                row[ScheduleItemAssignmentEntity.ScheduleItemKey] = item;
+                row[ScheduleItemAssignmentEntity.StaffKey] = 5;
+                table.Rows.Add(row);
+            }
+            table.AcceptChanges();
+
+            Assert.Null(new AssignmentsData(memory.Service).Reassign(10, 5));
+
+            var saved = memory.Updates.Single().Tables[table.TableName];
+            Assert.Single(saved.Select(ScheduleItemAssignmentEntity.ScheduleItemKey + " = 20"));
+            Assert.Equal(1000, saved.Select(ScheduleItemAssignmentEntity.ScheduleItemKey + " = 10").Single()[ScheduleItemAssignmentEntity.ScheduleItemAssignmentKey]);
+        }
+
+        [Fact]
+        public void AnUnrankedAssignmentGivenTheLastRankGoesJustAboveTheLastRankedOne()
+        {
+            var staff = new StaffTileModel(5, "Staff");
+            AssignmentModel Add(int key, int? rank)
+            {
+                var assignment = new AssignmentModel(key, "Item", staff, key) { UserRank = rank };
+                staff.Assignments.Add(assignment);
+                return assignment;
+            }
+            var first = Add(1, 1);
+            var second = Add(2, 2);
+            var added = Add(3, null);
+
+            added.ModifyRank(2);
+
+            Assert.Equal(new int?[] { 1, 2, 3 }, new[] { first.UserRank, added.UserRank, second.UserRank });
+        }
+
+        [Fact]
+        public void AnUnscheduledWeekEntryWithEmptyScheduleColumnsLoadsAsUnscheduled()
+        {
+            var data = new DataTable();
+            data.Columns.Add(ScheduleEntryEntity.StaffKey, typeof(int));
+            data.Columns.Add(ScheduleItemEntity.ScheduleItemKey, typeof(int));
+            data.Columns.Add(Fields.ScheduleEntryKey.Name, typeof(int));
+            data.Columns.Add(Fields.ScheduleEntryScheduled.Name, typeof(int));
+            data.Columns.Add(Fields.ScheduleEntryStartUtc.Name, typeof(DateTime));
+            data.Columns.Add(Fields.ScheduleEntryEndUtc.Name, typeof(DateTime));
+            data.Rows.Add(5, 10);
+
+            var entry = GroupByWeekData.CreateEntryModels(data).Single();
+
+            Assert.Null(entry.ScheduleEntryKey);
+            Assert.Null(entry.ScheduledHours);
+            Assert.False(entry.IsScheduled);
         }
     }
 }
