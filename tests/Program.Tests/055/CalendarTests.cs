@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using Infragistics.Win;
 using Infragistics.Win.UltraWinSchedule;
 using TelveTro.Practice.Presentation.View.CalendarControls;
 using TelveTro.PracticeSchema.Enumerations;
@@ -74,6 +75,19 @@ namespace Program.Tests.P055
             // August 2026 starts on a Saturday, so its 31 days take six weeks.
             Assert.Equal(6, CalendarUtils.SelectFullMonth(info, new DateTime(2026, 8, 1), false));
             Assert.True(info.SelectedDateRanges.Contains(new DateTime(2026, 8, 31)));
+        }
+
+        [Fact]
+        public void APlainClickReplacesAFullTwoWeekSelection()
+        {
+            using (var pane = new OutlookCalendarPane())
+            {
+                var navigator = pane.OutlookDateNavigator;
+                navigator.SelectedDateRanges.Add(new DateTime(2026, 3, 2), new DateTime(2026, 3, 15));
+
+                Assert.True(((ISelectionManager)navigator).SelectItem(navigator.CalendarInfo.GetDay(new DateTime(2026, 3, 20), true), true));
+                Assert.Equal(1, navigator.SelectedDateRanges.SelectedDaysCount);
+            }
         }
     }
 }
