@@ -1,9 +1,10 @@
 using System;
 using System.Data;
-using System.Linq;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen;
 using TelveTro.Practice.Presentation.Setup.ManageStaff.Models;
@@ -198,6 +199,34 @@ namespace Program.Tests.P059
             Assert.Null(entry.ScheduleEntryKey);
             Assert.Null(entry.ScheduledHours);
             Assert.False(entry.IsScheduled);
+        }
+
+        [Fact]
+        public void ChoosingFixedHoursOverMonthBandsDeletesTheBandsForTheSave()
+        {
+            MemoryDataService.Install();
+            var source = new ActivitySetupFacade();
+            ClientSetupTests.Row(source.Tables["Benefit"], ("benefit_KEY", 1));
+            var bands = source.Tables["Accruable_Benefit_Allowance_By_Month"];
+            ClientSetupTests.Row(bands, ("accruable_benefit_allowance_by_month_KEY", 11), ("benefit_KEY", 1), ("from_month", 0), ("to_month", 12), ("allowance", 8m));
+            ClientSetupTests.Row(bands, ("accruable_benefit_allowance_by_month_KEY", 12), ("benefit_KEY", 1), ("from_month", 13), ("to_month", int.MaxValue), ("allowance", 16m));
+            source.AcceptChanges();
+
+            using (var form = new Form())
+            {
+                var screen = new AccruableBenefitsSetupScreen { BenefitKey = 1 };
+                form.Controls.Add(screen);
+                screen.SetDataBinding(source);
+                form.Show();
+                Field<Infragistics.Win.UltraWinEditors.UltraCheckEditor>(screen, "_fixedHoursRadioButton").Checked = true;
+                typeof(AccruableBenefitsSetupScreen).GetMethod("Save", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screen, null);
+
+                // The bands read from the database stay as deleted rows, so the save removes them there.
+                var saved = screen.ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Month"];
+                Assert.Equal(new object[] { 11, 12 }, saved.Select("", "", DataViewRowState.Deleted)
+                    .Select(r => r["accruable_benefit_allowance_by_month_KEY", DataRowVersion.Original]));
+                Assert.Equal(0, saved.Select().Single()["from_month"]);
+            }
         }
     }
 }
