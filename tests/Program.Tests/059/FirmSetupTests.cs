@@ -1,5 +1,10 @@
+using System;
+using System.Collections;
+using System.Data;
 using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
+using Infragistics.Win.UltraWinGrid;
 using TelveTro.Practice.Presentation.Setup;
 using TelveTro.PracticeSchema.Enumerations;
 using TelveTro.PracticeSchema.TableModules;
@@ -50,6 +55,29 @@ namespace Program.Tests.P059
                 var saved = Firm.ParseInvoiceReferenceNumberLayout(Saved(form));
                 Assert.Equal(InvoiceReferenceNumberType.InvoiceNumber, Assert.Single(saved.LayoutFields).Key);
                 Assert.Equal("", saved.Separator);
+            }
+        }
+
+        [Fact]
+        public void VatPeriodsSortByEndDateWithTheOpenPeriodFirst()
+        {
+            var periods = new DataTable { Locale = System.Globalization.CultureInfo.InvariantCulture };
+            periods.Columns.Add("start_date", typeof(DateTime));
+            periods.Columns.Add("end_date", typeof(DateTime));
+            periods.Rows.Add(new DateTime(2024, 4, 1), null);
+            periods.Rows.Add(new DateTime(2024, 1, 1), new DateTime(2024, 3, 31));
+            using (var form = new Form())
+            {
+                var grid = new UltraGrid();
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = periods;
+                // The comparer the VAT period list puts on its start and end date columns.
+                var endDate = grid.DisplayLayout.Bands[0].Columns["end_date"];
+                endDate.SortComparer = (IComparer)Activator.CreateInstance(typeof(GarrirelVatPeriodsControl).GetNestedType("DateSortComparer", BindingFlags.NonPublic), true);
+                endDate.SortIndicator = SortIndicator.Ascending;
+
+                Assert.Equal(new DateTime?[] { null, new DateTime(2024, 3, 31) }, grid.Rows.Select(r => r.Cells["end_date"].Value as DateTime?));
             }
         }
     }
