@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
 using System.Reflection;
 using TelveTro.Common.License;
 using TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport;
@@ -51,6 +53,39 @@ namespace Program.Tests.P059
             var refused = Brand.With(() => ContactSynchronizationSetupData.LicenseRequirementsMet);
             Assert.False(refused.Item1);
             Assert.StartsWith(Strings.ContactSynchronizationSetupData_LicenseRequirementsMet_OutlookSyncFailed.Split('{')[0], refused.Item2);
+        }
+
+        [Fact]
+        public void SettingAContactsPhoneChangesOnlyThatContactsRow()
+        {
+            var memory = MemoryDataService.Install();
+            var data = new ContactExportDataSet();
+            var mine = (ContactExportDataSet.ContactRow)ClientSetupTests.Row(data.Contact, ("contact_KEY", 1), ("name", "Mine"));
+            ClientSetupTests.Row(data.Contact, ("contact_KEY", 2), ("name", "Other"));
+            var others = ClientSetupTests.Row(data.Contact_Phone, ("contact_KEY", 2), ("contact_phone_type_KEY", (int)ContactPhoneType.Business), ("phone", "222"));
+            var mines = ClientSetupTests.Row(data.Contact_Phone, ("contact_KEY", 1), ("contact_phone_type_KEY", (int)ContactPhoneType.Business), ("phone", "111"));
+
+            var contact = (PracticeContact)Activator.CreateInstance(typeof(PracticeContact), BindingFlags.Instance | BindingFlags.NonPublic, null,
+                new object[] { memory.Service, null, mine }, null);
+            contact.BusinessTelephoneNumber = string.Empty;
+
+            Assert.Equal("222", others["phone"]);
+            Assert.Equal(string.Empty, mines["phone"]);
+        }
+
+        [Fact]
+        public void AnAddedPhoneRowCountsAsAChangeOfItsContact()
+        {
+            var changes = new DataSet();
+            var phones = changes.Tables.Add("Contact_Phone");
+            phones.Columns.Add("contact_KEY", typeof(int));
+            phones.Rows.Add(7);
+
+            var changed = (List<KeyValuePair<int, Guid>>)typeof(ContactSynchronizationMonitor)
+                .GetMethod("CalculateChangedContacts", BindingFlags.Static | BindingFlags.NonPublic)
+                .Invoke(null, new object[] { new[] { "Contact", "Contact_Phone" }, changes });
+
+            Assert.Equal(new[] { new KeyValuePair<int, Guid>(7, Guid.Empty) }, changed);
         }
     }
 }
