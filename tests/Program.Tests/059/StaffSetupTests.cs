@@ -228,5 +228,22 @@ namespace Program.Tests.P059
                 Assert.Equal(0, saved.Select().Single()["from_month"]);
             }
         }
+
+        [Fact]
+        public void RetryingAManualAdjustmentAfterAFailedAttemptSavesItOnce()
+        {
+            MemoryDataService.Install();
+            var data = StaffBenefitModel.FillSchema();
+            var row = ClientSetupTests.Row(data.Tables["Staff_Benefit"], ("staff_benefit_KEY", 1), (BenefitEntity.BenefitTypeKey, 2));
+            data.AcceptChanges();
+            var benefits = new TelveTro.Common.Models.ModelList<StaffBenefitModel> { new StaffBenefitModel { DataSourceRow = row } };
+
+            // Clearing the effective date of an active benefit is refused; the retry without it goes through.
+            Assert.False(EditMultipleStaffBenefitsPresenter.ProcessUpdates(
+                new System.Collections.Hashtable { ["active"] = true, ["effective_date"] = null, ["Hours"] = 8m }, benefits));
+            Assert.True(EditMultipleStaffBenefitsPresenter.ProcessUpdates(
+                new System.Collections.Hashtable { ["active"] = true, ["Hours"] = 8m }, benefits));
+            Assert.Equal(8m, data.Tables["Staff_Benefit_Entry"].Select("", "", DataViewRowState.Added).Single()[StaffBenefitEntryEntity.HoursEntered]);
+        }
     }
 }
