@@ -175,5 +175,27 @@ namespace Program.Tests.P059
             Assert.Null(notes.Item1);
             Assert.Equal("<notes/>", notes.Item2);
         }
+
+        [Fact]
+        public void AnEngagementTakenOffTheUpdatePreviewIsLeftOutOfTheUpdate()
+        {
+            var memory = MemoryDataService.Install();
+            var data = new DataSet();
+            var engagements = EngagementEntity.Instance.FillSchema(data, false);
+            var preview = new System.ComponentModel.BindingList<TelveTro.Practice.Presentation.Setup.Models.EngagementModel>();
+            foreach (int key in new[] { 11, 12, 13 })
+                preview.Add(new TelveTro.Practice.Presentation.Setup.Models.EngagementModel(Row(engagements, ("engagement_KEY", key)), memory.Service));
+            var presenter = new ModifyMultipleClientEngagementsPresenter();
+            void Set(string name, object value) => typeof(ModifyMultipleClientEngagementsPresenter).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(presenter, value);
+            Set("_engagementDataSet", data);
+            Set("_dataSource", preview);
+            Set("_selectedEngagements", new[] { 11, 12, 13 });
+
+            presenter.RemoveItem(preview[1]);
+
+            Assert.Equal(new[] { 11, 13 }, preview.Select(e => e.EngagementKEY));
+            // The keys that ProcessUpdates saves.
+            Assert.Equal(new[] { 11, 13 }, Field<int[]>(presenter, "_selectedEngagements"));
+        }
     }
 }
