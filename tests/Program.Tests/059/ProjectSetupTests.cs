@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
 using TelveTro.Practice.Presentation.Setup.ProjectTemplateImport;
 using TelveTro.PracticeSchema;
 using Xunit;
@@ -64,6 +66,21 @@ namespace Program.Tests.P059
             Assert.Equal(new Dictionary<int, int> { [1] = 150 }, Ranks((1, 500), (2, 300), (3, 400)));
             // With no room between the neighbours, the next one moves up a gap instead.
             Assert.Equal(new Dictionary<int, int> { [3] = 100002 }, Ranks((1, 1), (2, 2), (3, 1)));
+        }
+
+        [Fact]
+        public void TheImportFeedbackWindowOnlyHidesWhenTheUserClosesItAndLetsTheApplicationExit()
+        {
+            using (var view = Brand.With(() => new ImportFeedbackView()))
+            {
+                var onClosing = typeof(ImportFeedbackView).GetMethod("OnFormClosing", BindingFlags.Instance | BindingFlags.NonPublic);
+                var byUser = new FormClosingEventArgs(CloseReason.UserClosing, false);
+                var byExit = new FormClosingEventArgs(CloseReason.ApplicationExitCall, false);
+                onClosing.Invoke(view, new object[] { byUser });
+                onClosing.Invoke(view, new object[] { byExit });
+                Assert.True(byUser.Cancel);
+                Assert.False(byExit.Cancel);
+            }
         }
     }
 }
