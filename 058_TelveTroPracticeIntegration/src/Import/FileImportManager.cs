@@ -170,19 +170,19 @@ namespace TelveTro.Practice.Integration.Import
 
         /// <summary>
         /// Requests with an empty file name or data type, or a type that is not imported
-        /// automatically, are dropped without logging.
+        /// automatically, are dropped without logging, and false is returned for them.
         /// </summary>
-        private static void StartOperation(FileImportAsyncOperation operation, FileImportRequest fileImportRequest)
+        private static bool StartOperation(FileImportAsyncOperation operation, FileImportRequest fileImportRequest)
         {
             // Start the next operation in the queue.
             if (String.IsNullOrEmpty(fileImportRequest.FileName))
             {
-                return;
+                return false;
             } // if
 
             if (String.IsNullOrEmpty(fileImportRequest.IntegrationDataType))
             {
-                return;
+                return false;
             } // if
 
             var importedTypes = new StringCollection();
@@ -192,7 +192,7 @@ namespace TelveTro.Practice.Integration.Import
             if (!importedTypes.Contains(fileImportRequest.IntegrationDataType))
             {
                 // Only imported what needs to be imported.
-                return;
+                return false;
             } // if
 
             // Overwrites the previous request's values on the reused operation.
@@ -207,6 +207,8 @@ namespace TelveTro.Practice.Integration.Import
             {
                 Logger.Info(ex.Message);
             }
+
+            return true;
         }   // StartOperation()
 
         private static bool RequestIsHighPriority(FileImportRequest request)
@@ -226,26 +228,13 @@ namespace TelveTro.Practice.Integration.Import
                 while (queue.Count > 0)
                 {
                     var next = queue.Dequeue() as FileImportRequest;
-                    if (next != null && CanStart(next))
+                    if (next != null && StartOperation(operation, next))
                     {
-                        StartOperation(operation, next);
                         break;
                     } // if
                 } // while
             } // if
         }   // HandleOperationCompleted()
-
-        private static bool CanStart(FileImportRequest fileImportRequest)
-        {
-            if (String.IsNullOrEmpty(fileImportRequest.FileName) || String.IsNullOrEmpty(fileImportRequest.IntegrationDataType))
-            {
-                return false;
-            } // if
-
-            var importedTypes = new StringCollection();
-            importedTypes.AddRange(IntegrationDataFacade.GetAutomaticallyImportedTypes());
-            return importedTypes.Contains(fileImportRequest.IntegrationDataType);
-        }   // CanStart()
 
         private void OnImported(ImportedEventArgs e)
         {
