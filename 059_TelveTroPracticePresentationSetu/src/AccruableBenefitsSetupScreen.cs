@@ -130,14 +130,6 @@ namespace TelveTro.Practice.Presentation.Setup
             }
         }
 
-        private static DataRow FirstLiveRow(DataTable dataTable)
-        {
-            foreach (DataRow row in dataTable.Rows)
-                if (row.RowState != DataRowState.Deleted)
-                    return row;
-            return null;
-        }
-
         void DisplayMonthlyAllowanceForm()
         {
             if (ActivityFacade != null)
@@ -171,7 +163,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         // month bands clears every staff-level row.
                         DeleteTableRows(ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Staff_Level"]);
                         _allowanceFixedHoursDropDownCalculator.Value =
-                            FirstLiveRow(dataTable)[AccruableBenefitAllowanceByMonthEntity.Allowance];
+                            dataTable.Select()[0][AccruableBenefitAllowanceByMonthEntity.Allowance];
                         // Rows marked Deleted still count in Rows.Count, so they are subtracted.
                         // Exactly one live row switches the choice back to fixed hours.
                         DataTable deleted = dataTable.GetChanges(DataRowState.Deleted);
@@ -453,13 +445,15 @@ namespace TelveTro.Practice.Presentation.Setup
                     DataTable dataTable = ActivityFacade.Tables["Accruable_Benefit_Allowance_By_Month"];
                     // An empty table gets its first, open-ended row, which takes its allowance
                     // from the calculator.
-                    DataRow firstRow = FirstLiveRow(dataTable);
-                    if (firstRow == null)
+                    // Select leaves out the rows marked Deleted.
+                    DataRow[] liveRows = dataTable.Select();
+                    if (liveRows.Length == 0)
                     {
                         MaybeAddOpenEndedRow();
                     }
                     else
                     {
+                        DataRow firstRow = liveRows[0];
 
                         // Boxed comparison of the nullable decimal with the row value. The row is
                         // written only when the value differs, so an unchanged entry does not
