@@ -1633,6 +1633,11 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
             hitField = null;
             hitGrabHandleSection = null;
 
+            if (_document == null)
+            {
+                return;
+            }
+
             // hitPt default measurements are in pixels, must normalize to 
             // inches
             PointF normalized = ClientToViewerPoint(GetPageUnitPoint(hitPt));
@@ -1743,15 +1748,15 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
                     int factor = (int)System.Math.Ceiling(margin.Height / (float)(ClientRectangle.Bottom - mousePt.Y));
                     dspSizeOveraddScroll.Height = -1 * factor * VerticalScroll.SmallChange;
                 }
-                else if (mousePt.X > margin.Width)
+                else if (mousePt.X < margin.Width)
                 {
                     int factor = (int)System.Math.Ceiling(margin.Height / (float)mousePt.X);
                     dspSizeOveraddScroll.Width = factor * HorizontalScroll.SmallChange;
                 }
-                else if (mousePt.X < ClientRectangle.Right - margin.Width)
+                else if (mousePt.X > ClientRectangle.Right - margin.Width)
                 {
                     int factor = (int)System.Math.Ceiling(margin.Height / (float)(ClientRectangle.Right - mousePt.X));
-                    dspSizeOveraddScroll.Height = -1 * factor * HorizontalScroll.SmallChange;
+                    dspSizeOveraddScroll.Width = -1 * factor * HorizontalScroll.SmallChange;
                 }
 
                 Point dspLocOveraddScroll = AutoScrollPosition + dspSizeOveraddScroll;
