@@ -45,6 +45,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose {
          _richTextBox.SelectAll();
          _richTextBox.SelectedText = text;
          if (!_matchRtf) {
+            _richTextBox.SelectAll();
             _richTextBox.SelectionAlignment = _alignment;
          }
          return _richTextBox.Rtf;
