@@ -57,6 +57,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 {
                     DeleteDocument();
                     _view.CloseComposedInvoice();
+                    return;
                 }
 
                 if (!IsLoaded)
