@@ -318,7 +318,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Payment
             {
                 // A credit note may not be negative or exceed the current open amount of the
                 // invoice.
-                if (newCreditNoteAmount < 0.00M || newCreditNoteAmount > availableBalance)
+                if (!newCreditNoteAmount.HasValue || newCreditNoteAmount < 0.00M || newCreditNoteAmount > availableBalance)
                 {
                     message = StringFormatter.Format(BillingStrings.PaymentApplicationScreen_CreditNoteBetweenZeroAndInvoiceAmountPrompt,
                                                         Formatter.FormatCurrency(newCreditNoteAmount));
@@ -700,7 +700,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Payment
             decimal availableForAssignment = availableAmounts - assignedAmounts;
 
             // Nothing to do when the invoice is already covered or every credit is used up.
-            if (amountToAssign == 0.00M || availableForAssignment == 0.00M)
+            if (amountToAssign <= 0.00M || availableForAssignment == 0.00M)
             {
                 // Already fully assigned
                 return;
