@@ -388,9 +388,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             }
             else
             {
-                SelectedRowsCollection rows = _grid.Selected.Rows;
-                for (int i = 0; i < rows.Count; i++)
-                    rows[i].Delete(true);
+                _grid.DeleteSelectedRows(true);
             }
 
             // Do not set this form's dirty property to true here. If the
@@ -441,8 +439,15 @@ namespace TelveTro.Practice.Billing.DetailBilling
             DialogResult result = MessageBox.Show(this, BillingStrings.ProgressAdjustmentEntryForm_SaveChangesPrompt,
                                                   BrandManager.GetProductName(Formatter.CurrentUICulture),
                                                   MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-            // Both Yes and No let the form close. Cancel, or dismissing the box, keeps it open.
-            if (result != DialogResult.Yes && result != DialogResult.No)
+            // Yes takes the OK button's path: rows with errors keep the form open, otherwise the
+            // edits are saved and the form closes with OK. No closes without saving. Cancel, or
+            // dismissing the box, keeps it open.
+            if (result == DialogResult.Yes)
+            {
+                OkButton_Click(this, EventArgs.Empty);
+                e.Cancel = DialogResult != DialogResult.OK;
+            }
+            else if (result != DialogResult.No)
                 e.Cancel = true;
         }
 
@@ -598,7 +603,10 @@ namespace TelveTro.Practice.Billing.DetailBilling
 
                 case CellNames.EngagementKey:
                     if (!(engagementKey is int))
+                    {
                         cells[CellNames.ProjectId].Value = DBNull.Value;
+                        cells[CellNames.ProjectKey].Value = DBNull.Value;
+                    }
 
                     UpdateProjectSearchBox(clientKey, engagementKey);
                     break;
