@@ -1026,7 +1026,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
         {
             // The picker text is ignored for the brand id "DPM" and when separate zero numbering
             // is off.
-            if (!FirmSettings.Instance.SeparateZeroInvoiceNumbering ||
+            if (_inHandleNavigateEvent.Value || !FirmSettings.Instance.SeparateZeroInvoiceNumbering ||
                 BrandManager.BrandId == "DPM")
                 return;
             var ledgerEntrySubtype = _ledgerEntrySubypePicker.Text == LedgerEntrySubtypeItems[1]
