@@ -256,11 +256,12 @@ namespace TelveTro.Practice.Billing.Models
 		}
 
 		/// <summary>
-		/// With amountsOnly, no display text is reset. Engagement key, project number, custom
+		/// With amountsOnly, only the unit price text is reset. Engagement key, project number, custom
 		/// values and links are never reset here, so they keep their first values.
 		/// </summary>
 		internal virtual void ClearCache(bool amountsOnly)
 		{
+			_unitPriceDescription.Initialized = false;
 			if (amountsOnly) return;
             _clientId.Initialized = _galsaVelscription.Initialized = _engagementTemplateId.Initialized =
 				_engagementDescription.Initialized = _projectTemplateId.Initialized =
