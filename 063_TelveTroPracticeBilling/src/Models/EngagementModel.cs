@@ -326,9 +326,9 @@ namespace TelveTro.Practice.Billing.Models
                 if (se.IsProgressRelief)
                 {
                     // The entry's share of its open amount at billing time, e.g. billing 40 of 200
-                    // open gives 0.2 of the open surcharge, negated. Throws DivideByZeroException
-                    // when LiveOpenAmount is 0.
-                    decimal percent = bd.BillAmountAsDecimal / se.LiveOpenAmount;
+                    // open gives 0.2 of the open surcharge, negated. A LiveOpenAmount of 0 gives a
+                    // percent of 0.
+                    decimal percent = se.LiveOpenAmount == 0.0m ? 0.0m : bd.BillAmountAsDecimal / se.LiveOpenAmount;
                     bd.Surcharge = -percent * se.SheetsInvoiceDetailBillingView.Progress_openSurcharge;
                 }
                 else
