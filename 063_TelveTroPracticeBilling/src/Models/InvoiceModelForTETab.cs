@@ -601,11 +601,25 @@ namespace TelveTro.Practice.Billing.Models
         internal virtual void ClearData()
         {
             SummarizedSheets.Clear();
+            _summaryCache.Clear();
         }
 
         internal void RemoveSummary(DetailBillingSheetEntrySummary summary)
         {
             SummarizedSheets.Remove(summary);
+            string removedKey = null;
+            foreach (var pair in _summaryCache)
+            {
+                if (pair.Value == summary)
+                {
+                    removedKey = pair.Key;
+                    break;
+                }
+            }
+            if (removedKey != null)
+            {
+                _summaryCache.Remove(removedKey);
+            }
             UpdateAmountTotals();
         }
 
