@@ -53,6 +53,7 @@ namespace TelveTro.Practice.Billing.Models {
 			if (IsResolved) return;
 			if (!CanResolve) return;
 
+			_isInvoiceLoaded = false;
 			_receiptEntryFacade.Clear();
 			try {
 				int invoiceKey = ValidationInfo.Invoice.InvoiceKey;
