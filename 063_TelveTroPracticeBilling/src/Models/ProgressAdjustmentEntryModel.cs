@@ -18,8 +18,8 @@ namespace TelveTro.Practice.Billing.Models
     {
         #region member variables
         /// <summary>
-        /// Null until the entry is loaded from a sheet or first saved, and DeleteFromInvoice does
-        /// nothing while it is null.
+        /// Null until the entry is loaded from a sheet or first saved, and again once it is deleted;
+        /// DeleteFromInvoice does nothing while it is null.
         /// </summary>
         private SheetEntryModel _sheet;
 
@@ -239,6 +239,8 @@ namespace TelveTro.Practice.Billing.Models
 
             if (bd.DataSourceRow != null)
                 bd.DataSourceRow.Delete();
+
+            _sheet = null;
 
             // The invoice caches derived totals, which are stale once these rows are gone.
             invoice.CachedValues.Clear();
