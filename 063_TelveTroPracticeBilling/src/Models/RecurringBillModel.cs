@@ -286,8 +286,7 @@ namespace TelveTro.Practice.Billing.Models
     {
       get
       {
-        // Sheets are only added, never cleared, so a reload after a key change appends to the
-        // earlier sheets.
+        // Sheets are cleared and loaded again after a key change.
         if (_currentState.IsOutOfDate)
         {
           InitSheets();
@@ -310,6 +309,7 @@ namespace TelveTro.Practice.Billing.Models
       }
 
       string filter = String.Format(new DataSetExpressionFormatter(), "client_KEY = {0} AND engagement_KEY = {1}", ClientKey, EngagementKey);
+      _sheets.Clear();
       foreach (DataRow row in sheetTable.Select(filter))
       {
         _sheets.Add(new RecurringBillSheetModel(row, this));
@@ -405,9 +405,8 @@ namespace TelveTro.Practice.Billing.Models
       {
         if (sheets.Count == 0) { return; }
         decimal total = 0;
-        // The share uses the bill's total WIP over all sheets, not only the filtered ones, so a
-        // filtered list can receive less than the amount before correction.
-        decimal totalWIPAmount = _recurringBill.TotalWIPAmount;
+        // The share uses the total WIP of the given sheets only.
+        decimal totalWIPAmount = sheets.Sum(s => s.WIPAmount);
         foreach (RecurringBillSheetModel sheet in sheets)
         {
           if (totalWIPAmount != 0)
