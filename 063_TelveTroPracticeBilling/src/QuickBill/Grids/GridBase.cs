@@ -243,8 +243,8 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids
             {
                 // Settings are created only if the client has not already supplied some. Design
                 // mode is skipped because the settings key and the grid are not set up in the
-                // designer. This needs _grid to be assigned before the control loads.
-                if (_grid.GridSettings == null) _grid.GridSettings = new CommonGridSettings(GridSettingsKey);
+                // designer. Nothing is done when no grid has been assigned.
+                if (_grid != null && _grid.GridSettings == null) _grid.GridSettings = new CommonGridSettings(GridSettingsKey);
             }
         }
         #endregion
