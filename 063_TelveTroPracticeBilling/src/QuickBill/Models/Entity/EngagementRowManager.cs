@@ -25,7 +25,8 @@ namespace TelveTro.Practice.Billing.QuickBill.Models.Entity
       {
         if (info.EngagementKey.HasValue)
         {
-          AddRow(new EngagementRow(info.ClientKey, info.ParentClientKey, info.EngagementKey.Value, info.Id, info.ParentClientId, info.Description, info.WIPAmount));
+          if (!_rowDictionary.ContainsKey(info.EngagementKey.Value))
+            AddRow(new EngagementRow(info.ClientKey, info.ParentClientKey, info.EngagementKey.Value, info.Id, info.ParentClientId, info.Description, info.WIPAmount));
         }
         else 
         {
@@ -34,7 +35,8 @@ namespace TelveTro.Practice.Billing.QuickBill.Models.Entity
           DataTable dtEnggagementList = ServiceManager.CurrentDataService.QueryTable(enggagementListExpression);
           foreach (DataRow row in dtEnggagementList.Rows)
           {
-            AddRow(new EngagementRow(info.ClientKey, info.ParentClientKey, (int)row[EngagementEntity.EngagementKey], info.Id, info.ParentClientId, info.Description, null));
+            if (!_rowDictionary.ContainsKey((int)row[EngagementEntity.EngagementKey]))
+              AddRow(new EngagementRow(info.ClientKey, info.ParentClientKey, (int)row[EngagementEntity.EngagementKey], info.Id, info.ParentClientId, info.Description, null));
           }
         }
       }
