@@ -79,6 +79,8 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
                {
                     // The date reset, the IsLoaded flags and the invoice list change together
                     // under the lock, so the loader never sees a half-reset state.
+                    CancelLoad();
+
                     lock (StateLock)
                     {
                          ResetInvoiceDate();
@@ -186,12 +188,16 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
 
           /// <summary>
           /// Rebuilds the grid from what is in memory, then starts a background load when one is
-          /// flagged. Does nothing while the loader is running, so a running load is never
-          /// restarted.
+          /// flagged. While the loader is running it only notes the request, which is carried out
+          /// when the load completes, so a running load is never restarted.
           /// </summary>
           public void Load()
           {
-               if (_invoiceLoader.IsBusy) return;
+               if (_invoiceLoader.IsBusy)
+               {
+                    _loadPending = true;
+                    return;
+               }
 
                if (_loadRows)
                {
@@ -267,7 +273,8 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
           public void Clear()
           {
                // Any running load is stopped first so the worker cannot add invoices or rows after
-               // they are cleared.
+               // they are cleared. A load noted while it ran is dropped, so it does not start once
+               // the stopped load completes.
                CancelLoad();
 
                lock (_stateLock)
@@ -275,6 +282,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
                     RowManager.Clear();
                     _loadInvoices = true;
                     _loadRows = true;
+                    _loadPending = false;
                }
           }
 
@@ -427,11 +435,14 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
           private bool ResolveWipDate()
           {
                bool changed = false;
-               foreach (var invoice in _invoices)
+               lock (StateLock)
                {
-                    // Every invoice is resolved, so all of them run even after one reports a
-                    // change.
-                    changed |= invoice.ResolveWipDate();
+                    foreach (var invoice in _invoices)
+                    {
+                         // Every invoice is resolved, so all of them run even after one reports a
+                         // change.
+                         changed |= invoice.ResolveWipDate();
+                    }
                }
 
                return changed;
@@ -476,6 +487,12 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
                     // Rethrown on the UI thread, since the worker's exception would otherwise be
                     // kept only in the completed event arguments.
                     throw new BackgroundThreadException(e.Error);
+               }
+
+               if (_loadPending && !_disposed)
+               {
+                    _loadPending = false;
+                    Load();
                }
 
                OnLoadCompleted(EventArgs.Empty);
@@ -589,6 +606,8 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
           private bool _loadInvoices = false;
 
           private bool _loadRows = false;
+
+          private bool _loadPending = false;
 
           private readonly ClientRowManager _clientRowManager = new ClientRowManager();
 
