@@ -274,8 +274,8 @@ namespace TelveTro.Practice.Billing.Review
 				// Sorting or filtering on the rate description uses the rate type name column,
 				// even though the getter can return the translated Unspecified text instead.
 				case BillingRateDescriptionPropertyName : return "billing_rate_type__description";
-				// Unit price maps to the engagement rate type key column, not to unit_price.
-				case UnitPricePropertyName : return EngagementEntity.RateTypeKey;
+				// Unit price maps to the unit_price column.
+				case UnitPricePropertyName : return "unit_price";
 				case UnitsClosedPropertyName: return "units_closed";
 				case AmountPropertyName: return "wip_amount";
 				case BillAmountPropertyName: return "bill_amount";
