@@ -694,6 +694,7 @@ namespace TelveTro.Practice.Billing.Selection
                 catch (Exception exception)
                 {
                     _view.ShowError(exception.Message);
+                    continue;
                 }
 
                 // Handle errors while invoces are being automatically saved
