@@ -492,10 +492,13 @@ namespace TelveTro.Common.Portlets.Configuration
 			DataRow row = CurrentDataRow;
 			// Stamp the new row with the item's Guid and date. Otherwise the row keeps Guid.Empty,
 			// and later lookups by Guid, plus rebinding, would not find the item just added.
-			row.BeginEdit();
-			row[_guidColumnName] = feedChannelItem.Guid;
-			row[_originalPublicationDateColumnName] = feedChannelItem.OriginalPublicationDate;
-			row.EndEdit();
+			if (row != null)
+			{
+				row.BeginEdit();
+				row[_guidColumnName] = feedChannelItem.Guid;
+				row[_originalPublicationDateColumnName] = feedChannelItem.OriginalPublicationDate;
+				row.EndEdit();
+			}
 		}
 
 		private void UpdateCurrentFeedChannelItem()
@@ -734,6 +737,8 @@ namespace TelveTro.Common.Portlets.Configuration
 
 		private void Save(EditSequencerCancelEventArgs e)
 		{
+			e.Cancel = false;
+
 			try
 			{
 				if (_editSequencer.IsNew)
@@ -775,8 +780,6 @@ namespace TelveTro.Common.Portlets.Configuration
 				// Cancel
 				e.Cancel = true;
 			}
-
-			e.Cancel = false;
 
 			// No rows will be seen when the grid is clearing the bindings
 			// BQII-655.
