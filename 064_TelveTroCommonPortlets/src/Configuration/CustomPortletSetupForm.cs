@@ -85,8 +85,11 @@ public class CustomPortletSetupForm : JalsaLiaForm
     private void SequencerList_CurrentChanged(object? sender, EventArgs e)
     {
         // The current row's first column is shown as the item name.
-        _setupView.EditSequencer.ItemName =
-            ((DataRowView)_setupView.SequencerDetail.SequencerList.Current)[0].ToString();
+        var current = (DataRowView)_setupView.SequencerDetail.SequencerList.Current;
+        if (current != null)
+        {
+            _setupView.EditSequencer.ItemName = current[0].ToString();
+        }
     }
 
     private void EditSequencer_IsDirtyChanged(object? sender, EventArgs e)

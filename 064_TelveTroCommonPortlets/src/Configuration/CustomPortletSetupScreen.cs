@@ -76,7 +76,9 @@ namespace TelveTro.Common.Portlets.Configuration
       private void SequencerList_CurrentChanged(object sender, EventArgs e)
       {
           //Synchronize the itemname header in the details form with the item selected in the sequencer list.
-          _setupView.EditSequencer.ItemName = ((System.Data.DataRowView)_setupView.SequencerDetail.SequencerList.Current)[0].ToString();
+          var current = (System.Data.DataRowView)_setupView.SequencerDetail.SequencerList.Current;
+          if (current != null)
+              _setupView.EditSequencer.ItemName = current[0].ToString();
       }
       #endregion
       #region EditSequencer_IsDirtyChanged

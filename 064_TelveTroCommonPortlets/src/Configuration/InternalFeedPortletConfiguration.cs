@@ -347,7 +347,13 @@ namespace TelveTro.Common.Portlets.Configuration
         private void SequencerList_CurrentChanged(object sender, EventArgs e)
         {
             // Display the name of the current sequencer.
-            _setupView.EditSequencer.ItemName = ((DataRowView)_setupView.SequencerDetail.SequencerList.Current)[0].ToString();
+            DataRowView current = (DataRowView)_setupView.SequencerDetail.SequencerList.Current;
+            if (current == null)
+            {
+                return;
+            }
+
+            _setupView.EditSequencer.ItemName = current[0].ToString();
         }
 
         /// <summary>
