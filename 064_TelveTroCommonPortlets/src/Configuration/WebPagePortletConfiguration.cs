@@ -296,7 +296,7 @@ namespace TelveTro.Common.Portlets.Configuration
         {
             // A key of 0 marks a portlet that has not been stored yet and selects the new-portlet
             // test.
-            if (HasChanges(_webPagePortlet.CustomPortletKey == 0))
+            if ((_webPagePortlet != null) && HasChanges(_webPagePortlet.CustomPortletKey == 0))
             {
                 var handler = IsDirtyChanged;
 
