@@ -74,6 +74,7 @@ namespace TelveTro.Common.Portlets.DataSource
             public HttpWebRequest request;
             public HttpWebResponse response;
             public Stream streamResponse;
+            public Decoder decoder = Encoding.UTF8.GetDecoder();
 
             public RequestState()
             {
@@ -154,7 +155,11 @@ namespace TelveTro.Common.Portlets.DataSource
                                 TimeoutCallback, request, DefaultTimeout, true);
 
                             // wait for call back to signal that we are done
-                            ExternalFeedChannelSource.allDone.WaitOne();
+                            if (!ExternalFeedChannelSource.allDone.WaitOne(DefaultTimeout))
+                            {
+                                request.Abort();
+                                ExternalFeedChannelSource.allDone.WaitOne(DefaultTimeout);
+                            }
 
                             if (requestState.response != null)
                             {
@@ -754,7 +759,9 @@ namespace TelveTro.Common.Portlets.DataSource
 
                 if (bytesRead > 0)
                 {
-                    requestState.requestData.Append(Encoding.UTF8.GetString(requestState.BufferRead, 0, bytesRead));
+                    char[] chars = new char[requestState.decoder.GetCharCount(requestState.BufferRead, 0, bytesRead)];
+                    int charCount = requestState.decoder.GetChars(requestState.BufferRead, 0, bytesRead, chars, 0);
+                    requestState.requestData.Append(chars, 0, charCount);
                     responseStream.BeginRead(requestState.BufferRead, 0, BUFFER_SIZE, ReadCallBack, requestState);
                     return;
                 }
