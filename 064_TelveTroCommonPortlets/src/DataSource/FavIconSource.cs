@@ -142,7 +142,7 @@ namespace TelveTro.Common.Portlets.DataSource
         private static string FileName(Uri url)
         {
             string host = url.Host;
-            return host.Substring(host.IndexOf('.') + 1) + ".png";
+            return host + ".png";
         }
 
         private static FavIconSource _instance;
