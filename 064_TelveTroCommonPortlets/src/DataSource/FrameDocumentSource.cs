@@ -39,7 +39,7 @@ namespace TelveTro.Common.Portlets.DataSource {
         private const int DefaultTimeout = 30000;
         /// <summary>
         /// Static, so it is shared by every instance: CheckAddress blocks on it until RespCallback
-        /// fails or ReadCallBack finishes.
+        /// fails, ReadCallBack finishes or the wait times out.
         /// </summary>
         public static ManualResetEvent allDone = new ManualResetEvent(false);
 
@@ -70,7 +70,7 @@ namespace TelveTro.Common.Portlets.DataSource {
                             NotifyAddressChecked(address, null);
                         }
                         else {
-                            using (FileStream stream = File.OpenRead(address)) {
+                            using (FileStream stream = File.OpenRead(uri.LocalPath)) {
                                 string result = Create(stream);
 
                                 NotifyAddressChecked(address, result);
@@ -83,6 +83,8 @@ namespace TelveTro.Common.Portlets.DataSource {
                         RequestState state = new RequestState();
                         state.request = request;
 
+                        allDone.Reset();
+
                         // The request is passed as state so TimeoutCallback can report and abort
                         // it; with executeOnlyOnce set to true, the callback runs once, after 30
                         // seconds or when the handle is signaled.
@@ -93,7 +95,10 @@ namespace TelveTro.Common.Portlets.DataSource {
                             DefaultTimeout,
                             true);
 
-                        allDone.WaitOne();
+                        if (!allDone.WaitOne(DefaultTimeout)) {
+                            request.Abort();
+                            allDone.WaitOne(DefaultTimeout);
+                        }
 
                         if (state.response != null) {
                             state.response.Close();
@@ -228,16 +233,22 @@ namespace TelveTro.Common.Portlets.DataSource {
                     responseStream.Close();
                 }
             }
-            catch (WebException) {
+            catch (Exception ex) {
+                if (!(ex is WebException) && !(ex is IOException)) {
+                    throw;
+                }
                 string originalAddress = null;
                 if (state != null) {
                     originalAddress = state.request.Address.ToString();
+                    if (state.streamResponse != null) {
+                        state.streamResponse.Close();
+                    }
                 }
                 NotifyAddressChecked(originalAddress, null);
             }
 
-            // Reached after the final read or a WebException; the branch that starts a further
-            // read returns first and leaves the caller waiting.
+            // Reached after the final read or a WebException or IOException; the branch that starts
+            // a further read returns first and leaves the caller waiting.
             allDone.Set();
         }
 
