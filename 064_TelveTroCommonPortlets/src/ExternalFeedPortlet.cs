@@ -116,6 +116,7 @@ namespace TelveTro.Common.Portlets
 		    // The browser is hidden behind the throbber until the first page reports a change.
 		    ThrobberVisible = true;
 		    _internalWebBrowser.Visible = false;
+		    _warningPanel.Visible = false;
 
 		    // An empty State means no feed is configured, so the warning panel is shown instead of
 		    // loading anything.
