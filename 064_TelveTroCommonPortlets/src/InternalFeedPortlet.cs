@@ -110,6 +110,7 @@ namespace TelveTro.Common.Portlets
 		    _internalWebBrowser.WebPageChanged += _internalWebBrowser_WebPageChanged;
 
 
+			_warningPanel.Visible = false;
 			_customPortlet = DataSourceManager.Instance.Load(State);
 			
 			// A stored name with no saved portlet falls back to the warning panel.
