@@ -672,7 +672,7 @@ namespace TelveTro.Common.Portlets.Presentation
       _editableWebBrowserControl.Location = new Point(0, 0);
       _editableWebBrowserControl.MinimumSize = new Size(20, 20);
       _editableWebBrowserControl.Name = "_editableWebBrowserControl";
-      _editableWebBrowserControl.ReadOnly = true;
+      _editableWebBrowserControl.ReadOnly = false;
       _editableWebBrowserControl.Size = new Size(541, 220);
       _editableWebBrowserControl.TabIndex = 0;
       _editableWebBrowserControl.SelectionChanged += _editableWebBrowserControl_SelectionChanged;
