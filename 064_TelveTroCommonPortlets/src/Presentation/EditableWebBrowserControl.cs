@@ -158,7 +158,7 @@ namespace TelveTro.Common.Portlets.Presentation
 				contentEditableDiv.SetAttribute(_contentEditableAttribute, "false");
 				contentEditableDiv.Style = EditableWebBrowserStyleSource.Instance.ContentNoneditableDivStyle(_backColor);
 				var html = Document.Body.InnerHtml;
-				contentEditableDiv.SetAttribute(_contentEditableAttribute, "true");
+				contentEditableDiv.SetAttribute(_contentEditableAttribute, (!_readOnly).ToString());
 				contentEditableDiv.Style = EditableWebBrowserStyleSource.Instance.ContentEditableDivStyle(Size, _backColor);
 				return html;
 			}
@@ -181,7 +181,7 @@ namespace TelveTro.Common.Portlets.Presentation
 					var contentEditableDiv = GetEditableDiv();
 					if (contentEditableDiv != null)
 					{
-						contentEditableDiv.SetAttribute(_contentEditableAttribute, "true");
+						contentEditableDiv.SetAttribute(_contentEditableAttribute, (!_readOnly).ToString());
 					}
 
 				}
