@@ -33,6 +33,10 @@ namespace TelveTro.Common.Portlets.Presentation
                     {
                         url = uri.LocalPath;
                     }
+                    else if (!uri.IsAbsoluteUri)
+                    {
+                        url = "http://" + url;
+                    }
                 }
                 else
                 {

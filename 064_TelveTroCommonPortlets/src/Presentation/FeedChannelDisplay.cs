@@ -126,7 +126,12 @@ namespace TelveTro.Common.Portlets.Presentation
 
         void _title_Click(object sender, HtmlElementEventArgs e)
         {
-            ExternalWebBrowser.Launch(_title.GetAttribute("href"));
+            // The channel link comes from the feed's content, so a link to a local file or
+            // program is not launched.
+            string link = _title.GetAttribute("href");
+            Uri uri;
+            if (!Uri.TryCreate(link, UriKind.Absolute, out uri) || !uri.IsFile)
+                ExternalWebBrowser.Launch(link);
             e.ReturnValue = false;
         }
 
