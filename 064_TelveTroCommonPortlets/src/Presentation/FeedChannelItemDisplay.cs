@@ -154,9 +154,11 @@ namespace TelveTro.Common.Portlets.Presentation
             {
                 if (_feedChannelItem.Content.Contains("<iframe"))
                 {
-                    string[] allFrames = _feedChannelItem.Content.Split(new[] { "<iframe", "</iframe>" }, StringSplitOptions.RemoveEmptyEntries);
-                    if (allFrames.Length == 3)
-                        contentDiv.InnerHtml = allFrames[0] + allFrames[2];
+                    string[] allFrames = _feedChannelItem.Content.Split(new[] { "<iframe", "</iframe>" }, StringSplitOptions.None);
+                    string content = string.Empty;
+                    for (int i = 0; i < allFrames.Length; i += 2)
+                        content += allFrames[i];
+                    contentDiv.InnerHtml = content;
                 }
                 else
                 {
