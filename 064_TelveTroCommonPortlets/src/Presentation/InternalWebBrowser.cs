@@ -758,9 +758,9 @@ namespace TelveTro.Common.Portlets.Presentation
                 this._autodiscoveryFeedsPopupMenuTool.Tools.Clear();
 
                 // Remove all of the old menu items.
-                foreach (ToolBase toolBase in _ultraToolbarsManager.Tools)
+                for (int index = _ultraToolbarsManager.Tools.Count - 1; index >= 0; index--)
                 {
-                    ButtonTool button = toolBase as ButtonTool;
+                    ButtonTool button = _ultraToolbarsManager.Tools[index] as ButtonTool;
                     if ((null != button) && (button.Key.StartsWith("_feedButtonTool", StringComparison.Ordinal)))
                     {
                         _ultraToolbarsManager.Tools.Remove(button);
