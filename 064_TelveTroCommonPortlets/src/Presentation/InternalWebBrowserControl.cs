@@ -483,15 +483,14 @@ namespace TelveTro.Common.Portlets.Presentation
             {
                 // The handler is removed before it is added again, so a document that completes
                 // more than once still gets a single DocumentClick subscription.
-                Document.Click -= DocumentClick;
-
-                // The null check comes after the unsubscribe. If Document is null, the line above
-                // throws a NullReferenceException, which the UnauthorizedAccessException catch
-                // does not handle.
+                // The null check comes before the unsubscribe. If Document is null, the handler
+                // returns without touching the document.
                 if (Document == null)
                 {
                     return;
                 }
+
+                Document.Click -= DocumentClick;
   
                 _anchorTagElementCollection = Document.GetElementsByTagName("A");
                 Document.Click += DocumentClick;
@@ -795,6 +794,7 @@ namespace TelveTro.Common.Portlets.Presentation
 
             if (e.FramesNotSupportedDocument != null)
             {
+                _framesNotSupportedUrl = new Uri(e.Address);
                 this.DocumentText = e.FramesNotSupportedDocument;
                 return;
             }
