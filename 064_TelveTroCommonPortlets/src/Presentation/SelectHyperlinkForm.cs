@@ -52,10 +52,10 @@ namespace TelveTro.Common.Portlets.Presentation
 
                 string address = _internalWebBrowser.AddressBarEntry;
 
-                if (!address.StartsWith(Uri.UriSchemeHttp, StringComparison.OrdinalIgnoreCase) &&
-                    !address.StartsWith(Uri.UriSchemeHttps, StringComparison.OrdinalIgnoreCase) &&
-                    !address.StartsWith(Uri.UriSchemeFile, StringComparison.OrdinalIgnoreCase) &&
-                    !address.StartsWith(Uri.UriSchemeMailto, StringComparison.OrdinalIgnoreCase))
+                if (!address.StartsWith(Uri.UriSchemeHttp + ":", StringComparison.OrdinalIgnoreCase) &&
+                    !address.StartsWith(Uri.UriSchemeHttps + ":", StringComparison.OrdinalIgnoreCase) &&
+                    !address.StartsWith(Uri.UriSchemeFile + ":", StringComparison.OrdinalIgnoreCase) &&
+                    !address.StartsWith(Uri.UriSchemeMailto + ":", StringComparison.OrdinalIgnoreCase))
                 {
                     address = Uri.UriSchemeHttp + "://" + address;
                 }
