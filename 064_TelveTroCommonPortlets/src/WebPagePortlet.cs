@@ -118,6 +118,7 @@ namespace TelveTro.Common.Portlets {
 
             ThrobberVisible = true;
             _internalWebBrowser.Visible = false;
+            _warningPanel.Visible = false;
 
             // An empty or null key cannot be loaded, so the warning panel is shown instead of a
             // browser.
