@@ -90,9 +90,10 @@ namespace CyvaVio.MobileCs.Common
 
             try
             {
-                // The gzip stream is disposed before GetResponse so the compressed body is
+                // The body stream is disposed before GetResponse so the (possibly compressed) body is
                 // completed and the request stream closed first.
-                using (var mainStream = new GZipStream(_request.GetRequestStream(), CompressionMode.Compress))
+                Stream requestStream = _request.GetRequestStream();
+                using (var mainStream = _request.Headers["Content-Encoding"] == "gzip" ? (Stream)new GZipStream(requestStream, CompressionMode.Compress) : requestStream)
                 {
                     SerializationTools.Serialize(_container, mainStream);
                 }
@@ -101,6 +102,7 @@ namespace CyvaVio.MobileCs.Common
             catch (Exception ex)
             {
                 Log.Fatal(MethodBase.GetCurrentMethod(), string.Format("Incremental update failed for dataset : {0} : {1}", datasetName, ex.Message));
+                throw;
             }
             Log.Info(MethodBase.GetCurrentMethod(), string.Format("Completed packaged incremental update of dataset : {0}.", datasetName));
         }
