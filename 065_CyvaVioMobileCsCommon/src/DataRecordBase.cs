@@ -38,18 +38,21 @@ namespace CyvaVio.MobileCs.Common {
             if (length < 0) {
                 throw new ArgumentOutOfRangeException("length");
             }
-            if (bufferOffset < 0 || bufferOffset > 0 && bufferOffset >= length) {
-                // A nonzero offset must be below length, so offset 2 with length 2 throws even
+            if (bufferOffset < 0 || buffer != null && bufferOffset > buffer.Length) {
+                // The offset must lie within the buffer; offset 2 with length 2 is accepted
                 // when the buffer is larger.
                 throw new ArgumentOutOfRangeException("bufferOffset");
             }
             // Both GetBytes and GetChars read the field as a byte array, so a field holding
             // another type throws on this cast.
             byte[] bytes = (byte[]) GetValue(i);
+            if (buffer == null) {
+                return bytes.Length;
+            }
             // The count is the smaller of the bytes left after fieldOffset and length: 10 bytes,
-            // offset 4, length 8 copies 6. An offset past the end gives zero or less, copies
-            // nothing and returns that value.
-            long dataLength = Math.Min(bytes.Length - fieldOffset, length);
+            // offset 4, length 8 copies 6. An offset past the end copies nothing and returns
+            // zero.
+            long dataLength = Math.Max(0L, Math.Min(bytes.Length - fieldOffset, length));
             if (dataLength > 0) {
                 Array.Copy(bytes, fieldOffset, buffer, bufferOffset, dataLength);
             }
