@@ -58,6 +58,12 @@ namespace CyvaVio.MobileCs.Common
             IsEnabled = true;
         }
 
+        [OnDeserializing]
+        private void OnDeserializing(StreamingContext context)
+        {
+            _isEnabled = true;
+        }
+
         /// <summary>
         /// Writes the add-in XML fragment as a string; throws if AddInConfiguration is null.
         /// </summary>
