@@ -17,10 +17,11 @@ namespace CyvaVio.MobileCs.Common {
             _onNewRow = onNewRow;
             // Union drops duplicates by the whole pair, and each base column gets a new delegate,
             // so an extension sharing a base column's name becomes a second column with that name.
-            _columns = Enumerable.Range(0, baseReader.FieldCount).Select(i => new KeyValuePair<string, Func<object>>(baseReader.GetName(i), MakeRetriever(baseReader, i))).Union(extensionFunctions).OrderBy(pair => pair.Key).ToArray();
-            // Types are sorted by the same keys as the columns so each index lines up with
+            var typedColumns = Enumerable.Range(0, baseReader.FieldCount).Select(i => new { Column = new KeyValuePair<string, Func<object>>(baseReader.GetName(i), MakeRetriever(baseReader, i)), Type = baseReader.GetFieldType(i) }).Union(extensionFunctions.Select(f => new { Column = f, Type = f.Value.Method.ReturnType })).OrderBy(c => c.Column.Key).ToArray();
+            _columns = typedColumns.Select(c => c.Column).ToArray();
+            // Types are carried with their columns so each index lines up with
             // _columns; an extension's type is its delegate's declared return type.
-            _columnDataTypes = Enumerable.Range(0, baseReader.FieldCount).Select(i => new KeyValuePair<string, Type>(baseReader.GetName(i), baseReader.GetFieldType(i))).Union(extensionFunctions.Select(f => new KeyValuePair<string, Type>(f.Key, f.Value.Method.ReturnType))).OrderBy(pair => pair.Key).Select(pair => pair.Value).ToArray();
+            _columnDataTypes = typedColumns.Select(c => c.Type).ToArray();
             _disposed = false;
         }
 
