@@ -307,7 +307,7 @@ namespace CyvaVio.MobileCs.Common
             // in the attribute are added to the parent query.
             var subQueryInfo = new QueryInfo(subQueryName);
             QueryInfoFromSequentialPatterns(node.ChildNodes, namedPatterns, subQueryInfo);
-            var subQueryDescriptor = new HierarchicalSubQueryDescriptor( subQueryName, columns, queryInfo.SubQueries)
+            var subQueryDescriptor = new HierarchicalSubQueryDescriptor( subQueryName, columns, subQueryInfo.SubQueries)
             {
                 Columns = subQueryInfo.Columns
             };
