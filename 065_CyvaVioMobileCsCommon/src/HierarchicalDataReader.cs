@@ -47,9 +47,13 @@ namespace CyvaVio.MobileCs.Common
                         // contain every listed column.
                         var childColumns = queryDescriptor.ParentKeyColumns.Select(x => _table.Columns[x]).ToArray();
                         
-                        // Appending the current relation count keeps names unique within the data
-                        // set, e.g. base "HDR_Orders_" with 2 relations gives "HDR_Orders_2".
-                        var relationName = parentRelationBaseName + dataSet.Relations.Count;
+                        // Appending the relation count, or the next number after it that no
+                        // relation uses yet, keeps names unique within the data set, e.g. base
+                        // "HDR_Orders_" with 2 relations gives "HDR_Orders_2".
+                        var relationIndex = dataSet.Relations.Count;
+                        while (dataSet.Relations.Contains(parentRelationBaseName + relationIndex))
+                            relationIndex++;
+                        var relationName = parentRelationBaseName + relationIndex;
                         // Constraints are not created so the data set's schema is left unchanged
                         // apart from the relation, which Dispose removes again.
                         _parentRelation = dataSet.Relations.Add(relationName, parentColumns, childColumns, createConstraints: false);
