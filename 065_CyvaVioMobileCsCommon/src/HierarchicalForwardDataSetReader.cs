@@ -65,7 +65,10 @@ namespace CyvaVio.MobileCs.Common
                 this.Table = dataSet.Tables[query.Name];
                 if (this.Table == null)
                 {
+                    this.Table = new DataTable(query.Name);
                     this.SubCursors = new HierarchicalCursor[] {};
+                    this._parentColumnIndices = new int[0];
+                    this._childColumnIndices = new int[0];
                     return;
                 }
                 
