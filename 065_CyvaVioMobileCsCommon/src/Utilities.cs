@@ -26,11 +26,11 @@ namespace CyvaVio.MobileCs.Common
         /// fixed prefix of the pattern.
         /// </summary>
         private static readonly Regex _datasetPathRegex = new Regex(
-            "^" + HttpRuntime.AppDomainAppVirtualPath + "/" + @"firms/(?<firm_id>\d+)/datasets/(?<dataset_name>[^/]+)/(?<schema_version>[^/]+)(/(?<tail>.*))?$",
+            "^" + Regex.Escape((HttpRuntime.AppDomainAppVirtualPath ?? String.Empty).TrimEnd('/')) + "/" + @"firms/(?<firm_id>\d+)/datasets/(?<dataset_name>[^/]+)/(?<schema_version>[^/]+)(/(?<tail>.*))?$",
             RegexOptions.IgnorePatternWhitespace | RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
         private static readonly Regex _firmPathRegex = new Regex(
-            "^" + HttpRuntime.AppDomainAppVirtualPath + "/" + @"firms/(?<firm_id>\d+)(/(?<tail>.*))?$",
+            "^" + Regex.Escape((HttpRuntime.AppDomainAppVirtualPath ?? String.Empty).TrimEnd('/')) + "/" + @"firms/(?<firm_id>\d+)(/(?<tail>.*))?$",
             RegexOptions.IgnorePatternWhitespace | RegexOptions.Compiled | RegexOptions.IgnoreCase);
 
         private static readonly Regex _pilotVersionDefaultUserAgent = new Regex(
