@@ -56,11 +56,15 @@ namespace TelveTro.Common.Reflection
         }
         private static string MemberNameFromUnaryExpression(UnaryExpression unary) {
             if (unary != null) {
-                // A unary node around anything but a member access, such as a negation of a call,
-                // yields null so the next check is tried.
+                // A unary node around anything but a member access or method call, such as a
+                // negation of a call, yields null so the next check is tried.
                 MemberExpression member = unary.Operand as MemberExpression;
                 if (member != null) {
                     return member.Member.Name;
+                }
+                MethodCallExpression call = unary.Operand as MethodCallExpression;
+                if (call != null) {
+                    return call.Method.Name;
                 }
             }
             return null;
