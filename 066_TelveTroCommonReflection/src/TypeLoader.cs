@@ -210,7 +210,7 @@ namespace TelveTro.Common.Reflection {
       //Go through the load paths...
       foreach (string attributePath in FolderPathsToSearch) {
         //Get the files that are there in this path
-        foreach (string file in Directory.GetFiles(attributePath)) {
+        foreach (string file in Directory.GetFiles(attributePath, "*", SearchSubfolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly)) {
           //Make sure that it's either an EXE or DLL, as reflection 
           //only works on those assemblies
           string extension = Path.GetExtension(file).ToUpper(CultureInfo.InvariantCulture);
