@@ -105,7 +105,14 @@ namespace TelveTro.Common.Settings.Client
 					if (_instance != null)
 						return _instance;
 
-					TryOperation(() => { _instance = BestEffortRead(SettingsFilePath); }); // will log in case of invalid XML
+					try
+					{
+						TryOperation(() => { _instance = BestEffortRead(SettingsFilePath); }); // will log in case of invalid XML
+					}
+					catch (Exception e)
+					{
+						Logger.Error($"Could not open {SettingsFilePath}. The default client settings are being used. {e.Message}");
+					}
 					_instance = _instance ?? new ClientSettings();
 
 					_instance.ClientSettingsChanged +=
