@@ -166,13 +166,16 @@ namespace TelveTro.Common.Settings.Client
 
         /// <summary>
         /// Stores the style under "GridHeaderViewStyle_" plus gridKey, for example
-        /// "GridHeaderViewStyle_Orders" = "GroupBy". Strings must already be non-null here, since
-        /// this method never creates it.
+        /// "GridHeaderViewStyle_Orders" = "GroupBy". Strings is created here when it is still null.
         /// </summary>
         public void SetGridHeaderViewStyle([NotNull] string gridKey, ViewStyleBand viewStyleBand)
         {
             var key = GridHeaderViewStyleKeyBase + gridKey;
             var newValue = ToString(viewStyleBand);
+            if (Strings == null)
+            {
+                Strings = new StringKeyValueSettingsCollection();
+            }
             var value = Strings[key];
 
             // An unchanged value is not rewritten, so setting the same style again raises no
