@@ -730,7 +730,15 @@ namespace TelveTro.Practice.Reports.Custom
       {
          if (_reportBatchManager.CancelSession(_rowCount))
          {
-            eArgs.EOF = true;
+            if (eArgs != null)
+            {
+               eArgs.EOF = true;
+            }
+            else
+            {
+               // A look-ahead re-entry has no args, so clearing the current row ends its loop.
+               _currFetchedRow = null;
+            }
             return;
          }
          // hasNextRow is false for the last row. When the array is empty, _resultRows.Length - 1
