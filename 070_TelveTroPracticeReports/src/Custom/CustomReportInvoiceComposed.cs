@@ -436,7 +436,7 @@ namespace TelveTro.Practice.Reports.Custom
 
             foreach (ARControl control in section.Controls)
             {
-                // Loads the free text as RTF. Every non-support control is then hidden so only the
+                // Loads the free text as RTF. Every other control is then hidden so only the
                 // free text prints.
                 if (control.Name == section.Name + FreeTextBoxSuffix && control is RichTextBox)
                 {
@@ -447,8 +447,8 @@ namespace TelveTro.Practice.Reports.Custom
                     }
                 }
 
-                // Support controls are left as they are, so the free-text box stays visible.
-                if (!ControlIsForSupport(control.Name))
+                // Only the free-text box is left as it is, so it stays visible.
+                if (control.Name != section.Name + FreeTextBoxSuffix)
                 {
                     control.Visible = false;
                 }
@@ -479,8 +479,9 @@ namespace TelveTro.Practice.Reports.Custom
                 richTextBox.RTF = text;
             }
 
-            control.Visible = !controlIsRtf;
-            richTextBox.Visible = controlIsRtf;
+            var shown = control.Visible || richTextBox.Visible;
+            control.Visible = shown && !controlIsRtf;
+            richTextBox.Visible = shown && controlIsRtf;
         }
 
         private static void ShowAppropriateDataControls(Section section)
@@ -674,7 +675,13 @@ namespace TelveTro.Practice.Reports.Custom
 
         private static void GroupFooter_BeforePrint(object sender, EventArgs e)
         {
-            ShowAppropriateDataControls((Section)sender);
+            var section = (Section)sender;
+            var freeTextBox = section.Controls[section.Name + FreeTextBoxSuffix] as RichTextBox;
+            if (freeTextBox != null && freeTextBox.Visible)
+            {
+                return;
+            }
+            ShowAppropriateDataControls(section);
         } 
         #endregion
     }
