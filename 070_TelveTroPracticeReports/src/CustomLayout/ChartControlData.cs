@@ -65,9 +65,9 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 		internal string GetGroupId([NotNull] DataRow dataRow, [CanBeNull] DataColumn groupIdDataColumn)
 		{
-			if (groupIdDataColumn != null)
+			if (groupIdDataColumn != null && !dataRow.IsNull(groupIdDataColumn))
 			{
-				// The cast assumes the column holds strings; a DBNull value would throw here.
+				// The cast assumes the column holds strings; DBNull values use the default.
 				return (string) dataRow[groupIdDataColumn];
 			}
 			return _groupIdDefault;
