@@ -218,7 +218,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
                         }
                     }
 
-                    controls = section.Controls.FindByWizardTag("StandardAmount");
+                    controls = section.Controls.FindByWizardTag("StandardUnits");
                     if (controls.Length > 0)
                     {
                         foreach (ReportControl control in controls)
