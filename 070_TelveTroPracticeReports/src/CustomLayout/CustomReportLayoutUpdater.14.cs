@@ -438,11 +438,12 @@ namespace TelveTro.Practice.Reports.CustomLayout
 						}
 					}
 
-					if (updateSummaryGroup && !string.IsNullOrEmpty(textBox.SummaryGroup))
+					if (updateSummaryGroup && !string.IsNullOrEmpty(textBox.SummaryGroup) &&
+						(reportSection.Section.Type == SectionType.GroupHeader || reportSection.Section.Type == SectionType.GroupFooter))
 					{
-						// Summaries are pointed at the section's current name so they follow the
-						// rename above.
-						textBox.SummaryGroup = reportSection.Name;
+						// Summaries in a group section are pointed at the group header's current
+						// name so they follow the rename above.
+						textBox.SummaryGroup = reportSection.Section.Type == SectionType.GroupFooter ? reportSection.Name.Replace("Footer", "Header") : reportSection.Name;
 					}
 				}
 			}
