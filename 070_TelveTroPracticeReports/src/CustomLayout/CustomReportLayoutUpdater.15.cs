@@ -324,7 +324,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
             {
                 get
                 {
-                    return (_primaryTableIsLedgerEntryAndDrillDownToLedgerEntry == false ||
+                    return ((_primaryTable == "Ledger_Entry" && _primaryTableIsLedgerEntryAndDrillDownToLedgerEntry == false) ||
                             _primaryTable == "Sheet_Entry" ||
                             _primaryTable == "Billing_Worksheet" ||
                             _primaryTable == "Activity" ||
