@@ -563,10 +563,10 @@ namespace TelveTro.Practice.Reports.CustomLayout
                         float xTemp = textBoxB.Left + textBoxB.Width + adjustControlWidth;
 
                         textBoxA.Width = minimumWidth;
-                        // B's new Left is counted from zero (minimumWidth + minimumSpacing), not
-                        // from A.Left. Continuing the example with minimumSpacing 0.05: B.Left =
+                        // B's new Left is counted from A.Left (A.Left + minimumWidth +
+                        // minimumSpacing). Continuing the example with minimumSpacing 0.05: B.Left =
                         // 1.05.
-                        textBoxB.Left = minimumWidth + minimumSpacing;
+                        textBoxB.Left = textBoxA.Left + minimumWidth + minimumSpacing;
                         // B never ends up narrower than minimumWidth. In the example, B.Width =
                         // max(1.0, 3.1 - 1.05) = 2.05.
                         textBoxB.Width = Math.Max(minimumWidth, xTemp - textBoxB.Left);
