@@ -500,8 +500,11 @@ namespace TelveTro.Practice.Reports.CustomLayout
                 // The group key and the bookmark are set together so grouping and navigation
                 // follow the same detail grouping as the header text set above.
                 ReportSection groupHeader4 = _customLayout.Sections["GroupHeader4"];
-                groupHeader4.Formula = "[Detail Group Key]";
-                groupHeader4.BookmarkField = "[Detail Group ID]";
+                if (groupHeader4 != null)
+                {
+                    groupHeader4.Formula = "[Detail Group Key]";
+                    groupHeader4.BookmarkField = "[Detail Group ID]";
+                }
 
                 // Only a control whose formula is exactly the old taxing authority description is
                 // switched to the grouped description.
