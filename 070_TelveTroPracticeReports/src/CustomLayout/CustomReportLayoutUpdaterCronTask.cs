@@ -100,7 +100,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 		public override void CancelTask()
 		{
 			// Blocks the caller until the worker finishes, polling every 100 ms.
-			while (_backgroundWorker.IsBusy)
+			while (_isWorking)
 				Thread.Sleep(100);
 		} // method CancelTask
 
@@ -113,10 +113,12 @@ namespace TelveTro.Practice.Reports.CustomLayout
 			{
 				try
 				{
+					_isWorking = true;
 					_backgroundWorker.RunWorkerAsync();
 				}
 				catch (InvalidOperationException ex)
 				{  // In background thread, foreground activities can cause InvalidOperationException.
+					_isWorking = false;
 					Logger.Verbose(ex.Message);
 				} // catch
 			} // if
@@ -126,7 +128,14 @@ namespace TelveTro.Practice.Reports.CustomLayout
 		{
 			// Each run uses a cloned data service on the worker thread and converts one
 			// definition; the result says whether the task stays enabled.
-			e.Result = _dataService.Clone().UpdateNextReportDefinition();
+			try
+			{
+				e.Result = _dataService.Clone().UpdateNextReportDefinition();
+			}
+			finally
+			{
+				_isWorking = false;
+			} // finally
 		} // method BackgroundWorker_DoWork
 
 		private void BackgroundWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -186,6 +195,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
 		private bool _isDisposed;
 		private bool _isDisposing;
+		private volatile bool _isWorking;
 		private readonly IDataService _dataService;
 		private readonly BackgroundWorker _backgroundWorker;
 		private readonly int _delaySeconds;
