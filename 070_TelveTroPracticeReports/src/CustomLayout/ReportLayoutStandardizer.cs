@@ -164,7 +164,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
                         // A subreport's shrink state still takes part in the section's
                         // isolated-control check.
                         EvaluateCanShrink(controlCanShrink, subReport, canShrinkControlsTopHeight, notShrinkControlsTopHeight);
-                        if (!controlCanShrink)
+                        if (controlCanShrink)
                             canGrowCanShrinkList.Add(csControl.Name + ".CanShrink should be FALSE for all subreports");
 
                         #endregion
@@ -458,6 +458,8 @@ namespace TelveTro.Practice.Reports.CustomLayout
                 var additionalErrors = entry.Value;
                 if (additionalErrors.Count > 0)
                 {
+                    foreach (string message in additionalErrors)
+                        System.Diagnostics.Trace.WriteLine(entry.Key + ": " + message);
                     if (!showErrorMessageBox)
                         showErrorMessageBox = true;
                 }
