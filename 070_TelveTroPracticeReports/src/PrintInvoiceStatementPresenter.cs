@@ -88,9 +88,10 @@ namespace TelveTro.Practice.Reports {
                    Fields.NewestEntryDate < throughDate)
                 : null;
             // Each enabled preference adds one criterion, and a disabled one is left null. When
-            // none of the three is enabled there is nothing to select, so the method returns early
-            // and leaves the statement set holding whatever it held before.
+            // none of the three is enabled there is nothing to select, so the method empties the
+            // statement set and returns early.
             if (debitOvers is null && credits is null && currentOnly is null) {
+                _statementDataSet.Clear();
                 return;
             }
             var invoiceExclusionCriteria = currentPreferences.StatementsExcludeClientsWithInvoices
