@@ -420,7 +420,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
 			// When the saved sort-on value is not offered for this group-by, the first sort row is
 			// used instead.
-			if (found == false)
+			if (found == false && _sortOnDropDownList.Rows.Count > 0)
 			{
 				_sortOnDropDownList.Rows[0].Activate();
 			}
