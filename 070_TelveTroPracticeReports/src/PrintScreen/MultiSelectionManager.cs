@@ -138,6 +138,8 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
             foreach (UltraGridRow row in rows)
             {
+                // Selecting skips rows IsSelected ignores; deselecting still clears every row.
+                if (isRowSelected && (row.Hidden || row.IsFilteredOut)) continue;
                 var cell = row.Cells[SelectedColumnName];
                 // Only changed cells are counted, so selecting all twice adds nothing the second
                 // time.
