@@ -590,7 +590,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
                                 if (controlCheckEditor != null && disableIfSelectedCheckEditor != null)
                                 {
-                                    HandleCheckedChanged(controlCheckEditor, disableIfSelectedCheckEditor);
+                                    HandleCheckedChanged(disableIfSelectedCheckEditor, controlCheckEditor);
                                 }
                                 else
                                 {
