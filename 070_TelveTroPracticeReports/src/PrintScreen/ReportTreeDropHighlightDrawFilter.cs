@@ -73,6 +73,10 @@ namespace TelveTro.Practice.Reports.PrintScreen {
                     drawParams.Element.GetType() == typeof(UltraTreeUIElement)) {
                     var pen = new Pen(this._dropLineColor, this._dropLineWidth);
                     var nodeSelectableAreaUIElement = (NodeSelectableAreaUIElement)drawParams.Element.GetDescendant(typeof(NodeSelectableAreaUIElement), this._dropHighlightNode);
+                    if (nodeSelectableAreaUIElement == null) {
+                        pen.Dispose();
+                        break;
+                    }
                     var tree = (UltraTree)nodeSelectableAreaUIElement.GetContext(typeof(UltraTree));
                     int left = nodeSelectableAreaUIElement.Rect.Left;
                     int right = tree.DisplayRectangle.Right;
