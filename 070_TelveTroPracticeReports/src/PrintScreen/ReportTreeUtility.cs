@@ -247,9 +247,10 @@ namespace TelveTro.Practice.Reports.PrintScreen
         /// <returns>True or False indicating whether or not the node is for the profile.</returns>
         internal static bool IsNodeForProfileKey(UltraTreeNode node, int profileKey)
         {
-            // This is a prefix match, so profile key 1 also matches nodes for keys 10, 11 and so
-            // on.
-            return StringOrdinal.StartsWith(node.Key, InvariantCulture.Format("{0}.{1}", "PROFILE__7D271C89_EC69_4436_966D_CF79E6166754", profileKey));
+            // The key must equal the profile prefix or continue with a separator, so profile key 1
+            // does not match nodes for keys 10, 11 and so on.
+            string profileNodeKey = InvariantCulture.Format("{0}.{1}", "PROFILE__7D271C89_EC69_4436_966D_CF79E6166754", profileKey);
+            return string.Equals(node.Key, profileNodeKey, StringComparison.Ordinal) || StringOrdinal.StartsWith(node.Key, profileNodeKey + ".");
         }
 
         /// <summary>
