@@ -854,6 +854,7 @@ namespace TelveTro.Practice.Reports.PrintScreen
 
 		private void SelectedReports_SelectionDragStart(object sender, EventArgs e)
 		{
+			_draggingAvailableReport = false;
 			_draggingNode = _selectedReportsUltraTree.ActiveNode;
 			_selectedReportsUltraTree.DoDragDrop(_selectedReportsUltraTree.ActiveNode, DragDropEffects.Move);
 		}
