@@ -548,7 +548,12 @@ namespace TelveTro.Practice.Reports
                                         // bitmap; the stream is disposed, so the new image must
                                         // not depend on reading it later.
                                         metaFile.Save(memoryStream, ImageFormat.Png);
-                                        System.Drawing.Image bitmap = System.Drawing.Image.FromStream(memoryStream);
+                                        memoryStream.Position = 0;
+                                        System.Drawing.Image bitmap;
+                                        using (System.Drawing.Image streamImage = System.Drawing.Image.FromStream(memoryStream))
+                                        {
+                                            bitmap = new System.Drawing.Bitmap(streamImage);
+                                        }
                                         object resourceNew = InvokeMethodPublic(resourceMgr, "Add", new object[] { bitmap, useSourceObject });
                                         // The new resource is registered and attached before the
                                         // old one is removed, so the item never points at a
