@@ -376,10 +376,14 @@ namespace TelveTro.Practice.Reports.ReportOutput
 					}
 					catch(WebException ex)
 					{
-						// A web failure during upload ends the whole batch, and this report is
-						// left with no result.
+						// A web failure during upload marks this report as failed, and the batch
+						// moves on to the next report.
 						Logger.Warning(ex);
-						return;
+						report.PrintInfo.GoFileRoomResult = new(StringFormatter.Format(
+							ReportStrings.ErrorFormat_GoFileRoomUploadFailed,
+							report.ReportTitle ?? string.Empty,
+							brandGoFileRoom) + Environment.NewLine + ex.Message);
+						continue;
 					}
 
 					// Verify result
