@@ -51,6 +51,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
       private       StreamWriter             _outputReportTimings;
       private       DataSet                  _updateDataWithErrors;
       private       bool                     _isDisposed, _isDisposing;
+      private       volatile bool            _reportGenerationDone;
 
       /// <summary>
       /// Each background thread gets its own clone of the current data service, so generation and
@@ -614,6 +615,8 @@ namespace TelveTro.Practice.Reports.ReportOutput
             }
          }
 
+         _reportGenerationDone = true;
+
          // Finalizing is skipped after a cancel, so the UI thread is not asked to show update-data
          // errors after the dialog has closed.
          if (!_progressCanceled)
@@ -631,6 +634,9 @@ namespace TelveTro.Practice.Reports.ReportOutput
             _reportOutputSender.InvokeSafely(ReportGenerateFinalize);
             return;
          }
+         // With no report cached the output thread never started, so nothing else closes the dialog.
+         if (_cachedGeneratedReports.Count == 0)
+            ProgressIndicatorDialog_Close();
          if (_updateDataWithErrors != null && _updateDataWithErrors.HasErrors)
          {
             ReportOutputSender.HandleUpdateDataWithErrors(_updateDataWithErrors, OwnerForm);
@@ -644,9 +650,11 @@ namespace TelveTro.Practice.Reports.ReportOutput
          {
             // The output thread trails the generation thread, so index i is only read after the
             // generator has added that many reports. Sleep(0) yields the CPU without a fixed
-            // delay, so the loop spins until a report arrives or the user cancels.
+            // delay, so the loop spins until a report arrives, generation ends, or the user cancels.
             if (_cachedGeneratedReports.Count <= i)      // Wait until cached report to output available
             {
+               if (_reportGenerationDone && _cachedGeneratedReports.Count <= i)
+                  break;
                Thread.Sleep(0); // output thread trails generation thread
                continue;
             }
@@ -699,8 +707,8 @@ namespace TelveTro.Practice.Reports.ReportOutput
       private void ProgressIndicatorDialog_Canceled(object sender, EventArgs e)
       {
          _reportBatchManager.SetCancelSession();
-         ProgressIndicatorDialog_Close();
          _progressCanceled = true;
+         ProgressIndicatorDialog_Close();
       }
 
       private void ProgressIndicatorDialog_Close()
@@ -729,7 +737,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
          lock (_progressIndicatorDialogLock)
          {
             // Updates are dropped after a cancel, after disposal, or before the handle exists.
-            // Invoke would throw on a form with no handle.
+            // BeginInvoke would throw on a form with no handle.
             if (_progressIndicatorDialog.IsDisposed || _progressCanceled || !_progressIndicatorDialog.IsHandleCreated)
                return;
 
@@ -737,7 +745,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
 
             // Worked example: report 3 of 8 gives 100 * 3 / 8 = 37 percent with integer division,
             // and the last report always gives 100.
-            _progressIndicatorDialog.Invoke(new MethodInvoker(() => _progressIndicatorDialog.UpdateProgress(this, new ProgressIndicatorChangedEventArgs(100 * reportRequestNumber / _reportRequestRows.Count, statusMessage))));
+            _progressIndicatorDialog.BeginInvoke(new MethodInvoker(() => { if (!_progressIndicatorDialog.IsDisposed) _progressIndicatorDialog.UpdateProgress(this, new ProgressIndicatorChangedEventArgs(100 * reportRequestNumber / _reportRequestRows.Count, statusMessage)); }));
 
             OutputReportTimings("ProgressIndicatorDialog_Update()");
          }
