@@ -410,12 +410,13 @@ namespace TelveTro.Practice.Reports
             int clientKey = dataRow.Field<int>(Fields.ClientKey.Name);
             // When the requested format is not in the table, the client's own statement format is
             // tried. If the client has none (DBNull), the firm's default statement format is used.
-            // customFormatKey keeps the client value, including DBNull, and that value is what
-            // gets stored on the request.
+            // customFormatKey then holds the key of the format actually used, and that value is
+            // what gets stored on the request.
             if (customFormat == null)
             {
                 customFormatKey = dataService.QueryScalar((Entities.Client.Restrict(Fields.ClientKey == clientKey).DropAllBut(Fields.StatementReportDefinitionKey)));
-                customFormat = reportDefinitions.Rows.Find(customFormatKey != DBNull.Value ? customFormatKey : FirmSettings.Instance.StatementReportDefinitionKey);
+                customFormatKey = customFormatKey != DBNull.Value ? customFormatKey : FirmSettings.Instance.StatementReportDefinitionKey;
+                customFormat = reportDefinitions.Rows.Find(customFormatKey);
             }
             ValidateRequestParameter(customFormat, "customFormat", reportDesc);
 
