@@ -244,7 +244,8 @@ namespace TelveTro.Practice.Reports.ReportViewer
 			_currentPreviewThread = null;
 			_viewer = null;
 
-			_reportErrorArgs = null;
+			if (!isReportUpdateDataException)
+				_reportErrorArgs = null;
 
 			Application.ApplicationExit -= Application_ApplicationExit;
 			Application.ThreadExit -= Application_ThreadExit;
