@@ -254,8 +254,6 @@ namespace TelveTro.Practice.Presentation.File
 
         protected override void OnLoad(EventArgs e)
         {
-            base.OnLoad(e);
-
             try
             {
                 string path;
