@@ -127,7 +127,7 @@ namespace TelveTro.Practice.Presentation.File.Export {
    }
    // A cancel requested before the work starts ends the run as cancelled without calling the
    // subclass.
-   if( _worker.CancellationPending ) {
+   if( _isWorking && _worker.CancellationPending ) {
     e.Cancel = true;
     return;
    }

@@ -13,7 +13,7 @@ namespace TelveTro.Practice.Presentation.File.Export {
   }
 
   public bool Pending {
-   get { return _worker.CancellationPending; }
+   get { return _worker.IsBusy && _worker.CancellationPending; }
   }
  }
 }
