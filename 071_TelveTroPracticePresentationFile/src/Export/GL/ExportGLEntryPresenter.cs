@@ -407,14 +407,23 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
         {
             try
             {
-                // PostExport runs in the finally block even when the exception is rethrown, so the
-                // progress display and the _exporting flag are always cleared.
+                // The finally block runs even when the exception is rethrown, so the progress
+                // display and the _exporting flag are always cleared.
                 if (e != null && e.Error != null && !HandleExportException(e.Error))
                     throw new BackgroundThreadException(e.Error);
             }
             finally
             {
-                PostExport();
+                if (e != null && (e.Error != null || e.Cancelled))
+                {
+                    View.IndicateProgress(false);
+                    _exportResults.Clear();
+                    _exporting = false;
+                }
+                else
+                {
+                    PostExport();
+                }
             }
         }
 
