@@ -245,7 +245,7 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 				return;
 			}
 
-			if (this._worker.CancellationPending)
+			if (this._worker.IsBusy && this._worker.CancellationPending)
 			{
 				e.Cancel = true;
 				return;
@@ -272,9 +272,9 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 
 			ExportGLEntryOptionsInfo options = service.FindOptions();
 			IEnumerable<GLEntryExportType> types = service.FindEntryTypesByMethod(options.AccountingMethod);
-			// Counts entry types, not entries, so the percentage below does not track how many
-			// entries are done.
-			int totalCount = types.Count();
+			// Counts entries across all types, so the percentage below tracks how many entries
+			// are done.
+			int totalCount = types.Sum(t => service.FindEntries(t).Count());
 			int count = 0;
 
 			try
@@ -291,7 +291,7 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 							// Break leaves only the current type's loop. The next type's first
 							// entry hits this check again, so every type loop exits, and the open
 							// XML elements are still closed.
-							if (this._worker.CancellationPending)
+							if (this._worker.IsBusy && this._worker.CancellationPending)
 							{
 								e.Cancel = true;
 								break;
@@ -321,11 +321,10 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 								result.ErrorType = errorType;
 							}
 
-							// Integer division of count by the type count. Example: 5 of 10 gives
-							// 0.5, which casts to 0, so progress reads 0 until count reaches
-							// totalCount. totalCount of zero cannot divide here because the loop
+							// Percentage of entries done. Example: 5 of 10 gives 50.
+							// totalCount of zero cannot divide here because the loop
 							// body never runs.
-							this._worker.ReportProgress((int)((decimal)count / (decimal)totalCount),
+							this._worker.ReportProgress((int)((decimal)count * 100m / (decimal)totalCount),
 								result);
 						}
 					}

@@ -13,8 +13,7 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 		#region Protected Functions
 		/// <summary>
 		/// Adds one preview row per kept entry and stops without reporting when cancellation is
-		/// pending. Progress uses the same types-not-entries division as the exporter, so it stays
-		/// 0 until the end.
+		/// pending. Progress is the percentage of kept entries shown so far.
 		/// </summary>
 		protected override void DoWork(LoadGLEntryArgument argument)
 		{
@@ -44,7 +43,13 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 			IEnumerable<GLEntryExportType> types =
 				service.FindEntryTypesByMethod(options.AccountingMethod);
 
-			int totalCount = types.Count();
+			// Counts the entries that are kept for display, so the percentage ends at 100.
+			int totalCount = types.Sum(t =>
+			{
+				var list = new List<GLEntry>(service.FindEntries(t));
+				RemoveUneededEntries(list);
+				return list.Count;
+			});
 			int currentCount = 0;
 
 			foreach (GLEntryExportType type in types)
@@ -79,7 +84,7 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 
 					currentCount++;
 					ReportProgress(
-						(int)((decimal)currentCount / (decimal)totalCount),
+						(int)((decimal)currentCount * 100m / (decimal)totalCount),
 						new LoadGridResult<GridRow>(
 							argument.Grid, row));
 				}
