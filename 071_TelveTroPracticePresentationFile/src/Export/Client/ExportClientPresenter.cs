@@ -194,6 +194,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
             }
             else if (_view != view)
             {
+                DetachEventHandlers();
                 _view = view;
                 Initialize();
             }

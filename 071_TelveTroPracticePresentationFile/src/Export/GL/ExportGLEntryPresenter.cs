@@ -189,7 +189,7 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 
         /// <summary>
         /// A null view tears down handlers and marks the presenter uninitialized. A different
-        /// non-null view is initialized in place, without detaching the old view's handlers first.
+        /// non-null view is initialized in place, after the old view's handlers are detached.
         /// </summary>
         private void SetView(IExportGLEntryView view)
         {
@@ -205,6 +205,7 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 
             if (!ReferenceEquals(_view, view))
             {
+                DetachEventHandlers();
                 _view = view;
                 Initialize();
             }

@@ -122,6 +122,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Report
             // attach to the view (and initialize)
             if (_view != view)
             {
+                DetachEventHandlers();
                 _view = view;
                 Initialize();
             }

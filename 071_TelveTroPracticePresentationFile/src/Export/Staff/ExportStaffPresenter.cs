@@ -180,6 +180,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Staff
             }
             else if (!ReferenceEquals(_view, view))
             {
+                DetachEventHandlers();
                 _view = view;
                 Initialize();
             }

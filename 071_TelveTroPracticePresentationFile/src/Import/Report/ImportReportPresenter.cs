@@ -137,6 +137,7 @@ namespace TelveTro.Practice.Presentation.File.Import.Report
 
 			if (_view != view)
 			{
+				DetachEventHandlers();
 				_view = view;
 				Initialize();
 			}
