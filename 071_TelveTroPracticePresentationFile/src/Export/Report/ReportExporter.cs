@@ -186,7 +186,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Report
 
             // Success is derived from the message: a null message means the item exported. The
             // item key is converted with the invariant culture to form the result id.
-            reportExporter.ReportProgress((int) ((decimal) count / total), new ExportReportResult(reportItem.Key.ToString(CultureInfo.InvariantCulture), filePath, message == null, message ?? string.Empty));
+            reportExporter.ReportProgress((int) ((decimal) count * 100 / total), new ExportReportResult(reportItem.Key.ToString(CultureInfo.InvariantCulture), filePath, message == null, message ?? string.Empty));
             return true;
         }
     }
