@@ -114,7 +114,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Staff
 
 			var ssn = row["social_security_number"] as string;
 
-			var email = TableModules.Contact.GetPrimaryEmailAddress(ServiceManager.CurrentDataService, (int)row["contact_KEY"]);
+			var email = row.IsNull("contact_KEY") ? null : TableModules.Contact.GetPrimaryEmailAddress(ServiceManager.CurrentDataService, (int)row["contact_KEY"]);
 
 			// The drawer is identified by staff id and named from the row, with the SSN and
 			// primary email passed along.
