@@ -111,7 +111,7 @@ namespace TelveTro.Practice.Presentation.File.Import.Report
         {
             try
             {
-                return new FileStream (filePath, FileMode.Open);
+                return new FileStream (filePath, FileMode.Open, FileAccess.Read);
             }
             catch (System.Security.SecurityException)
             {
