@@ -149,7 +149,7 @@ namespace TelveTro.Practice.Presentation.File.Import.Report
                 fileDialog.DefaultExt = "cfx";
                 // The filter is a caption plus a pattern for the dialog; its pattern text is
                 // passed as it stands.
-                fileDialog.Filter = StringFormatter.Format("{0}|*.cfx*.*", Resources.Strings.ExportDestinationControl_CFXFileTypeCaption);
+                fileDialog.Filter = StringFormatter.Format("{0}|*.cfx;*.*", Resources.Strings.ExportDestinationControl_CFXFileTypeCaption);
                 fileDialog.CheckPathExists = true;
                 fileDialog.RestoreDirectory = true;
                 // The dialog only starts in the folder of the current text when that text has
