@@ -388,7 +388,8 @@ namespace TelveTro.Practice.Presentation.File
 
 		private void RemoteTimeEntryTextBox_Validating(object sender, CancelEventArgs e)
 		{
-			// Validation is never cancelled here; the handler only notifies listeners.
+			// Validation is never cancelled here; the handler checks the path and notifies listeners.
+			this.ValidatePathControl(this.remoteTimeEntryTextBox, true);
 			this.OnSelectedDestinationsChanged(EventArgs.Empty);
 		}
 
