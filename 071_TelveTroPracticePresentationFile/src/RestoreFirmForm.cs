@@ -206,22 +206,23 @@ namespace TelveTro.Practice.Presentation.File {
 					// the newest-row selection, so no row is preselected on that path.
 					if (type == PathType.Directory && DBBackupUtility.PromptUser(this, StringFormatter.Format(Strings.RestoreFirmForm_AddReadPermissions, productName))) {
 						try {
-							// Path.GetDirectoryName drops the last segment, so the grant goes to
-							// the parent of the entered text. For "D:\Backups\firm.bak" that is
-							// "D:\Backups".
-							string strBackupPath = Path.GetDirectoryName(_fileNameTextEditor.Text);
+							// The grant goes to the entered folder itself, or to the folder of an
+							// entered file. For "D:\Backups" that is "D:\Backups", and for
+							// "D:\Backups\firm.old" it is "D:\Backups".
+							string strBackupPath = Directory.Exists(_fileNameTextEditor.Text) ? _fileNameTextEditor.Text : Path.GetDirectoryName(_fileNameTextEditor.Text);
 							DBBackupUtility.AddDirectorySecurity(strBackupPath, DBBackupUtility.SQLServerServiceAccount.ToString(), FileSystemRights.Read, AccessControlType.Allow);
 						} catch (Exception permException) {
 							Logger.Warning(permException);
 							DBBackupUtility.ShowMessage(this, StringFormatter.Format(Strings.RestoreFirmForm_PermissionsErrorNoBackup, path));
 							return;
 						}
+						// A folder cannot be read as one backup, so a failed reload goes on to
+						// the folder scan below.
 						try {
 							LoadBackups(_fileNameTextEditor.Text);
 							return;
 						} catch (Exception bkException) {
 							Logger.Warning(bkException);
-							return;
 						}	
 					}
 				}
@@ -285,7 +286,7 @@ namespace TelveTro.Practice.Presentation.File {
 												Logger.Warning(permException);
 											}
 											try {
-												LoadBackups(systemInfo.FullName);
+												LoadBackups(DBBackupUtility.TranslatePathToLocal(systemInfo.FullName));
 											} catch (Exception loadException) {
 												Logger.Warning(loadException);
 											}
