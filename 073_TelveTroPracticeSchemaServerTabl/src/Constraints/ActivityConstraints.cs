@@ -105,8 +105,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       Expression benefitErrors = Entities.Benefit.Restrict(
         (Fields.BenefitTypeKey == (Enum) BenefitType.Accruable & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)) |
          Fields.BenefitTypeKey == (Enum) BenefitType.CompTime & (Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) | Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)))));
-      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(benefitErrors, new EntityRelationship[3]
+      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(benefitErrors, new EntityRelationship[4]
       {
+        new EntityRelationship(Fields.BenefitKey, (IEntity) BenefitEntity.Instance),
         new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitEntity.Instance),
         new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitAllowanceByMonthEntity.Instance),
         new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitAllowanceByStaffLevelEntity.Instance)
