@@ -304,7 +304,7 @@ internal class ScheduleItemSeriesConstraints
 			seriesProjectFieldsToCopy.Add(seriesProjectField);
 			templateFieldsToCopyFrom.Add(templateField);
 
-			if (column.AllowDBNull)
+			if (!column.AllowDBNull)
 			{
 				// These per-column comparisons are ANDed into one expression that is true only
 				// when every copied column matches the template. It is negated in the Restrict
