@@ -95,7 +95,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints.Security
 					addSameOffice = privileges.HasRole(Privileges.CSP_Data_Staff_Add_MOSS);
 					addOtherOffice = privileges.HasRole(Privileges.CSP_Data_Staff_Add_MOSO);
 					editSameOffice = privileges.HasRole(Privileges.CSP_Data_Contact_Staff_Edit_ForOthers_MOSS);
-					editOtherOffice = privileges.HasRole(Privileges.CSP_Data_Contact_Staff_Edit_ForOthers_MOSS);
+					editOtherOffice = privileges.HasRole(Privileges.CSP_Data_Contact_Staff_Edit_ForOthers_MOSO);
 					deleteSameOffice = privileges.HasRole(Privileges.CSP_Data_Staff_Delete_MOSS);
 					deleteOtherOffice = privileges.HasRole(Privileges.CSP_Data_Staff_Delete_MOSO);
 					break;
