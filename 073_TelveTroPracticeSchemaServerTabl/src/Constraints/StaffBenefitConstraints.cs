@@ -204,12 +204,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
                 .Join(Entities.Staff.Restrict(Fields.DateHired.IsNull()).DropAllBut(Fields.StaffKey, Fields.StaffId),
                     Fields.StaffKey)
                 .DropAllBut(Fields.StaffKey, Fields.StaffBenefitKey, Fields.BenefitKey, Fields.StaffId);
-            // The benefit relationship points at the by-staff-level allowance entity, even though
-            // this rule filters on by-month allowances.
+            // The benefit relationship points at the by-month allowance entity, which this rule
+            // filters on.
             var violationQueryDescriptor = new ConstraintViolationQueryDescriptor(forActiveStaffBenefitsWithCalculatedAccruable,
                 new EntityRelationship(Fields.StaffKey, StaffEntity.Instance),
                 new EntityRelationship(Fields.StaffBenefitKey, StaffBenefitEntity.Instance),
-                new EntityRelationship(Fields.BenefitKey, AccruableBenefitAllowanceByStaffLevelEntity.Instance));
+                new EntityRelationship(Fields.BenefitKey, AccruableBenefitAllowanceByMonthEntity.Instance));
             var violationQueryDelegate =
                 violationQueryDescriptor.GetViolationQueryFilteredByProposedChangesDelegate(changes);
             if (violationQueryDelegate == null) {
