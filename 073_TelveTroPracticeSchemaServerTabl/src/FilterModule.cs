@@ -106,9 +106,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				// run only on rows that are not deleted.
 				if (row.RowState == DataRowState.Deleted)
 				{
-					// This check sets a row error but does not clear success, so a blocked delete
-					// still leaves the return value true.
+					// This check sets a row error, and a blocked delete makes the return value false.
 					ValidateFilterIsNotSubfilter(row);
+					if (row.HasErrors)
+						success = false;
 				}
 				else if (!ValidateDescriptionFilterTypePair(row))
 				{
