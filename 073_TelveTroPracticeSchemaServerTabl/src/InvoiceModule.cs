@@ -790,7 +790,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                     var originalBillAmount =
                         (decimal) billingDecisionRow["bill_amount", DataRowVersion.Original];
 
-                    var originalBillIsCredit = (originalBillAmount <= decimal.Zero);
+                    var originalBillIsCredit = (originalBillAmount < decimal.Zero);
 
                     if (billIsCredit != originalBillIsCredit)
                     {
