@@ -111,9 +111,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						// and see if that is one of our specific event properties - TargetStart or TargetComplete.
 						var eventClassPropertyTypeKey = (EventClassPropertyType)currentEventRow[MonitoredEventEntity.EventClassPropertyTypeKey];
 
-						// The indexer throws KeyNotFoundException when an event row carries a
-						// property type with no entry in monitoredProperties.
-						if (!updatedRow.IsModified(monitoredProperties[eventClassPropertyTypeKey]))
+						// An event row whose property type has no entry in monitoredProperties
+						// is skipped.
+						DataColumnDescriptor monitoredColumn;
+						if (!monitoredProperties.TryGetValue(eventClassPropertyTypeKey, out monitoredColumn)
+							|| !updatedRow.IsModified(monitoredColumn))
 						{
 							continue;
 						}
