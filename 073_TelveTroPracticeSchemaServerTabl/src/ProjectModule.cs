@@ -113,6 +113,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                     if (_projectExtensionMap.Count > 0)
                     {
                         HandleProjectExtensionNotification();
+                        _projectExtensionMap.Clear();
                     }
                 }
                 finally
