@@ -62,6 +62,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						{
 							loadReport = true;
 							keys = null;
+							result = base.Get(transaction, primaryTable, relatedTables, filterCriteria, filterId, keys);
 							break;
 						}
 						if (Guid.Equals(reportDefinitionGuid, ReportDefinition.InvoiceJournalGuid))
