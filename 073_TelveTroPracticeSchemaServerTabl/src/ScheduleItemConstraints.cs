@@ -142,14 +142,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          var sheetEntryKeyTable = new DataTable { Locale = CultureInfo.InvariantCulture };
          sheetEntryKeyTable.PrimaryKey = new[] { sheetEntryKeyTable.Columns.Add("key", typeof(int)) };
 
-         // Only expense entries that are linked to a project and have touched project, task or
+         // Only non-expense entries that are linked to a project and have touched project, task or
          // type fields count. The key table's primary key makes duplicate keys throw on Add.
          foreach (var row in DataSetToolsInPractice.TouchedRows(sheetEntryTable.AsEnumerable(),
                                                                 DataRowState.Added | DataRowState.Modified,
                                                                 "project_KEY", "task_KEY", "sheet_entry_type_KEY")
                                             .Where(row =>
                                                    !row.IsNull("project_KEY") &&
-                                                   row.Field<SheetEntryType>("sheet_entry_type_KEY") == SheetEntryType.Expense))
+                                                   row.Field<SheetEntryType>("sheet_entry_type_KEY") != SheetEntryType.Expense))
          {
             // While we could do an easier query just off of the Project_KEY field of the Sheet_Entry table,
             // it would only report the first entry, so in order to get the other conflicting Sheet Entries, we would have
