@@ -203,9 +203,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						};
 
 					FieldReference scheduleItemField = Fields.ScheduleItemKey;
-					// The cast throws if the schedule item key is null, even though the variable
+					// A null schedule item key yields null, since the variable
 					// is nullable.
-					int? scheduleItemKey = (int)row[scheduleItemField.Name];
+					int? scheduleItemKey = row[scheduleItemField.Name] as int?;
 					RecordedEvent.CreateRecordedEventData2(_context.MonitoredEvents, _monitoredEventKey, _context.RecordedEvents, trainingCenterTenant, (int)EventClassType.Complete,
 									   row, scheduleItemKey, _context.DataService, null, new RecordedEventDetailsInfo { ResourceString = propertyName, Values = values });
 				}
