@@ -190,7 +190,7 @@ namespace TelveTro.PracticeSchema.Server
         {
             if (backupDescription == null)
             {
-                throw new ArgumentNullException(nameof(backupDescription));
+                backupDescription = string.Empty;
             }
 
             var authToken = new AuthorizationToken(authorizationString);
