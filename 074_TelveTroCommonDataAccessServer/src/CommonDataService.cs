@@ -625,7 +625,7 @@ namespace TelveTro.Common.DataAccess.Server
 								// requestedChanges. If it leaves requestedChanges clean, the
 								// failure would be lost, so a context error is raised instead.
 								action.ProcessErrors(changes);
-								if (!requestedChanges.HasErrors)
+								if (requestedChanges == null || !requestedChanges.HasErrors)
 								{
 									ThrowContextError("Triggered action error handling failed to report an error.", null, new Dictionary<string, object> {
 											{ "TriggeredActionErrorProcessor", action.ProcessErrors.Method.ToString() },
