@@ -116,6 +116,9 @@ namespace TelveTro.Common.DataAccess.Server {
       if (changes == null)
         return svc => svc.QueryTable(ViolationQueryExpression, lineNumber, memberName, filePath);
 
+      if (_constraintCheckTriggering == ConstraintCheckTriggering.Disabled)
+        return null;
+
       var changedRows = GetChangedRowsByEntityRelationship(changes);
       if (!changedRows.Any())
         return null;
