@@ -59,13 +59,15 @@ namespace TelveTro.Common.DataAccess.Server
             if (length < 0)
                 throw new ArgumentOutOfRangeException("length");
 
-            // A nonzero bufferOffset must be below length, so offset 4 with length 4 throws. The
-            // checks do not compare against buffer.Length; Array.Copy still throws if the target
-            // range overruns.
-            if (bufferOffset < 0 || (bufferOffset > 0 && bufferOffset >= length))
+            // A nonzero bufferOffset must be below buffer.Length when a buffer is given. Array.Copy
+            // still throws if the target range overruns.
+            if (bufferOffset < 0 || (buffer != null && bufferOffset > 0 && bufferOffset >= buffer.Length))
                 throw new ArgumentOutOfRangeException("bufferOffset");
 
             var array = (T[])GetValue(i);
+
+            if (buffer == null)
+                return array.Length;
 
             // fieldOffset is measured from the start of the stored array. The count is whatever
             // remains, capped at length. For a 10-item array, offset 7 and length 5 give 3, and an
