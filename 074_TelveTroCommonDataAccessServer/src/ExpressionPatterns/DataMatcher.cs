@@ -229,10 +229,12 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
                     return MatchResults.Failure;
                 // The whole sequence starts as the remainder, with no outer rest pattern and no
                 // segment name.
+                if (_pattern == null)
+                    return e.Cast<object>().Any() ? MatchResults.Failure : bindings;
                 return _pattern.MatchThisAndRest(null, e.Cast<object>(), bindings, null);
             }
 
-            public override string ToString() { return "(" + _pattern.ToListElementString() + ")"; }
+            public override string ToString() { return "(" + (_pattern == null ? "" : _pattern.ToListElementString()) + ")"; }
         }
 
         private class SegmentBackReference : SegmentPattern
