@@ -429,8 +429,7 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
             {
                 var inputScanner = inputList;
                 // Only the first minLength elements are checked against the element pattern here.
-                // Elements added later while growing the segment are appended without being
-                // checked.
+                // Elements added later while growing the segment are checked as they are added.
                 while (!inputScanner.IsEmpty() && lengthMatched < minLength && MatchPattern(pattern, inputScanner.First, results).Succeeded)
                 {
                     inputScanner = inputScanner.Rest;
@@ -457,7 +456,7 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
                     if (tailMatchResults.Succeeded)
                         return tailMatchResults;
                     
-                    if (lengthMatched == maxLength || remainingInput.IsEmpty())
+                    if (lengthMatched == maxLength || remainingInput.IsEmpty() || (pattern != null && MatchPattern(pattern, remainingInput.First, results).Failed))
                         return MatchResults.Failure; // exhausted all options
 
                     ++lengthMatched;
@@ -481,7 +480,7 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
                 if (tailMatchResults.Succeeded)
                     return tailMatchResults;
             
-                if (lengthMatched == maxLength || remainingInputAfterSegment.IsEmpty())
+                if (lengthMatched == maxLength || remainingInputAfterSegment.IsEmpty() || (pattern != null && MatchPattern(pattern, remainingInputAfterSegment.First, results).Failed))
                     return MatchResults.Failure; // exhausted all options
             
                 ++lengthMatched;
