@@ -78,10 +78,10 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
 				return (r, n) => new FieldReference((Symbol)r.Get(n));
 
 			if (variableType == typeof(IEnumerable<object>))
-				return (r, n) => r.Get(n);
+				return (r, n) => ((System.Collections.IEnumerable)r.Get(n)).Cast<object>();
 			
 			if (variableType == typeof(IEnumerable<Expression>))
-				return (r, n) => ((IEnumerable<object>)r.Get(n)).Select(o => new Expression(o));
+				return (r, n) => ((System.Collections.IEnumerable)r.Get(n)).Cast<object>().Select(o => new Expression(o));
 
 			if (variableType == typeof(IEnumerable<FieldReference>))
 				return (r, n) => ((IEnumerable<object>)r.Get(n)).Cast<Symbol>().Select(o => new FieldReference(o));
@@ -130,10 +130,10 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
 			if (variableType == typeof(IEnumerable<FieldReference>))
 				return DataMatcher.Anything.Is<IEnumerable<Symbol>>();
 
-			// Fallback type test by runtime type; a null captured value would throw on GetType.
+			// Fallback type test by runtime type; a null captured value does not match.
 			return DataMatcher.Anything
 				.Satisfies(
-					x => variableType.IsAssignableFrom(x.GetType()),
+					x => x != null && variableType.IsAssignableFrom(x.GetType()),
 					"is " + variableType.Name);
 		}
 	}
