@@ -808,7 +808,7 @@ namespace TelveTro.Common.DataAccess.Server {
 						//
 						{
 							(Variable<Symbol> op, Variable<IEnumerable<Expression>> args) =>
-								DataMatcher.Enumerable(DataMatcher.Constant(op), args),
+								DataMatcher.Enumerable(op.Then(args.Many())),
 							(input, op, args, context) =>
 							{
 								// Only generic query-producing operators recurse through their
@@ -818,7 +818,7 @@ namespace TelveTro.Common.DataAccess.Server {
 								    !Symbols.SpecialOperatorNames.Contains(op))
 									return SingleList.MakeAppend(op,
 										from q in args
-										select RewriteQuery(q, context));
+										select RewriteQuery(q, context).Data);
 
 								throw new ArgumentException(
 									"Correlated sub-query rewriter does not recognize this as a query expression: " +
@@ -835,11 +835,11 @@ namespace TelveTro.Common.DataAccess.Server {
 						},
 						{
 							(Variable<DataTable> dataTable) => dataTable,
-							(input, dataTable, context) => new Expression(dataTable)
+							(input, dataTable, context) => dataTable
 						},
 						{
 							(Variable<Symbol> symbol) => symbol,
-							(input, symbol, context) => new Expression(symbol)
+							(input, symbol, context) => symbol
 						},
 						{
 							(Variable<object> e) => e,
