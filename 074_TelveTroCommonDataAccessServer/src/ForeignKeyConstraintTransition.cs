@@ -260,7 +260,7 @@ namespace TelveTro.Common.DataAccess.Server
                     if (destinationKeyIndices.Any(i => i == -1))
                         break;
                     if (node.SourceTableDescriptor == DestinationTableDescriptor
-                        && !destinationKeyIndices.Select(i => SourceColumnNames[i]).Except(key).Any())
+                        && !destinationKeyIndices.Select(i => node.SourceColumnNames[i]).Except(key).Any())
                             return true;
 
                     currentNode = node;
