@@ -107,11 +107,10 @@ namespace TelveTro.Common.DataAccess.Server
                                                 v.Row, parentColumns, DataRowVersion.Current));
                             // Self-references add no edge, which keeps a row from depending on
                             // itself.
-                            if (parentVertex == null
-                                || ReferenceEquals(dependentVertex, parentVertex)
-                                || !AnyValuesIntroduced(parentVertex.Row, parentColumns))
-                                continue;
-                            new DependencyEdge(dependentVertex, parentVertex, fk);
+                            if (parentVertex != null
+                                && !ReferenceEquals(dependentVertex, parentVertex)
+                                && AnyValuesIntroduced(parentVertex.Row, parentColumns))
+                                new DependencyEdge(dependentVertex, parentVertex, fk);
                         }
                         // A removed reference is matched on original values, and the edge is added
                         // only if the parent key is also being removed. The dependent's removal
