@@ -81,6 +81,7 @@ namespace TelveTro.Common.DataAccess.Server
             IDictionary<object, object> columnMappings;
             if (FindOrCreateColumnValueMap(table).TryGetValue(columnName, out columnMappings) && columnMappings.TryGetValue(oldValue, out result))
                 return true;
+            result = oldValue;
 
             var sourceTableName = metadata.GetGeneratedColumnValueSourceTableName(table.Name, columnName);
             if (sourceTableName == null)
