@@ -567,7 +567,7 @@ namespace TelveTro.Common.DataAccess.Server {
                 // foreign-key columns; upstream it runs against the key table matched on its key
                 // columns, with parameter types taken from that table.
                 TableDescriptor findColumnTypes = direction == ForeignKeyConstraintDirection.ToReferencingTable ? constraint.ForeignKeyTableDescriptor : constraint.KeyTableDescriptor;
-                IList<string> lookupColumnNames = direction == ForeignKeyConstraintDirection.ToReferencingTable ? constraint.KeyColumnNames : constraint.ForeignKeyColumnNames;
+                IList<string> lookupColumnNames = direction == ForeignKeyConstraintDirection.ToReferencingTable ? constraint.ForeignKeyColumnNames : constraint.KeyColumnNames;
 
                 DataAccessScript script = accessProvider.CreateScript();
 
