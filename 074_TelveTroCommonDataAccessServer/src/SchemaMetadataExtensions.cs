@@ -130,7 +130,7 @@ namespace TelveTro.Common.DataAccess.Server
 		public static IList<IEntity> SortEntities(this ISchemaMetadata metadata, ICollection<IEntity> entities)
 		{
 			// First, determine what order the tables need to be loaded in. This is determined by their foreign key relationships.
-			var depths = CalculateDepths(metadata, entities.Select(entity => entity.TableName).ToArray());
+			var depths = CalculateDepths(metadata, entities.Select(entity => entity.TableName).Distinct().ToArray());
 			// Sorting a copy leaves the caller's collection untouched.
 			var orderedEntities = new List<IEntity>(entities);
 			orderedEntities.Sort((x, y) =>
@@ -157,7 +157,7 @@ namespace TelveTro.Common.DataAccess.Server
 		public static IEnumerable<string> SortTableNames(this ISchemaMetadata metadata, ICollection<string> tableNames)
 		{
 			// First, determine what order the tables need to be loaded in. This is determined by their foreign key relationships.
-			var depths = CalculateDepths(metadata, tableNames);
+			var depths = CalculateDepths(metadata, tableNames.Distinct().ToArray());
 			// Duplicate names are collapsed into the single dictionary entry for each table.
 			var orderedTableNames = new List<string>(depths.Keys);
 			orderedTableNames.Sort((x, y) =>
@@ -183,8 +183,8 @@ namespace TelveTro.Common.DataAccess.Server
 		private static Dictionary<string, int> CalculateDepths(ISchemaMetadata metadata, ICollection<string> tableNames)
 		{
 			var queue = new Dictionary<string, int>();
-			// Dictionary.Add throws on a duplicate name, so SortEntities with several rows of one
-			// table would fail here.
+			// Dictionary.Add throws on a duplicate name, so SortEntities and SortTableNames pass
+			// each table name only once.
 			foreach (var tableName in tableNames)
 				queue.Add(tableName, 0);
 			// Seeding every table at 0 first lets the recursion ignore referenced tables outside
