@@ -256,7 +256,7 @@ public class SqlCompiler : SqlGenerationContextBase {
 			return new ScalarSqlTextGenerator(0, ToCultureInvariantString(i), new CommonScalarType(typeof(int)), null, false, true);
 
 		if (obj is double fpn)
-			return new ScalarSqlTextGenerator(0, fpn.ToString("E", CultureInfo.InvariantCulture), new CommonScalarType(typeof(double)), null, false, true);
+			return new ScalarSqlTextGenerator(0, fpn.ToString("E16", CultureInfo.InvariantCulture), new CommonScalarType(typeof(double)), null, false, true);
 
 		if (obj is decimal d) {
 			int p, s;
@@ -1163,8 +1163,8 @@ public class SqlCompiler : SqlGenerationContextBase {
 			text.Write("SELECT ");
 			text.Indent(IndentationKind.Block, 0);
 			if (!string.IsNullOrEmpty(qualifier)) {
-				text.Write(' ');
 				text.Write(qualifier);
+				text.Write(' ');
 			}
 			// An empty binding list writes 1 AS _IDC_, because SQL needs at least one select item.
 			// This goes straight to the writer, bypassing the pretty-printer block.
