@@ -22,7 +22,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
 
             if( _lastCorrelationNameSuffixUsed == 0 )
             {
-                _lastCorrelationNameSuffixUsed = lastCorrelationNameSuffixUsed;
+                _lastCorrelationNameSuffixUsed = parent.LastCorrelationNameSuffixUsed;
                 return;
             }
             // A child scope that reports a nonzero suffix may not fall below its parent's; a lower
