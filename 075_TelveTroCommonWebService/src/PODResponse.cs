@@ -55,7 +55,7 @@ namespace TelveTro.Common.WebService
             
             // Elements are matched by local name at any depth, so a later "code" or "description"
             // overwrites an earlier one.
-            while (reader.Read()) {
+            while (!reader.EOF) {
                 switch (reader.Name){
                     case "code":
                         // Throws if the "code" element holds no valid integer, so one bad reply
@@ -67,6 +67,9 @@ namespace TelveTro.Common.WebService
                         break;
                     case "checksum":
                         podServiceReturn.Checksum = reader.ReadElementContentAsString();
+                        break;
+                    default:
+                        reader.Read();
                         break;
                 }
             }
