@@ -144,9 +144,9 @@ namespace TelveTro.Common.WebService.RestServices
 		/// <param name="xml">The XML to attach.</param>
 		protected void AddXmlFormParameters([NotNull] HttpWebRequest request, [NotNull] string xml)
 		{
-			// Written as ASCII like form bodies; the request stream must be written before the
+			// Written as UTF-8 without a byte order mark; the request stream must be written before the
 			// response is requested.
-			var writer = new StreamWriter(request.GetRequestStream(), Encoding.ASCII);
+			var writer = new StreamWriter(request.GetRequestStream(), new UTF8Encoding(false));
 			writer.Write(xml);
 			writer.Close();
 		}
