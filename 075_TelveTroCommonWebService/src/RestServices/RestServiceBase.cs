@@ -303,8 +303,9 @@ namespace TelveTro.Common.WebService.RestServices
 		{
 			var message = new StringBuilder();
 			message.AppendLine(request.RequestUri.AbsoluteUri);
-			// The cast requires Credentials to be a NetworkCredential, as set in BuildRequest.
-			message.AppendLine("entry point:" + ((NetworkCredential) request.Credentials).UserName);
+			// Only a NetworkCredential carries a user name; null or other ICredentials types
+			// leave the name empty.
+			message.AppendLine("entry point:" + (request.Credentials as NetworkCredential)?.UserName);
 			return message.ToString();
 		}
 

@@ -63,10 +63,9 @@ namespace TelveTro.Common.WebService.RestServices
             if (request != null)
             {
                 sb.AppendLine(request.RequestUri.AbsoluteUri);
-                // Assumes Credentials is a NetworkCredential: a different ICredentials type makes
-                // the cast throw, and null credentials throw on UserName, while the exception is
-                // still being built.
-                sb.AppendLine("entry point:" + ((NetworkCredential)request.Credentials).UserName);
+                // Only a NetworkCredential carries a user name; null or other ICredentials types
+                // leave the name empty.
+                sb.AppendLine("entry point:" + (request.Credentials as NetworkCredential)?.UserName);
             }
 
             // Enum.GetName returns null for codes outside HttpStatusCode, so e.g. 299 prints as
