@@ -93,7 +93,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 				BringToFront( "TelveTro Accounting" );
 				OnOpened();
 			}
-			return true;
+			return processStarted;
 		}
 
 		/// <summary>
