@@ -139,8 +139,9 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 
 				BringToFront( "Fixed Assets CS " );
 				OnOpened();
+				return true;
 			}
-			return true;
+			return false;
 		}
 
 		/// <summary>
