@@ -324,9 +324,9 @@ namespace TelveTro.Practice.Presentation {
                 TableQueries = new TableQuery("Engagement",
                         Entities.Engagement).ToEnumerable(),
                 UpdateTable = (language, updateSet) => {
-                    // This fills the schema from EngagementTemplateEntity into the Engagement
-                    // table, while the fields set below use EngagementEntity descriptors.
-                    EngagementTemplateEntity.Instance.FillSchema(updateSet.Tables["Engagement"], false);
+                    // This fills the schema from EngagementEntity into the Engagement table,
+                    // matching the EngagementEntity descriptors used for the fields set below.
+                    EngagementEntity.Instance.FillSchema(updateSet.Tables["Engagement"], false);
                     var resources = PresentationStrings.ResourceManager;
                     var engagementRow = updateSet.Tables["Engagement"].Rows[0];
                     SetField(engagementRow, EngagementEntity.LongDescription, resources.GetString("FirmInitializer__Engagement__long_description", language));
