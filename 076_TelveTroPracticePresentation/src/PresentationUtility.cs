@@ -90,7 +90,7 @@ namespace TelveTro.Practice.Presentation
             // After removing underscores, text made only of date separators counts as empty. For
             // example "__/__/____" becomes "//" and then "".
             if (stringValue.Replace(
-                        CultureInfo.InvariantCulture.DateTimeFormat.DateSeparator,
+                        DateTimeFormatInfo.GetInstance(Formatter.CurrentCulture).DateSeparator,
                         string.Empty
                     ).Length == 0)
             {
