@@ -75,18 +75,19 @@ namespace TelveTro.Practice.Presentation
         }
 
         /// <summary>
-        /// The order matters here. The boxes are reset to their placeholders first, which clears
-        /// the user-changed flags, and then the panels and event lists follow the new key.
+        /// The order matters here. The event lists are bound first, so that binding cannot
+        /// overwrite the placeholders; then the boxes are reset, which clears the user-changed
+        /// flags, and the panels follow the new key.
         /// </summary>
         private void OnSolutionTypeNameChanged()
         {
-            InitializeTextBoxes();
-            UpdateSolutionPanels();
-
             var events = GetCompletionEvents(SelectedSolutionKey);
 
             completionEventCombo.DataSource = events.Item1;
             _extensionEventCombo.DataSource = events.Item2;
+
+            InitializeTextBoxes();
+            UpdateSolutionPanels();
         }
 
         private void UpdateSolutionPanels()
@@ -285,6 +286,11 @@ namespace TelveTro.Practice.Presentation
 
         private void solutionTypeNameCombo_TextChanged(object sender, EventArgs e)
         {
+            if (solutionTypeNameCombo.DataSource != null)
+            {
+                _solutionTypeName = SelectedSolutionKey;
+            }
+
             OnSolutionTypeNameChanged();
         }
 
