@@ -112,9 +112,9 @@ namespace TelveTro.Common.SchemaUpdateTools
                 throw new ArgumentNullException("command");
 
             ResetCommandObject(command);
-            // Note that ORDER BY is ascending, so TOP 1 returns the lowest recorded branch_version
+            // Note that ORDER BY is descending, so TOP 1 returns the highest recorded branch_version
             // and step. It returns null when the table holds no rows.
-            command.CommandText = @"SELECT TOP 1 branch_version + '.' + CAST(branch_step AS varchar) FROM dbo.[COMMON_Schema_Update_Steps] ORDER BY branch_version, branch_step";
+            command.CommandText = @"SELECT TOP 1 branch_version + '.' + CAST(branch_step AS varchar) FROM dbo.[COMMON_Schema_Update_Steps] ORDER BY branch_version DESC, branch_step DESC";
             string strVersion = command.ExecuteScalar() as string;
             return strVersion != null ? new Version(strVersion) : null;
         }
@@ -648,6 +648,9 @@ namespace TelveTro.Common.SchemaUpdateTools
                     if (nFirstBranch == -1)
                         nFirstBranch = 0;
                 }
+                // The starting version recorded in the history is taken before planning, so it is
+                // the version read from the database, not an entry of the advanced list.
+                Version proposedVersion = FindBranchVersion(_schemaBranches[nFirstBranch].BranchVersion, proposedVersions);
                 for (int i = nFirstBranch; i < _schemaBranches.Length; ++i)
                 {
                     DatabaseSchemaBranch branch = _schemaBranches[i];
@@ -669,9 +672,7 @@ namespace TelveTro.Common.SchemaUpdateTools
                         AdditionalErrorText = StringTools.ToSeparatedList(targetVersions, ", ")
                     };
 
-                // The starting version recorded in the history is taken after planning, so it is
-                // the last entry of the advanced list, not the version read from the database.
-                Version proposedVersion = proposedVersions[proposedVersions.Count - 1];
+
                 // RecordUpdate is inserted first because it sets _updateKey, which every later
                 // RecordUpdateStep writes as update_time to tie its step rows to this update.
                 steps.Insert(0,
