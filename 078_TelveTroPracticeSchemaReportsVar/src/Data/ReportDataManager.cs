@@ -852,7 +852,7 @@ public class ReportDataManager
 				// compared after that substitution.
 				if( filterData_Filter.FilterTypeRow.ListName == filterBasePair.OriginalFilterBaseVariable.Replace (" ", "_" ) )
 				{
-					filterData_Filter.FilterTypeRow.ListName  = filterBasePair.ActualFilterBaseVariable;
+					filterData_Filter.FilterTypeRow.ListName  = filterBasePair.ActualFilterBaseVariable.Replace (" ", "_" );
 				}
 				
 				foreach (FilterConfigurationDataSet.FilterLineRow filterData_FilterLine in filterData_Filter.GetFilterLineRowsByFilterFilterLine())
