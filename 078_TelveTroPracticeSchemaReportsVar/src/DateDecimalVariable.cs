@@ -257,10 +257,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                         return checked( Years( dateStart, dateEnd ) * 12 + dateEnd.Month - dateStart.Month );
 
                     case DatePartType.DayOfYear:
-                    // Day of year is treated as a day count, as DATEDIFF does. The count is
-                    // truncated toward zero, so partial days are dropped.
+                    // Day of year is treated as a day count, as DATEDIFF does. The time of day
+                    // is dropped, so the count is of midnights crossed.
                     case DatePartType.Day:
-                        var span = dateEnd - dateStart;
+                        var span = dateEnd.Date - dateStart.Date;
                         return span.Days;
 
                     case DatePartType.Week:
@@ -309,8 +309,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables
             {
                 // Both dates move back to their Sunday, so the result counts week boundaries
                 // crossed. For example, Saturday to the next Sunday gives 1.
-                dateStart = dateStart.AddDays(1 - DayOfWeek(dateStart));
-                dateEnd = dateEnd.AddDays(1 - DayOfWeek(dateEnd));
+                dateStart = dateStart.Date.AddDays(1 - DayOfWeek(dateStart));
+                dateEnd = dateEnd.Date.AddDays(1 - DayOfWeek(dateEnd));
                 var span = dateEnd - dateStart;
                 return span.Days / 7;
             }
