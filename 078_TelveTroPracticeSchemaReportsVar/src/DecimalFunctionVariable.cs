@@ -117,7 +117,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				return result1;
 			}
 
-			if (result2 == null)
+			if (_twfUtility2 == null)
 			{
 				switch (VariableName)
 				{
