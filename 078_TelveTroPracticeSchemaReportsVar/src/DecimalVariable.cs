@@ -93,7 +93,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				// then starts its own "where".
 				whereClause = officeKey == null ? string.Empty
 					: InvariantCulture.Format(
-						" left join dbo.Engagement as E on E.engagement_KEY = {0}.sheet_entry__engagement_KEY where E.office_KEY is null or E.office_KEY = {1}",
+						" left join dbo.Engagement as E on E.engagement_KEY = {0}.sheet_entry__engagement_KEY where (E.office_KEY is null or E.office_KEY = {1})",
 						functionAlias,
 						officeKey);
 			}
