@@ -217,10 +217,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 			part1 = StringFormatter.Format("[{0}({1})]", part1, rowVariableText);
 			part2 = StringFormatter.Format("[{0}({1})]", part2, rowVariableText);
 
-			// The separator is appended only when the first part is non-empty, so "Smith" with no
+			// The separator is appended only when both parts are non-empty, so "Smith" with no
 			// first name gives "Smith" rather than "Smith, ". The second part is coalesced to ''
 			// so a null never nulls the whole name.
-			return StringFormatter.Format("((case when coalesce({0}, '') = '' then '' else ({0} + '{1}') end) + coalesce({2}, '') collate Latin1_General_CI_AS)", GetDataColumnExpression(part1), separator, GetDataColumnExpression(part2));
+			return StringFormatter.Format("(coalesce({0}, '') + (case when coalesce({0}, '') = '' or coalesce({2}, '') = '' then '' else '{1}' end) + coalesce({2}, '') collate Latin1_General_CI_AS)", GetDataColumnExpression(part1), separator, GetDataColumnExpression(part2));
 		}
 	}
 
