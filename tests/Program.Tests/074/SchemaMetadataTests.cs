@@ -94,6 +94,14 @@ namespace Program.Tests.P074
         }
 
         [Fact]
+        public void TableNamesListedTwiceAreSortedParentFirstAndYieldedOnce()
+        {
+            SchemaMetadata schema = CatalogResultSets.Load();
+
+            Assert.Equal(new[] { "Client", "Invoice" }, schema.SortTableNames(new[] { "Invoice", "Client", "Invoice" }));
+        }
+
+        [Fact]
         public void ATableOfAnyKindButBaseTableOrViewStopsTheLoad()
         {
             var error = Assert.Throws<InvalidOperationException>(() => CatalogResultSets.Load("SYNONYM"));
