@@ -148,5 +148,19 @@ namespace Program.Tests.P063
             Assert.False(invoice.IsEditableInvoice);
             Assert.True(invoice.IsEditableInvoiceWithApplications);
         }
+
+        [Fact]
+        public void AProgressReliefOnAnEntryWithNothingOpenTakesNoSurchargeInsteadOfFailing()
+        {
+            var data = new InvoiceData();
+            data.Row("Engagement", ("engagement_KEY", 3), ("client_KEY", 7));
+            DataRow decision = data.Wip(0m, type: SheetEntryType.ProgressBilling);
+            data.Set.Tables["Sheet_Entry"].Rows[0]["engagement_KEY"] = 3;
+            decision["bill_amount"] = -40m;
+
+            data.Invoice.CalculateSurchargeAndTaxes();
+
+            Assert.Equal(0m, data.Invoice.Surcharge);
+        }
     }
 }
