@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using System.Xml;
 using CyvaVio.MobileCs.Common;
 using CyvaVio.MobileCs.Common.DataServiceContracts;
 using Xunit;
@@ -63,6 +65,47 @@ namespace Program.Tests.P065
                 Assert.Throws<ArgumentException>(() => reader.GetOrdinal(new string[0]));
             }
             Assert.Throws<ArgumentOutOfRangeException>(() => new HierarchicalDataReader(new DataSet(), Query()));
+        }
+
+        [Fact]
+        public void ASubQueryNestedInAGrammarSubQueryReadsItsOwnRows()
+        {
+            var grammar = new XmlDocument();
+            grammar.LoadXml(
+                "<grammar xmlns='http://relaxng.org/ns/structure/1.0' xmlns:g='http://mobilecs.cyvavio.com/metadata/xml_generator_1'>" +
+                "<start><ref name='client'/></start>" +
+                "<define name='client' g:uri='clients/{Id}.xml' g:query='Client'><element name='client'>" +
+                "<element name='Name'><text/></element>" +
+                "<zeroOrMore g:subquery='Engagement(Id)'><element name='engagement'>" +
+                "<element name='Code'><text/></element>" +
+                "<zeroOrMore g:subquery='Task(Code)'><element name='task'><element name='Step'><text/></element></element></zeroOrMore>" +
+                "</element></zeroOrMore>" +
+                "</element></define></grammar>");
+            var query = new ExtendedRngGrammar(grammar).ResourceDefinitions.Single().BaseQuery;
+
+            var data = ClientsAndEngagements();
+            var tasks = data.Tables.Add("Task");
+            tasks.Columns.Add("Code", typeof(string));
+            tasks.Columns.Add("Step", typeof(string));
+            tasks.Rows.Add("TAX", "Gather");
+            tasks.Rows.Add("TAX", "File");
+            tasks.Rows.Add("AUDIT", "Plan");
+            var read = new List<string>();
+            using (IDataReader reader = new HierarchicalDataReader(data, query))
+            {
+                while (reader.Read())
+                {
+                    var engagements = (IDataReader)reader["Engagement"];
+                    while (engagements.Read())
+                    {
+                        var steps = (IDataReader)engagements["Task"];
+                        var names = new List<string>();
+                        while (steps.Read()) names.Add((string)steps["Step"]);
+                        read.Add(reader["Name"] + "/" + engagements["Code"] + ":" + string.Join(",", names));
+                    }
+                }
+            }
+            Assert.Equal(new[] { "Adams/TAX:Gather,File", "Baker/AUDIT:Plan", "Baker/PAYROLL:" }, read);
         }
 
         [Fact]
