@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using Infragistics.Win.UltraWinGrid;
 using TelveTro.Common.Security;
 using TelveTro.Common.Settings.Client;
 using Xunit;
@@ -70,6 +71,20 @@ namespace Program.Tests.P068
             Assert.ThrowsAny<ArgumentException>(() => new ClientSettings().LastOpenedVersion = "five");
             var outOfOrder = "<ClientSettings><LogonSettings><FirmLogonSettingsCollection><FirmLogonSettings><FirmName>F</FirmName><Oops/></FirmLogonSettings></FirmLogonSettingsCollection></LogonSettings></ClientSettings>";
             Assert.ThrowsAny<InvalidOperationException>(() => ClientSettings.BestEffortRead(Write(TempFile(), outOfOrder)));
+        }
+
+        [Fact]
+        public void AGridStyleIsKeptOnAScreenThatHasNoStringsYet()
+        {
+            // The invoice tab adds its screen settings this way, without a Strings collection.
+            var screen = new ScreenSettings { Key = "InvoiceTab" };
+            int changes = 0;
+            screen.ScreenSettingsChanged += (s, e) => changes++;
+
+            screen.SetGridHeaderViewStyle("Invoices", ViewStyleBand.OutlookGroupBy);
+
+            Assert.Equal(ViewStyleBand.OutlookGroupBy, screen.GetGridHeaderViewStyle("Invoices"));
+            Assert.Equal(1, changes);
         }
     }
 }
