@@ -110,5 +110,15 @@ namespace Program.Tests.P075
             Assert.Equal(-1, empty.Status.Code);
             Assert.ThrowsAny<Exception>(() => PODServiceReturn.Create(Encoding.UTF8.GetBytes("<result><code>x</code></result>"), CultureInfo.InvariantCulture));
         }
+
+        [Fact]
+        public void AReplyWrittenWithoutLineBreaksKeepsItsDescriptionAndChecksum()
+        {
+            var reply = PODServiceReturn.Create(Encoding.UTF8.GetBytes("<result><status><code>0</code><description>Received</description></status><checksum>abc</checksum></result>"), CultureInfo.InvariantCulture);
+
+            Assert.Equal(0, reply.Status.Code);
+            Assert.Equal("Received", reply.Status.Description);
+            Assert.Equal("abc", reply.Checksum);
+        }
     }
 }
