@@ -343,6 +343,35 @@ namespace Program.Tests.P071
             File.Delete(file);
         }
 
+        /// <summary>A grid that only keeps the rows it is given.</summary>
+        private sealed class ListGrid : IGridView<ReportRow>
+        {
+            public event EventHandler<RowSelectedChangedEventArgs<ReportRow>> RowSelectedChanged { add { } remove { } }
+            public List<ReportRow> Rows { get; } = new List<ReportRow>();
+            public List<ReportRow> SelectedRows { get; } = new List<ReportRow>();
+            public void UpdateGrid() { }
+            public void IndicateLoading(bool loading) { }
+        }
+
+        [Fact]
+        public void AReportFileThatAnotherProgramHasOpenForReadingIsStillListed()
+        {
+            StaffExportTests.UseFirm();
+            string folder = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(folder);
+            string file = Path.Combine(folder, "Aged receivables.cfx");
+            using (var stream = File.Create(file))
+                Assert.True(new TelveTro.Practice.Reports.ImportExport.CustomFormatService().ExportToStream(
+                    new TelveTro.Practice.Reports.ImportExport.CustomFormat { Description = "Aged receivables" }, stream));
+            var grid = new ListGrid();
+
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, FileShare.Read))
+                new TelveTro.Practice.Presentation.File.Import.Report.GridLoader().Load(new LoadReportGridArgument(grid, folder));
+            Directory.Delete(folder, true);
+
+            Assert.Equal(file, Assert.Single(grid.Rows).FilePath);
+        }
+
         [Fact]
         public void ARowWithoutAFileIsReportedAsFailed()
         {
