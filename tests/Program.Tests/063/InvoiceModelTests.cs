@@ -162,5 +162,33 @@ namespace Program.Tests.P063
 
             Assert.Equal(0m, data.Invoice.Surcharge);
         }
+
+        [Fact]
+        public void AFixedTimeFeeOfARecurringBillIsSharedOverTheTimeEntriesByTheirOwnWip()
+        {
+            var set = new RecurringBillDataSet();
+            DataTable items = set.Recurring_Bill_Item;
+            items.Columns.Add("recurring_bill_method_KEY", typeof(int));
+            items.Columns.Add("recurring_bill_amount", typeof(decimal));
+            DataRow item = items.NewRow();
+            item["client_KEY"] = 7;
+            item["engagement_KEY"] = 3;
+            item["recurring_bill_method_KEY"] = (int)RecurringBillMethod.FixedTimePlusExpensesAtStandard;
+            item["recurring_bill_amount"] = 300m;
+            items.Rows.Add(item);
+            DataTable sheets = set.Sheet_Entry_Recurring;
+            sheets.Columns.Add("client_KEY", typeof(int));
+            sheets.Columns.Add("engagement_KEY", typeof(int));
+            sheets.Columns.Add("activity_method_KEY", typeof(int));
+            sheets.Columns.Add("live_open_amount", typeof(decimal));
+            sheets.Rows.Add(7, 3, (int)ActivityMethod.Time, 100m);
+            sheets.Rows.Add(7, 3, (int)ActivityMethod.Time, 200m);
+            sheets.Rows.Add(7, 3, (int)ActivityMethod.Expense, 300m);
+
+            var bill = new RecurringBillModel(item);
+
+            // The fixed 300 covers the time entries pro rata; the expense is billed at its WIP.
+            Assert.Equal(new[] { 100m, 200m, 300m }, bill.Sheets.Select(s => s.BilledAmount).ToArray());
+        }
     }
 }
