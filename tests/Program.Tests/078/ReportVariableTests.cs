@@ -120,6 +120,16 @@ namespace Program.Tests.P078
         }
 
         [Fact]
+        public void ADateSpanCountsTheBoundariesCrossedWhateverTheTimeOfDay()
+        {
+            // As DATEDIFF counts on the server: Saturday 10:00 to Sunday 09:00 crosses one week
+            // start, and 23:00 to 01:00 the next day crosses one midnight.
+            foreach (var span in new[] { "\"week\", Add Days(2024-03-02 10:00, 0), Add Days(2024-03-03 09:00, 0)", "\"day\", Add Days(2024-03-02 23:00, 0), Add Days(2024-03-03 01:00, 0)" })
+                using (var formula = new TextWithFormulas("[Date Span(" + span + ")]", new GeneralFormat(), Engine()))
+                    Assert.Equal(1, Convert.ToInt32(FormulaEngine.EvaluateResult(formula.Value)));
+        }
+
+        [Fact]
         public void TextForSqlIsQuotedAndEscaped()
         {
             Assert.Equal("'O''Brien'", PracticeFormula.GetStringForSql("O'Brien"));
