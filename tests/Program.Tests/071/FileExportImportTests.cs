@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
@@ -7,8 +8,10 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
+using System.Threading;
 using TelveTro.Common;
 using TelveTro.Common.DataService;
+using TelveTro.Common.ProgressIndicator;
 using TelveTro.Common.Security;
 using TelveTro.Practice.Controls;
 using TelveTro.Practice.Integration;
@@ -314,6 +317,85 @@ namespace Program.Tests.P071
             Assert.StartsWith("\"GJCSP1,033124,3 ,1000       Receipts", lines[0]);
             Assert.StartsWith("\"GJCSP1,033124,3 ,40000000000Revenue", lines[1]);
             Assert.EndsWith("\"-250\"", lines[1]);
+        }
+
+        /// <summary>The export screen as the presenter sees it: it keeps what the user is shown.</summary>
+        private sealed class Screen : IExportGLEntryView, IProgressIndicator, IGridView<TelveTro.Practice.Presentation.File.Export.GL.GridRow>
+        {
+            public readonly List<string> Shown = new List<string>();
+            public bool ProgressClosed;
+            public event EventHandler Export;
+            public event EventHandler LoadData { add { } remove { } }
+            public event EventHandler OpenJournal { add { } remove { } }
+            public event EventHandler Canceled { add { } remove { } }
+            public event EventHandler<RowSelectedChangedEventArgs<TelveTro.Practice.Presentation.File.Export.GL.GridRow>> RowSelectedChanged { add { } remove { } }
+            public void ClickExport() => Export?.Invoke(this, EventArgs.Empty);
+            public bool AllowExport { get; set; }
+            public void CleanUp() { }
+            public void IndicateProgress(bool indicate) => ProgressClosed |= !indicate;
+            public void IndicateWait(bool indicate) { }
+            public void LoadView() { }
+            public IProgressIndicator ProgressIndicator => this;
+            public void ShowInformation(string info) => Shown.Add(info);
+            public void ShowError(string error) => Shown.Add(error);
+            public IGridView<TelveTro.Practice.Presentation.File.Export.GL.GridRow> Grid => this;
+            public DateTime? StartDate => new DateTime(2024, 3, 1);
+            public DateTime? EndDate => new DateTime(2024, 3, 31);
+            public int PercentComplete { get; set; }
+            public string StatusMessage { get; set; }
+            public bool AllowCancel { get; set; }
+            public bool ImmediateUpdating { get; set; }
+            public void UpdateProgress(object sender, ProgressIndicatorChangedEventArgs e) { }
+            public void UpdateProgress(object sender, ProgressChangedEventArgs e) { }
+            public void PerformCancel() { }
+            public List<TelveTro.Practice.Presentation.File.Export.GL.GridRow> Rows { get; } = new List<TelveTro.Practice.Presentation.File.Export.GL.GridRow>();
+            public List<TelveTro.Practice.Presentation.File.Export.GL.GridRow> SelectedRows { get; } = new List<TelveTro.Practice.Presentation.File.Export.GL.GridRow>();
+            public void UpdateGrid() { }
+            public void IndicateLoading(bool loading) { }
+        }
+
+        /// <summary>The screen's thread: what the export's worker sends back waits here until the test runs it.</summary>
+        private sealed class ScreenThread : SynchronizationContext
+        {
+            public readonly BlockingCollection<Action> Posts = new BlockingCollection<Action>();
+            public override void Post(SendOrPostCallback d, object state) => Posts.Add(() => d(state));
+        }
+
+        [Fact]
+        public void AJournalFileThatCannotBeWrittenIsReportedAsAnErrorAndNotAlsoAsASuccess()
+        {
+            StaffExportTests.UseFirm();
+            string folder = Path.Combine(AppConfigFile.AppDataPath, "Data\\Export");
+            string journal = Path.Combine(folder, "Trans.PCSJE GL033124.xml");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(journal, string.Empty);
+            var screen = new Screen();
+            var thread = new ScreenThread();
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(thread);
+            try
+            {
+                // The journal is open in another program that lets others read it only.
+                using (new FileStream(journal, FileMode.Open, FileAccess.Read, FileShare.Read))
+                using (new ExportGLEntryPresenter(screen, new Entries()))
+                {
+                    screen.ClickExport();
+                    while (!screen.ProgressClosed)
+                    {
+                        Assert.True(thread.Posts.TryTake(out var post, 10000));
+                        post();
+                    }
+                }
+            }
+            finally
+            {
+                SynchronizationContext.SetSynchronizationContext(context);
+                foreach (var name in new[] { "Trans.PCSJE GL033124.xml", "g99999c0.glt", "SimpleClient.xml" })
+                    File.Delete(Path.Combine(folder, name));
+            }
+
+            // The user is told of the failure, and of nothing else.
+            Assert.NotEqual(Strings.ExportGLEntryPresenter_ExportSuccess, Assert.Single(screen.Shown));
         }
 
         [Fact]
