@@ -4,9 +4,13 @@ using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using Infragistics.Win.UltraWinTree;
+using TelveTro.Practice.Reports;
 using TelveTro.Practice.Reports.PrintScreen;
 using TelveTro.PracticeSchema;
 using TelveTro.PracticeSchema.Enumerations;
+using TelveTro.PracticeSchema.Reports.Variables.Data;
+using TelveTro.PracticeSchema.Reports.Variables.DataEnumerations;
+using TelveTro.PracticeSchema.Settings;
 using TelveTro.PracticeSchema.Resources;
 using Xunit;
 
@@ -53,5 +57,32 @@ namespace Program.Tests.P070
 
         [Fact]
         public void PrintLabelsAndLettersListsTheLabels() => Assert.Equal(new object[] { 11 }, Listed(new PrintLabelScreen()));
+
+        [Fact]
+        public void SavingProfileOneTakesNoReportOfProfileTen()
+        {
+            string ofProfile = typeof(ReportingScreen).GetField("ProfileTag", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) + ".10.1.55";
+            var profileKeyOf = typeof(ReportingScreen).GetMethod("GetReportProfileReportDefinitionKey", BindingFlags.NonPublic | BindingFlags.Static);
+
+            Assert.Null(profileKeyOf.Invoke(null, new object[] { 1, new UltraTreeNode(ofProfile, "R") }));
+            Assert.Equal("55", profileKeyOf.Invoke(null, new object[] { 10, new UltraTreeNode(ofProfile, "R") }));
+        }
+
+        [Fact]
+        public void StatementsOfTheLastSelectionAreNotKeptOnceNoInclusionIsOn()
+        {
+            var firm = new P037.Firm("T");
+            P037.Firm.Add(StatementSelectionEntity.Instance.FillSchema(firm.Tables, false), ("client_KEY", 5), ("posted_open_amount", -20m));
+            var options = new UserReportOptions { DetailLine1 = new DetailLineOption(DetailDateRange.NoBalanceForward, new DateTime(2024, 3, 1), new DateTime(2024, 3, 31)) };
+            firm.Open();
+            var presenter = new PrintInvoiceStatementPresenter();
+            foreach (var credits in new[] { true, false })
+            {
+                firm.Preferences(("statement_include_credits", credits), ("statement_include_debits", false), ("statement_include_zero_balance_with_current_activity", false), ("statement_exclude_current_invoice_activity_clients", false));
+                UserPreferences.Instance.Refresh();
+                presenter.LoadStatementSelectionsByFilter(null, options);
+                Assert.Equal(credits ? 1 : 0, presenter.StatementDataSet.Tables[0].Rows.Count);
+            }
+        }
     }
 }
