@@ -672,7 +672,6 @@ namespace TelveTro.Common.SchemaUpdateTools
                         AdditionalErrorText = StringTools.ToSeparatedList(targetVersions, ", ")
                     };
 
-
                 // RecordUpdate is inserted first because it sets _updateKey, which every later
                 // RecordUpdateStep writes as update_time to tie its step rows to this update.
                 steps.Insert(0,

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data;
+using System.Linq;
 
 using TelveTro.Common.Models;
 using TelveTro.Common.Security;
@@ -607,19 +608,9 @@ namespace TelveTro.Practice.Billing.Models
         internal void RemoveSummary(DetailBillingSheetEntrySummary summary)
         {
             SummarizedSheets.Remove(summary);
-            string removedKey = null;
-            foreach (var pair in _summaryCache)
-            {
-                if (pair.Value == summary)
-                {
-                    removedKey = pair.Key;
-                    break;
-                }
-            }
+            string removedKey = _summaryCache.FirstOrDefault(pair => pair.Value == summary).Key;
             if (removedKey != null)
-            {
                 _summaryCache.Remove(removedKey);
-            }
             UpdateAmountTotals();
         }
 
