@@ -390,9 +390,9 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 				{
 					bool amountWasMoved = false;
 
-					foreach (Infragistics.Win.UltraWinGrid.ColumnHeader churn in e.ColumnHeaders)
+					foreach (Infragistics.Win.UltraWinGrid.ColumnHeader columnHeader in e.ColumnHeaders)
 					{
-						if (churn.Column.Key == "amount")
+						if (columnHeader.Column.Key == "amount")
 						{
 							amountWasMoved = true;
 							break;
@@ -640,18 +640,18 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					UltraGridRow row = this.ActiveRow;
 					if (row != null)
 					{
-						foreach (UltraGridCell churn in row.Cells)
+						foreach (UltraGridCell cell in row.Cells)
 						{
-							switch (churn.Column.Key)
+							switch (cell.Column.Key)
 							{
 								case "client_KEY":
-									churn.EditorComponent = null;
+									cell.EditorComponent = null;
 									break;
 								case "bank_account_KEY":
-									churn.EditorComponent = _bankAccountIdEditor;
+									cell.EditorComponent = _bankAccountIdEditor;
 									break;
 								case "ledger_entry_type_KEY":
-									churn.EditorComponent = _ledgerEntryTypeIdEditor;
+									cell.EditorComponent = _ledgerEntryTypeIdEditor;
 									break;
 							}
 						}
