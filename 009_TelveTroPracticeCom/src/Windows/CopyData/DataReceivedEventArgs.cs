@@ -1,4 +1,4 @@
-// Missing from the tree: written from this program's calls (025 MainApp.11.cs).
+// Missing from the tree: written from this program's calls (025 MainApp.EmailIndexingAndLoginEvents.cs).
 using System;
 
 namespace TelveTro.Common.Windows.CopyData
