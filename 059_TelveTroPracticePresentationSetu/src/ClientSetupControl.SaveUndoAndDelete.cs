@@ -46,7 +46,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // repositioning; on failure it is resumed before errors are pushed to the engagement
             // grid.
             _engagementSetupControl.SuspendBinding();
-            Boolean e = _clientSetupFacade.IsDirtySuspended;
+            Boolean wasDirtySuspended = _clientSetupFacade.IsDirtySuspended;
             _clientSetupFacade.IsDirtySuspended = true;
             _clientSetupContactSetupControl.SuspendPaint();
 
@@ -133,7 +133,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 // Restores the suspension flag captured before the try, so an early return (no
                 // current client) or a thrown exception leaves it as the caller had it.
-                _clientSetupFacade.IsDirtySuspended = e;
+                _clientSetupFacade.IsDirtySuspended = wasDirtySuspended;
                 _clientSetupContactSetupControl.ResumePaint();
             }
 
