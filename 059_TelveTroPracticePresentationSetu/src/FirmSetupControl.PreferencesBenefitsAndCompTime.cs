@@ -65,8 +65,8 @@ namespace TelveTro.Practice.Presentation.Setup
                         try
                         {
                             //connect to SecurePay and check if account exists
-                            var connectional = new OnlineBillPayService(((CommonLicenseData)ServiceManager.CurrentDataService.License).FirmId);
-                            secureAcountExists = connectional.DoesSecurePayAccountExist();
+                            var onlineBillPayService = new OnlineBillPayService(((CommonLicenseData)ServiceManager.CurrentDataService.License).FirmId);
+                            secureAcountExists = onlineBillPayService.DoesSecurePayAccountExist();
                         }
                         finally
                         {

@@ -179,35 +179,35 @@ namespace TelveTro.Practice.Presentation.Setup
             DesktopEntityExtensions.SetCaptions(uiCulture, _firmSetupFacade, TermEntity.Instance);
             // The terminology grid may have no bands yet, in which case the header captions are
             // skipped. Each column is checked by key because the band may not contain it.
-            var firstOrDefault = GridEffects.FirstOrDefault(_termAccessGrid.DisplayLayout.Bands);
-            if (firstOrDefault != null)
+            var termAccessBand = GridEffects.FirstOrDefault(_termAccessGrid.DisplayLayout.Bands);
+            if (termAccessBand != null)
             {
-                if (firstOrDefault.Columns.Exists("One"))
+                if (termAccessBand.Columns.Exists("One"))
                 {
-                    firstOrDefault.Columns["One"].Header.Caption = SetupStrings.FirmSetupControl_TerminologySingularColumnHeader;
+                    termAccessBand.Columns["One"].Header.Caption = SetupStrings.FirmSetupControl_TerminologySingularColumnHeader;
                 }
 
-                if (firstOrDefault.Columns.Exists("Other"))
+                if (termAccessBand.Columns.Exists("Other"))
                 {
-                    firstOrDefault.Columns["Other"].Header.Caption = SetupStrings.FirmSetupControl_TerminologyPluralColumnHeader;
+                    termAccessBand.Columns["Other"].Header.Caption = SetupStrings.FirmSetupControl_TerminologyPluralColumnHeader;
                 }
 
                 // Reloads row data so the grid redraws with the new headers and any
                 // glossary-dependent values.
-                firstOrDefault.Layout.Rows.Refresh(RefreshRow.ReloadData);
+                termAccessBand.Layout.Rows.Refresh(RefreshRow.ReloadData);
             }
             // Same guard for the holidays grid: its captions come from the Observed_Holiday entity
             // metadata, and only for columns that exist.
-            var firstOrDefault1 = GridEffects.FirstOrDefault(_holidaysGrid.DisplayLayout.Bands);
-            if (firstOrDefault1 != null)
+            var holidaysBand = GridEffects.FirstOrDefault(_holidaysGrid.DisplayLayout.Bands);
+            if (holidaysBand != null)
             {
-                if (firstOrDefault1.Columns.Exists(ObservedHolidayEntity.Description))
+                if (holidaysBand.Columns.Exists(ObservedHolidayEntity.Description))
                 {
-                    firstOrDefault1.Columns[ObservedHolidayEntity.Description].Header.Caption = DesktopEntityExtensions.GetCaption(uiCulture, "Observed_Holiday", ObservedHolidayEntity.Description);
+                    holidaysBand.Columns[ObservedHolidayEntity.Description].Header.Caption = DesktopEntityExtensions.GetCaption(uiCulture, "Observed_Holiday", ObservedHolidayEntity.Description);
                 }
-                if (firstOrDefault1.Columns.Exists(ObservedHolidayEntity.HolidayDate))
+                if (holidaysBand.Columns.Exists(ObservedHolidayEntity.HolidayDate))
                 {
-                    firstOrDefault1.Columns[ObservedHolidayEntity.HolidayDate].Header.Caption = DesktopEntityExtensions.GetCaption(uiCulture, "Observed_Holiday", ObservedHolidayEntity.HolidayDate);
+                    holidaysBand.Columns[ObservedHolidayEntity.HolidayDate].Header.Caption = DesktopEntityExtensions.GetCaption(uiCulture, "Observed_Holiday", ObservedHolidayEntity.HolidayDate);
                 }
             }
 
@@ -226,9 +226,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // The container must fit the ellipsis button next to the label at its localized
             // preferred width; the panel's size is then pinned to that minimum.
-            var theutilities = _userPreferencesUltraButton.Width + _userPreferenceLabel.PreferredWidth;
+            var userPreferencesMinimumWidth = _userPreferencesUltraButton.Width + _userPreferenceLabel.PreferredWidth;
 
-            _userPreferencesContainerPanel.MinimumSize = new Size(theutilities, 0);
+            _userPreferencesContainerPanel.MinimumSize = new Size(userPreferencesMinimumWidth, 0);
             _userPreferencesContainerPanel.Size = _userPreferencesContainerPanel.MinimumSize;
 
             var topSize = _topPreferenceTableLayoutPanel.PreferredSize;
