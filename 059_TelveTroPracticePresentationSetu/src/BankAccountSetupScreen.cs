@@ -1,4 +1,4 @@
-// Missing project class, written from its callers (025 MainApp.4 "SetupBankAccounts", DropDownListManager's
+// Missing project class, written from its callers (025 MainApp.ToolClickActions "SetupBankAccounts", DropDownListManager's
 // on-the-fly screen): the setup screen that hosts BankAccountSetupControl.
 using TelveTro.Common.Controls.IUI;
 

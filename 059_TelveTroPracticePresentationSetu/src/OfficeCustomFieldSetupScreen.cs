@@ -1,4 +1,4 @@
-// Missing project class, written from its caller (025 MainApp.4 "SetupOfficeCustomFields") in the way of
+// Missing project class, written from its caller (025 MainApp.ToolClickActions "SetupOfficeCustomFields") in the way of
 // the other custom field screens (ActivityCustomFieldSetupScreen): custom fields owned by offices.
 using TelveTro.Common.Controls.IUI;
 using TelveTro.PracticeSchema;

@@ -1,4 +1,4 @@
-// Missing project class, written from its callers (025 MainApp.4 "SetupSystemConfigurationRemoteTimeEntry",
+// Missing project class, written from its callers (025 MainApp.ToolClickActions "SetupSystemConfigurationRemoteTimeEntry",
 // 071 RemoteEntrySetupPresenter) and IRemoteEntrySetupView: the dialog that turns remote time entry on or
 // off and opens the client filter that decides which data is stored for it. The presenter does the work.
 using System;

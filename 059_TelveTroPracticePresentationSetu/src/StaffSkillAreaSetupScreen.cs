@@ -1,4 +1,4 @@
-// Missing project class, written from its callers (025 MainApp.3/.4 open it by DoLink and as the
+// Missing project class, written from its callers (025 MainApp.Constructor/ToolClickActions open it by DoLink and as the
 // on-the-fly screen of the search box): the setup screen for staff skill areas, on the shared GroupingSetupControl
 // in the way of StaffDepartmentSetupScreen.
 using TelveTro.Common.Controls;

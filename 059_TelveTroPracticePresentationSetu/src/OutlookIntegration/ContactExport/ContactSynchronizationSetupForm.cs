@@ -1,4 +1,4 @@
-// Missing project class, written from its callers (025 MainApp.4, which opens it only when
+// Missing project class, written from its callers (025 MainApp.ToolClickActions, which opens it only when
 // ContactSynchronizationSetupData.LicenseRequirementsMet allows, and ContactSynchronizationSetupPresenter):
 // the Outlook contact synchronization settings dialog. The presenter loads, checks and saves the settings.
 using System;
