@@ -65,20 +65,20 @@ namespace TelveTro.PracticeSchema
         public override string ReadSource { get { return "Accruable_Benefit_Allowance_By_Month_View"; } }
 
         #region column descriptors ...
-        public static readonly DataColumnDescriptor AccruableBenefitAllowanceByMonthKey = new DataColumnDescriptor("accruable_benefit_allowance_by_month_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor AccruableBenefitAllowanceByMonthKey = new DataColumnDescriptor("accruable_benefit_allowance_by_month_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// The update stamp columns are marked IgnoreChanges. Edits to them do not count as row
         /// changes.
         /// </summary>
         public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
         public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
-        public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor FromMonth = new DataColumnDescriptor("from_month", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.RejectEmptyString);
         /// <summary>
         /// to_month may be left as DBNull, unlike from_month, which rejects empty values.
         /// </summary>
         public static readonly DataColumnDescriptor ToMonth = new DataColumnDescriptor("to_month", SqlDbType.Int, 10, 0, null, DBNull.Value, 0);
-        public static readonly DataColumnDescriptor Allowance = new DataColumnDescriptor("allowance", SqlDbType.Decimal, 9, 2, null, 0, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor Allowance = new DataColumnDescriptor("allowance", SqlDbType.Decimal, 9, 2, null, 0, DataColumnDescriptorOptions.None);
         public override DataColumnDescriptorCollection ColumnDescriptors
         {
             get

@@ -81,14 +81,14 @@ namespace TelveTro.PracticeSchema
         }
 
         #region column descriptors ...
-        public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
         public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
         /// <summary>
         /// A new benefit defaults to benefit_type_KEY 2, not DBNull.
         /// </summary>
-        public static readonly DataColumnDescriptor BenefitTypeKey = new DataColumnDescriptor("benefit_type_KEY", SqlDbType.Int, 10, 0, null, 2, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor Active = new DataColumnDescriptor("active", SqlDbType.Bit, 1, 0, null, false, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor BenefitTypeKey = new DataColumnDescriptor("benefit_type_KEY", SqlDbType.Int, 10, 0, null, 2, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor Active = new DataColumnDescriptor("active", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.None);
         /// <summary>
         /// Size 1073741823 is the nvarchar(max) length. An empty string is allowed here.
         /// </summary>
@@ -98,7 +98,7 @@ namespace TelveTro.PracticeSchema
         /// also defaults to false.
         /// </summary>
         public static readonly DataColumnDescriptor UseMaximumCarryover = new DataColumnDescriptor("use_maximum_carryover", SqlDbType.Bit, 1, 0, null, false, 0);
-        public static readonly DataColumnDescriptor MaximumCarryover = new DataColumnDescriptor("maximum_carryover", SqlDbType.Decimal, 9, 2, null, 0, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor MaximumCarryover = new DataColumnDescriptor("maximum_carryover", SqlDbType.Decimal, 9, 2, null, 0, DataColumnDescriptorOptions.None);
         /// <summary>
         /// The description must not be empty, because it is the row identifier.
         /// </summary>

@@ -76,15 +76,15 @@ namespace TelveTro.PracticeSchema
         public override string ReadSource { get { return "Benefit_Factor_View"; } }
 
         #region column descriptors ...
-        public static readonly DataColumnDescriptor BenefitFactorKey = new DataColumnDescriptor("benefit_factor_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor BenefitFactorKey = new DataColumnDescriptor("benefit_factor_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.IgnoreChanges);
         public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, DBNull.Value, DataColumnDescriptorOptions.IgnoreChanges);
-        public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor BenefitKey = new DataColumnDescriptor("benefit_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor BenefitEntryTypeKey = new DataColumnDescriptor("benefit_entry_type_KEY", SqlDbType.Int, 10, 0, null, DBNull.Value, DataColumnDescriptorOptions.None);
         /// <summary>
         /// factor is decimal(9,2) and defaults to 0.
         /// </summary>
-        public static readonly DataColumnDescriptor Factor = new DataColumnDescriptor("factor", SqlDbType.Decimal, 9, 2, null, 0, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor Factor = new DataColumnDescriptor("factor", SqlDbType.Decimal, 9, 2, null, 0, DataColumnDescriptorOptions.None);
         /// <summary>
         /// The start month and start day must be supplied; they reject empty values.
         /// </summary>
@@ -94,8 +94,8 @@ namespace TelveTro.PracticeSchema
         /// The end defaults to month 12, day 31. A new row left at the default end runs to the
         /// year's end, for example from 3/1 to 12/31.
         /// </summary>
-        public static readonly DataColumnDescriptor ToMonth = new DataColumnDescriptor("to_month", SqlDbType.Int, 10, 0, null, 12, (DataColumnDescriptorOptions)0);
-        public static readonly DataColumnDescriptor ToDay = new DataColumnDescriptor("to_day", SqlDbType.Int, 10, 0, null, 31, (DataColumnDescriptorOptions)0);
+        public static readonly DataColumnDescriptor ToMonth = new DataColumnDescriptor("to_month", SqlDbType.Int, 10, 0, null, 12, DataColumnDescriptorOptions.None);
+        public static readonly DataColumnDescriptor ToDay = new DataColumnDescriptor("to_day", SqlDbType.Int, 10, 0, null, 31, DataColumnDescriptorOptions.None);
         /// <summary>
         /// The sortable date columns are smalldatetime and must not be empty. They must be filled
         /// along with the month and day fields.

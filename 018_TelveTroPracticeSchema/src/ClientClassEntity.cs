@@ -47,7 +47,7 @@ namespace TelveTro.PracticeSchema
             SqlDbType.NVarChar, 250,
             0, "Latin1_General_CI_AS",
             "",
-            (DataColumnDescriptorOptions)0
+            DataColumnDescriptorOptions.None
         );
         
         // ReSharper disable once EmptyConstructor

@@ -409,7 +409,7 @@ namespace TelveTro.Practice.Billing.Models
         /// </summary>
         public SelectedType InitializeAllowedActions()
         {
-            var selectedType = (SelectedType)0;
+            var selectedType = SelectedType.None;
             decimal totalAdjustment = 0;
 
             var anyEntriesSelected = false;
