@@ -594,11 +594,11 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
           createdInvoices.Add(newRelatedProforma.InvoiceKEY, LedgerEntryType.Invoice); // Track the invoice created
           // The receipt amount is the negative of the invoice amount. For example, an invoice of
           // 150.00 gets a receipt of -150.00.
-          var newRelatedReceiptKey = GarrirelCreatePWOReceipt(newRelatedProforma, oldProforma.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstPR, oldKeyAndRelId + "/RelRec", 0.00m - (decimal)newRelatedProforma.Amount); // create prrel receipt
+          var newRelatedReceiptKey = GarrirelCreatePWOReceipt(newRelatedProforma, oldProforma.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstPR, oldKeyAndRelId + "/RelRec", 0.00m - newRelatedProforma.Amount); // create prrel receipt
           if (newRelatedReceiptKey != -1) {
             createdReceipts.Add(newRelatedReceiptKey, newRelatedProforma.InvoiceKEY); // Track the receipt and what it's applied to
 
-            if (GarrirelCreatePWOApplication(newRelatedProforma, newRelatedReceiptKey, newRelatedProforma.InvoiceKEY, (decimal)newRelatedProforma.Amount)) { //create application of the receipt to the prrel
+            if (GarrirelCreatePWOApplication(newRelatedProforma, newRelatedReceiptKey, newRelatedProforma.InvoiceKEY, newRelatedProforma.Amount)) { //create application of the receipt to the prrel
 
               var newRelatedInvoice = GarrirelCreateInvoice(oldProforma, LedgerEntrySubtype.Proforma, newRelatedKey, applicationModel, oldKeyAndRelId + "/Inv", ReceiptEntryStrings.ReceiptEntry_Proforma_InvoiceComment + oldProforma.InvoiceNumberAsString);
               
@@ -607,13 +607,13 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
                 if (!newRelatedInvoice.DataSet.HasErrors) {
 
                   createdInvoices.Add(newRelatedInvoice.InvoiceKEY, LedgerEntryType.Invoice);
-                  int newRelatedInvoiceReceiptKey = GarrirelCreatePWOReceipt(newRelatedInvoice, oldProforma.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstProforma, oldKeyAndRelId + "/ProRec", 0.00m - (decimal)newRelatedInvoice.Amount);
+                  int newRelatedInvoiceReceiptKey = GarrirelCreatePWOReceipt(newRelatedInvoice, oldProforma.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstProforma, oldKeyAndRelId + "/ProRec", 0.00m - newRelatedInvoice.Amount);
 
                   if (newRelatedInvoiceReceiptKey != -1) {
                     // From here the grid row points at the new real invoice, not the payment
                     // request. Its applied amount becomes the full invoice amount, and
                     // appliedAmounts is keyed by the new invoice key.
-                    applicationModel.AppliedAmount = (decimal)newRelatedInvoice.Amount;
+                    applicationModel.AppliedAmount = newRelatedInvoice.Amount;
                     createdReceipts.Add(newRelatedInvoiceReceiptKey, oldProforma.InvoiceKEY);
                     int fromReceiptKey = applicationModel.FromLedgerEntryKey;
                     applicationModel.LedgerEntryApplicationRow[LedgerEntryApplicationEntity.FromLedgerEntryKey] = newRelatedInvoice.InvoiceKEY;
@@ -650,7 +650,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
 
       InvoiceModel newProforma = new InvoiceModel((int)le["ledger_entry_KEY"]);
 
-      decimal origAmount = (decimal)newProforma.Amount;
+      decimal origAmount = newProforma.Amount;
       if (newProforma.Amount != applicationModel.AppliedAmount) {
 
         savedSuccess = true;
@@ -717,20 +717,20 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
                     savedSuccess = false;
                   }
                   else {
-                    var newPrReceiptKey = GarrirelCreatePWOReceipt(newPr, newPr.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstPR, relId + "/RelRec", 0.00m - (decimal)invoiceToUpdate.Amount); // create prrel receipt at new amount
+                    var newPrReceiptKey = GarrirelCreatePWOReceipt(newPr, newPr.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstPR, relId + "/RelRec", 0.00m - invoiceToUpdate.Amount); // create prrel receipt at new amount
 
                     if (newPrReceiptKey != -1) {
                       createdReceipts.Add(newPrReceiptKey, invoiceToUpdate.InvoiceKEY);
-                      if (GarrirelCreatePWOApplication(invoiceToUpdate, newPrReceiptKey, invoiceToUpdate.InvoiceKEY, (decimal)invoiceToUpdate.Amount)) {
+                      if (GarrirelCreatePWOApplication(invoiceToUpdate, newPrReceiptKey, invoiceToUpdate.InvoiceKEY, invoiceToUpdate.Amount)) {
                         invoiceToUpdate.DataSet.AcceptChanges();
 
                         // This receipt is positive and its application negative, the reverse of
                         // the "/RelRec" pair. This is because the related invoice holds negated
                         // amounts.
-                        var newProReceiptKey = GarrirelCreatePWOReceipt(newProforma, newPr.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstProforma, relId + "/ProRec", (decimal)invoiceToUpdate.Amount); // pro receipt application
+                        var newProReceiptKey = GarrirelCreatePWOReceipt(newProforma, newPr.InvoiceKEY, applicationModel, ReceiptEntryStrings.ReceiptEntry_Proforma_ReceiptAgainstProforma, relId + "/ProRec", invoiceToUpdate.Amount); // pro receipt application
                         if (newProReceiptKey != -1) {
                           createdReceipts.Add(newProReceiptKey, newPr.InvoiceKEY);
-                          if (GarrirelCreatePWOApplication(newPr, newProReceiptKey, newPr.InvoiceKEY, 0.00m - (decimal)invoiceToUpdate.Amount)) {
+                          if (GarrirelCreatePWOApplication(newPr, newProReceiptKey, newPr.InvoiceKEY, 0.00m - invoiceToUpdate.Amount)) {
                             newProforma.DataSet.AcceptChanges();
 
                             successMsg = successMsg + StringFormatter.Format(ReceiptEntryStrings.ReceiptEntry_Proforma_ApplicationChanged, newProforma.InvoiceNumberAsString, newPr.InvoiceNumberAsString);
@@ -747,7 +747,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
                   // Because that invoice is stored negated, this gives back the positive applied
                   // amount.
                   if (!savedSuccess && applicationModel.AppliedAmount != 0) {
-                    applicationModel.AppliedAmount = 0.00m - (decimal)invoiceToUpdate.Amount;
+                    applicationModel.AppliedAmount = 0.00m - invoiceToUpdate.Amount;
                   }
                 }
                 else {

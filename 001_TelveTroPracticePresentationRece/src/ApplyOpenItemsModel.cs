@@ -151,7 +151,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
             // A client with credits but no qualifying debit, or the reverse, is excluded, since
             // there would be nothing to apply.
             clientsWithOpenEntriesExpression = new TableReference("Client").DropAllBut(clientKeyField, Fields.OfficeKey)
-                .Restrict(clientKeyField.In(allEntries.Restrict(Expression.And(liveOpenAmountField > 0, debitRestriction, ledgerEntryTypeKeyField.NotIn((Enum)LedgerEntryType.Check, (Enum)LedgerEntryType.ApplyCash)))
+                .Restrict(clientKeyField.In(allEntries.Restrict(Expression.And(liveOpenAmountField > 0, debitRestriction, ledgerEntryTypeKeyField.NotIn(LedgerEntryType.Check, LedgerEntryType.ApplyCash)))
                     .DropAllBut(clientKeyField)))
                 .Restrict(clientKeyField.In(clientsWithLivingEntriesRestriction))
                 .Restrict(officeRestriction)

@@ -309,7 +309,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					                               default:
 						                               return c;
 				                               }
-			                               }, (DataTable) null, new[] {"ledger_entry_KEY"});
+			                               }, null, new[] {"ledger_entry_KEY"});
 
 			_receiptEntryFacade.LoadLedgerEntriesByFilter(
 				_filterSingleLine.CurrentFilter,

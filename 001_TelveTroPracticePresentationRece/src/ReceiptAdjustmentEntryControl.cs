@@ -588,7 +588,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
         private ReceiptAdjustmentEntryGridBase SelectedTabsGrid()
         {
             return _receiptAdjustmentEntryTabControl.SelectedTab == _receiptEntryTabPage
-                ? (ReceiptAdjustmentEntryGridBase)_receiptEntryTabPageControl.ReceiptEntryGrid
+                ? _receiptEntryTabPageControl.ReceiptEntryGrid
                 : _adjustmentEntryTabPageControl.AdjustmentEntryGrid;
         }
 

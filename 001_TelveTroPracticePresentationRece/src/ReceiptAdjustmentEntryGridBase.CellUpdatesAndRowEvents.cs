@@ -249,7 +249,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					// type is held negative.
 					if (e.Cell.Row.Cells.Exists("AppliedButton"))
 					{
-						object amountValue = (object)dataRowView["amount"];
+						object amountValue = dataRowView["amount"];
 
 						if (e.Cell.Value == null || e.Cell.Value == System.DBNull.Value ||
 							(LedgerEntryType)e.Cell.Value == LedgerEntryType.DebitMemo ||

@@ -204,7 +204,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                         // check runs against the parent's ledger entry key.
                         if (Rows[row].HasParent())
                         {
-                            parentRow = (UltraGridRow)Rows[row].ParentRow;
+                            parentRow = Rows[row].ParentRow;
                         }
                         else
                         {
@@ -244,7 +244,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                     UltraGridRow parentRow;
                     if (Rows[row].HasParent())
                     {
-                        parentRow = (UltraGridRow)Rows[row].ParentRow;
+                        parentRow = Rows[row].ParentRow;
                     }
                     else
                     {

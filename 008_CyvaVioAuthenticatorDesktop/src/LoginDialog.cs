@@ -1083,7 +1083,7 @@ internal class LoginDialog : Form
                 {
                     unsafe
                     {
-                        var windowPos = (NativeMethods.WINDOWPOS*)(IntPtr)m.LParam;
+                        var windowPos = (NativeMethods.WINDOWPOS*)m.LParam;
 
                         // Clearing SWP_HIDEWINDOW in the WINDOWPOS that Windows passes by pointer
                         // stops the dialog from being hidden until hidingAllowed is set.

@@ -190,7 +190,7 @@ namespace TelveTro.Common.Controls
 			Width = BackgroundImage.Width;
 			
 			// Set the form's window region to the region we made
-			Region = (Region)rgn.Clone();
+			Region = rgn.Clone();
 		}
     }
 }

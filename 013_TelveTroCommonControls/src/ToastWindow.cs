@@ -193,7 +193,7 @@ namespace TelveTro.Common.Controls
             // The text starts 50 px in, leaving room for the icon at x 10, and begins at the close
             // button's bottom. With rClose.Bottom 23, growY is 24, so a height of 130 gives a text
             // height of 130 - 36 = 94.
-            rText = new Rectangle(50, (int)(rClose.Bottom), ActualWidth - 75, ActualHeight - (int)(growY * 1.5));
+            rText = new Rectangle(50, rClose.Bottom, ActualWidth - 75, ActualHeight - (int)(growY * 1.5));
 
             rGlobClose = rClose;
             // The screen rectangles are offset to where the toast sits when fully up, so hit

@@ -107,7 +107,7 @@ namespace TelveTro.Practice.Reports.Design {
                 ChartControl chartControl = CustomChartControl.Deserialize(Chart, _languageInfo);
 
                 if (updateFormulaList != null) {
-                    ReportFormulaUpdater.UpdateChartControlFormulas(chartControl, (PracticeReportFormulaEngine)_formulaEngine,
+                    ReportFormulaUpdater.UpdateChartControlFormulas(chartControl, _formulaEngine,
                         formula => PracticeFormulaUtility.UpdateTextWithFormulas(formula, _formulaEngine,
                             updateFormulaList));
                 }

@@ -39,7 +39,7 @@ namespace TelveTro.Practice.Reports.Design {
             _dataTable.Clear();
             // Kept for AddRow, so new rows belong to the last loaded owner table.
             _ownerTableName = ownerTableName;
-            _dataAdapter.Fill(_dataSet, (Expression)Fields.OwnerTableName == (Expression)ownerTableName);
+            _dataAdapter.Fill(_dataSet, Fields.OwnerTableName == (Expression)ownerTableName);
 
             if (_updateRows) {
                 CultureInfo cultureInfo = Formatter.CurrentUICulture;

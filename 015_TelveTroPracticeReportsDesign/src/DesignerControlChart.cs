@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Reports.Design
 					// Clear the series backdrop when the chart palette applies, since a series backdrop overrides the chart's.
 					if (series.Backdrop != null && useChartPalette)
 					{
-						series.Backdrop = (Backdrop)null;
+						series.Backdrop = null;
 					}
 					// Only doughnut series carry a palette of their own, so each slice gets a
 					// colour; every other series type is set to None and takes its colours from

@@ -472,7 +472,7 @@ namespace TelveTro.Practice.Reports.Design
 
         internal void SetNewValues(FormulaEditorData formulaEditorData)
         {
-            formulaEditorData.SetNewValues(_arTextBox, _csTextBox, (PracticeReportFormulaEngine)_designer.FormulaEngine);
+            formulaEditorData.SetNewValues(_arTextBox, _csTextBox, _designer.FormulaEngine);
         }
 
         internal static string GetSummaryGroup(TextBox arTextBox)

@@ -186,7 +186,7 @@ namespace TelveTro.Practice.Reports.Design
         internal static PreviewSelectionInfo BuildTestSelectionInfo(bool isInvoice)
         {
             PreviewSelectBaseForm selectBaseForm = isInvoice ? new PreviewSelectInvoiceForm() :
-                (PreviewSelectBaseForm)new PreviewSelectStatementForm();
+                new PreviewSelectStatementForm();
 
             CommonAccessGrid grid = selectBaseForm.PreviewSelectionGrid;
             if ((grid == null) || (ReportGeneratorTester.IsTesting == false))

@@ -449,7 +449,7 @@ namespace TelveTro.Practice.Reports.Design {
 			// The handler is detached while the text is reset, so setting the current angle
 			// neither re-validates nor shows an error.
 			_chartSettingsXAxisLabelAngleTextBox.TextChanged -= ChartSettingsXAxisLabelAngleTextBox_TextChanged;
-			_chartSettingsXAxisLabelAngleTextBox.Text = InvariantCulture.ToString((double) _chartSettingsXAxisLabelFontInfo.Angle, null);
+			_chartSettingsXAxisLabelAngleTextBox.Text = InvariantCulture.ToString(_chartSettingsXAxisLabelFontInfo.Angle, null);
 			if (_chartSettingsXAxisLabelAngleTextBox.Focused)
 				_chartSettingsXAxisLabelAngleTextBox.SelectionStart = _chartSettingsXAxisLabelAngleTextBox.Text.Length;
 
@@ -738,7 +738,7 @@ namespace TelveTro.Practice.Reports.Design {
 				var series = _sharpGraph.Series[textBox.Name];
 
 				// Set the Series.ValueMembersFormula and ToolTipFormat s14128
-				series.SetFormula(formula, _chartControlOptions, (PracticeReportFormulaEngine) _designer.FormulaEngine);
+				series.SetFormula(formula, _chartControlOptions, _designer.FormulaEngine);
 			}
 
 			var groupLevelList = _chartControlOptions.AggregateFunctionGroupLevelList;

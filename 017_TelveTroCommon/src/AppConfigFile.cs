@@ -192,7 +192,7 @@ namespace TelveTro.Common {
         /// </summary>
         public static String PracticeCoreUrl {
             get {
-                return GetKeyData("PracticeCoreUrl", (String) null);
+                return GetKeyData("PracticeCoreUrl", null);
             }
         }
 
@@ -214,7 +214,7 @@ namespace TelveTro.Common {
         /// </summary>
         public static String PracticeSecurityUrl {
             get {
-                return GetKeyData("PracticeSecurityUrl", (String) null);
+                return GetKeyData("PracticeSecurityUrl", null);
             }
         }
 

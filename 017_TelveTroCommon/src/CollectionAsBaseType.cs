@@ -129,7 +129,7 @@ namespace TelveTro.Common
             {
                 get
                 {
-                    return _enumeratorParent.Current as BASE_CLASS;
+                    return _enumeratorParent.Current;
                 }
             }
 

@@ -65,7 +65,7 @@ public class ClientArBalanceEntity
         "client_KEY",
         SqlDbType.Int, 10,
         0,
-        (object)DBNull.Value,
+        DBNull.Value,
         false,
         false
     );
@@ -80,7 +80,7 @@ public class ClientArBalanceEntity
         "open_date",
         SqlDbType.SmallDateTime, 16,
         0,
-        (object)DBNull.Value,
+        DBNull.Value,
         true,
         false
     );
@@ -95,7 +95,7 @@ public class ClientArBalanceEntity
         "posted_open_amount",
         SqlDbType.Decimal, 17,
         2,
-        (object)DBNull.Value,
+        DBNull.Value,
         false,
         false
     );
@@ -110,7 +110,7 @@ public class ClientArBalanceEntity
         "live_open_amount",
         SqlDbType.Decimal, 17,
         2,
-        (object)DBNull.Value,
+        DBNull.Value,
         false,
         false
     );

@@ -291,7 +291,7 @@ namespace TelveTro.PracticeSchema
 					.DropAllBut(Fields.ResolvedEndDateUtc, Fields.UserName, Fields.HostName, Fields.ProgramName, Fields.WindowsUserName));
 			if(row == null)
 				return null;
-			Changeset changeset = new Changeset((int)revision)
+			Changeset changeset = new Changeset(revision)
 				{
 				ResolvedEndDateUtc = (DateTime)row["resolved_end_date_utc"],
 				UserName = row["user_name"].ToString(),

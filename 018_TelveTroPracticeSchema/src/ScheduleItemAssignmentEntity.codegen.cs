@@ -198,7 +198,7 @@ namespace TelveTro.PracticeSchema
             // the query finds no row or a non-string value, the label falls back to an empty
             // string.
             string id = context.DataService.QueryScalar(
-                        ( (Expression)Entities.Staff )
+                        Entities.Staff
                             .Restrict( Fields.StaffKey == staffKey )
                             .Redefine( Fields.Description, Fields.StaffId + " - " + Fields.Description )
                             .DropAllBut( Fields.Description )

@@ -43,7 +43,7 @@ namespace TelveTro.PracticeSchema
 
     private HistoryIdentity GetHistoryIdentity(HistoryContext context, DataRow historyRow)
     {
-      return GetHistoryIdentity((IEntity) this, context, historyRow.Field<int>(ScheduleItemKey),
+      return GetHistoryIdentity(this, context, historyRow.Field<int>(ScheduleItemKey),
                                historyRow.Field<string>(Description), historyRow.Field<ScheduleItemType>(ScheduleItemTypeKey));
     }
 

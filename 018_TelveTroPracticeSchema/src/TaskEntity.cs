@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// Defaults to 0, not DBNull, and is written on insert only.
 		/// </summary>
-		static public readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, (Int32)0, DataColumnDescriptorOptions.PersistOnInsert);
+		static public readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, 0, DataColumnDescriptorOptions.PersistOnInsert);
 		static public readonly DataColumnDescriptor ProjectKey = new DataColumnDescriptor("project_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
 		/// <summary>
 		/// The double underscore marks a column taken from a related table by the read view. Here
@@ -48,7 +48,7 @@ namespace TelveTro.PracticeSchema
 		static public readonly DataColumnDescriptor ProjectTemplateProjectTemplateId = new DataColumnDescriptor("project_template__project_template_id", SqlDbType.NVarChar, 11, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor ClientClientId = new DataColumnDescriptor("client__client_id", SqlDbType.NVarChar, 11, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor GalsaVelscription = new DataColumnDescriptor("client__description", SqlDbType.NVarChar, 250, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
-		static public readonly DataColumnDescriptor CompletionOrder = new DataColumnDescriptor("completion_order", SqlDbType.Int, 10, 0, null, (Int32)1, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor CompletionOrder = new DataColumnDescriptor("completion_order", SqlDbType.Int, 10, 0, null, 1, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
 		static public readonly DataColumnDescriptor ActivityKey = new DataColumnDescriptor("activity_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor ActivityActivityId = new DataColumnDescriptor("activity__activity_id", SqlDbType.NVarChar, 11, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor ActivityDescription = new DataColumnDescriptor("activity__description", SqlDbType.NVarChar, 250, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
@@ -59,24 +59,24 @@ namespace TelveTro.PracticeSchema
 		/// Virtual, yet its default is 1000 rather than DBNull. A new row therefore holds a
 		/// non-null key for the Tracking_Description relation built in AddRelations.
 		/// </summary>
-		static public readonly DataColumnDescriptor TrackingDescriptionKey = new DataColumnDescriptor("tracking_description_KEY", SqlDbType.Int, 10, 0, null, (Int32)1000, DataColumnDescriptorOptions.Virtual);
+		static public readonly DataColumnDescriptor TrackingDescriptionKey = new DataColumnDescriptor("tracking_description_KEY", SqlDbType.Int, 10, 0, null, 1000, DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor TrackingDescriptionDescription = new DataColumnDescriptor("tracking_description__description", SqlDbType.NVarChar, 250, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
 		/// <summary>
 		/// Budgeted hours are read-only here. Budgeted amount, further down, is persisted on insert
 		/// and update.
 		/// </summary>
-		static public readonly DataColumnDescriptor BudgetedHours = new DataColumnDescriptor("budgeted_hours", SqlDbType.Decimal, 9, 2, null, (Double)0.0, DataColumnDescriptorOptions.Virtual);
+		static public readonly DataColumnDescriptor BudgetedHours = new DataColumnDescriptor("budgeted_hours", SqlDbType.Decimal, 9, 2, null, 0.0, DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor BudgetedHoursVariance = new DataColumnDescriptor("budgeted_hours_variance", SqlDbType.Decimal, 19, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Virtual);
-		static public readonly DataColumnDescriptor IsOverBudgetedHours = new DataColumnDescriptor("is_over_budgeted_hours", SqlDbType.Bit, 1, 0, null, (Boolean)false, DataColumnDescriptorOptions.Persisted);
-		static public readonly DataColumnDescriptor BudgetedAmount = new DataColumnDescriptor("budgeted_amount", SqlDbType.Decimal, 9, 2, null, (Double)0.0, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor IsOverBudgetedHours = new DataColumnDescriptor("is_over_budgeted_hours", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor BudgetedAmount = new DataColumnDescriptor("budgeted_amount", SqlDbType.Decimal, 9, 2, null, 0.0, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
 		static public readonly DataColumnDescriptor BudgetedAmountVariance = new DataColumnDescriptor("budgeted_amount_variance", SqlDbType.Decimal, 19, 2, null, System.DBNull.Value, DataColumnDescriptorOptions.Virtual);
-		static public readonly DataColumnDescriptor IsOverBudgetedAmount = new DataColumnDescriptor("is_over_budgeted_amount", SqlDbType.Bit, 1, 0, null, (Boolean)false, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor IsOverBudgetedAmount = new DataColumnDescriptor("is_over_budgeted_amount", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Persisted);
 		/// <summary>
 		/// Persisted columns differ from the PersistOnInsert and PersistOnInsertOrUpdate columns.
 		/// What that difference means is decided by the shared save logic, not by this class.
 		/// </summary>
-		static public readonly DataColumnDescriptor RemainingHours = new DataColumnDescriptor("remaining_hours", SqlDbType.Decimal, 38, 2, null, (Double)0.0, DataColumnDescriptorOptions.Persisted);
-		static public readonly DataColumnDescriptor HasRemainingHoursEntries = new DataColumnDescriptor("has_remaining_hours_entries", SqlDbType.Bit, 1, 0, null, (Boolean)false, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor RemainingHours = new DataColumnDescriptor("remaining_hours", SqlDbType.Decimal, 38, 2, null, 0.0, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor HasRemainingHoursEntries = new DataColumnDescriptor("has_remaining_hours_entries", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Persisted);
 		static public readonly DataColumnDescriptor TargetStartDate = new DataColumnDescriptor("target_start_date", SqlDbType.SmallDateTime, 16, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor TargetCompleteDate = new DataColumnDescriptor("target_complete_date", SqlDbType.SmallDateTime, 16, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor ActualStartDate = new DataColumnDescriptor("actual_start_date", SqlDbType.SmallDateTime, 16, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PersistOnInsert);
@@ -103,23 +103,23 @@ namespace TelveTro.PracticeSchema
 		/// <summary>
 		/// -1 is the default until a task number is assigned. It is written on insert only.
 		/// </summary>
-		static public readonly DataColumnDescriptor TaskNumber = new DataColumnDescriptor("task_number", SqlDbType.Int, 10, 0, null, (Int32)(-1), DataColumnDescriptorOptions.PersistOnInsert);
-		static public readonly DataColumnDescriptor PostedActualHours = new DataColumnDescriptor("posted_actual_hours", SqlDbType.Decimal, 38, 2, null, (Double)0.0, DataColumnDescriptorOptions.Persisted);
-		static public readonly DataColumnDescriptor PostedActualAmount = new DataColumnDescriptor("posted_actual_amount", SqlDbType.Decimal, 38, 2, null, (Double)0.0, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor TaskNumber = new DataColumnDescriptor("task_number", SqlDbType.Int, 10, 0, null, -1, DataColumnDescriptorOptions.PersistOnInsert);
+		static public readonly DataColumnDescriptor PostedActualHours = new DataColumnDescriptor("posted_actual_hours", SqlDbType.Decimal, 38, 2, null, 0.0, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor PostedActualAmount = new DataColumnDescriptor("posted_actual_amount", SqlDbType.Decimal, 38, 2, null, 0.0, DataColumnDescriptorOptions.Persisted);
 		/// <summary>
 		/// The default is an Int32 0, while the posted actuals above default to a Double 0.0. Both
 		/// belong to a decimal(38,2) column.
 		/// </summary>
-		static public readonly DataColumnDescriptor LiveActualHours = new DataColumnDescriptor("live_actual_hours", SqlDbType.Decimal, 38, 2, null, (Int32)0, DataColumnDescriptorOptions.Persisted);
-		static public readonly DataColumnDescriptor LiveActualAmount = new DataColumnDescriptor("live_actual_amount", SqlDbType.Decimal, 38, 2, null, (Int32)0, DataColumnDescriptorOptions.Persisted);
-		static public readonly DataColumnDescriptor Ready = new DataColumnDescriptor("ready", SqlDbType.Bit, 1, 0, null, (Boolean)false, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor LiveActualHours = new DataColumnDescriptor("live_actual_hours", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor LiveActualAmount = new DataColumnDescriptor("live_actual_amount", SqlDbType.Decimal, 38, 2, null, 0, DataColumnDescriptorOptions.Persisted);
+		static public readonly DataColumnDescriptor Ready = new DataColumnDescriptor("ready", SqlDbType.Bit, 1, 0, null, false, DataColumnDescriptorOptions.Persisted);
 		static public readonly DataColumnDescriptor ScheduleItemKey = new DataColumnDescriptor("schedule_item_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.PersistOnInsert);
 		static public readonly DataColumnDescriptor AssignedStaffList = new DataColumnDescriptor("assigned_staff_list", SqlDbType.NVarChar, 1073741823, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
 		static public readonly DataColumnDescriptor AssignedStaffIdList = new DataColumnDescriptor("assigned_staff_id_list", SqlDbType.NVarChar, 1073741823, 0, System.String.Intern("Latin1_General_CI_AS"), "", DataColumnDescriptorOptions.Virtual);
 		/// <summary>
 		/// Defaults to true, so a new task starts with its budgeted amount marked as calculated.
 		/// </summary>
-		static public readonly DataColumnDescriptor BudgetedAmountIsCalculated = new DataColumnDescriptor("budgeted_amount_is_calculated", SqlDbType.Bit, 1, 0, null, (Boolean)true, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
+		static public readonly DataColumnDescriptor BudgetedAmountIsCalculated = new DataColumnDescriptor("budgeted_amount_is_calculated", SqlDbType.Bit, 1, 0, null, true, DataColumnDescriptorOptions.PersistOnInsertOrUpdate);
 		/// <summary>
 		/// Each relation name must equal what DataSetTools.BuildRelationName produces. The Instance
 		/// getter checks the first two and throws InvalidOperationException if they differ.

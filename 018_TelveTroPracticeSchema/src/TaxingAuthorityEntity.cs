@@ -96,7 +96,7 @@ namespace TelveTro.PracticeSchema
                                                                                                       10,
                                                                                                       0,
                                                                                                       null,
-                                                                                                      (Object)1,
+                                                                                                      1,
                                                                                                       DataColumnDescriptorOptions
                                                                                                           .
                                                                                                           None);

@@ -183,7 +183,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 			}
 			else if (_dialogType == DialogType.Task)
 			{
-				ProjectManagementEditOnTheFly.ShowTask((ICommonDataService)ServiceManager.CurrentDataService, owner, _itemKey.Value);
+				ProjectManagementEditOnTheFly.ShowTask(ServiceManager.CurrentDataService, owner, _itemKey.Value);
 			}
 			else if (_dialogType == DialogType.ScheduleItem)
 			{

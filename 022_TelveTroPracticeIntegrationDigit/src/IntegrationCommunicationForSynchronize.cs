@@ -97,7 +97,7 @@ namespace TelveTro.Practice.Integration.Digita
 
                         // InProgress means another round-trip is needed, so the instance is
                         // registered again and the request is resubmitted.
-                        if (((IEntitySynchronizationData)response).Result == MessageResult.InProgress)
+                        if (response.Result == MessageResult.InProgress)
                         {
                             // we want to hook up the responding message so we can again call OnUserInteraction, OnSuccess etc
                             Communications.Add( message ) ;
@@ -315,7 +315,7 @@ namespace TelveTro.Practice.Integration.Digita
         void GetMetadataForEntity(object sender, IFindMetadataEventArgs e)
         {
             // An entity that matches nothing leaves e.Metadata unset.
-            var metadata = Entity.RelatedEntities.FirstOrDefault(x => x.Id == e.EntityId && x.EntityType.ToXAPLEntityType() == (DomainEntityType)e.EntityType);
+            var metadata = Entity.RelatedEntities.FirstOrDefault(x => x.Id == e.EntityId && x.EntityType.ToXAPLEntityType() == e.EntityType);
 
             if (metadata != null)
             {

@@ -34,7 +34,7 @@ namespace TelveTro.Practice.Integration.Digita
 		public string Name => metadata.SubjectItem.Value;
 		public DateTime LastModified => metadata.SubjectItem.LastModified;
 		
-		public EntityType EntityType => ((IEntityIdentifier)metadata.SubjectItem).EntityType.ToLocalEntityType();
+		public EntityType EntityType => metadata.SubjectItem.EntityType.ToLocalEntityType();
 		
 		public string Serialize()
 		{

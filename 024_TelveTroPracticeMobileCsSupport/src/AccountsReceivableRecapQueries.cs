@@ -46,7 +46,7 @@ namespace TelveTro.PracticeMobileCs.Support
             // Zeroes an amount dated on or before the day before LowerDate, so only entries inside
             // the period feed the period columns. The beginning balance counts those earlier
             // entries instead.
-            Expression BeforePeriodIfZero(Expression x) => Expression.IfThenElse(Fields.EntryDate <= ((Expression)Fields.LowerDate).AddDays(-1), 0.0m, x);
+            Expression BeforePeriodIfZero(Expression x) => Expression.IfThenElse(Fields.EntryDate <= Fields.LowerDate.AddDays(-1), 0.0m, x);
 
             // Entries after UpperDate are dropped, so the ending balance is as of the period end,
             // not today.

@@ -39,7 +39,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				// their joined values, nulls included. Every key must be a column that comes from
 				// the inner query.
 				joinedTable = joinedTable.Redefine(joinColumn,
-					Expression.IfThenElse(!((Expression)is_present_column).IsNull(), joinColumn, defaultValue));
+					Expression.IfThenElse(!is_present_column.IsNull(), joinColumn, defaultValue));
 			}
 			// The marker is a helper column only, so it is removed before the result is returned.
 			return joinedTable.Drop(is_present_column);
@@ -74,7 +74,7 @@ namespace TelveTro.PracticeMobileCs.Support
 						Fields.ContactKey,
 						Fields.PrimaryContactPhoneTypeKey),
 					Fields.ContactKey
-				).Restrict((Expression)Fields.ContactPhoneTypeKey == Fields.PrimaryContactPhoneTypeKey)
+				).Restrict(Fields.ContactPhoneTypeKey == Fields.PrimaryContactPhoneTypeKey)
 				.Rename(Fields.Phone, MobileCsDataSource.PrimaryPhone)
 				.Rename(Fields.Extension, MobileCsDataSource.PrimaryPhoneExtension)
 				.DropAllBut(Fields.ContactKey, MobileCsDataSource.PrimaryPhone, MobileCsDataSource.PrimaryPhoneExtension),
@@ -100,7 +100,7 @@ namespace TelveTro.PracticeMobileCs.Support
 						Fields.ContactKey,
 						Fields.PrimaryContactAddressTypeKey),
 					Fields.ContactKey
-				).Restrict((Expression)Fields.ContactAddressTypeKey == Fields.PrimaryContactAddressTypeKey)
+				).Restrict(Fields.ContactAddressTypeKey == Fields.PrimaryContactAddressTypeKey)
 				.DropAllBut(
 					Fields.ContactKey,
 					Fields.Address1,
@@ -123,7 +123,7 @@ namespace TelveTro.PracticeMobileCs.Support
 						Fields.ContactKey,
 						Fields.PrimaryContactEmailTypeKey),
 					Fields.ContactKey
-				).Restrict((Expression)Fields.ContactEmailTypeKey == Fields.PrimaryContactEmailTypeKey)
+				).Restrict(Fields.ContactEmailTypeKey == Fields.PrimaryContactEmailTypeKey)
 				.DropAllBut(
 					Fields.ContactKey,
 					Fields.Email
@@ -210,7 +210,7 @@ namespace TelveTro.PracticeMobileCs.Support
 			// entry. With a single date, this pair alone sums everything on or before it.
 			yield return new FieldReference("label_" + (dates.Length - 1)).DefinedAs(dates[dates.Length - 1].ToString("d", formatProvider));
 			yield return new FieldReference("value_" + (dates.Length - 1)).DefinedAs(
-				Expression.Sum(Expression.IfThenElse((Expression)Fields.EntryDate <= dates[dates.Length - 1],
+				Expression.Sum(Expression.IfThenElse(Fields.EntryDate <= dates[dates.Length - 1],
 					Fields.Amount,
 					0.00M
 				))

@@ -16,28 +16,28 @@ namespace TelveTro.PracticeMobileCs.Support
             // and year bounds, so each later entry row can be compared against them.
             var expr = Expression.TrueTable
                 .Extend(todayDate, DateTime.Today)
-                .Join(((Expression)Entities.Firm).DropAllBut(Fields.PeriodBeginDate, Fields.PeriodEndDate, Fields.YearBeginDate, Fields.YearEndDate));
+                .Join(Entities.Firm.DropAllBut(Fields.PeriodBeginDate, Fields.PeriodEndDate, Fields.YearBeginDate, Fields.YearEndDate));
 
             Expression MakePeriodCondition(Expression beginDate, Expression endDate, Expression value)
             {
                 // Rows outside the period add 0 rather than being dropped, so all twelve totals
                 // come from one summary pass. Both ends of the period are included.
-                return Expression.Sum(Expression.IfThenElse(((Expression)Fields.EntryDate).Between(beginDate, endDate), value, 0M));
+                return Expression.Sum(Expression.IfThenElse(Fields.EntryDate.Between(beginDate, endDate), value, 0M));
             }
 
             Expression MakeTodayCondition(Expression value)
             {
                 // Compares against the date captured when the query is built, not when it runs, so
                 // a query kept past midnight still totals the earlier day.
-                return Expression.Sum(Expression.IfThenElse((Expression)Fields.EntryDate == (Expression)todayDate, value, 0M));
+                return Expression.Sum(Expression.IfThenElse(Fields.EntryDate == todayDate, value, 0M));
             }
 
             // Only entries inside the year survive, so the year totals are plain sums, while the
             // period and today totals pick their own rows from that same set.
             expr = expr
                 .Join(Entities.ClientDateCache)
-                .Restrict((Expression)Fields.EntryDate >= (Expression)Fields.YearBeginDate)
-                .Restrict((Expression)Fields.EntryDate <= (Expression)Fields.YearEndDate)
+                .Restrict(Fields.EntryDate >= Fields.YearBeginDate)
+                .Restrict(Fields.EntryDate <= Fields.YearEndDate)
                 .SummarizeBy(
 
                 _ytdProduced.DefinedAs(Expression.Sum(Fields.Produced)),

@@ -565,7 +565,7 @@ namespace TelveTro.PracticeMobileCs.Support
 			{
 				// Null UTC values stay null; other values are converted. The time zone is looked
 				// up once per row.
-				row[columnName] = row.IsNull(utcColumnName) ? DBNull.Value : (object)ConvertToLocalTime(dataService, row.Field<DateTime>(utcColumnName));
+				row[columnName] = row.IsNull(utcColumnName) ? DBNull.Value : ConvertToLocalTime(dataService, row.Field<DateTime>(utcColumnName));
 			}
 			// Commits the converted values so the rows are not left marked as modified.
 			table.AcceptChanges();

@@ -92,7 +92,7 @@ namespace TelveTro.PracticeMobileCs.Support
                     .Extend(Fields.ElapsedSeconds, false)
                     .Extend(new FieldReference("total_time"), false);
             // The post-processor needs the language and time settings from the same data service.
-            return new MobileCsTableQuery(StaffActiveTimersQueryName, expression, new OrderingListElement[] { (Expression) netStaffLogin }, GetActiveTimersPostProcessor(dataService));
+            return new MobileCsTableQuery(StaffActiveTimersQueryName, expression, new OrderingListElement[] { netStaffLogin }, GetActiveTimersPostProcessor(dataService));
         }
 
         [NotNull]

@@ -39,7 +39,7 @@ namespace TelveTro.Practice.Presentation.Main {
             // Only rows with UserVisible "Y" are loaded, so rows already dismissed never reach the
             // grid.
             adapter.Fill(dataSet,
-                         (Expression)Fields.UserVisible == (Expression)"Y");
+                         Fields.UserVisible == (Expression)"Y");
             // No row filter; sorted by version and then by key, so ties keep a stable order. The
             // copy text follows this order.
             this._warnings = new

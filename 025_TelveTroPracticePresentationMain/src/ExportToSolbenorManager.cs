@@ -32,7 +32,7 @@ namespace TelveTro.Practice.Presentation.Main
         /// it is not present in the registry.</returns>
         private static string GetValue()
         {
-            var path = AppConfigFile.GetKeyData("ExportToSolbenorPath", (string)null);
+            var path = AppConfigFile.GetKeyData("ExportToSolbenorPath", null);
             
             // The configured path overrides the registry only if the file exists there. Otherwise
             // the registry is used.

@@ -455,7 +455,7 @@ namespace TelveTro.Practice.Presentation.Main
         {
             // Reads the distinct versions of user-visible change-log entries. An empty result
             // shows no warning.
-            var connectedDataRows = ((ICommonDataService) ServiceManager.CurrentDataService)
+            var connectedDataRows = ServiceManager.CurrentDataService
                 .QueryTable(Entities.UpdateDataChangeLog
                                 .Restrict(Fields.UserVisible == "Y")
                                 .DropAllBut(Fields.Version)

@@ -108,9 +108,9 @@ namespace TelveTro.Practice.Presentation.Main
                 Rectangle bounds = Bounds;
                 // An empty saved location or size means nothing was saved, so the form's current
                 // value is kept.
-                if (((Point)mainAppSettings.Location).Equals(Point.Empty) == false)
+                if (mainAppSettings.Location.Equals(Point.Empty) == false)
                     bounds.Location = mainAppSettings.Location;
-                if (((Size)mainAppSettings.Size).Equals(Size.Empty) == false)
+                if (mainAppSettings.Size.Equals(Size.Empty) == false)
                     bounds.Size = mainAppSettings.Size;
                 // The saved bounds are applied only if they are valid for the current monitors, so
                 // the window does not open off-screen.

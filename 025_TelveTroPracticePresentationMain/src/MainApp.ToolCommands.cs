@@ -307,7 +307,7 @@ namespace TelveTro.Practice.Presentation.Main
                                                                                                              new FileTransferSetupFormData
                                                                                                                  {
                                                                                                                      FileTransferType = FileTransferType.FileRequest,
-                                                                                                                     StaffKey = ((ICommonDataService)ServiceManager.CurrentDataService).Authorization.StaffKey
+                                                                                                                     StaffKey = ServiceManager.CurrentDataService.Authorization.StaffKey
                                                                                                                  }
                                                                                                      }.Show(),
                                                      CreateButtonTool("FileRequestFilesFromContact", () => { return StringFormatter.Format(MainStrings.MainApp_FileRequestFilesFromContactMenu, _glossaryTerms.GetGlossaryTerm(CustomTerm.Contact).Singular); }, "File")))),
@@ -318,7 +318,7 @@ namespace TelveTro.Practice.Presentation.Main
                                              Privilege(Privileges.CSP_Data_FileTrans_Send,
                                                  ClickAction(
                                                      (MainApp mainApp) => new FileTransferSetupForm
-                                                                              {DataSource = new FileTransferSetupFormData {FileTransferType = FileTransferType.Send, StaffKey = ((ICommonDataService)ServiceManager.CurrentDataService).Authorization.StaffKey}, StartPosition = FormStartPosition.CenterParent}.Show(),
+                                                                              {DataSource = new FileTransferSetupFormData {FileTransferType = FileTransferType.Send, StaffKey = ServiceManager.CurrentDataService.Authorization.StaffKey}, StartPosition = FormStartPosition.CenterParent}.Show(),
                                                      CreateButtonTool("FileSendFilesToContact", () => { return StringFormatter.Format(MainStrings.MainApp_FileSentFilesToContactMenu, _glossaryTerms.GetGlossaryTerm(CustomTerm.Contact).Singular); }, "File")))),
                                          CreatePopupMenuTool("Format", () => { return MainStrings.MainApp_FormatMenu; }, "ReportDesign"),
                                          CreatePopupMenuTool("FormatAlign", () => { return MainStrings.MainApp_FormatAlignMenu; }, "ReportDesign"),

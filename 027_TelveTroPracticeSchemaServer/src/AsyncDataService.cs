@@ -369,7 +369,7 @@ namespace TelveTro.PracticeSchema.Server
         public string ExpressionToQueryText(Expression expr)
         {
             // Runs on the calling thread without the background executor.
-            return (((ICommonDataService) ForwardService).ExpressionToQueryText(expr));
+            return (ForwardService.ExpressionToQueryText(expr));
         }
 
         /// <summary>
@@ -391,7 +391,7 @@ namespace TelveTro.PracticeSchema.Server
         /// </returns>
         public DateTime GetCurrentUtcTimestamp()
         {
-            return DataServiceOperationBase.ExecuteAsynchronously(() => ((ICommonDataService)ForwardService).GetCurrentUtcTimestamp());
+            return DataServiceOperationBase.ExecuteAsynchronously(() => ForwardService.GetCurrentUtcTimestamp());
         }
 
         /// <summary>
@@ -407,7 +407,7 @@ namespace TelveTro.PracticeSchema.Server
         public IAppLock ObtainAppLock(string resourceName, AppLockMode lockMode, int millisecondsTimeout)
         {
             return DataServiceOperationBase.ExecuteAsynchronously(()
-                => ((ICommonDataService)ForwardService).ObtainAppLock(resourceName, lockMode, millisecondsTimeout));
+                => ForwardService.ObtainAppLock(resourceName, lockMode, millisecondsTimeout));
         }
 
         /// <summary>
@@ -417,7 +417,7 @@ namespace TelveTro.PracticeSchema.Server
         public ICollection<string> CheckAllConstraints(bool executeTriggeredActions)
         {
             return DataServiceOperationBase.ExecuteAsynchronously(()
-                => ((ICommonDataService)ForwardService).CheckAllConstraints(executeTriggeredActions));
+                => ForwardService.CheckAllConstraints(executeTriggeredActions));
         }
 
         /// <summary>
@@ -433,7 +433,7 @@ namespace TelveTro.PracticeSchema.Server
         public int AllocateUniqueIdentifier(IEntity entity)
         {
             return DataServiceOperationBase.ExecuteAsynchronously(
-                () => ((ICommonDataService)ForwardService).AllocateUniqueIdentifier(entity));
+                () => ForwardService.AllocateUniqueIdentifier(entity));
         }
 
         /// <summary>
@@ -476,7 +476,7 @@ namespace TelveTro.PracticeSchema.Server
                 {
                     // Do the update
                     DataSetTools.ClearErrors(dataSet);
-                    resultDataSet = ((ICommonDataService)ForwardService).Update(dataSet);
+                    resultDataSet = ForwardService.Update(dataSet);
                     // A null result is reported to the executor as false and leaves resultDataSet
                     // null, so the caller then receives null.
                     if (resultDataSet == null)
@@ -532,7 +532,7 @@ namespace TelveTro.PracticeSchema.Server
             {
                 // Do the update:
                 DataSetTools.ClearErrors(dataSet);
-                ((ICommonDataService) ForwardService).Update2(dataSet);
+                ForwardService.Update2(dataSet);
                 ThrowOnFallThroughError(dataSet);
                 return true;
             },
@@ -574,7 +574,7 @@ namespace TelveTro.PracticeSchema.Server
         /// </returns>
         public DataSet PrepareReports(DataSet reportInformation, DataSet context)
         {
-            return DataServiceOperationBase.ExecuteAsynchronously(() => ((IReportService)ForwardService).PrepareReports(reportInformation, context));
+            return DataServiceOperationBase.ExecuteAsynchronously(() => ForwardService.PrepareReports(reportInformation, context));
         }
 
         /// <summary>
@@ -607,7 +607,7 @@ namespace TelveTro.PracticeSchema.Server
                 DataSetTools.ClearErrors(updateData);
                 try
                 {
-                    return ((IReportService)ForwardService).PrepareReports(updateData, reportInformation, context);
+                    return ForwardService.PrepareReports(updateData, reportInformation, context);
                 }
                 catch (ReportUpdateDataException exception)
                 {
@@ -646,7 +646,7 @@ namespace TelveTro.PracticeSchema.Server
             // The adapter is created on the background thread and then wrapped so that its later
             // fills also run there.
             var adapter = DataServiceOperationBase.ExecuteAsynchronously(()
-                => ((ICommonDataService)ForwardService).CreateDataAdapter(modelDataSet,
+                => ForwardService.CreateDataAdapter(modelDataSet,
                     topTableName, preferSmallQueries, lineNumber, memberName, filePath));
             return new AsyncDataAdapter(adapter);
         }
@@ -681,7 +681,7 @@ namespace TelveTro.PracticeSchema.Server
         public override DataSet QueryTables(IEnumerable<TableQuery> queries, int lineNumber = 0, string memberName = "<unknown>", string filePath = "<unknown>")
         {
             return DataServiceOperationBase.ExecuteAsynchronously(
-                () => ((ICommonDataService)ForwardService).QueryTables(queries, lineNumber, memberName, filePath));
+                () => ForwardService.QueryTables(queries, lineNumber, memberName, filePath));
         }
 
         /// <summary>
@@ -711,7 +711,7 @@ namespace TelveTro.PracticeSchema.Server
             // Creation runs in the background; each returned table is then replaced in place by a
             // wrapper, so the returned list must allow element assignment.
             var syncTables = DataServiceOperationBase.ExecuteAsynchronously(() =>
-                ((ICommonDataService)ForwardService).CreateTemporaryTables(tableQueries, characteristicsLists));
+                ForwardService.CreateTemporaryTables(tableQueries, characteristicsLists));
             for (int i = 0; i < syncTables.Count; i++)
             {
                 syncTables[i] = new AsyncTemporaryTable(syncTables[i]);
@@ -740,7 +740,7 @@ namespace TelveTro.PracticeSchema.Server
         /// <returns>An expression with constant values derived from filter row. Never <c>null</c>.</returns>
         public Expression FilterToExpression(FilterConfigurationDataSet.FilterRow filter)
         {
-            return DataServiceOperationBase.ExecuteAsynchronously(() => ((ICommonDataService) ForwardService).FilterToExpression(filter));
+            return DataServiceOperationBase.ExecuteAsynchronously(() => ForwardService.FilterToExpression(filter));
         }
 
         /// <summary>
@@ -752,7 +752,7 @@ namespace TelveTro.PracticeSchema.Server
         [CanBeNull]
         public CommonScalarType FilterLineDisplayMemberDataType([NotNull] FilterConfigurationDataSet.FilterBaseTypeRow baseType, [CanBeNull] FilterConfigurationDataSet.FilterRangeTypeRow rangeType)
         {
-            return DataServiceOperationBase.ExecuteAsynchronously(() => ((ICommonDataService)ForwardService).FilterLineDisplayMemberDataType(baseType, rangeType));
+            return DataServiceOperationBase.ExecuteAsynchronously(() => ForwardService.FilterLineDisplayMemberDataType(baseType, rangeType));
         }
 
         /// <summary>
@@ -768,7 +768,7 @@ namespace TelveTro.PracticeSchema.Server
         {
             // Runs on the calling thread; an out parameter cannot be assigned from inside the
             // lambda passed to the executor.
-            return ((ICommonDataService)ForwardService).TryGetEntity(name, out entity);
+            return ForwardService.TryGetEntity(name, out entity);
         }
 
         /// <summary>
@@ -792,7 +792,7 @@ namespace TelveTro.PracticeSchema.Server
         /// </returns>
         public AuthorizationToken Authorization
         {
-            get { return ((ICommonDataService)ForwardService).Authorization; }
+            get { return ForwardService.Authorization; }
         }
 
         private IDataService ForwardService

@@ -42,7 +42,7 @@ namespace TelveTro.Common.Dashboard
 
 			// Because we have attached this 'UIElement' onto an 'UltraTabControl', we
 			//  should look for a handler on the Parent of the 'UltraTabControl'.
-		    var targetCtrl = ((Control)tab.TabControl).Parent as TabbedDashboardScreenBase;
+		    var targetCtrl = tab.TabControl.Parent as TabbedDashboardScreenBase;
             // When the tab control is not hosted directly in a TabbedDashboardScreenBase, the
             // click is consumed and no tab is deleted.
             if( targetCtrl != null )

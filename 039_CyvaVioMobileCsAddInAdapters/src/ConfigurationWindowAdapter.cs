@@ -39,7 +39,7 @@ namespace CyvaVio.MobileCs.AddInAdapters
         [SecurityPermission(SecurityAction.Demand, Flags = SecurityPermissionFlag.UnmanagedCode)]
         public IntPtr GetHandle()
         {
-            return FrameworkElementAdapters.ViewToContractAdapter((FrameworkElement)view).GetHandle();
+            return FrameworkElementAdapters.ViewToContractAdapter(view).GetHandle();
         }
 
         public string Configuration

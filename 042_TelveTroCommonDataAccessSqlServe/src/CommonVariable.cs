@@ -37,7 +37,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         {
             get
             {
-                return (FormatBase)null;
+                return null;
             }
         }
 
@@ -58,7 +58,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 if (this._dataColumnExpression == null)
                 {
                     Dictionary<string, string> dataColumnExpressionMapper = this.CommonFormulaEngine.VariableStringRepresentationToDataColumnExpression;
-                    if (!dataColumnExpressionMapper.TryGetValue(InvariantCulture.ToLower(((FormulaItemBase)this).StringRepresentation), out this._dataColumnExpression))
+                    if (!dataColumnExpressionMapper.TryGetValue(InvariantCulture.ToLower(this.StringRepresentation), out this._dataColumnExpression))
                         this.BuildDataColumnExpressionForced(dataColumnExpressionMapper);
                 }
                 return this._dataColumnExpression;
@@ -95,7 +95,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // passes here.
             if (this._dataColumnExpression == null)
                 throw new InvalidOperationException(StringFormatter.Format("[{0}].BuildDataColumnExpression() == null", this.VariableName));
-            string key = InvariantCulture.ToLower(((FormulaItemBase)this).StringRepresentation);
+            string key = InvariantCulture.ToLower(this.StringRepresentation);
             // A map passed in is always written to; with none, the engine's map is used and
             // written only when the key is new, because Add throws on duplicates.
             int num = dataColumnExpressions != null ? 1 : 0;
@@ -112,7 +112,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             if (this.CommonFormulaEngine.UseCoalesceDefault && this._useCoalesceDefault && (this.GotDataColumnExpression() && this.DatabaseVariableAttribute != null))
             {
                 Func<CultureInfo, string> getCoalesceDefault = this.DatabaseVariableAttribute.GetCoalesceDefault;
-                string coalesceDefaultText = getCoalesceDefault != null ? getCoalesceDefault(this.LanguageInfo) : (string)null;
+                string coalesceDefaultText = getCoalesceDefault != null ? getCoalesceDefault(this.LanguageInfo) : null;
                 if (!string.IsNullOrEmpty(coalesceDefaultText))
                     this._dataColumnExpression = StringFormatter.Format("coalesce({0}, {1})", this._dataColumnExpression, coalesceDefaultText);
             }
@@ -160,7 +160,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             }
             catch
             {
-                return (object)null;
+                return null;
             }
         }
 
@@ -174,7 +174,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
         public static SqlDbType? GetDataType(string variable, FormulaEngine engine)
         {
-            using (TextWithFormulas twf = new TextWithFormulas(variable, (FormatBase)new GeneralFormat(), engine))
+            using (TextWithFormulas twf = new TextWithFormulas(variable, new GeneralFormat(), engine))
             {
                 return (CommonVariable.GetSingleParsedFormulaSafely(twf, engine.LanguageInfo) as CommonVariable)?.GetDataType();
             }
@@ -182,13 +182,13 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
         public static string GetDataColumnExpression(string variable, FormulaEngine engine)
         {
-            using (TextWithFormulas twf = new TextWithFormulas(variable, (FormatBase)new GeneralFormat(), engine))
+            using (TextWithFormulas twf = new TextWithFormulas(variable, new GeneralFormat(), engine))
                 return ((CommonVariable)CommonVariable.GetSingleParsedFormula(twf, engine.LanguageInfo)).DataColumnExpression;
         }
 
         internal static void GetDataColumnExpressionAndChildTableLink(string variable, FormulaEngine engine, out string dataColumnExpression, out ChildTableLink childTableLink)
         {
-            using (TextWithFormulas twf = new TextWithFormulas(variable, (FormatBase)new GeneralFormat(), engine))
+            using (TextWithFormulas twf = new TextWithFormulas(variable, new GeneralFormat(), engine))
             {
                 CommonVariable singleParsedFormula = (CommonVariable)CommonVariable.GetSingleParsedFormula(twf, engine.LanguageInfo);
                 dataColumnExpression = singleParsedFormula.DataColumnExpression;
@@ -200,7 +200,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     childTableLink = parameter.BuildChildTableLink();
                 }
                 else
-                    childTableLink = (ChildTableLink)null;
+                    childTableLink = null;
             }
         }
 

@@ -18,7 +18,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         private readonly ScalarSqlTextGenerator _wherePredicate;
 
         public DegenerateSelectSqlTextGenerator()
-          : this(0, new SinglyLinkedList<SymbolColumnBinding>(), (ScalarSqlTextGenerator)null)
+          : this(0, new SinglyLinkedList<SymbolColumnBinding>(), null)
         {
         }
 
@@ -70,7 +70,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             SymbolColumnBinding columnBinding = this.GetColumnBinding(oldName);
             SinglyLinkedList<SymbolColumnBinding> columns = this._columns.Substitute((SymbolColumnBinding)new SymbolColumnBinding(newName, columnBinding.ReferenceGenerator), (Func<SymbolColumnBinding, bool>)(x => x.Name == oldName), new int?(1));
             // The new instance carries this one's correlation name suffix over.
-            return (ExtensibleQuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator(this.LastCorrelationNameSuffixUsed, columns, this._wherePredicate);
+            return new DegenerateSelectSqlTextGenerator(this.LastCorrelationNameSuffixUsed, columns, this._wherePredicate);
         }
 
         public override ExtensibleQuerySqlTextGenerator Extend(Symbol name, ScalarSqlTextGenerator definition)
@@ -78,7 +78,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             SymbolColumnBinding newColumnBinding = new SymbolColumnBinding(name, definition);
             // The new column goes to the front of the list, so the most recently added column
             // comes first in the SELECT list.
-            return (ExtensibleQuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator(definition.LastCorrelationNameSuffixUsed, this._columns.Prepend(newColumnBinding), this._wherePredicate);
+            return new DegenerateSelectSqlTextGenerator(definition.LastCorrelationNameSuffixUsed, this._columns.Prepend(newColumnBinding), this._wherePredicate);
         }
 
         public override ExtensibleQuerySqlTextGenerator Drop(IEnumerable<Symbol> columns)
@@ -95,8 +95,8 @@ namespace TelveTro.Common.DataAccess.SqlServer
             ScalarSqlTextGenerator wherePredicate = this._wherePredicate;
             // A second predicate is combined with AND onto the existing one, so repeated calls
             // accumulate; the suffix is the larger of the two predicates' suffixes.
-            ScalarSqlTextGenerator scalarSqlTextGenerator = wherePredicate != null ? new ScalarSqlTextGenerator(Math.Max(wherePredicate.LastCorrelationNameSuffixUsed, predicate.LastCorrelationNameSuffixUsed), InvariantCulture.Format("{0} AND {1}", (object)wherePredicate.GetPredicateText(), (object)predicate.GetPredicateText()), CommonScalarType.GetMutualSuperType(wherePredicate.ScalarType, predicate.ScalarType), this._wherePredicate.ReferencedBindings.Union<ISymbolValueBinding>((IEnumerable<ISymbolValueBinding>)predicate.ReferencedBindings), true, wherePredicate.IsConstantExpression && predicate.IsConstantExpression) : predicate;
-            return (QuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator(predicate.LastCorrelationNameSuffixUsed, this._columns, scalarSqlTextGenerator);
+            ScalarSqlTextGenerator scalarSqlTextGenerator = wherePredicate != null ? new ScalarSqlTextGenerator(Math.Max(wherePredicate.LastCorrelationNameSuffixUsed, predicate.LastCorrelationNameSuffixUsed), InvariantCulture.Format("{0} AND {1}", wherePredicate.GetPredicateText(), predicate.GetPredicateText()), CommonScalarType.GetMutualSuperType(wherePredicate.ScalarType, predicate.ScalarType), this._wherePredicate.ReferencedBindings.Union<ISymbolValueBinding>(predicate.ReferencedBindings), true, wherePredicate.IsConstantExpression && predicate.IsConstantExpression) : predicate;
+            return new DegenerateSelectSqlTextGenerator(predicate.LastCorrelationNameSuffixUsed, this._columns, scalarSqlTextGenerator);
         }
 
         public override IEnumerable<ISymbolValueBinding> ReferencedBindings

@@ -18,7 +18,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         private bool _needsEvaluation = true;
 
         public FieldFormula(string fieldName, string formulaText, CommonFormulaEngine engine)
-          : this(fieldName, (string)null, formulaText, engine)
+          : this(fieldName, null, formulaText, engine)
         {
         }
 
@@ -26,7 +26,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         {
             this._fieldName = fieldName;
             this._aggregateFunction = aggregateFunction;
-            this._textWithFormulas = new TextWithFormulas(formulaText, (FormatBase)new GeneralFormat(), (FormulaEngine)engine);
+            this._textWithFormulas = new TextWithFormulas(formulaText, new GeneralFormat(), engine);
         }
 
         ~FieldFormula()
@@ -37,7 +37,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         public void Dispose()
         {
             this.Dispose(true);
-            GC.SuppressFinalize((object)this);
+            GC.SuppressFinalize(this);
         }
 
         protected virtual void Dispose(bool disposing)
@@ -54,7 +54,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 if (disposing)
                 {
                     this._textWithFormulas.Dispose();
-                    this._textWithFormulas = (TextWithFormulas)null;
+                    this._textWithFormulas = null;
                 }
             }
             finally
@@ -69,7 +69,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         private void CheckForDisposal()
         {
             if (this._isDisposed)
-                throw new ObjectDisposedException((string)null);
+                throw new ObjectDisposedException(null);
         }
 
         public string FieldName

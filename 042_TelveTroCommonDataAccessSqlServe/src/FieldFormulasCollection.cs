@@ -44,7 +44,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         {
             get
             {
-                return (object)this;
+                return this;
             }
         }
 
@@ -55,12 +55,12 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
         public IEnumerator GetEnumerator()
         {
-            return (IEnumerator)new FieldFormulasCollection.Enumerator(this);
+            return new FieldFormulasCollection.Enumerator(this);
         }
 
         public void Add(FieldFormula fieldFormula)
         {
-            this._fieldFormulas.Add((object)fieldFormula);
+            this._fieldFormulas.Add(fieldFormula);
         }
 
         public void Clear()
@@ -70,7 +70,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
         public void Remove(FieldFormula fieldFormula)
         {
-            this._fieldFormulas.Remove((object)fieldFormula);
+            this._fieldFormulas.Remove(fieldFormula);
         }
 
         public void RemoveAt(int index)
@@ -106,7 +106,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             {
                 get
                 {
-                    return (object)this._fieldFormulas[this._position];
+                    return this._fieldFormulas[this._position];
                 }
             }
 

@@ -36,17 +36,17 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 if (!singleList.IsEmpty())
                 {
                     Symbol first = singleList.First as Symbol;
-                    if ((object)first == (object)Symbols.Constant)
+                    if (first == Symbols.Constant)
                     {
                         // Inside Constant the wrapper is dropped and its content is rewritten with
                         // the varying flag off; the binding is restored when the using block ends.
                         using (this._parameterizing.BoundTo(false))
                             obj1 = this.MaybeRewriteForm(singleList.Second);
                     }
-                    else if ((object)first == (object)Symbols.Varying)
+                    else if (first == Symbols.Varying)
                     {
                         if (this._resultCache == null)
-                            this._resultCache = (IDictionary<object, object>)new Dictionary<object, object>();
+                            this._resultCache = new Dictionary<object, object>();
                         // Varying forms are cached by the form object, so the same form rewrites
                         // once and shares one result.
                         if (!this._resultCache.TryGetValue(form, out obj1))
@@ -58,7 +58,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                             }
                         }
                     }
-                    else if ((object)first == (object)Symbols.In)
+                    else if (first == Symbols.In)
                         obj1 = this.MaybeRewriteInPredicate(singleList);
                     else
                         obj1 = base.MaybeRewriteForm(form);
@@ -77,11 +77,11 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // Short IN lists stay inline, each argument rewritten on its own; a limit of 0 sends
             // every non-empty list on to the table check.
             if (source.Count() <= this._maxInlineInArguments)
-                return SingleList.MaybeNewListWithTail(list, (object)Symbols.In, obj1, rest);
-            CommonScalarType commonScalarType = CommonScalarType.InferTypeOfValues((IEnumerable)source);
+                return SingleList.MaybeNewListWithTail(list, Symbols.In, obj1, rest);
+            CommonScalarType commonScalarType = CommonScalarType.InferTypeOfValues(source);
             // Lists of strings, or values with no common type, stay inline.
             if (commonScalarType == null || commonScalarType.ClrType == typeof(string))
-                return SingleList.MaybeNewListWithTail(list, (object)Symbols.In, obj1, rest);
+                return SingleList.MaybeNewListWithTail(list, Symbols.In, obj1, rest);
             DataTable dataTable = InvariantCulture.NewDataTable("values");
             dataTable.Columns.Add(commonScalarType.MakeAppropriateDataColumn("v"));
             dataTable.BeginLoadData();
@@ -94,8 +94,8 @@ namespace TelveTro.Common.DataAccess.SqlServer
             dataTable.EndLoadData();
             // The allocator may decline the table by returning null, and the inline list is used
             // instead.
-            Symbol valueSymbol = _symbolAllocator((object)dataTable, true);
-            return ((object)valueSymbol == null) ? SingleList.MaybeNewListWithTail(list, (object)Symbols.In, obj1, rest) : SingleList.Make((object)Symbols.In, obj1, (object)valueSymbol);
+            Symbol valueSymbol = _symbolAllocator(dataTable, true);
+            return (valueSymbol == null) ? SingleList.MaybeNewListWithTail(list, Symbols.In, obj1, rest) : SingleList.Make(Symbols.In, obj1, valueSymbol);
         }
 
         private object MaybeRewriteAtom(object atom)

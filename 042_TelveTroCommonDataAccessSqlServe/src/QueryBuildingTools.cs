@@ -105,7 +105,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             {
                 var parameter = command.CreateParameter();
                 parameter.ParameterName = pair.Key;
-                parameter.Value = pair.Value ?? (object) DBNull.Value;
+                parameter.Value = pair.Value ?? DBNull.Value;
                 command.Parameters.Add(parameter);
             }
         }

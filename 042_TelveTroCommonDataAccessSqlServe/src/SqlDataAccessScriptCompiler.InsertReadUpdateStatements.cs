@@ -25,7 +25,7 @@ namespace TelveTro.Common.DataAccess.SqlServer {
         script = script.MakeBatchVariableName(out batchName) ;
         var descriptor = MakeDescriptorForQueryExpression(initialValueGenerator, context, batchName) ;
         binding = new TSqlBinding.TableBinding(name, batchName, descriptor);
-        var sqlValues = ((ExtensibleQuerySqlTextGenerator)new SelectQuerySqlTextGenerator(initialValueGenerator))
+        var sqlValues = new SelectQuerySqlTextGenerator(initialValueGenerator)
          .DropAllBut(initialValueGenerator.ColumnNames)
          .GetQueryText(false);
         var inferredType = context.InferTableType(initialValueGenerator) ;

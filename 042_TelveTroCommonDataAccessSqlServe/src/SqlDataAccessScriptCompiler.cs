@@ -133,7 +133,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                                                                 (obj, scalar) =>
                 {
                     var sym = AllocateSymbolForLiteral(obj, scalar, generateSym);
-                    if ((object) sym == null) return null;
+                    if (sym == null) return null;
                     SingleList acons = SingleList.Make(sym, obj);
                     parameterizedLiteralDefinitions = SingleList.Prepend(acons, parameterizedLiteralDefinitions);
                     return sym;

@@ -341,7 +341,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
       while (!result.AccessibleBindings.IsEmpty)
         result = result.ReleaseVariable(result.AccessibleBindings.First);
 
-      return GetBatches(((IEnumerable<Chunk>) result._chunks).Reverse(), _options.MaxBatchParameters,
+      return GetBatches(result._chunks.Reverse(), _options.MaxBatchParameters,
         _options.TsqlMaxBatchSize);
     }
 

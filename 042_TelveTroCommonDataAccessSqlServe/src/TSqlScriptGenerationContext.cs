@@ -70,7 +70,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             var compilerStack = BindingSources.ToSinglyLinkedList();
             // The innermost binding source is popped first; with none, a degenerate select
             // supplies the FROM-less base for the expression.
-            var query = SqlCompiler.AsExtensibleQuery(compilerStack.IsEmpty ? (QuerySqlTextGenerator)new DegenerateSelectSqlTextGenerator() : compilerStack.Pop(), this)
+            var query = SqlCompiler.AsExtensibleQuery(compilerStack.IsEmpty ? new DegenerateSelectSqlTextGenerator() : compilerStack.Pop(), this)
                 .Extend(tempColumnName, generator)
                 .DropAllBut(new[] { tempColumnName });
             // Each outer source wraps the query built so far as a parenthesised scalar subquery,

@@ -180,7 +180,7 @@ namespace zenvovia
 
 			public global::System.Guid item_list_KEY { get => (global::System.Guid)this["item_list_KEY"]; set => this["item_list_KEY"] = value; }
 			public string name { get => this["name"] is DBNull ? null : (string)this["name"]; set => this["name"] = (object)value ?? DBNull.Value; }
-			public object value { get => this["value"] is DBNull ? null : (object)this["value"]; set => this["value"] = (object)value ?? DBNull.Value; }
+			public object value { get => this["value"] is DBNull ? null : this["value"]; set => this["value"] = value ?? DBNull.Value; }
 			public string string_value { get => this["string_value"] is DBNull ? null : (string)this["string_value"]; set => this["string_value"] = (object)value ?? DBNull.Value; }
 			public Item_listRow Item_listRow => (Item_listRow)GetParentRow("Item_list_Item_list_attributes");
 		}
@@ -206,7 +206,7 @@ namespace zenvovia
 
 			public global::System.Guid item_list_KEY { get => (global::System.Guid)this["item_list_KEY"]; set => this["item_list_KEY"] = value; }
 			public string name { get => this["name"] is DBNull ? null : (string)this["name"]; set => this["name"] = (object)value ?? DBNull.Value; }
-			public object value { get => this["value"] is DBNull ? null : (object)this["value"]; set => this["value"] = (object)value ?? DBNull.Value; }
+			public object value { get => this["value"] is DBNull ? null : this["value"]; set => this["value"] = value ?? DBNull.Value; }
 			public Item_listRow Item_listRow => (Item_listRow)GetParentRow("Item_list_Iskeyable_item_attributes");
 		}
 

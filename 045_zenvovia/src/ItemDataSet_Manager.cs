@@ -183,7 +183,7 @@ namespace zenvovia
                     return null;
                 }
 
-                m_ids.FillFrom ((long)itemID, r.sql_connection (), r.client_list_key ());
+                m_ids.FillFrom (itemID, r.sql_connection (), r.client_list_key ());
                 m_filledOnThisReader = true;
                 // Item 0 stands for the client root, so it never has a row and is never marked
                 // deleted.
@@ -212,7 +212,7 @@ namespace zenvovia
                     // recache.
                     m_knownLoadedAttributes[itemID] = true;
                     m_itemsToRecache.Remove (itemID);
-                    foreach (ItemDataSet.Item_listRow child in m_ids.children ((long)itemID))
+                    foreach (ItemDataSet.Item_listRow child in m_ids.children (itemID))
                     {
                         m_knownLoadedAttributes[child.item_list_id] = true;
                         m_itemsToRecache.Remove (child.item_list_id);
@@ -301,15 +301,15 @@ namespace zenvovia
             }
             if (null != o.m_knownDeletedItems)
             {
-                o.m_knownDeletedItems.Remove ((long)itemID);
+                o.m_knownDeletedItems.Remove (itemID);
             }
             if (null != o.m_knownLoadedAttributes)
             {
-                o.m_knownLoadedAttributes.Remove ((long)itemID);
+                o.m_knownLoadedAttributes.Remove (itemID);
             }
             // The id is queued so the next read of it, or of a parent listing it as a child,
             // reloads from the database instead of the cached row.
-            o.m_itemsToRecache.Add ((long)itemID);
+            o.m_itemsToRecache.Add (itemID);
         }
         public void recacheAttributes (IItemDataSet_Reader r, uint itemID)
         {
@@ -319,13 +319,13 @@ namespace zenvovia
                 return;
             }
 
-            if (o.m_knownDeletedItems.ContainsKey ((long)itemID))
+            if (o.m_knownDeletedItems.ContainsKey (itemID))
             {
                 return;
             }
             // False, unlike a missing entry, forces an attribute reload even when the cached item
             // already has attributes.
-            o.m_knownLoadedAttributes[(long)itemID] = false;
+            o.m_knownLoadedAttributes[itemID] = false;
         }
 
         public ItemDataSet.Item_listRow item_row (IItemDataSet_Reader r, uint itemID)
@@ -337,12 +337,12 @@ namespace zenvovia
             d.m_readers++;
             try
             {
-                if (d.m_knownDeletedItems.ContainsKey ((long)itemID))
+                if (d.m_knownDeletedItems.ContainsKey (itemID))
                 {
                     return null;
                 }
                 ItemDataSet.Item_listRow m_item;
-                if (d.m_itemsToRecache.Contains ((long)itemID))
+                if (d.m_itemsToRecache.Contains (itemID))
                 {
                     m_item = d.fill_item (r, itemID);
                 }
@@ -370,14 +370,14 @@ namespace zenvovia
             d.m_readers++;
             try
             {
-                if (d.m_knownDeletedItems.ContainsKey ((long)parentID))
+                if (d.m_knownDeletedItems.ContainsKey (parentID))
                 {
                     return null;
                 }
                 // This flag makes at most one deep fill of the parent happen per call, whatever
                 // the later checks find.
                 bool filled_this_read = false;
-                if (d.m_itemsToRecache.Contains ((long)parentID))
+                if (d.m_itemsToRecache.Contains (parentID))
                 {
                     filled_this_read = true;
                     d.fill_item (r, parentID);
@@ -401,7 +401,7 @@ namespace zenvovia
                 ItemDataSet.Item_listRow[] children = null;
                 if ((m_parent != null) || (0 == parentID))
                 {
-                    children = d.m_ids.children ((long)parentID, itemType);
+                    children = d.m_ids.children (parentID, itemType);
                     if (!filled_this_read)
                     {
                         if ((null == children) || (0 == children.Length))
@@ -420,7 +420,7 @@ namespace zenvovia
                                     // rather than re-querying children of a deleted item.
                                     if (null != deepLoad || parentID == 0)
                                     {
-                                        children = d.m_ids.children ((long)parentID, itemType);
+                                        children = d.m_ids.children (parentID, itemType);
                                     }
                                 }
                             }
@@ -446,7 +446,7 @@ namespace zenvovia
                             filled_this_read = true;
                             if (null != d.fill_item (r, parentID))
                             {
-                                children = d.m_ids.children ((long)parentID, itemType);
+                                children = d.m_ids.children (parentID, itemType);
                             }
                         }
                     }
@@ -468,7 +468,7 @@ namespace zenvovia
                     {
                         if (null != d.fill_item (r, parentID))
                         {
-                            children = d.m_ids.children ((long)parentID, itemType);
+                            children = d.m_ids.children (parentID, itemType);
                         }
                     }
                 }
@@ -493,12 +493,12 @@ namespace zenvovia
             d.m_readers++;
             try
             {
-                if (d.m_knownDeletedItems.ContainsKey ((long)itemID))
+                if (d.m_knownDeletedItems.ContainsKey (itemID))
                 {
                     return new ItemDataSet.Item_list_attributesRow[] { };
                 }
                 ItemDataSet.Item_listRow m_item;
-                if (d.m_itemsToRecache.Contains ((long)itemID))
+                if (d.m_itemsToRecache.Contains (itemID))
                 {
                     m_item = d.fill_item (r, itemID);
                 }
@@ -581,7 +581,7 @@ namespace zenvovia
             foreach (DataRow r2 in d.m_ids.Item_list.Select(filter))
             {
                 ItemDataSet.Item_listRow row = (ItemDataSet.Item_listRow)r2;
-                d.m_knownLoadedAttributes[((ItemDataSet.Item_listRow)row).item_list_id] = true;
+                d.m_knownLoadedAttributes[row.item_list_id] = true;
             }
         }
 
@@ -595,7 +595,7 @@ namespace zenvovia
             {
                 return;
             }
-            if (d.m_knownDeletedItems.ContainsKey ((long)itemID))
+            if (d.m_knownDeletedItems.ContainsKey (itemID))
             {
                 return;
             }

@@ -200,7 +200,7 @@ public class SQLConnector
 	{
 		if ((null == db_value) || (db_value.GetType() == typeof(DBNull)))
 		{
-			if (t == typeof(string)) return (string)"";
+			if (t == typeof(string)) return "";
 			return Activator.CreateInstance(t);
 		}
 		// Any long read as another type becomes uint and drops the high 32 bits. For example,
@@ -210,7 +210,7 @@ public class SQLConnector
 		if ((db_value.GetType() == typeof(int)) && (t == typeof(uint)))
 			return (uint)(int)db_value;
 		if (t == typeof(string) && db_value.GetType() == typeof(Guid))
-			return (string)("{" + db_value.ToString() + "}");
+			return "{" + db_value.ToString() + "}";
 		if (t == typeof(SByte) && db_value.GetType() == typeof(Boolean))
 			return (SByte)((Boolean)db_value ? 1 : 0);
 		return db_value;

@@ -1232,7 +1232,7 @@ namespace zenvovia
                             add_in_param<String>(cmdItemDataGet, "@attributes", attributesAsXML(field_descrs, field_data));
                             // Asks the procedure to reset the slice's stored attributes before
                             // applying this call's set.
-                            add_in_param<sbyte>(cmdItemDataGet, "@reset_attributes", (sbyte)1);
+                            add_in_param<sbyte>(cmdItemDataGet, "@reset_attributes", 1);
                             SqlParameter prmGuid = add_out_param<Guid>(cmdItemDataGet, "@slice_data_KEY");
 
                             cmdItemDataGet.ExecuteNonQuery();

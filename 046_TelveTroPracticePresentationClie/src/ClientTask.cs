@@ -186,7 +186,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement {
 			IDataService dataService = _dataService.Clone();
 			// Contacts are restricted by the multiple-office view rule as well as by client, so a
 			// client the user can see may still show fewer contacts.
-			dataSet.Merge(((ICommonDataService)dataService).QueryTable("Contact", ClientContactBaseExpression
+			dataSet.Merge(dataService.QueryTable("Contact", ClientContactBaseExpression
 				.Restrict(Fields.ClientKey == clientKey & Contact.GetMultipleOfficeViewRestriction(dataService))
 				.LeftJoinCustomFieldValues(contactCustomFieldInfo, Fields.ContactKey))
 				);

@@ -256,9 +256,9 @@ namespace TelveTro.Practice.Presentation.ClientManagement
             var canceled = false;
 
             var clientSetupFacade = new ClientSetupFacade();
-            ((SetupFacade)clientSetupFacade).Initialize();
+            clientSetupFacade.Initialize();
 
-            var clientTable = ((DataSet)clientSetupFacade).Tables["Client"];
+            var clientTable = clientSetupFacade.Tables["Client"];
 
             // ExpectedCount covers every requested key, but ProcessedCount counts only keys whose
             // row was found, so the two can differ.
@@ -310,7 +310,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
                         // The portal restrictions must be read before Delete, while the client row
                         // and its contact data are still loaded.
                         var contactKey = clientRow.Field<int>("contact_KEY");
-                        var contactRestriction = ContactSetupFacade.GetClientRestrictionFromContact(((DataSet)clientSetupFacade).Tables["Contact"], contactKey);
+                        var contactRestriction = ContactSetupFacade.GetClientRestrictionFromContact(clientSetupFacade.Tables["Contact"], contactKey);
                         var mappingRestriction = ContactSetupFacade.GetClientMappingRestrictionFromClient(clientRow);
                         //Find any restrictions that this client may have had on portal users pre-delete
                         oldClientRestriction = contactRestriction | mappingRestriction;
@@ -319,7 +319,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
                     //Delete client
                     if (!clientSetupFacade.Delete(clientKey, target))
                     {
-                        errorMessage = DataSetTools.GetFirstError((DataSet)clientSetupFacade);
+                        errorMessage = DataSetTools.GetFirstError(clientSetupFacade);
                     }
                     else
                     {

@@ -38,7 +38,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
             // background function.
             var dataService = this._dataService.Clone();
 
-            var customFields = (DataTable)dataService.QueryTable("Custom_Field",
+            var customFields = dataService.QueryTable("Custom_Field",
                                                                PSEntities.CustomField.Restrict(
                                                                    PSFields.TableInformationKey ==
                                                                    PracticeSchema.TableInfo.Contact
@@ -71,7 +71,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
             var additionalContactExpression = AdditionalContactViewInfo.ViewExpression
                                                                         .Restrict(PSFields.ContactKey.In(contactExpression.DropAllBut(PSFields.ContactKey))
                                                                         );
-            var ds = (DataSet)dataService.QueryTables(
+            var ds = dataService.QueryTables(
                 new TableQuery("Contact", contactExpression),
                 new TableQuery("Additional_Contact", additionalContactExpression));
 
@@ -120,7 +120,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
             {
                 var dataService = this._dataService.Clone();
 
-                var customFields = (DataTable)dataService.QueryTable("Custom_Field",
+                var customFields = dataService.QueryTable("Custom_Field",
                                                                    PSEntities.CustomField.Restrict(
                                                                        PSFields.TableInformationKey ==
                                                                        PracticeSchema.TableInfo.Contact
@@ -135,7 +135,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
                                                                   dataService.LanguageProvider.Language,
                                                                   "Custom_Value");
 
-                var ds = (DataSet)dataService.QueryTables(
+                var ds = dataService.QueryTables(
                     new TableQuery("Contact",
                         BaseExpression
                            .LeftJoinCustomFieldValues(cfvInfo, PSFields.ContactKey)

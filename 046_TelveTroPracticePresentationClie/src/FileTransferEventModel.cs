@@ -114,7 +114,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement
             // Keeps only the event table's own columns, then left-joins the file transfer
             // expression on FileTransferKey, so events without a matching transfer are still
             // returned.
-            return ((Expression)Entities.FileTransferEvent).DropAllBut(FileTransferEventEntity.Instance.ColumnsAsFieldReferences(true))
+            return Entities.FileTransferEvent.DropAllBut(FileTransferEventEntity.Instance.ColumnsAsFieldReferences(true))
                 .LeftJoin(FileTransferModel.GetExpression(dataService), Fields.FileTransferKey);
         }
     }

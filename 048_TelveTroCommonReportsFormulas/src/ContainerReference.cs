@@ -99,7 +99,7 @@ namespace TelveTro.Common.Reports.Formulas
                 {
                     return false;
                 }
-                if ((object)FormulaContainer == ReferencedContainer)
+                if (FormulaContainer == ReferencedContainer)
                 {
                     return true;
                 }
@@ -185,7 +185,7 @@ namespace TelveTro.Common.Reports.Formulas
         /// </summary>
         public void SetNewReferencedContainer(IFormulaContainer newReferencedContainer)
         {
-            if ((object)referencedContainer == newReferencedContainer)
+            if (referencedContainer == newReferencedContainer)
             {
                 return;
             }

@@ -70,7 +70,7 @@ namespace TelveTro.Common.Reports.Formulas
             ArrayList arrayList = new ArrayList();
             foreach (ContainerReference item in this)
             {
-                if ((object)item.FormulaContainer == container)
+                if (item.FormulaContainer == container)
                 {
                     arrayList.Add(item);
                 }

@@ -147,7 +147,7 @@ namespace TelveTro.Common.Reports.Formulas
 
 		private static void typeLoader_AttributeFound(object sender, AttributeFoundEventArgs e) {
 			// For duplicate texts the first type found wins; later ones are skipped.
-			foreach (FormulaErrorAttribute attribute in (object[])e.Attributes) {
+			foreach (FormulaErrorAttribute attribute in e.Attributes) {
 				var addAttribute = true;
 				foreach (FormulaErrorAttribute listAttribute in tempList) {
 					if (listAttribute.StringRepresentation == attribute.StringRepresentation) {

@@ -12,7 +12,7 @@ namespace TelveTro.Common.Reports.Formulas
 		#region Constructors
 
 		public TextWithFormulas(string rawText, FormulaEngine formulaEngine)
-			: this(rawText, (FormatBase)new GeneralFormat(), formulaEngine, null) { }
+			: this(rawText, new GeneralFormat(), formulaEngine, null) { }
 
 		public TextWithFormulas(string rawText, FormatBase format, FormulaEngine formulaEngine)
 			: this(rawText, format, formulaEngine, null) { }

@@ -600,7 +600,7 @@ namespace TelveTro.Common.Shell
                     RegisterPopupMenuToHandleSeparators(popupMenuTool);
 			        popupMenuTool.SharedProps.Caption = topLevelMenuInfo.Caption;
 
-			        PopupMenuTool menuTool = mainWorkItem.UIExtensionSites[GetToolBarSiteName(TopLevelMenuToolBar)].Add(popupMenuTool) as PopupMenuTool;
+			        PopupMenuTool menuTool = mainWorkItem.UIExtensionSites[GetToolBarSiteName(TopLevelMenuToolBar)].Add(popupMenuTool);
 
 			        if (menuTool != null)
 			        {

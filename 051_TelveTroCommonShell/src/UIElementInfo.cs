@@ -564,7 +564,7 @@ namespace TelveTro.Common.Shell
 
             // Add may return a tool other than the one passed in; the returned instance is the one
             // wired to the command and flagged as first in group.
-            ButtonTool retval = mainWorkItem.UIExtensionSites[siteName].Add(tool) as ButtonTool;
+            ButtonTool retval = mainWorkItem.UIExtensionSites[siteName].Add(tool);
             if (retval != null && separatorEnum != null)
             {
                 // A toolbar separator is drawn as a group start on the button rather than as a

@@ -490,7 +490,7 @@ namespace TelveTro.Practice.Infolets
 			// The detail load is posted to the message queue instead of run inline, so it happens
 			// after the row activation has finished. It still runs on the UI thread, because
 			// GetDetail is called synchronously in RefreshDetails.
-			BeginInvoke((Action<int>)RefreshDetails, ledgerEntryKey);
+			BeginInvoke(RefreshDetails, ledgerEntryKey);
 		}
 
 		/// <summary>

@@ -91,9 +91,9 @@ namespace TelveTro.Practice.Infolets
             Expression[] targetDateExpressions = Array.ConvertAll(targetDates, dateTime => new Expression(dateTime));
 
             Expression selectExpression =
-                    ((Expression)Entities.StaffTarget)
-                    .Restrict((Expression)Fields.StaffKey == (Expression)this.StaffKey)
-                    .Restrict(((Expression)Fields.TargetDate).In(targetDateExpressions));
+                    Entities.StaffTarget
+                    .Restrict(Fields.StaffKey == (Expression)this.StaffKey)
+                    .Restrict(Fields.TargetDate.In(targetDateExpressions));
 
             DataTable results = DataService.QueryTable(selectExpression);
 
@@ -189,7 +189,7 @@ namespace TelveTro.Practice.Infolets
                 var appDate = (DateTime)appointmentRow[Appointments.StartColumn];
                 var appDescription = (String)appointmentRow[Appointments.SubjectColumn];
                 // Duration is in minutes, so 90 gives 1.5 hours.
-                var appHours = (decimal)appointmentRow.Field<int>(Appointments.DurationColumn) / 60m;
+                var appHours = appointmentRow.Field<int>(Appointments.DurationColumn) / 60m;
                 DateTime appStart = DateTime.SpecifyKind((DateTime)appointmentRow[Appointments.StartColumn], DateTimeKind.Local);
                 DateTime appEnd = DateTime.SpecifyKind((DateTime)appointmentRow[Appointments.EndColumn], DateTimeKind.Local);
                 var appAllDayEvent = (bool)appointmentRow[Appointments.AllDayEventColumn];

@@ -372,7 +372,7 @@ namespace TelveTro.Practice.Infolets {
             var queryTable = dataService.QueryTable(
                 "ScheduleItemData",
                 expression,
-                new[] { (OrderingListElement)(Expression)new FieldReference("StartDateUtc") });
+                new[] { (OrderingListElement)new FieldReference("StartDateUtc") });
             return Tuple.Create(queryTable, queryReferences);
         }
     }

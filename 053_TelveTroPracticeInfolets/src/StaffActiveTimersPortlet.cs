@@ -297,7 +297,7 @@ namespace TelveTro.Practice.Infolets
             AbandonScreenSetting("StaffActiveTimersGrid");
             _grid.GridSettings = null;
             GridEffects.InitializeLayout(e.Layout.Bands[0], ColumnConfigurations);
-            _grid.GridSettings = (IGridSettings)CreateGridSettings("StaffActiveTimersGrid");
+            _grid.GridSettings = CreateGridSettings("StaffActiveTimersGrid");
         }
 
         /// <summary>

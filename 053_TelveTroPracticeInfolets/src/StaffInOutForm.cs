@@ -83,7 +83,7 @@ namespace TelveTro.Practice.Infolets
             }
 
             row[StaffLocatorEntity.StaffLocatorStatusKey] = _statusComboBox.SelectedValue ?? DBNull.Value;
-            row[StaffLocatorEntity.ReturningUtc] = _returningCheckBox.Checked ? (object)_returningPicker.Value.ToUniversalTime() : DBNull.Value;
+            row[StaffLocatorEntity.ReturningUtc] = _returningCheckBox.Checked ? _returningPicker.Value.ToUniversalTime() : DBNull.Value;
             row[StaffLocatorEntity.Comments] = _commentTextBox.Text;
 
             if (_facade.Update())

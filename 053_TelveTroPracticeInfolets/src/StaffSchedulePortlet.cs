@@ -127,7 +127,7 @@ namespace TelveTro.Practice.Infolets
                         _filterArgs = filterArgs;
                         RefreshData();
                     },
-                FilterSettings = (IFilterSettings)(CreateFilterSettings("StaffScheduleFilter"))
+                FilterSettings = CreateFilterSettings("StaffScheduleFilter")
 
 
             };
@@ -266,7 +266,7 @@ namespace TelveTro.Practice.Infolets
             // Sorts ascending by staff description; false means it is not a group-by column.
             band.SortedColumns.Add(band.Columns["StaffDescription"], false);
             // Settings are attached again only after the default layout and sort are in place.
-            _grid.GridSettings = (IGridSettings)CreateGridSettings("ScheduleGrid");
+            _grid.GridSettings = CreateGridSettings("ScheduleGrid");
         }
 
         public override void PerformTranslation()

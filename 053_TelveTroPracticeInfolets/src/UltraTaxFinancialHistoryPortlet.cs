@@ -177,7 +177,7 @@ namespace TelveTro.Practice.Infolets
 							DataExpression.Ascending(Fields.ClientFinancialDataDescriptionKey),
 							DataExpression.Ascending(Fields.TaxYear)
 						};
-			DataTable rawData = ((ICommonDataService)ServiceManager.CurrentDataService).QueryTable("data", query, ordering);
+			DataTable rawData = ServiceManager.CurrentDataService.QueryTable("data", query, ordering);
 			PreferPercentageDecimalValues(rawData);
 			return rawData;
 		}

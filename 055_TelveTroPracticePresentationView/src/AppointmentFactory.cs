@@ -31,7 +31,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
         public static Appointment CreateOutlookAppointment(OutlookData data)
         {
             Appointment appointment = data.OutlookDataType == OutlookDataType.Task
-                ? (Appointment)new OutlookCalendarTask(data.Start, data.End, data.StoreId, data.EntryId)
+                ? new OutlookCalendarTask(data.Start, data.End, data.StoreId, data.EntryId)
                 : new OutlookCalendarAppointment(data.Start, data.End, data.StoreId, data.EntryId);
             appointment.Subject = data.Subject;
             appointment.AllDayEvent = data.AllDayEvent;

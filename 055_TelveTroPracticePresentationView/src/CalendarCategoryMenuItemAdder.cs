@@ -191,7 +191,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                         bool select = !menuItem.Checked;
 
                         // Update in the database
-                        var error = CalendarCategoryUpdater.UpdateScheudleEntryCategoryKey(ServiceManager.CurrentDataService, scheduleEntryKey, select ? (object)calendarCategoryKey : DBNull.Value);
+                        var error = CalendarCategoryUpdater.UpdateScheudleEntryCategoryKey(ServiceManager.CurrentDataService, scheduleEntryKey, select ? calendarCategoryKey : DBNull.Value);
                         if (!string.IsNullOrEmpty(error))
                         {
                             MessageBox.Show(_parent, StringFormatter.Format(CalendarControlsStrings.CalendarCategoryMenuItemAdder_AddMenuItems_Error, new[] { GlossaryTerms.Instance.Translate(error, null) }),

@@ -786,7 +786,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             // get the updated data from db and update the schedule entry appointment.
             var specificScheduleEntry = CalendarScheduleItem.BuildScheduleEntryExpression(
                 Entities.ScheduleEntry,
-                ((Expression)Fields.ScheduleEntryKey == scheduleEntryKey));
+                (Fields.ScheduleEntryKey == scheduleEntryKey));
 
             var newRow = dataService.QueryRow(specificScheduleEntry);
             if (newRow != null)
@@ -796,7 +796,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                 // existing object becomes the replacement 
                 var appt = (Appointment)MakeScheduleItemAppointment(
                     newRow,
-                    (ScheduleItemType)sia.ScheduleItemType,
+                    sia.ScheduleItemType,
                     description,
                     sia.OwnerKey);
 
@@ -1129,9 +1129,9 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 
             var tableQuery = new List<TableQuery>
             {
-                new TableQuery("Schedule_Item", ((Expression)Entities.ScheduleItem).Restrict(((Expression)Fields.ScheduleItemKey).In(parentScheduleItems))), 
-                new TableQuery("Schedule_Entry", ((Expression)Entities.ScheduleEntry).Restrict(((Expression)Fields.ScheduleItemKey).In(parentScheduleItems) | ((Expression)Fields.ScheduleEntryKey).In(scheduleEntries))), 
-                new TableQuery("Schedule_Item_Assignment", ((Expression)Entities.ScheduleItemAssignment).Restrict(((Expression)Fields.ScheduleItemKey).In(parentScheduleItems) | (((Expression)Fields.ScheduleItemKey).In(scheduleItems) & ((Expression)Fields.StaffKey).In(staffs)))), 
+                new TableQuery("Schedule_Item", Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey.In(parentScheduleItems))), 
+                new TableQuery("Schedule_Entry", Entities.ScheduleEntry.Restrict(Fields.ScheduleItemKey.In(parentScheduleItems) | Fields.ScheduleEntryKey.In(scheduleEntries))), 
+                new TableQuery("Schedule_Item_Assignment", Entities.ScheduleItemAssignment.Restrict(Fields.ScheduleItemKey.In(parentScheduleItems) | (Fields.ScheduleItemKey.In(scheduleItems) & Fields.StaffKey.In(staffs)))), 
             };
 
             // Starting from an empty dataset that has all three schemas means Merge and Delete

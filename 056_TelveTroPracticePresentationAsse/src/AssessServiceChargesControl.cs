@@ -1049,7 +1049,7 @@ namespace TelveTro.Practice.Presentation.AssessServiceCharges
                         // without a case below becomes non-editable.
                         case "Amount":
                             {
-                                ((UltraCalculatorDropDown)column.SetColumnCalculator(ImpliedDecimalType.Rate))
+                                column.SetColumnCalculator(ImpliedDecimalType.Rate)
                                     .CalculatorDropDownStyle = CalculatorDropDownStyle.AllowAll;
                                 break;
                             }

@@ -67,8 +67,8 @@ namespace TelveTro.Practice.Integration
 			Expression clientExpr;
 			object result;
 
-			clientIdExpr = (Expression) Fields.ClientId;
-			clientExpr = ((Expression) Entities.Client).Restrict(clientIdExpr == clientId);
+			clientIdExpr = Fields.ClientId;
+			clientExpr = Entities.Client.Restrict(clientIdExpr == clientId);
 			clientExpr = clientExpr.DropAllBut(new FieldReference[] { Fields.ClientKey });
 
 			result = dataService.QueryScalar(clientExpr);
@@ -97,8 +97,8 @@ namespace TelveTro.Practice.Integration
 			dataSet = EngagementTemplateEntity.Instance.GetEmpty();
 			dataTable = dataSet.Tables["Engagement_Template"];
 
-			isDefaultExpr = (Expression) Fields.IsDefault;
-			engagementTemplateExpr = ((Expression) Entities.EngagementTemplate).Restrict(isDefaultExpr == true);
+			isDefaultExpr = Fields.IsDefault;
+			engagementTemplateExpr = Entities.EngagementTemplate.Restrict(isDefaultExpr == true);
 			engagementTemplateExpr = engagementTemplateExpr.DropAllBut(FieldReference.FromDataTable(dataTable));
 
 			dataTable.Merge(dataService.QueryTable(engagementTemplateExpr));

@@ -697,7 +697,7 @@ namespace TelveTro.Practice.Integration
 
                 string clientId = row["ClientID"].ToString();
                 // Notes for unknown clients are skipped with no error recorded.
-                int clientKey = (int)(FindClientKey(clientId) ?? 0);
+                int clientKey = FindClientKey(clientId) ?? 0;
                 if (clientKey == 0)
                 {
                     continue;
@@ -965,7 +965,7 @@ namespace TelveTro.Practice.Integration
             {
                 string clientID = statusEventCollection["ClientID"].ToString();
                 var foundClientKey = FindClientKey(clientID);
-                int clientKey = (int)(foundClientKey ?? 0);
+                int clientKey = foundClientKey ?? 0;
                 if (clientKey == 0)
                 {
                     AddError(IntegrationStrings.IntegrationDataFacade_CreateClientStatusEventRecordError, clientID, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.GlossaryTerm_Client).Singular);

@@ -96,7 +96,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				// Without the view right the list stays empty.
 				if (!ServiceManager.CurrentDataService.Authorization.Privileges.HasRole(AppPrivileges.CSP_Data_Activity_View))
 				{
-					customExpression = ((TelveTro.Common.DataService.Expression)Entities.Activity).Restrict(false);
+					customExpression = Entities.Activity.Restrict(false);
 				}
 
 				_searchResultsModel.Initialize(new SearchResultsModel.InitializeParameters

@@ -464,7 +464,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 string message = StringFormatter.Format(SetupStrings.ErrorMessage_ValidateRangeError,
                     Formatter.FormatNumber(
-                        (decimal)0,
+                        0,
                         Formatter.CurrentCulture,
                         AccruableBenefitAllowanceByMonthEntity.Allowance.Scale),
                     Formatter.FormatNumber(

@@ -637,7 +637,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			bool isAnchoredOffOfSearch = false;
 			if (activeCell != null)
 			{
-				Control editorControl = activeCell.EditorComponentResolved as Control;
+				Control editorControl = activeCell.EditorComponentResolved;
 				// An editor that carries its own context menu, such as the staff-level search box,
 				// takes the right click instead of the row delete menu.
 				isAnchoredOffOfSearch = editorControl != null && editorControl.ContextMenu != null;

@@ -384,7 +384,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 // row 1. Without them it moves up into the filter's cell, column 2 row 0.
                 tableLayoutPanel1.SetCellPosition(
                     _assignedStaffControl,
-                    tableLayoutPanel1.GetCellPosition(qualificationsLabelVisible ? (Control) _assignedStaffControlPlaceHolder : _subFilterControl));
+                    tableLayoutPanel1.GetCellPosition(qualificationsLabelVisible ? _assignedStaffControlPlaceHolder : _subFilterControl));
             }
         }
 
@@ -416,7 +416,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     {
                         // Only the StaffKey part of the filter expression is kept, because it is
                         // matched against staff keys.
-                        systemFilter &= ((Expression) Fields.StaffKey).In(dataService.FilterToExpression(filter).DropAllBut(Fields.StaffKey));
+                        systemFilter &= Fields.StaffKey.In(dataService.FilterToExpression(filter).DropAllBut(Fields.StaffKey));
                     }
                 }
                 supportsSystemFilter.SystemFilter = systemFilter;

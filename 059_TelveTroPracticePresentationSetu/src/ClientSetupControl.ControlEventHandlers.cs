@@ -445,7 +445,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                                           null,
                                                           null,
                                                           false,
-                                                          (DataSet)_clientSetupFacade, true);
+                                                          _clientSetupFacade, true);
                             // Results typed None are dropped even when they carry a message; the
                             // others are collected and shown together after every selected
                             // template has been tried.

@@ -190,7 +190,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // Population is deferred until the message loop runs, after OnLoad returns, so the
                 // grid can finish binding before rows are loaded.
-                BeginInvoke((Delegate) new MethodInvoker(delegate
+                BeginInvoke(new MethodInvoker(delegate
                 {
                     _searchResultsModel.AllowPopulateToHappen = true;
                     _searchResultsModel.Populate();

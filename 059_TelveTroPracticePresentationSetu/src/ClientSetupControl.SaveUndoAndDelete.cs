@@ -290,7 +290,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         protected override string OnGetSaveFailurePrompt(bool showConfirmationPrompt)
         {
-            string errorInfo = ((TelveTro.Practice.Core.Facade.SetupFacade)_clientSetupFacade).GetRowError();
+            string errorInfo = _clientSetupFacade.GetRowError();
 
             // When no row-level error exists, the tabs are searched first; a tab holding errors is
             // selected and an empty string is returned so no extra prompt is shown.

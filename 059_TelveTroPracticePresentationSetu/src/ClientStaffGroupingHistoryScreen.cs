@@ -341,7 +341,7 @@ namespace TelveTro.Practice.Presentation.Setup
             bool cellHasContextMenu = false;
             if (cell != null)
             {
-                Control activeCellControl = cell.EditorComponentResolved as Control;
+                Control activeCellControl = cell.EditorComponentResolved;
                 cellHasContextMenu = activeCellControl != null && activeCellControl.ContextMenu != null;
             }
             // The menu is cancelled on the unmodified add row, on a cell whose editor brings its

@@ -201,10 +201,10 @@ namespace TelveTro.Practice.Presentation.Setup
         private void InitializeMemberTables()
         {
             _clientTable = _clientSetupFacade.ClientTable;
-            _contactTable = ((DataSet)_clientSetupFacade).Tables["Contact"];
-            _addressTable = ((DataSet)_clientSetupFacade).Tables["Contact_Address"];
-            _phoneTable = ((DataSet)_clientSetupFacade).Tables["Contact_Phone"];
-            _emailTable = ((DataSet)_clientSetupFacade).Tables["Contact_Email"];
+            _contactTable = _clientSetupFacade.Tables["Contact"];
+            _addressTable = _clientSetupFacade.Tables["Contact_Address"];
+            _phoneTable = _clientSetupFacade.Tables["Contact_Phone"];
+            _emailTable = _clientSetupFacade.Tables["Contact_Email"];
 
             if (_clientSetupFacade == null || _clientTable == null || _contactTable == null || _addressTable == null || _phoneTable == null || _emailTable == null)
                 throw new InvalidOperationException("DatasharingSync(): One of the critical DataTables could not be initialized.");
@@ -332,7 +332,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     clientRow["description"] = Left(desc.ToString(), TableModules.Client.DescriptionColumnDescriptor.MaxLength);
             }
 
-            SetField(clientRow, "federal_tin", clientSection, PracticeClient.Tin, ((TableModules.StringColumnDescriptor)TableModules.Client.FederalTinColumnDescriptor).MaxLength);
+            SetField(clientRow, "federal_tin", clientSection, PracticeClient.Tin, TableModules.Client.FederalTinColumnDescriptor.MaxLength);
             SetField(clientRow, "name_2", clientSection, PracticeClient.DoingBusinessAs, TableModules.Client.Name2ColumnDescriptor.MaxLength);
             SetField(clientRow, "individual_first_name", clientSection, PracticeClient.FirstName, TableModules.Client.IndividualFirstNameColumnDescriptor.MaxLength);
             SetField(clientRow, "individual_last_name", clientSection, PracticeClient.Name, TableModules.Client.IndividualLastNameColumnDescriptor.MaxLength);
@@ -350,7 +350,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private void ApplyChangesToClientEntityCorporation([NotNull] SectionData clientSection, [NotNull] DataRow clientRow)
         {
-            SetField(clientRow, "federal_tin", clientSection, PracticeClient.Tin, ((TableModules.StringColumnDescriptor)TableModules.Client.FederalTinColumnDescriptor).MaxLength);
+            SetField(clientRow, "federal_tin", clientSection, PracticeClient.Tin, TableModules.Client.FederalTinColumnDescriptor.MaxLength);
             SetField(clientRow, "name_1", clientSection, PracticeClient.Name, TableModules.Client.Name1ColumnDescriptor.MaxLength);
             SetField(clientRow, "name_2", clientSection, PracticeClient.DoingBusinessAs, TableModules.Client.Name2ColumnDescriptor.MaxLength);
             // The description is taken from the name only for a new client.

@@ -83,7 +83,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 			if (contextMenuStrip != null) {
                 // Each grid gets its own menu instance. The left grid gets a clone and the right
                 // grid keeps the original.
-                this._doubleSelection.LeftContextMenu = (IOnTheFlyContextMenuStrip)contextMenuStrip.Clone();
+                this._doubleSelection.LeftContextMenu = contextMenuStrip.Clone();
 				this._doubleSelection.RightContextMenu = contextMenuStrip;
 			}
 		}

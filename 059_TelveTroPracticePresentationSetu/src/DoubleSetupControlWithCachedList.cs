@@ -2293,7 +2293,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         _savedCurrentSelectionKey = key;
                     }
                     this._searchResultsModel.OnSaved(this,
-                                                     new SavedEventArgs(key, (DataRow)null));
+                                                     new SavedEventArgs(key, null));
                     this._searchResultsModel.Populate();
                 }
             }

@@ -562,7 +562,7 @@ namespace TelveTro.Practice.Presentation.Setup
         private static void ConfigureEnum(CommonDropDownList dropDownList, string listTable)
         {
             IEntity entity = GetEntity(ServiceManager.CurrentDataService, listTable);
-            DataColumnDescriptor descriptionColumn = ((IEnumerable<DataColumnDescriptor>)entity.ColumnDescriptors).First(columnDescriptor => columnDescriptor.ColumnName == "description");
+            DataColumnDescriptor descriptionColumn = entity.ColumnDescriptors.First(columnDescriptor => columnDescriptor.ColumnName == "description");
             ConfigureSimpleNonAOF(dropDownList, "description", entity.PrimaryKeyName, descriptionColumn.Precision);
 
             // Referral_Type switches to the free-text DropDown style so a value can be typed as
@@ -695,7 +695,7 @@ namespace TelveTro.Practice.Presentation.Setup
             // ConfigureDropDownUsingAppSchema. A table name with no branch here gets no column
             // layout and no filters, and nothing is thrown.
             Type type = EnumCache.GetEnumType(listTable);
-            if (type != (Type)null)
+            if (type != null)
             {
                 InitializeEnum(e.Layout.Bands[0], listTable);
                 switch (listTable)

@@ -937,7 +937,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// directions, and these keys replace the grid selection in every action.
         /// </summary>
         [CanBeNull]
-        [DefaultValue((string)null)]
+        [DefaultValue(null)]
         public List<int> ClientKeys { get; set; }
 
         /// <summary>
@@ -1836,7 +1836,7 @@ namespace TelveTro.Practice.Presentation.Setup
                                           countColumn.DefinedAs(Expression.Count())
                                       }
                                   )
-                                  .Restrict(((Expression)countColumn).In(selectedProjectsExpression
+                                  .Restrict(countColumn.In(selectedProjectsExpression
                                                 .SummarizeBy(
                                                     Enumerable.Empty<FieldReference>(),
                                                     new Expression.ColumnDefinition[]

@@ -1551,10 +1551,10 @@ namespace TelveTro.Practice.Presentation.Setup
             public DataSet LoadSelectedProjects()
             {
                 var projectExpression = EditMultipleProjectsModel.DefaultExpression
-                    .Restrict(((Expression)Fields.ProjectKey).In(_projectKeysAsExpression))
+                    .Restrict(Fields.ProjectKey.In(_projectKeysAsExpression))
                     .DropAllBut(EditMultipleProjectsModel.RequiredColumns);
                 var extensionExpression = Entities.ProjectExtension
-                    .Restrict(((Expression)Fields.ProjectKey).In(_projectKeysAsExpression));
+                    .Restrict(Fields.ProjectKey.In(_projectKeysAsExpression));
 
                 var result = dataService.QueryTables(new[]
                 {

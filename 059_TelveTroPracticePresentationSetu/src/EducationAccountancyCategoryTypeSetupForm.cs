@@ -99,7 +99,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 		{
 			base.PerformTranslation();
 			//	Set the window text
-			Text = DesktopEntityExtensions.GetPluralCaption(Formatter.CurrentUICulture, ((CommonEntityBase)_setupControl.BusinessEntity).TableName);
+			Text = DesktopEntityExtensions.GetPluralCaption(Formatter.CurrentUICulture, _setupControl.BusinessEntity.TableName);
 		}
 		#endregion Custom Events
 

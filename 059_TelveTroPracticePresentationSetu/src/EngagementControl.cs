@@ -1496,7 +1496,7 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Avoid a lot of painting...
             SuspendLayout();
-            ((Control)_topTableLayoutPanel).SuspendLayout();
+            _topTableLayoutPanel.SuspendLayout();
             try
             {
                 // Shortcut to current culture
@@ -1573,8 +1573,8 @@ namespace TelveTro.Practice.Presentation.Setup
             finally
             {
                 // Done with layout adjustments
-                ((Control)_topTableLayoutPanel).ResumeLayout(false);
-                ((Control)_topTableLayoutPanel).PerformLayout();
+                _topTableLayoutPanel.ResumeLayout(false);
+                _topTableLayoutPanel.PerformLayout();
                 ResumeLayout(false);
                 PerformLayout();
             }
@@ -1940,7 +1940,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// Gets or sets the data source.
         /// </summary>
         /// <value>The data source.</value>
-        [System.ComponentModel.DefaultValue((string) null)]
+        [System.ComponentModel.DefaultValue(null)]
         public DataSet DataSource
         {
             get

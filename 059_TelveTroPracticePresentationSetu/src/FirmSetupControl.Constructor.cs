@@ -47,7 +47,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
             // Wiring the two allowance-factor check editors as a group makes them behave as radio
             // buttons, so exactly one stays checked.
-            _checkEditorToRadioButtonGroupMaker = new CheckEditorToRadioButtonGroupMaker((UltraCheckEditor[])null);
+            _checkEditorToRadioButtonGroupMaker = new CheckEditorToRadioButtonGroupMaker(null);
             _checkEditorToRadioButtonGroupMaker.AddRange(new[] { _allowanceFactorFixedRadioButton, _allowanceFactorSpecifiedRadioButton });
 
             _firmSetupFacade = new FirmSetupFacade

@@ -447,7 +447,7 @@ namespace TelveTro.Practice.Presentation.Setup
 			if (_skipCheckedChanged.Value) return;
 
 			var ds = ServiceManager.CurrentDataService;
-			AuthorizationToken token = ((ICommonDataService)ds).Authorization;
+			AuthorizationToken token = ds.Authorization;
 			string existingServer, existingDb;
 
 			FirmIntegration.GetIntegrationFirm(ds, out existingServer, out existingDb);

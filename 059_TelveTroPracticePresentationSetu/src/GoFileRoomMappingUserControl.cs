@@ -1054,8 +1054,8 @@ namespace TelveTro.Practice.Presentation.Setup
 				_clientCustomFieldTable =
 					ServiceManager.CurrentDataService.QueryTable(
 						Strings.CustomFieldTable._TableName,
-                            ((Expression) Entities.CustomField).Restrict(
-                                (Expression)Fields.TableInformationKey == (Expression) TableInfo.Client.TableInformationKey).DropAllBut(
+                            Entities.CustomField.Restrict(
+                                Fields.TableInformationKey == (Expression) TableInfo.Client.TableInformationKey).DropAllBut(
 						            Fields.CustomFieldKey, Fields.Description));
 				// The key is added as a text column because the mapping stores values as strings;
 				// EnableDateFormatColumn parses it back to an integer.

@@ -153,7 +153,7 @@ namespace TelveTro.Practice.Presentation.Setup
       // branch assumes at least one character fits.
       if (charactersFitted < _homeOfficeUltraCheckEditor.Text.Length)
       {
-        float multiplier = (float)_homeOfficeUltraCheckEditor.Text.Length / (float)charactersFitted;
+        float multiplier = _homeOfficeUltraCheckEditor.Text.Length / (float)charactersFitted;
         int checkBoxWidth = _homeOfficeUltraCheckEditor.Width - 18;
         checkBoxWidth = (int)(checkBoxWidth * multiplier);
         _homeOfficeUltraCheckEditor.Width = checkBoxWidth + 18;

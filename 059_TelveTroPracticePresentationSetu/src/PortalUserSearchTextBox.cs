@@ -150,7 +150,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     Width = 0
                 },
-                new GridColumnDescriptor(new DataColumnDescriptor("GroupOrder", SqlDbType.Int, 1, 1, (object)string.Empty))
+                new GridColumnDescriptor(new DataColumnDescriptor("GroupOrder", SqlDbType.Int, 1, 1, string.Empty))
                 {
                     // Hidden column with RequiredSortColumn set, so rows are always ordered by
                     // group first. The InitializeLayout handler uses it to draw the group

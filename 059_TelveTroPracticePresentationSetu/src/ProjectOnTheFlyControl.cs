@@ -191,7 +191,7 @@ namespace TelveTro.Practice.Presentation.Setup
           // Restricting on this project's key limits the search to series whose only remaining
           // item is this project. The query runs before the delete, so the project's own schedule
           // item still counts.
-          IEnumerable<DataRow> turnOffRecurrencesOfFoundSeriesRows = FindRecurringSeriesWhoseItemsAreLast(dataService, (Expression)Fields.ProjectKey == projectKey);
+          IEnumerable<DataRow> turnOffRecurrencesOfFoundSeriesRows = FindRecurringSeriesWhoseItemsAreLast(dataService, Fields.ProjectKey == projectKey);
           if (turnOffRecurrencesOfFoundSeriesRows.Any())
           {
             // The prompt is shown only when deleting this project would leave a generated series
@@ -237,15 +237,15 @@ namespace TelveTro.Practice.Presentation.Setup
       // The query selects last-in-series schedule items of generated series that still have at
       // least one other schedule item with the same series key. A series holding only this one
       // item is therefore not returned.
-      Expression query = ((Expression)Entities.ScheduleItemLastInSeries)
-                                                     .LeftJoin(((Expression)Entities.Project).DropAllBut(Fields.ScheduleItemKey, Fields.ProjectKey), Fields.ScheduleItemKey)
+      Expression query = Entities.ScheduleItemLastInSeries
+                                                     .LeftJoin(Entities.Project.DropAllBut(Fields.ScheduleItemKey, Fields.ProjectKey), Fields.ScheduleItemKey)
                                                      .Restrict(restriction)
-                                                     .Restrict((Expression)Fields.RecurrenceGenerationMethodKey == (Enum)RecurrenceGenerationMethod.GenerateAll)
-                                                     .Restrict(Expression.Exists(((Expression)Entities.ScheduleItem)
+                                                     .Restrict(Fields.RecurrenceGenerationMethodKey == RecurrenceGenerationMethod.GenerateAll)
+                                                     .Restrict(Expression.Exists(Entities.ScheduleItem
                                                                                          .Rename(Fields.ScheduleItemKey, subScheduleItemKeyFieldReference)
                                                                                          .Rename(Fields.ScheduleItemSeriesKey, subScheduleItemSeriesKeyFieldReference)
                                                                                          .DropAllBut(subScheduleItemKeyFieldReference, subScheduleItemSeriesKeyFieldReference)
-                                                                                         .Restrict((Expression)subScheduleItemKeyFieldReference != (Expression)Fields.ScheduleItemKey & (Expression)subScheduleItemSeriesKeyFieldReference == (Expression)Fields.ScheduleItemSeriesKey)))
+                                                                                         .Restrict(subScheduleItemKeyFieldReference != Fields.ScheduleItemKey & subScheduleItemSeriesKeyFieldReference == Fields.ScheduleItemSeriesKey)))
                                                      .DropAllBut(Fields.ScheduleItemSeriesKey, Fields.ScheduleItemKey, Fields.RecurrenceMethodKey);
       // When the service returns no table, the result is an empty array rather than null, so
       // callers can test it with Any.
@@ -277,7 +277,7 @@ namespace TelveTro.Practice.Presentation.Setup
           DataRow foundSeriesRow = scheduleItemSeriesTable.Rows.Find(scheduleItemSeriesKey);
           // Only series that still recur and are generated are considered. Manual series and
           // series that already stop recurring are left alone.
-          if (foundSeriesRow != null && (RecurrenceMethod)foundSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) != RecurrenceMethod.None && (RecurrenceGenerationMethod)foundSeriesRow.Field<RecurrenceGenerationMethod>(ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.GenerateAll)
+          if (foundSeriesRow != null && foundSeriesRow.Field<RecurrenceMethod>(ScheduleItemSeriesEntity.RecurrenceMethodKey) != RecurrenceMethod.None && foundSeriesRow.Field<RecurrenceGenerationMethod>(ScheduleItemSeriesEntity.RecurrenceGenerationMethodKey) == RecurrenceGenerationMethod.GenerateAll)
           {
             // Rows already marked Deleted are skipped because reading a field from them would
             // throw. The current item is skipped so that it is not compared with itself.
@@ -358,7 +358,7 @@ namespace TelveTro.Practice.Presentation.Setup
     {
       // The lookup is by schedule item key, so this one path serves projects, meetings, phone
       // calls and to-dos. Only the wording of the No button differs between them.
-      DataRow[] turnOffRecurrencesOfAffectedSeriesRows = FindRecurringSeriesWhoseItemsAreLast(dataService, (Expression)Fields.ScheduleItemKey == scheduleItemKey).ToArray();
+      DataRow[] turnOffRecurrencesOfAffectedSeriesRows = FindRecurringSeriesWhoseItemsAreLast(dataService, Fields.ScheduleItemKey == scheduleItemKey).ToArray();
       if (turnOffRecurrencesOfAffectedSeriesRows.Any())
       {
         DialogResult result = showDialog.Invoke();

@@ -295,7 +295,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				form.Saving += delegate(object sender, CancelEventArgs e)
 				{
 					// A conflicting target date cancels the save, and the dialog stays open.
-					e.Cancel = !TelveTro.Practice.Presentation.Setup.ManageProjects.ProjectTargetDatesDialogs.CheckForConflictingTargetDates(form, (TelveTro.PracticeSchema.TableModules.Models.ProjectModel)form.ProjectModel);
+					e.Cancel = !TelveTro.Practice.Presentation.Setup.ManageProjects.ProjectTargetDatesDialogs.CheckForConflictingTargetDates(form, form.ProjectModel);
 				};
 				form.Save += delegate(object sender, CancelEventArgs e)
 				{

@@ -186,7 +186,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 // Update these controls manually when the client key isn't set.
                 var clientKey = _projectModel.EngagementClientKey;
-                _clientSearchTextBox.Key = clientKey != null ? (object)clientKey : DBNull.Value;
+                _clientSearchTextBox.Key = clientKey != null ? clientKey : DBNull.Value;
             }
 
             // The template list is filled from the model only when it holds no selection, so a

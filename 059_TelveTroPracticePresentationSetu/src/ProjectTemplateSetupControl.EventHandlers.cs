@@ -261,7 +261,7 @@ namespace TelveTro.Practice.Presentation.Setup
 
 		private void TaskTemplateGrid_DoubleClick(object sender, EventArgs e)
 		{
-			var inUltraGridUIElement = (UltraGridUIElement)_taskTemplateGrid.MainUIElement;
+			var inUltraGridUIElement = _taskTemplateGrid.MainUIElement;
 			var inUIElement = inUltraGridUIElement.ElementFromPoint(_taskTemplateGrid.PointToClient(Cursor.Position));
 			if (inUIElement != null)
 			{

@@ -239,7 +239,7 @@ namespace TelveTro.Practice.Presentation.Setup
         /// <returns></returns>
         public object AddNewTask()
         {
-            BindingManagerBase taskManager = BindingContext[_dataSource as DataSet, _dataMember];
+            BindingManagerBase taskManager = BindingContext[_dataSource, _dataMember];
 
             taskManager.AddNew();
 
@@ -1094,9 +1094,9 @@ namespace TelveTro.Practice.Presentation.Setup
         {
             // Amounts are recalculated only while the screen is editable and the user holds the
             // budget role.
-            if (!ReadOnlyResolved && ((ICommonDataService)_dataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget))
+            if (!ReadOnlyResolved && _dataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget))
             {
-                decimal? amount = BudgetedAmountCalculation.RecalculateBudgetedAmount((ICommonDataService)_dataService, TaskModel, _dataSource);
+                decimal? amount = BudgetedAmountCalculation.RecalculateBudgetedAmount(_dataService, TaskModel, _dataSource);
                 // If no amount comes back, the current value is kept.
                 if (amount.HasValue)
                 {
@@ -1220,11 +1220,11 @@ namespace TelveTro.Practice.Presentation.Setup
 
         private void UpdateBudgetedAmountColor()
         {
-            if (((ICommonDataService)_dataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget))
+            if (_dataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_SchItem_Project_AccBudget))
             {
                 if (!_calculateAmountUltraCheckEditor.Checked)
                 {
-                    decimal? recalculatedBudgetedAmount = BudgetedAmountCalculation.CalculateBudgetAmount((ICommonDataService)_dataService, TaskModel, _dataSource);
+                    decimal? recalculatedBudgetedAmount = BudgetedAmountCalculation.CalculateBudgetAmount(_dataService, TaskModel, _dataSource);
                     // In manual mode the field turns red and its tooltip shows the calculated
                     // figure whenever that figure differs from the stored amount. Every other case
                     // clears both.
@@ -1267,7 +1267,7 @@ namespace TelveTro.Practice.Presentation.Setup
             {
                 BeginInvoke(new MethodInvoker(() =>
                 {
-                    decimal amount = BudgetedAmountCalculation.ForceRecalculateBudgetAmount((ICommonDataService)_dataService, _taskModel, _dataSource);
+                    decimal amount = BudgetedAmountCalculation.ForceRecalculateBudgetAmount(_dataService, _taskModel, _dataSource);
                     _budgetedAmountCurrencyEditor.Value = amount;
                     UpdateBudgetedAmountColor();
                     // The recalculated value becomes the new baseline, so leaving the field next

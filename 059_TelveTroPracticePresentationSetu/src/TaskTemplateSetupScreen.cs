@@ -128,8 +128,8 @@ namespace TelveTro.Practice.Presentation.Setup
 			_targetCompleteDayNumericUpDown.MinValue = TaskTemplate.TargetCompleteDayColumnDescriptor.MinValue;
 			_targetCompleteDayNumericUpDown.MaxValue = TaskTemplate.TargetCompleteDayColumnDescriptor.MaxValue;
 		
-			_budgetedAmountCurrencyEditor.MinValue = (decimal)TaskTemplate.BudgetedAmountColumnDescriptor.MinValue;
-			_budgetedAmountCurrencyEditor.MaxValue = (decimal)TaskTemplate.BudgetedAmountColumnDescriptor.MaxValue;
+			_budgetedAmountCurrencyEditor.MinValue = TaskTemplate.BudgetedAmountColumnDescriptor.MinValue;
+			_budgetedAmountCurrencyEditor.MaxValue = TaskTemplate.BudgetedAmountColumnDescriptor.MaxValue;
 
 			_budgetedHoursDropDownCalculator.DecimalDigits = TaskTemplateEntity.BudgetedHoursColumnDescriptor.Scale;
 			

@@ -312,7 +312,7 @@ namespace TelveTro.Practice.Presentation.Setup
                         // Committing and accepting the summary row keeps the list from treating
                         // the copied values as a pending edit.
                         _listBindingManager.EndCurrentEdit();
-                        ((DataRow)summaryRow.Row).AcceptChanges();
+                        summaryRow.Row.AcceptChanges();
                         return true;
                     }
                 }

@@ -324,7 +324,7 @@ namespace TelveTro.Practice.Presentation.Setup
         case "Receipt Custom Fields":
         case "Receipt Links Button":
           // Hide Field Description
-          if (((KeyedSubObjectsCollectionBase)e.Row.Cells).Exists(GRID_PREFERENCE_HIDE_FIELD_DESCRIPTION))
+          if (e.Row.Cells.Exists(GRID_PREFERENCE_HIDE_FIELD_DESCRIPTION))
           {
             cell = e.Row.Cells[GRID_PREFERENCE_HIDE_FIELD_DESCRIPTION];
             cell.Activation = Activation.Disabled;

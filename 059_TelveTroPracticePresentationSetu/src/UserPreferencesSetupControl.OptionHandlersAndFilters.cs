@@ -214,7 +214,7 @@ namespace TelveTro.Practice.Presentation.Setup
                 {
                     // In minutes mode the lowest accepted value is 1, so 0.5 is rejected; in hours
                     // mode any positive value passes this check.
-                    if (decimalValue < (decimal) 1)
+                    if (decimalValue < 1)
                     {
                         e.Cancel = true;
                         MessageBox.Show(FindForm(), SetupStrings.UserPreferencesSetupControl_RoundingIncrementMustBeGreaterThanOneErrorPrompt,

@@ -16,7 +16,7 @@ namespace TelveTro.Common.Office.Outlook {
 		/// DispId 0 makes this the default member, so it is used as an indexer.
 		/// </summary>
 		int this[int Index] {
-			[TypeLibFunc((short) 0x300)]
+			[TypeLibFunc(0x300)]
 			[MethodImpl(MethodImplOptions.InternalCall)]
 			[DispId(0)]
 			get;

@@ -101,7 +101,7 @@ order by
 					{
                         // The callback gives a percent from 0 to 100 and FormatPercent expects a
                         // fraction, so 45 becomes 0.45 and shows as 45 %.
-                        IndicateProgress(false, StringFormatter.Format(OnlineStrings.DatabaseUpdater_CheckingWhiteSpacePercentage(_languageProvider.Language), Formatter.FormatPercent((decimal)percent / 100m, _formatProvider)));
+                        IndicateProgress(false, StringFormatter.Format(OnlineStrings.DatabaseUpdater_CheckingWhiteSpacePercentage(_languageProvider.Language), Formatter.FormatPercent(percent / 100m, _formatProvider)));
 					},
 				(warning) =>
 					IndicateUpdateIssue(

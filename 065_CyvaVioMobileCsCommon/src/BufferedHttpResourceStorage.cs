@@ -93,7 +93,7 @@ namespace CyvaVio.MobileCs.Common
                 // The body stream is disposed before GetResponse so the (possibly compressed) body is
                 // completed and the request stream closed first.
                 Stream requestStream = _request.GetRequestStream();
-                using (var mainStream = _request.Headers["Content-Encoding"] == "gzip" ? (Stream)new GZipStream(requestStream, CompressionMode.Compress) : requestStream)
+                using (var mainStream = _request.Headers["Content-Encoding"] == "gzip" ? new GZipStream(requestStream, CompressionMode.Compress) : requestStream)
                 {
                     SerializationTools.Serialize(_container, mainStream);
                 }

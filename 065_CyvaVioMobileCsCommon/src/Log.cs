@@ -755,8 +755,8 @@ namespace CyvaVio.MobileCs.Common
             command.Parameters.Add("@Message", SqlDbType.VarChar).Value = message;
             command.Parameters.Add("@MachineName", SqlDbType.VarChar).Value = machineName;
             // Empty exception text is stored as NULL rather than an empty string.
-            command.Parameters.Add("@Exception", SqlDbType.VarChar).Value = !string.IsNullOrEmpty(exception) ? exception : (object)DBNull.Value;
-            command.Parameters.Add("@Blob_Id", SqlDbType.Int).Value = blobId != null ? blobId : (object)DBNull.Value;
+            command.Parameters.Add("@Exception", SqlDbType.VarChar).Value = !string.IsNullOrEmpty(exception) ? exception : DBNull.Value;
+            command.Parameters.Add("@Blob_Id", SqlDbType.Int).Value = blobId != null ? blobId : DBNull.Value;
 
             return command;
         }

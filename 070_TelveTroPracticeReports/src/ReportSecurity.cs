@@ -286,8 +286,8 @@ namespace TelveTro.Practice.Reports
 			{
 				// This fetches only the members of security group 24. A staff member found in it
 				// is given every report, and the per-report query below is skipped.
-				DataSet returnedData = ((ICommonDataService)practiceData).Get("Staff_Security_Group", null,
-					NameValuePair.Build(StaffSecurityGroupEntity.SecurityGroupKey, (object)24));
+				DataSet returnedData = practiceData.Get("Staff_Security_Group", null,
+					NameValuePair.Build(StaffSecurityGroupEntity.SecurityGroupKey, 24));
 				foreach (DataRow row in returnedData.Tables["Staff_Security_Group"].Rows)
 				{
 					// The cast assumes the StaffKey column is a non-null int. A DBNull value would

@@ -107,7 +107,7 @@ namespace TelveTro.Practice.Presentation.File
 			{
 				try
 				{
-					PracticeSchema.ServiceManager.CurrentSecurityService.DeleteDataService(((ICommonDataService)PracticeSchema.ServiceManager.CurrentDataService).Authorization.AuthorizationString);
+					PracticeSchema.ServiceManager.CurrentSecurityService.DeleteDataService(PracticeSchema.ServiceManager.CurrentDataService.Authorization.AuthorizationString);
 					DialogResult = DialogResult.OK;
 				}
 				catch (DataServiceAdministrationException ex)

@@ -219,8 +219,8 @@ namespace TelveTro.Practice.Presentation.File
                 // The comparer uses only the first two sort keys. A third sort column, when
                 // matched, still does not affect the merged order.
                 rows.Sort(new StatementInvoiceRowComparer(
-                    ((UltraGridColumn)invoiceSorts[0]).Key,     // data source pk column 1
-                    ((UltraGridColumn)invoiceSorts[1]).Key));    // data source pk column 2
+                    invoiceSorts[0].Key,     // data source pk column 1
+                    invoiceSorts[1].Key));    // data source pk column 2
             }
 
             // create report requests

@@ -811,7 +811,7 @@ namespace TelveTro.Practice.Presentation.File
 			{
 				if ( trigger is DailyTrigger || trigger is WeeklyTrigger )
 				{
-					return trigger as StartableTrigger;
+					return trigger;
 				}
 			}
 

@@ -62,7 +62,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			object[] keys = new object[] { FilterEntity.FilterTypeKey, row[FilterEntity.FilterTypeKey], FilterEntity.Description, row[FilterEntity.Description] };
 			// Reads from the database within the current transaction every row that has the same
 			// filter type and description as this row.
-			DataSet dset = ((SqlDataAccessProvider)Gateway).Get(Context.CurrentTransaction, FilterEntity._TableName, (RelatedTableInfo[])null, NameValuePair.Build(keys));
+			DataSet dset = Gateway.Get(Context.CurrentTransaction, FilterEntity._TableName, null, NameValuePair.Build(keys));
 
 			DataTable filterTable = dset.Tables[FilterEntity._TableName];
 

@@ -154,7 +154,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                     int sheetEntryKey = (int) billingDecisionRow["sheet_entry_KEY"];
                     if (sheetEntryData == null || sheetEntryData.Rows.Find(sheetEntryKey) == null)
                     {
-                        tableModuleDataSet.Merge(DataService.GetByKey(rawSheetEntryTableName, (RelatedTableInfo[]) null, "sheet_entry_KEY", sheetEntryKey));
+                        tableModuleDataSet.Merge(DataService.GetByKey(rawSheetEntryTableName, null, "sheet_entry_KEY", sheetEntryKey));
                     }
                 }
             }
@@ -404,7 +404,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
                 if (taxingAuthorityRow.Length == 0)
                 {
-                    dataSet.Merge(DataService.GetByKey("Taxing_Authority", (RelatedTableInfo[]) null, TaxingAuthorityEntity.TaxingAuthorityKey, taxingAuthorityKey));
+                    dataSet.Merge(DataService.GetByKey("Taxing_Authority", null, TaxingAuthorityEntity.TaxingAuthorityKey, taxingAuthorityKey));
                     taxingAuthorityRow = taxingAuthorityTable.Select(filterString);
                 }
 

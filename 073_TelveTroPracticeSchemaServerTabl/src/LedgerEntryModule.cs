@@ -78,9 +78,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				return !row.HasErrors;
 			}
 			
-			object submittedStatusKey = row[(string) LedgerEntryEntity.SubmittalStatusKey];
-			bool approved = IntegerFieldWasSet(row, (string) LedgerEntryEntity.ApprovedStaffKey);
-			bool posted = IntegerFieldWasSet(row, (string) LedgerEntryEntity.PostedStaffKey);
+			object submittedStatusKey = row[LedgerEntryEntity.SubmittalStatusKey];
+			bool approved = IntegerFieldWasSet(row, LedgerEntryEntity.ApprovedStaffKey);
+			bool posted = IntegerFieldWasSet(row, LedgerEntryEntity.PostedStaffKey);
 
 			// Approving or posting is refused unless the submittal status is Approved.
 			if (submittedStatusKey != DBNull.Value)

@@ -50,7 +50,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			{
 				monitoredEventKey = (int)row[(string)MonitoredEventEntity.MonitoredEventKey];
 				rows = eventActionTable.Select((string.Format(new DataSetExpressionFormatter(), 
-					"{0:@} = {1}", (object)MonitoredEventActionEntity.MonitoredEventKey, monitoredEventKey)));
+					"{0:@} = {1}", MonitoredEventActionEntity.MonitoredEventKey, monitoredEventKey)));
 			}
 
 			//** if we can't find any, return with an error.

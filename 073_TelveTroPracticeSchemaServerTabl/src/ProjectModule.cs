@@ -310,7 +310,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                 return true;
             }
 
-            var query = ((Expression) new PhysicalTableReference("Project")).SummarizeBy(new FieldReference("count").DefinedAs(Expression.Count()));
+            var query = new PhysicalTableReference("Project").SummarizeBy(new FieldReference("count").DefinedAs(Expression.Count()));
 
             // A non-integer or null scalar counts as 0 existing projects.
             var existingTableCount = (DataService.QueryScalar(query) as int?) ?? 0;

@@ -479,9 +479,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          /*Query to get the violations
           */
-         Expression findViolations = ((Expression)Entities.ScheduleItemReminderRecordedEvent)
+         Expression findViolations = Entities.ScheduleItemReminderRecordedEvent
                                              .DropAllBut(Fields.ScheduleItemKey)
-                                             .Join(((Expression)Entities.ScheduleItemPendingReminder)
+                                             .Join(Entities.ScheduleItemPendingReminder
                                                         .DropAllBut(Fields.ScheduleItemKey),
                                                    Fields.ScheduleItemKey);
 
@@ -510,7 +510,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          FieldReference prefixedProjecsDueDate = new FieldReference("project__" + ScheduleItemEntity.CurrentDueDateExclusiveUtc);
          // Each task is joined to its project's schedule item, renamed with the project__ prefix,
          // and is flagged when the two due dates differ.
-         Expression findViolations = ((Expression)Entities.ScheduleItem).Join(((Expression)Entities.Task).DropAllBut(Fields.ScheduleItemKey, Fields.ProjectKey), Fields.ScheduleItemKey).Join(((Expression)Entities.Project).DropAllBut(Fields.ScheduleItemKey, Fields.ProjectKey).Rename(Fields.ScheduleItemKey, prefixedProjecs), Fields.ProjectKey).Join(((Expression)Entities.ScheduleItem).DropAllBut(Fields.ScheduleItemKey, Fields.CurrentDueDateExclusiveUtc).Rename(Fields.ScheduleItemKey, prefixedProjecs).Rename(Fields.CurrentDueDateExclusiveUtc, prefixedProjecsDueDate), prefixedProjecs).Restrict(Fields.CurrentDueDateExclusiveUtc != prefixedProjecsDueDate).DropAllBut(Fields.ScheduleItemKey, Fields.CurrentDueDateExclusiveUtc, prefixedProjecs, prefixedProjecsDueDate);
+         Expression findViolations = Entities.ScheduleItem.Join(Entities.Task.DropAllBut(Fields.ScheduleItemKey, Fields.ProjectKey), Fields.ScheduleItemKey).Join(Entities.Project.DropAllBut(Fields.ScheduleItemKey, Fields.ProjectKey).Rename(Fields.ScheduleItemKey, prefixedProjecs), Fields.ProjectKey).Join(Entities.ScheduleItem.DropAllBut(Fields.ScheduleItemKey, Fields.CurrentDueDateExclusiveUtc).Rename(Fields.ScheduleItemKey, prefixedProjecs).Rename(Fields.CurrentDueDateExclusiveUtc, prefixedProjecsDueDate), prefixedProjecs).Restrict(Fields.CurrentDueDateExclusiveUtc != prefixedProjecsDueDate).DropAllBut(Fields.ScheduleItemKey, Fields.CurrentDueDateExclusiveUtc, prefixedProjecs, prefixedProjecsDueDate);
 
          ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(findViolations,
                                                                                                               new EntityRelationship(prefixedProjecs, ScheduleItemEntity.Instance, Fields.ScheduleItemKey));
@@ -613,7 +613,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
             var countField = new FieldReference("count");
 
-            Expression query = ((Expression)Entities.ScheduleItem)
+            Expression query = Entities.ScheduleItem
                                        .Restrict(
                                           Fields.ScheduleItemTypeKey.NotIn(ScheduleItemType.Project, ScheduleItemType.Task))
                                        .SummarizeBy(countField.DefinedAs(Expression.Count()));
@@ -649,10 +649,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       {
          FieldReference assignmentCountField = new FieldReference("assignment_count");
 
-         Expression findViolations = ((Expression)Entities.ScheduleItem)
+         Expression findViolations = Entities.ScheduleItem
                                              .Restrict(Fields.StaffAssignmentMethodKey != StaffAssignmentMethod.AssignedToIndividual)
                                              .DropAllBut(Fields.ScheduleItemKey)
-                                             .LeftJoin(((Expression)Entities.ScheduleItemAssignment)
+                                             .LeftJoin(Entities.ScheduleItemAssignment
                                                                .DropAllBut(Fields.ScheduleItemKey,
                                                                            Fields
                                                                               .ScheduleItemAssignmentKey)
@@ -683,11 +683,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       {
          FieldReference assignmentCountField = new FieldReference("assignment_count");
 
-         Expression findViolations = ((Expression)Entities.ProjectTemplate)
+         Expression findViolations = Entities.ProjectTemplate
                                              .Restrict(Fields.StaffAssignmentMethodKey !=
                                                        StaffAssignmentMethod.AssignedToIndividual)
                                              .DropAllBut(Fields.ProjectTemplateKey)
-                                             .LeftJoin(((Expression)Entities.ProjectTemplateAssignment)
+                                             .LeftJoin(Entities.ProjectTemplateAssignment
                                                                .DropAllBut(Fields.ProjectTemplateKey,
                                                                            Fields
                                                                               .ProjectTemplateAssignmentKey)
@@ -717,11 +717,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       {
          FieldReference assignmentCountField = new FieldReference("assignment_count");
 
-         Expression findViolations = ((Expression)Entities.TaskTemplate)
+         Expression findViolations = Entities.TaskTemplate
                                              .Restrict(Fields.StaffAssignmentMethodKey !=
                                                        StaffAssignmentMethod.AssignedToIndividual)
                                              .DropAllBut(Fields.TaskTemplateKey)
-                                             .LeftJoin(((Expression)Entities.TaskTemplateAssignment)
+                                             .LeftJoin(Entities.TaskTemplateAssignment
                                                                .DropAllBut(Fields.TaskTemplateKey,
                                                                            Fields
                                                                               .TaskTemplateAssignmentKey)
@@ -753,10 +753,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
          // Only scheduled benefit items are checked. Any item with more than one assignment is a
          // violation, and zero assignments passes this test.
-         Expression findViolations = ((Expression)Entities.ScheduleItem)
+         Expression findViolations = Entities.ScheduleItem
                                              .Restrict(Fields.ScheduleItemTypeKey.In(ScheduleItemType.ScheduledBenefit))
                                              .DropAllBut(Fields.ScheduleItemKey)
-                                             .LeftJoin(((Expression)Entities.ScheduleItemAssignment)
+                                             .LeftJoin(Entities.ScheduleItemAssignment
                                                                .DropAllBut(Fields.ScheduleItemKey,
                                                                            Fields.ScheduleItemAssignmentKey)
                                                                .SummarizeBy(new[] { Fields.ScheduleItemKey },
@@ -813,7 +813,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
             // Only projects not budgeted from tasks are recalculated. For those that are,
             // CheckProjectBudgetedHours keeps the budget consistent instead.
-            Expression projectQuery = ((Expression)Entities.Project)
+            Expression projectQuery = Entities.Project
                                               .Restrict(Fields.BudgetedBasedOnTasks == false)
                                               .Restrict(Fields.BudgetedAmountIsCalculated == true)
                                               .Restrict(Fields.BudgetedAmount != calculatedAmountField)
@@ -821,7 +821,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                               .DropAllBut(Fields.ProjectKey, Fields.BudgetedAmount, calculatedAmountField);
                                               
 
-         Expression taskQuery = ((Expression)Entities.Task)
+         Expression taskQuery = Entities.Task
                                         .Restrict(Fields.BudgetedAmountIsCalculated == true)
                                         .Restrict(Fields.BudgetedAmount != calculatedAmountField)
                                         .Restrict(Fields.ScheduleItemKey.In(closedCriteria))
@@ -879,7 +879,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       {
          FieldReference assignmentCountField = new FieldReference("assignment_count");
 
-         Expression findViolations = ((Expression)Entities.ScheduleItem)
+         Expression findViolations = Entities.ScheduleItem
                                              .Restrict(Fields.ScheduleItemTypeKey ==
                                                        ScheduleItemType.ScheduledBenefit)
                                              .DropAllBut(Fields.ScheduleItemKey)
@@ -1004,7 +1004,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          // Only open projects and open tasks are compared. The task's start date and its
          // completion date must each fall within the project's target range, with the ends
          // included.
-         Expression openScheduleItems = ((Expression)Entities.ScheduleItem).Restrict(_trackingDescriptionIsOpenRestriction)
+         Expression openScheduleItems = Entities.ScheduleItem.Restrict(_trackingDescriptionIsOpenRestriction)
                                                 .DropAllBut(Fields.ScheduleItemKey,
                                                             Fields.TargetStartDateUtc,
                                                             Fields.TargetCompleteDateUtc);
@@ -1044,8 +1044,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          // A started or complete project needs an actual start date, and a project that is not
          // started must not have one.
          Expression findViolations =
-            ((Expression)Entities.Project).DropAllBut(Fields.ScheduleItemKey, Fields.ActualStartDate).Join(
-               ((Expression)Entities.ScheduleItem).DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
+            Entities.Project.DropAllBut(Fields.ScheduleItemKey, Fields.ActualStartDate).Join(
+               Entities.ScheduleItem.DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualStartDate.IsNull() &
@@ -1086,14 +1086,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
                var deletedKeysTable = DataSetToolsInPractice.ToDataTable(deletedProjectKeys);
                
-               Expression taskScheduleItemSearch = ((Expression)Entities.Task).Restrict(Fields.ProjectKey.In(new Expression(deletedKeysTable)))
+               Expression taskScheduleItemSearch = Entities.Task.Restrict(Fields.ProjectKey.In(new Expression(deletedKeysTable)))
                                                                 .DropAllBut(Fields.ScheduleItemKey);
 
                // The task lookup runs now, before the save removes the tasks' project links, so it
                // still finds the tasks of the deleted projects.
                var taskScheduleItemData = context.DataService.QueryTable(taskScheduleItemSearch);
 
-               Expression findViolations = ((Expression)Entities.ScheduleItem).Restrict(Fields.ScheduleItemKey.In(new Expression(taskScheduleItemData)))
+               Expression findViolations = Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey.In(new Expression(taskScheduleItemData)))
                                            .DropAllBut(Fields.ScheduleItemKey);
 
                context.AddIntegrityConstraintTest(() =>
@@ -1326,7 +1326,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                                            Fields.ProjectKey)
                                                                  .Redefine(sumTaskBudgetedHours, Expression.Coalesce(sumTaskBudgetedHours, 0.00m))
                                                                  .Restrict(Fields.BudgetedHours != sumTaskBudgetedHours))
-                                             .LeftJoin(((Expression)Entities.Task).DropAllBut(Fields.ProjectKey, Fields.ScheduleItemKey).Rename(Fields.ScheduleItemKey,
+                                             .LeftJoin(Entities.Task.DropAllBut(Fields.ProjectKey, Fields.ScheduleItemKey).Rename(Fields.ScheduleItemKey,
                                                                                                 prefixedTaskScheduleItemKey),
                                                        Fields.ProjectKey);
 
@@ -1384,8 +1384,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       public static void CheckStartedTaskHasActualStartDate(CommonRequestContext context, DataSet changes)
       {
          Expression findViolations =
-            ((Expression)Entities.Task).DropAllBut(Fields.ScheduleItemKey, Fields.ActualStartDate).Join(
-               ((Expression)Entities.ScheduleItem).DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
+            Entities.Task.DropAllBut(Fields.ScheduleItemKey, Fields.ActualStartDate).Join(
+               Entities.ScheduleItem.DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualStartDate.IsNull() &
@@ -1410,8 +1410,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       {
          // Complete requires an actual completion date. Only Canceled or Complete may have one.
          Expression findViolations =
-            ((Expression)Entities.Project).DropAllBut(Fields.ScheduleItemKey, Fields.ActualCompleteDate).Join(
-               ((Expression)Entities.ScheduleItem).DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
+            Entities.Project.DropAllBut(Fields.ScheduleItemKey, Fields.ActualCompleteDate).Join(
+               Entities.ScheduleItem.DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualCompleteDate.IsNull() &
@@ -1435,8 +1435,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       public static void CheckCompletedTaskHasActualCompleteDate(CommonRequestContext context, DataSet changes)
       {
          Expression findViolations =
-            ((Expression)Entities.Task).DropAllBut(Fields.ScheduleItemKey, Fields.ActualCompleteDate).Join(
-               ((Expression)Entities.ScheduleItem).DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
+            Entities.Task.DropAllBut(Fields.ScheduleItemKey, Fields.ActualCompleteDate).Join(
+               Entities.ScheduleItem.DropAllBut(Fields.ScheduleItemKey, Fields.TrackingDescriptionKey),
                Fields.ScheduleItemKey).
                      Restrict(
                         Fields.ActualCompleteDate.IsNull() &
@@ -1488,12 +1488,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 
          Expression findPossibleViolations =
-            ((Expression)Entities.Task).DropAllBut(Fields.ProjectKey,
+            Entities.Task.DropAllBut(Fields.ProjectKey,
                                      Fields.ScheduleItemKey,
                                      Fields.TrackingDescriptionKey)
                     .Rename(Fields.ScheduleItemKey, _taskScheduleItemKey)
                     .Rename(Fields.TrackingDescriptionKey, prefixedTaskScheduleItemKeyField)
-                    .Join(((Expression)Entities.Project).DropAllBut(Fields.ProjectKey,
+                    .Join(Entities.Project.DropAllBut(Fields.ProjectKey,
                                                       Fields.ScheduleItemKey,
                                                       Fields.TrackingDescriptionKey),
                           Fields.ProjectKey)
@@ -1545,14 +1545,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       [MayScheduleChangesTo(ScheduleItemEntity._TableName)]
       public static void ProjectsOfInactiveEngagementsMustBeClosed(CommonRequestContext context, DataSet changes)
       {
-         Expression inactiveEngagements = ((Expression)Entities.Engagement).Restrict(Fields.EngagementStatusKey == EngagementStatus.Inactive)
+         Expression inactiveEngagements = Entities.Engagement.Restrict(Fields.EngagementStatusKey == EngagementStatus.Inactive)
                                                     .DropAllBut(Fields.EngagementKey);
 
          Expression inactiveEngagementsWithOpenProjects =
-            inactiveEngagements.Join(((Expression)Entities.ScheduleItem).Restrict(_trackingDescriptionIsOpenRestriction)
+            inactiveEngagements.Join(Entities.ScheduleItem.Restrict(_trackingDescriptionIsOpenRestriction)
                                             .DropAllBut(Fields.EngagementKey, Fields.ScheduleItemKey),
                                    Fields.EngagementKey)
-                             .Join(((Expression)Entities.Project).DropAllBut(Fields.ProjectKey, Fields.ScheduleItemKey),
+                             .Join(Entities.Project.DropAllBut(Fields.ProjectKey, Fields.ScheduleItemKey),
                                    Fields.ScheduleItemKey)
                              .DropAllBut(Fields.EngagementKey, Fields.ProjectKey, Fields.ScheduleItemKey);
 
@@ -1646,7 +1646,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       {
          // This finds the open tasks under the projects being cancelled. Closed tasks are left
          // alone, so an already completed task keeps its status.
-         Expression projectSearch = ((Expression)Entities.Project).Restrict(Fields.ScheduleItemKey.In(cancelableProjectScheduleItemKeys.Select(x => (Expression)x)))
+         Expression projectSearch = Entities.Project.Restrict(Fields.ScheduleItemKey.In(cancelableProjectScheduleItemKeys.Select(x => (Expression)x)))
                                             .DropAllBut(Fields.ProjectKey)
                                             .Join(Entities.Task, Fields.ProjectKey)
                                             .DropAllBut(Fields.ScheduleItemKey)
@@ -1660,7 +1660,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
          // its open tasks are therefore cancelled in the same triggered update.
          IEnumerable<int> scheduleItemsKeys = cancelableProjectScheduleItemKeys.Concat(taskScheduleItemKeys);
 
-         Expression statusSearch = ((Expression)Entities.ScheduleItem).Restrict(Fields.ScheduleItemKey.In(scheduleItemsKeys.Select(x => (Expression)x)));
+         Expression statusSearch = Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey.In(scheduleItemsKeys.Select(x => (Expression)x)));
 
          var table = context.DataService.QueryTable(Entities.ScheduleItem.Name, statusSearch);
 
@@ -1782,7 +1782,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
       {
          // A left join followed by a null test on the type-specific key finds schedule items of
          // the given type that have no matching Project or Task row.
-         Expression projectScheduleItem = ((Expression)Entities.ScheduleItem)
+         Expression projectScheduleItem = Entities.ScheduleItem
                                                   .DropAllBut(Fields.ScheduleItemKey, Fields.ScheduleItemTypeKey)
                                                   .Restrict(
                                                      Fields.ScheduleItemTypeKey == scheduleItemType)
@@ -2165,7 +2165,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             violations.Columns[Fields.ScheduleItemKey.Name]));
 
          data.Merge(dataService.QueryTables(new[] { new TableQuery(Entities.ScheduleItem.Name,
-                                                          ((Expression)Entities.ScheduleItem).Restrict(
+                                                          Entities.ScheduleItem.Restrict(
                                                              Fields.ScheduleItemKey.In(scheduleKeysToCheck))) }));
       }
       #endregion
@@ -2255,7 +2255,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             return;
          }
 
-          Expression scheduleItemQuery = ((Expression)Entities.ScheduleItem)
+          Expression scheduleItemQuery = Entities.ScheduleItem
                                                  .DropAllBut(Fields.ScheduleItemKey,
                                                              Fields.StaffAssignmentMethodKey,
                                                              Fields.ScheduleItemTypeKey,
@@ -2263,13 +2263,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules
                                                              Fields.Description,
                                                              Fields.ClientKey)
                                                  .Restrict(Fields.ScheduleItemTypeKey.In(validScheduleItemTypes))
-                                                 .LeftJoin(((Expression)Entities.Task)
+                                                 .LeftJoin(Entities.Task
                                                                    .DropAllBut(Fields.ScheduleItemKey,
                                                                                Fields.ProjectDescription,
                                                                                Fields.ProjectProjectNumber,
                                                                                Fields.GalsaVelscription),
                                                            Fields.ScheduleItemKey)
-                                                 .LeftJoin(((Expression)Entities.Project)
+                                                 .LeftJoin(Entities.Project
                                                               .DropAllBut(Fields.ScheduleItemKey,
                                                                           Fields.ProjectNumber,
                                                                           Fields.EngagementClientGalsaVelscription),

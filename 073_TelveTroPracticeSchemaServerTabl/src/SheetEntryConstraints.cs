@@ -65,7 +65,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 				// Using the unfiltered entity sets to test constraints through historical changes
 				// Also, SummarizeBy avoids a query that must build a cartesian product of Sheet_Entry x Client_Billing
 				Entities.SheetEntry.Join(Entities.BillingDecision.DropAllBut(Fields.SheetEntryKey), Fields.SheetEntryKey)
-					.Restrict(singleRowCreateTimeKey == null ? (Expression)null : Fields.SheetEntryKey == singleRowCreateTimeKey)
+					.Restrict(singleRowCreateTimeKey == null ? null : Fields.SheetEntryKey == singleRowCreateTimeKey)
 					.SummarizeBy(new[] { Fields.SheetEntryKey, Fields.SheetEntryTypeKey },
 						sheetEntryCount.DefinedAs(Expression.Count()))
 					// Workaround for DataService enhancement where COUNT doesn't return 0 when join is added after the restrict

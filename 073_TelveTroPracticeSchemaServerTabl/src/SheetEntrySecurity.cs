@@ -213,7 +213,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						{
 							// An update that both unapproves and approves needs approve rights
 							// and, if the entry is posted, post rights as well.
-							if (PracticeSchema.TableModules.SheetEntry.IsUnapprovingAndApprovingInSameUpdate((ICommonDataService)context.DataService, row))
+							if (PracticeSchema.TableModules.SheetEntry.IsUnapprovingAndApprovingInSameUpdate(context.DataService, row))
 							{
 								if (!HasApprovePostPrivilege(
 								row,

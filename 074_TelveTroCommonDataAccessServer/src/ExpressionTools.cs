@@ -262,7 +262,7 @@ namespace TelveTro.Common.DataAccess.Server {
 			// continue and eventually reach the exception below.
 			foreach (var rewriteRule in _rewriteQueryToColumns)
             {
-	            var names = rewriteRule.Apply(queryForm, context, (IEnumerable<Symbol>) null);
+	            var names = rewriteRule.Apply(queryForm, context, null);
 	            if (names != null)
 		            return names;
 			}
@@ -312,7 +312,7 @@ namespace TelveTro.Common.DataAccess.Server {
 			// removed.
 			foreach (var rewriteRule in _rewriteExprToFreeReferences)
 			{
-				var names = rewriteRule.Apply(exprForm, context, (IEnumerable<Symbol>) null);
+				var names = rewriteRule.Apply(exprForm, context, null);
 				if (names != null)
 					return names;
 			}
@@ -1022,7 +1022,7 @@ namespace TelveTro.Common.DataAccess.Server {
 				select new
 				{
 					name = a.a.pair.Key, a.a.entity,
-					defn = ((Expression)a.table).DropAllBut(from DataColumn c in modelDataSet.Tables[a.a.pair.Key].Columns
+					defn = a.table.DropAllBut(from DataColumn c in modelDataSet.Tables[a.a.pair.Key].Columns
 						join name in EffectiveExpressionColumnNames(a.a.entity,
 							metadataContext.DataService.DataAccessProvider, useSchemaInsteadOfEntities)
 							on c.ColumnName equals name
@@ -1070,7 +1070,7 @@ namespace TelveTro.Common.DataAccess.Server {
 					// key instead of being duplicated.
 					entity.FillSchema(dataSet, entity.PrimaryKeyColumnNames.Select(c=>entity.ColumnDescriptors[c]).ToArray());
 				}
-				using (var dbCommand = ((IServerAccessProvider)serverAccessProvider).CreateCommand())
+				using (var dbCommand = serverAccessProvider.CreateCommand())
 				{
 					// The command is bound to the current transaction's connection. This assumes
 					// CurrentTransaction is not null.
@@ -1108,7 +1108,7 @@ namespace TelveTro.Common.DataAccess.Server {
 				script.DefineParameter(symbolName, commonScalarType);
 				// And-combines the terms starting from null, so a single-column relation gives
 				// just child = P0.
-				joinExpr &= (Expression)parentChildPair.Value == new FieldReference(symbolName);
+				joinExpr &= parentChildPair.Value == new FieldReference(symbolName);
 			}
 			Expression completeQuery = context.DataService.RewriteQueryExpression(
 				childBaseQuery.Restrict(joinExpr), context.DataService.DataAccessProvider);

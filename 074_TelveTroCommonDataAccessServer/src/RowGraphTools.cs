@@ -34,7 +34,7 @@ namespace TelveTro.Common.DataAccess.Server
 																										columnNames, traceInserts, traceKeyMappings);
 
 			DataAccessScript script = sourceAccess.CreateScript();
-			script.ReadQuery((Expression)Expression.Constant(sourceQuery.DropAllBut(columnNames.Select(n => new FieldReference(n)))));
+			script.ReadQuery(Expression.Constant(sourceQuery.DropAllBut(columnNames.Select(n => new FieldReference(n)))));
 			using (IDataReader reader = sourceAccess.ExecuteScriptReader(script, sourceCommand))
 			{
 				// Ordinals are looked up once by name, so the order of the query's result columns
@@ -105,10 +105,10 @@ namespace TelveTro.Common.DataAccess.Server
 			foreach (var columnName in tableDesc.Keys[0].Select(n => new { name = n, sym = Symbol.Intern(n) }).OrderBy(a => a.sym).Select(a => a.sym))
 			{
 				Symbol param = Symbol.CreateUninterned(columnName.Name);
-				script.DefineParameter(param, (ICommonType)tableDesc.Columns[param.Name].Type);
+				script.DefineParameter(param, tableDesc.Columns[param.Name].Type);
 				// Expression.And is given a null left side for the first column. The filter
 				// therefore starts out as that column's equality alone.
-				filter = Expression.And(filter, (Expression)new FieldReference(columnName) == (Expression)param);
+				filter = Expression.And(filter, new FieldReference(columnName) == (Expression)param);
 			}
 			script.DeleteRows(new PhysicalTableReference(tableName), Expression.Constant(filter));
 			DataAccessScriptExecutor compiledScript = access.CompileScript(script);
@@ -209,7 +209,7 @@ namespace TelveTro.Common.DataAccess.Server
 			foreach (Symbol columnName in columnSymbols)
 			{
 				Symbol param = Symbol.CreateUninterned(columnName.Name);
-				script.DefineParameter(param, (ICommonType)tableDescriptor.Columns[columnName.Name].Type);
+				script.DefineParameter(param, tableDescriptor.Columns[columnName.Name].Type);
 				insertionRow = insertionRow.Extend(new FieldReference(columnName), param);
 			}
 			script.InsertRow(new PhysicalTableReference(tableDescriptor.Name), Expression.Constant(insertionRow));
@@ -306,7 +306,7 @@ namespace TelveTro.Common.DataAccess.Server
 			foreach (Symbol columnName in insertionColumnSymbols)
 			{
 				Symbol param = Symbol.CreateUninterned(columnName.Name);
-				script.DefineParameter(param, (ICommonType) tableDescriptor.Columns[columnName.Name].Type);
+				script.DefineParameter(param, tableDescriptor.Columns[columnName.Name].Type);
 				insertionRow = insertionRow.Extend(new FieldReference(columnName), param);
 			}
 			var autoNumColumn = Symbol.Generate("G");

@@ -207,7 +207,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				ParameterItemBase parameterItemBase = isItem1 ? parameters.Value.Parameter1 : parameters.Value.Parameter2!;
 				// The sub-index tells two arguments apart and stays empty when there is only one.
 				string subParameterIndex = parameters.Value.Parameter2 == null ? string.Empty : isItem1 ? "1" : "2";
-				twfUtility.Initialize((DecimalVariable)this, parameterItemBase, subParameterIndex);
+				twfUtility.Initialize(this, parameterItemBase, subParameterIndex);
 			}
 
 			return twfUtility.InvalidateAndEvaluate();

@@ -68,7 +68,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				// exists.
 				return invoiceDateValue is DateTime
 					? InvariantCulture.Format("{0} - {1}", TWFUtility.InvalidateAndEvaluate(), PracticeFormulaEngine.FormatToString((DateTime) invoiceDateValue, OutputFormatDate.FullShortestDate))
-					: (object) string.Empty;
+					: string.Empty;
 			}
 			else
 			{

@@ -87,7 +87,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                         ? dataColumnName
                         : dataColumnName.Substring(tagPosition + 2);
 
-                var businessEntity = ((CommonEntityFactory) EntityFactory.Instance).CreateBusinessEntity(businessEntityName);
+                var businessEntity = EntityFactory.Instance.CreateBusinessEntity(businessEntityName);
 
                 result2                  = new ChildTableLink();
                 result2.ChildColumn      = StringVariable.ToLowerAppendKey(businessEntity.TableName);
@@ -340,7 +340,7 @@ where
         private ChildTableLink GetMainTableLink()
         {
             // structured types are created to match core Practice Report tables
-            var entity          = ((CommonEntityFactory) EntityFactory.Instance).CreateBusinessEntity(VariableName.Replace(" ", "_"));
+            var entity          = EntityFactory.Instance.CreateBusinessEntity(VariableName.Replace(" ", "_"));
             var childTableLink  = new ChildTableLink();
             childTableLink.TableAlias = entity.TableName;
             childTableLink.TableName  = entity.TableName;
@@ -369,12 +369,12 @@ where
                         childTableLink.TableSelect = string.Empty;
                         // Each detail line contributes a select only when its option text is
                         // non-empty; the results of both lines are combined with union all.
-                        var options = InvariantCulture.ToString(((FormulaEngine) CommonFormulaEngine).EvaluateText("[Detail Line Option(1)]"));
+                        var options = InvariantCulture.ToString(CommonFormulaEngine.EvaluateText("[Detail Line Option(1)]"));
                         if (options.Length > 0)
                         {
                             childTableLink.TableSelect = GetBillingWorksheetDetail(1);
                         }
-                        options = InvariantCulture.ToString(((FormulaEngine) CommonFormulaEngine).EvaluateText("[Detail Line Option(2)]"));
+                        options = InvariantCulture.ToString(CommonFormulaEngine.EvaluateText("[Detail Line Option(2)]"));
                         if (options.Length > 0)
                         {
                             var tableSelect2 = GetBillingWorksheetDetail(2);
@@ -464,7 +464,7 @@ where
         private string GetSqlFormattedDate(string dateFormula, int detailLine)
         {
             dateFormula = InvariantCulture.Format(dateFormula, detailLine);
-            var dateValue = ((FormulaEngine) CommonFormulaEngine).EvaluateText(dateFormula);
+            var dateValue = CommonFormulaEngine.EvaluateText(dateFormula);
             return DateVariable.GetSqlFormattedDate(dateValue);
         }
 
@@ -484,7 +484,7 @@ where
         {
             var tableSelect = getDetailLine(1);
             // Only detail line 2's option decides the union; detail line 1 is always included.
-            var options = InvariantCulture.ToString(((FormulaEngine) CommonFormulaEngine).EvaluateText("[Detail Line Option(2)]"));
+            var options = InvariantCulture.ToString(CommonFormulaEngine.EvaluateText("[Detail Line Option(2)]"));
             return options.Length == 0
                     ? tableSelect
                     : StringFormatter.Format("select * from {0} union all select * from {1}", tableSelect, getDetailLine(2));

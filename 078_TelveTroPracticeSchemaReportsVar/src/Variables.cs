@@ -339,7 +339,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
 				var term = row.Field<CustomTerm>(TermEntity.TermKey);
 				GlossaryTerm glossaryTerm = GlossaryTerms.GetGlossaryTerm(term);
-				return VariableName == "Singular Term" ? (object)glossaryTerm.Singular : glossaryTerm.Plural;
+				return VariableName == "Singular Term" ? glossaryTerm.Singular : glossaryTerm.Plural;
 			}
 
 			throw new VariableNotSupportedException(this);

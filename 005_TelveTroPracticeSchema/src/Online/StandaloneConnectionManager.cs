@@ -139,7 +139,7 @@ namespace TelveTro.PracticeSchema.Online
 					using (var command = new SqlCommand(FirmsProcedure, connection) { CommandType = CommandType.StoredProcedure, CommandTimeout = commandTimeoutSeconds })
 					{
 						command.Parameters.AddWithValue("@prefix", (object)prefix ?? DBNull.Value);
-						command.Parameters.AddWithValue("@ZENLELIX_firm_IDs", specifiedZenlelixFirmIds == null || specifiedZenlelixFirmIds.Length == 0 ? (object)DBNull.Value : string.Join(",", specifiedZenlelixFirmIds));
+						command.Parameters.AddWithValue("@ZENLELIX_firm_IDs", specifiedZenlelixFirmIds == null || specifiedZenlelixFirmIds.Length == 0 ? DBNull.Value : string.Join(",", specifiedZenlelixFirmIds));
 						command.Parameters.AddWithValue("@current_version", (object)currentVersion?.ToString() ?? DBNull.Value);
 						var table = new DataTable(FirmListEntity._TableName);
 						new SqlDataAdapter(command).Fill(table);

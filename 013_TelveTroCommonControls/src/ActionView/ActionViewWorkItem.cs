@@ -340,7 +340,7 @@ namespace TelveTro.Common.Controls.ActionView
 		{
 			// Only controls that implement ISingleFilterControlUser get the callback; the default
 			// action does nothing.
-			ISingleFilterControlUser single = _actionViewControl as ISingleFilterControlUser;
+			ISingleFilterControlUser single = _actionViewControl;
 			if (single != null)
 			{
 				single.SingleFilterControlAction = SingleFilterControlAction;

@@ -116,12 +116,12 @@ namespace TelveTro.Common.Controls.ActionView
             // becomes 600x140.
             if (_ultraDockManager.PaneFromControl(_dockableBottomPanel).Settings.ShowCaption == DefaultableBoolean.True)
             {
-                ((DockablePaneBase) _ultraDockManager.PaneFromControl(_dockableBottomPanel).DockAreaPane).Size =
+                _ultraDockManager.PaneFromControl(_dockableBottomPanel).DockAreaPane.Size =
                     new Size(largestViewExtents.Width, largestViewExtents.Height + _ultraDockManager.ImageSizeCaption.Height);
             }
             else
             {
-                ((DockablePaneBase) _ultraDockManager.PaneFromControl(_dockableBottomPanel).DockAreaPane).Size = largestViewExtents;
+                _ultraDockManager.PaneFromControl(_dockableBottomPanel).DockAreaPane.Size = largestViewExtents;
             }
             base.PrepareBottomView(largestViewExtents);
         }

@@ -209,10 +209,10 @@ namespace TelveTro.Common.Controls.AutoComplete
 			var query = BaseExpression;
 			var primaryMember = new FieldReference(PrimaryKeyName);
 			if ((object)_systemFilter != null)
-				query = query.Restrict(((Expression)primaryMember).In(_systemFilter));
+				query = query.Restrict(primaryMember.In(_systemFilter));
 
 			if ((object)_requiredFilter != null)
-				query = query.Restrict(((Expression) primaryMember).In(_requiredFilter));
+				query = query.Restrict(primaryMember.In(_requiredFilter));
 
 			// One row is enough to know whether anything passes the system and required filters.
 			query = query.Quota(1, _orderByList);
@@ -588,13 +588,13 @@ namespace TelveTro.Common.Controls.AutoComplete
 		{
 			var userFilterMember = new FieldReference(PrimaryKeyName);
 			if ((object)userFilter != null)
-				expression = expression.Restrict(((Expression)userFilterMember).In(userFilter));
+				expression = expression.Restrict(userFilterMember.In(userFilter));
 
 			if ((object)systemFilter != null)
-				expression = expression.Restrict(((Expression)userFilterMember).In(systemFilter));
+				expression = expression.Restrict(userFilterMember.In(systemFilter));
 
 			if ((object)requiredFilter != null)
-				expression = expression.Restrict(((Expression)userFilterMember).In(requiredFilter));
+				expression = expression.Restrict(userFilterMember.In(requiredFilter));
 
 			expression = expression.Quota(1, orderBy);
 

@@ -1190,7 +1190,7 @@ namespace TelveTro.Common.Controls.Filters
         SetWidth();
 
         _expansionButton.Appearance.Image = (_expanded.Value ? Properties.Resources.UpChevrons : Properties.Resources.DownChevrons);
-        Control activeTextControl = displayFilterLabel ? (Control)_searchTextbox : FilterByCombo;
+        Control activeTextControl = displayFilterLabel ? _searchTextbox : FilterByCombo;
         // Height fits the lowest visible row: collapsed with search shown, the search box row;
         // otherwise the FilterByCombo row, plus ExpansionOffset (3 by default).
         Height = activeTextControl.Location.Y + activeTextControl.Height + ExpansionOffset;

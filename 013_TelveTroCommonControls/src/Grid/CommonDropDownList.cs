@@ -367,7 +367,7 @@ namespace TelveTro.Common.Controls.Grid
             }
         }
 
-		[Category("Misc"), DefaultValue((string)null), Description("Gets or sets the table of active filters used to limit the results of this control.")]
+		[Category("Misc"), DefaultValue(null), Description("Gets or sets the table of active filters used to limit the results of this control.")]
 		public DataSet ActiveFiltersDataSet
 		{
 			get
@@ -483,7 +483,7 @@ namespace TelveTro.Common.Controls.Grid
 			}
 		}
 
-		[Category("Misc"), DefaultValue((string)null), Description("Get or set the additional filter information if its required.")]
+		[Category("Misc"), DefaultValue(null), Description("Get or set the additional filter information if its required.")]
 		public object KeysForFilterGetRequests
 		{
 			get

@@ -286,7 +286,7 @@ namespace TelveTro.Common.Controls.Grid
 			{
 				if (_gridClicked)
 				{
-					UltraGridUIElement uiElement = grid.MainUIElement as UltraGridUIElement;
+					UltraGridUIElement uiElement = grid.MainUIElement;
 					Infragistics.Win.UIElement element = uiElement.ElementFromPoint(grid.PointToClient(Cursor.Position));
 					if (null == element)
 						_popupValue = null;
@@ -343,7 +343,7 @@ namespace TelveTro.Common.Controls.Grid
 		/// </summary>
 		private bool IsRowDoubleClick(NaturalOrderGrid grid)
 		{
-			Infragistics.Win.IUltraControlElement uIControlElement = grid as Infragistics.Win.IUltraControlElement;
+			Infragistics.Win.IUltraControlElement uIControlElement = grid;
 			if (uIControlElement != null)
 			{
 				Infragistics.Win.UltraWinGrid.UltraGridUIElement uiElement = uIControlElement.MainUIElement as Infragistics.Win.UltraWinGrid.UltraGridUIElement;

@@ -385,7 +385,7 @@ namespace TelveTro.Common.Controls.Grid
 			{
 				// Fetches only the key column of rows matching the predicate. Each key must
 				// convert to int through Field<int>.
-				foreach (DataRow row in _dataService.QueryTable(((Expression)new TableReference(entity.TableName)).Restrict(requiredRowsPredicate).DropAllBut(_primaryKeyFieldReference)).Rows)
+				foreach (DataRow row in _dataService.QueryTable(new TableReference(entity.TableName).Restrict(requiredRowsPredicate).DropAllBut(_primaryKeyFieldReference)).Rows)
 				{
 					_requiredSelectionKeys.Add(row.Field<int>(_primaryKeyFieldReference.Name));
 				}
@@ -924,7 +924,7 @@ namespace TelveTro.Common.Controls.Grid
 		/// </summary>
 		private static IEnumerable<int> GetKeys(DataPager dataPager, IEnumerable<int> rowIndexes)
 		{
-			return rowIndexes.Cast<int>().Select(rowIndex => new { rowIndex, key = (object[])dataPager.GetKey(rowIndex) })
+			return rowIndexes.Cast<int>().Select(rowIndex => new { rowIndex, key = dataPager.GetKey(rowIndex) })
 					.Where(b => b.key != null && b.key.Length == 1).Select(b => ToInt32(b.key[0]));
 		}
 

@@ -604,7 +604,7 @@ namespace TelveTro.Common.Controls.Grid
                 this._dataService = value;
                 // This assumes both value and the autocompleter are set. If value is null, the
                 // setter throws.
-                this._autoCompleter.DataService = (TelveTro.Common.DataService.ICommonDataService)value.Clone();
+                this._autoCompleter.DataService = value.Clone();
             }
         }
 
@@ -786,7 +786,7 @@ namespace TelveTro.Common.Controls.Grid
             this._notAvailable = false;
             this.Text = text;
             string parentDisplayMember = this.GetParentDisplayMember();
-            string parentText = string.IsNullOrEmpty(parentDisplayMember) ? (string)null : this.GetParentText(parentDisplayMember);
+            string parentText = string.IsNullOrEmpty(parentDisplayMember) ? null : this.GetParentText(parentDisplayMember);
             // Text that equals what the parent row already shows needs no search, which avoids a
             // query when a bound row is first displayed.
             if (!(string.IsNullOrEmpty(parentText) || !this._text.Equals(parentText)))
@@ -806,10 +806,10 @@ namespace TelveTro.Common.Controls.Grid
                     // the previous search. For example, after searching "abc", typing "ab" passes
                     // true.
                     this._dropDownList.GetAutoCompletedValue(text, ref rowIndex, this._previousACText.StartsWith(lowerSearchText, false, TelveTro.Common.Formatter.CurrentCulture));
-                    UltraGridRow row = (UltraGridRow)null;
+                    UltraGridRow row = null;
                     if (rowIndex != -1)
                         row = this._dropDownList.Rows[rowIndex];
-                    this.FinishMatchFoundWork(this, new AutoCompleteEventArgs(text, (DataRow)null, AutoCompleteMatchedFilters.Both), row);
+                    this.FinishMatchFoundWork(this, new AutoCompleteEventArgs(text, null, AutoCompleteMatchedFilters.Both), row);
                 }
                 else if (forceExactMatch)
                     this._autoCompleter.ExactComplete(text, forceForegroundMatch);
@@ -820,7 +820,7 @@ namespace TelveTro.Common.Controls.Grid
                     if (this._searchUltraTextEditor.BehaveMoreLikeACombo && !this._searchUltraTextEditor.IsDropped)
                         this._autoCompleter.SearchByColumnForLikeMatches = this.GetChildDisplayMember();
                     else
-                        this._autoCompleter.SearchByColumnForLikeMatches = (string)null;
+                        this._autoCompleter.SearchByColumnForLikeMatches = null;
                     this._autoCompleter.AutoComplete(text, forceForegroundMatch);
                 }
 
@@ -867,7 +867,7 @@ namespace TelveTro.Common.Controls.Grid
                 // An open drop-down is closed now and reopened on a later message, so it shows the
                 // new data without being reopened inside the current call.
                 editor.ShowDropDown(false);
-                this._searchUltraTextEditor.BeginInvoke((Delegate)new MethodInvoker(delegate
+                this._searchUltraTextEditor.BeginInvoke(new MethodInvoker(delegate
                 {
                     editor.ShowDropDown(true);
 
@@ -902,7 +902,7 @@ namespace TelveTro.Common.Controls.Grid
         {
             // The required filter and the system filter are each applied through an IN on the
             // primary key, so both limits hold.
-            TelveTro.Common.DataService.Expression expression = this.CustomExpression ?? (TelveTro.Common.DataService.Expression)new TableReference(this.TableName);
+            TelveTro.Common.DataService.Expression expression = this.CustomExpression ?? new TableReference(this.TableName);
             var pkFilter = new FieldReference(AutoCompleter.PrimaryKeyName);
             if ((object)AutoCompleter.RequiredFilter != null)
                 expression =  expression.Restrict(pkFilter.In(AutoCompleter.RequiredFilter));
@@ -918,15 +918,15 @@ namespace TelveTro.Common.Controls.Grid
         /// </summary>
         private DataRow GetMatchData(TelveTro.Common.DataService.Expression restrict, bool applySystemFilter)
         {
-            TelveTro.Common.DataService.Expression expression = this.CustomExpression ?? (TelveTro.Common.DataService.Expression)new TableReference(this._tableName);
+            TelveTro.Common.DataService.Expression expression = this.CustomExpression ?? new TableReference(this._tableName);
             if (applySystemFilter && (object)this._systemFilter != null)
                 restrict = Expression.And(restrict, this.CreateFilterTerm(this._systemFilter));
             if ((object)this._requiredFilter != null)
                 restrict = Expression.And(restrict, this.CreateFilterTerm(this._requiredFilter));
             // Quota(1) limits the query to one row, and DropAllBut keeps only the fields needed to
             // fill the editor.
-            Expression query = expression.Restrict(restrict).Quota(1, (IEnumerable<OrderingListElement>)this.RequiredSortElements()).DropAllBut(this.GetFieldsToQuery());
-            DataRow dataRow = (DataRow)null;
+            Expression query = expression.Restrict(restrict).Quota(1, this.RequiredSortElements()).DropAllBut(this.GetFieldsToQuery());
+            DataRow dataRow = null;
             DataTable dataTable = this.DataService.QueryTable(query);
             if (dataTable != null && dataTable.Rows.Count > 0)
                 dataRow = dataTable.Rows[0];
@@ -953,7 +953,7 @@ namespace TelveTro.Common.Controls.Grid
                 if (!string.IsNullOrEmpty(this._childImageIndexMember))
                     fieldReferenceList.Add(new FieldReference(this._childImageIndexMember));
             }
-            return (IEnumerable<FieldReference>)fieldReferenceList;
+            return fieldReferenceList;
         }
 
         private TelveTro.Common.DataService.Expression CreateFilterTerm(TelveTro.Common.DataService.Expression filter)
@@ -962,7 +962,7 @@ namespace TelveTro.Common.Controls.Grid
             // as a primary-key IN subquery.
             if (this.SearchUltraTextEditor.HaveFiltersInherentlyReferenceTableName)
                 return filter;
-            return (TelveTro.Common.DataService.Expression)new FieldReference(this._autoCompleter.PrimaryKeyName).In(filter);
+            return new FieldReference(this._autoCompleter.PrimaryKeyName).In(filter);
         }
 
         /// <summary>
@@ -998,8 +998,8 @@ namespace TelveTro.Common.Controls.Grid
 
         private void UpdateCurrentByKey(object key, bool applySystemFilter, bool suppressErrorMessage)
         {
-            DataRow matchData = (DataRow)null;
-            UltraGridRow row = (UltraGridRow)null;
+            DataRow matchData = null;
+            UltraGridRow row = null;
             // Null, DBNull and an empty string all count as no key, and the fields are cleared
             // without a lookup.
             if (key != null && key != DBNull.Value && !object.Equals(key, string.Empty))
@@ -1034,7 +1034,7 @@ namespace TelveTro.Common.Controls.Grid
 
         private TelveTro.Common.DataService.Expression FilterChildKey(object key)
         {
-            return (TelveTro.Common.DataService.Expression)new FieldReference(this._childKeyMember) == new Expression(key);
+            return new FieldReference(this._childKeyMember) == new Expression(key);
         }
 
         internal void UpdateCurrentByKey(object key, bool suppressErrorMessage = false)
@@ -1048,8 +1048,8 @@ namespace TelveTro.Common.Controls.Grid
         /// </summary>
         internal void UpdateCurrentByDisplayText(object lastSelectedKey)
         {
-            DataRow matchData = (DataRow)null;
-            UltraGridRow row = (UltraGridRow)null;
+            DataRow matchData = null;
+            UltraGridRow row = null;
             if (this.Text.Length > 0)
             {
                 if (this.UseInMemoryData())
@@ -1142,7 +1142,7 @@ namespace TelveTro.Common.Controls.Grid
 
                 if (this.GridColumnDescriptors.Count == 1)
                     obj = key;
-                if (obj == null || string.IsNullOrEmpty(Convert.ToString(obj, (IFormatProvider)Formatter.CurrentCulture)))
+                if (obj == null || string.IsNullOrEmpty(Convert.ToString(obj, Formatter.CurrentCulture)))
                 {
                     EventHandler<GetCustomDBValueEventArgs> customDbValue = this.GetCustomDBValue;
                     if (customDbValue != null)
@@ -1157,17 +1157,17 @@ namespace TelveTro.Common.Controls.Grid
             }
             if (key != null && key != DBNull.Value && !object.Equals(key, string.Empty))
             {
-                DataRow matchData = (DataRow)null;
+                DataRow matchData = null;
                 TelveTro.Common.DataService.Expression expression = this.FilterChildKey(key);
                 // Without includeFilters, the lookup skips the system and required filters, so
                 // even entries that are currently filtered out still resolve.
                 if (includeFilters)
                 {
-                    matchData = this.GetMatchData((TelveTro.Common.DataService.Expression)expression, true);
+                    matchData = this.GetMatchData(expression, true);
                 }
                 else
                 {
-                    Expression query = (this.CustomExpression ?? (TelveTro.Common.DataService.Expression)new TableReference(this._tableName)).Restrict((TelveTro.Common.DataService.Expression)expression).Quota(1, (IEnumerable<OrderingListElement>)this.RequiredSortElements()).DropAllBut(this.GetFieldsToQuery());
+                    Expression query = (this.CustomExpression ?? new TableReference(this._tableName)).Restrict(expression).Quota(1, this.RequiredSortElements()).DropAllBut(this.GetFieldsToQuery());
                     DataTable dataTable = this.DataService.QueryTable(query);
                     if (dataTable != null && dataTable.Rows.Count > 0)
                         matchData = dataTable.Rows[0];
@@ -1212,20 +1212,20 @@ namespace TelveTro.Common.Controls.Grid
             // A null existing value is compared as an empty string, so writing "" over a null cell
             // is not counted as a change.
             if (newValue is string && (value == null || value.Equals(DBNull.Value)))
-                value = (object)string.Empty;
+                value = string.Empty;
             if (newValue == null || DBNull.Value.Equals(newValue))
             {
                 switch (ultraGridCell.Column.Nullable)
                 {
                     case Infragistics.Win.UltraWinGrid.Nullable.Automatic:
                     case Infragistics.Win.UltraWinGrid.Nullable.Null:
-                        newValue = (object)DBNull.Value;
+                        newValue = DBNull.Value;
                         break;
                     case Infragistics.Win.UltraWinGrid.Nullable.EmptyString:
-                        newValue = (object)string.Empty;
+                        newValue = string.Empty;
                         break;
                     case Infragistics.Win.UltraWinGrid.Nullable.Nothing:
-                        newValue = (object)null;
+                        newValue = null;
                         break;
                 }
             }
@@ -1241,7 +1241,7 @@ namespace TelveTro.Common.Controls.Grid
             PropertyDescriptor propertyDescriptor = bindingManagerBase.GetItemProperties().Find(parentMember, true);
             if (propertyDescriptor == null)
                 return;
-            object obj = propertyDescriptor.GetValue((object)bindingManagerBase.Current);
+            object obj = propertyDescriptor.GetValue(bindingManagerBase.Current);
             // A nullable int or DateTime property gets null for any value of a different type,
             // such as DBNull or a string, so SetValue does not fail on conversion.
             if (propertyDescriptor.PropertyType == typeof(int?) && !(newValue is int))
@@ -1249,20 +1249,20 @@ namespace TelveTro.Common.Controls.Grid
             if (propertyDescriptor.PropertyType == typeof(DateTime?) && !(newValue is DateTime))
                 newValue = null;
             if (newValue is string && (obj == null || obj.Equals(DBNull.Value)))
-                obj = (object)string.Empty;
+                obj = string.Empty;
             if (object.Equals(obj, newValue))
                 return;
-            propertyDescriptor.SetValue((object)bindingManagerBase.Current, newValue);
+            propertyDescriptor.SetValue(bindingManagerBase.Current, newValue);
         }
 
         private Expression GetDisplayTextRestrict(string displayText)
         {
-            Expression expression1 = (Expression)null;
+            Expression expression1 = null;
             if (!string.IsNullOrEmpty(this._childIdMember))
-                expression1 = (Expression)new FieldReference(this._childIdMember) == (Expression)displayText;
-            Expression expression2 = (Expression)null;
+                expression1 = new FieldReference(this._childIdMember) == (Expression)displayText;
+            Expression expression2 = null;
             if (!string.IsNullOrEmpty(this._childDescriptionMember))
-                expression2 = (Expression)new FieldReference(this._childDescriptionMember) == (Expression)displayText;
+                expression2 = new FieldReference(this._childDescriptionMember) == (Expression)displayText;
             // Or is given null for a member that is not configured. The text matches either the id
             // or the description.
             return Expression.Or(expression1, expression2);
@@ -1287,14 +1287,14 @@ namespace TelveTro.Common.Controls.Grid
         {
             if ((object)this._systemFilter == null && (object)this._shortcutFilter == null)
             {
-                this._autoCompleter.SystemFilter = (TelveTro.Common.DataService.Expression)null;
+                this._autoCompleter.SystemFilter = null;
             }
             else
             {
                 // When the filters name the table themselves, they are wrapped in a query that
                 // returns only child keys, for use as a key subquery.
                 if (SearchUltraTextEditor.HaveFiltersInherentlyReferenceTableName)
-                    this._autoCompleter.SystemFilter = ((Expression)new TableReference(this._tableName)).Restrict(this._systemFilter & this._shortcutFilter).DropAllBut(new FieldReference(this._childKeyMember));
+                    this._autoCompleter.SystemFilter = new TableReference(this._tableName).Restrict(this._systemFilter & this._shortcutFilter).DropAllBut(new FieldReference(this._childKeyMember));
                 else
                     this._autoCompleter.SystemFilter = this._systemFilter & this._shortcutFilter;
             }
@@ -1309,7 +1309,7 @@ namespace TelveTro.Common.Controls.Grid
             if (SearchUltraTextEditor.HaveFiltersInherentlyReferenceTableName)
                 return this.SystemFilter & this._requiredFilter;
             if ((object)this.SystemFilter == null && (object)this._requiredFilter == null)
-                return (TelveTro.Common.DataService.Expression)null;
+                return null;
             var pk = new FieldReference(this._autoCompleter.PrimaryKeyName);
             if ((object)this.SystemFilter == null)
                 return pk.In(this._requiredFilter);
@@ -1321,9 +1321,9 @@ namespace TelveTro.Common.Controls.Grid
         private void OnRequiredFilterChanged()
         {
             if ((object)this._requiredFilter == null)
-                this._autoCompleter.RequiredFilter = (TelveTro.Common.DataService.Expression)null;
+                this._autoCompleter.RequiredFilter = null;
             else if (SearchUltraTextEditor.HaveFiltersInherentlyReferenceTableName)
-                this._autoCompleter.RequiredFilter = ((Expression)new TableReference(this._tableName)).Restrict(this._requiredFilter).DropAllBut(new FieldReference(this._childKeyMember));
+                this._autoCompleter.RequiredFilter = new TableReference(this._tableName).Restrict(this._requiredFilter).DropAllBut(new FieldReference(this._childKeyMember));
             else
                 this._autoCompleter.RequiredFilter = this._requiredFilter;
         }
@@ -1344,7 +1344,7 @@ namespace TelveTro.Common.Controls.Grid
                 else
                 {
                     string parentText = this.GetParentText(parentDisplayMember);
-                    object obj = (object)null;
+                    object obj = null;
                     if (!string.IsNullOrEmpty(this._parentKeyMember))
                         obj = this.GetParentValue(this._parentKeyMember);
                     // Parent values are only copied when no write-back is pending and the parent's
@@ -1363,7 +1363,7 @@ namespace TelveTro.Common.Controls.Grid
             }
             if (this.KeyChanged == null)
                 return;
-            this.KeyChanged((object)this, EventArgs.Empty);
+            this.KeyChanged(this, EventArgs.Empty);
         }
 
         private void OnTextChanged()
@@ -1395,7 +1395,7 @@ namespace TelveTro.Common.Controls.Grid
             }
             if (this.TextChanged == null)
                 return;
-            this.TextChanged((object)this, EventArgs.Empty);
+            this.TextChanged(this, EventArgs.Empty);
         }
 
         private string GetParentDisplayMember()
@@ -1420,7 +1420,7 @@ namespace TelveTro.Common.Controls.Grid
         /// </summary>
         private object GetParentValue(string valueMember)
         {
-            object obj = (object)DBNull.Value;
+            object obj = DBNull.Value;
             UltraGrid ultraGrid = this._searchUltraTextEditor.Parent as UltraGrid;
             if (ultraGrid != null)
             {

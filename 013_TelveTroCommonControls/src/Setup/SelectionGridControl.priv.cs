@@ -53,7 +53,7 @@ namespace TelveTro.Common.Controls.Setup
 
                 string searchText = _searchUltraTextEditor.Text;
 
-                var element = (UltraGridUIElement) listUltraGrid.MainUIElement;
+                var element = listUltraGrid.MainUIElement;
 
                 // One slot per column, indexed by column index, holding the lowest-sorting
                 // matching row for that column.

@@ -777,7 +777,7 @@ namespace TelveTro.Common.Controls.SmartControls
         {
           if (!String.IsNullOrEmpty(Validate(text, true)))
           {
-            Value = AllowDBNull ? DBNull.Value : (object)0M;
+            Value = AllowDBNull ? DBNull.Value : 0M;
             foreach (Binding binding in DataBindings)
             {
               binding.BindingManagerBase.EndCurrentEdit();

@@ -379,13 +379,13 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             // Client class Incidents goes with activity class Incident, and no other client class
             // may use Incident.
-            Expression clientIsIncidents = (Expression)Fields.ClientClassKey == (Expression)Enumerations.ClientClass.Incidents;
-            Expression activityIsIncident = (Expression)Fields.ActivityClassKey == (Expression)Enumerations.ActivityClass.Incident;
+            Expression clientIsIncidents = Fields.ClientClassKey == (Expression)Enumerations.ClientClass.Incidents;
+            Expression activityIsIncident = Fields.ActivityClassKey == (Expression)Enumerations.ActivityClass.Incident;
 
             // The client's class is joined to the active activity's class and kept only where both
             // are incidents or neither is. The keys are passed as varying values rather than
             // written into the expression.
-            Expression restriction = Expression.Constant(((Expression)Entities.Client).Restrict((Expression)Fields.ClientKey == Expression.Varying(clientKey)).DropAllBut(Fields.ClientClassKey).Join(((Expression)Entities.Activity).Restrict((Expression)Fields.ActivityKey == Expression.Varying(activityKey)).Restrict((Expression)Fields.ActivityStatusKey == (Expression)Enumerations.ActivityStatus.Active).DropAllBut(Fields.ActivityClassKey)).Restrict((!clientIsIncidents & !activityIsIncident) | (clientIsIncidents & activityIsIncident)));
+            Expression restriction = Expression.Constant(Entities.Client.Restrict(Fields.ClientKey == Expression.Varying(clientKey)).DropAllBut(Fields.ClientClassKey).Join(Entities.Activity.Restrict(Fields.ActivityKey == Expression.Varying(activityKey)).Restrict(Fields.ActivityStatusKey == (Expression)Enumerations.ActivityStatus.Active).DropAllBut(Fields.ActivityClassKey)).Restrict((!clientIsIncidents & !activityIsIncident) | (clientIsIncidents & activityIsIncident)));
 
             // A missing client, an inactive activity or a class mismatch all leave the restriction
             // empty and give false.

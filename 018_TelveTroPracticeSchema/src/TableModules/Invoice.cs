@@ -449,7 +449,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 if (!digitaTaxPointDateOverride.HasValue)
                 {
                     Expression expression = new TableReference("Digita_Vat_Period")
-                        .Restrict((Expression) Fields.IsClosed == true)
+                        .Restrict(Fields.IsClosed == true)
                         .DropAllBut(Fields.EndDate);
                     foreach (DataRow row in dataService.QueryTable(expression, 650, "ValidateInvoiceDateAgainstVatPeriod", "C:\\OnServerBuild\\aafm-fm-practice-cs\\TelveTro.PracticeSchema\\TableModules\\Invoice.cs").Rows)
                     {

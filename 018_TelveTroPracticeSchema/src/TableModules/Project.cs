@@ -3096,11 +3096,11 @@ namespace TelveTro.PracticeSchema.TableModules
         case StaffGroupingType.ClientsPartner: 
           return clientRow["partner__staff_KEY"];
         case StaffGroupingType.EngagementsBiller: 
-          return engagementRow == null ? (object)DBNull.Value : engagementRow[EngagementEntity.BillerStaffKey];
+          return engagementRow == null ? DBNull.Value : engagementRow[EngagementEntity.BillerStaffKey];
         case StaffGroupingType.EngagementsManager: 
-          return engagementRow == null ? (object)DBNull.Value : engagementRow[EngagementEntity.ManagerStaffKey];
+          return engagementRow == null ? DBNull.Value : engagementRow[EngagementEntity.ManagerStaffKey];
         case StaffGroupingType.EngagementsReviewer: 
-          return engagementRow == null ? (object)DBNull.Value : engagementRow[EngagementEntity.ReviewerStaffKey];
+          return engagementRow == null ? DBNull.Value : engagementRow[EngagementEntity.ReviewerStaffKey];
         case StaffGroupingType.SpecifiedStaff:
         // Template assignment and unknown types return the supplied key. The project and task
         // generators pass DBNull here.

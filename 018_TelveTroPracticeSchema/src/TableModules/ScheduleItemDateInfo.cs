@@ -38,7 +38,7 @@ namespace TelveTro.PracticeSchema.TableModules {
         /// Maps null to DBNull so the result can be written straight into a DataRow.
         /// </summary>
         public static object ToDBObject(DateTime? value) {
-            return value.HasValue ? value.Value : (object)DBNull.Value;
+            return value.HasValue ? value.Value : DBNull.Value;
         } 
 
         /// <summary>

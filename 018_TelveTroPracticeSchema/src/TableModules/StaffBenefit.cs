@@ -193,12 +193,12 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             // The query selects every Benefit whose key does not yet appear in Staff_Benefit for
             // this staff. Only key, active and description are fetched.
-            Expression            restriction = ((Expression)Entities.Benefit).
-                                        Restrict(((Expression)Fields.BenefitKey).NotIn(
+            Expression            restriction = Entities.Benefit.
+                                        Restrict(Fields.BenefitKey.NotIn(
                                             new Expression[]
                                             {
-                                                    ((Expression)Entities.StaffBenefit).
-                                                    Restrict((Expression)Fields.StaffKey == (Expression)staffKey).
+                                                    Entities.StaffBenefit.
+                                                    Restrict(Fields.StaffKey == (Expression)staffKey).
                                                     DropAllBut(Fields.BenefitKey)
                                             })).
                                         DropAllBut(Fields.BenefitKey, Fields.Active, Fields.Description);
@@ -245,12 +245,12 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             // The query selects every Staff whose key has no Staff_Benefit row for the given
             // benefit.
-            Expression            restriction = ((Expression)Entities.Staff).
-                                        Restrict(((Expression)Fields.StaffKey).NotIn(
+            Expression            restriction = Entities.Staff.
+                                        Restrict(Fields.StaffKey.NotIn(
                                             new Expression[]
                                             {
-                                                    ((Expression)Entities.StaffBenefit).
-                                                    Restrict((Expression)Fields.BenefitKey == (Expression)benefitKey).
+                                                    Entities.StaffBenefit.
+                                                    Restrict(Fields.BenefitKey == (Expression)benefitKey).
                                                     DropAllBut(Fields.StaffKey)
                                             })).
                                         DropAllBut(Fields.StaffKey);
@@ -336,9 +336,9 @@ namespace TelveTro.PracticeSchema.TableModules
             System.Data.DataRow row = staffBenefitTable.NewRow();
             // The key is allocated by the data service, not by the DataTable, so rows added
             // together never collide with each other.
-            row[StaffBenefitEntity.StaffBenefitKey] = (object)dataService.AllocateUniqueIdentifier(StaffBenefitEntity.Instance);
-            row[StaffBenefitEntity.StaffKey] = (object)staffKey;
-            row[StaffBenefitEntity.BenefitKey] = (object)benefitKey;
+            row[StaffBenefitEntity.StaffBenefitKey] = dataService.AllocateUniqueIdentifier(StaffBenefitEntity.Instance);
+            row[StaffBenefitEntity.StaffKey] = staffKey;
+            row[StaffBenefitEntity.BenefitKey] = benefitKey;
 
             // Description and benefit__active are written only when the table has those columns.
             // They belong to joined views of the table and are not among this module's
@@ -346,21 +346,21 @@ namespace TelveTro.PracticeSchema.TableModules
             int index = staffBenefitTable.Columns.IndexOf(ActivityEntity.Description);
             if (index >= 0)
             {
-                row[index] = (object)description;
+                row[index] = description;
             }
 
             index = staffBenefitTable.Columns.IndexOf(BenefitActiveColumnName);
             if (index >= 0)
             {
-                row[index] = (object)benefitActive;
+                row[index] = benefitActive;
             }
 
             // Balances start at zero so that no new row begins with nulls in its amount columns.
-            row[StaffBenefitEntity.BeginningBalance] = (object)0.0m;
-            row[StaffBenefitEntity.Allowance] = (object)0.0m;
-            row[StaffBenefitEntity.EarnedYtd] = (object)0.0m;
-            row[StaffBenefitEntity.UsedYtd] = (object)0.0m;
-            row[StaffBenefitEntity.BalanceYtd] = (object)0.0m;
+            row[StaffBenefitEntity.BeginningBalance] = 0.0m;
+            row[StaffBenefitEntity.Allowance] = 0.0m;
+            row[StaffBenefitEntity.EarnedYtd] = 0.0m;
+            row[StaffBenefitEntity.UsedYtd] = 0.0m;
+            row[StaffBenefitEntity.BalanceYtd] = 0.0m;
 
             // Adding the row puts it into the Added state. It reaches the database only when the
             // data set is saved.

@@ -92,7 +92,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 				if (sort == null)
 				{
 					var alias = new FieldReference("LastSortNumber");
-					var expr = ((Expression)Entities.CustomField).Restrict(Fields.TableInformationKey == tableInfoKey)
+					var expr = Entities.CustomField.Restrict(Fields.TableInformationKey == tableInfoKey)
 						.DropAllBut(Fields.Sort).SummarizeBy(alias.DefinedAs(Expression.Max(Fields.Sort)));
 					var lastSort = _dataService.QueryScalar(expr) as int?;
 					sort = lastSort.HasValue ? lastSort + 1 : 1;

@@ -29,7 +29,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
             ICommonDataAdapter adapter = _dataService.CreateDataAdapter(empty, FirmDateEntity._TableName);
             // Only Year and Period records are loaded, so other firm date types stay in the
             // database.
-            adapter.Fill(empty, ((Expression)Fields.FirmDateTypeKey).In(FirmDateType.Period, FirmDateType.Year));
+            adapter.Fill(empty, Fields.FirmDateTypeKey.In(FirmDateType.Period, FirmDateType.Year));
             DataTable dt = empty.Tables[FirmDateEntity._TableName];
 
             // Each pass deletes at most one row and saves it, then re-reads the table from the

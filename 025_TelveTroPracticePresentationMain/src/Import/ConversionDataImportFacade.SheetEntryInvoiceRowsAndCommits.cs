@@ -41,9 +41,9 @@ namespace TelveTro.Practice.Presentation.Main.Import {
                 // Project and task numbers are optional. Null means none was given, and -1 means a
                 // number was given but not found. The row is still imported, with an error
                 // appended and the key cleared.
-                int? projectKey = ( projectNumber == null ) ? null : projectKeyLookup.Lookup( projectNumber.Value, -1 ) as int?;
+                int? projectKey = ( projectNumber == null ) ? null : projectKeyLookup.Lookup( projectNumber.Value, -1 );
                 int? taskNumber = globalRow.Field<int?>( global.SheetEntry.Columns.task_number );
-                int? taskKey = ( taskNumber == null ) ? null : taskKeyLookup.Lookup( taskNumber.Value, -1 ) as int?;
+                int? taskKey = ( taskNumber == null ) ? null : taskKeyLookup.Lookup( taskNumber.Value, -1 );
 
                 if ( projectKey == -1 ) {
                     globalRow.RowError += MainStrings.ConversionDataImportFacade_ProjectNotFound;
@@ -109,7 +109,7 @@ namespace TelveTro.Practice.Presentation.Main.Import {
 
                 try {
                     if ( dataSet.HasChanges() ) {
-                        dataSet = ( (ICommonDataService)_dataService ).Update( dataSet );
+                        dataSet = _dataService.Update( dataSet );
                     }
                 }
                 catch ( Exception ex ) {
@@ -224,7 +224,7 @@ namespace TelveTro.Practice.Presentation.Main.Import {
             while ( entityTable.Rows.Count > 0 ) {
                 CheckAbort();
                 try {
-                    dataSet = ( (ICommonDataService)_dataService ).Update( dataSet );
+                    dataSet = _dataService.Update( dataSet );
                     // Update returns a new dataset, so the table reference is fetched again. Later
                     // error handling must work on the returned rows.
                     entityTable = dataSet.Tables[entityTableName];
@@ -440,7 +440,7 @@ namespace TelveTro.Practice.Presentation.Main.Import {
                 DataRow invoiceRow = invoiceTable.NewRow();
                 // The invoice key comes from a key allocated for LedgerEntry, so invoice keys come
                 // from the same key sequence as ledger entries.
-                invoiceRow[invData.Invoice.LedgerEntryKey] = ( (ICommonDataService)_dataService ).AllocateUniqueIdentifier( LedgerEntryEntity.Instance );
+                invoiceRow[invData.Invoice.LedgerEntryKey] = _dataService.AllocateUniqueIdentifier( LedgerEntryEntity.Instance );
                 invoiceRow[invData.Invoice.ApprovedStaffKey] = approvedStaffKey;
                 invoiceRow[invData.Invoice.ApprovedDate] = approvedDate;
                 invoiceRow[invData.Invoice.BilledStaffKey] = billedStaffID;

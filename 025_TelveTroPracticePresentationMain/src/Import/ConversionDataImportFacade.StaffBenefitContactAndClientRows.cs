@@ -241,7 +241,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 // Otherwise that error is appended to the source row.
                 if (string.IsNullOrEmpty(dataCage.Error))
                 {
-                    var subUpdatedDatSet = dataCage.Update() as DataSet;
+                    var subUpdatedDatSet = dataCage.Update();
                     // An update can return a data set that carries row errors instead of throwing.
                     // The first of those errors is copied back onto the source row.
                     if (subUpdatedDatSet.HasErrors)

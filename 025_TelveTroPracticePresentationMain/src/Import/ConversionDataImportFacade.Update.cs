@@ -346,7 +346,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
                 ledgerEntryRow["amount"] = Convert.ToDecimal(globalRow[@global.LedgerEntry.Columns.amount], System.Globalization.CultureInfo.InvariantCulture);
                 ledgerEntryRow["approved_date"] = globalRow.IsNull(@global.LedgerEntry.Columns.approved_date)
-                    ? (object)DBNull.Value
+                    ? DBNull.Value
                     : Convert.ToDateTime(globalRow[@global.LedgerEntry.Columns.approved_date], System.Globalization.CultureInfo.InvariantCulture);
                 if (ledgerEntryRow["approved_date"] != DBNull.Value)
                 {
@@ -392,7 +392,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 ledgerEntryRow["entry_number"] = entryNumber;
                 ledgerEntryRow["ledger_entry_type_KEY"] = (int)ledgerEntryType;
                 ledgerEntryRow["posted_date"] = globalRow.IsNull(@global.LedgerEntry.Columns.posted_date)
-                    ? (object)DBNull.Value
+                    ? DBNull.Value
                     : Convert.ToDateTime(globalRow[@global.LedgerEntry.Columns.posted_date], System.Globalization.CultureInfo.InvariantCulture);
                 if (ledgerEntryRow["posted_date"] != DBNull.Value)
                 {

@@ -497,7 +497,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
 		private DataTable LoadCustomFields()
 		{
-			DataSet ds = _dataService.QueryTables(new[] { new TableQuery("Custom_Field", ((Expression)Entities.CustomField).Restrict((Expression)Fields.TableInformationKey != TableInfo.Interaction.TableInformationKey)) });
+			DataSet ds = _dataService.QueryTables(new[] { new TableQuery("Custom_Field", Entities.CustomField.Restrict(Fields.TableInformationKey != TableInfo.Interaction.TableInformationKey)) });
 			DataTable dt = ds.Tables["Custom_Field"];
 			// The two-column key lets Rows.Find look up a custom field by table and description.
 			dt.PrimaryKey = new DataColumn[] { dt.Columns[CustomFieldEntity.TableInformationKey], dt.Columns[CustomFieldEntity.Description] };

@@ -284,7 +284,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     ProcessFileEx(file);
                 }
                 lastPercentage++;
-                _fileCompletePercentage = (int) (100 * (decimal) (lastPercentage) / (decimal) (files.Length));
+                _fileCompletePercentage = (int) (100 * (decimal) (lastPercentage) / files.Length);
             }
         }
 

@@ -236,7 +236,7 @@ internal class ImportStatus : UserControl
 			// zero.
 			if (d.TotalSeconds != 0.0)
 			{
-				return (decimal)Value / (decimal)d.TotalSeconds;
+				return Value / (decimal)d.TotalSeconds;
 			}
 			else
 			{

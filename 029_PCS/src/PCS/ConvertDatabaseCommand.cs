@@ -324,7 +324,7 @@ namespace PCS
             {
                 // Progress is rounded to four places, e.g. 3 of 8 done gives 0.375, so 60 s
                 // elapsed estimates 160 s total and 100 s remaining.
-                var progress = Math.Round((double)done / (double)total, 4, MidpointRounding.AwayFromZero);
+                var progress = Math.Round(done / (double)total, 4, MidpointRounding.AwayFromZero);
                 var elapsedTime = DateTime.Now - startTime;
                 elapsedTime = TimeSpan.FromSeconds(Math.Round(elapsedTime.TotalSeconds, 0, MidpointRounding.AwayFromZero));
                 var estimatedTotalTime = TimeSpan.FromSeconds(Math.Round(elapsedTime.TotalSeconds / progress, 0, MidpointRounding.AwayFromZero));

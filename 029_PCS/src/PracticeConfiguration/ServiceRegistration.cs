@@ -28,7 +28,7 @@ namespace PracticeConfiguration
             RegisterSingleton<GlossaryTerms>(services, container =>
                                         {
                                             var glossary = GlossaryTerms.Instance;
-                                            glossary.DataLoadingDelegate = () => ((ICommonDataService)container.GetInstance<IDataService>()).Get("Term");
+                                            glossary.DataLoadingDelegate = () => container.GetInstance<IDataService>().Get("Term");
                                             return glossary;
                                         });
             services.Register<FirmSettings>(_ => FirmSettings.Instance);

@@ -268,7 +268,7 @@ namespace TelveTro.Common.DataService
             {
                 tableQueries[i] = new TableQuery(tableNames[i], queryExpressions[i]);
             }
-            return QueryTables((IEnumerable<TableQuery>) tableQueries, lineNumber, memberName, filePath);
+            return QueryTables(tableQueries, lineNumber, memberName, filePath);
         }
 
         public abstract DataSet QueryTables(IEnumerable<TableQuery> queries, [CallerLineNumber] int lineNumber = 0, [CallerMemberName] string memberName = "<unknown>", [CallerFilePath] string filePath = "<unknown>");

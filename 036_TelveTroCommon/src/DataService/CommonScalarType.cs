@@ -52,11 +52,11 @@ namespace TelveTro.Common.DataService
             // validation turns it into Int32.MaxValue.
             if ((clrType == typeof(string) || clrType.IsArray) && dataColumnDescriptor.Precision != -1)
             {
-                precision = (int)dataColumnDescriptor.Precision;
+                precision = dataColumnDescriptor.Precision;
             }
             else if (clrType == typeof(decimal))
             {
-                scale = (int)dataColumnDescriptor.Scale;
+                scale = dataColumnDescriptor.Scale;
             }
             return new CommonScalarType(clrType, precision, scale, dataColumnDescriptor.AllowDBNull);
         }

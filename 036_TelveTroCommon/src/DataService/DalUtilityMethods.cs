@@ -225,7 +225,7 @@ namespace TelveTro.Common.DataService
         /// <returns>The added data row</returns>
         public static DataRow AddDefaultPrimaryTableRecord(ICommonDataService icds, DataSet ds)
         {
-            return AddDefaultPrimaryTableRecord(icds, ds, (string)null);
+            return AddDefaultPrimaryTableRecord(icds, ds, null);
         }
 
         public static DataRow AddDefaultPrimaryTableRecord(ICommonDataService icds, DataSet ds, string primaryTableName)
@@ -663,7 +663,7 @@ namespace TelveTro.Common.DataService
                         queryExpression = expression;
                     }
 
-                    ds.Merge(icds.QueryTable(tableName, queryExpression, (IEnumerable<OrderingListElement>)null));
+                    ds.Merge(icds.QueryTable(tableName, queryExpression, null));
                 }
             }
             ds.EnforceConstraints = true;

@@ -98,7 +98,7 @@ namespace TelveTro.Common.DataService
                 DataColumn rc = row.Table.Columns[column.Name];
                 if (rc != null)
                 {
-                    eq &= ((Expression) column == new Expression(row[rc]));
+                    eq &= (column == new Expression(row[rc]));
                 }
             }
             return eq;
@@ -168,7 +168,7 @@ namespace TelveTro.Common.DataService
             get
             {
                 // Index is 0-based while the row-number column is 1-based, hence index + 1.
-                return DataService.QueryRow(QueryExpression.Restrict((Expression) RowNumberColumn == (Expression) (index + 1)).Drop(RowNumberColumn));
+                return DataService.QueryRow(QueryExpression.Restrict(RowNumberColumn == (Expression) (index + 1)).Drop(RowNumberColumn));
             }
             set
             {
@@ -180,8 +180,8 @@ namespace TelveTro.Common.DataService
         {
             // Selects row numbers index+1 through index+count inclusive; for index 10, count 5
             // that is 11..15.
-            Expression topEx = QueryExpression.Restrict((Expression) RowNumberColumn >= (Expression) (index + 1)).Restrict(((Expression) RowNumberColumn <= (Expression) (index + count)));
-            DataTable foo = DataService.QueryTable("IndexedQueryResult", topEx, new OrderingListElement[] { (Expression) RowNumberColumn });
+            Expression topEx = QueryExpression.Restrict(RowNumberColumn >= (Expression) (index + 1)).Restrict((RowNumberColumn <= (Expression) (index + count)));
+            DataTable foo = DataService.QueryTable("IndexedQueryResult", topEx, new OrderingListElement[] { RowNumberColumn });
             DataColumn col = foo.Columns[RowNumberColumn.Name];
             DataRow[] result = new DataRow[count];
             foreach (DataRow row in foo.Rows)

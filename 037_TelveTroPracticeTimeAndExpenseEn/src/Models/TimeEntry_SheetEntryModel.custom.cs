@@ -368,14 +368,14 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
             if (customFieldType == CustomFieldType.StaffList)
             {
                 FieldReference staffIdSortable = new FieldReference(Fields.StaffId.Name + "_sortable");
-                Expression query = ((Expression)Entities.Staff).DropAllBut(Fields.StaffKey, Fields.StaffId, staffIdSortable, Fields.Description).
+                Expression query = Entities.Staff.DropAllBut(Fields.StaffKey, Fields.StaffId, staffIdSortable, Fields.Description).
                         Rename(Fields.StaffId, new FieldReference("id"), staffIdSortable, new FieldReference("id_sortable"));
                 FillIdAndDescription(columnName, query, Fields.StaffKey);
             }
             if (customFieldType == CustomFieldType.Grouping)
             {
                 FieldReference customGroupingIdSortable = new FieldReference(Fields.CustomGroupingId.Name + "_sortable");
-                Expression query = ((Expression)Entities.CustomGrouping).DropAllBut(Fields.CustomGroupingKey, Fields.CustomGroupingId, customGroupingIdSortable, Fields.Description).
+                Expression query = Entities.CustomGrouping.DropAllBut(Fields.CustomGroupingKey, Fields.CustomGroupingId, customGroupingIdSortable, Fields.Description).
                         Rename(Fields.CustomGroupingId, new FieldReference("id"), customGroupingIdSortable, new FieldReference("id_sortable"));
                 FillIdAndDescription(columnName, query, Fields.CustomGroupingKey);
             }
@@ -1329,8 +1329,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                 // This looks up the current client's engagement that uses the same template as the
                 // given engagement.
                 ICommonDataService dataService = DataService ?? ServiceManager.CurrentDataService;
-                Expression templateQuery = ((Expression)Entities.Engagement).Restrict(Fields.EngagementKey == engagementKey.Value).DropAllBut(Fields.EngagementTemplateKey);
-                DataRow engagementRow = dataService.QueryRow(templateQuery.Join(((Expression)Entities.Engagement).Restrict(Fields.ClientKey == ClientKEY.Value), Fields.EngagementTemplateKey)
+                Expression templateQuery = Entities.Engagement.Restrict(Fields.EngagementKey == engagementKey.Value).DropAllBut(Fields.EngagementTemplateKey);
+                DataRow engagementRow = dataService.QueryRow(templateQuery.Join(Entities.Engagement.Restrict(Fields.ClientKey == ClientKEY.Value), Fields.EngagementTemplateKey)
                     .DropAllBut(Fields.EngagementKey, Fields.EngagementStatusKey));
 
                 // If the client has no engagement for that template, the engagement is cleared and
@@ -2025,7 +2025,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                     {
                         // A project is required only when the engagement has a project schedule
                         // item whose tracking is neither "none required" nor "none not required".
-                        bool isNoneProject = ServiceManager.CurrentDataService.Exists(((Expression)Entities.ScheduleItem).Restrict(
+                        bool isNoneProject = ServiceManager.CurrentDataService.Exists(Entities.ScheduleItem.Restrict(
                             Fields.EngagementKey == EngagementKEY.Value & Fields.ScheduleItemTypeKey == ScheduleItemType.Project
                             & Fields.TrackingDescriptionKey.NotIn(TrackingDescription.None, TrackingDescription.NotRequired)));
                         if (isNoneProject)
@@ -2330,7 +2330,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
 
             if (DataSourceRow.Table.Columns.Contains("activity__activity_method_KEY"))
             {
-                DataSourceRow["activity__activity_method_KEY"] = ActivityView == null ? DBNull.Value : (object)ActivityView.ActivityMethodKEY;
+                DataSourceRow["activity__activity_method_KEY"] = ActivityView == null ? DBNull.Value : ActivityView.ActivityMethodKEY;
             }
 
             // Clearing the activity also clears the billing rate. A rate key left over from the
@@ -3088,7 +3088,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                 // Find an active engagement fom the chosen client
                 if (newClientKey != null)
                 {
-                    Expression query = ((Expression)Entities.Engagement).Restrict(
+                    Expression query = Entities.Engagement.Restrict(
                     Fields.ClientKey == (int)newClientKey & Fields.EngagementStatusKey == EngagementStatus.Active)
                     .DropAllBut(Fields.EngagementKey);
 
@@ -3102,7 +3102,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
             else
             {
                 // The engagement template of the old engagement
-                Expression query = ((Expression)Entities.Engagement).Restrict(
+                Expression query = Entities.Engagement.Restrict(
                     Fields.EngagementKey == (int)oldEngagementKey).DropAllBut(
                     Fields.EngagementTemplateKey);
 
@@ -3111,7 +3111,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                 if (newClientKey == null || newClientKey == DBNull.Value)
                 {
                     // This finds an engagement without a client that includes this engagement template
-                    Expression templateExpression = ((Expression)Entities.Engagement).Restrict(Expression.IsNull(Fields.ClientKey))
+                    Expression templateExpression = Entities.Engagement.Restrict(Expression.IsNull(Fields.ClientKey))
                         .Restrict(Fields.EngagementTemplateKey.In(query)).DropAllBut(Fields.EngagementKey);
 
                     return (int?)dataService.QueryScalar(templateExpression);
@@ -3119,7 +3119,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
 
                 // Find the active engagements of the new client
                 DataSet data = dataService.QueryTables(new[] { "Engagement", "B" }, new Expression[] {
-                    ((Expression)Entities.Engagement).Restrict(
+                    Entities.Engagement.Restrict(
                     Fields.ClientKey == (int)newClientKey & Fields.EngagementStatusKey == EngagementStatus.Active).DropAllBut(
                     Fields.EngagementKey, Fields.EngagementTemplateKey),
                     query

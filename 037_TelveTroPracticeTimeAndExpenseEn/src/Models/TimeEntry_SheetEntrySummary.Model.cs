@@ -124,21 +124,21 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                                 Expression.Sum(
                                     Expression.IfThenElse(
                                         PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Time,
-                                        (Expression)PracticeSchema.Units, (Expression)0.00M)))
+                                        PracticeSchema.Units, (Expression)0.00M)))
                         ),
                         cumTimeUnitsField.DefinedAs(
                             Expression.Constant(
                                 Expression.Sum(
                                     Expression.IfThenElse(
                                         PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Expense,
-                                        (Expression)PracticeSchema.Units, (Expression)0.00M)))
+                                        PracticeSchema.Units, (Expression)0.00M)))
                         ),
                         timeDollarsField.DefinedAs(
                             Expression.Constant(
                                 Expression.Sum(
                                     Expression.Case(
                                         PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Time,
-                                        (Expression)PracticeSchema.Amount,
+                                        PracticeSchema.Amount,
                                         new[]
                                                       {
                                                           (Expression)true,
@@ -152,7 +152,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                                 Expression.Sum(
                                     Expression.Case(
                                         PracticeSchema.ActivityActivityMethodKey == ActivityMethod.Expense,
-                                        (Expression)PracticeSchema.Amount,
+                                        PracticeSchema.Amount,
                                         new[]
                                                       {
                                                           (Expression)true,
@@ -161,7 +161,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                                                       }))
                                 )
                             ),
-                        approvedStatusField.DefinedAs((Expression)
+                        approvedStatusField.DefinedAs(
                                                      Expression.Constant(
                                                          Expression.Case(
                                                              ExpressionExtensions.CountNotNull(
@@ -179,7 +179,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                                                                      ApprovedPostedStatus.Partial
                                                                  }))
                         ),
-                        postedStatusField.DefinedAs((Expression)
+                        postedStatusField.DefinedAs(
                                                    Expression.Constant(
                                                        Expression.Case(
                                                            ExpressionExtensions.CountNotNull(PracticeSchema.PostedStaffKey)

@@ -857,7 +857,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 			//View clear out the StateButtonTool for the view instanecs
 			if(CalendarBaseView.CalendarSettings.ViewOptionSetKey != null)
 			{
-				var viewStateToolButton = calendarOptionSet.Tools[CalendarBaseView.CalendarSettings.ViewOptionSetKey] as StateButtonTool;
+				var viewStateToolButton = calendarOptionSet.Tools[CalendarBaseView.CalendarSettings.ViewOptionSetKey];
 				if(viewStateToolButton != null)
 					viewStateToolButton.Checked = true;
 			}
@@ -890,7 +890,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
 			}
 
 			// When no button is selected, the Day button is checked and the day view is shown.
-			var dayViewStateToolButton = calendarOptionSet.Tools["CalendarViewDay"] as StateButtonTool;
+			var dayViewStateToolButton = calendarOptionSet.Tools["CalendarViewDay"];
 			if(dayViewStateToolButton != null)
 			{
 				dayViewStateToolButton.Checked = true;

@@ -135,7 +135,7 @@ namespace TelveTro.Practice.Presentation.ClientManagement.Views
             if (e.Control && e.KeyCode == Keys.A && _contactGrid.DisplayLayout.Bands[0].Override.SelectTypeRow != SelectType.None)
             {
                 _contactGrid.Selected.Rows.Clear();
-                _contactGrid.Selected.Rows.AddRange((UltraGridRow[])_contactGrid.Rows.All);
+                _contactGrid.Selected.Rows.AddRange(_contactGrid.Rows.All);
             }
         }
 

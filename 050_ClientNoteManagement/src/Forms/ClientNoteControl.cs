@@ -338,7 +338,7 @@ namespace ClientNoteManagement.Forms {
           int pageCount = 0;
           // First pass counts pages. Each MeasureRtf call returns the character index where the
           // next page starts; for example, 2500 characters at 1000 per page gives 3 pages.
-          while (charFilled < (int)rtb.TextLength) {
+          while (charFilled < rtb.TextLength) {
             charFilled = rtb.MeasureRtf(rect, 0, charFilled);
             pageCount++;
           }

@@ -191,7 +191,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
                     {
                         // A filter id of 0 means no firm filter, so no filter configuration is
                         // passed and the totals cover the whole firm.
-                        _asyncOperation.SetValues(settings.PeriodBeginDate, settings.PeriodEndDate.AddDays(1), (FilterConfigurationDataSet)null, 0);
+                        _asyncOperation.SetValues(settings.PeriodBeginDate, settings.PeriodEndDate.AddDays(1), null, 0);
                     }
                     else
                     {

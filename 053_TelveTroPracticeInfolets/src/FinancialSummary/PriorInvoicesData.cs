@@ -176,7 +176,7 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
 			{
 				expression = expression.Drop(unneededColumnNames.Select(columnName => new FieldReference(columnName)));
 			}
-			var dataTable = ((ICommonDataService)dataService).QueryTable(expression);
+			var dataTable = dataService.QueryTable(expression);
 			// Dropped columns are added back empty after the query, so callers binding to the full
 			// DetailColumns set still find every name.
 			if (columnsAreUnneeded)

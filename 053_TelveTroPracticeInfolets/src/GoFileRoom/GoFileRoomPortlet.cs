@@ -224,7 +224,7 @@ using System.Collections.Generic;
 
 				// A ClientKey of -1 means no client, typically on the staff dashboard, so null is
 				// passed instead of the key; index values are resolved for today's date.
-				var mappingIndexValues = new List<IndexMapping>(Utilities.GetResolvedIndexValues(TelveTro.PracticeSchema.ServiceManager.CurrentDataService, _session, mappingTable, ClientKey == -1 ? null : (object)ClientKey, DateTime.Today, string.Empty, _drawerId));
+				var mappingIndexValues = new List<IndexMapping>(Utilities.GetResolvedIndexValues(TelveTro.PracticeSchema.ServiceManager.CurrentDataService, _session, mappingTable, ClientKey == -1 ? null : ClientKey, DateTime.Today, string.Empty, _drawerId));
 
 				// Format the GFR request
 

@@ -213,7 +213,7 @@ namespace TelveTro.Practice.Integration.Digita
             }
             set
             {
-                if ((int)value == 0)
+                if (value == 0)
                 {
                     DataSource["entity_KEY"] = DBNull.Value;
                 }

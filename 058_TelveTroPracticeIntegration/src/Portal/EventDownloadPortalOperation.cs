@@ -341,9 +341,9 @@ namespace TelveTro.Practice.Integration.Portal
 					{
 						// Dates are converted to UTC so they compare with EventDateUtc and can
 						// feed the next from query.
-						Date = dateElement == null ? null : DateTime.Parse(dateElement.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal) as DateTime?,
+						Date = dateElement == null ? null : DateTime.Parse(dateElement.Value, CultureInfo.InvariantCulture, DateTimeStyles.AdjustToUniversal),
 						EventType = eventType.Value,
-						FileSize = fileSizeElement == null ? null : Convert.ToInt32(fileSizeElement.Value, CultureInfo.InvariantCulture) as int?,
+						FileSize = fileSizeElement == null ? null : Convert.ToInt32(fileSizeElement.Value, CultureInfo.InvariantCulture),
 						FileTransferFileKey = fileId,
 						FileTransferKey = fileTransferElement.Value,
 						IPAddress = ipAddressElement == null ? null : ipAddressElement.Value,

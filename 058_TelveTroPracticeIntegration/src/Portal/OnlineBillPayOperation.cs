@@ -34,7 +34,7 @@ namespace TelveTro.Practice.Integration.Portal
     /// </summary>
     public static ErrorData UpdateClientAndPortalMapping(IDataService dataService, Form parentForm, IEnumerable<DataRow> invoiceRows)
     {
-      var clientsToCheckMappingRestriction = ((Expression)Fields.ClientKey).In(invoiceRows.Select(invoiceRow => new Expression(invoiceRow.Field<int>("client_KEY"))));
+      var clientsToCheckMappingRestriction = Fields.ClientKey.In(invoiceRows.Select(invoiceRow => new Expression(invoiceRow.Field<int>("client_KEY"))));
       return UpdateClientAndPortalMapping(dataService, parentForm, clientsToCheckMappingRestriction);
     }
 
@@ -126,7 +126,7 @@ namespace TelveTro.Practice.Integration.Portal
 
       // Client joined to its billing contact (contact key renamed to billing contact key) and then
       // to that contact's portal user, keeping only the columns read below.
-      var clientsToCheckMapping = ((Expression)Entities.Client).
+      var clientsToCheckMapping = Entities.Client.
         Restrict(clientsToCheckMappingRestriction).
         DropAllBut(Fields.ClientKey,
           Fields.ClientGuid,
@@ -134,12 +134,12 @@ namespace TelveTro.Practice.Integration.Portal
           Fields.Description,
           Fields.BillingContactKey).
         Join(
-          ((Expression)Entities.Contact).
+          Entities.Contact.
             Rename(new[] {Fields.ContactKey, Fields.BillingContactKey}).
             DropAllBut(Fields.BillingContactKey, Fields.FileAs, Fields.PortalUserKey),
           Fields.BillingContactKey).
         Join(
-          ((Expression) Entities.PortalUser).
+          Entities.PortalUser.
             DropAllBut(Fields.PortalUserKey, Fields.Login, Fields.EndDate),
           Fields.PortalUserKey).
         DropAllBut(Fields.ClientKey,

@@ -91,7 +91,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
 		/// Gets or sets the interaction grid text. This appears above the interaction grid.
 		/// </summary>
 		/// <value>The interaction grid text.</value>
-		[DefaultValue((string)null)]
+		[DefaultValue(null)]
 		public string InteractionGridText
 		{
 			get { return this.interactionGrid.Text; }

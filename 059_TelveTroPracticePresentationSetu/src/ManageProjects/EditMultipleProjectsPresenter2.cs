@@ -130,8 +130,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             if (_parentDataSet == null)
             {
                 // Find extension number of all foreign keys
-                var extensionsExpr = ((Expression)Entities.ProjectExtension)
-                    .Restrict(((Expression)Fields.ProjectKey).In(new Expression(_selectedProjectTable)))
+                var extensionsExpr = Entities.ProjectExtension
+                    .Restrict(Fields.ProjectKey.In(new Expression(_selectedProjectTable)))
                     .SummarizeBy(Fields.ExtensionNumber.DefinedAs(Expression.Max(Fields.ExtensionNumber)));
                 var extensionsRow = _dataService.QueryRow(extensionsExpr);
                 // A null row leaves the start at 0, so the first proposal is 1.
@@ -219,12 +219,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
             if (_parentDataSet == null)
             {
-                Expression projectExpr = ((Expression)Entities.Project).Restrict(((Expression)Fields.ProjectKey).In(new Expression(_selectedProjectTable)))
+                Expression projectExpr = Entities.Project.Restrict(Fields.ProjectKey.In(new Expression(_selectedProjectTable)))
                     .SummarizeBy(
                         Fields.TargetStartDate.DefinedAs(Expression.Min(Fields.TargetStartDate)),
                         Fields.TargetCompleteDate.DefinedAs(Expression.Max(Fields.TargetCompleteDate)),
                         Fields.CurrentDueDate.DefinedAs(Expression.Max(Fields.CurrentDueDate)));
-                Expression taskExpr = ((Expression)Entities.Task).Restrict(((Expression)Fields.ProjectKey).In(new Expression(_selectedProjectTable)))
+                Expression taskExpr = Entities.Task.Restrict(Fields.ProjectKey.In(new Expression(_selectedProjectTable)))
                     .SummarizeBy(Fields.CompletionOrder.DefinedAs(Expression.Max(Fields.CompletionOrder)));
                 DataSet result = _dataService.QueryTables(new[]
                     {
@@ -608,7 +608,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                     if (_parentDataSet == null)
                     {
                         // Query the project number
-                        var projectNumExpr = ((Expression)Entities.Project).Restrict((Expression)Fields.ProjectKey == projectKey).DropAllBut(Fields.ProjectNumber);
+                        var projectNumExpr = Entities.Project.Restrict(Fields.ProjectKey == projectKey).DropAllBut(Fields.ProjectNumber);
                         projectRow = _dataService.QueryRow(projectNumExpr);
                     }
                     else

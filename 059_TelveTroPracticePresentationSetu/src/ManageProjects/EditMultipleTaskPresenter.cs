@@ -203,7 +203,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
                 new DateFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity._TableName, TaskEntity.ActualCompleteDate.ColumnName), TaskEntity.ActualCompleteDate.ColumnName, TaskEntity._TableName),
                 new ReminderFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.ReminderDateUtc.ColumnName), ScheduleItemEntity.ReminderDateUtc.ColumnName, ScheduleItemEntity._TableName),
                 new ListFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, ScheduleItemEntity._TableName, ScheduleItemEntity.TrackingDescriptionKey.ColumnName), TaskEntity.TrackingDescriptionKey.ColumnName, TaskEntity._TableName, TrackingDescriptionEntity.Instance.TableName, TrackingDescriptionEntity.TrackingDescriptionKey.ColumnName, false),
-                new SolutionFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity._TableName, (string)TaskEntity.SolutionTypeName.ColumnName), TaskEntity.SolutionTypeName.ColumnName, TaskEntity._TableName, null),
+                new SolutionFieldItem(DesktopEntityExtensions.GetCaption(cultureInfo, TaskEntity._TableName, TaskEntity.SolutionTypeName.ColumnName), TaskEntity.SolutionTypeName.ColumnName, TaskEntity._TableName, null),
                 new LongTextFieldItem(SetupStrings.EditMultipleTaskPresenter_NotesFieldItem, TaskEntity.Comments.ColumnName, TaskEntity._TableName, Task.CommentsColumnDescriptor.MaxLength),
               };
               // Budget fields are offered only to users who hold the project budget role.
@@ -1059,7 +1059,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
           UltraGridColumn column = band.Columns["ProjectProjectNumber"];
           column.Header.Caption = StringFormatter.Format(SetupStrings.EditMultipleTaskPresenter_ProjectNumberColumnHeader, itemProjectTerm.Singular);
           column = band.Columns["CompletionOrder"];
-          column.Header.Caption = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, TaskEntity._TableName, (string)TaskEntity.CompletionOrder.ColumnName);
+          column.Header.Caption = DesktopEntityExtensions.GetCaption(Formatter.CurrentUICulture, TaskEntity._TableName, TaskEntity.CompletionOrder.ColumnName);
           column = band.Columns["ActivityActivityId"];
           column.Header.Caption = activityTerm.Singular;
           column = band.Columns["AssignedStaffIdList"];

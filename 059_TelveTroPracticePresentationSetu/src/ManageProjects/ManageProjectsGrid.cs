@@ -318,7 +318,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
           //When SelectType is set to none, can't do a Rows.AddRange(Rows.All).
           if (DisplayLayout.Bands[0].Override.SelectTypeRow != SelectType.None) {
             Selected.Rows.Clear();
-            Selected.Rows.AddRange((UltraGridRow[])Rows.All);
+            Selected.Rows.AddRange(Rows.All);
           }
         }
         catch (InvalidOperationException ex) {
@@ -486,7 +486,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
       // Double-click editing needs only view permission; OpenSetupFormForActiveRow decides
       // read-only mode later.
       if (HasViewPermission) {
-        UltraGridUIElement uiMain = (UltraGridUIElement)MainUIElement;
+        UltraGridUIElement uiMain = MainUIElement;
         UIElement dblClickItem = uiMain.ElementFromPoint(PointToClient(Cursor.Position));
         if (dblClickItem != null) {
           // Mouse clicked on an element that has a UIElement as a parent.

@@ -1225,7 +1225,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 					{
 						// Select All:
 						projectsCommonAccessGrid.Selected.Rows.Clear();
-						projectsCommonAccessGrid.Selected.Rows.AddRange((UltraGridRow[])projectsCommonAccessGrid.Rows.All);
+						projectsCommonAccessGrid.Selected.Rows.AddRange(projectsCommonAccessGrid.Rows.All);
 					}
 				}
 				catch (InvalidOperationException ex)
@@ -1405,7 +1405,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 		{
 			get
 			{
-				return ((CommonResultLimitIndicatorPanel)_resultLimitIndicatorPanel).ResultLimit;
+				return _resultLimitIndicatorPanel.ResultLimit;
 			}
 		}
 

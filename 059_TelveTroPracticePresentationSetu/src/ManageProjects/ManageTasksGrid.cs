@@ -270,7 +270,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                     // handle exception where there is no specified reference
                     if (DisplayLayout.Bands[0].Override.SelectTypeRow != SelectType.None)
                     {
-                        Selected.Rows.AddRange((UltraGridRow[])Rows.All);
+                        Selected.Rows.AddRange(Rows.All);
                     }
                 }
                 catch (InvalidOperationException)

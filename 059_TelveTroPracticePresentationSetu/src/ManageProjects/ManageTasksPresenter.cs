@@ -451,7 +451,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
             bool restrictToProjectKey = _manageTasksView.RestrictToProjectKey;
             int? projectKey = _manageTasksView.ProjectKeyRestriction;
             var sortedColumns = _manageTasksView.SortedColumns
-                .GetSortElements(TaskViewModel.TranslateFromPropertyToFieldName, (DataTable)null, TaskEntity.TaskKey)
+                .GetSortElements(TaskViewModel.TranslateFromPropertyToFieldName, null, TaskEntity.TaskKey)
                 .Select(element => element.Key == "project__priority__description" //special case for Priority sort
                     ? new SortElement("project__priority__sort", element.IsAscending)
                     : element);
@@ -611,7 +611,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                 // Restricting with no project key yields an always-false condition, so the grid is
                 // empty rather than showing every project's tasks.
                 baseExpression = baseExpression.Restrict(projectKey != null ?
-                    (Expression)(Fields.ProjectKey == projectKey.Value) : false);
+                    Fields.ProjectKey == projectKey.Value : false);
             }
             // Office security is applied last and unconditionally, so every path through the
             // filters is limited to offices the user may view.

@@ -276,7 +276,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                 // typeExpression stays null.
                 if (workingModels.All(model => model.ScheduleItemType == firstModel.ScheduleItemType))
                 {
-                    typeExpression = Fields.ScheduleItemTypeKey == (Enum)firstModel.ScheduleItemType;
+                    typeExpression = Fields.ScheduleItemTypeKey == firstModel.ScheduleItemType;
                 }
 
                 var remainingEntryTable = firstModel.DataSourceRow.Table.DataSet.Tables["Schedule_Item_Budget_Remaining_Entry"];

@@ -28,25 +28,25 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             CustomFieldEntity.Instance.FillSchema(typedDataSet, false);
 
             var category = GetCustomFieldCategory(scheduleItemType);
-            var category_Lookup = ((Expression)Fields.TableInformationKey == TableInfo.ScheduleItem.TableInformationKey &
-                                   (Expression)Fields.Category == category);
+            var category_Lookup = (Fields.TableInformationKey == TableInfo.ScheduleItem.TableInformationKey &
+                                   Fields.Category == category);
 
             // Only the columns present in the local Custom_Field table are fetched, so the merge
             // adds no unexpected columns.
-            Expression customFieldSource = ((Expression)Entities.CustomField).Restrict(category_Lookup)
+            Expression customFieldSource = Entities.CustomField.Restrict(category_Lookup)
                 .DropAllBut(FieldReference.FromDataTable(typedDataSet.Tables["Custom_Field"]));
             // Values are limited to fields of this category by joining on the category's field
             // keys, then to this one schedule item's row.
-            var customValueSource = ((Expression)Entities.CustomValue)
+            var customValueSource = Entities.CustomValue
                 .Join
                 (
-                    ((Expression)Entities.CustomField).Restrict(category_Lookup)
+                    Entities.CustomField.Restrict(category_Lookup)
                         .DropAllBut(Fields.CustomFieldKey),
                     Fields.CustomFieldKey
                 )
                 .Restrict(
-                    ((Expression)Fields.TableInformationKey == TableInfo.ScheduleItem.TableInformationKey &
-                     (Expression)Fields.RowKey == scheduleItemKey
+                    (Fields.TableInformationKey == TableInfo.ScheduleItem.TableInformationKey &
+                     Fields.RowKey == scheduleItemKey
                     )
                 )
                 .DropAllBut(FieldReference.FromDataTable(typedDataSet.Tables["Custom_Value"]));

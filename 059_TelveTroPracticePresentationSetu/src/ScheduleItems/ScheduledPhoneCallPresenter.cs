@@ -356,7 +356,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
                 // when there are none.
                 if (ofValue == null || !contactKeys.Contains((int)ofValue))
                 {
-                    _view.OfContactKey = contactKeys.Length > 0 ? (object)contactKeys[0] : DBNull.Value;
+                    _view.OfContactKey = contactKeys.Length > 0 ? contactKeys[0] : DBNull.Value;
                 }
             }
         }

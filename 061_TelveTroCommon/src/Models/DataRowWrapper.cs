@@ -1608,7 +1608,7 @@ namespace TelveTro.Common.Models {
                      row[fieldName] = DBNull.Value;
                   }
                   else {
-                     row[fieldName] = (T)values[fieldName].Value;
+                     row[fieldName] = values[fieldName].Value;
                   }
                }
                else if (setNoncachedFields) {
@@ -1833,7 +1833,7 @@ namespace TelveTro.Common.Models {
          // The cache is read when location is Local or no row is attached. A name cached nowhere
          // gives defaultValue.
          if (values.ContainsKey(fieldName)) {
-            return (T)values[fieldName];
+            return values[fieldName];
          }
 
          return defaultValue;
@@ -1865,7 +1865,7 @@ namespace TelveTro.Common.Models {
          }
 
          if (values.ContainsKey(fieldName)) {
-            return (T)values[fieldName];
+            return values[fieldName];
          }
 
          return defaultValue;

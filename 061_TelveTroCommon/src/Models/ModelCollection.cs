@@ -75,7 +75,7 @@ namespace TelveTro.Common.Models
                 {
                     // List items are returned as the stored instances, and that instance becomes
                     // CurrentEntity.
-                    _currentEntityObject = (TModel) _list[i];
+                    _currentEntityObject = _list[i];
 
                     var modelBase = _currentEntityObject as ModelBase;
                     if (modelBase != null)

@@ -184,7 +184,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
         {
             // Every row except the editor's row is collapsed to zero height, which hides the
             // totals area and leaves only the editor.
-            RowStyle style = (RowStyle)tableLayoutPanel1.RowStyles[
+            RowStyle style = tableLayoutPanel1.RowStyles[
                 tableLayoutPanel1.GetRow(_editor)];
             foreach (RowStyle otherStyle in tableLayoutPanel1.RowStyles)
             {

@@ -955,7 +955,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 				// has the same engagement.
 				var prototypeBillingDecision = new BillingDecisionModel(kvp.Value[0], null);
 				var prototypeSheetEntry = prototypeBillingDecision.SheetEntry;
-				var prototypeEngagement = prototypeSheetEntry.Engagement as EngagementModel;
+				var prototypeEngagement = prototypeSheetEntry.Engagement;
 				var rblMethod = prototypeEngagement.RecurringBillMethodKEY;
 				var rblAmount = prototypeEngagement.RecurringBillAmount;
 

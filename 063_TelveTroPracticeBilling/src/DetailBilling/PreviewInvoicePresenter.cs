@@ -54,7 +54,7 @@ namespace TelveTro.Practice.Billing.DetailBilling {
 			// Pending edits on the compose tab are applied before the preview so the report
 			// reflects them; if the compose tab has no ComposeInvoicePresenter, the preview goes
 			// ahead without applying anything.
-			var composeInvoice = ((ComposeInvoiceView) WorkItem.Items.Get<ComposeInvoiceView>("ComposeTab")).Presenter as ComposeInvoicePresenter;
+			var composeInvoice = WorkItem.Items.Get<ComposeInvoiceView>("ComposeTab").Presenter as ComposeInvoicePresenter;
 			if (composeInvoice != null) {
 				composeInvoice.ApplyPendingBillingChanges();
 			}

@@ -81,7 +81,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             DataRow targetInvoiceRow = ds.Tables["Invoice"].Rows[0];
             // The new model starts with no data service and gets a clone of the source's, so the
             // copy never shares the original's service instance.
-            InvoiceModel newInvoice = new InvoiceModel(targetInvoiceRow, (ICommonDataService)null);
+            InvoiceModel newInvoice = new InvoiceModel(targetInvoiceRow, null);
             if (invoice.DataService != null) {
                 newInvoice.DataService = invoice.DataService.Clone();
             }

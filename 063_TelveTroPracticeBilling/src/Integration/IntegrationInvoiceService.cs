@@ -613,7 +613,7 @@ namespace TelveTro.Practice.Billing.Integration
             // stored "ABC".
             Expression query = Entities.Client.
                 DropAllBut(Fields.ClientKey, Fields.PrincipalClientKey, Fields.ClientId, Fields.Description).
-                Restrict(Fields.ClientId.In(new Expression(table).Redefine(Fields.ClientId, ((Expression)Fields.ClientId).Collate("Latin1_General_CI_AS"))));
+                Restrict(Fields.ClientId.In(new Expression(table).Redefine(Fields.ClientId, Fields.ClientId.Collate("Latin1_General_CI_AS"))));
 
             try
             {
@@ -666,7 +666,7 @@ namespace TelveTro.Practice.Billing.Integration
 
                 // A template engagement has no client, so a null client key is looked up as DBNull
                 // in the sorted view.
-                object clientKeyObject = clientKey.HasValue ? (object)(clientKey.Value) : (object)DBNull.Value;
+                object clientKeyObject = clientKey.HasValue ? clientKey.Value : DBNull.Value;
                 int viewRowIndex = engagementView.Find(new object[] { clientKeyObject, templateKey });
 
                 if (viewRowIndex != -1)
@@ -907,7 +907,7 @@ namespace TelveTro.Practice.Billing.Integration
             // Go query the database if we had trouble finding the rows
             taxAreaTaxingAuthorities = ServiceManager.CurrentDataService.Get(
                 "Tax_Area_Taxing_Authority",
-                (RelatedTableInfo[])null,
+                null,
                 NameValuePair.Build(TaxAreaTaxingAuthorityEntity.TaxAreaKey, taxAreaKey)).Tables["Tax_Area_Taxing_Authority"];
 
             // Only non-empty results are cached, so a tax area with no authorities is queried

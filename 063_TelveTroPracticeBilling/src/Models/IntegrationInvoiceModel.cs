@@ -1676,7 +1676,7 @@ namespace TelveTro.Practice.Billing.Models
 
                             // A fresh model is built over the same data row and data service, so
                             // changes made through it land in the invoice's rows.
-                            selected.Add((IBillingDecision)new BillingDecisionModel(billingDecision.DataSourceRow, billingDecision.DataService));
+                            selected.Add(new BillingDecisionModel(billingDecision.DataSourceRow, billingDecision.DataService));
                         }
                     }
                 }

@@ -139,7 +139,7 @@ namespace TelveTro.Practice.Billing.Models
             if (info.InvoiceKey > 0)
                 row[InvoiceEntity.InvoiceKey] = info.InvoiceKey;
             row[InvoiceEntity.ClientKey] = clientKey;
-            row[InvoiceEntity.InvoiceNumber] = info.InvoiceNumber > 0 ? (object)info.InvoiceNumber : DBNull.Value;
+            row[InvoiceEntity.InvoiceNumber] = info.InvoiceNumber > 0 ? info.InvoiceNumber : DBNull.Value;
             row[InvoiceEntity.InvoiceDate] = invoiceDate;
             row[InvoiceEntity.DueDate] = invoiceDate.AddDays(clientRow?["days_to_due_date"] as int? ?? 0);
             row[InvoiceEntity.BilledDate] = DateTime.Today;

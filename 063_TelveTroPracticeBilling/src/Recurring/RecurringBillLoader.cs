@@ -204,7 +204,7 @@ namespace TelveTro.Practice.Billing.Recurring
                         return;
                     }
 
-                    DataRow sheetRow = ((DataRowWrapper)sheetModel).DataSourceRow; 
+                    DataRow sheetRow = sheetModel.DataSourceRow; 
 
                     var childRow = new ChildRowModel(engagementRow);
                     childRow.ID = sheetRow.Field<string>("client_id");

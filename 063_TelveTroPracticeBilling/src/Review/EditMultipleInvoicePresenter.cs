@@ -101,7 +101,7 @@ namespace TelveTro.Practice.Billing.Review
             // Only the first ResultLimit keys are loaded for the preview; updates still run over
             // every selected key.
             Expression invoices = EditMultipleInvoicesModel.DefaultExpression.Restrict(
-                ((Expression)Fields.InvoiceKey).In(
+                Fields.InvoiceKey.In(
                 invoiceKeys.Take(FirmSettings.Instance.ResultLimit).Select(key => new Expression(key))))
                 .DropAllBut(EditMultipleInvoicesModel.RequiredColumns);
 

@@ -39,7 +39,7 @@ namespace TelveTro.Practice.Billing.Review
 			// Navigation state is written back into the same LinkInfo object before the base runs,
 			// so whatever keeps that object sees the viewer's latest state; with no LinkInfo the
 			// viewer is not asked.
-			InvoiceReportViewerLinkInfo linkInfo = (InvoiceReportViewerLinkInfo)(object)LinkInfo;
+			InvoiceReportViewerLinkInfo linkInfo = (InvoiceReportViewerLinkInfo)LinkInfo;
 			if (linkInfo != null)
 			{
 				_invoiceReportViewer.GetLinkInfo(linkInfo);

@@ -535,7 +535,7 @@ namespace TelveTro.Practice.Billing.Review
         }
 
         // A failed save is reported, but the method still goes on to apply credits and reload.
-        var saved = ((SetupFacade)_reviewFacade).Save();
+        var saved = _reviewFacade.Save();
 
         if (!saved)
         {

@@ -68,18 +68,18 @@ namespace TelveTro.Practice.Billing.Review
             // joined client. A plain join drops invoices whose client is missing, while the
             // office, link, custom-value, online and staff joins are left joins so that such
             // invoices stay.
-            var invoiceQuery = ((Expression)Entities.Invoice)
+            var invoiceQuery = Entities.Invoice
                 .Drop(Fields.ClientClientId, Fields.GalsaVelscription)
-                .Join(((Expression)Entities.Client)
+                .Join(Entities.Client
                     .DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description)
                     .Rename(Fields.ClientId, Fields.ClientClientId)
                     .Rename(Fields.Description, Fields.GalsaVelscription), Fields.ClientKey)
                 .LeftJoin(Entities.InvoiceOffice, Fields.LedgerEntryKey)
-                .LeftJoin(((Expression)Entities.Office).DropAllBut(Fields.OfficeKey, Fields.OfficeId, officeId), Fields.OfficeKey)
-                .LeftJoin(((Expression)Entities.LinkGroup).Restrict(Fields.TableInformationKey == TableInfo.LedgerEntry.TableInformationKey)
+                .LeftJoin(Entities.Office.DropAllBut(Fields.OfficeKey, Fields.OfficeId, officeId), Fields.OfficeKey)
+                .LeftJoin(Entities.LinkGroup.Restrict(Fields.TableInformationKey == TableInfo.LedgerEntry.TableInformationKey)
                     .Rename(Fields.RowKey, Fields.InvoiceKey).Distinct(Fields.InvoiceKey).Extend(hasLinks, true), Fields.InvoiceKey)
                 .Redefine(hasLinks, Expression.Coalesce(hasLinks, false))
-                .LeftJoin(((Expression)Entities.CustomValue).Restrict(Fields.TableInformationKey == TableInfo.Invoice.TableInformationKey)
+                .LeftJoin(Entities.CustomValue.Restrict(Fields.TableInformationKey == TableInfo.Invoice.TableInformationKey)
                     .Rename(Fields.RowKey, Fields.InvoiceKey).Distinct(Fields.InvoiceKey).Extend(hasCustomValues, true), Fields.InvoiceKey)
                 .Redefine(hasCustomValues, Expression.Coalesce(hasCustomValues, false))
                 .Restrict(restriction)
@@ -87,17 +87,17 @@ namespace TelveTro.Practice.Billing.Review
                     Fields.GalsaVelscription, Fields.OfficeKey, Fields.OfficeId, officeId, Fields.LedgerEntrySubtypeKey, Fields.InvoiceDate, Fields.DigitaTaxPointDateOverride,
                     Fields.DueDate, Fields.Comments, Fields.BilledStaffKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.ReportDefinitionKey, Fields.Amount,
                     hasLinks, hasCustomValues)
-                .Extend(new FieldReference(HasNoteColumnName), Expression.Case(((Expression)Fields.Comments).Like(""), false, true, true));
+                .Extend(new FieldReference(HasNoteColumnName), Expression.Case(Fields.Comments.Like(""), false, true, true));
             var hasOnlineInvoice = new FieldReference(HasOnlineInvoiceColumnName);
             invoiceQuery = invoiceQuery
-                .LeftJoin(((Expression)Entities.OnlineInvoice)
+                .LeftJoin(Entities.OnlineInvoice
                     .DropAllBut(Fields.LedgerEntryKey, Fields.OnlineInvoiceGuid), Fields.LedgerEntryKey)
                 .Extend(hasOnlineInvoice, Expression.Case(Expression.IsNull(Fields.OnlineInvoiceGuid), false, true, true));
             var staffId = new FieldReference("staff_id");
             var staffIdSortable = new FieldReference("staff_id" + SortableTag);
             // One staff projection is reused three times. Each use renames the key and id columns
             // so the billed, approved and posted joins do not clash.
-            var staff = ((Expression)Entities.Staff).DropAllBut(Fields.StaffKey, staffId, staffIdSortable);
+            var staff = Entities.Staff.DropAllBut(Fields.StaffKey, staffId, staffIdSortable);
             invoiceQuery = invoiceQuery
                 .LeftJoin(staff
                         .Rename(Fields.StaffKey, Fields.BilledStaffKey)
@@ -124,10 +124,10 @@ namespace TelveTro.Practice.Billing.Review
         {
             var wipAmount = new FieldReference(WipAmountColumnName);
             var closedAmount = new FieldReference(ClosedAmountColumnName);
-            var sheetEntry = ((Expression)Entities.BillingDecision).DropAllBut(Fields.BillingDecisionKey, Fields.InvoiceKey, Fields.SheetEntryKey, Fields.UnitsClosed,
+            var sheetEntry = Entities.BillingDecision.DropAllBut(Fields.BillingDecisionKey, Fields.InvoiceKey, Fields.SheetEntryKey, Fields.UnitsClosed,
                     Fields.BillAmount, Fields.Adjustment)
                 .Restrict(Fields.InvoiceKey == invoiceKey)
-                .Join(((Expression)Entities.SheetEntry).DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey, Fields.Amount, Fields.ClientKey, Fields.BillingRateTypeDescription,
+                .Join(Entities.SheetEntry.DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey, Fields.Amount, Fields.ClientKey, Fields.BillingRateTypeDescription,
                         Fields.UnitPrice, Fields.ClientClientId, Fields.GalsaVelscription, Fields.EngagementEngagementTemplateEngagementTemplateId,
                         Fields.EngagementDescription, Fields.ProjectKey, Fields.ProjectTemplateProjectTemplateId, Fields.ProjectDescription,
                         Fields.StaffStaffId, Fields.StaffDescription, Fields.StaffBillingRateKey, Fields.ActivityActivityId, Fields.ActivityDescription,
@@ -136,7 +136,7 @@ namespace TelveTro.Practice.Billing.Review
                 .Extend(wipAmount, Fields.Amount - Expression.Coalesce(closedAmount, 0))
                 .Drop(Fields.Amount, closedAmount)
                 .Extend(new FieldReference(CarryoverColumnName), wipAmount - Fields.BillAmount + Fields.Adjustment);
-            sheetEntry = sheetEntry.LeftJoin(((Expression)Entities.Project).DropAllBut(Fields.ProjectKey, Fields.CurrentDueDate),
+            sheetEntry = sheetEntry.LeftJoin(Entities.Project.DropAllBut(Fields.ProjectKey, Fields.CurrentDueDate),
                 Fields.ProjectKey);
             return sheetEntry;
         }
@@ -149,10 +149,10 @@ namespace TelveTro.Practice.Billing.Review
             // count only when their net is negative or the decision's ledger entry is posted, and
             // every other entry type always counts. For example, with BillAmount 100 and
             // Adjustment 20, the net is 80; it counts in full if posted and as 0 if unposted.
-            return ((Expression)Entities.BillingDecision).DropAllBut(Fields.InvoiceKey, Fields.SheetEntryKey, Fields.BillAmount, Fields.Adjustment)
+            return Entities.BillingDecision.DropAllBut(Fields.InvoiceKey, Fields.SheetEntryKey, Fields.BillAmount, Fields.Adjustment)
                 .Extend(Fields.LedgerEntryKey, Fields.InvoiceKey)
-                .Join(((Expression)Entities.LedgerEntry).DropAllBut(Fields.LedgerEntryKey, Fields.PostedStaffKey, Fields.EntryDate), Fields.LedgerEntryKey)
-                .Join(((Expression)Entities.SheetEntry).DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey),
+                .Join(Entities.LedgerEntry.DropAllBut(Fields.LedgerEntryKey, Fields.PostedStaffKey, Fields.EntryDate), Fields.LedgerEntryKey)
+                .Join(Entities.SheetEntry.DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey),
                     Fields.SheetEntryKey)
                 .Extend(closedAmount, Expression.Case(Fields.SheetEntryTypeKey == SheetEntryType.Invoice, Expression.Case(
                     Expression.Or(Fields.BillAmount - Fields.Adjustment < 0, Expression.IsNotNull(Fields.PostedStaffKey)),
@@ -182,7 +182,7 @@ namespace TelveTro.Practice.Billing.Review
         {
             // An empty key list gives an empty In set.
             var searchExpression = invoiceKeys.Select(invoiceKey => new Expression(invoiceKey)).ToArray();
-            var query = ((Expression)Entities.Invoice).Restrict(((Expression)Fields.InvoiceKey).In(searchExpression));
+            var query = Entities.Invoice.Restrict(Fields.InvoiceKey.In(searchExpression));
             var invoice = dataService.QueryTable("Invoice", query);
             // The schema is filled before the merge so the merged rows fit the invoice entity's
             // columns. Columns not in that schema are ignored rather than added.

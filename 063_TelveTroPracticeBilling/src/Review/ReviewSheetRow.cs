@@ -134,7 +134,7 @@ namespace TelveTro.Practice.Billing.Review
             {
 				// A missing entry type falls back to Time, so such rows are treated as ordinary
 				// billable entries.
-				var entryType = (SheetEntryType) GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.TimeEntry);
+				var entryType = GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.TimeEntry);
 				// Mark-up base and detail entries never show a rate description; the column stays
 				// blank for them.
 				if (entryType == SheetEntryType.MarkUpBase ||
@@ -170,7 +170,7 @@ namespace TelveTro.Practice.Billing.Review
             {
 				// Same entry type rule as BillingRateDescription: mark-up base and detail rows
 				// show no unit price.
-				var entryType = (SheetEntryType) GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.TimeEntry);
+				var entryType = GetValue_Enum<SheetEntryType>("sheet_entry_type_KEY", SheetEntryType.TimeEntry);
 				if (entryType == SheetEntryType.MarkUpBase ||
 				    entryType == SheetEntryType.Detail)
 				{

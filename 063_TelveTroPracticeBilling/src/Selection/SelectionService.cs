@@ -288,7 +288,7 @@ namespace TelveTro.Practice.Billing.Selection
             var cacheTable = new TableReference("Sheet_Entry_Open_Value_Cache");
             var billable_amountFieldName = new FieldReference("billable_live_open_amount");
             entryIDExpr = entryIDExpr
-                .Join(((Expression) cacheTable)
+                .Join(cacheTable
                         .Rename(billable_amountFieldName, _wipAmount)
                         .DropAllBut(SheetEntryKey, _wipAmount),
                     new FieldReference[] {SheetEntryKey})
@@ -367,8 +367,8 @@ namespace TelveTro.Practice.Billing.Selection
                     // Client rows have no secondary level, so the client key and description stand
                     // in for it.
                     tableExpression = BillingSelectionByClientView
-                        .Extend(secondaryKeyColumnReference, new Expression((object) ClientKey))
-                        .Extend(secondaryDescriptionColumnName, new Expression((object) GalsaVelscription))
+                        .Extend(secondaryKeyColumnReference, new Expression(ClientKey))
+                        .Extend(secondaryDescriptionColumnName, new Expression(GalsaVelscription))
                         .Restrict(clientRestriction);
                     break;
                 case BillingMethod.Engagement:
@@ -687,8 +687,8 @@ namespace TelveTro.Practice.Billing.Selection
                     break;
             }
 
-            return ((Expression) tableName)
-                .Join(((Expression) Entities.SheetEntry)
+            return tableName
+                .Join(Entities.SheetEntry
                     .Restrict(officeRestriction)
                     .DropAllBut(fieldList.ToArray()),
                     SheetEntryKey)

@@ -48,7 +48,7 @@ public class CustomPortletSetupForm : JalsaLiaForm
             _setupView.SequencerDetail =
                 _customPortletSetupDetail;
 
-            ((EditSequencer)_setupView.EditSequencer).IsDirtyChanged +=
+            _setupView.EditSequencer.IsDirtyChanged +=
                 EditSequencer_IsDirtyChanged;
 
             _setupView.EditSequencer.ItemTypeName =
@@ -131,7 +131,7 @@ public class CustomPortletSetupForm : JalsaLiaForm
     {
         // Closing is cancelled whenever PerformSave returns false, so the user is asked about
         // unsaved changes before the window can close.
-        e.Cancel = !((EditSequencer)_setupView.EditSequencer).PerformSave(true);
+        e.Cancel = !_setupView.EditSequencer.PerformSave(true);
 
         base.OnClosing(e);
     }

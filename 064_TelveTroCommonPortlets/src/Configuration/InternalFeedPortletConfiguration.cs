@@ -70,7 +70,7 @@ namespace TelveTro.Common.Portlets.Configuration
                 _itemSetupDetail.IsDirtyChanged += _itemSetupDetail_IsDirtyChanged;
 
                 // Attach to the is dirty changed event to catch edit sequencer buttons changes.
-                ((EditSequencer)_setupView.EditSequencer).IsDirtyChanged += EditSequencer_IsDirtyChanged;
+                _setupView.EditSequencer.IsDirtyChanged += EditSequencer_IsDirtyChanged;
 
                 // Attach to the sequencer detail.
                 _setupView.SequencerDetail = _itemSetupDetail;

@@ -794,10 +794,10 @@ namespace TelveTro.Practice.Reports.CustomLayout
 
             // Update the report's filter base property.
             customReportLayout.Options.FilterBase =
-                (primaryTableContact) ? (int) FilterBase.Contact :
-                (primaryTableFirm) ? (int) FilterBase.Firm :
-                (primaryTableOffice) ? (int) FilterBase.Office :
-                (primaryTableStaff) ? (int) FilterBase.Staff : -1;
+                (primaryTableContact) ? FilterBase.Contact :
+                (primaryTableFirm) ? FilterBase.Firm :
+                (primaryTableOffice) ? FilterBase.Office :
+                (primaryTableStaff) ? FilterBase.Staff : -1;
 
             // The check comes before PrimaryTable or sections are touched, so an unsupported table
             // leaves those unchanged.

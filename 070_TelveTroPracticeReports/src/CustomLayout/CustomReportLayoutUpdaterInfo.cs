@@ -176,7 +176,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
                 // Will return null when the layout is read from the database
                 return _parentReportLayoutColumn == null
                     ? _layoutDescription
-                    : (string)null;
+                    : null;
             }
         }
 

@@ -36,7 +36,7 @@ namespace TelveTro.Practice.Reports.ReportOutput {
 
          // Falls back to the printer's default page settings when the document has no paper size
          // set.
-         return new FileCabinetDocument(doc.Name, (ICollection)(doc.Pages), doc.Printer.PaperSize ?? ((PrintDocument)doc.Printer).DefaultPageSettings.PaperSize, doc.Printer.PrinterSettings);
+         return new FileCabinetDocument(doc.Name, (ICollection)(doc.Pages), doc.Printer.PaperSize ?? doc.Printer.DefaultPageSettings.PaperSize, doc.Printer.PrinterSettings);
       }
    }
 }

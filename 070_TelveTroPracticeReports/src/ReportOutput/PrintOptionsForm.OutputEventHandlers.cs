@@ -26,7 +26,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
         /// <param name="e">The e.</param>
         private void OutputType_TextChanged(object sender, EventArgs e)
         {
-            var selectedRow = (UltraGridRow)_fileOutputTypeDropDownList.ActiveRow;
+            var selectedRow = _fileOutputTypeDropDownList.ActiveRow;
             // With no active row there is no export type to test, and the link checkbox is left
             // unchanged.
             if (selectedRow == null)

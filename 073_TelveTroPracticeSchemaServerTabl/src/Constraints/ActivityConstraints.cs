@@ -31,13 +31,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // Violations are activities whose administrative type is the accruable benefit but whose key
       // appears in no accruable benefit row. Deleting that row, or retyping an activity, can
       // create one.
-      Expression noMatchingBenefit = Entities.Activity.Restrict(Fields.AdministrativeActivityTypeKey == (Enum)AdministrativeActivityType.AccruableBenefit).Restrict(Fields.ActivityKey.NotIn((Expression)Entities.AccruableBenefit.DropAllBut((FieldReference)Fields.ActivityKey)));
+      Expression noMatchingBenefit = Entities.Activity.Restrict(Fields.AdministrativeActivityTypeKey == AdministrativeActivityType.AccruableBenefit).Restrict(Fields.ActivityKey.NotIn(Entities.AccruableBenefit.DropAllBut(Fields.ActivityKey)));
       // Both relationships are listed so that changes to either entity select the affected
       // activity rows.
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(noMatchingBenefit, new EntityRelationship[2]
       {
-        new EntityRelationship(Fields.ActivityKey, (IEntity) ActivityEntity.Instance),
-        new EntityRelationship(Fields.ActivityKey, (IEntity) AccruableBenefitEntity.Instance)
+        new EntityRelationship(Fields.ActivityKey,  ActivityEntity.Instance),
+        new EntityRelationship(Fields.ActivityKey,  AccruableBenefitEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckAdministrativeActivityType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
       // A null query means no proposed change touches the rule, so no test is scheduled.
@@ -71,11 +71,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     {
       // Violations are benefits of the accruable type with no matching accruable benefit row by
       // benefit key.
-      Expression benefitErrors = Entities.Benefit.Restrict(Fields.BenefitTypeKey == (Enum) BenefitType.Accruable).Restrict(Fields.BenefitKey.NotIn((Expression) Entities.AccruableBenefit.DropAllBut((FieldReference) Fields.BenefitKey)));
+      Expression benefitErrors = Entities.Benefit.Restrict(Fields.BenefitTypeKey == BenefitType.Accruable).Restrict(Fields.BenefitKey.NotIn(Entities.AccruableBenefit.DropAllBut(Fields.BenefitKey)));
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(benefitErrors, new EntityRelationship[2]
       {
-        new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey, (IEntity) BenefitEntity.Instance)
+        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey,  BenefitEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckBenefitType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
       if ((object)violationQuery == null)
@@ -103,14 +103,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // For example, an accruable benefit with no rows in either allowance table fails. So does a
       // usage benefit with a single by-month row.
       Expression benefitErrors = Entities.Benefit.Restrict(
-        (Fields.BenefitTypeKey == (Enum) BenefitType.Accruable & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)) |
-         Fields.BenefitTypeKey == (Enum) BenefitType.CompTime & (Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) | Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)))));
+        (Fields.BenefitTypeKey == BenefitType.Accruable & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) & Fields.BenefitKey.NotIn(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)) |
+         Fields.BenefitTypeKey == BenefitType.CompTime & (Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) | Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)))));
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(benefitErrors, new EntityRelationship[4]
       {
-        new EntityRelationship(Fields.BenefitKey, (IEntity) BenefitEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitAllowanceByMonthEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitAllowanceByStaffLevelEntity.Instance)
+        new EntityRelationship(Fields.BenefitKey,  BenefitEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitAllowanceByMonthEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitAllowanceByStaffLevelEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckAccruableBenefitAllowance), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
       if ((object)violationQuery == null)
@@ -137,20 +137,20 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       
       // The engagement's recurring bill key is renamed to the activity key so the join matches it.
       // The template and client joins only add readable ids for the message.
-      Expression queryErrorsWithoutIds = ((TableReference) Entities.Activity).Physical().Restrict(
-        Fields.ActivityStatusKey == (Enum) ActivityStatus.Inactive)
+      Expression queryErrorsWithoutIds = Entities.Activity.Physical().Restrict(
+        Fields.ActivityStatusKey == ActivityStatus.Inactive)
         .DropAllBut(Fields.ActivityKey ,Fields.ActivityId)
         .Join(
-          ((TableReference) Entities.Engagement).Physical().DropAllBut(
+          Entities.Engagement.Physical().DropAllBut(
             Fields.RecurringBillActivityKey, Fields.EngagementKey, Fields.EngagementTemplateKey, Fields.ClientKey).Rename(Fields.RecurringBillActivityKey, Fields.ActivityKey), Fields.ActivityKey)
         .Join(
-          ((TableReference) Entities.EngagementTemplate).Physical().DropAllBut(Fields.EngagementTemplateKey, Fields.EngagementTemplateId),
+          Entities.EngagementTemplate.Physical().DropAllBut(Fields.EngagementTemplateKey, Fields.EngagementTemplateId),
           Fields.EngagementTemplateKey)
         .Join(
-          ((TableReference) Entities.Client).Physical().DropAllBut(Fields.ClientKey, Fields.ClientId),
+          Entities.Client.Physical().DropAllBut(Fields.ClientKey, Fields.ClientId),
           Fields.ClientKey);
-      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(queryErrorsWithoutIds, new EntityRelationship(Fields.ActivityKey, (IEntity) ActivityEntity.Instance),
-        new EntityRelationship(Fields.EngagementKey, (IEntity) EngagementEntity.Instance));
+      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(queryErrorsWithoutIds, new EntityRelationship(Fields.ActivityKey, ActivityEntity.Instance),
+        new EntityRelationship(Fields.EngagementKey, EngagementEntity.Instance));
       Expression violationQuery =
         violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckActivityStatus),
           "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");

@@ -25,12 +25,12 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       DataSet changes)
     {
       // Contents whose key is referenced by no attachment row.
-      Expression violationErrorsWithoutIds = ((TableReference) Entities.AttachmentContent).Restrict(
+      Expression violationErrorsWithoutIds = Entities.AttachmentContent.Restrict(
         Fields.AttachmentContentKey.NotIn(
-          ((TableReference) Entities.Attachment).DropAllBut(Fields.AttachmentContentKey))).DropAllBut(
+          Entities.Attachment.DropAllBut(Fields.AttachmentContentKey))).DropAllBut(
         Fields.AttachmentContentKey);
-      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(violationErrorsWithoutIds, new EntityRelationship(Fields.AttachmentContentKey, (IEntity) AttachmentEntity.Instance),
-        new EntityRelationship(Fields.AttachmentContentKey, (IEntity) AttachmentContentEntity.Instance));
+      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(violationErrorsWithoutIds, new EntityRelationship(Fields.AttachmentContentKey, AttachmentEntity.Instance),
+        new EntityRelationship(Fields.AttachmentContentKey, AttachmentContentEntity.Instance));
       Expression findViolations =
         violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes,
           nameof(CheckForOrphanedAttachmentContents),
@@ -82,8 +82,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         {
           Fields.TableInformationKey,
           Fields.RowKey
-        }, (IEntity) AttachmentEntity.Instance),
-        new EntityRelationship(Fields.RowKey, (IEntity) IntegrationSheetEntryEntity.Instance, Fields.IntegrationSheetEntryKey)
+        },  AttachmentEntity.Instance),
+        new EntityRelationship(Fields.RowKey,  IntegrationSheetEntryEntity.Instance, Fields.IntegrationSheetEntryKey)
       };
       OrphanProtector orphanProtector = OrphanProtector.Prepare(AttachmentEntity.Instance, entityRelationships, changes);
       if (orphanProtector == null)

@@ -38,10 +38,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // This computes the expected flag per benefit and keeps only benefits whose stored flag
       // differs. For example, an activity set inactive with its benefit active gives expected
       // false.
-      Expression queryErrorsWithoutIds = Entities.Benefit.Physical().Join(Entities.AccruableBenefit.Physical().DropAllBut(Fields.BenefitKey, Fields.ActivityKey), Fields.BenefitKey).Join(Entities.Activity.Physical().DropAllBut(Fields.ActivityKey, Fields.ActivityStatusKey), Fields.ActivityKey).Extend(benefitShouldBeActive, Fields.ActivityStatusKey != (Enum) ActivityStatus.Inactive).Restrict(Fields.Active != (Expression) benefitShouldBeActive).DropAllBut(Fields.BenefitKey, Fields.Active, Fields.ActivityKey, benefitShouldBeActive);
-      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(queryErrorsWithoutIds, new EntityRelationship(Fields.BenefitKey, (IEntity) BenefitEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey, (IEntity) AccruableBenefitEntity.Instance),
-        new EntityRelationship(Fields.ActivityKey, (IEntity) ActivityEntity.Instance));
+      Expression queryErrorsWithoutIds = Entities.Benefit.Physical().Join(Entities.AccruableBenefit.Physical().DropAllBut(Fields.BenefitKey, Fields.ActivityKey), Fields.BenefitKey).Join(Entities.Activity.Physical().DropAllBut(Fields.ActivityKey, Fields.ActivityStatusKey), Fields.ActivityKey).Extend(benefitShouldBeActive, Fields.ActivityStatusKey != ActivityStatus.Inactive).Restrict(Fields.Active != benefitShouldBeActive).DropAllBut(Fields.BenefitKey, Fields.Active, Fields.ActivityKey, benefitShouldBeActive);
+      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(queryErrorsWithoutIds, new EntityRelationship(Fields.BenefitKey, BenefitEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey, AccruableBenefitEntity.Instance),
+        new EntityRelationship(Fields.ActivityKey, ActivityEntity.Instance));
       Func<Expression> violationsQueryDelegate = violationQueryDescriptor.GetViolationQueryFilteredByProposedChangesDelegate(changes, nameof (BenefitStatusMustMatchActivityStatus),
         "TelveTro.PracticeSchema.Server/TableModules/Constraints/BenefitConstraints.cs");
       if (violationsQueryDelegate == null)
@@ -96,7 +96,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // violations.
       Expression noCompTimeBenefit =
         Expression.Constant(Entities.Benefit.Physical()
-          .Restrict(Fields.BenefitTypeKey == (Enum) BenefitType.CompTime &
+          .Restrict(Fields.BenefitTypeKey == BenefitType.CompTime &
                     Fields.BenefitKey != (Expression) 1).DropAllBut(Fields.BenefitKey)
           .Union((Expression) Expression.TrueTable.Extend(Fields.BenefitKey, (Expression) 1)
             .Restrict(Expression.NotExists((Expression) Entities.Benefit.Physical().Restrict(

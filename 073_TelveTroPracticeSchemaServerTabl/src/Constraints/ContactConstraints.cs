@@ -28,7 +28,7 @@ internal class ContactConstraints
     DataSet changes)
   {
     Expression findContactWithoutContactRecord = ContactConstraints.FindContactWithoutTypeSpecificRecords(ContactType.Client, Entities.Client, Fields.ClientKey);
-    ContactConstraints.ScheduleTest(context, changes, findContactWithoutContactRecord, StringFormatter.Format(ServerStrings.ContactConstraints_ClientContactClientRecordError(context.DataService.LanguageProvider.Language), "<Client>", "<Contact>"), new EntityRelationship(Fields.ContactKey, (IEntity) ContactEntity.Instance, (FieldReference) null), new EntityRelationship(Fields.ContactKey, (IEntity) ClientEntity.Instance, (FieldReference) null));
+    ContactConstraints.ScheduleTest(context, changes, findContactWithoutContactRecord, StringFormatter.Format(ServerStrings.ContactConstraints_ClientContactClientRecordError(context.DataService.LanguageProvider.Language), "<Client>", "<Contact>"), new EntityRelationship(Fields.ContactKey, ContactEntity.Instance, null), new EntityRelationship(Fields.ContactKey, ClientEntity.Instance, null));
   }
 
   /// <summary>
@@ -41,7 +41,7 @@ internal class ContactConstraints
     DataSet changes)
   {
     Expression findContactWithoutContactRecord = ContactConstraints.FindContactWithoutTypeSpecificRecords(ContactType.Office, Entities.Office, Fields.OfficeKey);
-    ContactConstraints.ScheduleTest(context, changes, findContactWithoutContactRecord, StringFormatter.Format(ServerStrings.ContactConstraints_MissingOfficeRecordError(context.DataService.LanguageProvider.Language), "<Office>", "<Contact>"), new EntityRelationship(Fields.ContactKey, (IEntity) ContactEntity.Instance, (FieldReference) null), new EntityRelationship(Fields.ContactKey, (IEntity) OfficeEntity.Instance, (FieldReference) null));
+    ContactConstraints.ScheduleTest(context, changes, findContactWithoutContactRecord, StringFormatter.Format(ServerStrings.ContactConstraints_MissingOfficeRecordError(context.DataService.LanguageProvider.Language), "<Office>", "<Contact>"), new EntityRelationship(Fields.ContactKey, ContactEntity.Instance, null), new EntityRelationship(Fields.ContactKey, OfficeEntity.Instance, null));
   }
 
   /// <summary>
@@ -54,7 +54,7 @@ internal class ContactConstraints
     DataSet changes)
   {
     Expression findContactWithoutContactRecord = ContactConstraints.FindContactWithoutTypeSpecificRecords(ContactType.Staff, Entities.Staff, Fields.StaffKey);
-    ContactConstraints.ScheduleTest(context, changes, findContactWithoutContactRecord, StringFormatter.Format(ServerStrings.ContactConstraints_MissingStaffRecordError(context.DataService.LanguageProvider.Language), "<Staff>", "<Contact>"), new EntityRelationship(Fields.ContactKey, (IEntity) ContactEntity.Instance, (FieldReference) null), new EntityRelationship(Fields.ContactKey, (IEntity) StaffEntity.Instance, (FieldReference) null));
+    ContactConstraints.ScheduleTest(context, changes, findContactWithoutContactRecord, StringFormatter.Format(ServerStrings.ContactConstraints_MissingStaffRecordError(context.DataService.LanguageProvider.Language), "<Staff>", "<Contact>"), new EntityRelationship(Fields.ContactKey, ContactEntity.Instance, null), new EntityRelationship(Fields.ContactKey, StaffEntity.Instance, null));
   }
 
   /// <summary>
@@ -148,7 +148,7 @@ internal class ContactConstraints
   {
     // The left join leaves the type-specific key null when no matching row exists, and those rows
     // are what the null test selects.
-    Expression contactWithoutContactRecord = ((Expression) Entities.Contact).DropAllBut(Fields.ContactKey, Fields.ContactTypeKey).Restrict((Expression) Fields.ContactTypeKey == (Expression) (Enum) contactType).LeftJoin(typeSpecificTable.DropAllBut(Fields.ContactKey, typeSpecificKeyField), Fields.ContactKey).Restrict(((Expression) typeSpecificKeyField).IsNull());
+    Expression contactWithoutContactRecord = Entities.Contact.DropAllBut(Fields.ContactKey, Fields.ContactTypeKey).Restrict(Fields.ContactTypeKey == (Expression)contactType).LeftJoin(typeSpecificTable.DropAllBut(Fields.ContactKey, typeSpecificKeyField), Fields.ContactKey).Restrict(typeSpecificKeyField.IsNull());
     return contactWithoutContactRecord;
   }
 }

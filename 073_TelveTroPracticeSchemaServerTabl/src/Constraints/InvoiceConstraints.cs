@@ -26,11 +26,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			if(changes == null)
 			{
-				var lastInvoiceLoad = context.DataService.QueryScalar(((Expression)new TableReference("Update_Data_Version_History")).Restrict((Expression)new FieldReference("version") == "3009.0.133").DropAllBut(new FieldReference("update_date"))) as DateTime?;
+				var lastInvoiceLoad = context.DataService.QueryScalar(new TableReference("Update_Data_Version_History").Restrict(new FieldReference("version") == "3009.0.133").DropAllBut(new FieldReference("update_date"))) as DateTime?;
 				
 				if(lastInvoiceLoad != null)
 				{
-					invoiceQuery = ((Expression)Fields.LedgerEntryKey).In(Entities.Invoice.Physical().Restrict((Expression)new FieldReference("create_date_utc") >= lastInvoiceLoad.Value).DropAllBut(Fields.LedgerEntryKey));
+					invoiceQuery = Fields.LedgerEntryKey.In(Entities.Invoice.Physical().Restrict(new FieldReference("create_date_utc") >= lastInvoiceLoad.Value).DropAllBut(Fields.LedgerEntryKey));
 				}
 			}
 			else
@@ -52,17 +52,17 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			var progressRelief = new FieldReference("progress_relief");
 			var nonProgress = new FieldReference("non_progress");
 
-			var query = ((Expression)Entities.Activity).Restrict((Expression)Fields.ActivityClassKey == ActivityClass.Client).DropAllBut(Fields.ActivityKey)
-										 .Join(((Expression)Entities.SheetEntry).DropAllBut(Fields.ActivityKey, Fields.SheetEntryKey, Fields.SheetEntryTypeKey), Fields.ActivityKey)
-										 .Join((Expression)Entities.BillingDecision, Fields.SheetEntryKey)
+			var query = Entities.Activity.Restrict(Fields.ActivityClassKey == ActivityClass.Client).DropAllBut(Fields.ActivityKey)
+										 .Join(Entities.SheetEntry.DropAllBut(Fields.ActivityKey, Fields.SheetEntryKey, Fields.SheetEntryTypeKey), Fields.ActivityKey)
+										 .Join(Entities.BillingDecision, Fields.SheetEntryKey)
 										 .SummarizeBy(
 															new[] {Fields.LedgerEntryKey},
-															progressNew.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & (Expression)Fields.BillAmount > 0.00m, (Expression)Fields.Amount, 0.00m))),
-															progressRelief.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & (Expression)Fields.BillAmount < 0.00m, (Expression)Fields.Amount, 0.00m))),
-															nonProgress.DefinedAs(Expression.Sum(Expression.IfThenElse((Expression)Fields.SheetEntryTypeKey != SheetEntryType.ProgressBilling, (Expression)Fields.Amount, 0.00m))))
-										 .Restrict((Expression)progressNew != 0.00m)
-										 .Restrict((Expression)progressRelief != 0.00m)
-										 .Restrict((Expression)nonProgress + (Expression)progressRelief < 0.00m)
+															progressNew.DefinedAs(Expression.Sum(Expression.IfThenElse(Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & Fields.BillAmount > 0.00m, Fields.Amount, 0.00m))),
+															progressRelief.DefinedAs(Expression.Sum(Expression.IfThenElse(Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & Fields.BillAmount < 0.00m, Fields.Amount, 0.00m))),
+															nonProgress.DefinedAs(Expression.Sum(Expression.IfThenElse(Fields.SheetEntryTypeKey != SheetEntryType.ProgressBilling, Fields.Amount, 0.00m))))
+										 .Restrict(progressNew != 0.00m)
+										 .Restrict(progressRelief != 0.00m)
+										 .Restrict(nonProgress + progressRelief < 0.00m)
 										 .Restrict(invoiceQuery);
 
 			var descriptor = new ConstraintViolationQueryDescriptor(query, new EntityRelationship(Fields.LedgerEntryKey, BillingDecisionEntity.Instance, Fields.InvoiceKey));
@@ -72,7 +72,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				Expression findViolations = null;
 				if(keys.Any())
 				{
-					findViolations = descriptor.ViolationQueryExpression.Restrict(((Expression)Fields.LedgerEntryKey).In(keys.Select(key => new Expression(key))));
+					findViolations = descriptor.ViolationQueryExpression.Restrict(Fields.LedgerEntryKey.In(keys.Select(key => new Expression(key))));
 				}
 				else
 				{
@@ -86,9 +86,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		[SchedulesTestOf("Billing_Decision")]
 		public static void ProgressBillingMustHaveZeroAdjustment(CommonRequestContext context, DataSet changes)
 		{
-			var query = ((Expression)Entities.SheetEntry).DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey)
-								 .Join((Expression)Entities.BillingDecision, Fields.SheetEntryKey)
-								 .Restrict((Expression)Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & (Expression)Fields.Adjustment != 0.00m)
+			var query = Entities.SheetEntry.DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey)
+								 .Join(Entities.BillingDecision, Fields.SheetEntryKey)
+								 .Restrict(Fields.SheetEntryTypeKey == SheetEntryType.ProgressBilling & Fields.Adjustment != 0.00m)
 								 .DropAllBut(Fields.SheetEntryKey);
 
 			var descriptor = new ConstraintViolationQueryDescriptor(query, new EntityRelationship(Fields.SheetEntryKey, BillingDecisionEntity.Instance));
@@ -149,11 +149,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 					return;
 				}
 			}
-			var query = ((Expression)Entities.LedgerEntry).DropAllBut(Fields.LedgerEntryKey, Fields.EntryDate)
+			var query = Entities.LedgerEntry.DropAllBut(Fields.LedgerEntryKey, Fields.EntryDate)
 										 .Rename(Fields.EntryDate, Fields.InvoiceDate)
-										 .Join(((Expression)Entities.BillingDecision).DropAllBut(Fields.LedgerEntryKey, Fields.SheetEntryKey), Fields.LedgerEntryKey)
-										 .Join(((Expression)Entities.SheetEntry).DropAllBut(Fields.SheetEntryKey, Fields.EntryDate), Fields.SheetEntryKey)
-										 .Restrict((Expression)Fields.InvoiceDate < (Expression)Fields.EntryDate);
+										 .Join(Entities.BillingDecision.DropAllBut(Fields.LedgerEntryKey, Fields.SheetEntryKey), Fields.LedgerEntryKey)
+										 .Join(Entities.SheetEntry.DropAllBut(Fields.SheetEntryKey, Fields.EntryDate), Fields.SheetEntryKey)
+										 .Restrict(Fields.InvoiceDate < Fields.EntryDate);
 
 			var descriptor = new ConstraintViolationQueryDescriptor(query,
 					new EntityRelationship(Fields.LedgerEntryKey, LedgerEntryEntity.Instance),
@@ -194,8 +194,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 			var query = Entities.BillingDecision.Physical().DropAllBut(Fields.BillingDecisionKey, Fields.SheetEntryKey, Fields.UnitsClosed)
 										 .Join(Entities.SheetEntry.Physical().DropAllBut(Fields.SheetEntryKey, Fields.SheetEntryTypeKey), Fields.SheetEntryKey)
-										 .Restrict(sheetEntryKey == null ? null : (Expression)Fields.SheetEntryKey == sheetEntryKey)
-										 .Restrict((Expression)Fields.UnitsClosed != 0 & ((Expression)Fields.SheetEntryTypeKey).In(SheetEntryType.ProgressBilling, SheetEntryType.BillingAdjustment));
+										 .Restrict(sheetEntryKey == null ? null : Fields.SheetEntryKey == sheetEntryKey)
+										 .Restrict(Fields.UnitsClosed != 0 & Fields.SheetEntryTypeKey.In(SheetEntryType.ProgressBilling, SheetEntryType.BillingAdjustment));
 
 			var descriptor = new ConstraintViolationQueryDescriptor(query, new EntityRelationship(Fields.BillingDecisionKey, BillingDecisionEntity.Instance),
 				new EntityRelationship(Fields.SheetEntryKey, SheetEntryEntity.Instance));
@@ -225,7 +225,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 		{
 			var invoices = Entities.Invoice.Physical().DropAllBut(Fields.LedgerEntryKey, Fields.ReportDefinitionKey)
 											 .Join(Entities.ReportDefinition.Physical().DropAllBut(Fields.ReportDefinitionKey, Fields.ReportTypeKey, Fields.ParentReportDefinitionKey), Fields.ReportDefinitionKey)
-											 .Restrict((Expression)Fields.ReportTypeKey != ReportType.Invoice | ((Expression)Fields.ParentReportDefinitionKey).IsNotNull());
+											 .Restrict(Fields.ReportTypeKey != ReportType.Invoice | Fields.ParentReportDefinitionKey.IsNotNull());
 
 			var descriptor = new ConstraintViolationQueryDescriptor(invoices,
 				new EntityRelationship(Fields.LedgerEntryKey, InvoiceEntity.Instance, Fields.InvoiceKey),
@@ -328,7 +328,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			var query = BrandManager.BrandId == "DPM" ?
 					((Expression)Entities.Invoice).DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey, Fields.DigitaTaxPointDateOverride, Fields.InvoiceDate)
 										 .LeftJoin(Entities.InvoiceOffice.Physical().DropAllBut(Fields.LedgerEntryKey, Fields.OfficeKey), Fields.LedgerEntryKey)
-					: ((Expression)Entities.Invoice).DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey)
+					: Entities.Invoice.DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey)
 										 .LeftJoin(Entities.InvoiceOffice.Physical().DropAllBut(Fields.LedgerEntryKey, Fields.OfficeKey), Fields.LedgerEntryKey);
 
 			var descriptor = new ConstraintViolationQueryDescriptor(query,

@@ -34,26 +34,26 @@ internal static class LedgerEntryConstraints
     FieldReference serviceChargeClientKey = new FieldReference("service_charge__client_KEY");
     // Joins each service charge link to its past-due entry and to its service charge entry,
     // keeping only pairs whose client keys differ; every row left is a violation.
-    Expression expression = ((Expression) Entities.LedgerEntryServiceCharge).DropAllBut(Fields.PastDueLedgerEntryKey, Fields.ServiceChargeLedgerEntryKey).Join(((Expression) Entities.LedgerEntry).DropAllBut(Fields.LedgerEntryKey, Fields.ClientKey).Rename(Fields.LedgerEntryKey, Fields.PastDueLedgerEntryKey, Fields.ClientKey, pastDueClientKey), Fields.PastDueLedgerEntryKey).Join(((Expression) Entities.LedgerEntry).DropAllBut(Fields.LedgerEntryKey, Fields.ClientKey).Rename(Fields.LedgerEntryKey, Fields.ServiceChargeLedgerEntryKey, Fields.ClientKey, serviceChargeClientKey), Fields.ServiceChargeLedgerEntryKey).Restrict((Expression) pastDueClientKey != (Expression) serviceChargeClientKey);
+    Expression expression = Entities.LedgerEntryServiceCharge.DropAllBut(Fields.PastDueLedgerEntryKey, Fields.ServiceChargeLedgerEntryKey).Join(Entities.LedgerEntry.DropAllBut(Fields.LedgerEntryKey, Fields.ClientKey).Rename(Fields.LedgerEntryKey, Fields.PastDueLedgerEntryKey, Fields.ClientKey, pastDueClientKey), Fields.PastDueLedgerEntryKey).Join(Entities.LedgerEntry.DropAllBut(Fields.LedgerEntryKey, Fields.ClientKey).Rename(Fields.LedgerEntryKey, Fields.ServiceChargeLedgerEntryKey, Fields.ClientKey, serviceChargeClientKey), Fields.ServiceChargeLedgerEntryKey).Restrict(pastDueClientKey != serviceChargeClientKey);
     // The relationships tie a violation back to both ledger entries and to the link row, so a
     // change to any of them can bring it into the filtered query.
     ConstraintViolationQueryDescriptor queryDescriptor = new ConstraintViolationQueryDescriptor(expression, new EntityRelationship(new FieldReference[1]
     {
       Fields.PastDueLedgerEntryKey
-    }, (IEntity) LedgerEntryEntity.Instance, new FieldReference[1]
+    }, LedgerEntryEntity.Instance, new FieldReference[1]
     {
       Fields.LedgerEntryKey
     }), new EntityRelationship(new FieldReference[1]
     {
       Fields.ServiceChargeLedgerEntryKey
-    }, (IEntity) LedgerEntryEntity.Instance, new FieldReference[1]
+    }, LedgerEntryEntity.Instance, new FieldReference[1]
     {
       Fields.LedgerEntryKey
     }), new EntityRelationship(new FieldReference[2]
     {
       Fields.ServiceChargeLedgerEntryKey,
       Fields.PastDueLedgerEntryKey
-    }, (IEntity) LedgerEntryServiceChargeEntity.Instance, (IList<FieldReference>) null));
+    }, LedgerEntryServiceChargeEntity.Instance, null));
     Expression violationQuery = queryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckServiceChargeAndPastDueLedgerEntryClientMatch), "C:\\OnServerBuild\\aafm-fm-practice-cs\\TelveTro.PracticeSchema.Server\\TableModules\\Constraints\\LedgerEntryConstraints.cs");
     // A null query means no proposed change touches these relationships, so nothing is scheduled.
     if ((object)violationQuery == null)
@@ -76,12 +76,12 @@ internal static class LedgerEntryConstraints
     CommonRequestContext context,
     DataSet changes)
   {
-    ConstraintViolationQueryDescriptor queryDescriptor = new ConstraintViolationQueryDescriptor((Expression) new PhysicalTableReference("vv_Ledger_Entry_One_Service_Charge_Per_Client_Per_Control_Date"), new EntityRelationship(new FieldReference[3]
+    ConstraintViolationQueryDescriptor queryDescriptor = new ConstraintViolationQueryDescriptor(new PhysicalTableReference("vv_Ledger_Entry_One_Service_Charge_Per_Client_Per_Control_Date"), new EntityRelationship(new FieldReference[3]
     {
       Fields.ClientKey,
       Fields.EntryDate,
       Fields.LedgerEntryTypeKey
-    }, (IEntity) LedgerEntryEntity.Instance, (IList<FieldReference>) null));
+    }, LedgerEntryEntity.Instance, null));
     Expression violationQuery = queryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckLedgerEntryOneServiceChargePerClientPerControlDate), "C:\\OnServerBuild\\aafm-fm-practice-cs\\TelveTro.PracticeSchema.Server\\TableModules\\Constraints\\LedgerEntryConstraints.cs");
     if ((object)violationQuery == null)
       return;
@@ -105,7 +105,7 @@ internal static class LedgerEntryConstraints
     DataTable ledgerEntryTable = changes.Tables["Ledger_Entry"];
     // Imports and merges skip this check; a merge rebuilds the client date cache instead, in
     // CheckForMergeRebuildClientDateCache.
-    if (ledgerEntryTable == null || ledgerEntryTable.Columns.Contains("import_in_progress") || ledgerEntryTable.ExtendedProperties.ContainsKey((object) "merge_in_progress"))
+    if (ledgerEntryTable == null || ledgerEntryTable.Columns.Contains("import_in_progress") || ledgerEntryTable.ExtendedProperties.ContainsKey("merge_in_progress"))
       return;
     // Only service charge rows are compared; an empty result means no charge changed, so no query
     // is built.
@@ -135,7 +135,7 @@ internal static class LedgerEntryConstraints
       return;
     DataTable ledgerEntryTable = changes.Tables["Ledger_Entry"];
     // This runs only for merges, the case the future service charge check skips.
-    if (ledgerEntryTable == null || !ledgerEntryTable.ExtendedProperties.ContainsKey((object) "merge_in_progress"))
+    if (ledgerEntryTable == null || !ledgerEntryTable.ExtendedProperties.ContainsKey("merge_in_progress"))
       return;
     // Only modified rows whose client_KEY was touched are used, and each client is rebuilt once
     // even when several of its rows moved.

@@ -204,7 +204,7 @@ internal class ScheduleItemSeriesConstraints
 						[Fields.ScheduleItemKey])
 						.Restrict(seriesId.HasValue
 							? Fields.ScheduleItemSeriesKey == seriesId
-							: (Expression)null);
+							: null);
 
 			projectTemplatesForProjects =
 				findAnyViolationsForSeries;

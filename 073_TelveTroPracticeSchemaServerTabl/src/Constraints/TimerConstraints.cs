@@ -110,8 +110,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 						Fields.SheetEntryKey)
 						.Rename(Fields.StaffKey, innerStaffKey)
 						.Rename(Fields.TimerKey, innerTimerKey)
-						.Restrict((Expression)innerStaffKey == Fields.StaffKey)
-						.Restrict((Expression)innerTimerKey != Fields.TimerKey);
+						.Restrict(innerStaffKey == Fields.StaffKey)
+						.Restrict(innerTimerKey != Fields.TimerKey);
 
 				// Keeps running timers only when the minimum ElapsedSeconds over the same staff's
 				// other timers is 0, meaning at least one other timer is also running. With no
@@ -129,7 +129,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 						Entities.UserPreference
 							.DropAllBut(Fields.StaffKey, Fields.EntryAllowSimultaneousTimers)
 							.Rename(Fields.StaffKey, innerStaffKey)
-							.Restrict((Expression)innerStaffKey == Fields.StaffKey)
+							.Restrict(innerStaffKey == Fields.StaffKey)
 							.Restrict(Fields.EntryAllowSimultaneousTimers == true)))
 					.Restrict(
 						Expression.NotExists(
@@ -140,7 +140,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 							Entities.UserPreference
 								.DropAllBut(Fields.StaffKey, Fields.EntryAllowSimultaneousTimers)
 								.Rename(Fields.StaffKey, innerStaffKey)
-								.Restrict((Expression)innerStaffKey == Fields.StaffKey)
+								.Restrict(innerStaffKey == Fields.StaffKey)
 								.Restrict(Fields.EntryAllowSimultaneousTimers == false)));
 			}
 			else

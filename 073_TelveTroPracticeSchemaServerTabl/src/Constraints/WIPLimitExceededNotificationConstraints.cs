@@ -27,7 +27,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             if (stmContext == null)
                 return;
             
-            LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, (EventClassType)EventClassType.Client_WIP_Limit_Exceeded));
+            LoadMonitoredEvents(stmContext.DataService, stmContext.MonitoredEvents, new NameValuePair(EventClassTypeEntity.EventClassTypeKey, EventClassType.Client_WIP_Limit_Exceeded));
             var eventRows = GetMonitoredEventRows(stmContext.MonitoredEvents, EventType.Client_AR_Limit_Exceeded, EventClassType.Client_WIP_Limit_Exceeded);
             // Nothing is recorded unless exactly one monitored event for WIP limit notifications
             // on clients is set up.
@@ -36,7 +36,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
             
             const string wipFieldName = "wip_amount";
             var wipFieldRef = new FieldReference(wipFieldName);
-            var descriptor = new ConstraintViolationQueryDescriptor(((Expression)Entities.Client).DropAllBut(Fields.ClientKey, Fields.WipLimit).LeftJoin(((Expression)Entities.SheetEntry).DropAllBut(Fields.SheetEntryKey, Fields.ClientKey), Fields.ClientKey), // Outer join for left join of client.
+            var descriptor = new ConstraintViolationQueryDescriptor(Entities.Client.DropAllBut(Fields.ClientKey, Fields.WipLimit).LeftJoin(Entities.SheetEntry.DropAllBut(Fields.SheetEntryKey, Fields.ClientKey), Fields.ClientKey), // Outer join for left join of client.
                 new EntityRelationship(Fields.ClientKey, ClientEntity.Instance),
                 new EntityRelationship(Fields.ClientKey, SheetEntryEntity.Instance),
                 new EntityRelationship(Fields.SheetEntryKey, BillingDecisionEntity.Instance));
@@ -59,20 +59,20 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                 // the outer row's client key.
                 var clientKeyPrefix = Fields.ClientKey.Prefix("inner_");
                 // Compute the wip values of all clients.
-                var allClientRowsQuery = ((Expression)Entities.Client).Restrict(Expression.Constant(Fields.WipLimit != 0)).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.WipLimit)
+                var allClientRowsQuery = Entities.Client.Restrict(Expression.Constant(Fields.WipLimit != 0)).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.WipLimit)
                     .Extend(wipFieldRef,
-                        Entities.SheetEntry.Physical().DropAllBut(Fields.SheetEntryKey, Fields.ClientKey).Join(((Expression)Entities.SheetEntryOpenValueCache).DropAllBut(Fields.SheetEntryKey, Fields.BillableLiveOpenAmount).Restrict(Expression.Constant(Fields.BillableLiveOpenAmount != 0m)),
+                        Entities.SheetEntry.Physical().DropAllBut(Fields.SheetEntryKey, Fields.ClientKey).Join(Entities.SheetEntryOpenValueCache.DropAllBut(Fields.SheetEntryKey, Fields.BillableLiveOpenAmount).Restrict(Expression.Constant(Fields.BillableLiveOpenAmount != 0m)),
                                 Fields.SheetEntryKey)
                             .Rename(Fields.ClientKey, clientKeyPrefix)
-                            .Restrict((Expression)clientKeyPrefix == Fields.ClientKey)
+                            .Restrict(clientKeyPrefix == Fields.ClientKey)
                             .SummarizeBy(new FieldReference[0], Fields.BillableLiveOpenAmount.DefinedAs(Expression.Sum(Fields.BillableLiveOpenAmount))).Scalar());
                 // Determine the rows to use as the "after" query in the constraint evaluation.
-                var violatingClientRowsValues = context.DataService.QueryTable(allClientRowsQuery.Restrict(Expression.Exists(violatingClientRowsExpression.Rename(Fields.ClientKey, clientKeyPrefix).Restrict((Expression)clientKeyPrefix == Fields.ClientKey))));
+                var violatingClientRowsValues = context.DataService.QueryTable(allClientRowsQuery.Restrict(Expression.Exists(violatingClientRowsExpression.Rename(Fields.ClientKey, clientKeyPrefix).Restrict(clientKeyPrefix == Fields.ClientKey))));
 
                 // With no affected client found, the query keeps an empty old amount, so any
                 // affected client over its limit is reported.
                 if (violatingClientRowsValues.Rows.Count == 0)
-                    afterQuery = allClientRowsQuery.Extend(oldWipAmountFieldRef, DBNull.Value).Restrict(Expression.Exists(violatingClientRowsExpression.Rename(Fields.ClientKey, clientKeyPrefix).Restrict((Expression)clientKeyPrefix == Fields.ClientKey)))
+                    afterQuery = allClientRowsQuery.Extend(oldWipAmountFieldRef, DBNull.Value).Restrict(Expression.Exists(violatingClientRowsExpression.Rename(Fields.ClientKey, clientKeyPrefix).Restrict(clientKeyPrefix == Fields.ClientKey)))
                         .Restrict(wipFieldRef > Fields.WipLimit);
                 else if (violatingClientRowsValues.Rows.Count == 1)
                 {
@@ -88,14 +88,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                 else
                     afterQuery = allClientRowsQuery.LeftJoin(new Expression(violatingClientRowsValues).DropAllBut(Fields.ClientKey, wipFieldRef).Rename(wipFieldRef, oldWipAmountFieldRef).Extend(existedFieldRef, true),
                             Fields.ClientKey)
-                        .Restrict(existedFieldRef == true | Expression.Exists(violatingClientRowsExpression.Rename(Fields.ClientKey, clientKeyPrefix).Restrict((Expression)clientKeyPrefix == Fields.ClientKey))).Restrict(wipFieldRef > Fields.WipLimit).Restrict(oldWipAmountFieldRef.IsNull() | oldWipAmountFieldRef < wipFieldRef);
+                        .Restrict(existedFieldRef == true | Expression.Exists(violatingClientRowsExpression.Rename(Fields.ClientKey, clientKeyPrefix).Restrict(clientKeyPrefix == Fields.ClientKey))).Restrict(wipFieldRef > Fields.WipLimit).Restrict(oldWipAmountFieldRef.IsNull() | oldWipAmountFieldRef < wipFieldRef);
             }
             else
             {
                 // Use the best practice approach in which the entire alert state is computed.
                 var afterClientWipOverLimit =
-                    ((Expression)Entities.Client).Restrict(Fields.WipLimit != 0).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.WipLimit)
-                        .LeftJoin(((Expression)Entities.SheetEntry).DropAllBut(Fields.SheetEntryKey, Fields.ClientKey).Join(((Expression)Entities.SheetEntryOpenValueCache).DropAllBut(Fields.SheetEntryKey, Fields.BillableLiveOpenAmount), Fields.SheetEntryKey).SummarizeBy(new[] { Fields.ClientKey }, wipFieldRef.DefinedAs(Expression.Sum(Fields.BillableLiveOpenAmount))), Fields.ClientKey);
+                    Entities.Client.Restrict(Fields.WipLimit != 0).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.WipLimit)
+                        .LeftJoin(Entities.SheetEntry.DropAllBut(Fields.SheetEntryKey, Fields.ClientKey).Join(Entities.SheetEntryOpenValueCache.DropAllBut(Fields.SheetEntryKey, Fields.BillableLiveOpenAmount), Fields.SheetEntryKey).SummarizeBy(new[] { Fields.ClientKey }, wipFieldRef.DefinedAs(Expression.Sum(Fields.BillableLiveOpenAmount))), Fields.ClientKey);
                 // This query runs now, before the proposed change is applied, so its result is the
                 // before state even though it uses the same expression as the after state.
                 var violatingClientRowsInAfterStateQuery = afterClientWipOverLimit.Restrict(Fields.ClientKey.In(violationQuery.DropAllBut(Fields.ClientKey)));
@@ -103,7 +103,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                 afterQuery = afterClientWipOverLimit.LeftJoin(
                         new Expression(violatingClientRowsInBeforeState).DropAllBut(Fields.ClientKey, wipFieldRef).Rename(wipFieldRef, oldWipAmountFieldRef).Extend(existedFieldRef, true),
                         Fields.ClientKey)
-                    .Restrict(existedFieldRef == true | ((Expression)Fields.ClientKey).In(violationQuery.DropAllBut(Fields.ClientKey))).Restrict(wipFieldRef > Fields.WipLimit)
+                    .Restrict(existedFieldRef == true | Fields.ClientKey.In(violationQuery.DropAllBut(Fields.ClientKey))).Restrict(wipFieldRef > Fields.WipLimit)
                     .Restrict(oldWipAmountFieldRef.IsNull() | oldWipAmountFieldRef < wipFieldRef);
             }
             // The after query is built now but runs only when the test runs, so it sees the state

@@ -68,7 +68,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 						return;
 					}
 
-					var portalUserTable = ((CommonDataServiceBase)context.DataService).QueryTable(
+					var portalUserTable = context.DataService.QueryTable(
 						FileTransferNotificationsExpressions.ClientPortalUserNotificationExpression(portalUserKeys));
 
 					// Only the first monitored event row is used, so every registration in this

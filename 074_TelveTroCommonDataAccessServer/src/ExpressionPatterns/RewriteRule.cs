@@ -127,7 +127,7 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
             var result = Rewriter(m, input, null);
             // Returning the original instance when Data is reference-equal lets callers detect
             // "unchanged" by reference.
-            return (object)input.Data == (object)result.Data ? input : result;
+            return input.Data == result.Data ? input : result;
         }
 
         public object ApplyToForm(object form)
@@ -138,7 +138,7 @@ namespace TelveTro.Common.DataAccess.Server.ExpressionPatterns
             var result = Rewriter(m, new CE(form), null);
             // Works on raw forms: the form is wrapped only for the rewriter, and the original form
             // is returned if the rewritten Data is the same reference.
-            return form == (object)result.Data ? form : result.Data;
+            return form == result.Data ? form : result.Data;
         }
 
         /// <summary>

@@ -169,7 +169,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
         {
             // Column names must be unique; a repeat would make GetColumnBinding ambiguous.
             if( this._columns.Any(x => x.Name == name) )
-                throw new ArgumentException(string.Format((IFormatProvider)System.Globalization.CultureInfo.InvariantCulture, "Extend trying to add column {0}, which is already defined.", name));
+                throw new ArgumentException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Extend trying to add column {0}, which is already defined.", name));
             SinglyLinkedList<SymbolColumnBinding> columns = this._columns;
             SymbolColumnBinding column = new SymbolColumnBinding(name, definition);
             // Push works on the list this generator holds, so the new generator and this one may

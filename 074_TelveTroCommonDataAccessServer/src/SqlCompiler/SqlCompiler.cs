@@ -371,7 +371,7 @@ public class SqlCompiler : SqlGenerationContextBase {
 	public static T PopCastOptionalArg<T>(Symbol op, string argName, ref SingleList args) where T : class {
 		var arg = SingleList.Pop(ref args);
 		if (arg == null)
-			return null as T;
+			return null;
 		return CastArg<T>(op, argName, arg);
 	} /*PopCastOptionalArg*/
 
@@ -1329,7 +1329,7 @@ public class SqlCompiler : SqlGenerationContextBase {
 			var needBogusRow = tab.Rows.Count == 0;
 			IEnumerable<object[]> contentForSQL = needBogusRow
 				? new[] { Enumerable.Repeat(DBNull.Value, tab.Columns.Count).ToArray() }
-				: tab.Rows.Cast<DataRow>().Select(row => tabType.Heading.Keys.Select(colName => row[colName.Name]).ToArray()) as IEnumerable<object[]>;
+				: tab.Rows.Cast<DataRow>().Select(row => tabType.Heading.Keys.Select(colName => row[colName.Name]).ToArray());
 			var rows = contentForSQL.Select(row => CompileLiterals(componentsContext, row).ToArray());
 			QuerySqlTextGenerator tableVal = new TableValueGenerator(tabType, rows);
 			// The dummy column is dropped only after the table value is built, so the visible

@@ -149,7 +149,7 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
 		/// </summary>
 		public TableDescriptor GetTableDescriptor(TableReference tableReference)
 		{
-			if (ParentContext == null) throw new ArgumentException("Table referenced by TableReference is not defined: " + ((Expression)tableReference).ToString(int.MaxValue, int.MaxValue, false));
+			if (ParentContext == null) throw new ArgumentException("Table referenced by TableReference is not defined: " + tableReference.ToString(int.MaxValue, int.MaxValue, false));
 			return ParentContext.GetTableDescriptor(tableReference);
 		}
 	}

@@ -903,7 +903,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 				/* We want to check with the user that they really do want to stop that running timer. */
 				DataRow row = returnTable.Rows[0];
 				var timerStartUtc = DateTime.SpecifyKind((DateTime)row[TimerEntity.TimerStartUtc], DateTimeKind.Utc);
-				var runningTimerTime = (TimeSpan)(DateTime.UtcNow.Subtract(timerStartUtc));
+				var runningTimerTime = DateTime.UtcNow.Subtract(timerStartUtc);
 				var sheetDate = row.Field<DateTime?>(SheetEntryEntity.SheetDate);
 				var clientId = row.Field<string>(Fields.ClientClientId.Name);
 				var engagementId = row.Field<string>(Fields.EngagementEngagementTemplateEngagementTemplateId.Name);
@@ -1170,7 +1170,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 					// edited by hand, so they are kept and only this timer's own rounded units are
 					// added on top. The rounding method and increment come from the values stored
 					// on the timer row, not from the current preferences.
-					timerUnits = TimerModel.GetTimerUnits((decimal)elapsedSeconds, (RoundingMethod)timerRow[TimerEntity.RoundingMethodKey], (decimal)timerRow[TimerEntity.RoundingIncrement]);
+					timerUnits = TimerModel.GetTimerUnits(elapsedSeconds, (RoundingMethod)timerRow[TimerEntity.RoundingMethodKey], (decimal)timerRow[TimerEntity.RoundingIncrement]);
 				}
 			}
 			else

@@ -1117,7 +1117,7 @@ namespace TelveTro.Practice.Presentation.OpenFirm
                 .Rename(Fields.PrimaryContactEmailTypeKey, Fields.ContactEmailTypeKey)
                 .Join(Entities.ContactEmail.DropAllBut(Fields.ContactKey, Fields.ContactEmailTypeKey, Fields.Email), Fields.ContactKey,
                     Fields.ContactEmailTypeKey)
-                .Restrict((TelveTro.Common.DataService.Expression)Fields.StaffId == (TelveTro.Common.DataService.Expression)userName)
+                .Restrict(Fields.StaffId == (TelveTro.Common.DataService.Expression)userName)
                 .DropAllBut(Fields.Email));
             return email;
         }

@@ -29,7 +29,7 @@ namespace PracticeConfiguration
 				var instance = GlossaryTerms.Instance;
 				// Glossary terms load lazily through the data service, which must be registered in
 				// the container by the time terms are loaded.
-				instance.DataLoadingDelegate = () => ((ICommonDataService)container.GetInstance<IDataService>()).Get("Term");
+				instance.DataLoadingDelegate = () => container.GetInstance<IDataService>().Get("Term");
 				return instance;
 			};
 			Func<IServiceLocator, object> firmSettings = container => FirmSettings.Instance;

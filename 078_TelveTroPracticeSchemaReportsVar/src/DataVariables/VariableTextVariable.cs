@@ -125,7 +125,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
             // its own spot.
             var sb = new StringBuilder();
             using var twf = new TextWithFormulas(variableText, formulaEngine);
-            foreach (var o in (object[])twf.TextAndFormulas)
+            foreach (var o in twf.TextAndFormulas)
                 if (o is not Formula formula)
                     sb.Append(o as string);
                 else

@@ -87,11 +87,11 @@ namespace TelveTro.Practice.Core.Facade
             EntityTools.AddRelations(dataService, _projectFacade);
             // The "import_in_progress" flag is set on the project table of both data sets that
             // generation writes through.
-            _projectFacade.Tables[(string)ProjectEntity._TableName].ExtendedProperties.Add("import_in_progress", true);
+            _projectFacade.Tables[ProjectEntity._TableName].ExtendedProperties.Add("import_in_progress", true);
 
             _projectFields = Project.GetProjectFieldsForGeneration();
             _scheduleItemDataSet = ScheduleItem.CreateGeneralDataSet(dataService);
-            _scheduleItemDataSet.Tables[(string) ProjectEntity._TableName].ExtendedProperties.Add("import_in_progress", true);
+            _scheduleItemDataSet.Tables[ProjectEntity._TableName].ExtendedProperties.Add("import_in_progress", true);
         }
 
         // NOTE: In theory, we should have to do this because this is part of a background task.
@@ -192,7 +192,7 @@ OR
 
             // Only one row is fetched per call, so each timer tick handles at most one item. The
             // cursor above is what walks the scan forward.
-            var candidateSql = (string)StringFormatter.Format(
+            var candidateSql = StringFormatter.Format(
                 @"SELECT TOP 1 * 
 FROM dbo.{0}
 {1}
@@ -206,11 +206,11 @@ ORDER BY schedule_item_series_KEY", view, whereClause);
             // Fetch any existing record.
             //
             var dataSet = (ScheduleItemGenerationDateEntity.Instance).GetEmpty();
-            var table = dataSet.Tables[(string)ScheduleItemGenerationDateEntity._TableName];
+            var table = dataSet.Tables[ScheduleItemGenerationDateEntity._TableName];
             // The query is restricted to this series key, and the result is projected down to the
             // columns of the empty table so the Merge lines up.
-            Expression expression = ((Expression)Entities.ScheduleItemGenerationDate).Restrict(Fields.ScheduleItemSeriesKey == scheduleItemSeriesKey).DropAllBut(FieldReference.FromDataTable(table));
-            var existing = dataService.QueryTable((string)ScheduleItemGenerationDateEntity._TableName, expression);
+            Expression expression = Entities.ScheduleItemGenerationDate.Restrict(Fields.ScheduleItemSeriesKey == scheduleItemSeriesKey).DropAllBut(FieldReference.FromDataTable(table));
+            var existing = dataService.QueryTable(ScheduleItemGenerationDateEntity._TableName, expression);
             dataSet.Merge(existing);
 
             // If there is a record, update it. (This should never happen, but it is safer to overwrite.)
@@ -353,13 +353,13 @@ ORDER BY schedule_item_series_KEY", view, whereClause);
                 DataSetTools.Clear(_projectFacade);
                 var result = dataService.QueryTables(new[]
                 {
-                    new TableQuery((string)ProjectEntity._TableName,
+                    new TableQuery(ProjectEntity._TableName,
                         Entities.Project.Restrict(Fields.ScheduleItemKey == _scheduleItemKey)
                             .DropAllBut(_projectFields)
                             .Drop(Fields.AssignedStaffList)
                             .Extend(Fields.AssignedStaffList, string.Empty))
                 });
-                var projectTable = result.Tables[(string)ProjectEntity._TableName];
+                var projectTable = result.Tables[ProjectEntity._TableName];
 
                 // This assumes the query returned at least one project row for the schedule item
                 // key. With zero rows the indexer throws.

@@ -223,7 +223,7 @@ namespace TelveTro.Practice.Core.Facade
                     else
                     {
                         // Update the full model
-                        var updatedLedgerEntryExpression = ReceiptEntryFacade.GetTopTableExpressionWithAggregates(((Expression)Fields.LedgerEntryKey).In(ledgerEntryKeysToRefresh));
+                        var updatedLedgerEntryExpression = ReceiptEntryFacade.GetTopTableExpressionWithAggregates(Fields.LedgerEntryKey.In(ledgerEntryKeysToRefresh));
                         var ledgerEntryTable = ServiceManager.CurrentDataService.QueryTable(LedgerEntryEntity._TableName, updatedLedgerEntryExpression);
                         // Merging the requeried row brings the aggregates and server-set values in
                         // without a full reload.

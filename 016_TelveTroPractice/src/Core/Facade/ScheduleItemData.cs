@@ -29,8 +29,8 @@ namespace TelveTro.Practice.Core.Facade
                               .DropAllBut(Fields.ScheduleItemKey, Fields.StaffKey, Fields.ScheduleItemAssignmentAssignedHours, Fields.BudgetedBasedOnTasks)
 
                         , Fields.ScheduleItemKey)
-                    .SummarizeBy(new[] {Fields.StaffKey}, Fields.ScheduleItemAssignmentAssignedHours.DefinedAs((Expression.Sum(Expression.IfThenElse((((Expression)Fields.ScheduleItemAssignmentAssignedHours < 0) |
-                                            ((Expression)Fields.ScheduleItemTypeKey == (Expression)Enumerations.ScheduleItemType.Project & (Expression)Fields.BudgetedBasedOnTasks == true)),
+                    .SummarizeBy(new[] {Fields.StaffKey}, Fields.ScheduleItemAssignmentAssignedHours.DefinedAs((Expression.Sum(Expression.IfThenElse(((Fields.ScheduleItemAssignmentAssignedHours < 0) |
+                                            (Fields.ScheduleItemTypeKey == (Expression)Enumerations.ScheduleItemType.Project & Fields.BudgetedBasedOnTasks == true)),
                     0.00m, Fields.ScheduleItemAssignmentAssignedHours)))));
 
             return assignedHoursTable;
@@ -41,7 +41,7 @@ namespace TelveTro.Practice.Core.Facade
         {
             // The staff filter is an IN list of the given keys. An empty sequence yields an IN
             // with nothing in it.
-            return dataService.QueryTable(GetAssignedHoursExpression(((Expression)Fields.StaffKey).In(staffKeys.Select(key => new Expression(key))), nowLocal, scheduleItemsOpenBefore));
+            return dataService.QueryTable(GetAssignedHoursExpression(Fields.StaffKey.In(staffKeys.Select(key => new Expression(key))), nowLocal, scheduleItemsOpenBefore));
         }
 
         [NotNull]
@@ -54,16 +54,16 @@ namespace TelveTro.Practice.Core.Facade
             // Without project management, project and task items are filtered out. Otherwise the
             // clause is null, and the combined restriction then uses the staff filter alone.
             Expression notInClause = !dataService.License.IsProjectManagementEnabled
-                                     ? ((Expression)Fields.ScheduleItemTypeKey).NotIn(Enumerations.ScheduleItemType.Project, Enumerations.ScheduleItemType.Task)
+                                     ? Fields.ScheduleItemTypeKey.NotIn(Enumerations.ScheduleItemType.Project, Enumerations.ScheduleItemType.Task)
                                      : null;
 #pragma warning restore CS0472 // The result of the expression is always 'false' since a value of type 'Enumerations.ScheduleItemType' is never equal to 'null' of type 'Enumerations.ScheduleItemType?'
 
             Expression scheduleEntries = Entities.ScheduleEntryWithinRange(nowTimeUtc, timeRangeUtc)
                 .Join(ScheduleItemTable(nowTimeUtc.ToLocalTime(), scheduleItemRangeLocal, requestedScheduleItemFieldNames, false), Fields.ScheduleItemKey)
-                .Restrict(((Expression)Fields.StaffKey).In(staffKeys.Select(key => new Expression(key))) &
+                .Restrict(Fields.StaffKey.In(staffKeys.Select(key => new Expression(key))) &
                           notInClause);
 
-            DataTable scheduleItemTable = ((ICommonDataService)dataService).QueryTable(scheduleEntries);
+            DataTable scheduleItemTable = dataService.QueryTable(scheduleEntries);
 
             // Local-time columns are added only when the caller requested the UTC target columns.
             // IsAllDayEvent must also be present, because it is looked up by name.
@@ -111,7 +111,7 @@ namespace TelveTro.Practice.Core.Facade
 #pragma warning disable CS0472 // The result of the expression is always 'false' since a value of type 'Enumerations.ScheduleItemType' is never equal to 'null' of type 'Enumerations.ScheduleItemType?'  
             Expression notInClause = dataService.License.IsProjectManagementEnabled
                                          ? null
-                                         : ((Expression)Fields.ScheduleItemTypeKey).NotIn(Enumerations.ScheduleItemType.Project,
+                                         : Fields.ScheduleItemTypeKey.NotIn(Enumerations.ScheduleItemType.Project,
                                                                                           Enumerations.ScheduleItemType.Task);
 #pragma warning restore CS0472 // The result of the expression is always 'false' since a value of type 'Enumerations.ScheduleItemType' is never equal to 'null' of type 'Enumerations.ScheduleItemType?'  
             DateTime now = nowLocal;
@@ -126,16 +126,16 @@ namespace TelveTro.Practice.Core.Facade
                 ScheduleItemTable(now, scheduleItemRangeLocal, requestedFieldNames, true)
                     .Restrict(notInClause)
                     .Join(Entities.ScheduleItemAssignment.DropAllBut(Fields.ScheduleItemAssignmentKey, Fields.ScheduleItemKey, Fields.StaffKey)
-                                  .Restrict(((Expression)Fields.StaffKey).In(staffKeys.Select(key => new Expression(key))))
-                                  .Restrict(((Expression)Fields.ScheduleItemKey).NotIn(Entities.ScheduleEntryWithinRange(nowLocal.ToUniversalTime(),
+                                  .Restrict(Fields.StaffKey.In(staffKeys.Select(key => new Expression(key))))
+                                  .Restrict(Fields.ScheduleItemKey.NotIn(Entities.ScheduleEntryWithinRange(nowLocal.ToUniversalTime(),
                                                                                                                          new DateTimeRange(beginningOfAppointmentRange.ToUniversalTime(),
                                                                                                                                            endOfAppointmentRange.ToUniversalTime()))
-                                                                                               .Restrict(((Expression)Fields.StaffKey).In(staffKeys.Select(key => new Expression(key))))
+                                                                                               .Restrict(Fields.StaffKey.In(staffKeys.Select(key => new Expression(key))))
                                                                                                .DropAllBut(Fields.ScheduleItemKey))),
                           Fields.ScheduleItemKey
                          );
 
-            DataTable scheduleItemTable = ((ICommonDataService)dataService).QueryTable(unscheduleScheduleItemSetUtc);
+            DataTable scheduleItemTable = dataService.QueryTable(unscheduleScheduleItemSetUtc);
 
             if (scheduleItemTable.Columns.Contains(Fields.TargetStartDateUtc.Name))
             {
@@ -174,14 +174,14 @@ namespace TelveTro.Practice.Core.Facade
             // Populate schedule entry table.
             Expression scheduleEntries = Entities.ScheduleEntry
                                                  .DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Schedule_Entry"]))
-                                                 .Restrict(((Expression)Fields.ScheduleEntryKey).In(entries.Where(entry => entry.ScheduleEntryKey.HasValue)
+                                                 .Restrict(Fields.ScheduleEntryKey.In(entries.Where(entry => entry.ScheduleEntryKey.HasValue)
                                                                                                            .Select(entry => new Expression(entry.ScheduleEntryKey))));
 
             // Populate assignment table.
             Expression itemAssignments =
                 Entities.ScheduleItemAssignment.DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Schedule_Item_Assignment"]))
-                        .Restrict(((Expression)Fields.ScheduleItemKey).In(entries.Select(entry => new Expression(entry.ScheduleItemKey))))
-                        .Restrict((Expression)Fields.StaffKey == updatedStaffKey);
+                        .Restrict(Fields.ScheduleItemKey.In(entries.Select(entry => new Expression(entry.ScheduleItemKey))))
+                        .Restrict(Fields.StaffKey == updatedStaffKey);
 
             DataSet queryResult = dataService.QueryTables(new[] {"Schedule_Entry", "Schedule_Item_Assignment"},
                                                           new[] {scheduleEntries, itemAssignments});
@@ -215,8 +215,8 @@ namespace TelveTro.Practice.Core.Facade
         public static void MergeInAssignments(ICommonDataService dataService, int updatedStaffKey, DataSet updateSet, int scheduleItemKey)
         {
             var itemAssignments = Entities.ScheduleItemAssignment.DropAllBut(FieldReference.FromDataTable(updateSet.Tables["Schedule_Item_Assignment"]))
-                                          .Restrict((Expression)Fields.StaffKey == updatedStaffKey)
-                                          .Restrict((Expression)Fields.ScheduleItemKey == scheduleItemKey);
+                                          .Restrict(Fields.StaffKey == updatedStaffKey)
+                                          .Restrict(Fields.ScheduleItemKey == scheduleItemKey);
 
             updateSet.Merge(dataService.QueryTable("Schedule_Item_Assignment", itemAssignments));
         }
@@ -247,14 +247,14 @@ namespace TelveTro.Practice.Core.Facade
             }
 
             var assignmentQuery = Entities.ScheduleItemAssignment.DropAllBut(FieldReference.FromDataTable(openItems.Tables["Schedule_Item_Assignment"]))
-                                          .Restrict((Expression)Fields.StaffKey == updatedStaffKey)
-                                          .Restrict(((Expression)Fields.ScheduleItemKey).In(scheduleItemKeys.Select(key => new Expression(key))));
+                                          .Restrict(Fields.StaffKey == updatedStaffKey)
+                                          .Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys.Select(key => new Expression(key))));
 
             // Items whose StaffAssignmentMethodKey is 2 are loaded together with the assignments
             // of this staff member.
             var scheduleItemStaffAssignmentMethodChecker = Entities.ScheduleItem
-                                                                   .Restrict((Expression)Fields.StaffAssignmentMethodKey == 2)
-                                                                   .Restrict(((Expression)Fields.ScheduleItemKey).In(scheduleItemKeys.Select(key => new Expression(key))));
+                                                                   .Restrict(Fields.StaffAssignmentMethodKey == 2)
+                                                                   .Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys.Select(key => new Expression(key))));
 
             DataSet queryResult = dataService.QueryTables(new[] {"Schedule_Item_Assignment", "Schedule_Item"},
                                                           new[] {assignmentQuery, scheduleItemStaffAssignmentMethodChecker}
@@ -358,13 +358,13 @@ namespace TelveTro.Practice.Core.Facade
 
             if (scheduleEntryKeyExclusion.HasValue)
             {
-                scheduleEntryKeyExclusionExpression = (Expression)Fields.ScheduleEntryKey != scheduleEntryKeyExclusion.Value;
+                scheduleEntryKeyExclusionExpression = Fields.ScheduleEntryKey != scheduleEntryKeyExclusion.Value;
             }
 
             Expression scheduleItemScheduledWithinAnotherScheduleEntry = Entities.ScheduleEntryWithinRange(updatedStartTimeInclusiveLocal.ToUniversalTime(),
                                                                                                             new DateTimeRange(updatedStartTimeInclusiveLocal.ToUniversalTime(),
                                                                                                                               updatedEndTimeExclusiveLocal.ToUniversalTime()))
-                                                                       .Restrict(Expression.And((Expression)Fields.StaffKey == updatedStaffKey, scheduleEntryKeyExclusionExpression))
+                                                                       .Restrict(Expression.And(Fields.StaffKey == updatedStaffKey, scheduleEntryKeyExclusionExpression))
                                                                        .DropAllBut(Fields.StaffKey, Fields.ScheduleEntryScheduledWithinRange)
                                                                        .SummarizeBy(new[] {Fields.StaffKey},
                                                                                     Fields.ScheduleEntryScheduledWithinRange.DefinedAs(
@@ -373,9 +373,9 @@ namespace TelveTro.Practice.Core.Facade
             // The per-staff target hours and a constant 480 per target row are both summed over
             // the days in the new range. One row comes back when any target days exist.
             Expression staffDefaultAppointmentScheduleTime = Entities.StaffTargetHours
-                                                                     .Restrict((Expression)Fields.StaffKey == updatedStaffKey &
-                                                                               (Expression)Fields.TargetDate >= updatedStartTimeInclusiveLocal &
-                                                                               (Expression)Fields.TargetDate < updatedEndTimeExclusiveLocal)
+                                                                     .Restrict(Fields.StaffKey == updatedStaffKey &
+                                                                               Fields.TargetDate >= updatedStartTimeInclusiveLocal &
+                                                                               Fields.TargetDate < updatedEndTimeExclusiveLocal)
                                                                      .SummarizeBy(Fields.TargetHours.DefinedAs(Expression.Sum(Fields.TargetHours)),
                                                                                   hoursProperty.DefinedAs(Expression.Sum(Expression.Constant((Expression)defaultHours))));
 
@@ -389,7 +389,7 @@ namespace TelveTro.Practice.Core.Facade
                                                             {
                                                                 Fields.ScheduleItemKey, Fields.RemainingHours
                                                             })
-                                                .Restrict((Expression)Fields.ScheduleItemKey == scheduleItemKey);
+                                                .Restrict(Fields.ScheduleItemKey == scheduleItemKey);
 
             // All three lookups go out in one QueryTables call. The result tables are read back by
             // the names given here, so those names must match the reads below.
@@ -711,7 +711,7 @@ namespace TelveTro.Practice.Core.Facade
                 return updateSet;
             }
 
-            DataTable scheduleEntryTable = dataService.QueryTable("Schedule_Entry", Entities.ScheduleEntry.Restrict(((Expression)Fields.ScheduleEntryKey).In(
+            DataTable scheduleEntryTable = dataService.QueryTable("Schedule_Entry", Entities.ScheduleEntry.Restrict(Fields.ScheduleEntryKey.In(
                                                existingScheduleEntryKeys.Select(entryKey => new Expression(entryKey)))));
 
             updateSet.Merge(scheduleEntryTable);
@@ -861,8 +861,8 @@ namespace TelveTro.Practice.Core.Facade
                             Fields.Description, benefitReference), Fields.ScheduledBenefitStatusKey).Redefine(
                                 Fields.TrackingDescriptionDescription,
                                 Expression.Case(
-                                    ((Expression)Fields.ScheduleItemTypeKey).In(Enumerations.ScheduleItemType.Meeting, Enumerations.ScheduleItemType.EducationCourse), FacadeStrings.ManageStaff_MeetingAndEducationCourse_TrackingItemDescription, (Expression)Fields.ScheduleItemTypeKey == Enumerations.ScheduleItemType.Benefit, benefitReference,
-                                    (Expression)Fields.ScheduleItemTypeKey == Enumerations.ScheduleItemType.PhoneCall, tools, true, Fields.TrackingDescriptionDescription)).Drop(tools, benefitReference).Join(
+                                    Fields.ScheduleItemTypeKey.In(Enumerations.ScheduleItemType.Meeting, Enumerations.ScheduleItemType.EducationCourse), FacadeStrings.ManageStaff_MeetingAndEducationCourse_TrackingItemDescription, Fields.ScheduleItemTypeKey == Enumerations.ScheduleItemType.Benefit, benefitReference,
+                                    Fields.ScheduleItemTypeKey == Enumerations.ScheduleItemType.PhoneCall, tools, true, Fields.TrackingDescriptionDescription)).Drop(tools, benefitReference).Join(
                                         Entities.Priority.DropAllBut(Fields.PriorityKey, Fields.Sort, Fields.Description).Rename(Fields.Description, Fields.PriorityDescription), Fields.PriorityKey).LeftJoin(
                                             Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description, Fields.Complexity).Rename(Fields.Description, Fields.GalsaVelscription),
                                             Fields.ClientKey).LeftJoin(

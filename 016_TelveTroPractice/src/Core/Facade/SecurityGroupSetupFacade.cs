@@ -561,9 +561,9 @@ namespace TelveTro.Practice.Core.Facade
 				privilegeData1 = new Privileges(false).ToString();
 			}
 			byte[] bytes = Encoding.UTF8.GetBytes(privilegeData1);
-			byte num = (byte)48;
+			byte num = 48;
 			if (hasPrintReportsRole)
-				num = (byte)49;
+				num = 49;
 			// Position PrintReportsPrivilegeKey (50) of the security-group string is always
 			// overwritten here. It becomes '1' (byte 49) when any report flag is set and '0' (byte
 			// 48) otherwise, so the stored value at that position is ignored on read. This assumes

@@ -218,37 +218,37 @@ namespace TelveTro.Practice.Core.Facade
 
                         // Adding some data for reporting.
                         .LeftJoin(
-                            ((Expression)Entities.Staff)
+                            Entities.Staff
                             .DropAllBut(Fields.StaffKey, Fields.Description)
                             .CoalesceField(Fields.Description, string.Empty)
                             .Rename(Fields.Description, supervisor)
                             .Rename(Fields.StaffKey, Fields.SupervisorStaffKey),
                             Fields.SupervisorStaffKey)
                         .LeftJoin(
-                            ((Expression)Entities.Office)
+                            Entities.Office
                             .DropAllBut(Fields.OfficeKey, Fields.Description)
                             .CoalesceField(Fields.Description, string.Empty)
                             .Rename(Fields.Description, office),
                             Fields.OfficeKey)
                         .LeftJoin(
-                           ((Expression)Entities.Department)
+                           Entities.Department
                             .DropAllBut(Fields.DepartmentKey, Fields.Description)
                             .CoalesceField(Fields.Description, string.Empty)
                             .Rename(Fields.Description, department),
                             Fields.DepartmentKey)
                         .LeftJoin(
-                            ((Expression)Entities.Contact)
+                            Entities.Contact
                             .DropAllBut(Fields.ContactKey, Fields.PrimaryContactEmailTypeKey)
                             .Rename(Fields.PrimaryContactEmailTypeKey, Fields.ContactEmailTypeKey),
                             Fields.ContactKey)
                         .LeftJoin(
-                            ((Expression)Entities.ContactEmail)
+                            Entities.ContactEmail
                             .DropAllBut(Fields.ContactKey, Fields.ContactEmailTypeKey, Fields.Email)
                             .CoalesceField(Fields.Email, string.Empty)
                             .Rename(Fields.Email, email),
                             Fields.ContactKey, Fields.ContactEmailTypeKey)
                         .LeftJoin(
-                            ((Expression)Entities.ContactPhone)
+                            Entities.ContactPhone
                             .Restrict(Fields.ContactPhoneTypeKey == ContactPhoneType.Work)
                             .DropAllBut(Fields.ContactKey, Fields.Extension)
                             .CoalesceField(Fields.Extension, string.Empty)

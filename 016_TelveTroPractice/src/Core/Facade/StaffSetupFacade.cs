@@ -597,7 +597,7 @@ namespace TelveTro.Practice.Core.Facade
 
 		public int GetStaffUniqueKey()
 		{
-			return (int)DataService.AllocateUniqueIdentifier(StaffEntity.Instance);
+			return DataService.AllocateUniqueIdentifier(StaffEntity.Instance);
 		}
 	}
 }

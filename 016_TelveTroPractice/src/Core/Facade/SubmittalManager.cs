@@ -361,7 +361,7 @@ namespace TelveTro.Practice.Core.Facade
 			var adapter = ServiceManager.CurrentDataService.CreateDataAdapter(ds, LedgerEntrySubmittalEntity._TableName);
 			DataTable resultTable = ds.Tables[LedgerEntrySubmittalResultEntity._TableName];
 			DataTable submittalTable = ds.Tables[LedgerEntrySubmittalEntity._TableName];
-			adapter.Fill(ds, Fields.LedgerEntryKey == (int)returnObject.LedgerEntryKey);
+			adapter.Fill(ds, Fields.LedgerEntryKey == returnObject.LedgerEntryKey);
 
 			DataRow dr;
 			if (resultTable.Rows.Count == 0)

@@ -26,7 +26,7 @@ namespace TelveTro.Practice.Core.Facade
         {
             // The null array asks for no related tables. Rows already held are merged with, not
             // replaced by, the loaded row.
-            Merge(DataService.GetByKey(_taxingAuthorityEntity.TableName, (RelatedTableInfo[])null,
+            Merge(DataService.GetByKey(_taxingAuthorityEntity.TableName, null,
                 _taxingAuthorityEntity.PrimaryKeyName, primaryKey));
         }
 

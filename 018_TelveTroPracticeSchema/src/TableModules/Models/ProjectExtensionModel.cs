@@ -16,7 +16,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
             ProjectExtensionEntity.Instance.FillSchema(dataSet, false);
             // Relations are added after the extension table exists, so the links to the other
             // loaded tables can be created.
-            EntityTools.AddRelations((ICommonDataService)dataService, dataSet);
+            EntityTools.AddRelations(dataService, dataSet);
         }
 
         public int ProjectExtensionKey

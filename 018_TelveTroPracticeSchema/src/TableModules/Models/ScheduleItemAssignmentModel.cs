@@ -103,7 +103,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
             var model = new ScheduleEntryModel() {
                 DataSourceRow = dataRow,
                 DataService = this.DataService,
-                ScheduleEntryKey = (int)this.DataService.AllocateUniqueIdentifier(ScheduleEntryEntity.Instance),
+                ScheduleEntryKey = this.DataService.AllocateUniqueIdentifier(ScheduleEntryEntity.Instance),
                 ScheduleItemKey = this.ScheduleItemKey,
                 StaffKey = this.StaffKey,
                 Scheduled = scheduleEntryScheduled,

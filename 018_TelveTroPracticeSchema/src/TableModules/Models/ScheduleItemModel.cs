@@ -403,7 +403,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		{
 			get
 			{
-				return DataService.GetGlossaryTerms().Translate(EnumerationExtensions.GetDescription(DataService.LanguageProvider.Language, StaffAssignmentMethod), (CultureInfo)null, null);
+				return DataService.GetGlossaryTerms().Translate(EnumerationExtensions.GetDescription(DataService.LanguageProvider.Language, StaffAssignmentMethod), null, null);
 			}
 		}
 

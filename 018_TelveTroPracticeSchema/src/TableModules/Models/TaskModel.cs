@@ -464,7 +464,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 		{
 			// The key set is taken from the task restriction alone, so the related tables match
 			// the same tasks as the task query.
-			var scheduleItemKeys = ((Expression)Entities.Task).Restrict(taskRestriction).DropAllBut(Fields.ScheduleItemKey);
+			var scheduleItemKeys = Entities.Task.Restrict(taskRestriction).DropAllBut(Fields.ScheduleItemKey);
 			// EngagementClientKey is exposed as ClientKey so the client can be joined on it. The
 			// client is then joined a second time on PrincipalClientKey, with its columns prefixed
 			// "principal__" so the two ClientId columns do not clash.
@@ -473,9 +473,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				.Join(((Expression)Entities.Client).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.PrincipalClientKey), Fields.ClientKey)
 				.Join(((Expression)Entities.Client).DropAllBut(Fields.ClientKey, Fields.ClientId).Prefix("", "principal__"), Fields.PrincipalClientKey)
 				.Restrict(taskRestriction).DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Task"]));
-			var scheduleItem = ((Expression)Entities.ScheduleItem).Restrict(((Expression)Fields.ScheduleItemKey).In(scheduleItemKeys))
+			var scheduleItem = Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys))
 				.DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Schedule_Item"]));
-			var scheduleItemAssignment = ((Expression)Entities.ScheduleItemAssignment).Restrict(((Expression)Fields.ScheduleItemKey).In(scheduleItemKeys))
+			var scheduleItemAssignment = Entities.ScheduleItemAssignment.Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys))
 				.DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Schedule_Item_Assignment"]));
 			var scheduleItemReminderRecordedEvent = ((Expression)Entities.ScheduleItemReminderRecordedEvent)
 				.Restrict(((Expression)Fields.ScheduleItemKey).In(scheduleItemKeys));

@@ -24,18 +24,18 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                 // A left join on the engagement client and its principal client keeps tasks that
                 // have no client. The plain Join calls drop any task that lacks a matching schedule
                 // item, engagement or priority.
-                return ((Expression)Entities.Task)
-                    .LeftJoin(((Expression)Entities.Client)
+                return Entities.Task
+                    .LeftJoin(Entities.Client
                         .DropAllBut(Fields.ClientKey, Fields.Name1, Fields.PrincipalClientKey, Fields.Complexity)
                         .Rename(Fields.ClientKey, Fields.EngagementClientKey)
                         .Rename(Fields.Name1, Fields.ClientName1),
 
                         Fields.EngagementClientKey)
-                    .Join(((Expression)Entities.ScheduleItem)
+                    .Join(Entities.ScheduleItem
                         .DropAllBut(Fields.StaffAssignmentMethodKey, Fields.StaffQualificationsFilterDescription, Fields.ScheduleItemKey),
 
                         Fields.ScheduleItemKey)
-                    .Join(((Expression)Entities.Engagement)
+                    .Join(Entities.Engagement
                         .DropAllBut(Fields.EngagementKey, Fields.OfficeKey),
 
                         Fields.EngagementKey)
@@ -53,14 +53,14 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                         .Rename(new FieldReference("client_id_sortable"), new FieldReference("principal__client_id_sortable")),
 
                         Fields.PrincipalClientKey)
-                    .Join(((Expression)Entities.Priority)
+                    .Join(Entities.Priority
                     .Rename(Fields.PriorityKey, new FieldReference("project__priority_KEY"))
                     .Rename(Fields.Description, new FieldReference("project__priority__description"))
                     .Rename(Fields.Sort, new FieldReference("project__priority__sort")),
 
                         new FieldReference("project__priority_KEY"))
                     .Redefine(Fields.RemainingHours,
-                        Expression.IfThenElse((Expression)Fields.RemainingHours > 0, (Expression)Fields.RemainingHours, (Expression)0)
+                        Expression.IfThenElse(Fields.RemainingHours > 0, Fields.RemainingHours, (Expression)0)
 
                     );
 
@@ -75,9 +75,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models
         [NotNull]
         public static Expression CurrentStaffTaskExpression(int staffKey)
         {
-            return DefaultExpression.Restrict(((Expression)Fields.ScheduleItemKey)
-                .In(((Expression)Entities.ScheduleItemAssignment)
-                .Restrict((Expression)Fields.StaffKey == staffKey)
+            return DefaultExpression.Restrict(Fields.ScheduleItemKey
+                .In(Entities.ScheduleItemAssignment
+                .Restrict(Fields.StaffKey == staffKey)
                 .DropAllBut(Fields.ScheduleItemKey)));
         }
 

@@ -44,7 +44,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 {
                     // The model is built from the bound data row; rows bound to anything other
                     // than a DataRowView add nothing to the total.
-                    TimeEntry_SheetEntryModel model = new TimeEntry_SheetEntryModel(((System.Data.DataRowView)row.ListObject).Row, (TelveTro.Common.DataService.ICommonDataService)_currentDataService);
+                    TimeEntry_SheetEntryModel model = new TimeEntry_SheetEntryModel(((System.Data.DataRowView)row.ListObject).Row, _currentDataService);
                     if (model.ActivityView != null)
                     {
                         if (model.ActivityView.ActivityMethodKEY == 2)

@@ -37,15 +37,15 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         {
             if(StaffKey.HasValue)
             {
-                var exp = ((Expression)Entities.SheetEntry)
+                var exp = Entities.SheetEntry
                     .Restrict(Fields.StaffKey == StaffKey.Value)
                     .Restrict(Fields.SheetDate == asOfDate)
                     .Restrict(Fields.SheetEntryTypeKey == SheetEntryType.TimeEntry)
-                    .Restrict(((Expression)Fields.ActivityKey).IsNull() | Fields.ActivityActivityMethodKey == ActivityMethod.Time)
+                    .Restrict(Fields.ActivityKey.IsNull() | Fields.ActivityActivityMethodKey == ActivityMethod.Time)
                     .SummarizeBy(new FieldReference("min").DefinedAs(Expression.Min(Fields.EntryDate)),
                                  new FieldReference("max").DefinedAs(Expression.Max(Fields.EntryDate)));
 
-                var row = (System.Data.DataRow)dataService.QueryRow(exp);
+                var row = dataService.QueryRow(exp);
 
                 if (row != null)
                 {

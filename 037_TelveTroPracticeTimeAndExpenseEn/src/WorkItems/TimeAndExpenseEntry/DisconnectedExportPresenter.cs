@@ -515,10 +515,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
             // Base query: entries ready for export, plus already exported ones when that option is
             // on, that are unbilled and belong to the signed-in staff member.
-            Expression entryQuery = Fields.SheetEntryTypeKey == (Enum)SheetEntryType.RemoteStandard;
+            Expression entryQuery = Fields.SheetEntryTypeKey == SheetEntryType.RemoteStandard;
             
             if ( _disconnectedExportView.ShowExportedRows )
-                entryQuery |= Fields.SheetEntryTypeKey == (Enum)SheetEntryType.ExportedRemoteStandard;
+                entryQuery |= Fields.SheetEntryTypeKey == SheetEntryType.ExportedRemoteStandard;
 
             entryQuery = Expression.And(entryQuery, Fields.Billed == 0);
             entryQuery = Expression.And(entryQuery, Fields.StaffKey == ServiceManager.CurrentAuthorization.StaffKey);

@@ -1139,7 +1139,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry {
 					MessageBox.Show(DisconnectedExportView.FindForm(),
 						StringFormatter.Format(TimeAndExpenseEntryStrings.DisconnectedExportPresenter__RemoteEntriesTransmitFailurePrompt,
 						serviceReturn.Status.Description,
-						Formatter.FormatInteger((int)serviceReturn.Status.Code, Formatter.CurrentCulture, false)),
+						Formatter.FormatInteger(serviceReturn.Status.Code, Formatter.CurrentCulture, false)),
 						BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				}
 			}

@@ -689,7 +689,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             {
                 // Activity-driven grids also include entries whose activity method is null, so
                 // entries without an activity still appear there.
-                Expression activityMethodRestriction = new FieldReference("activity__activity_method_KEY") == (Enum)activityMethod.Value;
+                Expression activityMethodRestriction = new FieldReference("activity__activity_method_KEY") == activityMethod.Value;
                 if (activityMethod == ActivityMethod.ActivityDriven)
                 {
                     activityMethodRestriction |= Expression.IsNull(new FieldReference("activity__activity_method_KEY"));
@@ -1836,7 +1836,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 Fields.ClientStatusKey == (int)ClientStatus.Active);
 
                 DataRow query = ServiceManager.CurrentDataService.QueryRow(Entities.Client.Restrict(filter).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description));
-                if ((object)query != null)
+                if (query != null)
                 {
                     sheetEntryRow["client_KEY"] = query["client_KEY"];
                     sheetEntryRow["client__client_id"] = query["client_id"];

@@ -43,7 +43,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             // The inner tab handler is attached only in OnScreenVisible, and only when the entry
             // view existed then. A null field means nothing was attached.
             if (_timeEntryEntryTabView != null) {
-                ((TabControl)_timeEntryEntryTabView.Workspace).Selected -= Workspace_Selected;
+                _timeEntryEntryTabView.Workspace.Selected -= Workspace_Selected;
             }
         }
 
@@ -463,7 +463,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 _timeEntryEntryTabView = Items.Get<TimeEntryEntryTabView>("TimeEntryEntryTabView");
                 if (_timeEntryEntryTabView != null)
                 {
-                    ((TabControl)_timeEntryEntryTabView.Workspace).Selected += Workspace_Selected;                    
+                    _timeEntryEntryTabView.Workspace.Selected += Workspace_Selected;                    
                 }
             }
             // Only views that implement ITimeAndExpenseView get the splitter reload and the

@@ -51,7 +51,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             {
                 // Counts staff whose status is Active; a null or non-int result counts as 0, which
                 // always passes.
-                var active = ((ICommonDataService)commonDataService).QueryScalar(Entities.Staff.Restrict(Fields.StaffStatusKey == StaffStatus.Active).SummarizeBy(Fields.FamilyCount.DefinedAs(Expression.Count()))) as int? ?? 0;
+                var active = commonDataService.QueryScalar(Entities.Staff.Restrict(Fields.StaffStatusKey == StaffStatus.Active).SummarizeBy(Fields.FamilyCount.DefinedAs(Expression.Count()))) as int? ?? 0;
                 // Example: 12 active with 10 allowed gives an excess of 2; equal counts give 0 and
                 // pass.
                 var excess = active - allowed;

@@ -94,7 +94,7 @@ namespace TelveTro.Practice.Controls
             // view. LoadData passes a null filter, leaving this restriction as the only one.
             systemFilter &= Contact.GetMultipleOfficeViewRestriction(dataService);
             _dataService = dataService;
-            _doubleSelectionControl.Initialize(_dataService, (CommonEntityBase)ContactEntity.Instance, "Contact", systemFilter, null, (IEnumerable<int>)initialSelectionEnumerator, columnDescriptors, "AdditionalContactsSetupScreen.ContactDoubleSelection.Left", "AdditionalContactsSetupScreen.ContactDoubleSelection.Right");
+            _doubleSelectionControl.Initialize(_dataService, ContactEntity.Instance, "Contact", systemFilter, null, initialSelectionEnumerator, columnDescriptors, "AdditionalContactsSetupScreen.ContactDoubleSelection.Left", "AdditionalContactsSetupScreen.ContactDoubleSelection.Right");
         }
 
         /// <summary>
@@ -194,7 +194,7 @@ namespace TelveTro.Practice.Controls
         private static void SetIconAndToolTip(UltraGridRow row, ContactType contactType, string iconColumnName)
         {
             UltraGridCell cell = row.Cells[iconColumnName];
-            cell.Appearance.Image = (object)ContactTypeImage.GetContactTypeImage(contactType);
+            cell.Appearance.Image = ContactTypeImage.GetContactTypeImage(contactType);
             cell.ToolTipText = ContactTypeComparer.GetContactTypeText(contactType);
             // The whole row shows the same type tooltip as the icon cell, so hovering anywhere on
             // the row explains the icon.
@@ -211,7 +211,7 @@ namespace TelveTro.Practice.Controls
             // Only the selected keys are fetched again from the data service. Rows come back in
             // the DataView's default order, not in the order the user picked them, and an empty
             // selection yields an empty list.
-            commonDataAdapter.Fill(selectedSetBeingFilled, ((Expression)Fields.ContactKey).In(_doubleSelectionControl.GetSelectionExpression()));
+            commonDataAdapter.Fill(selectedSetBeingFilled, Fields.ContactKey.In(_doubleSelectionControl.GetSelectionExpression()));
             DataView view = new DataView(selectedSetBeingFilled.Tables["Contact"]);
             // The rows are copied into an array so callers get a fixed IList of DataRowView. The
             // array no longer changes if the underlying table is refilled.
@@ -222,7 +222,7 @@ namespace TelveTro.Practice.Controls
                 dataRowViewArray[num] = dataRowView;
                 ++num;
             }
-            return (IList)dataRowViewArray;
+            return dataRowViewArray;
         }
 
         internal void LoadData(ArrayList listOfItems) => Initialize(ServiceManager.CurrentDataService, null, GetSelected(listOfItems));

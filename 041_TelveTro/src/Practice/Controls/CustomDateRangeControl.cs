@@ -141,7 +141,7 @@ namespace TelveTro.Practice.Controls
                 return null;
             try
             {
-                return calculator.Calculate(_baseDate ?? DateTime.Today, DateRangeControl.DefaultWeekEndsOn, ServiceManager.CurrentDataService as ICommonDataService);
+                return calculator.Calculate(_baseDate ?? DateTime.Today, DateRangeControl.DefaultWeekEndsOn, ServiceManager.CurrentDataService);
             }
             catch (InvalidOperationException)
             {

@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Controls
             get { return _value; }
             set
             {
-                object newValue = value == null || value == DBNull.Value ? DBNull.Value : (object)Normalize(Convert.ToDateTime(value, CultureInfo.CurrentCulture));
+                object newValue = value == null || value == DBNull.Value ? DBNull.Value : Normalize(Convert.ToDateTime(value, CultureInfo.CurrentCulture));
                 if (Equals(newValue, _value))
                     return;
                 _value = newValue;

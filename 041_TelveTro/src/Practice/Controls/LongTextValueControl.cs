@@ -5,7 +5,7 @@ namespace TelveTro.Practice.Controls
     public class LongTextValueControl : TextValueControl
     {
         public LongTextValueControl()
-            : base((string)null)
+            : base(null)
         {
             // Multiline is set before any maxLength, so the chained constructors only add to this
             // setup.

@@ -100,7 +100,7 @@ namespace TelveTro.Practice.Controls
         {
             // Each row holds a delegate in the named column, and the text is produced when it is
             // invoked, so a translation pass picks up the current language.
-            return (string) DataRowExtensions.Field<Func<string>>(row.Row, columnName)();
+            return DataRowExtensions.Field<Func<string>>(row.Row, columnName)();
         }
 
         public static void TranslateNode(UltraTreeNode node, string descriptionMember)

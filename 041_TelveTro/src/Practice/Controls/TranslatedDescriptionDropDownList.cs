@@ -50,7 +50,7 @@ namespace TelveTro.Practice.Controls
 
             // An empty rowFilter shows every current row; deleted rows are excluded by
             // DataViewRowState.CurrentRows.
-            DataSource = new DataView(((DataSet)ListFacade.Instance).Tables[list], rowFilter, string.Empty, DataViewRowState.CurrentRows);
+            DataSource = new DataView(ListFacade.Instance.Tables[list], rowFilter, string.Empty, DataViewRowState.CurrentRows);
         }
 
         #endregion Constructors

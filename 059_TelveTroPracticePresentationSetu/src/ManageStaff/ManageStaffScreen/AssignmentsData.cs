@@ -55,7 +55,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
       {
         // With no date range, all of a staff member's target-hour rows are summed. Staff with no
         // target-hour rows are kept by the left join in this branch and shown with zero hours.
-        Expression staffTargetHoursRestriction = dateRange == null ? (Expression)null : new Expression(Fields.TargetDate >= dateRange.Value.LowerInclusive & Fields.TargetDate < dateRange.Value.UpperExclusive);
+        Expression staffTargetHoursRestriction = dateRange == null ? null : new Expression(Fields.TargetDate >= dateRange.Value.LowerInclusive & Fields.TargetDate < dateRange.Value.UpperExclusive);
         query = Entities.Staff.DropAllBut(Fields.SupervisorStaffKey, Fields.StaffId, Fields.StaffKey, Fields.StaffLevelKey, Fields.Description)
                              .LeftJoin(Entities.StaffTargetHours.Restrict(staffTargetHoursRestriction).DropAllBut(Fields.StaffKey, Fields.TargetHours).SummarizeBy(new[]{Fields.StaffKey}, totalTargetHours.DefinedAs(Expression.Sum(Fields.TargetHours))), Fields.StaffKey)
                              .Redefine(totalTargetHours, Expression.IfThenElse(totalTargetHours.IsNull(), decimal.Zero, totalTargetHours))

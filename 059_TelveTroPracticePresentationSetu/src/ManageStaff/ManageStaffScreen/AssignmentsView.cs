@@ -341,11 +341,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
     {
       // When no staff keys are selected this is an empty In list, so the result depends on how the
       // query layer handles that.
-      var globalStaffRestriction = ((Expression)Fields.StaffKey).In(_optionsControl.StaffKeys.Select(x => (Expression)x));
+      var globalStaffRestriction = Fields.StaffKey.In(_optionsControl.StaffKeys.Select(x => (Expression)x));
 
       DataTable staffTable = DataService.QueryTable(
         "Staff",
-        ((Expression)Entities.Staff)
+        Entities.Staff
           .Restrict(globalStaffRestriction)
           .DropAllBut(Fields.StaffKey, Fields.Description),
         null);
@@ -580,7 +580,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
             // Get table
             var tbl = DataService.Clone().QueryTable(
-              ((Expression)Entities.Staff)
+              Entities.Staff
                 .Restrict(restriction)
                 .DropAllBut(Fields.StaffKey));
 
@@ -618,7 +618,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
     {
 #pragma warning disable 612,618
       // Suppresses obsolete-member warnings for this expression only.
-      var staffRestriction = ((Expression)Fields.StaffKey).In(_optionsControl.StaffKeys.Select(x => (Expression) x));
+      var staffRestriction = Fields.StaffKey.In(_optionsControl.StaffKeys.Select(x => (Expression) x));
 #pragma warning restore 612,618
 
       var targetHourDateRangeForRestriction = _optionsControl.AssignmentDateRangeLocalResolved;

@@ -488,7 +488,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 // clicked, not when the queued function runs.
                 var selectedEntries = this.SelectedEntries.ToList();
                 TaskQueue.EnqueueSkippableFunction(() => ScheduleItemData.DeleteScheduleEntries(
-                        (ICommonDataService)this.DataService.Clone(),
+                        this.DataService.Clone(),
                         selectedEntries.Select(entry => entry.ScheduleEntryKey.Value)),
                     resultSet =>
                 {
@@ -932,7 +932,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         {
             // Deletes assignments for all selected entries on a cloned data service. The refresh
             // re-reads the selection afterwards.
-            var scheduleResultSet = ScheduleItemData.DeleteAssignments((ICommonDataService)this.DataService.Clone(), this.SelectedEntries);
+            var scheduleResultSet = ScheduleItemData.DeleteAssignments(this.DataService.Clone(), this.SelectedEntries);
             if(scheduleResultSet.HasErrors)
             {
                 AssignmentsView.ShowError(View.SelectedGrid,
@@ -952,7 +952,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         {
             // Builds a single key from the assignment's item and staff, so only this staff
             // member's assignment is removed.
-            var scheduleResultSet = ScheduleItemData.DeleteAssignments((ICommonDataService)this.DataService.Clone(), new IScheduleItemKeyModel[] { new ScheduleItemKeyModel
+            var scheduleResultSet = ScheduleItemData.DeleteAssignments(this.DataService.Clone(), new IScheduleItemKeyModel[] { new ScheduleItemKeyModel
                 { 
                     ScheduleItemKey = assignment.ScheduleItemKey,
                     StaffKey = assignment.Staff.StaffKey

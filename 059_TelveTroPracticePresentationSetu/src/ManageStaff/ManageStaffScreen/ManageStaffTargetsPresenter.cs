@@ -367,7 +367,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                                 .QueryTable(
                                     Entities.FirmDate.Restrict(
                                         CommonFields.FirmDateTypeKey ==
-                                        (Enum)FirmDateType.Period));
+                                        FirmDateType.Period));
                         }
                         else
                         {

@@ -592,7 +592,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             // The hit test uses the current cursor position rather than the event coordinates.
             // Double-clicking an expansion indicator or a header is ignored, so expanding groups
             // or sorting does not open a staff member.
-            var gridElement = staffTargetUltraGrid.MainUIElement as UltraGridUIElement;
+            var gridElement = staffTargetUltraGrid.MainUIElement;
             UIElement elem = gridElement.ElementFromPoint(staffTargetUltraGrid.PointToClient(Cursor.Position));
             if (elem != null)
             {

@@ -922,7 +922,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             _staffSelectionModel.AddStaff(StaffKeysFromClientSettings());
 
             // Only active staff that the user may view under office security can be picked.
-            var activeRecordClause = ((Expression) Fields.StaffStatusKey == (Expression) (StaffStatus.Active))
+            var activeRecordClause = (Fields.StaffStatusKey == (Expression) (StaffStatus.Active))
                                      & TableModules.Staff.OfficeSecurityForSelfAndOthersRestriction(DataService,
                                                                                                     Privileges.
                                                                                                         CSP_Data_StaffCal_View_ForSelf,
@@ -1025,7 +1025,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 }
                 var t = _dataService
                                .QueryTable(Entities.Staff.Restrict(
-                                   ((Expression) Fields.StaffKey).In(exprList)
+                                   Fields.StaffKey.In(exprList)
                                    & officeSecurityRestriction).DropAllBut(Fields.StaffKey));
 
                 // The settings are cleared only after the query has run, so they end up holding
@@ -1436,7 +1436,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     // becomes both the span and the new budget.
                     var hours = (e.BudgetedHours.HasValue ? e.BudgetedHours.Value : new decimal(30));
                     scheduleItem.TargetCompleteDateExclusiveLocal
-                        = e.StartDateTimeInclusiveLocal.AddMinutes((int)Math.Round(hours * (decimal)60, 0, MidpointRounding.AwayFromZero));
+                        = e.StartDateTimeInclusiveLocal.AddMinutes((int)Math.Round(hours * 60, 0, MidpointRounding.AwayFromZero));
                     scheduleItem.BudgetedHours = hours;
                 }
                 var saFormOriginalCount = assignmentTable.Rows.Count;

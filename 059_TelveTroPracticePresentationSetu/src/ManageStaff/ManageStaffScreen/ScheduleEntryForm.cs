@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             get
             {
                 var updateSet = new DataSet() { Locale = CultureInfo.InvariantCulture };
-                ((CommonEntityBase)ScheduleEntryEntity.Instance).FillSchema(updateSet, false);
+                ScheduleEntryEntity.Instance.FillSchema(updateSet, false);
                 updateSet.Merge(_model.DataRowScheduleEntry.Table);
 
                 return updateSet;

@@ -625,7 +625,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			{
 				var range = new DateTimeRange( now, DateTime.MaxValue.ToUniversalTime() );
 				queryScheduleEntries = Entities.ScheduleEntryWithinRange( TrainingDateOverride.Instance.Now.ToUniversalTime(), range )
-					.Restrict( (Expression)Fields.ScheduleItemKey == scheduleItemKey )
+					.Restrict(Fields.ScheduleItemKey == scheduleItemKey )
 					.DropAllBut( Fields.StaffKey, Fields.ScheduleEntryKey, Fields.ScheduleItemKey, Fields.ScheduleEntryStartUtc, Fields.ScheduleEntryEndUtc, Fields.ScheduleEntryScheduled, Fields.ScheduleEntryScheduledWithinRange );
 
 				query = new[] { new TableQuery( "Schedule_Item_Assignment", queryAssignments ), new TableQuery( "Schedule_Entry", queryScheduleEntries ) };
@@ -812,7 +812,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 						.DropAllBut( Fields.ScheduleItemKey ) );
 
 			if ( scheduleItemKey.HasValue )
-				restriction &= (Expression)Fields.ScheduleItemKey == scheduleItemKey.Value;
+				restriction &= Fields.ScheduleItemKey == scheduleItemKey.Value;
 
 			IEnumerable<string> columnKeys = GroupByWeekGridController.GetVisibleColumnKeys( this._urgentGrid, 0 );
 			List<string> requiredColumns = SchedulesViewData.PropertyNameToDatabaseField( columnKeys )
@@ -1043,13 +1043,13 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				scheduleItemsRestriction = SchedulesViewData.ScheduleItemsWithinRangeRestriction( TrainingDateOverride.Instance.Now, this.DateRangeSelectionControl.StartDateLocal, this.DateRangeSelectionControl.EndDateLocal )
 				                           & FilterTools.BuildSearchFilterRestriction( DataService, Fields.ScheduleItemKey, currentFilter );
 				if ( staffKey.HasValue )
-					scheduleItemsRestriction &= ((Expression)Fields.ScheduleItemKey).In( ((Expression)Entities.ScheduleItemAssignment).Restrict( (Expression)Fields.StaffKey == staffKey.Value ).DropAllBut( Fields.ScheduleItemKey ) );
+					scheduleItemsRestriction &= Fields.ScheduleItemKey.In(Entities.ScheduleItemAssignment.Restrict(Fields.StaffKey == staffKey.Value ).DropAllBut( Fields.ScheduleItemKey ) );
 			}
 			else
-				scheduleItemsRestriction = ((Expression)Fields.ScheduleItemKey).In( this.ScheduleItemKeys.Select( value => new Expression( value ) ) );
+				scheduleItemsRestriction = Fields.ScheduleItemKey.In( this.ScheduleItemKeys.Select( value => new Expression( value ) ) );
 
 			if ( scheduleItemKey.HasValue )
-				scheduleItemsRestriction &= (Expression)Fields.ScheduleItemKey == scheduleItemKey.Value;
+				scheduleItemsRestriction &= Fields.ScheduleItemKey == scheduleItemKey.Value;
 
 			IEnumerable<string> columnKeys = GroupByWeekGridController.GetVisibleColumnKeys( this._scheduleItemsGrid, 0 );
 			List<string> requiredColumns = SchedulesViewData.PropertyNameToDatabaseField( columnKeys ).ToList();
@@ -1078,10 +1078,10 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
 			Expression scheduleItemsRestriction = SchedulesViewData.ScheduleItemsWithinRangeRestriction( TrainingDateOverride.Instance.Now, this.DateRangeSelectionControl.StartDateLocal, this.DateRangeSelectionControl.EndDateLocal )
 			                                      & FilterTools.BuildSearchFilterRestriction( DataService, Fields.ScheduleItemKey, currentFilter )
-			                                      & (Expression)Fields.IsOpenNow == true
-			                                      & ((Expression)Fields.ScheduleItemKey).NotIn( ((Expression)Entities.ScheduleItemAssignment).DropAllBut( Fields.ScheduleItemKey ) );
+			                                      & Fields.IsOpenNow == true
+			                                      & Fields.ScheduleItemKey.NotIn(Entities.ScheduleItemAssignment.DropAllBut( Fields.ScheduleItemKey ) );
 			if ( scheduleItemKey != null )
-				scheduleItemsRestriction &= (Expression)Fields.ScheduleItemKey == scheduleItemKey.Value;
+				scheduleItemsRestriction &= Fields.ScheduleItemKey == scheduleItemKey.Value;
 
 			IEnumerable<string> columnKeys = GroupByWeekGridController.GetVisibleColumnKeys( this._potentialGrid, 0 );
 			List<string> requiredColumns = SchedulesViewData.PropertyNameToDatabaseField( columnKeys ).ToList();
@@ -1123,7 +1123,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				restriction = this.GetUrgentRestriction( null, scheduleItemKey );
 			else
 				restriction = this.GetPotentialRestriction( scheduleItemKey, this._potentialFilterSingleLine.CurrentFilter );
-			if ( (object)restriction == null )
+			if (restriction == null )
 			{
 				return;
 			}
@@ -2020,7 +2020,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			Expression parentTasksOrScheduleItem = null;
 			if ( scheduleItemType == ScheduleItemType.Project )
 			{
-				parentTasksOrScheduleItem = (Expression)Fields.ScheduleItemKey == model.ScheduleItemKey;
+				parentTasksOrScheduleItem = Fields.ScheduleItemKey == model.ScheduleItemKey;
 			}
 			else if ( scheduleItemType == ScheduleItemType.Task )
 			{
@@ -2225,7 +2225,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				// Project; Have to pull project templates, merge it with the original project, and then generate that project (that's the way everything else works, so this has to also)
 				var projectFacade = new ProjectSetupFacade();
 				projectFacade.Initialize();
-				projectFacade.LoadProjects( (Expression)Fields.ScheduleItemKey == scheduleItemKey, true );
+				projectFacade.LoadProjects(Fields.ScheduleItemKey == scheduleItemKey, true );
 
 				DataTable projectTable = projectFacade.ProjectTable;
 				if ( projectTable.Rows.Count > 0 )

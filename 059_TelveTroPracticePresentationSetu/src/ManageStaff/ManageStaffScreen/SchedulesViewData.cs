@@ -99,7 +99,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
             // True for item types whose hours come from their matching schedule entries rather
             // than from the stored remaining hours.
             Expression hoursColumnLogic = Fields.ScheduleItemTypeKey.In(ScheduleItemTypes.ThatHasMatchingScheduleEntry.Select(
-                type => new Expression((object) type)));
+                type => new Expression(type)));
 
             // Without project management licensed, project tasks and their activities are hidden;
             // with it, no type filter is added.

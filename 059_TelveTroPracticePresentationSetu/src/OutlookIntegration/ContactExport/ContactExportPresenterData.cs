@@ -60,11 +60,11 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
             // Clearing first keeps rows from an earlier call from mixing with this load.
             dataSet.Clear();
 
-            Expression restrictToActive = (Expression)new FieldReference("contact_status_KEY") == 1;
+            Expression restrictToActive = new FieldReference("contact_status_KEY") == 1;
 
             Expression where = (contactKey == null)
                                    ? restrictToActive
-                                   : Expression.And(restrictToActive, (Expression)new FieldReference("contact_KEY") == (int)contactKey);
+                                   : Expression.And(restrictToActive, new FieldReference("contact_KEY") == (int)contactKey);
 
             IDataService dataService = ServiceManager.CurrentDataService;
             ICommonDataAdapter adapter = dataService.CreateDataAdapter(dataSet, "Contact");
@@ -100,7 +100,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
             // A selection loads only the chosen contacts the user's offices may see, with no
             // active-status test and no contact type rows.
-            adapter.Fill(_dataSet, ((Expression)Fields.ContactKey).In(contactFilter) & Contact.GetMultipleOfficeViewRestriction(service));
+            adapter.Fill(_dataSet, Fields.ContactKey.In(contactFilter) & Contact.GetMultipleOfficeViewRestriction(service));
         }
     }
 }

@@ -285,7 +285,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
             }
 
             this._folderRow[OutlookContactSynchronizationFolderEntity.FilterKey] =
-                this.SelectedFilterKey == null ? (object)DBNull.Value : this.SelectedFilterKey.Value;
+                this.SelectedFilterKey == null ? DBNull.Value : this.SelectedFilterKey.Value;
 
             this._profileRow[OutlookContactSynchronizationProfileEntity.StaffKey] = this.SelectedStaffKey;
             this._profileRow[OutlookContactSynchronizationProfileEntity.EnableAutomaticImport] =
@@ -295,7 +295,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 
             this._folderRow[OutlookContactSynchronizationFolderEntity.FilterKey] = this.SelectedFilterKey.HasValue
                                                                                        ? this.SelectedFilterKey.Value
-                                                                                       : (object)DBNull.Value;
+                                                                                       : DBNull.Value;
 
             // Looks up the store record for the chosen folder, adding one when needed. A null
             // result aborts the save before anything is written. The new rows created above have

@@ -635,9 +635,9 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
                 if (disposing)
                 {
                     if (_item != null)
-                        ((IDisposable)_item).Dispose();
+                        _item.Dispose();
                     if (_safeItem != null)
-                        ((IDisposable)_safeItem).Dispose();
+                        _safeItem.Dispose();
                 }
                 // This runs on both paths, so after the first Dispose the finalizer will not run
                 // again.

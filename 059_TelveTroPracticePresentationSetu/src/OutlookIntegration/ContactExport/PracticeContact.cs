@@ -798,7 +798,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
 			}
 			else
 			{
-				row = rows[0] as ContactExportDataSet.Contact_PhoneRow;
+				row = rows[0];
 			}
 			if (row != null)
 			{

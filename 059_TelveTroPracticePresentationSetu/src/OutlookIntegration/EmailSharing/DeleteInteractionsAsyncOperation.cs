@@ -155,7 +155,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 			}
 
 			DataTable interactionKeys = GetInteractionKeys(
-				Fields.InteractionSubtypeKey == (Enum)Enumerations.InteractionSubtype.Email);
+				Fields.InteractionSubtypeKey == Enumerations.InteractionSubtype.Email);
 
 			if (interactionKeys.Rows.Count < 1) {
 				return; // mass deletion would break reporting, abort
@@ -208,7 +208,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 				// Indicate work progress.
 				OnProgressChanged(
 					new TelveTro.Common.ProgressIndicator.ProgressIndicatorChangedEventArgs(
-						(int)((decimal)numdone / (decimal)keysToDelete.Count * (decimal)(100)),
+						(int)(numdone / (decimal)keysToDelete.Count * 100),
 						StringFormatter.Format(SetupStrings.EmailSharing_DeleteEmail,
 							GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Emails).Plural)
 					)
@@ -250,7 +250,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
 		{
 			// The subtype filter is reapplied so that only rows still present and still of the
 			// email subtype are deleted.
-			Expression filter = restriction & Fields.InteractionSubtypeKey == (Enum)Enumerations.InteractionSubtype.Email;
+			Expression filter = restriction & Fields.InteractionSubtypeKey == Enumerations.InteractionSubtype.Email;
 
 			DataTable interactionKeys = GetInteractionKeys(filter);
 

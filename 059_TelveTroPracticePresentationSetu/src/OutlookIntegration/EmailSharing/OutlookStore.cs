@@ -80,7 +80,7 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.EmailSharing
             {
                 // Entry IDs in different forms can name the same store, so a failed exact lookup
                 // falls back to Outlook's comparison.
-                if (OutlookManager.Instance.CompareEntryIDs(storeId, (string) item.Key))
+                if (OutlookManager.Instance.CompareEntryIDs(storeId, item.Key))
                 {
                     // The new form is cached too, so the next lookup hits the dictionary directly.
                     _storeIDCache.Add(storeId, item.Value);

@@ -41,7 +41,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
 		public int IndexOf(DocumentField item)
 			{
-			return ((List<DocumentField>)_list).IndexOf(item);
+			return _list.IndexOf(item);
 			}
 
 		public void Insert(int index, DocumentField item)
@@ -122,7 +122,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
 		public bool Contains(DocumentField item)
 			{
-			return ((List<DocumentField>)_list).Contains(item);
+			return _list.Contains(item);
 			}
 
 		public bool Contains(string name)
@@ -147,7 +147,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
 		public bool Remove(DocumentField item)
 			{
-			bool removed = ((List<DocumentField>)_list).Remove(item);
+			bool removed = _list.Remove(item);
 			RebuildNameIndex();
 			return removed;
 			}

@@ -623,7 +623,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Payment
             }
 
             // Only the applied amount is checked. Other columns are read-only.
-            if ((string) _applicationsPracticeAccessGrid.ActiveCell.Column.Key != "applied_amount")
+            if (_applicationsPracticeAccessGrid.ActiveCell.Column.Key != "applied_amount")
             {
                 return; // This event only applies to the applied amount field.
             }

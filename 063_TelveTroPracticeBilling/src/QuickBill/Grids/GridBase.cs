@@ -377,7 +377,7 @@ namespace TelveTro.Practice.Billing.QuickBill.Grids
                         string message = BillingFormat.ValidateAdjustedAmount(activeRow.Cells["Billed"].Text,
                                                                               activeRow.Cells["Adjusted"].Text,
                                                                               activeRow.Cells["WIPAmt"].Text,
-                                                                              ((ICommonDataService)ServiceManager.CurrentDataService).LanguageProvider.Language);
+                                                                              ServiceManager.CurrentDataService.LanguageProvider.Language);
 
                         if (!String.IsNullOrEmpty(message))
                         {

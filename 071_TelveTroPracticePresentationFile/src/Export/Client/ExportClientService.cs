@@ -30,7 +30,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
             // Each row holds the client's name fields plus the e-mail of the contact's primary
             // e-mail type. Both joins are left joins, so a client with no contact or no matching
             // e-mail still appears, with a null Email.
-            Expression expression = ((Expression)Entities.Client).DropAllBut(new[]
+            Expression expression = Entities.Client.DropAllBut(new[]
                 {
                 	Fields.ClientKey,
                     Fields.ClientId,
@@ -40,14 +40,14 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
                     Fields.IndividualFirstName,
                     Fields.ContactKey
                 }).LeftJoin(
-                    ((Expression)Entities.Contact).DropAllBut(new[]
+                    Entities.Contact.DropAllBut(new[]
                     	{
                         	Fields.ContactKey,
                             Fields.PrimaryContactEmailTypeKey
                         })
                     .Rename(Fields.PrimaryContactEmailTypeKey, Fields.ContactEmailTypeKey)
                     .LeftJoin(
-                        ((Expression)Entities.ContactEmail).DropAllBut(new[]
+                        Entities.ContactEmail.DropAllBut(new[]
                         	{
                             	Fields.ContactKey,
                                 Fields.ContactEmailTypeKey,
@@ -60,7 +60,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
             if (filterRow != null)
             {
                 Expression filterExp = DataService.FilterToExpression(filterRow);
-                expression = expression.Restrict(((Expression)Fields.ClientKey).In(filterExp));
+                expression = expression.Restrict(Fields.ClientKey.In(filterExp));
             }
 
             // The reader is yielded again for every row, so callers must read its values before

@@ -84,7 +84,7 @@ namespace TelveTro.Practice.Presentation.File.Export.GL
 
 					currentCount++;
 					ReportProgress(
-						(int)((decimal)currentCount * 100m / (decimal)totalCount),
+						(int)(currentCount * 100m / totalCount),
 						new LoadGridResult<GridRow>(
 							argument.Grid, row));
 				}

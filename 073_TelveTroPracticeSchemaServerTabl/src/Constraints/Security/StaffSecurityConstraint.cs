@@ -194,8 +194,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints.Security
             // limited to the key and office columns.
             if (unresolvedStaffKeys.Count > 0)
             {
-                var query = ((Expression)Entities.Staff)
-                    .Restrict(((Expression)Fields.StaffKey).In(new[] { new Expression(DataSetToolsInPractice.ToDataTable<int>(unresolvedStaffKeys)) }))
+                var query = Entities.Staff
+                    .Restrict(Fields.StaffKey.In(new[] { new Expression(DataSetToolsInPractice.ToDataTable<int>(unresolvedStaffKeys)) }))
                     .DropAllBut(new FieldReference[] { Fields.StaffKey, Fields.OfficeKey });
 
                 var result = dataService.QueryTable(query);

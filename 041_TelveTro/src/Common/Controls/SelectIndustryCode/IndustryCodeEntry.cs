@@ -38,7 +38,7 @@ namespace TelveTro.Common.Controls.SelectIndustryCode
             get
             {
                 string code = (_codeEditor.Text ?? string.Empty).Trim();
-                return code.Length == 0 ? (object)DBNull.Value : code;
+                return code.Length == 0 ? DBNull.Value : code;
             }
             set { _codeEditor.Text = value == null || value == DBNull.Value ? string.Empty : Convert.ToString(value); }
         }

@@ -191,7 +191,7 @@ namespace TelveTro.Practice.Controls.Grid
 			}
 		}
 
-		[DefaultValue ((string)null)]
+		[DefaultValue (null)]
 		public ActivityMethod? FilterByActivityMethod
 		{
 			get { return _filterByActivityMethod; }

@@ -24,7 +24,7 @@ namespace TelveTro.Practice.Controls.Grid {
        /// </summary>
        public static int? ActivityKeyToBenefitKey(int? activityKey) {
          if (activityKey != null) {
-            return CommonServiceManager.CurrentDataService.QueryScalar((((Expression)Entities.AccruableBenefit).Restrict(Fields.ActivityKey == activityKey.Value).DropAllBut(
+            return CommonServiceManager.CurrentDataService.QueryScalar((Entities.AccruableBenefit.Restrict(Fields.ActivityKey == activityKey.Value).DropAllBut(
                Fields.BenefitKey))) as int?;
          }
          else {
@@ -38,7 +38,7 @@ namespace TelveTro.Practice.Controls.Grid {
        /// </summary>
        public static int? BenefitKeyToActivityKey(int? benefitKey) {
          if (benefitKey != null) {
-            return CommonServiceManager.CurrentDataService.QueryScalar((((Expression)Entities.AccruableBenefit).Restrict(Fields.BenefitKey == benefitKey.Value).DropAllBut(
+            return CommonServiceManager.CurrentDataService.QueryScalar((Entities.AccruableBenefit.Restrict(Fields.BenefitKey == benefitKey.Value).DropAllBut(
                Fields.ActivityKey))) as int?;
          }
          else {

@@ -34,7 +34,7 @@ namespace TelveTro.Practice.Controls.Grid
 			SearchTextParent.ChildIdMember = DepartmentEntity.DepartmentId;
 			OnTheFlyStrings = new DepartmentOnTheFlyStrings();
 			// ** required: default on-th-fly
-			CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? (CreateScreenDelegate)null : obj => CreateOnTheFlyScreenDelegate(this);
+			CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? null : obj => CreateOnTheFlyScreenDelegate(this);
 
 		  // Max length comes from the office description precision, not the department one.
 		  DefaultMaxLength = OfficeEntity.Description.Precision;

@@ -39,7 +39,7 @@ namespace TelveTro.Practice.Controls.Grid
 			SearchTextParent.ChildDescriptionMember = OfficeEntity.Description;
 			OnTheFlyStrings = new OfficeOnTheFlyStrings();
 			// ** required: default on-th-fly
-			CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? (CreateScreenDelegate) null : (obj) => CreateOnTheFlyScreenDelegate(this);
+			CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? null : (obj) => CreateOnTheFlyScreenDelegate(this);
 			DefaultMaxLength = OfficeEntity.Description.Precision;
 			// With no current authorization the Allow flags keep their defaults.
 			var t = ServiceManager.TryGetCurrentAuthorization;

@@ -33,7 +33,7 @@ namespace TelveTro.Practice.Controls.Grid
 			SearchTextParent.ChildDescriptionMember = StaffAssignmentMethodEntity.Description;
       SearchTextParent.UseDescriptionForDisplayMember = true;
 			// ** required: default on-th-fly
-			CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? (CreateScreenDelegate)null : (obj) => CreateOnTheFlyScreenDelegate(this);
+			CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? null : (obj) => CreateOnTheFlyScreenDelegate(this);
 			DefaultMaxLength = StaffAssignmentMethodEntity.Description.Precision;
 			OnTheFlyStrings = new StaffAssignmentMethodOnTheFlyStrings();
 			// On-the-fly add, edit and delete are always off for this box, whatever the user's

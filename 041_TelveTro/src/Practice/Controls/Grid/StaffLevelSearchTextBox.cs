@@ -41,7 +41,7 @@ namespace TelveTro.Practice.Controls.Grid
       SearchTextParent.UseDescriptionForDisplayMember = true;
       OnTheFlyStrings = new StaffLevelOnTheFlyStrings();
       // ** required: default on-th-fly
-      CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? (CreateScreenDelegate)null : (obj) => CreateOnTheFlyScreenDelegate(this);
+      CreateScreenDelegate = CreateOnTheFlyScreenDelegate == null ? null : (obj) => CreateOnTheFlyScreenDelegate(this);
       DefaultMaxLength = StaffLevelEntity.Description.Precision;
 
       // With no current authorization the Allow flags keep their defaults.

@@ -76,7 +76,7 @@ namespace TelveTro.Practice.Controls.Grid {
 
             // Read once at construction, so assigning the static delegate later has no effect on
             // instances already built.
-            CreateScreenDelegate = CreateOnTheFlyScreenDelegate != null ? startingClass => CreateOnTheFlyScreenDelegate(this) : (CreateScreenDelegate)null; 
+            CreateScreenDelegate = CreateOnTheFlyScreenDelegate != null ? startingClass => CreateOnTheFlyScreenDelegate(this) : null; 
 
             // The typed text is capped at the precision of the sheet entry's task order
             // description column.
@@ -139,7 +139,7 @@ namespace TelveTro.Practice.Controls.Grid {
 				new GridColumnDescriptor(TaskEntity.AssignedStaffList) {Label = terms.GetGlossaryTerm(CustomTerm.Plural_ActivityResponsible).Singular, Width = 2},
 				new GridColumnDescriptor(ScheduleItemEntity.StaffQualificationsFilterDescription) {Label = StringFormatter.Format(ControlStrings.TaskSearchTextBox_StaffQualificationColumnHeader, staffQualificationSingular), Width = 2, HiddenByDefault = true},
                 new GridColumnDescriptor(new DataColumnDescriptor(IsInWorkQueueColumnName, SqlDbType.Bit, 1, 0, null, DataColumnDescriptorOptions.NotPersisted)) {Label = ControlStrings.TaskSearchTextBox_InWorkQueueColumnHeader, Width = 2, HiddenByDefault = true},
-                new GridColumnDescriptor(new DataColumnDescriptor(GroupByOrderColumnName, SqlDbType.Int, 1, 1, (object)string.Empty)) {Label = string.Empty, Width = 0, RequiredSortColumn = true, RequiredSortColumnDirection = SortIndicator.Descending}
+                new GridColumnDescriptor(new DataColumnDescriptor(GroupByOrderColumnName, SqlDbType.Int, 1, 1, string.Empty)) {Label = string.Empty, Width = 0, RequiredSortColumn = true, RequiredSortColumnDirection = SortIndicator.Descending}
             });
         }
 

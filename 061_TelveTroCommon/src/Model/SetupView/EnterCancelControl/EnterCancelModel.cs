@@ -784,9 +784,9 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
                             // from the main dataset.
                             for (int i = addedRows.Rows.Count - 1; i >= 0; i--)
                             {
-                                if (table.Rows.Find((object[])DataSetTools.GetPrimaryKey(addedRows.Rows[i])) == null)
+                                if (table.Rows.Find(DataSetTools.GetPrimaryKey(addedRows.Rows[i])) == null)
                                 {
-                                    DataRow row = _uberDataSet.Tables[table.TableName].Rows.Find((object[])DataSetTools.GetPrimaryKey(addedRows.Rows[i]));
+                                    DataRow row = _uberDataSet.Tables[table.TableName].Rows.Find(DataSetTools.GetPrimaryKey(addedRows.Rows[i]));
                                     if (row != null)
                                     {
                                         row.Delete();

@@ -555,7 +555,7 @@ namespace TelveTro.PracticeSchema.Server
                     if (retcode != 0)
                     {
                         context.Commit();
-                        var message = StringFormatter.Format(ServerStrings.DataService_AssignmentListCacheError(((CommonDataServiceBase)context.DataService).LanguageProvider.Language), retcode.ToString(CultureInfo.InvariantCulture));
+                        var message = StringFormatter.Format(ServerStrings.DataService_AssignmentListCacheError(context.DataService.LanguageProvider.Language), retcode.ToString(CultureInfo.InvariantCulture));
                         var e = new InconsistentDataException(message);
                         Logger.Error(e);
                         throw e;
@@ -929,7 +929,7 @@ UPDATE dbo.Database_Property SET property_value = 'FALSE'
                 // of the same year from both adding carryover entries.
                 if( currentFirmYearEndDate != currentYearEndDate )
                 {
-                    throw new DBConcurrencyException(StringFormatter.Format(ServerStrings.DataService_BenefitYearEndDateChanged(((CommonDataServiceBase)context.DataService).LanguageProvider.Language), ((ICommonDataService)context.DataService).GetGlossaryTerms().GetGlossaryTerm(CustomTerm.LeaveBenefit).Singular));
+                    throw new DBConcurrencyException(StringFormatter.Format(ServerStrings.DataService_BenefitYearEndDateChanged(context.DataService.LanguageProvider.Language), context.DataService.GetGlossaryTerms().GetGlossaryTerm(CustomTerm.LeaveBenefit).Singular));
                 }
 
                 // The new year starts the day after the closed one ends; both dates are checked
@@ -1252,7 +1252,7 @@ UPDATE dbo.Database_Property SET property_value = 'FALSE'
                     var emailService = Services.GetInstance<IEmailSendingService>();
                     // A failed send is logged and swallowed, so one bad address never undoes a
                     // save that has already been committed.
-                    emailService.SendPlaintextEmail(email, subject, this.GetGlossaryTerms().Translate(body, (CultureInfo)null));
+                    emailService.SendPlaintextEmail(email, subject, this.GetGlossaryTerms().Translate(body, null));
                 }
                 catch (Exception e)
                 {

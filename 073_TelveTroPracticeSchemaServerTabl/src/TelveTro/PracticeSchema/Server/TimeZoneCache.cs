@@ -65,7 +65,7 @@ namespace TelveTro.PracticeSchema.Server {
 		/// </summary>
 		private static TimeZoneInfo GetFromDatabase(ICommonDataService dataService, short timeZoneKey) {
 			// Reads only the identifier column for the given key.
-			var expression = Entities.TimeZone.Restrict(Fields.TimeZoneKey == (int)timeZoneKey).DropAllBut(Fields.TimeZoneIdentifier);
+			var expression = Entities.TimeZone.Restrict(Fields.TimeZoneKey == timeZoneKey).DropAllBut(Fields.TimeZoneIdentifier);
 			var zoneId = (string)dataService.QueryScalar(expression);
 
 			if (string.IsNullOrEmpty(zoneId)) {
