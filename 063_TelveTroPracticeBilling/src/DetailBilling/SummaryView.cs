@@ -472,7 +472,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
 
             // The invoice total is read once here. It is compared against the applied amount both
             // before and after the application dialog is shown again.
-            var num1 = Invoice.InvoiceTotal;
+            var invoiceTotal = Invoice.InvoiceTotal;
             var totalAppliedAmount = _paymentApplier.TotalAppliedAmount;
             if (ServiceManager.IsDigita && (Invoice.LedgerEntrySubtype == LedgerEntrySubtype.Proforma ||
                                             Invoice.LedgerEntrySubtype == LedgerEntrySubtype.DraftProforma) &&
@@ -514,7 +514,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // Credits may not exceed the invoice. For example, with a total of 500.00 and 600.00
             // applied, the dialog reopens; the save goes ahead only once 500.00 or less is
             // applied. Zero or negative applied amounts pass unchecked.
-            if (!(totalAppliedAmount > 0M) || !(totalAppliedAmount > num1))
+            if (!(totalAppliedAmount > 0M) || !(totalAppliedAmount > invoiceTotal))
                 return true;
             MessageBox.Show(this,
                 BillingStrings.DetailBillingSummaryView_CannotApplyMoreThanInvoiceAmountPrompt,
@@ -522,7 +522,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 MessageBoxIcon.Asterisk);
             _paymentApplier.ShowApplicationView(Invoice, FindForm());
             totalAppliedAmount = _paymentApplier.TotalAppliedAmount;
-            if (!(totalAppliedAmount > num1))
+            if (!(totalAppliedAmount > invoiceTotal))
                 return true;
             e.Cancel = true;
             return false;
@@ -689,23 +689,23 @@ namespace TelveTro.Practice.Billing.DetailBilling
         {
             // The credit controls are hidden when there is nothing to apply. The comments box then
             // grows down into their space.
-            var flag = !_paymentApplier.CanApplyPayments;
-            _applyOpenCreditsHeaderLabel.Visible = !flag;
-            _openCreditBalanceLABEL.Visible = !flag;
-            _appliedAmountLABEL.Visible = !flag;
-            _openCreditBalanceButton.Visible = !flag;
-            _openCreditBalance.Visible = !flag;
-            _appliedAmount.Visible = !flag;
+            var noCreditsToApply = !_paymentApplier.CanApplyPayments;
+            _applyOpenCreditsHeaderLabel.Visible = !noCreditsToApply;
+            _openCreditBalanceLABEL.Visible = !noCreditsToApply;
+            _appliedAmountLABEL.Visible = !noCreditsToApply;
+            _openCreditBalanceButton.Visible = !noCreditsToApply;
+            _openCreditBalance.Visible = !noCreditsToApply;
+            _appliedAmount.Visible = !noCreditsToApply;
             // The designer height of the comments box is saved on the first call, so it can be
             // restored when the credit controls reappear.
             if (_invoiceControlOriginalHeight == -1)
                 _invoiceControlOriginalHeight = _comments.Height;
-            if (flag)
+            if (noCreditsToApply)
             {
                 // This stretches the comments box to the bottom edge of the applied amount box.
                 // With the designer layout: 443 + 21 - 255 = 209.
-                var num = _appliedAmount.Location.Y + _appliedAmount.Height - _comments.Location.Y;
-                _comments.Height = num;
+                var stretchedCommentsHeight = _appliedAmount.Location.Y + _appliedAmount.Height - _comments.Location.Y;
+                _comments.Height = stretchedCommentsHeight;
             }
             else
             {
@@ -929,10 +929,10 @@ namespace TelveTro.Practice.Billing.DetailBilling
         {
             // Answering No puts the format back to the model's value and cancels the change. Yes
             // discards the composed invoice on the compose tab.
-            var num = MessageBox.Show(BillingStrings.DetailBillingSummaryView_LoseComposeChangesPrompt,
+            var loseChangesAnswer = MessageBox.Show(BillingStrings.DetailBillingSummaryView_LoseComposeChangesPrompt,
                 BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.YesNo,
                 MessageBoxIcon.Question);
-            if (num == DialogResult.No)
+            if (loseChangesAnswer == DialogResult.No)
             {
                 _format.Value = Invoice.ReportDefinitionKEY;
                 e.Cancel = true;
@@ -997,10 +997,10 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // Separate zero numbering swaps the plain number label for the picker in the number
             // row, and the hidden control is parked in the other row. The Garrirel layout never
             // uses the picker; it uses the invoice type combo instead.
-            var flag = FirmSettings.Instance.SeparateZeroInvoiceNumbering && !ServiceManager.IsDigita;
-            entry_numberLabel.Visible = !flag;
-            _ledgerEntrySubypePicker.Visible = flag;
-            if (flag)
+            var useSubtypePicker = FirmSettings.Instance.SeparateZeroInvoiceNumbering && !ServiceManager.IsDigita;
+            entry_numberLabel.Visible = !useSubtypePicker;
+            _ledgerEntrySubypePicker.Visible = useSubtypePicker;
+            if (useSubtypePicker)
             {
                 tableLayoutPanel1.SetRow(_ledgerEntrySubypePicker, _numberLabelRow);
                 tableLayoutPanel1.SetRow(entry_numberLabel, _hiddenNumberLabelRow);
