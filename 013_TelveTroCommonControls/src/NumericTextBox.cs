@@ -802,21 +802,21 @@ namespace TelveTro.Common.Controls
 			this.doingDataEntry = false;
 			if (this.Text.Length > 0)
 			{
-				double num = 0;
+				double parsedValue = 0;
 				try
 				{ 
 					// Text still holds separators and may hold parentheses here, so this parse can
 					// fail and count the value as 0; a zero is never checked against MinValue.
-					num = Convert.ToDouble(this.Text, CultureInfo.InvariantCulture);
+					parsedValue = Convert.ToDouble(this.Text, CultureInfo.InvariantCulture);
 				}
 				catch (FormatException)
 				{
-					num = 0;
+					parsedValue = 0;
 				}
 
 				// Only the minimum is checked here; the maximum is enforced while typing, because
 				// IsValid rejects values over it on each key press.
-				if (num != 0 && num < this.MinValue)
+				if (parsedValue != 0 && parsedValue < this.MinValue)
 				{
 					string message = this.MinValueErrorMessage;
 					// The "<MinValue>" placeholder in the message is replaced with the limit, for
@@ -1006,10 +1006,10 @@ namespace TelveTro.Common.Controls
 			// parse as a double, then range check
 			val = val.Replace(",", "");
 
-			double num;
+			double parsedValue;
 			try
 			{ 
-				num = Convert.ToDouble(val, CultureInfo.InvariantCulture);
+				parsedValue = Convert.ToDouble(val, CultureInfo.InvariantCulture);
 			}
 			catch (FormatException)
 			{ 
@@ -1020,32 +1020,32 @@ namespace TelveTro.Common.Controls
 			{ 
 				// The minimum is only checked when leaving, so typing "-" then digits toward a
 				// larger negative is never blocked part way; zero is exempt from the minimum.
-				if ((leaving && num != 0 && (num < minValue || num < Double.MinValue)) || 
-					num > maxValue || num > Double.MaxValue)
+				if ((leaving && parsedValue != 0 && (parsedValue < minValue || parsedValue < Double.MinValue)) || 
+					parsedValue > maxValue || parsedValue > Double.MaxValue)
 				{ 
 					return false;
 				}
 			} 
 			else if (numericType == NumericTypeStyle.Int)
 			{ 
-				if ((leaving && num != 0 && (num < minValue || num < Int32.MinValue)) || 
-					num > maxValue || num > Int32.MaxValue)
+				if ((leaving && parsedValue != 0 && (parsedValue < minValue || parsedValue < Int32.MinValue)) || 
+					parsedValue > maxValue || parsedValue > Int32.MaxValue)
 				{ 
 					return false;
 				}
 			} 
 			else if (numericType == NumericTypeStyle.Long)
 			{ 
-				if ((leaving && num != 0 && (num < minValue || num < Int64.MinValue)) ||
-					num > maxValue || num > Int64.MaxValue)
+				if ((leaving && parsedValue != 0 && (parsedValue < minValue || parsedValue < Int64.MinValue)) ||
+					parsedValue > maxValue || parsedValue > Int64.MaxValue)
 				{ 
 					return false;
 				}
 			} 
 			else if (numericType == NumericTypeStyle.Float)
 			{ 
-				if ((leaving && num != 0 && (num < minValue || num < Single.MinValue)) ||
-					num > maxValue || num > Single.MaxValue)
+				if ((leaving && parsedValue != 0 && (parsedValue < minValue || parsedValue < Single.MinValue)) ||
+					parsedValue > maxValue || parsedValue > Single.MaxValue)
 				{ 
 					return false;
 				}
@@ -1083,10 +1083,10 @@ namespace TelveTro.Common.Controls
 			if (!doingDataEntry)
 			{ 
 				// If this is a zero, either display a zero or clear it out
-				double num = 0;
+				double parsedValue = 0;
 				try
 				{ 
-					num = Convert.ToDouble(val, CultureInfo.InvariantCulture);
+					parsedValue = Convert.ToDouble(val, CultureInfo.InvariantCulture);
 				}
 				catch (FormatException)
 				{ 
@@ -1095,7 +1095,7 @@ namespace TelveTro.Common.Controls
 				}
 
 				// if it's zero, remove it
-				if (num == 0)
+				if (parsedValue == 0)
 				{ 
 					// Any zero form such as "0.00" or "-0" becomes "0" or empty; decimal
 					// formatting is applied later in OnValidating.
@@ -1147,21 +1147,21 @@ namespace TelveTro.Common.Controls
 			string text = val.Replace(",", "");
 			FormatNegative(ref text, false);
 
-			double num = 0;
+			double parsedValue = 0;
 			if (text.Length > 0)
 			{
 				try
 				{ 
-					num = Convert.ToDouble(text, CultureInfo.InvariantCulture);
+					parsedValue = Convert.ToDouble(text, CultureInfo.InvariantCulture);
 				}
 				catch (FormatException)
 				{ 
 					// If it's not a number, just treat it as zero
-					num = 0;
+					parsedValue = 0;
 				}
 			}
 			// remove any leading zeroes unless displayZero is on.
-			if (num == 0 && !displayZero)
+			if (parsedValue == 0 && !displayZero)
 			{ 
 				val = "";
 				return;
@@ -1176,7 +1176,7 @@ namespace TelveTro.Common.Controls
 
 			// Formatting the parsed double drops leading zeros but also separators and any fixed
 			// trailing zeros; "1,000.50" becomes "1000.5".
-			val = num.ToString(CultureInfo.InvariantCulture);
+			val = parsedValue.ToString(CultureInfo.InvariantCulture);
 		}
 
 		/// <summary>
@@ -1228,17 +1228,17 @@ namespace TelveTro.Common.Controls
 
 			string integerString = String.Empty;
 
-			int num = arr[0].Length;
-			int val2 = arr[0].Length;
+			int digitsToWrite = arr[0].Length;
+			int integerLength = arr[0].Length;
 			int charCount = 0;
 			foreach (char c in arr[0].ToCharArray())
 			{ 
 				if (c != '-')
 				{ 
-					// num counts the digits still to write including this one; a comma goes before
+					// digitsToWrite counts the digits still to write including this one; a comma goes before
 					// each digit that starts a group of three, except the first. For "1234567",
 					// commas go before 2 and 5, giving "1,234,567".
-					if (num != val2 && num % 3 == 0)
+					if (digitsToWrite != integerLength && digitsToWrite % 3 == 0)
 					{ 
 						integerString += "," + c;
 
@@ -1258,10 +1258,10 @@ namespace TelveTro.Common.Controls
 					integerString += c;
 					// The minus sign is not a digit, so the starting length is reduced to keep the
 					// first digit from getting a leading comma.
-					val2--;
+					integerLength--;
 				}
 
-				num--;
+				digitsToWrite--;
 				charCount++;
 			}
 
