@@ -167,12 +167,12 @@ namespace TelveTro.Common.Controls.Grid
             // The caret is moved back one position so the character that matched nothing is
             // selected and can be typed over. For example, a start of 4 becomes 3, and a start of
             // 0 stays 0.
-            int num = previousValues.PreviousSelectionStart > 0 ? previousValues.PreviousSelectionStart - 1 : previousValues.PreviousSelectionStart;
+            int selectionStart = previousValues.PreviousSelectionStart > 0 ? previousValues.PreviousSelectionStart - 1 : previousValues.PreviousSelectionStart;
             _searchUltraTextEditor.Key = previousValues.PreviousKey;
             _searchUltraTextEditor.Text = previousValues.PreviousDisplayText;
-            _searchUltraTextEditor.SelectionStart = num;
-            if (previousValues.PreviousDisplayText.Length - num > -1)
-                _searchUltraTextEditor.SelectionLength = previousValues.PreviousDisplayText.Length - num;
+            _searchUltraTextEditor.SelectionStart = selectionStart;
+            if (previousValues.PreviousDisplayText.Length - selectionStart > -1)
+                _searchUltraTextEditor.SelectionLength = previousValues.PreviousDisplayText.Length - selectionStart;
             UltraGrid parent = _searchUltraTextEditor.Parent as UltraGrid;
             // When the editor sits in a grid cell, the text box the user sees belongs to the
             // cell's resolved editor, so the restore must also be applied there.
@@ -183,11 +183,11 @@ namespace TelveTro.Common.Controls.Grid
                 {
                     editorResolved.Key = previousValues.PreviousKey;
                     editorResolved.TextBox.Text = previousValues.PreviousDisplayText;
-                    editorResolved.TextBox.SelectionStart = num;
+                    editorResolved.TextBox.SelectionStart = selectionStart;
                     // The length is only set when it is not negative, because the restored text
                     // can be shorter than the saved caret position.
-                    if (previousValues.PreviousDisplayText.Length - num > -1)
-                        editorResolved.TextBox.SelectionLength = previousValues.PreviousDisplayText.Length - num;
+                    if (previousValues.PreviousDisplayText.Length - selectionStart > -1)
+                        editorResolved.TextBox.SelectionLength = previousValues.PreviousDisplayText.Length - selectionStart;
                 }
             }
             // The flag is only set here and only cleared when the next match result is handled, so
