@@ -111,14 +111,14 @@ namespace TelveTro.Practice.Presentation.Main.Import
          // them.
          if (description == null || description is DBNull || description.Equals(string.Empty))
             return DBNull.Value;
-         object obj2 = FindKey(entity.TableName, entity.IdentifierName, description);
-         if (obj2.Equals(InvalidKey))
+         object descriptionKey = FindKey(entity.TableName, entity.IdentifierName, description);
+         if (descriptionKey.Equals(InvalidKey))
          {
-            obj2 = ImportDescriptionRow(entity, description.ToString());
-            if (!obj2.Equals(InvalidKey))
-               obj2 = FindKey(entity.TableName, entity.IdentifierName, description, true);
+            descriptionKey = ImportDescriptionRow(entity, description.ToString());
+            if (!descriptionKey.Equals(InvalidKey))
+               descriptionKey = FindKey(entity.TableName, entity.IdentifierName, description, true);
          }
-         return obj2;
+         return descriptionKey;
       }
 
       internal IAsyncResult BeginFindKey(string tableName, string columnName, object value)
@@ -145,13 +145,13 @@ namespace TelveTro.Practice.Presentation.Main.Import
          var dictionary = GetKeyHashtable(tableName, columnName);
          // A cached InvalidKey is queried again only when refreshThisOne is set, so repeated
          // misses do not hit the database.
-         int num;
+         int key;
          bool found;
          lock(dictionary)
          {
-            found = dictionary.TryGetValue(value, out num);
+            found = dictionary.TryGetValue(value, out key);
          }
-         if (!found || (num == InvalidKey & refreshThisOne))
+         if (!found || (key == InvalidKey & refreshThisOne))
          {
             // Queries through a cloned data service, since this method can run on several threads
             // at once.
@@ -159,16 +159,16 @@ namespace TelveTro.Practice.Presentation.Main.Import
                                                              .Restrict((FieldReference) columnName == value)
                                                              .DropAllBut(new FieldReference(StringTools.GetKeyColumnNameFromTableName(tableName))));
             if (result == null)
-               num = -1;
+               key = -1;
             else
-               num = Convert.ToInt32(result, CultureInfo.InvariantCulture);
+               key = Convert.ToInt32(result, CultureInfo.InvariantCulture);
             // Reads and writes both take the dictionary lock, since other threads may be writing.
             lock(dictionary)
             {
-               dictionary[value] = num;
+               dictionary[value] = key;
             }
          }
-         return num;
+         return key;
       }
 
       private Dictionary<object, int> GetKeyHashtable(string tableName, string columnName)
