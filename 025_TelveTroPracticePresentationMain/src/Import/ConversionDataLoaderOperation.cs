@@ -250,9 +250,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     var bdNum = Convert.ToInt32(record[sourceCol], CultureInfo.InvariantCulture);
                     // A billing decision number with no match is still given a key, int.MinValue,
                     // so the record is kept rather than dropped.
-                    if (!bdNumberToInvoiceNumber.TryGetValue(bdNum, out int num)) num = int.MinValue;
+                    if (!bdNumberToInvoiceNumber.TryGetValue(bdNum, out int invoiceNumber)) invoiceNumber = int.MinValue;
 
-                    record.Add(destCol, num.ToString(CultureInfo.InvariantCulture));
+                    record.Add(destCol, invoiceNumber.ToString(CultureInfo.InvariantCulture));
                 }
 
                 records.Sort(new XmlTableRecordComparer(new[] { _global.BillingDecisionTaxingAuthority.Columns.invoice_number }));
