@@ -682,7 +682,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
                 // Keeps the last project row processed. It stays null when there are no projects,
                 // and the scheduling update after this loop takes it as given.
-                DataRow projectColumn = null;
+                DataRow lastProjectRow = null;
 
                 var engagementKeys = _keys.LoadEngagementKeys();
 
@@ -825,7 +825,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                             Task_Row = taskEnumerator.NextCurrent();
                         }
 
-                        projectColumn = Project_Row;
+                        lastProjectRow = Project_Row;
 
                         Project_Row = projectEnumerator.NextCurrent();
                     }
@@ -877,7 +877,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
                 // Runs after all projects are committed, using the last project row seen, which
                 // may be null.
-                UpdateNonRecurringScheduleItemSeries(projectColumn);
+                UpdateNonRecurringScheduleItemSeries(lastProjectRow);
 
                 #endregion
 

@@ -257,19 +257,19 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     NameValuePair.Build((string)StaffRateTableEntity.StaffKey, staffKey));
                 var staffRateTable = dataSet.Tables["Staff_Rate_Table"]; ;
 
-                var targetDataSet = staffRateTable.NewRow();
+                var staffRateRow = staffRateTable.NewRow();
                 // check to see if there is an existing rate table entry on the effective date
                 foreach (DataRow row in staffRateTable.Rows)
                 {
                     if (row[(string)StaffRateTableEntity.EffectiveDate].Equals(effDate))
                     {
-                        targetDataSet = row;
+                        staffRateRow = row;
                     }
                 }
 
-                targetDataSet[(string)StaffRateTableEntity.StaffKey] = staffKey;
-                targetDataSet[(string)StaffRateTableEntity.EffectiveDate] = effDate;
-                targetDataSet[(string)StaffRateTableEntity.HourlyCost] = Coalesce
+                staffRateRow[(string)StaffRateTableEntity.StaffKey] = staffKey;
+                staffRateRow[(string)StaffRateTableEntity.EffectiveDate] = effDate;
+                staffRateRow[(string)StaffRateTableEntity.HourlyCost] = Coalesce
                     (
                         @global.Staff.Table.Rows.Find(staffId)[@global.Staff.Columns.hourly_cost],
                         0.00M
@@ -285,7 +285,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
                         var staffBillingRate = staffBillingRateCollection.NewRow();
                         foreach (DataRow row in staffBillingRateCollection.Rows)
                         {
-                            if (row[(string)StaffBillingRateEntity.StaffRateTableKey].Equals(targetDataSet[(string)StaffRateTableEntity.StaffRateTableKey]) &&
+                            if (row[(string)StaffBillingRateEntity.StaffRateTableKey].Equals(staffRateRow[(string)StaffRateTableEntity.StaffRateTableKey]) &&
                                 row[(string)StaffBillingRateEntity.BillingRateTypeKey].Equals(billingRateKey))
                             {
                                 staffBillingRate = row;
@@ -295,7 +295,7 @@ namespace TelveTro.Practice.Presentation.Main.Import
 
                         staffBillingRate[(string)StaffBillingRateEntity.BillableRate] = importBillingRate[@global.StaffBillingRate.Columns.billable_rate];
                         staffBillingRate[(string)StaffBillingRateEntity.BillingRateTypeKey] = billingRateKey;
-                        staffBillingRate[(string)StaffBillingRateEntity.StaffRateTableKey] = targetDataSet[(string)StaffRateTableEntity.StaffRateTableKey];
+                        staffBillingRate[(string)StaffBillingRateEntity.StaffRateTableKey] = staffRateRow[(string)StaffRateTableEntity.StaffRateTableKey];
                         
                         if (staffBillingRate.RowState == DataRowState.Detached)
                         {
@@ -308,9 +308,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
                     }
                 }
 
-                if (targetDataSet.RowState == DataRowState.Detached)
+                if (staffRateRow.RowState == DataRowState.Detached)
                 {
-                    staffRateTable.Rows.Add(targetDataSet);
+                    staffRateTable.Rows.Add(staffRateRow);
                 }
 
                 // update backend
