@@ -53,23 +53,23 @@ namespace TelveTro.Practice.Presentation.Setup.ProjectTemplateImport
             // Pluralize picks the singular or plural resource by the count. The count itself is
             // formatted as an ordinal or cardinal according to the flag passed to FormatInteger.
             projectRecurrence.DailyFormat =
-                num => string.Format(new RecurrenceFormatProvider(Formatter.CurrentUICulture),
-                          Pluralizer.Pluralize(SetupStrings.ResourceManager, num, "RecurrenceRuleInfo_DailyFormat",
+                interval => string.Format(new RecurrenceFormatProvider(Formatter.CurrentUICulture),
+                          Pluralizer.Pluralize(SetupStrings.ResourceManager, interval, "RecurrenceRuleInfo_DailyFormat",
                                                Formatter.CurrentUICulture),
-                          Formatter.FormatInteger(num, Formatter.CurrentCulture, true));
+                          Formatter.FormatInteger(interval, Formatter.CurrentCulture, true));
 
             projectRecurrence.WeeklyFormat1 =
-                num => string.Format(new RecurrenceFormatProvider(Formatter.CurrentUICulture),
-                          Pluralizer.Pluralize(SetupStrings.ResourceManager, num, "RecurrenceRuleInfo_WeeklyFormat1",
+                interval => string.Format(new RecurrenceFormatProvider(Formatter.CurrentUICulture),
+                          Pluralizer.Pluralize(SetupStrings.ResourceManager, interval, "RecurrenceRuleInfo_WeeklyFormat1",
                                                Formatter.CurrentUICulture),
-                          Formatter.FormatInteger(num, Formatter.CurrentCulture, true));
+                          Formatter.FormatInteger(interval, Formatter.CurrentCulture, true));
 
             projectRecurrence.WeeklyFormat2 =
-                (num, days) => string.Format(new RecurrenceFormatProvider(Formatter.CurrentUICulture),
-                                   Pluralizer.Pluralize(SetupStrings.ResourceManager, num,
+                (interval, days) => string.Format(new RecurrenceFormatProvider(Formatter.CurrentUICulture),
+                                   Pluralizer.Pluralize(SetupStrings.ResourceManager, interval,
                                                         "RecurrenceRuleInfo_WeeklyFormat2",
                                                         Formatter.CurrentUICulture),
-                                   Formatter.FormatInteger(num, Formatter.CurrentCulture, true), days);
+                                   Formatter.FormatInteger(interval, Formatter.CurrentCulture, true), days);
 
             projectRecurrence.SemiMonthlyFormat1 = () => SetupStrings.RecurrenceRuleInfo_SemiMonthlyFormat1;
             projectRecurrence.SemiMonthlyFormat2 = () => SetupStrings.RecurrenceRuleInfo_SemiMonthlyFormat2;
