@@ -1683,20 +1683,20 @@ namespace TelveTro.Practice.Presentation.Setup
             if (newPosition == DockStyle.Right || newPosition == DockStyle.Bottom)
             {
                 _splitContainer.FixedPanel = FixedPanel.Panel2;
-                var num = _splitContainer.Panel2MinSize;
+                var previousPanel2MinSize = _splitContainer.Panel2MinSize;
                 // The minimum sizes swap along with the panels, so the list keeps its minimum in
                 // its new panel.
                 _splitContainer.Panel2MinSize = _splitContainer.Panel1MinSize;
-                _splitContainer.Panel1MinSize = num;
+                _splitContainer.Panel1MinSize = previousPanel2MinSize;
                 _splitContainer.Panel2.Controls.Add(_listPanel);
                 _splitContainer.Panel1.Controls.Add(_detailPanel);
             }
             else
             {
                  _splitContainer.FixedPanel = FixedPanel.Panel1;
-                    var num = _splitContainer.Panel2MinSize;
+                    var previousPanel2MinSize = _splitContainer.Panel2MinSize;
                     _splitContainer.Panel2MinSize = _splitContainer.Panel1MinSize;
-                    _splitContainer.Panel1MinSize = num;
+                    _splitContainer.Panel1MinSize = previousPanel2MinSize;
                     _splitContainer.Panel1.Controls.Add(_listPanel);
                     _splitContainer.Panel2.Controls.Add(_detailPanel);
             }
