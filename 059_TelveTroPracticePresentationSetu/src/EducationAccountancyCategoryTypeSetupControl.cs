@@ -148,20 +148,20 @@ namespace TelveTro.Practice.Presentation.Setup
 
         protected override void OnEditStateChanged(bool enabled)
         {
-            bool flag = (enabled == false);
-            _descriptionUltraTextEditor.ReadOnly = flag;
+            bool readOnly = (enabled == false);
+            _descriptionUltraTextEditor.ReadOnly = readOnly;
 
             if (enabled)
             {
-                bool flag1 = true;
+                bool moveFocus = true;
                 if (AddingItem == false)
                 {
                     // When editing an existing item, focus moves only if the active control is
                     // outside the detail panel. This leaves focus alone when the user is already
                     // typing in the details.
-                    flag1 = !IsDescendent(_detailCenterPanel, ActiveControl);
+                    moveFocus = !IsDescendent(_detailCenterPanel, ActiveControl);
                 }
-                if (flag1)
+                if (moveFocus)
                 {
                     FindNextTabStop(this, _detailCenterPanel).Focus();
                 }
