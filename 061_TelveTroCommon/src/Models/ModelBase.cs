@@ -62,10 +62,10 @@ namespace TelveTro.Common.Models
 
             // Only ModelBase-derived types carry a data service. A plain DataRowWrapper gets just
             // the row.
-            var base1 = model as ModelBase;
-            if (base1 != null)
+            var modelBase = model as ModelBase;
+            if (modelBase != null)
             {
-                base1.DataService = DataService;
+                modelBase.DataService = DataService;
             }
 
             DataRow row = DataSourceRow;
@@ -188,18 +188,18 @@ namespace TelveTro.Common.Models
             // Only attempt to fetch data if a DataService has been provided
             if (DataService != null)
             {
-                TableReference _race = new TableReference(childTableName);
+                TableReference childTable = new TableReference(childTableName);
 
                 Expression _primaryKey =
                     new FieldReference(primaryKeyName) == new Expression(primaryKeyValue);
 
-                Expression _patientPointsByRace = _race.Restrict(
+                Expression childRowsQuery = childTable.Restrict(
                     _primaryKey).DropAllBut(columns);
 
                 // Merge matches rows on primary key, so rows already loaded are updated, not
                 // duplicated.
                 DataSourceRow.Table.DataSet.Merge(
-                    DataService.QueryTable(childTableName, _patientPointsByRace, null));
+                    DataService.QueryTable(childTableName, childRowsQuery, null));
             }
         }
 
