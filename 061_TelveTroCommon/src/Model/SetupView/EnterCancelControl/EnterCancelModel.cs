@@ -907,7 +907,7 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
 
         private void OnSaved(CauseOfSave causeOfSave, bool addingItem)
         {
-            EventHandler<SavedEventArgs> holder = CabEnterCancelSaved;
+            EventHandler<SavedEventArgs> savedHandler = CabEnterCancelSaved;
             // Outside a detail screen, the saved row is taken as the first row of the entity's
             // table. Saved events are raised only when that row yields a primary key.
             DataRow savedRow = IsDetailScreen
@@ -918,27 +918,27 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
             {
                 primaryKey = savedRow[EntityInstance.PrimaryKeyName];
             }
-            if (holder != null && primaryKey != null)
+            if (savedHandler != null && primaryKey != null)
             {
-                holder(this, new SavedEventArgs(primaryKey, savedRow));
+                savedHandler(this, new SavedEventArgs(primaryKey, savedRow));
             }
 
-            EventHandler<PostSaveEventArgs> holder2 = CabEnterCancelPostSaveItem;
-            if (holder2 != null)
+            EventHandler<PostSaveEventArgs> postSaveItemHandler = CabEnterCancelPostSaveItem;
+            if (postSaveItemHandler != null)
             {
                 PostSaveEventArgs args = new PostSaveEventArgs
                 {
                     IsAdding = addingItem,
                     UserRequestedSave = causeOfSave == CauseOfSave.EnterButtonClick
                 };
-                holder2(this, args);
+                postSaveItemHandler(this, args);
             }
 
-            EventHandler<SavedEventArgs> holder3 = CabEnterCancelAllSaveActionsComplete;
-            if (holder3 != null && primaryKey != null)
+            EventHandler<SavedEventArgs> allSaveActionsCompleteHandler = CabEnterCancelAllSaveActionsComplete;
+            if (allSaveActionsCompleteHandler != null && primaryKey != null)
             {
                 SavedEventArgs args = new SavedEventArgs(primaryKey, savedRow);
-                holder3(this, args);
+                allSaveActionsCompleteHandler(this, args);
             }
         }
 

@@ -104,11 +104,11 @@ namespace TelveTro.Common.Model.SetupView.EnterCancelControl
                 // We've just come from a search results form to the detail form and 
                 // have done an update or an insert
                 // Flag the search results form as "dirty"
-                var isDirty = WorkItem.Parent.State["topic://SearchResultsControl/entercancelmodel"] as WinEnterCancelModel;
+                var searchResultsModel = WorkItem.Parent.State["topic://SearchResultsControl/entercancelmodel"] as WinEnterCancelModel;
 
-                if (isDirty != null)
+                if (searchResultsModel != null)
                 {
-                    isDirty.IsDirty = true;
+                    searchResultsModel.IsDirty = true;
                 }
             }
         }
