@@ -22,11 +22,11 @@ namespace TelveTro.PracticeSchema.TableModules
 			// picked up by the yearly texts.
 			var glossary = dataService.GetGlossaryTerms();
 
-			// The plural form is chosen from the count argument (num or interval), and the
+			// The plural form is chosen from the count argument (interval), and the
 			// language is read again each time a text is built.
-			projectRecurrence.WeeklyFormat1 = (num) => string.Format(new RecurrenceFormatProvider(dataService.LanguageProvider.Language), PracticeSchemaStrings.ResourceManager.Pluralize(num, "BenefitRecurrenceControl_WeeklyFormat1", dataService.LanguageProvider.Language), num);
+			projectRecurrence.WeeklyFormat1 = (interval) => string.Format(new RecurrenceFormatProvider(dataService.LanguageProvider.Language), PracticeSchemaStrings.ResourceManager.Pluralize(interval, "BenefitRecurrenceControl_WeeklyFormat1", dataService.LanguageProvider.Language), interval);
 
-			projectRecurrence.WeeklyFormat2 = (num, days) => string.Format(new RecurrenceFormatProvider(dataService.LanguageProvider.Language), PracticeSchemaStrings.ResourceManager.Pluralize(num, "BenefitRecurrenceControl_WeeklyFormat2", dataService.LanguageProvider.Language), num, days);
+			projectRecurrence.WeeklyFormat2 = (interval, days) => string.Format(new RecurrenceFormatProvider(dataService.LanguageProvider.Language), PracticeSchemaStrings.ResourceManager.Pluralize(interval, "BenefitRecurrenceControl_WeeklyFormat2", dataService.LanguageProvider.Language), interval, days);
 
 			projectRecurrence.MonthlyFormat1 = (dayOfMonth, interval) => string.Format(new RecurrenceFormatProvider(dataService.LanguageProvider.Language), PracticeSchemaStrings.ResourceManager.Pluralize(interval, "BenefitRecurrenceControl_MonthlyFormat1", dataService.LanguageProvider.Language), dayOfMonth, interval);
 
