@@ -123,11 +123,11 @@ namespace TelveTro.PracticeSchema.Enumerations {
 
             // The "d" format gives the underlying integer as text, so keys survive member renames;
             // MonthOfYear.March looks up "3".
-            var hexKey = Enum.Format(enumType, enumValue, "d");
+            var decimalKey = Enum.Format(enumType, enumValue, "d");
 
             // May return null when the key is missing for this culture, which the caller treats as
             // "no translation".
-            var resourceString = manager.GetString(hexKey, languageInfo);
+            var resourceString = manager.GetString(decimalKey, languageInfo);
 
             EntityExtensions.ValidateResourceValueForTest(resourceString, $"Enum.{resourceManagerType.Name}", enumFullName);
 
