@@ -42,13 +42,13 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         /// </summary>
         public static void MergeScheduleItems(DataSet sourceDataSet, object taskTemplateKey, DataSet destinationDataSet) {
             string filter = new System.Text.StringBuilder(PracticeSchema.ProjectTemplateEntity.ProjectTemplateKey).Append(" = ").Append(DataSetExpressionFormatter.FormatItem(taskTemplateKey)).ToString();
-            DataRow[] array = sourceDataSet.Tables["Project_Template"].Select(filter);
+            DataRow[] projectTemplateRows = sourceDataSet.Tables["Project_Template"].Select(filter);
             // When no template row matches, nothing is merged, so assignment rows are never copied
             // without their template.
-            if (array.Length != 0) {
+            if (projectTemplateRows.Length != 0) {
                 // The template row is merged before its assignments, so the parent is in the
                 // destination first.
-                destinationDataSet.Merge(array);
+                destinationDataSet.Merge(projectTemplateRows);
                 destinationDataSet.Merge(sourceDataSet.Tables["Project_Template_Assignment"].Select(filter));
             }
         }

@@ -42,9 +42,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
         /// </summary>
         public static void MergeScheduleItems(DataSet sourceDataSet, object taskTemplateKey, DataSet destinationDataSet) {
             string filter = new System.Text.StringBuilder("task_template_KEY").Append(" = ").Append(DataSetExpressionFormatter.FormatItem(taskTemplateKey)).ToString();
-            DataRow[] array = sourceDataSet.Tables["Task_Template"].Select(filter);
-            if (array.Length != 0) {
-                destinationDataSet.Merge(array);
+            DataRow[] taskTemplateRows = sourceDataSet.Tables["Task_Template"].Select(filter);
+            if (taskTemplateRows.Length != 0) {
+                destinationDataSet.Merge(taskTemplateRows);
                 destinationDataSet.Merge(sourceDataSet.Tables["Task_Template_Assignment"].Select(filter));
             }
         }
