@@ -833,12 +833,12 @@ namespace TelveTro.PracticeSchema.TableModules
           DataTable taskTemplateTable = mergeDataSet.Tables[TaskTemplateEntity._TableName];
           DataTable taskTemplateAssignmentTable = mergeDataSet.Tables[TaskTemplateAssignmentEntity._TableName];
           DataRow projectTemplateRecord = null;
-          DataRow projectScheduleItemSeriesRecord2 = null;
+          DataRow templateScheduleItemSeriesRecord = null;
           // Each assignment inside this condition runs only if the earlier tests passed. If any
           // template table or row is missing from mergeDataSet, every template table is reloaded
           // from the database together, so the set is never partly from the grid and partly from
           // the database.
-          if (projectTemplateTable == null || (projectTemplateRecord = projectTemplateTable.Rows.Find(projectTemplateKey)) == null || projectScheduleItemSeriesTable == null || (projectScheduleItemSeriesRecord2 = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[PracticeSchema.ProjectTemplateEntity.ScheduleItemSeriesKey])) == null || projectTemplateExtensionTable == null || projectTemplateAssignmentTable == null || taskTemplateTable == null || taskTemplateAssignmentTable == null)
+          if (projectTemplateTable == null || (projectTemplateRecord = projectTemplateTable.Rows.Find(projectTemplateKey)) == null || projectScheduleItemSeriesTable == null || (templateScheduleItemSeriesRecord = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[PracticeSchema.ProjectTemplateEntity.ScheduleItemSeriesKey])) == null || projectTemplateExtensionTable == null || projectTemplateAssignmentTable == null || taskTemplateTable == null || taskTemplateAssignmentTable == null)
           {
             DataSet projectTemplateDataSet = Project.GetProjectTemplateDataSet(this.DataService, projectTemplateKey);
             projectTemplateTable = projectTemplateDataSet.Tables[PracticeSchema.ProjectTemplateEntity._TableName];
@@ -856,13 +856,13 @@ namespace TelveTro.PracticeSchema.TableModules
             // comes from the template's ScheduleItemSeriesKey column.
             if (projectTemplateRecord != null)
             {
-              projectScheduleItemSeriesRecord2 = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[PracticeSchema.ProjectTemplateEntity.ScheduleItemSeriesKey]);
+              templateScheduleItemSeriesRecord = projectScheduleItemSeriesTable.Rows.Find(projectTemplateRecord[PracticeSchema.ProjectTemplateEntity.ScheduleItemSeriesKey]);
             }
           }
 
           // A missing template or template series row means the template was deleted or changed
           // after the caller chose it. This is reported as an error result, not thrown.
-          if (projectTemplateTable == null || projectTemplateRecord == null || projectScheduleItemSeriesRecord2 == null)
+          if (projectTemplateTable == null || projectTemplateRecord == null || templateScheduleItemSeriesRecord == null)
           {
             result = Tuple.Create(GenerationErrorType.Required, StringFormatter.Format(PracticeSchemaStrings.Project_Generate_ProjectNoLongerValidError(this.DataService.LanguageProvider.Language), new[] { "<Project>" }));
           }
@@ -981,7 +981,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 object fiscalYearEndMonth = clientRow[ClientEntity.FiscalYearEndMonth];
                 // The caller's series record takes precedence. The template's series is used only
                 // for a first or one-off project.
-                if (fiscalYearEndMonth is int && (bool)(projectScheduleItemSeriesRecord ?? projectScheduleItemSeriesRecord2)[ScheduleItemSeriesEntity.GenerationDateBasedOnFiscalYearEnd])
+                if (fiscalYearEndMonth is int && (bool)(projectScheduleItemSeriesRecord ?? templateScheduleItemSeriesRecord)[ScheduleItemSeriesEntity.GenerationDateBasedOnFiscalYearEnd])
                 {
                   // Month 12 maps to 0 and other months map to themselves. For example, a June
                   // year end gives 6 and a December year end gives 0, the same as no offset.
@@ -1006,7 +1006,7 @@ namespace TelveTro.PracticeSchema.TableModules
                   projectScheduleItemSeriesRecord = projectScheduleItemSeriesTable2.NewRow();
                   projectScheduleItemSeriesRecord[ScheduleItemSeriesEntity.ScheduleItemSeriesKey] = projectScheduleItemSeriesKey;
                   projectScheduleItemSeriesRecord.SetField(ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.Relative);
-                  ScheduleItemSeries.ResetScheduleItemSeriesToTemplate(projectScheduleItemSeriesRecord2, DateTime.Today, clientFyeOffset, projectScheduleItemSeriesRecord);
+                  ScheduleItemSeries.ResetScheduleItemSeriesToTemplate(templateScheduleItemSeriesRecord, DateTime.Today, clientFyeOffset, projectScheduleItemSeriesRecord);
                   projectScheduleItemSeriesTable2.Rows.Add(projectScheduleItemSeriesRecord);
                 }
 
