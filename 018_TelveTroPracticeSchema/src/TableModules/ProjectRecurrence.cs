@@ -620,28 +620,28 @@ namespace TelveTro.PracticeSchema.TableModules
                 var month = 0;
                 var day = 0;
 
-                var val1 = row[monthColumn];
-                if (val1 is int == false)
+                var monthValue = row[monthColumn];
+                if (monthValue is int == false)
                 {
                     row.SetColumnError(monthColumn, PracticeSchemaStrings.ProjectRecurrence_InvalidMonthError(language));
                 }
                 else
                 {
-                    month = (int) val1;
+                    month = (int) monthValue;
                     if (month < 1 || month > 12)
                     {
                         row.SetColumnError(monthColumn, PracticeSchemaStrings.ProjectRecurrence_InvalidMonthError(language));
                     }
                 }
 
-                var val2 = row[dayColumn];
-                if (val2 is int == false)
+                var dayValue = row[dayColumn];
+                if (dayValue is int == false)
                 {
                     row.SetColumnError(dayColumn, PracticeSchemaStrings.ProjectRecurrence_InvalidDayError(language));
                 }
                 else
                 {
-                    day = (int) val2;
+                    day = (int) dayValue;
                     if (day < 1 || day > 31)
                     {
                         row.SetColumnError(dayColumn, PracticeSchemaStrings.ProjectRecurrence_InvalidDayError(language));
@@ -886,9 +886,9 @@ namespace TelveTro.PracticeSchema.TableModules
                             break;
                         }
                     }
-                    foreach (int day1 in recurrence.BySetPos)
+                    foreach (int setPosition in recurrence.BySetPos)
                     {
-                        if (day1 == -1)
+                        if (setPosition == -1)
                         {
                             result = true;
                             break;
@@ -1069,7 +1069,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     if (_clientFyeOffset != 0 && AllowsClientFyeAdjustments && recurrence.ByMonth.Count > 0)
                     {
                         var results = new int[recurrence.ByMonth.Count];
-                        var index3 = 0;
+                        var resultIndex = 0;
                         foreach (int monthOfYear in recurrence.ByMonth)
                         {
                             checked
@@ -1087,7 +1087,7 @@ namespace TelveTro.PracticeSchema.TableModules
                                 // only the first slot, so the rule keeps a single month.
                                 if (_recurrenceType == RecurrenceType.Quarterly)
                                 {
-                                    results[index3++] = month;
+                                    results[resultIndex++] = month;
                                 }
                                 else
                                 {
