@@ -164,16 +164,16 @@ namespace TelveTro.Common
 		public static string DataReaderSchemaToString(DataTable table)
 		{
 			StringBuilder stringBuilder = new StringBuilder();
-			bool flag = true;
+			bool isFirstRow = true;
 			foreach (DataRow row in table.Rows)
 			{
-				if (!flag)
+				if (!isFirstRow)
 				{
 					stringBuilder.Append(" ");
 				}
 				else
 				{
-					flag = false;
+					isFirstRow = false;
 				}
 				stringBuilder.AppendFormat("{0}({1})", row["ColumnName"], row["DataType"]);
 			}
@@ -247,9 +247,9 @@ namespace TelveTro.Common
 					}
 				}
 			}
-			foreach (ForeignKeyConstraint item2 in list)
+			foreach (ForeignKeyConstraint foreignKeyConstraint in list)
 			{
-				item2.Table.Constraints.Remove(item2);
+				foreignKeyConstraint.Table.Constraints.Remove(foreignKeyConstraint);
 			}
 		}
 
@@ -399,16 +399,16 @@ namespace TelveTro.Common
 			// When the table already has rows, the next value is one step past the largest value
 			// (positive step) or smallest value (negative step) found in any current or original
 			// row, seeded from seed. Example: seed -1, step -1, existing keys -1 and -4 gives -5.
-			int num = ((column.Table != null && column.Table.Rows.Count != 0) ? checked(step + ((step >= 0) ? GetAllNonNullColumnValues<int>(column).Aggregate(seed, Math.Max) : GetAllNonNullColumnValues<int>(column).Aggregate(seed, Math.Min))) : seed);
+			int nextValue = ((column.Table != null && column.Table.Rows.Count != 0) ? checked(step + ((step >= 0) ? GetAllNonNullColumnValues<int>(column).Aggregate(seed, Math.Max) : GetAllNonNullColumnValues<int>(column).Aggregate(seed, Math.Min))) : seed);
 			// Reflection and the seed juggling run only when the counter differs from the computed
 			// next value; both sides are widened to long so boxed int and long compare by value.
-			if (!((long)num).Equals((long)value))
+			if (!((long)nextValue).Equals((long)value))
 			{
-				// The private current counter is set by reflection; the seed is moved to num + 1
+				// The private current counter is set by reflection; the seed is moved to nextValue + 1
 				// first and then restored, so that setting the counter is not rejected or reset by
 				// the seed, and later reseeding keeps the caller's seed.
-				column.AutoIncrementSeed = checked(num + 1);
-				propertyInfo.SetValue(column, num, null);
+				column.AutoIncrementSeed = checked(nextValue + 1);
+				propertyInfo.SetValue(column, nextValue, null);
 				column.AutoIncrementSeed = seed;
 			}
 		}
@@ -569,12 +569,12 @@ namespace TelveTro.Common
 				return null;
 			}
 			Dictionary<TableRowColumnTrio, string> dictionary = new Dictionary<TableRowColumnTrio, string>();
-			IDictionary<int, IList<string>> dictionary2 = CalculateTableHierarchy(dataSet, startingTableName);
-			foreach (KeyValuePair<int, IList<string>> item in dictionary2)
+			IDictionary<int, IList<string>> tableHierarchy = CalculateTableHierarchy(dataSet, startingTableName);
+			foreach (KeyValuePair<int, IList<string>> item in tableHierarchy)
 			{
-				foreach (string item2 in item.Value)
+				foreach (string tableName in item.Value)
 				{
-					DataTable dataTable = dataSet.Tables[item2];
+					DataTable dataTable = dataSet.Tables[tableName];
 					if (!dataTable.HasErrors)
 					{
 						continue;
@@ -590,20 +590,20 @@ namespace TelveTro.Common
 						{
 							continue;
 						}
-						int num = 0;
+						int rowKey = 0;
 						if (dataColumn != null)
 						{
 							// The row key is read only for a single-column key and is cast to int,
 							// so the key must be an int; other tables report key 0. The Original
 							// version is read when the row has one; a row added since the last
 							// AcceptChanges reports its current key.
-							num = (int)row[dataColumn, row.HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current];
+							rowKey = (int)row[dataColumn, row.HasVersion(DataRowVersion.Original) ? DataRowVersion.Original : DataRowVersion.Current];
 						}
 						if (!string.IsNullOrEmpty(row.RowError))
 						{
 							// Dictionary.Add throws when two errors map to the same table, key and
 							// column, as can happen when several rows share key 0.
-							dictionary.Add(new TableRowColumnTrio(item2, num), row.RowError);
+							dictionary.Add(new TableRowColumnTrio(tableName, rowKey), row.RowError);
 							// A row error hides that row's column errors unless
 							// includeSupportingColumnErrors is set.
 							if (!includeSupportingColumnErrors)
@@ -612,9 +612,9 @@ namespace TelveTro.Common
 							}
 						}
 						DataColumn[] columnsInError = row.GetColumnsInError();
-						foreach (DataColumn dataColumn2 in columnsInError)
+						foreach (DataColumn columnInError in columnsInError)
 						{
-							dictionary.Add(new TableRowColumnTrio(item2, num, dataColumn2.ColumnName), row.GetColumnError(dataColumn2));
+							dictionary.Add(new TableRowColumnTrio(tableName, rowKey, columnInError.ColumnName), row.GetColumnError(columnInError));
 						}
 					}
 				}
@@ -829,48 +829,48 @@ namespace TelveTro.Common
 				{
 					dataRowVersion = DataRowVersion.Original;
 				}
-				DataRow[] array = null;
+				DataRow[] destinationRows = null;
 				try
 				{
 					object[] primaryKey = GetPrimaryKey(dataRow, dataRowVersion);
-					int num = primaryKey.Length;
-					if (num <= 0)
+					int keyLength = primaryKey.Length;
+					if (keyLength <= 0)
 					{
 						throw new MissingPrimaryKeyException("CopyErrors requires a primary key on the source error rows.");
 					}
 					// The fast Find lookup is tried only when both tables have keys of the same
 					// width; otherwise the key is matched by a Select filter.
-					if (destinationTable.PrimaryKey.Length == num)
+					if (destinationTable.PrimaryKey.Length == keyLength)
 					{
-						DataRow dataRow2 = destinationTable.Rows.Find(primaryKey);
-						if (dataRow2 != null)
+						DataRow foundRow = destinationTable.Rows.Find(primaryKey);
+						if (foundRow != null)
 						{
-							array = new DataRow[1]
+							destinationRows = new DataRow[1]
 							{
-								dataRow2
+								foundRow
 							};
 						}
 						else if (addedRowPrimaryKeyMap != null && addedRowPrimaryKeyMap.TryGetValue(dataRow, out object[] value))
 						{
 							primaryKey = value;
-							dataRow2 = destinationTable.Rows.Find(primaryKey);
-							if (dataRow2 != null)
+							foundRow = destinationTable.Rows.Find(primaryKey);
+							if (foundRow != null)
 							{
-								array = new DataRow[1]
+								destinationRows = new DataRow[1]
 								{
-									dataRow2
+									foundRow
 								};
 							}
 						}
 					}
-					if (array == null)
+					if (destinationRows == null)
 					{
 						StringBuilder stringBuilder = new StringBuilder();
 						// Builds a filter such as "id = 5 AND line = 2" from the source key names
 						// and invariant-culture values, with string values quoted. Names are not
 						// bracketed, so some keys give a syntax error, which is rethrown with
 						// context.
-						for (int j = 0; j < num; j++)
+						for (int j = 0; j < keyLength; j++)
 						{
 							if (stringBuilder.Length > 0)
 							{
@@ -891,7 +891,7 @@ namespace TelveTro.Common
 						{
 							// Every row state, deleted rows included, is searched, so errors can
 							// attach to rows Find does not reach.
-							array = destinationTable.Select(stringBuilder.ToString(), string.Empty, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent | DataViewRowState.ModifiedOriginal);
+							destinationRows = destinationTable.Select(stringBuilder.ToString(), string.Empty, DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent | DataViewRowState.ModifiedOriginal);
 						}
 						catch (SyntaxErrorException ex)
 						{
@@ -901,15 +901,15 @@ namespace TelveTro.Common
 						}
 					}
 				}
-				catch (MissingPrimaryKeyException ex2)
+				catch (MissingPrimaryKeyException missingPrimaryKeyException)
 				{
-					ex2.Data["SourceTable"] = sourceTable.TableName;
-					ex2.Data["GetErrors"] = GetErrors(sourceTable, language);
+					missingPrimaryKeyException.Data["SourceTable"] = sourceTable.TableName;
+					missingPrimaryKeyException.Data["GetErrors"] = GetErrors(sourceTable, language);
 					throw;
 				}
-				DataRow[] array2 = array;
+				DataRow[] matchedDestinationRows = destinationRows;
 				// A row with no match in the destination has its errors dropped without notice.
-				foreach (DataRow destination in array2)
+				foreach (DataRow destination in matchedDestinationRows)
 				{
 					copyRowErrors(dataRow, destination);
 				}
@@ -1223,21 +1223,21 @@ namespace TelveTro.Common
 				{
 					continue;
 				}
-				int num = parentColumnNames.Length;
-				if (childColumnNames.Length != num || relation.ChildColumns.Length != num || relation.ParentColumns.Length != num)
+				int columnIndex = parentColumnNames.Length;
+				if (childColumnNames.Length != columnIndex || relation.ChildColumns.Length != columnIndex || relation.ParentColumns.Length != columnIndex)
 				{
 					continue;
 				}
 				// Columns are compared from last to first, matching by position, so the same names
 				// in a different order do not match.
-				while (num > 0)
+				while (columnIndex > 0)
 				{
-					num--;
-					if (!relation.ChildColumns[num].ColumnName.Equals(childColumnNames[num]) || !relation.ParentColumns[num].ColumnName.Equals(parentColumnNames[num]))
+					columnIndex--;
+					if (!relation.ChildColumns[columnIndex].ColumnName.Equals(childColumnNames[columnIndex]) || !relation.ParentColumns[columnIndex].ColumnName.Equals(parentColumnNames[columnIndex]))
 					{
 						break;
 					}
-					if (num == 0)
+					if (columnIndex == 0)
 					{
 						return relation;
 					}
@@ -1332,17 +1332,17 @@ namespace TelveTro.Common
 			// An existing relation with the derived name is returned unchanged, and null is
 			// returned if either table or column is missing.
 			DataRelation dataRelation = ds.Relations[relationName];
-			bool flag = false;
-			bool flag2 = false;
+			bool hasParentColumn = false;
+			bool hasChildColumn = false;
 			if (dataTable != null && dataTable.Columns[parentColumn] != null)
 			{
-				flag = true;
+				hasParentColumn = true;
 			}
 			if (dataTable2 != null && dataTable2.Columns[childColumn] != null)
 			{
-				flag2 = true;
+				hasChildColumn = true;
 			}
-			if (dataTable != null && dataTable2 != null && flag && flag2 && dataRelation == null)
+			if (dataTable != null && dataTable2 != null && hasParentColumn && hasChildColumn && dataRelation == null)
 			{
 				try
 				{
@@ -1440,8 +1440,8 @@ namespace TelveTro.Common
 				DataColumn dataColumn2 = outputTable.Columns.Add(dataColumn.ColumnName, dataColumn.DataType);
 				dataColumn2.AllowDBNull = dataColumn.AllowDBNull;
 			}
-			int num = inputColumns.Length;
-			object[] values = new object[num];
+			int columnCount = inputColumns.Length;
+			object[] values = new object[columnCount];
 			outputTable.BeginLoadData();
 			// Rows repeating an earlier set of values on the chosen columns are skipped; the first
 			// occurrence is kept.
@@ -1449,7 +1449,7 @@ namespace TelveTro.Common
 			foreach (DataRow item in enumerable)
 			{
 				DataRowVersion dataRowVersion = (item.HasVersion(DataRowVersion.Current) ? DataRowVersion.Current : DataRowVersion.Original);
-				for (int j = 0; j < num; j++)
+				for (int j = 0; j < columnCount; j++)
 				{
 					values[j] = item[inputColumns[j], dataRowVersion];
 				}
@@ -1658,8 +1658,8 @@ namespace TelveTro.Common
 						continue;
 					}
 					int count = table2.Rows.Count;
-					List<DataRow> list = new List<DataRow>(count);
-					List<DataRow> list2 = new List<DataRow>(count);
+					List<DataRow> wholeRows = new List<DataRow>(count);
+					List<DataRow> partlyMergedRows = new List<DataRow>(count);
 					foreach (DataRow row in table2.Rows)
 					{
 						DataRow dataRow = dataTable.Rows.Find(GetPrimaryKey(row));
@@ -1669,7 +1669,7 @@ namespace TelveTro.Common
 						// left alone.
 						if (dataRow == null || dataRow.RowState == DataRowState.Unchanged)
 						{
-							list.Add(row);
+							wholeRows.Add(row);
 						}
 						else
 						{
@@ -1683,24 +1683,24 @@ namespace TelveTro.Common
 								{
 									continue;
 								}
-								object obj = dataRow[column, DataRowVersion.Current];
-								object obj2 = dataRow[column, DataRowVersion.Original];
-								if (obj.Equals(obj2) && table2.Columns.Contains(column.ColumnName))
+								object currentValue = dataRow[column, DataRowVersion.Current];
+								object originalValue = dataRow[column, DataRowVersion.Original];
+								if (currentValue.Equals(originalValue) && table2.Columns.Contains(column.ColumnName))
 								{
 									object value = row[column.ColumnName, DataRowVersion.Current];
-									if (!obj2.Equals(value))
+									if (!originalValue.Equals(value))
 									{
 										dataRow[column] = value;
 									}
 								}
 							}
-							list2.Add(row);
+							partlyMergedRows.Add(row);
 						}
 					}
-					destinationDataSet.Merge(list.ToArray());
+					destinationDataSet.Merge(wholeRows.ToArray());
 					// The partly merged rows are merged again with preserveChanges so the
 					// destination's own edits win over the source.
-					destinationDataSet.Merge(list2.ToArray(), preserveChanges: true, MissingSchemaAction.Add);
+					destinationDataSet.Merge(partlyMergedRows.ToArray(), preserveChanges: true, MissingSchemaAction.Add);
 				}
 				destinationDataSet.EnforceConstraints = enforceConstraints;
 			}
@@ -1773,37 +1773,37 @@ namespace TelveTro.Common
 				// Rows are sorted on all columns so equal rows lie next to each other and one pass
 				// comparing each row with the last kept one finds duplicates.
 				DataRow[] array = table.Select(string.Empty, GetAscendingSortSpecification(table.Columns), DataViewRowState.CurrentRows);
-				int num = array.Length;
-				if (num == 0)
+				int rowCount = array.Length;
+				if (rowCount == 0)
 				{
 					return;
 				}
 				int count = table.Columns.Count;
 				object[] instance = new object[count];
-				object[] array2 = new object[count];
+				object[] rowValues = new object[count];
 				for (int i = 0; i < count; i++)
 				{
 					instance[i] = array[0][i];
 				}
-				for (int j = 1; j < num; j++)
+				for (int j = 1; j < rowCount; j++)
 				{
 					DataRow dataRow = array[j];
 					for (int k = 0; k < count; k++)
 					{
-						array2[k] = dataRow[k];
+						rowValues[k] = dataRow[k];
 					}
-					bool flag = true;
-					for (int l = 0; l < count && flag; l++)
+					bool isDuplicate = true;
+					for (int l = 0; l < count && isDuplicate; l++)
 					{
-						flag = ColumnValuesEqual(array2[l], instance[l]);
+						isDuplicate = ColumnValuesEqual(rowValues[l], instance[l]);
 					}
-					if (!flag)
+					if (!isDuplicate)
 					{
 						// Buffers are swapped rather than copied, so the just-read row becomes the
 						// new reference for comparison.
-						object[] array3 = instance;
-						instance = array2;
-						array2 = array3;
+						object[] previousInstance = instance;
+						instance = rowValues;
+						rowValues = previousInstance;
 					}
 					else
 					{
@@ -1863,9 +1863,9 @@ namespace TelveTro.Common
 						}
 						else if (row.RowState != DataRowState.Deleted)
 						{
-							DataRow dataRow2 = dataTable.NewRow();
-							dataRow2.ItemArray = row.ItemArray;
-							dataTable.Rows.Add(dataRow2);
+							DataRow newRow = dataTable.NewRow();
+							newRow.ItemArray = row.ItemArray;
+							dataTable.Rows.Add(newRow);
 						}
 					}
 				}
