@@ -573,11 +573,11 @@ namespace TelveTro.Common.Collections
                 if (str.Length == 0) throw new ReaderErrorException("Expected a token.");
                 if (IsPotentialNumber(str))
                 {
-                    object num = ParseNumericToken(str);
+                    object number = ParseNumericToken(str);
                     // A token that looks numeric but parses as no type is an error rather than
                     // falling back to a symbol.
-                    if (num == null) throw new ReaderErrorException("Invalid potential numeric token encountered: " + str);
-                    return num;
+                    if (number == null) throw new ReaderErrorException("Invalid potential numeric token encountered: " + str);
+                    return number;
                 }
             }
 
