@@ -124,10 +124,10 @@ namespace TelveTro.Practice.Reports.CustomLayout
         private void LayoutUpdate_2014_1_0_22_ForeachTextBox(TextBox textBox)
         {
             string textBoxFormula = textBox.Tag as string;
-            bool flag = StringOrdinal.StartsWith(textBoxFormula, "[Activity Rate Description Or Fixed Rate(");
+            bool isActivityRateFormula = StringOrdinal.StartsWith(textBoxFormula, "[Activity Rate Description Or Fixed Rate(");
             // Only formulas starting with one of the two combined prefixes are split. The prefix
             // test is ordinal, so a different case does not match.
-            if (!(flag || StringOrdinal.StartsWith(textBoxFormula, "[Sheet Entry Rate Description Or Expense Rate(")))
+            if (!(isActivityRateFormula || StringOrdinal.StartsWith(textBoxFormula, "[Sheet Entry Rate Description Or Expense Rate(")))
             {
                 return;
             }
@@ -139,7 +139,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
             if (variableParameters.Count == 1)
             {
                 string dataSetName = variableParameters[0].StringRepresentation;
-                if (flag)
+                if (isActivityRateFormula)
                 {
                     // The companion box is named after the source box plus "Desc". The number part
                     // uses four decimals and the description part has no format.
