@@ -154,18 +154,18 @@ namespace TelveTro.Practice.Reports.PrintScreen {
         }
 
         private void SetDropHighlightNode(UltraTreeNode node, DropLinePositions dropLinePosition) {
-            bool flag = false;
+            bool dropHighlightChanged = false;
             if (this._dropHighlightNode == null) {
-                flag = node != null;
+                dropHighlightChanged = node != null;
             }
             else if (this._dropHighlightNode != node || this._dropLinePosition != dropLinePosition) {
-                flag = true;
+                dropHighlightChanged = true;
             }
             this._dropHighlightNode = node;
             this._dropLinePosition = dropLinePosition;
             // The tree is repainted only when the target node or position actually changes, which
             // avoids a repaint on every mouse move.
-            if (flag) {
+            if (dropHighlightChanged) {
                 this._ultraTree.Invalidate();
             }
         }
