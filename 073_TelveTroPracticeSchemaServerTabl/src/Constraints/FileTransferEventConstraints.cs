@@ -92,9 +92,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                            var data = context.DataService.QueryTable(expr);
                            // One recorded event is created per recipient row returned by the
                            // notification query.
-                           foreach (DataRow row2 in data.Rows)
+                           foreach (DataRow recipientRow in data.Rows)
                            {
-                              var toType = (ContactType?)row2.Field<int?>(Fields.ContactTypeKey.Name);
+                              var toType = (ContactType?)recipientRow.Field<int?>(Fields.ContactTypeKey.Name);
                               // A row with a contact type uses the "with client" resource, which
                               // takes two extra format values. A null contact type falls back to
                               // the three-value form.
@@ -104,9 +104,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                                     ResourceString = "Notification_FileTransfer_FilesReadyWithClient",
                                     Values = new object[]
                                     {
-                                       row2[Fields.Subject.Name], row2.Field<string>("staff__description"), 
-                                       row2[Fields.FileAs.Name], EnumLanguageResolver.GetInstance(toType.Value), 
-                                       row2.Field<string>("of_contact__description")
+                                       recipientRow[Fields.Subject.Name], recipientRow.Field<string>("staff__description"), 
+                                       recipientRow[Fields.FileAs.Name], EnumLanguageResolver.GetInstance(toType.Value), 
+                                       recipientRow.Field<string>("of_contact__description")
                                     }
                                  }
                                  : new RecordedEventDetailsInfo
@@ -114,14 +114,14 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                                     ResourceString = "Notification_FileTransfer_FilesReady",
                                     Values = new object[]
                                     {
-                                       row2[Fields.Subject.Name], row2.Field<string>("staff__description"), 
-                                       row2[Fields.FileAs.Name]
+                                       recipientRow[Fields.Subject.Name], recipientRow.Field<string>("staff__description"), 
+                                       recipientRow[Fields.FileAs.Name]
                                     }
                                  };
-                              int? clientKey = row2.Field<int?>(Fields.ClientKey.Name);
+                              int? clientKey = recipientRow.Field<int?>(Fields.ClientKey.Name);
                               RecordedEvent.CreateRecordedEventData2(mon, mevt.Field<int>(MonitoredEventEntity.MonitoredEventKey.ColumnName), 
                                  stmc.RecordedEvents, clientKey??0, 
-                                 1, row2, null, context.DataService, null, info);
+                                 1, recipientRow, null, context.DataService, null, info);
                            }
                         }
                         break;
@@ -161,10 +161,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
                                  rw.Field<string>("staff__description"), rw[Fields.FileAs.Name]
                               }
                            };
-                        var clientKey2 = rw.Field<int?>(Fields.ClientKey.Name);
+                        var completionClientKey = rw.Field<int?>(Fields.ClientKey.Name);
                         var newEvts = RecordedEvent.CreateRecordedEventData2(stmc.MonitoredEvents, 
                            mevtc.Field<int>(MonitoredEventEntity.MonitoredEventKey.ColumnName), 
-                           stmc.RecordedEvents, clientKey2??0, 1, rw, null, context.DataService, null, ir);
+                           stmc.RecordedEvents, completionClientKey??0, 1, rw, null, context.DataService, null, ir);
                         foreach (DataRow er in newEvts)
                         {
                            // Only the first recorded event row returned gets the transfer key,
