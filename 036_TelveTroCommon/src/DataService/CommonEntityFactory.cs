@@ -42,14 +42,14 @@ namespace TelveTro.Common.DataService {
                     ent = CreateBusinessEntity(type);
                 } catch (Exception exc) {
                     // Get the inner-most exception message
-                    var exc2 = exc;
+                    var innermostException = exc;
                     // The innermost exception is reported, because reflection wraps an exception
                     // thrown by the property getter.
-                    while (exc2.InnerException != null) {
-                        exc2 = exc2.InnerException;
+                    while (innermostException.InnerException != null) {
+                        innermostException = innermostException.InnerException;
                     }
                     errors.AppendLine();
-                    errors.AppendFormat("Couldn't create business entity for {0}: {1}", type.FullName, exc2.Message);
+                    errors.AppendFormat("Couldn't create business entity for {0}: {1}", type.FullName, innermostException.Message);
                     continue;
                 }
                 IEntity existing;

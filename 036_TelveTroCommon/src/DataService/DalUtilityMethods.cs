@@ -545,7 +545,7 @@ namespace TelveTro.Common.DataService
         private static void DetermineIfConstraintsAreViolated(DataRelation dr, StringBuilder results)
         {
             // loop through child table for rows and make sure the parent rows exist...
-            foreach (DataRow dr1 in dr.ChildTable.Rows)
+            foreach (DataRow childRow in dr.ChildTable.Rows)
             {
                 var select = new StringBuilder();
                 bool nullValues = true;
@@ -554,12 +554,12 @@ namespace TelveTro.Common.DataService
                 {
                     // A row is skipped only when every relation column is null. A partly null key
                     // is still looked up.
-                    if (dr1[dc.ColumnName] != null && dr1[dc.ColumnName] != DBNull.Value)
+                    if (childRow[dc.ColumnName] != null && childRow[dc.ColumnName] != DBNull.Value)
                     {
                         nullValues = false;
                     }
 
-                    select.AppendFormat("{0} = {1} AND ", dr.ParentColumns[dcCounter++], DataSetExpressionFormatter.FormatItem(dr1[dc.ColumnName]));
+                    select.AppendFormat("{0} = {1} AND ", dr.ParentColumns[dcCounter++], DataSetExpressionFormatter.FormatItem(childRow[dc.ColumnName]));
                 }
                 if (nullValues)
                 {
@@ -579,18 +579,18 @@ namespace TelveTro.Common.DataService
             }
 
             // loop through parent table for rows and make sure the child rows exist...
-            foreach (DataRow dr1 in dr.ParentTable.Rows)
+            foreach (DataRow parentRow in dr.ParentTable.Rows)
             {
                 var select = new StringBuilder();
                 bool nullValues = true;
                 int dcCounter = 0;
                 foreach (DataColumn dc in dr.ParentColumns)
                 {
-                    if (dr1[dc.ColumnName] != null && dr1[dc.ColumnName] != DBNull.Value)
+                    if (parentRow[dc.ColumnName] != null && parentRow[dc.ColumnName] != DBNull.Value)
                     {
                         nullValues = false;
                     }
-                    select.AppendFormat("{0} = {1} AND ", dr.ChildColumns[dcCounter++], DataSetExpressionFormatter.FormatItem(dr1[dc.ColumnName]));
+                    select.AppendFormat("{0} = {1} AND ", dr.ChildColumns[dcCounter++], DataSetExpressionFormatter.FormatItem(parentRow[dc.ColumnName]));
                 }
                 if (nullValues)
                 {
@@ -943,7 +943,7 @@ namespace TelveTro.Common.DataService
                 }
             }
 
-            DataRow dr1 = tbl.NewRow();
+            DataRow newRow = tbl.NewRow();
 
             // set the key field values and default all other columns
             foreach (DataColumn dc in tbl.Columns)
@@ -959,26 +959,26 @@ namespace TelveTro.Common.DataService
                         // value.
                         if (keyFieldValues[dc.ColumnName] == null || keyFieldValues[dc.ColumnName] == DBNull.Value)
                         {
-                            keyFieldValues[dc.ColumnName] = dr1[dc.ColumnName];
+                            keyFieldValues[dc.ColumnName] = newRow[dc.ColumnName];
                         }
                     }
-                    dr1[dc.ColumnName] = keyFieldValues[dc.ColumnName];
+                    newRow[dc.ColumnName] = keyFieldValues[dc.ColumnName];
                 }
                 else if (icds != null && IsPrimaryKeyForTable(tbl, dc))
                 {
                     // Add throws if the column name is already present, but that branch is only
                     // reached when it is absent, so each key column name is generated once per
                     // operation.
-                    keyFieldValues.Add(dc.ColumnName, DetermineNewDefaultValue(icds, dr1, dc));
-                    dr1[dc.ColumnName] = keyFieldValues[dc.ColumnName];
+                    keyFieldValues.Add(dc.ColumnName, DetermineNewDefaultValue(icds, newRow, dc));
+                    newRow[dc.ColumnName] = keyFieldValues[dc.ColumnName];
                 }
                 else
                 {
-                    DefaultFieldValue(dc, dr1);
+                    DefaultFieldValue(dc, newRow);
                 }
             }
-            tbl.Rows.Add(dr1);
-            return dr1;
+            tbl.Rows.Add(newRow);
+            return newRow;
         }
 
         private static bool IsPrimaryKeyForTable(DataTable tbl, DataColumn dc)

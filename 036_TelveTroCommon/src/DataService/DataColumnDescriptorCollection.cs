@@ -68,17 +68,17 @@ namespace TelveTro.Common.DataService
 
                 if (l > d)
                 {
-                    foreach (DataColumnDescriptor d1 in this)
+                    foreach (DataColumnDescriptor descriptor in this)
                     {
-                        string columnName1 = d1.ColumnName;
+                        string listedColumnName = descriptor.ColumnName;
 
-                        if (_columnNameToDescriptor.ContainsKey(columnName1))
+                        if (_columnNameToDescriptor.ContainsKey(listedColumnName))
                         {
-                            msg += StringFormatter.Format("{0} : Match Found", columnName1);
+                            msg += StringFormatter.Format("{0} : Match Found", listedColumnName);
                         }
                         else
                         {
-                            msg += StringFormatter.Format("{0} : Match Not Found", columnName1);
+                            msg += StringFormatter.Format("{0} : Match Not Found", listedColumnName);
                         }
                     }
                 }

@@ -80,17 +80,17 @@ namespace TelveTro.Common.Schema
 			string[] items = new string[5];
 			int hold = 0;
 			int count = 0;
-			string str1 = tableName;
+			string pascalName = tableName;
 			for (int i = 0; i < tableName.Length; i++)
 			{
 				if (Char.IsUpper(tableName, i) && i != hold)
 				{
-					items[count] = str1.Substring(hold, i - hold);
+					items[count] = pascalName.Substring(hold, i - hold);
 					hold = i;
 					count++;
 				}
 			}
-			items[count] = str1.Substring(hold, tableName.Length - hold);
+			items[count] = pascalName.Substring(hold, tableName.Length - hold);
 			tableName = "";
 			for (int z = 0; z <= count; z++)
 			{
@@ -212,20 +212,20 @@ namespace TelveTro.Common.Schema
 						dataSet.Filter.Select(
 						expression, "", DataViewRowState.Added))
 					{
-						foreach (DataRow r2 in
+						foreach (DataRow savedRow in
 							changes.Tables["Filter"].Rows)
 						{
-							if (r.Description.Equals(r2["Description"]))
+							if (r.Description.Equals(savedRow["Description"]))
 							{
 								int filterTypeID = r.FilterTypeID;
-								if (filterTypeID.Equals(r2["FilterTypeID"]))
+								if (filterTypeID.Equals(savedRow["FilterTypeID"]))
 								{
 									DataColumn c = r.Table.Columns["FilterID"];
 									bool isReadOnly = c.ReadOnly;
 									// FilterID may be read-only, so the flag is lifted for the
 									// copy and then put back.
 									c.ReadOnly = false;
-									r["FilterID"] = r2["FilterID"];
+									r["FilterID"] = savedRow["FilterID"];
 									c.ReadOnly = isReadOnly;
 								}
 							}
