@@ -118,32 +118,32 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		{
 			IDataService currentDataService = ServiceManager.CurrentDataService;
 			DataRow attachmentRow = this._model.AttachmentRow;
-			byte[] array = this.QueryAttachmentContent(currentDataService, attachmentRow.Field<int>(AttachmentEntity.AttachmentContentKey));
-			if (array == null)
+			byte[] attachmentContentData = this.QueryAttachmentContent(currentDataService, attachmentRow.Field<int>(AttachmentEntity.AttachmentContentKey));
+			if (attachmentContentData == null)
 			{
 				return;
 			}
-			string text = this.GenerateAttachmentFileName(attachmentRow);
-			string text2 = Path.GetExtension(text);
-			if (string.IsNullOrEmpty(text2))
+			string fileName = this.GenerateAttachmentFileName(attachmentRow);
+			string fileExtension = Path.GetExtension(fileName);
+			if (string.IsNullOrEmpty(fileExtension))
 			{
 				MessageBox.Show(this._parentForm, StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_GFRPrintFailure_InvalidFileType, new string[]
 				{
-					text,
+					fileName,
 					BrandManager.GetString("GoFileRoom", Formatter.CurrentUICulture)
 				}), BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
 			// Drops the leading dot, so ".pdf" is passed on as "pdf". An empty extension was
 			// rejected above, so Substring(1) always has a dot to remove.
-			text2 = text2.Substring(1);
-			string text3 = Path.GetFileNameWithoutExtension(text);
+			fileExtension = fileExtension.Substring(1);
+			string fileNameWithoutExtension = Path.GetFileNameWithoutExtension(fileName);
 			IGoFileRoomSession goFileRoomSession = Utilities.CreateAuthenticatedSession(this._parentForm, null, null);
-			string text4 = currentDataService.QueryScalar(Entities.Firm.DropAllBut(new FieldReference[]
+			string gofileroomConfiguration = currentDataService.QueryScalar(Entities.Firm.DropAllBut(new FieldReference[]
 			{
 				Fields.GofileroomConfiguration
 			})) as string;
-			if (string.IsNullOrEmpty(text4))
+			if (string.IsNullOrEmpty(gofileroomConfiguration))
 			{
 				MessageBox.Show(this._parentForm, StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_GFRPrintFailure_IndexMappingNotSet, new string[]
 				{
@@ -151,22 +151,22 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				}), BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
-			string text5 = null;
+			string reportsMappingXml = null;
 			string xml = null;
-			bool flag = false;
+			bool alwaysDisplayGfrDialogForReports = false;
 			// The stored configuration holds the mapping XML; only the xml output is used here,
 			// and the first and third outputs are ignored.
-			Utilities.UnpackMappingXml(text4, out text5, out xml, out flag);
+			Utilities.UnpackMappingXml(gofileroomConfiguration, out reportsMappingXml, out xml, out alwaysDisplayGfrDialogForReports);
 			DataSet dataSet = new DataSet
 			{
 				Locale = CultureInfo.InvariantCulture
 			};
 			dataSet.ReadXml(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
 			DataTable table = dataSet.Tables["Mapping"];
-			// The drawer comes from the mapping data, but the print form may change it, so text6
+			// The drawer comes from the mapping data, but the print form may change it, so drawerId
 			// is read back from the form after the dialog before it is used for the link.
-			string text6 = Utilities.GetDrawerInfo(dataSet.Tables[Strings.DrawerTable._TableName]).Key;
-			if (string.IsNullOrEmpty(text6))
+			string drawerId = Utilities.GetDrawerInfo(dataSet.Tables[Strings.DrawerTable._TableName]).Key;
+			if (string.IsNullOrEmpty(drawerId))
 			{
 				Logger.Warning("Could not read drawer from index mapping data.");
 				MessageBox.Show(this._parentForm, StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_GFRPrintFailure_InvalidIndexMapping, new string[]
@@ -175,23 +175,23 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				}), BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
-			IEnumerable<IndexMapping> indexesAndValues = new List<IndexMapping>(Utilities.GetResolvedIndexValues(currentDataService, goFileRoomSession, table, this._model.ClientKEY, DateTime.Today, text3, text6));
+			IEnumerable<IndexMapping> indexesAndValues = new List<IndexMapping>(Utilities.GetResolvedIndexValues(currentDataService, goFileRoomSession, table, this._model.ClientKEY, DateTime.Today, fileNameWithoutExtension, drawerId));
 			using (GoFileRoomPrintForm goFileRoomPrintForm = new GoFileRoomPrintForm())
 			{
 				goFileRoomPrintForm.StartPosition = FormStartPosition.CenterParent;
-				goFileRoomPrintForm.DrawerId = text6;
-				goFileRoomPrintForm.FileBytes = array;
-				goFileRoomPrintForm.FileExtension = text2;
+				goFileRoomPrintForm.DrawerId = drawerId;
+				goFileRoomPrintForm.FileBytes = attachmentContentData;
+				goFileRoomPrintForm.FileExtension = fileExtension;
 				goFileRoomPrintForm.IndexesAndValues = indexesAndValues;
 				goFileRoomPrintForm.ShowDialog(this._parentForm);
 				string documentId = goFileRoomPrintForm.DocumentId;
-				text6 = goFileRoomPrintForm.DrawerId;
+				drawerId = goFileRoomPrintForm.DrawerId;
 				// An empty document id is taken as cancelled or failed: no action and no link are
 				// recorded, but listeners are still notified below.
 				if (!string.IsNullOrEmpty(documentId))
 				{
 					this._model.AttachmentUserAction = DisconnectedExportSheetEntry.AttachmentAction.SaveToGoFileRoom;
-					this.CreateLinkToGoFileRoom(currentDataService, text3, text6, documentId);
+					this.CreateLinkToGoFileRoom(currentDataService, fileNameWithoutExtension, drawerId, documentId);
 				}
 			}
 			this.OnAttachmentActionChanged();
@@ -408,21 +408,21 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			{
 				Logger.Info(ex);
 			}
-			catch (UnauthorizedAccessException ex5)
+			catch (UnauthorizedAccessException ex)
 			{
-				Logger.Info(ex5);
+				Logger.Info(ex);
 			}
-			catch (DirectoryNotFoundException ex2)
+			catch (DirectoryNotFoundException ex)
 			{
-				Logger.Info(ex2);
+				Logger.Info(ex);
 			}
-			catch (NotSupportedException ex3)
+			catch (NotSupportedException ex)
 			{
-				Logger.Info(ex3);
+				Logger.Info(ex);
 			}
-			catch (IOException ex4)
+			catch (IOException ex)
 			{
-				Logger.Info(ex4);
+				Logger.Info(ex);
 			}
 			return false;
 		}
@@ -445,17 +445,17 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		private void _viewAttachmentMenuItem_Click(object sender, EventArgs e)
 		{
 			DataRow attachmentRow = this._model.AttachmentRow;
-			byte[] array = this.QueryAttachmentContent(ServiceManager.CurrentDataService, attachmentRow.Field<int>(AttachmentEntity.AttachmentContentKey));
-			if (array == null)
+			byte[] attachmentContentData = this.QueryAttachmentContent(ServiceManager.CurrentDataService, attachmentRow.Field<int>(AttachmentEntity.AttachmentContentKey));
+			if (attachmentContentData == null)
 			{
 				return;
 			}
-			string text = this.GenerateAttachmentFileName(attachmentRow);
+			string fileName = this.GenerateAttachmentFileName(attachmentRow);
 			// Extensions outside the safe list still open, but only after the user confirms.
 			// CheckFileExtension upper-cases the extension, so ".pdf" matches ".PDF".
-			if (!IntegrationImportAttachmentContextMenu.CheckFileExtension(text, this._safeExtensions) && MessageBox.Show(this._parentForm, StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_ViewAttachmentForUnapprovedFileTypeDialog, new string[]
+			if (!IntegrationImportAttachmentContextMenu.CheckFileExtension(fileName, this._safeExtensions) && MessageBox.Show(this._parentForm, StringFormatter.Format(TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_ViewAttachmentForUnapprovedFileTypeDialog, new string[]
 			{
-				text
+				fileName
 			}), BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
 			{
 				return;
@@ -464,10 +464,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			// Only the file-name part of the generated name is kept, so the temporary copy always
 			// lands in the temporary folder itself whatever separators the attachment name
 			// carries.
-			string text2 = Path.Combine(folderPath, Path.GetFileName(text));
+			string filePath = Path.Combine(folderPath, Path.GetFileName(fileName));
 			// The containment check runs before the write; a combined path that resolves outside
 			// the temporary folder is reported as a save error and nothing is written or launched.
-			if (!IntegrationImportAttachmentContextMenu.IsDirectlyInFolder(folderPath, text2) || !IntegrationImportAttachmentContextMenu.TryWriteFile(text2, array))
+			if (!IntegrationImportAttachmentContextMenu.IsDirectlyInFolder(folderPath, filePath) || !IntegrationImportAttachmentContextMenu.TryWriteFile(filePath, attachmentContentData))
 			{
 				MessageBox.Show(this._parentForm, TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_ViewAttachmentErrorSavingFile, BrandManager.GetProductName(Formatter.CurrentUICulture));
 				return;
@@ -476,22 +476,22 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			{
 				// The existence check protects against the file having been removed between the
 				// write and the launch; launch failures are logged and the user is not told.
-				if (File.Exists(text2))
+				if (File.Exists(filePath))
 				{
-					Process.Start(text2);
+					Process.Start(filePath);
 				}
 			}
 			catch (Win32Exception ex)
 			{
 				Logger.Info(ex);
 			}
-			catch (FileNotFoundException ex2)
+			catch (FileNotFoundException ex)
 			{
-				Logger.Info(ex2);
+				Logger.Info(ex);
 			}
-			catch (ObjectDisposedException ex3)
+			catch (ObjectDisposedException ex)
 			{
-				Logger.Info(ex3);
+				Logger.Info(ex);
 			}
 		}
 		/// <summary>
@@ -520,12 +520,12 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			});
 			// Any result that is not a byte array, including a missing row, is treated as no
 			// content. The user is told here, so callers just return on null.
-			byte[] array = dataService.QueryScalar(expression) as byte[];
-			if (array == null)
+			byte[] attachmentContentData = dataService.QueryScalar(expression) as byte[];
+			if (attachmentContentData == null)
 			{
 				MessageBox.Show(this._parentForm, TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_AttachmentDoesNotExistError, BrandManager.GetProductName(Formatter.CurrentUICulture), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			}
-			return array;
+			return attachmentContentData;
 		}
 		private void OnAttachmentActionChanged()
 		{
@@ -542,12 +542,12 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		/// </summary>
 		private string GenerateAttachmentFileName(DataRow attachmentRow)
 		{
-			string text = attachmentRow.Field<string>(AttachmentEntity.AttachmentName);
-			if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(this._model.ClientID) || string.IsNullOrEmpty(this._model.ActivityDescription) || !this._model.EntryDate.HasValue)
+			string attachmentName = attachmentRow.Field<string>(AttachmentEntity.AttachmentName);
+			if (string.IsNullOrEmpty(attachmentName) || string.IsNullOrEmpty(this._model.ClientID) || string.IsNullOrEmpty(this._model.ActivityDescription) || !this._model.EntryDate.HasValue)
 			{
-				return text;
+				return attachmentName;
 			}
-			string text2 = Path.GetExtension(text) ?? string.Empty;
+			string extension = Path.GetExtension(attachmentName) ?? string.Empty;
 			// Example: "ACME Audit 2020-03-05 Call notes" with ".pdf" gives "ACME Audit 2020-03-05
 			// Call notes.pdf". The date uses the invariant culture so the name does not change
 			// with locale.
@@ -561,7 +561,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			DirectoryTools.RemoveInvalidFileNameCharacters(stringBuilder);
 			// The base name is cut to 160 minus the extension length, so the whole name stays
 			// within 160 characters; with ".jpeg" the base name keeps at most 155.
-			return StringTools.Truncate(stringBuilder.ToString().Trim(), 160 - text2.Length) + text2;
+			return StringTools.Truncate(stringBuilder.ToString().Trim(), 160 - extension.Length) + extension;
 		}
 		private void InitializeComponent()
 		{
