@@ -137,8 +137,8 @@ namespace TelveTro.Common.SchemaUpdateTools
             // Every build from BranchVersion's build + 1 through CorrectVersion gets an empty
             // slot. BranchVersion has Build -1, so for lastVersion 3.2.4 the slots are 3.2.0
             // through 3.2.4.
-            for (Version num1 = IncrementSchemaVersion(BranchVersion); num1 <= CorrectVersion; num1 = IncrementSchemaVersion(num1))
-				_updateSteps.Add(num1, new SchemaUpdateStep());
+            for (Version stepVersion = IncrementSchemaVersion(BranchVersion); stepVersion <= CorrectVersion; stepVersion = IncrementSchemaVersion(stepVersion))
+				_updateSteps.Add(stepVersion, new SchemaUpdateStep());
 
 			foreach (string manifestResourceName in _resourceAssembly.GetManifestResourceNames())
             {
@@ -225,29 +225,29 @@ namespace TelveTro.Common.SchemaUpdateTools
         private static void SetBranchVersion(Version version, IList<Version> versions)
         {
             Version targetVersion = ToBranchVersion(version);
-            int num1 = 0;
-            foreach (Version version1 in versions)
+            int insertIndex = 0;
+            foreach (Version listedVersion in versions)
             {
                 // Stops at the first entry whose branch is the same as or older than the target
-                // branch; num1 then indexes where the target belongs.
-                if (targetVersion >= ToBranchVersion(version1))
+                // branch; insertIndex then indexes where the target belongs.
+                if (targetVersion >= ToBranchVersion(listedVersion))
                     break;
-                num1 = checked(num1 + 1);
+                insertIndex = checked(insertIndex + 1);
             }
-            if (num1 >= versions.Count)
+            if (insertIndex >= versions.Count)
             {
                 versions.Add(version);
             }
             else
             {
-                if (targetVersion > ToBranchVersion(versions[num1]))
-                    versions.Insert(num1, version);
+                if (targetVersion > ToBranchVersion(versions[insertIndex]))
+                    versions.Insert(insertIndex, version);
                 else
                 {
                     // Within the same branch the entry only moves forward, never back.
-                    if (!(version > versions[num1]))
+                    if (!(version > versions[insertIndex]))
                         return;
-                    versions[num1] = version;
+                    versions[insertIndex] = version;
                 }
             }
         }

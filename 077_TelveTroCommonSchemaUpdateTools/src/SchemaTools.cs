@@ -73,10 +73,10 @@ namespace TelveTro.Common.SchemaUpdateTools {
 			catch (InvalidOperationException ex) {
 				// ExecuteBatchCommand wraps database errors in InvalidOperationException, so the
 				// SqlException is the inner one.
-				SqlException ex2 = ex.InnerException as SqlException;
-				if (ex2 != null
-					&& ex2.Number == 15247
-					&& string.Equals(ex2.Procedure, "sp_updatestats", StringComparison.Ordinal)) {
+				SqlException sqlException = ex.InnerException as SqlException;
+				if (sqlException != null
+					&& sqlException.Number == 15247
+					&& string.Equals(sqlException.Procedure, "sp_updatestats", StringComparison.Ordinal)) {
 					// Only error 15247 from sp_updatestats counts as a soft failure; every other
 					// error is rethrown.
 					return false;
