@@ -555,45 +555,45 @@ namespace TelveTro.Practice.Core.Facade
 
 		private static string GetSecurityGroupPrivilegeData(DataRow row, bool hasPrintReportsRole)
 		{
-			string privilegeData1 = row.Field<string>(SecurityGroupEntity.PrivilegeData);
-			if (string.IsNullOrEmpty(privilegeData1))
+			string privilegeData = row.Field<string>(SecurityGroupEntity.PrivilegeData);
+			if (string.IsNullOrEmpty(privilegeData))
 			{
-				privilegeData1 = new Privileges(false).ToString();
+				privilegeData = new Privileges(false).ToString();
 			}
-			byte[] bytes = Encoding.UTF8.GetBytes(privilegeData1);
-			byte num = 48;
+			byte[] bytes = Encoding.UTF8.GetBytes(privilegeData);
+			byte printReportsByte = 48;
 			if (hasPrintReportsRole)
-				num = 49;
+				printReportsByte = 49;
 			// Position PrintReportsPrivilegeKey (50) of the security-group string is always
 			// overwritten here. It becomes '1' (byte 49) when any report flag is set and '0' (byte
 			// 48) otherwise, so the stored value at that position is ignored on read. This assumes
 			// one byte per flag, which holds while the string is ASCII '0'/'1' characters.
-			bytes[PrintReportsPrivilegeKey] = num;
+			bytes[PrintReportsPrivilegeKey] = printReportsByte;
 			return Encoding.UTF8.GetString(bytes);
 		}
 
 		private string GetReportDefinitionSecurityGroupPrivilegeData(DataRow row)
 		{
-			string str;
+			string reportPrivilegeData;
 			// The report section length comes from the last privilege row's key. It relies on the
 			// generated report rows being added last in LoadReportSecurity, with the highest key.
 			// For example, a last key of 230 with Precision 200 gives 31 flags.
 			int lastPrivilegeKey =
 				(int) PrivilegeTable.Rows[PrivilegeTable.Rows.Count - 1][PrivilegeEntity.PrivilegeKey];
-			int num1 =
+			int reportFlagCount =
 				1 + lastPrivilegeKey - SecurityGroupEntity.PrivilegeData.Precision;
-			if (num1 < 0)
-				num1 = 0;
+			if (reportFlagCount < 0)
+				reportFlagCount = 0;
 			// Administrator groups are shown with every report granted, whatever rows are stored.
 			// SetReportDefinitionSecurityGroupPrivilegeData skips them for the same reason.
 			if (_securityGroup.IsAdministratorSecurityGroup(row))
 			{
-				str = "".PadRight(num1, '1');
+				reportPrivilegeData = "".PadRight(reportFlagCount, '1');
 			}
 			else
 			{
-				str = "".PadRight(num1, '0');
-				byte[] bytes = Encoding.UTF8.GetBytes(str);
+				reportPrivilegeData = "".PadRight(reportFlagCount, '0');
+				byte[] bytes = Encoding.UTF8.GetBytes(reportPrivilegeData);
 				foreach (DataRow reportDefinitionSecurityGroupRow in
 					_reportDefinitionsSecurityGroupTable.Rows)
 				{
@@ -631,9 +631,9 @@ namespace TelveTro.Practice.Core.Facade
 						}
 					}
 				}
-				str = Encoding.UTF8.GetString(bytes);
+				reportPrivilegeData = Encoding.UTF8.GetString(bytes);
 			}
-			return str;
+			return reportPrivilegeData;
 		}
 
 		private static void SetSecurityGroupPrivilegeData(DataRow row, string privilegeData)
