@@ -381,7 +381,7 @@ namespace TelveTro.Practice.Core.Facade
 
             // The "from now" point uses TrainingDateOverride, so a training clock shifts which
             // future entries count.
-            DateTime undefinedDate = TrainingDateOverride.Instance.Now.ToUniversalTime();
+            DateTime nowUtc = TrainingDateOverride.Instance.Now.ToUniversalTime();
 
             // Get the remaining hours as stated on the schedule item. Subtract the remaining hours from it because the remaining hours have not yet been updated.
             Expression remainingHours = Entities.ScheduleItem
@@ -397,7 +397,7 @@ namespace TelveTro.Practice.Core.Facade
                                                              {
                                                                  new TableQuery("Schedule_Item",
                                                                                 remainingHours
-                                                                                    .LeftJoin(Entities.ScheduleEntryWithinRange(undefinedDate, new DateTimeRange(undefinedDate, DateTime.MaxValue.ToUniversalTime()))
+                                                                                    .LeftJoin(Entities.ScheduleEntryWithinRange(nowUtc, new DateTimeRange(nowUtc, DateTime.MaxValue.ToUniversalTime()))
                                                                                                       .Restrict(scheduleEntryKeyExclusionExpression)
                                                                                                       .SummarizeBy(new[]
                                                                                                                    {
@@ -848,7 +848,7 @@ namespace TelveTro.Practice.Core.Facade
         {
             // These temporary names hold the phone-call and benefit status texts. They are dropped
             // once they are folded into the tracking description.
-            var tools = new FieldReference("scheduled_phone_call_status__description");
+            var phoneCallReference = new FieldReference("scheduled_phone_call_status__description");
             var benefitReference = new FieldReference("scheduled_benefit_status__description");
             var sortable = new FieldReference(Fields.ClientId.Name + "_sortable");
 
@@ -856,13 +856,13 @@ namespace TelveTro.Practice.Core.Facade
                 topTable.DropAllBut(topTableColumnsToKeep).Join(
                     Entities.ScheduleItemType.DropAllBut(Fields.ScheduleItemTypeKey, Fields.Description).Rename(Fields.Description, new FieldReference("schedule_item_type_description")),
                     Fields.ScheduleItemTypeKey).LeftJoin(Entities.TrackingDescription.DropAllBut(Fields.Description, Fields.TrackingDescriptionKey).Rename(Fields.Description, Fields.TrackingDescriptionDescription), Fields.TrackingDescriptionKey).LeftJoin(
-                        Entities.ScheduledPhoneCallStatus.Rename(Fields.Description, tools),
+                        Entities.ScheduledPhoneCallStatus.Rename(Fields.Description, phoneCallReference),
                         Fields.ScheduledPhoneCallStatusKey).LeftJoin(Entities.ScheduledBenefitStatus.Rename(
                             Fields.Description, benefitReference), Fields.ScheduledBenefitStatusKey).Redefine(
                                 Fields.TrackingDescriptionDescription,
                                 Expression.Case(
                                     Fields.ScheduleItemTypeKey.In(Enumerations.ScheduleItemType.Meeting, Enumerations.ScheduleItemType.EducationCourse), FacadeStrings.ManageStaff_MeetingAndEducationCourse_TrackingItemDescription, Fields.ScheduleItemTypeKey == Enumerations.ScheduleItemType.Benefit, benefitReference,
-                                    Fields.ScheduleItemTypeKey == Enumerations.ScheduleItemType.PhoneCall, tools, true, Fields.TrackingDescriptionDescription)).Drop(tools, benefitReference).Join(
+                                    Fields.ScheduleItemTypeKey == Enumerations.ScheduleItemType.PhoneCall, phoneCallReference, true, Fields.TrackingDescriptionDescription)).Drop(phoneCallReference, benefitReference).Join(
                                         Entities.Priority.DropAllBut(Fields.PriorityKey, Fields.Sort, Fields.Description).Rename(Fields.Description, Fields.PriorityDescription), Fields.PriorityKey).LeftJoin(
                                             Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.Description, Fields.Complexity).Rename(Fields.Description, Fields.GalsaVelscription),
                                             Fields.ClientKey).LeftJoin(
