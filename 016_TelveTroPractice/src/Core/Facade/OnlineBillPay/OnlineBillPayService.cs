@@ -562,8 +562,8 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
                         FacadeStrings.OnlineBillPayService_ReceiveOnlinePayments_NoBytesError);
                 }
 
-                PODServiceReturn resultsException = PODServiceReturn.Create(onlinePaymentBytes, Formatter.CurrentUICulture);
-                switch (resultsException.Status.Code)
+                PODServiceReturn retrieveStatus = PODServiceReturn.Create(onlinePaymentBytes, Formatter.CurrentUICulture);
+                switch (retrieveStatus.Status.Code)
                 {
                     case 0:
                         //Open the zip file we just downloaded and stream out the contents.
@@ -1134,8 +1134,8 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
 
                 // Acknowledge the receival of the zipped file. Would not want it to clog the data-center.
 
-                var request2 = new transmissionReceivedRequest();
-                request2.Body = new transmissionReceivedRequestBody()
+                var receivedRequest = new transmissionReceivedRequest();
+                receivedRequest.Body = new transmissionReceivedRequestBody()
                 {
                     product = OnlineBillPayPODProductName,
                     firmId = _firmId,
@@ -1143,8 +1143,8 @@ namespace TelveTro.Practice.Core.Facade.OnlineBillPay
                     checksum = dcRes.Checksum
                 };
 
-                byte[] returnBytes2 = ch.transmissionReceived(request2).Body.@return;
-                PODServiceReturn receivedStatus = PODServiceReturn.Create(returnBytes2, Formatter.CurrentUICulture);
+                byte[] receivedReturnBytes = ch.transmissionReceived(receivedRequest).Body.@return;
+                PODServiceReturn receivedStatus = PODServiceReturn.Create(receivedReturnBytes, Formatter.CurrentUICulture);
 
                 if (receivedStatus.Status.Code != 0)
                 {
