@@ -110,8 +110,8 @@ namespace TelveTro.Practice.Core.Facade {
             // billed on more than one invoice.
             if (serviceSE.Tables[TableName.BillingDecision].Select(String.Format(Expw, "{0:@} = {1}", BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"])).Length > 1) {
               doNotDeleteCreditNoteReceipt = false;
-              foreach (DataRow row1 in serviceSE.Tables[TableName.BillingDecision].Select(String.Format(Expw, "{0:@} = {1}", BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"]), "update_date_utc ASC")) {
-                if ((int)row1["invoice_KEY"] == creditNoteKey) {
+              foreach (DataRow billingDecisionRow in serviceSE.Tables[TableName.BillingDecision].Select(String.Format(Expw, "{0:@} = {1}", BillingDecisionEntity.SheetEntryKeyColumnDescriptor, (int)deleteRow["sheet_entry_KEY"]), "update_date_utc ASC")) {
+                if ((int)billingDecisionRow["invoice_KEY"] == creditNoteKey) {
                   doNotDeleteCreditNoteReceipt = true;
                 }
               }

@@ -1027,60 +1027,60 @@ namespace TelveTro.Practice.Core.Facade
                 var submittal = ds.Tables["Ledger_Entry_Submittal"].Rows[0];
                 submittal[LedgerEntrySubmittalEntity.SubmittalStatusKey] = (int)statusForm.StatusSelected.Value;
                 submittal[LedgerEntrySubmittalEntity.Swipe] = 0;
-                DataRow result2 = null;
+                DataRow submittalResult = null;
                 var results = ds.Tables["Ledger_Entry_Submittal_Result"];
                 if (results.Rows.Count > 0)
                 {
-                    result2 = results.Rows[0];
+                    submittalResult = results.Rows[0];
                 }
 
                 // Going back to Requested drops any earlier result row, so the submittal looks as
                 // if it was never answered.
                 if (statusForm.StatusSelected == SubmittalStatus.Requested)
                 {
-                    if (result2 != null)
+                    if (submittalResult != null)
                     {
-                        result2.Delete();
+                        submittalResult.Delete();
                     }
                 }
                 else
                 {
                     bool newResultAdded = false;
-                    if (result2 == null)
+                    if (submittalResult == null)
                     {
-                        result2 = results.NewRow();
-                        result2["ledger_entry_KEY"] = ledgerEntryKey;
+                        submittalResult = results.NewRow();
+                        submittalResult["ledger_entry_KEY"] = ledgerEntryKey;
                         newResultAdded = true;
                     }
 
-                    result2[LedgerEntrySubmittalResultEntity.Errorcode] = "0";
-                    result2[LedgerEntrySubmittalResultEntity.Responsecode] = "";
-                    result2[LedgerEntrySubmittalResultEntity.Response] = "";
-                    result2[LedgerEntrySubmittalResultEntity.Approvalcode] = "";
-                    result2[LedgerEntrySubmittalResultEntity.Transactionid] = "";
-                    result2[LedgerEntrySubmittalResultEntity.TimedOut] = 0;
+                    submittalResult[LedgerEntrySubmittalResultEntity.Errorcode] = "0";
+                    submittalResult[LedgerEntrySubmittalResultEntity.Responsecode] = "";
+                    submittalResult[LedgerEntrySubmittalResultEntity.Response] = "";
+                    submittalResult[LedgerEntrySubmittalResultEntity.Approvalcode] = "";
+                    submittalResult[LedgerEntrySubmittalResultEntity.Transactionid] = "";
+                    submittalResult[LedgerEntrySubmittalResultEntity.TimedOut] = 0;
 
                     if (statusForm.StatusSelected == SubmittalStatus.ApprovedByUser)
                     {
-                        result2[LedgerEntrySubmittalResultEntity.Errordesc] = "Transaction was accepted by the user after having experienced a communications failure.";
-                        result2[LedgerEntrySubmittalResultEntity.Responsecode] = "1";
+                        submittalResult[LedgerEntrySubmittalResultEntity.Errordesc] = "Transaction was accepted by the user after having experienced a communications failure.";
+                        submittalResult[LedgerEntrySubmittalResultEntity.Responsecode] = "1";
                     }
                     else if (statusForm.StatusSelected == SubmittalStatus.DeclinedByUser)
                     {
-                        result2[LedgerEntrySubmittalResultEntity.Errordesc] = "Transaction was declined by the user after having experienced a communications failure.";
-                        result2[LedgerEntrySubmittalResultEntity.Response] = "Declined by user";
+                        submittalResult[LedgerEntrySubmittalResultEntity.Errordesc] = "Transaction was declined by the user after having experienced a communications failure.";
+                        submittalResult[LedgerEntrySubmittalResultEntity.Response] = "Declined by user";
                     }
                     else
                     {
                         // Any other chosen state is stored as an error result with error code
                         // -9999.
-                        result2[LedgerEntrySubmittalResultEntity.Errorcode] = "-9999";
-                        result2[LedgerEntrySubmittalResultEntity.Errordesc] = "Transaction state was marked as Error by the user after having experienced a communications failure.";
+                        submittalResult[LedgerEntrySubmittalResultEntity.Errorcode] = "-9999";
+                        submittalResult[LedgerEntrySubmittalResultEntity.Errordesc] = "Transaction state was marked as Error by the user after having experienced a communications failure.";
                     }
 
                     if (newResultAdded)
                     {
-                        results.Rows.Add(result2);
+                        results.Rows.Add(submittalResult);
                     }
                 }
 
