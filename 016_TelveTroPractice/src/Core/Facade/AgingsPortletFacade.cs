@@ -182,8 +182,8 @@ namespace TelveTro.Practice.Core.Facade
     {
       // Row 1 holds ledger (receivable) amounts and row 2 holds sheet (unbilled work) amounts.
       // They are added to the table in that order.
-      DataRow resultsRow1 = ResultsTable.NewRow();
-      DataRow resultsRow2 = ResultsTable.NewRow();
+      DataRow ledgerEntryResultsRow = ResultsTable.NewRow();
+      DataRow sheetEntryResultsRow = ResultsTable.NewRow();
       var sheetEntryTotal = 0m;
       var ledgerEntryTotal = 0.0m;
       // Left at the last data column's date and name once the loop ends. The older-entries query
@@ -199,26 +199,26 @@ namespace TelveTro.Practice.Core.Facade
           columnName = column.ColumnName;
           upperDate = (DateTime)column.ExtendedProperties["upper_date"];
           string query = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", "upper_date", upperDate);
-          AddToResults(ref sheetEntryTotal, _sheetEntryAgingsTable, query, resultsRow2, columnName);
-          AddToResults(ref ledgerEntryTotal, _ledgerEntryAgingsTable, query, resultsRow1, columnName);
+          AddToResults(ref sheetEntryTotal, _sheetEntryAgingsTable, query, sheetEntryResultsRow, columnName);
+          AddToResults(ref ledgerEntryTotal, _ledgerEntryAgingsTable, query, ledgerEntryResultsRow, columnName);
         }
       }
 
       // Add the ones that did not fit into any of our colunmns.
-      var query2 = string.Format(new DataSetExpressionFormatter(), "{0:@} < {1}", "upper_date", upperDate);
+      var olderEntriesQuery = string.Format(new DataSetExpressionFormatter(), "{0:@} < {1}", "upper_date", upperDate);
       // If the table has no date columns, this adds into a column named "" and throws.
       // CreateResultsTable is only reached once GeneratePeriodsDateString has yielded at least one
       // date, so there is always a column here.
-      AddToResults(ref sheetEntryTotal, _sheetEntryAgingsTable, query2, resultsRow2, columnName);
-      AddToResults(ref ledgerEntryTotal, _ledgerEntryAgingsTable, query2, resultsRow1, columnName);
+      AddToResults(ref sheetEntryTotal, _sheetEntryAgingsTable, olderEntriesQuery, sheetEntryResultsRow, columnName);
+      AddToResults(ref ledgerEntryTotal, _ledgerEntryAgingsTable, olderEntriesQuery, ledgerEntryResultsRow, columnName);
 
       // Fill sums
-      resultsRow1["Totals"] = ledgerEntryTotal;
-      resultsRow2["Totals"] = sheetEntryTotal;
+      ledgerEntryResultsRow["Totals"] = ledgerEntryTotal;
+      sheetEntryResultsRow["Totals"] = sheetEntryTotal;
 
       // add the rows
-      ResultsTable.Rows.Add(resultsRow1);
-      ResultsTable.Rows.Add(resultsRow2);
+      ResultsTable.Rows.Add(ledgerEntryResultsRow);
+      ResultsTable.Rows.Add(sheetEntryResultsRow);
     }
 
     private bool LoadTables()
