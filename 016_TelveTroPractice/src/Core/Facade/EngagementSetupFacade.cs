@@ -146,12 +146,12 @@ namespace TelveTro.Practice.Core.Facade
         /// </summary>
         public bool Delete(int primaryKey)
         {
-            var sortOrder = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", EngagementTemplateEntity.EngagementTemplateKey, primaryKey);
-            var dataRows = Tables["Engagement_Template"].Select(sortOrder);
+            var filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", EngagementTemplateEntity.EngagementTemplateKey, primaryKey);
+            var dataRows = Tables["Engagement_Template"].Select(filter);
             if (dataRows.Length != 0)
             {
-                sortOrder = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", EngagementEntity.EngagementTemplateKey, primaryKey);
-                var rows = Tables["Engagement"].Select(sortOrder);
+                filter = string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", EngagementEntity.EngagementTemplateKey, primaryKey);
+                var rows = Tables["Engagement"].Select(filter);
                 foreach (var row in rows)
                 {
                     // Engagements tied to a client are left in place.

@@ -175,19 +175,19 @@ namespace TelveTro.Practice.Core.Facade
 			}
 
 			//Reset the FCS staff pointer on print options that refer to this staff
-			DataSet printOptionAdapter = InvariantCulture.NewDataSet();
-			PrintOptionEntity.Instance.FillSchema(printOptionAdapter, false);
-			DataService.CreateDataAdapter(printOptionAdapter, PrintOptionEntity._TableName)
-				.Fill(printOptionAdapter, Fields.FcsStaffKey == primaryKey & Fields.StaffKey != primaryKey);
+			DataSet printOptionDataSet = InvariantCulture.NewDataSet();
+			PrintOptionEntity.Instance.FillSchema(printOptionDataSet, false);
+			DataService.CreateDataAdapter(printOptionDataSet, PrintOptionEntity._TableName)
+				.Fill(printOptionDataSet, Fields.FcsStaffKey == primaryKey & Fields.StaffKey != primaryKey);
 
-			foreach(DataRow printOptionRow in printOptionAdapter.Tables[PrintOptionEntity._TableName]!.Rows)
+			foreach(DataRow printOptionRow in printOptionDataSet.Tables[PrintOptionEntity._TableName]!.Rows)
 			{
 				printOptionRow[PrintOptionEntity.FcsStaffKey] = DBNull.Value;
 			}
 
 			// The print option change is saved straight away and separately from Update below, so
 			// it stays saved even if the staff delete is rolled back.
-			DataService.Update(printOptionAdapter);
+			DataService.Update(printOptionDataSet);
 
 			if(Update())
 			{
