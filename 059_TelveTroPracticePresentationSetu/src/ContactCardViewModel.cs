@@ -48,12 +48,12 @@ namespace TelveTro.Practice.Presentation.Setup
             if (contactPhoneTable != null)
             {
                 int contactKey = contactRow.Field<int>(ContactEmailEntity.ContactKey);
-                int[] columNames = new int[MaxPhoneNumbers];
-                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactPhoneType)).Cast<int>().Distinct().Take(MaxPhoneNumbers)), ";", columNames);
+                int[] phoneTypeKeyArray = new int[MaxPhoneNumbers];
+                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactPhoneType)).Cast<int>().Distinct().Take(MaxPhoneNumbers)), ";", phoneTypeKeyArray);
                 // A phone row's slot is the position of its type key in this list. IndexOf returns
                 // the first match, so if a key appears twice, only its first position is ever
                 // filled.
-                List<int> phoneTypeKeys = columNames.ToList();
+                List<int> phoneTypeKeys = phoneTypeKeyArray.ToList();
                 // Clearing before refilling stops a row that was removed since the last call from
                 // staying in its slot.
                 Array.Clear(_phoneRows,0,MaxPhoneNumbers);
@@ -83,9 +83,9 @@ namespace TelveTro.Practice.Presentation.Setup
             if (contactEmailTable != null)
             {
                 int contactKey = contactRow.Field<int>(ContactEmailEntity.ContactKey);
-                int[] columNames = new int[MaxEmails];
-                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactEmailType)).Cast<int>().Take(MaxEmails)), ";", columNames);
-                List<int> emailTypeKeys = columNames.ToList();
+                int[] emailTypeKeyArray = new int[MaxEmails];
+                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactEmailType)).Cast<int>().Take(MaxEmails)), ";", emailTypeKeyArray);
+                List<int> emailTypeKeys = emailTypeKeyArray.ToList();
                 // Emails follow the same slot rules as phones: unknown types are dropped, and the
                 // last row of a type wins.
                 Array.Clear(_emailRows,0,MaxEmails);
@@ -111,9 +111,9 @@ namespace TelveTro.Practice.Presentation.Setup
             if (contactAddressTable != null)
             {
                 int contactKey = contactRow.Field<int>(ContactEmailEntity.ContactKey);
-                int[] columNames = new int[MaxAddresses];
-                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactAddressType)).Cast<int>().Take(MaxAddresses)), ";", columNames);
-                List<int> addressTypeKeys = columNames.ToList();
+                int[] addressTypeKeyArray = new int[MaxAddresses];
+                StringTools.StringToIntArray(string.Join(";", Enum.GetValues(typeof(ContactAddressType)).Cast<int>().Take(MaxAddresses)), ";", addressTypeKeyArray);
+                List<int> addressTypeKeys = addressTypeKeyArray.ToList();
                 // Addresses follow the same slot rules as phones: unknown types are dropped, and
                 // the last row of a type wins.
                 Array.Clear(_addressRows,0,MaxAddresses);
