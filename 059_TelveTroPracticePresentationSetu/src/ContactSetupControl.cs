@@ -2476,8 +2476,8 @@ namespace TelveTro.Practice.Presentation.Setup
 			if (_datasource.Tables["Contact_Contact_Category"].HasErrors)
 			{
 				var filterString = String.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", ContactContactCategoryEntity.ContactKey, contactKey);
-				var expressions = _datasource.Tables["Contact_Contact_Category"].Select(filterString);
-				foreach (var row in expressions)
+				var contactCategoryRows = _datasource.Tables["Contact_Contact_Category"].Select(filterString);
+				foreach (var row in contactCategoryRows)
 				{
 					if (row.HasErrors)
 					{
@@ -2758,10 +2758,10 @@ namespace TelveTro.Practice.Presentation.Setup
 
 		private void CategoriesLinkedTextBox_LinkDoubleClicked(object sender, LinkedTextBox.LinkDoubleClickedEventArgs args)
 		{
-			var contactCategoryContactKey = args.Item as DataRowView;
-			if (contactCategoryContactKey != null)
+			var contactCategoryRowView = args.Item as DataRowView;
+			if (contactCategoryRowView != null)
 			{
-				var keyValue = contactCategoryContactKey[(string)ContactCategoryEntity.ContactCategoryKey];
+				var keyValue = contactCategoryRowView[(string)ContactCategoryEntity.ContactCategoryKey];
 				var starter = new OnTheFlyStarter(typeof(ContactCategorySetupScreen));
 				starter.OnTheFlyControlCreated += OnTheFlyStarter_OnTheFlyControlCreated;
 				if (_enabled)
