@@ -808,11 +808,11 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // The project template list hides rows whose tracking description key is 998 or
                 // 999. Each condition is tagged so other code can find it again.
-                ColumnFilter userStatFC = e.Layout.Bands[0].ColumnFilters[ProjectTemplateEntity.TrackingDescriptionKey] ;
-                FilterCondition  fc1 = userStatFC.FilterConditions.Add(FilterComparisionOperator.NotEquals, 998);
+                ColumnFilter trackingDescriptionKeyFilter = e.Layout.Bands[0].ColumnFilters[ProjectTemplateEntity.TrackingDescriptionKey] ;
+                FilterCondition  fc1 = trackingDescriptionKeyFilter.FilterConditions.Add(FilterComparisionOperator.NotEquals, 998);
                 fc1.Tag = TRACKING_NOT_CANCELLED;
 
-                FilterCondition fc2 = userStatFC.FilterConditions.Add(FilterComparisionOperator.NotEquals, 999);
+                FilterCondition fc2 = trackingDescriptionKeyFilter.FilterConditions.Add(FilterComparisionOperator.NotEquals, 999);
                 fc2.Tag = TRACKING_NOT_COMPLETED;
             }
             else if (listTable == "Referral_Source")
