@@ -482,10 +482,10 @@ namespace TelveTro.Practice.Presentation.Setup
 
                 // Preloads the first list row so the detail pane is filled before bindings attach.
                 // An empty table leaves the facade empty.
-                var firstRow = ListFacade.Instance.Tables["Digita_Vat_Period"];
-                if (firstRow.Rows.Count > 0)
+                var vatPeriodTable = ListFacade.Instance.Tables["Digita_Vat_Period"];
+                if (vatPeriodTable.Rows.Count > 0)
                 {
-                    _facade.Load((int)firstRow.Rows[0][DigitaVatPeriodEntity.DigitaVatPeriodKey]);
+                    _facade.Load((int)vatPeriodTable.Rows[0][DigitaVatPeriodEntity.DigitaVatPeriodKey]);
                 }
 
                 SetItemTableName("Digita_Vat_Period");
