@@ -60,15 +60,15 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
         /// </summary>
         public void PerformTranslation()
         {
-            CultureInfo engine = Formatter.CurrentUICulture;
+            CultureInfo culture = Formatter.CurrentUICulture;
 
             _mainLabel.Text = StringFormatter.Format(Strings.EditMultipleProjectsExtension_MainHeader,
                 GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Project).Plural);
 
             // The caption is looked up by the entity's field name, so the label follows any
             // renamed field caption.
-            _extensionNumberLabel.Text = engine.GetCaption("Project_Extension", (string)ProjectExtensionEntity.ExtensionNumber);
-            _dueDateLabel.Text = engine.GetCaption("Project_Extension", (string)ProjectExtensionEntity.DueDate);
+            _extensionNumberLabel.Text = culture.GetCaption("Project_Extension", (string)ProjectExtensionEntity.ExtensionNumber);
+            _dueDateLabel.Text = culture.GetCaption("Project_Extension", (string)ProjectExtensionEntity.DueDate);
         }
         #endregion ITranslator Members
 
