@@ -174,10 +174,10 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
         private static void InitializeTaskRow(ModelEventArgs<TaskViewModel> e)
         {
             // Placeholder values that LoadSolutionImage replaces through its ref parameters.
-            var solutionImageList = new object();
-            string keyString = string.Empty;
-            ManageProjectPresenter.LoadSolutionImage(e.Model, ref keyString, ref solutionImageList);
-            ManageProjectsView.SetTargetImage(e.Tag, keyString, solutionImageList);
+            var image = new object();
+            string toolTip = string.Empty;
+            ManageProjectPresenter.LoadSolutionImage(e.Model, ref toolTip, ref image);
+            ManageProjectsView.SetTargetImage(e.Tag, toolTip, image);
         }
 
         private void ManageTasksViewRefreshRequested(object sender, ApplyFilterEventArgs e)
