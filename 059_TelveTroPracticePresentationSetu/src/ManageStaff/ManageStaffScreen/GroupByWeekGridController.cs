@@ -218,12 +218,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 		/// </summary>
 		private void Initialize()
 		{
-			// This value is passed in the position of the staff key. It is used only for this
+			// This value is passed in the position of nowUtc. It is used only for this
 			// placeholder row.
-			var staffKey = TrainingDateOverride.Instance.Now.ToUniversalTime();
+			var nowUtc = TrainingDateOverride.Instance.Now.ToUniversalTime();
 			var today = TrainingDateOverride.Instance.Now;
 
-			var staffModel = new GroupByWeekStaffModel(staffKey, today, new List<DataRow>());
+			var staffModel = new GroupByWeekStaffModel(nowUtc, today, new List<DataRow>());
 			staffModel.AddEntry(new GroupByWeekEntryModel());
 
 			Grid.DataSource = new BindingList<GroupByWeekStaffModel>(new List<GroupByWeekStaffModel>
