@@ -38,11 +38,11 @@ public partial class UserPreferencesSetupControl : SetupControl,  ITranslator
         gridPreferences.Columns.Add(GRID_PREFERENCE_HIDE_FIELD_DESCRIPTION, typeof(bool));
         preferences.Tables.Add(gridPreferences);
         DataRowView userPreference = CurrentUserPreferencesDataRowView;
-        CultureInfo caption = Formatter.CurrentUICulture;
+        CultureInfo culture = Formatter.CurrentUICulture;
 
         // Control Date has no hide or description cell, so those two are null. Save likewise
         // writes only its default and skip.
-        gridPreferences.Rows.Add("Control Date", caption.GetCaption("Ledger_Entry", "control_date"),
+        gridPreferences.Rows.Add("Control Date", culture.GetCaption("Ledger_Entry", "control_date"),
                                  userPreference[UserPreferenceEntity.ReceiptEntryUserPreferenceDefaultSheetDateKey],
                                  userPreference[UserPreferenceEntity.ReceiptEntrySheetDateSkip], null, null);
 
@@ -61,7 +61,7 @@ public partial class UserPreferencesSetupControl : SetupControl,  ITranslator
                                  userPreference[UserPreferenceEntity.ReceiptEntryAdjustmentBankHide],
                                  userPreference[UserPreferenceEntity.ReceiptEntryAdjustmentBankDescriptionHide].Equals(false));
                                  
-        gridPreferences.Rows.Add("Date", caption.GetCaption("Ledger_Entry", "entry_date"),
+        gridPreferences.Rows.Add("Date", culture.GetCaption("Ledger_Entry", "entry_date"),
                                  userPreference[UserPreferenceEntity.ReceiptEntryUserPreferenceDefaultEntryDateKey],
                                     userPreference[UserPreferenceEntity.ReceiptEntryEntryDateSkip],
                                  userPreference[UserPreferenceEntity.ReceiptEntryEntryDateHide], null);
@@ -70,18 +70,18 @@ public partial class UserPreferencesSetupControl : SetupControl,  ITranslator
         gridPreferences.Rows.Add("Client", GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Clients).Singular, null, null, null,
                                  userPreference[UserPreferenceEntity.ReceiptEntryGalsaVelscriptionHide].Equals(false));
 
-        gridPreferences.Rows.Add("Type", caption.GetCaption("Ledger_Entry", "ledger_entry_type__description"),
+        gridPreferences.Rows.Add("Type", culture.GetCaption("Ledger_Entry", "ledger_entry_type__description"),
                                  userPreference[UserPreferenceEntity.ReceiptEntryLedgerEntryTypeKey],
                                  userPreference[UserPreferenceEntity.ReceiptEntryLedgerEntryTypeSkip], null,
                                  userPreference[UserPreferenceEntity.ReceiptEntryTypeDescriptionHide].Equals(false));
 
         // A null default means this row offers no default value; only skip and hide are stored for
         // it.
-        gridPreferences.Rows.Add("Ref Number", caption.GetCaption("Ledger_Entry", "reference"), null,
+        gridPreferences.Rows.Add("Ref Number", culture.GetCaption("Ledger_Entry", "reference"), null,
                                  userPreference[UserPreferenceEntity.ReceiptEntryReferenceSkip],
                                  userPreference[UserPreferenceEntity.ReceiptEntryReferenceHide], null);
 
-        gridPreferences.Rows.Add("Comment", caption.GetCaption("Ledger_Entry", "comments"),
+        gridPreferences.Rows.Add("Comment", culture.GetCaption("Ledger_Entry", "comments"),
                                  userPreference[UserPreferenceEntity.ReceiptEntryComment],
                                  userPreference[UserPreferenceEntity.ReceiptEntryCommentSkip],
                                  userPreference[UserPreferenceEntity.ReceiptEntryCommentHide], null);
