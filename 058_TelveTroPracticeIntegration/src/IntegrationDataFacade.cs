@@ -1682,8 +1682,8 @@ namespace TelveTro.Practice.Integration
             {
                 // The DT brand validates the TIN with the service's language settings and compares
                 // the applied-for text in that language.
-                var term = new CommonTextFormatter { Format = FormatType.SsnOrEin, LanguageProvider = new TelveTro.Common.LanguageProvider(() => _dataService.GetLanguageInfo()) };
-                if (term.IsValid(clientTIN, true))
+                var tinFormatter = new CommonTextFormatter { Format = FormatType.SsnOrEin, LanguageProvider = new TelveTro.Common.LanguageProvider(() => _dataService.GetLanguageInfo()) };
+                if (tinFormatter.IsValid(clientTIN, true))
                 {
                     newClient["federal_tin"] = clientTIN;
                 }

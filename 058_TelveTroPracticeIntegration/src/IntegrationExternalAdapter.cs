@@ -751,14 +751,14 @@ namespace TelveTro.Practice.Integration
 				}
 				else
 				{
-					var ofType = Path.Combine(directory, file.Name);
+					var archivedFilePath = Path.Combine(directory, file.Name);
 					// An earlier archived file with the same name is replaced.
-					if (File.Exists(ofType))
+					if (File.Exists(archivedFilePath))
 					{
-						File.Delete(ofType);
+						File.Delete(archivedFilePath);
 					}
 
-					file.MoveTo(ofType);
+					file.MoveTo(archivedFilePath);
 				}
 			}
 			catch (UnauthorizedAccessException e)

@@ -303,22 +303,22 @@ namespace TelveTro.Practice.Integration.GoFileRoom
                                     new object[] { _drawerId },
                                     Formatter.CurrentCulture);
                                 }
-                                catch (MissingFieldException ex1)
+                                catch (MissingFieldException ex)
                                 {
                                     // If the drawer cannot be set, the method returns without
                                     // calling the script, and the user continues by hand in the
                                     // browser.
-                                    Logger.Warning(ex1);
+                                    Logger.Warning(ex);
                                     return;
                                 }
-                                catch (TargetException ex2)
+                                catch (TargetException ex)
                                 {
-                                    Logger.Warning(ex2);
+                                    Logger.Warning(ex);
                                     return;
                                 }
-                                catch (AmbiguousMatchException ex3)
+                                catch (AmbiguousMatchException ex)
                                 {
-                                    Logger.Warning(ex3);
+                                    Logger.Warning(ex);
                                     return;
                                 }
 

@@ -253,9 +253,9 @@ namespace TelveTro.Practice.Integration.Portal
 				return;
 			}
 
-			var status2 = new PortalOperationStatusChangedEventArgs ();
-			status2.Message = StringFormatter.Format(IntegrationStrings.PortalUserPortalOperation_ReadingPortalInformation, Mode.GetEnumDescription());
-			OnStatusChanged(status2);
+			var readingStatus = new PortalOperationStatusChangedEventArgs ();
+			readingStatus.Message = StringFormatter.Format(IntegrationStrings.PortalUserPortalOperation_ReadingPortalInformation, Mode.GetEnumDescription());
+			OnStatusChanged(readingStatus);
 
 			XElement xml = null;
 			try
