@@ -134,7 +134,7 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 								// Color.Empty on locked rows lets the disabled text take the
 								// grid's default disabled color; rows that can still be edited
 								// keep normal text in the disabled cells.
-								Color activeCell = SystemColors.WindowText;
+								Color disabledForeColor = SystemColors.WindowText;
 								if (FirmSettings.Instance.RequireReceiptApproval)
 								{
 									// Posted is checked before approved, so a posted row shows the
@@ -143,18 +143,18 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 									{
 										e.Row.Activation = Activation.Disabled;
 										e.Row.Description = ReceiptEntryStrings.ReceiptGrid_PostedRowDescriptionText;
-										activeCell = Color.Empty;
+										disabledForeColor = Color.Empty;
 									}
 									else if (e.Row.Cells["approved__staff_KEY"].Text.Length > 0 )
 									{
 										e.Row.Activation = Activation.Disabled;
 										e.Row.Description = ReceiptEntryStrings.ReceiptGrid_ApprovedRowDescriptionText;
-										activeCell = Color.Empty;
+										disabledForeColor = Color.Empty;
 									}
 								}
-								e.Row.Cells["ledger_entry_type__description"].Appearance.ForeColorDisabled = activeCell;
-								e.Row.Cells[LedgerEntryEntity.GalsaVelscriptionColumnDescriptor].Appearance.ForeColorDisabled = activeCell;
-								e.Row.Cells[LedgerEntryEntity.BankAccountDescriptionColumnDescriptor].Appearance.ForeColorDisabled = activeCell;
+								e.Row.Cells["ledger_entry_type__description"].Appearance.ForeColorDisabled = disabledForeColor;
+								e.Row.Cells[LedgerEntryEntity.GalsaVelscriptionColumnDescriptor].Appearance.ForeColorDisabled = disabledForeColor;
+								e.Row.Cells[LedgerEntryEntity.BankAccountDescriptionColumnDescriptor].Appearance.ForeColorDisabled = disabledForeColor;
 							}
 
 							// If payment or refund through credit card processing, some columns of the row are not editable.
