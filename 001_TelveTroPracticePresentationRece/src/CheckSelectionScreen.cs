@@ -518,8 +518,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
                         break;
 
                     case "amount":
-                        var ared = GridEffects.SetColumnCalculator(column, ImpliedDecimalType.ReceiptEntry);
-                        ared.DataFilterWithFormatting = new AppliedAmountDataFilter();
+                        var amountCalculator = GridEffects.SetColumnCalculator(column, ImpliedDecimalType.ReceiptEntry);
+                        amountCalculator.DataFilterWithFormatting = new AppliedAmountDataFilter();
 
                         column.CellActivation = Activation.ActivateOnly;
                         column.CellAppearance.TextHAlign = HAlign.Right;
