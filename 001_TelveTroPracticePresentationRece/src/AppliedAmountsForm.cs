@@ -531,9 +531,9 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
         // Receipts are deleted before invoices are unposted and deleted. The receipt applications
         // reference those invoices.
         foreach (KeyValuePair<int, int> createdReceipt in createdReceipts) {
-          DataRow invoiceLei = ServiceManager.CurrentDataService.QueryRow(Entities.LedgerEntry.Restrict(Fields.LedgerEntryKey == createdReceipt.Key));
-          if (invoiceLei != null) {
-            GarrirelDeleteReceiptAndApplication(invoiceLei, (int)invoiceLei[LedgerEntryEntity.ClientKeyColumnDescriptor], createdReceipt.Value);
+          DataRow createdReceiptRow = ServiceManager.CurrentDataService.QueryRow(Entities.LedgerEntry.Restrict(Fields.LedgerEntryKey == createdReceipt.Key));
+          if (createdReceiptRow != null) {
+            GarrirelDeleteReceiptAndApplication(createdReceiptRow, (int)createdReceiptRow[LedgerEntryEntity.ClientKeyColumnDescriptor], createdReceipt.Value);
           }
         }
         // All created invoices are unposted in one pass before any are deleted. Deletion goes
@@ -696,10 +696,10 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
               }
               // delete the application from the receipt
 
-              DataRow oldProforma = applicationModel.ReceiptRow;
+              DataRow receiptRow = applicationModel.ReceiptRow;
               // The true flag deletes only the application from the current receipt. The receipt
               // row itself stays.
-              if (GarrirelDeleteReceiptAndApplication(oldProforma, (int)newPr.ClientKEY, (int)le["ledger_entry_KEY"], true) == true) {
+              if (GarrirelDeleteReceiptAndApplication(receiptRow, (int)newPr.ClientKEY, (int)le["ledger_entry_KEY"], true) == true) {
 
                 if (applicationModel.AppliedAmount != 0) {
                   GarrirelEditProformaRelatedInvoice(newProforma, applicationModel, false);
@@ -771,8 +771,8 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
               GarrirelDeleteReceiptAndApplication(newProRelReceipt, (int)newPr.ClientKEY, (int)newPrReceipt["ledger_entry_KEY"]);
             }
 
-            DataRow oldProforma = applicationModel.ReceiptRow;
-            GarrirelDeleteReceiptAndApplication(oldProforma, (int)newPr.ClientKEY, (int)le["ledger_entry_KEY"], true);
+            DataRow receiptRow = applicationModel.ReceiptRow;
+            GarrirelDeleteReceiptAndApplication(receiptRow, (int)newPr.ClientKEY, (int)le["ledger_entry_KEY"], true);
 
             createdInvoices.Add(invoiceToUpdate.InvoiceKEY, LedgerEntryType.Invoice);
             createdInvoices.Add(newProforma.InvoiceKEY, LedgerEntryType.Invoice);
