@@ -618,9 +618,9 @@ namespace TelveTro.Practice.Billing.Integration
             try
             {
                 DataTable dataCacheTable = GetDataCacheTable("Client");
-                DataTable table1 = ServiceManager.CurrentDataService.QueryTable("Client", query);
+                DataTable queriedClients = ServiceManager.CurrentDataService.QueryTable("Client", query);
 
-                dataCacheTable.Merge(table1);
+                dataCacheTable.Merge(queriedClients);
                 _clientDataCached = true;
             }
             catch
