@@ -590,8 +590,8 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			// The support field's DefaultText holds the suffix. For a negative value it is
 			// returned whole; otherwise its ")" is removed, so "%)" becomes "%".
 			var outputFormatSuffix = this.DefaultText;
-			var outputFormatSuffixWithParen = outputFormatSuffix.Replace(")", string.Empty);
-			return valueIsNegative ? outputFormatSuffix : outputFormatSuffixWithParen;
+			var outputFormatSuffixWithoutParen = outputFormatSuffix.Replace(")", string.Empty);
+			return valueIsNegative ? outputFormatSuffix : outputFormatSuffixWithoutParen;
 			}
 
 		internal static string AppendCloseParenthesisIfMissing(string textValue)
