@@ -591,14 +591,14 @@ namespace TelveTro.Practice.Billing.Review
             if (_grid.DisplayLayout != null && _grid.DisplayLayout.Bands.Count > 1)
             {
                 var settings = UserPreferences.Instance;
-                var detailRows = _grid.DisplayLayout.Bands[1];
-                detailRows.Columns["GalsaVelscription"].Hidden = settings.BillingGalsaVelscriptionHide;
-                detailRows.Columns["EngagementDescription"].Hidden = settings.BillingEngagementDescriptionHide;
-                detailRows.Columns["ProjectDescription"].Hidden = settings.BillingProjectDescriptionHide;
-                detailRows.Columns["StaffDescription"].Hidden = settings.BillingStaffDescriptionHide;
-                detailRows.Columns["ActivityDescription"].Hidden = settings.BillingActivityDescriptionHide;
-                detailRows.Columns["Comment"].Hidden = settings.BillingCommentHide;
-                detailRows.Columns["BillerNote"].Hidden = settings.BillingBillerNoteHide;
+                var detailBand = _grid.DisplayLayout.Bands[1];
+                detailBand.Columns["GalsaVelscription"].Hidden = settings.BillingGalsaVelscriptionHide;
+                detailBand.Columns["EngagementDescription"].Hidden = settings.BillingEngagementDescriptionHide;
+                detailBand.Columns["ProjectDescription"].Hidden = settings.BillingProjectDescriptionHide;
+                detailBand.Columns["StaffDescription"].Hidden = settings.BillingStaffDescriptionHide;
+                detailBand.Columns["ActivityDescription"].Hidden = settings.BillingActivityDescriptionHide;
+                detailBand.Columns["Comment"].Hidden = settings.BillingCommentHide;
+                detailBand.Columns["BillerNote"].Hidden = settings.BillingBillerNoteHide;
             }
         }
 
@@ -1839,9 +1839,9 @@ namespace TelveTro.Practice.Billing.Review
                 // maxAmount is the part still open for credit. For example, an invoice total of
                 // 1,000.00 with 400.00 already applied gives 600.00. The dialog may lower this
                 // value, and it can also change recoverWIP and entryDate.
-                var usedAmount = invoice.InvoiceTotal;
+                var invoiceTotal = invoice.InvoiceTotal;
                 var appliedAmount = paymentApplier.TotalAppliedAmount;
-                var maxAmount = usedAmount - appliedAmount;
+                var maxAmount = invoiceTotal - appliedAmount;
                 DateTime entryDate = DateTime.Today;
 
                 // This check runs after the payments are loaded but before the dialog opens. A
