@@ -31,9 +31,9 @@ namespace TelveTro.Common.Reports.Formulas
         {
             get
             {
-                string text = ((!HasFormulaContainer) ? "#REF!" : FormulaContainer.Key.Key);
-                string text2 = ((!HasReferencedContainer) ? "#REF!" : ReferencedContainer.Key.Key);
-                return StringFormatter.Format("{0} references {1}", text, text2);
+                string referencingKey = ((!HasFormulaContainer) ? "#REF!" : FormulaContainer.Key.Key);
+                string referencedKey = ((!HasReferencedContainer) ? "#REF!" : ReferencedContainer.Key.Key);
+                return StringFormatter.Format("{0} references {1}", referencingKey, referencedKey);
             }
         }
 

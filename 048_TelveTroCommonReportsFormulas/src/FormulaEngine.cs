@@ -509,9 +509,9 @@ namespace TelveTro.Common.Reports.Formulas
 				doubleValue = 0.0;
 				return true;
 			}
-			var d1 = value as double?;
-			if (d1 != null) {
-				doubleValue = d1.GetValueOrDefault();
+			var valueAsDouble = value as double?;
+			if (valueAsDouble != null) {
+				doubleValue = valueAsDouble.GetValueOrDefault();
 				return true;
 			}
 			if (InvariantCulture.TryParseToDouble(InvariantCulture.ToString(value), out doubleValue)) {
@@ -613,9 +613,9 @@ namespace TelveTro.Common.Reports.Formulas
 				booleanValue = false;
 				return true;
 			}
-			var b1 = value as bool?;
-			if (b1 != null) {
-				booleanValue = b1.GetValueOrDefault();
+			var valueAsBoolean = value as bool?;
+			if (valueAsBoolean != null) {
+				booleanValue = valueAsBoolean.GetValueOrDefault();
 				return true;
 			}
 			if (InvariantCulture.TryParseToBoolean(InvariantCulture.ToString(value), out booleanValue)) {

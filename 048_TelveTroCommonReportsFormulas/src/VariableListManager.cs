@@ -328,12 +328,12 @@ namespace TelveTro.Common.Reports.Formulas {
       // Uniqueness ignores case: "Total" and "TOTAL" collide, and the error names both defining
       // classes.
       var upperName = name.ToUpperInvariant();
-      var executingFile = allVariableDefinitionClasses[upperName] as string;
-      if (executingFile != null) {
+      var existingClassName = allVariableDefinitionClasses[upperName] as string;
+      if (existingClassName != null) {
         throw new InvalidOperationException(
           InvariantCulture.Format(DoNotTranslate.ErrorFormat_DuplicateVariableNameEncountered,
             name,
-            executingFile,
+            existingClassName,
             variableClassType.FullName));
       }
       allVariableDefinitionClasses[upperName] = variableClassType.FullName;
