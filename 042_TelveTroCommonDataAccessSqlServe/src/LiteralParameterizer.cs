@@ -29,7 +29,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
 
         protected override object MaybeRewriteForm(object form)
         {
-            object obj1 = form;
+            object rewritten = form;
             SingleList singleList = form as SingleList;
             if (singleList != null)
             {
@@ -41,7 +41,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                         // Inside Constant the wrapper is dropped and its content is rewritten with
                         // the varying flag off; the binding is restored when the using block ends.
                         using (this._parameterizing.BoundTo(false))
-                            obj1 = this.MaybeRewriteForm(singleList.Second);
+                            rewritten = this.MaybeRewriteForm(singleList.Second);
                     }
                     else if (first == Symbols.Varying)
                     {
@@ -49,53 +49,53 @@ namespace TelveTro.Common.DataAccess.SqlServer
                             this._resultCache = new Dictionary<object, object>();
                         // Varying forms are cached by the form object, so the same form rewrites
                         // once and shares one result.
-                        if (!this._resultCache.TryGetValue(form, out obj1))
+                        if (!this._resultCache.TryGetValue(form, out rewritten))
                         {
                             using (this._parameterizing.BoundTo(true))
                             {
-                                obj1 = this.MaybeRewriteForm(singleList.Second);
-                                this._resultCache.Add(form, obj1);
+                                rewritten = this.MaybeRewriteForm(singleList.Second);
+                                this._resultCache.Add(form, rewritten);
                             }
                         }
                     }
                     else if (first == Symbols.In)
-                        obj1 = this.MaybeRewriteInPredicate(singleList);
+                        rewritten = this.MaybeRewriteInPredicate(singleList);
                     else
-                        obj1 = base.MaybeRewriteForm(form);
+                        rewritten = base.MaybeRewriteForm(form);
                 }
             }
             else
-                obj1 = this.MaybeRewriteAtom(form);
-            return obj1;
+                rewritten = this.MaybeRewriteAtom(form);
+            return rewritten;
         }
 
         private object MaybeRewriteInPredicate(SingleList list)
         {
-            object obj1 = this.MaybeRewriteForm(list.Second);
+            object rewrittenOperand = this.MaybeRewriteForm(list.Second);
             SingleList source = list.Rest.Rest;
             SingleList rest = source.Select<object, object>((Func<object, object>)(arg => this.MaybeRewriteForm(arg))).ToSingleList();
             // Short IN lists stay inline, each argument rewritten on its own; a limit of 0 sends
             // every non-empty list on to the table check.
             if (source.Count() <= this._maxInlineInArguments)
-                return SingleList.MaybeNewListWithTail(list, Symbols.In, obj1, rest);
+                return SingleList.MaybeNewListWithTail(list, Symbols.In, rewrittenOperand, rest);
             CommonScalarType commonScalarType = CommonScalarType.InferTypeOfValues(source);
             // Lists of strings, or values with no common type, stay inline.
             if (commonScalarType == null || commonScalarType.ClrType == typeof(string))
-                return SingleList.MaybeNewListWithTail(list, Symbols.In, obj1, rest);
+                return SingleList.MaybeNewListWithTail(list, Symbols.In, rewrittenOperand, rest);
             DataTable dataTable = InvariantCulture.NewDataTable("values");
             dataTable.Columns.Add(commonScalarType.MakeAppropriateDataColumn("v"));
             dataTable.BeginLoadData();
-            object[] objArray = new object[1];
-            foreach (object obj2 in source)
+            object[] rowValues = new object[1];
+            foreach (object value in source)
             {
-                objArray[0] = obj2;
-                dataTable.LoadDataRow(objArray, true);
+                rowValues[0] = value;
+                dataTable.LoadDataRow(rowValues, true);
             }
             dataTable.EndLoadData();
             // The allocator may decline the table by returning null, and the inline list is used
             // instead.
             Symbol valueSymbol = _symbolAllocator(dataTable, true);
-            return (valueSymbol == null) ? SingleList.MaybeNewListWithTail(list, Symbols.In, obj1, rest) : SingleList.Make(Symbols.In, obj1, valueSymbol);
+            return (valueSymbol == null) ? SingleList.MaybeNewListWithTail(list, Symbols.In, rewrittenOperand, rest) : SingleList.Make(Symbols.In, rewrittenOperand, valueSymbol);
         }
 
         private object MaybeRewriteAtom(object atom)
