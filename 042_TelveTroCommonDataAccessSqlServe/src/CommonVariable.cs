@@ -98,13 +98,13 @@ namespace TelveTro.Common.DataAccess.SqlServer
             string key = InvariantCulture.ToLower(this.StringRepresentation);
             // A map passed in is always written to; with none, the engine's map is used and
             // written only when the key is new, because Add throws on duplicates.
-            int num = dataColumnExpressions != null ? 1 : 0;
+            int writeToMap = dataColumnExpressions != null ? 1 : 0;
             if (dataColumnExpressions == null)
             {
                 dataColumnExpressions = this.CommonFormulaEngine.VariableStringRepresentationToDataColumnExpression;
-                num = dataColumnExpressions.ContainsKey(key) ? 0 : 1;
+                writeToMap = dataColumnExpressions.ContainsKey(key) ? 0 : 1;
             }
-            if (num == 0)
+            if (writeToMap == 0)
                 return;
             // The coalesce wrapper is applied only when the engine and this variable both allow
             // it, an expression exists and the variable has a database attribute; for example
