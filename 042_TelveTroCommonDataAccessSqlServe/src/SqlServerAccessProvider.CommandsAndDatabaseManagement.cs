@@ -361,9 +361,9 @@ namespace TelveTro.Common.DataAccess.SqlServer
               command.CommandText = "ALTER DATABASE [" + quotedCatalogName + "] SET MULTI_USER WITH ROLLBACK IMMEDIATE";
               command.ExecuteNonQuery();
             }
-            catch (Exception ex2)
+            catch (Exception restoreException)
             {
-              Logger.Warning(ex2.Message);
+              Logger.Warning(restoreException.Message);
             }
 
             throw;
@@ -467,9 +467,9 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 // Position is read as a 16-bit integer to match the column type in RESTORE
                 // HEADERONLY.
                 short backupPosition = (!reader.IsDBNull(positionOrdinal)) ? reader.GetInt16(positionOrdinal) : (short)0;
-                DateTime backupStart = (!reader.IsDBNull(finishDateOrdinal)) ? reader.GetDateTime(finishDateOrdinal) : DateTime.MinValue;
+                DateTime backupFinishDate = (!reader.IsDBNull(finishDateOrdinal)) ? reader.GetDateTime(finishDateOrdinal) : DateTime.MinValue;
                 string backupDevice = Path.GetFileName(backupFilePath);
-                backupEntries.Add(new BackupEntry(description, databaseName, backupPosition, backupStart, backupFilePath, backupDevice));
+                backupEntries.Add(new BackupEntry(description, databaseName, backupPosition, backupFinishDate, backupFilePath, backupDevice));
               }
             }
           }
@@ -612,17 +612,17 @@ namespace TelveTro.Common.DataAccess.SqlServer
       int dataFileCount = 0;
       int logFileCount = 0;
       var filePaths = new List<KeyValuePair<string, string>>(); // logical name -> new physical location.
-      const string Query1 = @"RESTORE FILELISTONLY FROM DISK = @backup_file_name";
+      const string FileListQuery = @"RESTORE FILELISTONLY FROM DISK = @backup_file_name";
 
       string defaultDataPath = ServerDefaultDataPath(connection);
       string defaultLogPath = ServerDefaultLogPath(connection);
       // A rooted backup path is kept as it is; a relative one is resolved under the server data
       // folder.
       backupFileName = Path.Combine(defaultDataPath, backupFileName);
-      string query2;
+      string restoreQuery;
       using (var command = connection.CreateCommand())
       {
-        command.CommandText = Query1;
+        command.CommandText = FileListQuery;
         command.Parameters.Add(CreateParameter("backup_file_name", backupFileName));
         using (var reader = command.ExecuteReader())
         {
@@ -722,14 +722,14 @@ namespace TelveTro.Common.DataAccess.SqlServer
           }
         }
 
-        query2 = builder.ToString();
+        restoreQuery = builder.ToString();
       }
 
       using (var command = connection.CreateCommand())
       {
         command.CommandTimeout = AppConfigFile.ExtendedSqlCommandTimeoutSeconds;
         command.CommandType = CommandType.Text;
-        command.CommandText = query2;
+        command.CommandText = restoreQuery;
         command.Parameters.Add(CreateParameter("catalog_name", catalogName));
         command.Parameters.Add(CreateParameter("backup_file_name", backupFileName));
 
