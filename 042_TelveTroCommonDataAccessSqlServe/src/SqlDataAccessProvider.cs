@@ -1057,7 +1057,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
             }
 
             // Use FMTONLY to get the table's description without touching the disk.
-            var dbcon = new SqlDataAccessScriptCompiler(this, ServerVersion);
+            var scriptCompiler = new SqlDataAccessScriptCompiler(this, ServerVersion);
 
             var script = CreateScript();
             // FMTONLY returns only the result metadata, so the column heading is obtained without
@@ -1070,7 +1070,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 AutomaticallyParameterizeExpressionQueries = false,
             };
             IDictionary<Symbol, CommonScalarType> heading;
-            using (var queryResults = dbcon.CompileScript(script, readOptions).Invoke(cmd))
+            using (var queryResults = scriptCompiler.CompileScript(script, readOptions).Invoke(cmd))
             {
                 heading = SchemaTableToHeading(queryResults.GetSchemaTable());
                 queryResults.NextResult();
@@ -1099,7 +1099,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 // heading is used.
                 script.ReadQuery(likeExpr.Restrict((Expression)false));
 
-                using (var queryResults = dbcon.CompileScript(script, readOptions).Invoke(cmd))
+                using (var queryResults = scriptCompiler.CompileScript(script, readOptions).Invoke(cmd))
                 {
                     heading = SchemaTableToHeading(queryResults.GetSchemaTable());
                     queryResults.NextResult();
@@ -1166,8 +1166,8 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 // A default that can be written as a literal becomes a named DEFAULT constraint.
                 // Any other default is kept in tempDefaults and is carried in the column
                 // descriptor instead.
-                var subscript = TSqlGenerationContext.LiteralToText(defaultExpression);
-                if (subscript == null)
+                var defaultLiteralText = TSqlGenerationContext.LiteralToText(defaultExpression);
+                if (defaultLiteralText == null)
                 {
                     tempDefaults.Add(name.Name, defaultExpression);
                 }
@@ -1176,7 +1176,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     sbCreate.Append(" CONSTRAINT ");
                     sbCreate.Append(SqlCompiler.ToQuotedSqlIdentifier("DF_" + tempTableName + "__" + name.Name));
                     sbCreate.Append(" DEFAULT ");
-                    sbCreate.Append(subscript);
+                    sbCreate.Append(defaultLiteralText);
                 }
             }
 

@@ -32,12 +32,12 @@ namespace TelveTro.Common.DataAccess.SqlServer
 				SqlCompiler.AsSelect(SqlCompiler.PopCompileQueryArg(Symbols.Except, "minuend", ref argExprs, context), context);
 			// Correlation names for the subtrahend continue from the last suffix used by the
 			// minuend, so that aliases in the combined query do not collide.
-			SqlCorrelationNameAllocationContext fastString = 
+			SqlCorrelationNameAllocationContext correlationNameContext = 
 				new SqlCorrelationNameAllocationContext(context, querySql.LastCorrelationNameSuffixUsed);
 			Expression subtrahendArg = new Expression(SqlCompiler.PopArg(Symbols.Except, "subtrahend", ref argExprs));
 			SqlCompiler.RequireEmptyArgList(Symbols.Except, argExprs);
 			
-			FieldReference[] subtrahendNames = ExpressionTools.GetQueryColumnNames(subtrahendArg, fastString).ToArray();
+			FieldReference[] subtrahendNames = ExpressionTools.GetQueryColumnNames(subtrahendArg, correlationNameContext).ToArray();
 			// Every subtrahend column must exist in the minuend, because each one is matched
 			// against the minuend column of the same name below. Extra minuend columns are allowed
 			// and take no part in the comparison.

@@ -350,20 +350,20 @@ namespace TelveTro.Common.DataAccess.SqlServer
     {
       // Returns (candidate chunks newest first, what remains). Leading comments are taken along so
       // they never form a batch by themselves.
-      var tailReversed = remainingChunks;
+      var remaining = remainingChunks;
       var result = new SinglyLinkedList<Chunk>();
-      while (!tailReversed.IsEmpty && tailReversed.First.Type == SqlScript.ChunkType.Comment)
-        result.Push(tailReversed.Pop());
+      while (!remaining.IsEmpty && remaining.First.Type == SqlScript.ChunkType.Comment)
+        result.Push(remaining.Pop());
 
-      if (!tailReversed.IsEmpty)
+      if (!remaining.IsEmpty)
       {
-        var newChunk = tailReversed.Pop();
+        var newChunk = remaining.Pop();
         // Per-batch temporaries that the batch already contains are not added twice.
         foreach (var c in newChunk.RequiredPerBatchChunks.Except(currentBatchChunks))
           result.Push(c);
         result.Push(newChunk);
       }
-      return Tuple.Create(result, tailReversed);
+      return Tuple.Create(result, remaining);
     }
 
     /// <summary>
