@@ -18,11 +18,11 @@ namespace TelveTro.PracticeSchema
 
 			// Covers fourteen days ending on asOfDate, inclusive: for the 20th, it runs from the
 			// 7th to the 20th. weekEndsOn is not used.
-			var weekEndingOn = DateRange.FromInclusive(tomorrow.AddDays(-14), asOfDate);
+			var twoWeeksEndingOn = DateRange.FromInclusive(tomorrow.AddDays(-14), asOfDate);
 
 			// Each unit of BaseOffset shifts the range by a full fourteen-day period, not by a
 			// single week.
-			return BaseOffset == 0 ? weekEndingOn : weekEndingOn.Offset(TimeSpan.FromDays(BaseOffset * 14));
+			return BaseOffset == 0 ? twoWeeksEndingOn : twoWeeksEndingOn.Offset(TimeSpan.FromDays(BaseOffset * 14));
 			}
 		}
 	}
