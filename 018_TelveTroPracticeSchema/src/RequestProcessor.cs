@@ -527,14 +527,14 @@ namespace TelveTro.PracticeSchema {
 			var criteria = columnPairs.Select(col => new FieldReference(col.Key) == new Expression(entity.ColumnDescriptors[col.Key].ConvertValue(col.Value)));
 
 			var ds = new DataSet { Locale = System.Globalization.CultureInfo.InvariantCulture };
-			var dt2 = dt.Clone();
-			ds.Tables.Add(dt2);
+			var loadedTable = dt.Clone();
+			ds.Tables.Add(loadedTable);
 			_adapters[entity].Fill(ds, Expression.And(criteria.ToArray()));
-			if(dt2.Rows.Count > 1) {
+			if(loadedTable.Rows.Count > 1) {
 				var critString = string.Join(" AND ", columnPairs.Select(p => p.Key + "==" + p.Value).ToArray());
 				throw new InvalidOperationException("Found too many records for " + entity.TableName + " values (" + critString + ")");
 			}
-			return dt2.Rows.Count == 0 ? null : dt2.Rows[0];
+			return loadedTable.Rows.Count == 0 ? null : loadedTable.Rows[0];
 		}
 
 		private static RequestAction ParseRequestActionString(string action) {
