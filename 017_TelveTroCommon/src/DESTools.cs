@@ -49,9 +49,9 @@ namespace TelveTro.Common {
         public static byte[] Encrypt (string plainText, SymmetricAlgorithm cryptoProvider) {
             MemoryStream cypherStream = new MemoryStream();
             CryptoStream cryptoStream = new CryptoStream (cypherStream, cryptoProvider.CreateEncryptor(), CryptoStreamMode.Write);
-            StreamWriter m_reader = new StreamWriter (cryptoStream);
-            m_reader.WriteLine (plainText);
-            m_reader.Close();
+            StreamWriter writer = new StreamWriter (cryptoStream);
+            writer.WriteLine (plainText);
+            writer.Close();
             cryptoStream.Close();
             byte[] result = cypherStream.ToArray();
             cypherStream.Close();
