@@ -55,8 +55,8 @@ namespace TelveTro.Common
             if (time == null)
                 return;
 
-            var expected = time.Value.Kind;
-            Debug.Assert(expected == kind, MessageForWrongKind(kind));
+            var actualKind = time.Value.Kind;
+            Debug.Assert(actualKind == kind, MessageForWrongKind(kind));
 #endif
         }
 
