@@ -16,12 +16,12 @@ namespace TelveTro.Common.DataAccess.Server
 
             // Copies at most FieldCount values. A shorter array gets a prefix, and the return
             // value is the number copied, for example 3 for a 3-slot array and 5 fields.
-            int num = values.Length < FieldCount ? values.Length : FieldCount;
+            int copyCount = values.Length < FieldCount ? values.Length : FieldCount;
 
-            for (int i = 0; i < num; ++i)
+            for (int i = 0; i < copyCount; ++i)
                 values[i] = GetValue(i);
 
-            return num;
+            return copyCount;
         }
 
         public abstract string GetName(int i);
@@ -73,12 +73,12 @@ namespace TelveTro.Common.DataAccess.Server
             // remains, capped at length. For a 10-item array, offset 7 and length 5 give 3, and an
             // offset past the end gives a negative count that copies nothing and is returned as
             // is.
-            var num = Math.Min(checked(array.Length - fieldOffset), length);
+            var copyCount = Math.Min(checked(array.Length - fieldOffset), length);
 
-            if (num > 0)
-                Array.Copy(array, fieldOffset, buffer, bufferOffset, num);
+            if (copyCount > 0)
+                Array.Copy(array, fieldOffset, buffer, bufferOffset, copyCount);
 
-            return num;
+            return copyCount;
         }
 
         public virtual long GetBytes(int i, long fieldOffset, byte[] buffer, int bufferOffset, int length)
