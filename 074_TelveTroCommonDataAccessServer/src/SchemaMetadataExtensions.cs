@@ -182,17 +182,17 @@ namespace TelveTro.Common.DataAccess.Server
 		/// <returns>A dictionary mapping table names to their depths.  Depth is 1 or greater.</returns>
 		private static Dictionary<string, int> CalculateDepths(ISchemaMetadata metadata, ICollection<string> tableNames)
 		{
-			var queue = new Dictionary<string, int>();
+			var depths = new Dictionary<string, int>();
 			// Dictionary.Add throws on a duplicate name, so SortEntities and SortTableNames pass
 			// each table name only once.
 			foreach (var tableName in tableNames)
-				queue.Add(tableName, 0);
+				depths.Add(tableName, 0);
 			// Seeding every table at 0 first lets the recursion ignore referenced tables outside
 			// the set; only tables in tableNames ever get a depth.
 			foreach (var tableName in tableNames)
-				SetDepthRecursively(metadata, tableName, queue, 1);
+				SetDepthRecursively(metadata, tableName, depths, 1);
 
-			return queue;
+			return depths;
 		}
 
 		private static void SetDepthRecursively(ISchemaMetadata metadata, string name, IDictionary<string, int> depths, int proposedDepth)

@@ -97,13 +97,13 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
 
 		private void WriteTableValueConstructor(PrettyTextWriter strWriter)
 		{
-			using (var strWriter2 = strWriter.LogicalBlock(_rows, "VALUES "))
+			using (var rowsWriter = strWriter.LogicalBlock(_rows, "VALUES "))
 			{
-				strWriter2.CheckSequenceExhausted();
+				rowsWriter.CheckSequenceExhausted();
 				while (true)
 				{
-					var valList = (ScalarSqlTextGenerator[])strWriter2.Pop();
-					using (var valWriter = strWriter2.LogicalBlock(valList, "(", null, ")"))
+					var valList = (ScalarSqlTextGenerator[])rowsWriter.Pop();
+					using (var valWriter = rowsWriter.LogicalBlock(valList, "(", null, ")"))
 					{
 						valWriter.CheckSequenceExhausted();
 						while (true)
@@ -115,9 +115,9 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
 							valWriter.WriteNewline(NewlineKind.Fill);
 						}
 					}
-					if (strWriter2.CheckSequenceExhausted()) break;
-					strWriter2.Write(", ");
-					strWriter2.WriteNewline(NewlineKind.Linear);
+					if (rowsWriter.CheckSequenceExhausted()) break;
+					rowsWriter.Write(", ");
+					rowsWriter.WriteNewline(NewlineKind.Linear);
 				}
 			}
 		}
