@@ -543,8 +543,8 @@ namespace TelveTro.Common.DataAccess.Server {
       );
       // With a script, the key table is passed as a typed table parameter whose column types come
       // from the child entity's columns, instead of being embedded in the expression.
-      var join = script.DefineParameter(commonTableType);
-      return query.Join(join, filterFields);
+      var keyTable = script.DefineParameter(commonTableType);
+      return query.Join(keyTable, filterFields);
     }
 
     public void BuildAndThrowDataConstraintViolation(

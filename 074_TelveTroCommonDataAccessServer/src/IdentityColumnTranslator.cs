@@ -70,16 +70,16 @@ namespace TelveTro.Common.DataAccess.Server
 				if (!DataSetTools.HasChanges(fkTable, DataRowState.Added | DataRowState.Modified))
 					continue;
 
-				var unique = column;
+				var foreignKeyColumn = column;
 				// Stops when a column is already mapped, which also ends recursion when
 				// constraints form a cycle; the first source reached wins.
-				if (sourceMap.ContainsKey(unique))
+				if (sourceMap.ContainsKey(foreignKeyColumn))
 					continue;
 
-				sourceMap.Add(unique, source);
+				sourceMap.Add(foreignKeyColumn, source);
 				// Follows the chain so a foreign key that is itself a key of another table gets
 				// the same source rows.
-				AddIdentityKeyReferences(unique, source, tables, metadata, sourceMap);
+				AddIdentityKeyReferences(foreignKeyColumn, source, tables, metadata, sourceMap);
 			}
 		}
 

@@ -566,7 +566,7 @@ namespace TelveTro.Common.DataAccess.Server {
                 // Downstream the query runs against the referencing table matched on its
                 // foreign-key columns; upstream it runs against the key table matched on its key
                 // columns, with parameter types taken from that table.
-                TableDescriptor findColumnTypes = direction == ForeignKeyConstraintDirection.ToReferencingTable ? constraint.ForeignKeyTableDescriptor : constraint.KeyTableDescriptor;
+                TableDescriptor lookupTableDescriptor = direction == ForeignKeyConstraintDirection.ToReferencingTable ? constraint.ForeignKeyTableDescriptor : constraint.KeyTableDescriptor;
                 IList<string> lookupColumnNames = direction == ForeignKeyConstraintDirection.ToReferencingTable ? constraint.ForeignKeyColumnNames : constraint.KeyColumnNames;
 
                 DataAccessScript script = accessProvider.CreateScript();
@@ -576,7 +576,7 @@ namespace TelveTro.Common.DataAccess.Server {
                 Symbol[] parameters = lookupColumnNames.Select(n => Symbol.CreateUninterned(n)).ToArray();
 
                 foreach (Symbol parameter in parameters) {
-                    script.DefineParameter(parameter, findColumnTypes.Columns[parameter.Name].Type);
+                    script.DefineParameter(parameter, lookupTableDescriptor.Columns[parameter.Name].Type);
                 }
 
                 IEnumerable<Expression> equalityTestExpressions = parameters.Zip(lookupColumnNames, (sym, name) => new FieldReference(sym) == new FieldReference(name));
@@ -585,7 +585,7 @@ namespace TelveTro.Common.DataAccess.Server {
                 // on every lookup column.
                 script.ReadQuery(
                     Expression.Constant(
-                        new PhysicalTableReference(findColumnTypes.Name)
+                        new PhysicalTableReference(lookupTableDescriptor.Name)
                         .Restrict(Expression.And(equalityTestExpressions))
                         .DropAllBut(neededColumnNames.Select(n => new FieldReference(n))))
                     );
