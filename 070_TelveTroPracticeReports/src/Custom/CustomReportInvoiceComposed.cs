@@ -218,7 +218,7 @@ namespace TelveTro.Practice.Reports.Custom
         {
             // Binds to suppress, suppress_header or suppress_footer at the section's level. Other
             // section types get a field equal to the bare path.
-            var updateOrder = new TextBox
+            var suppressTextBox = new TextBox
             {
                 Name = section.Name + SuppressSectionTextBoxSuffix,
                 DataField = path + GetSuppressDataField(section.Type),
@@ -226,7 +226,7 @@ namespace TelveTro.Practice.Reports.Custom
                 CanShrink = true,
                 Visible = true
             };
-            section.Controls.Add(updateOrder);
+            section.Controls.Add(suppressTextBox);
         }
 
         private static void CreateFreeFormRichTextBox(Section section, string path, float printWidth)
