@@ -24,9 +24,9 @@ namespace TelveTro.Practice.Reports.CustomLayout {
             // This section is still looked up by its old name because the renames below have not
             // run yet. Clearing its formula and setting group level 3 is what makes it a
             // sub-section of the level-3 group once it becomes GroupHeader3B.
-            ReportSection formulaControl = _customLayout.Sections["GroupHeader4"];
-            formulaControl.Formula = string.Empty;
-            formulaControl.SubSectionGroupLevel = 3;
+            ReportSection groupHeader4 = _customLayout.Sections["GroupHeader4"];
+            groupHeader4.Formula = string.Empty;
+            groupHeader4.SubSectionGroupLevel = 3;
 
             // Each pair is (old section name, new section name). GroupHeader3 and GroupHeader4
             // become the A and B parts of group 3, and their footers are paired the same way. The
