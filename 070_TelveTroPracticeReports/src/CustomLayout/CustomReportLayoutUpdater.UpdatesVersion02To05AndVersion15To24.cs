@@ -556,10 +556,10 @@ namespace TelveTro.Practice.Reports.CustomLayout
 		/// </summary>
 		private static void SetHeightToZeroIfCanShrinkSectionIsEmpty( CustomReportLayout customReportLayout, String sectionName )
 		{
-			Section statementHeader = customReportLayout.Sections[sectionName].Section;
-			if ( statementHeader.CanShrink && statementHeader.Controls.Count == 0 )
+			Section section = customReportLayout.Sections[sectionName].Section;
+			if ( section.CanShrink && section.Controls.Count == 0 )
 			{
-				statementHeader.Height = 0f;
+				section.Height = 0f;
 			}
 		}
 
