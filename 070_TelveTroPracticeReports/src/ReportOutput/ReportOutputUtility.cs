@@ -411,7 +411,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
         {
             Document validated = (cachedReport == null) ? new Document() : cachedReport.CreateDocument();
             Regex validCharacters = new Regex(@"[- ,0-9]");
-            Regex beingsWithComma = new Regex(@"^,");
+            Regex beginsWithComma = new Regex(@"^,");
             Regex endsWithComma = new Regex(@",$");
             Regex hasTwoCommasOnlySpace = new Regex(@",[ ]*,");
             Regex hasTextRange = new Regex(@"-[ 0-9]*-");
@@ -419,7 +419,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
             // reject a leading or trailing comma, two commas with only spaces between, and
             // "1-2-3".
             if (!String.IsNullOrEmpty(pagesText) && (validCharacters.Replace(pagesText, String.Empty).Length == 0
-                && !beingsWithComma.IsMatch(pagesText.Trim()) && !endsWithComma.IsMatch(pagesText.Trim())
+                && !beginsWithComma.IsMatch(pagesText.Trim()) && !endsWithComma.IsMatch(pagesText.Trim())
                 && !hasTwoCommasOnlySpace.IsMatch(pagesText) && !hasTextRange.IsMatch(pagesText)))
             {
                 string[] pagesList = pagesText.Replace(" ", String.Empty).Split(',');
@@ -957,11 +957,11 @@ namespace TelveTro.Practice.Reports.ReportOutput
             // The body is padded as newline, newline, body, newline.
             body = StringFormatter.Format("{0}{0}{1}{0}", Environment.NewLine, body);
 
-            var email = (string[])recipientList.ToArray(typeof(string));
+            var recipientAddresses = (string[])recipientList.ToArray(typeof(string));
             var attachments = _emailReports.SelectMany(report => report.PrintInfo.GetTempFilePaths(ReportExportDestination.Email)).ToArray();
             try
             {
-                Mail.CreateNewItem(email, attachments, subject, OlBodyFormat.olFormatHTML, body, _reportOutputSelections.EmailSaveDrafts ? MailActionTypes.Save : MailActionTypes.Display);
+                Mail.CreateNewItem(recipientAddresses, attachments, subject, OlBodyFormat.olFormatHTML, body, _reportOutputSelections.EmailSaveDrafts ? MailActionTypes.Save : MailActionTypes.Display);
             }
             catch (OutlookComWrapperException exc)
             {
