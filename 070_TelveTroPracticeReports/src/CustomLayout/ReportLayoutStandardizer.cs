@@ -123,7 +123,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
                     // The abbreviated text and the formula data type are both derived from the
                     // formula stored in the Tag.
                     string abbreviatedText = PracticeFormulaUtility.AbbreviateTextWithFormulas(tag, minimalEngine);
-                    bool ishange = textBox.Text != abbreviatedText; // for debugging only
+                    bool isChanged = textBox.Text != abbreviatedText; // for debugging only
                     CustomFormulaDataType? formulaDataType = PracticeFormulaUtility.GetFormulaDataType(tag, minimalEngine, false);
                     // The summary properties are checked against the formula's data type, which
                     // may be null.
