@@ -506,21 +506,21 @@ namespace TelveTro.Practice.Reports.PrintScreen
 		/// </summary>
 		private static void DropDownCalendarValidator(DropDownCalendar dropDownCalendar)
 		{
-			var dateFrom = dropDownCalendar.Value;
+			var calendarValue = dropDownCalendar.Value;
 
-			if (dateFrom is DateTime)
+			if (calendarValue is DateTime)
 				return;
 
-			var dateFromAsString = dateFrom as string;
-			string name = dateFrom == null
+			var calendarValueAsString = calendarValue as string;
+			string valueText = calendarValue == null
 							  ? "null"
-							  : dateFrom == DBNull.Value
+							  : calendarValue == DBNull.Value
 									? "DBNull.Value"
-									: dateFromAsString == null
-										? InvariantCulture.ToString(dateFrom)
-										: "\"" + dateFromAsString + "\"";
+									: calendarValueAsString == null
+										? InvariantCulture.ToString(calendarValue)
+										: "\"" + calendarValueAsString + "\"";
 
-			throw new InvalidOperationException(StringFormatter.Format(DoNotTranslate.ErrorFormat_InvalidDropDownCalendarValue, dropDownCalendar.Name, name));
+			throw new InvalidOperationException(StringFormatter.Format(DoNotTranslate.ErrorFormat_InvalidDropDownCalendarValue, dropDownCalendar.Name, valueText));
 		}
 
 		private void SetDetailLineText()
