@@ -176,7 +176,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
         /// </summary>
         private object GetComposedValue()
         {
-            object obj = DBNull.Value;
+            object composedValue = DBNull.Value;
 
             var data = FindInvoiceFormatData();
 
@@ -190,11 +190,11 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
                     if (groupTable != null)
                     {
-                        string sourceColumnIndex = GetColumnName(data, groupTableName);
+                        string sourceColumnName = GetColumnName(data, groupTableName);
 
-                        if (sourceColumnIndex.Length > 0)
+                        if (sourceColumnName.Length > 0)
                         {
-                            DataColumn sourceColumn = groupTable.Columns[sourceColumnIndex];
+                            DataColumn sourceColumn = groupTable.Columns[sourceColumnName];
 
                             if (sourceColumn != null)
                             {
@@ -232,12 +232,12 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                                 // only a single matching row is used
                                 if (rows.Length == 1)
                                 {
-                                    obj = rows[0][sourceColumn];
+                                    composedValue = rows[0][sourceColumn];
 
                                     // for "Compose Description", only rich text is used
-                                    if (VariableName == "Compose Description" && !IsRichText(obj as string))
+                                    if (VariableName == "Compose Description" && !IsRichText(composedValue as string))
                                     {
-                                        obj = DBNull.Value;
+                                        composedValue = DBNull.Value;
                                     }
                                 }
                             }
@@ -246,7 +246,7 @@ namespace TelveTro.PracticeSchema.Reports.Variables
                 }
             }
 
-            return obj;
+            return composedValue;
         }
 
         private DataSet FindInvoiceFormatData()

@@ -246,10 +246,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 				}
 				else
 				{
-					var date2 = dateParameter as StringParameter;
-					if (date2 != null)
+					var dateStringParameter = dateParameter as StringParameter;
+					if (dateStringParameter != null)
 					{
-						var text = date2.Text;
+						var text = dateStringParameter.Text;
 						// Text that is not a date is wrapped in brackets and evaluated as an
 						// embedded formula, but only when twfUtility is given.
 						if (InvariantCulture.TryParseToDateTime(text, out var result))

@@ -230,15 +230,15 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
             internal object EvaluateVariable()
             {
-                var result = DateVariable.GetDateValue(_startDate);
-                var result2 = DateVariable.GetDateValue(_endDate);
-                if ( !( result is DateTime ) || !( result2 is DateTime ) )
+                var startDateValue = DateVariable.GetDateValue(_startDate);
+                var endDateValue = DateVariable.GetDateValue(_endDate);
+                if ( !( startDateValue is DateTime ) || !( endDateValue is DateTime ) )
                 {
                     return decimal.Zero;
                 }
 
-                var dateStart = (DateTime) result;
-                var dateEnd = (DateTime) result2;
+                var dateStart = (DateTime) startDateValue;
+                var dateEnd = (DateTime) endDateValue;
                 // These results count boundaries crossed rather than elapsed time, mirroring
                 // DATEDIFF. For example, 31 Dec to 1 Jan gives 1 year.
                 switch ( _datePart )

@@ -76,8 +76,8 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
             // Child links are cached on the parent under the lower-cased alias, so repeated
             // references to the same relationship share one join instead of adding duplicates.
-            var result2 = referencedTable.Children[tableAliasKey] as ChildTableLink;
-            if (result2 == null)
+            var childTableLink = referencedTable.Children[tableAliasKey] as ChildTableLink;
+            if (childTableLink == null)
             {
                 // A role-tagged column such as "historical_client_partner__staff" names its entity
                 // after the last double underscore, here "staff"; a column with no double
@@ -89,14 +89,14 @@ namespace TelveTro.PracticeSchema.Reports.Variables
 
                 var businessEntity = EntityFactory.Instance.CreateBusinessEntity(businessEntityName);
 
-                result2                  = new ChildTableLink();
-                result2.ChildColumn      = StringVariable.ToLowerAppendKey(businessEntity.TableName);
-                result2.ParentColumn     = isTable ? StringVariable.ToLowerAppendKey(dataColumnName) : databaseVariableAttribute.ColumnName;
-                result2.TableAlias       = tableAlias;
-                result2.TableName        = businessEntity.TableName;
-                referencedTable.Children[tableAliasKey] = result2;
+                childTableLink                  = new ChildTableLink();
+                childTableLink.ChildColumn      = StringVariable.ToLowerAppendKey(businessEntity.TableName);
+                childTableLink.ParentColumn     = isTable ? StringVariable.ToLowerAppendKey(dataColumnName) : databaseVariableAttribute.ColumnName;
+                childTableLink.TableAlias       = tableAlias;
+                childTableLink.TableName        = businessEntity.TableName;
+                referencedTable.Children[tableAliasKey] = childTableLink;
             }
-            return result2;
+            return childTableLink;
         }
 
         public override object EvaluateVariable()

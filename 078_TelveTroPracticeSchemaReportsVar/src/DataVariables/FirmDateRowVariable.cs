@@ -93,10 +93,10 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 
 			var key = isForPeriod ? "EvaluatedDates_For_PeriodContaining" : "EvaluatedDates_For_YearContaining";
 
-			var hashtable1 = practiceFormulaEngine.ScratchHash[ key ] as System.Collections.Hashtable;
-			if ( hashtable1 != null )
+			var rowByDate = practiceFormulaEngine.ScratchHash[ key ] as System.Collections.Hashtable;
+			if ( rowByDate != null )
 			{
-				var dataRow = hashtable1[ date ];
+				var dataRow = rowByDate[ date ];
 				// A missing hashtable entry returns null, so only a found row short-cuts the
 				// lookup.
 				if ( dataRow != null )
@@ -121,14 +121,14 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 				? practiceFormulaEngine.AddFirmDatesRow( firmDateType, false ) 
 				: firmDates[ 0 ];
 
-			if ( hashtable1 == null )
+			if ( rowByDate == null )
 			{
-				hashtable1 = new System.Collections.Hashtable();
-				practiceFormulaEngine.ScratchHash.Add( key, hashtable1 );
+				rowByDate = new System.Collections.Hashtable();
+				practiceFormulaEngine.ScratchHash.Add( key, rowByDate );
 			}
 			// Hashtable.Add throws on a duplicate key, which cannot happen here because a cached
 			// date returns earlier.
-			hashtable1.Add( date, firmDateRow );
+			rowByDate.Add( date, firmDateRow );
 
 			return firmDateRow;
 		}
@@ -159,14 +159,14 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 
 			var key = isForPeriod ? "EvaluatedRows_For_AddPeriods" : "EvaluatedRows_For_AddYears";
 
-			var hashtable1 = practiceFormulaEngine.ScratchHash[ key ] as System.Collections.Hashtable;
-			System.Collections.Hashtable hashtable2 = null;
-			if ( hashtable1 != null )
+			var cachesByStartRow = practiceFormulaEngine.ScratchHash[ key ] as System.Collections.Hashtable;
+			System.Collections.Hashtable rowByIntervalCount = null;
+			if ( cachesByStartRow != null )
 			{
-				hashtable2 = hashtable1[ firmDateRow ] as System.Collections.Hashtable;
-				if ( hashtable2 != null )
+				rowByIntervalCount = cachesByStartRow[ firmDateRow ] as System.Collections.Hashtable;
+				if ( rowByIntervalCount != null )
 				{
-					var dataRow = hashtable2[ countOfIntervals ];
+					var dataRow = rowByIntervalCount[ countOfIntervals ];
 					if ( dataRow != null )
 					{
 						return dataRow as DataRow;
@@ -194,18 +194,18 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
 				result = firmDatesView[ Math.Abs( countOfIntervals ) - 1 ].Row;
 			}
 
-			if ( hashtable1 == null )
+			if ( cachesByStartRow == null )
 			{
-				hashtable1 = new System.Collections.Hashtable();
-				practiceFormulaEngine.ScratchHash.Add( key, hashtable1 );
+				cachesByStartRow = new System.Collections.Hashtable();
+				practiceFormulaEngine.ScratchHash.Add( key, cachesByStartRow );
 			}
 
-			if ( hashtable2 == null )
+			if ( rowByIntervalCount == null )
 			{
-				hashtable2 = new System.Collections.Hashtable();
-				hashtable1.Add( firmDateRow, hashtable2 );
+				rowByIntervalCount = new System.Collections.Hashtable();
+				cachesByStartRow.Add( firmDateRow, rowByIntervalCount );
 			}
-			hashtable2.Add( countOfIntervals, result );
+			rowByIntervalCount.Add( countOfIntervals, result );
 
 			return result;
 		}

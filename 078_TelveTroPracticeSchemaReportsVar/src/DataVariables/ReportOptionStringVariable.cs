@@ -235,9 +235,9 @@ namespace TelveTro.PracticeSchema.Reports.Variables.DataVariables
         private string GetCheckBoxOption()
         {
             var optionName = Parameters[0].StringRepresentation;
-            var flag = _utility.ReportOptions.IsCheckBoxSelected(optionName);
+            var isChecked = _utility.ReportOptions.IsCheckBoxSelected(optionName);
             // An unchecked box produces no text at all, not a "false" caption.
-            return !flag ? string.Empty : GetOptionCaption(optionName);
+            return !isChecked ? string.Empty : GetOptionCaption(optionName);
         }
 
         private string GetComboBoxOption()
