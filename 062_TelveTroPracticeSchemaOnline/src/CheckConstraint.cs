@@ -46,26 +46,26 @@ namespace TelveTro.PracticeSchema.Online
             // The hour, minute, second and millisecond must all be zero, so 2024-03-05 00:00
             // passes and 2024-03-05 00:00:01 fails. The column name is placed inside brackets
             // exactly as it was parsed from the constraint name.
-            string condition2 = string.Format(CultureInfo.InvariantCulture,
+            string checkClause = string.Format(CultureInfo.InvariantCulture,
                 "([{0}] IS NULL OR (\r\n    [{0}] >= CONVERT([datetime], '1900-01-01', 0) \r\nAND [{0}] {1} CONVERT([datetime], '2079-01-01', 0) \r\nAND DATEPART(hour,        [{0}]) = 0 \r\nAND DATEPART(minute,      [{0}]) = 0 \r\nAND DATEPART(second,      [{0}]) = 0 \r\nAND DATEPART(millisecond, [{0}]) = 0))", NameSplitter.Match(constraintName).Groups[2].Captures[0].Value, condition);
-            return new CheckConstraint(constraintName, condition2, "Date only and between 1900 and 2079.");
+            return new CheckConstraint(constraintName, checkClause, "Date only and between 1900 and 2079.");
         }
 
         public static CheckConstraint MinutesOnlyWithinRange(string constraintName, string condition = "< ")
         {
             // Only seconds and milliseconds must be zero, so 10:15:00 passes and 10:15:30 fails.
-            string condition2 = string.Format(CultureInfo.InvariantCulture,
+            string checkClause = string.Format(CultureInfo.InvariantCulture,
                 "([{0}] IS NULL OR (\r\n    [{0}] >= CONVERT([datetime], '1900-01-01', 0) \r\nAND [{0}] {1} CONVERT([datetime], '2079-01-01', 0) \r\nAND DATEPART(second,      [{0}]) = 0 \r\nAND DATEPART(millisecond, [{0}]) = 0))", NameSplitter.Match(constraintName).Groups[2].Captures[0].Value, condition);
-            return new CheckConstraint(constraintName, condition2, "Whole minutes only and between 1900 and 2079.");
+            return new CheckConstraint(constraintName, checkClause, "Whole minutes only and between 1900 and 2079.");
         }
 
         public static CheckConstraint DateTimeWithinRange(string constraintName, string condition = "< ")
         {
             // The parts of this clause are the same as in the other two methods, and only the
             // time-of-day checks are left out. The constraint name is parsed three times here.
-            string condition2 =
+            string checkClause =
                 $"([{NameSplitter.Match(constraintName).Groups[2].Captures[0].Value}] IS NULL OR (\r\n    [{NameSplitter.Match(constraintName).Groups[2].Captures[0].Value}] >= CONVERT([datetime], '1900-01-01', 0) \r\nAND [{NameSplitter.Match(constraintName).Groups[2].Captures[0].Value}] {condition} CONVERT([datetime], '2079-01-01', 0)))";
-            return new CheckConstraint(constraintName, condition2, "Between 1900 and 2079.");
+            return new CheckConstraint(constraintName, checkClause, "Between 1900 and 2079.");
         }
     }
 }
