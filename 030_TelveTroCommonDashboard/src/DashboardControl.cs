@@ -1137,23 +1137,23 @@ namespace TelveTro.Common.Dashboard
                 if (_isCustomPortletDelegate != null &&
                     form.CustomPortletAction != EditSequencerAction.None)
                 {
-                    EventHandler<IdentifyEventArgs> sender1 = null;
+                    EventHandler<IdentifyEventArgs> customPortletHandler = null;
                     switch (form.CustomPortletAction)
                     {
                         case EditSequencerAction.Add:
-                            sender1 = AddCustomPortletClicked;
+                            customPortletHandler = AddCustomPortletClicked;
                             break;
                         case EditSequencerAction.Edit:
-                            sender1 = EditCustomPortletClicked;
+                            customPortletHandler = EditCustomPortletClicked;
                             break;
                         case EditSequencerAction.Delete:
-                            sender1 = DeleteCustomPortletClicked;
+                            customPortletHandler = DeleteCustomPortletClicked;
                             break;
                     }
 
-                    if (sender1 != null)
+                    if (customPortletHandler != null)
                     {
-                        sender1(this, new IdentifyEventArgs(form.CustomPortletDescription));
+                        customPortletHandler(this, new IdentifyEventArgs(form.CustomPortletDescription));
                     }
                 }
             }
