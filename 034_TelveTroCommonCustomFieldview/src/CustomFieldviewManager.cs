@@ -216,16 +216,16 @@ namespace TelveTro.Common.CustomFieldview
 
 			DataTable table = GetTable(listName);
 
-			string[] rvos = new string[table.Rows.Count];
+			string[] values = new string[table.Rows.Count];
 
 			foreach (DataRow row in table.Rows)
 			{
 				// Never null, since the value column does not allow nulls.
-				rvos[i] = (string)row[0];
+				values[i] = (string)row[0];
 				i++;
 			}
 
-			return rvos;
+			return values;
 		}
 
 		#endregion
