@@ -375,7 +375,7 @@ namespace TelveTro.Practice.Presentation.View
             sharedprops.ToolTipText = sharedprops.Caption;
         }
 
-        private void OnHistoryChanged(object senders, EventArgs args)
+        private void OnHistoryChanged(object sender, EventArgs args)
         {
             UpdateHistory();
         }
