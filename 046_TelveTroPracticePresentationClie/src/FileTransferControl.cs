@@ -1114,12 +1114,12 @@ namespace TelveTro.Practice.Presentation.ClientManagement
 			// contact and one by the contact. A null result adds no limit, and when both are null
 			// the check below is skipped.
 			Expression userRestriction = TableModules.Staff.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_FileTrans_Delete_PracticeCS_ForOthers_MOSO, Fields.OfficeKey, officeRestriction => Fields.StaffContactKey.In(Entities.Staff.Restrict(officeRestriction).DropAllBut(Fields.ContactKey)));
-			Expression admin = TableModules.Staff.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_FileTrans_Delete_NetFirmCS_MOSO, Fields.OfficeKey, officeRestriction => Fields.ContactContactKey.In(Entities.Contact.Restrict(officeRestriction).DropAllBut(Fields.ContactKey)));
-			if (userRestriction is not null || admin is not null)
+			Expression contactRestriction = TableModules.Staff.OfficeSecurityRestriction(dataService.Authorization, Privileges.CSP_Data_FileTrans_Delete_NetFirmCS_MOSO, Fields.OfficeKey, officeRestriction => Fields.ContactContactKey.In(Entities.Contact.Restrict(officeRestriction).DropAllBut(Fields.ContactKey)));
+			if (userRestriction is not null || contactRestriction is not null)
 			{
 				// The transfer must still match both restrictions. No key returned means the user
 				// may not delete it.
-				if (!(dataService.QueryScalar(Entities.FileTransfer.Restrict(Fields.FileTransferKey == fileTransferModel.FileTransferKey).Restrict(userRestriction).Restrict(admin).DropAllBut(Fields.FileTransferKey)) as int?).HasValue)
+				if (!(dataService.QueryScalar(Entities.FileTransfer.Restrict(Fields.FileTransferKey == fileTransferModel.FileTransferKey).Restrict(userRestriction).Restrict(contactRestriction).DropAllBut(Fields.FileTransferKey)) as int?).HasValue)
 				{
 					MessageBox.Show(FindForm(),
 						StringFormatter.Format(Strings.FileTransferControl__File_Transfer_delete_error_message,
