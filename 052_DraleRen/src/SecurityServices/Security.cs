@@ -73,11 +73,11 @@ namespace DraleRen.SecurityServices
 
         public SecurityResponse GetCurrentTokenValidity()
         {
-            var requestBuilder = RoutingTable["SecurityServices"] + "/v1/sessions";
+            var uri = RoutingTable["SecurityServices"] + "/v1/sessions";
 
             try
             {
-                var response = HttpClientWrapper.Get<SecurityResponse>(requestBuilder, true);
+                var response = HttpClientWrapper.Get<SecurityResponse>(uri, true);
                 // Stores user and session ids so later requests carry them as headers.
                 HttpClientWrapper.UpdateAdditionalHeaderIdsFromSessionPayload(response.PrismGuid, response.SessionId);
                 return response;
@@ -94,8 +94,8 @@ namespace DraleRen.SecurityServices
             {
                 // Uses the static Address because the routing table is not loaded yet when this
                 // runs.
-                var requestBuilder = Address + "/api/security/v1/session-bindings";
-                var response = HttpClientWrapper.Get<SessionBindings>(requestBuilder, true);
+                var uri = Address + "/api/security/v1/session-bindings";
+                var response = HttpClientWrapper.Get<SessionBindings>(uri, true);
                 UpdateRoutingTable(response.RoutingTable);
                 return response;
             }
