@@ -830,22 +830,22 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
         {
             // Searches from the end and returns the last match. A null scheduleEntryKey matches
             // only appointments with no entry key, which are target-date appointments.
-            ScheduleItemAppointment container = null;
+            ScheduleItemAppointment foundAppointment = null;
             var appts = calendarUltraCalendarInfo.Appointments;
             for (int i = appts.Count - 1; i >= 0; i--)
             {
-                var obj = appts[i] as ScheduleItemAppointment;
-                if (obj != null)
+                var appointment = appts[i] as ScheduleItemAppointment;
+                if (appointment != null)
                 {
-                    if (obj.ScheduleItemKey == scheduleItemKey && obj.ScheduleEntryKey == scheduleEntryKey)
+                    if (appointment.ScheduleItemKey == scheduleItemKey && appointment.ScheduleEntryKey == scheduleEntryKey)
                     {
-                        container = obj;
+                        foundAppointment = appointment;
                         break;
                     }
                 }
             }
 
-            return container;
+            return foundAppointment;
         }
 
         /// <summary>
@@ -860,12 +860,12 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
             var appts = calendarUltraCalendarInfo.Appointments;
             for (int i = appts.Count - 1; i >= 0; i--)
             {
-                var obj = appts[i] as ScheduleItemAppointment;
-                if (obj != null)
+                var appointment = appts[i] as ScheduleItemAppointment;
+                if (appointment != null)
                 {
-                    if (obj.ScheduleItemKey == scheduleItemKey)
+                    if (appointment.ScheduleItemKey == scheduleItemKey)
                     {
-                        yield return obj;
+                        yield return appointment;
                     }
                 }
             }
@@ -1364,7 +1364,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 
                 if (!useLoggedinStaff)
                 {
-                    bool clientMadeAssignmen = false;
+                    bool ownerAssignmentFound = false;
                     DataTable parentAssignments =
                         work.ScheduleItemModel.DataSourceRow.Table.DataSet.Tables["Schedule_Item_Assignment"];
                     // Assignments are walked backwards while rows are deleted. Every staff member
@@ -1375,7 +1375,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                         DataRow assignmentRow = parentAssignments.Rows[rowIndex];
                         if (ownerKey != null && ownerKey == (int) assignmentRow["staff_KEY"])
                         {
-                            clientMadeAssignmen = true;
+                            ownerAssignmentFound = true;
                         }
                         else
                         {
@@ -1383,7 +1383,7 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
                         }
                     }
 
-                    if (!clientMadeAssignmen && ownerKey != null)
+                    if (!ownerAssignmentFound && ownerKey != null)
                     {
                         work.ScheduleItemModel.AddStaffAssignment(ownerKey.Value);
                     }
