@@ -375,9 +375,9 @@ namespace TelveTro.Practice.Presentation.View.CalendarControls
 
             _initialSelection.Clear();
 
-            foreach (var item1 in SelectedDateRanges)
+            foreach (var dateRange in SelectedDateRanges)
             {
-                _initialSelection.Add(item1);
+                _initialSelection.Add(dateRange);
             }
         }
 
