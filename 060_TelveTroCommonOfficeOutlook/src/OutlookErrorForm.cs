@@ -106,50 +106,50 @@ namespace TelveTro.Common.Office.Outlook
                 return;
             }
 
-            StringBuilder texting = new StringBuilder();
+            StringBuilder errorText = new StringBuilder();
 
             foreach (DataRow row in myrows)
             {
-                string val = OfficeStrings.OutlookErrorForm_N_A;
+                string causeMessage = OfficeStrings.OutlookErrorForm_N_A;
                 // A database null is a DBNull value, not null, so such a cell passes this test and
                 // prints as an empty string rather than the fallback text.
                 if (row["cause_message"] != null)
                 {
-                    val = row["cause_message"].ToString();
+                    causeMessage = row["cause_message"].ToString();
                 }
-                texting.Append(OfficeStrings.OutlookErrorForm_Cause);
-                texting.AppendLine();
-                texting.Append(val);
-                texting.AppendLine();
-                texting.AppendLine();
+                errorText.Append(OfficeStrings.OutlookErrorForm_Cause);
+                errorText.AppendLine();
+                errorText.Append(causeMessage);
+                errorText.AppendLine();
+                errorText.AppendLine();
 
-                string val2 = OfficeStrings.OutlookErrorForm_N_A;
+                string resolutionMessage = OfficeStrings.OutlookErrorForm_N_A;
                 if (row["resolution_message"] != null)
                 {
-                    val2 = row["resolution_message"].ToString();
+                    resolutionMessage = row["resolution_message"].ToString();
                 }
-                texting.Append(OfficeStrings.OutlookErrorForm_Resolution);
-                texting.AppendLine();
-                texting.Append(val2);
-                texting.AppendLine();
-                texting.AppendLine();
+                errorText.Append(OfficeStrings.OutlookErrorForm_Resolution);
+                errorText.AppendLine();
+                errorText.Append(resolutionMessage);
+                errorText.AppendLine();
+                errorText.AppendLine();
 
-                texting.Append(OfficeStrings.OutlookErrorForm_MessageFromOutlook);
-                texting.AppendLine();
+                errorText.Append(OfficeStrings.OutlookErrorForm_MessageFromOutlook);
+                errorText.AppendLine();
                 // The client message and stack trace come from the exception, so they repeat
                 // unchanged in every row's block.
-                texting.Append(_exception.OutlookMessage);
-                texting.AppendLine();
-                texting.AppendLine();
+                errorText.Append(_exception.OutlookMessage);
+                errorText.AppendLine();
+                errorText.AppendLine();
 
-                texting.Append(OfficeStrings.OutlookErrorForm_AdditionalInformation);
-                texting.AppendLine();
-                texting.AppendLine(_exception.StackTrace);
-                texting.AppendLine();
-                texting.AppendLine();
+                errorText.Append(OfficeStrings.OutlookErrorForm_AdditionalInformation);
+                errorText.AppendLine();
+                errorText.AppendLine(_exception.StackTrace);
+                errorText.AppendLine();
+                errorText.AppendLine();
             }
 
-            _outlookErrorTextBox.Text = texting.ToString();
+            _outlookErrorTextBox.Text = errorText.ToString();
         }
 
         /// <summary>
