@@ -345,8 +345,8 @@ namespace TelveTro.Common.Office.Outlook
 
 					if (action == MailActionTypes.Send)
 					{
-						var those = OutlookManager.InstanceInternal.MapiNamespace;
-						using (MAPIFolder sentMailFolder = those.GetDefaultFolder(OlDefaultFolders.olFolderSentMail))
+						var mapiNamespace = OutlookManager.InstanceInternal.MapiNamespace;
+						using (MAPIFolder sentMailFolder = mapiNamespace.GetDefaultFolder(OlDefaultFolders.olFolderSentMail))
 						{
 							// A sent copy is stored in the default Sent Items folder.
 							mailItem.SaveSentMessageFolder = sentMailFolder;
