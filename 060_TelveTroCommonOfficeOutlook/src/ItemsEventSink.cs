@@ -40,8 +40,8 @@ namespace TelveTro.Common.Office.Outlook
 
         public void ItemChange(object item)
         {
-            var item2 = COMWrapper.Wrap(item);
-            var e = new ItemsEventArgs(item2);
+            var wrappedItem = COMWrapper.Wrap(item);
+            var e = new ItemsEventArgs(wrappedItem);
             RaiseEvent(ItemChangeEvent, Sender, e);
         }
 
