@@ -587,11 +587,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageClients
             {
                 var dataService = ServiceManager.CurrentDataService;
 
-                Expression contact = new TableReference(tableName);
+                Expression table = new TableReference(tableName);
 
-                var activeCondition = new FieldReference(keyMember) == contactKey.Value;
+                var keyCondition = new FieldReference(keyMember) == contactKey.Value;
 
-                var query = contact.Restrict(activeCondition).DropAllBut(new FieldReference(valueMember));
+                var query = table.Restrict(keyCondition).DropAllBut(new FieldReference(valueMember));
                 var row = dataService.QueryRow(query);
                 if (row != null)
                 {
