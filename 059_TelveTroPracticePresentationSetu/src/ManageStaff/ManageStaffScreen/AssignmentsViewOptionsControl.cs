@@ -280,8 +280,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     break;
                 case AssignmentsViewDateMode.ScheduledDateRange:
                 {
-                    var displayMember = _scheduledDateRangeComboBox.SelectedItem;
-                    if (displayMember == null)
+                    var selectedItem = _scheduledDateRangeComboBox.SelectedItem;
+                    if (selectedItem == null)
                     {
                         _summaryLabel.Text = string.Empty;
                     }
