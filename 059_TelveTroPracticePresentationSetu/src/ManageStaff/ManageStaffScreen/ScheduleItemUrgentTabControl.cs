@@ -653,7 +653,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 
 				if ( loadScheduleEntries )
 				{
-					var enumerableRowCollection = ds.Tables["Schedule_Entry"]
+					var scheduleEntryModels = ds.Tables["Schedule_Entry"]
 						.AsEnumerable()
 						.Where( x => (int)x[(string)ScheduleEntryEntity.ScheduleItemKey] == scheduleItemKey && (int)x[(string)ScheduleEntryEntity.StaffKey] == staffKey )
 						.Select( x => new ScheduleEntryAssignmentModel
@@ -666,7 +666,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 							ScheduleEntryKey = x.Field<int>( Fields.ScheduleEntryKey.Name ),
 							ScheduleItemKey = x.Field<int>( Fields.ScheduleItemKey.Name )
 						} );
-					staffWithHoursModel.ScheduleEntries = new BindingList<ScheduleEntryAssignmentModel>( enumerableRowCollection.ToList() );
+					staffWithHoursModel.ScheduleEntries = new BindingList<ScheduleEntryAssignmentModel>( scheduleEntryModels.ToList() );
 				}
 				parent.Staff.Add( staffWithHoursModel );
 			}
