@@ -679,8 +679,8 @@ namespace TelveTro.Practice.Presentation.Setup
       DataRowView currentDataRowView = this.CurrentOfficeDataRowView;
       if ((currentDataRowView != null) && (!currentDataRowView.Row.IsNull(OfficeEntity.ContactKey)))
       {
-        var iPosition = (int)(currentDataRowView[OfficeEntity.ContactKey]);
-        _contactSetupControl.ContactKey = iPosition;
+        var contactKey = (int)(currentDataRowView[OfficeEntity.ContactKey]);
+        _contactSetupControl.ContactKey = contactKey;
         return;
       }
 
