@@ -74,8 +74,8 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport
             adapter.Fill(dataSet, where & Contact.GetMultipleOfficeViewRestriction(dataService));
 
             // Lookup Tables have to be loaded as well
-            Expression where2 = new TableReference("Contact_Type").Restrict(new FieldReference((string)ContactTypeEntity.ContactTypeKey) > -1);
-            dataSet.Merge(dataService.QueryTable("Contact_Type", where2));
+            Expression contactTypeQuery = new TableReference("Contact_Type").Restrict(new FieldReference((string)ContactTypeEntity.ContactTypeKey) > -1);
+            dataSet.Merge(dataService.QueryTable("Contact_Type", contactTypeQuery));
         }
 
         internal void Load(Expression contactFilter)
