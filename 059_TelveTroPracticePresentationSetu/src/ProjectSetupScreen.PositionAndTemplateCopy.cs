@@ -486,15 +486,15 @@ namespace TelveTro.Practice.Presentation.Setup
                 lookUpTableFields = lookUpTableFields
                                         .Where(field => !regenerationColumns.Contains(field.Name));
             }
-            DataRow lookUpTable = _dataService.QueryRow(Entities.ScheduleItemSeries
+            DataRow templateSeriesRow = _dataService.QueryRow(Entities.ScheduleItemSeries
                                                             .Restrict(Fields.ScheduleItemSeriesKey == scheduleItemSeriesKey)
                                                             .DropAllBut(lookUpTableFields));
-            if (lookUpTable != null)
+            if (templateSeriesRow != null)
             {
                 // The recurrence method is set only when the template series row was found.
                 // Without a template row the record stays untouched.
                 scheduleItemSeriesRecord.SetField(ScheduleItemSeriesEntity.RecurrenceMethodKey, RecurrenceMethod.BuilderPlus);
-                ScheduleItemSeries.ResetScheduleItemSeriesToTemplate(lookUpTable, seriesStartDate, clientFyeOffset, scheduleItemSeriesRecord);
+                ScheduleItemSeries.ResetScheduleItemSeriesToTemplate(templateSeriesRow, seriesStartDate, clientFyeOffset, scheduleItemSeriesRecord);
             }
         }
 
