@@ -46,10 +46,10 @@ namespace TelveTro.Practice.Presentation.Setup
                 !String.IsNullOrEmpty(_solutionControl.ExtensionEvent) &&
                 (CurrentProjectDataRowView.Row.GetChildRows("FK_Project_Template_Extension__Project_Template").Length == 0))
             {
-                GlossaryTerm extension = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate);
+                GlossaryTerm projectTemplateTerm = GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.ProjectTemplate);
                 _warningProvider.SetError(_solutionControl.ExtensionEventDropDownList,
-                    StringFormatter.Format(Strings.ProjectTemplateSetupControl_SolutionExtensionEventDropDown_YouMustAddExtensionWarning, extension.Singular, extension.Plural),
-                    StringFormatter.Format(Strings.ProjectTemplateSetupControl_SolutionExtensionEventDropDown_YouMustAddExtensionWarningTitle, extension.Singular));
+                    StringFormatter.Format(Strings.ProjectTemplateSetupControl_SolutionExtensionEventDropDown_YouMustAddExtensionWarning, projectTemplateTerm.Singular, projectTemplateTerm.Plural),
+                    StringFormatter.Format(Strings.ProjectTemplateSetupControl_SolutionExtensionEventDropDown_YouMustAddExtensionWarningTitle, projectTemplateTerm.Singular));
             }
             else
             {

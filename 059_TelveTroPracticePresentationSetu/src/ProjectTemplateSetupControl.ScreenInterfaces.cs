@@ -64,8 +64,8 @@ namespace TelveTro.Practice.Presentation.Setup {
       _ruleLabel.Text = Strings.ProjectTemplateSetupControl_PatternLabel;
 
       _assignedHeaderLabel.Text = glossaryTerms.GetGlossaryTerm(CustomTerm.Staff).Singular;
-      GlossaryTerm departmentMember = glossaryTerms.GetGlossaryTerm(CustomTerm.Team);
-      _assignmentView.Text = departmentMember.Plural;
+      GlossaryTerm teamTerm = glossaryTerms.GetGlossaryTerm(CustomTerm.Team);
+      _assignmentView.Text = teamTerm.Plural;
       _assignmentView.PerformTranslation();
 
       _solutionHeaderLabel.Text = Strings.ProjectTemplateSetupControl_SolutionHeaderLabel;
