@@ -267,13 +267,13 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             Expression scheduleItemQuery = TelveTro.PracticeSchema.Entities.ScheduleItem.Restrict(primaryRestriction);
             Expression assignmentQuery = TelveTro.PracticeSchema.Entities.ScheduleItemAssignment.Restrict(scheduleItemRestriction);
             Expression seriesQuery = TelveTro.PracticeSchema.Entities.ScheduleItemSeries.Restrict(TelveTro.PracticeSchema.Fields.ScheduleItemSeriesKey.In(scheduleItemQuery.DropAllBut(TelveTro.PracticeSchema.Fields.ScheduleItemSeriesKey)));
-            Expression visitorQuery = TelveTro.PracticeSchema.Entities.ScheduleEntry.Restrict(scheduleItemRestriction);
+            Expression scheduleEntryQuery = TelveTro.PracticeSchema.Entities.ScheduleEntry.Restrict(scheduleItemRestriction);
             DataSet scheduleItemData = dataService.QueryTables(new[]
                                             {
                                                 new TableQuery("Schedule_Item", scheduleItemQuery),
                                                 new TableQuery("Schedule_Item_Assignment", assignmentQuery),
                                                 new TableQuery("Schedule_Item_Series", seriesQuery),
-                                                new TableQuery("Schedule_Entry", visitorQuery)
+                                                new TableQuery("Schedule_Entry", scheduleEntryQuery)
                                             });
             // Tables and columns missing from the filled schema are ignored during the merge.
             dataSet.Merge(scheduleItemData, true, MissingSchemaAction.Ignore);
