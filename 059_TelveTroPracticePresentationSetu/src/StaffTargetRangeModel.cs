@@ -550,10 +550,10 @@ namespace TelveTro.Practice.Presentation.Setup {
                                     .LastOrDefault()
                             })
                             .Select(a => {
-                                var interval = a.rate * percentage;
+                                var billableRate = a.rate * percentage;
                                 // Hours are counted only where the period overlaps this model's
                                 // own dates.
-                                return interval * CalculateStaffWorkHours(a.a.period, StaffKey,
+                                return billableRate * CalculateStaffWorkHours(a.a.period, StaffKey,
                                            new ModelList<StaffTargetRangeModel> {this});
                             }).Sum();
                 }
