@@ -805,9 +805,9 @@ namespace CyvaVio.Authenticator.Desktop.SSO
 			{
 				// User name and machine id are mixed in, so data copied to another account or
 				// machine hashes differently and is rejected.
-				var deadBeef = Encoding.UTF8.GetBytes("SSO_ENVVAR_HASH_SALT_PLACEHOLDER").ToArray();
-				deadBeef = deadBeef.Concat(Encoding.UTF8.GetBytes(Environment.UserName)).ToArray();
-				deadBeef = deadBeef.Concat(Encoding.UTF8.GetBytes(MachineGuid.Get().ToString())).ToArray();
+				var hashInput = Encoding.UTF8.GetBytes("SSO_ENVVAR_HASH_SALT_PLACEHOLDER").ToArray();
+				hashInput = hashInput.Concat(Encoding.UTF8.GetBytes(Environment.UserName)).ToArray();
+				hashInput = hashInput.Concat(Encoding.UTF8.GetBytes(MachineGuid.Get().ToString())).ToArray();
 
 				// Keys are sorted so the same dictionary always gives the same hash, whatever
 				// order the serializer returns.
@@ -815,14 +815,14 @@ namespace CyvaVio.Authenticator.Desktop.SSO
 				{
 					if (kv.Key != hashKey)
 					{
-						deadBeef = deadBeef.Concat(Encoding.UTF8.GetBytes(kv.Key)).ToArray();
-						deadBeef = deadBeef.Concat(Encoding.UTF8.GetBytes(kv.Value)).ToArray();
+						hashInput = hashInput.Concat(Encoding.UTF8.GetBytes(kv.Key)).ToArray();
+						hashInput = hashInput.Concat(Encoding.UTF8.GetBytes(kv.Value)).ToArray();
 					}
 				}
 
 				var sha256 = System.Security.Cryptography.SHA256.Create();
 				var sb = new StringBuilder();
-				foreach (var b in sha256.ComputeHash(deadBeef))
+				foreach (var b in sha256.ComputeHash(hashInput))
 				{
 					sb.Append(b.ToString("x2"));
 				}
