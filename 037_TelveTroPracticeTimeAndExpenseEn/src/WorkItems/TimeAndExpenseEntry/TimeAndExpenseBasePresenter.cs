@@ -665,24 +665,24 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             {
                 sheetEntryTypeRestriction = (Fields.SheetEntryTypeKey == (int)SheetEntryType.Standard);
             }
-            Expression singleConstriction = sheetEntryTypeRestriction;
+            Expression singleRestriction = sheetEntryTypeRestriction;
 
             // A selected staff member replaces the security restriction. Without one, the rows are
             // limited to what the user's view rights allow, for self, the same office and other
             // offices.
             if (SelectedStaffKey != null)
             {
-                singleConstriction = singleConstriction & new FieldReference("staff_KEY") == new Expression(SelectedStaffKey);
+                singleRestriction = singleRestriction & new FieldReference("staff_KEY") == new Expression(SelectedStaffKey);
             }
             else
             {
-                singleConstriction = singleConstriction & GetSecurityRestriction(dataService, Privileges.CSP_Data_TEEntry_View_ForSelf, Privileges.CSP_Data_TEEntry_View_ForOthers_MOSS, Privileges.CSP_Data_TEEntry_View_ForOthers_MOSO);
+                singleRestriction = singleRestriction & GetSecurityRestriction(dataService, Privileges.CSP_Data_TEEntry_View_ForSelf, Privileges.CSP_Data_TEEntry_View_ForOthers_MOSS, Privileges.CSP_Data_TEEntry_View_ForOthers_MOSO);
             }
 
             if (SelectedSheetDate != null)
             {
                 Expression selectedSheetDateRestriction = new FieldReference("sheet_date") == new Expression(SelectedSheetDate);
-                singleConstriction = Expression.And(singleConstriction, selectedSheetDateRestriction);
+                singleRestriction = Expression.And(singleRestriction, selectedSheetDateRestriction);
             }
             
             if (activityMethod != null)
@@ -694,18 +694,18 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 {
                     activityMethodRestriction |= Expression.IsNull(new FieldReference("activity__activity_method_KEY"));
                 }
-                singleConstriction = Expression.And(singleConstriction, activityMethodRestriction);
+                singleRestriction = Expression.And(singleRestriction, activityMethodRestriction);
             }
 
             // Billed entries are hidden unless the user preference asks for them.
             if (!UserPreferences.Instance.DisplayBilledEntries)
             {
-                singleConstriction = Expression.And(singleConstriction, new FieldReference("billed") == 0);
+                singleRestriction = Expression.And(singleRestriction, new FieldReference("billed") == 0);
             }
 
             if ((object)singleFilterExpression != null)
             {
-                singleConstriction = Expression.And(singleConstriction, singleFilterExpression);
+                singleRestriction = Expression.And(singleRestriction, singleFilterExpression);
             }
 
             if(refreshData)
@@ -720,7 +720,7 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
                 customFieldValueQuery = new CustomFieldValueQueryReference(TableInfo.SheetEntry, Fields.SheetEntryKey, customFieldsVisbible, Privileges.CSP_Data_TEEntry_CustFields_View, dataService.Authorization, dataService.LanguageProvider.Language, "Custom_Value");
                 sheetEntryData.Merge(customFieldDataTable);
             }
-            Expression query = Entities.SheetEntry.Restrict(singleConstriction).DropAllBut(FieldReference.FromDataTable(dataSetMod.Tables["Sheet_Entry"]))
+            Expression query = Entities.SheetEntry.Restrict(singleRestriction).DropAllBut(FieldReference.FromDataTable(dataSetMod.Tables["Sheet_Entry"]))
                                        .LeftJoinCustomFieldValues(customFieldValueQuery, Fields.SheetEntryKey);
             if (gridResultLimit != null)
             {
@@ -1879,9 +1879,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 
             if (sheetEntryRow["client_KEY"].Equals(DBNull.Value))
             {
-                Expression filter2 = Expression.And(Expression.IsNull(Fields.ClientKey), Fields.EngagementTemplateKey == sourceEngagementTemplateKey);
+                Expression templateWithoutClientFilter = Expression.And(Expression.IsNull(Fields.ClientKey), Fields.EngagementTemplateKey == sourceEngagementTemplateKey);
 
-                using(DataTable engagementTable=dataService.QueryTable(Entities.Engagement.Restrict(filter2).DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.Description)))
+                using(DataTable engagementTable=dataService.QueryTable(Entities.Engagement.Restrict(templateWithoutClientFilter).DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.Description)))
                 {
                     DataRowCollection queryRows = engagementTable.Rows;
 
@@ -1896,10 +1896,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             }
             else if (sheetEntryRow["client_KEY"].Equals(sourceDataRow["client_KEY"]))
             {
-                Expression filter3 = Expression.And(Fields.EngagementKey == (int)sourceDataRow["engagement_KEY"],
+                Expression activeEngagementFilter = Expression.And(Fields.EngagementKey == (int)sourceDataRow["engagement_KEY"],
                                                Fields.EngagementStatusKey == (int)EngagementStatus.Active);
 
-                using (DataTable engagementTable=dataService.QueryTable(Entities.Engagement.Restrict(filter3).DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.Description)))
+                using (DataTable engagementTable=dataService.QueryTable(Entities.Engagement.Restrict(activeEngagementFilter).DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.Description)))
                 {
                     DataRowCollection queryRows = engagementTable.Rows;
 
@@ -1914,8 +1914,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             }
             else
             {
-                Expression filter4 = Expression.And(Fields.ClientKey == (int)sheetEntryRow["client_KEY"], Fields.EngagementTemplateKey == sourceEngagementTemplateKey);
-                using (DataTable engagementTable=dataService.QueryTable(Entities.Engagement.Restrict(filter4).DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.Description)))
+                Expression clientTemplateFilter = Expression.And(Fields.ClientKey == (int)sheetEntryRow["client_KEY"], Fields.EngagementTemplateKey == sourceEngagementTemplateKey);
+                using (DataTable engagementTable=dataService.QueryTable(Entities.Engagement.Restrict(clientTemplateFilter).DropAllBut(Fields.EngagementKey, Fields.EngagementTemplateEngagementTemplateId, Fields.Description)))
                 {
                     DataRowCollection queryRows = engagementTable.Rows;
 
