@@ -3138,17 +3138,17 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.Models
                 {
                     // With several active engagements, the first one that uses the old
                     // engagement's template wins. If none matches, the result is null.
-                    DataRowCollection rows2 = data.Tables["B"].Rows;
-                    if (rows2.Count > 0)
+                    DataRowCollection oldTemplateRows = data.Tables["B"].Rows;
+                    if (oldTemplateRows.Count > 0)
                     {
-                        int tried = (int)rows2[0][0];
-                        DataColumn table2KeyColumn = engagementTable.Columns[EngagementEntity.EngagementTemplateKey];
+                        int oldEngagementTemplateKey = (int)oldTemplateRows[0][0];
+                        DataColumn templateKeyColumn = engagementTable.Columns[EngagementEntity.EngagementTemplateKey];
                         DataRow engagementRow;
                         // Loop through the engagements to find one with the same engagement template
                         foreach (DataRow dr in rows)
                         {
                             engagementRow = dr;
-                            if (tried.Equals(engagementRow[table2KeyColumn]))
+                            if (oldEngagementTemplateKey.Equals(engagementRow[templateKeyColumn]))
                             {
                                 return (int?)engagementRow[EngagementEntity.EngagementKey];
                             }
