@@ -74,12 +74,12 @@ namespace zenvovia
 			// Outside a transaction the command is run at low deadlock priority and retried on
 			// deadlock 1205. Inside a transaction a deadlock is rethrown, because the transaction
 			// is already lost.
-			bool useThreadToDisplay = (null == Transaction.Current);
-			SqlCommand lowerPriority = null;
+			bool outsideTransaction = (null == Transaction.Current);
+			SqlCommand restorePriority = null;
 			try
 			{
-				if (useThreadToDisplay)
-					lowerPriority = lowerDeadlockPriority(m_sqlcmd.Connection);
+				if (outsideTransaction)
+					restorePriority = lowerDeadlockPriority(m_sqlcmd.Connection);
 
 				while (true)
 				{
@@ -99,7 +99,7 @@ namespace zenvovia
 					{
 						if (deadlock_err.Number != 1205)
 							throw deadlock_err;
-						if (!useThreadToDisplay)
+						if (!outsideTransaction)
 							throw deadlock_err;
 					}
 				}
@@ -108,8 +108,8 @@ namespace zenvovia
 			{
 				// Restores the session's earlier deadlock priority on every exit path, including a
 				// throw.
-				if (null != lowerPriority)
-					lowerPriority.ExecuteNonQuery();
+				if (null != restorePriority)
+					restorePriority.ExecuteNonQuery();
 			}
 			return 0;
 		}
@@ -117,12 +117,12 @@ namespace zenvovia
 		{
 			m_timeStarted = DateTime.Now;
 
-			bool useThreadToDisplay = (null == Transaction.Current);
-			SqlCommand lowerPriority = null;
+			bool outsideTransaction = (null == Transaction.Current);
+			SqlCommand restorePriority = null;
 			try
 			{
-				if (useThreadToDisplay)
-					lowerPriority = lowerDeadlockPriority(m_sqlcmd.Connection);
+				if (outsideTransaction)
+					restorePriority = lowerDeadlockPriority(m_sqlcmd.Connection);
 
 				while (true)
 				{
@@ -141,15 +141,15 @@ namespace zenvovia
 					{
 						if (deadlock_err.Number != 1205)
 							throw deadlock_err;
-						if (!useThreadToDisplay)
+						if (!outsideTransaction)
 							throw deadlock_err;
 					}
 				}
 			}
 			finally
 			{
-				if (null != lowerPriority)
-					lowerPriority.ExecuteNonQuery();
+				if (null != restorePriority)
+					restorePriority.ExecuteNonQuery();
 			}
 			// Returns null when the user cancels, so callers such as ExecuteScalar must allow for
 			// that.
@@ -159,13 +159,13 @@ namespace zenvovia
 		{
 			da.SelectCommand = m_sqlcmd;
 
-			bool useThreadToDisplay = (null == Transaction.Current);
-			SqlCommand lowerPriority = null;
+			bool outsideTransaction = (null == Transaction.Current);
+			SqlCommand restorePriority = null;
 			long start;
 			try
 			{
-				if (useThreadToDisplay)
-					lowerPriority = lowerDeadlockPriority(m_sqlcmd.Connection);
+				if (outsideTransaction)
+					restorePriority = lowerDeadlockPriority(m_sqlcmd.Connection);
 
 				while (true)
 				{
@@ -180,15 +180,15 @@ namespace zenvovia
 					{
 						if (deadlock_err.Number != 1205)
 							throw deadlock_err;
-						if (!useThreadToDisplay)
+						if (!outsideTransaction)
 							throw deadlock_err;
 					}
 				}
 			}
 			finally
 			{
-				if (null != lowerPriority)
-					lowerPriority.ExecuteNonQuery();
+				if (null != restorePriority)
+					restorePriority.ExecuteNonQuery();
 			}
 		}
 		public int Fill(DataSet ds) { return Fill(new SqlDataAdapter(), ds); }

@@ -883,19 +883,19 @@ namespace zenvovia
                             // paths are known; otherwise the paths stored in the backup are used.
                             if (data_path.Length > 0 && log_path.Length > 0)
                             {
-                                DataSet ds2 = new DataSet();
+                                DataSet filelist_ds = new DataSet();
                                 AsyncSqlCommand filelist_cmd = new AsyncSqlCommand("RESTORE FILELISTONLY FROM DISK = @filename WITH FILE=" + row["Position"].ToString(), conn);
                                 filelist_cmd.Parameters.AddWithValue("@filename", filename ?? "");
-                                filelist_cmd.Fill(ds2);
-                                foreach (DataRow row2 in ds2.Tables[0].Rows)
+                                filelist_cmd.Fill(filelist_ds);
+                                foreach (DataRow file_row in filelist_ds.Tables[0].Rows)
                                 {
-                                    if (row2["Type"].ToString() == "D")
+                                    if (file_row["Type"].ToString() == "D")
                                     {
-                                        sql = sql + ", MOVE " + sql_string_literal(row2["LogicalName"]?.ToString()) + " TO " + sql_string_literal(data_path + "\\" + row2["LogicalName"]?.ToString() + ".mdf");
+                                        sql = sql + ", MOVE " + sql_string_literal(file_row["LogicalName"]?.ToString()) + " TO " + sql_string_literal(data_path + "\\" + file_row["LogicalName"]?.ToString() + ".mdf");
                                     }
-                                    else if (row2["Type"].ToString() == "L")
+                                    else if (file_row["Type"].ToString() == "L")
                                     {
-                                        sql = sql + ", MOVE " + sql_string_literal(row2["LogicalName"]?.ToString()) + " TO " + sql_string_literal(log_path + "\\" + row2["LogicalName"]?.ToString() + ".ldf");
+                                        sql = sql + ", MOVE " + sql_string_literal(file_row["LogicalName"]?.ToString()) + " TO " + sql_string_literal(log_path + "\\" + file_row["LogicalName"]?.ToString() + ".ldf");
                                     }
                                 }
                             }

@@ -931,8 +931,8 @@ namespace zenvovia
                         throw new Exception(Resources.itemio_unable_read_istorage);  // as opposed to CRT behavior: using out of band return, when it's trivial to do so.
                     }
                     Guid zero = new Guid();
-                    tagRemSNB asdf = new tagRemSNB();
-                    stgTmp.RemoteCopyTo(0, ref zero, ref asdf, data);
+                    tagRemSNB snbExclude = new tagRemSNB();
+                    stgTmp.RemoteCopyTo(0, ref zero, ref snbExclude, data);
                     data.commit(0);
                 }
             }
@@ -972,8 +972,8 @@ namespace zenvovia
                     throw new Exception(Resources.itemio_unable_create_sstorage_file);  // as opposed to CRT behavior: using out of band return, when it's trivial to do so.
                 }
                 Guid zero = new Guid();
-                tagRemSNB asdf = new tagRemSNB();
-                data.RemoteCopyTo(0, ref zero, ref asdf, stgTmp);
+                tagRemSNB snbExclude = new tagRemSNB();
+                data.RemoteCopyTo(0, ref zero, ref snbExclude, stgTmp);
                 stgTmp.commit(0);
                 // The storage has to be released before the same file can be reopened exclusively
                 // as a stream.
@@ -1583,25 +1583,25 @@ namespace zenvovia
             {
                 if (rdr.Read())
                 {
-                    Int64 sa_fooff = 0;
+                    Int64 field_offset = 0;
                     byte[] data_sv = new byte[ReadChunksize_];
-                    Int64 data_off = 0;
+                    Int64 bytes_read = 0;
                     do
                     {
                         // GetBytes returns 0 once the offset passes the end of the value, and that
                         // ends the loop. For example, a 150,000-byte value is read as 65,536 +
                         // 65,536 + 18,928 bytes, followed by one call that returns 0.
-                        data_off = rdr.GetBytes(0, sa_fooff, data_sv, 0, data_sv.Length);
-                        if (0 != data_off)
+                        bytes_read = rdr.GetBytes(0, field_offset, data_sv, 0, data_sv.Length);
+                        if (0 != bytes_read)
                         {
-                            UInt32 clength = (UInt32)data_off, plength = 0;
+                            UInt32 clength = (UInt32)bytes_read, plength = 0;
                             // The write is asked for exactly the bytes read. The count written
                             // back in plength is not checked.
                             data.RemoteWrite(ref data_sv[0], clength, ref plength);
-                            sa_fooff += data_off;
+                            field_offset += bytes_read;
                         }
                     }
-                    while (0 != data_off);
+                    while (0 != bytes_read);
                     data.commit(0);
                 }
             }

@@ -405,11 +405,11 @@ namespace zenvovia
 
             Boolean bAddStd = false, bAddSub = false;
 
-            StringWriter sw_story = new StringWriter();
-            XmlTextWriter w_folders = new XmlTextWriter(sw_story);
+            StringWriter sw_folders = new StringWriter();
+            XmlTextWriter w_folders = new XmlTextWriter(sw_folders);
 
-            StringWriter sw_story_2 = new StringWriter();
-            XmlTextWriter w_subfolders = new XmlTextWriter(sw_story_2);
+            StringWriter sw_subfolders = new StringWriter();
+            XmlTextWriter w_subfolders = new XmlTextWriter(sw_subfolders);
 
             w_folders.WriteStartElement("folders");
             w_subfolders.WriteStartElement("folders");
@@ -467,8 +467,8 @@ namespace zenvovia
             w_subfolders.WriteEndElement();
             // Closing the StringWriter leaves its text readable through ToString, which is used
             // below.
-            sw_story.Close();
-            sw_story_2.Close();
+            sw_folders.Close();
+            sw_subfolders.Close();
 
             // When every entry was skipped no command or transaction is created.
             if (bAddStd || bAddSub)
@@ -481,12 +481,12 @@ namespace zenvovia
                     if (bAddStd)
                     {
                         cmd.CommandText += "exec dp_Folder_list_batch_ins @folders;";
-                        add_in_param<String>(cmd, "@folders", sw_story.ToString());
+                        add_in_param<String>(cmd, "@folders", sw_folders.ToString());
                     }
                     if (bAddSub)
                     {
                         cmd.CommandText += "exec dp_Folder_list_batch_ins @subfolders;";
-                        add_in_param<String>(cmd, "@subfolders", sw_story_2.ToString());
+                        add_in_param<String>(cmd, "@subfolders", sw_subfolders.ToString());
                     }
                     cmd.ExecuteNonQuery();
 
