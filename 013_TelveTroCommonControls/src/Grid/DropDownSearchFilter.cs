@@ -752,15 +752,15 @@ namespace TelveTro.Common.Controls.Grid
                 // screen whose working area ends at 1920 gives an offset of -30, while a side that
                 // already fits gives a positive value, and Math.Min clamps that to 0 so nothing
                 // moves on that side.
-                var location = Parent.Bounds;
-                var elementbounds = Screen.GetWorkingArea(location);
-                var width2 = elementbounds.Right - location.Right;
-                var height2 = elementbounds.Bottom - location.Bottom;
-                if (width2 >= 0 && height2 >= 0)
+                var parentBounds = Parent.Bounds;
+                var workingArea = Screen.GetWorkingArea(parentBounds);
+                var horizontalOffset = workingArea.Right - parentBounds.Right;
+                var verticalOffset = workingArea.Bottom - parentBounds.Bottom;
+                if (horizontalOffset >= 0 && verticalOffset >= 0)
                 {
                     return;
                 }
-                Parent.Location = new Point(Parent.Location.X + Math.Min(width2, 0), Parent.Location.Y + Math.Min(height2, 0));
+                Parent.Location = new Point(Parent.Location.X + Math.Min(horizontalOffset, 0), Parent.Location.Y + Math.Min(verticalOffset, 0));
             }
         }
 
