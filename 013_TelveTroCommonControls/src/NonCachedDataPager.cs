@@ -56,10 +56,10 @@ namespace TelveTro.Common.Controls
             // with a row filter, use it as the permanent filter.
             if (string.IsNullOrEmpty(_permanentFilter))
             {
-                DataView filter = _data.DataSource as DataView;
-                if (filter != null)
+                DataView dataView = _data.DataSource as DataView;
+                if (dataView != null)
                 {
-                    _rowFilter = _permanentFilter = filter.RowFilter;
+                    _rowFilter = _permanentFilter = dataView.RowFilter;
                 }
             }
 
