@@ -55,9 +55,9 @@ namespace TelveTro.Common.Controls.ActionView
 			var e = new CancelEventArgs();
 			// Focused editors get the first chance to commit pending input; if one cancels,
 			// CabCancelSave is never raised.
-			EventHandler<CancelEventArgs> whatsThis = CabItemDetailEndCurrentEditOnFocusedControl;
-			if (whatsThis != null)
-				whatsThis(this, e);
+			EventHandler<CancelEventArgs> endCurrentEditHandler = CabItemDetailEndCurrentEditOnFocusedControl;
+			if (endCurrentEditHandler != null)
+				endCurrentEditHandler(this, e);
 
 			if (e.Cancel)
 				return false;
