@@ -2099,14 +2099,14 @@ namespace TelveTro.Common.Controls.SetupView.SearchResultsControl
                 {
                     foreach (var columnDescriptor in ColumnDescriptors)
                     {
-                        var entity = columnDescriptor.DataColumnDescriptor.ColumnName;
+                        var columnName = columnDescriptor.DataColumnDescriptor.ColumnName;
                         if (columnDescriptor.RequiredSortColumn)
                         {
-                            SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(entity, new SortedColumnDescription(band.Columns[entity], columnDescriptor.RequiredSortColumnDirection == SortIndicator.Descending ? SortDirection.Descending : SortDirection.Ascending)));
+                            SortedColumns.Add(new KeyValuePair<string, SortedColumnDescription>(columnName, new SortedColumnDescription(band.Columns[columnName], columnDescriptor.RequiredSortColumnDirection == SortIndicator.Descending ? SortDirection.Descending : SortDirection.Ascending)));
                         }
                         else if (columnDescriptor.IsKeyValue)
                         {
-                            bottomLineSortedKeys.Add(new KeyValuePair<string, SortedColumnDescription>(entity, new SortedColumnDescription(band.Columns[entity], SortDirection.Ascending)));
+                            bottomLineSortedKeys.Add(new KeyValuePair<string, SortedColumnDescription>(columnName, new SortedColumnDescription(band.Columns[columnName], SortDirection.Ascending)));
                         }
                     }
                 }
