@@ -504,15 +504,15 @@ namespace TelveTro.Common.Controls
             var glossary = GlossaryTerms.Instance;
             // The separator goes in only once, before the first row, and only when column items
             // already exist.
-            var first = false;
+            var firstRowSeen = false;
             // Items are collected and added in a single AddRange after the loop. Rows with no
             // description get no item.
-            var handleEvents = new List<ToolStripItem>(filterBySearchFields.Count());
+            var menuItems = new List<ToolStripItem>(filterBySearchFields.Count());
             foreach (var row in filterBySearchFields)
             {
-                if (!first)
+                if (!firstRowSeen)
                 {
-                    first = true;
+                    firstRowSeen = true;
                     if (_toolStripMenuItemFieldSearch.DropDownItems.Count > 0)
                     {
                         //add a separator
@@ -529,12 +529,12 @@ namespace TelveTro.Common.Controls
                     };
                     menuItem.Click += SearchFieldToolStripMenuItemClicked;
                     menuItem.CheckStateChanged += SearchFieldToolStripMenuItemCheckStateChanged;
-                    handleEvents.Add(menuItem);
+                    menuItems.Add(menuItem);
                 }
             }
             // Each call appends items and never replaces the existing ones.
             // ClearSearchFieldMenuItems must be called first to avoid duplicates.
-            _toolStripMenuItemFieldSearch.DropDownItems.AddRange(handleEvents.ToArray());
+            _toolStripMenuItemFieldSearch.DropDownItems.AddRange(menuItems.ToArray());
         }
 
         internal void ClearSearchFieldMenuItems()
