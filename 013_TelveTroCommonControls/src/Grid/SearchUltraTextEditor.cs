@@ -1638,10 +1638,10 @@ namespace TelveTro.Common.Controls.Grid
             var grid = this.Parent as UltraGrid;
             if (grid != null && grid.ActiveCell != null)
             {
-                var extension = grid.ActiveCell.EditorResolved as SearchEditorWithText;
-                if (extension != null)
+                var editorResolved = grid.ActiveCell.EditorResolved as SearchEditorWithText;
+                if (editorResolved != null)
                 {
-                    control = extension.TextBox;
+                    control = editorResolved.TextBox;
                 }
             }
             if (this._toolTip == null)
