@@ -563,8 +563,8 @@ namespace TelveTro.Practice.Billing.Integration
 			if (allowedToCreateEngagements)
 			{
 				sb.AppendFormat(Formatter.CurrentCulture, Environment.NewLine + BillingStrings.IntegratedInvoices_AddEngagementPrompt, engagementTerm, clientTerm);
-				var engageUser = View.Prompt(sb.ToString());
-				if (!engageUser)
+				var createEngagements = View.Prompt(sb.ToString());
+				if (!createEngagements)
 				{
 					return false;
 				}
