@@ -96,7 +96,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 									// If no caller contact is linked to a client, 0 is passed as
 									// the contact key.
 									var contactKey = Context.DataService.QueryScalar(contactKeyExpr) as int? ?? 0;
-									var interactionSubjectExpr = Entities.Interaction
+									var interactionContactListExpr = Entities.Interaction
 										.Restrict(Fields.InteractionKey == interactionKey)
 										.DropAllBut(Fields.ContactList);
 
@@ -113,7 +113,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 									Func<string, object> removeNullOrEmptyValues =
 										valueToCheck => string.IsNullOrEmpty(valueToCheck) ? notEnteredLanguageResolver : valueToCheck;
 
-									var interactionCaller = removeNullOrEmptyValues((string)Context.DataService.QueryScalar(interactionSubjectExpr));
+									var interactionCaller = removeNullOrEmptyValues((string)Context.DataService.QueryScalar(interactionContactListExpr));
 									var interactionCallbackNumber = removeNullOrEmptyValues((string)Context.DataService.QueryScalar(interactionPhoneNumberExpr));
 									var messageText = removeNullOrEmptyValues(addedInteraction.Field<string>(InteractionEntity.Subject));
 									var priority = removeNullOrEmptyValues(addedInteraction.Field<string>(InteractionEntity.Body));
