@@ -303,9 +303,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
             DataTable sheetEntryKeysTable = new DataTable { Locale = CultureInfo.InvariantCulture };
             sheetEntryKeysTable.Columns.Add(Fields.SheetEntryKey.Name, typeof(int));
 
-            foreach (var registry in sheetEntryKeys.Distinct())
+            foreach (var sheetEntryKey in sheetEntryKeys.Distinct())
             {
-               sheetEntryKeysTable.Rows.Add(registry);
+               sheetEntryKeysTable.Rows.Add(sheetEntryKey);
             }
 
             sheetEntryKeysTable.AcceptChanges();
