@@ -765,10 +765,10 @@ namespace TelveTro.Common.SchemaUpdateTools
 
             foreach (DatabaseSchemaBranch branch in _schemaBranches)
             {
-                DatabaseSchemaBranch branch1 = branch;
-                // branch1 is a local copy so the delegate captures this iteration's branch.
+                DatabaseSchemaBranch capturedBranch = branch;
+                // capturedBranch is a local copy so the delegate captures this iteration's branch.
                 int targetIndex = Array.FindIndex(targets, delegate (Version v)
-                { return DatabaseSchemaBranch.ToBranchVersion(v) == branch1.BranchVersion; });
+                { return DatabaseSchemaBranch.ToBranchVersion(v) == capturedBranch.BranchVersion; });
                 // A branch with no explicit target is taken to its CorrectVersion. For example,
                 // with branches 1.0 and 2.0 and targets {2.0.5}, the result is {1.0's
                 // CorrectVersion, 2.0.5}.
