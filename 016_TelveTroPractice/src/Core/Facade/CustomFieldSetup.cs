@@ -188,10 +188,10 @@ namespace TelveTro.Practice.Core.Facade
                     }
                     // Matches by the grouping's field key against current rows only, so a field
                     // deleted in the same batch is not found.
-                    var rows2 = _customFieldTable.Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", CustomFieldEntity.CustomFieldKey, keyValue), string.Empty, DataViewRowState.CurrentRows);
-                    if (rows2.Length != 0)
+                    var customFieldRows = _customFieldTable.Select(string.Format(new DataSetExpressionFormatter(), "{0:@} = {1}", CustomFieldEntity.CustomFieldKey, keyValue), string.Empty, DataViewRowState.CurrentRows);
+                    if (customFieldRows.Length != 0)
                     {
-                        tableInfo = TableInfo.ForKey(rows2[0].Field<int>(CustomFieldEntity.TableInformationKey));
+                        tableInfo = TableInfo.ForKey(customFieldRows[0].Field<int>(CustomFieldEntity.TableInformationKey));
                     }
                 }
             }

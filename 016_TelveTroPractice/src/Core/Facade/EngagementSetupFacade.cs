@@ -128,13 +128,13 @@ namespace TelveTro.Practice.Core.Facade
             // Custom fields and values are limited to the engagement table; values are further
             // limited to the engagement keys already merged above, so this must run after the
             // engagement load.
-            var restriction1 = Entities.CustomField.Restrict(Fields.TableInformationKey == TableInfo.Engagement.TableInformationKey).DropAllBut(FieldReference.FromDataTable(Tables["Custom_Field"]));
+            var customFieldQuery = Entities.CustomField.Restrict(Fields.TableInformationKey == TableInfo.Engagement.TableInformationKey).DropAllBut(FieldReference.FromDataTable(Tables["Custom_Field"]));
            
-            var restriction2 = Entities.CustomValue.Restrict(Fields.TableInformationKey == TableInfo.Engagement.TableInformationKey &
+            var customValueQuery = Entities.CustomValue.Restrict(Fields.TableInformationKey == TableInfo.Engagement.TableInformationKey &
                 Fields.RowKey.In(new Expression(DataSetToolsInPractice.GetColumnValueSetAsDataTable<int>(_engagementTable.Columns[EngagementEntity.EngagementKey])))).
                     DropAllBut(FieldReference.FromDataTable(Tables["Custom_Value"]));
  
-            Merge(DataService.QueryTables(new[] { new TableQuery("Custom_Field", restriction1), new TableQuery("Custom_Value", restriction2) }));
+            Merge(DataService.QueryTables(new[] { new TableQuery("Custom_Field", customFieldQuery), new TableQuery("Custom_Value", customValueQuery) }));
 
         }
 
