@@ -372,11 +372,11 @@ ORDER BY schedule_item_series_KEY", view, whereClause);
                     Reset();
                     return;
                 }
-                var formDataService = new DataSet {Locale = CultureInfo.InvariantCulture};
-                var projectTable2 = new Project(formDataService, dataService);
+                var projectDataSet = new DataSet {Locale = CultureInfo.InvariantCulture};
+                var projectModule = new Project(projectDataSet, dataService);
                 var projectTemplateKey = project[(string)ProjectEntity.ProjectTemplateKey];
                 var clientKey = project[(string)ProjectEntity.EngagementClientKey];
-                error = projectTable2.Generate(projectTemplateKey, clientKey, targetDate, null, true, project, candidateRow, true,  _projectFacade, false);
+                error = projectModule.Generate(projectTemplateKey, clientKey, targetDate, null, true, project, candidateRow, true,  _projectFacade, false);
             }
             else
             {
