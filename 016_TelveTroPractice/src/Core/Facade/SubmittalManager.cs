@@ -266,13 +266,13 @@ namespace TelveTro.Practice.Core.Facade
 		{
 			try
 			{
-				var retObj = CreditCardService.Instance.GetTransactionResult(firmId, ReceiptEntryFacade.GetOrderNumber(ledgerEntryKey));
+				var transactionResult = CreditCardService.Instance.GetTransactionResult(firmId, ReceiptEntryFacade.GetOrderNumber(ledgerEntryKey));
 				var returnObject = new PaymentInfoResponse { LedgerEntryKey = ledgerEntryKey };
 
-				switch (retObj.returnCode)
+				switch (transactionResult.returnCode)
 				{
 					case 0:
-						returnObject.InterceptReturnObject = retObj.xdoc;
+						returnObject.InterceptReturnObject = transactionResult.xdoc;
 						returnObject.Succeeded = true;
 						break;
 					case 1:
@@ -284,7 +284,7 @@ namespace TelveTro.Practice.Core.Facade
 						break;
 				}
 				// The amount is copied whatever the return code.
-				returnObject.Amount = retObj.amount;
+				returnObject.Amount = transactionResult.amount;
 
 				if (returnObject.InterceptReturnObject == null)
 				{

@@ -137,11 +137,11 @@ namespace TelveTro.Practice.Core.Facade.ReceiptDistribution
 		{
 			_modelLoader.RefreshData(includeZeroBalanceItems, includeProformas);
 			RebuildSummaryModels();
-			foreach (var modelLoader in _modelLoader.LedgerEntryApplications)
+			foreach (var applicationModel in _modelLoader.LedgerEntryApplications)
 			{
 				// Handlers are added on each refresh; if the loader hands back the same models
 				// again, each one gains another handler.
-				modelLoader.AppliedAmountChanged += (sender, events) => { ChildAppliedAmountChanged(); };
+				applicationModel.AppliedAmountChanged += (sender, events) => { ChildAppliedAmountChanged(); };
 			}
 		}
 
