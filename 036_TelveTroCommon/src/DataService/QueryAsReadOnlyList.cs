@@ -181,10 +181,10 @@ namespace TelveTro.Common.DataService
             // Selects row numbers index+1 through index+count inclusive; for index 10, count 5
             // that is 11..15.
             Expression topEx = QueryExpression.Restrict(RowNumberColumn >= (Expression) (index + 1)).Restrict((RowNumberColumn <= (Expression) (index + count)));
-            DataTable foo = DataService.QueryTable("IndexedQueryResult", topEx, new OrderingListElement[] { RowNumberColumn });
-            DataColumn col = foo.Columns[RowNumberColumn.Name];
+            DataTable subsequenceTable = DataService.QueryTable("IndexedQueryResult", topEx, new OrderingListElement[] { RowNumberColumn });
+            DataColumn col = subsequenceTable.Columns[RowNumberColumn.Name];
             DataRow[] result = new DataRow[count];
-            foreach (DataRow row in foo.Rows)
+            foreach (DataRow row in subsequenceTable.Rows)
             {
                 // Converts the 1-based row number back to an offset within the result array; row
                 // 11 with index 10 lands in slot 0.
@@ -194,7 +194,7 @@ namespace TelveTro.Common.DataService
             }
             // The row-number column is removed only after all rows have been placed, since
             // placement reads it.
-            foo.Columns.Remove(col);
+            subsequenceTable.Columns.Remove(col);
             return result;
         }
     }
