@@ -1211,15 +1211,15 @@ namespace TelveTro.Common
 			{
 				throw new InvalidOperationException("The parentColumnNames and childColumnNames parameters do not contain the same number of items.");
 			}
-			DataTable dataTable = dataSet.Tables[parentTable];
-			DataTable dataTable2 = dataSet.Tables[childTable];
-			if (dataTable == null || dataTable2 == null)
+			DataTable parentDataTable = dataSet.Tables[parentTable];
+			DataTable childDataTable = dataSet.Tables[childTable];
+			if (parentDataTable == null || childDataTable == null)
 			{
 				return null;
 			}
 			foreach (DataRelation relation in dataSet.Relations)
 			{
-				if (!relation.ParentTable.Equals(dataTable) || !relation.ChildTable.Equals(dataTable2))
+				if (!relation.ParentTable.Equals(parentDataTable) || !relation.ChildTable.Equals(childDataTable))
 				{
 					continue;
 				}
@@ -1327,26 +1327,26 @@ namespace TelveTro.Common
 		public static DataRelation AddRelation(DataSet ds, string parent, string parentColumn, string child, string childColumn, bool createConstraints)
 		{
 			string relationName = BuildRelationName(child, childColumn, parent, parentColumn);
-			DataTable dataTable = ds.Tables[parent];
-			DataTable dataTable2 = ds.Tables[child];
+			DataTable parentDataTable = ds.Tables[parent];
+			DataTable childDataTable = ds.Tables[child];
 			// An existing relation with the derived name is returned unchanged, and null is
 			// returned if either table or column is missing.
 			DataRelation dataRelation = ds.Relations[relationName];
 			bool hasParentColumn = false;
 			bool hasChildColumn = false;
-			if (dataTable != null && dataTable.Columns[parentColumn] != null)
+			if (parentDataTable != null && parentDataTable.Columns[parentColumn] != null)
 			{
 				hasParentColumn = true;
 			}
-			if (dataTable2 != null && dataTable2.Columns[childColumn] != null)
+			if (childDataTable != null && childDataTable.Columns[childColumn] != null)
 			{
 				hasChildColumn = true;
 			}
-			if (dataTable != null && dataTable2 != null && hasParentColumn && hasChildColumn && dataRelation == null)
+			if (parentDataTable != null && childDataTable != null && hasParentColumn && hasChildColumn && dataRelation == null)
 			{
 				try
 				{
-					dataRelation = ds.Relations.Add(relationName, dataTable.Columns[parentColumn], dataTable2.Columns[childColumn], createConstraints);
+					dataRelation = ds.Relations.Add(relationName, parentDataTable.Columns[parentColumn], childDataTable.Columns[childColumn], createConstraints);
 				}
 				catch (Exception ex)
 				{
@@ -1437,8 +1437,8 @@ namespace TelveTro.Common
 			DataColumn[] array = inputColumns;
 			foreach (DataColumn dataColumn in array)
 			{
-				DataColumn dataColumn2 = outputTable.Columns.Add(dataColumn.ColumnName, dataColumn.DataType);
-				dataColumn2.AllowDBNull = dataColumn.AllowDBNull;
+				DataColumn outputColumn = outputTable.Columns.Add(dataColumn.ColumnName, dataColumn.DataType);
+				outputColumn.AllowDBNull = dataColumn.AllowDBNull;
 			}
 			int columnCount = inputColumns.Length;
 			object[] values = new object[columnCount];
@@ -1649,18 +1649,18 @@ namespace TelveTro.Common
 			destinationDataSet.EnforceConstraints = false;
 			checked
 			{
-				foreach (DataTable table2 in sourceDataSet.Tables)
+				foreach (DataTable sourceTable in sourceDataSet.Tables)
 				{
-					DataTable dataTable = destinationDataSet.Tables[table2.TableName];
+					DataTable dataTable = destinationDataSet.Tables[sourceTable.TableName];
 					if (dataTable == null)
 					{
-						destinationDataSet.Merge(table2);
+						destinationDataSet.Merge(sourceTable);
 						continue;
 					}
-					int count = table2.Rows.Count;
+					int count = sourceTable.Rows.Count;
 					List<DataRow> wholeRows = new List<DataRow>(count);
 					List<DataRow> partlyMergedRows = new List<DataRow>(count);
-					foreach (DataRow row in table2.Rows)
+					foreach (DataRow row in sourceTable.Rows)
 					{
 						DataRow dataRow = dataTable.Rows.Find(GetPrimaryKey(row));
 						// Rows that are new or untouched in the destination are merged whole; rows
@@ -1685,7 +1685,7 @@ namespace TelveTro.Common
 								}
 								object currentValue = dataRow[column, DataRowVersion.Current];
 								object originalValue = dataRow[column, DataRowVersion.Original];
-								if (currentValue.Equals(originalValue) && table2.Columns.Contains(column.ColumnName))
+								if (currentValue.Equals(originalValue) && sourceTable.Columns.Contains(column.ColumnName))
 								{
 									object value = row[column.ColumnName, DataRowVersion.Current];
 									if (!originalValue.Equals(value))
@@ -1963,14 +1963,14 @@ namespace TelveTro.Common
 				}
 				HashSet<string> hashSet = new HashSet<string>();
 				DataColumn[] primaryKey = table.PrimaryKey;
-				foreach (DataColumn dataColumn2 in primaryKey)
+				foreach (DataColumn keyColumn in primaryKey)
 				{
-					hashSet.Add(dataColumn2.ColumnName);
+					hashSet.Add(keyColumn.ColumnName);
 				}
-				DataColumn[] primaryKey2 = dataTable.PrimaryKey;
-				foreach (DataColumn dataColumn3 in primaryKey2)
+				DataColumn[] otherPrimaryKey = dataTable.PrimaryKey;
+				foreach (DataColumn otherKeyColumn in otherPrimaryKey)
 				{
-					if (!hashSet.Contains(dataColumn3.ColumnName))
+					if (!hashSet.Contains(otherKeyColumn.ColumnName))
 					{
 						return false;
 					}
@@ -1989,8 +1989,8 @@ namespace TelveTro.Common
 					}
 					foreach (DataColumn column2 in table.Columns)
 					{
-						DataColumn dataColumn4 = dataTable.Columns[column2.ColumnName];
-						if (!ColumnValuesEqual(row[column2], dataRow[dataColumn4]))
+						DataColumn otherColumn = dataTable.Columns[column2.ColumnName];
+						if (!ColumnValuesEqual(row[column2], dataRow[otherColumn]))
 						{
 							return false;
 						}
