@@ -130,15 +130,15 @@ namespace TelveTro.PracticeSchema.Server.TableModules {
 			// The placeholder must always be replaced, even with a blank, or its text would stay
 			// in the SQL.
 			QueryReference query = new QueryReference(ReplaceDatePlaceholders(_queryBase, lowerDate, upperDate).Replace(_whereClausePalceholder, " "));
-			var empty = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
-			return empty;
+			var recapData = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
+			return recapData;
 		}
 
 		private DataSet GetByClientKey(DateTime lowerDate, DateTime upperDate, int clientKey) {
 			var whereClause = ReplaceDatePlaceholders(_queryBase, lowerDate, upperDate).Replace(_whereClausePalceholder, StringFormatter.Format(" and CDC.client_KEY = {0} ", clientKey.ToString(CultureInfo.InvariantCulture)));
 			QueryReference query = new QueryReference(whereClause);
-			var empty = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
-			return empty;
+			var recapData = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
+			return recapData;
 		}
 
 		private DataSet GetByClientFamily(DateTime lowerDate, DateTime upperDate, int clientKey) {
@@ -146,8 +146,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules {
 			// family's principal.
 			var whereClause = ReplaceDatePlaceholders(_queryBase, lowerDate, upperDate).Replace(_whereClausePalceholder, StringFormatter.Format(" and CDC.principal__client_KEY = {0} ", clientKey.ToString(CultureInfo.InvariantCulture)));
 			QueryReference query = new QueryReference(whereClause);
-			var empty = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
-			return empty;
+			var recapData = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
+			return recapData;
 		}
 
 		private DataSet GetByFilter(DateTime lowerDate, DateTime upperDate, FilterConfigurationDataSet filterCriteria, int filterId) {
@@ -158,8 +158,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules {
 			var whereClause = ReplaceDatePlaceholders(_queryBase, lowerDate, upperDate);
 			whereClause = whereClause.Replace(_whereClausePalceholder, StringFormatter.Format(" and CDC.client_KEY in ({0}) ", whereClauseFilter));
 			QueryReference query = new QueryReference(whereClause);
-			var empty = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
-			return empty;
+			var recapData = DataService.QueryTables(new[] { "Accounts_Receivable_Recap_Portlet_Data" }, new Expression[] { query });
+			return recapData;
 		}
 	}
 }
