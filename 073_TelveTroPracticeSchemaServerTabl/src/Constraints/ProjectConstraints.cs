@@ -28,7 +28,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
     {
       // Finds series whose last project is budgeted from tasks, while the series changes budgets
       // but does not generate tasks from the project; these settings conflict.
-      Expression predecessor = Entities.ScheduleItemSeries.Physical()
+      Expression findViolations = Entities.ScheduleItemSeries.Physical()
         .DropAllBut(Fields.ScheduleItemSeriesKey, Fields.BudgetGenerationKey, Fields.GenerateTasksFromProject)
         .Join(Entities.ScheduleItemLastInSeries.Physical().DropAllBut(Fields.ScheduleItemKey, Fields.ScheduleItemSeriesKey),
           Fields.ScheduleItemSeriesKey)
@@ -39,7 +39,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         .DropAllBut(Fields.ScheduleItemKey, Fields.ScheduleItemSeriesKey);
 
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(
-        predecessor,
+        findViolations,
         new EntityRelationship(Fields.ScheduleItemKey, ProjectEntity.Instance),
         new EntityRelationship(Fields.ScheduleItemSeriesKey, ScheduleItemEntity.Instance),
         new EntityRelationship(Fields.ScheduleItemSeriesKey, ScheduleItemSeriesEntity.Instance));
