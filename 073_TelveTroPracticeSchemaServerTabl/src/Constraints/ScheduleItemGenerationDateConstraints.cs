@@ -94,22 +94,22 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
             DataRow[] schedulesContainingItemsTouched = changes.RowsOfTable("Schedule_Item").Where(dataRow => ScheduleItemTypes.SupportsRecurrence(dataRow.GetMostRecentValue<ScheduleItemType>((string)ScheduleItemEntity.ScheduleItemTypeKey)))
                 .TouchedRows(DataRowState.Added | DataRowState.Deleted | DataRowState.Modified, (string)ScheduleItemEntity.CurrentDueDateExclusiveUtc)
                 .Concat(changes.RowsOfTable("Schedule_Item").TouchedRows(DataRowState.Added | DataRowState.Deleted | DataRowState.Modified, (string)ScheduleItemEntity.ClientKey)).ToArray();
-            var check1 = schedulesContainingItemsTouched
+            var currentScheduleItemKeys = schedulesContainingItemsTouched
                 .Where(row => row.HasVersion(DataRowVersion.Current))
                 .Select(row => (int)row["schedule_item_KEY", DataRowVersion.Current])
                 .Distinct().ToDataTable();
 
-            var check2 = schedulesContainingItemsTouched
+            var originalScheduleItemKeys = schedulesContainingItemsTouched
                 .Where(row => row.HasVersion(DataRowVersion.Original))
                 .Select(row => (int)row["schedule_item_KEY", DataRowVersion.Original])
                 .Distinct().ToDataTable();
 
-            if (check1.Rows.Count > 0) {
-                restriction.Add(Entities.ScheduleItem.Physical().Restrict(Fields.ScheduleItemKey.In(new Expression(check1))).DropAllBut(Fields.ScheduleItemSeriesKey));
+            if (currentScheduleItemKeys.Rows.Count > 0) {
+                restriction.Add(Entities.ScheduleItem.Physical().Restrict(Fields.ScheduleItemKey.In(new Expression(currentScheduleItemKeys))).DropAllBut(Fields.ScheduleItemSeriesKey));
             }
 
-            if (check2.Rows.Count > 0) {
-                var t = context.DataService.QueryTable(Entities.ScheduleItem.Physical().Restrict(Fields.ScheduleItemSeriesKey.IsNotNull()).Restrict(Fields.ScheduleItemKey.In(new Expression(check2))).Distinct(Fields.ScheduleItemSeriesKey));
+            if (originalScheduleItemKeys.Rows.Count > 0) {
+                var t = context.DataService.QueryTable(Entities.ScheduleItem.Physical().Restrict(Fields.ScheduleItemSeriesKey.IsNotNull()).Restrict(Fields.ScheduleItemKey.In(new Expression(originalScheduleItemKeys))).Distinct(Fields.ScheduleItemSeriesKey));
                 foreach (var i in t.AsEnumerable().Select(row => row.Field<int>(Fields.ScheduleItemSeriesKey.Name))) {
                     byOriginals.Add(i);
                 }
