@@ -152,8 +152,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 		private DataSet GetAll()
 		{
-			QueryReference byFilter = new QueryReference(_queryBase.Replace(_whereClausePalceholder, " "));
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
+			QueryReference query = new QueryReference(_queryBase.Replace(_whereClausePalceholder, " "));
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { query });
 			return result;
 		}
 
@@ -161,16 +161,16 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 		{
 			// The key is formatted with the invariant culture so the SQL holds plain digits.
 			string whereAndQuery = _queryBase.Replace(_whereClausePalceholder, " where client_KEY = {0} ".Format(clientKey.ToString(CultureInfo.InvariantCulture)));
-			QueryReference byFilter = new QueryReference(whereAndQuery);
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
+			QueryReference query = new QueryReference(whereAndQuery);
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { query });
 			return result;
 		}
 
 		private DataSet GetByClientFamily(int clientKey)
 		{
 			string whereAndQuery = _queryBase.Replace(_whereClausePalceholder, " where principal__client_KEY = {0} ".Format(clientKey.ToString(CultureInfo.InvariantCulture)));
-			QueryReference byFilter = new QueryReference(whereAndQuery);
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
+			QueryReference query = new QueryReference(whereAndQuery);
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { query });
 			return result;
 		}
 
@@ -181,8 +181,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			// client keys.
 			string whereAndQuery = _queryBase.Replace(_whereClausePalceholder, " where client_KEY in ({0}) ".Format(adHockQuery));
 
-			QueryReference byFilter = new QueryReference(whereAndQuery);
-			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { byFilter });
+			QueryReference query = new QueryReference(whereAndQuery);
+			DataSet result = this.DataService.QueryTables(new string[] { FinancialSummaryEntity._TableName }, new Expression[] { query });
 			return result;
 		}
 	}
