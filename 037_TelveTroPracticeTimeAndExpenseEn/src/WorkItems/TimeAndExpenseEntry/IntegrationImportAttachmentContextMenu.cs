@@ -221,13 +221,13 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			int? clientKEY = this._model.ClientKEY;
 			if (clientKEY.HasValue)
 			{
-				object obj = currentDataService.QueryScalar(Entities.Client.Restrict(Fields.ClientKey == clientKEY.Value).DropAllBut(new FieldReference[]
+				object contactKey = currentDataService.QueryScalar(Entities.Client.Restrict(Fields.ClientKey == clientKEY.Value).DropAllBut(new FieldReference[]
 				{
 					Fields.ContactKey
 				}));
-				if (obj != null)
+				if (contactKey != null)
 				{
-					fileCabinetDrawer = FileCabinetDrawer.CreateDrawer(obj);
+					fileCabinetDrawer = FileCabinetDrawer.CreateDrawer(contactKey);
 				}
 			}
 			if (fileCabinetDrawer == null)
@@ -308,8 +308,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		{
 			IDataService currentDataService = ServiceManager.CurrentDataService;
 			DataRow attachmentRow = this._model.AttachmentRow;
-			byte[] array = this.QueryAttachmentContent(currentDataService, attachmentRow.Field<int>(AttachmentEntity.AttachmentContentKey));
-			if (array == null)
+			byte[] attachmentContentData = this.QueryAttachmentContent(currentDataService, attachmentRow.Field<int>(AttachmentEntity.AttachmentContentKey));
+			if (attachmentContentData == null)
 			{
 				return;
 			}
@@ -326,18 +326,18 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 				{
 					return;
 				}
-				string text = saveFileDialog.FileName;
-				string fileName = Path.GetFileName(text);
+				string fullFilePath = saveFileDialog.FileName;
+				string fileName = Path.GetFileName(fullFilePath);
 				// The directory is remembered before the write, so a failed write still changes
 				// the next starting folder.
-				this._lastSaveDirectory = Path.GetDirectoryName(text);
-				if (!IntegrationImportAttachmentContextMenu.TryWriteFile(text, array))
+				this._lastSaveDirectory = Path.GetDirectoryName(fullFilePath);
+				if (!IntegrationImportAttachmentContextMenu.TryWriteFile(fullFilePath, attachmentContentData))
 				{
 					MessageBox.Show(this._parentForm, TimeAndExpenseEntryStrings.IntegrationImportAttachmentContextMenu_SaveFileAsFailure, BrandManager.GetProductName(Formatter.CurrentUICulture));
 					return;
 				}
 				this._model.AttachmentUserAction = DisconnectedExportSheetEntry.AttachmentAction.SaveToDisk;
-				this.CreateLinkToFile(currentDataService, fileName, text);
+				this.CreateLinkToFile(currentDataService, fileName, fullFilePath);
 				this.OnAttachmentActionChanged();
 			}
 		}
