@@ -240,15 +240,15 @@ EXEC sp_xml_removedocument @idoc;";
 			var expression = "sales_tax_collected <> 0.00 or service_tax_collected <> 0.00";
 			// Only rows with a non-zero tax are visited. The tax types are then handled one at a
 			// time, using the type keys 1 and 2 from the array above.
-			var synupParts = billingDecisionCollectionTable.Select(expression, string.Empty);
-			foreach (var synupPart in synupParts)
+			var taxedCollectionRows = billingDecisionCollectionTable.Select(expression, string.Empty);
+			foreach (var taxedCollectionRow in taxedCollectionRows)
 			{
-				var sheetEntryKey = (int)synupPart["sheet_entry_KEY"];
+				var sheetEntryKey = (int)taxedCollectionRow["sheet_entry_KEY"];
 
 				// two passes: (1) sales_tax_collected, (2) service_tax_collected
 				foreach (var taxTypeKeyColumn in taxTypeKeyColumnNames)
 				{
-					var applyThisAmount = (decimal)synupPart[taxTypeKeyColumn.Key];
+					var applyThisAmount = (decimal)taxedCollectionRow[taxTypeKeyColumn.Key];
 					if (applyThisAmount != decimal.Zero)
 					{
 						// Passing DataSetExpressionFormatter to string.Format makes the keys

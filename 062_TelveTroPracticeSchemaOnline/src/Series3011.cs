@@ -513,11 +513,11 @@ WHERE email <> ''";
 					// the word that follows is empty.
 					if (IsConcatenator(concatenator))
 					{
-						string lastName = GetFirstName(ref test);
-						if (lastName.Length > 0)
+						string nextFirstName = GetFirstName(ref test);
+						if (nextFirstName.Length > 0)
 						{
 							fullName = test;
-							nameWord = ContactName.JoinStrings(nameWord, concatenator, lastName);
+							nameWord = ContactName.JoinStrings(nameWord, concatenator, nextFirstName);
 						}
 					}
 
@@ -664,15 +664,15 @@ WHERE email <> ''";
 						fullName = input;
 
 						// Handle concatenator after prefix like "Dr. and Mrs."
-						string test2 = input;
-						string concatenator = FirstWord(ref test2);
+						string afterPrefix = input;
+						string concatenator = FirstWord(ref afterPrefix);
 						if (IsConcatenator(concatenator))
 						{
-							string lastName = test2;
-							string prefix = FirstWord(ref lastName);
+							string afterConcatenator = afterPrefix;
+							string prefix = FirstWord(ref afterConcatenator);
 							if (prefix.Length > 0)
 							{
-								fullName = lastName;
+								fullName = afterConcatenator;
 								return ContactName.JoinStrings(test, concatenator, prefix);
 							}
 						}
