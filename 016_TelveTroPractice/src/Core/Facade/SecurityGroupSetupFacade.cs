@@ -233,7 +233,7 @@ namespace TelveTro.Practice.Core.Facade
 				                                    PrivilegeEntity.PrivilegeKey, PrintReportsPrivilegeKey))[0];
 			reportsPrivilegeRow[PrivilegeEntity.Leaf] = 0;
 			int levelCounter = ((int) reportsPrivilegeRow[PrivilegeEntity.TreeLevel]) + 1;
-			int levelCounter1 = levelCounter + 1;
+			int reportLevel = levelCounter + 1;
 
 			string privilegeHierarchy = (string) reportsPrivilegeRow[PrivilegeEntity.SortHierarchy];
 
@@ -250,7 +250,7 @@ namespace TelveTro.Practice.Core.Facade
 			// are counted only for categories that get a row, but the report range still starts
 			// past all categories, so the two ranges never overlap.
 			int privilegeCounter = SecurityGroupEntity.PrivilegeData.Precision;
-			int privilegeCounter1 = SecurityGroupEntity.PrivilegeData.Precision + reportCategoryDataTable.Rows.Count;
+			int reportPrivilegeCounter = SecurityGroupEntity.PrivilegeData.Precision + reportCategoryDataTable.Rows.Count;
 
 			foreach (DataRow categoryRow in reportCategoryDataTable.Rows)
 			{
@@ -274,7 +274,7 @@ namespace TelveTro.Practice.Core.Facade
 						// The sort hierarchy is extended from the Print Reports row, so categories
 						// sort beneath it. Reports add "_" and their translated description so
 						// they sort by name within the category.
-						string privilegeHierarchy1 = privilegeHierarchy + string.Format(CultureInfo.InvariantCulture, "_0000{0}", privilegeCounter);
+						string categoryHierarchy = privilegeHierarchy + string.Format(CultureInfo.InvariantCulture, "_0000{0}", privilegeCounter);
 						string privilegeDescription = categoryRow[ReportCategoryEntity.Description].ToString();
 
 						string descriptionPreface = DetermineReportCategoryDescriptionPreface(privilegeDescription);
@@ -287,7 +287,7 @@ namespace TelveTro.Practice.Core.Facade
 						dataRow[PrivilegeEntity.Description] = string.Format("{0}{1}",descriptionPreface, categoryRow[ReportCategoryEntity.Description]);
 						dataRow[PrivilegeEntity.TreeLevel] = levelCounter;
 						dataRow[PrivilegeEntity.Leaf] = 0;
-						dataRow[PrivilegeEntity.SortHierarchy] = privilegeHierarchy1;
+						dataRow[PrivilegeEntity.SortHierarchy] = categoryHierarchy;
 						// The getter translates the description when it is called, so the text
 						// follows the UI language current at display time rather than at load.
 						dataRow.SetField(DescriptionGetterColumnName, (Func<string>)(() => Formatter.CurrentUICulture.GetTranslatedDescription((ReportCategory)reportCategoryKey)));
@@ -298,12 +298,12 @@ namespace TelveTro.Practice.Core.Facade
 						{
 							//Adds each definition for each category
 							DataRow kidRow = PrivilegeTable.NewRow();
-							kidRow[PrivilegeEntity.PrivilegeKey] = privilegeCounter1;
+							kidRow[PrivilegeEntity.PrivilegeKey] = reportPrivilegeCounter;
 							kidRow[PrivilegeEntity.ParentPrivilegeKey] = dataRow[PrivilegeEntity.PrivilegeKey];
-							kidRow[PrivilegeEntity.Code] = "RepDef" + privilegeCounter1.ToString(CultureInfo.InvariantCulture);
-							kidRow[PrivilegeEntity.TreeLevel] = levelCounter1;
+							kidRow[PrivilegeEntity.Code] = "RepDef" + reportPrivilegeCounter.ToString(CultureInfo.InvariantCulture);
+							kidRow[PrivilegeEntity.TreeLevel] = reportLevel;
 							kidRow[PrivilegeEntity.Leaf] = 1;
-							kidRow[PrivilegeEntity.SortHierarchy] = privilegeHierarchy1 + "_" +
+							kidRow[PrivilegeEntity.SortHierarchy] = categoryHierarchy + "_" +
 							                                        GlossaryTerms.Instance.Translate((string) reportDefinitionRow["description"]);
 							kidRow[PrivilegeEntity.Hierarchy] = reportDefinitionRow["report_definition_guid"].ToString();
 
@@ -345,12 +345,12 @@ namespace TelveTro.Practice.Core.Facade
 								DataRow privilegeDependency = PrivilegeDependencyTable.NewRow();
 
 								privilegeDependency[PrivilegeDependencyEntity.PrivilegeKey] = reportPrivilege;
-								privilegeDependency[PrivilegeDependencyEntity.DependentPrivilegeKey] = privilegeCounter1;
+								privilegeDependency[PrivilegeDependencyEntity.DependentPrivilegeKey] = reportPrivilegeCounter;
 
 								PrivilegeDependencyTable.Rows.Add(privilegeDependency);
 							}
 
-							privilegeCounter1++;
+							reportPrivilegeCounter++;
 						}
 					}
 				}
