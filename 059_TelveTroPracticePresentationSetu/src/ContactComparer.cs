@@ -8,9 +8,9 @@ namespace TelveTro.Practice.Presentation.Setup
 		{
 			// Both items must be DataRowViews with an int contact_KEY column; anything else throws
 			// on the casts.
-			var val1 = (int)((DataRowView)x)["contact_KEY"];
-			var val2 = (int)((DataRowView)y)["contact_KEY"];
-			return val1.CompareTo(val2);
+			var xContactKey = (int)((DataRowView)x)["contact_KEY"];
+			var yContactKey = (int)((DataRowView)y)["contact_KEY"];
+			return xContactKey.CompareTo(yContactKey);
 		}
 	}
 }
