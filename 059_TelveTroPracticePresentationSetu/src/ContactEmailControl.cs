@@ -553,15 +553,15 @@ namespace TelveTro.Practice.Presentation.Setup
                 menuItem.RadioCheck = false;
             }
 
-            DataTable physicianTable = _datasource.Tables["Contact"];
+            DataTable contactTable = _datasource.Tables["Contact"];
 
-            DataRow physicianRow = physicianTable.Rows.Find(_contactKey);
+            DataRow contactRow = contactTable.Rows.Find(_contactKey);
 
-            if (physicianRow != null)
+            if (contactRow != null)
             {
-                DataRow[] affilatesrow = physicianRow.GetChildRows("FK_Contact_Email__Contact");
+                DataRow[] contactEmailRows = contactRow.GetChildRows("FK_Contact_Email__Contact");
 
-                int primaryEmailType = (int)physicianRow["primary__contact_email_type_KEY"];
+                int primaryEmailType = (int)contactRow["primary__contact_email_type_KEY"];
 
                 // Menu item index is email type key minus one; the primary type gets the default
                 // radio mark.
@@ -569,11 +569,11 @@ namespace TelveTro.Practice.Presentation.Setup
                 e.ContextMenu.MenuItems[primaryEmailType - 1].RadioCheck = true;
                 e.ContextMenu.MenuItems[primaryEmailType - 1].Checked = true;
 
-                foreach (DataRow affilaterow in affilatesrow)
+                foreach (DataRow contactEmailRow in contactEmailRows)
                 {
-                    int emailAddressType = (int)affilaterow[(string) ContactEmailEntity.ContactEmailTypeKey];
+                    int emailAddressType = (int)contactEmailRow[(string) ContactEmailEntity.ContactEmailTypeKey];
 
-                    if (((string)affilaterow[(string) ContactEmailEntity.Email]).Length > 0)
+                    if (((string)contactEmailRow[(string) ContactEmailEntity.Email]).Length > 0)
                     {
                         // Types that have a non-empty address are also shown checked.
                         e.ContextMenu.MenuItems[emailAddressType - 1].Checked = true;
