@@ -84,7 +84,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                 string association = glossary.GetGlossaryTerm(Associate).Singular;
                 string manages = glossary.GetGlossaryTerm(Manager).Singular;
                 string works = glossary.GetGlossaryTerm(CustomTerm.Staff).Singular;
-                string ordinal = culture.GetCaption("Client", "referred_by__staff_KEY");
+                string referredByStaffLabel = culture.GetCaption("Client", "referred_by__staff_KEY");
 
                 // Each role becomes one band. The manager and associate columns are copied into
                 // StaffKey, and general staff assignment comes from ClientStaffGrouping.
@@ -97,7 +97,7 @@ namespace TelveTro.Practice.Presentation.Setup.DeleteDetails
                         .Restrict(StaffKey == key))
                     .Union(ClientQuery(fields, works)
                         .Join(Entities.ClientStaffGrouping.DropAllBut(ClientKey, StaffKey).Restrict(StaffKey == key), ClientKey))
-                    .Union(ClientQuery(fields, ordinal)
+                    .Union(ClientQuery(fields, referredByStaffLabel)
                         .Extend(StaffKey, ReferredByStaffKey)
                         .Restrict(StaffKey == key))
                     .Union(ClientQuery(fields, contactLabel)
