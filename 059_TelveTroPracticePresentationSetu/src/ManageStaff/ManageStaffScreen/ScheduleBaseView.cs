@@ -1816,7 +1816,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 // null.
                 var isActiveAssignment = assignmentActiveRank.HasValue && assignmentActiveRank.Value < 999999999;
 
-                var intValue = (assignmentActiveRank.HasValue && assignmentActiveRank.Value < 999999999) ? (int?) assignmentActiveRank.Value : null;
+                var activeRank = (assignmentActiveRank.HasValue && assignmentActiveRank.Value < 999999999) ? (int?) assignmentActiveRank.Value : null;
 
                 ultraToolTipInfo = ToolTipFactory.CreateScheduleEntryToolTip(
                     appointmentData[Fields.GalsaVelscription.Name].ToString(),
@@ -1833,7 +1833,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                     appointmentData[Fields.PriorityDescription.Name].ToString(),
                     appointmentData[Fields.ScheduleItemNote.Name].ToString(),
                     isActiveAssignment,
-                    intValue,
+                    activeRank,
                     (int) appointmentData[Fields.ScheduleEntryScheduled.Name],
                     new DateTimeRange(((DateTime) appointmentData[Fields.ScheduleEntryStartUtc.Name]).ToLocalTime(),
                                       ((DateTime) appointmentData[Fields.ScheduleEntryEndUtc.Name]).ToLocalTime()),
