@@ -54,7 +54,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                 {
                     // For any selected item that is a project, the schedule items of that
                     // project's tasks are added to the selection.
-                    var projectKeys = Entities.Project
+                    var taskScheduleItemKeyQuery = Entities.Project
                         .Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys.Select(key => new Common.DataService.Expression(key))))
                         .DropAllBut(Fields.ProjectKey)
                         .Join(
@@ -62,7 +62,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
                         Fields.ProjectKey)
                         .DropAllBut(Fields.ScheduleItemKey);
 
-                    var scheduleItemsFromTasks = dataService.QueryTable(projectKeys);
+                    var scheduleItemsFromTasks = dataService.QueryTable(taskScheduleItemKeyQuery);
                     // Union drops keys that were both selected and found through a project, so
                     // each item appears once.
                     scheduleItemKeys = scheduleItemKeys.Union(scheduleItemsFromTasks.AsEnumerable().Select(row => (int)row[0]));
