@@ -483,19 +483,19 @@ namespace TelveTro.Practice.Presentation.Setup
             if (!ZenlelixEnvironment.InVisualStudio)
             {
                 // Setup drop down list for Target_Date_Method
-                var combo = DropDownListManagerBase.Instance;
-                combo.Configure(_completeTargetDateTypeDropDownList, "Target_Date_Method", true);
-                combo.Configure(_startTargetDateTypeDropDownList, "Target_Date_Method", true);
+                var dropDownListManager = DropDownListManagerBase.Instance;
+                dropDownListManager.Configure(_completeTargetDateTypeDropDownList, "Target_Date_Method", true);
+                dropDownListManager.Configure(_startTargetDateTypeDropDownList, "Target_Date_Method", true);
 
                 // Setup drop down list for Budget_Generation
-                combo.Configure(_budgetGenerationDropDownList, "Budget_Generation", true);
+                dropDownListManager.Configure(_budgetGenerationDropDownList, "Budget_Generation", true);
                 // Rows whose BudgetGenerationKey equals 1000 are filtered out of the bound list
                 // only; the unbound list configured below gets no such filter. The Tag lets this
                 // condition be picked out from the band's other filter conditions.
                 var noTemplateFilterCondition =
                     _budgetGenerationDropDownList.DisplayLayout.Bands[0].ColumnFilters[BudgetGenerationEntity.BudgetGenerationKey].FilterConditions.Add(Infragistics.Win.UltraWinGrid.FilterComparisionOperator.NotEquals, 1000);
                 noTemplateFilterCondition.Tag = "SYSTEM_NOTEMPLATE";
-                combo.Configure(_budgetGenerationUnboundDropDownList, "Budget_Generation", true);
+                dropDownListManager.Configure(_budgetGenerationUnboundDropDownList, "Budget_Generation", true);
                 // The unbound list has no data binding, so its value is set once here. It is
                 // read-only, has no tab stop, and is shown only while
                 // GenerateBudgetInformationFromProject is false.
