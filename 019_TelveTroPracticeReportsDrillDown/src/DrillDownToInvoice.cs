@@ -151,9 +151,9 @@ namespace TelveTro.Practice.Reports.DrillDown
 			}
 			else
 			{
-				DrillDownToInvoice drillDown2 = new DrillDownToInvoice();
-				drillDown2._invoiceKey.Value = invoiceRow["invoice_KEY"];
-				drillDown2.Show(control);
+				DrillDownToInvoice invoiceDrillDown = new DrillDownToInvoice();
+				invoiceDrillDown._invoiceKey.Value = invoiceRow["invoice_KEY"];
+				invoiceDrillDown.Show(control);
 			}
 		}
 
