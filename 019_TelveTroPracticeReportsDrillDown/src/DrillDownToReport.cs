@@ -145,9 +145,9 @@ namespace TelveTro.Practice.Reports.DrillDown
             Section parentSectionContainingTextBox = textBox.Section();
             // Detail sections, and sections whose parent uses the detail group, count as level 4,
             // so they pick up every report group plus the detail group key.
-            int groupLeve1 = parentSection.UseDetailGroup || parentSectionContainingTextBox is Detail ? 4 : parentSectionContainingTextBox.GroupLevel();
+            int groupLevel = parentSection.UseDetailGroup || parentSectionContainingTextBox is Detail ? 4 : parentSectionContainingTextBox.GroupLevel();
 
-            if (groupLeve1 > 4)
+            if (groupLevel > 4)
             {
                 throw new InvalidOperationException(DoNotTranslate.Error_DrillDownUnexpectedGroupLevel);
             }
@@ -155,7 +155,7 @@ namespace TelveTro.Practice.Reports.DrillDown
             // One filter is added per level from 1 up to the clicked level. Levels 1 to 3 read
             // "[Group Key(n)]" and level 4 reads "[Detail Group Key]". A group footer at level 2
             // therefore gives two filters, and a report footer (level 0) gives none.
-            for (int groupingLevelIndex = 1; groupingLevelIndex <= groupLeve1; groupingLevelIndex++)
+            for (int groupingLevelIndex = 1; groupingLevelIndex <= groupLevel; groupingLevelIndex++)
             {
                 bool isGroupLevel = groupingLevelIndex < 4;
                 string groupingFormula = isGroupLevel ?
@@ -183,7 +183,7 @@ namespace TelveTro.Practice.Reports.DrillDown
 
             // The section id follows the same level rule: 4 maps to "Detail", 0 to "Footer", and 1
             // to 3 to "Group1" to "Group3".
-            string sectionId = groupLeve1 == 4 ? "Detail" : groupLeve1 == 0 ? "Footer" : "Group" + InvariantCulture.ToString(groupLeve1);
+            string sectionId = groupLevel == 4 ? "Detail" : groupLevel == 0 ? "Footer" : "Group" + InvariantCulture.ToString(groupLevel);
 
             AdjustConfigurationForDrillDownToReport(dataSource, sectionId, filter, _isDrillDownForDetailLine2);
         }
