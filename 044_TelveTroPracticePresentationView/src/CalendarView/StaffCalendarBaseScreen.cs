@@ -459,10 +459,10 @@ namespace TelveTro.Practice.Presentation.View.CalendarView
                             where _staffDataTable.Rows.Find(row["staff_KEY"]) == null
                             select (Expression)(int)row["staff_KEY"];
 
-      var staffTable2 = _staffDataLoader.GetStaffDataAsTable(Fields.StaffKey.In(staffKeysToLoad.ToList()));
-      if (staffTable2 != null)
+      var staffToLoadTable = _staffDataLoader.GetStaffDataAsTable(Fields.StaffKey.In(staffKeysToLoad.ToList()));
+      if (staffToLoadTable != null)
       {
-        _staffDataTable.Merge(staffTable2);
+        _staffDataTable.Merge(staffToLoadTable);
         // Accepting here marks the merged rows unchanged, so the loop below tells deletions apart
         // from additions.
         _staffDataTable.AcceptChanges();
