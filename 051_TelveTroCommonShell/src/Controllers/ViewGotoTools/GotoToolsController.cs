@@ -321,8 +321,8 @@ namespace TelveTro.Common.Shell.Controllers.ViewGotoTools
 					workItem = MainMenuController.CreateOrActivateWorkItem(memento.WorkItemType, null, DropDownListManagerWorkItem.WorkItem, true);
 				}
 
-				IMementoWorkItem workItem2 = workItem as IMementoWorkItem;
-				if (workItem2 != null)
+				IMementoWorkItem mementoWorkItem = workItem as IMementoWorkItem;
+				if (mementoWorkItem != null)
 				{
 					if (_specialMementoBehavior)
 					{
@@ -331,7 +331,7 @@ namespace TelveTro.Common.Shell.Controllers.ViewGotoTools
 						memento = _tools.GetMemento(index);
 					}
 
-					workItem2.Restore(memento);
+					mementoWorkItem.Restore(memento);
 				}
 
 				MainMenuController.RestoringWorkItem = false;
