@@ -725,9 +725,9 @@ namespace TelveTro.Common.Portlets.DataSource
             {
                 requestState = (RequestState)asynchronousResult.AsyncState;
 
-                HttpWebRequest myHttpWebRequest1 = requestState.request;
+                HttpWebRequest webRequest = requestState.request;
 
-                requestState.response = (HttpWebResponse)myHttpWebRequest1.EndGetResponse(asynchronousResult);
+                requestState.response = (HttpWebResponse)webRequest.EndGetResponse(asynchronousResult);
 
                 Stream responseStream = requestState.response.GetResponseStream();
 
