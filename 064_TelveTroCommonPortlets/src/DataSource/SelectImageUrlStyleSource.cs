@@ -49,14 +49,14 @@ namespace TelveTro.Common.Portlets.DataSource
             }
             // A fresh builder is seeded from the cached text so appending never changes the cached
             // base.
-            StringBuilder stb2 = new StringBuilder(_backgroundDivStyle);
+            StringBuilder divStyle = new StringBuilder(_backgroundDivStyle);
             //reduce the width by 17 when > than 16, which guarantees no vertical scroll bar
-            stb2.AppendFormat(CultureInfo.InvariantCulture, "width : {0}px;", (widthOfDisplay > 17) ? widthOfDisplay - 17 : 0);
+            divStyle.AppendFormat(CultureInfo.InvariantCulture, "width : {0}px;", (widthOfDisplay > 17) ? widthOfDisplay - 17 : 0);
             //add in the styles for the background image            
-            stb2.AppendFormat("background: white url(\"{0}\") no-repeat;", SelectImageSourceImageSource.Instance.SelectImageSourceBackgroundImage);
+            divStyle.AppendFormat("background: white url(\"{0}\") no-repeat;", SelectImageSourceImageSource.Instance.SelectImageSourceBackgroundImage);
             // For example a display width of 200 gives "width : 183px;" followed by the background
             // image.
-            return stb2.ToString();
+            return divStyle.ToString();
         }
 
 
