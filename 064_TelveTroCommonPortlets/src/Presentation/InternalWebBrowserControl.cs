@@ -603,7 +603,7 @@ namespace TelveTro.Common.Portlets.Presentation
 					}
 				}
 			}
-			catch (UnauthorizedAccessException e2) // unreadable document properties from feed channel cross-domain link
+			catch (UnauthorizedAccessException ex) // unreadable document properties from feed channel cross-domain link
 			{
 				MessageBox.Show(this, 
 							StringFormatter.Format(PortletStrings.InternalWebBrowserControl_UnauthorizedAccessMessage, Url.ToString()), 
@@ -611,7 +611,7 @@ namespace TelveTro.Common.Portlets.Presentation
 							MessageBoxButtons.OK, 
 							MessageBoxIcon.Error);
 
-				Logger.Info(e2);
+				Logger.Info(ex);
 			}
         }
         #endregion
