@@ -510,18 +510,18 @@ namespace TelveTro.Practice.Presentation.File
 						ServiceManager.CurrentAuthorization.CatalogName );
 				}
 			}
-			catch ( UnauthorizedAccessException e1 )
+			catch ( UnauthorizedAccessException ex )
 			{
 				_modelError = Strings.ScheduledBackupTaskModel_AccessDenied;
-				Log.Logger.Warning( e1.StackTrace +
+				Log.Logger.Warning( ex.StackTrace +
 					"\r\nDBBackupUtility.DatabaseServerName = " + DBBackupUtility.DatabaseServerName +
 					"\r\nDBBackupUtility.DataSourceServerName = " + DBBackupUtility.DataSourceServerName + "\r\n" );
 				return false;
 			}
-			catch ( Exception e1 )
+			catch ( Exception ex )
 			{
-				_modelError = e1.Message;
-				Log.Logger.Warning( e1.StackTrace +
+				_modelError = ex.Message;
+				Log.Logger.Warning( ex.StackTrace +
 					"\r\nDBBackupUtility.DatabaseServerName = " + DBBackupUtility.DatabaseServerName +
 					"\r\nDBBackupUtility.DataSourceServerName = " + DBBackupUtility.DataSourceServerName + "\r\n" );
 				return false;
