@@ -502,8 +502,8 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
             {
                 return string.Empty;
             }
-            var address = (ContactEmailType)key;
-            return Enum.GetName(typeof(ContactEmailType), address);
+            var emailType = (ContactEmailType)key;
+            return Enum.GetName(typeof(ContactEmailType), emailType);
         }
 
         private static bool IsEin(string tin)
