@@ -107,8 +107,8 @@ namespace TelveTro.Practice.Core.Facade
 
 			_contactSetupFacade = new ContactSetupFacade(this, ColumnChangedDirty, RowChangedDirty);
 
-			DataTable benefitFactoryTable = Tables[BenefitFactorEntity._TableName];
-			benefitFactoryTable.ColumnChanged += ColumnChangedDirty;
+			DataTable benefitFactorTable = Tables[BenefitFactorEntity._TableName];
+			benefitFactorTable.ColumnChanged += ColumnChangedDirty;
 
 			RegisterChangedDirty(Tables["Link_Group"], ColumnChangedDirty, RowChangedDirty);
 			RegisterChangedDirty(Tables["Link"], ColumnChangedDirty, RowChangedDirty);
@@ -174,9 +174,9 @@ namespace TelveTro.Practice.Core.Facade
 
 			//load benefit factors
 			Expression join = Entities.BenefitFactor.Join(Entities.Benefit.DropAllBut(Fields.BenefitKey, Fields.BenefitTypeKey), Fields.BenefitKey);
-			Expression join1 = join.Restrict(Fields.BenefitTypeKey == (int) BenefitType.Holiday)
+			Expression holidayBenefitFactorQuery = join.Restrict(Fields.BenefitTypeKey == (int) BenefitType.Holiday)
 								   .DropAllBut(FieldReference.FromDataTable(Tables[BenefitFactorEntity._TableName]));
-			DataTable benefitFactorDataTable = DataService.QueryTable(BenefitFactorEntity._TableName, join1);
+			DataTable benefitFactorDataTable = DataService.QueryTable(BenefitFactorEntity._TableName, holidayBenefitFactorQuery);
 			Merge(benefitFactorDataTable);
 
 			SetDirty(isDirty);
