@@ -147,7 +147,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			{
 				// Every running timer together with its staff key. The same relation is also the
 				// output, so each offending timer is reported, not just the staff member.
-				var minimumAmountOfWorkForSingularity =
+				var runningTimers =
 					Entities.Timer
 						.Restrict(Fields.ElapsedSeconds == 0)
 						.DropAllBut(Fields.SheetEntryKey, Fields.TimerKey)
@@ -161,8 +161,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				// the firm default, then false resolves to false. Example: staff null and firm
 				// true gives true, so there is no violation; staff false and firm true gives
 				// false, so there is a violation.
-				var listOfTimersWithinTheConstrainedSet =
-					minimumAmountOfWorkForSingularity
+				var staffWithSeveralRunningTimers =
+					runningTimers
 						.SummarizeBy([Fields.StaffKey],
 							count_of_active.DefinedAs(Expression.Count()))
 						.Restrict(count_of_active > 1)
@@ -190,9 +190,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 
 				// Reports all of a staff member's running timers once that staff member breaks the
 				// rule.
-				findViolations = minimumAmountOfWorkForSingularity
+				findViolations = runningTimers
 				  .Restrict(Fields.StaffKey
-				  .In(listOfTimersWithinTheConstrainedSet));
+				  .In(staffWithSeveralRunningTimers));
 			}
 
 			// The timer key identifies each violation, and the staff relationship ties preference
