@@ -33,11 +33,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 				return ;
 				}
 			context.AddIntegrityConstraintTest ( ( ) => {
-				var query2 = getViolationQuery ( ) ;
-				if ( (object)query2 == null ) {
+				var violationQuery = getViolationQuery ( ) ;
+				if ( (object)violationQuery == null ) {
 					return ;
 					}
-				var violationsTable = context.DataService.QueryTable ( query2 ) ;
+				var violationsTable = context.DataService.QueryTable ( violationQuery ) ;
 				// Nothing to repair when every staff member already has a locator.
 				if ( violationsTable.Rows.Count == 0 ) {
 					return ;
