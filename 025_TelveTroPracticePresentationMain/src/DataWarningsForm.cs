@@ -77,10 +77,10 @@ namespace TelveTro.Practice.Presentation.Main {
                 clipboardData.AppendLine();
             }
 
-            string data1 = clipboardData.ToString();
+            string clipboardText = clipboardData.ToString();
             // With no rows the text is empty and the clipboard is left as it was.
-            if(!string.IsNullOrEmpty(data1)) {
-                this.SetClipboardData(data1);
+            if(!string.IsNullOrEmpty(clipboardText)) {
+                this.SetClipboardData(clipboardText);
             }
         }
 
