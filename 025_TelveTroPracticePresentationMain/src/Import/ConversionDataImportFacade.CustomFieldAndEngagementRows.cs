@@ -188,9 +188,9 @@ namespace TelveTro.Practice.Presentation.Main.Import
 					customFieldRow = FindCustomFieldRow(tableInfo, fieldDesc);
 				}
 
-				var type2 = (CustomFieldType)customFieldRow[CustomFieldEntity.CustomFieldTypeKey];
+				var customFieldType = (CustomFieldType)customFieldRow[CustomFieldEntity.CustomFieldTypeKey];
 				// Only list fields have groupings; other types are reported and skipped.
-				if (type2 != CustomFieldType.List)
+				if (customFieldType != CustomFieldType.List)
 				{
 					globalRow.RowError = StringFormatter.Format(
 						MainStrings.ConversionDataImportFacade_CustomFieldNotListTypeCustomGroupingsNotSupported,

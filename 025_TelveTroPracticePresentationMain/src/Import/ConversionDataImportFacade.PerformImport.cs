@@ -778,10 +778,10 @@ namespace TelveTro.Practice.Presentation.Main.Import
                         int clientCurrent = Convert.ToInt32(Project_Row[conversionFile.Project.Columns.project_number],
                             CultureInfo.InvariantCulture);
                         DateTime? projectDate;
-                        object coalesce = CoalesceToDefault(Project_Row, conversionFile.Project.Columns.client_id);
-                        int clientKey = (int)_keys.FindClientKey(coalesce);
-                        object coalesce1 = CoalesceToDefault(Project_Row, conversionFile.Project.Columns.engagement_id);
-                        int engagementTemplateKey = (int)_keys.FindEngagementTemplateKey(coalesce1);
+                        object clientId = CoalesceToDefault(Project_Row, conversionFile.Project.Columns.client_id);
+                        int clientKey = (int)_keys.FindClientKey(clientId);
+                        object engagementId = CoalesceToDefault(Project_Row, conversionFile.Project.Columns.engagement_id);
+                        int engagementTemplateKey = (int)_keys.FindEngagementTemplateKey(engagementId);
                         // Falls back to -1 when this client has no engagement for the template.
                         int engagementKey = engagementKeys.Lookup(engagementTemplateKey, clientKey, -1);
                         batchCommitData.AppendNewRowSet();

@@ -53,18 +53,18 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 r.EndEdit();
 
                 table = ds.Tables["Task"];
-                var r2 = table.NewRow();
-                r2[TaskEntity.TaskKey] = taskKey;
-                r2[TaskEntity.ScheduleItemKey] = scheduleItemKey;
-                r2[TaskEntity.ProjectKey] = projectKey;
-                r2.EndEdit();
-                table.Rows.Add(r2);
+                var taskRow = table.NewRow();
+                taskRow[TaskEntity.TaskKey] = taskKey;
+                taskRow[TaskEntity.ScheduleItemKey] = scheduleItemKey;
+                taskRow[TaskEntity.ProjectKey] = projectKey;
+                taskRow.EndEdit();
+                table.Rows.Add(taskRow);
 
-                data.AppendToCurrentRowSet(globalRow, r2);
+                data.AppendToCurrentRowSet(globalRow, taskRow);
 
-                // The model wraps r2, so each property set below writes into the Task row already
+                // The model wraps taskRow, so each property set below writes into the Task row already
                 // added to the table.
-                var m = new TaskModel(_dataService) { DataSourceRow = r2 };
+                var m = new TaskModel(_dataService) { DataSourceRow = taskRow };
                 
                 m.ActivityKey = _keys.FindActivityKey(CoalesceToDefault(globalRow, columns.activity_id)) as int?;
                 m.ActualCompleteDate = ScheduleItemDateInfo.ToUtc(CoalesceToDefault(globalRow, columns.actual_complete_date) as DateTime?, m.IsAllDayEvent);
