@@ -68,8 +68,8 @@ namespace TelveTro.Practice.Integration.SolbenorDocs
         /// </summary>
         public void AddFeedback(int code, FeedbackSeverityLevel severity, string id, string name, string text)
         {
-            var fnl = new FeedbackItem { Code = code, Severity = severity, Id = id, Name = name, Text = text };
-            Items.Add(fnl);
+            var feedbackItem = new FeedbackItem { Code = code, Severity = severity, Id = id, Name = name, Text = text };
+            Items.Add(feedbackItem);
         }
 
         public void AppendFeedback(System.Collections.Generic.ICollection<IFeedbackItem> items)
