@@ -249,7 +249,7 @@ on
             // as Custom_Client_Field__12, so each field gets its own alias.
             string name = commonVariable.VariableName.Replace( " ", "_" );
             string tableKey = InvariantCulture.Format( "{0}__{1}", name, customFieldKey );
-            string hmm = RowVariable.GetChildTableAlias(parentTable, tableKey, null);
+            string childTableAlias = RowVariable.GetChildTableAlias(parentTable, tableKey, null);
 
             var customFieldBase = commonVariable as CustomFieldRowVariable;
             bool isCustomField = customFieldBase == null && commonVariable is CustomFieldVariable;
@@ -264,10 +264,10 @@ on
                 && ((commonVariable as CustomFieldVariable).Parameters[ 1 ] as StringVariable).Parameters[ 0 ]
                 is CustomFieldVariable )
             {//PracticeVariable.ConvertToStringWithCustomFieldFormat appends a ~ToString~ key, strip it to avoid collision with CustomField~
-                return PracticeFormulaUtility.StripBrackets( hmm );
+                return PracticeFormulaUtility.StripBrackets( childTableAlias );
             }
 
-            return hmm;
+            return childTableAlias;
         }
 
         private static string GetCustomTableAlias( string tableName, string childTableAlias )

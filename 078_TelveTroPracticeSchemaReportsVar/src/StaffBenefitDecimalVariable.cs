@@ -31,12 +31,12 @@ namespace TelveTro.PracticeSchema.Reports.Variables
         parameters._lowerDate,
         parameters._upperDate, null );
       string key = Common.InvariantCulture.ToLower(eligibilityChildTableAlias);
-      Common.Reports.Formulas.ChildTableLink childTableLink2 = childTableLink.Children[ key ] as Common.Reports.Formulas.ChildTableLink;
+      Common.Reports.Formulas.ChildTableLink eligibilityChildTableLink = childTableLink.Children[ key ] as Common.Reports.Formulas.ChildTableLink;
       // The link is shared across formulas through the parent's Children, so the subquery is added
       // only once per alias.
-      if ( childTableLink2 == null )
+      if ( eligibilityChildTableLink == null )
       {
-        childTableLink2 = new Common.Reports.Formulas.ChildTableLink
+        eligibilityChildTableLink = new Common.Reports.Formulas.ChildTableLink
         {
           ChildColumn = "staff_benefit_KEY",
           ParentColumn = parameters._rowVariable.GetChildTableParentColumn(childTableLink),
@@ -76,9 +76,9 @@ left outer join
 )
 as SBE on SBE.staff_benefit_KEY = SB.staff_benefit_KEY";
 
-        childTableLink2.TableSelect = Common.StringFormatter.Format( order_SQL,
+        eligibilityChildTableLink.TableSelect = Common.StringFormatter.Format( order_SQL,
         FormatSqlDate(parameters._lowerDate), FormatSqlDate(parameters._upperDate));
-        childTableLink.Children[ key ] = childTableLink2;
+        childTableLink.Children[ key ] = eligibilityChildTableLink;
       }
 
       // The column name is derived from the variable name. For example, "Staff Benefit Beg Bal"
