@@ -712,23 +712,23 @@ namespace TelveTro.Practice.Presentation.Setup
             //
             // link events
             //
-            var evt1 = new EventHandler(HandleContactTypeKeyChanged);
-            var evt2 = new CancelEventHandler(HandleTextChanged);
-            var evt3 = new InitializeContextMenuEventHandler(HandleInitializeContextMenu);
+            var contactTypeKeyChangedHandler = new EventHandler(HandleContactTypeKeyChanged);
+            var textChangedHandler = new CancelEventHandler(HandleTextChanged);
+            var initializeContextMenuHandler = new InitializeContextMenuEventHandler(HandleInitializeContextMenu);
 
             for (var i = 0; i < _phoneLines.Length; ++i)
             {
                 if (_phoneLines[i].Phone != null)
                 {
-                    _phoneLines[i].Picker.TextChanged += evt1;
-                    _phoneLines[i].Picker.InitializeContextMenu += evt3;
+                    _phoneLines[i].Picker.TextChanged += contactTypeKeyChangedHandler;
+                    _phoneLines[i].Picker.InitializeContextMenu += initializeContextMenuHandler;
 
-                    _phoneLines[i].Phone.Validating += evt2;
-                    _phoneLines[i].Extension.Validating += evt2;
+                    _phoneLines[i].Phone.Validating += textChangedHandler;
+                    _phoneLines[i].Extension.Validating += textChangedHandler;
                 }
             }
-            _primaryContactPhoneTypeContextMenuButton.TextChanged += evt1;
-            _primaryContactPhoneTypeContextMenuButton.InitializeContextMenu += evt3;
+            _primaryContactPhoneTypeContextMenuButton.TextChanged += contactTypeKeyChangedHandler;
+            _primaryContactPhoneTypeContextMenuButton.InitializeContextMenu += initializeContextMenuHandler;
         }
     
         private void HandleTextChanged(object sender, CancelEventArgs e)
