@@ -590,12 +590,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects {
       var data = row.ListObject as DataRowView;
       if (data != null) {
         if (row.Band.Key == "Project" || row.Band.Key == "FK_Task__Project") {
-          var row2 = data.Row.Table.DataSet.Tables["Schedule_Item"].Rows.Find(data[ProjectEntity.ScheduleItemKey]);
-          if (row2 != null) {
+          var scheduleItemRow = data.Row.Table.DataSet.Tables["Schedule_Item"].Rows.Find(data[ProjectEntity.ScheduleItemKey]);
+          if (scheduleItemRow != null) {
             // The work-queue flag is true only for the assignment method that uses the assigned-to
             // or required-qualification list.
-            row.Cells[InWorkQueueColumn].Value = row2.Field<StaffAssignmentMethod>(ScheduleItemEntity.StaffAssignmentMethodKey) == StaffAssignmentMethod.WorkQueue;
-            row.Cells[StaffQualificationColumn].Value = row2.Field<string>(ScheduleItemEntity.StaffQualificationsFilterDescription);
+            row.Cells[InWorkQueueColumn].Value = scheduleItemRow.Field<StaffAssignmentMethod>(ScheduleItemEntity.StaffAssignmentMethodKey) == StaffAssignmentMethod.WorkQueue;
+            row.Cells[StaffQualificationColumn].Value = scheduleItemRow.Field<string>(ScheduleItemEntity.StaffQualificationsFilterDescription);
           }
         }
       }
