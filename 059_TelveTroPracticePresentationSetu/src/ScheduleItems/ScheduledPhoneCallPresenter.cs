@@ -260,7 +260,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
         public static ScheduledPhoneCallModel LoadExistingScheduledPhoneCall(ICommonDataService dataService, Expression scheduleItemRestriction)
         {
             DataSet dataSet = ScheduledPhoneCallModel.FillSchema(dataService);
-            // The type filter applies only to the item query; assignments and visitor entries use
+            // The type filter applies only to the item query; assignments and schedule entries use
             // the bare restriction, and series rows are limited to series referenced by the
             // selected items.
             Expression primaryRestriction = Expression.And(TelveTro.PracticeSchema.Fields.ScheduleItemTypeKey == ScheduleItemType.ScheduledPhoneCall, scheduleItemRestriction);
