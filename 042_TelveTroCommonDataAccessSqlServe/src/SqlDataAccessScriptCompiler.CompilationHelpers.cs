@@ -109,19 +109,19 @@ namespace TelveTro.Common.DataAccess.SqlServer
                     }
                     else
                     {
-                        using (var p2W = ppw.LogicalBlock(tableType.Heading))
+                        using (var headingWriter = ppw.LogicalBlock(tableType.Heading))
                             while (true)
                             {
                                 // Each pop yields one heading entry; the separator is written only
                                 // after checking that more entries remain, so no trailing comma is
                                 // emitted.
-                                var kvp = (KeyValuePair<Symbol, CommonScalarType>) p2W.Pop();
+                                var kvp = (KeyValuePair<Symbol, CommonScalarType>) headingWriter.Pop();
                                 var type = kvp.Value;
-                                p2W.Write(MakeSqlTableColumnDefinition(kvp.Key.Name, type));
-                                if (p2W.CheckSequenceExhausted())
+                                headingWriter.Write(MakeSqlTableColumnDefinition(kvp.Key.Name, type));
+                                if (headingWriter.CheckSequenceExhausted())
                                     break;
-                                p2W.Write(", ");
-                                p2W.WriteNewline(NewlineKind.Fill);
+                                headingWriter.Write(", ");
+                                headingWriter.WriteNewline(NewlineKind.Fill);
                             }
                         if ((tableType.Keys != null) && tableType.Keys.Any())
                         {
@@ -314,10 +314,10 @@ namespace TelveTro.Common.DataAccess.SqlServer
             if (argExprs.IsEmpty())
                 return query;
             var subquery = SqlCompiler.AsSelect(query, context);
-            var context2 = new CompositeGenerationContext(context, subquery);
+            var subqueryContext = new CompositeGenerationContext(context, subquery);
             var sortValues = argExprs.Select(
                 arg => SqlCompiler.CompileSortSpecificationArg(Symbols.Quota, "sortSpecification",
-                                                               arg, context2));
+                                                               arg, subqueryContext));
             return new QuotaQuerySqlTextGenerator(
                 subquery, count, SqlCompiler.MakeSqlOrderByClause(sortValues));
         }
@@ -338,10 +338,10 @@ namespace TelveTro.Common.DataAccess.SqlServer
             // The sort specifications are compiled against the query wrapped as a select, so they
             // can refer to its columns.
             var subquery = SqlCompiler.AsSelect(query, context);
-            var context2 = new CompositeGenerationContext(context, subquery);
+            var subqueryContext = new CompositeGenerationContext(context, subquery);
             var sortValues = argExprs.Select(
                 arg => SqlCompiler.CompileSortSpecificationArg(Symbols.Limit, "sortSpecification",
-                                                               arg, context2));
+                                                               arg, subqueryContext));
             return new SimpleLimitQuerySqlTextGenerator(subquery, count,
                                                         SqlCompiler.MakeSqlOrderByClause(sortValues));
         }

@@ -386,12 +386,12 @@ namespace TelveTro.Common.DataAccess.SqlServer
         if (!ExceedsBatchLimits(candidateReversedBatch, candidateRemainingChunks,
           globalBindings, maxBatchParameters, maxBatchSize))
         {
-          var tuple2 = AppendToBatch(candidateReversedBatch, candidateRemainingChunks, 
+          var longerBatch = AppendToBatch(candidateReversedBatch, candidateRemainingChunks, 
             globalBindings, maxBatchParameters, maxBatchSize);
           // A null from deeper means adding more could not fit its own output query, so the
           // shorter batch is tried below.
-          if (tuple2 != null)
-            return tuple2;
+          if (longerBatch != null)
+            return longerBatch;
         }
       }
 
