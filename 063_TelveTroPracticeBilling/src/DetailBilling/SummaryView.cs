@@ -173,8 +173,8 @@ namespace TelveTro.Practice.Billing.DetailBilling
             // Both changes hang on this index, so _numberLabelRow in the constructor must be
             // computed the same way.
             var row = tableLayoutPanel1.GetRow(_date) + 1;
-            var column1 = tableLayoutPanel1.GetColumn(entry_dateLabel);
-            var column2 = tableLayoutPanel1.GetColumn(_date);
+            var dateLabelColumn = tableLayoutPanel1.GetColumn(entry_dateLabel);
+            var dateColumn = tableLayoutPanel1.GetColumn(_date);
             SuspendLayout();
             tableLayoutPanel1.RowStyles.Insert(row, new RowStyle(SizeType.Absolute, 24f));
             ++tableLayoutPanel1.RowCount;
@@ -186,7 +186,7 @@ namespace TelveTro.Practice.Billing.DetailBilling
                 var r = tableLayoutPanel1.GetRow(control);
                 // Rows below the date row shift, but the date row itself does not, so
                 // GetRow(_date) still gives the same value after this method runs.
-                if (r >= row && tableLayoutPanel1.GetColumn(control) <= column2)
+                if (r >= row && tableLayoutPanel1.GetColumn(control) <= dateColumn)
                     tableLayoutPanel1.SetRow(control, r + 1);
             }
 
@@ -242,8 +242,8 @@ namespace TelveTro.Practice.Billing.DetailBilling
             tableLayoutPanel1.Controls.Add(garrirelInvoiceTypeLabel, tableLayoutPanel1.GetColumn(invoice_formatLabel),
                 row - 1);
             tableLayoutPanel1.Controls.Add(_garrirelInvoiceType, tableLayoutPanel1.GetColumn(_format), row - 1);
-            tableLayoutPanel1.Controls.Add(garrirelTaxPointDateOverrideLabel, column1, row);
-            tableLayoutPanel1.Controls.Add(_garrirelTaxPointDateOverride, column2, row);
+            tableLayoutPanel1.Controls.Add(garrirelTaxPointDateOverrideLabel, dateLabelColumn, row);
+            tableLayoutPanel1.Controls.Add(_garrirelTaxPointDateOverride, dateColumn, row);
             ResumeLayout();
         }
 
