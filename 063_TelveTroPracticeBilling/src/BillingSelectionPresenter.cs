@@ -28,7 +28,7 @@ namespace TelveTro.Practice.Billing
         public static decimal? ApplyRoundingMethod(decimal? d)
         {
             if (d == null) return null;
-            var d2 = d.Value;
+            var amount = d.Value;
 
             switch (UserPreferences.Instance.BillingStandardRoundingMethod)
             {
@@ -38,21 +38,21 @@ namespace TelveTro.Practice.Billing
                 case TelveTro.PracticeSchema.Enumerations.RoundingMethod.AlwaysRoundUp:
                     // we only round up
 
-                    var value = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
+                    var value = TelveTro.Common.MathTools.RoundToInterval(amount, UserPreferences.Instance.BillingRoundingIncrement);
                     // RoundToInterval may round down, so a result at or above the input is kept as
                     // is, while a smaller one is bumped up by one increment and re-rounded. With
                     // increment 0.25 and input 10.10, nearest rounding gives 10.00, which is below
                     // the input, so 10.35 is rounded again to 10.25.
-                    if (value >= d2)
+                    if (value >= amount)
                     {
                         // do nothing since it's already rounded up properly
-                        d2 = value;
+                        amount = value;
                     }
                     else
                     {
                         // round to the next largest increment.
-                        d2 += UserPreferences.Instance.BillingRoundingIncrement;
-                        d2 = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
+                        amount += UserPreferences.Instance.BillingRoundingIncrement;
+                        amount = TelveTro.Common.MathTools.RoundToInterval(amount, UserPreferences.Instance.BillingRoundingIncrement);
                     }
                     break;
                 // Rounds to the nearest increment in either direction, so the result may be lower
@@ -60,13 +60,13 @@ namespace TelveTro.Practice.Billing
                 case TelveTro.PracticeSchema.Enumerations.RoundingMethod.StandardRounding:
 
                     // round to the nearest.
-                    d2 = TelveTro.Common.MathTools.RoundToInterval(d2, UserPreferences.Instance.BillingRoundingIncrement);
+                    amount = TelveTro.Common.MathTools.RoundToInterval(amount, UserPreferences.Instance.BillingRoundingIncrement);
                     break;
                 default:
                     break;
             }
 
-            return d2;
+            return amount;
         }
 
 
