@@ -670,13 +670,13 @@ namespace TelveTro.Practice.Billing.Models
         {
             var taxTotal = 0.0M;
             var taxSum = SumTaxes(taxType);
-            var any = new BillingDecisionTaxingAuthorityModel();
+            var lastMatchingTaxingAuthority = new BillingDecisionTaxingAuthorityModel();
             var theBillingDecisionTaxingAuthorities = BillingDecisionTaxingAuthorities;
             foreach (var theBillingDecisionTaxingAuthority in theBillingDecisionTaxingAuthorities)
             {
                 if (theBillingDecisionTaxingAuthority.TaxingAuthority.TaxingAuthorityType == taxType)
                 {
-                    any.DataSourceRow = theBillingDecisionTaxingAuthority.DataSourceRow;
+                    lastMatchingTaxingAuthority.DataSourceRow = theBillingDecisionTaxingAuthority.DataSourceRow;
                     if (taxSum == decimal.Zero)
                     {
                         // Divides by the count of all tax rows, not only rows of this type, so
@@ -697,9 +697,9 @@ namespace TelveTro.Practice.Billing.Models
             }
             // Whatever the split leaves over goes onto the last matching row, so the rows add up
             // to taxAmount.
-            if (any.DataSourceRow != null)
+            if (lastMatchingTaxingAuthority.DataSourceRow != null)
             {
-                any.Amount += taxAmount - taxTotal;
+                lastMatchingTaxingAuthority.Amount += taxAmount - taxTotal;
             }
         }
 
