@@ -1079,13 +1079,13 @@ namespace TelveTro.Common.Collections
         /// <returns></returns>
         public object Find(object item)
         {
-            foreach( var leader in this)
+            foreach( var element in this)
             {
                 // This calls Equals on the element when it is not null; a null element matches
                 // only a null item. A null result means either no match or a match on a
                 // null.
-                if (object.Equals(leader, item))
-                    return leader;
+                if (object.Equals(element, item))
+                    return element;
             }
             return null;
         }
@@ -1101,10 +1101,10 @@ namespace TelveTro.Common.Collections
         public object FindIf(Predicate<object> predicate)
         {
             // A null result cannot tell "no match" apart from a matching null element.
-            foreach (var leader in this)
+            foreach (var element in this)
             {
-                if (predicate(leader))
-                    return leader;
+                if (predicate(element))
+                    return element;
             }
             return null;
         }
