@@ -1972,21 +1972,21 @@ namespace TelveTro.Common.Controls.Filters
           row.Delete();
         }
 
-        UltraGridRow row1 = FilterByCombo.SelectedRow;
+        UltraGridRow selectedFilterByRow = FilterByCombo.SelectedRow;
         // Returning here leaves _newFilterLine in edit mode; no valid filter exists without a
         // chosen filter-by row.
-        if (row1 == null)
+        if (selectedFilterByRow == null)
           return false;
 
         if (_isCustomFilterSelected)
         {
-          _newFilterLine["FilterBaseTypeID"] = (int)row1.Cells["FilterBaseTypeID"].Value;
-          _newFilterLine["SubfilterFilterID"] = (int)row1.Cells["FilterID"].Value;
+          _newFilterLine["FilterBaseTypeID"] = (int)selectedFilterByRow.Cells["FilterBaseTypeID"].Value;
+          _newFilterLine["SubfilterFilterID"] = (int)selectedFilterByRow.Cells["FilterID"].Value;
           _newFilterLine["IsMethodAll"] = true;
-          if (!Equals(FilterByCombo.Value, row1.Cells["ItemID"].Value))
+          if (!Equals(FilterByCombo.Value, selectedFilterByRow.Cells["ItemID"].Value))
           {
             //When the filter is set to custom though the combo box value does not exist
-            FilterByCombo.Value = row1.Cells["ItemID"].Value;
+            FilterByCombo.Value = selectedFilterByRow.Cells["ItemID"].Value;
           }
         }
         else if (selectedFilterMethod != null)
@@ -2013,7 +2013,7 @@ namespace TelveTro.Common.Controls.Filters
             case FilterMethod.LessThan:
               // A FilterRangeTypeID of -1 marks a field without range type data; its value is
               // taken as a typed value, not as text.
-              bool doSimple = row1.Cells["FilterRangeTypeID"].Value.Equals(-1); // -1 means there is no RangeType data...
+              bool doSimple = selectedFilterByRow.Cells["FilterRangeTypeID"].Value.Equals(-1); // -1 means there is no RangeType data...
               isValid = ValidateAndSetNewFilterLine(FromControl, "FromValue", doSimple);
               if (isValid)
               {
@@ -2035,11 +2035,11 @@ namespace TelveTro.Common.Controls.Filters
         }
 
         _newFilterLine["FilterID"] = _filterRow.FilterID;
-        _newFilterLine["FilterBaseTypeID"] = row1.Cells["FilterBaseTypeID"].Value;
+        _newFilterLine["FilterBaseTypeID"] = selectedFilterByRow.Cells["FilterBaseTypeID"].Value;
         // The -1 marker is not saved, so the line's range type stays null for such fields.
-        if (!(row1.Cells["FilterRangeTypeID"].Value).Equals(-1))
+        if (!(selectedFilterByRow.Cells["FilterRangeTypeID"].Value).Equals(-1))
         {      // Save data range selected but do not for the -1 items
-          _newFilterLine["FilterRangeTypeID"] = row1.Cells["FilterRangeTypeID"].Value;
+          _newFilterLine["FilterRangeTypeID"] = selectedFilterByRow.Cells["FilterRangeTypeID"].Value;
         }
 
         // Edits are committed in parent, line, then child order so the typed data set keeps its
