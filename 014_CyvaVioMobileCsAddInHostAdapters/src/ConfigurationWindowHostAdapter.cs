@@ -23,11 +23,11 @@ namespace CyvaVio.MobileCs.AddInHostAdapters
             var typeName = typeof(global::System.AddIn.Contract.INativeHandleContract).AssemblyQualifiedName;
             // The add-in's settings screen arrives as a native handle contract, which is queried
             // by its assembly-qualified type name.
-            var tt = (global::System.AddIn.Contract.INativeHandleContract)_contract.QueryContract(typeName);
+            var nativeHandleContract = (global::System.AddIn.Contract.INativeHandleContract)_contract.QueryContract(typeName);
             // Converts the remote UI contract back into a WPF element that the host can display as
             // this view's content.
-            var gg = System.AddIn.Pipeline.FrameworkElementAdapters.ContractToViewAdapter(tt);
-            this.Content = gg;
+            var settingsElement = System.AddIn.Pipeline.FrameworkElementAdapters.ContractToViewAdapter(nativeHandleContract);
+            this.Content = settingsElement;
         }
 
         public override string Configuration 
