@@ -354,10 +354,10 @@ namespace TelveTro.Practice.Reports.Design
                                                         new DataDynamics.ActiveReports.TextBox { Name = "TextBox" },
                                                     });
 
-            var section2 = reportLayout.Sections["Detail"];
+            var detailSection = reportLayout.Sections["Detail"];
             foreach (ARControl item in executableSection.Controls)
             {
-                section2.Controls.Add(new ReportControl { Control = item });
+                detailSection.Controls.Add(new ReportControl { Control = item });
             }
             reportLayout.Report = dataDynamicReport;
 
