@@ -385,12 +385,12 @@ namespace TelveTro.Common.Datasharing
 				DatasharingApplication.Instance.CurrentPathGroup = pathGroup;
 				// An empty name is passed because only a handle to the existing client is needed
 				// to clear its data.
-				var igeniusOle = CreateHandleForClientNoteControl(pathGroup, clientId, string.Empty, fiscalYearEnd) as IWcisClient;
+				var wcisClient = CreateHandleForClientNoteControl(pathGroup, clientId, string.Empty, fiscalYearEnd) as IWcisClient;
 
-				if (igeniusOle != null)
+				if (wcisClient != null)
 				{
 					// Removes the client's shared data before the client itself is deleted.
-					igeniusOle.RemoveAll();
+					wcisClient.RemoveAll();
 				}
 
 				DatasharingLogicBase.Instance.WcisCommands.DeleteClient(clientId, fiscalYearEnd);
