@@ -289,7 +289,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
 
             // The glossary term supplies the practice's own word for clients, used in the plural
             // in the messages below.
-            var eClient = GlossaryTerms.Instance.GetGlossaryTerm(File.Client);
+            var clientTerm = GlossaryTerms.Instance.GetGlossaryTerm(File.Client);
 
             if (cancelled)
             {
@@ -301,7 +301,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
 
                 sb.Append(
                     StringFormatter.Format(Strings.ExportClientPresenter_PartialSuccess,
-                                           eClient.Plural, Environment.NewLine));
+                                           clientTerm.Plural, Environment.NewLine));
 
                 foreach (ExportResult result in _exportResults)
                 {
@@ -313,7 +313,7 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
             else
             {
                 View.ShowInformation(StringFormatter.Format(Strings.ExportClientPresenter_ExportSuccess,
-                                                            eClient.Plural));
+                                                            clientTerm.Plural));
             }
 
             _exportResults.Clear();
