@@ -252,9 +252,9 @@ namespace TelveTro.Practice.Presentation
                 solutionTypeNameCombo.ValueMember = @"Key";
                 solutionTypeNameCombo.RequireValidEntry = true;
                 solutionTypeNameCombo.AllowPopupMenu = false;
-                var unbGroupRuleName = solutionTypeNameCombo.DisplayLayout.Bands[0];
-                unbGroupRuleName.Columns["Key"].Hidden = true;
-                unbGroupRuleName.ColHeadersVisible = false;
+                var solutionTypeBand = solutionTypeNameCombo.DisplayLayout.Bands[0];
+                solutionTypeBand.Columns["Key"].Hidden = true;
+                solutionTypeBand.ColHeadersVisible = false;
                 // Setting the value raises TextChanged, which already resets the boxes and loads
                 // events. The explicit calls below still bind the display and value members.
                 solutionTypeNameCombo.Value = _solutionTypeName;
