@@ -63,13 +63,13 @@ namespace TelveTro.Practice.Presentation
             {
                 // Reading this property creates the per-user folder when it is missing, so the
                 // returned path always exists.
-                var mDM = AppConfigFile.LocalUserAppDataPath;
-                if (!Directory.Exists(mDM))
+                var modificationDirectory = AppConfigFile.LocalUserAppDataPath;
+                if (!Directory.Exists(modificationDirectory))
                 {
-                    Directory.CreateDirectory(mDM);
+                    Directory.CreateDirectory(modificationDirectory);
                 }
 
-                return mDM;
+                return modificationDirectory;
             }
         }
 
