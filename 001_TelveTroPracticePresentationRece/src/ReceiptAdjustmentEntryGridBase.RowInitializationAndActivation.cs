@@ -488,9 +488,9 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					}
 
 					// if the amount cell is in edit mode we don't want to do anything.
-					UltraGridRow grossUndoneRow = e.Cell.Row;
-					UltraGridCell grossUndoneCell = grossUndoneRow.Cells["amount"];
-					bool inEditMode = grossUndoneCell.IsInEditMode;
+					UltraGridRow clickedRow = e.Cell.Row;
+					UltraGridCell amountCell = clickedRow.Cells["amount"];
+					bool inEditMode = amountCell.IsInEditMode;
 
 					if (inEditMode)
 					{
@@ -498,12 +498,12 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					}
 
 					// We save the row because the application form is going to re-load the row from the database.
-					SaveRow(grossUndoneRow);
+					SaveRow(clickedRow);
 
 					// We should auto-apply because the user might press save in the application form and within the application form the automatic function would have caused a problem.
-					AutoApply(grossUndoneRow);
+					AutoApply(clickedRow);
 
-					DataRowView rowView = (DataRowView)grossUndoneRow.ListObject;
+					DataRowView rowView = (DataRowView)clickedRow.ListObject;
 
 					dr = AppliedAmountsLauncher.LaunchAppliedAmountsForm(FindForm(), rowView.Row);
 
@@ -511,10 +511,10 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 					// the row so icons and activation reflect the new data.
 					if (dr == DialogResult.OK) // if it is something else we shouldn't do anything such as save
 					{
-						int ledgerEntryKey = (int)grossUndoneRow.Cells["ledger_entry_KEY"].Value;
+						int ledgerEntryKey = (int)clickedRow.Cells["ledger_entry_KEY"].Value;
 						_facade.LoadLedgerEntry(ledgerEntryKey);
 						_facade.LoadReceiptEntryLedgerEntryApplications(ledgerEntryKey);
-						grossUndoneRow.Refresh(RefreshRow.FireInitializeRow);
+						clickedRow.Refresh(RefreshRow.FireInitializeRow);
 						PerformAction(UltraGridAction.ExitEditMode);
 					}
 
