@@ -216,11 +216,11 @@ namespace TelveTro.Practice.Controls
             // The rows are copied into an array so callers get a fixed IList of DataRowView. The
             // array no longer changes if the underlying table is refilled.
             DataRowView[] dataRowViewArray = new DataRowView[view.Count];
-            int num = 0;
+            int index = 0;
             foreach (DataRowView dataRowView in view)
             {
-                dataRowViewArray[num] = dataRowView;
-                ++num;
+                dataRowViewArray[index] = dataRowView;
+                ++index;
             }
             return dataRowViewArray;
         }
