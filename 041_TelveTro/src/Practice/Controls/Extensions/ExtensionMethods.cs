@@ -586,26 +586,26 @@ namespace TelveTro.Practice.Controls.Extensions
           destinationRow[LinkGroupEntity.RowKey] = newKey;
           destination.Tables["Link_Group"].Rows.Add(destinationRow);
           // Captures the loop row for the deferred query below.
-          DataRow row1 = linkGroupRow;
+          DataRow capturedLinkGroupRow = linkGroupRow;
           IEnumerable<DataRow> linksToCopy = from r in source.Tables["Link"].Rows.Cast<DataRow>()
-                                             where r[LinkEntity.LinkGroupKey].Equals(row1[LinkGroupEntity.LinkGroupKey])
+                                             where r[LinkEntity.LinkGroupKey].Equals(capturedLinkGroupRow[LinkGroupEntity.LinkGroupKey])
                                              select r;
 
           foreach (DataRow linkRow in linksToCopy)
           {
-            DataRow destinationRow2 = destination.Tables["Link"].NewRow();
-            destinationRow2[LinkEntity.LinkKey] =
+            DataRow destinationLinkRow = destination.Tables["Link"].NewRow();
+            destinationLinkRow[LinkEntity.LinkKey] =
               dataService.AllocateUniqueIdentifier(LinkEntity.Instance);
-            destinationRow2[LinkEntity.LinkGroupKey] = destinationLinkGroupKey;
-            destinationRow2[LinkEntity.Comment] = linkRow[LinkEntity.Comment];
-            destinationRow2[LinkEntity.CreateMachineName] = linkRow[LinkEntity.CreateMachineName];
-            destinationRow2[LinkEntity.Description] = linkRow[LinkEntity.Description];
-            destinationRow2[LinkEntity.LinkTypeKey] = linkRow[LinkEntity.LinkTypeKey];
-            destinationRow2[LinkEntity.Sort] = linkRow[LinkEntity.Sort];
-            destinationRow2[LinkEntity.Target] = linkRow[LinkEntity.Target];
-            destinationRow2[LinkEntity.CreateStaffKey] = linkRow[LinkEntity.CreateStaffKey];
-            destinationRow2[LinkEntity.UpdateStaffKey] = linkRow[LinkEntity.UpdateStaffKey];
-            destination.Tables["Link"].Rows.Add(destinationRow2);
+            destinationLinkRow[LinkEntity.LinkGroupKey] = destinationLinkGroupKey;
+            destinationLinkRow[LinkEntity.Comment] = linkRow[LinkEntity.Comment];
+            destinationLinkRow[LinkEntity.CreateMachineName] = linkRow[LinkEntity.CreateMachineName];
+            destinationLinkRow[LinkEntity.Description] = linkRow[LinkEntity.Description];
+            destinationLinkRow[LinkEntity.LinkTypeKey] = linkRow[LinkEntity.LinkTypeKey];
+            destinationLinkRow[LinkEntity.Sort] = linkRow[LinkEntity.Sort];
+            destinationLinkRow[LinkEntity.Target] = linkRow[LinkEntity.Target];
+            destinationLinkRow[LinkEntity.CreateStaffKey] = linkRow[LinkEntity.CreateStaffKey];
+            destinationLinkRow[LinkEntity.UpdateStaffKey] = linkRow[LinkEntity.UpdateStaffKey];
+            destination.Tables["Link"].Rows.Add(destinationLinkRow);
 
             // Only interaction links carry Interaction_Link rows to copy.
             if (linkRow.Field<LinkType>(LinkEntity.LinkTypeKey) == LinkType.Interaction)
@@ -623,7 +623,7 @@ namespace TelveTro.Practice.Controls.Extensions
                 // Points at the copied link's new key; the interaction itself is shared, not
                 // copied.
                 destinationTicketRow[InteractionLinkEntity.LinkKey] =
-                  destinationRow2[LinkEntity.LinkKey];
+                  destinationLinkRow[LinkEntity.LinkKey];
                 destinationTicketRow[InteractionLinkEntity.InteractionKey] =
                   ticket[InteractionLinkEntity.InteractionKey];
                 destination.Tables["Interaction_Link"].Rows.Add(destinationTicketRow);
