@@ -139,17 +139,17 @@ namespace TelveTro.Practice.Controls.Grid
 			{
 				// Starting from null with &= leaves the result null when unchecked, which means no
 				// restriction.
-				Expression restriction1 = null;
+				Expression openProjectsRestriction = null;
 				if (_checkBox.Checked)
 				{
-					restriction1 &= Expression.Constant(Fields.TrackingDescriptionKey.NotIn(new Expression[]
+					openProjectsRestriction &= Expression.Constant(Fields.TrackingDescriptionKey.NotIn(new Expression[]
 					{
 						TrackingDescription.Cancelled,
 						TrackingDescription.Completed
 					}));
 				}
 
-				return restriction1;
+				return openProjectsRestriction;
 			}
 		}
 
