@@ -525,7 +525,7 @@ namespace TelveTro.PracticeSchema.Online
 					// If there is no exact column match, every column whose name occurs within the
 					// constraint's column text is flagged. This can flag more than one column.
 					// With no match at all, the method falls through and returns false.
-					targetColumns.AddRange(table.Columns.Cast<DataColumn>().Where(column2 => columnName.Contains(column2.ColumnName)));
+					targetColumns.AddRange(table.Columns.Cast<DataColumn>().Where(tableColumn => columnName.Contains(tableColumn.ColumnName)));
 				}
 
 				if (targetColumns.Count > 0)
@@ -558,7 +558,7 @@ namespace TelveTro.PracticeSchema.Online
 				}
 				else
 				{
-					targetColumns.AddRange(table.Columns.Cast<DataColumn>().Where(column2 => columnName.Contains(column2.ColumnName)));
+					targetColumns.AddRange(table.Columns.Cast<DataColumn>().Where(tableColumn => columnName.Contains(tableColumn.ColumnName)));
 				}
 
 				if (targetColumns.Count > 0)
