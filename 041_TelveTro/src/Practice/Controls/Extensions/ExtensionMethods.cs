@@ -889,9 +889,9 @@ namespace TelveTro.Practice.Controls.Extensions
             int endOfTable = dataMember.IndexOf("__", StringComparison.Ordinal);
             dataMember = dataMember.Substring(startOfTable + 3, endOfTable - (startOfTable + 3));
           }
-          dataService.TryGetEntity(source.Table.TableName, out IEntity primaryKeyColumn);
+          dataService.TryGetEntity(source.Table.TableName, out IEntity sourceEntity);
           // Both rows must have an int primary key of the same name.
-          string key = primaryKeyColumn.PrimaryKeyName;
+          string key = sourceEntity.PrimaryKeyName;
           DeleteExistingAndCopyFromSource(dataService,
                                           dataMember,
                                           source,
@@ -988,7 +988,7 @@ namespace TelveTro.Practice.Controls.Extensions
         return null;
       }
 
-      dataService.TryGetEntity(startWith, out IEntity primaryKeyColumn);
+      dataService.TryGetEntity(startWith, out IEntity startEntity);
 
       // Rows are deleted and re-added in an order that can break relations in between. Setting
       // this back to true validates the whole set and throws ConstraintException if anything is
@@ -1005,11 +1005,11 @@ namespace TelveTro.Practice.Controls.Extensions
                                                  select r;
 
       // delete all child rows
-      foreach (var root in childRelations)
+      foreach (var childRelation in childRelations)
       {
         // Every row of each child table in the destination is deleted, not only the rows under
         // destinationKey.
-        var rows = destination.Tables[root.ChildTable.TableName].Select();
+        var rows = destination.Tables[childRelation.ChildTable.TableName].Select();
         foreach (var row in rows)
         {
           row.Delete();
@@ -1023,41 +1023,41 @@ namespace TelveTro.Practice.Controls.Extensions
         startWith,
         destination,
         keyName,
-        primaryKeyColumn.PrimaryKeyName,
+        startEntity.PrimaryKeyName,
         existingRow,
         destinationKey);
 
-      mapping.Add(primaryKeyColumn.TableName, parentMapping);
+      mapping.Add(startEntity.TableName, parentMapping);
 
-      foreach (var root in childRelations)
+      foreach (var childRelation in childRelations)
       {
-        string child = root.ChildTable.TableName;
-        var parentColumnName = root.ParentColumns[0].ColumnName;
+        string child = childRelation.ChildTable.TableName;
+        var parentColumnName = childRelation.ParentColumns[0].ColumnName;
 
-        IEnumerable<DataRow> rowsToBeInserted = from r in source.Tables[root.ParentTable.TableName].Rows.Cast<DataRow>()
+        IEnumerable<DataRow> rowsToBeInserted = from r in source.Tables[childRelation.ParentTable.TableName].Rows.Cast<DataRow>()
                                                 where r[keyName].Equals(sourceKey)
                                                 select r;
-        Dictionary<int, int> element;
-        if (!mapping.TryGetValue(child, out element))
+        Dictionary<int, int> childKeyMapping;
+        if (!mapping.TryGetValue(child, out childKeyMapping))
         {
-          element = new Dictionary<int, int>();
-          mapping.Add(child, element);
+          childKeyMapping = new Dictionary<int, int>();
+          mapping.Add(child, childKeyMapping);
         }
 
         foreach (DataRow dataRow in rowsToBeInserted)
         {
-          IEnumerable<DataRow> rows = dataRow.GetChildRows(root);
+          IEnumerable<DataRow> rows = dataRow.GetChildRows(childRelation);
 
           var map = ReplaceDestinationRows(dataService,
                                            child,
                                            destination,
-                                           root.ChildColumns[0].ColumnName,
-                                        root.ChildTable.PrimaryKey[0].ColumnName,
+                                           childRelation.ChildColumns[0].ColumnName,
+                                        childRelation.ChildTable.PrimaryKey[0].ColumnName,
                                            rows,
                                            parentMapping[(int)dataRow[parentColumnName]]);
           foreach (var pair in map)
           {
-            element[pair.Key] = pair.Value;
+            childKeyMapping[pair.Key] = pair.Value;
           }
         }
       }
