@@ -1207,9 +1207,9 @@ namespace TelveTro.Common.Controls.SmartControls.Grid
 
                     // Notify listeners that we have a newly created combo that is safe
                     // to fill with data.
-                    var e = PrepareComboForEditting;
-                    if (e != null)
-                        e(this, new DataEventArgs<KeyValuePair<UltraGridCell, SmartComboBase>>(
+                    var prepareComboHandler = PrepareComboForEditting;
+                    if (prepareComboHandler != null)
+                        prepareComboHandler(this, new DataEventArgs<KeyValuePair<UltraGridCell, SmartComboBase>>(
                                       new KeyValuePair<UltraGridCell, SmartComboBase>(cell, secondaryEdittingCombo)));
 
                     // Assigned after the event is raised, so any list filtering done by a handler
