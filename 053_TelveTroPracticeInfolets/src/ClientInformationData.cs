@@ -118,9 +118,9 @@ namespace TelveTro.Practice.Infolets
             var data = queryRow[columnName] as String;
             if (!String.IsNullOrEmpty(data))
             {
-                var model2 = new ClientDataModel {Label = GlossaryTerms.Instance.Translate(label), Data = data};
-                list.Add(model2);
-                return model2;
+                var model = new ClientDataModel {Label = GlossaryTerms.Instance.Translate(label), Data = data};
+                list.Add(model);
+                return model;
             }
             return null;
         }
@@ -138,16 +138,16 @@ namespace TelveTro.Practice.Infolets
             if (!String.IsNullOrEmpty(description))
             {
                 var contactKey = queryRow[contactKeyColumn] as int?;
-                var model2 = new ClientDataModel {Label = GlossaryTerms.Instance.Translate(label), Data = description, ContactKey = contactKey};
-                list.Add(model2);
+                var model = new ClientDataModel {Label = GlossaryTerms.Instance.Translate(label), Data = description, ContactKey = contactKey};
+                list.Add(model);
             }
         }
         
         private static void AddUrl([NotNull] this ICollection<ClientDataModel> list, [NotNull] DataRow queryRow, [NotNull] String columnName, [NotNull] String label)
         {
-            var model2 = list.Add(queryRow, label, columnName);
-            if (model2 != null) 
-                model2.IsUrl = true;
+            var model = list.Add(queryRow, label, columnName);
+            if (model != null) 
+                model.IsUrl = true;
         }
         
         /// <summary>
