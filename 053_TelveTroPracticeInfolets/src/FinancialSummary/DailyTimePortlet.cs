@@ -358,15 +358,15 @@ namespace TelveTro.Practice.Infolets.FinancialSummary
             {
                 // Before data is bound there is no band, and an empty list lets translation and
                 // layout calls do nothing.
-                UltraGridBand firstOrDefaultBand = _todaysTimeGrid.DisplayLayout.Bands.FirstOrDefault();
-                if (firstOrDefaultBand == null)
+                UltraGridBand todaysTimeBand = _todaysTimeGrid.DisplayLayout.Bands.FirstOrDefault();
+                if (todaysTimeBand == null)
                 {
                     return Enumerable.Empty<ColumnConfiguration>();
                 }
 
                 // The hash totals are the band's summaries, so the column actions add totals for
                 // text and numeric columns to the footer.
-                SummarySettingsCollection hashTotals = firstOrDefaultBand.Summaries;
+                SummarySettingsCollection hashTotals = todaysTimeBand.Summaries;
 
                 var result = new List<ColumnConfiguration>
                 {
