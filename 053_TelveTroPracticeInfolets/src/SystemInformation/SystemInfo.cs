@@ -85,22 +85,22 @@ namespace TelveTro.Practice.Infolets.SystemInformation
                     var monitorInfo = monitorCount > 1
                         ? StringFormatter.Format(PortletStrings.SystemInfo_MonitorInfoPlural, Formatter.FormatInteger(Forms.SystemInformation.MonitorCount, Formatter.CurrentCulture))
                         : StringFormatter.Format(PortletStrings.SystemInfo_MonitorInfoSingular, Formatter.FormatInteger(Forms.SystemInformation.MonitorCount, Formatter.CurrentCulture));
-                    var transform = new StringBuilder(monitorInfo);
-                    transform.Append(PortletStrings.SystemInfo_MonitorInfoPrefix);
+                    var monitorText = new StringBuilder(monitorInfo);
+                    monitorText.Append(PortletStrings.SystemInfo_MonitorInfoPrefix);
                     // Each screen's full bounds in pixels, e.g. [1680x1080], are added; separators
                     // come only between entries.
                     for (var i = 0; i < screens.Length; ++i)
                     {
                         if (i > 0)
                         {
-                            transform.Append(PortletStrings.SystemInfo_MonitorInfo_ResolutionSeparator);
+                            monitorText.Append(PortletStrings.SystemInfo_MonitorInfo_ResolutionSeparator);
                         }
-                        transform.AppendFormat(PortletStrings.SystemInfo_MonitorInfo_Resolution,
+                        monitorText.AppendFormat(PortletStrings.SystemInfo_MonitorInfo_Resolution,
                             Formatter.FormatInteger(screens[i].Bounds.Width, Formatter.CurrentCulture),
                             Formatter.FormatInteger(screens[i].Bounds.Height, Formatter.CurrentCulture));
                     }
-                    transform.Append(PortletStrings.SystemInfo_MonitorInfo_Suffix);
-                    return transform.ToString();
+                    monitorText.Append(PortletStrings.SystemInfo_MonitorInfo_Suffix);
+                    return monitorText.ToString();
                 });
             }
         }
@@ -428,12 +428,12 @@ namespace TelveTro.Practice.Infolets.SystemInformation
 
                     // PrinterName is run right away here because the query key needs the printer
                     // name before the management object can be built.
-                    var managedExecutor = PrinterName;
-                    managedExecutor.DoWork();
+                    var printerName = PrinterName;
+                    printerName.DoWork();
                     // The device ID goes inside a single-quoted WMI key, so backslashes are
                     // doubled first and quotes escaped second; reversing the order would double
                     // the backslash added before each quote.
-                    var devicename = (managedExecutor.Result ?? string.Empty).Replace(@"\", @"\\").Replace("'", @"\'");
+                    var devicename = (printerName.Result ?? string.Empty).Replace(@"\", @"\\").Replace("'", @"\'");
                     var relPath = StringFormatter.Format(@"Win32_Printer.DeviceID='{0}'", devicename);
                     // The object is bound to the local machine's root\CIMV2 namespace; its
                     // properties are read only when the caller uses them.
@@ -768,8 +768,8 @@ namespace TelveTro.Practice.Infolets.SystemInformation
                 {
                     try
                     {
-                        var scope = new ManagementObjectSearcher("SELECT Capacity FROM Win32_PhysicalMemory");
-                        foreach (var queryObj in scope.Get())
+                        var searcher = new ManagementObjectSearcher("SELECT Capacity FROM Win32_PhysicalMemory");
+                        foreach (var queryObj in searcher.Get())
                         {
                             foreach (PropertyData pd in queryObj.Properties)
                             {
