@@ -142,11 +142,11 @@ namespace TelveTro.Practice.Infolets
 		{
 			// DigitKey is limited to at most 5 and shifted by 4, giving offsets from -4 to 1
 			// relative to the top year.
-			var digit = new FieldReference("offset");
+			var offset = new FieldReference("offset");
 			var offsets = ExpressionFactory.Digit
 				.Restrict(Fields.DigitKey <= 5)
 				.Extend(
-					digit,
+					offset,
 					Fields.DigitKey - 4);
 
 			var topYear = new FieldReference("max_year");
@@ -163,7 +163,7 @@ namespace TelveTro.Practice.Infolets
 
 				.Extend(
 					Fields.TaxYear,
-					topYear + digit)
+					topYear + offset)
 				.DropAllBut(Fields.TaxYear)
 				.Join(ExpressionFactory.ClientFinancialDataDescription)
 				.LeftJoin(ExpressionFactory.ClientFinancialData
@@ -246,9 +246,9 @@ namespace TelveTro.Practice.Infolets
 			{
 				// Tables whose every value is zero, including years filled in by the coalesce, get
 				// no chart at all.
-				DataRow[] hasNonZeroValue = table.Select(string.Format(new DataSetExpressionFormatter(), "{0:@} <> 0", 
+				DataRow[] nonZeroRows = table.Select(string.Format(new DataSetExpressionFormatter(), "{0:@} <> 0", 
 					ClientFinancialDataEntity.FinancialValue));
-				if (hasNonZeroValue.Length == 0)
+				if (nonZeroRows.Length == 0)
 				{
 					continue;
 				}
