@@ -46,11 +46,11 @@ namespace TelveTro.Practice.Controls
 
             // LoadList returns the table name to use, which may differ from listName, so the table
             // is looked up by the returned name.
-            string list = ListFacade.Instance.LoadList(listName, true);
+            string listTableName = ListFacade.Instance.LoadList(listName, true);
 
             // An empty rowFilter shows every current row; deleted rows are excluded by
             // DataViewRowState.CurrentRows.
-            DataSource = new DataView(ListFacade.Instance.Tables[list], rowFilter, string.Empty, DataViewRowState.CurrentRows);
+            DataSource = new DataView(ListFacade.Instance.Tables[listTableName], rowFilter, string.Empty, DataViewRowState.CurrentRows);
         }
 
         #endregion Constructors
