@@ -22,7 +22,7 @@ namespace TelveTro.PracticeSchema
 			// The query is narrowed to the one store row and only its StoreId column, so the
 			// scalar returned is that column's value or null when no row matches.
 			object storeIdObject = dataService.QueryScalar(
-				((Expression)Entities.OutlookStore)
+				Entities.OutlookStore
 				.Restrict(Fields.OutlookStoreKey == storeKey)
 				.DropAllBut(Fields.StoreId));
 			// A missing row comes back as null and is reported as not found rather than as an
@@ -66,7 +66,7 @@ namespace TelveTro.PracticeSchema
 			return Equals(
 				true,
 				dataService.QueryScalar(
-					((Expression)Entities.Firm).DropAllBut(Fields.IndexEmail)));
+					Entities.Firm.DropAllBut(Fields.IndexEmail)));
 			}
 
 		#region Converting Byte Arrays between Strings

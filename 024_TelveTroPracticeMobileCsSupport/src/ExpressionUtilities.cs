@@ -69,8 +69,8 @@ namespace TelveTro.PracticeMobileCs.Support
 		internal static Expression AddPrimaryContactPhone(this Expression baseQuery)
 		{
 			return baseQuery.LeftJoin(
-				((Expression)Entities.ContactPhone).Join(
-					((Expression)Entities.Contact).DropAllBut(
+				Entities.ContactPhone.Join(
+					Entities.Contact.DropAllBut(
 						Fields.ContactKey,
 						Fields.PrimaryContactPhoneTypeKey),
 					Fields.ContactKey
@@ -85,8 +85,8 @@ namespace TelveTro.PracticeMobileCs.Support
 		internal static Expression AddMobileContactPhone(this Expression baseQuery)
 		{
 			return baseQuery.LeftJoin(
-				((Expression)Entities.ContactPhone).Restrict((Expression)Fields.ContactPhoneTypeKey == (System.Enum)ContactPhoneType.Mobile)
-				.Extend(MobileCsDataSource.MobilePhone, (Expression)Fields.Phone + " " + Fields.Extension)
+				Entities.ContactPhone.Restrict(Fields.ContactPhoneTypeKey == ContactPhoneType.Mobile)
+				.Extend(MobileCsDataSource.MobilePhone, Fields.Phone + " " + Fields.Extension)
 				.DropAllBut(Fields.ContactKey, MobileCsDataSource.MobilePhone),
 				Fields.ContactKey
 			);
@@ -95,8 +95,8 @@ namespace TelveTro.PracticeMobileCs.Support
 		internal static Expression AddPrimaryContactAddress(this Expression baseQuery)
 		{
 			return baseQuery.LeftJoin(
-				((Expression)Entities.ContactAddress).Join(
-					((Expression)Entities.Contact).DropAllBut(
+				Entities.ContactAddress.Join(
+					Entities.Contact.DropAllBut(
 						Fields.ContactKey,
 						Fields.PrimaryContactAddressTypeKey),
 					Fields.ContactKey
@@ -118,8 +118,8 @@ namespace TelveTro.PracticeMobileCs.Support
 		internal static Expression AddPrimaryContactEmail(this Expression baseQuery)
 		{
 			return baseQuery.LeftJoin(
-				((Expression)Entities.ContactEmail).Join(
-					((Expression)Entities.Contact).DropAllBut(
+				Entities.ContactEmail.Join(
+					Entities.Contact.DropAllBut(
 						Fields.ContactKey,
 						Fields.PrimaryContactEmailTypeKey),
 					Fields.ContactKey
@@ -199,7 +199,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				yield return valueField.DefinedAs(
 					Expression.Sum(
 						Expression.IfThenElse(
-							(Expression)Fields.EntryDate <= lower_date & (Expression)Fields.EntryDate > upper_date,
+							Fields.EntryDate <= lower_date & Fields.EntryDate > upper_date,
 							Fields.Amount,
 							0.00M
 						)
@@ -222,7 +222,7 @@ namespace TelveTro.PracticeMobileCs.Support
 			// Quota keeps the n most recent distribution period ends. The final ordering argument
 			// keeps them newest first, which PeriodColumnPairDefinitions relies on.
 			return dataService.QueryTable("Date_Ranges",
-				((Expression)Entities.FirmDate).Restrict((Expression)Fields.FirmDateTypeKey == (System.Enum)FirmDateType.Distribution)
+				Entities.FirmDate.Restrict(Fields.FirmDateTypeKey == FirmDateType.Distribution)
 				.Quota(n, Expression.Descending(Fields.EndingDate))
 				.DropAllBut(Fields.EndingDate),
 				new[] { Expression.Descending(Fields.EndingDate) }

@@ -151,7 +151,7 @@ namespace TelveTro.PracticeMobileCs.Support
 				.Rename (Fields.TrackingDescriptionDescription, trackingDescriptionField)
 				.Extend (taskCountField,
 					Expression.Coalesce (
-					((Expression) Entities.Task)
+					Entities.Task
 					.Rename (Fields.ProjectKey, subProjectKeyField) //avoid ambiguous subquery
 					.Restrict (subProjectKeyField == Fields.ProjectKey)
 					.SummarizeBy (taskCountField.DefinedAs (Expression.Count ()))
@@ -214,8 +214,8 @@ namespace TelveTro.PracticeMobileCs.Support
 		/// </summary>
 		public static Expression CurrentlyOpenProjects ()
 		{
-			return ((Expression)Entities.Project)
-				.Join (((Expression)Entities.ScheduleItem)
+			return Entities.Project
+				.Join (Entities.ScheduleItem
 					.Rename (Fields.Description, ProjectName)
 					.DropAllBut (Fields.ScheduleItemKey, ProjectName)
 					,

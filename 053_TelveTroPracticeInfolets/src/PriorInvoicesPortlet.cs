@@ -35,7 +35,7 @@ namespace TelveTro.Practice.Infolets
             // With a zero divisor the result is a plain decimal 0, while otherwise it is a
             // formatted string, so the summary value can be of either type.
             return _realizationDivisor == 0
-                       ? (object)(decimal)0
+                       ? (decimal)0
                        : Formatter.FormatPercentWithoutSymbol(_realizationDividend / _realizationDivisor, Formatter.CurrentCulture, 2);
         }
     }

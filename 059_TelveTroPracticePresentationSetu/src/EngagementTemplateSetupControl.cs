@@ -355,7 +355,7 @@ public class EngagementTemplateSetupControl : DoubleSetupControl, ISetupScreenCo
 			{
 				// The count excludes the current row by key, so a result of zero means this row is
 				// the last default template.
-				Expression expresstion = ((Expression)Entities.EngagementTemplate)
+				Expression expresstion = Entities.EngagementTemplate
 					.Restrict(Fields.IsDefault == Expression.Constant(true))
 					.Restrict(Fields.EngagementTemplateKey != currentRow.Row.Field<Int32>(EngagementTemplateEntity.EngagementTemplateKey))
 					.SummarizeBy(new FieldReference("count").DefinedAs(Expression.Count()));

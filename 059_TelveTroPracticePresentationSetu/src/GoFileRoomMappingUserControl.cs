@@ -641,8 +641,8 @@ namespace TelveTro.Practice.Presentation.Setup
 						// custom field row.
 						object customFieldType =
 								ServiceManager.CurrentDataService.QueryScalar(
-									((Expression)Entities.CustomField).Restrict(
-											(Expression)Fields.CustomFieldKey == (Expression)customFieldKey).DropAllBut(
+									Entities.CustomField.Restrict(
+											Fields.CustomFieldKey == (Expression)customFieldKey).DropAllBut(
 													Fields.CustomFieldTypeKey));
 
 						if (customFieldType is int)

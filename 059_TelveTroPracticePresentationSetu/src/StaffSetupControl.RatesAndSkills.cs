@@ -176,7 +176,7 @@ namespace TelveTro.Practice.Presentation.Setup
 		{
 			if (_rateListUltraGrid.ActiveRow != null)
 			{
-				((UltraGridRow) _rateListUltraGrid.ActiveRow).Selected = true;
+				_rateListUltraGrid.ActiveRow.Selected = true;
 			}
 		}
 

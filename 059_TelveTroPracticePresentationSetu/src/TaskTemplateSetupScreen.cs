@@ -1022,7 +1022,7 @@ namespace TelveTro.Practice.Presentation.Setup
 	        if (dataOK)
 	        {
 	        	if ( !_assignedStaffControl.ValidateControl() ||
-	        		 ( (CustomErrorProvider)_errorProvider ).HasErrors ||
+	        		 _errorProvider .HasErrors ||
 	                 _assignedStaffControl.HasErrors ||
                      _assignmentView.HasErrors )
 	            {
@@ -1293,11 +1293,11 @@ namespace TelveTro.Practice.Presentation.Setup
 					DataRow[] assignmentRows = _dataSource.Tables["Task_Template_Assignment"].Select(taskTemplateFilter);
 					_localDataSource.Merge(assignmentRows);
 
-					Expression customFieldExpression = ((Expression)Entities.CustomField)
+					Expression customFieldExpression = Entities.CustomField
 						.Restrict(Fields.TableInformationKey == TableInfo.Task.TableInformationKey)
 						.DropAllBut(FieldReference.FromDataTable(_dataSource.Tables["Custom_Field"]));
 
-					Expression customValueExpression = ((Expression)Entities.CustomValue)
+					Expression customValueExpression = Entities.CustomValue
 						.Restrict(Fields.TableInformationKey == TableInfo.TaskTemplate.TableInformationKey
 							& Fields.RowKey == (int) _taskTemplateKey)
 						.DropAllBut(FieldReference.FromDataTable(_dataSource.Tables["Custom_Value"]));

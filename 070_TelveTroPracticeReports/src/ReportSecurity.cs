@@ -309,12 +309,12 @@ namespace TelveTro.Practice.Reports
 			}
 
 			//need to keep track of guids of reports that security enables for this staff
-			Expression allowedReportSecurityGroups = ((Expression)Entities.ReportDefinitionSecurityGroup)
-				.Join(((Expression)Entities.StaffSecurityGroup).DropAllBut(Fields.SecurityGroupKey, Fields.StaffKey), Fields.SecurityGroupKey)
-				.Restrict((Expression)Fields.StaffKey == (Expression)ServiceManager.CurrentAuthorization.StaffKey)
+			Expression allowedReportSecurityGroups = Entities.ReportDefinitionSecurityGroup
+				.Join(Entities.StaffSecurityGroup.DropAllBut(Fields.SecurityGroupKey, Fields.StaffKey), Fields.SecurityGroupKey)
+				.Restrict(Fields.StaffKey == (Expression)ServiceManager.CurrentAuthorization.StaffKey)
 				.DropAllBut(Fields.ReportDefinitionGuid);
-			DataTable dataTable = ((ICommonDataService)practiceData).QueryTable(((Expression)Entities.ReportDefinition)
-				.Restrict(((Expression)Fields.ReportDefinitionGuid).In(allowedReportSecurityGroups))
+			DataTable dataTable = practiceData.QueryTable(Entities.ReportDefinition
+				.Restrict(Fields.ReportDefinitionGuid.In(allowedReportSecurityGroups))
 				.DropAllBut(Fields.ReportDefinitionKey));
 			foreach (DataRow r in dataTable.Rows)
 			{

@@ -168,9 +168,9 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 			var query =
 				// Using the unfiltered entity sets to test constraints through historical changes
-				((Expression)Entities.SheetEntry)
-					.Join(((Expression)Entities.Client).DropAllBut(Fields.ClientKey, Fields.ClientStatusKey), Fields.ClientKey)
-					.LeftJoin(((Expression)Entities.Engagement).DropAllBut(Fields.EngagementStatusKey, Fields.EngagementKey), Fields.EngagementKey)
+				Entities.SheetEntry
+					.Join(Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientStatusKey), Fields.ClientKey)
+					.LeftJoin(Entities.Engagement.DropAllBut(Fields.EngagementStatusKey, Fields.EngagementKey), Fields.EngagementKey)
 					.Restrict(clientInactive | engagementInactive)
 					.Restrict(Fields.SheetEntryTypeKey.NotIn(SheetEntryType.CreativeTime, SheetEntryType.CardEntry))
 					.Restrict(Fields.SheetEntryKey.In(changedSheetEntryKeys))
@@ -468,8 +468,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 
 			var violationsQuery =
 				// Using the unfiltered entity sets to test constraints through historical changes
-				((Expression)Entities.SheetEntry)
-					.Join(((Expression)Entities.Staff).Restrict(Fields.StaffStatusKey != StaffStatus.Active).DropAllBut(Fields.StaffKey), Fields.StaffKey)
+				Entities.SheetEntry
+					.Join(Entities.Staff.Restrict(Fields.StaffStatusKey != StaffStatus.Active).DropAllBut(Fields.StaffKey), Fields.StaffKey)
 					.Restrict(Fields.SheetEntryKey.In(rowsWithChangedStaff))
 					.DropAllBut(Fields.SheetEntryKey);
 

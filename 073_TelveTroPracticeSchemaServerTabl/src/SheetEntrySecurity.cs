@@ -302,7 +302,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						Privileges.CSP_Data_TEEntry_EnterTE_ForOthers_MOSO,
 						PracticeSchema.TableModules.SheetEntry.GetMultipleOfficeSecurityErrorMessage,
 						null,
-						((Expression)Entities.Staff)
+						Entities.Staff
 							.DropAllBut(Fields.StaffKey, Fields.OfficeKey)
 							.Restrict(Fields.StaffKey == row.GetMostRecentValue<int>("staff_KEY")));
 				}
@@ -361,7 +361,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 			// Only the office restriction limits the lookup, so true means the staff is in an
 			// office the caller may act on.
 			return DataService.Exists(
-				Staff.OfficeSecurityRestriction(DataService, forOthersOtherOfficePrivilege, Fields.OfficeKey, multiOfficeRestriction => ((Expression)Entities.Staff)
+				Staff.OfficeSecurityRestriction(DataService, forOthersOtherOfficePrivilege, Fields.OfficeKey, multiOfficeRestriction => Entities.Staff
 					.Restrict(Fields.StaffKey == staffKey & multiOfficeRestriction)));
 		}
 
@@ -424,7 +424,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						}
 
 						DataTable activityMethodTable = DataService.QueryTable(
-							((Expression)Entities.Activity)
+							Entities.Activity
 								.Restrict(Fields.ActivityKey == (int)row["activity_KEY"])
 								.DropAllBut(Fields.ActivityMethodKey));
 						if (activityMethodTable.Rows.Count != 1)
@@ -576,7 +576,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 					&& row.IsModified(columnName))
 				{
 					var columnDescriptor =
-						((CommonEntityBase)SheetEntryEntity.Instance).ColumnDescriptors.FirstOrDefault(
+						SheetEntryEntity.Instance.ColumnDescriptors.FirstOrDefault(
 							x => x.ColumnName == columnName);
 					// Columns with no descriptor, or not persisted, are ignored.
 					if (columnDescriptor != null && columnDescriptor.Persisted)

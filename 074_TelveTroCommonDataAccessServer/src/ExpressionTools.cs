@@ -985,7 +985,7 @@ namespace TelveTro.Common.DataAccess.Server {
 				// If no parent relation applied, semijoin is still null and is passed to Restrict
 				// as is.
 				Expression query =
-					((Expression)new TableReference(tableName))
+					new TableReference(tableName)
 					.DropAllBut(ct.Columns).Restrict(semijoin);
 				results[tableName] = query;
 				yield return new TableQuery(tableName, query);

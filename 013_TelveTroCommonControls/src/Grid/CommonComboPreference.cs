@@ -101,11 +101,11 @@ namespace TelveTro.Common.Controls.Grid
 					// Override's changes are forwarded and a replaced one no longer raises events
 					// here.
 					if (this._gridOverride != null)
-						((Infragistics.Shared.SubObjectBase)_gridOverride).SubObjectPropChanged -= new Infragistics.Shared.SubObjectPropChangeEventHandler(_ultraGridOverride_SubObjectPropChanged);
+						_gridOverride.SubObjectPropChanged -= new Infragistics.Shared.SubObjectPropChangeEventHandler(_ultraGridOverride_SubObjectPropChanged);
 
 					this._gridOverride = value;
 					if (this._gridOverride != null)
-						((Infragistics.Shared.SubObjectBase)_gridOverride).SubObjectPropChanged += new Infragistics.Shared.SubObjectPropChangeEventHandler(_ultraGridOverride_SubObjectPropChanged);
+						_gridOverride.SubObjectPropChanged += new Infragistics.Shared.SubObjectPropChangeEventHandler(_ultraGridOverride_SubObjectPropChanged);
 					// The event name is "UltraGridOverride", not the property name GridOverride,
 					// so listeners must match that string.
 					this.OnPropertyChanged(new System.ComponentModel.PropertyChangedEventArgs("UltraGridOverride"));

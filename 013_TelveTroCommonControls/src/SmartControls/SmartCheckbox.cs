@@ -14,7 +14,7 @@ namespace TelveTro.Common.Controls.SmartControls {
         /// </summary>
         [Browsable( true )]
         [Description("Used to determine the database field caption the user sees when there's a problem with this control. If this is blank, then we'll use the text from the <controlName>Label control. You can also give the name of the control that you want us to match for the glossary text.")]
-        [DefaultValue( (string)null )]
+        [DefaultValue( null )]
         [MergableProperty( true )]
         public string GlossaryErrorCaption { get; set; }
 

@@ -335,11 +335,11 @@ namespace TelveTro.PracticeSchema.TableModules
                         {
                             // The message takes the localized captions of the tax column and the
                             // class column as its two arguments.
-                            row.RowError = StringFormatter.Format(PracticeSchemaStrings.Activity_ChargeServiceTaxNotBillableError(((ICommonDataService)DataService).LanguageProvider.Language), row.Table.Columns[ActivityEntity.ChargeServiceTax].Caption, row.Table.Columns[ActivityEntity.ActivityClassKey].Caption);
+                            row.RowError = StringFormatter.Format(PracticeSchemaStrings.Activity_ChargeServiceTaxNotBillableError(DataService.LanguageProvider.Language), row.Table.Columns[ActivityEntity.ChargeServiceTax].Caption, row.Table.Columns[ActivityEntity.ActivityClassKey].Caption);
                         }
                         else if ((bool)row[ActivityEntity.ChargeSalesTax])
                         {
-                            row.RowError = StringFormatter.Format(PracticeSchemaStrings.Activity_ChargeSalesTaxNotBillableError(((ICommonDataService)DataService).LanguageProvider.Language), row.Table.Columns[ActivityEntity.ChargeSalesTax].Caption, row.Table.Columns[ActivityEntity.ActivityClassKey].Caption);
+                            row.RowError = StringFormatter.Format(PracticeSchemaStrings.Activity_ChargeSalesTaxNotBillableError(DataService.LanguageProvider.Language), row.Table.Columns[ActivityEntity.ChargeSalesTax].Caption, row.Table.Columns[ActivityEntity.ActivityClassKey].Caption);
 
                         }
                     }

@@ -40,7 +40,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     // requires DataService to implement ICommonDataService.
                     row.SetColumnError(description_COLUMN,
                         StringFormatter.Format(PracticeSchemaStrings.ContactCategory_SemicolonError(
-                                ((ICommonDataService)DataService).LanguageProvider.Language),
+                                DataService.LanguageProvider.Language),
                             description_COLUMN.Caption));
                     return false;
                 }

@@ -26,7 +26,7 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (ContainsReferencingFormula(row[CustomFormulaEntity.Formula].ToString()))
                 {
-                    row.SetColumnError(CustomFormulaEntity.Formula, PracticeSchemaStrings.CustomFormula_ReferencingFormulaError(((ICommonDataService)DataService).LanguageProvider.Language));
+                    row.SetColumnError(CustomFormulaEntity.Formula, PracticeSchemaStrings.CustomFormula_ReferencingFormulaError(DataService.LanguageProvider.Language));
                 }
             }
             // Reports success from the row's error state, so errors set by the base call also make

@@ -175,7 +175,7 @@ namespace TelveTro.PracticeSchema.TableModules
         if (startDate >= endDate)
         {
           row.SetColumnError(DigitaVatPeriodEntity.EndDate,
-                             PracticeSchemaStrings.DigitaVatPeriodsControl_EndDateMustBeAfterStartDate(((ICommonDataService)DataService).LanguageProvider.Language));
+                             PracticeSchemaStrings.DigitaVatPeriodsControl_EndDateMustBeAfterStartDate(DataService.LanguageProvider.Language));
         }
       }
     }

@@ -522,7 +522,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             if (periodBeginDate < yearBeginDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateCannotBeLessThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateCannotBeLessThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["period_begin_date"].Caption,
                     Table.Columns["year_begin_date"].Caption
@@ -530,7 +530,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (periodEndDate <= periodBeginDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateLessThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateLessThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["period_begin_date"].Caption,
                     Table.Columns["period_end_date"].Caption
@@ -538,7 +538,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (yearBeginDate.Subtract(periodBeginDate).Days == -1)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["period_begin_date"].Caption,
                     Table.Columns["year_begin_date"].Caption
@@ -551,7 +551,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             if (periodEndDate > yearEndDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateGreaterThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateGreaterThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["period_end_date"].Caption,
                     Table.Columns["year_end_date"].Caption
@@ -559,7 +559,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (periodEndDate <= periodBeginDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateMustBeGreaterThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateMustBeGreaterThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["period_end_date"].Caption,
                     Table.Columns["period_begin_date"].Caption
@@ -567,7 +567,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (yearEndDate.Subtract(periodEndDate).Days == 1)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["period_end_date"].Caption,
                     Table.Columns["year_end_date"].Caption
@@ -580,7 +580,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             if (yearBeginDate > periodBeginDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateGreaterThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateGreaterThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["year_begin_date"].Caption,
                     Table.Columns["period_begin_date"].Caption
@@ -588,7 +588,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (yearEndDate <= yearBeginDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateLessThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateLessThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["year_begin_date"].Caption,
                     Table.Columns["year_end_date"].Caption
@@ -596,7 +596,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (yearBeginDate.Subtract(periodBeginDate).Days == -1)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["year_begin_date"].Caption,
                     Table.Columns["period_begin_date"].Caption
@@ -609,7 +609,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             if (yearEndDate < periodEndDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateCannotBeLessThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateCannotBeLessThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["year_end_date"].Caption,
                     Table.Columns["period_end_date"].Caption
@@ -617,7 +617,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (yearEndDate <= yearBeginDate)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateMustBeGreaterThanError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateMustBeGreaterThanError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["year_end_date"].Caption,
                     Table.Columns["year_begin_date"].Caption
@@ -625,7 +625,7 @@ namespace TelveTro.PracticeSchema.TableModules
             }
             if (yearEndDate.Subtract(periodEndDate).Days == 1)
             {
-                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(((ICommonDataService)DataService).LanguageProvider.Language), new[]
+                return StringFormatter.Format(PracticeSchemaStrings.Firm_DateOneDayFromDateError(DataService.LanguageProvider.Language), new[]
                 {
                     Table.Columns["year_end_date"].Caption,
                     Table.Columns["period_end_date"].Caption

@@ -516,7 +516,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         row["approved__staff_KEY", DataRowVersion.Original].Equals(DBNull.Value))
                     {
                         // require user when setting
-                        row.SetColumnError("approved__staff_KEY", PracticeSchemaStrings.Invoice_ApprovedDateSetError(((ICommonDataService)DataService).LanguageProvider.Language));
+                        row.SetColumnError("approved__staff_KEY", PracticeSchemaStrings.Invoice_ApprovedDateSetError(DataService.LanguageProvider.Language));
                         ret = false;
                     }
                 }
@@ -529,7 +529,7 @@ namespace TelveTro.PracticeSchema.TableModules
                         row["posted__staff_KEY", DataRowVersion.Original].Equals(DBNull.Value))
                     {
                         // require user when setting
-                        row.SetColumnError("posted__staff_KEY", PracticeSchemaStrings.Invoice_PostedDateSetError(((ICommonDataService)DataService).LanguageProvider.Language));
+                        row.SetColumnError("posted__staff_KEY", PracticeSchemaStrings.Invoice_PostedDateSetError(DataService.LanguageProvider.Language));
                         ret = false;
                     }
                 }
@@ -542,7 +542,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // Only the "DPM" brand restricts pro-forma invoices. Users without the pro-forma role
             // cannot add, change or delete them.
             if ( BrandManager.BrandId == "DPM" &&
-                 !( (ICommonDataService)DataService ).Authorization.Privileges.HasRole( Privileges.CSP_Data_Billing_Proforma ) )
+                 !DataService .Authorization.Privileges.HasRole( Privileges.CSP_Data_Billing_Proforma ) )
             {
                 // A deleted row only has the Original version, so the subtype is read from it to
                 // avoid an exception on Current.
@@ -551,7 +551,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                 if ( subtype == LedgerEntrySubtype.ProformaInvoice || subtype == LedgerEntrySubtype.FinalProformaInvoice )
                 {
-                    row.SetColumnError( "ledger_entry_subtype_KEY", PracticeSchemaStrings.Invoice_EditProformaInvoicesNotGranted( ( (ICommonDataService)DataService ).LanguageProvider.Language ) );
+                    row.SetColumnError( "ledger_entry_subtype_KEY", PracticeSchemaStrings.Invoice_EditProformaInvoicesNotGranted( DataService .LanguageProvider.Language ) );
                     return false;
                 }
             }
@@ -569,9 +569,9 @@ namespace TelveTro.PracticeSchema.TableModules
                 {
                     if (_firmSettings.RequireBillingApproval)
                     {
-                        if (!IgnoreSecurityForPostApprove && !((ICommonDataService)DataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Post))
+                        if (!IgnoreSecurityForPostApprove && !DataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Post))
                         {
-                            row.SetColumnError("posted__staff_KEY", PracticeSchemaStrings.Invoice_PostingSecurityNotGranted(((ICommonDataService)DataService).LanguageProvider.Language));
+                            row.SetColumnError("posted__staff_KEY", PracticeSchemaStrings.Invoice_PostingSecurityNotGranted(DataService.LanguageProvider.Language));
                             return false;
                         }
 
@@ -581,9 +581,9 @@ namespace TelveTro.PracticeSchema.TableModules
                         {
                             if (row["approved__staff_KEY"].Equals(DBNull.Value))
                             {
-                                if (!((ICommonDataService)DataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Approve))
+                                if (!DataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Approve))
                                 {
-                                    row.SetColumnError("posted__staff_KEY", PracticeSchemaStrings.Invoice_InvoicesMustBeApprovedBeforePosted(((ICommonDataService)DataService).LanguageProvider.Language));
+                                    row.SetColumnError("posted__staff_KEY", PracticeSchemaStrings.Invoice_InvoicesMustBeApprovedBeforePosted(DataService.LanguageProvider.Language));
                                     return false;
                                 }
                                 row["approved__staff_KEY"] = newId;
@@ -605,9 +605,9 @@ namespace TelveTro.PracticeSchema.TableModules
                 // the current staff member and today's date, whether or not the poster changed.
                 if ((newId.HasValue) &&
                     (_firmSettings.RequireBillingApproval) &&
-                    ( ((ICommonDataService)DataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Post)))
+                    ( DataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Post)))
                 {
-                    row["posted__staff_KEY"] = ((ICommonDataService)DataService).Authorization.StaffKey;
+                    row["posted__staff_KEY"] = DataService.Authorization.StaffKey;
                     row["posted_date"] = DateTime.Today;
                 }
             }
@@ -634,9 +634,9 @@ namespace TelveTro.PracticeSchema.TableModules
                 {
                     if (_firmSettings.RequireBillingApproval)
                     {
-                        if (!IgnoreSecurityForPostApprove && !((ICommonDataService)DataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Approve))
+                        if (!IgnoreSecurityForPostApprove && !DataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Approve))
                         {
-                            row.SetColumnError("approved__staff_KEY", PracticeSchemaStrings.Invoice_ApprovalSecurityNotGranted(((ICommonDataService)DataService).LanguageProvider.Language));
+                            row.SetColumnError("approved__staff_KEY", PracticeSchemaStrings.Invoice_ApprovalSecurityNotGranted(DataService.LanguageProvider.Language));
                             return false;
                         }
                         // Unapproving a row that was posted also unposts it when the user has the
@@ -646,9 +646,9 @@ namespace TelveTro.PracticeSchema.TableModules
                         {
                             if (!row["posted__staff_KEY", DataRowVersion.Original].Equals(DBNull.Value))
                             {
-                                if (!((ICommonDataService)DataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Post))
+                                if (!DataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Post))
                                 {
-                                    row.SetColumnError("approved__staff_KEY", PracticeSchemaStrings.Invoice_RowIsPostedMustUnpostedBeforeUnapprove(((ICommonDataService)DataService).LanguageProvider.Language));
+                                    row.SetColumnError("approved__staff_KEY", PracticeSchemaStrings.Invoice_RowIsPostedMustUnpostedBeforeUnapprove(DataService.LanguageProvider.Language));
                                 }
                                 else
                                 {
@@ -671,14 +671,14 @@ namespace TelveTro.PracticeSchema.TableModules
                 // re-stamps the current staff member and today's date as approver.
                 if ((newId.HasValue) &&
                     (_firmSettings.RequireBillingApproval) &&
-                    ( ((ICommonDataService)DataService).Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Approve)))
+                    ( DataService.Authorization.Privileges.HasRole(Privileges.CSP_Data_Billing_ApprovPost_Approve)))
                 {
                     // only overwrite approve data if something else changed.
                     if ((from column in GetEditColumns()
                         where DataSetTools.IsModified(row, column)
                         select column).Any())
                     {
-                        row["approved__staff_KEY"] = ((ICommonDataService)DataService).Authorization.StaffKey;
+                        row["approved__staff_KEY"] = DataService.Authorization.StaffKey;
                         row["approved_date"] = DateTime.Today;
                     }
                 }
@@ -704,8 +704,8 @@ namespace TelveTro.PracticeSchema.TableModules
                 // The error is set at row level, not column level, and the message text depends on
                 // whether this is unapproval or unposting.
                 row.RowError = unapprove
-                                   ? PracticeSchemaStrings.Invoice_CannotUnapproveInvoiceWithApplications(((ICommonDataService)DataService).LanguageProvider.Language)
-                                   : PracticeSchemaStrings.Invoice_CannotUnpostInvoiceWithApplicationsAssigned(((ICommonDataService)DataService).LanguageProvider.Language);
+                                   ? PracticeSchemaStrings.Invoice_CannotUnapproveInvoiceWithApplications(DataService.LanguageProvider.Language)
+                                   : PracticeSchemaStrings.Invoice_CannotUnpostInvoiceWithApplicationsAssigned(DataService.LanguageProvider.Language);
                 return false;
             }
             return true;

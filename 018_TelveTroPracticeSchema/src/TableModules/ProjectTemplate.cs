@@ -544,7 +544,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // ValidateTrackingDescriptionKey skip that column instead of overwriting the message.
             var isRowOK = base.DataValidation(row);
 
-            CultureInfo language = ((ICommonDataService) DataService).LanguageProvider.Language;
+            CultureInfo language = DataService.LanguageProvider.Language;
             // The non-short-circuit & makes every check run and record its own column errors even
             // after an earlier check has failed.
             isRowOK = isRowOK

@@ -598,7 +598,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // Deleted rows have no Current version, so they are not checked.
             if (row.RowState != DataRowState.Deleted)
             {
-                var cultureInfo = ((ICommonDataService)DataService).LanguageProvider.Language;
+                var cultureInfo = DataService.LanguageProvider.Language;
 
                 // Check approved date
                 if (!row["approved_date", DataRowVersion.Current].Equals(DBNull.Value) &&
@@ -660,10 +660,10 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 // Without required sheet approval, anyone may change the posting staff here.
                 if (requireSheetApproval &&
-                    !CanModifyPostedBy(((ICommonDataService)DataService).Authorization, (SheetEntryType)row["sheet_entry_type_KEY"]))
+                    !CanModifyPostedBy(DataService.Authorization, (SheetEntryType)row["sheet_entry_type_KEY"]))
                 {
                     row.SetColumnError(column,
-                        PracticeSchemaStrings.SheetEntry_TimeEntryPostingSecurityNotGranted(((ICommonDataService)DataService)
+                        PracticeSchemaStrings.SheetEntry_TimeEntryPostingSecurityNotGranted(DataService
                             .LanguageProvider.Language));
                     return false;
                 }
@@ -693,10 +693,10 @@ namespace TelveTro.PracticeSchema.TableModules
             if (original != current)
             {
                 if (requireSheetApproval &&
-                    !CanModifyApprovedBy(((ICommonDataService)DataService).Authorization, (SheetEntryType)row["sheet_entry_type_KEY"]))
+                    !CanModifyApprovedBy(DataService.Authorization, (SheetEntryType)row["sheet_entry_type_KEY"]))
                 {
                     row.SetColumnError(column,
-                        PracticeSchemaStrings.SheetEntry_TimeEntryApprovalSecurityNotGranted(((ICommonDataService)DataService)
+                        PracticeSchemaStrings.SheetEntry_TimeEntryApprovalSecurityNotGranted(DataService
                             .LanguageProvider.Language));
                     return false;
                 }
@@ -727,7 +727,7 @@ namespace TelveTro.PracticeSchema.TableModules
             int staffRateTableKey = billingRateTableRow.Field<int>(StaffRateTableEntity.StaffRateTableKey);
             // Returns the single rate for this rate table and billing rate type, with only its key
             // and billable rate.
-            DataRow staffBillingRateRow = ((ICommonDataService)DataService).QueryRow(
+            DataRow staffBillingRateRow = DataService.QueryRow(
                 Entities.StaffBillingRate.Restrict(
                         Fields.StaffRateTableKey == staffRateTableKey &
                         Fields.BillingRateTypeKey == rateTypeKey)
@@ -739,7 +739,7 @@ namespace TelveTro.PracticeSchema.TableModules
         {
             // Picks the rate table with the latest effective date on or before the given date. A
             // table effective later than the entry is ignored.
-            DataRow staffRateTableRow = ((ICommonDataService)DataService).QueryRow(
+            DataRow staffRateTableRow = DataService.QueryRow(
                 Entities.StaffRateTable.Restrict(Fields.StaffKey == staffKey & Fields.EffectiveDate <= validDate)
                     .Limit(1, Expression.Descending(Fields.EffectiveDate)).DropAllBut(Fields.StaffRateTableKey,
                         Fields.HourlyCost));

@@ -147,7 +147,7 @@ namespace TelveTro.PracticeSchema.TableModules
                 // base checks run.
                 if (parentRow.RowState != DataRowState.Deleted)
                 {
-                    row.RowError = StringFormatter.Format(PracticeSchemaStrings.StaffBenefit_DeleteOnlyWithStaffDeletions(((ICommonDataService)DataService).LanguageProvider.Language),
+                    row.RowError = StringFormatter.Format(PracticeSchemaStrings.StaffBenefit_DeleteOnlyWithStaffDeletions(DataService.LanguageProvider.Language),
                     "<Staff>", "<Benefits>");
                     return false;
                 }
@@ -165,7 +165,7 @@ namespace TelveTro.PracticeSchema.TableModules
                     if (!(DataSetTools.GetMostRecentValue(row, StaffBenefitEntity.EffectiveDate) is System.DateTime))
                     {
                         DataColumn column = row.Table.Columns[StaffBenefitEntity.EffectiveDate];
-                        row.SetColumnError(column, StringFormatter.Format(PracticeSchemaStrings.ErrorMessage_MissingRequired(((ICommonDataService)DataService).LanguageProvider.Language), column.Caption));
+                        row.SetColumnError(column, StringFormatter.Format(PracticeSchemaStrings.ErrorMessage_MissingRequired(DataService.LanguageProvider.Language), column.Caption));
                     }
                 }
             }

@@ -209,7 +209,7 @@ namespace TelveTro.PracticeSchema.TableModules
                             {
                                 GlossaryTerms gterms = DataService.GetGlossaryTerms();
                                 row.SetColumnError(hoursEnteredDataColumn,
-                                                   StringFormatter.Format(PracticeSchemaStrings.StaffBenefitEntry_CarryoverAdjustmentOrUsedMustHaveZeroOrNegativeHours(((ICommonDataService) DataService).LanguageProvider.Language),
+                                                   StringFormatter.Format(PracticeSchemaStrings.StaffBenefitEntry_CarryoverAdjustmentOrUsedMustHaveZeroOrNegativeHours(DataService.LanguageProvider.Language),
                                                                           gterms.GetGlossaryTerm(CustomTerm.CompensatoryTimeOff).Singular,
                                                                           gterms.GetGlossaryTerm(CustomTerm.Earned).Singular));
                             }
@@ -220,7 +220,7 @@ namespace TelveTro.PracticeSchema.TableModules
                             // Verify earned comp time rows have hours of zero or positive
                             if (hoursEntered < 0M)
                             {
-                                row.SetColumnError(hoursEnteredDataColumn, StringFormatter.Format(PracticeSchemaStrings.ErrorMessage_ValidateLowerBoundError(((ICommonDataService) DataService).LanguageProvider.Language), Formatter.FormatNumber(0.0M, DataService.GetFormatProvider(), StaffBenefitEntryEntity.HoursEntered.Scale)));
+                                row.SetColumnError(hoursEnteredDataColumn, StringFormatter.Format(PracticeSchemaStrings.ErrorMessage_ValidateLowerBoundError(DataService.LanguageProvider.Language), Formatter.FormatNumber(0.0M, DataService.GetFormatProvider(), StaffBenefitEntryEntity.HoursEntered.Scale)));
                             }
                             break;
                     }

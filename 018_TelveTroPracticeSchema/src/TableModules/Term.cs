@@ -105,7 +105,7 @@ namespace TelveTro.PracticeSchema.TableModules {
             if (row.RowState == DataRowState.Deleted) {
                 // A deleted row is rejected before base validation runs, so no deletion of a term
                 // ever passes; the error names the table's display name.
-                row.RowError = StringFormatter.Format(PracticeSchemaStrings.ErrorMessage_DeleteSecurityNotGranted(((ICommonDataService)DataService).LanguageProvider.Language), new[] { DataSetTools.GetDisplayTableName(Table) });
+                row.RowError = StringFormatter.Format(PracticeSchemaStrings.ErrorMessage_DeleteSecurityNotGranted(DataService.LanguageProvider.Language), new[] { DataSetTools.GetDisplayTableName(Table) });
                 return false;
             }
 

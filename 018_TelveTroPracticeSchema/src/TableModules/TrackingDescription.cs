@@ -34,7 +34,7 @@ namespace TelveTro.PracticeSchema.TableModules {
             // Only changed rows of system entries are flagged; an unchanged system row passes, and
             // new rows have no original key so they never count as system-defined.
             if ((row.RowState != DataRowState.Unchanged) && IsSystemDefinedRow(row)) {
-                row.RowError = PracticeSchemaStrings.TrackingDescription_ChangeError(((ICommonDataService)DataService).LanguageProvider.Language);
+                row.RowError = PracticeSchemaStrings.TrackingDescription_ChangeError(DataService.LanguageProvider.Language);
             }
 
             // Base validation runs even after an error is set, so its own errors can be added; the

@@ -20,7 +20,7 @@ namespace PracticeConfiguration
             // A supplied language provider is handed out as is; otherwise a new one is built on
             // each request, following the current UI culture.
             services.Register<ILanguageProvider>(language != null
-                ? (System.Func<IServiceLocator, object>)(_ => language)
+                ? (_ => language)
                 : (_ => new LanguageProvider(() => Formatter.CurrentUICulture)));
             services.Register<ISecurityService>(_ => currentSecurityService);
             // The glossary is built on first request and reused; its data loads lazily through the

@@ -292,9 +292,9 @@ namespace TelveTro.Common.Schema
 			DataSet newDS = _dataSvc.Get(
 				en.TableName,
 				RelatedTableInfo.BuildArray("Filter", "Filter_Line", "Filter_Select", "Filter_Line_Type", "Filter_Base_Type", "Filter_Range_Type"),
-				(FilterConfigurationDataSet)null,
+				null,
 				0,
-				(NameValuePair[])null);
+				null);
 			ConvertDataSet(newDS);
 
 			// Children come before parents so that no line or selection is left pointing at a
@@ -360,7 +360,7 @@ namespace TelveTro.Common.Schema
 			DataSet newDS = _dataSvc.Get(
 				en.TableName,
 				RelatedTableInfo.BuildArray("Filter_Line", "Filter_Select"),
-				(FilterConfigurationDataSet)null,
+				null,
 				0,
 				NameValuePair.Build("filter_KEY", filterID));
 			ConvertDataSet(newDS);

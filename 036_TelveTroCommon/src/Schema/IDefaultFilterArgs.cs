@@ -11,14 +11,14 @@ namespace TelveTro.Common.Schema
 		/// Gets or sets the default filter base type.
 		/// </summary>
 		/// <value>The filter base type id.</value>
-		[DefaultValue( (string)null )]
+		[DefaultValue( null )]
 		int? FilterBaseTypeId { get; set; }
 
 		/// <summary>
 		/// Gets or sets the default filter range type.
 		/// </summary>
 		/// <value>The filter base type id.</value>
-		[DefaultValue( (string)null )]
+		[DefaultValue( null )]
 		int? FilterRangeTypeId { get; set; }
 	}
 }

@@ -159,7 +159,7 @@ namespace TelveTro.Practice.Infolets.PCSLibrary
 					Formatter.FormatInteger( PracticeLicenseService.LicenseServiceInstance.FirmId, CultureInfo.InvariantCulture, true ),
 					reportName,
 					this.BillableValue.ToString(CultureInfo.InvariantCulture),
-					((ICommonDataService)ServiceManager.CurrentDataService).Authorization.StaffId);
+					ServiceManager.CurrentDataService.Authorization.StaffId);
 
 				var request = (HttpWebRequest) WebRequest.Create(uriString);
 				request.Timeout = 10000;

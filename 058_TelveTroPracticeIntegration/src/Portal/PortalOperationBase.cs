@@ -119,7 +119,7 @@ namespace TelveTro.Practice.Integration.Portal
         /// </summary>
         protected void UpdateStep([NotNull]DataSet updateSet)
         {
-            var result = ((ICommonDataService)DataService).Update(updateSet);
+            var result = DataService.Update(updateSet);
             if (result.HasErrors)
             {
                 AbortOperation(new PortalOperationStatusChangedEventArgs

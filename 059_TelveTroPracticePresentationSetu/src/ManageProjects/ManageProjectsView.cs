@@ -61,11 +61,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 		{
 			add
 				{
-				((CommonResultLimitIndicatorPanel)_resultLimitIndicatorPanel).ResultLimitIncreased += value; 
+				_resultLimitIndicatorPanel.ResultLimitIncreased += value; 
 				}
 			remove
 			{
-				((CommonResultLimitIndicatorPanel)_resultLimitIndicatorPanel).ResultLimitIncreased -= value;
+				_resultLimitIndicatorPanel.ResultLimitIncreased -= value;
 			}
 		}
 
@@ -1393,12 +1393,12 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
 
 		public void ResetResultLimit()
 		{
-			((CommonResultLimitIndicatorPanel)_resultLimitIndicatorPanel).ResetResultLimit();
+			_resultLimitIndicatorPanel.ResetResultLimit();
 		}
 
 		public void RestoreResultLimit(int value)
 		{
-			((CommonResultLimitIndicatorPanel)_resultLimitIndicatorPanel).RestoreResultLimit(value);
+			_resultLimitIndicatorPanel.RestoreResultLimit(value);
 		}
 
 		public int GridResultLimit

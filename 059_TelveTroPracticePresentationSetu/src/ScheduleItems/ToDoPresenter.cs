@@ -160,7 +160,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems
             }
 
             if (!ScheduleItemUtilities.CheckRemoveScheduleEntryOnAssignmentRemoval(
-                (ThreadSafeControl)(Control)_view.FindForm(), _view.DataSource.ScheduleItemModel, null))
+                (ThreadSafeControl)_view.FindForm(), _view.DataSource.ScheduleItemModel, null))
             {
                 return false;
             }

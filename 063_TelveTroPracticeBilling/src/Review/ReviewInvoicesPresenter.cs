@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Billing.Review
 
     public ReviewInvoicesPresenter()
     {
-      ((SetupFacade)_reviewFacade).Initialize();
+      _reviewFacade.Initialize();
     }
 
     ~ReviewInvoicesPresenter()
@@ -424,7 +424,7 @@ namespace TelveTro.Practice.Billing.Review
         return;
       }
 
-      ((DataSet)_reviewFacade).Clear();
+      _reviewFacade.Clear();
 
       _view.IndicateWait(true);
       try
@@ -571,7 +571,7 @@ namespace TelveTro.Practice.Billing.Review
       }
       finally
       {
-        ((DataSet)_reviewFacade).Clear();
+        _reviewFacade.Clear();
 
         _view.IndicateWait(false);
       }
@@ -753,7 +753,7 @@ namespace TelveTro.Practice.Billing.Review
       }
       finally
       {
-        ((DataSet)_reviewFacade).Clear();
+        _reviewFacade.Clear();
       }
       Load();
     }

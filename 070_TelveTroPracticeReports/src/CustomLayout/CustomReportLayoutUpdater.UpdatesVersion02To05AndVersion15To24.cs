@@ -603,7 +603,7 @@ namespace TelveTro.Practice.Reports.CustomLayout
         {
             // Re-sets each textbox formula from its current text using the practice formula
             // engine, so stored formulas are re-derived under the current parser.
-            textBox.SetFormula( textBox.Text, (PracticeFormulaEngine)FormulaEngine );
+            textBox.SetFormula( textBox.Text, FormulaEngine );
         }
 
         

@@ -98,11 +98,11 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         Expression.Constant(Entities.Benefit.Physical()
           .Restrict(Fields.BenefitTypeKey == BenefitType.CompTime &
                     Fields.BenefitKey != (Expression) 1).DropAllBut(Fields.BenefitKey)
-          .Union((Expression) Expression.TrueTable.Extend(Fields.BenefitKey, (Expression) 1)
-            .Restrict(Expression.NotExists((Expression) Entities.Benefit.Physical().Restrict(
-              Fields.BenefitTypeKey == (Enum) BenefitType.CompTime &
+          .Union(Expression.TrueTable.Extend(Fields.BenefitKey, (Expression) 1)
+            .Restrict(Expression.NotExists(Entities.Benefit.Physical().Restrict(
+              Fields.BenefitTypeKey == BenefitType.CompTime &
               Fields.BenefitKey == (Expression) 1)))));
-      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(noCompTimeBenefit, new EntityRelationship(Fields.BenefitKey, (IEntity) BenefitEntity.Instance));
+      ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(noCompTimeBenefit, new EntityRelationship(Fields.BenefitKey, BenefitEntity.Instance));
       Expression findViolations =
         violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes,
           nameof(MustBeOneCompTimeBenefit),

@@ -326,7 +326,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
 			//Get the invoice offices of problem invoices
 			//In DPM the invoice date is added to this query to check that the invoice date falls within the VAT period.
 			var query = BrandManager.BrandId == "DPM" ?
-					((Expression)Entities.Invoice).DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey, Fields.DigitaTaxPointDateOverride, Fields.InvoiceDate)
+					Entities.Invoice.DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey, Fields.DigitaTaxPointDateOverride, Fields.InvoiceDate)
 										 .LeftJoin(Entities.InvoiceOffice.Physical().DropAllBut(Fields.LedgerEntryKey, Fields.OfficeKey), Fields.LedgerEntryKey)
 					: Entities.Invoice.DropAllBut(Fields.LedgerEntryKey, Fields.ApprovedStaffKey, Fields.PostedStaffKey, Fields.LedgerEntrySubtypeKey)
 										 .LeftJoin(Entities.InvoiceOffice.Physical().DropAllBut(Fields.LedgerEntryKey, Fields.OfficeKey), Fields.LedgerEntryKey);

@@ -358,7 +358,7 @@ internal class ScheduleItemSeriesConstraints
 		// through its schedule item, client and project to the project template and that
 		// template's series, whose columns carry the template__ prefix.
 		Expression needToScheduleFromTemplate =
-			((Expression)Entities.ScheduleItemSeries)
+			Entities.ScheduleItemSeries
 				.Restrict(Fields.RecurrenceMethodKey == RecurrenceMethod.UseProjectTemplate)
 				.Join(ServerSideExpressionExtensions.Physical(Entities.ScheduleItem)
 						.DropAllBut([

@@ -33,7 +33,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 		private static string GetMessageOverride(CommonRequestContext context, System.Data.DataRow row) {
 			var objStaffId =
 				context.DataService.QueryScalar(
-					((Expression)Entities.Staff).Restrict(Fields.StaffKey == new Expression(row["staff_KEY"]))
+					Entities.Staff.Restrict(Fields.StaffKey == new Expression(row["staff_KEY"]))
 						.DropAllBut(Fields.StaffId));
 			var provider = context.DataService.GetFormatProvider();
 			return StringFormatter.Format(ServerStrings.StaffTargetRangeConstraints_Error(context.DataService.LanguageProvider.Language),

@@ -37,13 +37,13 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints {
 		private static string GetMessageOverride(CommonRequestContext context, System.Data.DataRow row) {
 			var staffIdObject =
 				context.DataService.QueryScalar(
-					((Expression)Entities.Staff).Restrict(Fields.StaffKey == new Expression(row["staff_KEY"]))
+					Entities.Staff.Restrict(Fields.StaffKey == new Expression(row["staff_KEY"]))
 						.DropAllBut(Fields.StaffId));
 			// Lookups that return no string become null and are passed to the formatter as they
 			// are.
 			var staffId = staffIdObject as string;
 			var billingRateTypeIdObject = context.DataService.QueryScalar(
-				((Expression)Entities.BillingRateType).Restrict(Fields.BillingRateTypeKey == new Expression(row["billing_rate_type_KEY"]))
+				Entities.BillingRateType.Restrict(Fields.BillingRateTypeKey == new Expression(row["billing_rate_type_KEY"]))
 					.DropAllBut(Fields.Description));
 			var billingRateTypeId = billingRateTypeIdObject as string;
 			// Either bound may be null; a missing bound is shown as an empty string instead of

@@ -265,7 +265,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Notifications
 				// Time-away benefits show the localized enum name instead of the item's own
 				// description.
 				var description = benefitType == BenefitType.CompTime
-									? (object)EnumLanguageResolver.GetInstance(BenefitType.CompTime)
+									? EnumLanguageResolver.GetInstance(BenefitType.CompTime)
 									: row[ScheduleItemEntity.Description];
 
 				// The original status comes from the change set captured before saving; the new

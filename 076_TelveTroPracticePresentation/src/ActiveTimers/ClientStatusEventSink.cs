@@ -112,7 +112,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
             const string UserNameFilter = "{0:@} = {1} OR {0:@} LIKE {2}";
             DataSet sheetEntrySet = ServiceManager.CurrentDataService.Get( "Sheet_Entry",
                 RelatedTableInfo.BuildArray( new[] { "Timer" } ),
-                NameValuePair.Build( "open_timers", (object)1 ) );
+                NameValuePair.Build( "open_timers", 1 ) );
             DataTable timerTable = sheetEntrySet.Tables[ "Timer" ];
             DataTable sheetEntryTable = sheetEntrySet.Tables[ "Sheet_Entry" ];
             string[] userNames = GetUserNames( clientStatusEventTable );

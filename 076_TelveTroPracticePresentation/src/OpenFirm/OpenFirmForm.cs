@@ -393,7 +393,7 @@ namespace TelveTro.Practice.Presentation.OpenFirm
             base.OnLoad(e);
 
             object logoImage = ImageManager.GetObject("OpenFirmBackground", Formatter.CurrentUICulture);
-            this._bkImage.Image = (Image)(Bitmap)logoImage;
+            this._bkImage.Image = (Bitmap)logoImage;
             // This drops the last dotted part of the product version. For 2021.3.4.12 it shows
             // 2021.3.4; a version with no dot would make the Substring throw.
             this._bkImage.Controls["_applicationVersionLabel"].Text = TelveTro.Common.StringFormatter.Format(PresentationStrings.OpenFirmForm_ProductVersionLabelText, Application.ProductVersion.Substring(0, Application.ProductVersion.LastIndexOf(".", StringComparison.Ordinal)));

@@ -109,7 +109,7 @@ namespace TelveTro.Practice.Core.Facade
 			// Only groups the current staff member belongs to, excluding Processing, have their
 			// permissions copied to the new report.
 			Expression restrictKeyToStaffSecurityGroup =
-				((Expression)Fields.SecurityGroupKey).In(
+				Fields.SecurityGroupKey.In(
 					new TableReference("Staff_Security_Group")
 					.Restrict(Fields.StaffKey == ServiceManager.CurrentAuthorization.StaffKey)
 					.DropAllBut(Fields.SecurityGroupKey));

@@ -27,16 +27,16 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 				// The engagement client is left-joined, so a project with no matching client still
 				// appears. Its key and name are renamed to engagement-specific columns so they do
 				// not clash with the second client join below.
-				return ((Expression)Entities.Project).LeftJoin(
-					((Expression)Entities.Client).DropAllBut(Fields.ClientKey, Fields.Name1, Fields.PrincipalClientKey, new FieldReference("client_id_sortable"),Fields.Complexity)
+				return Entities.Project.LeftJoin(
+					Entities.Client.DropAllBut(Fields.ClientKey, Fields.Name1, Fields.PrincipalClientKey, new FieldReference("client_id_sortable"),Fields.Complexity)
 						.Rename(Fields.ClientKey, Fields.EngagementClientKey)
 						.Rename(Fields.Name1, Fields.ClientName1),
 						Fields.EngagementClientKey
 				).LeftJoin(
-					((Expression)Entities.Office).DropAllBut(Fields.OfficeKey, Fields.OfficeId, new FieldReference("office_id_sortable")).Rename(Fields.OfficeKey, Fields.EngagementOfficeKey),
+					Entities.Office.DropAllBut(Fields.OfficeKey, Fields.OfficeId, new FieldReference("office_id_sortable")).Rename(Fields.OfficeKey, Fields.EngagementOfficeKey),
 					Fields.EngagementOfficeKey
 				).LeftJoin(
-					((Expression)Entities.Client)
+					Entities.Client
 						.DropAllBut(Fields.ClientKey, Fields.ClientId, new FieldReference("client_id_sortable"))
 						.Rename(Fields.ClientKey, Fields.PrincipalClientKey)
 						.Rename(Fields.ClientId, new FieldReference("principal__client_id"))
@@ -44,12 +44,12 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 					Fields.PrincipalClientKey
 				)
 				.LeftJoin(
-					((Expression)Entities.GofileroomWorkflow)
+					Entities.GofileroomWorkflow
 						.Drop(Fields.FolderId, Fields.WorkflowId,Fields.WorkflowTemplateId, Fields.ServiceTypeId),
 						Fields.GofileroomWorkflowKey
 					)
 				.LeftJoin(
-					((Expression)new TableReference("Filter"))
+					new TableReference("Filter")
 						.DropAllBut(Fields.FilterKey, Fields.Description)
 						.Rename(Fields.FilterKey, Fields.StaffQualificationsFilterKey, Fields.Description, Fields.StaffQualificationsFilterDescription),
 						Fields.StaffQualificationsFilterKey)

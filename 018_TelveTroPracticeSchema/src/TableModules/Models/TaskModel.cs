@@ -468,19 +468,19 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 			// EngagementClientKey is exposed as ClientKey so the client can be joined on it. The
 			// client is then joined a second time on PrincipalClientKey, with its columns prefixed
 			// "principal__" so the two ClientId columns do not clash.
-			var task = ((Expression)Entities.Task)
-				.Extend(Fields.ClientKey, (Expression)Fields.EngagementClientKey)
-				.Join(((Expression)Entities.Client).DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.PrincipalClientKey), Fields.ClientKey)
-				.Join(((Expression)Entities.Client).DropAllBut(Fields.ClientKey, Fields.ClientId).Prefix("", "principal__"), Fields.PrincipalClientKey)
+			var task = Entities.Task
+				.Extend(Fields.ClientKey, Fields.EngagementClientKey)
+				.Join(Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientId, Fields.PrincipalClientKey), Fields.ClientKey)
+				.Join(Entities.Client.DropAllBut(Fields.ClientKey, Fields.ClientId).Prefix("", "principal__"), Fields.PrincipalClientKey)
 				.Restrict(taskRestriction).DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Task"]));
 			var scheduleItem = Entities.ScheduleItem.Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys))
 				.DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Schedule_Item"]));
 			var scheduleItemAssignment = Entities.ScheduleItemAssignment.Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys))
 				.DropAllBut(FieldReference.FromDataTable(dataSet.Tables["Schedule_Item_Assignment"]));
-			var scheduleItemReminderRecordedEvent = ((Expression)Entities.ScheduleItemReminderRecordedEvent)
-				.Restrict(((Expression)Fields.ScheduleItemKey).In(scheduleItemKeys));
-			var scheduleEntry = ((Expression)Entities.ScheduleEntry)
-				.Restrict(((Expression)Fields.ScheduleItemKey).In(scheduleItemKeys));
+			var scheduleItemReminderRecordedEvent = Entities.ScheduleItemReminderRecordedEvent
+				.Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys));
+			var scheduleEntry = Entities.ScheduleEntry
+				.Restrict(Fields.ScheduleItemKey.In(scheduleItemKeys));
 			return new List<TableQuery> {
 				new TableQuery("Schedule_Item", scheduleItem),
 				new TableQuery("Schedule_Item_Assignment", scheduleItemAssignment),

@@ -39,12 +39,12 @@ namespace TelveTro.PracticeSchema.TableModules.Models
                         .DropAllBut(Fields.EngagementKey, Fields.OfficeKey),
 
                         Fields.EngagementKey)
-                    .LeftJoin(((Expression)Entities.Office)
+                    .LeftJoin(Entities.Office
                     // Pull off columns, then re-add them as ones we want
                         .DropAllBut(Fields.OfficeKey, Fields.OfficeId, new FieldReference("office_id_sortable")),
 
                         Fields.OfficeKey)
-                    .LeftJoin(((Expression)Entities.Client)
+                    .LeftJoin(Entities.Client
                     // Pull off columns, then re-add them as ones we want
                         .DropAllBut(Fields.ClientKey, Fields.ClientId, new FieldReference("client_id_sortable"))
                     // Perform renames in place

@@ -206,11 +206,11 @@ namespace TelveTro.Practice.Controls
 		/// </summary>
 		private void Binding_Format(object sender, ConvertEventArgs e)
 		{
-			UpdateValue(e, CultureInfo.GetCultureInfo("en-US"), ((ICommonTextFormatter)TextFormatter).LanguageProvider.Language);
+			UpdateValue(e, CultureInfo.GetCultureInfo("en-US"), TextFormatter.LanguageProvider.Language);
 		}
 		private void Binding_Parse(object sender, ConvertEventArgs e)
 		{
-			UpdateValue(e, ((ICommonTextFormatter)TextFormatter).LanguageProvider.Language, CultureInfo.GetCultureInfo("en-US"));
+			UpdateValue(e, TextFormatter.LanguageProvider.Language, CultureInfo.GetCultureInfo("en-US"));
 		}
 
 

@@ -610,11 +610,11 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 		{
 			int scheduleItemKey = parent.ScheduleItemKey;
 
-			Expression queryAssignments = ((Expression)Entities.ScheduleItemAssignment)
+			Expression queryAssignments = Entities.ScheduleItemAssignment
 				.DropAllBut( Fields.ScheduleItemKey, Fields.StaffKey )
-				.Join( ((Expression)Entities.Staff).DropAllBut( Fields.StaffKey, Fields.Description, Fields.StaffId, Fields.StaffLevelKey ), Fields.StaffKey )
-				.LeftJoin( ((Expression)Entities.StaffLevel).DropAllBut( Fields.StaffLevelKey, Fields.StaffLevelId ), Fields.StaffLevelKey )
-				.Restrict( (Expression)Fields.ScheduleItemKey == scheduleItemKey );
+				.Join( Entities.Staff.DropAllBut( Fields.StaffKey, Fields.Description, Fields.StaffId, Fields.StaffLevelKey ), Fields.StaffKey )
+				.LeftJoin( Entities.StaffLevel.DropAllBut( Fields.StaffLevelKey, Fields.StaffLevelId ), Fields.StaffLevelKey )
+				.Restrict( Fields.ScheduleItemKey == scheduleItemKey );
 
 			DateTime now = TrainingDateOverride.Instance.Now.ToUniversalTime();
 
@@ -807,8 +807,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			if ( (object)restriction == null ) return null;
 
 			if ( staffKey.HasValue )
-				restriction &= ((Expression)Fields.ScheduleItemKey)
-					.In( ((Expression)Entities.ScheduleItemAssignment).Restrict( (Expression)Fields.StaffKey == staffKey.Value )
+				restriction &= Fields.ScheduleItemKey
+					.In( Entities.ScheduleItemAssignment.Restrict( Fields.StaffKey == staffKey.Value )
 						.DropAllBut( Fields.ScheduleItemKey ) );
 
 			if ( scheduleItemKey.HasValue )
@@ -1536,8 +1536,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			var info = gridRow.Tag as UltraToolTipInfo;
 			if ( info == null )
 			{
-				DataRow row = dataService.QueryRow( ScheduleItemData.ScheduleItemRelatedTables( (Expression)Entities.ScheduleItem )
-					.Restrict( (Expression)Fields.ScheduleItemKey == scheduleItemKey )
+				DataRow row = dataService.QueryRow( ScheduleItemData.ScheduleItemRelatedTables( Entities.ScheduleItem )
+					.Restrict( Fields.ScheduleItemKey == scheduleItemKey )
 					.DropAllBut( Fields.Description,
 					Fields.ScheduleItemTypeKey,
 					Fields.IsAllDayEvent,
@@ -2024,8 +2024,8 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			}
 			else if ( scheduleItemType == ScheduleItemType.Task )
 			{
-				parentTasksOrScheduleItem = ((Expression)Fields.ProjectKey).In( ((Expression)Entities.Task)
-				.Restrict( (Expression)Fields.ScheduleItemKey == model.ScheduleItemKey )
+				parentTasksOrScheduleItem = Fields.ProjectKey.In( Entities.Task
+				.Restrict( Fields.ScheduleItemKey == model.ScheduleItemKey )
 				.DropAllBut( Fields.ProjectKey ) );
 			}
 

@@ -16,7 +16,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 		/// </summary>
 		public void SortInTabOrder()
 			{
-			((List<DocumentField>)_list).Sort(CompareByLocationAcrossFirst);
+			_list.Sort(CompareByLocationAcrossFirst);
 			// Sorting moves items to new indices, so the name-to-index map must be rebuilt.
 			RebuildNameIndex();
 			}
@@ -36,7 +36,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 					}
 				newIndex++;
 				}
-			((List<DocumentField>)_list).AddRange(collection);
+			_list.AddRange(collection);
 			}
 
 		public int IndexOf(DocumentField item)
@@ -48,13 +48,13 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			{
 			// RebuildNameIndex recomputes every index after an insert, since later items shift up
 			// by one.
-			((List<DocumentField>)_list).Insert(index, item);
+			_list.Insert(index, item);
 			RebuildNameIndex();
 			}
 
 		public void RemoveAt(int index)
 			{
-			((List<DocumentField>)_list).RemoveAt(index);
+			_list.RemoveAt(index);
 			RebuildNameIndex();
 			}
 
@@ -63,7 +63,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 			get { return _list[index]; }
 			set
 				{
-				((List<DocumentField>)_list)[index] = value;
+				_list[index] = value;
 				// The map is rebuilt so the replaced item's name no longer points at this slot.
 				RebuildNameIndex();
 				}
@@ -111,13 +111,13 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 				{
 				this._nameIndexDictionary[item.Name] = _list.Count;
 				}
-			((List<DocumentField>)_list).Add(item);
+			_list.Add(item);
 			}
 
 		public void Clear()
 			{
 			this._nameIndexDictionary.Clear();
-			((List<DocumentField>)_list).Clear();
+			_list.Clear();
 			}
 
 		public bool Contains(DocumentField item)
@@ -132,7 +132,7 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
 
 		public void CopyTo(DocumentField[] array, int arrayIndex)
 			{
-			((List<DocumentField>)_list).CopyTo(array, arrayIndex);
+			_list.CopyTo(array, arrayIndex);
 			}
 
 		public int Count

@@ -56,7 +56,7 @@ namespace TelveTro.Practice.Core.Facade.CreditCardProcessing
                 return false;
             }
 
-            DataSet ds = (DataSet)((CommonEntityBase)CreditCardEntity.Instance).GetEmpty();
+            DataSet ds = CreditCardEntity.Instance.GetEmpty();
             DataTable table = ds.Tables["Credit_Card"];
             ICommonDataAdapter adapter = dataService.CreateDataAdapter(ds, "Credit_Card");
 
@@ -113,7 +113,7 @@ namespace TelveTro.Practice.Core.Facade.CreditCardProcessing
         private static int GetOrAddAddress(IDataService dataService, ref string error)
         {
             int idForAddress;
-            DataSet ds = (DataSet)((CommonEntityBase)AddressEntity.Instance).GetEmpty();
+            DataSet ds = AddressEntity.Instance.GetEmpty();
             DataTable table = ds.Tables["Address"];
             ICommonDataAdapter adapter = dataService.CreateDataAdapter(ds, "Address");
 

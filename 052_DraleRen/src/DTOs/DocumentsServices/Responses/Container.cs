@@ -27,7 +27,7 @@ namespace DraleRen.DTOs.DocumentsServices.Responses
 
         public bool Equals(Container obj)
         {
-            if (((object) obj) == null)
+            if (obj == null)
             {
                 return false;
             }
