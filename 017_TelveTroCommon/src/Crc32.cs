@@ -11,14 +11,14 @@ public class Crc32 {
     [CLSCompliant(false)]
 public uint GetCrc32(Stream stream) {
         var crc = uint.MaxValue;
-        var buffer = new byte[1024];
-        var length = stream.Read(buffer, 0, 1024);
+        var buffer = new byte[BUFFER_SIZE];
+        var length = stream.Read(buffer, 0, BUFFER_SIZE);
         while (length > 0) {
             // Reflected update: low byte of the running CRC xor the input byte picks the table
             // entry, the CRC shifts right by one byte.
             for (var i = 0; i < length; i++) crc = (crc >> 8) ^ crc32Table[buffer[i] ^ (int)(crc & 0x000000FF)];
 
-            length = stream.Read(buffer, 0, 1024);
+            length = stream.Read(buffer, 0, BUFFER_SIZE);
         }
 
         // Starting at all ones and inverting at the end gives the standard CRC-32 result. An empty

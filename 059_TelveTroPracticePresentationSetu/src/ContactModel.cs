@@ -23,9 +23,9 @@ namespace TelveTro.Practice.Presentation.Setup
         /// Slot i holds the row whose type key is i + 1; the array lengths must match the Max
         /// constants below, which the Array.Clear calls rely on.
         /// </summary>
-        private readonly DataRow[] _phoneRows = new DataRow[7];
-        private readonly DataRow[] _emailRows = new DataRow[3];
-        private readonly DataRow[] _addressRows = new DataRow[3];
+        private readonly DataRow[] _phoneRows = new DataRow[MaxPhoneNumbers];
+        private readonly DataRow[] _emailRows = new DataRow[MaxEmails];
+        private readonly DataRow[] _addressRows = new DataRow[MaxAddresses];
 
         /// <summary>
         /// These counts bound the type keys: a phone row with a type key outside 1..7 makes the
