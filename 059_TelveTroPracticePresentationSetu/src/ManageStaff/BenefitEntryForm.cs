@@ -1,4 +1,4 @@
-// Missing project class, written from its callers (StaffBenefitEntryPresenter, StaffSetupControl.7,
+// Missing project class, written from its callers (StaffBenefitEntryPresenter, StaffSetupControl.ContextMenusAndBenefitsGrid,
 // 053 BenefitsPortlet): the dialog that hosts BenefitEntryView (the benefit entries grid) with OK and
 // Cancel; the view's events and properties are passed through for the presenter.
 using System;
