@@ -733,14 +733,14 @@ namespace zenvovia
                     xml_writer.WriteAttributeString("lastMarkNeedXfer", lastMarkNeedXfers[i].ToString());
 
                 // Written as long so the uint id keeps its full value in the XML.
-                xml_writer.WriteValue(xmittedItemIDs[i]);
+                xml_writer.WriteValue((long)xmittedItemIDs[i]);
                 xml_writer.WriteEndElement();
             }
             for (int i = 0; i != xmittedChildItemIDs.Length; i++)
             {
                 xml_writer.WriteStartElement("itemID");
                 xml_writer.WriteAttributeString("type", "child");
-                xml_writer.WriteValue(xmittedChildItemIDs[i]);
+                xml_writer.WriteValue((long)xmittedChildItemIDs[i]);
                 xml_writer.WriteEndElement();
             }
 
@@ -753,7 +753,7 @@ namespace zenvovia
             for (int i = 0; i != removeLastXferItemIDs.Length; i++)
             {
                 xml_writer2.WriteStartElement("itemID");
-                xml_writer2.WriteValue(removeLastXferItemIDs[i]);
+                xml_writer2.WriteValue((long)removeLastXferItemIDs[i]);
                 xml_writer2.WriteEndElement();
             }
 

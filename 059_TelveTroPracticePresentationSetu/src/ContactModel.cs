@@ -20,8 +20,8 @@ namespace TelveTro.Practice.Presentation.Setup
         public int ContactKey => DataSourceRow.Field<int>("contact_KEY");
 
         /// <summary>
-        /// Slot i holds the row whose type key is i + 1; the array lengths must match the Max
-        /// constants below, which the Array.Clear calls rely on.
+        /// Slot i holds the row whose type key is i + 1; the arrays are sized by the Max
+        /// constants below, which the Array.Clear calls also use.
         /// </summary>
         private readonly DataRow[] _phoneRows = new DataRow[MaxPhoneNumbers];
         private readonly DataRow[] _emailRows = new DataRow[MaxEmails];

@@ -365,7 +365,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 			// same error is not shown twice.
 			if ( !_errorProvider.HasErrors ) {
 				string prompt = OnGetSaveFailurePrompt();
-				prompt = GlossaryTerms.Instance.Translate( prompt, null );
+				prompt = GlossaryTerms.Instance.Translate( prompt );
 				if ( prompt.Length > 0 ) {
 					MessageBox.Show( this, prompt, BrandManager.GetProductName( Formatter.CurrentUICulture ), MessageBoxButtons.OK, MessageBoxIcon.Asterisk );
 				}

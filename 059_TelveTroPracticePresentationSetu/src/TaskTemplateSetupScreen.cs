@@ -1022,7 +1022,7 @@ namespace TelveTro.Practice.Presentation.Setup
 	        if (dataOK)
 	        {
 	        	if ( !_assignedStaffControl.ValidateControl() ||
-	        		 _errorProvider .HasErrors ||
+	        		 _errorProvider.HasErrors ||
 	                 _assignedStaffControl.HasErrors ||
                      _assignmentView.HasErrors )
 	            {

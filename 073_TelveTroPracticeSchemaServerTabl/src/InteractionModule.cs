@@ -94,8 +94,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 										.DropAllBut(Fields.ClientKey); // does this message have a client?
 
 									// If no caller contact is linked to a client, 0 is passed as
-									// the contact key.
-									var contactKey = Context.DataService.QueryScalar(contactKeyExpr) as int? ?? 0;
+									// the client key.
+									var callerClientKey = Context.DataService.QueryScalar(contactKeyExpr) as int? ?? 0;
 									var interactionContactListExpr = Entities.Interaction
 										.Restrict(Fields.InteractionKey == interactionKey)
 										.DropAllBut(Fields.ContactList);
@@ -123,7 +123,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 										Values = new object[]{interactionCaller, interactionCallbackNumber, messageText, priority, Environment.NewLine}
 									};
 
-									RecordedEvent.CreateRecordedEventData2(Context.MonitoredEvents, monitoredEventKey, Context.RecordedEvents, contactKey, (int)EventClassType.Interaction, addedInteraction, interactionKey, DataService, null, DescriptionForRecordedEvent(interactionKey), false, eventDescription);
+									RecordedEvent.CreateRecordedEventData2(Context.MonitoredEvents, monitoredEventKey, Context.RecordedEvents, callerClientKey, (int)EventClassType.Interaction, addedInteraction, interactionKey, DataService, null, DescriptionForRecordedEvent(interactionKey), false, eventDescription);
 									break;
 							}
 						}

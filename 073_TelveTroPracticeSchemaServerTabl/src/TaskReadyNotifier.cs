@@ -203,8 +203,7 @@ namespace TelveTro.PracticeSchema.Server.TableModules
 						};
 
 					FieldReference scheduleItemField = Fields.ScheduleItemKey;
-					// A null schedule item key yields null, since the variable
-					// is nullable.
+					// A null schedule item key gives null rather than throwing.
 					int? scheduleItemKey = row[scheduleItemField.Name] as int?;
 					RecordedEvent.CreateRecordedEventData2(_context.MonitoredEvents, _monitoredEventKey, _context.RecordedEvents, trainingCenterTenant, (int)EventClassType.Complete,
 									   row, scheduleItemKey, _context.DataService, null, new RecordedEventDetailsInfo { ResourceString = propertyName, Values = values });

@@ -338,8 +338,8 @@ namespace TelveTro.Common.Controls.ActionView
 
 		private void SetSingleFilterControl()
 		{
-			// Only controls that implement ISingleFilterControlUser get the callback; the default
-			// action does nothing.
+			// Every action view is an ISingleFilterControlUser, so only a missing view goes without
+			// the callback; the default action does nothing.
 			ISingleFilterControlUser single = _actionViewControl;
 			if (single != null)
 			{

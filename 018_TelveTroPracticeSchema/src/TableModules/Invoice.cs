@@ -542,7 +542,7 @@ namespace TelveTro.PracticeSchema.TableModules
             // Only the "DPM" brand restricts pro-forma invoices. Users without the pro-forma role
             // cannot add, change or delete them.
             if ( BrandManager.BrandId == "DPM" &&
-                 !DataService .Authorization.Privileges.HasRole( Privileges.CSP_Data_Billing_Proforma ) )
+                 !DataService.Authorization.Privileges.HasRole( Privileges.CSP_Data_Billing_Proforma ) )
             {
                 // A deleted row only has the Original version, so the subtype is read from it to
                 // avoid an exception on Current.
@@ -551,7 +551,7 @@ namespace TelveTro.PracticeSchema.TableModules
 
                 if ( subtype == LedgerEntrySubtype.ProformaInvoice || subtype == LedgerEntrySubtype.FinalProformaInvoice )
                 {
-                    row.SetColumnError( "ledger_entry_subtype_KEY", PracticeSchemaStrings.Invoice_EditProformaInvoicesNotGranted( DataService .LanguageProvider.Language ) );
+                    row.SetColumnError( "ledger_entry_subtype_KEY", PracticeSchemaStrings.Invoice_EditProformaInvoicesNotGranted( DataService.LanguageProvider.Language ) );
                     return false;
                 }
             }

@@ -37,8 +37,6 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_projectTemplateDefinitionKeyColumnDescriptor == null)
                 {
-                    // The referenced table is given as "Project_Template_Definition", the name used for this key's
-                    // referenced table.
                     _projectTemplateDefinitionKeyColumnDescriptor =
                         new KeyColumnDescriptor(
                             PracticeSchema.ProjectTemplateDefinitionImportedEntity.ProjectTemplateDefinitionKey, false,

@@ -38,8 +38,6 @@ namespace TelveTro.PracticeSchema.TableModules
             {
                 if (_projectTemplateKeyColumnDescriptor == null)
                 {
-                    // The referenced table is given as "Project_Template", the name used for this key's
-                    // referenced table.
                     _projectTemplateKeyColumnDescriptor =
                         new KeyColumnDescriptor(PracticeSchema.ProjectTemplateExtensionEntity.ProjectTemplateKey, false,
                                                 false, false,

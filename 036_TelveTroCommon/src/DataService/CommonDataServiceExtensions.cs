@@ -12,7 +12,7 @@ namespace TelveTro.Common.DataService
         /// </summary>
         public static DataSet QueryTables(this ICommonDataService dataService, params TableQuery[] queries)
         {
-            return dataService.QueryTables(queries);
+            return dataService.QueryTables((IEnumerable<TableQuery>)queries);
         }
     }
 }

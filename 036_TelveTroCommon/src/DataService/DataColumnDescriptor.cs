@@ -257,7 +257,7 @@ namespace TelveTro.Common.DataService
             string? collation = schemaRow["COLLATION_NAME"] == DBNull.Value ? null : (string) schemaRow["COLLATION_NAME"];
             // The persisted flag is folded into the options as its inverse, NotPersisted, so the
             // default (no flags) means persisted.
-            DataColumnDescriptorOptions persistedOption = persisted ? 0 : DataColumnDescriptorOptions.NotPersisted;
+            DataColumnDescriptorOptions persistedOption = persisted ? DataColumnDescriptorOptions.None : DataColumnDescriptorOptions.NotPersisted;
             object? defaultValue = CreateDefaultFromInformationSchema(dataType, schemaRow["COLUMN_DEFAULT"]);
             // The checked cast throws an OverflowException when the scale is outside 0 to 255,
             // before any descriptor is built.

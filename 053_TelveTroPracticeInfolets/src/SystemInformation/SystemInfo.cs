@@ -428,12 +428,12 @@ namespace TelveTro.Practice.Infolets.SystemInformation
 
                     // PrinterName is run right away here because the query key needs the printer
                     // name before the management object can be built.
-                    var printerName = PrinterName;
-                    printerName.DoWork();
+                    var deferredPrinterName = PrinterName;
+                    deferredPrinterName.DoWork();
                     // The device ID goes inside a single-quoted WMI key, so backslashes are
                     // doubled first and quotes escaped second; reversing the order would double
                     // the backslash added before each quote.
-                    var devicename = (printerName.Result ?? string.Empty).Replace(@"\", @"\\").Replace("'", @"\'");
+                    var devicename = (deferredPrinterName.Result ?? string.Empty).Replace(@"\", @"\\").Replace("'", @"\'");
                     var relPath = StringFormatter.Format(@"Win32_Printer.DeviceID='{0}'", devicename);
                     // The object is bound to the local machine's root\CIMV2 namespace; its
                     // properties are read only when the caller uses them.

@@ -25,7 +25,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageProjects
                 conversionArgs.Handled = true;
                 if (conversionArgs.Value != null)
                 {
-                    return GlossaryTerms.Instance.Translate((string)conversionArgs.Value, null, null);
+                    return GlossaryTerms.Instance.Translate((string)conversionArgs.Value);
                 }
             }
             return null;

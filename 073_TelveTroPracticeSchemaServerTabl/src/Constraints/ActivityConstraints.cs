@@ -36,8 +36,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       // activity rows.
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(noMatchingBenefit, new EntityRelationship[2]
       {
-        new EntityRelationship(Fields.ActivityKey,  ActivityEntity.Instance),
-        new EntityRelationship(Fields.ActivityKey,  AccruableBenefitEntity.Instance)
+        new EntityRelationship(Fields.ActivityKey, ActivityEntity.Instance),
+        new EntityRelationship(Fields.ActivityKey, AccruableBenefitEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckAdministrativeActivityType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
       // A null query means no proposed change touches the rule, so no test is scheduled.
@@ -74,8 +74,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
       Expression benefitErrors = Entities.Benefit.Restrict(Fields.BenefitTypeKey == BenefitType.Accruable).Restrict(Fields.BenefitKey.NotIn(Entities.AccruableBenefit.DropAllBut(Fields.BenefitKey)));
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(benefitErrors, new EntityRelationship[2]
       {
-        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey,  BenefitEntity.Instance)
+        new EntityRelationship(Fields.BenefitKey, AccruableBenefitEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey, BenefitEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckBenefitType), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
       if ((object)violationQuery == null)
@@ -107,10 +107,10 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
          Fields.BenefitTypeKey == BenefitType.CompTime & (Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByMonth.DropAllBut(Fields.BenefitKey)) | Fields.BenefitKey.In(Entities.AccruableBenefitAllowanceByStaffLevel.DropAllBut(Fields.BenefitKey)))));
       ConstraintViolationQueryDescriptor violationQueryDescriptor = new ConstraintViolationQueryDescriptor(benefitErrors, new EntityRelationship[4]
       {
-        new EntityRelationship(Fields.BenefitKey,  BenefitEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitAllowanceByMonthEntity.Instance),
-        new EntityRelationship(Fields.BenefitKey,  AccruableBenefitAllowanceByStaffLevelEntity.Instance)
+        new EntityRelationship(Fields.BenefitKey, BenefitEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey, AccruableBenefitEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey, AccruableBenefitAllowanceByMonthEntity.Instance),
+        new EntityRelationship(Fields.BenefitKey, AccruableBenefitAllowanceByStaffLevelEntity.Instance)
       });
       Expression violationQuery = violationQueryDescriptor.GetViolationQueryFilteredByProposedChanges(changes, nameof (CheckAccruableBenefitAllowance), "TelveTro.PracticeSchema.Server/TableModules/Constraints/ActivityConstraints.cs");
       if ((object)violationQuery == null)

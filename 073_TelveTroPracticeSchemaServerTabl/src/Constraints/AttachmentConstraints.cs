@@ -82,8 +82,8 @@ namespace TelveTro.PracticeSchema.Server.TableModules.Constraints
         {
           Fields.TableInformationKey,
           Fields.RowKey
-        },  AttachmentEntity.Instance),
-        new EntityRelationship(Fields.RowKey,  IntegrationSheetEntryEntity.Instance, Fields.IntegrationSheetEntryKey)
+        }, AttachmentEntity.Instance),
+        new EntityRelationship(Fields.RowKey, IntegrationSheetEntryEntity.Instance, Fields.IntegrationSheetEntryKey)
       };
       OrphanProtector orphanProtector = OrphanProtector.Prepare(AttachmentEntity.Instance, entityRelationships, changes);
       if (orphanProtector == null)

@@ -70,24 +70,24 @@ namespace TelveTro.Practice.Controls
 
 				// Text matching none of the three descriptions falls through and selects index 0,
 				// the first item, rather than throwing.
-				int _selectedIndex = (int) EngagementSurchargeMethod.NoSurcharge;
+				int selectedMethod = (int) EngagementSurchargeMethod.NoSurcharge;
 				// Matching uses the formatter's current culture, the same culture the translated
 				// descriptions are shown in.
 				CompareInfo _comparer = Formatter.CurrentCulture.CompareInfo;
 				if (_comparer.Compare(value, EngagementSurchargeMethod.NoSurcharge.GetTranslatedEnumDescription()) == 0)
 				{
-					_selectedIndex = (int) EngagementSurchargeMethod.NoSurcharge;
+					selectedMethod = (int) EngagementSurchargeMethod.NoSurcharge;
 				}
 				else if (_comparer.Compare(value, EngagementSurchargeMethod.BasedOnActivity.GetTranslatedEnumDescription()) == 0)
 				{
-					_selectedIndex = (int) EngagementSurchargeMethod.BasedOnActivity;
+					selectedMethod = (int) EngagementSurchargeMethod.BasedOnActivity;
 				}
 				else if (_comparer.Compare(value, EngagementSurchargeMethod.FlatAmount.GetTranslatedEnumDescription()) == 0)
 				{
-					_selectedIndex = (int) EngagementSurchargeMethod.FlatAmount;
+					selectedMethod = (int) EngagementSurchargeMethod.FlatAmount;
 				}
 
-				this.SelectedIndex = _selectedIndex - 1;
+				this.SelectedIndex = selectedMethod - 1;
 			}
 		}
 
@@ -102,14 +102,14 @@ namespace TelveTro.Practice.Controls
 				}
 
 				// The incoming value is the enum's integer; a non-int value fails the cast.
-				var _selectedIndex = (EngagementSurchargeMethod) (int) value;
-				if (!Enum.IsDefined(typeof (EngagementSurchargeMethod), _selectedIndex))
+				var selectedMethod = (EngagementSurchargeMethod) (int) value;
+				if (!Enum.IsDefined(typeof (EngagementSurchargeMethod), selectedMethod))
 				{
 					throw new ArgumentOutOfRangeException("value");
 				}
 				// The items are listed in enum order from NoSurcharge (1), so the item index is the
 				// enum's integer less one.
-				this.SelectedIndex = (int) _selectedIndex - 1;
+				this.SelectedIndex = (int) selectedMethod - 1;
 			}
 		}
 
@@ -166,9 +166,9 @@ namespace TelveTro.Practice.Controls
 
 		public void PerformTranslation()
 		{
-			var _selectedIndex = this.SelectedIndex;
+			var selectedMethod = this.SelectedIndex;
 			InitListItems(this.Items);
-			this.SelectedIndex = _selectedIndex;
+			this.SelectedIndex = selectedMethod;
 		}
 
 		#endregion

@@ -218,8 +218,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 		/// </summary>
 		private void Initialize()
 		{
-			// This value is passed in the position of nowUtc. It is used only for this
-			// placeholder row.
+			// The placeholder row is built for now, in UTC and local time, as the constructor requires.
 			var nowUtc = TrainingDateOverride.Instance.Now.ToUniversalTime();
 			var today = TrainingDateOverride.Instance.Now;
 

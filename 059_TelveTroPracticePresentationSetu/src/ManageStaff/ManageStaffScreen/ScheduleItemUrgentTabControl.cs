@@ -625,7 +625,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			{
 				var range = new DateTimeRange( now, DateTime.MaxValue.ToUniversalTime() );
 				queryScheduleEntries = Entities.ScheduleEntryWithinRange( TrainingDateOverride.Instance.Now.ToUniversalTime(), range )
-					.Restrict(Fields.ScheduleItemKey == scheduleItemKey )
+					.Restrict( Fields.ScheduleItemKey == scheduleItemKey )
 					.DropAllBut( Fields.StaffKey, Fields.ScheduleEntryKey, Fields.ScheduleItemKey, Fields.ScheduleEntryStartUtc, Fields.ScheduleEntryEndUtc, Fields.ScheduleEntryScheduled, Fields.ScheduleEntryScheduledWithinRange );
 
 				query = new[] { new TableQuery( "Schedule_Item_Assignment", queryAssignments ), new TableQuery( "Schedule_Entry", queryScheduleEntries ) };
@@ -1043,7 +1043,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				scheduleItemsRestriction = SchedulesViewData.ScheduleItemsWithinRangeRestriction( TrainingDateOverride.Instance.Now, this.DateRangeSelectionControl.StartDateLocal, this.DateRangeSelectionControl.EndDateLocal )
 				                           & FilterTools.BuildSearchFilterRestriction( DataService, Fields.ScheduleItemKey, currentFilter );
 				if ( staffKey.HasValue )
-					scheduleItemsRestriction &= Fields.ScheduleItemKey.In(Entities.ScheduleItemAssignment.Restrict(Fields.StaffKey == staffKey.Value ).DropAllBut( Fields.ScheduleItemKey ) );
+					scheduleItemsRestriction &= Fields.ScheduleItemKey.In( Entities.ScheduleItemAssignment.Restrict( Fields.StaffKey == staffKey.Value ).DropAllBut( Fields.ScheduleItemKey ) );
 			}
 			else
 				scheduleItemsRestriction = Fields.ScheduleItemKey.In( this.ScheduleItemKeys.Select( value => new Expression( value ) ) );
@@ -1079,7 +1079,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 			Expression scheduleItemsRestriction = SchedulesViewData.ScheduleItemsWithinRangeRestriction( TrainingDateOverride.Instance.Now, this.DateRangeSelectionControl.StartDateLocal, this.DateRangeSelectionControl.EndDateLocal )
 			                                      & FilterTools.BuildSearchFilterRestriction( DataService, Fields.ScheduleItemKey, currentFilter )
 			                                      & Fields.IsOpenNow == true
-			                                      & Fields.ScheduleItemKey.NotIn(Entities.ScheduleItemAssignment.DropAllBut( Fields.ScheduleItemKey ) );
+			                                      & Fields.ScheduleItemKey.NotIn( Entities.ScheduleItemAssignment.DropAllBut( Fields.ScheduleItemKey ) );
 			if ( scheduleItemKey != null )
 				scheduleItemsRestriction &= Fields.ScheduleItemKey == scheduleItemKey.Value;
 
@@ -1123,7 +1123,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				restriction = this.GetUrgentRestriction( null, scheduleItemKey );
 			else
 				restriction = this.GetPotentialRestriction( scheduleItemKey, this._potentialFilterSingleLine.CurrentFilter );
-			if (restriction == null )
+			if ( restriction == null )
 			{
 				return;
 			}
@@ -2225,7 +2225,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 				// Project; Have to pull project templates, merge it with the original project, and then generate that project (that's the way everything else works, so this has to also)
 				var projectFacade = new ProjectSetupFacade();
 				projectFacade.Initialize();
-				projectFacade.LoadProjects(Fields.ScheduleItemKey == scheduleItemKey, true );
+				projectFacade.LoadProjects( Fields.ScheduleItemKey == scheduleItemKey, true );
 
 				DataTable projectTable = projectFacade.ProjectTable;
 				if ( projectTable.Rows.Count > 0 )
