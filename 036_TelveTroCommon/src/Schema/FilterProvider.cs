@@ -337,7 +337,7 @@ namespace TelveTro.Common.Schema
 				new DataSetExpressionFormatter(),
 				"{0:@} = {1}",
 				filterLineDataTable.SubfilterFilterIDColumn.ColumnName,
-				row["FilterID", row.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default]);
+				DataSetTools.GetMostRecentValue(row, "FilterID"));
 			DataRow[] childrenRows = row.Table.DataSet.Tables[
 				"Filter_Line".Replace("_", String.Empty)].Select(expression, "", DataViewRowState.Added);
 
@@ -462,13 +462,12 @@ namespace TelveTro.Common.Schema
 			for (int i = destination.Rows.Count - 1; i >= 0; i--)
 			{
 				TDataRow r = destination.Rows[i] as TDataRow;
-				DataRowVersion version = r.RowState == DataRowState.Deleted ? DataRowVersion.Original : DataRowVersion.Default;
-				if ((int)r[destination.PrimaryKey[0], version] > 0)
+				if ((int)DataSetTools.GetMostRecentValue(r, destination.PrimaryKey[0]) > 0)
 				{
 					object[] vals = new object[destination.PrimaryKey.Length];
 					for (int j = 0; j < destination.PrimaryKey.Length; j++)
 					{
-						vals[j] = r[destination.PrimaryKey[j], version];
+						vals[j] = DataSetTools.GetMostRecentValue(r, destination.PrimaryKey[j]);
 					}
 					DataRow source_r = source.Rows.Find(vals);
 					if (source_r == null)

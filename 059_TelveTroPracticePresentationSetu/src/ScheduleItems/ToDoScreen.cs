@@ -296,9 +296,9 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems {
             _clientSearchTextBox.DescriptionMember = "GalsaVelscription";
             _clientSearchTextBox.FilterActiveOnly = true;
             _clientSearchTextBox.UseDescriptionForDisplayMember = true;
-            // DataBindings.Add is called on every SetBinding call, so any existing Key binding is
+            // DataBindings.Add is called on every SetBinding call, so the earlier binding is
             // removed first.
-            RemoveKeyBinding(_clientSearchTextBox);
+            _clientSearchTextBox.DataBindings.Clear();
             _clientSearchTextBox.DataBindings.Add("Key", _todoBindingSource, "ClientKey", true, DataSourceUpdateMode.OnPropertyChanged);
 
             _activitySearchTextBox.KeyMember = "ActivityKey";
@@ -306,7 +306,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems {
             _activitySearchTextBox.DescriptionMember = "ActivityDescription";
             _activitySearchTextBox.FilterActiveOnly = true;
             _activitySearchTextBox.UseDescriptionForDisplayMember = true;
-            RemoveKeyBinding(_activitySearchTextBox);
+            _activitySearchTextBox.DataBindings.Clear();
             _activitySearchTextBox.DataBindings.Add("Key", _todoBindingSource, "ActivityKey", true, DataSourceUpdateMode.OnPropertyChanged);
 
             _engagementSearchTextBox.KeyMember = "EngagementKey";
@@ -314,7 +314,7 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems {
             _engagementSearchTextBox.DescriptionMember = "EngagementDescription";
             _engagementSearchTextBox.FilterActiveOnly = true;
             _engagementSearchTextBox.UseDescriptionForDisplayMember = true;
-            RemoveKeyBinding(_engagementSearchTextBox);
+            _engagementSearchTextBox.DataBindings.Clear();
             _engagementSearchTextBox.DataBindings.Add("Key", _todoBindingSource, "EngagementKey", true, DataSourceUpdateMode.OnPropertyChanged);
 
             // The data source is replaced only after the search-box bindings and members are
@@ -322,13 +322,6 @@ namespace TelveTro.Practice.Presentation.Setup.ScheduleItems {
             _todoBindingSource.DataSource = todoModel;
 
             RefreshDatesFromModel();
-        }
-
-        private static void RemoveKeyBinding(IBindableComponent component) {
-            Binding existing = component.DataBindings["Key"];
-            if (existing != null) {
-                component.DataBindings.Remove(existing);
-            }
         }
 
         public override void PerformTranslation() {

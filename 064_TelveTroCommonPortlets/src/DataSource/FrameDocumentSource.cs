@@ -233,10 +233,7 @@ namespace TelveTro.Common.Portlets.DataSource {
                     responseStream.Close();
                 }
             }
-            catch (Exception ex) {
-                if (!(ex is WebException) && !(ex is IOException)) {
-                    throw;
-                }
+            catch (Exception ex) when (ex is WebException || ex is IOException) {
                 string originalAddress = null;
                 if (state != null) {
                     originalAddress = state.request.Address.ToString();

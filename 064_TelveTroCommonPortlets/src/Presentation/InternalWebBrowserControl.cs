@@ -481,8 +481,6 @@ namespace TelveTro.Common.Portlets.Presentation
 
             try
             {
-                // The handler is removed before it is added again, so a document that completes
-                // more than once still gets a single DocumentClick subscription.
                 // The null check comes before the unsubscribe. If Document is null, the handler
                 // returns without touching the document.
                 if (Document == null)
@@ -490,6 +488,8 @@ namespace TelveTro.Common.Portlets.Presentation
                     return;
                 }
 
+                // The handler is removed before it is added again, so a document that completes
+                // more than once still gets a single DocumentClick subscription.
                 Document.Click -= DocumentClick;
   
                 _anchorTagElementCollection = Document.GetElementsByTagName("A");

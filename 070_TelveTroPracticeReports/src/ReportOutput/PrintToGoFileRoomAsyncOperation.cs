@@ -383,6 +383,7 @@ namespace TelveTro.Practice.Reports.ReportOutput
 							ReportStrings.ErrorFormat_GoFileRoomUploadFailed,
 							report.ReportTitle ?? string.Empty,
 							brandGoFileRoom) + Environment.NewLine + ex.Message);
+						percentComplete = Convert.ToInt32(Convert.ToDecimal(totalCount) / Convert.ToDecimal(_reports.Count()) * 100);
 						continue;
 					}
 

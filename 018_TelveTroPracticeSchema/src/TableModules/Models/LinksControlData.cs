@@ -393,15 +393,10 @@ namespace TelveTro.PracticeSchema.TableModules.Models
       DataRow[] linkGroups = sourceDataSet.Tables["Link_Group"].Select(
         linkGroupFilter,
         "",
-        DataViewRowState.Unchanged | DataViewRowState.Added | DataViewRowState.Deleted | DataViewRowState.ModifiedCurrent);
+        DataViewRowState.CurrentRows);
 
       foreach (DataRow sourceLinkGroupRow in linkGroups)
       {
-        if (sourceLinkGroupRow.RowState == DataRowState.Deleted)
-        {
-          continue;
-        }
-
         // Each source group becomes a new group row on the destination table and key, keeping the
         // source description.
         LinkGroupModel destinationLinkGroup =

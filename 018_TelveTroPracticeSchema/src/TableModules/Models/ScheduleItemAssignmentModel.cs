@@ -116,11 +116,11 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
             dataRow.EndEdit();
             // Load the cache from the table before the new row joins it, so it holds the existing
             // entries and the new one is not listed twice.
-            _scheduleEntries = ScheduleEntries;
+            var scheduleEntries = ScheduleEntries;
             scheduleEntryTable.Rows.Add(dataRow);
 
             // Appends to the cache, which was loaded from the table above.
-            _scheduleEntries.Add(model);
+            scheduleEntries.Add(model);
             return model;
         }
 

@@ -58,7 +58,7 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
         Expression staffTargetHoursRestriction = dateRange == null ? null : new Expression(Fields.TargetDate >= dateRange.Value.LowerInclusive & Fields.TargetDate < dateRange.Value.UpperExclusive);
         query = Entities.Staff.DropAllBut(Fields.SupervisorStaffKey, Fields.StaffId, Fields.StaffKey, Fields.StaffLevelKey, Fields.Description)
                              .LeftJoin(Entities.StaffTargetHours.Restrict(staffTargetHoursRestriction).DropAllBut(Fields.StaffKey, Fields.TargetHours).SummarizeBy(new[]{Fields.StaffKey}, totalTargetHours.DefinedAs(Expression.Sum(Fields.TargetHours))), Fields.StaffKey)
-                             .Redefine(totalTargetHours, Expression.IfThenElse(totalTargetHours.IsNull(), decimal.Zero, totalTargetHours))
+                             .Redefine(totalTargetHours, Expression.Coalesce(totalTargetHours, decimal.Zero))
                              .LeftJoin(Entities.StaffLevel.DropAllBut(Fields.StaffLevelKey, Fields.StaffLevelId, Fields.Description).Rename(Fields.Description, new FieldReference("staff_level_description")), Fields.StaffLevelKey)
                              .LeftJoin(Entities.Staff.DropAllBut(Fields.StaffKey, Fields.StaffId, Fields.Description).Rename(Fields.StaffKey, Fields.SupervisorStaffKey, Fields.StaffId, new FieldReference("supervisor_staff_id"), Fields.Description, new FieldReference("supervisor_description")), Fields.SupervisorStaffKey)
                              .Restrict(staffRestriction);

@@ -1750,12 +1750,12 @@ namespace TelveTro.Practice.Billing.DetailBilling.Compose
                 }
                 else if (mousePt.X < margin.Width)
                 {
-                    int factor = (int)System.Math.Ceiling(margin.Height / (float)mousePt.X);
+                    int factor = (int)System.Math.Ceiling(margin.Width / (float)mousePt.X);
                     dspSizeOveraddScroll.Width = factor * HorizontalScroll.SmallChange;
                 }
                 else if (mousePt.X > ClientRectangle.Right - margin.Width)
                 {
-                    int factor = (int)System.Math.Ceiling(margin.Height / (float)(ClientRectangle.Right - mousePt.X));
+                    int factor = (int)System.Math.Ceiling(margin.Width / (float)(ClientRectangle.Right - mousePt.X));
                     dspSizeOveraddScroll.Width = -1 * factor * HorizontalScroll.SmallChange;
                 }
 

@@ -77,10 +77,10 @@ namespace TelveTro.Practice.Billing.QuickBill.Models
 
                set
                {
-                    // The date reset, the IsLoaded flags and the invoice list change together
-                    // under the lock, so the loader never sees a half-reset state.
                     CancelLoad();
 
+                    // The date reset, the IsLoaded flags and the invoice list change together
+                    // under the lock, so the loader never sees a half-reset state.
                     lock (StateLock)
                     {
                          ResetInvoiceDate();

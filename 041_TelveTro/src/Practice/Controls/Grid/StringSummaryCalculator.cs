@@ -63,9 +63,9 @@ namespace TelveTro.Practice.Controls.Grid
                 return;
 
             // The cell's displayed text is parsed, not its value, so any formatting in that text,
-            // apart from a percent sign, must be readable as currency in the current culture.
-            var stringValue = row.Cells[summarySettings.SourceColumn].Text
-                .Replace(NumberFormatInfo.GetInstance(Formatter.CurrentCulture).PercentSymbol, string.Empty).Trim();
+            // apart from a percent or per mille sign, must be readable as currency in the current culture.
+            var stringValue = Formatter.RemovePercentPerMilleSymbolAndGetMultiplier(
+                Formatter.CurrentCulture.NumberFormat, row.Cells[summarySettings.SourceColumn].Text).Item1.Trim();
 
             decimal tempDecimal;
             // Text that cannot be parsed, such as an empty cell, is skipped silently and adds
