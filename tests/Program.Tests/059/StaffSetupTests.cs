@@ -144,16 +144,8 @@ namespace Program.Tests.P059
             var memory = MemoryDataService.Install();
             var table = ScheduleItemAssignmentEntity.Instance.FillSchema(memory.Tables, false);
             foreach (var (key, item) in new[] { (1, 10), (2, 20) })
-            {
-                var row = table.NewRow();
-                foreach (DataColumn c in table.Columns)
-                    if (!c.AllowDBNull)
-                        row[c] = c.DataType == typeof(string) ? (object)string.Empty : Activator.CreateInstance(c.DataType);
-                row[ScheduleItemAssignmentEntity.ScheduleItemAssignmentKey] = key;
-                row[ScheduleItemAssignmentEntity.ScheduleItemKey] = item;
-                row[ScheduleItemAssignmentEntity.StaffKey] = 5;
-                table.Rows.Add(row);
-            }
+                ClientSetupTests.Row(table, (ScheduleItemAssignmentEntity.ScheduleItemAssignmentKey, key),
+                    (ScheduleItemAssignmentEntity.ScheduleItemKey, item), (ScheduleItemAssignmentEntity.StaffKey, 5));
             table.AcceptChanges();
 
             Assert.Null(new AssignmentsData(memory.Service).Reassign(10, 5));

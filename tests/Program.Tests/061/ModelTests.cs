@@ -148,6 +148,7 @@ namespace Program.Tests.P061
             collection.Add(added);
 
             Assert.Equal(new[] { "Acme", "Beta" }, collection.Select(m => m.Name).ToArray());
+            // Enumerated again: the shared wrapper must not take over the added model's row.
             Assert.Equal(new[] { "Acme", "Beta" }, collection.Select(m => m.Name).ToArray());
             Assert.Null(added.DataSourceRow);
             Assert.True(collection.Contains(collection[0]));
