@@ -17,8 +17,8 @@ namespace TelveTro.PracticeSchema
 		// The column descriptors for this class
 		public static readonly DataColumnDescriptor LostReasonKey = new DataColumnDescriptor("lost_reason_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.None);
 		/// <summary>
-		/// The update staff, update date and row version columns are flagged PrimaryKey, while
-		/// lost_reason_KEY, named by PrimaryKeyName, carries no option flag.
+		/// The update staff, update date and row version columns are set by the server and allow
+		/// DBNull; the key is lost_reason_KEY, named by PrimaryKeyName.
 		/// </summary>
 		public static readonly DataColumnDescriptor UpdateStaffKey = new DataColumnDescriptor("update__staff_KEY", SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);
 		public static readonly DataColumnDescriptor UpdateDateUtc = new DataColumnDescriptor("update_date_utc", SqlDbType.DateTime, 23, 3, null, System.DBNull.Value, DataColumnDescriptorOptions.AllowDBNull);

@@ -162,8 +162,7 @@ namespace TelveTro.PracticeSchema
 		/// <value>Primary key column name.</value>
 		public override string PrimaryKeyName
 		{
-			// The key returned here is outlook_contact_synchronization_folder_KEY. The column
-			// flagged PrimaryKey in the descriptors is entry_id_checksum.
+			// The key returned here is outlook_contact_synchronization_folder_KEY.
 			get { return ((String)OutlookContactSynchronizationFolderKey); }
 		}
 		
@@ -233,8 +232,8 @@ namespace TelveTro.PracticeSchema
 		/// </summary>
 		public static readonly DataColumnDescriptor FilterKey = new DataColumnDescriptor("filter_KEY", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.Nullable);
 		/// <summary>
-		/// This column carries the PrimaryKey option even though PrimaryKeyName returns the folder
-		/// key column.
+		/// A checksum the server derives from entry_id, so it is not persisted; the key is the
+		/// folder key column that PrimaryKeyName returns.
 		/// </summary>
 		public static readonly DataColumnDescriptor EntryIdChecksum = new DataColumnDescriptor("entry_id_checksum", System.Data.SqlDbType.Int, 10, 0, null, System.DBNull.Value, DataColumnDescriptorOptions.NotPersisted);
 	}

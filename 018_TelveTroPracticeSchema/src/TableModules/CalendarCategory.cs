@@ -27,7 +27,7 @@ namespace TelveTro.PracticeSchema.TableModules
         if (_DescriptionColumnDescriptor == null)
         {
           _DescriptionColumnDescriptor = new
-            StringColumnDescriptor(TaxingAuthorityEntity.Description,
+            StringColumnDescriptor(CalendarCategoryEntity.Description,
                                    true,
                                    true,
                                    1,

@@ -810,16 +810,16 @@ namespace TelveTro.PracticeSchema.TableModules
 		}
 
 		/// <summary>
-		/// Excludes contacts that have an association with staffOffice or with a null office; it
-		/// keeps only contacts with no such link. expressionBuilder, when given, wraps the result,
-		/// for example to attach it to an outer query.
+		/// Keeps contacts that have an association with staffOffice or with a null office.
+		/// expressionBuilder, when given, wraps the result, for example to attach it to an outer
+		/// query.
 		/// </summary>
 		[CanBeNull]
 		public static Expression OfficeSecurityRestriction(int staffOffice, Expression contactKeyFieldReference,
 			Func<Expression, Expression> expressionBuilder)
 		{
 			var OfficeKeyFieldReference = new FieldReference("BCE29D3105144093A65C22AAC4D53E3E");
-			Expression ContactExpression = Expression.NotExists(
+			Expression ContactExpression = Expression.Exists(
 				new TableReference("Contact_Office_Association_View")
 				.Restrict(
 					Fields.OfficeKey.IsNull() |
