@@ -85,7 +85,8 @@ namespace TelveTro.Practice.Presentation.Main.Import
                         MainStrings.ConversionDataImportFacade_StaffSetToInactive, GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Staff).Singular);
                 }
 
-                if (cage.Row.IsNull("staff_KEY"))
+                bool newStaff = cage.Row.IsNull("staff_KEY");
+                if (newStaff)
                 {
                     cage.Row["staff_KEY"] = _dataService.AllocateUniqueIdentifier(StaffEntity.Instance);
                 }
@@ -116,8 +117,11 @@ namespace TelveTro.Practice.Presentation.Main.Import
                 cage.Update();
                 globalRow.RowError += statusMessage;
 
-                // set default password to a blank string
-                _securityService.ChangePassword(_dataService.Authorization.AuthorizationString, staffId, string.Empty, true);
+                // a new staff member gets a blank password, to be changed at the first login
+                if (newStaff)
+                {
+                    _securityService.ChangePassword(_dataService.Authorization.AuthorizationString, staffId, string.Empty, true);
+                }
             }
             catch (Exception ex)
             {
