@@ -166,8 +166,8 @@ namespace CyvaVio.Authenticator.Desktop
                 if (status == DialogStatus.OfflineLogin)
                 {
                     // ensure that we show the entire text for offline login
-                    messageLabel.Height = 100;
                     messageLabel.AutoSize = false;
+                    messageLabel.Height = 100;
 
                     // remove the default link because of the display name
                     messageLabel.LinkArea = new LinkArea(0, 0);

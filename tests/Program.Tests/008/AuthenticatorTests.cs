@@ -164,6 +164,30 @@ namespace Program.Tests.P008
             }
         }
 
+        private sealed class OfflineAccepted : CyvaVio.Authenticator.Desktop.Interfaces.IOfflineModeScreensManager
+        {
+            public System.Drawing.Point ScreenPosition { get; set; }
+            public bool RunOfflineModeScreen() => true;
+        }
+
+        [Fact]
+        public void OfflineLoginMessageGetsItsFixedHundredPixelHeight()
+        {
+            var bundle = new ConfigurationBundle { Url = "http://127.0.0.1:1/", IsUniqueTokenSet = true };
+            var factory = new SecurityServicesUriFactory(bundle);
+            using (var dialog = new LoginDialog(LaunchReason.NonExistent, bundle, new SecurityServicesClient(factory), factory, new OfflineAccepted()))
+            {
+                // shown, so the label counts as visible; Mono has no user32 for the message hook the Shown handler sets
+                try { dialog.Show(); } catch (EntryPointNotFoundException) { }
+                // the offline link, once its screen is accepted, changes the status to offline login
+                typeof(LoginDialog).GetMethod("ChangeStatus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(dialog, new object[] { DialogStatus.OfflineLogin });
+
+                Assert.NotEmpty(dialog.MessageLinkLabel.Text);
+                Assert.Equal(100, dialog.MessageLinkLabel.Height);
+            }
+        }
+
         [Fact]
         public void TotpScreenAcceptsTheCodeOfThePairedSecretOnly()
         {
