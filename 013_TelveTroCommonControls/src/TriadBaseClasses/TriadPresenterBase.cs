@@ -35,9 +35,9 @@ namespace TelveTro.Common.Controls.TriadBaseClasses
                 var temp = CabEditStateChange;
                 if (temp != null)
                 {
-                    // Asks subscribers to save before the dialog opens. A missing or non-Boolean
-                    // perpetual edit mode entry counts as false.
-                    temp(this, new EditStateChangeEventArgs((workItem.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.DisableFields, false));
+                    // Asks subscribers to save before the dialog opens. A null work item, or a
+                    // missing or non-Boolean perpetual edit mode entry, counts as false.
+                    temp(this, new EditStateChangeEventArgs((workItem?.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.DisableFields, false));
                 }
 
                 // Ends the current edit only after the save request has gone out.
@@ -53,7 +53,7 @@ namespace TelveTro.Common.Controls.TriadBaseClasses
                 {
                     // This runs even if showing the dialog throws, so subscribers always get Edit
                     // back after the Save.
-                    temp(this, new EditStateChangeEventArgs((workItem.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.EnableFields, false));
+                    temp(this, new EditStateChangeEventArgs((workItem?.State["topic://SearchResultsControl/perpetualeditmode"] as Boolean?).GetValueOrDefault(), EditStateChangeOptions.EnableFields, false));
                 }
             }
         }
