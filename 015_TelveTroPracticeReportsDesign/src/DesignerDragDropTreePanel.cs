@@ -149,11 +149,11 @@ namespace TelveTro.Practice.Reports.Design
 				string numberFormat     = DecimalStringVariable.GetNumberFormat("-12345.6789", "Number." + DecimalPrecision + ",-");
 				string currencyFormat   = DecimalStringVariable.GetNumberFormat("-12345.6789", "Currency." + DecimalPrecision + ",-");
 				string percentageFormat = DecimalStringVariable.GetNumberFormat("-12345.6789", "Percentage." + DecimalPrecision + ",-");
-				AddDateFormulaNode(numbersRootNode, VariableCaptions.DecimalFunction_NumberFormat,
+				AddStringFormulaNode(numbersRootNode, VariableCaptions.DecimalFunction_NumberFormat,
 					"Number Format", numberFormat);
-				AddDateFormulaNode(numbersRootNode, VariableCaptions.DecimalFunction_NumberFormat_Currency,
+				AddStringFormulaNode(numbersRootNode, VariableCaptions.DecimalFunction_NumberFormat_Currency,
 					"Currency Format", currencyFormat);
-				AddDateFormulaNode(numbersRootNode, VariableCaptions.DecimalFunction_NumberFormat_Percentage,
+				AddStringFormulaNode(numbersRootNode, VariableCaptions.DecimalFunction_NumberFormat_Percentage,
 					"Percentage Format", percentageFormat);
 			}
 
