@@ -212,9 +212,11 @@ namespace TelveTro.Practice.Core.Facade
       AddToResults(ref sheetEntryTotal, _sheetEntryAgingsTable, olderEntriesQuery, sheetEntryResultsRow, columnName);
       AddToResults(ref ledgerEntryTotal, _ledgerEntryAgingsTable, olderEntriesQuery, ledgerEntryResultsRow, columnName);
 
-      // Fill sums
+      // Fill sums and labels
       ledgerEntryResultsRow["Totals"] = ledgerEntryTotal;
       sheetEntryResultsRow["Totals"] = sheetEntryTotal;
+      ledgerEntryResultsRow[AgingsPortletFacadeStringConstants.LabelColumnName] = AgingsPortletFacadeStringConstants.ArLabel;
+      sheetEntryResultsRow[AgingsPortletFacadeStringConstants.LabelColumnName] = AgingsPortletFacadeStringConstants.WipLabel;
 
       // add the rows
       ResultsTable.Rows.Add(ledgerEntryResultsRow);

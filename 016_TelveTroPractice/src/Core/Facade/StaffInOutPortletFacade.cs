@@ -75,6 +75,10 @@ namespace TelveTro.Practice.Core.Facade
 
             var staffLocatorTable = newDataSet.Tables["Staff_Locator"];
 
+            // Only Staff_Locator is cleared, so the status rows merged in during Initialize are
+            // kept.
+            _resultTable.Clear();
+
             // When the member has no locator row yet, one is created and saved right away. This
             // needs Initialize to have been called first, so that DataService is set.
             if (staffLocatorTable.Rows.Count == 0)
@@ -84,9 +88,6 @@ namespace TelveTro.Practice.Core.Facade
                 Update();
             }
 
-            // Only Staff_Locator is cleared, so the status rows merged in during Initialize are
-            // kept.
-            _resultTable.Clear();
             Merge(newDataSet);
         }
     }

@@ -122,18 +122,18 @@ namespace TelveTro.Practice.Core.Facade
 						break;
 					}
 				}
-			}
 
-			// The busy message is returned instead of a submittal when five monitors remain after
-			// the prune.
-			if (_monitors.Count == 5)
-			{
-				return StringFormatter.Format(FacadeStrings.ElectronicPaymentService_BusyMessage,
-					new[] { BrandManager.GetString("CS_Payment", Formatter.CurrentUICulture) });
-			}
+				// The busy message is returned instead of a submittal when five monitors remain after
+				// the prune.
+				if (_monitors.Count == 5)
+				{
+					return StringFormatter.Format(FacadeStrings.ElectronicPaymentService_BusyMessage,
+						new[] { BrandManager.GetString("CS_Payment", Formatter.CurrentUICulture) });
+				}
 
-			monitor = new LedgerEntrySubmittalMonitor(caller);
-			_monitors.Add(monitor);
+				monitor = new LedgerEntrySubmittalMonitor(caller);
+				_monitors.Add(monitor);
+			}
 			return monitor.Submit(ledgerEntryKey, label, amount, clientGuid, clientId, galsaVelscription);
 		}
 
