@@ -167,27 +167,34 @@ namespace TelveTro.Common
                 TraceMsg("Begin background task post-processing");
                 _currentTask = null;
             }
-            // The next task is started before this completion runs and before any stored error is
-            // rethrown, so an exception does not stop the queue.
-            ProcessQueuedTasks();
+            // The next task is started only after this completion runs, so the completions of
+            // cancelled tasks queued behind it come after it; it is started in finally, so an
+            // exception does not stop the queue.
             var task = (Task)arg;
-            if (task.Error != null)
+            try
             {
-                ReflectionTools.PreserveStackTrace(task.Error);
-                // Rethrown on the context thread. The completion action is then skipped and the
-                // count is not decremented, so RunIfQueueEmptyOrEnqueueTask from then on always
-                // enqueues.
-                throw task.Error;
-            }
-            task.ForegroundCompletionAction(task.Cancelled);
-            TraceMsg("End background task post-processing");
-            lock (_sync)
-            {
-                checked
+                if (task.Error != null)
                 {
-                    --_pendingCompletionCount;
+                    ReflectionTools.PreserveStackTrace(task.Error);
+                    // Rethrown on the context thread. The completion action is then skipped and the
+                    // count is not decremented, so RunIfQueueEmptyOrEnqueueTask from then on always
+                    // enqueues.
+                    throw task.Error;
                 }
-                Monitor.PulseAll(_sync);
+                task.ForegroundCompletionAction(task.Cancelled);
+                TraceMsg("End background task post-processing");
+                lock (_sync)
+                {
+                    checked
+                    {
+                        --_pendingCompletionCount;
+                    }
+                    Monitor.PulseAll(_sync);
+                }
+            }
+            finally
+            {
+                ProcessQueuedTasks();
             }
         }
 

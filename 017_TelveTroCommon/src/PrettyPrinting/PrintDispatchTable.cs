@@ -60,12 +60,12 @@ namespace TelveTro.Common.PrettyPrinting
         }
 
         /// <summary>
-        /// The copy duplicates the dictionaries but shares each priority list, so AddPrettyWriter
-        /// on an existing type in the copy also changes the source.
+        /// The copy duplicates the dictionaries and each priority list, so writers added to the
+        /// copy leave the source unchanged.
         /// </summary>
         private PrintDispatchTable(PrintDispatchTable source)
         {
-            _prettyPrintMethods = new Dictionary<Type, List<PrettyPrintMethod>>(source._prettyPrintMethods);
+            _prettyPrintMethods = source._prettyPrintMethods.ToDictionary(pair => pair.Key, pair => new List<PrettyPrintMethod>(pair.Value));
             _printMethods = new Dictionary<Type, Action<object, PrettyTextWriter>>(source._printMethods);
             _callFormPrettyPrintMethods = new Dictionary<Symbol, Action<object, PrettyTextWriter>>(source._callFormPrettyPrintMethods);
         }
