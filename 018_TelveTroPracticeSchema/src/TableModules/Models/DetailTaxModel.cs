@@ -40,9 +40,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models
         {
             get
             {
-                // The key comes from the joined tax row, not from the collection row the base
-                // class reads.
-                return (int)this.BillingDecisionJoinedToSheetEntryRow[BillingDecisionTaxingAuthorityEntity.SheetEntryKey];
+                // The key is the taxing authority of the joined tax row, so each tax line of a
+                // sheet entry has its own key; the sheet entry key the base class reads is shared.
+                return (int)this.BillingDecisionJoinedToSheetEntryRow[BillingDecisionTaxingAuthorityEntity.TaxingAuthorityKey];
             }
         }
 

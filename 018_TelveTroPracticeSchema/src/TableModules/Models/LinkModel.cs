@@ -250,9 +250,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 			{
 				switch( LinkType )
 				{
-					// Url targets are checked as files and Path targets as directories; every
-					// other link type counts as accessible.
-					case LinkType.Uri:
+					// File targets are checked as files and folder targets as directories; every
+					// other link type, a web address included, counts as accessible.
+					case LinkType.FileSystemFile:
 						return File.Exists( Target );
 					case LinkType.FileSystemFolder:
 						return Directory.Exists( Target );

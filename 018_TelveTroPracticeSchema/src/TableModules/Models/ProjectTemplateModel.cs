@@ -80,9 +80,9 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
             }
         }
 
-        public DateTime TargetCompleteMonth {
+        public int TargetCompleteMonth {
             get {
-                return GetValue_DateTime(PracticeSchema.ProjectTemplateEntity.TargetCompleteMonth);
+                return GetValue_Int(PracticeSchema.ProjectTemplateEntity.TargetCompleteMonth);
             }
         }
 

@@ -85,12 +85,12 @@ namespace TelveTro.PracticeSchema.TableModules.Models {
             }
         }
 
-        public DateTime TargetCompleteMonth {
+        public int TargetCompleteMonth {
             get {
-                return GetValue_DateTime("target_complete_month");
+                return GetValue_Int("target_complete_month");
             }
             set {
-                SetValue_DateTime("target_complete_month", value);
+                SetValue_Int("target_complete_month", value);
             }
         }
 
