@@ -546,8 +546,8 @@ namespace TelveTro.Practice.AppCommon
                 return false;
             }
 
-            // Added rows have no Original version, so they are compared to the Default version
-            // instead; an added row with every column at its default counts as clean.
+            // Added rows have no Original version, so they are compared to the columns' default
+            // values instead; an added row with every column at its default counts as clean.
             if (!row.HasVersion(DataRowVersion.Original))
             {
                 foreach (DataColumn column in table.Columns)
@@ -556,7 +556,7 @@ namespace TelveTro.Practice.AppCommon
                     // changes on every save does not mark the row dirty.
                     if (!column.ColumnName.Contains("Version"))
                     {
-                        if (!row.HasVersion(DataRowVersion.Default) || !row[column, version].Equals(row[column, DataRowVersion.Default]))
+                        if (!row.HasVersion(DataRowVersion.Default) || !row[column, version].Equals(column.DefaultValue))
                         {
                             return true;
                         }
@@ -571,9 +571,9 @@ namespace TelveTro.Practice.AppCommon
                 {
                     if (!row[column, version].Equals(row[column, DataRowVersion.Original]))
                     {
-                        // A change from DBNull to the current default value does not count as a
+                        // A change from DBNull to the column's default value does not count as a
                         // change.
-                        if (!(row[column, DataRowVersion.Original] == DBNull.Value && row.HasVersion(DataRowVersion.Default) && row[column, version].Equals(row[column, DataRowVersion.Default])))
+                        if (!(row[column, DataRowVersion.Original] == DBNull.Value && row.HasVersion(DataRowVersion.Default) && row[column, version].Equals(column.DefaultValue)))
                         {
                             return true;
                         }

@@ -38,5 +38,33 @@ namespace Program.Tests.P021
             presenter.ResetUseUberDataSetForIsDirty();
             Assert.True(presenter.IsDirty);
         }
+
+        [Fact]
+        public void AnAddedRowIsDirtyOnceItHoldsMoreThanTheColumnDefaults()
+        {
+            var ds = Clients();
+            var presenter = new PresenterViewBase(null) { UberDataSet = ds, PrimaryTableName = "client", PrimaryKeyFieldName = "client_KEY" };
+            var table = ds.Tables["client"];
+            var row = table.NewRow();
+            table.Rows.Add(row);
+            Assert.False(presenter.IsDirty);
+            row.BeginEdit();
+            row["name"] = "Beta";
+            Assert.True(presenter.IsDirty);
+            row.EndEdit();
+            Assert.True(presenter.IsDirty);
+        }
+
+        [Fact]
+        public void FillingABlankFieldMakesThePresenterDirty()
+        {
+            var ds = Clients();
+            ds.Tables["client"].Rows.Add(2, null);
+            ds.AcceptChanges();
+            var presenter = new PresenterViewBase(null) { UberDataSet = ds };
+            Assert.False(presenter.IsDirty);
+            ds.Tables["client"].Rows[1]["name"] = "Beta";
+            Assert.True(presenter.IsDirty);
+        }
     }
 }
