@@ -341,14 +341,14 @@ namespace TelveTro.Practice.Presentation.Main
 			{
 				PortalUserEntity.Instance.FillSchema(data, false);
 				var portalUsersTable = data.Tables["Portal_User"];
-				// Only active portal users (no EndDate) are loaded: client users by key matching
-				// NetstaffId, staff users by login. An ended portal user therefore produces the
+				// Only active portal users (no EndDate) are loaded: staff users by key matching
+				// NetstaffId, client users by login. An ended portal user therefore produces the
 				// "could not be found" error.
 				var portalUserExpression =
 					Entities.PortalUser.Restrict(
-						((Fields.PortalUserTypeKey == PortalUserType.NetClient
+						((Fields.PortalUserTypeKey == PortalUserType.NetStaff
 							& Fields.PortalUserKey.In(legacyContactPortalMapping.DropAllBut(Fields.NetstaffId)))
-							| (Fields.PortalUserTypeKey == PortalUserType.NetStaff
+							| (Fields.PortalUserTypeKey == PortalUserType.NetClient
 							& Fields.Login.In(legacyContactPortalMapping.DropAllBut(Fields.Login))))
 						& Fields.EndDate.IsNull())
 						.DropAllBut(FieldReference.FromDataTable(portalUsersTable));
