@@ -188,29 +188,28 @@ namespace TelveTro.Common.Dashboard
 
             if (portlet != null)
             {
-                // A row with a null InfoletState still creates and returns a portlet. That portlet
-                // gets no Dashboard, Pane or caption, and it is not added to Portlets.
+                portlet.Dashboard = Dashboard;
+                portlet.Pane = parentPane;
+                parentPane.Text = TelveTro.Common.Dashboard.Portlets.Instance.GetCaptionText(DashboardContext, portlet);
+                portlet.CaptionTextRoot = TelveTro.Common.Dashboard.Portlets.Instance.GetCaptionText(DashboardContext, portlet);
+                portlet.Size = parentPane.Size;
+                // A non-empty PortletName was set by CreateMultiplePortlets for a custom
+                // portlet, and it replaces the caption looked up by class name.
+                if (PortletName != string.Empty)
+                {
+                    parentPane.Text = PortletName;
+                }
+                Portlets.Add(portlet);
+
+                // State is set only after the portlet is in Portlets and has its pane. The
+                // portlet may rely on both when it applies its state. A row with a null
+                // InfoletState has no state to apply.
                 if (row["InfoletState"] != DBNull.Value)
                 {
-                    portlet.Dashboard = Dashboard;
-                    portlet.Pane = parentPane;
-                    parentPane.Text = TelveTro.Common.Dashboard.Portlets.Instance.GetCaptionText(DashboardContext, portlet);
-                    portlet.CaptionTextRoot = TelveTro.Common.Dashboard.Portlets.Instance.GetCaptionText(DashboardContext, portlet);
-                    portlet.Size = parentPane.Size;
-                    // A non-empty PortletName was set by CreateMultiplePortlets for a custom
-                    // portlet, and it replaces the caption looked up by class name.
-                    if (PortletName != string.Empty)
-                    {
-                        parentPane.Text = PortletName;
-                    }
-                    Portlets.Add(portlet);
-
-                    // State is set only after the portlet is in Portlets and has its pane. The
-                    // portlet may rely on both when it applies its state.
                     portlet.State = (string)row["InfoletState"];
-                    PortletName = string.Empty;
-                    OnAddedPortlet(new PortletSelectionChangeEventArgs(portlet));
                 }
+                PortletName = string.Empty;
+                OnAddedPortlet(new PortletSelectionChangeEventArgs(portlet));
             }
             else
             {

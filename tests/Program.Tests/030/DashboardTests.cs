@@ -94,6 +94,26 @@ namespace Program.Tests.P030
         }
 
         [Fact]
+        public void ASavedPortletWithNoStateIsLaidOutAndCanBeClosed()
+        {
+            Portlets.Instance.AddPortlet(typeof(ClockPortlet));
+            var layout = SavedLayout();
+            layout.Tables["DashboardElement"].Rows[2]["InfoletState"] = DBNull.Value;
+            using (var screen = new DashboardScreenBase())
+            {
+                var dashboard = screen.DashboardControl;
+                dashboard.Dashboard = screen;
+                dashboard.DashboardContext = "Home";
+                Assert.True(dashboard.Deserialize(layout));
+                var portlet = Assert.IsType<ClockPortlet>(Assert.Single(dashboard.Portlets.Cast<IPortlet>()));
+                Assert.Equal("Clock", portlet.Pane.Text);
+
+                dashboard.RemovePortlet(portlet);
+                Assert.Empty(dashboard.Portlets);
+            }
+        }
+
+        [Fact]
         public void OnlyClassesWithOnePortletAttributeAreOffered()
         {
             Portlets.Instance.AddPortlet(typeof(ClockPortlet));
