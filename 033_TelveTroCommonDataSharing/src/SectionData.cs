@@ -385,9 +385,8 @@ namespace TelveTro.Common.Datasharing
 				val = var.ToString();
 			}
 
-			// Throws when the field has no text entry yet, because this branch is reached only
-			// when the field is neither a date nor custom data.
-			if (_data[field] != val)
+			// A field with no text entry yet is stored as a text field and counts as a change.
+			if (!_data.ContainsKey(field) || _data[field] != val)
 			{
 				DataHasChanged = true;
 			}
