@@ -21,6 +21,8 @@ namespace Program.Tests.P037
     {
         public readonly DataSet Tables = new DataSet { Locale = CultureInfo.InvariantCulture };
         public readonly List<DataSet> Updates = new List<DataSet>();
+        /// <summary>What QueryRow answers for the query it is given; with none set it answers no row.</summary>
+        public Func<Expression, DataRow> QueryRow;
         private readonly AuthorizationToken _token;
         private int _nextKey = 1000;
         private readonly ServiceLocator _services = new ServiceLocator();
@@ -143,6 +145,7 @@ namespace Program.Tests.P037
                 case "GetByKey": result = Select(call); break;
                 case "CreateDataAdapter": result = new Adapter(this, (string)call.Args[1]).GetTransparentProxy(); break;
                 case "AllocateUniqueIdentifier": result = _nextKey++; break;
+                case "QueryRow": result = QueryRow?.Invoke((Expression)call.Args[0]); break;
                 case "TryGetEntity":   // the table's entity, as SQL Server's data service names it (a facade adds its relations)
                     EntityFactory.Instance.TryCreateBusinessEntity((string)call.Args[0], out var entity);
                     return new ReturnMessage(entity != null, new object[] { call.Args[0], entity }, 2, call.LogicalCallContext, call);

@@ -29,9 +29,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
         /// </summary>
         /// <param name="disposing">true to release both managed and unmanaged resources; false to release only unmanaged resources.</param>
         protected override void Dispose(bool disposing) {
-            // The base work item is disposed before the handlers are detached, so the detail
-            // workspace must still resolve by name at this point.
-            base.Dispose(disposing);
+            // The handlers are detached before the base work item is disposed, while the detail
+            // workspace still resolves by name.
 
             // FirmSettingsChanged is reached through the type, not an instance. Without this
             // unsubscribe the event keeps a reference to this work item and keeps calling
@@ -45,6 +44,8 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
             if (_timeEntryEntryTabView != null) {
                 _timeEntryEntryTabView.Workspace.Selected -= Workspace_Selected;
             }
+
+            base.Dispose(disposing);
         }
 
         /// <summary>

@@ -611,10 +611,10 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 			DataRow r = dataService.QueryRow(minMaxCommand);
 
 
-			if (r != null)
+			if (r != null && !r.IsNull(sheetMinDateFr.Name))
 			{
-				// Min and Max come from one summarized row. They are read as DateTime, which
-				// assumes the query returns a row only when entries exist.
+				// Min and Max come from one summarized row. The query returns that row even when
+				// no entry matches, with both null, so they are read only when Min holds a date.
 				minimumSheetDate = (DateTime)r[sheetMinDateFr.Name];
 				maximumSheetDate = (DateTime)r[sheetMaxDateFr.Name];
 			}
