@@ -33,10 +33,10 @@ namespace TelveTro.Practice.Controls.Grid
                 var cell = conversionArgs.Context as UltraGridCell;
                 if (cell != null)
                 {
-                    // The enum check lets values of the enum's underlying numeric type through.
-                    // The cast below then relies on unboxing a boxed enum value, so a null or a
-                    // value of another type throws.
-                    if (conversionArgs.Value is TTypeToTranslate || typeof(TTypeToTranslate).IsEnum)
+                    // The enum check lets values of the enum's underlying numeric type through,
+                    // but not a null or DBNull (an empty cell). The cast below then relies on
+                    // unboxing a boxed enum value, so a value of another type throws.
+                    if (conversionArgs.Value is TTypeToTranslate || (typeof(TTypeToTranslate).IsEnum && conversionArgs.Value != null && conversionArgs.Value != DBNull.Value))
                     {
                         var value = (TTypeToTranslate)conversionArgs.Value;
                         // Handled is set only once the cast has succeeded. A value that is not a
