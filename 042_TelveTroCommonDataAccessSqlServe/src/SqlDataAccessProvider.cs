@@ -30,7 +30,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
         /// ClearCache. A database whose snapshot setting changes keeps its first answer for the
         /// life of the process.
         /// </summary>
-        private static readonly IDictionary<string, bool> _snapshotIsolationSupport = new Dictionary<string, bool>();
+        private static readonly IDictionary<string, bool> _snapshotIsolationSupport = new ConcurrentDictionary<string, bool>();
 
         #endregion
 
@@ -77,7 +77,7 @@ namespace TelveTro.Common.DataAccess.SqlServer
                 var minimumProductVersion = new Version(9, 0, 4035); // SQL Server 2005 SP 2.
 
                 bool snapshotSupported;
-                // The cache is a plain Dictionary read and written without a lock, so concurrent
+                // The cache is a ConcurrentDictionary read and written without a lock, so concurrent
                 // first calls may each query the server.
                 if (_snapshotIsolationSupport.TryGetValue(ConnectionString, out snapshotSupported))
                     return snapshotSupported;
