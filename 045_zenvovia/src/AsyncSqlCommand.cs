@@ -121,7 +121,9 @@ namespace zenvovia
 			SqlCommand restorePriority = null;
 			try
 			{
-				if (outsideTransaction)
+				// The restore runs while the returned reader is still open, which needs multiple
+				// active result sets on the connection; without them the priority is left as it is.
+				if (outsideTransaction && new SqlConnectionStringBuilder(m_sqlcmd.Connection.ConnectionString).MultipleActiveResultSets)
 					restorePriority = lowerDeadlockPriority(m_sqlcmd.Connection);
 
 				while (true)

@@ -1213,50 +1213,42 @@ namespace zenvovia
         /// </summary>
         private void logfile_add_insert_slice_core(uint slice_unique_id, Int64 slice_change_id, DateTime slice_when_changed, String filename, string[] field_descrs, object[] field_data, IStream in_slice_data)
         {
-            try
+            for (uint xxx = 0; xxx < NumWritePasses_; ++xxx)
             {
-                for (uint xxx = 0; xxx < NumWritePasses_; ++xxx)
+                try
                 {
-                    try
+                    using (TransactionScope scope = new System.Transactions.TransactionScope(TransactionScopeOption.Required, TransactionTimeSpan_))
                     {
-                        using (TransactionScope scope = new System.Transactions.TransactionScope(TransactionScopeOption.Required, TransactionTimeSpan_))
-                        {
-                            // create the slice row first, then write its data
-                            AsyncSqlCommand cmdItemDataGet = sqlproc("dp_Logfile_item_list_slices_batch_ins_upd");
-                            SqlParameter prm0 = add_in_param<Int64>(cmdItemDataGet, "@client_list_KEY", clientio.get_client_list_KEY(this.dbpath, m_clientID));
-                            add_in_param<uint>(cmdItemDataGet, "@item_list_id", m_itemID);
-                            add_in_param<uint>(cmdItemDataGet, "@slice_unique_id", slice_unique_id);
-                            add_in_param<Int64>(cmdItemDataGet, "@slice_change_id", slice_change_id);
-                            add_in_param<DateTime>(cmdItemDataGet, "@slice_when_changed", slice_when_changed);
-                            add_in_param<String>(cmdItemDataGet, "@filename", filename);
-                            add_in_param<String>(cmdItemDataGet, "@attributes", attributesAsXML(field_descrs, field_data));
-                            // Asks the procedure to reset the slice's stored attributes before
-                            // applying this call's set.
-                            add_in_param<sbyte>(cmdItemDataGet, "@reset_attributes", 1);
-                            SqlParameter prmGuid = add_out_param<Guid>(cmdItemDataGet, "@slice_data_KEY");
+                        // create the slice row first, then write its data
+                        AsyncSqlCommand cmdItemDataGet = sqlproc("dp_Logfile_item_list_slices_batch_ins_upd");
+                        SqlParameter prm0 = add_in_param<Int64>(cmdItemDataGet, "@client_list_KEY", clientio.get_client_list_KEY(this.dbpath, m_clientID));
+                        add_in_param<uint>(cmdItemDataGet, "@item_list_id", m_itemID);
+                        add_in_param<uint>(cmdItemDataGet, "@slice_unique_id", slice_unique_id);
+                        add_in_param<Int64>(cmdItemDataGet, "@slice_change_id", slice_change_id);
+                        add_in_param<DateTime>(cmdItemDataGet, "@slice_when_changed", slice_when_changed);
+                        add_in_param<String>(cmdItemDataGet, "@filename", filename);
+                        add_in_param<String>(cmdItemDataGet, "@attributes", attributesAsXML(field_descrs, field_data));
+                        // Asks the procedure to reset the slice's stored attributes before
+                        // applying this call's set.
+                        add_in_param<sbyte>(cmdItemDataGet, "@reset_attributes", 1);
+                        SqlParameter prmGuid = add_out_param<Guid>(cmdItemDataGet, "@slice_data_KEY");
 
-                            cmdItemDataGet.ExecuteNonQuery();
+                        cmdItemDataGet.ExecuteNonQuery();
 
-                            SqlParameter[] skp = new SqlParameter[2] { new SqlParameter(prm0.ParameterName, prm0.SqlDbType, prm0.Size), new SqlParameter(prmGuid.ParameterName, prmGuid.SqlDbType, prmGuid.Size) };
-                            skp[0].Value = prm0.Value;
-                            skp[1].Value = prmGuid.Value;
+                        SqlParameter[] skp = new SqlParameter[2] { new SqlParameter(prm0.ParameterName, prm0.SqlDbType, prm0.Size), new SqlParameter(prmGuid.ParameterName, prmGuid.SqlDbType, prmGuid.Size) };
+                        skp[0].Value = prm0.Value;
+                        skp[1].Value = prmGuid.Value;
 
-                            sbyte res = write_data_CORE_no_retry("dp_Logfile_item_list_slice_data_ins_upd", "dp_Logfile_item_list_slice_data_append", skp, in_slice_data);
-                            if (-1 == res) continue; // transaction retry clause
-                            scope.Complete();
-                            return;
-                        }
-                    }
-                    catch (SqlException e)
-                    {
-                        if (1205 != e.Number) throw e;
+                        sbyte res = write_data_CORE_no_retry("dp_Logfile_item_list_slice_data_ins_upd", "dp_Logfile_item_list_slice_data_append", skp, in_slice_data);
+                        if (-1 == res) continue; // transaction retry clause
+                        scope.Complete();
+                        return;
                     }
                 }
-            }
-            finally
-            {
-                // The public callers release this same stream again in their own finally blocks.
-                Marshal.ReleaseComObject(in_slice_data);
+                catch (SqlException e)
+                {
+                    if (1205 != e.Number) throw e;
+                }
             }
         }
 
