@@ -235,7 +235,6 @@ namespace TelveTro.Common.Reports.Formulas
 						var endPosition = Formula.FindCloseBracket(parsedText, FormulaEngine.ParseWithoutEscapeCharacters);
 						if (endPosition == -1)
 						{
-							searchStartCharacter = -1;
 							break;
 						}
 
@@ -311,8 +310,8 @@ namespace TelveTro.Common.Reports.Formulas
 					}
 					else
 					{
-						// Reached when no brackets exist, or when an open bracket has no closing
-						// one. The whole current text is then kept as one literal.
+						// Reached when no brackets exist, or when the first open bracket has no
+						// closing one. The whole current text is then kept as one literal.
 						var parsedText_string = parsedText;
 						if (parsedText_string.Length > 0)
 						{

@@ -61,6 +61,22 @@ namespace Program.Tests.P048
         }
 
         [Fact]
+        public void AnOpenBracketWithNoCloseAfterAFormulaIsTheOnlyTextLeftAfterIt()
+        {
+            using (var text = new TextWithFormulas("Total: [2 + 3] of [rest", new TestFormulaEngine()))
+            {
+                var pieces = text.TextAndFormulas;
+
+                Assert.Equal(3, pieces.Length);
+                Assert.Equal("Total: ", pieces[0]);
+                Assert.IsAssignableFrom<Formula>(pieces[1]);
+                Assert.Equal(" of [rest", pieces[2]);
+            }
+            using (var text = new TextWithFormulas("Total: [rest", new TestFormulaEngine()))
+                Assert.Equal(new object[] { "Total: [rest" }, text.TextAndFormulas);
+        }
+
+        [Fact]
         public void AnUnknownVariableOrAnUnclosedParenthesisGivesTheErrorValue()
         {
             Assert.IsAssignableFrom<FormulaErrorBase>(Evaluate("[NoSuchThing(1)]"));
