@@ -121,9 +121,7 @@ namespace zenvovia
 			SqlCommand restorePriority = null;
 			try
 			{
-				// The restore runs while the returned reader is still open, which needs multiple
-				// active result sets on the connection; without them the priority is left as it is.
-				if (outsideTransaction && new SqlConnectionStringBuilder(m_sqlcmd.Connection.ConnectionString).MultipleActiveResultSets)
+				if (outsideTransaction)
 					restorePriority = lowerDeadlockPriority(m_sqlcmd.Connection);
 
 				while (true)

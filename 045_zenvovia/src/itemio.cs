@@ -917,13 +917,13 @@ namespace zenvovia
                 {
                     throw new Exception(Resources.itemio_unable_to_create_istream);  // as opposed to CRT behavior: using out of band return, when it's trivial to do so.
                 }
-                // A zero size skips the copy and leaves the target storage untouched.
-                if (0 != read_data(strm_tmp))
+                // read_data releases the stream, which held the file exclusively, so the file can
+                // then be opened as storage. A zero size skips the copy and leaves the target
+                // storage untouched.
+                int size = read_data(strm_tmp);
+                strm_tmp = null;
+                if (0 != size)
                 {
-                    // The stream holds the file exclusively, so it has to be released before the
-                    // file can be opened as storage.
-                    Marshal.FinalReleaseComObject(strm_tmp);
-                    strm_tmp = null;
                     hr = Stg.StgOpenStorage(tmpFile, null, (uint)(Stgm.READ | Stgm.SHARE_EXCLUSIVE), IntPtr.Zero, 0, out stgTmp);
                     // 0x00030200 is STG_S_CONVERTED
                     if (0 != hr && 0x00030200 != Stg.StgCreateDocfile(tmpFile, (uint)(Stgm.READWRITE | Stgm.SHARE_EXCLUSIVE | Stgm.CONVERT), 0, out stgTmp))
@@ -985,6 +985,7 @@ namespace zenvovia
                     throw new Exception(Resources.itemio_unable_to_create_istream);  // as opposed to CRT behavior: using out of band return, when it's trivial to do so.
                 }
                 write_data(strTmp);
+                strTmp = null;  // write_data has released it
             }
             finally
             {
