@@ -16,8 +16,8 @@ namespace TelveTro.Common.Security.Secret
 
 			int j = 0;
 
-			// Use the login password hash from the database as part of the seed.
-			// Two characters make up one byte.
+			// The seed is the login time's ticks in decimal digits (the token's Timestamp).
+			// Two digits make up one byte, read from the end.
 
 			for (int i = seed.Length - 2; i >= 0; i -= 2)
 			{
