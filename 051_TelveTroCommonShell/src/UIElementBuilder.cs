@@ -524,10 +524,6 @@ namespace TelveTro.Common.Shell
 			//hide it until things have been loaded.
 			ultraToolbarsManagerWorkspace.Toolbars[MainToolBar.ToString()].Visible = false;
 			ultraToolbarsManagerWorkspace.NavigationToolbar.Tools.Clear();
-			// Dropping the cached groups makes the next access call AddNavigationBarGroups again,
-			// so NeedToMakeGroup flags from the previous build start cleared. Top-level menu and
-			// toolbar info are kept with their flags.
-			_navbarGroups = null;
 			// Toolbars are collected first and removed afterwards because the Toolbars collection
 			// is being enumerated.
 			List<UltraToolbar> tempList = new List<UltraToolbar>();

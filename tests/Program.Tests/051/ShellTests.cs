@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Infragistics.Practices.CompositeUI.WinForms;
 using Infragistics.Practices.CompositeUI.WinForms.UIElements;
+using Infragistics.Win.UltraWinExplorerBar;
 using Infragistics.Win.UltraWinToolbars;
 using Microsoft.Practices.CompositeUI;
 using Microsoft.Practices.CompositeUI.Commands;
@@ -20,13 +21,14 @@ namespace Program.Tests.P051
     {
         public enum Bars { MainMenu, Main }
         public enum Menus { File }
-        public enum Groups { Home }
+        public enum Groups { Home, Reports }
+        public enum Links { Report }
         public enum Places { RefreshButton, RefreshMenuItem }
 
         /// <summary>The application's half of the builder: its menus, bars and where each position goes.</summary>
         private sealed class Elements : UIElementBuilder
         {
-            protected override void AddNavigationBarGroups(Collection<NavigationBarGroupInfo> groups) { }
+            protected override void AddNavigationBarGroups(Collection<NavigationBarGroupInfo> groups) => groups.Add(new NavigationBarGroupInfo("Reports", Groups.Reports, (System.Drawing.Image)null));
             protected override void AddTopLevelMenus(Collection<TopLevelMenuInfo> topMenus) => topMenus.Add(new TopLevelMenuInfo("File", Menus.File, true));
             protected override void AddSingleItem(Enum menuPosition) { }
             public override Enum TopLevelMenus => Menus.File;
@@ -38,11 +40,11 @@ namespace Program.Tests.P051
             public override Enum NavigationPaneItem => Groups.Home;
             public override Enum GoToToolStripItem => Places.RefreshButton;
             public override Enum GoToSubmenu => Menus.File;
-            public override UIElementType DetermineUIElementTypeEnumeration(Enum mystery) => Places.RefreshButton.Equals(mystery) ? UIElementType.ToolBar : UIElementType.Menu;
+            public override UIElementType DetermineUIElementTypeEnumeration(Enum mystery) => mystery is Links ? UIElementType.NavigationBar : Places.RefreshButton.Equals(mystery) ? UIElementType.ToolBar : UIElementType.Menu;
             public override Enum DetermineParentSiteEnum(Enum position, UIElementType uiElementType) => uiElementType == UIElementType.ToolBar ? (Enum)Bars.Main : Menus.File;
             public override Enum DetermineParentMenuEnum(Enum mystery) => Menus.File;
             public override Enum DetermineMenuEnumeration(Enum menu) => menu is Menus ? menu : null;
-            public override Enum DetermineGroupEnumeration(Enum group) => group is Groups ? group : null;
+            public override Enum DetermineGroupEnumeration(Enum group) => group is Links ? Groups.Reports : group is Groups ? group : null;
             public override Enum DetermineParentToolBarEnum(Enum mystery) => Bars.Main;
             public override Enum DetermineToolBarEnumeration(Enum toolbar) => toolbar is Bars ? toolbar : Bars.Main;
             public override Enum[] FileDefaults => null;
@@ -51,7 +53,7 @@ namespace Program.Tests.P051
             public override Enum[] UserPreferencesDefaults => null;
         }
 
-        /// <summary>What the start does for the shell: the main bars in the manager and the three base sites.</summary>
+        /// <summary>What the start does for the shell: the main bars in the manager, the navigation bar and the three base sites.</summary>
         private static MainWorkItem Shell(Form form, Elements elements, out UltraToolbarsManagerWorkspace toolbars)
         {
             var workItem = new MainWorkItem();
@@ -61,7 +63,7 @@ namespace Program.Tests.P051
             toolbars.Toolbars.Add(new UltraToolbar(Bars.Main.ToString()));
             workItem.UIExtensionSites.RegisterSite(elements.GetToolBarSiteName(Bars.MainMenu), new ToolsCollectionUIAdapter(toolbars.Toolbars[Bars.MainMenu.ToString()].Tools));
             workItem.UIExtensionSites.RegisterSite(elements.GetToolBarSiteName(Bars.Main), new ToolsCollectionUIAdapter(toolbars.Toolbars[Bars.Main.ToString()].Tools));
-            workItem.UIExtensionSites.RegisterSite(elements.GetNavigationBarSiteName(Groups.Home), new ToolsCollectionUIAdapter(toolbars.Tools));
+            workItem.UIExtensionSites.RegisterSite(elements.GetNavigationBarSiteName(Groups.Home), new UltraExplorerBarUIAdapterFactory().GetAdapter(new UltraExplorerBar()));
             return workItem;
         }
 
@@ -119,6 +121,21 @@ namespace Program.Tests.P051
                 elements.RebuildUIElements(shell, toolbars);
                 elements.RebuildUIElements(shell, toolbars);
                 Assert.Single(toolbars.Toolbars[Bars.Main.ToString()].Tools.Cast<ToolBase>());
+            }
+        }
+
+        [Fact]
+        public void EachBuildMakesTheNavigationBarGroupOfALink()
+        {
+            using (var form = new Form())
+            {
+                var elements = new Elements();
+                var shell = Shell(form, elements, out var toolbars);
+                elements.Add("Report", (info, workItem, type, position, separator) => true, Links.Report);
+                elements.RebuildUIElements(shell, toolbars);
+                elements.RebuildUIElements(shell, toolbars);
+                Assert.Equal("Reports", shell.UIExtensionSites[elements.GetNavigationBarSiteName(Groups.Home)].Cast<UltraExplorerBarGroup>().Single().Text);
+                Assert.True(shell.UIExtensionSites.Contains(elements.GetNavigationBarSiteName(Groups.Reports)));
             }
         }
 
