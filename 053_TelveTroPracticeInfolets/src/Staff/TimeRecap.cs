@@ -443,10 +443,10 @@ namespace TelveTro.Practice.Infolets.Staff
 
             NamedDateRange = (NamedDateRange)optionsRow["DateRange"];
             WeekEndsOn = (DayOfWeek)optionsRow["WeekEndsOn"];
-            // Only the date part is kept, because the columns were written in UTC mode and reading
-            // them back can carry a time component.
-            BeginDate = ((DateTime)optionsRow["BeginDate"]).Date;
-            EndDate = ((DateTime)optionsRow["EndDate"]).Date;
+            // The columns were written in UTC mode, so the values are turned back to local time
+            // before the date part is kept; east of UTC a local midnight is stored on the day before.
+            BeginDate = ((DateTime)optionsRow["BeginDate"]).ToLocalTime().Date;
+            EndDate = ((DateTime)optionsRow["EndDate"]).ToLocalTime().Date;
         }
 
 #endregion

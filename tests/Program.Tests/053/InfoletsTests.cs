@@ -135,6 +135,36 @@ namespace Program.Tests.P053
         }
 
         [Fact]
+        public void ATimeRecapCustomRangeComesBackOnTheSameDaysEastOfUtc()
+        {
+            var zone = Environment.GetEnvironmentVariable("TZ");
+            Environment.SetEnvironmentVariable("TZ", "Asia/Tokyo");
+            TimeZoneInfo.ClearCachedData();
+            try
+            {
+                Assert.Equal(TimeSpan.FromHours(9), TimeZoneInfo.Local.BaseUtcOffset);
+                using (var saved = new TimeRecap())
+                using (var restored = new TimeRecap())
+                {
+                    var begin = typeof(TimeRecap).GetProperty("BeginDate", BindingFlags.Instance | BindingFlags.NonPublic);
+                    var end = typeof(TimeRecap).GetProperty("EndDate", BindingFlags.Instance | BindingFlags.NonPublic);
+                    begin.SetValue(saved, new DateTime(2024, 3, 4, 0, 0, 0, DateTimeKind.Local));
+                    end.SetValue(saved, new DateTime(2024, 3, 8, 0, 0, 0, DateTimeKind.Local));
+
+                    typeof(TimeRecap).GetMethod("DeserializeOptions", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(restored, new object[] { saved.State });
+
+                    Assert.Equal(new DateTime(2024, 3, 4), begin.GetValue(restored));
+                    Assert.Equal(new DateTime(2024, 3, 8), end.GetValue(restored));
+                }
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("TZ", zone);
+                TimeZoneInfo.ClearCachedData();
+            }
+        }
+
+        [Fact]
         public void ThePortletTextsComeFromTheEmbeddedStrings()
         {
             Assert.False(string.IsNullOrEmpty(PortletStrings.SolutionsPortlet_Default_New_Group_Name));
