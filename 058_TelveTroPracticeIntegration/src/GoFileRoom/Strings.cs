@@ -302,9 +302,7 @@ namespace TelveTro.Practice.Integration.GoFileRoom
         public static class SearchDrawerProperty
         {
             /// <summary>
-            /// Static fields are initialised in textual order, so this array is built while the
-            /// fields below are still null and holds only null entries. Moving it below them
-            /// changes its contents.
+            /// The names below are constants, so this array holds them although it is declared first.
             /// </summary>
             public static string[] PropertyNames = new string[]
                                                    {
@@ -325,22 +323,22 @@ namespace TelveTro.Practice.Integration.GoFileRoom
                                                        FullTextHeader,
                                                        LocalFilePath,
                                                    };
-            public static string DocumentType = "docType";
-            public static string PageCount = "pages";
-            public static string FileSize = "size";
-            public static string DisplayOrder = "displayorder";
-            public static string Locked = "locked";
-            public static string Published = "published";
-            public static string Editable = "noedit";
-            public static string Version = "version";
-            public static string Archived = "archived";
-            public static string SortNumber = "sort_num";
-            public static string IsLocalFile = "is_local";
-            public static string LastModifiedBy = "last_modified";
-            public static string CheckedOutBy = "checked_out";
-            public static string CheckedOutById = "checkedout_uid";
-            public static string FullTextHeader = "ftheader";
-            public static string LocalFilePath = "local_file";
+            public const string DocumentType = "docType";
+            public const string PageCount = "pages";
+            public const string FileSize = "size";
+            public const string DisplayOrder = "displayorder";
+            public const string Locked = "locked";
+            public const string Published = "published";
+            public const string Editable = "noedit";
+            public const string Version = "version";
+            public const string Archived = "archived";
+            public const string SortNumber = "sort_num";
+            public const string IsLocalFile = "is_local";
+            public const string LastModifiedBy = "last_modified";
+            public const string CheckedOutBy = "checked_out";
+            public const string CheckedOutById = "checkedout_uid";
+            public const string FullTextHeader = "ftheader";
+            public const string LocalFilePath = "local_file";
         }
 
         /// <summary>

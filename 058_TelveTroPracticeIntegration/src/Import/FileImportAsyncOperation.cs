@@ -51,8 +51,7 @@ namespace TelveTro.Practice.Integration.Import
         }   // IntegrationDataType
 
         /// <summary>
-        /// This stays false from Start until DoWork clears the flag, and it stays false if either
-        /// argument check throws.
+        /// True from Start until the run's DoWork has ended, so a request made meanwhile waits.
         /// </summary>
         public bool IsRunning
         {
@@ -66,9 +65,14 @@ namespace TelveTro.Practice.Integration.Import
             } // get
         }   // IsRunning
 
+        public new void Start()
+        {
+            base.Start();
+            _hasNeverStarted = false;
+        }   // Start()
+
         protected override void DoWork()
         {
-            // These checks throw before _hasNeverStarted is cleared.
             if ((_fileName == null) || (_fileName.Length == 0))
             {
                 throw new InvalidOperationException(
@@ -81,7 +85,6 @@ namespace TelveTro.Practice.Integration.Import
                     "Cannot run the operation without setting the IntegrationDataType.");
             }   // if
 
-            _hasNeverStarted = false;
             RunImport();
         }   // DoWork()
 

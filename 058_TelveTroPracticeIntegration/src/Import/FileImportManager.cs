@@ -48,10 +48,12 @@ namespace TelveTro.Practice.Integration.Import
 
             _highPriorityOperation.Completed += HighPriorityOperation_Completed;
             _highPriorityOperation.Failed += Operation_Failed;
+            _highPriorityOperation.Failed += HighPriorityOperation_Completed;
             _highPriorityOperation.Imported += Operation_Imported;
 
             _normalPriorityOperation.Completed += NormalPriorityOperation_Completed;
             _normalPriorityOperation.Failed += Operation_Failed;
+            _normalPriorityOperation.Failed += NormalPriorityOperation_Completed;
             _normalPriorityOperation.Imported += Operation_Imported;
         }   // FileImportManager()
 
@@ -101,7 +103,7 @@ namespace TelveTro.Practice.Integration.Import
             } // if
 
             // Requests are queued only while their own lane is busy; queued requests are started
-            // only by that lane's Completed handler.
+            // only by that lane's Completed or Failed handler.
             if (operation.IsRunning)
             {
                 queue.Enqueue(fileImportRequest);
@@ -144,6 +146,7 @@ namespace TelveTro.Practice.Integration.Import
                     // Unsubscribe from events.
                     _highPriorityOperation.Completed -= HighPriorityOperation_Completed;
                     _highPriorityOperation.Failed -= Operation_Failed;
+                    _highPriorityOperation.Failed -= HighPriorityOperation_Completed;
                     _highPriorityOperation.Imported -= Operation_Imported;
 
                     // Cancel the operation.
@@ -151,6 +154,7 @@ namespace TelveTro.Practice.Integration.Import
 
                     _normalPriorityOperation.Completed -= NormalPriorityOperation_Completed;
                     _normalPriorityOperation.Failed -= Operation_Failed;
+                    _normalPriorityOperation.Failed -= NormalPriorityOperation_Completed;
                     _normalPriorityOperation.Imported -= Operation_Imported;
 
                     _normalPriorityOperation.Cancel();
@@ -222,7 +226,7 @@ namespace TelveTro.Practice.Integration.Import
         private static void HandleOperationCompleted(FileImportAsyncOperation operation, Queue queue)
         {
             // Requests that would not start are skipped; only one run is started per completion,
-            // and the next one waits for the following Completed event.
+            // and the next one waits for the following Completed or Failed event.
             if (operation.IsDone)
             {
                 while (queue.Count > 0)

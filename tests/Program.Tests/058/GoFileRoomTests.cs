@@ -81,6 +81,16 @@ namespace Program.Tests.P058
         }
 
         [Fact]
+        public void DrawerSearchRequestsEveryListedPropertyByName()
+        {
+            var seen = RunServer((path, body) => "<HitList status=\"1\" />",
+                session => session.SearchDrawer("0001", new IndexMapping[0], new Index[0], Strings.SearchDrawerProperty.PropertyNames, 10, 1));
+
+            Assert.Contains("<prop name=\"docType\">1</prop>", seen);
+            Assert.Contains("<prop name=\"local_file\">1</prop>", seen);
+        }
+
+        [Fact]
         public void CancelledOrUnreachableRequestGivesNull()
         {
             Assert.Null(AsyncWebRequest.SendRequest("http://127.0.0.1:9/x", s => { }, r => r, 2000, null, () => true));

@@ -1,8 +1,11 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Text;
+using TelveTro.Practice.Com;
 using TelveTro.Practice.Integration;
+using TelveTro.Practice.Integration.Import;
 using Xunit;
 
 namespace Program.Tests.P058
@@ -88,6 +91,19 @@ namespace Program.Tests.P058
 
             Assert.True(transform.HasErrors);
             Assert.Throws<ArgumentException>(() => new IntegrationDocument(IntegrationDataType.ClientStatusEvent, ds));
+        }
+
+        [Fact]
+        public void ImportLaneIsBusyAsSoonAsItsRunStartsSoALaterRequestWaits()
+        {
+            var manager = FileImportManager.Instance;
+            var lane = typeof(FileImportManager).GetField("_normalPriorityOperation", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+            bool State(string name) => (bool)lane.GetType().GetProperty(name).GetValue(lane);
+
+            manager.AddRequest(new FileImportRequest(@"C:\import\clients.xml", IntegrationDataType.SimpleClient));
+
+            Assert.True(State("IsRunning") || State("IsDone"));
+            System.Threading.SpinWait.SpinUntil(() => State("IsDone"), 10000);
         }
 
         [Fact]
