@@ -232,6 +232,7 @@ namespace TelveTro.Practice.Presentation.Setup {
             if (_openProjectOnlyCheckBox.Checked) {
                // Two Equals conditions on one column act as alternatives, so rows with either
                // tracking description remain, which are the open projects.
+               trackingDescriptionColumn.LogicalOperator = FilterLogicalOperator.Or;
                trackingDescriptionColumn.FilterConditions.Add(FilterComparisionOperator.Equals, TrackingDescription.NotStarted);
                trackingDescriptionColumn.FilterConditions.Add(FilterComparisionOperator.Equals, TrackingDescription.Started);
             }

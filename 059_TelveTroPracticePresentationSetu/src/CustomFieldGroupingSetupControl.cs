@@ -76,7 +76,7 @@ namespace TelveTro.Practice.Presentation.Setup
 				{
 					_customFieldKey = value;
 					// Reloading drops any unsaved local edits, because RefreshLocalDataSource
-					// starts with RejectChanges.
+					// starts by clearing the local set.
 					RefreshLocalDataSource();
 				}
 
@@ -431,7 +431,7 @@ namespace TelveTro.Practice.Presentation.Setup
 		/// </summary>
 		private void RefreshLocalDataSource()
 		{
-			_localDataSource.RejectChanges();
+			_localDataSource.Clear();
 
 			DataSet holdingDataSet = InvariantCulture.NewDataSet( null );
 			holdingDataSet.Merge( _completeDataSource.Tables[CustomGroupingEntity._TableName].Select( String.Format(

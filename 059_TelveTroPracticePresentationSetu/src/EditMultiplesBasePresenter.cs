@@ -210,7 +210,7 @@ namespace TelveTro.Practice.Presentation.Setup
                     // table. A column whose field is not found leaves customFieldRow null.
                     DataRow customFieldRow = dataSet.Tables[CustomFieldEntity._TableName].Rows.Find(customFieldKey);
 
-                    CustomFieldType type = customFieldRow.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey);
+                    CustomFieldType? type = customFieldRow?.Field<CustomFieldType>(CustomFieldEntity.CustomFieldTypeKey);
 
                     if (type == CustomFieldType.StaffList)
                     {

@@ -53,7 +53,7 @@ namespace TelveTro.Practice.Presentation.Setup {
                 new ToolBase[] {buttonTool1, stateButtonTool2, stateButtonTool8, buttonTool2, stateButtonTool11, emailRegistrationTool1}
             );
             this._toolbarsManager.Tools.AddRange(
-                new ToolBase[] {buttonTool3, stateButtonTool1, popupMenuTool1, buttonTool4, emailRegistrationTool2}
+                new ToolBase[] {buttonTool3, stateButtonTool1, stateButtonTool10, popupMenuTool1, buttonTool4, emailRegistrationTool2}
             );
             this._toolbarsManager.ToolClick += this._toolbarsManager_ToolClick;
             // 

@@ -117,6 +117,11 @@ namespace TelveTro.Practice.Presentation.Setup {
                         InFirstGroup = false
                     },
                     new ToolHandlerMap {
+                        EventHandler = this.EnableMobileCSClick,
+                        Tool = findPortalButtonMenu.Tools["MobileCSEnabled"],
+                        InFirstGroup = false
+                    },
+                    new ToolHandlerMap {
                         EventHandler = this.ResendRegistrationEmailClick,
                         Tool = findPortalButtonMenu.Tools["ResendRegistrationEmail"],
                         InFirstGroup = false
@@ -139,8 +144,6 @@ namespace TelveTro.Practice.Presentation.Setup {
                             ((StateButtonTool) thm.Tool).Checked = printInvoicesEnabled;
                         }
 
-                        // EnableMobileCSClick has no entry in the map, so this branch is never
-                        // reached with the current map and the mobile state is not applied.
                         if (Equals(element, this.EnableMobileCSClick)) {
                             ((StateButtonTool) thm.Tool).Checked = mobileCSEnabled;
                         }
@@ -211,6 +214,11 @@ namespace TelveTro.Practice.Presentation.Setup {
                 SetupStrings.PortalActionsButton_PromoteToFullNetClientCSPortalToolbarMenuCaption,
                 _portalName,
                 BrandManager.GetString("NetClient_CS", Formatter.CurrentUICulture)
+            );
+            this._toolbarsManager.Tools["MobileCSEnabled"].SharedProps.Caption = StringFormatter.Format(
+                SetupStrings.PortalActionsButton_MobileCSEnabledToolbarMenuCaption,
+                _portalName,
+                BrandManager.GetString("Mobile_CS", Formatter.CurrentUICulture)
             );
             this._toolbarsManager.Tools["ResendRegistrationEmail"].SharedProps.Caption =
                 SetupStrings.PortalUserView_ResendRegistrationEmailToolStripMenuItemText;

@@ -175,6 +175,9 @@ namespace TelveTro.Practice.Presentation.Setup
 
 					showMobileCSStatus = !isExpired && !isDeleted && (portalUserViewModel.PortalUserType == PortalUserType.MobileCS);
 					bool hasMobileCS = portalUserViewModel.MobileCS;
+					_mobileCSEnabledUltraLabel.Text = hasMobileCS
+						? Strings.ContactSetup_PortalMobileCSEnabledLabelText
+						: Strings.ContactSetup_PortalMobileCSDisabledLabelText;
 
 					// The invoice label text is set even when the label stays hidden, so it is
 					// already correct if a later refresh shows it.

@@ -807,6 +807,9 @@ namespace TelveTro.Practice.Presentation.Setup
                 this._trackingDropDownList.UseDescriptionForDisplayMember = true;
                 this._trackingDropDownList.DescriptionMember = "TrackingDescriptionDescription";
 
+                // Bindings are cleared first because a new task key rebinds to a fresh model; adding a
+                // second binding to the same property of a control throws.
+                ClearDataBindings();
                 _descriptionTextBox.DataBindings.Add("Text", _taskModel, MemberName.Of((TaskModel m) => m.Description));
 
                 _orderUltraTextEditor.DataBindings.Add("Value", _taskModel, MemberName.Of((TaskModel m) => m.CompletionOrder));

@@ -162,6 +162,37 @@ namespace Program.Tests.P059
         }
 
         [Fact]
+        public void TickingOpenProjectsOnlyShowsTheStartedAndNotStartedProjects()
+        {
+            MemoryDataService.Install().Answers["get_Authorization"] = call =>
+            {
+                Privileges.Initialize();
+                return new TelveTro.Common.Security.AuthorizationToken(Guid.Empty, 1, Guid.Empty, "ADMIN", "host", new string('1', 4096), "test", "test", DateTime.Now, "1", 1, "Firm", "0", "0", false, false);
+            };
+            var data = new TelveTro.Practice.Core.Facade.ProjectSetupFacade();
+            data.Initialize();
+            TelveTro.Common.DataService.EntityTools.AddRelations(EntityFactory.Instance.TryCreateBusinessEntity, data);
+            var projects = data.Tables[ProjectEntity._TableName];
+            foreach (var (key, tracking) in new[] { (1, TrackingDescription.NotStarted), (2, TrackingDescription.Started), (3, TrackingDescription.Completed) })
+                Row(projects, ("project_KEY", key), ("tracking_description_KEY", (int)tracking));
+            // The screen's project grid and check box alone, as its designer code makes them.
+            var client = (ClientSetupControl)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(ClientSetupControl));
+            GC.SuppressFinalize(client);
+            using (var form = new Form())
+            using (var grid = new TelveTro.Practice.Presentation.Setup.ManageProjects.ManageProjectsGrid())
+            {
+                form.Controls.Add(grid);
+                form.Show();
+                grid.SetDataBinding(data, "Project");
+                void Set(string name, object value) => typeof(ClientSetupControl).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(client, value);
+                Set("_projectGrid", grid);
+                Set("_openProjectOnlyCheckBox", new Infragistics.Win.UltraWinEditors.UltraCheckEditor { Checked = true });
+                typeof(ClientSetupControl).GetMethod("FilterTrackingDescription", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(client, null);
+                Assert.Equal(new object[] { 1, 2 }, grid.Rows.Where(r => !r.HiddenResolved).Select(r => r.Cells["project_KEY"].Value));
+            }
+        }
+
+        [Fact]
         public void AClientWithoutNotesGivesNoNoteText()
         {
             var memory = MemoryDataService.Install();

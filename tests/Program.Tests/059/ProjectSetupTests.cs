@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -66,6 +67,29 @@ namespace Program.Tests.P059
             Assert.Equal(new Dictionary<int, int> { [1] = 150 }, Ranks((1, 500), (2, 300), (3, 400)));
             // With no room between the neighbours, the next one moves up a gap instead.
             Assert.Equal(new Dictionary<int, int> { [3] = 100002 }, Ranks((1, 1), (2, 2), (3, 1)));
+        }
+
+        [Fact]
+        public void APreviewGridKeepsItsColumnOfACustomFieldDeletedOnTheServer()
+        {
+            var data = new DataSet();
+            var fields = CustomFieldEntity.Instance.FillSchema(data, false);
+            ClientSetupTests.Row(fields, ("custom_field_KEY", 5), ("custom_field_type_KEY", (int)TelveTro.PracticeSchema.Enumerations.CustomFieldType.List));
+            var preview = new DataTable();
+            preview.Columns.Add("(CUSTOM)_5");
+            preview.Columns.Add("(CUSTOM)_6");
+            using (var form = new Form())
+            {
+                var grid = new Infragistics.Win.UltraWinGrid.UltraGrid();
+                form.Controls.Add(grid);
+                form.Show();
+                grid.DataSource = preview;
+                var band = grid.DisplayLayout.Bands[0];
+                typeof(TelveTro.Practice.Presentation.Setup.EditMultiplesBasePresenter).GetMethod("SetupCustomFieldGridColumns", BindingFlags.Static | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { data, band });
+                Assert.NotNull(band.Columns["(CUSTOM)_5"].EditorComponent);
+                Assert.Null(band.Columns["(CUSTOM)_6"].EditorComponent);
+            }
         }
 
         [Fact]

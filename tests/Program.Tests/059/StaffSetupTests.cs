@@ -175,6 +175,22 @@ namespace Program.Tests.P059
         }
 
         [Fact]
+        public void ReassigningAnAssignmentMovesItsHoursToTheOtherStaffTile()
+        {
+            TelveTro.PracticeSchema.Settings.FirmSettings.Refresh(MemoryDataService.Install().Service);
+            var from = new StaffTileModel(5, "Ann");
+            var to = new StaffTileModel(6, "Bob");
+            var moved = new AssignmentModel(10, "Item", from, 1) { AssignedHoursCore = 8m };
+            from.Assignments.Add(moved);
+            from.Assignments.Add(new AssignmentModel(20, "Item", from, 2) { AssignedHoursCore = 3m });
+
+            StaffTileModel.Reassign(from, to, moved, null);
+
+            Assert.Equal(3m, from.AssignedHours);
+            Assert.Equal(8m, to.AssignedHours);
+        }
+
+        [Fact]
         public void AnUnscheduledWeekEntryWithEmptyScheduleColumnsLoadsAsUnscheduled()
         {
             var data = new DataTable();

@@ -17,8 +17,8 @@ using static TelveTro.PracticeSchema.Fields;
 namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 {
 	/// <summary>
-	/// Tile for one staff member. AssignedHours is kept as a running total driven by Assignments
-	/// list events, not recomputed from the list.
+	/// Tile for one staff member. AssignedHours is kept as a total driven by Assignments list
+	/// events.
 	/// </summary>
 	[DebuggerDisplay("{Description}, {Assignments.Count} Assignments")]
 	public class StaffTileModel : INotifyPropertyChanged
@@ -109,14 +109,19 @@ namespace TelveTro.Practice.Presentation.Setup.ManageStaff.ManageStaffScreen
 		}
 
 		/// <summary>
-		/// Only ItemAdded and Reset change the total. Removals and item edits leave AssignedHours
-		/// unchanged, so after Reassign the source tile still counts the moved item's hours.
+		/// ItemAdded, ItemDeleted and Reset change the total. The removed item is gone by
+		/// ItemDeleted, so the total is summed again from the remaining items. Item edits leave
+		/// AssignedHours unchanged.
 		/// </summary>
 		private void Assignments_ListChanged(object sender, ListChangedEventArgs e)
 		{
 			if (e.ListChangedType == ListChangedType.ItemAdded)
 			{
 				AssignedHours += Assignments[e.NewIndex].AssignedHours;
+			}
+			else if (e.ListChangedType == ListChangedType.ItemDeleted)
+			{
+				AssignedHours = Assignments.Sum(assignment => assignment.AssignedHours);
 			}
 			else if (e.ListChangedType == ListChangedType.Reset)
 			{

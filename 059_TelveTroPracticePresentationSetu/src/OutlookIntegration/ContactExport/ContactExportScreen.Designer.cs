@@ -34,12 +34,12 @@ namespace TelveTro.Practice.Presentation.Setup.OutlookIntegration.ContactExport 
       Presenter = null;
 
       InitializeComponent();
+      Contacts = new BindingList<PracticeContact>();
+      _practiceContactBindingSource.DataSource = Contacts;
 
       try {
         Presenter = new ContactExportPresenter();
         Presenter.View = this;
-        Contacts = new BindingList<PracticeContact>();
-        _practiceContactBindingSource.DataSource = Contacts;
       }
       catch (OutlookComWrapperException ex) {
         OutlookErrorForm.Show(this, ex);
