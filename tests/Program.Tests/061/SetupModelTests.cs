@@ -9,7 +9,9 @@ using Microsoft.Practices.CompositeUI.Utility;
 using Microsoft.Practices.ObjectBuilder;
 using TelveTro.Common;
 using TelveTro.Common.Controls;
+using TelveTro.Common.Constants;
 using TelveTro.Common.Controls.SetupView.AddEditDeleteControl;
+using TelveTro.Common.Controls.SmartControls.Combo;
 using TelveTro.Common.DataService;
 using TelveTro.Common.Model.Controls;
 using TelveTro.Common.Model.SetupView.AddEditDeleteControl;
@@ -51,6 +53,10 @@ namespace Program.Tests.P061
             [EventPublication("Search result selection changed", PublicationScope.WorkItem)]
             public event EventHandler<DataEventArgs<Tuple<object, object>>> SelectionChanged;
             public void Select(DataRow row) { Selected = row; SelectionChanged?.Invoke(this, new DataEventArgs<Tuple<object, object>>(Tuple.Create(row["client_KEY"], (object)null))); }
+
+            [EventPublication("Search results data loaded", PublicationScope.WorkItem)]
+            public event EventHandler<DataEventNullableArgs<object>> Loaded;
+            public void Load(object key) => Loaded?.Invoke(this, new DataEventNullableArgs<object>(key));
 
             [EventSubscription("Get item type name")]
             public void ItemTypeName(object s, DataRequestEventArgs<string> e) => e.Data = "client";
@@ -148,6 +154,25 @@ namespace Program.Tests.P061
             Assert.Equal("in use", prompt.Text);
             Assert.Equal(DataRowState.Unchanged, ds.Tables[0].Rows[0].RowState);
             Assert.Equal(1, screen.Deleted);
+        }
+
+        [Fact]
+        public void APendingEditRunsWhenItsKeyLoadsAndIsDroppedWhenNothingLoads()
+        {
+            var ds = Clients("Acme");
+            var model = Build(ds, out var screen, (svc, copy, entity) => { });
+            var key = ds.Tables[0].Rows[0]["client_KEY"];
+
+            model.OnTheFlyContext = new OnTheFlyContext { OnTheFlyOperation = OnTheFlyOperations.Edit, KeyValue = key };
+            screen.Load(null);
+            Assert.Null(model.OnTheFlyContext);
+            Assert.Equal(0, screen.Edited);
+
+            model.OnTheFlyContext = new OnTheFlyContext { OnTheFlyOperation = OnTheFlyOperations.Edit, KeyValue = key };
+            screen.Select(ds.Tables[0].Rows[0]);
+            screen.Load(key);
+            Assert.Null(model.OnTheFlyContext);
+            Assert.Equal(1, screen.Edited);
         }
     }
 }

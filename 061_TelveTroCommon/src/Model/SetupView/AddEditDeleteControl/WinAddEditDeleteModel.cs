@@ -117,11 +117,11 @@ namespace TelveTro.Common.Model.SetupView.AddEditDeleteControl
                     // NewItem from the context.
                     DefaultAofText();
                 }
-                else if (OnTheFlyContext.OnTheFlyOperation == OnTheFlyOperations.Edit && e.Data.Equals(OnTheFlyContext.KeyValue))
+                else if (OnTheFlyContext.OnTheFlyOperation == OnTheFlyOperations.Edit && e.Data != null && e.Data.Equals(OnTheFlyContext.KeyValue))
                 {
                     EditItem();
                 }
-                else if (OnTheFlyContext.OnTheFlyOperation == OnTheFlyOperations.Delete && e.Data.Equals(OnTheFlyContext.KeyValue))
+                else if (OnTheFlyContext.OnTheFlyOperation == OnTheFlyOperations.Delete && e.Data != null && e.Data.Equals(OnTheFlyContext.KeyValue))
                 {
                     DeleteItem();
                 }
