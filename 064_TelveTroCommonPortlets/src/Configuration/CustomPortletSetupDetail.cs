@@ -885,7 +885,6 @@ namespace TelveTro.Common.Portlets.Configuration
 			{
 				_configurationControl.Clear(false);
 			}
-			e.Cancel = false;
 		}
 
 		private void Save(EditSequencerCancelEventArgs e)
@@ -936,7 +935,6 @@ namespace TelveTro.Common.Portlets.Configuration
 				_errorProvider.SetError(_descriptionUltraTextEditor, exception.Message);
 				e.Cancel = true;
 			}
-			e.Cancel = false;
 			ReadOnly = (e.Cancel == false);
 		}
 
