@@ -64,8 +64,8 @@ namespace TelveTro.Practice.Reports.PrintScreen
         {
             _dateRangePanel.BuildDateRangeOptionsForStatements(_userOptions, _customLayout, performTranslation);
 
-            // Event cancelling only happens when asked for and a report test run is active.
-            if (cancelEvents && ReportGeneratorTester.IsTesting)
+            // Event cancelling only happens when asked for.
+            if (cancelEvents)
                 _dateRangePanel.CancelEvents();
 
             return _userOptions;
