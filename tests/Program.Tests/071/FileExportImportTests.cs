@@ -24,6 +24,7 @@ using TelveTro.PracticeSchema.Enumerations;
 using Xunit;
 using Strings = TelveTro.Practice.Resources.Strings;
 using GridRow = TelveTro.Practice.Presentation.File.Export.Staff.GridRow;
+using ClientExport = TelveTro.Practice.Presentation.File.Export.Client;
 
 namespace Program.Tests.P071
 {
@@ -267,6 +268,97 @@ namespace Program.Tests.P071
             Assert.Equal("office@example.com", client["Email"]);
             Assert.Equal("billing@example.com", client["Email2"]);
         }
+
+        /// <summary>The client or staff export screen as its presenter sees it: it keeps what the user is shown.</summary>
+        private abstract class Screen<R> : IProgressIndicator, IGridView<R> where R : GridRowBase
+        {
+            public readonly List<string> Shown = new List<string>();
+            public bool ProgressClosed;
+            public event EventHandler Export;
+            public event EventHandler LoadData { add { } remove { } }
+            public event EventHandler SelectedDestinationsChanged { add { } remove { } }
+            public event EventHandler Canceled { add { } remove { } }
+            public event EventHandler<RowSelectedChangedEventArgs<R>> RowSelectedChanged { add { } remove { } }
+            public void ClickExport() => Export?.Invoke(this, EventArgs.Empty);
+            public bool AllowExport { get; set; }
+            public void CleanUp() { }
+            public void IndicateProgress(bool indicate) => ProgressClosed |= !indicate;
+            public void IndicateWait(bool indicate) { }
+            public void LoadView() { }
+            public IProgressIndicator ProgressIndicator => this;
+            public void ShowInformation(string info) => Shown.Add(info);
+            public void ShowError(string error) => Shown.Add(error);
+            public IGridView<R> Grid => this;
+            public TelveTro.Common.TypedDataSets.FilterConfigurationDataSet.FilterRow FilterRow => null;
+            public bool ExportToFileCabinet => false;
+            public bool ExportToToolbox => false;
+            public bool ExportToOther => true;
+            public bool CreateApplicationFolderInFileCabinet => false;
+            public string FileCabinetPath => null;
+            public string ToolboxPath => null;
+            public string OtherPath => null;
+            public List<ExportDestination> ExportDestinations { get; } = new List<ExportDestination>();
+            public int PercentComplete { get; set; }
+            public string StatusMessage { get; set; }
+            public bool AllowCancel { get; set; }
+            public bool ImmediateUpdating { get; set; }
+            public void UpdateProgress(object sender, ProgressIndicatorChangedEventArgs e) { }
+            public void UpdateProgress(object sender, ProgressChangedEventArgs e) { }
+            public void PerformCancel() { }
+            public List<R> Rows { get; } = new List<R>();
+            public List<R> SelectedRows { get; } = new List<R>();
+            public void UpdateGrid() { }
+            public void IndicateLoading(bool loading) { }
+        }
+
+        private sealed class ClientScreen : Screen<ClientExport.GridRow>, ClientExport.IExportClientView { }
+
+        private sealed class StaffScreen : Screen<GridRow>, IExportStaffView { }
+
+        /// <summary>A service whose database cannot be reached once the export starts.</summary>
+        private sealed class Unreachable : ClientExport.IExportClientService, IExportStaffService
+        {
+            public IEnumerable<IDataRecord> GetClientRecords(TelveTro.Common.TypedDataSets.FilterConfigurationDataSet.FilterRow filterRow) => null;
+            public IEnumerable<IDataRecord> GetStaffRecords(TelveTro.Common.TypedDataSets.FilterConfigurationDataSet.FilterRow filterRow) => null;
+            public void BeginExport(List<ExportDestination> toDestinations, ICancellation cancellation) => throw new InvalidOperationException("The database is not reachable.");
+            public bool Export(int key) => false;
+            public void EndExport() { }
+            public void CleanUp() { }
+            public void Dispose() { }
+        }
+
+        private static List<string> ShownAfterExport<R>(Screen<R> screen, Func<IDisposable> presenter) where R : GridRowBase
+        {
+            StaffExportTests.UseFirm();
+            var thread = new GLExportTests.ScreenThread();
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(thread);
+            try
+            {
+                using (presenter())
+                {
+                    screen.ClickExport();
+                    while (!screen.ProgressClosed)
+                    {
+                        Assert.True(thread.Posts.TryTake(out var post, 10000));
+                        try { post(); } catch (BackgroundThreadException) { }
+                    }
+                }
+            }
+            finally { SynchronizationContext.SetSynchronizationContext(context); }
+            return screen.Shown;
+        }
+
+        [Fact]
+        public void AnExportThatFailsWithAnUnexpectedErrorIsNotReportedAsASuccess()
+        {
+            var client = new ClientScreen();
+            Assert.Equal(Strings.ExportClientPresenter_ExportCancelled,
+                Assert.Single(ShownAfterExport(client, () => new ClientExport.ExportClientPresenter(client, new Unreachable()))));
+            var staff = new StaffScreen();
+            Assert.Equal(Strings.ExportStaffPresenter_ExportCancelled,
+                Assert.Single(ShownAfterExport(staff, () => new ExportStaffPresenter(staff, new Unreachable()))));
+        }
     }
 
     [Collection("071 data service")]
@@ -355,7 +447,7 @@ namespace Program.Tests.P071
         }
 
         /// <summary>The screen's thread: what the export's worker sends back waits here until the test runs it.</summary>
-        private sealed class ScreenThread : SynchronizationContext
+        internal sealed class ScreenThread : SynchronizationContext
         {
             public readonly BlockingCollection<Action> Posts = new BlockingCollection<Action>();
             public override void Post(SendOrPostCallback d, object state) => Posts.Add(() => d(state));

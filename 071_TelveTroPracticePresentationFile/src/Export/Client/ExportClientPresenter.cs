@@ -399,13 +399,13 @@ namespace TelveTro.Practice.Presentation.File.Export.Client
                 {
                     if (e.Error != null)
                     {
-                        if (!HandleExportException(e.Error))
-                            throw new BackgroundThreadException(e.Error);
-
-                        // An error that was handled and shown to the user is treated as a
+                        // Any error, handled and shown to the user or rethrown, is treated as a
                         // cancellation, so PostExport does not report success. PostExport still
                         // runs from the finally block.
                         cancel = true;
+                        if (!HandleExportException(e.Error))
+                            throw new BackgroundThreadException(e.Error);
+
                         return;
                     }
 

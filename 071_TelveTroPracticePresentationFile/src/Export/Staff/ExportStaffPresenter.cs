@@ -417,9 +417,10 @@ namespace TelveTro.Practice.Presentation.File.Export.Staff
 				if (e != null)
 				{
 					// Unhandled errors are rethrown after PostExport in the finally, so the busy
-					// flag is always reset.
+					// flag is always reset; they count as cancelled, so no success is reported.
 					if (e.Error != null && !HandleExportException(e.Error))
 					{
+						cancelled = true;
 						throw new BackgroundThreadException(e.Error);
 					}
 
