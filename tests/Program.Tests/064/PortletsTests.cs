@@ -108,16 +108,10 @@ namespace Program.Tests.P064
                 new ReturnMessage(new AuthorizationToken(Guid.Empty, 1, Guid.Empty, "ADMIN", "host", PrivilegesBase.CreateApplicationPrivileges(true).ToString(), "test", "test", DateTime.Now, "1", 1, "Firm", "0", "0", false, false), null, 0, null, (IMethodCallMessage)msg);
         }
 
-        private sealed class NamedBrand : System.Resources.ResourceManager
-        {
-            public override string GetString(string name, System.Globalization.CultureInfo culture) => name;
-        }
-
         [Fact]
         public void ACustomPortletTheDataSourceRefusesToStoreIsNotReportedAsSaved()
         {
             TelveTro.PracticeSchema.Privileges.Initialize();
-            if (TelveTro.Common.BrandManager.ResourceManager == null) TelveTro.Common.BrandManager.Register("CS", new NamedBrand());
             CommonServiceManager.Initialize((TelveTro.Common.DataService.ICommonDataService)new SignedIn().GetTransparentProxy());
             var configuration = Answering<ICustomPortletConfiguration>.Create(name => name == "PerformSave" ? (object)true : null);
             var template = Answering<ICustomPortletTemplate>.Create(name => name == "get_IsAvailable" ? true : name == "get_Description" ? "Web page" : name == "get_Configuration" ? configuration : null);
@@ -128,19 +122,23 @@ namespace Program.Tests.P064
                 name == "Add" ? new PortletsException("The name is in use.") : (object)null);
             try
             {
-                using (var form = new Form())
+                Program.Tests.P059.Brand.With(() =>
                 {
-                    var screen = new CustomPortletSetupScreen();
-                    form.Controls.Add(screen);
-                    form.Show();
-                    var sequencer = ((SetupView)typeof(CustomPortletSetupScreen).GetField("_setupView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen)).EditSequencer;
-                    Assert.True(sequencer.PerformAdd(string.Empty));
-                    screen.Controls.Find("_descriptionUltraTextEditor", true).Single().Text = "Team news";
+                    using (var form = new Form())
+                    {
+                        var screen = new CustomPortletSetupScreen();
+                        form.Controls.Add(screen);
+                        form.Show();
+                        var sequencer = ((SetupView)typeof(CustomPortletSetupScreen).GetField("_setupView", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen)).EditSequencer;
+                        Assert.True(sequencer.PerformAdd(string.Empty));
+                        screen.Controls.Find("_descriptionUltraTextEditor", true).Single().Text = "Team news";
 
-                    // The data source's refusal keeps the new item open for editing.
-                    Assert.False(sequencer.PerformSave(false));
-                    Assert.True(sequencer.IsNew);
-                }
+                        // The data source's refusal keeps the new item open for editing.
+                        Assert.False(sequencer.PerformSave(false));
+                        Assert.True(sequencer.IsNew);
+                    }
+                    return 0;
+                });
             }
             finally { DataSourceManager.Instance.Provider = provider; }
         }
