@@ -566,11 +566,11 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry
 			applyingChildBand.Hidden = true;
 			appliedChildBand.Hidden = true;
 
-			// Captions are set last, after translation and user preferences have run. This
-			// overwrites every band's column headers with the base grid captions.
+			// The base grid captions are set before translation, so the translated captions are
+			// kept.
+			TranslateGridColumns();
 			PerformTranslation();
 			HandleUserPreferences();
-			TranslateGridColumns();
 		}
 
 		private void TranslateGridColumns()

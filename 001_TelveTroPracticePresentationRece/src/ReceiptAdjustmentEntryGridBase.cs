@@ -447,6 +447,9 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
                 ReceiptEntryStrings
                     .Grid_ContextMenu_GetTransactionResultsMenuItemText;
 
+            // The base captions go on first, so the glossary captions set below are kept.
+            TranslateGridColumns();
+
             if (DataSource != null) {
                 var ledgerEntryBand =
                     DisplayLayout.Bands[
@@ -487,7 +490,6 @@ namespace TelveTro.Practice.Presentation.ReceiptEntry {
                 }
             }
 
-            TranslateGridColumns();
             // Firing InitializeRow again lets per-row text and images pick up the new language.
             Rows.Refresh(RefreshRow.FireInitializeRow, true);
         }

@@ -4,12 +4,14 @@ using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using Infragistics.Win.UltraWinGrid;
+using TelveTro.Common.Glossary;
 using TelveTro.Practice.Core.Facade;
 using TelveTro.Practice.Presentation.ReceiptEntry;
 using Xunit;
 
 namespace Program.Tests.P001
 {
+    [Collection("037 firm")]
     public class ReceiptEntryGridTests
     {
         /// <summary>The entry type keys the grid's type list leaves offered, out of the keys 1 to 13.</summary>
@@ -37,6 +39,24 @@ namespace Program.Tests.P001
             // Invoices, service charges, electronic receipts and credit note applications are never entered here.
             Assert.Equal(new[] { 4, 8, 9, 11 }, OfferedTypes<ReceiptEntryGrid>());
             Assert.Equal(new[] { 3, 5, 6, 7, 10 }, OfferedTypes<AdjustmentEntryGrid>());
+        }
+
+        [Fact]
+        public void TheEntryGridHeadsTheBankAndClientColumnsWithTheGlossaryTerms()
+        {
+            P059.ListItemTrackingTests.Firm();
+            using (var page = new AdjustmentEntryTabPageControl())
+            {
+                var grid = page.AdjustmentEntryGrid;
+                // As the entry control binds it: the ledger entry table of a facade.
+                var facade = new ReceiptEntryFacade();
+                facade.Initialize();
+                grid.DataMember = "Ledger_Entry";
+                grid.DataFacade = facade;
+                var columns = grid.DisplayLayout.Bands["Ledger_Entry"].Columns;
+                Assert.Equal(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Bank).Singular, columns["bank_account_KEY"].Header.Caption);
+                Assert.Equal(GlossaryTerms.Instance.GetGlossaryTerm(CustomTerm.Client).Singular, columns["client__client_id"].Header.Caption);
+            }
         }
     }
 
