@@ -195,7 +195,7 @@ namespace TelveTro.Common.Controls
         /// <summary>
         /// Gets the record at the specified row.
         /// </summary>
-        /// <param name="rowNumber">The row number for the desired record (0-based).</param>
+        /// <param name="rowNumber">The row number for the desired record (1-based, one more than the index from GetRowIndex).</param>
         /// <returns>The row that was found (or null).</returns>
         public object GetRecord(int rowNumber)
         {
