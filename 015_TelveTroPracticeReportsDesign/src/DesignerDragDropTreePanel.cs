@@ -161,8 +161,8 @@ namespace TelveTro.Practice.Reports.Design
 			var datesRootNode = AddRootTableNode(DesignStrings.FieldTree_SystemFormattedDates, TableNameAndKey_SystemFormattedDates);
 			{
 				// Date format
-				string dateFormat     = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.RegionalShortDateLongTime);
-				string dateTimeFormat = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.RegionalLongDate);
+				string dateFormat     = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.RegionalLongDate);
+				string dateTimeFormat = DateVariable.GetDateFormat("Report Date", DataEnumerations.OutputFormatDate.RegionalShortDateLongTime);
 				AddDateFormulaNode(datesRootNode, VariableCaptions.DateFunction_DateFormat,
 					"Date Format", "[" + dateFormat + "]");
 				AddDateFormulaNode(datesRootNode, VariableCaptions.DateFunction_DateFormat_Time,

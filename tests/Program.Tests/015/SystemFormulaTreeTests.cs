@@ -19,5 +19,19 @@ namespace Program.Tests.P015
                 Assert.Equal(CustomFormulaDataType.String, node.Tag);
             }
         }
+
+        [Fact]
+        public void TheDateFormatSampleShowsADateAndTheDateTimeFormatSampleADateAndTime()
+        {
+            using (var tree = new DesignerDragDropTreePanel())
+            {
+                typeof(DesignerDragDropTreePanel).GetMethod("LoadSystemFormulas", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(tree, new object[] { null, false });
+                var dates = tree.Nodes["System_Formatted_Dates"].Nodes;
+                // The node's DataKey is the formula dropped into the report.
+                Assert.Equal("[Date Format(Report Date, RegionalLongDate)]", dates["System Formatted Dates Date Format(System Formatted Dates)"].DataKey);
+                Assert.Equal("[Date Format(Report Date, RegionalShortDateLongTime)]", dates["System Formatted Dates Date Time Format(System Formatted Dates)"].DataKey);
+            }
+        }
     }
 }
