@@ -103,12 +103,11 @@ namespace TelveTro.PracticeSchema
         {
             get
             {
-                // The option table refers to this table through two columns, but only the
-                // progress-bill column is listed here; the time-and-expense column is not reported
-                // as a related table.
+                // The option table refers to this table through two columns; both are listed.
                 return new RelatedTableEntryCollection(new[]
                           {
                               new RelatedTableEntry(GLEntryExportOptionEntity._TableName, "progress_bill__gl_entry_export_bill_amount_basis_KEY", _TableName, GLEntryExportBillAmountBasisKey),
+                              new RelatedTableEntry(GLEntryExportOptionEntity._TableName, "time_expense__gl_entry_export_bill_amount_basis_KEY", _TableName, GLEntryExportBillAmountBasisKey),
                           });
             }
         }

@@ -45,8 +45,8 @@ namespace TelveTro.PracticeSchema.TableModules
       {
         if (_ContactPhoneTypeKeyColumnDescriptor == null)
         {
-          // The related-table argument is "Contact", and the first flag is false.
-          _ContactPhoneTypeKeyColumnDescriptor = new KeyColumnDescriptor(InteractionPhoneNumberEntity.ContactPhoneTypeKey, false, false, false, "Contact");
+          // The related-table argument is "Contact_Phone_Type", and the first flag is false.
+          _ContactPhoneTypeKeyColumnDescriptor = new KeyColumnDescriptor(InteractionPhoneNumberEntity.ContactPhoneTypeKey, false, false, false, ContactPhoneTypeEntity._TableName);
         }
         return _ContactPhoneTypeKeyColumnDescriptor;
       }

@@ -1356,7 +1356,7 @@ namespace TelveTro.PracticeSchema.TableModules.Models
 							// The old due date is kept so that a failed validation can put back
 							// both the model and the extension row.
 							var originalValue = projectExtensionRow[ProjectExtensionEntity.DueDate];
-							projectExtensionRow[ProjectExtensionEntity.DueDate] = modelValue;
+							projectExtensionRow[ProjectExtensionEntity.DueDate] = (object)modelValue ?? DBNull.Value;
 							projectExtensionRow.EndEdit();
 							// Errors are cleared first so that GetFirstColumnError below can only
 							// return an error raised by this validation.
