@@ -138,6 +138,13 @@ namespace TelveTro.Practice.AppCommon
                 {
                     foreach (DataRow row in table.Rows)
                     {
+                        // A deleted row has neither a Current nor a Proposed version, so it is
+                        // counted here.
+                        if (row.RowState == DataRowState.Deleted)
+                        {
+                            return true;
+                        }
+
                         // Rows being edited hold a Proposed version, so it is checked as well as
                         // Current to catch edits not yet ended.
                         if (DetermineRowModified(DataRowVersion.Proposed, row, table))

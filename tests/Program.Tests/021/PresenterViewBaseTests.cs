@@ -28,6 +28,15 @@ namespace Program.Tests.P021
         }
 
         [Fact]
+        public void ADeletedRowMakesThePresenterDirty()
+        {
+            var ds = Clients();
+            var presenter = new PresenterViewBase(null) { UberDataSet = ds, PrimaryTableName = "client", PrimaryKeyFieldName = "client_KEY" };
+            ds.Tables["client"].Rows[0].Delete();
+            Assert.True(presenter.IsDirty);
+        }
+
+        [Fact]
         public void ASetFlagWinsUntilReset()
         {
             var ds = Clients();
