@@ -283,9 +283,9 @@ namespace TelveTro.Common.SpellChecker
         }
 
         // out: char *fileName
-        public static void GetSelectedUserLexiconFile(string fileName)
+        public static void GetSelectedUserLexiconFile(ref string fileName)
         {
-            SSCEVB_GetSelUserLexFile(fileName);
+            SSCEVB_GetSelUserLexFile(ref fileName);
         }
 
         // in: void

@@ -127,7 +127,7 @@ namespace TelveTro.Common.SentrySpellCheckEngine
         public static extern void SSCEVB_GetRegTreeName([MarshalAs(UnmanagedType.VBByRefStr)] ref string regTreeName);
 
         [DllImport(EngineDll, CharSet = CharSet.Ansi)]
-        public static extern void SSCEVB_GetSelUserLexFile(string fileName);
+        public static extern void SSCEVB_GetSelUserLexFile([MarshalAs(UnmanagedType.VBByRefStr)] ref string fileName);
 
         [DllImport(EngineDll, CharSet = CharSet.Ansi)]
         public static extern short SSCEVB_GetSid();
