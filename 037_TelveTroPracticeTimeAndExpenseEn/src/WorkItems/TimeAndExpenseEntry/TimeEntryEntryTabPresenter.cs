@@ -496,8 +496,9 @@ namespace TelveTro.Practice.TimeAndExpenseEntry.WorkItems.TimeAndExpenseEntry
 		private static DataTable LoadSheetSummary(int staffKey, DateTime lowerSheetDate, DateTime upperSheetDate, FieldReference totalHours, FieldReference totalUnits)
 		{
 			IDataService dataService = ServiceManager.CurrentDataService;
-			// In a disconnected database, item and expense entries are summed; otherwise only time
-			// entries are. Hours and units are split by the activity method, and rows of the other
+			// A disconnected database types its entries RemoteStandard or ExportedRemoteStandard,
+			// the values Expense and ReimbursableExpense share; otherwise entries are Standard
+			// (TimeEntry). Hours and units are split by the activity method, and rows of the other
 			// method add zero.
 			Expression sheetEntryTypeRestriction =
 				dataService.Authorization.IsDisconnectedDatabase()
