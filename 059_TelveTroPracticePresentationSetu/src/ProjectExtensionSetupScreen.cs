@@ -578,7 +578,7 @@ namespace TelveTro.Practice.Presentation.Setup {
 		protected virtual string OnGetSaveFailurePrompt() {
 			String errorText = DataSetTools.GetFirstRowError( _localDataSource );
 			if ( errorText.Length <= 0 ) {
-				if ( !_errorProvider.CheckForErrors( this ) ) {
+				if ( _errorProvider.CheckForErrors( this ) ) {
 					return errorText;
 				}
 

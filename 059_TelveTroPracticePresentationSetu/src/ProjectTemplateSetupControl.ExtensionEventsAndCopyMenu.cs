@@ -332,18 +332,21 @@ namespace TelveTro.Practice.Presentation.Setup
                             // Copy ScheduleItemSeries fields
                             var destinationProjectTemplateRow = copyFacade.Tables["Project_Template"].Rows.Find(destinationKey);
                             var projectTemplateRow = row.GetParentRow("FK_Project_Template__Schedule_Item_Series");
-                            // This assumes both the source and destination templates have a series
-                            // row; if either does not, the loop below throws.
+                            // The series values are copied only when both templates have a series
+                            // row; otherwise they are skipped and the rest of the copy stands.
                             var destinationScheduleItemSeriesRow = destinationProjectTemplateRow.GetParentRow("FK_Project_Template__Schedule_Item_Series");
 
-                            foreach (DataColumn column in destinationScheduleItemSeriesRow.Table.Columns)
+                            if (projectTemplateRow != null && destinationScheduleItemSeriesRow != null)
                             {
-                                // Read-only columns and the series key are skipped so the
-                                // destination keeps its own series identity and only the settings
-                                // are copied.
-                                if (column.ReadOnly == false && column.ColumnName != ScheduleItemSeriesEntity.ScheduleItemSeriesKey)
+                                foreach (DataColumn column in destinationScheduleItemSeriesRow.Table.Columns)
                                 {
-                                    destinationScheduleItemSeriesRow[column] = projectTemplateRow[column.ColumnName];
+                                    // Read-only columns and the series key are skipped so the
+                                    // destination keeps its own series identity and only the settings
+                                    // are copied.
+                                    if (column.ReadOnly == false && column.ColumnName != ScheduleItemSeriesEntity.ScheduleItemSeriesKey)
+                                    {
+                                        destinationScheduleItemSeriesRow[column] = projectTemplateRow[column.ColumnName];
+                                    }
                                 }
                             }
 

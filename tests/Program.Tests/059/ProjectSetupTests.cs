@@ -92,6 +92,39 @@ namespace Program.Tests.P059
             }
         }
 
+        /// <summary>Records the prompt a failed save asks for and shows no message box.</summary>
+        private sealed class ExtensionScreen : TelveTro.Practice.Presentation.Setup.ProjectExtensionSetupScreen
+        {
+            public string Prompt;
+            protected override string OnGetSaveFailurePrompt()
+            {
+                Prompt = base.OnGetSaveFailurePrompt();
+                return string.Empty;
+            }
+        }
+
+        [Fact]
+        public void AnExtensionSaveCancelledWithoutAnErrorSaysItCouldNotSave()
+        {
+            MemoryDataService.Install();
+            var data = new DataSet();
+            var extensions = ProjectExtensionEntity.Instance.FillSchema(data, false);
+            ClientSetupTests.Row(extensions, (ProjectExtensionEntity.ProjectExtensionKey, 1), (ProjectExtensionEntity.ProjectKey, 1),
+                (ProjectExtensionEntity.ExtensionNumber, 1), (ProjectExtensionEntity.DueDate, new System.DateTime(2024, 5, 10)));
+            using (var screen = new ExtensionScreen())
+            {
+                // Mono's error provider adds an icon beside each control it looks at, into the list being
+                // walked, so a search through the editors never ends here; the prompt does not depend on them.
+                screen.Controls.Clear();
+                screen.BindData(data, "Project_Extension");
+                screen.ProjectExtensionKey = 1;
+                screen.Saving += (s, e) => e.Cancel = true;
+
+                Assert.False(screen.Save());
+                Assert.Equal(TelveTro.Common.Controls.ControlStrings.SetupView_UnableToSavePrompt, screen.Prompt);
+            }
+        }
+
         [Fact]
         public void TheImportFeedbackWindowOnlyHidesWhenTheUserClosesItAndLetsTheApplicationExit()
         {
