@@ -121,6 +121,9 @@ namespace TelveTro.Practice.Reports.ReportViewer
       _zoomValue.Leave += this.ZoomValue_Leave;
 
       // LostFocus records the text so Leave can use it if the box text has changed in between.
+      // Leaving by keyboard raises LostFocus after Leave, and switching windows raises LostFocus
+      // alone, so GotFocus drops what such a loss of focus recorded.
+      this._pageIndex.GotFocus    += (sender, e) => this._pageIndexLostFocusText = null;
       this._pageIndex.Leave       += this.PageIndex_Leave;
       this._pageIndex.LostFocus   += this.PageIndex_LostFocus;
 
@@ -549,7 +552,7 @@ namespace TelveTro.Practice.Reports.ReportViewer
     {
       string text = this._pageIndex.Text;
       // Text recorded on LostFocus wins over the current text and is consumed once.
-      if (this._pageIndexLostFocusText != null && this._pageIndexLostFocusText != text)
+      if (this._pageIndexLostFocusText != null)
       {
         text = this._pageIndexLostFocusText;
         this._pageIndexLostFocusText = null;

@@ -103,5 +103,28 @@ namespace Program.Tests.P070
             }
             finally { Directory.Delete(folder, true); }
         }
+
+        [Fact]
+        public void APageTypedInThePageBoxIsShownHoweverTheBoxWasLeftBefore()
+        {
+            // Not disposed: disposing reaches into fields of the outside viewer that its stand-in lacks.
+            var viewer = new TelveTro.Practice.Reports.ReportViewer.MultiReportViewer();
+            var document = new DataDynamics.ActiveReports.Document.Document();
+            for (int i = 0; i < 10; i++) document.Pages.Add(new DataDynamics.ActiveReports.Document.Page());
+            viewer.Document = document;
+            var box = viewer.Controls.OfType<System.Windows.Forms.ToolStrip>().Single().Items.OfType<System.Windows.Forms.ToolStripTextBox>().Single();
+            void Raise(params string[] events) { foreach (var e in events) typeof(System.Windows.Forms.ToolStripControlHost).GetMethod("On" + e, Any).Invoke(box, new object[] { EventArgs.Empty }); }
+
+            // Left by mouse (LostFocus, then Leave) with the page unchanged.
+            Raise("Enter", "GotFocus", "LostFocus", "Leave");
+            // Then a page typed and left by keyboard (Leave, then LostFocus), twice.
+            foreach (var page in new[] { 7, 9 })
+            {
+                Raise("Enter", "GotFocus");
+                box.Text = page.ToString();
+                Raise("Leave", "LostFocus");
+                Assert.Equal(page, viewer.ReportViewer.CurrentPage);
+            }
+        }
     }
 }
