@@ -86,7 +86,7 @@ namespace TelveTro.Common.DataAccess.Server
         /// Keyed by (table, column) with the names matched exactly. A null result is cached too, so
         /// a column with no generated source is resolved only once.
         /// </summary>
-        private readonly ConcurrentDictionary<Tuple<string, string>, string> _generatedKeyValueSourceCache = new ConcurrentDictionary<Tuple<string, string>, string>();
+        private ConcurrentDictionary<Tuple<string, string>, string> _generatedKeyValueSourceCache = new ConcurrentDictionary<Tuple<string, string>, string>();
 
         /// <summary>
         /// Returns the table whose identity or unique identifier column ultimately supplies this
@@ -235,7 +235,7 @@ namespace TelveTro.Common.DataAccess.Server
         /// <summary>
         /// All collections are created here because every public constructor chains to this one.
         /// Deserialization does not run constructors, so _fkConstraintsByTableName and the cache
-        /// stay as they are after deserialization.
+        /// are created again in ConsumeSerializableFKeys.
         /// </summary>
         private SchemaMetadata()
         {
@@ -261,7 +261,7 @@ namespace TelveTro.Common.DataAccess.Server
         [DataMember(Order = 4, Name = "TableTypeDescriptors")]
         private readonly KeyedTableDescriptorCollection _tableTypeDescriptors;
 
-        private readonly IDictionary<string, IEnumerable<ForeignKeyConstraint>> _fkConstraintsByTableName;
+        private IDictionary<string, IEnumerable<ForeignKeyConstraint>> _fkConstraintsByTableName;
 
         /// <summary>
         /// Only populated while a serialization is in progress. Its order of 2 puts foreign keys
@@ -330,6 +330,8 @@ namespace TelveTro.Common.DataAccess.Server
                                                     fk.ForeignKeyColumnNames, 
                                                     GetTableDescriptor(fk.KeyTableName), 
                                                     fk.KeyColumnNames)));
+            _fkConstraintsByTableName = new Dictionary<string, IEnumerable<ForeignKeyConstraint>>();
+            _generatedKeyValueSourceCache = new ConcurrentDictionary<Tuple<string, string>, string>();
             _serializableFKeys = null;
         }
 

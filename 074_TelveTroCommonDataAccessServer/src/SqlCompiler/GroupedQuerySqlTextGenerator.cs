@@ -172,8 +172,8 @@ namespace TelveTro.Common.DataAccess.Server.SqlCompiler
                 throw new ArgumentException(string.Format(System.Globalization.CultureInfo.InvariantCulture, "Extend trying to add column {0}, which is already defined.", name));
             SinglyLinkedList<SymbolColumnBinding> columns = this._columns;
             SymbolColumnBinding column = new SymbolColumnBinding(name, definition);
-            // Push works on the list this generator holds, so the new generator and this one may
-            // share that list.
+            // SinglyLinkedList is a struct, so Push gives only this local copy a new head node; this
+            // generator's list is unchanged and the new generator shares its nodes as the tail.
             columns.Push(column);
             return new GroupedQuerySqlTextGenerator(
                 new CommonTableType(

@@ -1010,10 +1010,10 @@ public class SqlCompiler : SqlGenerationContextBase {
 		var start = PopCompileScalarArg(Symbols.Substring, "start", ref argExprs, context);
 
 		if (argExprs.IsEmpty()) {
-			// Without a length, 2^31 is emitted as the length text so the substring runs to the
-			// end. The start index is zero-based, so 1 is added; for example, start 0 becomes SQL
-			// position 1.
-			return new ScalarSqlTextGenerator(MaxCorrelationNameSuffixUsed(stringArg, start), StringFormatter.Format("SUBSTRING({0}, ({1}) + 1, 2^31)",
+			// Without a length, 2147483647 (the largest int) is emitted as the length text so the
+			// substring runs to the end. The start index is zero-based, so 1 is added; for example,
+			// start 0 becomes SQL position 1.
+			return new ScalarSqlTextGenerator(MaxCorrelationNameSuffixUsed(stringArg, start), StringFormatter.Format("SUBSTRING({0}, ({1}) + 1, 2147483647)",
 			stringArg.GetScalarText(), start.GetScalarText()), stringArg.ScalarType, UnionOfReferencedBindings(new[] { stringArg, start }), false, stringArg.IsConstantExpression && start.IsConstantExpression);
 		}
 		var length = PopCompileScalarArg(Symbols.Substring, "length", ref argExprs, context);

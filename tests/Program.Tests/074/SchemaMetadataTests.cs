@@ -1,7 +1,9 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using System.Resources;
+using System.Runtime.Serialization;
 using TelveTro.Common.DataAccess.Server;
 using Xunit;
 
@@ -91,6 +93,19 @@ namespace Program.Tests.P074
             Assert.Equal("Client", schema.GetGeneratedColumnValueSourceTableName("Invoice", "client_KEY"));
             Assert.Equal("Invoice", schema.GetGeneratedColumnValueSourceTableName("Invoice", "invoice_KEY"));
             Assert.Null(schema.GetGeneratedColumnValueSourceTableName("Invoice", "amount"));
+        }
+
+        [Fact]
+        public void ASchemaReadBackFromItsDataContractAnswersForeignKeyLookups()
+        {
+            var serializer = new DataContractSerializer(typeof(SchemaMetadata));
+            var stream = new MemoryStream();
+            serializer.WriteObject(stream, CatalogResultSets.Load());
+            stream.Position = 0;
+            var schema = (SchemaMetadata)serializer.ReadObject(stream);
+
+            Assert.Equal("Client", schema.GetForeignKeyConstraintsOf("Invoice").Single().KeyTableName);
+            Assert.Equal("Client", schema.GetGeneratedColumnValueSourceTableName("Invoice", "client_KEY"));
         }
 
         [Fact]
