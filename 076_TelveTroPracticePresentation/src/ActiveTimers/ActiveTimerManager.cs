@@ -1000,8 +1000,8 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 			int staffKey = ServiceManager.CurrentAuthorization.StaffKey;
 			DataSet dataSet = ServiceManager.CurrentDataService.Get(SheetEntryEntity._TableName, RelatedTableInfo.BuildArray(TimerEntity._TableName), NameValuePair.Build("open_timers", 1, "staff_KEY", staffKey));
 
-			// This removes local timers whose rows are still open on the server. Those are then
-			// re-added below, with start and stop events raised for each.
+			// This removes local timers whose rows are no longer open on the server; timers still
+			// open but missing locally are added below.
 			lock (CurrentActiveTimers)
 			{
 				var keysToRemove = new DictionaryEntry[CurrentActiveTimers.Count];
@@ -1010,7 +1010,7 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 				{
 					var activeTimer = (ActiveTimerClass)dictionaryEntry.Value;
 					DataRow timerRow = dataSet.Tables[TimerEntity._TableName].Rows.Find(activeTimer.TimerKey);
-					if (timerRow != null)
+					if (timerRow == null)
 					{
 						RemoveTimer(activeTimer.TimerKey, true, this);
 					}

@@ -81,17 +81,17 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
 							return false;
 						}
 					}
-					// Blocks until the started process registers its document; there is no
-					// timeout, so a process that never registers keeps this loop spinning.
+					// Blocks until the started process registers its document, or until it exits
+					// without doing so.
 					if(processOpened)
-						while(rotObject == null)
+						while(rotObject == null && !applicationProcess.WaitForExit(100))
 							rotObject = GetDepreciationROTProcess();
 				}
 				else
 				{
 					processOpened = true;
 				}
-				if(!processOpened)
+				if(rotObject == null)
 				{
 					throw new ApplicationException( @"There was a problem trying to open the Fixed Assets CS Solution." );
 				}

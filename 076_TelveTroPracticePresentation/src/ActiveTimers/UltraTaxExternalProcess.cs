@@ -133,22 +133,22 @@ namespace TelveTro.Practice.Presentation.ActiveTimers
                         }
                     }
 
-                    // Spins without delay or limit until UltraTax registers its document in the
-                    // ROT, so Open blocks the UI thread while UltraTax starts.
+                    // Waits until UltraTax registers its document in the ROT, or until the started
+                    // process exits without doing so; Open blocks the UI thread meanwhile.
                     if (utwRunning)
                     {
-                        // Loop until we have an object reference.
-                        while (utw == null)
+                        // Loop until we have an object reference or the process is gone.
+                        while (utw == null && !applicationProcess.WaitForExit(100))
                         {
                             utw = GetUltraTaxROTProcess();
                         }
                     }
 
                     // See if we were running and we still dont have an ROT process.  If so, error or exit.
-                    if (!utwRunning)
+                    if (utw == null)
                     {
-                        // Reached when the path is empty or Start returned false, since no object
-                        // reference can exist then.
+                        // Reached when the path is empty, Start returned false, or the process
+                        // exited before registering in the ROT.
                         throw new ApplicationException("There was a problem trying to open the Ultra Tax Solution.");
                     }
                 }
