@@ -998,9 +998,14 @@ namespace TelveTro.Common.SchemaUpdateTools
                 // The reader is read fully into the table by Load before the loop reuses the same
                 // command for the drops.
                 using (DbDataReader reader = command.ExecuteReader()) { tbl.Locale = CultureInfo.InvariantCulture; tbl.Load(reader);
+                    // The list holds functions as well as procedures, so the server picks the drop
+                    // statement that fits each object.
+                    DbParameter objectName = AddParameter(command, "@object_name", DbType.String);
                     foreach (DataRow row in tbl.Rows)
                     {
-                        command.CommandText = string.Format(CultureInfo.InvariantCulture, "drop procedure dbo.[{0}]", QuoteIdentifier(Convert.ToString(row["SPECIFIC_NAME"], CultureInfo.InvariantCulture)));
+                        string name = QuoteIdentifier(Convert.ToString(row["SPECIFIC_NAME"], CultureInfo.InvariantCulture));
+                        objectName.Value = "dbo.[" + name + "]";
+                        command.CommandText = string.Format(CultureInfo.InvariantCulture, "if objectproperty(object_id(@object_name), 'IsProcedure') = 1 drop procedure dbo.[{0}] else drop function dbo.[{0}]", name);
                         command.ExecuteNonQuery();
                         ++nDropped;
                     }
