@@ -22,9 +22,16 @@ namespace TelveTro.PracticeSchema.Reports.Variables.Data
 		public UserCustomOption this[string name]
 		{
 			get { return _options[name] as UserCustomOption; }
-			// The setter writes only to the name table, so the option neither joins nor leaves the
-			// ordered list and the two can fall out of step.
-			set { _options[name] = value; }
+			// The setter replaces the named option in place in the ordered list, or appends a new
+			// one, so the list and the name table stay in step.
+			set
+			{
+				if (_options.ContainsKey(name))
+					_userCustomOptions[_userCustomOptions.IndexOf(_options[name])] = value;
+				else
+					_userCustomOptions.Add(value);
+				_options[name] = value;
+			}
 		}
 
 		public UserCustomOption this[int index]
